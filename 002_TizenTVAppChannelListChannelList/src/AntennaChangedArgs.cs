@@ -1,0 +1,21 @@
+using Tizen.TV.UIFW;
+
+namespace Tizen.TV.App.ChannelList.ChannelList
+{
+  /// <summary>
+  /// Carries the new TV mode when the antenna changes.
+  /// </summary>
+  public class AntennaChangedArgs : System.EventArgs
+  {
+    public AntennaChangedArgs(Broadcast.TVService.Types.TvMode _tvmode)
+    {
+      tvMode = _tvmode;
+    }
+
+    public Broadcast.TVService.Types.TvMode tvMode
+    {
+      get;
+      set;
+    }
+  }
+}

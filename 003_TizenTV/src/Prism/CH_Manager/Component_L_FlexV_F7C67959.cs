@@ -1,0 +1,248 @@
+using global::System;
+using global::System.Collections;
+using global::System.Collections.Generic;
+using global::System.Collections.ObjectModel;
+using global::System.ComponentModel;
+using global::System.Linq;
+using global::System.Reflection;
+using global::Tizen.TV.FLUX;
+using global::Tizen.TV.FLUX.Component;
+using global::System.Text.Json;
+using global::System.Text.Json.Serialization;
+using global::Tizen.TV.App.ChannelList;
+using global::Tizen.TV.App.ChannelList.Common;
+using global::Tizen.TV.App.ChannelList.Component;
+using global::Tizen.TV.Broadcast.TVService;
+using global::Tizen.TV.Service.Settings;
+using global::Tizen.TV.Prism.CH_Manager.POC;
+using global::Tizen.TV.Prism.CH_Manager;
+ using global::ChannelManagerTextResources;
+using global::Tizen.TV.FLUX.PopupView;
+using Tizen;
+using Tizen.TV.Prism;
+using Tizen.TV.UIFW.UIConfig;
+using Res = Tizen.TV.Prism.CH_Manager.ResourcesUtil;
+using Effect = Tizen.TV.Prism.PrismEffect;
+using global::System.Threading;
+
+namespace Tizen.TV.Prism.CH_Manager
+{
+    
+    [global::Tizen.NUI.Xaml.XamlFilePath("XAML/Component_L_FlexV_F7C67959.xaml")]
+    [global::Tizen.NUI.Xaml.XamlCompilation(global::Tizen.NUI.Xaml.XamlCompilationOptions.Compile)]
+    public partial class Component_L_FlexV_F7C67959 : global::Tizen.TV.FLUX.Component.Layout
+    {
+            [global::System.CodeDom.Compiler.GeneratedCode("Tizen.NUI.Xaml.Build.Tasks.XamlG", "4.0.0.0")]
+            public global::Tizen.TV.FLUX.Component.Layout mComponent_L_FlexV_F7C67959;
+            [global::System.CodeDom.Compiler.GeneratedCode("Tizen.NUI.Xaml.Build.Tasks.XamlG", "4.0.0.0")]
+            public global::Tizen.TV.FLUX.Component.ImageBox _componentC_ImageBox_01_2606954B;
+            [global::System.CodeDom.Compiler.GeneratedCode("Tizen.NUI.Xaml.Build.Tasks.XamlG", "4.0.0.0")]
+        private object eXamlData;
+
+        private Type___For___RemoveEvent___ ___Info_Of_RemoveEvent___;
+
+        
+        /// <summary>
+        /// Same construction order as the antenna row: fields first, then the app logic override,
+        /// then layout.
+        /// </summary>
+        public Component_L_FlexV_F7C67959() : base(LayoutTypes.NO)
+        {
+            InitializeComponent();
+            SetProperties();
+            InitializeAppLogic();
+            UpdateLayout();
+
+        }
+        
+        protected virtual void InitializeAppLogic()
+        {
+        }
+
+        
+        private void SetProperties()
+        {
+        }
+
+        /// <summary>
+        /// A repeated dispose returns early, and only an explicit dispose releases the XAML
+        /// elements before the base cleanup runs.
+        /// </summary>
+        protected override void Dispose(global::Tizen.NUI.DisposeTypes type)
+        {
+            if (Disposed)
+            {
+                return;
+            }
+
+            if (type == global::Tizen.NUI.DisposeTypes.Explicit)
+            {
+                //Called by User
+                //Release your own managed resources here.
+                //You should release all of your own disposable objects here.
+                ExitXaml();
+            }
+
+            //Release your own unmanaged resources here.
+            //You should not access any managed member here except static instance.
+            //because the execution order of Finalizes is non-deterministic.
+
+            base.Dispose(type);
+        }
+        
+        /// <summary>
+        /// Builds the 119x10 root with a left padding of 10 and one fixed 6x6 icon; the width and
+        /// margin here differ from the antenna row.
+        /// </summary>
+        [global::System.CodeDom.Compiler.GeneratedCode("Tizen.NUI.Xaml.Build.Tasks.XamlG", "4.0.0.0")]
+        private void InitializeComponent()
+        {
+            ___Info_Of_RemoveEvent___ = new Type___For___RemoveEvent___();
+            global::Tizen.TV.FLUX.Component.LayoutTypes __TempValue1 = global::Tizen.TV.FLUX.Component.LayoutTypes.NO;
+            global::Tizen.TV.FLUX.Component.Padding __Padding1 = new global::Tizen.TV.FLUX.Component.Padding();
+            global::Tizen.TV.FLUX.Component.RootLayoutParam __RootLayoutParam1 = new global::Tizen.TV.FLUX.Component.RootLayoutParam(__TempValue1);
+            global::Tizen.TV.UIFW.UIConfig.XamlResourceUtility __XamlResourceUtility1 = new Tizen.TV.UIFW.UIConfig.XamlResourceUtility();
+            global::Tizen.TV.FLUX.Component.LayoutItemParam __LayoutItemParam1 = new Tizen.TV.FLUX.Component.LayoutItemParam();
+            global::Tizen.TV.FLUX.Component.ImageBox _componentC_ImageBox_01_2606954B;
+            _componentC_ImageBox_01_2606954B = new global::Tizen.TV.FLUX.Component.ImageBox() { IsCreateByXaml = true };
+            global::Tizen.TV.FLUX.Component.Layout mComponent_L_FlexV_F7C67959;
+            (mComponent_L_FlexV_F7C67959 = this).IsCreateByXaml = true;
+            global::Tizen.NUI.Binding.Internals.NameScope __namescope = new global::Tizen.NUI.Binding.Internals.NameScope();
+            global::Tizen.NUI.Binding.Internals.NameScope.SetNameScope((global::Tizen.NUI.Binding.BindableObject)mComponent_L_FlexV_F7C67959, (global::Tizen.NUI.Binding.Internals.INameScope)__namescope);
+            ((global::Tizen.NUI.Binding.Internals.INameScope)__namescope).RegisterName("mComponent_L_FlexV_F7C67959", (object)mComponent_L_FlexV_F7C67959);
+            if (((global::Tizen.NUI.Binding.Element)mComponent_L_FlexV_F7C67959).StyleId == null)
+                        ((global::Tizen.NUI.Binding.Element)mComponent_L_FlexV_F7C67959).StyleId = "mComponent_L_FlexV_F7C67959";
+            ((global::Tizen.NUI.Binding.Internals.INameScope)__namescope).RegisterName("_componentC_ImageBox_01_2606954B", (object)_componentC_ImageBox_01_2606954B);
+            if (((global::Tizen.NUI.Binding.Element)_componentC_ImageBox_01_2606954B).StyleId == null)
+                        ((global::Tizen.NUI.Binding.Element)_componentC_ImageBox_01_2606954B).StyleId = "_componentC_ImageBox_01_2606954B";
+            this.mComponent_L_FlexV_F7C67959 = mComponent_L_FlexV_F7C67959;
+            this._componentC_ImageBox_01_2606954B = _componentC_ImageBox_01_2606954B;
+            mComponent_L_FlexV_F7C67959.Name = "Component_L_FlexV_F7C67959";
+            mComponent_L_FlexV_F7C67959.UnitSize = (global::Tizen.TV.FLUX.UnitSize)(new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("119, 10"));
+            mComponent_L_FlexV_F7C67959.MinimumUnitSize = (global::Tizen.TV.FLUX.UnitSize)(new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("-99999, -99999"));
+            mComponent_L_FlexV_F7C67959.MaximumUnitSize = (global::Tizen.TV.FLUX.UnitSize)(new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("-99999, -99999"));
+            mComponent_L_FlexV_F7C67959.DrawMode = Tizen.NUI.DrawModeType.Overlay2D;
+            __RootLayoutParam1.Align = global::Tizen.TV.FLUX.Component.Aligns.HCenter;
+            __RootLayoutParam1.ItemGap = 0;
+            ((global::Tizen.TV.FLUX.Component.LayoutItemParam)__RootLayoutParam1).WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.USE_SIZE;
+            ((global::Tizen.TV.FLUX.Component.LayoutItemParam)__RootLayoutParam1).HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.USE_SIZE;
+            ((global::Tizen.TV.FLUX.Component.LayoutItemParam)__RootLayoutParam1).ExpandWidthToUIArea = 
+                             
+        false;
+            __RootLayoutParam1.MarginAreaPolicy = global::Tizen.TV.FLUX.Component.MarginAreaPolicy.None;
+            __RootLayoutParam1.Rearrange = global::Tizen.TV.FLUX.Component.RearrangeRules.OnParentResized;
+            ((global::Tizen.TV.FLUX.Component.LayoutItemParam)__RootLayoutParam1).Omission = global::Tizen.TV.FLUX.Component.OmissionRules.None;
+            __Padding1.Top = 0;
+            __Padding1.Right = 0;
+            __Padding1.Bottom = 0;
+            __Padding1.Left = 10;
+            __RootLayoutParam1.Padding = __Padding1;
+            mComponent_L_FlexV_F7C67959.LayoutParam = (global::Tizen.TV.FLUX.Component.FluxLayoutParam)__RootLayoutParam1;
+
+            _componentC_ImageBox_01_2606954B.Name = "_componentC_ImageBox_01_2606954B";
+            _componentC_ImageBox_01_2606954B.UnitSize = (global::Tizen.TV.FLUX.UnitSize)(new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("6, 6"));
+            _componentC_ImageBox_01_2606954B.MinimumUnitSize = (global::Tizen.TV.FLUX.UnitSize)(new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("0, 0"));
+            _componentC_ImageBox_01_2606954B.MaximumUnitSize = (global::Tizen.TV.FLUX.UnitSize)(new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("0, 0"));
+            __XamlResourceUtility1.FileName = "chm_icon_tvplus_outline.svg";
+            __XamlResourceUtility1.IsAppResource = true;
+            global::Tizen.TV.UIFW.UIConfig.XamlResourceUtility __XamlResourceUtility2 = __XamlResourceUtility1;
+            global::Tizen.NUI.Xaml.XamlServiceProvider __XamlServiceProvider1 = new global::Tizen.NUI.Xaml.XamlServiceProvider();
+            global::Tizen.NUI.Xaml.XamlServiceProvider __XamlServiceProvider2 = __XamlServiceProvider1;
+            global::System.Type __provideTarget = typeof(global::Tizen.NUI.Xaml.IProvideValueTarget);
+            int __arrayItemIndexerTemp;
+            object[] __targets = new object[(__arrayItemIndexerTemp = 0) + 2];
+            global::System.Object[] __TempValue2 = __targets;
+            __TempValue2[0] = _componentC_ImageBox_01_2606954B;
+            __TempValue2[1] = mComponent_L_FlexV_F7C67959;
+            global::Tizen.NUI.Xaml.SimpleValueTargetProvider __valueTargetProvider = new global::Tizen.NUI.Xaml.SimpleValueTargetProvider(__targets, global::Tizen.TV.FLUX.Component.ImageBox.ResourceUrlProperty);
+            object reference = __valueTargetProvider;
+            __XamlServiceProvider2.Add(__provideTarget, __valueTargetProvider);
+            __XamlServiceProvider1.Add(typeof(global::Tizen.NUI.Xaml.IReferenceProvider), reference);
+            global::Tizen.NUI.Xaml.XamlServiceProvider __XamlServiceProvider4 = __XamlServiceProvider1;
+            global::System.Type __serviceType = typeof(global::Tizen.NUI.Xaml.IXamlTypeResolver);
+            global::Tizen.NUI.Xaml.XmlNamespaceResolver __xamlNamespaceResolver = new global::Tizen.NUI.Xaml.XmlNamespaceResolver();
+            __xamlNamespaceResolver.Add("", "http://tizen.org/Tizen.NUI/2018/XAML");
+            __xamlNamespaceResolver.Add("nui", "clr-namespace:Tizen.NUI;assembly=Tizen.NUI");
+            __xamlNamespaceResolver.Add("b", "clr-namespace:Tizen.NUI.BaseComponents;assembly=Tizen.NUI");
+            __xamlNamespaceResolver.Add("bd", "clr-namespace:Tizen.NUI.Binding;assembly=Tizen.NUI");
+            __xamlNamespaceResolver.Add("fl", "clr-namespace:Tizen.TV.FLUX;assembly=Tizen.TV.FLUX");
+            __xamlNamespaceResolver.Add("flc", "clr-namespace:Tizen.TV.FLUX.Component;assembly=Tizen.TV.FLUX.Component");
+            __xamlNamespaceResolver.Add("uic", "clr-namespace:Tizen.TV.UIFW.UIConfig;assembly=Tizen.TV.UIFW.UIConfig");
+            __xamlNamespaceResolver.Add("l", "clr-namespace:Tizen.TV.Prism.CH_Manager");
+            __xamlNamespaceResolver.Add("scg", "clr-namespace:System.Collections.Generic;assembly=mscorlib");
+            __xamlNamespaceResolver.Add("x", "http://schemas.microsoft.com/winfx/2009/xaml");
+            __XamlServiceProvider4.Add(__serviceType, new global::Tizen.NUI.Xaml.XamlTypeResolver(__xamlNamespaceResolver, typeof(Component_L_FlexV_F7C67959).GetTypeInfo().Assembly));
+            __XamlServiceProvider1.Add(typeof(global::Tizen.NUI.Xaml.IXmlLineInfoProvider), new global::Tizen.NUI.Xaml.XmlLineInfoProvider(new global::Tizen.NUI.Xaml.XmlLineInfo(16, 161)));
+            global::System.String __markupExtensionTemp = ((global::Tizen.NUI.Xaml.IMarkupExtension<global::System.String>)__XamlResourceUtility2).ProvideValue(__XamlServiceProvider1);
+            _componentC_ImageBox_01_2606954B.ResourceUrl = (global::System.String)(__markupExtensionTemp);
+            _componentC_ImageBox_01_2606954B.ScaleType = global::Tizen.TV.FLUX.Component.ImageBox.ScaleTypes.KeepAspect;
+            _componentC_ImageBox_01_2606954B.CropToMask = 
+                             
+        true;
+            __LayoutItemParam1.WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.FIXED;
+            __LayoutItemParam1.HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.FIXED;
+            _componentC_ImageBox_01_2606954B.LayoutParam = (global::Tizen.TV.FLUX.Component.LayoutItemParam)__LayoutItemParam1;
+            mComponent_L_FlexV_F7C67959.Add((global::Tizen.NUI.BaseComponents.View)_componentC_ImageBox_01_2606954B);
+
+        }
+        
+        [global::System.CodeDom.Compiler.GeneratedCode("Tizen.NUI.Xaml.Build.Tasks.XamlG", "4.0.0.0")]
+        private string GetEXamlPath()
+        {
+            return null;
+        }
+
+        [global::System.CodeDom.Compiler.GeneratedCode("Tizen.NUI.Xaml.Build.Tasks.XamlG", "4.0.0.0")]
+        private void RemoveEventsInXaml()
+        {
+            ___Info_Of_RemoveEvent___?.Call();
+        }
+
+        /// <summary>
+        /// Events are removed first, then the elements are disposed, and the named fields are
+        /// cleared last so that nothing uses views that no longer exist.
+        /// </summary>
+        [global::System.CodeDom.Compiler.GeneratedCode("Tizen.NUI.Xaml.Build.Tasks.XamlG", "4.0.0.0")]
+        internal void ExitXaml()
+        {
+            RemoveEventsInXaml();
+            global::Tizen.NUI.EXaml.EXamlExtensions.DisposeXamlElements(this);
+            eXamlData = null;
+            mComponent_L_FlexV_F7C67959 = null;
+             _componentC_ImageBox_01_2606954B = null;
+        }
+
+        /// <summary>
+        /// Name-lookup loader for EXaml; GetEXamlPath returns null, so the compiled
+        /// InitializeComponent is what builds the tree.
+        /// </summary>
+        void __InitComponentRuntime()
+        {
+            eXamlData = global::Tizen.NUI.EXaml.EXamlExtensions.LoadFromEXamlByRelativePath<Component_L_FlexV_F7C67959>(this, GetEXamlPath());
+            mComponent_L_FlexV_F7C67959 = global::Tizen.NUI.Binding.NameScopeExtensions.FindByName<global::Tizen.TV.FLUX.Component.Layout>(this, "mComponent_L_FlexV_F7C67959");
+ _componentC_ImageBox_01_2606954B = global::Tizen.NUI.Binding.NameScopeExtensions.FindByName<global::Tizen.TV.FLUX.Component.ImageBox>(this, "_componentC_ImageBox_01_2606954B");
+        }
+        
+        private sealed class Type___For___RemoveEvent___
+        {
+
+            public void Call()
+            {
+            }
+        }
+    }
+        /// <summary>
+    /// The extended component for the Component_L_FlexV_F7C67959.
+    /// </summary>
+    public class Component_L_FlexV_F7C67959Ex : Component_L_FlexV_F7C67959
+    {
+        /// <summary>
+        /// Replaces the outline icon set in XAML with the web channel icon; the image box field is
+        /// already assigned when the base constructor calls this.
+        /// </summary>
+        protected override void InitializeAppLogic()
+        { 
+            _componentC_ImageBox_01_2606954B.ResourceUrl = global::Tizen.TV.App.ChannelList.Common.CLResourceUtility.GetResourcePath(Tizen.TV.App.ChannelList.Common.CLResourceUtility.Resources.NUM50_CHANNEL_ICON_WEB);
+        }
+    }
+}

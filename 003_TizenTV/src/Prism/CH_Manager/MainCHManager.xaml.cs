@@ -1,0 +1,63 @@
+using Tizen.NUI.Xaml;
+using Tizen.TV.FLUX.Component;
+
+namespace Tizen.TV.Prism.CH_Manager
+{
+    [XamlFilePath("XAML/MainCHManager.xaml")]
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class MainCHManager : RootLayout
+    {
+        public MainCHManager(NUI.Layer parent, LayoutTypes type, bool enableDefaultBackground) : base(parent, type, enableDefaultBackground)
+        {
+            InitializeComponent();
+            SetProperties();
+            InitializeAppLogic();
+            // Layout is recalculated only after the markup tree exists, the list alignments are
+            // set and subclass logic has run, so the first pass already uses those settings.
+            this.UpdateLayout();
+        }
+
+        /// <summary>
+        /// Called from the base constructor chain before layout updates; overrides run before
+        /// derived constructor bodies.
+        /// </summary>
+        protected virtual void InitializeAppLogic()
+        {
+        }
+
+        private void SetProperties()
+        {
+            // The cast yields null when the element is missing or not a Layout; that list is then
+            // left unchanged.
+            Layout listLayout = (_componentP_ListV_01_3CE6F455.GetElement("RootLayout") as Layout);
+            if (listLayout != null)
+            {
+                listLayout.LayoutParam.Align = Aligns.LEFT_CENTER;
+                listLayout.LayoutParam.Rearrange = RearrangeRules.FIRST_VISIBLE_ON_FOCUS;
+            }
+
+            Layout listLayout2 = (_componentP_ListV_01_EE220D77.GetElement("RootLayout") as Layout);
+            if (listLayout2 != null)
+            {
+                listLayout2.LayoutParam.Align = Aligns.CENTER;
+                listLayout2.LayoutParam.Rearrange = RearrangeRules.FIRST_VISIBLE_ON_FOCUS;
+            }
+        }
+
+        protected override void Dispose(NUI.DisposeTypes type)
+        {
+            if (Disposed)
+            {
+                return;
+            }
+
+            // Markup resources are released only on explicit disposal.
+            if (type == NUI.DisposeTypes.Explicit)
+            {
+                ExitXaml();
+            }
+
+            base.Dispose(type);
+        }
+    }
+}

@@ -1,0 +1,69 @@
+using Tizen.TV.Service.CoBA.BPI;
+using Tizen.TV.Service.CoBA.Common;
+using Tizen.TV.Service.CoBA.Core;
+using ResourceHome;
+using Tizen.TV.System;
+using System;
+
+namespace Tizen.Tv.App.CoBA.Components.Home
+{
+    /// <summary>
+    /// Top menu that is hidden while the maintenance_mode key is 1. Any other value, including a
+    /// failed read left at 0, shows it.
+    /// </summary>
+    public class CompTopMenu : Component
+    {
+        public static readonly string CLASS_ID = "d/topmenu";
+        private string maintenanceModeVconf = "db/menu/maintenance_mode";
+
+        public CompTopMenu(Component parent, string instanceId) : base(parent, CLASS_ID, instanceId)
+        {
+            m_control = new ComponentControl(this, new CompTopMenuCache());
+            Elements = new Element[] { new CompTopMenuElement(this) };
+            CurrentElement = Elements[0];
+
+            int maintenanceMode = 0;
+            Vconf.GetInt(maintenanceModeVconf, out maintenanceMode);
+            if (maintenanceMode == 1)
+            {
+                Visible = false;
+            }
+            else
+            {
+                Visible = true;
+            }
+            // Keeps visibility in step with later changes to the key. The matching unregister
+            // happens only in the finalizer.
+            Vconf.NotifyKeyChanged(maintenanceModeVconf, MaintenanceModeChangedCallback);
+        }
+
+        ~CompTopMenu()
+        {
+            Vconf.IgnoreKeyChanged(maintenanceModeVconf, MaintenanceModeChangedCallback);
+        }
+
+        public static Component Alloc(Component parent, string instanceId)
+        {
+            return new CompTopMenu(parent, instanceId);
+        }
+
+        private void MaintenanceModeChangedCallback(IntPtr node, IntPtr userData)
+        {
+            VconfKeyNode keyNode = System.Runtime.InteropServices.Marshal.PtrToStructure<VconfKeyNode>(node);
+            string key = System.Runtime.InteropServices.Marshal.PtrToStringAnsi(keyNode.keyname);
+            int value = keyNode.intValue;
+
+            FSLogger.InfoC("MaintenanceModeVconf Changed :: Key: %s1, Value: %d1", s1: key, d1: value);
+            if (value == 1)
+            {
+                Visible = false;
+            }
+            else
+            {
+                Visible = true;
+            }
+            // Refreshes the item so the new Visible value takes effect.
+            UpdateItem();
+        }
+    }
+}

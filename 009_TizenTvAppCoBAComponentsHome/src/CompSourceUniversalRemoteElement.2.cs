@@ -1,0 +1,22 @@
+using Tizen.TV.Service.CoBA.BPI;
+using Tizen.TV.Service.CoBA.Common;
+
+
+namespace Tizen.Tv.App.CoBA.Components.Home
+{
+    class CompSourceUniversalRemoteElement : CompSourceElementBase
+    {
+        public CompSourceUniversalRemoteElement(Entity parent) : base(parent, false)
+        {}
+
+        public static readonly string TITLE = "Universal Remote Setup";
+        public override void Update()
+        {
+            UIJson = ResourceSource.SourcePreviewWithAnimation(CompSourceUniversalRemote.UNIVERSAL_REMOTE);
+            FSLogger.DebugC(UIJson);
+            // Runs after UIJson is reassigned, so the title always comes from the preview just
+            // fetched.
+            title = CompSourceCommon.ExtractTitle(((Entity)parent).ID, UIJson, TITLE);
+        }
+    }
+}

@@ -1,0 +1,14 @@
+namespace Tizen.TV.App.ChannelList.Common
+{
+    /// <summary>
+    /// Identifies which view a list item belongs to.
+    /// </summary>
+    public enum CLViewType
+    {
+        MainLayoutCategory = 0,
+        MainLayoutChannel,
+        AddChannelsPopupCategory,
+        AddChannelsPopupChannel,
+        PIGLayout,
+    }
+}

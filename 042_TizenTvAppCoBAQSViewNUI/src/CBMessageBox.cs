@@ -1,0 +1,140 @@
+using System;
+using Tizen.NUI;
+using Tizen.TV.Service.CoBA.BPI;
+using Tizen.TV.Service.CoBA.Common;
+using Tizen.Tv.App.CoBA.QSView.NUI.BaseUtils;
+using Tizen.Tv.App.CoBA.QSView.NUI.VPop;
+using Tizen.NUI.BaseComponents;
+
+namespace Tizen.Tv.App.CoBA.QSView.NUI
+{
+    public class CbMessageBox : Singleton<CbMessageBox>
+    {
+        /// <summary>
+        /// Used as the secondary button opacity in the OK-only layout; it is a value below 0, not
+        /// 0.
+        /// </summary>
+        private const float VIEW_INIT = -1;
+        /// <summary>
+        /// Target opacity sent in the NotifyUI transition; it is not a visible opacity level.
+        /// </summary>
+        private const float VIEW_GARBAGE = 1000;
+
+        MessageBox message;
+        private bool boxEventsSet = false;
+
+        public void Show(MessageBox msgBox)
+        {
+            CommLogger.InfoC($"[PERFORMANCE_TEST] Show()");
+
+            // Stored so the click and key handlers, which are bound only once, always act on the
+            // most recent message box.
+            message = msgBox;
+
+            MessageBoxView.Instance.MessageBoxContent.Text = msgBox.Contents();
+            MessageBoxView.Instance.MessageBoxTitle.Text = msgBox.Title();
+
+            MessageBoxView.Instance.MessageBoxPrimaryButton.Text = msgBox.PositiveText();
+            MessageBoxView.Instance.RootView.Show();
+            MessageBoxView.Instance.RootView.BackgroundColor = ResourceDef.message_box_bg_color;
+            
+            // Any other type leaves the secondary button text and opacity as they were set by the
+            // previous message box.
+            switch (msgBox.Type())
+            {
+                case MessageBox.MessageBoxType.OK:
+                    MessageBoxView.Instance.MessageBoxSecondaryButton.Text = "";
+                    MessageBoxView.Instance.p_btn_secondary.Opacity = VIEW_INIT;
+                    break;
+                case MessageBox.MessageBoxType.OKCancel:
+                    MessageBoxView.Instance.MessageBoxSecondaryButton.Text = msgBox.NegativeText();
+                    MessageBoxView.Instance.p_btn_secondary.Opacity = 1.0f;
+                    break;
+                default:
+                    break;
+            }
+            // set focus on primary button
+            ResetFocus();
+            MessageBoxView.Instance.p_btn_primary.HasFocus = true;
+            this.SetBoxFocusEvent();
+            LongPressView.ScreenBlocking(ResourceDef.screen_blocking_timer);
+        }
+
+        private void ResetFocus()
+        {
+            MessageBoxView.Instance.p_btn_primary.BackgroundColor = Color.Transparent;
+            MessageBoxView.Instance.MessageBoxPrimaryButton.TextColor = new Color(1.0f, 1.0f, 1.0f, 1.0f);
+            MessageBoxView.Instance.p_btn_secondary.BackgroundColor = Color.Transparent;
+            MessageBoxView.Instance.MessageBoxSecondaryButton.TextColor = new Color(1.0f, 1.0f, 1.0f, 1.0f);
+        }
+
+        // Button Event callback
+        private void SetBoxFocusEvent()
+        {
+            // Click and key handlers are attached only once. Attaching them on every Show would
+            // fire the callbacks more than once per click.
+            if (!boxEventsSet)
+            {
+                boxEventsSet = true;
+
+                MessageBoxView.Instance.p_btn_primary.Clicked+= ((s, _p)=>
+                {
+                    CommLogger.InfoC($"[PERFORMANCE_TEST] Focus index PRIMARY_BUTTON");
+                    message.PositiveClicked?.Invoke(this, EventArgs.Empty);
+                    this.CloseMsgBox();
+                    this.SendMsgToUI();
+                });
+
+                MessageBoxView.Instance.p_btn_secondary.Clicked+=((s, _p)=>
+                {
+                    CommLogger.InfoC($"[PERFORMANCE_TEST] Focus index SECONDARY_BUTTON");
+                    message.NegativeClicked?.Invoke(this, EventArgs.Empty);
+                    this.CloseMsgBox();
+                    this.SendMsgToUI();
+                });
+
+                MessageBoxView.Instance.RootView.KeyDetachedEvent += this.KeyDetached;
+            }
+            // The key-detach listener is registered on every Show and unregistered in CloseMsgBox,
+            // so each open is paired with a close.
+            NUIApp.Instance.RegisterKeyDetachListener(MessageBoxView.Instance.RootView);
+        }
+
+        // KeyDetached callback
+        private void KeyDetached(KeyDetachedEventArgs KeyDetachedEvent)
+        {
+            CommLogger.InfoC("[PERFORMANCE_TEST] 1");
+            CompleteLongPressResult Result = KeyDetachedEvent.CompleteResult; 
+            // && binds tighter than ||, so a long press only suppresses XF86Back; Return fires on
+            // any press. This path invokes NegativeClicked but does not close the box.
+            if (Result.KeyName == "Return" || Result.KeyName == "XF86Back" && Result.IsLonKeyPress == false)
+            {
+            CommLogger.InfoC("[PERFORMANCE_TEST] Key Release");
+                MessageBoxView.Instance.p_btn_secondary.Leave();
+                message.NegativeClicked?.Invoke(this, EventArgs.Empty);
+            }
+        }
+
+        /// <summary>
+        /// Sends a NotifyUI transition on the root with the delay time as both values; the 1000
+        /// target is the marker value from VIEW_GARBAGE.
+        /// </summary>
+        private void SendMsgToUI() {
+            CommLogger.InfoC($"SendMsgToUI VPopRootView");
+            (MessageBoxView.Instance.RootView as View).SetProperty(View.Property.Transition, new System.Collections.Generic.Dictionary<string, object>
+            {
+                {"Type", "NotifyUI"},
+                { "TargetProperty", "opacity" },
+                { "Initial", 1 },
+                { "Target", VIEW_GARBAGE },
+                { "EaseFunc", new AlphaFunction(AlphaFunction.BuiltinFunctions.Linear) },
+                { "Time", new Tuple<int, int>(ResourceDef.msg_popup_delay_time, ResourceDef.msg_popup_delay_time) },
+            });
+        }
+
+        private void CloseMsgBox() {
+            MessageBoxView.Instance.RootView.Hide();
+            NUIApp.Instance.UnregisterKeyDetachListener(MessageBoxView.Instance.RootView);
+        }
+    }
+}

@@ -1,0 +1,52 @@
+internal static class Interop
+{
+    internal static class Logger
+    {
+        const string tag = "ITVS";
+
+        /// <summary>
+        /// The message is passed as the format string with a null argument array.
+        /// </summary>
+        [System.Runtime.InteropServices.DllImport(Tizen.TV.Broadcast.TVService.Library.Library.dloglib, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl, ExactSpelling =true)]
+             static extern int dlog_print(int prio, string tag, string fmt, string[] args);
+
+        public static void Debug(string debuglog)
+        {
+            dlog_print((int)LogLevel.Debug, tag, debuglog, null);
+        }
+
+        public static void Info(string debuglog)
+        {
+            dlog_print((int)LogLevel.Info, tag, debuglog, null);
+        }
+
+        public static void Warning(string debuglog)
+        {
+            dlog_print((int)LogLevel.Warning, tag, debuglog, null);
+        }
+
+        public static void Error(string debuglog)
+        {
+            dlog_print((int)LogLevel.Error, tag, debuglog, null);
+        }
+
+        public static void Fatal(string debuglog)
+        {
+            dlog_print((int)LogLevel.Fatal, tag, debuglog, null);
+        }
+
+        /// <summary>
+        /// Starts at 2, so Debug=3 up to Fatal=7, matching the numeric priorities passed to
+        /// dlog_print.
+        /// </summary>
+        enum LogLevel
+        {
+            Verbose = 2,
+            Debug,
+            Info,
+            Warning,
+            Error,
+            Fatal,
+        }
+    }
+}

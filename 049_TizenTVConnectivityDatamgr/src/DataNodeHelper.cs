@@ -1,0 +1,116 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace Tizen.TV.Connectivity.Datamgr
+{
+    /* Define the data structure */
+
+    [StructLayout(LayoutKind.Explicit, Size = 16)]
+    internal struct DataNode
+    {
+        /// <summary>
+        /// These explicit offsets follow a 32-bit native layout with a 4-byte pointer, and the
+        /// value union starts at offset 8.
+        /// </summary>
+        [FieldOffset(0)]
+        public IntPtr keyname;
+
+        [FieldOffset(4)]
+        public DataType type;
+
+        [FieldOffset(8)]
+        public int intValue;
+
+        [FieldOffset(8)]
+        public int boolValue;
+
+        /// <summary>
+        /// The value fields overlap. Only the one that matches type is meaningful, and the
+        /// KeynodeGet helpers enforce this.
+        /// </summary>
+        [FieldOffset(8)]
+        public double dblValue;
+
+        [FieldOffset(8)]
+        public IntPtr strValue;
+    }
+
+    /// <summary>
+    /// These numbers must equal the native type codes, because type is read straight from native
+    /// memory.
+    /// </summary>
+    internal enum DataType
+    {
+        None = 0
+        ,String = 40
+        ,Int = 41
+        ,Double = 42
+        ,Bool = 43
+        ,Dir =44
+    }
+
+    internal static class DataNodeHelper
+    {
+        internal static string KeynodeGetName(DataNode keynode)
+        {
+            string keyname = Marshal.PtrToStringAnsi(keynode.keyname);
+            return keyname;
+        }
+
+        internal static DataType KeynodeGetType(DataNode keynode)
+        {
+            DataType datatype = keynode.type;
+            return datatype;
+        }
+
+        /// <summary>
+        /// Each typed getter throws if the node's type does not match. Check the type first.
+        /// </summary>
+        internal static int KeynodeGetInt(DataNode keynode)
+        {
+            if (keynode.type != DataType.Int)
+            {
+                throw new System.Exception("Data type is not Int");
+            }
+
+            int res = keynode.intValue;
+
+            return res;
+        }
+
+        internal static string KeynodeGetStr(DataNode keynode)
+        {
+            if (keynode.type != DataType.String)
+            {
+                throw new System.Exception("Data type is not String");
+            }
+            string name = Marshal.PtrToStringAnsi(keynode.strValue);
+
+            return name;
+        }
+
+        internal static double KeynodeGetDbl(DataNode keynode)
+        {
+            if (keynode.type != DataType.Double)
+            {
+                throw new System.Exception("Data type is not Double");
+            }
+            double dbl = keynode.dblValue;
+            return dbl;
+        }
+
+        /// <summary>
+        /// Returns the raw int. Callers map only 1 to true.
+        /// </summary>
+        internal static int KeynodeGetBool(DataNode keynode)
+        {
+            if (keynode.type != DataType.Bool)
+            {
+                throw new System.Exception("Data type is not Bool");
+            }
+
+            int bl = keynode.boolValue;
+            return bl;
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Tizen.TV.Service.CoBA.Core
+{
+	public interface IServiceReady
+	{
+		void OnServiceReady(string command);
+	}
+}

@@ -1,0 +1,7 @@
+namespace Tizen.TV.Service.CoBA.Core.Manager
+{
+	public interface ITVKeyStatusListener
+	{
+		void OnTVKeyStatusChanged(bool isEnabled);
+	}
+}

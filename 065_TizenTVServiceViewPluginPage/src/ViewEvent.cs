@@ -1,0 +1,82 @@
+using System.Collections.Generic;
+using Tizen.TV.Service.CoBA.Common;
+using Tizen.TV.Service.CoBA.Core;
+
+namespace Tizen.TV.Service.ViewPlugin.Page
+{
+    public class ViewEventArgs
+    {
+        public object param1;   // determined by type
+        public object param2;   // determined by type
+
+        public ViewEventArgs(object param1, object param2 = null)
+        {
+            this.param1 = param1;
+            this.param2 = param2;
+        }
+    }
+
+    /// <summary>
+    /// Shared dispatcher that offers each view event to listeners in registration order until one
+    /// handles it.
+    /// </summary>
+    public class ViewEventHandler
+    {
+        public static ViewEventHandler GetInstance()
+        {
+            return instance;
+        }
+
+        public void RegisterEvent(IViewListener listener)
+        {
+            FSLogger.DebugC("register - %s1", listener?.ToString());
+            // Duplicates and null are not rejected; a null listener throws when an event is sent.
+            listListener.Add(listener);
+        }
+
+        public void UnregisterEvent(IViewListener listener)
+        {
+            // Removes only the first match when a listener was added twice.
+            if (listListener.Contains(listener))
+            {
+                FSLogger.DebugC("unregister - %s1", listener.ToString());
+                listListener.Remove(listener);
+            }
+        }
+
+        public bool SendViewEvent(ViewEvent e, object param = null)
+        {
+            return SendViewEvent(e, new ViewEventArgs(param));
+        }
+
+        public bool SendViewEvent(ViewEvent e, ViewEventArgs args)
+        {
+            using (new CheckTime($"SendViewEvent: {e}"))
+            {
+                bool ret = false;
+                // Add and Remove do not take this lock, so changing the list during a send can
+                // break the loop.
+                lock (listListener)
+                {
+                    foreach (IViewListener listener in listListener)
+                    {
+                        ret = listener.OnViewEvent(e, args);
+                        // The first listener to return true consumes the event and later listeners
+                        // never see it.
+                        if (ret == true)
+                            return ret;
+                    }
+                }
+                // False when there are no listeners or none handled the event.
+                return ret;
+            }
+        }
+
+        private List<IViewListener> listListener = new List<IViewListener>();
+        private static readonly ViewEventHandler instance = new ViewEventHandler();
+
+        public ViewEventHandler()
+        {
+        }
+    }
+}

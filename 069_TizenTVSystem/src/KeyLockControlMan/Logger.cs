@@ -1,0 +1,18 @@
+using System.Runtime.CompilerServices;
+using Tizen.Log;
+
+namespace Tizen.TV.System.KeyLockControlMan
+{
+    static internal class Logger
+    {
+        /// <summary>
+        /// Every message from this namespace is tagged so it can be filtered in the platform log.
+        /// </summary>
+        const string LogTag = "PPI_KEY_LOCK_CONTROL";
+
+        public static void Info(string log, [CallerFilePath] string file = null, [CallerMemberName] string member = null, [CallerLineNumber] int line = 0)
+        {
+            InternalLog.Info(LogTag, log, file, member, line);
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace VirtualRemoteControl.Core.Shared
+{
+    /// <summary>
+    /// Commands the pad can receive. None is the default value.
+    /// </summary>
+    public enum CommandKind
+    {
+        None,
+        Show,
+        Hide,
+        RequestOptionToEPG,
+    }
+}

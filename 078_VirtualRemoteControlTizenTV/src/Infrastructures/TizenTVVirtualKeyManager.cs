@@ -1,0 +1,195 @@
+using Tizen.TV.Application.Window;
+using Tizen.TV.FLUX;
+using VirtualRemoteControl.Core.Infrastructures;
+using VirtualRemoteControl.Core.Shared;
+using static Tizen.TV.Application.Window.KeyCode;
+
+namespace VirtualRemoteControl.TizenTV.Infrastructures
+{
+    /// <summary>
+    /// Maps on-screen buttons to key codes and injects them as presses through a virtual key
+    /// device.
+    /// </summary>
+    public class TizenTVVirtualKeyManager : IVirtualKeyManager
+    {
+        public const string DeviceName = "virtual key device";
+
+        private ILogger _logger;
+
+        private VirtualKey _vk;
+
+        private const uint KeyBackSpace = 0x16;
+
+        private const uint KeyVirtualOption = 0x243;
+
+        private Dictionary<MenuItemId, uint> _menuItemIdToKeyCodeMap = new Dictionary<MenuItemId, uint>();
+
+        private Dictionary<ControlUIKeyId, uint> _keyIdToKeyCodeMap = new Dictionary<ControlUIKeyId, uint>();
+
+        public TizenTVVirtualKeyManager(ILogger logger) 
+        {
+            _logger = logger;
+        }
+
+        /// <summary>
+        /// Map entries are added with Dictionary.Add, so calling Create twice throws
+        /// ArgumentException on the first duplicate id.
+        /// </summary>
+        public void Create()
+        {
+            _logger.TraceBegin();
+
+            _vk = new VirtualKey(DeviceName);
+
+            InitializeNumericPadKeyCodeMap();
+            InitializeOptionPadKeyCodeMap();
+            InitializeColorPadKeyCodeMap();
+            InitializeKeyIdToCodeMap();
+
+            _logger.TraceEnd();
+        }
+
+        public void Destroy()
+        {
+            _vk.Dispose();
+        }
+
+        /// <summary>
+        /// Ids with no mapping are ignored without a log entry, unlike SendVKForMenuItemId.
+        /// </summary>
+        public void SendVKForControlUIKey(ControlUIKeyId keyId, bool ungrab = false)
+        {
+            if (_keyIdToKeyCodeMap.TryGetValue(keyId, out uint code))
+            {
+                // While this application holds an exclusive grab, it would receive its own
+                // injected key. Releasing the grab first lets the press reach another application.
+                if (ungrab)
+                {
+                    string keyName = KeyCode.Instance().GetKeyName(code);
+
+                    _logger.Info($"keyName={keyName} for keyCode={code}");
+
+                    TVWindow.UnGrabKey(Tizen.NUI.Window.Instance, keyName, TVKeyGrabModes.Exclusive);
+                }
+
+                // Only a press is sent; no release follows.
+                _vk.Send(code, ActionType.Press);
+                _logger.Info($"sent keycode={code} for keyId={keyId}");
+
+                // Takes the exclusive grab back straight after the send. This path has no delay
+                // before the grab, unlike the menu path.
+                if (ungrab)
+                {
+                    string keyName = KeyCode.Instance().GetKeyName(code);
+
+                    _logger.Info($"keyName={keyName} for keyCode={code}");
+
+                    TVWindow.GrabKey(Tizen.NUI.Window.Instance, keyName, TVKeyGrabModes.Exclusive);
+                }
+            }
+        }
+        public void SendVKForMenuItemId(MenuItemId menuItemId, bool ungrab)
+        {
+            if (_menuItemIdToKeyCodeMap.TryGetValue(menuItemId, out uint code))
+            {
+                if (ungrab)
+                {
+                    string keyName = KeyCode.Instance().GetKeyName(code);
+
+                    _logger.Info($"keyName={keyName} for keyCode={code}");
+
+                    TVWindow.UnGrabKey(Tizen.NUI.Window.Instance, keyName, TVKeyGrabModes.Exclusive);
+                }
+
+                _vk.Send(code, ActionType.Press);
+                _logger.Info($"sent keycode={code} for menuItem={menuItemId}");
+
+                // Waits 20 ms before grabbing the key again, giving the injected press time to be
+                // delivered while the grab is released.
+                if (ungrab)
+                {
+                    Thread.Sleep(20);
+
+                    string keyName = KeyCode.Instance().GetKeyName(code);
+
+                    _logger.Info($"keyName={keyName} for keyCode={code}");
+
+                    TVWindow.GrabKey(Tizen.NUI.Window.Instance, keyName, TVKeyGrabModes.Exclusive);
+                }            
+            }
+            else
+            {
+                // The press is not sent and no grab changes when the id has no mapping.
+                _logger.Warn($"not found keycode for menuItem={menuItemId}");
+            }
+        }
+        
+        /// <summary>
+        /// Ids must be unique across the three menu maps because they share one dictionary. Key
+        /// codes may repeat.
+        /// </summary>
+        private void InitializeNumericPadKeyCodeMap()
+        {
+            _menuItemIdToKeyCodeMap.Add(MenuItemId.TeleText, KeyTTXMIX);
+            _menuItemIdToKeyCodeMap.Add(MenuItemId.Zero, Key0);
+            _menuItemIdToKeyCodeMap.Add(MenuItemId.One, Key1);
+            _menuItemIdToKeyCodeMap.Add(MenuItemId.Two, Key2);
+            _menuItemIdToKeyCodeMap.Add(MenuItemId.Three, Key3);
+            _menuItemIdToKeyCodeMap.Add(MenuItemId.Four, Key4);
+            _menuItemIdToKeyCodeMap.Add(MenuItemId.Five, Key5);
+            _menuItemIdToKeyCodeMap.Add(MenuItemId.Six, Key6);
+            _menuItemIdToKeyCodeMap.Add(MenuItemId.Seven, Key7);
+            _menuItemIdToKeyCodeMap.Add(MenuItemId.Eigth, Key8);
+            _menuItemIdToKeyCodeMap.Add(MenuItemId.Nine, Key9);
+            _menuItemIdToKeyCodeMap.Add(MenuItemId.DeleteOneChar, KeyBackSpace);
+            _menuItemIdToKeyCodeMap.Add(MenuItemId.Left, KeyLeft);
+            _menuItemIdToKeyCodeMap.Add(MenuItemId.Right, KeyRight);
+            // Arrow is sent as the minus key.
+            _menuItemIdToKeyCodeMap.Add(MenuItemId.Arrow, KeyMinus);
+            _menuItemIdToKeyCodeMap.Add(MenuItemId.Enter, KeyOK);
+        }
+
+        private void InitializeOptionPadKeyCodeMap()
+        {
+            _menuItemIdToKeyCodeMap.Add(MenuItemId.RewindRed, KeyRed);
+            _menuItemIdToKeyCodeMap.Add(MenuItemId.RewindGreen, KeyGreen);
+            _menuItemIdToKeyCodeMap.Add(MenuItemId.RewindYellow, KeyYellow);
+            _menuItemIdToKeyCodeMap.Add(MenuItemId.RewindBlue, KeyBlue);
+            // The Rewind, Exit and Mark colour items send the same four colour key codes, so a
+            // receiver cannot tell the pads apart.
+            _menuItemIdToKeyCodeMap.Add(MenuItemId.ExitRed, KeyRed);
+            _menuItemIdToKeyCodeMap.Add(MenuItemId.ExitGreen, KeyGreen);
+            _menuItemIdToKeyCodeMap.Add(MenuItemId.ExitYellow, KeyYellow);
+            _menuItemIdToKeyCodeMap.Add(MenuItemId.ExitBlue, KeyBlue);
+            _menuItemIdToKeyCodeMap.Add(MenuItemId.Info, KeyInfo);
+            _menuItemIdToKeyCodeMap.Add(MenuItemId.Ambient, KeyApps);
+            _menuItemIdToKeyCodeMap.Add(MenuItemId.RecordOn, KeyRecord);
+            _menuItemIdToKeyCodeMap.Add(MenuItemId.Play, KeyPlayBack);
+            _menuItemIdToKeyCodeMap.Add(MenuItemId.Stop, KeyStop);
+        }
+
+        private void InitializeColorPadKeyCodeMap()
+        {
+            _menuItemIdToKeyCodeMap.Add(MenuItemId.MarkRed, KeyRed);
+            _menuItemIdToKeyCodeMap.Add(MenuItemId.MarkGreen, KeyGreen);
+            _menuItemIdToKeyCodeMap.Add(MenuItemId.MarkYellow, KeyYellow);
+            _menuItemIdToKeyCodeMap.Add(MenuItemId.MarkBlue, KeyBlue);
+        }
+
+        private void InitializeKeyIdToCodeMap()
+        {
+            _keyIdToKeyCodeMap.Add(ControlUIKeyId.Play, KeyAudioPlay);
+            _keyIdToKeyCodeMap.Add(ControlUIKeyId.Pause, KeyAudioPause);
+            _keyIdToKeyCodeMap.Add(ControlUIKeyId.Stop, KeyStop);
+            _keyIdToKeyCodeMap.Add(ControlUIKeyId.Next, KeyAudioNext);
+            _keyIdToKeyCodeMap.Add(ControlUIKeyId.Rewind, KeyRewind);
+            _keyIdToKeyCodeMap.Add(ControlUIKeyId.Previous, KeyPreviousChapter);
+            _keyIdToKeyCodeMap.Add(ControlUIKeyId.NextChapter, KeyNextChapter);
+            _keyIdToKeyCodeMap.Add(ControlUIKeyId.Exit, KeyExit);
+            // VirtualOption uses the local constant 0x243 instead of a KeyCode member.
+            _keyIdToKeyCodeMap.Add(ControlUIKeyId.VirtualOption, KeyVirtualOption);
+            _keyIdToKeyCodeMap.Add(ControlUIKeyId.More, KeyMore);
+            _keyIdToKeyCodeMap.Add(ControlUIKeyId.Ok, KeyOK);   
+        }
+    }
+}
