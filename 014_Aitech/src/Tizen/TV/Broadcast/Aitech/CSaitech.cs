@@ -262,8 +262,8 @@ namespace Tizen.TV.Broadcast.Aitech
             // managed string and releases it through the native bridge.
             IntPtr val_retptr = Interop_LIB.Aitech.GetVconfStr(vconfPath);
             string str = PtrToStringUtf8(val_retptr);
-            // The result is delivered only as the return value. The RetVal argument is not
-            // written.
+            // The result is delivered as the return value and through RetVal.
+            RetVal = str;
             return str;
         }
 

@@ -4,5 +4,5 @@ namespace Tizen.TV.Service.IoT.Sensor
     /// This delegate defines callback for Ambient Info.
     /// </summary>
     /// <param name="userData">The user data passed from the callback registration function</param>
-    public delegate void AmbientInfoCallback(System.IntPtr userData);
+    public delegate void AmbientInfoCallback(global::System.IntPtr userData);
 }

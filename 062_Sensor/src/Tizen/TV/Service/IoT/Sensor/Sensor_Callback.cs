@@ -4,5 +4,5 @@ namespace Tizen.TV.Service.IoT.Sensor
     /// This delegate defines callback for Sensor activation.
     /// </summary>
     /// <param name="userData">The user data passed from the callback registration function</param>
-    public delegate void Callback(System.IntPtr userData);
+    public delegate void Callback(global::System.IntPtr userData);
 }
