@@ -114,7 +114,7 @@ namespace Tizen.TV.Service.Settings
 
         internal SettingsPrivilegeCheckUtil()
         {
-            if (Cynara.CynaraInitialize(false) != (int)CynaraError.Success)
+            if (Cynara.CynaraInitialize(false) != (int)CynaraResult.CYNARA_API_SUCCESS)
             {
                 Tizen.Log.Info(logTag, "Cynara Initialiaze Fail");
                 throw new Exception("Cynara Initialization Fail");
@@ -145,7 +145,7 @@ namespace Tizen.TV.Service.Settings
         {
             // Only an explicit Allowed result counts; any error code from the check is treated as
             // a denial.
-            if (Cynara.CynaraCheck(smackLabel, clientSession, uid, privilege) == (int)CynaraError.Allowed)
+            if (Cynara.CynaraCheck(smackLabel, clientSession, uid, privilege) == (int)CynaraResult.CYNARA_API_ACCESS_ALLOWED)
             {
                 Tizen.Log.Info(logTag, "Cynara Check Success");
                 return true;

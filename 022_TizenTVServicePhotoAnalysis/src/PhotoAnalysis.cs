@@ -42,7 +42,7 @@ namespace Tizen.TV.Service.PhotoAnalysis
                 // client session.
                 int response = Cynara.CynaraCheck(smackLabel, clientSession, uid, privilege);
                 // Any answer other than allowed, including errors, is treated as a denial.
-                if (response != (int)CynaraResponse.CYNARA_API_ACCESS_ALLOWED)
+                if (response != (int)CynaraResult.CYNARA_API_ACCESS_ALLOWED)
                 {
                     // The exception message carries the privilege string so callers can see which
                     // privilege was missing.

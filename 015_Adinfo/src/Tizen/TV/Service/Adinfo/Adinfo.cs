@@ -103,16 +103,16 @@ namespace Tizen.TV.Service.Adinfo
                 bool result = false;
                 try
                 {
-                    if (Cynara.CynaraInitialize(false) != (int)Cynara.ReturnType.Success)
+                    if (Cynara.CynaraInitialize(false) != (int)CynaraResult.CYNARA_API_SUCCESS)
                     {
                         throw new IOException("Cynara initialization failed");
                     }
                     smackLabel = File.ReadAllText("/proc/self/attr/current");
                     uid = Cynara.GetUid();
 
-                    // Only AskOnceAllow counts as granted; every other check result, allow values
-                    // included, gives false.
-                    if (Cynara.CynaraCheck(smackLabel, clientSession, uid, privilegeName) != (int)Cynara.PrivilegeType.AskOnceAllow)
+                    // Only the allowed result counts as granted; every other check result gives
+                    // false.
+                    if (Cynara.CynaraCheck(smackLabel, clientSession, uid, privilegeName) != (int)CynaraResult.CYNARA_API_ACCESS_ALLOWED)
                     {
                         result = false;
                     }

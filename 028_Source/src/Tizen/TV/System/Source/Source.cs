@@ -17,11 +17,11 @@ namespace Tizen.TV.System.Source
         /// </summary>
         static SourceAPI()
         {
-            CynaraError ret;
+            int ret;
             string privilege = "http://tizen.org/privilege/internal/default/platform";
             // Cynara must be initialized before the check and is always released in the finally
             // block, even when access is denied.
-            if (Cynara.CynaraInitialize(false) != CynaraError.None)
+            if (Cynara.CynaraInitialize(false) != (int)CynaraResult.CYNARA_API_SUCCESS)
             {
                 throw new Exception("Cynara Initialization Fail");
             }
@@ -34,7 +34,7 @@ namespace Tizen.TV.System.Source
                 // Only an Allow result grants access; any other result, including an error code,
                 // denies it.
                 ret = Cynara.CynaraCheck(SmackLabels, "", uID, privilege);
-                if (ret != CynaraError.Allow)
+                if (ret != (int)CynaraResult.CYNARA_API_ACCESS_ALLOWED)
                 {
                     throw new MethodAccessException(privilege);
                 }
