@@ -5,33 +5,37 @@ namespace Tizen.TV.Connectivity.Datamgr
 {
     /* Define the data structure */
 
-    [StructLayout(LayoutKind.Explicit, Size = 16)]
+    [StructLayout(LayoutKind.Sequential)]
     internal struct DataNode
     {
         /// <summary>
-        /// These explicit offsets follow a 32-bit native layout with a 4-byte pointer, and the
-        /// value union starts at offset 8.
+        /// The native layout: the key name pointer, the type, then the value union at the next
+        /// 8-byte boundary (offset 8 with 4-byte pointers, 16 with 8-byte pointers).
         /// </summary>
-        [FieldOffset(0)]
         public IntPtr keyname;
 
-        [FieldOffset(4)]
         public DataType type;
 
-        [FieldOffset(8)]
+        public DataValue value;
+    }
+
+    [StructLayout(LayoutKind.Explicit)]
+    internal struct DataValue
+    {
+        [FieldOffset(0)]
         public int intValue;
 
-        [FieldOffset(8)]
+        [FieldOffset(0)]
         public int boolValue;
 
         /// <summary>
         /// The value fields overlap. Only the one that matches type is meaningful, and the
         /// KeynodeGet helpers enforce this.
         /// </summary>
-        [FieldOffset(8)]
+        [FieldOffset(0)]
         public double dblValue;
 
-        [FieldOffset(8)]
+        [FieldOffset(0)]
         public IntPtr strValue;
     }
 
@@ -73,7 +77,7 @@ namespace Tizen.TV.Connectivity.Datamgr
                 throw new System.Exception("Data type is not Int");
             }
 
-            int res = keynode.intValue;
+            int res = keynode.value.intValue;
 
             return res;
         }
@@ -84,7 +88,7 @@ namespace Tizen.TV.Connectivity.Datamgr
             {
                 throw new System.Exception("Data type is not String");
             }
-            string name = Marshal.PtrToStringAnsi(keynode.strValue);
+            string name = Marshal.PtrToStringAnsi(keynode.value.strValue);
 
             return name;
         }
@@ -95,7 +99,7 @@ namespace Tizen.TV.Connectivity.Datamgr
             {
                 throw new System.Exception("Data type is not Double");
             }
-            double dbl = keynode.dblValue;
+            double dbl = keynode.value.dblValue;
             return dbl;
         }
 
@@ -109,7 +113,7 @@ namespace Tizen.TV.Connectivity.Datamgr
                 throw new System.Exception("Data type is not Bool");
             }
 
-            int bl = keynode.boolValue;
+            int bl = keynode.value.boolValue;
             return bl;
         }
     }

@@ -9,7 +9,7 @@ namespace Tizen.TV.Connectivity.Datamgr
         {
             // Any Cynara setup failure throws instead of returning false. The constructor lets
             // that exception through.
-            if (Cynara.CynaraInitialize(false) != (int)Cynara.CynaraError.CYNARA_API_SUCCESS) {
+            if (Cynara.CynaraInitialize(false) != (int)CynaraResult.CYNARA_API_SUCCESS) {
                 throw new System.Exception ("Cynara Initialization Fail");
             }
 
@@ -23,7 +23,7 @@ namespace Tizen.TV.Connectivity.Datamgr
             // Cynara is released before the result is tested, so the denied path does not leak it.
             Cynara.CynaraFinish ();
 
-            if (result != (int)Cynara.CynaraError.CYNARA_API_ACCESS_ALLOWED)
+            if (result != (int)CynaraResult.CYNARA_API_ACCESS_ALLOWED)
             {
                 Log.Error("DatamgrApi", "CynaraCheck denied (return value:" + result + " /smakeLabel:" + smackLabel + " /privilege name:" + privilegeName + ")");
                 return false;
