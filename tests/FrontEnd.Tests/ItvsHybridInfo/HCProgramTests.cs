@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Threading;
 using Tizen.TV.Broadcast.ItvsHybridInfo;
@@ -16,7 +17,9 @@ namespace FrontEnd.Tests.ItvsHybridInfo
         [DllImport("libc", EntryPoint = "setenv")]
         private static extern int SetNativeEnvironment(string name, string value, int overwrite);
 
-        static HCProgramTests()
+        // Set when the test assembly loads, before tests run in parallel and read the native environment.
+        [ModuleInitializer]
+        internal static void PointTheStandInAtTheGuide()
         {
             SetNativeEnvironment("ITVS_HYBRID_PROGRAMS", Guide, 1);
         }
