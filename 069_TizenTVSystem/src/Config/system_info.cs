@@ -1,4 +1,4 @@
-using Tizen.System;
+using Tizen;
 using System;
 using static Interop.SystemInfo;
 

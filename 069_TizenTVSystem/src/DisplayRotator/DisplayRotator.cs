@@ -73,7 +73,7 @@ namespace Tizen.TV.System.DisplayRotator
             try
             {
                 // A denied privilege throws here, and the finally block still closes the session.
-                if ((int)CynaraResult.CynaraCheckAllow != Cynara.CynaraCheck(smackLabel, clientSession, uid, privilegeName))
+                if ((int)CynaraResult.CYNARA_API_ACCESS_ALLOWED != Cynara.CynaraCheck(smackLabel, clientSession, uid, privilegeName))
                     throw new MethodAccessException(privilegeName);
             }
             catch (ObjectDisposedException exc)

@@ -100,7 +100,7 @@ namespace Tizen.TV.System.Information
 
             public bool IsAllowed(string privilegeName)
             {
-                return Cynara.CynaraCheck(smackLabel, clientSession, uid, privilegeName) == (int)CynaraResult.CynaraCheckAllow;
+                return Cynara.CynaraCheck(smackLabel, clientSession, uid, privilegeName) == (int)CynaraResult.CYNARA_API_ACCESS_ALLOWED;
             }
 
             private static PrivilegeUtil privUtil = new PrivilegeUtil();

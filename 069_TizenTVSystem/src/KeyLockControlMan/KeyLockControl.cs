@@ -65,7 +65,7 @@ namespace Tizen.TV.System.KeyLockControlMan
 
             public bool IsAllowed(string privilegeName)
             {
-                return Cynara.CynaraCheck(smackLabel, clientSession, uid, privilegeName) == (int)CynaraResult.CynaraCheckAllow;
+                return Cynara.CynaraCheck(smackLabel, clientSession, uid, privilegeName) == (int)CynaraResult.CYNARA_API_ACCESS_ALLOWED;
             }
 
             /// <summary>

@@ -1,5 +1,5 @@
 using System.Runtime.CompilerServices;
-using Tizen.Log;
+using Tizen;
 
 namespace Tizen.TV.System.KeyLockControlMan
 {

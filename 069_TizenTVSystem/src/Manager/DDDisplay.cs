@@ -48,7 +48,7 @@ namespace Tizen.TV.System.Manager
 
             internal PrivilegeUtil()
             {
-                if (Cynara.CynaraInitialize(false) != Cynara.CynaraResult.CYNARA_API_SUCCESS)
+                if (Cynara.CynaraInitialize(false) != (int)CynaraResult.CYNARA_API_SUCCESS)
                 {
                     throw new IOException("Cynara initialization failed");
                 }
@@ -66,9 +66,9 @@ namespace Tizen.TV.System.Manager
 
             public bool IsAllowed(string privilegeName)
             {
-                Cynara.CynaraResult result = Cynara.CynaraCheck(smackLabel, clientSession, uid, privilegeName);
+                int result = Cynara.CynaraCheck(smackLabel, clientSession, uid, privilegeName);
                 // Any non-allowed Cynara result, including errors, counts as denied.
-                if (result != Cynara.CynaraResult.CYNARA_API_ACCESS_ALLOWED)
+                if (result != (int)CynaraResult.CYNARA_API_ACCESS_ALLOWED)
                 {
                     return false;
                 }

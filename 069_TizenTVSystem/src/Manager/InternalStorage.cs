@@ -26,7 +26,7 @@ namespace Tizen.TV.System.Manager
             // First we have to initialize Cynara
             bool retVal = false;
 
-            if (Cynara.CynaraInitialize(false) != (int)CynaraErrorValue.CYNARA_API_SUCCESS)
+            if (Cynara.CynaraInitialize(false) != (int)CynaraResult.CYNARA_API_SUCCESS)
             {
                 return retVal;
             }
@@ -43,7 +43,7 @@ namespace Tizen.TV.System.Manager
             {
                 // Only the allowed code grants access; every other result, including errors, is
                 // treated as denied.
-                if (Cynara.CynaraCheck(smackLabel, clientSession, userId, privilegeName) == (int)CynaraErrorValue.CYNARA_API_ACCESS_ALLOWED)
+                if (Cynara.CynaraCheck(smackLabel, clientSession, userId, privilegeName) == (int)CynaraResult.CYNARA_API_ACCESS_ALLOWED)
                 {
                     retVal = true;
                 }

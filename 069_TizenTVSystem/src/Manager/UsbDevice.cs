@@ -33,7 +33,7 @@ namespace Tizen.TV.System.Manager
             // First we have to initialize Cynara
             bool retVal = false;
 
-            if (Cynara.CynaraInitialize(false) != (int)CynaraErrorValue.CYNARA_API_SUCCESS)
+            if (Cynara.CynaraInitialize(false) != (int)CynaraResult.CYNARA_API_SUCCESS)
             {
                 return retVal;
             }
@@ -48,7 +48,7 @@ namespace Tizen.TV.System.Manager
 
             try
             {
-                if (Cynara.CynaraCheck(smackLabel, clientSession, userId, privilegeName) == (int)CynaraErrorValue.CYNARA_API_ACCESS_ALLOWED)
+                if (Cynara.CynaraCheck(smackLabel, clientSession, userId, privilegeName) == (int)CynaraResult.CYNARA_API_ACCESS_ALLOWED)
                 {
                     retVal = true;
                 }

@@ -1,5 +1,5 @@
 using Tizen.TV.Security.Privilege;
-using Tizen.Log;
+using Tizen;
 
 using System;
 using System.IO;
@@ -639,7 +639,7 @@ namespace Tizen.TV.System.RscMgr
 
             internal PrivilegeUtil()
             {
-                if (Cynara.CynaraInitialize(false) != Cynara.CynaraResult.CYNARA_API_SUCCESS)
+                if (Cynara.CynaraInitialize(false) != (int)CynaraResult.CYNARA_API_SUCCESS)
                 {
                     throw new IOException("Cynara initialization failed");
                 }
@@ -662,10 +662,10 @@ namespace Tizen.TV.System.RscMgr
 
             public bool IsAllowed(string privilegeName)
             {
-                Cynara.CynaraResult result = Cynara.CynaraCheck(smackLabel, clientSession, uid, privilegeName);
+                int result = Cynara.CynaraCheck(smackLabel, clientSession, uid, privilegeName);
                 // Any result other than ACCESS_ALLOWED, including errors and pending states, is
                 // treated as a denial.
-                if (result != Cynara.CynaraResult.CYNARA_API_ACCESS_ALLOWED)
+                if (result != (int)CynaraResult.CYNARA_API_ACCESS_ALLOWED)
                 {
                     return false;
                 }
