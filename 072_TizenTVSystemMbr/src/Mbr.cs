@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using Tizen.TV.Security.Privilege;
-using Log = Tizen.TV.Log;
+using Log = Tizen.Log;
 
 
 namespace Tizen.TV.System.Mbr

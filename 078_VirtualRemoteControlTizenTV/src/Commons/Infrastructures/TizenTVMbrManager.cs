@@ -81,14 +81,14 @@ namespace VirtualRemoteControl.TizenTV.Commons.Infrastructures
 
             // HTSOut is rejected here even though TryGetMbrDeviceType maps it, so that mapping is
             // never reached from this path.
-            if(activityInfoUnit.activityMode == MbrActivityMode.ActivityModeNone)
+            if(activityInfoUnit.activityMode == MbrActivityMode.EMPTY)
             {
-                _logger.Error("activityMode == MbrActivityMode.ActivityModeNone");
+                _logger.Error("activityMode == MbrActivityMode.EMPTY");
                 return;
             }
-            else if (activityInfoUnit.activityMode == MbrActivityMode.ActivityModeHTSOut)
+            else if (activityInfoUnit.activityMode == MbrActivityMode.HTSOut)
             {
-                _logger.Error("activityMode == MbrActivityMode.ActivityModeHTSOut");
+                _logger.Error("activityMode == MbrActivityMode.HTSOut");
                 return;
             }
 
@@ -269,8 +269,8 @@ namespace VirtualRemoteControl.TizenTV.Commons.Infrastructures
             switch (activityInfoUnit.activityMode)
             {
                 case MbrActivityMode.ActivityModeTV:
-                case MbrActivityMode.ActivityModeSTB:
-                case MbrActivityMode.ActivityModeHTSOut:
+                case MbrActivityMode.STB:
+                case MbrActivityMode.HTSOut:
                 case MbrActivityMode.ActivityModeOneSTB:
                 case MbrActivityMode.ActivityModeCustomRf_DP:
                 case MbrActivityMode.ActivityModeOneSTBG:
@@ -280,9 +280,9 @@ namespace VirtualRemoteControl.TizenTV.Commons.Infrastructures
                 case MbrActivityMode.ActivityModeStbOut:              
                 case MbrActivityMode.ActivityModeCustomIr_PD:            
                 case MbrActivityMode.ActivityModeCustomRf_PD:         
-                    deviceType = (activityInfoUnit.firstDeviceType == MbrDeviceType.TvMbrDeviceType) ? activityInfoUnit.secondDeviceType : activityInfoUnit.firstDeviceType;
+                    deviceType = (activityInfoUnit.firstDeviceType == MbrDeviceType.TV) ? activityInfoUnit.secondDeviceType : activityInfoUnit.firstDeviceType;
                     break;                
-                case MbrActivityMode.ActivityModeNone:                
+                case MbrActivityMode.EMPTY:                
                 default:
                     deviceType = MbrDeviceType.InvalidDeviceType;
                     return false;
