@@ -1454,7 +1454,7 @@ namespace Tizen.TV.Network.Speaker
                     }
 
                     StreamReader reader = new StreamReader(new MemoryStream(buffer));
-                    realList[i].m_strName = reader.ReadToEnd();
+                    realList[i].m_strName = reader.ReadToEnd().Replace("\0", "");
 
                     buffer = new byte[MaxSpeakerModelNameSize];
                     fixed (byte* dst = tempList[i].m_strModelName)
@@ -1466,7 +1466,7 @@ namespace Tizen.TV.Network.Speaker
                     }
 
                     reader = new StreamReader(new MemoryStream(buffer));
-                    realList[i].m_strModelName = reader.ReadToEnd();
+                    realList[i].m_strModelName = reader.ReadToEnd().Replace("\0", "");
 
                     buffer = new byte[MaxSpeakerIconPathSize];
                     fixed (byte* dst = tempList[i].m_strIconPath)
@@ -1478,7 +1478,7 @@ namespace Tizen.TV.Network.Speaker
                     }
 
                     reader = new StreamReader(new MemoryStream(buffer));
-                    realList[i].m_strIconPath = reader.ReadToEnd();
+                    realList[i].m_strIconPath = reader.ReadToEnd().Replace("\0", "");
                 }
             }
 
