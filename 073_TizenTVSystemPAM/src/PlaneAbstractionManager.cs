@@ -73,7 +73,7 @@ namespace Tizen.TV.System.PAM
             const string priv = "http://tizen.org/privilege/internal/default/platform";
             // The privilege is checked before any engine is created, so a rejected caller never
             // gets a display plane.
-            if (Cynara.CynaraInitialize(false) != (int)Cynara.Return.Success)
+            if (Cynara.CynaraInitialize(false) != (int)CynaraResult.CYNARA_API_SUCCESS)
             {
                 throw new Exception("Cynara Initialization Fail");
             }
@@ -83,7 +83,7 @@ namespace Tizen.TV.System.PAM
             smackLabel = File.ReadAllText("/proc/self/attr/current");
             uid = Cynara.GetUid();
 
-            if (Cynara.CynaraCheck(smackLabel, clientSession, uid, priv) != (int)Cynara.Return.Allow)
+            if (Cynara.CynaraCheck(smackLabel, clientSession, uid, priv) != (int)CynaraResult.CYNARA_API_ACCESS_ALLOWED)
             {
                 // Cynara is finished here because the constructor throws before any engine is set
                 // up.
@@ -118,7 +118,7 @@ namespace Tizen.TV.System.PAM
 
             // privilege check - start
             const string priv = "http://tizen.org/privilege/internal/default/platform";
-            if (Cynara.CynaraInitialize(false) != (int)Cynara.Return.Success)
+            if (Cynara.CynaraInitialize(false) != (int)CynaraResult.CYNARA_API_SUCCESS)
             {
                 throw new Exception("Cynara Initialization Fail");
             }
@@ -127,7 +127,7 @@ namespace Tizen.TV.System.PAM
             smackLabel = File.ReadAllText("/proc/self/attr/current");
             uid = Cynara.GetUid();
 
-            if (Cynara.CynaraCheck(smackLabel, clientSession, uid, priv) != (int)Cynara.Return.Allow)
+            if (Cynara.CynaraCheck(smackLabel, clientSession, uid, priv) != (int)CynaraResult.CYNARA_API_ACCESS_ALLOWED)
             {
                 Cynara.CynaraFinish();
                 throw new MethodAccessException(priv);
