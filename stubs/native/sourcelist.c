@@ -1,0 +1,183 @@
+/* Stand-in for the TV's native source list (libsourcelist.so): the input sources and their names and device types.
+ * The list is the JSON array in the file that SOURCELIST_FILE names, else sourcelist.json beside this library.
+ * Names and device types that are set are kept per source and read back; a change raises the registered callbacks. */
+#define _GNU_SOURCE
+#include <dlfcn.h>
+#include <libgen.h>
+#include "stub.h"
+
+/* No file gives the native kinds of change; the callers only name Pendding (0). A change made here is reported as 1. */
+#define SOURCE_LIST_CHANGED 1
+#define MAX_ENTRIES 64
+
+typedef void (*sourcelist_changed_cb)(int event_type, void *user_data);
+
+static struct { sourcelist_changed_cb cb; void *user_data; } callbacks[MAX_ENTRIES];
+static struct { int used, source_type, index, device_type; char *edit_name, *detected_name; unsigned detected_type; } entries[MAX_ENTRIES];
+static int current_source = -1;
+static char current_key[256];
+
+static void data_path(char *path, size_t size)
+{
+    const char *env = getenv("SOURCELIST_FILE");
+    Dl_info info;
+    if (env && *env) {
+        snprintf(path, size, "%s", env);
+    } else if (dladdr((void *)data_path, &info) && info.dli_fname) {
+        char lib[4096];
+        snprintf(lib, sizeof lib, "%s", info.dli_fname);
+        snprintf(path, size, "%s/sourcelist.json", dirname(lib));
+    } else {
+        snprintf(path, size, "sourcelist.json");
+    }
+}
+
+static char *read_file(const char *path)
+{
+    FILE *file = fopen(path, "rb");
+    char *text;
+    long size;
+    if (!file)
+        return NULL;
+    fseek(file, 0, SEEK_END);
+    size = ftell(file);
+    fseek(file, 0, SEEK_SET);
+    text = malloc(size + 1);
+    size = (long)fread(text, 1, size, file);
+    text[size] = 0;
+    fclose(file);
+    return text;
+}
+
+/* The slot of a source at an MBR index, made when make is set. */
+static int entry(int source_type, int index, int make)
+{
+    int i, free_slot = -1;
+    for (i = 0; i < MAX_ENTRIES; i++) {
+        if (entries[i].used && entries[i].source_type == source_type && entries[i].index == index)
+            return i;
+        if (!entries[i].used && free_slot < 0)
+            free_slot = i;
+    }
+    if (!make || free_slot < 0)
+        return -1;
+    entries[free_slot].used = 1;
+    entries[free_slot].source_type = source_type;
+    entries[free_slot].index = index;
+    return free_slot;
+}
+
+static void notify_changed(void)
+{
+    int i;
+    for (i = 0; i < MAX_ENTRIES; i++)
+        if (callbacks[i].cb)
+            callbacks[i].cb(SOURCE_LIST_CHANGED, callbacks[i].user_data);
+}
+
+/* Strings returned to the caller are freed by it, so each is a fresh copy. */
+static char *copy(const char *text)
+{
+    return strdup(text ? text : "");
+}
+
+char *get_source_list(void)
+{
+    char path[4096];
+    data_path(path, sizeof path);
+    return read_file(path);
+}
+
+char *get_usb_data(const char *unique_key)
+{
+    return NULL;
+}
+
+int connect_source(int source_type)
+{
+    current_source = source_type;
+    current_key[0] = 0;
+    STUB_LOG("sourcelist", "connect_source %d", source_type);
+    return 1;
+}
+
+int connect_source_with_uniquekey(int source_type, const char *unique_key)
+{
+    current_source = source_type;
+    snprintf(current_key, sizeof current_key, "%s", unique_key ? unique_key : "");
+    STUB_LOG("sourcelist", "connect_source_with_uniquekey %d %s", source_type, current_key);
+    return 1;
+}
+
+int set_edit_name(int source_type, const char *edit_name, int index)
+{
+    int i = entry(source_type, index, 1);
+    if (i < 0)
+        return 0;
+    free(entries[i].edit_name);
+    entries[i].edit_name = copy(edit_name);
+    notify_changed();
+    return 1;
+}
+
+char *get_edit_name(int source_type, int index)
+{
+    int i = entry(source_type, index, 0);
+    return copy(i < 0 ? "" : entries[i].edit_name);
+}
+
+int set_device_type(int source_type, int device_type, int index)
+{
+    int i = entry(source_type, index, 1);
+    if (i < 0)
+        return 0;
+    entries[i].device_type = device_type;
+    notify_changed();
+    return 1;
+}
+
+int get_device_type(int source_type, int index)
+{
+    int i = entry(source_type, index, 0);
+    return i < 0 ? 0 : entries[i].device_type;
+}
+
+char *get_source_osd_text(int source_type)
+{
+    return copy("");
+}
+
+int set_source_detetedname_and_devicetype(int source_type, const char *detected_name, unsigned detected_type, int index)
+{
+    int i = entry(source_type, index, 1);
+    if (i < 0)
+        return 0;
+    free(entries[i].detected_name);
+    entries[i].detected_name = copy(detected_name);
+    entries[i].detected_type = detected_type;
+    notify_changed();
+    return 1;
+}
+
+void register_sourcelist_changed_callback(sourcelist_changed_cb cb, void *user_data)
+{
+    int i;
+    for (i = 0; i < MAX_ENTRIES; i++) {
+        if (!callbacks[i].cb) {
+            callbacks[i].cb = cb;
+            callbacks[i].user_data = user_data;
+            return;
+        }
+    }
+}
+
+void unregister_sourcelist_changed_callback(void *user_data)
+{
+    int i;
+    for (i = 0; i < MAX_ENTRIES; i++) {
+        if (callbacks[i].cb && callbacks[i].user_data == user_data) {
+            callbacks[i].cb = NULL;
+            return;
+        }
+    }
+}
