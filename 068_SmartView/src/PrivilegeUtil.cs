@@ -16,7 +16,7 @@ namespace SmartView
             // throw. privTest is a static field, so that exception surfaces when the class is
             // first used.
             int ret = Cynara.CynaraInitialize(false);
-            if (ret != (int)Cynara.CynaraStatus.CYNARA_API_SUCCESS)
+            if (ret != (int)CynaraResult.CYNARA_API_SUCCESS)
             {
                 Tizen.Log.Info(LogTag, "Cynara Initialization Fail");
                 throw new Exception("Cynara Initialization Fail");
@@ -42,7 +42,7 @@ namespace SmartView
             {
                 int cynaraReturn = Cynara.CynaraCheck(smackLabel, clientSession, uid, SEC_TVSERVICE_FINDER_PRIVILEGE);
 
-                if ((int)Cynara.CynaraCheckStatus.CYNARA_API_ACCESS_ALLOWED == cynaraReturn)
+                if ((int)CynaraResult.CYNARA_API_ACCESS_ALLOWED == cynaraReturn)
                 {
                     return;
                 }
