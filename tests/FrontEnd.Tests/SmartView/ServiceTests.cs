@@ -53,6 +53,44 @@ namespace FrontEnd.Tests.SmartView
         }
 
         [Fact]
+        public void ChannelEmitsAndHearsEvents()
+        {
+            string prefix = $"http://localhost:{FreePort()}/api/v2/";
+            using var listener = new HttpListener();
+            listener.Prefixes.Add(prefix);
+            listener.Start();
+            string emitted = null;
+            Task.Run(async () =>
+            {
+                var info = await listener.GetContextAsync();
+                byte[] body = Encoding.UTF8.GetBytes("{\"id\":\"uuid:tv-2\",\"name\":\"TV\",\"uri\":\"" + prefix + "\"}");
+                await info.Response.OutputStream.WriteAsync(body);
+                info.Response.Close();
+                var context = await listener.GetContextAsync();
+                var socket = (await context.AcceptWebSocketAsync(null)).WebSocket;
+                var buffer = new byte[4096];
+                var received = await socket.ReceiveAsync(new ArraySegment<byte>(buffer), CancellationToken.None);
+                emitted = Encoding.UTF8.GetString(buffer, 0, received.Count);
+                byte[] reply = Encoding.UTF8.GetBytes("{\"event\":\"greet\",\"data\":\"hello\"}");
+                await socket.SendAsync(new ArraySegment<byte>(reply), System.Net.WebSockets.WebSocketMessageType.Text, true, CancellationToken.None);
+            });
+            var (service, _) = Get(new Uri(prefix));
+            var heard = new ManualResetEventSlim();
+            Message message = null;
+
+            Channel channel = service.CreateChannel("com.example.remote");
+            channel.AddOnMessageListener("greet", m => { message = m; heard.Set(); });
+            channel.Connect();
+            SpinWait.SpinUntil(channel.IsConnected, 5000);
+            channel.Publish("greet", "hi", Message.TARGET_ALL);
+
+            Assert.True(heard.Wait(5000));
+            Assert.Equal("hello", message.Data);
+            Assert.Contains("\"method\":\"ms.channel.emit\"", emitted);
+            Assert.Contains("\"to\":\"all\"", emitted);
+        }
+
+        [Fact]
         public void UnreachableServiceGivesAnErrorNamedAfterItsHost()
         {
             var (service, error) = Get(new Uri($"http://localhost:{FreePort()}/api/v2/"));
