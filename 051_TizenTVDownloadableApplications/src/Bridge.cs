@@ -116,7 +116,7 @@ namespace Tizen.TV.DownloadableApplications
         /// <summary>
         /// Raw copy of a native notification, passed unchanged to Terminated handlers.
         /// </summary>
-        internal class NotifyCallBackEventArgs : System.EventArgs
+        internal class NotifyCallBackEventArgs : global::System.EventArgs
         {
             public String storeId;
             public global::Interop.CallBackType type;
