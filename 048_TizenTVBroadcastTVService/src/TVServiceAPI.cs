@@ -1,6 +1,6 @@
 using System.IO;
 using System.Diagnostics;
-using Tizen.TV.Broadcast.TVService.Tizen.TV.Broadcast.TVService.Core;
+using Tizen.TV.Broadcast.TVService.Core;
 using Tizen.TV.Broadcast.TVService.API.Bridges;
 using Tizen.TV.Broadcast.TVService.API.Interface;
 using Tizen.TV.Broadcast.TVService.Types;
@@ -72,7 +72,7 @@ namespace Tizen.TV.Broadcast.TVService
         /// <param name="profileId"> Profile Identifier </param>
         /// <param name="subId"> SubId </param>
         /// <returns> IServiceNavigation Instance </returns>
-        public IServiceNavigation CreateServiceNavigation(Profile profileId, ushort subId)
+        public IServiceNavigation CreateServiceNavigation(Profile profileId, ushort subId = 0)
         {
              Logger.Debug($"Create ServiceNavigation profileId={profileId}, subid={subId}");
              return new ServiceNavigation(pTVSConnection, profileId, subId);
@@ -96,7 +96,7 @@ namespace Tizen.TV.Broadcast.TVService
         /// <param name="profileId"> Profile Identifier </param>
         /// <param name="subId"> SubId </param>
         /// <returns>Returns ISourceControl Instance </returns>
-        public ISourceControl CreateSourceControl(Profile profileId, ushort subId)
+        public ISourceControl CreateSourceControl(Profile profileId, ushort subId = 0)
         {
             Logger.Debug($"Create SourceControl profileId={profileId}, subid={subId}");
             return new SourceControl(pTVSConnection, profileId, subId);
@@ -160,7 +160,7 @@ namespace Tizen.TV.Broadcast.TVService
         /// <param name="profileId"> Profile Identifier </param>
         /// <param name="screenId"> Screen Identifier </param>
         /// <returns>Returns IVideoControl Instance </returns>
-        public IVideoControl CreateVideoControl(Profile profileId, ushort screenId)
+        public IVideoControl CreateVideoControl(Profile profileId, ushort screenId = 0)
         {
             Logger.Debug($"Create VideoControl profileId={profileId}, screenId={screenId}");
             return new VideoControl(pTVSConnection, profileId, screenId);
@@ -186,7 +186,7 @@ namespace Tizen.TV.Broadcast.TVService
         /// <param name="profileId"> Profile Identifier </param>
         /// <param name="screenId"> Screen Identifier </param>
         /// <returns>Returns IAVControl Instance </returns>
-        public IAVControl CreateAVControl(Profile profileId, ushort screenId)
+        public IAVControl CreateAVControl(Profile profileId, ushort screenId = 0)
         {
             Logger.Debug($"Create AVControl profileId={profileId}, screenId={screenId}");
             return new AVControl(pTVSConnection, profileId, screenId);
@@ -278,7 +278,7 @@ namespace Tizen.TV.Broadcast.TVService
         /// <param name="profileId"> Profile Identifier </param>
         /// <param name="screenId"> Screen Identifier </param>
         /// <returns>Returns IRatingUtil Instance </returns>
-        public IRatingUtil CreateRatingUtil(Profile profileId, ushort screenId)
+        public IRatingUtil CreateRatingUtil(Profile profileId, ushort screenId = 0)
         {
             Logger.Debug($"Create RatingUtil profileId={profileId}, screenId={screenId}");
             return new RatingUtil(pTVSConnection, profileId, screenId);

@@ -133,7 +133,7 @@ namespace Tizen.TV.Broadcast.TVService.Core
         /// <returns>
         /// A boolean value indicating success or failure
         /// </returns>
-        public bool Run(TVServiceAPIConnection IPCConnection, string interfaceName, string methodName, short functionCode, bool asyncCall)
+        public bool Run(TVServiceAPIConnection IPCConnection, string interfaceName, string methodName, short functionCode, bool asyncCall = false)
         {
             Logger.Debug("Run " + methodName);
             bool bResult = false;

@@ -224,10 +224,10 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
 
                 // By this point the entry has already been removed, so a false result from this
                 // call returns 0 while the key is gone from the map.
-                if (tvsConnection.AddMatchRule (EIPCMessageType.IPC_MESSAGE_SIGNAL, (int)type,
+                if (tvsConnection.RemoveMatchRule (EIPCMessageType.IPC_MESSAGE_SIGNAL, (int)type,
                         new TVSHandle(profileid, screenid)) == false)
                 {
-                    Logger.Debug("AddMatchRule false");
+                    Logger.Debug("RemoveMatchRule false");
                     return 0;
                 }
             }

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Log = Tizen.TV.Security.Log;
+using Log = Tizen.Log;
 
 namespace Tizen.TV.Broadcast.TVService.API.Bridges
 {

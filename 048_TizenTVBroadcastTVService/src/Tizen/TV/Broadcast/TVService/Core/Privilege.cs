@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using Tizen.TV.Security.Privilege;
 
-namespace Tizen.TV.Broadcast.TVService.Tizen.TV.Broadcast.TVService.Core
+namespace Tizen.TV.Broadcast.TVService.Core
 {
     /// <summary>
     /// Class to implement the check privilege by Cynara module
