@@ -299,7 +299,7 @@ namespace Tizen.TV.DownloadableApplications
 
             // PtrToStringAuto yields null when app_id is IntPtr.Zero, so storeid can be null on
             // success and callers must allow for that.
-            storeid = System.Runtime.InteropServices.Marshal.PtrToStringAuto(app_id);
+            storeid = global::System.Runtime.InteropServices.Marshal.PtrToStringAuto(app_id);
             Log.Info(Tag, $"storeid = {storeid} is running");
 
             if (app_id != IntPtr.Zero)

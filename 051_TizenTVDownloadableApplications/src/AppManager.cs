@@ -322,7 +322,7 @@ namespace Tizen.TV.DownloadableApplications
                     // still passed on.
                     key = bridge.StoreInstallCallBack(InstallEventNotify, installControl.UserData, Bridge.TypeInstall.TypeInstallUninstall);
                 }
-                catch (System.ArgumentException)
+                catch (global::System.ArgumentException)
                 {
                     Log.Info(Tag, string.Format("callback was already registered with same callback"));
                 }
@@ -384,7 +384,7 @@ namespace Tizen.TV.DownloadableApplications
                     // WAS_EVENT_DOWNLOAD_CANCELED_SUCCESS or _FAILED reach this handler.
                     key = bridge.StoreInstallCallBack(InstallEventNotify, installControl.UserData, Bridge.TypeInstall.TypeInstallUninstall);
                 }
-                catch (System.ArgumentException)
+                catch (global::System.ArgumentException)
                 {
                     Log.Info(Tag, string.Format("callback was already registered with same callback"));
                 }
@@ -443,7 +443,7 @@ namespace Tizen.TV.DownloadableApplications
                 {
                     key = bridge.StoreInstallCallBack(InstallEventNotify, installControl.UserData, Bridge.TypeInstall.TypeInstallUninstall);
                 }
-                catch (System.ArgumentException)
+                catch (global::System.ArgumentException)
                 {
                     Log.Info(Tag, string.Format("callback was already registered with same callback"));
                 }
@@ -520,7 +520,7 @@ namespace Tizen.TV.DownloadableApplications
                 {
                     key = bridge.StoreInstallCallBack(InstallEventNotify, installControl.UserData, Bridge.TypeInstall.TypeInstallUninstall);
                 }
-                catch (System.ArgumentException)
+                catch (global::System.ArgumentException)
                 {
                     Log.Info(Tag, string.Format("callback was already registered with same callback"));
                 }
@@ -572,7 +572,7 @@ namespace Tizen.TV.DownloadableApplications
                     // which keeps their callbacks apart from single install and uninstall ones.
                     key = bridge.StoreInstallCallBack(InstallEventNotify, UserData, Bridge.TypeInstall.TypeMultiInstallUninstall);
                 }
-                catch (System.ArgumentException)
+                catch (global::System.ArgumentException)
                 {
                     Log.Info(Tag, string.Format("callback was already registered with same callback"));
                 }
@@ -624,7 +624,7 @@ namespace Tizen.TV.DownloadableApplications
                     // arrives through installhandler.
                     key = bridge.StoreInstallCallBack(InstallEventNotify, UserData, Bridge.TypeInstall.TypeMultiInstallUninstall);
                 }
-                catch (System.ArgumentException)
+                catch (global::System.ArgumentException)
                 {
                     Log.Info(Tag, string.Format("callback was already registered with same callback"));
                 }
@@ -685,7 +685,7 @@ namespace Tizen.TV.DownloadableApplications
                     // monitoring by app id alone and passes no key.
                     key = bridge.StoreInstallCallBack(InstallEventNotify, installControl.UserData, Bridge.TypeInstall.TypeMonitor);
                 }
-                catch (System.ArgumentException)
+                catch (global::System.ArgumentException)
                 {
                     Log.Info(Tag, string.Format("callback was already registered with same callback"));
                 }
@@ -808,7 +808,7 @@ namespace Tizen.TV.DownloadableApplications
                     // add struct to list.
                     installingApps.Add(appInfo);
                     // add pointer to next index of app list
-                    installList = new System.IntPtr(installList.ToInt64() + structSize);
+                    installList = new global::System.IntPtr(installList.ToInt64() + structSize);
                 }
                 else
                 {
@@ -972,7 +972,7 @@ namespace Tizen.TV.DownloadableApplications
 
                     memoryList.Add(new DeviceNeedMemory(memory));
                     // add pointer to next index of app list
-                    listPointer = new System.IntPtr(listPointer.ToInt64() + structSize);
+                    listPointer = new global::System.IntPtr(listPointer.ToInt64() + structSize);
                 }
                 else
                 {
@@ -1483,7 +1483,7 @@ namespace Tizen.TV.DownloadableApplications
                 {
                     key = bridge.StoreRequestStoreidCallBack(storeIdEventNotify, userData);
                 }
-                catch (System.ArgumentException)
+                catch (global::System.ArgumentException)
                 {
                     Log.Info(Tag, string.Format("callback was already registered with same callback"));
                 }
@@ -1676,7 +1676,7 @@ namespace Tizen.TV.DownloadableApplications
                 {
                     key = bridge.StoreAppInstallStatusCallBack(statusNotify, userData);
                 }
-                catch (System.ArgumentException)
+                catch (global::System.ArgumentException)
                 {
                     Log.Info(Tag, string.Format("callback was already registered with same callback"));
                 }
@@ -1792,7 +1792,7 @@ namespace Tizen.TV.DownloadableApplications
                 {
                     key = bridge.StoreRemoveAppUserDataCallBack(handler, userData);
                 }
-                catch (System.ArgumentException)
+                catch (global::System.ArgumentException)
                 {
                     Log.Info(Tag, string.Format("callback was already registered with same callback"));
                 }
@@ -1839,7 +1839,7 @@ namespace Tizen.TV.DownloadableApplications
                 {
                     key = bridge.StoreInstallCallBack(InstallEventNotify, userData, Bridge.TypeInstall.TypeInstallUninstall);
                 }
-                catch (System.ArgumentException)
+                catch (global::System.ArgumentException)
                 {
                     Log.Info(Tag, string.Format("callback was already registered with same callback"));
                 }
@@ -1965,7 +1965,7 @@ namespace Tizen.TV.DownloadableApplications
                 {
                     key = bridge.StoreBuiltinServiceResetCallBack(BuiltinResetEventNotify, userData);
                 }
-                catch (System.ArgumentException)
+                catch (global::System.ArgumentException)
                 {
                     Log.Info(Tag, string.Format("callback was already registered with same callback"));
                 }
@@ -2013,7 +2013,7 @@ namespace Tizen.TV.DownloadableApplications
                 {
                     key = bridge.StoreInstallCallBack(InstallEventNotify, userData, Bridge.TypeInstall.TypeInstallUninstall);
                 }
-                catch (System.ArgumentException)
+                catch (global::System.ArgumentException)
                 {
                     Log.Info(Tag, string.Format("callback was already registered with same callback"));
                 }

@@ -2,7 +2,7 @@ using Tizen.TV.System.Source;
 using Tizen.TV.System.Source.EPSystemAPIEnum;
 using Xunit;
 
-namespace FrontEnd.Tests.Source
+namespace FrontEnd.Tests.SystemSource
 {
     public class SourceTests
     {
