@@ -1,7 +1,5 @@
 using System;
-using System.IO;
 using System.Runtime.InteropServices;
-using Tizen.TV.Security.Privilege;
 
 namespace Tizen.TV.System.Manager
 {
@@ -11,26 +9,11 @@ namespace Tizen.TV.System.Manager
     /// <since_tizen> 9999 </since_tizen>
     public static class Deviced
     {
-        private static string PlatformPrivilege = "http://tizen.org/privilege/internal/default/platform";
-
-        /// <summary>
-        /// Like the other classes of this namespace: a denied platform privilege throws MethodAccessException.
-        /// </summary>
-        private static void ThrowIfPrivilegeMissing()
-        {
-            string smackLabel = File.ReadAllText("/proc/self/attr/current");
-            if (Cynara.CynaraCheck(smackLabel, "", Cynara.GetUid(), PlatformPrivilege) != (int)CynaraResult.CYNARA_API_ACCESS_ALLOWED)
-            {
-                throw new MethodAccessException(PlatformPrivilege);
-            }
-        }
-
         /// <summary>
         /// Gets the current power state.
         /// </summary>
         public static PowerState DevicePowerGetState()
         {
-            ThrowIfPrivilegeMissing();
             Interop.Deviced.deviced_power_get_state(out int state);
             return (PowerState)state;
         }
@@ -41,7 +24,6 @@ namespace Tizen.TV.System.Manager
         /// <returns>0 on success, otherwise an error value.</returns>
         public static int DevicePowerSetState(PowerState state, int flag)
         {
-            ThrowIfPrivilegeMissing();
             return Interop.Deviced.deviced_power_set_state((int)state, flag);
         }
 
@@ -50,7 +32,6 @@ namespace Tizen.TV.System.Manager
         /// </summary>
         public static PowerWakeupReason DevicePowerGetWakeupReason()
         {
-            ThrowIfPrivilegeMissing();
             Interop.Deviced.deviced_power_get_wakeup_reason(out int reason);
             return (PowerWakeupReason)reason;
         }
@@ -60,7 +41,6 @@ namespace Tizen.TV.System.Manager
         /// </summary>
         public static AmbientMode GetAmbientMode()
         {
-            ThrowIfPrivilegeMissing();
             Interop.Deviced.deviced_get_ambient_mode(out int mode);
             return (AmbientMode)mode;
         }
@@ -70,7 +50,6 @@ namespace Tizen.TV.System.Manager
         /// </summary>
         public static int GetAmbientType()
         {
-            ThrowIfPrivilegeMissing();
             Interop.Deviced.deviced_get_ambient_type(out int type);
             return type;
         }
@@ -85,7 +64,6 @@ namespace Tizen.TV.System.Manager
                 // The native callback is registered with the first handler and removed with the last.
                 if (stateChangedHandlers == null)
                 {
-                    ThrowIfPrivilegeMissing();
                     stateChangedListener = (prevState, curState, prevMode, curMode, userData) =>
                     {
                         stateChangedHandlers?.Invoke(null, new PowerStateChangedEventArgs
@@ -123,7 +101,6 @@ namespace Tizen.TV.System.Manager
             {
                 if (backGroundStandbyHandlers == null)
                 {
-                    ThrowIfPrivilegeMissing();
                     backGroundStandbyListener = (reason, offType, inActiveMode, userData) =>
                     {
                         backGroundStandbyHandlers?.Invoke(null, new PowerOffEventArgs
