@@ -11,7 +11,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Threading.Tasks;
-using static Tizen.TV.Broadcast.Pvr.Types;
+using Tizen.TV.Broadcast.Pvr.Types;
 
 namespace Tizen.Tv.App.CoBA.Components.Home
 {

@@ -93,7 +93,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home {
             FSLogger.Debug("-----------------------------------------");
 
             // Only a recording-start command is acted on; every other PVR event is only logged.
-            if(result.method == PsMethodThird.PS_METHOD_RECORDING && result.cmd == PsCMD.PS_CMD_RECORDING_START) {
+            if(result.method == PsMethodThird.PsmSchedule && result.cmd == PsCMD.PsCmdStart) {
                 FSLogger.Info("Scheduled recording is started. recordingExceptionCase [%d1]", recordingExceptionCase);
                 if(recordingExceptionCase > 0) {
                     if(LiveTVUtil.IsPIGAutoPlaySupport) {

@@ -27,7 +27,7 @@ namespace Tizen.TV.Broadcast.Pvr
              string sessionId = "";
 
              // The process's own security label, read from procfs, is used as the client identity.
-             clientSmackLabel = System.IO.File.ReadAllText("/proc/self/attr/current");
+             clientSmackLabel = global::System.IO.File.ReadAllText("/proc/self/attr/current");
              uid = Cynara.GetUid();
              Interop.Logger.Fatal("Cynara initialized");
              try
