@@ -335,7 +335,7 @@ namespace Tizen.TV.Service.ViewPlugin
             {
                 // Only TPK packages can carry view plugins; events for any other package type are
                 // logged and ignored.
-                if (e.PackageType != PackageType.TPK)
+                if (e.PackageType != PackageType.Tpk)
                 {
                     FSLogger.ErrorC("Non-TPK package : [%s|%s|%d]", FSLogger.GetEnumName(e.PackageType), e.PackageId, e.Progress);
                     return;

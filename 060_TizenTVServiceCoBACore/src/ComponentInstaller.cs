@@ -51,7 +51,7 @@ namespace Tizen.TV.Service.CoBA.Core
                     if (exist) return false;
                 }
 
-                bool state = PackageManager.Install(path, PackageType.TPK, InstallationMode.Normal);
+                bool state = PackageManager.Install(path, PackageType.Tpk, InstallationMode.Normal);
                 FSLogger.Debug("path:%s1 state:%s2", path, state ? "T" : "F");
                 if (!state)
                 {

@@ -331,7 +331,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         {
             try
             {
-                if (e.PackageType != Tizen.Applications.PackageType.TPK)
+                if (e.PackageType != Tizen.Applications.PackageType.Tpk)
                 {
                     FSLogger.ErrorC("Non-TPK package : [%s1|%s2|%d1]", FSLogger.GetEnumName(e.PackageType), e.PackageId, e.Progress);
                     return;

@@ -12,6 +12,9 @@ namespace Tizen.Applications
 
         public override bool IsInvalid => handle == IntPtr.Zero;
 
+        /// <summary>The app control the handle belongs to (its operation and extra data).</summary>
+        internal AppControl Control { get; set; }
+
         internal void SetText(string text)
         {
             ReleaseHandle();
