@@ -1,0 +1,16 @@
+// Stand-in for the OS UI toolkit (Tizen.NUI): the points of a parent a child's position is taken from.
+namespace Tizen.NUI
+{
+    public static class ParentOrigin
+    {
+        public static Position TopLeft => new Position(0, 0, 0.5f);
+        public static Position TopCenter => new Position(0.5f, 0, 0.5f);
+        public static Position TopRight => new Position(1, 0, 0.5f);
+        public static Position CenterLeft => new Position(0, 0.5f, 0.5f);
+        public static Position Center => new Position(0.5f, 0.5f, 0.5f);
+        public static Position CenterRight => new Position(1, 0.5f, 0.5f);
+        public static Position BottomLeft => new Position(0, 1, 0.5f);
+        public static Position BottomCenter => new Position(0.5f, 1, 0.5f);
+        public static Position BottomRight => new Position(1, 1, 0.5f);
+    }
+}

@@ -1,0 +1,46 @@
+// Stand-in for the OS UI toolkit (Tizen.NUI): one property value of any kind, read back with Get.
+using System;
+
+namespace Tizen.NUI
+{
+    public class PropertyValue : IDisposable
+    {
+        internal object Value { get; }
+
+        public PropertyValue() { }
+
+        public PropertyValue(object value)
+        {
+            Value = value;
+        }
+
+        private bool GetAs<T>(out T value)
+        {
+            if (Value is T t)
+            {
+                value = t;
+                return true;
+            }
+            if (Value is IConvertible && typeof(IConvertible).IsAssignableFrom(typeof(T)) && typeof(T) != typeof(string))
+            {
+                try
+                {
+                    value = (T)Convert.ChangeType(Value, typeof(T));
+                    return true;
+                }
+                catch (Exception e) when (e is InvalidCastException || e is FormatException || e is OverflowException)
+                {
+                }
+            }
+            value = default;
+            return false;
+        }
+
+        public bool Get(out bool value) => GetAs(out value);
+        public bool Get(out int value) => GetAs(out value);
+        public bool Get(out float value) => GetAs(out value);
+        public bool Get(out string value) => GetAs(out value);
+
+        public void Dispose() { }
+    }
+}

@@ -1,0 +1,26 @@
+// Stand-in for the OS UI toolkit (Tizen.NUI): a two-component vector.
+namespace Tizen.NUI
+{
+    public class Vector2
+    {
+        public Vector2() { }
+
+        public Vector2(float x, float y)
+        {
+            X = x; Y = y;
+        }
+
+        public float X { get; set; }
+        public float Y { get; set; }
+        public float Width { get => X; set => X = value; }
+        public float Height { get => Y; set => Y = value; }
+
+        public static Vector2 Zero => new Vector2(0, 0);
+
+        public static bool operator ==(Vector2 a, Vector2 b) => ReferenceEquals(a, b) || (a is not null && a.Equals(b));
+        public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
+        public override bool Equals(object obj) => obj is Vector2 v && v.X == X && v.Y == Y;
+        public override int GetHashCode() => (X, Y).GetHashCode();
+        public override string ToString() => $"({X}, {Y})";
+    }
+}

@@ -1,0 +1,29 @@
+// Stand-in for the OS UI toolkit (Tizen.NUI): a four-component vector (also corner radii and colours).
+namespace Tizen.NUI
+{
+    public class Vector4
+    {
+        public Vector4() { }
+
+        public Vector4(float x, float y, float z, float w)
+        {
+            X = x; Y = y; Z = z; W = w;
+        }
+
+        public float X { get; set; }
+        public float Y { get; set; }
+        public float Z { get; set; }
+        public float W { get; set; }
+
+        public static Vector4 Zero => new Vector4(0, 0, 0, 0);
+
+        public static implicit operator Vector4(Color color) => color == null ? null : new Vector4(color.R, color.G, color.B, color.A);
+        public static implicit operator Color(Vector4 vector) => vector == null ? null : new Color(vector.X, vector.Y, vector.Z, vector.W);
+
+        public static bool operator ==(Vector4 a, Vector4 b) => ReferenceEquals(a, b) || (a is not null && a.Equals(b));
+        public static bool operator !=(Vector4 a, Vector4 b) => !(a == b);
+        public override bool Equals(object obj) => obj is Vector4 v && v.X == X && v.Y == Y && v.Z == Z && v.W == W;
+        public override int GetHashCode() => (X, Y, Z, W).GetHashCode();
+        public override string ToString() => $"({X}, {Y}, {Z}, {W})";
+    }
+}
