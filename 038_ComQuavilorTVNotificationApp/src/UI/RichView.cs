@@ -395,7 +395,7 @@ namespace Com.Quavilor.TV.NotificationApp.UI
             {
                 // The video surface is moved to the window's right edge and shrunk to 1x1 before
                 // hiding. The video object itself stays alive until ClearAll.
-                Video.videoView.Position2D = new Tizen.NUI.Position2D(Tizen.NUI.Window.Instance.WindowSize.Width, 0);
+                Video.videoView.Position2D = new Tizen.NUI.Position2D(Tizen.NUI.Window.Instance.Size.Width, 0);
                 Video.videoView.Size2D = new Tizen.NUI.Size2D(1, 1);
                 Video.videoView.Hide();
             }

@@ -409,7 +409,7 @@ namespace PanelKeyApp.TizenTV.Infrastructures
         {
             var result = false;
 
-            Size2D NUISize = Window.Instance.WindowSize;
+            Size2D NUISize = Window.Instance.Size;
             if(NUISize.Width < NUISize.Height)
             {
                 result = true;

@@ -1,0 +1,132 @@
+// Stand-in for the OS UI toolkit (Tizen.NUI): an animation played on the main loop. Nothing is drawn in between: each
+// animated property takes its destination value at its end time, and Finished is raised when the duration is over.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+
+namespace Tizen.NUI
+{
+    public class Animation : BaseHandle
+    {
+        public enum States
+        {
+            Stopped,
+            Playing,
+            Paused,
+        }
+
+        public enum EndActions
+        {
+            Cancel,
+            Discard,
+            StopFinal,
+        }
+
+        private sealed class Step
+        {
+            public Animatable Target;
+            public PropertyInfo Property;
+            public object Value;
+            public int? EndTime;
+            public bool Done;
+        }
+
+        private readonly List<Step> steps = new List<Step>();
+        private readonly List<object> scheduled = new List<object>();
+
+        public Animation() { }
+
+        public Animation(int durationMilliSeconds)
+        {
+            Duration = durationMilliSeconds;
+        }
+
+        public event EventHandler Finished;
+
+        public int Duration { get; set; }
+        public EndActions EndAction { get; set; } = EndActions.Cancel;
+        public States State { get; private set; } = States.Stopped;
+
+        public void AnimateTo(Animatable target, string property, object destinationValue, AlphaFunction alphaFunction = null)
+            => Add(target, property, destinationValue, null);
+
+        public void AnimateTo(Animatable target, string property, object destinationValue, int startTime, int endTime, AlphaFunction alphaFunction = null)
+            => Add(target, property, destinationValue, endTime);
+
+        private void Add(Animatable target, string property, object destinationValue, int? endTime)
+        {
+            PropertyInfo info = target.GetType().GetProperty(property, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
+            if (info == null || !info.CanWrite) throw new ArgumentException($"{target.GetType().Name} has no animatable property {property}", nameof(property));
+            steps.Add(new Step { Target = target, Property = info, Value = ConvertTo(destinationValue, info.PropertyType), EndTime = endTime });
+        }
+
+        public void Play()
+        {
+            if (State == States.Playing) return;
+            State = States.Playing;
+            foreach (Step step in steps)
+            {
+                step.Done = false;
+                Step current = step;
+                scheduled.Add(MainLoopClock.Schedule(Math.Min(step.EndTime ?? Duration, Duration), () => Apply(current)));
+            }
+            scheduled.Add(MainLoopClock.Schedule(Duration, Finish));
+        }
+
+        public void Stop()
+        {
+            if (State == States.Stopped) return;
+            CancelScheduled();
+            State = States.Stopped;
+            if (EndAction == EndActions.StopFinal)
+            {
+                foreach (Step step in steps) Apply(step);
+            }
+        }
+
+        public void Clear()
+        {
+            CancelScheduled();
+            State = States.Stopped;
+            steps.Clear();
+        }
+
+        private void Apply(Step step)
+        {
+            if (step.Done || step.Target.Disposed) return;
+            step.Done = true;
+            if (EndAction != EndActions.Discard) step.Property.SetValue(step.Target, step.Value);
+        }
+
+        private void Finish()
+        {
+            scheduled.Clear();
+            State = States.Stopped;
+            Finished?.Invoke(this, EventArgs.Empty);
+        }
+
+        private void CancelScheduled()
+        {
+            foreach (object entry in scheduled) MainLoopClock.Cancel(entry);
+            scheduled.Clear();
+        }
+
+        private static object ConvertTo(object value, Type type)
+        {
+            if (value == null || type.IsInstanceOfType(value)) return value;
+            MethodInfo implicitOperator = type.GetMethods(BindingFlags.Public | BindingFlags.Static)
+                .Concat(value.GetType().GetMethods(BindingFlags.Public | BindingFlags.Static))
+                .FirstOrDefault(m => m.Name == "op_Implicit" && m.ReturnType == type && m.GetParameters()[0].ParameterType.IsInstanceOfType(value));
+            if (implicitOperator != null) return implicitOperator.Invoke(null, new[] { value });
+            return Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
+        }
+
+        protected override void Dispose(DisposeTypes type)
+        {
+            CancelScheduled();
+            base.Dispose(type);
+        }
+    }
+}

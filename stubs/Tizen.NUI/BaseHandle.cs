@@ -1,0 +1,28 @@
+// Stand-in for the OS UI toolkit (Tizen.NUI): the base of every toolkit object; disposing it once calls Dispose(DisposeTypes).
+using System;
+using Tizen.NUI.Binding;
+
+namespace Tizen.NUI
+{
+    public class BaseHandle : Element, IDisposable
+    {
+        /// <summary>True once the handle was disposed.</summary>
+        protected bool disposed;
+
+        public BaseHandle() { }
+
+        public bool Disposed => disposed;
+
+        public void Dispose()
+        {
+            if (disposed) return;
+            Dispose(DisposeTypes.Explicit);
+            GC.SuppressFinalize(this);
+        }
+
+        protected virtual void Dispose(DisposeTypes type)
+        {
+            disposed = true;
+        }
+    }
+}

@@ -1,0 +1,117 @@
+// Stand-in for the OS UI toolkit (Tizen.NUI): the key focus, the one view that gets the keys, moved by the arrow keys.
+using System;
+using System.Collections.Generic;
+using Tizen.NUI.BaseComponents;
+
+namespace Tizen.NUI
+{
+    public class FocusManager : BaseHandle
+    {
+        private static FocusManager instance;
+        private View current;
+
+        private FocusManager() { }
+
+        public static FocusManager Instance => instance ??= new FocusManager();
+
+        public class FocusChangedEventArgs : EventArgs
+        {
+            /// <summary>The view that had the focus.</summary>
+            public View CurrentView { get; set; }
+
+            /// <summary>The view that has it now.</summary>
+            public View NextView { get; set; }
+        }
+
+        public event EventHandler<FocusChangedEventArgs> FocusChanged;
+
+        public View GetCurrentFocusView() => current;
+
+        /// <summary>Gives the focus to a focusable view on a window; false when it can't take it.</summary>
+        public bool SetCurrentFocusView(View view)
+        {
+            if (view == null || !view.Focusable || view.OwnerWindow == null) return false;
+            if (view == current) return true;
+            ChangeFocus(view);
+            return true;
+        }
+
+        public void ClearFocus()
+        {
+            if (current != null) ChangeFocus(null);
+        }
+
+        private void ChangeFocus(View next)
+        {
+            View previous = current;
+            current = next;
+            previous?.RaiseFocusLost();
+            next?.RaiseFocusGained();
+            FocusChanged?.Invoke(this, new FocusChangedEventArgs { CurrentView = previous, NextView = next });
+        }
+
+        /// <summary>
+        /// An arrow key nothing consumed: the focus goes to the focused view's Left/Right/Up/DownFocusableView where it
+        /// names one, else to the nearest focusable view shown on the window in that direction. Other keys do nothing.
+        /// </summary>
+        internal bool MoveFocus(string keyName)
+        {
+            if (current == null) return false;
+            int dx = 0, dy = 0;
+            View named;
+            switch (keyName)
+            {
+                case "Left": dx = -1; named = current.LeftFocusableView; break;
+                case "Right": dx = 1; named = current.RightFocusableView; break;
+                case "Up": dy = -1; named = current.UpFocusableView; break;
+                case "Down": dy = 1; named = current.DownFocusableView; break;
+                default: return false;
+            }
+            if (named != null) return SetCurrentFocusView(named);
+
+            Window window = current.OwnerWindow;
+            if (window == null) return false;
+            (float x, float y) from = Center(current);
+            View best = null;
+            float bestDistance = float.MaxValue;
+            foreach (View view in FocusableViews(window))
+            {
+                if (view == current) continue;
+                (float x, float y) to = Center(view);
+                float ahead = dx != 0 ? (to.x - from.x) * dx : (to.y - from.y) * dy;
+                if (ahead <= 0) continue;
+                float aside = dx != 0 ? to.y - from.y : to.x - from.x;
+                float distance = ahead * ahead + aside * aside;
+                if (distance < bestDistance)
+                {
+                    best = view;
+                    bestDistance = distance;
+                }
+            }
+            return best != null && SetCurrentFocusView(best);
+        }
+
+        private static (float, float) Center(View view)
+        {
+            Position corner = view.ScreenPosition();
+            Size size = view.Size;
+            return (corner.X + size.Width / 2, corner.Y + size.Height / 2);
+        }
+
+        private static IEnumerable<View> FocusableViews(Window window)
+        {
+            var pending = new Stack<View>();
+            foreach (Layer layer in window.Layers)
+            {
+                foreach (View child in layer.Children) pending.Push(child);
+            }
+            while (pending.Count > 0)
+            {
+                View view = pending.Pop();
+                if (!view.Visibility) continue;
+                if (view.Focusable) yield return view;
+                foreach (View child in view.Children) pending.Push(child);
+            }
+        }
+    }
+}
