@@ -117,6 +117,9 @@ namespace Tizen.NUI.BaseComponents
         }
 
         public ClippingModeType ClippingMode { get; set; }
+        public DrawModeType DrawMode { get; set; }
+        public ResizePolicyType WidthResizePolicy { get; set; }
+        public ResizePolicyType HeightResizePolicy { get; set; }
 
         /// <summary>The place among the parent's children, 0 the lowest.</summary>
         public int SiblingOrder
