@@ -15,5 +15,6 @@ namespace VirtualRemoteControl.Core.Shared
         TVVIEWER,
         MBR,
         HDMI_CEC,
+        App,
     };
 }

@@ -7,6 +7,7 @@ using VirtualRemoteControl.Core.Infrastructures;
 using VirtualRemoteControl.Core.Models;
 using VirtualRemoteControl.Core.Shared;
 using VirtualRemoteControl.TextResources;
+using ITimer = VirtualRemoteControl.Core.Infrastructures.ITimer;
 
 namespace VirtualRemoteControl.Core.ViewModels
 {
@@ -462,7 +463,7 @@ namespace VirtualRemoteControl.Core.ViewModels
 
             // EPG, RF and TVKey sources hand the typed channel to the TV viewer as a major and
             // minor pair. Any other source replays the digits as key presses instead.
-            if (_kpi.Source == SourceKind.EPG ||
+            if (_kpi.Source == SourceKind.Epg ||
                 _kpi.Source == SourceKind.RF ||
                 _kpi.Source == SourceKind.TVKey)
             {

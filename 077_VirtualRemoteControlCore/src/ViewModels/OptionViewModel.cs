@@ -123,13 +123,13 @@ namespace VirtualRemoteControl.Core.ViewModels
                 switch (id)
                 {
                     case MenuItemId.Option_Recordings:
-                        _sysMgr.LaunchScheduleManagerRecorded(fromVR: false);
+                        _sysMgr.LaunchScheduleManagerRecorded(is_sync: false);
                         _sysMgr.RequestHide();
                         break;
                     case MenuItemId.Option_ScheduleManager:
-                        // Recordings passes fromVR false while the other launches pass true; keep
+                        // Recordings passes is_sync false while the other launches pass true; keep
                         // each flag as it is when editing a case.
-                        _sysMgr.LaunchScheduleManagerScheduled(fromVR: true);
+                        _sysMgr.LaunchScheduleManagerScheduled(is_sync: true);
                         _sysMgr.RequestHide();
                         break;
                     case MenuItemId.Option_Info:
@@ -137,7 +137,7 @@ namespace VirtualRemoteControl.Core.ViewModels
                         _sysMgr.RequestHide();
                         break;
                     case MenuItemId.Option_CIMenu:
-                        _sysMgr.LaunchCIMenu(fromVR: true);
+                        _sysMgr.LaunchCIMenu(is_sync: true);
                         _sysMgr.RequestHide();
                         break;
                     case MenuItemId.Option_Data:
@@ -149,7 +149,7 @@ namespace VirtualRemoteControl.Core.ViewModels
                         _sysMgr.RequestHide();
                         break;
                     case MenuItemId.Option_TimeShift:
-                        _sysMgr.LaunchPVRPlay(fromVR: true);
+                        _sysMgr.LaunchPVRPlay(is_sync: true);
                         _sysMgr.RequestHide();
                         break;
                     case MenuItemId.Option_Stop:
@@ -157,7 +157,7 @@ namespace VirtualRemoteControl.Core.ViewModels
                         // with PVR support; any other source gets a plain virtual Stop key.
                         if ((_kpi.Source == SourceKind.RF || _kpi.Source == SourceKind.TVKey) && _sysMgr.IsPvrSupport())
                         {
-                            _sysMgr.LaunchPVRStop(fromVR: true);
+                            _sysMgr.LaunchPVRStop(is_sync: true);
                         }
                         else
                         {
@@ -166,24 +166,24 @@ namespace VirtualRemoteControl.Core.ViewModels
                         _sysMgr.RequestHide();
                         break;
                     case MenuItemId.Option_ChannelFilter:
-                        _sysMgr.LaunchEPGChannelFilter(fromVR: true);
+                        _sysMgr.LaunchEPGChannelFilter(is_sync: true);
                         _sysMgr.RequestHide();
                         break;
                     case MenuItemId.Option_Antenna:
-                        _sysMgr.LaunchEPGAntennaType(fromVR: true);
+                        _sysMgr.LaunchEPGAntennaType(is_sync: true);
                         _sysMgr.RequestHide();
                         break;
                     case MenuItemId.Option_SignalInfo:
-                        _sysMgr.LaunchSignalInfo(fromVR: true);
+                        _sysMgr.LaunchSignalInfo(is_sync: true);
                         _sysMgr.RequestHide();
                         break;
                     case MenuItemId.Option_Provider_menu:
-                        // This launch is the only one that takes no fromVR argument.
+                        // This launch is the only one that takes no is_sync argument.
                         _sysMgr.LaunchTVKeyProviderMenu();
                         _sysMgr.RequestHide();
                         break;
                     case MenuItemId.Option_TVKey_Antenna_Type:
-                        _sysMgr.LaunchTVKeyAntennaType(fromVR: true);
+                        _sysMgr.LaunchTVKeyAntennaType(is_sync: true);
                         _sysMgr.RequestHide();
                         break;
                     // Any id without its own case, including Option_Playback, is sent as a virtual
