@@ -72,7 +72,7 @@ namespace FrontEnd.Tests.VirtualRemoteControlCore
         [Fact]
         public void FullFieldDropsMoreDigits()
         {
-            var (pad, host) = Pad(SourceKind.RF);
+            var (pad, _) = Pad(SourceKind.RF);
             string text = null;
             pad.InputFieldContentChangedHandler = t => text = t;
             for (int i = 0; i < 10; i++)
