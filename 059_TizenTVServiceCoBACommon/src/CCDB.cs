@@ -29,9 +29,9 @@ namespace Tizen.TV.Service.CoBA.Common
                         RawInitCompleted = true;
                     }
                 }
-                catch(System.Exception e)
+                catch(global::System.Exception e)
                 {
-                    FSLogger.Exception(new System.Exception("SetProvider or FreezeProvider Exception!!"));
+                    FSLogger.Exception(new global::System.Exception("SetProvider or FreezeProvider Exception!!"));
                     FSLogger.Exception(e);
                     RawInitCompleted = false;
                 }

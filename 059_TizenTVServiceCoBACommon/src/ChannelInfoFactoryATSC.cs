@@ -14,7 +14,7 @@ namespace Tizen.TV.Service.CoBA.Common
 
             // virtual minor is up to 999.
             // valid analog minor is from 1000 but valid analog physical minor is zero.
-            if (currentChannelType == ChannelType.ANALOG || currentChannelType == ChannelType.CATV)
+            if (currentChannelType == ChannelType.Analog || currentChannelType == ChannelType.CATV)
             {
                 if (minor < 1000)
                 {

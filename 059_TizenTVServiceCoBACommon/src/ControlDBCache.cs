@@ -27,7 +27,7 @@ namespace Tizen.TV.Service.CoBA.Common
             if (cache.ContainsKey(cacheItem.UID))
             {
                 FSLogger.ErrorC("[Exception] The cache key of UID(%d1) already exist to add", d1: cacheItem.UID);
-                FSLogger.Exception(new System.Exception("The cache key of UID already exist to add"));
+                FSLogger.Exception(new global::System.Exception("The cache key of UID already exist to add"));
             }
             cache[cacheItem.UID] = cacheItem;
         }
@@ -48,7 +48,7 @@ namespace Tizen.TV.Service.CoBA.Common
             if (!cache.ContainsKey(cacheItem.UID))
             {
                 FSLogger.ErrorC("[Exception] There is no cache key of UID (%d1) to update", d1: cacheItem.UID);
-                FSLogger.Exception(new System.Exception("There is no cache key of UID to update"));
+                FSLogger.Exception(new global::System.Exception("There is no cache key of UID to update"));
             }
             cache[cacheItem.UID] = cacheItem;
         }
@@ -68,7 +68,7 @@ namespace Tizen.TV.Service.CoBA.Common
             if (!cache.ContainsKey(cacheItemKey))
             {
                 FSLogger.ErrorC("[Exception] There is no cache key of UID (%d1) to delete", d1: cacheItemKey);
-                FSLogger.Exception(new System.Exception("There is no cache key of UID to delete"));
+                FSLogger.Exception(new global::System.Exception("There is no cache key of UID to delete"));
             }
             cache.Remove(cacheItemKey);
         }
@@ -77,7 +77,7 @@ namespace Tizen.TV.Service.CoBA.Common
         {
             // Convert.ToInt32 throws FormatException on non-numeric text and OverflowException
             // outside the int range; a null string becomes 0.
-            DeleteCache(System.Convert.ToInt32(cacheItemKey));
+            DeleteCache(global::System.Convert.ToInt32(cacheItemKey));
         }
 
         internal void DeleteCaches(List<T> cacheItems)

@@ -55,7 +55,7 @@ namespace Tizen.TV.Service.CoBA.Common
                 
                 // The loader-provided root path is preferred; the package manager is asked only
                 // when it is unset or empty.
-                PATH_ROOT = System.Environment.GetEnvironmentVariable("AUL_ROOT_PATH");
+                PATH_ROOT = global::System.Environment.GetEnvironmentVariable("AUL_ROOT_PATH");
                 if (string.IsNullOrEmpty(PATH_ROOT))
                 {
                     FSLogger.Debug("."); //CallerMethodName("Initialize")]
@@ -76,7 +76,7 @@ namespace Tizen.TV.Service.CoBA.Common
 
                 // The data folder is created if absent; the shared trusted folder is left as
                 // found.
-                System.IO.DirectoryInfo dir = new System.IO.DirectoryInfo(PATH_DATA);
+                global::System.IO.DirectoryInfo dir = new global::System.IO.DirectoryInfo(PATH_DATA);
                 if (!dir.Exists)
                 {
                     dir.Create();

@@ -3,7 +3,6 @@ using System.IO ;
 using System.Web ;
 using System.Collections.Generic;
 using System.Collections.Concurrent;
-using ENUM_ENHANCE = Tizen.TV.Service.CoBA.Common.FSDownloadManagerST.ENUM_ENHANCE;
 
 namespace Tizen.TV.Service.CoBA.Common
 {

@@ -59,7 +59,7 @@ namespace Tizen.TV.Service.CoBA.Common
                 return false;
             }
 
-            value = Config.system_info.GetCustomBoolean(fmsBoolKey[key]);
+            value = Tizen.TV.System.Config.system_info.GetCustomBoolean(fmsBoolKey[key]);
             FSLogger.DebugC ("GetConfigBool key: %s1 / value: %s2", s1: fmsBoolKey[key], s2: (value == true) ? "T" : "F");
             return true;
         }
@@ -104,7 +104,7 @@ namespace Tizen.TV.Service.CoBA.Common
                 return false;
             }
 
-            value = Config.system_info.GetCustomInt(fmsIntKey[key]);
+            value = Tizen.TV.System.Config.system_info.GetCustomInt(fmsIntKey[key]);
             FSLogger.DebugC ("GetConfigInt key: %s1 / value: %d1", d1: value, s1: fmsIntKey[key]);
             return true;
         }
@@ -123,7 +123,7 @@ namespace Tizen.TV.Service.CoBA.Common
                 return false;
             }
 
-            value = Config.system_info.GetCustomString(fmsStrKey[key]);
+            value = Tizen.TV.System.Config.system_info.GetCustomString(fmsStrKey[key]);
             FSLogger.DebugC ("GetConfigStr key: %s1 / value: %s2", s1: fmsStrKey[key], s2: value);
             return true;
         }

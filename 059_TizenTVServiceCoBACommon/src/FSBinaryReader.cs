@@ -21,8 +21,8 @@ namespace Tizen.TV.Service.CoBA.Common
         FSPrivilegeUtil.PrivilegeChecker();// for checking caller api's privilege
         FSLogger.DebugC("FSBinaryReader : " + filename);
 
-        FileInfo file1 = new System.IO.FileInfo(filename+ ".1");
-        FileInfo file2 = new System.IO.FileInfo(filename+ ".2");
+        FileInfo file1 = new global::System.IO.FileInfo(filename+ ".1");
+        FileInfo file2 = new global::System.IO.FileInfo(filename+ ".2");
 
         // Both copies are opened together only to compare their headers. An unreadable header
         // counts as version 0.

@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using Tizen.Security;
 
 namespace Tizen.TV.Service.CoBA.Common
 {

@@ -14,7 +14,7 @@ namespace Tizen.TV.Service.CoBA.Common
     /// Conditional("DEBUG") removes every call to Initialize from builds that do not define DEBUG.
     /// Finish is not conditional.
     /// </summary>
-    [System.Diagnostics.Conditional("DEBUG")]
+    [global::System.Diagnostics.Conditional("DEBUG")]
     public static void Initialize()
     {
       FSPrivilegeUtil.Initialize(); //사용자 체크

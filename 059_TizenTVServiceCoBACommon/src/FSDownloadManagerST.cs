@@ -103,7 +103,7 @@ namespace Tizen.TV.Service.CoBA.Common
                 this.listener = listener;
             }
         }
-        private Dictionary<string, List<RequestInfo>> downloading = new System.Collections.Generic.Dictionary<string, List<RequestInfo>>();
+        private Dictionary<string, List<RequestInfo>> downloading = new global::System.Collections.Generic.Dictionary<string, List<RequestInfo>>();
         protected class ResultCallback : FSFileDownloader.FSResult
         {
             FSDownloadManagerST parent = null;
@@ -155,7 +155,7 @@ namespace Tizen.TV.Service.CoBA.Common
 
                         foreach (var item in _n)
                         {
-                            item.listener(item.result, item.url);
+                            item.listener.Invoke(item.result, item.url);
                         }
 
                     }
@@ -722,7 +722,7 @@ namespace Tizen.TV.Service.CoBA.Common
             {
                 using (var file = new FSStreamWriter(NEW_FILE_FILES))
                 {
-                    string data = System.Text.Json.JsonSerializer.Serialize(dic, new System.Text.Json.JsonSerializerOptions { WriteIndented = true });
+                    string data = global::System.Text.Json.JsonSerializer.Serialize(dic, new global::System.Text.Json.JsonSerializerOptions { WriteIndented = true });
                     file.WriteLine(data);
                 }
             }
@@ -1371,7 +1371,7 @@ namespace Tizen.TV.Service.CoBA.Common
                 FSEventManager.Send((o) =>
                 {
                     NotifyRemove(srcUrl);
-                });
+                }, (FSEventManager.Object)null);
 
                 lock (flagDirtyLock)
                 {
@@ -1416,7 +1416,7 @@ namespace Tizen.TV.Service.CoBA.Common
             foreach (var item in _list)
             {
                 FSLogger.DebugC("Cancel %s1", item.url.srcUrl);
-                item.listener(FSDLResult.Cancel, item.url);
+                item.listener.Invoke(FSDLResult.Cancel, item.url);
             }
             return true;
         }

@@ -13,8 +13,8 @@ namespace Tizen.TV.Service.CoBA.Common
     public static bool Exists(string filename)
     {
         FSPrivilegeUtil.PrivilegeChecker();// for checking caller api's privilege
-        bool isFile1 = System.IO.File.Exists(filename + ".1");
-        bool isFile2 = System.IO.File.Exists(filename + ".2");
+        bool isFile1 = global::System.IO.File.Exists(filename + ".1");
+        bool isFile2 = global::System.IO.File.Exists(filename + ".2");
 
         if(!isFile1 && !isFile2)
         {
@@ -27,7 +27,7 @@ namespace Tizen.TV.Service.CoBA.Common
 
         if(isFile1)
         {
-          System.IO.FileInfo info = new System.IO.FileInfo(filename + ".1");
+          global::System.IO.FileInfo info = new global::System.IO.FileInfo(filename + ".1");
           if(info.Length != 0)
           {
               // ReadLines reads the whole file as text, so the marker only has to appear in the
@@ -42,7 +42,7 @@ namespace Tizen.TV.Service.CoBA.Common
 
         if(isFile2)
         {
-          System.IO.FileInfo info = new System.IO.FileInfo(filename + ".2");
+          global::System.IO.FileInfo info = new global::System.IO.FileInfo(filename + ".2");
           if(info.Length != 0)
           {
               eofStr = File.ReadLines(filename + ".2").Last();
@@ -76,7 +76,7 @@ namespace Tizen.TV.Service.CoBA.Common
         try
         {
             //file 생성 시에 .1과 .2로 파일을 생성하도록 수정.
-            System.IO.FileInfo file1 = new System.IO.FileInfo(filename + ".1");
+            global::System.IO.FileInfo file1 = new global::System.IO.FileInfo(filename + ".1");
             if (file1.Exists)
             {
                 file1.Delete();
@@ -89,7 +89,7 @@ namespace Tizen.TV.Service.CoBA.Common
 
         try
         {
-            System.IO.FileInfo file2 = new System.IO.FileInfo(filename + ".2");
+            global::System.IO.FileInfo file2 = new global::System.IO.FileInfo(filename + ".2");
             if (file2.Exists)
             {
                 file2.Delete();

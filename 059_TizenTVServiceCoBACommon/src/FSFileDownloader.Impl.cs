@@ -313,7 +313,7 @@ namespace Tizen.TV.Service.CoBA.Common
 
                         FSLogger.DebugC("IDX[%d1] DEBUG 2 ContentLength:%d2 -> %s1", myIndex, response.Content?.Headers.ContentLength ?? -1, s1: url.fullfilename);
                     }
-                    catch (System.Exception)
+                    catch (global::System.Exception)
                     {
                         return FSDLResult.Fail;
                     }

@@ -246,12 +246,12 @@ namespace Tizen.TV.Service.CoBA.Common
         }
         public static string Serialize(object instance, object options = null)
         {
-            return instance == null ? null : System.Text.Json.JsonSerializer.Serialize(instance, options as System.Text.Json.JsonSerializerOptions);
+            return instance == null ? null : global::System.Text.Json.JsonSerializer.Serialize(instance, options as global::System.Text.Json.JsonSerializerOptions);
         }
 
         public static T Deserialize<T>(string json, object options = null)
         {
-            return string.IsNullOrWhiteSpace(json) ? default(T) : System.Text.Json.JsonSerializer.Deserialize<T>(json, options as System.Text.Json.JsonSerializerOptions);
+            return string.IsNullOrWhiteSpace(json) ? default(T) : global::System.Text.Json.JsonSerializer.Deserialize<T>(json, options as global::System.Text.Json.JsonSerializerOptions);
         }
 
         public string GetVersion()

@@ -15,7 +15,7 @@ namespace Tizen.TV.Service.CoBA.Common
     /// to the system log. It fans events out to the file, system log, hardware and registered
     /// listeners, keeps a ring of recent lines, and writes exception dump files.
     /// </summary>
-    public class FSLogger {
+    public partial class FSLogger {
         
         internal static readonly string SSM_PATH = "/home/owner/share/def/";
         private static readonly int MAX_EXCEPTION = 20;
@@ -146,7 +146,7 @@ namespace Tizen.TV.Service.CoBA.Common
                 string[] strTemp = ev.file.Split(new char[]{'\\', '/'});
                 string temp = strTemp[strTemp.Length - 1];
 
-                System.Text.StringBuilder buf = new System.Text.StringBuilder(FSLogger.MAX_STR_BUFFER);
+                global::System.Text.StringBuilder buf = new global::System.Text.StringBuilder(FSLogger.MAX_STR_BUFFER);
                 buf.AppendFormat("NS{0} T{1} {2}:{3}({4}){5}", ev.time.ToString(), ev.threadId.ToString(),
                     temp, ev.func, ev.line.ToString(), ev.s);
 
@@ -165,7 +165,7 @@ namespace Tizen.TV.Service.CoBA.Common
             infoPerformance = new PerformanceInfo();
         }
 
-        internal static void Finish() {
+        public static void Finish() {
             infoSystem?.Finish();
 
             if (FSSystemProperty.IsDebugMode) {
@@ -256,7 +256,7 @@ namespace Tizen.TV.Service.CoBA.Common
                     }
                 }
 
-            } catch (System.Exception ex){
+            } catch (global::System.Exception ex){
                 Error($"Exception: {ex}");
             }
         }
@@ -576,7 +576,7 @@ namespace Tizen.TV.Service.CoBA.Common
                         proc.Dispose();
                     }
                     FSLogger.DebugC("DONE");
-                    System.Threading.Thread.Sleep(100);
+                    global::System.Threading.Thread.Sleep(100);
 
                 }
                 catch (Exception e) {
@@ -817,12 +817,12 @@ namespace Tizen.TV.Service.CoBA.Common
                         }
                         listLocalLog.Clear();
                     }
-                } catch (System.Exception e) {
+                } catch (global::System.Exception e) {
                     // A failure while handling a batch is reported to the system log, and the loop
                     // keeps running.
-                    System.Diagnostics.StackTrace stackTrace = new System.Diagnostics.StackTrace(new System.Diagnostics.StackFrame(true));
+                    global::System.Diagnostics.StackTrace stackTrace = new global::System.Diagnostics.StackTrace(new global::System.Diagnostics.StackFrame(true));
 
-                    System.Diagnostics.StackFrame caller = stackTrace.GetFrame(0);
+                    global::System.Diagnostics.StackFrame caller = stackTrace.GetFrame(0);
                     if (dlogLogger != null)
                     {
                         dlogLogger.Print(
@@ -854,7 +854,7 @@ namespace Tizen.TV.Service.CoBA.Common
                     }
                     try {
                         semLog.Release();
-                    } catch (System.Exception) {
+                    } catch (global::System.Exception) {
                         dlogLogger?.Print(ev);
                     }
                 } else {
@@ -1184,7 +1184,7 @@ namespace Tizen.TV.Service.CoBA.Common
             double f1 = NULL_VALUE, double f2 = NULL_VALUE, double f3 = NULL_VALUE, double f4 = NULL_VALUE, double f5 = NULL_VALUE,
                 [CallerMemberName] string memberName = "", [CallerFilePath] string sourceFilePath = "", [CallerLineNumber] int sourceLineNumber = 0 ) {
 
-            int id = System.Threading.Thread.CurrentThread.ManagedThreadId;
+            int id = global::System.Threading.Thread.CurrentThread.ManagedThreadId;
             int iStringLength = MAX_STR_BUFFER - id.ToString().Length - 1;
             // Each thread keeps its own 150-character filler string with its thread id appended.
             // MakeString overwrites it in place, so a thread reuses one buffer for every formatted
@@ -1226,7 +1226,7 @@ namespace Tizen.TV.Service.CoBA.Common
                 double f1 = NULL_VALUE, double f2 = NULL_VALUE, double f3 = NULL_VALUE, double f4 = NULL_VALUE, double f5 = NULL_VALUE,
                     [CallerMemberName] string memberName = "", [CallerFilePath] string sourceFilePath = "", [CallerLineNumber] int sourceLineNumber = 0) {
 
-                int id = System.Threading.Thread.CurrentThread.ManagedThreadId;
+                int id = global::System.Threading.Thread.CurrentThread.ManagedThreadId;
                 int iStringLength = MAX_STR_BUFFER - id.ToString().Length - 1;
                 if (threadValue.Value == null)
                 {
@@ -1249,7 +1249,7 @@ namespace Tizen.TV.Service.CoBA.Common
 
             }
 
-        public static void Error(System.Exception e, [CallerMemberName] string memberName = "", [CallerFilePath] string sourceFilePath = "", [CallerLineNumber] int sourceLineNumber = 0) {
+        public static void Error(global::System.Exception e, [CallerMemberName] string memberName = "", [CallerFilePath] string sourceFilePath = "", [CallerLineNumber] int sourceLineNumber = 0) {
             if (FSSystemProperty.IsDebugMode || (fileLogger != null)) {
                 Puts(new LogEvent(LogLevel.ERR, "ERROR: " + e + "\n" + Environment.StackTrace, memberName, sourceFilePath, sourceLineNumber));
             }
@@ -1274,7 +1274,7 @@ namespace Tizen.TV.Service.CoBA.Common
 
                 [CallerMemberName] string memberName = "", [CallerFilePath] string sourceFilePath = "", [CallerLineNumber] int sourceLineNumber = 0) {
 
-            int id = System.Threading.Thread.CurrentThread.ManagedThreadId;
+            int id = global::System.Threading.Thread.CurrentThread.ManagedThreadId;
             int iStringLength = MAX_STR_BUFFER - id.ToString().Length - 1;
             if (threadValue.Value == null)
             {
@@ -1316,7 +1316,7 @@ namespace Tizen.TV.Service.CoBA.Common
 
                 [CallerMemberName] string memberName = "", [CallerFilePath] string sourceFilePath = "", [CallerLineNumber] int sourceLineNumber = 0) {
 
-            int id = System.Threading.Thread.CurrentThread.ManagedThreadId;
+            int id = global::System.Threading.Thread.CurrentThread.ManagedThreadId;
             int iStringLength = MAX_STR_BUFFER - id.ToString().Length - 1;
             if (threadValue.Value == null)
             {
@@ -1343,7 +1343,7 @@ namespace Tizen.TV.Service.CoBA.Common
             Puts(new LogEvent(level, color + message + "\u001B[0m", memberName, sourceFilePath, sourceLineNumber));
         }
 
-        public static void LogWithColor(string color, LogLevel level, System.Exception e, [CallerMemberName] string memberName = "", [CallerFilePath] string sourceFilePath = "", [CallerLineNumber] int sourceLineNumber = 0) {
+        public static void LogWithColor(string color, LogLevel level, global::System.Exception e, [CallerMemberName] string memberName = "", [CallerFilePath] string sourceFilePath = "", [CallerLineNumber] int sourceLineNumber = 0) {
             Puts(new LogEvent(level, color + e + "\u001B[0m", memberName, sourceFilePath, sourceLineNumber));
         }
 
@@ -1367,7 +1367,7 @@ namespace Tizen.TV.Service.CoBA.Common
                 [CallerMemberName] string memberName = "", [CallerFilePath] string sourceFilePath = "", [CallerLineNumber] int sourceLineNumber = 0)
         {
 
-            int id = System.Threading.Thread.CurrentThread.ManagedThreadId;
+            int id = global::System.Threading.Thread.CurrentThread.ManagedThreadId;
             int iStringLength = MAX_STR_BUFFER - id.ToString().Length - 1;
             if (threadValue.Value == null)
             {
@@ -1389,7 +1389,7 @@ namespace Tizen.TV.Service.CoBA.Common
             FSLogger.CheckTime(tempStr, memberName, sourceFilePath, sourceLineNumber);
         }
 
-        public static void Exception(System.Exception e, [CallerMemberName] string memberName = "", [CallerFilePath] string sourceFilePath = "", [CallerLineNumber] int sourceLineNumber = 0, object obj = null) {
+        public static void Exception(global::System.Exception e, [CallerMemberName] string memberName = "", [CallerFilePath] string sourceFilePath = "", [CallerLineNumber] int sourceLineNumber = 0, object obj = null) {
             // sync is true so the ring holds everything logged before the exception when the dump
             // copies it.
             Puts(new LogEvent(LogLevel.EXCEPTION, "\u001B[031m" + "Exception !!!:" + e + "\u001B[0m", memberName, sourceFilePath, sourceLineNumber, true, obj));

@@ -179,12 +179,12 @@ namespace Tizen.TV.Service.CoBA.Common
                     }
                 }
             }
-            catch(System.InvalidOperationException e)
+            catch(global::System.InvalidOperationException e)
             {
                 "InvalidOperationException means no signal: %s1".DebugC(e.Message);
                 return Status.WifiNoSignal;
             }
-            catch(System.NotSupportedException e)
+            catch(global::System.NotSupportedException e)
             {
                 "System Not Supported: %s1".DebugC(e.Message);
                 return Status.WifiNoSignal;

@@ -185,25 +185,25 @@ namespace Tizen.TV.Service.CoBA.Common
                 EventType e = EventType.Failed;
                 switch (type)
                 {
-                    case AppManager.CallBackEventType.InstallationCompleted:
+                    case AppManager.CallBackEventType.WAS_EVENT_INSTALL_SUCCESS:
                         e = EventType.Success;
                         lock (progressList)
                         {
                             progressList.Remove(storeId);
                         }
                         break;
-                    case AppManager.CallBackEventType.InstallationInProgress:
+                    case AppManager.CallBackEventType.WAS_EVENT_INSTALL_PROGRESS:
                         e = EventType.InProgress;
                         break;
-                    case AppManager.CallBackEventType.DownloadFailed:
-                    case AppManager.CallBackEventType.InstallationFailed:
+                    case AppManager.CallBackEventType.WAS_EVENT_DOWNLOAD_FAILED:
+                    case AppManager.CallBackEventType.WAS_EVENT_INSTALL_FALIED:
                         e = EventType.Failed;
                         lock (progressList)
                         {
                             progressList.Remove(storeId);
                         }
                         break;
-                    case AppManager.CallBackEventType.DownloadInProgress:
+                    case AppManager.CallBackEventType.WAS_EVENT_DOWNLOAD_PROGRESS:
                         e = EventType.Downloading;
                         break;
                     default:

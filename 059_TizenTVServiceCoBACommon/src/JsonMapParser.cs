@@ -603,7 +603,7 @@ namespace Tizen.TV.Service.CoBA.Common
                         *pValue++ = pos[4];
                         *pValue++ = '\0';
 
-                        if (int.TryParse(new ReadOnlySpan<char>(pValue - 5, 4), System.Globalization.NumberStyles.HexNumber, System.Globalization.CultureInfo.InvariantCulture, out int variable))
+                        if (int.TryParse(new ReadOnlySpan<char>(pValue - 5, 4), global::System.Globalization.NumberStyles.HexNumber, global::System.Globalization.CultureInfo.InvariantCulture, out int variable))
                         {
                             ch = (char)variable;
                             pos += 5;

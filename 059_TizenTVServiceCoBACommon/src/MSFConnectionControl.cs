@@ -435,7 +435,7 @@ namespace Tizen.TV.Service.CoBA.Common
                         FSEventManager.Send(new FSEventManager.FunctionCallback<FSEventManager.Object>((FSEventManager.Object o) =>
                         {
                             item.OnMobileConnectionEvent(MobileConnectionType.MSF, ChannelName, jsonText);
-                        }));
+                        }), null);
                     }
                 }
                 catch (Exception e)

@@ -43,7 +43,7 @@ namespace Tizen.TV.Service.CoBA.Common
         {
             if (!FSSystemProperty.IsDevelopMode) return "";
 
-            var watch = System.Diagnostics.Stopwatch.StartNew();
+            var watch = global::System.Diagnostics.Stopwatch.StartNew();
             string info = "";
 
             for (int i = 1; i <= 5; i++)

@@ -11,7 +11,7 @@ namespace Tizen.TV.Service.CoBA.Common {
     /// Describes one attached USB storage device: its detected name, mount path, and total and free
     /// size in bytes as reported by DriveInfo.
     /// </summary>
-    public sealed class USBInfo {
+    public sealed partial class USBInfo {
         public string Name { get; private set; } = null;
         public string MountPath { get; private set; } = null;
         public Int64 TotalSize { get; private set; } = 0;
@@ -154,7 +154,7 @@ namespace Tizen.TV.Service.CoBA.Common {
             {
                 FSTimeoutCall.Run<object>(o =>
                 {
-                    usbDeviceDataList = UsbDevice.GetDeviceList(UsbClassE.Storage);
+                    usbDeviceDataList = UsbDevice.GetDeviceList(UsbClassE.UsbClassMstorage);
                     // valid is assigned inside the timed call, so it keeps its initial false if
                     // the call does not finish in time.
                     valid = usbDeviceDataList?.Any(usb => usb.GetMountPath() == mountPath) ?? false;

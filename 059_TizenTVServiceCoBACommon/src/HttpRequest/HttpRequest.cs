@@ -188,9 +188,9 @@ namespace Tizen.TV.Service.CoBA.Common.HttpRequest
         private bool IsHandledException(Exception ex, UriBuilder uri)
         {
             FSLogger.ErrorC("uri: %s1", uri?.Uri?.ToString());
-            if ((ex is System.Net.WebException) ||
-                (ex is System.InvalidOperationException) ||
-                (ex is System.ArgumentException) ||
+            if ((ex is global::System.Net.WebException) ||
+                (ex is global::System.InvalidOperationException) ||
+                (ex is global::System.ArgumentException) ||
                 (ex is TaskCanceledException) ||
                 (ex is OperationCanceledException) ||
                 (ex is UriFormatException) ||

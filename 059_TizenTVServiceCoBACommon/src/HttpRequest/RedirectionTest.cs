@@ -179,7 +179,7 @@ namespace Tizen.TV.Service.CoBA.Common.HttpRequest
             {
                 FSLogger.ErrorC(ex.Message);
             }
-            catch (System.Exception ex)
+            catch (global::System.Exception ex)
             {
                 FSLogger.Error(ex);
             }
@@ -211,7 +211,7 @@ namespace Tizen.TV.Service.CoBA.Common.HttpRequest
                     }
                 }
             }
-            catch (System.Exception ex)
+            catch (global::System.Exception ex)
             {
                 FSLogger.Error(ex);
                 return false;
@@ -311,7 +311,7 @@ namespace Tizen.TV.Service.CoBA.Common.HttpRequest
                     redirectedRequest.Method = "POST";
                     // The length is the UTF-8 byte count, not the character count; a two-character
                     // "é!" is 3 bytes.
-                    byte[] dataByte = System.Text.Encoding.UTF8.GetBytes(body);
+                    byte[] dataByte = global::System.Text.Encoding.UTF8.GetBytes(body);
 
                     redirectedRequest.ContentLength = dataByte.Length;
                     using (Stream reqStream = redirectedRequest.GetRequestStream())
@@ -325,7 +325,7 @@ namespace Tizen.TV.Service.CoBA.Common.HttpRequest
                     redirectedRequest.Headers["Content-Length"] = "0";
                 }
             }
-            catch (System.Exception ex)
+            catch (global::System.Exception ex)
             {
                 // A failure to read the file is only logged, so the request may be left with no
                 // method change or body.

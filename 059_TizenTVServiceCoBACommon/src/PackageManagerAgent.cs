@@ -1,0 +1,75 @@
+using System.Collections.Generic;
+
+namespace Tizen.TV.Service.CoBA.Common
+{
+    /// <summary>
+    /// The install folders of installed packages, as the package manager gives them, kept once asked; a package
+    /// not installed has no path (null).
+    /// </summary>
+    public sealed class PackageManagerAgent
+    {
+        private static readonly object instanceLock = new object();
+        private static PackageManagerAgent instance = null;
+
+        private readonly Dictionary<string, string> paths = new Dictionary<string, string>();
+
+        private PackageManagerAgent()
+        {
+        }
+
+        public static PackageManagerAgent GetInstance()
+        {
+            lock (instanceLock)
+            {
+                if (instance == null)
+                {
+                    instance = new PackageManagerAgent();
+                }
+                return instance;
+            }
+        }
+
+        public string Path(string packageId)
+        {
+            if (string.IsNullOrEmpty(packageId))
+            {
+                return null;
+            }
+            lock (paths)
+            {
+                if (paths.TryGetValue(packageId, out string known))
+                {
+                    return known;
+                }
+                string root = Tizen.Applications.PackageManager.GetPackage(packageId)?.RootPath;
+                if (root == null)
+                {
+                    FSLogger.ErrorC("No package: %s1", s1: packageId);
+                    return null;
+                }
+                paths[packageId] = root;
+                return root;
+            }
+        }
+
+        public void Remove(string packageId)
+        {
+            if (packageId == null)
+            {
+                return;
+            }
+            lock (paths)
+            {
+                paths.Remove(packageId);
+            }
+        }
+
+        public void Finish()
+        {
+            lock (paths)
+            {
+                paths.Clear();
+            }
+        }
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for the OS Wi-Fi access point (Tizen.Network.WiFi.WiFiAP).
+using System;
+
+namespace Tizen.Network.WiFi
+{
+    public class WiFiAP : IDisposable
+    {
+        public WiFiNetwork NetworkInformation { get; } = new WiFiNetwork();
+
+        public void Dispose()
+        {
+        }
+    }
+}
