@@ -158,7 +158,7 @@ namespace Tizen.Tv.App.CoBA.Widget.Source
             FocusManager.Instance.SetCurrentFocusView(deviceList);
 
             // Show the fullscreen dim
-            BPIFactory.GetInstance().VisibleChange(true, true, DimType.FullScreen);
+            BPIFactory.GetInstance().VisibleChange(true, true, DimType.Full);
 
             // Start timeout timer
             UpdateTimer();

@@ -74,7 +74,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             {
                 updateVisibleByShowDone = false;
             }
-            else if (e == BPIEvent.BPI_EVENT_UI_SHOW)
+            else if (e == BPIEvent.EVENT_GUI_SHOW)
             {
                 UpdateVisbie();
             }

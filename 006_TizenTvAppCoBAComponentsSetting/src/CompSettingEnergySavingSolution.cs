@@ -5,7 +5,7 @@ using System.Linq;
 using ElementEnergySaving = Tizen.TV.Service.CoBA.BPI.Element;
 
 using Tizen.TV.Service.CoBA.BPI;
-using Tizen.TV.Service.CoBA.BPI.MessageBox;
+using static Tizen.TV.Service.CoBA.BPI.MessageBox;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.System.Avoc;

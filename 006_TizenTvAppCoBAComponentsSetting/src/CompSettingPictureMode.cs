@@ -1,8 +1,9 @@
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.BPI;
+using BPI = Tizen.TV.Service.CoBA.BPI;
 using System.Collections.Generic;
 using System.Linq;
-using Tizen.TV.Service.CoBA.BPI.MessageBox;
+using static Tizen.TV.Service.CoBA.BPI.MessageBox;
 using Tizen.TV.Service.CoBA.Common;
 using static Tizen.TV.Service.CoBA.Common.FSEventManager;
 using Tizen.TV.Service.CoBA.Core.Manager;

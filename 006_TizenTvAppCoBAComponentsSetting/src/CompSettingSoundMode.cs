@@ -16,7 +16,7 @@ using Tizen.TV.Network.BluetoothDevice;
 using Tizen.TV.Network.Speaker;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.BPI.Library;
-using Tizen.TV.Service.CoBA.BPI.MessageBox;
+using static Tizen.TV.Service.CoBA.BPI.MessageBox;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Core.Manager;

@@ -3,7 +3,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
     using System.Collections.Generic;
     using Tizen.TV.Accessory.Usbsound;
     using Tizen.TV.Multimedia;
-    using Tizen.TV.Service.CoBA.BPI.MessageBox;
+    using static Tizen.TV.Service.CoBA.BPI.MessageBox;
     using Tizen.TV.Service.CoBA.Common;
     using Tizen.TV.System;
     using Tizen.TV.System.Boost;

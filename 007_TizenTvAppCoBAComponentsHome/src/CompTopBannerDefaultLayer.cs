@@ -1,6 +1,6 @@
 using ResourceHome;
 using Tizen.TV.Service.CoBA.BPI;
-using Tizen.TV.Service.CoBA.BPI.Element;
+using static Tizen.TV.Service.CoBA.BPI.Element;
 using Tizen.TV.Service.CoBA.BPI.Library;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;

@@ -1,7 +1,7 @@
 using ResourceHome;
 using System.Text.Json;
 using Tizen.TV.Service.CoBA.BPI;
-using Tizen.TV.Service.CoBA.BPI.Element;
+using static Tizen.TV.Service.CoBA.BPI.Element;
 using Tizen.TV.Service.CoBA.BPI.Library;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;

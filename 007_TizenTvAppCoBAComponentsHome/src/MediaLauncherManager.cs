@@ -15,7 +15,7 @@ using Tizen.TV.Service.CoBA.Core.Util;
 
 namespace Tizen.Tv.App.CoBA.Components.Home
 {
-    internal partial class MediaLauncherManager : LauncherManagerBase, IConfigStrListener, IDisclaimerChangedListener, IServiceReady, ITimer
+    internal partial class MediaLauncherManager : LauncherManagerBase, IConfigStrListener, IDisclaimerChangedListener, IServiceReady, Tizen.TV.Service.CoBA.BPI.Library.ITimer
     {
         /// <summary>
         /// Output of the first-setup selection; LoadSmartHub reads this file first and falls back

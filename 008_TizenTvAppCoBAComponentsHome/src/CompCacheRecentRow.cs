@@ -19,7 +19,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
     /// debounces into a single background BindLayer pass, saves the result to the cache file and
     /// notifies the screen.
     /// </summary>
-    public class CompCacheRecentRow : ComponentCache, IDisposable, IContentStatusListener, ITimer, IConfigIntListener, IConfigStrListener, IServiceListChangedListener, IDisclaimerChangedListener, IHybridcastEventListener
+    public class CompCacheRecentRow : ComponentCache, IDisposable, IContentStatusListener, Tizen.TV.Service.CoBA.BPI.Library.ITimer, IConfigIntListener, IConfigStrListener, IServiceListChangedListener, IDisclaimerChangedListener, IHybridcastEventListener
     {
         private const string COUNTRY_CODE_NORWAY = "NO";
 

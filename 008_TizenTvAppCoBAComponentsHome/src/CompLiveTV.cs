@@ -11,7 +11,7 @@ using Tizen.TV.Service.CoBA.Core.Util;
 
 namespace Tizen.Tv.App.CoBA.Components.Home
 {
-    public class CompLiveTV : Component, ITimer, ITVKeyStatusListener,
+    public class CompLiveTV : Component, Tizen.TV.Service.CoBA.BPI.Library.ITimer, ITVKeyStatusListener,
                                           ITvsSignalListener, IConfigBoolListener, IChangeValue
     {
         //

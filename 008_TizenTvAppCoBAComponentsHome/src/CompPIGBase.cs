@@ -110,8 +110,8 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
                 DebugC("Set UserData. %s1", this.ID);
 
-                Singleton<EntityObserver>.GetInstance().CheckPreCondition(EntityEventType.Selected, CurrentElement);
-                Singleton<EntityObserver>.GetInstance().SetPostCondition(EntityEventType.Selected, CurrentElement);
+                Singleton<EntityObserver>.GetInstance().CheckPreCondition(EntityEventType.OnElementSelected, CurrentElement);
+                Singleton<EntityObserver>.GetInstance().SetPostCondition(EntityEventType.OnElementSelected, CurrentElement);
             }, new FSEventManager.Object(null));
 
             SetTVPlusCaller(true);

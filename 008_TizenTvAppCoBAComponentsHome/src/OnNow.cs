@@ -32,7 +32,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
     /// preview events feed a delayed rebuild on a background thread.
     /// </summary>
     public class OnNow : IContentStatusListener,
-        ITimer,
+        Tizen.TV.Service.CoBA.BPI.Library.ITimer,
         IConfigIntListener,
         IServiceListChangedListener,
         IDisclaimerChangedListener,

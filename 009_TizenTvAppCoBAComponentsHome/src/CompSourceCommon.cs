@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Tizen.TV.Service.CoBA.BPI;
-using Tizen.TV.Service.CoBA.BPI.MessageBox;
+using static Tizen.TV.Service.CoBA.BPI.MessageBox;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Core.Manager;

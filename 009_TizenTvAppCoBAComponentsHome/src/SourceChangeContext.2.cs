@@ -66,8 +66,8 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     case RemoteType.IrHaier:
                         inputType = RemoteType.IrHaier.ToString();
                         break;
-                    case RemoteType.Bluetooth:
-                        inputType = RemoteType.Bluetooth.ToString();
+                    case RemoteType.BT:
+                        inputType = RemoteType.BT.ToString();
                         break;
                 }
                 param.Add("input_type", inputType);

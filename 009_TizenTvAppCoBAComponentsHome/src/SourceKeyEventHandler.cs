@@ -103,7 +103,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 FSLogger.InfoC("Source key pressed");
                 OnProcessSourceKey();
             }
-            else if (e == BPIEvent.HIDE)
+            else if (e == BPIEvent.EVENT_GUI_HIDE)
             {
                 // Hiding drops the armed target, so a later focus notification cannot start a
                 // switch. A countdown that is already running is not stopped by this.

@@ -20,7 +20,7 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
     {
         public static bool IsLangPopupVisible { get; set; } = false;
 
-        public static RemoteType remoteType = RemoteType.MouseMode;
+        public static RemoteType remoteType = RemoteType.Pointer;
         public static ExternalWidget ExWidget { get; set; } = null;
 
         public CobaExten()

@@ -400,7 +400,7 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
         /// 0; showing sets the flag and stops the exit timer. The ani, type and keepVisible
         /// parameters are not read.
         /// </summary>
-        public void VisibleChange(bool visible, bool ani = true, DimType type = DimType.FullDim, bool keepVisible = false)
+        public void VisibleChange(bool visible, bool ani = true, DimType type = DimType.Full, bool keepVisible = false)
         {
             CommLogger.Error($"[PERFORMANCE_TEST]: VisibleChange {visible}");
 
@@ -510,7 +510,7 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
         private void OnUIShowEvent()
         {
             CommLogger.InfoC("[BPIEVENT]: Receive BPI Show event");
-            InvokeBPIEvent(BPIEvent.ShowFinished);
+            InvokeBPIEvent(BPIEvent.GuiShowFinished);
         }
 
         private void OnUIHideEvent()

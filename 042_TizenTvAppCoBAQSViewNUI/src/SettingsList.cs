@@ -610,12 +610,12 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
                     /* Fix remote type fisrt key down event */
                     if (e.Key.DeviceName.StartsWith("Smart"))
                     {
-                        CobaExten.remoteType = RemoteType.SMART_REMOTE;
+                        CobaExten.remoteType = RemoteType.Smart;
                     }
                     else
                     {
                         /* Note: Forcely Change Smart remote to regular remote! */
-                        CobaExten.remoteType = RemoteType.NORMAL_REMOTE;
+                        CobaExten.remoteType = RemoteType.Normal;
                     }
             }
 
@@ -1165,7 +1165,7 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
                 CommLogger.Error($"[CLICK]: OnListHItemClickEvent {e.GroupIndex}, {e.ItemIndex}, MenuShow: {SubMenuUtil.Instance.IsShow}");
 
                 // 1. Click from touch event
-                CobaExten.remoteType = RemoteType.TOUCH_REMOTE;
+                CobaExten.remoteType = RemoteType.Touch;
 
                 // A tap while the submenu is showing: tapping the bound tile moves focus into the
                 // submenu; tapping another tile moves the submenu there instead of opening it.

@@ -18,7 +18,7 @@ namespace Tizen.TV.Service.CoBA.Core
     /// Home-screen tile bound to one installed web app, keyed by its store ID (the instance ID);
     /// listens for USB, lock, install and preview-content changes for that ID only.
     /// </summary>
-    public class CompWebApp : Component, IChangedWebAppListener, ITimer, IContentStatusListener, IAppSync
+    public class CompWebApp : Component, IChangedWebAppListener, Tizen.TV.Service.CoBA.BPI.Library.ITimer, IContentStatusListener, IAppSync
     {
         public static readonly string CLASS_ID = "d/webapp";
         private static string MENU_KEY = "http://developer.quavilor.com/tizen/metadata/menu";

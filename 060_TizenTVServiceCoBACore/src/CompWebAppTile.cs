@@ -5,7 +5,7 @@ using Tizen.Applications;
 using Tizen.System;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.BPI.Library;
-using Tizen.TV.Service.CoBA.BPI.MessageBox;
+using static Tizen.TV.Service.CoBA.BPI.MessageBox;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core.Launcher;
 using Tizen.TV.Service.CoBA.Core.Util;

@@ -12,7 +12,7 @@ using Tizen.TV.Service.CoBA.Core.Util;
 namespace Tizen.TV.Service.CoBA.Core
 {
     internal class ComponentAppLayer : ComponentAppLayerBase, IConfigStrListener, MakeYourSmarthub.ISmartHubListener,
-        ITimer, IDisclaimerChangedListener
+        Tizen.TV.Service.CoBA.BPI.Library.ITimer, IDisclaimerChangedListener
     {
         private AppLayerCache layerApp = null;
 

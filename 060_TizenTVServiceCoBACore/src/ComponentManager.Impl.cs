@@ -16,7 +16,7 @@ using Tizen.TV.Dotnet;
 
 namespace Tizen.TV.Service.CoBA.Core
 {
-    public sealed class ComponentManager : Singleton<ComponentManager>, ITimer
+    public sealed class ComponentManager : Singleton<ComponentManager>, Tizen.TV.Service.CoBA.BPI.Library.ITimer
     {
         private static readonly string EXTERNAL_COMPONENT_METADATA_KEY = "http://developer.quavilor.com/tizen/metadata/support-fs-external-component";
         private static readonly string PLATFORM_PRIVILEGE_NAME = "http://tizen.org/privilege/internal/default/platform";

@@ -18,7 +18,7 @@ namespace Tizen.TV.Service.CoBA.Core
     /// Maps web apps in the list to their display titles in a JSON file, rewritten by a 60 second
     /// timer that is restarted on every change.
     /// </summary>
-    internal class RunTitleCache : Singleton<RunTitleCache>, ITimer, IChangeApp, IConfigStrListener
+    internal class RunTitleCache : Singleton<RunTitleCache>, Tizen.TV.Service.CoBA.BPI.Library.ITimer, IChangeApp, IConfigStrListener
     {
         private readonly string runTitleCacheFile = DB.PATH_DATA + "/.runTitleCache";
         private List<String> applist = null;

@@ -23,7 +23,7 @@ namespace Tizen.TV.Service.ViewPlugin.Common
         /// <summary>
         /// The last input remote type
         /// </summary>
-        public RemoteType LastInputRemoteType { get; set; } = RemoteType.Standard;
+        public RemoteType LastInputRemoteType { get; set; } = RemoteType.Normal;
 
 
         /// <summary>

@@ -64,8 +64,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 FSLogger.Exception(new Exception("entity is null"));
                 return;
             }
-            rm.RequestChild(entity, RequestType.RequestTypeSync, 0, SyncRange, true);
-            rm.RequestChild(entity, RequestType.RequestTypeSync, SyncRange, 0, false);
+            rm.RequestChild(entity, RequestType.CREATE, 0, SyncRange, true);
+            rm.RequestChild(entity, RequestType.CREATE, SyncRange, 0, false);
         }
 
         public Tile GetTile(Entity entity)
@@ -154,7 +154,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             {
                 if(child == entity)
                 {
-                    rm.RequestChild(child, RequestType.RequestTypeSync, false);
+                    rm.RequestChild(child, RequestType.CREATE, false);
                     return;
                 }
                 if (entityMap.ContainsKey(child))
@@ -164,7 +164,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                     {
                         if(grandChildList[i] == entity)
                         {
-                            rm.RequestChild(entity, RequestType.RequestTypeSync, false);
+                            rm.RequestChild(entity, RequestType.CREATE, false);
                             return;
                         }
                     }
@@ -172,7 +172,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             }
             if(entity == root)
             {
-                rm.RequestChild(entity, RequestType.RequestTypeSync, true);
+                rm.RequestChild(entity, RequestType.CREATE, true);
             }
         }
 
@@ -218,7 +218,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 entityMap.Remove(entity);
             }
             FSLogger.DebugC("Delete Request - %s1", entity.ID);
-            rm.RequestChild(entity, RequestType.RequestTypeRemove, false);
+            rm.RequestChild(entity, RequestType.DESTROY, false);
             rm.DeleteMap(entity);
 
             if (entityTileMap.ContainsKey(entity))
@@ -257,7 +257,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                     //node request!!
                     Node node = rm.GetNodes(ent)?.Find(x => x.Id.Equals(entity.ID));
                     node = node == null ? null : node;
-                    rm.RequestNode(ent, RequestType.RequestTypeRemove, node, false);
+                    rm.RequestNode(ent, RequestType.DESTROY, node, false);
                 }
 
                 TryNotifyDataChanged(tile);
@@ -308,7 +308,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
                                         Node node = rm.GetNodes(list[k])?.Find(x => x.Id.Equals(itemList[l].ID));
                                         node = node == null ? null : node;
-                                        rm.RequestNode(list[k], RequestType.RequestTypeRemove, node, false);
+                                        rm.RequestNode(list[k], RequestType.DESTROY, node, false);
 
                                         // Removal is put off to list2 because itemList is the live
                                         // list being walked by index.
@@ -333,7 +333,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                                     RemoveMapAndDeleteChild(itemList[l]);
                                 }
                                 //for requested case that not has node. It clears model of screen until top screen 
-                                rm.RequestChild(list[k], RequestType.RequestTypeRemove, false);
+                                rm.RequestChild(list[k], RequestType.DESTROY, false);
 
                                 //Section should be cleared all
                                 if (itemList != null)
@@ -368,7 +368,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 }
 
                 FSLogger.DebugC("Delete Request - %s1", ent.ID);
-                rm.RequestChild(ent, RequestType.RequestTypeRemove, false);
+                rm.RequestChild(ent, RequestType.DESTROY, false);
 
                 TryNotifyDataChanged(tile);
             }
@@ -409,7 +409,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                     entityTileMap[entity] = tile;
                     RemoveDummyTile(parent, tile.ID);
 
-                    rm.RequestChild(entity, RequestType.RequestTypeSync, true);
+                    rm.RequestChild(entity, RequestType.CREATE, true);
                 }
                 return tile;
             }
@@ -488,8 +488,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 FSLogger.DebugC("entitiyCount = %d1, childCount = %d2", entityCount, childCount);
                 if ((all && childCount > entityCount) || (!all && entityCount == 0))
                 {
-                    rm.RequestChild(entity, RequestType.RequestTypeCancel, 0, 0, true);
-                    rm.RequestChild(entity, RequestType.RequestTypeSync, 0, all ? 0 : 3, true);
+                    rm.RequestChild(entity, RequestType.CANCEL, 0, 0, true);
+                    rm.RequestChild(entity, RequestType.CREATE, 0, all ? 0 : 3, true);
                     entityList = entityMap.GetOrDefault(entity);
                     entityCount = entityList?.Count ?? 0;
                 }
@@ -516,8 +516,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             Entity entity = GetEntity(id, parentID);
             if (entity != null)
             {
-                rm.RequestChild(entity, RequestType.RequestTypeCancel, 0, syncRange, true);
-                rm.RequestChild(entity, RequestType.RequestTypeSync, 0, syncRange, true);
+                rm.RequestChild(entity, RequestType.CANCEL, 0, syncRange, true);
+                rm.RequestChild(entity, RequestType.CREATE, 0, syncRange, true);
                 return true;
             }
             FSLogger.ErrorC("Entity of %s1 is null", id);
@@ -536,8 +536,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             Entity entity = GetEntity(id, parentID);
             if (entity != null)
             {
-                rm.RequestChild(entity, RequestType.RequestTypeCancel, 0, syncRange, false);
-                rm.RequestChild(entity, urgent ? RequestType.RequestTypeUrgent : RequestType.RequestTypeSync, 0, syncRange, false);
+                rm.RequestChild(entity, RequestType.CANCEL, 0, syncRange, false);
+                rm.RequestChild(entity, urgent ? RequestType.CREATE_URGENT : RequestType.CREATE, 0, syncRange, false);
                 return true;
             }
             FSLogger.ErrorC("Entity of %s1 is null", id);
@@ -750,9 +750,9 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                         {
                             if (DeleteChild(ent))
                             {
-                                rm.RequestChild(ent, RequestType.RequestTypeRemove, false);
+                                rm.RequestChild(ent, RequestType.DESTROY, false);
                             }
-                            rm.RequestNode(entity, RequestType.RequestTypeRemove, node, false);
+                            rm.RequestNode(entity, RequestType.DESTROY, node, false);
                             entityMap[entity].Remove(ent);
                             // Only ent's own tile entry goes here. Its descendants were cleared by
                             // DeleteChild.
@@ -761,7 +761,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                         else
                         {
                             //If the node only exists in child map 
-                            rm.RequestNode(entity, RequestType.RequestTypeRemove, node, false);
+                            rm.RequestNode(entity, RequestType.DESTROY, node, false);
                         }
                     }
                 }

@@ -259,7 +259,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 {
                     // When the observer reports its precondition, the event is dropped and the
                     // post-condition is not recorded.
-                    if (Singleton<EntityObserver>.GetInstance().CheckPreCondition(EntityEventType.SHOW, entity.CurrentElement))
+                    if (Singleton<EntityObserver>.GetInstance().CheckPreCondition(EntityEventType.OnElementShow, entity.CurrentElement))
                     {
                         return;
                     }
@@ -276,7 +276,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                             entity.OnShow();
                         }
                     );
-                    Singleton<EntityObserver>.GetInstance().SetPostCondition(EntityEventType.SHOW, entity.CurrentElement);
+                    Singleton<EntityObserver>.GetInstance().SetPostCondition(EntityEventType.OnElementShow, entity.CurrentElement);
                 }
             };
 
@@ -297,14 +297,14 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 }
                 else
                 {
-                    if (Singleton<EntityObserver>.GetInstance().CheckPreCondition(EntityEventType.HIDE, entity.CurrentElement))
+                    if (Singleton<EntityObserver>.GetInstance().CheckPreCondition(EntityEventType.OnElementHide, entity.CurrentElement))
                     {
                         return;
                     }
                     // Unlike Show, Focused and Unfocused, Hide calls the entity directly instead
                     // of queuing it.
                     entity.OnHide();
-                    Singleton<EntityObserver>.GetInstance().SetPostCondition(EntityEventType.HIDE, entity.CurrentElement);
+                    Singleton<EntityObserver>.GetInstance().SetPostCondition(EntityEventType.OnElementHide, entity.CurrentElement);
                 }
             };
 
@@ -348,7 +348,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 }
                 else
                 {
-                    if (Singleton<EntityObserver>.GetInstance().CheckPreCondition(EntityEventType.FOCUSED, entity.CurrentElement))
+                    if (Singleton<EntityObserver>.GetInstance().CheckPreCondition(EntityEventType.OnElementFocused, entity.CurrentElement))
                     {
                         return;
                     }
@@ -363,7 +363,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                             entity.OnFocused(entity.CurrentElement);
                         }
                     );
-                    Singleton<EntityObserver>.GetInstance().SetPostCondition(EntityEventType.FOCUSED, entity.CurrentElement);
+                    Singleton<EntityObserver>.GetInstance().SetPostCondition(EntityEventType.OnElementFocused, entity.CurrentElement);
                 }
             };
 
@@ -384,7 +384,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 }
                 else
                 {
-                    if (Singleton<EntityObserver>.GetInstance().CheckPreCondition(EntityEventType.UNFOCUSED, entity.CurrentElement))
+                    if (Singleton<EntityObserver>.GetInstance().CheckPreCondition(EntityEventType.OnElementUnfocused, entity.CurrentElement))
                     {
                         return;
                     }
@@ -399,7 +399,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                             entity.OnUnfocused(entity.CurrentElement);
                         }
                     );
-                    Singleton<EntityObserver>.GetInstance().SetPostCondition(EntityEventType.UNFOCUSED, entity.CurrentElement);
+                    Singleton<EntityObserver>.GetInstance().SetPostCondition(EntityEventType.OnElementUnfocused, entity.CurrentElement);
                 }
             };
 
@@ -449,14 +449,14 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 }
                 else
                 {
-                    if (Singleton<EntityObserver>.GetInstance().CheckPreCondition(EntityEventType.SELECTED, entity.CurrentElement))
+                    if (Singleton<EntityObserver>.GetInstance().CheckPreCondition(EntityEventType.OnElementSelected, entity.CurrentElement))
                     {
                         return;
                     }
 
                     // Select also runs synchronously on the entity, not through the event manager.
                     entity.OnSelected(entity.CurrentElement);
-                    Singleton<EntityObserver>.GetInstance().SetPostCondition(EntityEventType.SELECTED, entity.CurrentElement);
+                    Singleton<EntityObserver>.GetInstance().SetPostCondition(EntityEventType.OnElementSelected, entity.CurrentElement);
                 }
             };
         }

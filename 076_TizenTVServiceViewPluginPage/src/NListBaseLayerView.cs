@@ -508,7 +508,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             }
             else if (e.Type == "Execute")
             {
-                KeyChecker.GetInstance().LastInputRemoteType = RemoteType.TouchInput;
+                KeyChecker.GetInstance().LastInputRemoteType = RemoteType.Touch;
                 ItemClick(e.GroupIndex, e.ItemIndex);
                 ModeChangeByMouseTouch();
             }
@@ -583,7 +583,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 {
                     if (e.Key.DeviceName.StartsWith("Smart"))
                     {
-                        KeyChecker.GetInstance().LastInputRemoteType = RemoteType.SmartRemote;
+                        KeyChecker.GetInstance().LastInputRemoteType = RemoteType.Smart;
                     }
                     else
                     {

@@ -225,7 +225,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             {
                 // Execute comes from mouse or touch, so the input type is recorded before the
                 // focus is moved and the mode is changed.
-                KeyChecker.GetInstance().LastInputRemoteType = RemoteType.MOUSE_TOUCH;
+                KeyChecker.GetInstance().LastInputRemoteType = RemoteType.Pointer;
                 UpdateFocusedItemIndex(e.GroupIndex, e.ItemIndex);
                 SetLastFocusIndex(e.GroupIndex, e.ItemIndex, LastFocusOffset);
                 ListFocusChange(e.GroupIndex, e.ItemIndex);

@@ -365,7 +365,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
 
                     // With an IR remote, the key is held for CXCoreIRDelay ms before sending; the
                     // time counts toward the FSTimeoutCall limit.
-                    if (BPI.BPIFactory.GetInstance().RemoteType() == BPI.RemoteType.REMOTE_IR) // Delay mbr ir key, because cx-core distinguish first key.
+                    if (BPI.BPIFactory.GetInstance().RemoteType() == BPI.RemoteType.IR) // Delay mbr ir key, because cx-core distinguish first key.
                     {
                         Common.FSLogger.DebugC("Remote type is IR. Delay sending key (%d1ms)", CXCoreIRDelay);
                         global::System.Threading.Thread.Sleep(CXCoreIRDelay);
@@ -385,7 +385,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
         {
             var result = Common.FSTimeoutCall.Run(o =>
                 {
-                    if (BPI.BPIFactory.GetInstance().RemoteType() == BPI.RemoteType.REMOTE_IR)
+                    if (BPI.BPIFactory.GetInstance().RemoteType() == BPI.RemoteType.IR)
                     {
                         Common.FSLogger.DebugC("Remote type is IR. Delay sending key (%d1ms)", CXCoreIRDelay);
                         global::System.Threading.Thread.Sleep(CXCoreIRDelay);

@@ -24,7 +24,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.Library
         {
             return $"{memberName}/{sourceFilePath}({sourceLineNumber})";
         }
-        private ITimer timerListener = null;
+        private Tizen.TV.Service.CoBA.BPI.Library.ITimer timerListener = null;
         public CSTimerImpl(uint ms, [CallerMemberName] string memberName = "", [CallerFilePath] string sourceFilePath = "", [CallerLineNumber] int sourceLineNumber = 0)
         {
             this.ms = ms;
@@ -84,7 +84,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.Library
             FSLogger.DebugC("Delete");
         }
 
-        public override void SetHandler(ITimer timer)
+        public override void SetHandler(Tizen.TV.Service.CoBA.BPI.Library.ITimer timer)
         {
             timerListener = timer;
         }

@@ -147,7 +147,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
 			if (popup == null)
 			{
-				if (msgBox.Type() == MessageBox.MsgType.NUDGE)
+				if (msgBox.Type() == MessageBox.MsgType.Nudge)
 				{
 					string resPath = FSSystemProperty.Resolution == FSSystemProperty.ImageResolution.UHD4K ? "4k/" : "";
 					popup = new PopupBottom("P_PopupLargeBottom_02")
@@ -260,7 +260,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
 			// Nudge popups switch size on rotation, 121x109 units in portrait and 161x97 in
 			// landscape, and recompute the custom height; any other type is closed.
-			if (currentType == MessageBox.MsgType.NUDGE)
+			if (currentType == MessageBox.MsgType.Nudge)
 			{
 				popup.UnitSize = CurrentState.PortraitMode ? new UnitSize(121, 109) : new UnitSize(161, 97);
 				customPopup.UpdateLayout();

@@ -781,7 +781,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
             using (new CheckTime("BPIEvent.Show"))
             {
-                GUIDef.SendBpiEvent(BPI.BPIEvent.Show);
+                GUIDef.SendBpiEvent(BPI.BPIEvent.EVENT_GUI_SHOW);
                 showController.TriggerFirstScreenReadyDone();
                 // The timer is created once and restarted on each show. 1000 ms after the latest
                 // show, and only if the home is still visible, it sends ShowFinish. Returning
@@ -799,7 +799,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                                 Singleton.Resolve<WidgetManager>().InitWidgetLoader();
                             }
 
-                            GUIDef.SendBpiEvent(BPI.BPIEvent.ShowFinish);
+                            GUIDef.SendBpiEvent(BPI.BPIEvent.GuiShowFinished);
                             showController.ShowFinished(Singleton.Resolve<ViewController>()?.UsingWaitSystemReady() ?? false);
                         }
                         return false;

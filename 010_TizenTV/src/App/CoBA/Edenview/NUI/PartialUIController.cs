@@ -370,7 +370,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                                                           Singleton.Resolve<WidgetManager>().HideWidget();
                                                           Vconf.SetInt(GUIDef.FTE_KEY, 1);
                                                        })
-                                                   }, 0, DimType.NORMAL);
+                                                   }, 0, DimType.Default);
 
                 confirm.SetImage(Tizen.TV.UIFW.UIConfig.ResourceUtility.GetResourcePath("com.quavilor.tv.csfs", "popup_img.png"));
                 Singleton.Resolve<WidgetManager>().ShowMessageBox(confirm);

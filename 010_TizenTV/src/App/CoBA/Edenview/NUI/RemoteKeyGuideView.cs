@@ -181,7 +181,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             var bg_url = GetImage(ImageType.SETTINGS_REMOTE_KEY_GUIDE_BG);
             var icon_url = GetImage(img.Item1);
 
-            toast = new Tizen.TV.Service.CoBA.BPI.ToastPopup(title, Tizen.TV.Service.CoBA.BPI.ToastPopup.Type.NOFOCUS, Tizen.TV.Service.CoBA.BPI.ToastPopup.Position.TOP_LEFT);
+            toast = new Tizen.TV.Service.CoBA.BPI.ToastPopup(title, Tizen.TV.Service.CoBA.BPI.ToastPopup.Type.NoFocus, Tizen.TV.Service.CoBA.BPI.ToastPopup.Position.LT);
             toast.SetImageUrl(icon_url);
             toast.SetBGImageUrl(bg_url);
             return toast;

@@ -7,6 +7,7 @@ using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.BPI;
+using BPI = Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.BusinessData;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.FLUX.Component;
@@ -1058,7 +1059,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 {
                     switch (popupState.DimType)
                     {
-                        case DimType.FULL:
+                        case DimType.Full:
                             SetOpacity(0.0f);
                             break;
                         case DimType.DIM:
