@@ -337,7 +337,7 @@ namespace Tizen.TV.Service.Settings
 
             // The native result value is ignored, so a request that fails to start is not reported
             // and the callback may never fire.
-            Interop.SettingsAPI.CSharpGetItemVisibleAsync(menuID, onCompleteGetItemVisibleAsync, System.IntPtr.Zero);
+            Interop.SettingsAPI.CSharpGetItemVisibleAsync(menuID, onCompleteGetItemVisibleAsync, global::System.IntPtr.Zero);
         }
 
         /// <summary>
@@ -355,7 +355,7 @@ namespace Tizen.TV.Service.Settings
             RefOnCompleteGetItemPathEnableAsyncCallback -= onCompleteGetItemPathEnableAsync;
             RefOnCompleteGetItemPathEnableAsyncCallback += onCompleteGetItemPathEnableAsync;
 
-            Interop.SettingsAPI.CSharpGetItemPathEnableAsync(menuID, onCompleteGetItemPathEnableAsync, System.IntPtr.Zero);
+            Interop.SettingsAPI.CSharpGetItemPathEnableAsync(menuID, onCompleteGetItemPathEnableAsync, global::System.IntPtr.Zero);
         }
 
         /// <summary>

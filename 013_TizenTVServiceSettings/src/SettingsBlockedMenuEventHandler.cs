@@ -109,7 +109,7 @@ namespace Tizen.TV.Service.Settings
             };
 
             Tizen.Log.Info(logTag, "StartBlockedMenuListChangedOnEventListener22 :");
-            Interop.SettingsAPI.CSharpSubscribeBlockedMenuListCallback(menuList, menuList.Length, BlockedMenuListChangedEventListener, System.IntPtr.Zero);
+            Interop.SettingsAPI.CSharpSubscribeBlockedMenuListCallback(menuList, menuList.Length, BlockedMenuListChangedEventListener, global::System.IntPtr.Zero);
             Tizen.Log.Info(logTag, "StartBlockedMenuListChangedOnEventListener33 :");
         }
 

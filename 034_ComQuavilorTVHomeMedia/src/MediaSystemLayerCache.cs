@@ -6,7 +6,7 @@ using Tizen.TV.Service.CoBA.Optimizer;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
-using static Tizen.Applications.MessagePort;
+using static Tizen.Applications.Messages.MessagePort;
 using Tizen.System;
 
 namespace Com.Quavilor.TV.Home.Media

@@ -4,7 +4,7 @@ using System.Globalization;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA;
-using static Tizen.Applications.MessagePort;
+using static Tizen.Applications.Messages.MessagePort;
 using Tizen.TV.Service.CoBA.BPI.Scenario;
 
 namespace Com.Quavilor.TV.Home.Media

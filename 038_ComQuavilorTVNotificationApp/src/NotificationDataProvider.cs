@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Tizen.Applications;
 using Tizen.Applications.NotificationEventListener;
-using Tizen.Applications.Notification;
+using Tizen.Applications.Notifications;
 using Com.Quavilor.TV.NotificationApp.Models;
 using Tizen.TV.System;
 using Tizen.TV.System.Information;

@@ -314,7 +314,7 @@ namespace Tizen.TV.Broadcast.TVService
                 string stackTrace = new StackTrace(false).ToString();
                 // Process holds a native handle, so it is disposed right after the name and id are
                 // read.
-                using (System.Diagnostics.Process proc = System.Diagnostics.Process.GetCurrentProcess())
+                using (global::System.Diagnostics.Process proc = global::System.Diagnostics.Process.GetCurrentProcess())
                 {
                     string processName = proc.ProcessName;
                     string processId = proc.Id.ToString();

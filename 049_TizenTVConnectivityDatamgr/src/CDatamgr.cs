@@ -315,7 +315,7 @@ namespace Tizen.TV.Connectivity.Datamgr
             if (in_key == null) {
                 throw new Exception ("key is null");
             }
-            var ValPtr = System.IntPtr.Zero;
+            var ValPtr = global::System.IntPtr.Zero;
             // Four bytes hold the native int result. The finally block frees the buffer on both
             // success and failure.
             ValPtr = Marshal.AllocHGlobal (4);
@@ -339,7 +339,7 @@ namespace Tizen.TV.Connectivity.Datamgr
             if (in_key == null) {
                 throw new Exception ("key is null");
             }
-            var ValPtr = System.IntPtr.Zero;
+            var ValPtr = global::System.IntPtr.Zero;
             ValPtr = Marshal.AllocHGlobal (4);
             try {
                 int ret = Interop_LIB.CDatamgr.getInt(in_key, ValPtr);

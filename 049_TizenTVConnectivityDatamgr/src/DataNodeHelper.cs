@@ -74,7 +74,7 @@ namespace Tizen.TV.Connectivity.Datamgr
         {
             if (keynode.type != DataType.Int)
             {
-                throw new System.Exception("Data type is not Int");
+                throw new global::System.Exception("Data type is not Int");
             }
 
             int res = keynode.value.intValue;
@@ -86,7 +86,7 @@ namespace Tizen.TV.Connectivity.Datamgr
         {
             if (keynode.type != DataType.String)
             {
-                throw new System.Exception("Data type is not String");
+                throw new global::System.Exception("Data type is not String");
             }
             string name = Marshal.PtrToStringAnsi(keynode.value.strValue);
 
@@ -97,7 +97,7 @@ namespace Tizen.TV.Connectivity.Datamgr
         {
             if (keynode.type != DataType.Double)
             {
-                throw new System.Exception("Data type is not Double");
+                throw new global::System.Exception("Data type is not Double");
             }
             double dbl = keynode.value.dblValue;
             return dbl;
@@ -110,7 +110,7 @@ namespace Tizen.TV.Connectivity.Datamgr
         {
             if (keynode.type != DataType.Bool)
             {
-                throw new System.Exception("Data type is not Bool");
+                throw new global::System.Exception("Data type is not Bool");
             }
 
             int bl = keynode.value.boolValue;

@@ -10,7 +10,7 @@ namespace Tizen.TV.Connectivity.Datamgr
             // Any Cynara setup failure throws instead of returning false. The constructor lets
             // that exception through.
             if (Cynara.CynaraInitialize(false) != (int)CynaraResult.CYNARA_API_SUCCESS) {
-                throw new System.Exception ("Cynara Initialization Fail");
+                throw new global::System.Exception ("Cynara Initialization Fail");
             }
 
             // The process's own security label is read from procfs and is the client identity in

@@ -109,7 +109,7 @@ namespace Tizen.TV.Network.Speaker
                 uid =  Tizen.TV.Security.Privilege.Cynara.GetUid();
                 cynaraInitialised = true;
             }
-            catch (System.ObjectDisposedException)
+            catch (global::System.ObjectDisposedException)
             {
                 Console.WriteLine("Acm API: cynara INIT failed");
                 throw;
@@ -137,7 +137,7 @@ namespace Tizen.TV.Network.Speaker
                         throw new MethodAccessException(privilege);
                 }
             }
-            catch (System.ObjectDisposedException)
+            catch (global::System.ObjectDisposedException)
             {
                 Console.WriteLine("Acm API: Access Denied");
                 throw;
@@ -157,7 +157,7 @@ namespace Tizen.TV.Network.Speaker
             {
                 CheckSecurityAccess();
             }
-            catch (System.ObjectDisposedException)
+            catch (global::System.ObjectDisposedException)
             {
                 throw;
             }
@@ -180,7 +180,7 @@ namespace Tizen.TV.Network.Speaker
             {
                 CheckSecurityAccess();
             }
-            catch (System.ObjectDisposedException)
+            catch (global::System.ObjectDisposedException)
             {
                 throw;
             }
@@ -467,7 +467,7 @@ namespace Tizen.TV.Network.Speaker
             {
                 CheckSecurityAccess();
             }
-            catch (System.ObjectDisposedException)
+            catch (global::System.ObjectDisposedException)
             {
                 throw;
             }
@@ -489,7 +489,7 @@ namespace Tizen.TV.Network.Speaker
             {
                 CheckSecurityAccess();
             }
-            catch (System.ObjectDisposedException)
+            catch (global::System.ObjectDisposedException)
             {
                 throw;
             }
@@ -514,7 +514,7 @@ namespace Tizen.TV.Network.Speaker
             ret = Interop.AcmApi.StartNetSpkTest(mac, ip, ch, flag);
             if (ret == -1)
             {
-                throw new System.InvalidOperationException("Normal operation failed");
+                throw new global::System.InvalidOperationException("Normal operation failed");
             }
             return ret;
         }
@@ -547,7 +547,7 @@ namespace Tizen.TV.Network.Speaker
             {
                 CheckSecurityAccess();
             }
-            catch (System.ObjectDisposedException)
+            catch (global::System.ObjectDisposedException)
             {
                 throw;
             }
@@ -569,7 +569,7 @@ namespace Tizen.TV.Network.Speaker
             {
                 CheckSecurityAccess();
             }
-            catch (System.ObjectDisposedException)
+            catch (global::System.ObjectDisposedException)
             {
                 throw;
             }
@@ -590,7 +590,7 @@ namespace Tizen.TV.Network.Speaker
             {
                 CheckSecurityAccess();
             }
-            catch (System.ObjectDisposedException)
+            catch (global::System.ObjectDisposedException)
             {
                 throw;
             }
@@ -611,7 +611,7 @@ namespace Tizen.TV.Network.Speaker
             {
                 CheckSecurityAccess();
             }
-            catch (System.ObjectDisposedException)
+            catch (global::System.ObjectDisposedException)
             {
                 throw;
             }
@@ -633,7 +633,7 @@ namespace Tizen.TV.Network.Speaker
             {
                 CheckSecurityAccess();
             }
-            catch (System.ObjectDisposedException)
+            catch (global::System.ObjectDisposedException)
             {
                 throw;
             }
@@ -654,7 +654,7 @@ namespace Tizen.TV.Network.Speaker
             {
                 CheckSecurityAccess();
             }
-            catch (System.ObjectDisposedException)
+            catch (global::System.ObjectDisposedException)
             {
                 throw;
             }
@@ -675,7 +675,7 @@ namespace Tizen.TV.Network.Speaker
             {
                 CheckSecurityAccess();
             }
-            catch (System.ObjectDisposedException)
+            catch (global::System.ObjectDisposedException)
             {
                 throw;
             }
@@ -696,7 +696,7 @@ namespace Tizen.TV.Network.Speaker
             {
                 CheckSecurityAccess();
             }
-            catch (System.ObjectDisposedException)
+            catch (global::System.ObjectDisposedException)
             {
                 throw;
             }
@@ -717,7 +717,7 @@ namespace Tizen.TV.Network.Speaker
             {
                 CheckSecurityAccess();
             }
-            catch (System.ObjectDisposedException)
+            catch (global::System.ObjectDisposedException)
             {
                 throw;
             }
@@ -739,7 +739,7 @@ namespace Tizen.TV.Network.Speaker
             {
                 CheckSecurityAccess();
             }
-            catch (System.ObjectDisposedException)
+            catch (global::System.ObjectDisposedException)
             {
                 throw;
             }
@@ -761,21 +761,21 @@ namespace Tizen.TV.Network.Speaker
             {
                 CheckSecurityAccess();
             }
-            catch (System.ObjectDisposedException)
+            catch (global::System.ObjectDisposedException)
             {
                 throw;
             }
 
             listCount = -1;
 
-            int size = System.Runtime.InteropServices.Marshal.SizeOf<internal_NetSpkListInfo>() * 50;
-            System.IntPtr ptr = System.Runtime.InteropServices.Marshal.AllocHGlobal(size);
+            int size = global::System.Runtime.InteropServices.Marshal.SizeOf<internal_NetSpkListInfo>() * 50;
+            global::System.IntPtr ptr = global::System.Runtime.InteropServices.Marshal.AllocHGlobal(size);
             Log.Info(LogTag, "malloc 50 size of node");
             listCount = Interop.AcmApi.GetNetSpkListInfoArray(ptr);
 
             if (listCount < 1 || listCount > 20)
             {
-                System.Runtime.InteropServices.Marshal.FreeHGlobal(ptr);
+                global::System.Runtime.InteropServices.Marshal.FreeHGlobal(ptr);
                 NetSpkListInfo[] speakerList = new NetSpkListInfo[1];
                 speakerList[0].m_nID = 0;
                 speakerList[0].m_nSelected = 0;
@@ -792,12 +792,12 @@ namespace Tizen.TV.Network.Speaker
 
             for (int i = 0; i < listCount; i++)
             {
-                System.IntPtr item = new System.IntPtr(ptr.ToInt64() + System.Runtime.InteropServices.Marshal.SizeOf<internal_NetSpkListInfo>() * i);
-                tempList[i] = (internal_NetSpkListInfo)System.Runtime.InteropServices.Marshal.PtrToStructure<internal_NetSpkListInfo>(item);
+                global::System.IntPtr item = new global::System.IntPtr(ptr.ToInt64() + global::System.Runtime.InteropServices.Marshal.SizeOf<internal_NetSpkListInfo>() * i);
+                tempList[i] = (internal_NetSpkListInfo)global::System.Runtime.InteropServices.Marshal.PtrToStructure<internal_NetSpkListInfo>(item);
             }
-            System.Runtime.InteropServices.Marshal.FreeHGlobal(ptr);
+            global::System.Runtime.InteropServices.Marshal.FreeHGlobal(ptr);
             NetSpkListInfo[] realList = new NetSpkListInfo[listCount];
-            int sizeofSpkInfo = System.Runtime.InteropServices.Marshal.SizeOf<NetSpkInfo>();
+            int sizeofSpkInfo = global::System.Runtime.InteropServices.Marshal.SizeOf<NetSpkInfo>();
 
             for (int i = 0; i < listCount; i++)
             {
@@ -880,12 +880,12 @@ namespace Tizen.TV.Network.Speaker
                             reader = new StreamReader(new MemoryStream(buffer));
                             realList[i].m_SpeakerList[k].m_strIconPath = reader.ReadToEnd().Replace("\0", "");
 
-                            System.Console.WriteLine(realList[i].m_SpeakerList[k].m_strName + "::" + realList[i].m_SpeakerList[k].m_strModelName + "::" + realList[i].m_SpeakerList[k].m_strIconPath);
+                            global::System.Console.WriteLine(realList[i].m_SpeakerList[k].m_strName + "::" + realList[i].m_SpeakerList[k].m_strModelName + "::" + realList[i].m_SpeakerList[k].m_strIconPath);
                         }
                     }
 
-                    System.Console.Write(realList[i].m_strListName + ":" + realList[i].m_strSpeakerType + ":");
-                    System.Console.Write(": {0}, {1}, {2}, {3},\n", realList[i].m_nID, realList[i].m_nSelected, realList[i].m_nType, realList[i].m_nSpeakerCount);
+                    global::System.Console.Write(realList[i].m_strListName + ":" + realList[i].m_strSpeakerType + ":");
+                    global::System.Console.Write(": {0}, {1}, {2}, {3},\n", realList[i].m_nID, realList[i].m_nSelected, realList[i].m_nType, realList[i].m_nSpeakerCount);
                 }
             }
             Log.Info(LogTag, "GetNetSpkListInfo end");
@@ -905,20 +905,20 @@ namespace Tizen.TV.Network.Speaker
             {
                 CheckSecurityAccess();
             }
-            catch (System.ObjectDisposedException)
+            catch (global::System.ObjectDisposedException)
             {
                 throw;
             }
 
             listCount = -1;
-            int size = System.Runtime.InteropServices.Marshal.SizeOf<internal_NetSpkNodeInfo>() * 50;
-            System.IntPtr ptr = System.Runtime.InteropServices.Marshal.AllocHGlobal(size);
+            int size = global::System.Runtime.InteropServices.Marshal.SizeOf<internal_NetSpkNodeInfo>() * 50;
+            global::System.IntPtr ptr = global::System.Runtime.InteropServices.Marshal.AllocHGlobal(size);
             listCount = Interop.AcmApi.GetNetSpkNodeListArray(ptr);
             Log.Info(LogTag, "GetNetSpkListInfo " + listCount.ToString());
 
             if (listCount < 1)
             {
-                System.Runtime.InteropServices.Marshal.FreeHGlobal(ptr);
+                global::System.Runtime.InteropServices.Marshal.FreeHGlobal(ptr);
                 NetSpkNodeInfo[] nodeList = new NetSpkNodeInfo[1];
 
                 fixed (byte* dst = nodeList[0].m_strMac)
@@ -961,10 +961,10 @@ namespace Tizen.TV.Network.Speaker
             internal_NetSpkNodeInfo[] tempList = new internal_NetSpkNodeInfo[listCount];
             for (int i = 0; i < listCount; i++)
             {
-                System.IntPtr item = new System.IntPtr(ptr.ToInt64() + System.Runtime.InteropServices.Marshal.SizeOf<internal_NetSpkNodeInfo>() * i);
-                tempList[i] = (internal_NetSpkNodeInfo)System.Runtime.InteropServices.Marshal.PtrToStructure<internal_NetSpkNodeInfo>(item);
+                global::System.IntPtr item = new global::System.IntPtr(ptr.ToInt64() + global::System.Runtime.InteropServices.Marshal.SizeOf<internal_NetSpkNodeInfo>() * i);
+                tempList[i] = (internal_NetSpkNodeInfo)global::System.Runtime.InteropServices.Marshal.PtrToStructure<internal_NetSpkNodeInfo>(item);
             }
-            System.Runtime.InteropServices.Marshal.FreeHGlobal(ptr);
+            global::System.Runtime.InteropServices.Marshal.FreeHGlobal(ptr);
 
             NetSpkNodeInfo[] realList = new NetSpkNodeInfo[listCount];
 
@@ -1035,8 +1035,8 @@ namespace Tizen.TV.Network.Speaker
                 realList[i].m_nSoundBarConfigID = tempList[i].m_nSoundBarConfigID;
                 realList[i].m_nLastGroupConfigID = tempList[i].m_nLastGroupConfigID;
 
-                System.Console.Write(realList[i].m_strModelName + ":" + realList[i].m_strName + ":");
-                System.Console.Write(": {0}, {1}, {2}, {3},{4}, {5}\n", realList[i].m_nIP, realList[i].m_nConfigID,
+                global::System.Console.Write(realList[i].m_strModelName + ":" + realList[i].m_strName + ":");
+                global::System.Console.Write(": {0}, {1}, {2}, {3},{4}, {5}\n", realList[i].m_nIP, realList[i].m_nConfigID,
                     realList[i].m_nMultiSpeakerConfigID, realList[i].m_nMultiChannelConfigID,
                     realList[i].m_nSoundBarConfigID, realList[i].m_nLastGroupConfigID);
             }
@@ -1057,22 +1057,22 @@ namespace Tizen.TV.Network.Speaker
             {
                 CheckSecurityAccess();
             }
-            catch (System.ObjectDisposedException)
+            catch (global::System.ObjectDisposedException)
             {
                 throw;
             }
 
             Log.Info(LogTag, "GetSpksConnectionType list size " + spkList.Length.ToString());
-            int sizeOfSpkList = System.Runtime.InteropServices.Marshal.SizeOf(spkList[0]);
-            System.IntPtr ptr = System.Runtime.InteropServices.Marshal.AllocHGlobal((int)checked(sizeOfSpkList * (uint)spkList.Length));
-            System.IntPtr intPtr = ptr;
-            for (int i = 0; i < spkList.Length; i++, intPtr = new System.IntPtr(intPtr.ToInt64() + (long)sizeOfSpkList))
+            int sizeOfSpkList = global::System.Runtime.InteropServices.Marshal.SizeOf(spkList[0]);
+            global::System.IntPtr ptr = global::System.Runtime.InteropServices.Marshal.AllocHGlobal((int)checked(sizeOfSpkList * (uint)spkList.Length));
+            global::System.IntPtr intPtr = ptr;
+            for (int i = 0; i < spkList.Length; i++, intPtr = new global::System.IntPtr(intPtr.ToInt64() + (long)sizeOfSpkList))
             {
-                System.Runtime.InteropServices.Marshal.StructureToPtr(spkList[i], intPtr, false);
+                global::System.Runtime.InteropServices.Marshal.StructureToPtr(spkList[i], intPtr, false);
             }
             int rtn = Interop.AcmApi.GetSpksConnectionType(ptr, spkList.Length);
             Log.Info(LogTag, "GetSpksConnectionType" + rtn.ToString());
-            System.Runtime.InteropServices.Marshal.FreeHGlobal(ptr);
+            global::System.Runtime.InteropServices.Marshal.FreeHGlobal(ptr);
 
             return rtn;
         }
@@ -1089,7 +1089,7 @@ namespace Tizen.TV.Network.Speaker
             {
                 CheckSecurityAccess();
             }
-            catch (System.ObjectDisposedException)
+            catch (global::System.ObjectDisposedException)
             {
                 throw;
             }
@@ -1113,22 +1113,22 @@ namespace Tizen.TV.Network.Speaker
             {
                 CheckSecurityAccess();
             }
-            catch (System.ObjectDisposedException)
+            catch (global::System.ObjectDisposedException)
             {
                 throw;
             }
 
             Log.Info(LogTag, "StartNetworkSpeaker list size " + spkList.Length.ToString());
-            int sizeOfSpkList = System.Runtime.InteropServices.Marshal.SizeOf(spkList[0]);
-            System.IntPtr ptr = System.Runtime.InteropServices.Marshal.AllocHGlobal((int)checked(sizeOfSpkList * (uint)spkList.Length));
-            System.IntPtr intPtr = ptr;
-            for (int i = 0; i < spkList.Length; i++, intPtr = new System.IntPtr(intPtr.ToInt64() + (long)sizeOfSpkList))
+            int sizeOfSpkList = global::System.Runtime.InteropServices.Marshal.SizeOf(spkList[0]);
+            global::System.IntPtr ptr = global::System.Runtime.InteropServices.Marshal.AllocHGlobal((int)checked(sizeOfSpkList * (uint)spkList.Length));
+            global::System.IntPtr intPtr = ptr;
+            for (int i = 0; i < spkList.Length; i++, intPtr = new global::System.IntPtr(intPtr.ToInt64() + (long)sizeOfSpkList))
             {
-                System.Runtime.InteropServices.Marshal.StructureToPtr(spkList[i], intPtr, false);
+                global::System.Runtime.InteropServices.Marshal.StructureToPtr(spkList[i], intPtr, false);
             }
             int rtn = Interop.AcmApi.ResumeLastQSymphonyConfig(ptr, spkList.Length);
             Log.Info(LogTag, "ResumeLastQSymphonyConfig " + rtn.ToString());
-            System.Runtime.InteropServices.Marshal.FreeHGlobal(ptr);
+            global::System.Runtime.InteropServices.Marshal.FreeHGlobal(ptr);
             return rtn;
         }
 
@@ -1147,22 +1147,22 @@ namespace Tizen.TV.Network.Speaker
             {
                 CheckSecurityAccess();
             }
-            catch (System.ObjectDisposedException)
+            catch (global::System.ObjectDisposedException)
             {
                 throw;
             }
 
             Log.Info(LogTag, "StartNetworkSpeaker list size " + spkList.Length.ToString());
-            int sizeOfSpkList = System.Runtime.InteropServices.Marshal.SizeOf(spkList[0]);
-            System.IntPtr ptr = System.Runtime.InteropServices.Marshal.AllocHGlobal((int)checked(sizeOfSpkList * (uint)spkList.Length));
-            System.IntPtr intPtr = ptr;
-            for (int i = 0; i < spkList.Length; i++, intPtr = new System.IntPtr(intPtr.ToInt64() + (long)sizeOfSpkList))
+            int sizeOfSpkList = global::System.Runtime.InteropServices.Marshal.SizeOf(spkList[0]);
+            global::System.IntPtr ptr = global::System.Runtime.InteropServices.Marshal.AllocHGlobal((int)checked(sizeOfSpkList * (uint)spkList.Length));
+            global::System.IntPtr intPtr = ptr;
+            for (int i = 0; i < spkList.Length; i++, intPtr = new global::System.IntPtr(intPtr.ToInt64() + (long)sizeOfSpkList))
             {
-                System.Runtime.InteropServices.Marshal.StructureToPtr(spkList[i], intPtr, false);
+                global::System.Runtime.InteropServices.Marshal.StructureToPtr(spkList[i], intPtr, false);
             }
             int rtn = Interop.AcmApi.startNetworkSpeaker(nMode, ptr, spkList.Length, nStartReason);
             Log.Info(LogTag, "StartNetworkSpeaker " + rtn.ToString());
-            System.Runtime.InteropServices.Marshal.FreeHGlobal(ptr);
+            global::System.Runtime.InteropServices.Marshal.FreeHGlobal(ptr);
 
             return rtn;
         }
@@ -1180,7 +1180,7 @@ namespace Tizen.TV.Network.Speaker
             {
                 CheckSecurityAccess();
             }
-            catch (System.ObjectDisposedException)
+            catch (global::System.ObjectDisposedException)
             {
                 throw;
             }
@@ -1203,7 +1203,7 @@ namespace Tizen.TV.Network.Speaker
             {
                 CheckSecurityAccess();
             }
-            catch (System.ObjectDisposedException)
+            catch (global::System.ObjectDisposedException)
             {
                 throw;
             }
@@ -1227,7 +1227,7 @@ namespace Tizen.TV.Network.Speaker
             {
                 CheckSecurityAccess();
             }
-            catch (System.ObjectDisposedException)
+            catch (global::System.ObjectDisposedException)
             {
                 throw;
             }
@@ -1248,7 +1248,7 @@ namespace Tizen.TV.Network.Speaker
             {
                 CheckSecurityAccess();
             }
-            catch (System.ObjectDisposedException)
+            catch (global::System.ObjectDisposedException)
             {
                 throw;
             }
@@ -1269,7 +1269,7 @@ namespace Tizen.TV.Network.Speaker
             {
                 CheckSecurityAccess();
             }
-            catch (System.ObjectDisposedException)
+            catch (global::System.ObjectDisposedException)
             {
                 throw;
             }
@@ -1290,7 +1290,7 @@ namespace Tizen.TV.Network.Speaker
             {
                 CheckSecurityAccess();
             }
-            catch (System.ObjectDisposedException)
+            catch (global::System.ObjectDisposedException)
             {
                 throw;
             }
@@ -1311,7 +1311,7 @@ namespace Tizen.TV.Network.Speaker
             {
                 CheckSecurityAccess();
             }
-            catch (System.ObjectDisposedException)
+            catch (global::System.ObjectDisposedException)
             {
                 throw;
             }
@@ -1332,22 +1332,22 @@ namespace Tizen.TV.Network.Speaker
             {
                 CheckSecurityAccess();
             }
-            catch (System.ObjectDisposedException)
+            catch (global::System.ObjectDisposedException)
             {
                 throw;
             }
 
             Log.Info(LogTag, "GetNetSpkVolumeList list size " + spkList.Length.ToString());
-            int sizeOfSpkList = System.Runtime.InteropServices.Marshal.SizeOf(spkList[0]);
-            System.IntPtr ptr = System.Runtime.InteropServices.Marshal.AllocHGlobal((int)checked(sizeOfSpkList * (uint)spkList.Length));
-            System.IntPtr intPtr = ptr;
-            for (int i = 0; i < spkList.Length; i++, intPtr = new System.IntPtr(intPtr.ToInt64() + (long)sizeOfSpkList))
+            int sizeOfSpkList = global::System.Runtime.InteropServices.Marshal.SizeOf(spkList[0]);
+            global::System.IntPtr ptr = global::System.Runtime.InteropServices.Marshal.AllocHGlobal((int)checked(sizeOfSpkList * (uint)spkList.Length));
+            global::System.IntPtr intPtr = ptr;
+            for (int i = 0; i < spkList.Length; i++, intPtr = new global::System.IntPtr(intPtr.ToInt64() + (long)sizeOfSpkList))
             {
-                System.Runtime.InteropServices.Marshal.StructureToPtr(spkList[i], intPtr, false);
+                global::System.Runtime.InteropServices.Marshal.StructureToPtr(spkList[i], intPtr, false);
             }
             Interop.AcmApi.GetNetSpkVolumeList(ptr, spkList.Length);
             Log.Info(LogTag, "GetNetSpkVolumeList");
-            System.Runtime.InteropServices.Marshal.FreeHGlobal(ptr);
+            global::System.Runtime.InteropServices.Marshal.FreeHGlobal(ptr);
         }
 
         /// <summary>
@@ -1364,7 +1364,7 @@ namespace Tizen.TV.Network.Speaker
             {
                 CheckSecurityAccess();
             }
-            catch (System.ObjectDisposedException)
+            catch (global::System.ObjectDisposedException)
             {
                 throw;
             }
@@ -1386,7 +1386,7 @@ namespace Tizen.TV.Network.Speaker
             {
                 CheckSecurityAccess();
             }
-            catch (System.ObjectDisposedException)
+            catch (global::System.ObjectDisposedException)
             {
                 throw;
             }
@@ -1405,26 +1405,26 @@ namespace Tizen.TV.Network.Speaker
 /// <since_tizen> 4 </since_tizen>
         public static NetSpkInfo[] GetActiveNetSpkInfo(out string groupName, out string speakerType, out int speakerCount)
         {
-            System.IntPtr pGroupName = System.Runtime.InteropServices.Marshal.AllocHGlobal(MaxSpeakerListNameSize);
-            System.IntPtr pSpeakerType = System.Runtime.InteropServices.Marshal.AllocHGlobal(MaxSpeakerTypeSize);
-            System.IntPtr pSpeakerInfo = System.Runtime.InteropServices.Marshal.AllocHGlobal(System.Runtime.InteropServices.Marshal.SizeOf<internal_NetSpkInfo>() * MaxSpeakerCountInGroup);
+            global::System.IntPtr pGroupName = global::System.Runtime.InteropServices.Marshal.AllocHGlobal(MaxSpeakerListNameSize);
+            global::System.IntPtr pSpeakerType = global::System.Runtime.InteropServices.Marshal.AllocHGlobal(MaxSpeakerTypeSize);
+            global::System.IntPtr pSpeakerInfo = global::System.Runtime.InteropServices.Marshal.AllocHGlobal(global::System.Runtime.InteropServices.Marshal.SizeOf<internal_NetSpkInfo>() * MaxSpeakerCountInGroup);
 
             speakerCount = Interop.AcmApi.GetActiveNetSpkInfoArray(pGroupName, pSpeakerType, pSpeakerInfo);
             if (speakerCount == -1)
             {
-                throw new System.InvalidOperationException("Normal operation failed");
+                throw new global::System.InvalidOperationException("Normal operation failed");
             }
             internal_NetSpkInfo[] tempList = new internal_NetSpkInfo[speakerCount];
 
             for (int i = 0; i < speakerCount; i++)
             {
-                tempList[i] = (internal_NetSpkInfo)System.Runtime.InteropServices.Marshal.PtrToStructure<internal_NetSpkInfo>(new System.IntPtr(pSpeakerInfo.ToInt64() + i * System.Runtime.InteropServices.Marshal.SizeOf<internal_NetSpkInfo>()));
+                tempList[i] = (internal_NetSpkInfo)global::System.Runtime.InteropServices.Marshal.PtrToStructure<internal_NetSpkInfo>(new global::System.IntPtr(pSpeakerInfo.ToInt64() + i * global::System.Runtime.InteropServices.Marshal.SizeOf<internal_NetSpkInfo>()));
             }
-            System.Runtime.InteropServices.Marshal.FreeHGlobal(pSpeakerInfo);
-            groupName = System.Runtime.InteropServices.Marshal.PtrToStringAnsi(pGroupName);
-            speakerType = System.Runtime.InteropServices.Marshal.PtrToStringAnsi(pSpeakerType);
-            System.Runtime.InteropServices.Marshal.FreeHGlobal(pGroupName);
-            System.Runtime.InteropServices.Marshal.FreeHGlobal(pSpeakerType);
+            global::System.Runtime.InteropServices.Marshal.FreeHGlobal(pSpeakerInfo);
+            groupName = global::System.Runtime.InteropServices.Marshal.PtrToStringAnsi(pGroupName);
+            speakerType = global::System.Runtime.InteropServices.Marshal.PtrToStringAnsi(pSpeakerType);
+            global::System.Runtime.InteropServices.Marshal.FreeHGlobal(pGroupName);
+            global::System.Runtime.InteropServices.Marshal.FreeHGlobal(pSpeakerType);
 
             NetSpkInfo[] realList = new NetSpkInfo[speakerCount];
 
@@ -1498,14 +1498,14 @@ namespace Tizen.TV.Network.Speaker
             rtn = Interop.AcmApi.GetNetSpkListInfoArrayOnly(ref list, out number);
             if (rtn == -1)
             {
-                throw new System.InvalidOperationException("Normal operation failed");
+                throw new global::System.InvalidOperationException("Normal operation failed");
             }
             for (int i = 0; i < rtn; i++)
             {
                 speakerList[i].m_nID = BitConverter.ToInt32(list, 0);
                 speakerList[i].m_nSelected = BitConverter.ToInt32(list, sizeof(int));
                 speakerList[i].m_nUpdate = BitConverter.ToInt32(list, sizeof(int) * 2);
-                System.Console.WriteLine();
+                global::System.Console.WriteLine();
             }
             return rtn;
         }
@@ -1523,17 +1523,17 @@ namespace Tizen.TV.Network.Speaker
         {
             if (source == null || target == null)
             {
-                throw new System.Exception("ArgumentException: null");
+                throw new global::System.Exception("ArgumentException: null");
             }
 
             if ((sourceOffset < 0) || (targetOffset < 0) || (count < 0))
             {
-                throw new System.Exception("ArgumentException < 0");
+                throw new global::System.Exception("ArgumentException < 0");
             }
 
             if (((source.Length - sourceOffset) < count) || ((target.Length - targetOffset) < count))
             {
-                throw new System.Exception("ArgumentException");
+                throw new global::System.Exception("ArgumentException");
             }
             fixed (byte* pSource = source)
             fixed (byte* pTarget = target)
@@ -1563,12 +1563,12 @@ namespace Tizen.TV.Network.Speaker
         {
             if (source == null || target == null)
             {
-                throw new System.Exception("ArgumentException: null");
+                throw new global::System.Exception("ArgumentException: null");
             }
 
             if ((sourceOffset < 0) || (targetOffset < 0) || (count < 0))
             {
-                throw new System.Exception("ArgumentException: < 0");
+                throw new global::System.Exception("ArgumentException: < 0");
             }
             byte* source_ptr = (byte*)((long)source + sourceOffset);
             byte* target_ptr = (byte*)((long)target + targetOffset);
@@ -1577,7 +1577,7 @@ namespace Tizen.TV.Network.Speaker
             {
                 if (source_ptr == null || target_ptr == null)
                 {
-                    throw new System.Exception("ArgumentException: null");
+                    throw new global::System.Exception("ArgumentException: null");
                 }
                 *target_ptr = *source_ptr;
                 target_ptr++;
@@ -1746,7 +1746,7 @@ namespace Tizen.TV.Network.Speaker
             {
                 CheckSecurityAccess();
             }
-            catch (System.ObjectDisposedException)
+            catch (global::System.ObjectDisposedException)
             {
                 throw;
             }
@@ -1771,7 +1771,7 @@ namespace Tizen.TV.Network.Speaker
             ret = Interop.AcmApi.NotifySmartThingConnectionToSoundbar(startComplete);
             if (ret == -1)
             {
-                throw new System.InvalidOperationException("Normal operation failed");
+                throw new global::System.InvalidOperationException("Normal operation failed");
             }
 
             return ret;

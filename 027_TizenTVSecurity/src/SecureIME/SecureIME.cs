@@ -138,7 +138,7 @@ namespace Tizen.TV.Security.SecureIME
                 bufferOfEncryptedKey = new Byte[encryptedKeyLen];
 
                 IntPtr ptrEncryptedKey = new IntPtr(encryptedKey);
-                System.Runtime.InteropServices.Marshal.Copy(ptrEncryptedKey, bufferOfEncryptedKey, 0, encryptedKeyLen);
+                global::System.Runtime.InteropServices.Marshal.Copy(ptrEncryptedKey, bufferOfEncryptedKey, 0, encryptedKeyLen);
 
                 // Freed right after copying, so no native pointer outlives this call.
                 API.CsapiSIMEfreemem(encryptedKey);
@@ -146,7 +146,7 @@ namespace Tizen.TV.Security.SecureIME
                 bufferOfEncryptedData = new Byte[encryptedDataLen];
 
                 IntPtr ptrEncryptedData = new IntPtr(encryptedData);
-                System.Runtime.InteropServices.Marshal.Copy(ptrEncryptedData, bufferOfEncryptedData, 0, encryptedDataLen);
+                global::System.Runtime.InteropServices.Marshal.Copy(ptrEncryptedData, bufferOfEncryptedData, 0, encryptedDataLen);
 
                 API.CsapiSIMEfreemem(encryptedData);
 
@@ -182,7 +182,7 @@ namespace Tizen.TV.Security.SecureIME
                 plainTxt = new Byte[plainTxtLen];
 
                 IntPtr ptrPlainTxt = new IntPtr(plainTxtptr);
-                System.Runtime.InteropServices.Marshal.Copy(ptrPlainTxt, plainTxt, 0, plainTxtLen);
+                global::System.Runtime.InteropServices.Marshal.Copy(ptrPlainTxt, plainTxt, 0, plainTxtLen);
 
                 API.CsapiSIMEfreemem(plainTxtptr);
             }

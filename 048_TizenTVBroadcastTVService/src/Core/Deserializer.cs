@@ -5,13 +5,13 @@ using Tizen.TV.Broadcast.TVService.Types;
 /// </summary>
 namespace Tizen.TV.Broadcast.TVService.Core
 {
-    using System;
-    using System.IO;
-    using System.Runtime.InteropServices;
-    using System.Reflection;
-    using System.Text;
-    using System.Collections;
-    using System.Collections.Generic;
+    using global::System;
+    using global::System.IO;
+    using global::System.Runtime.InteropServices;
+    using global::System.Reflection;
+    using global::System.Text;
+    using global::System.Collections;
+    using global::System.Collections.Generic;
 
     /// <summary>
     /// CORE Deserializer.
@@ -231,7 +231,7 @@ namespace Tizen.TV.Broadcast.TVService.Core
         {
             byte[] buff = new byte[len];
             stream.Read(buff, 0, buff.Length);
-            return System.Text.Encoding.UTF8.GetString(buff);
+            return global::System.Text.Encoding.UTF8.GetString(buff);
         }
         /// <summary>
         /// DeserializeStringUTF16
@@ -242,7 +242,7 @@ namespace Tizen.TV.Broadcast.TVService.Core
         {
             byte[] buff = new byte[len];
             stream.Read(buff, 0, buff.Length);
-            return System.Text.Encoding.BigEndianUnicode.GetString(buff);
+            return global::System.Text.Encoding.BigEndianUnicode.GetString(buff);
         }
 
         /// <summary>

@@ -5,8 +5,8 @@ using Tizen.TV.Broadcast.TVService.Types;
 /// </summary>
 namespace Tizen.TV.Broadcast.TVService.Core
 {
-    using System;
-    using System.Collections.Generic;
+    using global::System;
+    using global::System.Collections.Generic;
 
     /// <summary>
     /// Represents the methods of MarshalHelperProxy.

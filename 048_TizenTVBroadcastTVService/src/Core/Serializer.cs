@@ -135,13 +135,13 @@ namespace Tizen.TV.Broadcast.TVService.Core
 
         internal void WriteStringUTF8(String str)
         {
-            byte[] buffer = System.Text.Encoding.UTF8.GetBytes(str);
+            byte[] buffer = global::System.Text.Encoding.UTF8.GetBytes(str);
             stream.Write(buffer, 0, buffer.Length);
         }
 
         internal void WriteStringUTF16(String str)
         {
-            byte[] buffer = System.Text.Encoding.BigEndianUnicode.GetBytes(str);
+            byte[] buffer = global::System.Text.Encoding.BigEndianUnicode.GetBytes(str);
             stream.Write(buffer, 0, buffer.Length);
         }
 

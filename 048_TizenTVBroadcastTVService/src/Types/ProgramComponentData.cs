@@ -18,12 +18,12 @@ namespace Tizen.TV.Broadcast.TVService.Types
 	/// The setter copies slot references into the existing four-slot array. A longer array throws,
 	/// and the lists themselves are shared rather than copied.
 	/// </summary>
-	public System.Collections.Generic.List<Component> [] comp {
+	public global::System.Collections.Generic.List<Component> [] comp {
 	    get{ return _comp; }
 	    set{
 		if(_comp == null)
 		{
-		    _comp = new System.Collections.Generic.List<Component>[4];
+		    _comp = new global::System.Collections.Generic.List<Component>[4];
 		}
 
 	    	value.CopyTo(_comp, 0);
@@ -47,6 +47,6 @@ namespace Tizen.TV.Broadcast.TVService.Types
 	/// Four slots, each null until assigned.
 	/// </summary>
 	[Tag((Tag)Tag.Component)]
-	System.Collections.Generic.List<Component> [] _comp = new System.Collections.Generic.List<Component>[4]; 
+	global::System.Collections.Generic.List<Component> [] _comp = new global::System.Collections.Generic.List<Component>[4]; 
     }
 }

@@ -5,7 +5,7 @@ using Tizen.Applications;
 using Tizen.System;
 
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.Applications.MessagePort;
+using Tizen.Applications.Messages;
 using Tizen.TV.Service.Wizard.Activity;
 using Tizen.TV.Application;
 using Tizen.TV.Application.Window;

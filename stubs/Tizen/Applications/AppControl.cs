@@ -188,6 +188,16 @@ namespace Tizen.Applications
                 return key != null && items.ContainsKey(key);
             }
 
+            /// <summary>True when the key holds a list of texts.</summary>
+            public bool IsCollection(string key)
+            {
+                if (key == null || !items.TryGetValue(key, out object value))
+                {
+                    throw new KeyNotFoundException("no extra data: " + key);
+                }
+                return !(value is string);
+            }
+
             public int Count()
             {
                 return items.Count;

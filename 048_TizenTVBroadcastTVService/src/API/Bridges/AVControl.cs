@@ -38,7 +38,7 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
             // The process id and name are read once here and reused by the single-argument
             // MuteVideo and MuteAudio. The Process object is disposed at once, since only these
             // two values are kept.
-            using (System.Diagnostics.Process proc = System.Diagnostics.Process.GetCurrentProcess())
+            using (global::System.Diagnostics.Process proc = global::System.Diagnostics.Process.GetCurrentProcess())
             {
                 this.processId = proc.Id;
                 this.processName = proc.ProcessName;

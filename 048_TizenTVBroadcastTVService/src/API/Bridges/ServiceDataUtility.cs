@@ -68,7 +68,7 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
                 // serviceData is sent to native code as a raw-pointer tag inside a message buffer,
                 // whose handle is passed in its place.
                 TagAttribute tagAttribute = new TagAttribute { Tag = (int)TagValue.RawPointer };
-                formatter.Serialize(tagAttribute, new System.Collections.Generic.List<object> { serviceData });
+                formatter.Serialize(tagAttribute, new global::System.Collections.Generic.List<object> { serviceData });
                 msgBuffer.PushConcatenated(formatter.GetInputStream());
 
                 shit = TCServiceDataUtility_GetMultilanguageServiceName(msgBuffer.Handle, ref bufSize, pData, (int)preferLang);

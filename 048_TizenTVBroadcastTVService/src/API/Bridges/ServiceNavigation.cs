@@ -1,6 +1,6 @@
 namespace Tizen.TV.Broadcast.TVService.API.Bridges
 {
-  using System.Collections.Generic;
+  using global::System.Collections.Generic;
 
   using Tizen.TV.Broadcast.TVService.API.Interface;
   using Tizen.TV.Broadcast.TVService.Core;

@@ -1,7 +1,7 @@
 namespace Tizen.TV.Broadcast.TVService.API.Bridges
 {
-    using System.Runtime.InteropServices;
-    using System.Collections.Generic;
+    using global::System.Runtime.InteropServices;
+    using global::System.Collections.Generic;
     using Tizen.TV.Broadcast.TVService.API.Interface;
     using Tizen.TV.Broadcast.TVService.Types;
 
@@ -37,7 +37,7 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
             {
                 // PrelinkAll resolves the native import up front, so a missing library or entry
                 // point throws inside this try.
-                System.Runtime.InteropServices.Marshal.PrelinkAll(typeof(ServiceUtility));
+                global::System.Runtime.InteropServices.Marshal.PrelinkAll(typeof(ServiceUtility));
                 TCServiceUtility_IsTvsTerminated(ref isTerminated);
             }
             catch

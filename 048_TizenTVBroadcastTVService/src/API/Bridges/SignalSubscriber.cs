@@ -1,6 +1,6 @@
 namespace Tizen.TV.Broadcast.TVService.API.Bridges
 {
-    using System;
+    using global::System;
     using Tizen.TV.Broadcast.TVService.Core;
     using Tizen.TV.Broadcast.TVService.Types;
 

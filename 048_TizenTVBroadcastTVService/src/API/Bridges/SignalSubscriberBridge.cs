@@ -1,7 +1,7 @@
 namespace Tizen.TV.Broadcast.TVService.API.Bridges
 {
-    using System;
-    using System.Collections.Generic;
+    using global::System;
+    using global::System.Collections.Generic;
     using Tizen.TV.Broadcast.TVService.API.Interface;
     using Tizen.TV.Broadcast.TVService.Types;
     using Tizen.TV.Broadcast.TVService.Core;

@@ -311,7 +311,7 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
         /// <param name="status">the status of given sources of list <see cref="Types.SourceStatus"/>, returned by the function CheckSourceStatus</param>
         /// <returns><c>1</c> Success, <c>-1</c> Failure</returns>
         /// <privilege>http://tizen.org/privilege/tv.avsource</privilege> | Implicit/Internal
-        public unsafe int CheckSourceStatus(List<Types.Source> sources, ref System.Collections.Generic.SortedDictionary<Types.Source, Types.SourceStatus> status)
+        public unsafe int CheckSourceStatus(List<Types.Source> sources, ref global::System.Collections.Generic.SortedDictionary<Types.Source, Types.SourceStatus> status)
         {
             // sources is dereferenced here before any call, so a null list throws instead of
             // returning -1.

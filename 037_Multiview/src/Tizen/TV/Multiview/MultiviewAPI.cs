@@ -56,7 +56,7 @@ namespace Tizen.TV.Multiview
             {
                 // The process's own security label is read from procfs. ReadAllText returns the
                 // whole file as it is, with nothing trimmed.
-                selfLabel = System.IO.File.ReadAllText("/proc/self/attr/current");
+                selfLabel = global::System.IO.File.ReadAllText("/proc/self/attr/current");
                 selfUid = Cynara.GetUid();
                 // Only a return of 2 lets the caller through; every other return value is treated
                 // as denied.
@@ -551,7 +551,7 @@ namespace Tizen.TV.Multiview
             // data. The pointer stays valid only while the delegate object is alive, and nothing
             // in this class holds a reference to it. The caller must keep the delegate alive until
             // it has been removed.
-            IntPtr callbackAsPointer = System.Runtime.InteropServices.Marshal.GetFunctionPointerForDelegate<MultiviewModeChangedCallback>(callback);
+            IntPtr callbackAsPointer = global::System.Runtime.InteropServices.Marshal.GetFunctionPointerForDelegate<MultiviewModeChangedCallback>(callback);
             // The delegate is marshalled to a native function pointer. The pointer made above is
             // also sent along as user data.
             int result = Interop.MultiviewAPIs.multiview_api_add_mode_changed_cb(handle, callback, callbackAsPointer);
@@ -623,7 +623,7 @@ namespace Tizen.TV.Multiview
 
             // The same lifetime rule as for the mode callback applies: the caller must keep this
             // delegate reachable while it is registered.
-            IntPtr callbackAsPointer = System.Runtime.InteropServices.Marshal.GetFunctionPointerForDelegate<MultiviewLayoutChangedCallback>(callback);
+            IntPtr callbackAsPointer = global::System.Runtime.InteropServices.Marshal.GetFunctionPointerForDelegate<MultiviewLayoutChangedCallback>(callback);
             // The native side calls back with the status and two layout ID strings, which are
             // marshalled from native memory on each call.
             int result = Interop.MultiviewAPIs.multiview_api_add_layout_changed_cb(handle, callback, callbackAsPointer);

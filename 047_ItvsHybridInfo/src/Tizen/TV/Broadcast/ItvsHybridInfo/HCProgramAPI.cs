@@ -6,7 +6,7 @@ namespace Tizen.TV.Broadcast.ItvsHybridInfo
     /// <summary>
     /// This namespace provides APIs to get HybridCast program information.
     /// </summary>
-    using System.Runtime.InteropServices;
+    using global::System.Runtime.InteropServices;
     /// <summary>
     /// Wraps native programme handles as IHCProgram objects; constructing it throws when the caller
     /// lacks the platform privilege.
