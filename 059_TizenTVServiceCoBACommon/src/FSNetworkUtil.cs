@@ -44,7 +44,7 @@ namespace Tizen.TV.Service.CoBA.Common
         {
             // These defaults survive any exception below, so a failed lookup returns Disconnected
             // rather than throwing.
-            var connectionType = ConnectionType.None;
+            var connectionType = ConnectionType.Disconnected;
             var connectionState = ConnectionState.Disconnected;
             try
             {
@@ -84,7 +84,7 @@ namespace Tizen.TV.Service.CoBA.Common
                     // Wi-Fi ignores connectionState and asks WiFiManager directly, because signal
                     // level comes from the access point.
                     return WiFiStatus(flagOnline);
-                case ConnectionType.None:
+                case ConnectionType.Disconnected:
                     return Status.Disconnected;
                 default:
                     return Status.Checking;

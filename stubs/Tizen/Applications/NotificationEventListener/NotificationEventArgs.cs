@@ -33,5 +33,23 @@ namespace Tizen.Applications.NotificationEventListener
         public string SubIcon { get; }
 
         public DateTime TimeStamp { get; }
+
+        /// <summary>What a posted notification doesn't set reads as the OS's plain defaults.</summary>
+        public double Progress { get; }
+
+        public bool IsVisible { get; } = true;
+
+        public bool CheckBox { get; }
+
+        public bool CheckedValue { get; }
+
+        public bool HasEventFlag { get; }
+
+        /// <summary>No notification posted here carries extra data: false.</summary>
+        public bool TryGetExtraData(string key, out Bundle value)
+        {
+            value = null;
+            return false;
+        }
     }
 }

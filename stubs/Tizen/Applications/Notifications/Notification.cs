@@ -3,7 +3,7 @@ using System;
 
 namespace Tizen.Applications.Notifications
 {
-    public class Notification
+    public class Notification : IDisposable
     {
         public string Tag { get; set; }
 
@@ -22,5 +22,9 @@ namespace Tizen.Applications.Notifications
 
         /// <summary>The app that posted it.</summary>
         internal string AppID { get; set; }
+
+        public void Dispose()
+        {
+        }
     }
 }

@@ -22,7 +22,7 @@ using Tizen.TV.Service.CoBA.Core.Network;
 using Tizen.Applications;
 using Tizen.TV.Service.CoBA.Core.Util;
 using Tizen.NUI;
-using Tizen.Tracer;
+using static Tizen.Tracer;
 
 namespace Tizen.Tv.App.CoBA.Edenview.NUI
 {
