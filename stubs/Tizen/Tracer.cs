@@ -1,13 +1,17 @@
-// Stand-in for the OS tracer (Tizen.Tracer): a traced value is written as a TRACE line to standard error.
-using System;
-
+// Stand-in for the OS tracer (Tizen.Tracer): trace marks, written to standard error.
 namespace Tizen
 {
     public static class Tracer
     {
-        public static void TraceValue(int value, string message)
+        public enum TraceLogic
         {
-            Console.Error.WriteLine("TRACE/" + value + ": " + message);
+            None,
+            EDENVIEW,
+        }
+
+        public static void TraceValue(TraceLogic logic, string value)
+        {
+            Log.Debug("TRACE", $"{logic}: {value}");
         }
     }
 }

@@ -1,29 +1,56 @@
-// Stand-in for the OS connection manager (Tizen.Network.Connection.ConnectionManager): the machine's network as the
-// TV sees it, an Ethernet link that is up while this machine has a network interface up other than loopback.
+// Stand-in for the OS connection manager (Tizen.Network.Connection.ConnectionManager): this machine's network connection.
 using System;
-using System.Linq;
 using System.Net.NetworkInformation;
 
 namespace Tizen.Network.Connection
 {
+    /// <summary>
+    /// The connection is this machine's: an interface that is up (other than loopback) makes it connected, over
+    /// Wi-Fi for a wireless interface, else Ethernet. A change of the machine's addresses raises ConnectionTypeChanged.
+    /// </summary>
     public static class ConnectionManager
     {
-        public static event EventHandler<ConnectionTypeEventArgs> ConnectionTypeChanged;
+        private static EventHandler<ConnectionTypeEventArgs> typeChanged;
 
         public static ConnectionItem CurrentConnection
         {
             get
             {
-                bool up = NetworkInterface.GetAllNetworkInterfaces().Any(n =>
-                    n.OperationalStatus == OperationalStatus.Up && n.NetworkInterfaceType != NetworkInterfaceType.Loopback);
-                return up ? new ConnectionItem(ConnectionType.Ethernet, ConnectionState.Connected)
-                          : new ConnectionItem(ConnectionType.Disconnected, ConnectionState.Disconnected);
+                foreach (var nic in NetworkInterface.GetAllNetworkInterfaces())
+                {
+                    if (nic.OperationalStatus == OperationalStatus.Up && nic.NetworkInterfaceType != NetworkInterfaceType.Loopback)
+                    {
+                        var type = nic.NetworkInterfaceType == NetworkInterfaceType.Wireless80211 ? ConnectionType.Wifi : ConnectionType.Ethernet;
+                        return new ConnectionItem(type, ConnectionState.Connected);
+                    }
+                }
+                return new ConnectionItem(ConnectionType.Disconnected, ConnectionState.Disconnected);
             }
         }
 
-        internal static void RaiseConnectionTypeChanged(ConnectionType type)
+        public static event EventHandler<ConnectionTypeEventArgs> ConnectionTypeChanged
         {
-            ConnectionTypeChanged?.Invoke(null, new ConnectionTypeEventArgs(type));
+            add
+            {
+                if (typeChanged == null)
+                {
+                    NetworkChange.NetworkAddressChanged += OnAddressChanged;
+                }
+                typeChanged += value;
+            }
+            remove
+            {
+                typeChanged -= value;
+                if (typeChanged == null)
+                {
+                    NetworkChange.NetworkAddressChanged -= OnAddressChanged;
+                }
+            }
+        }
+
+        private static void OnAddressChanged(object sender, EventArgs e)
+        {
+            typeChanged?.Invoke(null, new ConnectionTypeEventArgs(CurrentConnection.Type));
         }
     }
 }
