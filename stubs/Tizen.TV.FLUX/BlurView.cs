@@ -46,5 +46,28 @@ namespace Tizen.TV.FLUX
 
         /// <summary>How much the blur darkens, 0 to 1.</summary>
         public float DimmingLevel { get; set; }
+
+        /// <summary>The colour shown instead of the blur where no blur is made.</summary>
+        public Tizen.NUI.Color AlternativeDimColor { get; set; }
+
+        /// <summary>Starts blurring, until <see cref="Deactivate"/>. No caller shows what the flag some pass selects.</summary>
+        public void Activate(bool option = false)
+        {
+            activated = true;
+        }
+
+        public void Deactivate() => activated = false;
+
+        /// <summary>Takes the blur up again after a pause: it stays as activated.</summary>
+        public void Resume()
+        {
+        }
+
+        /// <summary>Shows the last captured blur: nothing is captured or drawn here.</summary>
+        public void ShowStoredCapture()
+        {
+        }
+
+        private bool activated;
     }
 }

@@ -15,6 +15,8 @@ namespace Tizen.TV.FLUX
         public enum ResourceTaskType
         {
             ResourceTaskLayout,
+            UI,
+            All,
         }
 
         private static int lastResourceCallbackId;

@@ -84,6 +84,12 @@ namespace Tizen.TV.FLUX
             set => SetPixelSize((int)SizeWidth, DisplayMetrics.Instance.UnitToPixel(value));
         }
 
+        /// <summary>The least size a layout gives the view, in units (kept as set).</summary>
+        public UnitSize MinimumUnitSize { get; set; }
+
+        /// <summary>The greatest size a layout gives the view, in units (kept as set).</summary>
+        public UnitSize MaximumUnitSize { get; set; }
+
         public UnitPosition UnitPosition
         {
             get => new UnitPosition(UnitPositionX, UnitPositionY);

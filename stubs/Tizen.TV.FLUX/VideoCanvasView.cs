@@ -1,8 +1,28 @@
 // Stand-in for the TV's UI framework (FLUX): the view that leaves a hole in the UI for the video below it.
 namespace Tizen.TV.FLUX
 {
-    /// <summary>A plain view marking where the video shows; no video plays here.</summary>
+    /// <summary>A view marking where the video shows; no video plays here. Its settings are kept.</summary>
     public class VideoCanvasView : FluxView
     {
+        private bool paused;
+
+        /// <summary>The corners' radius in layout units.</summary>
+        public float UnitCornerRadius { get; set; }
+
+        /// <summary>Whether the player's geometry follows the view on a later turn instead of at once.</summary>
+        public bool AsynchronousPlayerUpdate { get; set; }
+
+        /// <summary>True until the view is disposed.</summary>
+        public bool HasBody() => !Disposed;
+
+        /// <summary>Stops the video hole following the view, until <see cref="Resume"/>.</summary>
+        public void Pause() => paused = true;
+
+        public void Resume() => paused = false;
+
+        /// <summary>Moves the video to the pixel rectangle given: there is no video here, so nothing moves.</summary>
+        public void ForceUpdateVideoGeometry(int x, int y, int width, int height)
+        {
+        }
     }
 }
