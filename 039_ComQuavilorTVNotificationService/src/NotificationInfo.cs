@@ -1,0 +1,46 @@
+using System;
+using NotiNotification = Tizen.Applications.Notifications.Notification;
+
+namespace Com.Quavilor.TV.NotificationServiceApp
+{
+    /// <summary>
+    /// A parsed notification message: the notification to post and what decides how it is posted.
+    /// </summary>
+    class NotificationInfo : IDisposable
+    {
+        public NotificationInfo(NotificationPayloadData data, NotificationPayloadData.MessageType messageType)
+        {
+            ServiceId = data.ServiceId;
+            IsRemindable = data.Remind;
+            MessageType = messageType;
+            Notification = new NotiNotification
+            {
+                Tag = data.Tag,
+                Title = data.Title,
+                Content = data.Message,
+                Icon = data.Icon,
+                SubIcon = data.Thumbnail,
+            };
+        }
+
+        public string Tag => Notification?.Tag;
+
+        /// <summary>The service that sends it; null for a notification of no service.</summary>
+        public string ServiceId { get; }
+
+        /// <summary>False: the notification is not shown (posted).</summary>
+        public bool VisibleState { get; set; } = true;
+
+        public bool IsRemindable { get; }
+
+        public NotificationPayloadData.MessageType MessageType { get; }
+
+        public NotiNotification Notification { get; private set; }
+
+        public void Dispose()
+        {
+            Notification?.Dispose();
+            Notification = null;
+        }
+    }
+}

@@ -1,0 +1,30 @@
+// Stand-in for the OS notification (Tizen.Applications.Notifications.Notification): what an app posts to the notification list.
+using System;
+
+namespace Tizen.Applications.Notifications
+{
+    public class Notification : IDisposable
+    {
+        public string Tag { get; set; }
+
+        public string Title { get; set; }
+
+        public string Content { get; set; }
+
+        public string Icon { get; set; }
+
+        public string SubIcon { get; set; }
+
+        public DateTime TimeStamp { get; set; } = DateTime.Now;
+
+        /// <summary>The number the notification list gives it when posted (0 before).</summary>
+        internal int UniqueNumber { get; set; }
+
+        /// <summary>The app that posted it.</summary>
+        internal string AppID { get; set; }
+
+        public void Dispose()
+        {
+        }
+    }
+}
