@@ -11,6 +11,7 @@ using NotificationServiceAppTextResources;
 using System.Globalization;
 using Tizen.System;
 using Tizen.TV.System.Information;
+using SystemSettings = Tizen.TV.System.Information.SystemSettings;
 
 namespace Com.Quavilor.TV.NotificationServiceApp
 {
