@@ -11,7 +11,7 @@ using Tizen.TV.Application;
 using Com.Quavilor.TV.NotificationApp.Views.Popup;
 using Tizen.TV.UIFW;
 using Com.Quavilor.TV.NotificationApp.Controls;
-using Tizen.NUI.XAML;
+using Tizen.NUI.Xaml;
 using Tizen.NUI.BaseComponents;
 
 namespace Com.Quavilor.TV.NotificationApp
