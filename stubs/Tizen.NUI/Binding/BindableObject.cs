@@ -20,6 +20,9 @@ namespace Tizen.NUI.Binding
 
         public event PropertyChangedEventHandler PropertyChanged;
 
+        /// <summary>True for an object that markup made (the loader and compiled markup set it).</summary>
+        public bool IsCreateByXaml { get; set; }
+
         public object BindingContext
         {
             get => GetValue(BindingContextProperty);

@@ -68,7 +68,11 @@ namespace Tizen.NUI.Xaml
             document.LoadXml(xaml);
             XmlElement element = document.DocumentElement;
             var context = new Context { Assembly = assembly, Scope = new NameScope(), Namespaces = NamespacesOf(element), Created = new List<object>() };
-            if (root is BindableObject bindable) NameScope.SetNameScope(bindable, context.Scope);
+            if (root is BindableObject bindable)
+            {
+                NameScope.SetNameScope(bindable, context.Scope);
+                bindable.IsCreateByXaml = true;
+            }
             Build(element, root, context, new List<object>());
             createdElements.Remove(root);
             createdElements.Add(root, context.Created);
@@ -128,6 +132,7 @@ namespace Tizen.NUI.Xaml
                 return template;
             }
             object instance = Instantiate(element, type, context, parents);
+            if (instance is BindableObject made) made.IsCreateByXaml = true;
             context.Created.Add(instance);
             Build(element, instance, context, parents);
             if (instance is IMarkupExtension extension) return extension.ProvideValue(ServicesFor(parents.FirstOrDefault(), null, context, parents));
