@@ -1,4 +1,4 @@
-// Stand-in for the OS's current network connection (Tizen.Network.Connection.ConnectionItem): its type and state.
+// Stand-in for the OS current connection (Tizen.Network.Connection.ConnectionItem): its type and state.
 namespace Tizen.Network.Connection
 {
     public class ConnectionItem

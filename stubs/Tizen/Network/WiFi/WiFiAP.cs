@@ -5,6 +5,10 @@ namespace Tizen.Network.WiFi
 {
     public class WiFiAP : IDisposable
     {
+        internal WiFiAP()
+        {
+        }
+
         public WiFiNetwork NetworkInformation { get; } = new WiFiNetwork();
 
         public void Dispose()

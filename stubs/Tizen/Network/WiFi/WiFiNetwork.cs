@@ -1,10 +1,14 @@
-// Stand-in for the OS Wi-Fi access point's network information (Tizen.Network.WiFi.WiFiNetwork).
+// Stand-in for the OS Wi-Fi network information (Tizen.Network.WiFi.WiFiNetwork).
 namespace Tizen.Network.WiFi
 {
     public class WiFiNetwork
     {
-        public int Rssi { get; internal set; }
+        internal WiFiNetwork()
+        {
+        }
 
-        public WiFiRssiLevel RssiLevel { get; internal set; }
+        public int Rssi { get; }
+
+        public WiFiRssiLevel RssiLevel { get; }
     }
 }

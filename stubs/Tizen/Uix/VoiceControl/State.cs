@@ -1,4 +1,4 @@
-// Stand-in for the OS voice control client's state (Tizen.Uix.VoiceControl.State).
+// Stand-in for the OS voice-control client states (Tizen.Uix.VoiceControl.State).
 namespace Tizen.Uix.VoiceControl
 {
     public enum State
@@ -6,6 +6,5 @@ namespace Tizen.Uix.VoiceControl
         None,
         Initialized,
         Ready,
-        Unavailable
     }
 }
