@@ -346,7 +346,7 @@ namespace Tizen.NUI.Xaml
             value = null;
             if (target == null) return false;
             string converterName = target.GetCustomAttribute<Tizen.NUI.Binding.TypeConverterAttribute>()?.ConverterTypeName
-                ?? target.GetCustomAttribute<System.ComponentModel.TypeConverterAttribute>()?.ConverterTypeName;
+                ?? target.GetCustomAttribute<global::System.ComponentModel.TypeConverterAttribute>()?.ConverterTypeName;
             Type converterType = converterName == null ? null : Type.GetType(converterName);
             if (converterType == null) return false;
             object converter = Activator.CreateInstance(converterType);

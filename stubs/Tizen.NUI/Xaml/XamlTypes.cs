@@ -55,7 +55,7 @@ namespace Tizen.NUI.Xaml
             {
                 return Assembly.Load(new AssemblyName(name));
             }
-            catch (Exception e) when (e is System.IO.FileNotFoundException || e is System.IO.FileLoadException || e is BadImageFormatException)
+            catch (Exception e) when (e is global::System.IO.FileNotFoundException || e is global::System.IO.FileLoadException || e is BadImageFormatException)
             {
                 return null;
             }
