@@ -141,7 +141,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             if ((CurrentState.FirstFocus
                 || (mode == TtsPlayer.Mode.FirstFocus || (mode == TtsPlayer.Mode.AfterFocus)) || (mode == TtsPlayer.Mode.FocusOnItem)))
             {
-                tts = tts + ", " + string.Format(ResourceTts.Text(ResourceTts.TextType.N_ITEMS), item.totalCount.ToString());
+                tts = tts + ", " + string.Format(ResourceTts.Text(ResourceTts.TextType.MixItems), item.totalCount.ToString());
             }
 
             return tts;
@@ -162,12 +162,12 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 if (!string.IsNullOrWhiteSpace(groupTitle)) tts = ", " + groupTitle;
                 if (!string.IsNullOrWhiteSpace(groupSubtitle)) tts = tts + ", " + groupSubtitle;
 
-                // N_ITEMS is assumed to hold a {0} placeholder; the whole accumulated string is
+                // MixItems is assumed to hold a {0} placeholder; the whole accumulated string is
                 // then run through string.Format, so a brace inside a group title or subtitle
                 // would make Format throw and the outer catch returns null.
                 if (mode != TtsPlayer.Mode.Quickmenu && mode != TtsPlayer.Mode.PopupDialogList && mode != TtsPlayer.Mode.ExitFocus)
                 {
-                    tts = tts +  ", "+ ResourceTts.Text(ResourceTts.TextType.N_ITEMS) + " ";
+                    tts = tts +  ", "+ ResourceTts.Text(ResourceTts.TextType.MixItems) + " ";
                     tts = string.Format(tts, groupCount.ToString());
                 }
             }
@@ -246,14 +246,14 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                     string hdr_logo = responseObj.GetValueStr(responseObj.GetNode("hdr_logo"));
                     if(!string.IsNullOrWhiteSpace(hdr_logo))
                     {
-                        tts += ", " + ResourceTts.Text(ResourceTts.TextType.HDR_ICON);
+                        tts += ", " + ResourceTts.Text(ResourceTts.TextType.HDR10Plus);
                     }
 
                     string imdb_score = responseObj.GetValueStr(responseObj.GetNode("imdb_score"));
                     if(!string.IsNullOrWhiteSpace(imdb_score))
                     {
                         // The score is appended directly after the IMDB label with no separator.
-                        tts += ", " + ResourceTts.Text(ResourceTts.TextType.IMDB) + imdb_score;
+                        tts += ", " + ResourceTts.Text(ResourceTts.TextType.IMDbRating) + imdb_score;
                     }
                     DebugC("tts= %s1", 9999999L, 9999999L, 9999999L, 9999999L, 9999999L, tts);
                 }

@@ -239,7 +239,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         {
             if (editModeMenuItem?.Count > 0)
             {
-                editModeMenuItem[0].Title = ResourceTts.Text(ResourceTts.TextType.Edit_Mode);
+                editModeMenuItem[0].Title = ResourceTts.Text(ResourceTts.TextType.EditMode);
             }
 
             menuItems = editModeMenuItem;
@@ -651,7 +651,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         {
             ID = "editmode";
             TitleType = MenuTitleType.Text;
-            Title = ResourceTts.Text(ResourceTts.TextType.Edit_Mode);
+            Title = ResourceTts.Text(ResourceTts.TextType.EditMode);
             // A SelectLoadingTime of -1 marks this entry as having no loading wait.
             SelectLoadingTime = -1;
             Enable = true;
@@ -662,7 +662,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
         public override void Update()
         {
-            Title = ResourceTts.Text(ResourceTts.TextType.Edit_Mode);
+            Title = ResourceTts.Text(ResourceTts.TextType.EditMode);
         }
         /// <summary>
         /// The layer is notified before base handling, so move mode starts before the menu finishes

@@ -363,7 +363,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                                                    ResourceGUI.ResourceTts.Text(ResourceGUI.ResourceTts.TextType.GUIDE_POPUP_MSG_CSFS_ASK_AND_ANSWER),
                                                    new List<MessageBox.Button>
                                                    {
-                                                       new MessageBox.Button(ResourceGUI.ResourceTts.Text(ResourceGUI.ResourceTts.TextType.BUTTON_CLOSE),
+                                                       new MessageBox.Button(ResourceGUI.ResourceTts.Text(ResourceGUI.ResourceTts.TextType.Close),
                                                        () =>
                                                        {
                                                           FSLogger.Info("Close is selected. Set FTE Status to 1");

@@ -276,7 +276,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             var scType = (SmartControllerType)Tizen.TV.System.Config.system_info.GetCustomInt("com.quavilor/featureconf/sc_type");
 
             var imageType = ImageType.SETTINGS_REMOTE_KEY_GUIDE_ICON_BLACK;
-            var textType = (scType == SmartControllerType.SYSTEM_INFO_SC_TYPE_WHITE_COMPACT) ? ResourceTts.TextType.SETTINGS_REMOTE_KEY_GUIDE_SC : ResourceTts.TextType.SETTINGS_REMOTE_KEY_GUIDE;
+            var textType = (scType == SmartControllerType.SYSTEM_INFO_SC_TYPE_WHITE_COMPACT) ? ResourceTts.TextType.SETTINGS_REMOTE_KEY_GUIDE_SC : ResourceTts.TextType.RemoteKeyGuide;
 
             switch (scType)
             {

@@ -1689,12 +1689,12 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                                 string msg = value as string;
                                 if (msg == "TV_SID_HOME_CCDEC_PREPARING_TRY_AGAIN_LATER")
                                 {
-                                    var model = new ToastPopup(ResourceTts.Text(ResourceTts.TextType.EWBM_TV_SID_HOME_CCDEC_PREPARING_TRY_AGAIN_LATER), ToastPopup.Type.TOAST_1LINE, ToastPopup.Position.TOP, 1500);
+                                    var model = new ToastPopup(ResourceTts.Text(ResourceTts.TextType.HomePreparingTryAgain), ToastPopup.Type.TOAST_1LINE, ToastPopup.Position.TOP, 1500);
                                     Singleton.Resolve<WidgetManager>().ShowToastPopup(model);
                                 }
                                 if (msg == "TV_SID_HOME_CCJAN_EDIT_LIST_PRESS_HOLD_SELECT_BUTTON")//COB-2230
                                 {
-                                    var model = new ToastPopup(ResourceTts.Text(ResourceTts.TextType.EWBM_TV_SID_HOME_CCJAN_EDIT_LIST_PRESS_HOLD_SELECT_BUTTON), ToastPopup.Type.TOAST_1LINE, ToastPopup.Position.TOP);
+                                    var model = new ToastPopup(ResourceTts.Text(ResourceTts.TextType.EditListPressHoldSelectButton), ToastPopup.Type.TOAST_1LINE, ToastPopup.Position.TOP);
                                     Singleton.Resolve<WidgetManager>().ShowToastPopup(model);
                                 }
                             }
