@@ -41,7 +41,15 @@ namespace Tizen.TV.Service.VoiceInteraction
         /// <summary>
         /// Unknown State
         /// </summary>
-        STATE_UNKNOWN
+        STATE_UNKNOWN,
+        /// <summary>
+        /// The app goes on as it is, whatever it shows (the home, 010)
+        /// </summary>
+        CONTINUABLE,
+        /// <summary>
+        /// The app is in the background (the notification app, 038)
+        /// </summary>
+        Background
     }
 
     /// <summary>

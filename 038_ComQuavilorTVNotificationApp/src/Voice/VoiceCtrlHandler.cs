@@ -30,7 +30,7 @@ namespace Com.Quavilor.TV.NotificationApp.Voice
             }
             else
             {
-                return VoiceApplicationState.Normal;
+                return VoiceApplicationState.STATE_NONE;
             }
         }
     }
