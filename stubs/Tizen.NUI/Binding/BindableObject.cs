@@ -178,7 +178,7 @@ namespace Tizen.NUI.Binding
                 if (underlying == typeof(string)) return value.ToString();
                 if (underlying.IsEnum) return Enum.ToObject(underlying, value);
                 if (value is IConvertible && typeof(IConvertible).IsAssignableFrom(underlying))
-                    return Convert.ChangeType(value, underlying, System.Globalization.CultureInfo.InvariantCulture);
+                    return Convert.ChangeType(value, underlying, global::System.Globalization.CultureInfo.InvariantCulture);
                 return value;
             }
         }
