@@ -26,7 +26,7 @@ namespace Tizen.TV.Service.VoiceInteraction
             string data = string.Empty;
             if (st == null)
             {
-                throw new System.ArgumentNullException("Bundle is null or invalid");
+                throw new global::System.ArgumentNullException("Bundle is null or invalid");
             }
             st.TryGetItem(SearchTermDictionary.GetFieldString(field), out data);
             return data;

@@ -403,7 +403,7 @@ namespace Tizen.TV.Service.VoiceInteraction
             // A value that does not parse gives 0 seconds, since TryParse sets its out value to 0
             // on failure. NumberStyles.Any also accepts signs, grouping and currency symbols, for
             // example "1,000" becomes 1000.
-            int.TryParse(data, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out seconds);
+            int.TryParse(data, global::System.Globalization.NumberStyles.Any, global::System.Globalization.CultureInfo.InvariantCulture, out seconds);
             return seconds;
         }
 
@@ -463,9 +463,9 @@ namespace Tizen.TV.Service.VoiceInteraction
                 b.TryGetItem(TEXT_ID, out textid_str);
                 // Missing or unparsable parts become 0. Negative values are clamped to 0 below
                 // before the uint cast, so for example -5 becomes 0u and not 4294967291.
-                int.TryParse(id_str, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out id);
-                int.TryParse(layerid_str, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out layerId);
-                int.TryParse(textid_str, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out textId);
+                int.TryParse(id_str, global::System.Globalization.NumberStyles.Any, global::System.Globalization.CultureInfo.InvariantCulture, out id);
+                int.TryParse(layerid_str, global::System.Globalization.NumberStyles.Any, global::System.Globalization.CultureInfo.InvariantCulture, out layerId);
+                int.TryParse(textid_str, global::System.Globalization.NumberStyles.Any, global::System.Globalization.CultureInfo.InvariantCulture, out textId);
             }
             id = id < 0 ? 0 : id;
             layerId = layerId < 0 ? 0 : layerId;
@@ -481,7 +481,7 @@ namespace Tizen.TV.Service.VoiceInteraction
         public static VoiceInteractionAppAction GetVoiceInteractionAppAction(string command)
         {
             int action = 0;
-            foreach (int value in System.Enum.GetValues(typeof(VoiceInteractionAppAction)))
+            foreach (int value in global::System.Enum.GetValues(typeof(VoiceInteractionAppAction)))
             {
                 action = value;
                 if (((VoiceInteractionAppAction)action).ToString() == command)
@@ -494,7 +494,7 @@ namespace Tizen.TV.Service.VoiceInteraction
         {
             // Unlike the other parsers this throws on non-numeric data. Any integer is cast as it
             // stands, even one with no matching VoiceSelection member.
-            int value = int.Parse(data, System.Globalization.CultureInfo.InvariantCulture);
+            int value = int.Parse(data, global::System.Globalization.CultureInfo.InvariantCulture);
             return (VoiceSelection)value;
         }
 
