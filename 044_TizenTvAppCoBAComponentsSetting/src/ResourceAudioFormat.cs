@@ -44,6 +44,6 @@ public sealed class ResourceAudioFormat
                 return "";
         }
 
-        return System.Text.Json.JsonSerializer.Serialize(data);
+        return global::System.Text.Json.JsonSerializer.Serialize(data);
     }
 }

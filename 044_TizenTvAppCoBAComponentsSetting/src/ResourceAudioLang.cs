@@ -182,6 +182,6 @@ public sealed class ResourceAudioLang
                 break;
         }
 
-        return System.Text.Json.JsonSerializer.Serialize(data);
+        return global::System.Text.Json.JsonSerializer.Serialize(data);
     }
 }

@@ -68,6 +68,6 @@ public sealed class ResourceAuraCast
         data.extension.focused_icon_animation_end_index = 60;
         data.focused_icon = ResourceSettingHelper.GetResourcePath("Eden QuickSetting/189_soundmode_auracast.json");
         data.unfocused_icon = ResourceSettingHelper.GetResourcePath("Eden QuickSetting/189_soundmode_auracast.json");
-        return System.Text.Json.JsonSerializer.Serialize(data);
+        return global::System.Text.Json.JsonSerializer.Serialize(data);
     }
 }

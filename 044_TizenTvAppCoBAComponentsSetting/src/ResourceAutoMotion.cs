@@ -60,6 +60,6 @@ public sealed class ResourceAutoMotion
                 return "";
         }
 
-        return System.Text.Json.JsonSerializer.Serialize(data);
+        return global::System.Text.Json.JsonSerializer.Serialize(data);
     }
 }

@@ -27,6 +27,6 @@ public sealed class ResourceBTDeviceList
 
         data.focused_icon = ResourceSettingHelper.GetResourcePath("Eden QuickSetting/160_bt_connection.json");
         data.unfocused_icon = ResourceSettingHelper.GetResourcePath("Eden QuickSetting/160_bt_connection.json");
-        return System.Text.Json.JsonSerializer.Serialize(data);
+        return global::System.Text.Json.JsonSerializer.Serialize(data);
     }
 }

@@ -55,6 +55,6 @@ public sealed class ResourceCaption
                 return "";
         }
 
-        return System.Text.Json.JsonSerializer.Serialize(data);
+        return global::System.Text.Json.JsonSerializer.Serialize(data);
     }
 }

@@ -63,6 +63,6 @@ public sealed class ResourceColorSpace
                 return "";
         }
 
-        return System.Text.Json.JsonSerializer.Serialize(data);
+        return global::System.Text.Json.JsonSerializer.Serialize(data);
     }
 }

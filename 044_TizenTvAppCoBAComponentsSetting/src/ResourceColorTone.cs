@@ -69,6 +69,6 @@ public sealed class ResourceColorTone
                 FSLogger.DebugC("Wrong type !!! : %s1", FSLogger.GetEnumName(type));
                 return "";
         }
-        return System.Text.Json.JsonSerializer.Serialize(data);
+        return global::System.Text.Json.JsonSerializer.Serialize(data);
     }
 }

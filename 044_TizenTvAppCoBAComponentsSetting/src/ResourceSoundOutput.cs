@@ -552,7 +552,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     if (isSymphonyLite == null)
                     {
                         // A config value of exactly 2 means lite. Any other value caches false.
-                        int symphonySupport = Config.system_info.GetInt(Config.SystemInfoKeye.item_snd_symphony_support);
+                        int symphonySupport = Tizen.TV.System.Config.system_info.GetInt(Tizen.TV.System.Config.SystemInfoKeye.item_snd_symphony_support);
                         FSLogger.ErrorC("symphonySupport?: %d1", symphonySupport, 9999999, 9999999, 9999999, 9999999, null, null, null, null, null, 9.999999E+06, 9.999999E+06, 9.999999E+06, 9.999999E+06, 9.999999E+06);
                         if (symphonySupport == 2)
                         {

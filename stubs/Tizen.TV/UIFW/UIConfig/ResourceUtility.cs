@@ -1,0 +1,34 @@
+// Stand-in for the TV's UI configuration library (Tizen.TV.UIFW.UIConfig.ResourceUtility): the path of a package's or the platform's common resource file.
+using Tizen.Applications;
+
+namespace Tizen.TV.UIFW.UIConfig
+{
+    public static class ResourceUtility
+    {
+        /// <summary>
+        /// The sizes a common resource comes in. No file shows how a size selects a file: the stand-in has one
+        /// folder for all sizes.
+        /// </summary>
+        public enum ResourceSizes
+        {
+            High,
+        }
+
+        /// <summary>A file of a package's shared/res folder (packages folder of the package-manager stand-in).</summary>
+        public static string GetResourcePath(string packageId, string fileName)
+        {
+            string root = PackageManager.GetPackage(packageId)?.RootPath;
+            return (root ?? "") + "/shared/res/" + fileName;
+        }
+
+        /// <summary>
+        /// A common resource of the platform: under the folder TV_COMMON_RESOURCES_DIR names, else
+        /// /usr/share/resources/image (the folder 044 names for the platform's loading images).
+        /// </summary>
+        public static string GetCommonResourcePath(string name, ResourceSizes size)
+        {
+            string dir = global::System.Environment.GetEnvironmentVariable("TV_COMMON_RESOURCES_DIR");
+            return (string.IsNullOrEmpty(dir) ? "/usr/share/resources/image" : dir) + "/" + name;
+        }
+    }
+}
