@@ -19,7 +19,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
         public override void Update()
         {
-            Title = ResourceColorSpace.Text(ResourceColorSpace.TextType.ColorSpace);
+            Title = ResourceColorSpace.Text(ResourceColorSpace.TextType.ColorSpaceSetting);
         }
 
         //Voice command = picture setting

@@ -88,8 +88,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         private void GenerateElements()
         {
             this.Elements = new Element[] {
-                new AuraCastElement(this, ResourceAuraCast.UIType.AURACAST_OFF, settingEnable),
-                new AuraCastElement(this, ResourceAuraCast.UIType.AURACAST_ON, settingEnable)
+                new AuraCastElement(this, ResourceAuraCast.UIType.Disable, settingEnable),
+                new AuraCastElement(this, ResourceAuraCast.UIType.Enable, settingEnable)
             };
         }
 

@@ -434,7 +434,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
         public override void Update()
         {
-            Title = ResourceAutoMotion.Text(ResourceAutoMotion.TextType.AutoMotionMenuLabel);
+            Title = ResourceAutoMotion.Text(ResourceAutoMotion.TextType.AutoMotionSetting);
         }
 
         public override string VoiceMenuCommandSid()

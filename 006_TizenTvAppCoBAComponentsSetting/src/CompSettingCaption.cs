@@ -369,7 +369,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
         public override void Update()
         {
-            Title = ResourceCaption.Text(ResourceCaption.TextType.TITLE);
+            Title = ResourceCaption.Text(ResourceCaption.TextType.CaptionOption);
         }
 
         public override string VoiceMenuCommandSid()

@@ -94,7 +94,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         private void InitializeColorSpaceUiData()
         {
             colorSpaceUiTypeData.Add(ColorSpaceMode.Auto, ResourceColorSpace.UIType.Auto);
-            colorSpaceUiTypeData.Add(ColorSpaceMode.Native, ResourceColorSpace.UIType.NativeColor);
+            colorSpaceUiTypeData.Add(ColorSpaceMode.Native, ResourceColorSpace.UIType.Native);
 
             bool colorSpaceSupport;
             FSConfigAdapter.GetInstance().GetConfigBool(FSConfigAdapter.BoolKey.SCALAR_SETTING_COLOR_SPACE_CUSTOM, out colorSpaceSupport);

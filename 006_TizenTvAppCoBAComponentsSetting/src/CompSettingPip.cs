@@ -372,7 +372,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
 		public override void Update()
 		{
-			Title = ResourcePip.Text(ResourcePip.TextType.Title);
+			Title = ResourcePip.Text(ResourcePip.TextType.PipSetup);
 		}
 
 		public override string VoiceMenuCommandSid()
@@ -408,9 +408,9 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
 			// A single OK button with no handler, which only closes the message.
 			List<MessageBox.Button> bList = new List<MessageBox.Button>() {
-				new MessageBox.Button(ResourcePip.Text(ResourcePip.TextType.Okbutton), null),
+				new MessageBox.Button(ResourcePip.Text(ResourcePip.TextType.Ok), null),
 			};
-			string text = ResourcePip.Text(ResourcePip.TextType.Nosignal);
+			string text = ResourcePip.Text(ResourcePip.TextType.PipIsNotAvaliable);
 
 			CompSettingCommon.ShowMessageBox(text, bList, null);
 

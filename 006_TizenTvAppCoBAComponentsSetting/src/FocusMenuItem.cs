@@ -18,7 +18,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         }
         public override void Update()
         {
-            Title = ResourceProjector.Text(ResourceProjector.TextType.TextFocus);
+            Title = ResourceProjector.Text(ResourceProjector.TextType.Focus);
         }
         public override string VoiceMenuCommandSid()
         {

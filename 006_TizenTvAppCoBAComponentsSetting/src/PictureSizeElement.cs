@@ -67,7 +67,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
 		public override void Update()
 		{
-			Title = ResourcePictureSize.Text(ResourcePictureSize.TextType.TextID);
+			Title = ResourcePictureSize.Text(ResourcePictureSize.TextType.GotoPictureSetup);
 		}
 
 		public override string VoiceMenuCommandSid()

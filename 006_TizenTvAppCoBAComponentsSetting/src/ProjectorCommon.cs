@@ -99,7 +99,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         {
             if (enable) return false;
 
-            BPIFactory.GetInstance().ShowToastPopup(new ToastPopup(ResourceProjector.Text(ResourceProjector.TextType.SETTING_VALUE_NA)));
+            BPIFactory.GetInstance().ShowToastPopup(new ToastPopup(ResourceProjector.Text(ResourceProjector.TextType.FunctionUnavailable)));
 
             return true;
         }

@@ -20,7 +20,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         }
         public override void Update()
         {
-            Title = ResourceProjector.Text(ResourceProjector.TextType.TextProjectorSettings);
+            Title = ResourceProjector.Text(ResourceProjector.TextType.ProjectorSettings);
         }
         public override string VoiceMenuCommandSid()
         {

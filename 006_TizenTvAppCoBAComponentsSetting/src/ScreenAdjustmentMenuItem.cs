@@ -18,7 +18,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         }
         public override void Update()
         {
-            Title = ResourceProjector.Text(ResourceProjector.TextType.TextScreenAdjustment);
+            Title = ResourceProjector.Text(ResourceProjector.TextType.ScreenAdjustment);
         }
         public override string VoiceMenuCommandSid()
         {

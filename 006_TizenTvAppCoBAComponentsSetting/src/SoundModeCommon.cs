@@ -133,7 +133,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             // reason text.
             contents = string.Format(
                 contents,
-                ResourceSoundMode.Text(ResourceSoundMode.TextType.Mode),
+                ResourceSoundMode.Text(ResourceSoundMode.TextType.SoundMode),
                 ResourcePictureMode.Text(ResourcePictureMode.TextType.Source),
                 ResourcePictureMode.Text(ResourcePictureMode.TextType.DisableDefaultReason4));
 
@@ -168,7 +168,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
                 case MessageType.FunctionUnavailable:
                     {
-                        return ResourceSoundMode.Text(ResourceSoundMode.TextType.Message4);
+                        return ResourceSoundMode.Text(ResourceSoundMode.TextType.FunctionUnavailable);
                     }
 
                 // An unknown type returns an empty string, so the message box would show no text.

@@ -121,7 +121,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         /// </summary>
         public override void Update()
         {
-            this.Title = ResourceSoundMode.Text(ResourceSoundMode.TextType.Title);
+            this.Title = ResourceSoundMode.Text(ResourceSoundMode.TextType.SetupSoundMode);
 
             return;
         }

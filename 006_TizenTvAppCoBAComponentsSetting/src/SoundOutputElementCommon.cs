@@ -59,7 +59,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             switch (soundOutputElementData.soundOutputType)
             {
                 case SoundOutput.TvSpeaker:
-                    return ResourceSoundOutput.UIType.TvSpeaker;
+                    return ResourceSoundOutput.UIType.Tv;
                 case SoundOutput.TvDualReceiver:
                     return ResourceSoundOutput.UIType.TvDualReceiver;
                 case SoundOutput.TvDualMultiRoom:
@@ -128,7 +128,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             switch (soundOutputElementData.deviceName)
             {
                 case "BT Audio Devices":
-                    return ResourceSoundOutput.UIType.BTAudioDevices;
+                    return ResourceSoundOutput.UIType.BtAudioDevice;
                 case "BT Headphone":
                     return ResourceSoundOutput.UIType.BTHeadphone;
                 case "Receiver":

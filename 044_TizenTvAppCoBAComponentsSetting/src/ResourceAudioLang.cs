@@ -7,20 +7,20 @@ public sealed class ResourceAudioLang
     public enum TextType
     {
         AudioOption,
-        AC3,
-        MPEG2,
-        AAC,
-        HE_AAC,
-        EnhancedAC3,
+        LANG_AUDIO_AC3,
+        LANG_AUDIO_MPEG,
+        LANG_AUDIO_AAC,
+        LANG_AUDIO_HEAACV1,
+        LANG_AUDIO_EAC3,
         AC3_5_1,
         EnhancedAC3_5_1,
-        MPEG4_AAC,
-        DTS,
+        LANG_AUDIO_MPEG4_AAC,
+        LANG_AUDIO_DTS,
         HE_AAC5_1,
         DRA,
         DTSHD_LBR,
         DTSHD,
-        HE_AAC_V2,
+        LANG_AUDIO_HEAACV2,
         HE_AAC_V2_5_1,
         DRA_1_0,
         DRA_2_0,
@@ -31,10 +31,10 @@ public sealed class ResourceAudioLang
         DRA_4_1,
         DRA_5_0,
         DRA_5_1,
-        MPEGH,
-        TRUEHD,
+        LANG_AUDIO_MPEGH,
+        LANG_AUDIO_TRHD,
         HE_ACC_INDICATOR_ACC,
-        AC4,
+        LANG_AUDIO_AC4,
         Unknown,
     };
 
@@ -72,23 +72,23 @@ public sealed class ResourceAudioLang
         {
             case TextType.AudioOption:
                 return ResourceSettingHelper.Text("TV_SID_EDEN_GO_TO_AUDIO_OPTIONS");
-            case TextType.AC3:
+            case TextType.LANG_AUDIO_AC3:
                 return ResourceSettingHelper.Text("SID_DOLBY_DIGITAL_20");
-            case TextType.MPEG2:
+            case TextType.LANG_AUDIO_MPEG:
                 return ResourceSettingHelper.Text("SID_MPEG");
-            case TextType.AAC:
+            case TextType.LANG_AUDIO_AAC:
                 return ResourceSettingHelper.Text("SID_AAC");
-            case TextType.HE_AAC:
+            case TextType.LANG_AUDIO_HEAACV1:
                 return ResourceSettingHelper.Text("TV_SID_HE_AAC_V_1_2_0");
-            case TextType.EnhancedAC3:
+            case TextType.LANG_AUDIO_EAC3:
                 return ResourceSettingHelper.Text("SID_DOLBY_DIGITAL_PLUS");
             case TextType.AC3_5_1:
                 return ResourceSettingHelper.Text("SID_DOLBY_DIGITAL_51");
             case TextType.EnhancedAC3_5_1:
                 return ResourceSettingHelper.Text("SID_DOLBY_DIGITAL_PLUS_51");
-            case TextType.MPEG4_AAC:
+            case TextType.LANG_AUDIO_MPEG4_AAC:
                 return "MPEG4 AAC";
-            case TextType.DTS:
+            case TextType.LANG_AUDIO_DTS:
                 return "DTS";
             case TextType.HE_AAC5_1:
                 return ResourceSettingHelper.Text("TV_SID_HE_AAC_V_1_5_1");
@@ -98,7 +98,7 @@ public sealed class ResourceAudioLang
                 return "DTSHD LBR";
             case TextType.DTSHD:
                 return "DTSHD";
-            case TextType.HE_AAC_V2:
+            case TextType.LANG_AUDIO_HEAACV2:
                 return ResourceSettingHelper.Text("TV_SID_HE_AAC_V_2_2_0");
             case TextType.HE_AAC_V2_5_1:
                 return ResourceSettingHelper.Text("TV_SID_HE_AAC_V_2_5_1");
@@ -120,14 +120,14 @@ public sealed class ResourceAudioLang
                 return ResourceSettingHelper.Text("TV_SID_DRA_5_0");
             case TextType.DRA_5_1:
                 return ResourceSettingHelper.Text("TV_SID_DRA_5_1");
-            case TextType.MPEGH:
+            case TextType.LANG_AUDIO_MPEGH:
                 return "MPEGH";
-            case TextType.TRUEHD:
+            case TextType.LANG_AUDIO_TRHD:
                 return "TrueHD";
             // Shares the plain AAC label, so this value and AAC read the same to the user.
             case TextType.HE_ACC_INDICATOR_ACC:
                 return ResourceSettingHelper.Text("SID_AAC");
-            case TextType.AC4:
+            case TextType.LANG_AUDIO_AC4:
                 return ResourceSettingHelper.Text("TV_SID_NON_DOLBY_AUDIO_AC_4_ABBR");
             case TextType.Unknown:
                 return ResourceSettingHelper.Text("SID_UNKNOWN");

@@ -14,8 +14,8 @@ public sealed class ResourceCaption
 
     public enum UIType
     {
-        Off,
-        On,
+        OFF,
+        ON,
     };
 
     public static string Text(TextType type)
@@ -39,12 +39,12 @@ public sealed class ResourceCaption
         data.extension.dim = flagDim;
         switch (type)
         {
-            case UIType.Off:
+            case UIType.OFF:
                 data.subtitle = ResourceSettingHelper.Text("COM_SID_SECURITY_OFF");
                 data.focused_icon = ResourceSettingHelper.GetResourcePath("Eden QuickSetting/49_caption_Off.json");
                 data.unfocused_icon = ResourceSettingHelper.GetResourcePath("Eden QuickSetting/49_caption_Off.json");
                 break;
-            case UIType.On:
+            case UIType.ON:
                 data.subtitle = ResourceSettingHelper.Text("COM_SID_SECURITY_ON");
                 data.focused_icon = ResourceSettingHelper.GetResourcePath("Eden QuickSetting/48_caption_On.json");
                 data.unfocused_icon = ResourceSettingHelper.GetResourcePath("Eden QuickSetting/48_caption_On.json");

@@ -15,11 +15,11 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
         public enum UIType
         {
-            Ratio4to3,
-            Ratio16to9,
+            Ratio4x3,
+            Ratio16x9,
             Custom,
-            Ratio21to9,
-            Ratio32to9
+            Ratio21x9,
+            Ratio32x9
         }
 
         /// <summary>
@@ -51,12 +51,12 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             // keeps defaults.
             switch (type)
             {
-                case UIType.Ratio4to3:
+                case UIType.Ratio4x3:
                     data.subtitle = ResourceSettingHelper.Text("SID_4_COLON_3");
                     data.focused_icon = ResourceSettingHelper.GetResourcePath("Eden QuickSetting/70_picture size_4;3.json");
                     data.unfocused_icon = ResourceSettingHelper.GetResourcePath("Eden QuickSetting/70_picture size_4;3.json");
                     break;
-                case UIType.Ratio16to9:
+                case UIType.Ratio16x9:
                     data.subtitle = ResourceSettingHelper.Text("TV_SID_16_9_STANDARD");
                     data.focused_icon = ResourceSettingHelper.GetResourcePath("Eden QuickSetting/71_picture size_16;9.json");
                     data.unfocused_icon = ResourceSettingHelper.GetResourcePath("Eden QuickSetting/71_picture size_16;9.json");
@@ -68,14 +68,14 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     data.focused_icon = ResourceSettingHelper.GetResourcePath("Eden QuickSetting/74_picture size_custome.json");
                     data.unfocused_icon = ResourceSettingHelper.GetResourcePath("Eden QuickSetting/74_picture size_custome.json");
                     break;
-                case UIType.Ratio21to9:
+                case UIType.Ratio21x9:
                     data.subtitle = ResourceSettingHelper.Text("TV_SID_21_9_STANDARD");
                     data.focused_icon =
                         ResourceSettingHelper.GetResourcePath("Eden QuickSetting/72_picture size_21;9.json");
                     data.unfocused_icon =
                         ResourceSettingHelper.GetResourcePath("Eden QuickSetting/72_picture size_21;9.json");
                     break;
-                case UIType.Ratio32to9:
+                case UIType.Ratio32x9:
                     // The 32:9 subtitle uses its own SID and does not follow the pattern of the
                     // other ratios.
                     data.subtitle = ResourceSettingHelper.Text("COM_MTR_SID_CAFEB_TT_COLON_N");

@@ -28,27 +28,27 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         /// </summary>
         public enum UIType
         {
-            Amplify,
-            ClearVoice,
-            Movie,
-            Music,
-            Optimize,
-            Adative,
-            Standard,
-            Game,
-            SoundbarStandard,
-            SoundbarDtsVirtualX,
-            SoundbarMusic,
-            SoundbarSpeech,
-            SoundbarSport,
-            SoundbarMovie,
-            SoundbarNight,
-            SoundbarSurround,
-            SoundbarSmart,
-            SoundbarGame,
-            SoundbarAdaptive,
-            SoundbarBassBoost,
-            SoundbarAdaptivePlus
+            SOUND_MODE_ELEMENT_AMPLIFY,
+            SOUND_MODE_ELEMENT_CLEAR_VOICE,
+            SOUND_MODE_ELEMENT_MOVIE,
+            SOUND_MODE_ELEMENT_MUSIC,
+            SOUND_MODE_ELEMENT_OPTIMIZED,
+            SOUND_MODE_ELEMENT_ADAPTIVE,
+            SOUND_MODE_ELEMENT_STANDARD,
+            SOUND_MODE_ELEMENT_GAME,
+            SOUND_MODE_ELEMENT_SOUNDBAR_STANDARD,
+            SOUND_MODE_ELEMENT_SOUNDBAR_DTS_VIRTUALX,
+            SOUND_MODE_ELEMENT_SOUNDBAR_MUSIC,
+            SOUND_MODE_ELEMENT_SOUNDBAR_SPEECH,
+            SOUND_MODE_ELEMENT_SOUNDBAR_SPORT,
+            SOUND_MODE_ELEMENT_SOUNDBAR_MOVIE,
+            SOUND_MODE_ELEMENT_SOUNDBAR_NIGHT,
+            SOUND_MODE_ELEMENT_SOUNDBAR_SURROUND,
+            SOUND_MODE_ELEMENT_SOUNDBAR_SMART,
+            SOUND_MODE_ELEMENT_SOUNDBAR_GAME,
+            SOUND_MODE_ELEMENT_SOUNDBAR_ADAPTIVE,
+            SOUND_MODE_ELEMENT_SOUNDBAR_BASSBOOST,
+            SOUND_MODE_ELEMENT_SOUNDBAR_ADAPTIVEPLUS
         }
 
         /// <summary>
@@ -103,7 +103,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
             switch (type)
             {
-                case UIType.Amplify:
+                case UIType.SOUND_MODE_ELEMENT_AMPLIFY:
                     {
                         dataCss.subtitle = ResourceSettingHelper.Text("COM_SID_AMPLIFY"); // Amplify
 
@@ -124,8 +124,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
                 // TV and soundbar variants share a case, so they map to one subtitle and icon. The
                 // same holds for Movie, Music, Standard and Game.
-                case UIType.ClearVoice:
-                case UIType.SoundbarSpeech:
+                case UIType.SOUND_MODE_ELEMENT_CLEAR_VOICE:
+                case UIType.SOUND_MODE_ELEMENT_SOUNDBAR_SPEECH:
                     {
                         dataCss.subtitle = ResourceSettingHelper.Text("COM_SID_CLEAR_VOICE"); // Clear Voice
                         dataCss.focused_icon = ResourceSettingHelper.GetResourcePath("Eden QuickSetting/22_soundmode_Clear.json");
@@ -133,8 +133,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     }
                     break;
 
-                case UIType.Movie:
-                case UIType.SoundbarMovie:
+                case UIType.SOUND_MODE_ELEMENT_MOVIE:
+                case UIType.SOUND_MODE_ELEMENT_SOUNDBAR_MOVIE:
                     {
                         dataCss.subtitle = ResourceSettingHelper.Text("COM_SID_MOVIE_KR_SOUND"); // Movie
                         dataCss.focused_icon = ResourceSettingHelper.GetResourcePath("Eden QuickSetting/24_soundmode_Movie.json");
@@ -142,8 +142,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     }
                     break;
 
-                case UIType.Music:
-                case UIType.SoundbarMusic:
+                case UIType.SOUND_MODE_ELEMENT_MUSIC:
+                case UIType.SOUND_MODE_ELEMENT_SOUNDBAR_MUSIC:
                     {
                         dataCss.subtitle = ResourceSettingHelper.Text("COM_TV_SID_MUSIC"); // Music
                         dataCss.focused_icon = ResourceSettingHelper.GetResourcePath("Eden QuickSetting/25_soundmode_Music.json");
@@ -151,7 +151,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     }
                     break;
 
-                case UIType.Optimize:
+                case UIType.SOUND_MODE_ELEMENT_OPTIMIZED:
                     {
                         dataCss.subtitle = ResourceSettingHelper.Text("TV_SID_SPEAKER_OPTIMIZED_MALEID"); // Optimize male id
                         // Optimize reuses the Smart Audio icon, the same file as SoundbarSmart,
@@ -161,8 +161,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     }
                     break;
 
-                // The case name Adative is spelled this way in the enum and must match it exactly.
-                case UIType.Adative:
+                case UIType.SOUND_MODE_ELEMENT_ADAPTIVE:
                     {
                         // Adative and SoundbarAdaptive share a subtitle key but use different icon
                         // files.
@@ -173,8 +172,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     }
                     break;
 
-                case UIType.Standard:
-                case UIType.SoundbarStandard:
+                case UIType.SOUND_MODE_ELEMENT_STANDARD:
+                case UIType.SOUND_MODE_ELEMENT_SOUNDBAR_STANDARD:
                     {
                         dataCss.subtitle = ResourceSettingHelper.Text("COM_SID_STANDARD_KR_SOUND_MALEID"); // Standard male id
 
@@ -191,7 +190,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     }
                     break;
 
-                case UIType.SoundbarDtsVirtualX:
+                case UIType.SOUND_MODE_ELEMENT_SOUNDBAR_DTS_VIRTUALX:
                     {
                         // This subtitle is a fixed literal, not a localized key, so it is the same
                         // in every language.
@@ -201,8 +200,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     }
                     break;
 
-                case UIType.Game:
-                case UIType.SoundbarGame:
+                case UIType.SOUND_MODE_ELEMENT_GAME:
+                case UIType.SOUND_MODE_ELEMENT_SOUNDBAR_GAME:
                     {
                         dataCss.subtitle = ResourceSettingHelper.Text("COM_SID_GAME"); // Game
                         dataCss.focused_icon = ResourceSettingHelper.GetResourcePath("Eden QuickSetting/23_soundmode_Game.json");
@@ -210,7 +209,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     }
                     break;
 
-                case UIType.SoundbarSport:
+                case UIType.SOUND_MODE_ELEMENT_SOUNDBAR_SPORT:
                     {
                         dataCss.subtitle = ResourceSettingHelper.Text("SID_SPORTS"); // Sports
                         dataCss.focused_icon = ResourceSettingHelper.GetResourcePath("Eden QuickSetting/26_soundmode_Sports.json");
@@ -218,7 +217,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     }
                     break;
 
-                case UIType.SoundbarNight:
+                case UIType.SOUND_MODE_ELEMENT_SOUNDBAR_NIGHT:
                     {
                         dataCss.subtitle = ResourceSettingHelper.Text("SID_NIGHT"); // Night
                         dataCss.focused_icon = ResourceSettingHelper.GetResourcePath("Eden QuickSetting/29_soundmode_Night.json");
@@ -226,7 +225,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     }
                     break;
 
-                case UIType.SoundbarSurround:
+                case UIType.SOUND_MODE_ELEMENT_SOUNDBAR_SURROUND:
                     {
                         dataCss.subtitle = ResourceSettingHelper.Text("COM_TV_SID_SURROUND_MODE"); // Surround Mode
                         dataCss.focused_icon = ResourceSettingHelper.GetResourcePath("Eden QuickSetting/28_soundmode_Surround.json");
@@ -234,7 +233,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     }
                     break;
 
-                case UIType.SoundbarSmart:
+                case UIType.SOUND_MODE_ELEMENT_SOUNDBAR_SMART:
                     {
                         dataCss.subtitle = ResourceSettingHelper.Text("TV_SID_SPEAKER_SOUND_OPTION_SMART"); // Smart Audio
                         dataCss.focused_icon = ResourceSettingHelper.GetResourcePath("Eden QuickSetting/30_soundmode_Smart Audio.json");
@@ -242,7 +241,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     }
                     break;
 
-                case UIType.SoundbarAdaptive:
+                case UIType.SOUND_MODE_ELEMENT_SOUNDBAR_ADAPTIVE:
                     {
                         dataCss.subtitle = ResourceSettingHelper.Text("TV_SID_AITECH_ADAPTIVE_SOUND_KR_SETTINGS"); // Adaptive Sound
                         // SoundbarAdaptive and SoundbarAdaptivePlus share this icon. Only their
@@ -252,7 +251,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     }
                     break;
 
-                case UIType.SoundbarBassBoost:
+                case UIType.SOUND_MODE_ELEMENT_SOUNDBAR_BASSBOOST:
                     {
                         dataCss.subtitle = ResourceSettingHelper.Text("TV_SID_SOUNDMODE_CAOCT_BASS_BOOST"); // Bass Boost
                         dataCss.focused_icon = ResourceSettingHelper.GetResourcePath("Eden QuickSetting/137_soundmode_BassBoost.json");
@@ -260,7 +259,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     }
                     break;
 
-                case UIType.SoundbarAdaptivePlus:
+                case UIType.SOUND_MODE_ELEMENT_SOUNDBAR_ADAPTIVEPLUS:
                     {
                         dataCss.subtitle = ResourceSettingHelper.Text("TV_SID_SETTINGS_ADAPTIVE_SOUND_PLUS"); // Adaptive Sound +
                         dataCss.focused_icon = ResourceSettingHelper.GetResourcePath("Eden QuickSetting/109_AI_soundmode_default.json");

@@ -22,21 +22,21 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             /// </summary>
             BtDeviceList = 0,                   // "" + 목록
             DisableSurround,                    // 서라운드 해제하기
-            Disconnect,                         // 연결 끊기
-            DisconnectContents,                 // 서라운드 연결을 해제하시겠습니까?
+            QS_SoundOutput_Disconnect,                         // 연결 끊기
+            QS_SoundOutput_DisconnectContents,                 // 서라운드 연결을 해제하시겠습니까?
             EditSurround,                       // 사운드 스피커 변경하기
             SetupSurround,                      // "" + 연결하기
-            TvSpeaker,                          // TV 스피커
-            BtAudioDevices,                     // 블루투스 오디오 장치 스피커 목록
+            TVSpeaker,                          // TV 스피커
+            BluetoothAudioDevices,                     // 블루투스 오디오 장치 스피커 목록
             Optical,                            // ".." + 연결됨
             OpticalMixWithDeviceName,           // "" + 연결됨
             AudioOut,                           // 오디오 출력
             AudioOutOptical,                    // 오디오 출력 + 광
             GuideToTurnoffSoundMirroring,       // 블루투스 오디오 장치의 “사운드 미러링“ 모드를 해제한 후에 스피커가 정상적으로 연결될 수 있습니다.
-            Ok,                                 // 확인
-            Cancel,                             // 취소
-            DisconnectCompelete,                // 연결이 종료되었습니다.
-            Failed,                             // 시도 실패
+            QS_SoundOutput_Ok,                                 // 확인
+            QS_SoundOutput_Cancel,                             // 취소
+            QS_SoundOutput_DisconnectSuccessMsg,                // 연결이 종료되었습니다.
+            QS_SoundOutput_DisconnectFailMsg,                             // 시도 실패
             AutoSetting,                        // 자동 설정
             SetupGuide,                         // 셋업 가이드
             PushDirectMessage,                  // Push Direct Dialog
@@ -45,7 +45,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             LineOut,                            // 라인아웃
             HeadPhone,                          // 헤드폰
             QSymphony,                          // Qsymphony
-            QSymphonySetup,                     // Qsymphony Setup
+            QS_SoundOutput_SetupQSymphony,                     // Qsymphony Setup
         }
 
         /// <summary>
@@ -154,10 +154,10 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 case TextType.DisableSurround:
                     return ResourceSettingHelper.Text("COM_SID_DIABLE_SURROUND");  // 서라운드 해제하기
 
-                case TextType.Disconnect:
+                case TextType.QS_SoundOutput_Disconnect:
                     return ResourceSettingHelper.Text("COM_TV_SID_DISCONNECT");  // 연결 해제하기
 
-                case TextType.DisconnectContents:
+                case TextType.QS_SoundOutput_DisconnectContents:
                     return ResourceSettingHelper.Text("COM_TV_SID_MIX_WANT_DISCONNECT"); // 오디오 장치 사용 금지 해제하시겠습니까?
 
                 case TextType.EditSurround:
@@ -166,7 +166,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 case TextType.SetupSurround:
                     return string.Format(ResourceSettingHelper.Text("TV_SID_SPEAKER_SURROND_SUTUP"), "\uF00A"); // 연결하기
 
-                case TextType.TvSpeaker:
+                case TextType.TVSpeaker:
                     // Projectors read a different key from TVs. Both go through
                     // CombineProductText, not the plain Text lookup.
                     if (FSSystemProperty.IsProjector)
@@ -178,7 +178,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                         return ResourceMessage.CombineProductText("TV_SID_MIX_CBJAN_SPEAKER"); //TV 스피커
                     }
 
-                case TextType.BtAudioDevices:
+                case TextType.BluetoothAudioDevices:
                     return ResourceSettingHelper.Text("COM_TV_SID_BLUETOOTH_AUDIO_DEVICES_KR_LIST"); //블루투스 오디오 장치 스피커 목록
 
                 case TextType.Optical:
@@ -197,16 +197,16 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 case TextType.GuideToTurnoffSoundMirroring:
                     return ResourceSettingHelper.Text("TV_SID_BULETOOTH_AUDIO_DEVICE_TURN_OFF_SOUND_MIRRORING");
 
-                case TextType.Ok:
+                case TextType.QS_SoundOutput_Ok:
                     return ResourceSettingHelper.Text("COM_SID_OK");
 
-                case TextType.Cancel:
+                case TextType.QS_SoundOutput_Cancel:
                     return ResourceSettingHelper.Text("COM_SID_CANCEL");
 
-                case TextType.DisconnectCompelete:
+                case TextType.QS_SoundOutput_DisconnectSuccessMsg:
                     return ResourceSettingHelper.Text("TV_SID_MIX_IS_DISCONNECTED");
 
-                case TextType.Failed:
+                case TextType.QS_SoundOutput_DisconnectFailMsg:
                     return ResourceSettingHelper.Text("COM_IDWS_MOIP_SKYPE_FAILED");
 
                 case TextType.AutoSetting:
@@ -235,7 +235,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 case TextType.QSymphony:
                     return ResourceSettingHelper.Text("TV_SID_SBAR_CAMAR_Q_SYMPHONY");
 
-                case TextType.QSymphonySetup:
+                case TextType.QS_SoundOutput_SetupQSymphony:
                     return ResourceSettingHelper.Text("TV_SID_SOUNDDEVICE_CDAUG_Q_SYMPHONY_SETUP");
 
                 default:

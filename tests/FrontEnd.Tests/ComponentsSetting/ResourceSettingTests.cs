@@ -71,7 +71,7 @@ namespace FrontEnd.Tests.ComponentsSetting
         [Fact]
         public void ProductTextNamesTheTv()
         {
-            Assert.Equal("TV speaker", ResourceSoundOutput.Text(ResourceSoundOutput.TextType.TvSpeaker));
+            Assert.Equal("TV speaker", ResourceSoundOutput.Text(ResourceSoundOutput.TextType.TVSpeaker));
         }
     }
 
@@ -85,7 +85,7 @@ namespace FrontEnd.Tests.ComponentsSetting
         [Fact]
         public void SoundModeTileShowsTheAiIconWhenAiSoundIsOn()
         {
-            JsonElement tile = SettingPackage.Parse(ResourceSoundMode.Data(ResourceSoundMode.UIType.Amplify, true, true));
+            JsonElement tile = SettingPackage.Parse(ResourceSoundMode.Data(ResourceSoundMode.UIType.SOUND_MODE_ELEMENT_AMPLIFY, true, true));
 
             Assert.Equal("Sound mode", tile.GetProperty("title").GetString());
             Assert.Equal("Amplify", tile.GetProperty("subtitle").GetString());
@@ -130,7 +130,7 @@ namespace FrontEnd.Tests.ComponentsSetting
         [Fact]
         public void AudioLanguageSubtitleJoinsLanguageDescriptorAndFormat()
         {
-            var input = new ResourceAudioLang.InputData { languageName = "English", descriptor = "AD", formatName = ResourceAudioLang.Text(ResourceAudioLang.TextType.AC3), languageIndex = 1 };
+            var input = new ResourceAudioLang.InputData { languageName = "English", descriptor = "AD", formatName = ResourceAudioLang.Text(ResourceAudioLang.TextType.LANG_AUDIO_AC3), languageIndex = 1 };
             JsonElement tile = SettingPackage.Parse(ResourceAudioLang.Data(input, false));
 
             Assert.Equal("English - AD (Dolby Digital 2.0)", tile.GetProperty("subtitle").GetString());
