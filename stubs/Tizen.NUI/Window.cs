@@ -16,7 +16,11 @@ namespace Tizen.NUI
         public Window()
         {
             AddLayer(new Layer());
+            Made.Add(this);
         }
+
+        /// <summary>The windows made, in order.</summary>
+        internal static readonly List<Window> Made = new List<Window>();
 
         /// <summary>The app's window, made when first asked for.</summary>
         public static Window Instance => instance ??= new Window();

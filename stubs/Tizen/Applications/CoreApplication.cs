@@ -19,6 +19,7 @@
 //                                                                  while it returns true; "wait MS" lets it run
 //   public static void RemoveTimer(int id)
 //   protected virtual void OnPause() / OnResume()                  the loop's pause and resume (show/hide a window)
+//   protected virtual void OnWait(int milliseconds)                a "wait MS" line (a UI toolkit's own clock moves on)
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -117,6 +118,7 @@ namespace Tizen.Applications
                 case "wait":
                     if (arguments.Length == 1 && int.TryParse(arguments[0], NumberStyles.Integer, CultureInfo.InvariantCulture, out int ms))
                     {
+                        OnWait(ms);
                         return ms;
                     }
                     Log.Warn(LogTag, "wait needs a number of milliseconds: " + line);
@@ -154,6 +156,11 @@ namespace Tizen.Applications
                 paused = false;
                 OnResume();
             }
+        }
+
+        /// <summary>A "wait MS" line, before the loop lets MS milliseconds go by.</summary>
+        protected virtual void OnWait(int milliseconds)
+        {
         }
 
         /// <summary>An input line the loop does not know; true when handled.</summary>

@@ -1,0 +1,136 @@
+// Stand-in for the OS UI toolkit's app (Tizen.NUI.NUIApplication): the app with a window on the headless main loop.
+//
+// Run(args) is the OS app's (Tizen.Applications.CoreApplication): create, the launch request from the key=value
+// arguments, resume, then the main loop. On top of the loop's own commands, standard input gives:
+//   a key name (Up, Down, Left, Right, Return, XF86Back, 0..9, XF86RaiseChannel, ...)
+//              a press and a release of that key, fed to the window (Window.FeedKey: the focused view, its parents,
+//              the window; an arrow nothing consumed moves the focus)
+//   wait MS    the toolkit's timers and animations run for MS milliseconds of loop time
+//   tree       the window's shown views, one a line, indented by depth: type, Name, "text" where the view has one,
+//              and * on the focused view
+// Pause hides the window and resume shows it again.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Resources;
+using System.Text;
+using System.Text.RegularExpressions;
+using Tizen.Applications;
+using Tizen.NUI.BaseComponents;
+
+namespace Tizen.NUI
+{
+    public class NUIApplication : CoreUIApplication
+    {
+        private static readonly Regex keyName = new Regex("^[A-Za-z0-9_]+$");
+        private static readonly List<Assembly> assemblies = new List<Assembly>();
+
+        public enum WindowMode
+        {
+            Default,
+            Opaque,
+            Transparent,
+        }
+
+        public NUIApplication() : this(WindowMode.Default) { }
+
+        /// <summary>The window mode asks the window manager for a see-through window or not; no screen here.</summary>
+        public NUIApplication(WindowMode windowMode) { }
+
+        /// <summary>True when the app's views come from XAML.</summary>
+        public static bool IsUsingXaml { get; set; }
+
+        /// <summary>The strings that views show by their string ids.</summary>
+        public static ResourceManager MultilingualResourceManager { get; set; }
+
+        /// <summary>The assemblies whose types markup may name.</summary>
+        internal static IReadOnlyList<Assembly> RegisteredAssemblies => assemblies;
+
+        public static void RegisterAssembly(Assembly assembly)
+        {
+            if (assembly != null && !assemblies.Contains(assembly)) assemblies.Add(assembly);
+        }
+
+        public static Window GetDefaultWindow() => Window.Instance;
+
+        protected override void OnPause()
+        {
+            GetDefaultWindow().Hide();
+            base.OnPause();
+        }
+
+        protected override void OnResume()
+        {
+            GetDefaultWindow().Show();
+            base.OnResume();
+        }
+
+        protected override void OnWait(int milliseconds)
+        {
+            MainLoopClock.Advance(milliseconds);
+        }
+
+        protected override bool OnCommand(string command, string[] arguments)
+        {
+            if (arguments.Length > 0) return false;
+            if (command == "tree")
+            {
+                Console.Out.Write(Tree(GetDefaultWindow()));
+                Console.Out.Flush();
+                return true;
+            }
+            if (!keyName.IsMatch(command)) return false;
+            Window window = GetDefaultWindow();
+            window.FeedKey(MakeKey(command, Key.StateType.Down));
+            window.FeedKey(MakeKey(command, Key.StateType.Up));
+            return true;
+        }
+
+        private static Key MakeKey(string name, Key.StateType state)
+        {
+            return new Key
+            {
+                KeyPressedName = name,
+                State = state,
+                KeyCode = KeyCodeOf(name),
+                Time = (uint)MainLoopClock.Now,
+            };
+        }
+
+        /// <summary>The digits' key codes (1..9 are 10..18, 0 is 19); other keys have none here (0).</summary>
+        private static int KeyCodeOf(string name)
+        {
+            if (name.Length != 1 || name[0] < '0' || name[0] > '9') return 0;
+            return name[0] == '0' ? 19 : name[0] - '1' + 10;
+        }
+
+        /// <summary>The window's shown views, one a line, indented two spaces a level.</summary>
+        internal static string Tree(Window window)
+        {
+            var text = new StringBuilder();
+            if (!window.IsVisible()) return "";
+            View focused = FocusManager.Instance.GetCurrentFocusView();
+            foreach (Layer layer in window.Layers)
+            {
+                foreach (View child in layer.Children) AppendTree(text, child, 0, focused);
+            }
+            return text.ToString();
+        }
+
+        private static void AppendTree(StringBuilder text, View view, int depth, View focused)
+        {
+            if (!view.Visibility) return;
+            text.Append(' ', depth * 2).Append(view.GetType().Name);
+            if (!string.IsNullOrEmpty(view.Name)) text.Append(' ').Append(view.Name);
+            PropertyInfo textProperty = Array.Find(view.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance),
+                p => p.Name == "Text" && p.PropertyType == typeof(string) && p.GetIndexParameters().Length == 0);
+            if (textProperty != null)
+            {
+                text.Append(" \"").Append((string)textProperty.GetValue(view) ?? "").Append('"');
+            }
+            if (view == focused) text.Append(" *");
+            text.Append('\n');
+            foreach (View child in view.Children) AppendTree(text, child, depth + 1, focused);
+        }
+    }
+}
