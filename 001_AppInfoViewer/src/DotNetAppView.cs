@@ -77,8 +77,8 @@ namespace AppInfoViewer
                 WidthResizePolicy = ResizePolicyType.FillToParent,
                 HeightResizePolicy = ResizePolicyType.Fixed,
                 PositionUsesPivotPoint = true,
-                ParentOrigin = ParentOrigin.BottomLeft,
-                PivotPoint = PivotPoint.BottomLeft,
+                ParentOrigin = Tizen.NUI.ParentOrigin.BottomLeft,
+                PivotPoint = Tizen.NUI.PivotPoint.BottomLeft,
                 Name = "ItemDivider"
             };
         }

@@ -351,7 +351,7 @@ namespace Tizen.TV.App.ChannelList.Common
         /// </summary>
         void OnFocusChanged(object sender, FocusManager.FocusChangedEventArgs e)
         {
-            if (e.Current is Component comp)
+            if (e.NextView is Component comp)
             {
                 if (comp == null)
                 {

@@ -138,8 +138,8 @@ namespace Com.Quavilor.TV.NotificationApp
             // written.
             if (IsPartialWindow)
             {
-                initialResoultionW = NUIApplication.GetDefaultWindow().WindowSize.Width;
-                initialResoultionH = NUIApplication.GetDefaultWindow().WindowSize.Height;
+                initialResoultionW = NUIApplication.GetDefaultWindow().Size.Width;
+                initialResoultionH = NUIApplication.GetDefaultWindow().Size.Height;
             }
 
             AppStatus.PreExit += OnPreExit;
@@ -225,8 +225,8 @@ namespace Com.Quavilor.TV.NotificationApp
             var resolutionW = fullscreen ? initialResoultionW : DisplayMetrics.Instance.UnitToPixel(88);
             var resolutionH = initialResoultionH;
 
-            if (NUIApplication.GetDefaultWindow().WindowSize.Width == resolutionW
-                && NUIApplication.GetDefaultWindow().WindowSize.Height == resolutionH)
+            if (NUIApplication.GetDefaultWindow().Size.Width == resolutionW
+                && NUIApplication.GetDefaultWindow().Size.Height == resolutionH)
             {
                 return;
             }

@@ -640,7 +640,7 @@ namespace Tizen.TV.FLUX.Component
             // source move the banner, not only finger touches.
             string envValue = Environment.GetEnvironmentVariable("FLICK_ENABLE");
 
-            if (e.PanGesture.Source == Gesture.SourceType.Finger || string.CompareOrdinal(envValue, "1") == 0)
+            if (e.PanGesture.Source == Gesture.SourceType.Touch || string.CompareOrdinal(envValue, "1") == 0)
             {
                 if (e.PanGesture.State == Gesture.StateType.Started)
                 {
@@ -1032,7 +1032,7 @@ namespace Tizen.TV.FLUX.Component
 
             // A leave or finish reported at a point still inside the banner is ignored, so the
             // forced arrows do not disappear when the pointer merely crosses a child.
-            if ((e.Hover.GetState(0) == PointStateType.Leave || e.Hover.GetState(0) == PointStateType.Finished) && IsInsidePosition(e.Hover.GetScreenPosition(0)))
+            if ((e.Hover.GetState(0) == PointStateType.Leave || e.Hover.GetState(0) == PointStateType.Up) && IsInsidePosition(e.Hover.GetScreenPosition(0)))
             {
                 return false;
             }
@@ -1041,7 +1041,7 @@ namespace Tizen.TV.FLUX.Component
 
             switch (e.Hover.GetState(0))
             {
-                case PointStateType.Started:
+                case PointStateType.Down:
                 case PointStateType.Motion:
                     if (arrowEnabled == false && forceArrowEnabled == false)
                     {
@@ -1051,7 +1051,7 @@ namespace Tizen.TV.FLUX.Component
                         UpdateArrowVisible();
                     }
                     break;
-                case PointStateType.Finished:
+                case PointStateType.Up:
                 case PointStateType.Leave:
                 case PointStateType.Interrupted:
                     if (arrowEnabled == false)

@@ -760,11 +760,11 @@ namespace Tizen.TV.FLUX.Component
             {
                 switch (state)
                 {
-                    case Tizen.NUI.PointStateType.Started:
+                    case Tizen.NUI.PointStateType.Down:
                     case Tizen.NUI.PointStateType.Motion:
                         uiplate.Hovered = true;
                         break;
-                    case Tizen.NUI.PointStateType.Finished:
+                    case Tizen.NUI.PointStateType.Up:
                     case Tizen.NUI.PointStateType.Leave:
                     case Tizen.NUI.PointStateType.Interrupted:
                         uiplate.Hovered = false;

@@ -289,7 +289,7 @@ namespace Tizen.TV.FLUX.Component.Extension
 
             // Color is always baked with RGB 1 and only alpha varying, so any tint on the
             // component is replaced.
-            vUpdateColor.A = opacity;
+            vUpdateColor.W = opacity;
             UpdateColor(componentID, vUpdateColor);
 
             return ret;
@@ -324,7 +324,7 @@ namespace Tizen.TV.FLUX.Component.Extension
 
         public bool UpdateOpacity(uint componentID, float opacity)
         {
-            vUpdateColor.A = opacity;
+            vUpdateColor.W = opacity;
             bool ret = BakeColor(componentID, vUpdateColor);
             return ret;
         }

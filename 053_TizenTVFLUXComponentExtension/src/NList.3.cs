@@ -146,8 +146,8 @@ namespace Tizen.TV.FLUX.Component.Extension
                         HideMouseArrow();
                     }
                     break;
-                case PointStateType.Started:
-                case PointStateType.Finished:
+                case PointStateType.Down:
+                case PointStateType.Up:
                     hoverLeaved = false;
                     UpdateMouseArrow();
                     break;
@@ -341,7 +341,7 @@ namespace Tizen.TV.FLUX.Component.Extension
             {
                 component.Touched = true;
             }
-            else if (state == PointStateType.Finished)
+            else if (state == PointStateType.Up)
             {
                 component.Touched = false;
             }
@@ -593,7 +593,7 @@ namespace Tizen.TV.FLUX.Component.Extension
             TapGestureDetector.DetectedEventArgs e = eventArgs as TapGestureDetector.DetectedEventArgs;
             if (null != e)
             {
-                FluxExLogger.DebugP("[{%d1}] [{%s1}].[{%s2}] - TapGesture NumberOfTap : [{%d2}], SourceType : {%s3}", ID, GetTypeName(), Name, (int)e.TapGesture.NumberOfTaps, e.TapGesture.SourceType.ToString(), LogType.INFO_);
+                FluxExLogger.DebugP("[{%d1}] [{%s1}].[{%s2}] - TapGesture NumberOfTap : [{%d2}], SourceType : {%s3}", ID, GetTypeName(), Name, (int)e.TapGesture.NumberOfTaps, e.TapGesture.Source.ToString(), LogType.INFO_);
                 if (!GestureDetector.Instance.IsPrimaryMouseButton(e.TapGesture))
                 {
                     return;

@@ -167,7 +167,7 @@ namespace Tizen.TV.NUI
                 {
                     // Started and Motion both apply the hover artwork, chosen by the high-contrast
                     // setting. Finished, Leave and Interrupted restore the non-hover artwork.
-                    case PointStateType.Started:
+                    case PointStateType.Down:
                     case PointStateType.Motion:
                         if (AccessibilityManager.Instance.HighContrast == true)
                         {
@@ -179,7 +179,7 @@ namespace Tizen.TV.NUI
                         }
                         break;
 
-                    case PointStateType.Finished:
+                    case PointStateType.Up:
                     case PointStateType.Leave:
                     case PointStateType.Interrupted:
                         SetHoverLeaveResource();

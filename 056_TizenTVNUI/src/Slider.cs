@@ -1890,7 +1890,7 @@ namespace Tizen.TV.NUI
             {
                 switch (type)
                 {
-                    case PointStateType.Started:
+                    case PointStateType.Down:
                     case PointStateType.Motion:
                         if (FocusInImageArray != null)
                         {
@@ -1902,7 +1902,7 @@ namespace Tizen.TV.NUI
                         }
                         break;
                     case PointStateType.Interrupted:
-                    case PointStateType.Finished:
+                    case PointStateType.Up:
                     case PointStateType.Leave:
                         SetHoverLeaveResource(slider);
                         break;

@@ -176,7 +176,7 @@ namespace Tizen.TV.Service.ViewPlugin
 
             switch (hoverState)
             {
-                case PointStateType.Started:
+                case PointStateType.Down:
                 case PointStateType.Motion:
                     OnFocused();
                     break;

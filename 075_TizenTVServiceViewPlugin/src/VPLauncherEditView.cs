@@ -108,7 +108,7 @@ namespace Tizen.TV.Service.ViewPlugin
             FSLogger.InfoC("stateType : {0}", stateType.ToString());
             switch(stateType)
             {
-                case PointStateType.Started:
+                case PointStateType.Down:
                 case PointStateType.Motion:
                     // The tooltip is kept hidden on hover while a menu is shown, but the hover
                     // colours are still applied.
@@ -125,7 +125,7 @@ namespace Tizen.TV.Service.ViewPlugin
                     break;
                 // Every end state restores the presets set in Create, so the tile looks unfocused
                 // again after the pointer leaves.
-                case PointStateType.Finished:
+                case PointStateType.Up:
                 case PointStateType.Leave:
                 case PointStateType.Interrupted:
                     tooltipLayout?.Hide();

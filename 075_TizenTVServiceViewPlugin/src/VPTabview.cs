@@ -304,7 +304,7 @@ namespace Tizen.TV.Service.ViewPlugin
             switch (e.Hover.GetState(0))
             {
                 case PointStateType.Motion:
-                case PointStateType.Started:
+                case PointStateType.Down:
                     title.ThemeColor["TextColor"].ColorChip = "CC_Basic2100";
                     roundedBGLayout.ThemeBackgroundColorChip = "CC_Hover300";
                     roundedBGLayout.Show();

@@ -111,7 +111,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             FSLogger.InfoC("%s1", tvm?.Type);
             switch(stateType)
             {
-                case PointStateType.Started:
+                case PointStateType.Down:
                 case PointStateType.Motion:
                     // Active-icon tiles show the account menu instead of the arrow and
                     // description.
@@ -139,7 +139,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                         bHovered = true;
                     }
                     break;
-                case PointStateType.Finished:
+                case PointStateType.Up:
                 case PointStateType.Leave:
                 case PointStateType.Interrupted:
                     if (tvm?.Type == "VPActiveIcon")
@@ -306,7 +306,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         {
             // Any touch start anywhere in the window closes the description. Returning false lets
             // the touch continue to its normal target.
-            if (e.Touch.GetState(0) == PointStateType.Started)
+            if (e.Touch.GetState(0) == PointStateType.Down)
             {
                 HideFloatingDescription();
             }
@@ -496,7 +496,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
         bool Indicator_TouchEvent(object source, TouchEventArgs e)
         {
-            if (e.Touch.GetState(0) == PointStateType.Started)
+            if (e.Touch.GetState(0) == PointStateType.Down)
             {
                 if (bIsIndicatorShown == true)
                 {

@@ -46,6 +46,9 @@ namespace Tizen.NUI
         public event EventHandler Finished;
 
         public int Duration { get; set; }
+
+        /// <summary>True: at its end the animation plays again, and Finished is not raised.</summary>
+        public bool Looping { get; set; }
         public EndActions EndAction { get; set; } = EndActions.Cancel;
         public States State { get; private set; } = States.Stopped;
 
@@ -104,6 +107,11 @@ namespace Tizen.NUI
         {
             scheduled.Clear();
             State = States.Stopped;
+            if (Looping && Duration > 0)
+            {
+                Play();
+                return;
+            }
             Finished?.Invoke(this, EventArgs.Empty);
         }
 

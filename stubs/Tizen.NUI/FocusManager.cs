@@ -25,6 +25,35 @@ namespace Tizen.NUI
 
         public event EventHandler<FocusChangedEventArgs> FocusChanged;
 
+        public class PreFocusChangeEventArgs : EventArgs
+        {
+            public View CurrentView { get; set; }
+            public View ProposedView { get; set; }
+            public View.FocusDirection Direction { get; set; }
+        }
+
+        public class FocusGroupChangedEventArgs : EventArgs { }
+
+        /// <summary>An algorithm that picks the view an arrow moves the focus to.</summary>
+        public interface ICustomFocusAlgorithm
+        {
+            View GetNextFocusableView(View current, View proposed, View.FocusDirection direction);
+        }
+
+        /// <summary>Raised before an arrow moves the focus; a handler answering a view sends the focus there.</summary>
+        public event EventHandlerWithReturnType<object, PreFocusChangeEventArgs, View> PreFocusChange;
+
+        /// <summary>Raised when the focus moves between focus groups; there are none here.</summary>
+        public event EventHandler<FocusGroupChangedEventArgs> FocusGroupChanged;
+
+        /// <summary>The view drawn over the focused one; kept.</summary>
+        public View FocusIndicator { get; set; }
+
+        private ICustomFocusAlgorithm customAlgorithm;
+
+        /// <summary>The algorithm arrows move the focus by; null for the nearest view in the direction.</summary>
+        public void SetCustomAlgorithm(ICustomFocusAlgorithm algorithm) => customAlgorithm = algorithm;
+
         public View GetCurrentFocusView() => current;
 
         /// <summary>Gives the focus to a focusable view on a window; false when it can't take it.</summary>
@@ -52,7 +81,8 @@ namespace Tizen.NUI
 
         /// <summary>
         /// An arrow key nothing consumed: the focus goes to the focused view's Left/Right/Up/DownFocusableView where it
-        /// names one, else to the nearest focusable view shown on the window in that direction. Other keys do nothing.
+        /// names one, else to the nearest focusable view shown on the window in that direction; the custom algorithm,
+        /// then the PreFocusChange handlers, may pick another. Other keys do nothing.
         /// </summary>
         internal bool MoveFocus(string keyName)
         {
@@ -67,10 +97,26 @@ namespace Tizen.NUI
                 case "Down": dy = 1; named = current.DownFocusableView; break;
                 default: return false;
             }
-            if (named != null) return SetCurrentFocusView(named);
+            View.FocusDirection direction = dx < 0 ? View.FocusDirection.Left : dx > 0 ? View.FocusDirection.Right : dy < 0 ? View.FocusDirection.Up : View.FocusDirection.Down;
+            View proposed = named ?? Nearest(dx, dy);
+            if (customAlgorithm != null) proposed = customAlgorithm.GetNextFocusableView(current, proposed, direction);
+            if (PreFocusChange != null)
+            {
+                var args = new PreFocusChangeEventArgs { CurrentView = current, ProposedView = proposed, Direction = direction };
+                foreach (EventHandlerWithReturnType<object, PreFocusChangeEventArgs, View> handler in PreFocusChange.GetInvocationList())
+                {
+                    View chosen = handler(this, args);
+                    if (chosen != null) proposed = chosen;
+                }
+            }
+            return proposed != null && SetCurrentFocusView(proposed);
+        }
 
+        /// <summary>The focusable view shown nearest to the focused one in the direction, null when none.</summary>
+        private View Nearest(int dx, int dy)
+        {
             Window window = current.OwnerWindow;
-            if (window == null) return false;
+            if (window == null) return null;
             (float x, float y) from = Center(current);
             View best = null;
             float bestDistance = float.MaxValue;
@@ -88,7 +134,7 @@ namespace Tizen.NUI
                     bestDistance = distance;
                 }
             }
-            return best != null && SetCurrentFocusView(best);
+            return best;
         }
 
         private static (float, float) Center(View view)
@@ -103,6 +149,7 @@ namespace Tizen.NUI
             var pending = new Stack<View>();
             foreach (Layer layer in window.Layers)
             {
+                if (!layer.Visibility) continue;
                 foreach (View child in layer.Children) pending.Push(child);
             }
             while (pending.Count > 0)

@@ -21,6 +21,15 @@ namespace Tizen.NUI
         /// <summary>Milliseconds of main-loop time when the key came.</summary>
         public uint Time { get; set; }
 
+        /// <summary>The key's logical name (what it means, e.g. a digit); set with the key.</summary>
+        public string LogicalKey { get; set; } = "";
+
         public bool IsCtrlModifier() => false;
+
+        /// <summary>False: keys here come from the remote, never from a mouse wheel.</summary>
+        public bool IsWheelEvent() => false;
+
+        /// <summary>The key's name as a vertical list reads it: a wheel's Left/Right would be Up/Down; keys here keep theirs.</summary>
+        public string KeyPressedNameInVerticalDirection() => KeyPressedName;
     }
 }

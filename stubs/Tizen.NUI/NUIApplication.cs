@@ -6,11 +6,14 @@
 //              a press and a release of that key, fed to the window (Window.FeedKey: the focused view, its parents,
 //              the window; an arrow nothing consumed moves the focus)
 //   wait MS    the toolkit's timers and animations run for MS milliseconds of loop time
+//   touch X Y  a finger put down and lifted at that window point (Window.InterceptTouchEvent, the view there and its
+//              parents, the tap detectors)
 //   tree       the window's shown views, one a line, indented by depth: type, Name, "text" where the view has one,
 //              and * on the focused view
 // Pause hides the window and resume shows it again.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Reflection;
 using System.Resources;
 using System.Text;
@@ -72,6 +75,13 @@ namespace Tizen.NUI
 
         protected override bool OnCommand(string command, string[] arguments)
         {
+            if (command == "touch" && arguments.Length == 2
+                && float.TryParse(arguments[0], NumberStyles.Float, CultureInfo.InvariantCulture, out float x)
+                && float.TryParse(arguments[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float y))
+            {
+                GetDefaultWindow().FeedTouch(x, y);
+                return true;
+            }
             if (arguments.Length > 0) return false;
             if (command == "tree")
             {
@@ -91,6 +101,7 @@ namespace Tizen.NUI
             return new Key
             {
                 KeyPressedName = name,
+                LogicalKey = name,
                 State = state,
                 KeyCode = KeyCodeOf(name),
                 Time = (uint)MainLoopClock.Now,
@@ -112,6 +123,7 @@ namespace Tizen.NUI
             View focused = FocusManager.Instance.GetCurrentFocusView();
             foreach (Layer layer in window.Layers)
             {
+                if (!layer.Visibility) continue;
                 foreach (View child in layer.Children) AppendTree(text, child, 0, focused);
             }
             return text.ToString();

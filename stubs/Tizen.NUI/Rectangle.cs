@@ -10,6 +10,11 @@ namespace Tizen.NUI
             X = x; Y = y; Width = width; Height = height;
         }
 
+        public void Set(int x, int y, int width, int height)
+        {
+            X = x; Y = y; Width = width; Height = height;
+        }
+
         public int X { get; set; }
         public int Y { get; set; }
         public int Width { get; set; }

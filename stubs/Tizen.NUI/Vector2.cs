@@ -22,5 +22,8 @@ namespace Tizen.NUI
         public override bool Equals(object obj) => obj is Vector2 v && v.X == X && v.Y == Y;
         public override int GetHashCode() => (X, Y).GetHashCode();
         public override string ToString() => $"({X}, {Y})";
+
+        /// <summary>Nothing to free: the vector is a plain object.</summary>
+        public void Dispose() { }
     }
 }

@@ -40,6 +40,36 @@ namespace Tizen.NUI
             public bool FocusGained { get; set; }
         }
 
+        public enum WindowOrientation
+        {
+            Portrait,
+            Landscape,
+            PortraitInverse,
+            LandscapeInverse,
+            NoOrientationPreference,
+        }
+
+        public class VisibilityChangedEventArgs : EventArgs
+        {
+            public bool Visibility { get; set; }
+        }
+
+        public class TouchEventArgs : EventArgs
+        {
+            public Touch Touch { get; set; }
+        }
+
+        /// <summary>Called with the number given when the frame drawn after the call is shown (no frames here).</summary>
+        public delegate void FrameCallbackType(int id);
+
+        /// <summary>Raised when the window is shown or hidden.</summary>
+        public event EventHandler<VisibilityChangedEventArgs> VisibilityChanged;
+
+        /// <summary>A touch on the window before its views get it; a handler answering true keeps it from them.</summary>
+        public event EventHandlerWithReturnType<object, TouchEventArgs, bool> InterceptTouchEvent;
+
+        public event EventHandler<WindowOrientationChangedEventArgs> OrientationChanged;
+
         public event EventHandler<KeyEventArgs> KeyEvent;
         public event EventHandler<ResizedEventArgs> Resized;
 
@@ -120,6 +150,7 @@ namespace Tizen.NUI
         {
             if (visible) return;
             visible = true;
+            VisibilityChanged?.Invoke(this, new VisibilityChangedEventArgs { Visibility = true });
             if (acceptFocus) FocusChanged?.Invoke(this, new FocusChangedEventArgs { FocusGained = true });
         }
 
@@ -127,7 +158,158 @@ namespace Tizen.NUI
         {
             if (!visible) return;
             visible = false;
+            VisibilityChanged?.Invoke(this, new VisibilityChangedEventArgs { Visibility = false });
             FocusChanged?.Invoke(this, new FocusChangedEventArgs { FocusGained = false });
+        }
+
+        private readonly List<WindowOrientation> availableOrientations = new List<WindowOrientation>();
+
+        /// <summary>An orientation the app can be shown in; the screen here never turns.</summary>
+        public void AddAvailableOrientation(WindowOrientation orientation)
+        {
+            if (!availableOrientations.Contains(orientation)) availableOrientations.Add(orientation);
+        }
+
+        /// <summary>Landscape while the window is wider than high (a TV screen), else portrait.</summary>
+        public WindowOrientation GetCurrentOrientation() => size.Width >= size.Height ? WindowOrientation.Landscape : WindowOrientation.Portrait;
+
+        /// <summary>The window among the others on the screen: raised on top, lowered to the bottom, or raised with the focus.</summary>
+        internal bool IsRaised { get; private set; } = true;
+
+        public void Raise() => IsRaised = true;
+        public void Lower() => IsRaised = false;
+
+        public void Activate()
+        {
+            IsRaised = true;
+            Show();
+        }
+
+        /// <summary>How high a notification window stands over the others; kept.</summary>
+        public bool SetNotificationLevel(NotificationLevel level)
+        {
+            NotificationLevel = level;
+            return true;
+        }
+
+        internal NotificationLevel NotificationLevel { get; private set; } = NotificationLevel.Base;
+
+        public void SetTransparency(bool transparent) => Transparent = transparent;
+        public void SetOpaqueState(bool opaque) => Opaque = opaque;
+
+        internal bool Transparent { get; private set; }
+        internal bool Opaque { get; private set; } = true;
+
+        /// <summary>The part of the window that takes touches; kept.</summary>
+        public void SetInputRegion(Rectangle inputRegion) => InputRegion = inputRegion;
+
+        internal Rectangle InputRegion { get; private set; }
+
+        public RenderingBehaviorType RenderingBehavior { get; set; } = RenderingBehaviorType.IfRequired;
+
+        /// <summary>Asks for frames to be drawn for the seconds given; nothing is drawn here.</summary>
+        public void KeepRendering(float durationSeconds) { }
+
+        /// <summary>The window's number with the window manager: its place among the windows made, from 1.</summary>
+        public int GetResourceID() => Made.IndexOf(this) + 1;
+
+        private Position2D position = new Position2D(0, 0);
+
+        /// <summary>The window's place and size on the screen.</summary>
+        public Rectangle WindowPositionSize
+        {
+            get => new Rectangle(position.X, position.Y, size.Width, size.Height);
+            set
+            {
+                if (value == null) return;
+                position = new Position2D(value.X, value.Y);
+                Size = new Size2D(value.Width, value.Height);
+            }
+        }
+
+        /// <summary>True once the toolkit runs: a window can be had.</summary>
+        public static bool IsInstalled() => true;
+
+        /// <summary>The window a view is shown in, null while it is on none.</summary>
+        public static Window Get(View view) => view?.OwnerWindow;
+
+        private readonly List<KeyValuePair<FrameCallbackType, int>> presentedCallbacks = new List<KeyValuePair<FrameCallbackType, int>>();
+        private readonly List<KeyValuePair<FrameCallbackType, int>> renderedCallbacks = new List<KeyValuePair<FrameCallbackType, int>>();
+        private readonly List<FrameUpdateCallbackInterface> updateCallbacks = new List<FrameUpdateCallbackInterface>();
+
+        /// <summary>Kept until the next frame is shown; no frame is drawn here.</summary>
+        public void AddFramePresentedCallback(FrameCallbackType callback, int frameId) => presentedCallbacks.Add(new KeyValuePair<FrameCallbackType, int>(callback, frameId));
+
+        /// <summary>Kept until the next frame is drawn; no frame is drawn here.</summary>
+        public void AddFrameRenderedCallback(FrameCallbackType callback, int frameId) => renderedCallbacks.Add(new KeyValuePair<FrameCallbackType, int>(callback, frameId));
+
+        /// <summary>Called for each frame drawn (with the views below the one given, or all); no frame is drawn here.</summary>
+        public void AddFrameUpdateCallback(FrameUpdateCallbackInterface frameUpdateCallback, View rootView = null)
+        {
+            if (frameUpdateCallback != null && !updateCallbacks.Contains(frameUpdateCallback)) updateCallbacks.Add(frameUpdateCallback);
+        }
+
+        public void RemoveFrameUpdateCallback(FrameUpdateCallbackInterface frameUpdateCallback) => updateCallbacks.Remove(frameUpdateCallback);
+
+        /// <summary>
+        /// A finger put down and lifted at the window point: InterceptTouchEvent has each first (true keeps it from the
+        /// views), then the view hit and its parents until one consumes it; then a tap goes to the tap detectors of the
+        /// nearest of those views that has any.
+        /// </summary>
+        internal void FeedTouch(float x, float y)
+        {
+            View hit = null;
+            for (int i = layers.Count - 1; i >= 0 && hit == null; i--)
+            {
+                if (!layers[i].Visibility) continue;
+                for (int j = layers[i].ChildViews.Count - 1; j >= 0 && hit == null; j--) hit = layers[i].ChildViews[j].HitTest(x, y);
+            }
+            Position corner = hit?.ScreenPosition() ?? new Position(0, 0);
+            foreach (PointStateType state in new[] { PointStateType.Down, PointStateType.Up })
+            {
+                var touch = new Touch();
+                touch.Points.Add(new TouchPoint { State = state, HitView = hit, ScreenPosition = new Vector2(x, y), LocalPosition = new Vector2(x - corner.X, y - corner.Y) });
+                if (Intercepted(touch)) continue;
+                for (View view = hit; view != null && !view.DispatchTouch(touch); view = view.Parent) { }
+            }
+            for (View view = hit; view != null; view = view.Parent)
+            {
+                bool tapped = false;
+                foreach (TapGestureDetector detector in GestureDetector.AttachedTo<TapGestureDetector>(view))
+                {
+                    detector.Raise(view, new TapGesture { State = Gesture.StateType.Finished });
+                    tapped = true;
+                }
+                if (tapped) break;
+            }
+        }
+
+        private bool Intercepted(Touch touch)
+        {
+            if (InterceptTouchEvent == null) return false;
+            var args = new TouchEventArgs { Touch = touch };
+            foreach (EventHandlerWithReturnType<object, TouchEventArgs, bool> handler in InterceptTouchEvent.GetInvocationList())
+            {
+                if (handler(this, args)) return true;
+            }
+            return false;
+        }
+
+        /// <summary>This window's shown or hidden view with the ID, null when none.</summary>
+        internal View FindView(uint id)
+        {
+            var pending = new Stack<View>();
+            foreach (Layer layer in layers)
+            {
+                foreach (View child in layer.Children) pending.Push(child);
+            }
+            while (pending.Count > 0)
+            {
+                View view = pending.Pop();
+                if (view.ID == id) return view;
+                foreach (View child in view.Children) pending.Push(child);
+            }
+            return null;
         }
 
         public bool IsVisible() => visible;

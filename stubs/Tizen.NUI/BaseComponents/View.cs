@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace Tizen.NUI.BaseComponents
 {
-    public class View : Container
+    public partial class View : Container
     {
         private Size size = new Size(0, 0);
         private Position position = new Position(0, 0);
@@ -185,7 +185,7 @@ namespace Tizen.NUI.BaseComponents
         {
             for (View view = this; view != null; view = view.Parent)
             {
-                if (!view.visibility) return false;
+                if (!view.visibility || (view.ParentContainer is Layer layer && !layer.Visibility)) return false;
             }
             Window window = OwnerWindow;
             return window != null && window.IsVisible();

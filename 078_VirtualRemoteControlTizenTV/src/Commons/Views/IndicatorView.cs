@@ -81,7 +81,7 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
             uint id = 0;
             // A click fires on release, not on press, so dragging off and releasing still counts
             // while the view gets the event.
-            if (e.Touch.GetState(id) == Tizen.NUI.PointStateType.Finished)
+            if (e.Touch.GetState(id) == Tizen.NUI.PointStateType.Up)
             {
                 ClickedHandler?.Invoke();
             }

@@ -373,7 +373,7 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
 
             switch (state)
             {
-                case PointStateType.Started:
+                case PointStateType.Down:
                     {
                         var itemView = source as ImageTileBasic;
                         if (itemView != null)
@@ -397,7 +397,7 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
                         itemView?.Detach(_textBoxLayout);
                     }
                     break;
-                case PointStateType.Finished:
+                case PointStateType.Up:
                 case PointStateType.Motion:
                 case PointStateType.Stationary:
                 case PointStateType.Interrupted:

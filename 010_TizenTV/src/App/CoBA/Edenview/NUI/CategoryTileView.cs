@@ -130,7 +130,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             FSLogger.InfoC("stateType : %s1", stateType.ToString());
             switch (stateType)
             {
-                case PointStateType.Started:
+                case PointStateType.Down:
                 case PointStateType.Motion:
                     {
                         base.SetRealColorChip();

@@ -99,7 +99,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             // states leave it unchanged.
             switch (stateType)
             {
-                case PointStateType.Started:
+                case PointStateType.Down:
                 case PointStateType.Motion:
                     {
                         IconBGLayout.ThemeBackgroundColorChip = "CC_Hover300";
