@@ -1,4 +1,4 @@
-// Stand-in for the OS network connection's type change (Tizen.Network.Connection.ConnectionTypeEventArgs).
+// Stand-in for the OS connection-type change data (Tizen.Network.Connection.ConnectionTypeEventArgs).
 using System;
 
 namespace Tizen.Network.Connection

@@ -1,12 +1,9 @@
-// Stand-in for the OS Wi-Fi connection state (Tizen.Network.WiFi.WiFiConnectionState).
+// Stand-in for the OS Wi-Fi connection states (Tizen.Network.WiFi.WiFiConnectionState).
 namespace Tizen.Network.WiFi
 {
     public enum WiFiConnectionState
     {
-        Failure = -1,
-        Disconnected = 0,
-        Association,
-        Configuration,
-        Connected
+        Disconnected,
+        Connected,
     }
 }
