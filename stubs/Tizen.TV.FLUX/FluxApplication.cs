@@ -2,15 +2,16 @@
 using System;
 using System.Threading;
 using Tizen.Applications;
+using Tizen.NUI;
 
 namespace Tizen.TV.FLUX
 {
     /// <summary>
-    /// An app of the UI framework: the OS lifecycle and main loop (<see cref="CoreUIApplication"/>), work posted to
+    /// An app of the UI framework: the toolkit's app on the OS lifecycle and main loop (<see cref="NUIApplication"/>), work posted to
     /// the UI thread, and the framework's resource tasks. Nothing is loaded in the background here (no fonts, no
     /// textures), so a wait for the resource tasks ends on the main loop's next turn.
     /// </summary>
-    public class FluxApplication : CoreUIApplication
+    public class FluxApplication : NUIApplication
     {
         public enum ResourceTaskType
         {
@@ -25,6 +26,10 @@ namespace Tizen.TV.FLUX
         public static bool IsTerminated { get; private set; }
 
         public FluxApplication()
+        {
+        }
+
+        public FluxApplication(WindowMode windowMode) : base(windowMode)
         {
         }
 
