@@ -1740,7 +1740,8 @@ namespace Tizen.TV.DownloadableApplications
             AppInstalled = 0,
             AppNotInstalled = 1,
             AppNotConfimred = 2,
-            AppNotSupport = 3
+            AppNotSupport = 3,
+            FAILURE // no file gives its number
         };
 
         /// <summary>

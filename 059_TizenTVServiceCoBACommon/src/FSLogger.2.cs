@@ -133,6 +133,37 @@ namespace Tizen.TV.Service.CoBA.Common
             Warning("", caller.GetMethod()?.Name ?? "", caller.GetFileName() ?? "", caller.GetFileLineNumber());
         }
 
+        /// <summary>The printf-style debug form: each %s or %d of the format takes the next value in order.</summary>
+        public static void DebugEx(string format = "", params object[] args) {
+            StackFrame caller = new StackFrame(1, true);
+            Debug(Printf(format, args), caller.GetMethod()?.Name ?? "", caller.GetFileName() ?? "", caller.GetFileLineNumber());
+        }
+
+        /// <summary>The printf-style time check form: each %s or %d of the format takes the next value in order.</summary>
+        public static void CheckTimeEx(string format, params object[] args) {
+            StackFrame caller = new StackFrame(1, true);
+            CheckTimeC(Printf(format, args), memberName: caller.GetMethod()?.Name ?? "", sourceFilePath: caller.GetFileName() ?? "",
+                sourceLineNumber: caller.GetFileLineNumber());
+        }
+
+        private static string Printf(string format, object[] args) {
+            if (format == null || args == null || args.Length == 0) {
+                return format;
+            }
+            var text = new global::System.Text.StringBuilder();
+            int next = 0;
+            for (int i = 0; i < format.Length; i++) {
+                if (format[i] == '%' && i + 1 < format.Length && (format[i + 1] == 's' || format[i + 1] == 'd') && next < args.Length) {
+                    object v = args[next++];
+                    text.Append(v is Enum e ? GetEnumName(e) : (v?.ToString() ?? "null"));
+                    i++;
+                } else {
+                    text.Append(format[i]);
+                }
+            }
+            return text.ToString();
+        }
+
         private static string Format(string format, object[] args) {
             if (args == null || args.Length == 0) {
                 return format;

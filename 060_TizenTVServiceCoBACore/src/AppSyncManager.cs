@@ -134,7 +134,7 @@ namespace Tizen.TV.Service.CoBA.Core
                     }
                     timer.Start("SyncStart");
                 }
-                , null, FSEventManager.Priority.ExtremelyHigh);
+                , null, FSEventManager.Priority.High);
         }
 
         public bool OnTimer()
@@ -187,7 +187,7 @@ namespace Tizen.TV.Service.CoBA.Core
 					{
                         // The state is set to InstallStart before Install is called. A second
                         // request for the same id that arrives meanwhile is then refused.
-                        SetAppInstallState(storedId, AppManager.CallBackEventType.InstallStart);
+                        SetAppInstallState(storedId, AppManager.CallBackEventType.WAS_EVENT_INSTALL_START);
 						FSLogger.DebugC("AppInstall! storedId:%s1", s1: storedId);
 						AppManager.InstallEventHandler cb = InstallNotify;
 						InstallControl installControl = new InstallControl(storedId);
@@ -205,16 +205,16 @@ namespace Tizen.TV.Service.CoBA.Core
         {
             switch (eventArgs.Result)
             {
-                case AppManager.SyncResult.Downloading:
+                case AppManager.SyncResult.SyncDownloadProgress:
                     m_UpdateAppSync(eventArgs.StoreId, true, eventArgs.Progress).InvokeListener();
                     break;
 
-                case AppManager.SyncResult.Installing:
+                case AppManager.SyncResult.SyncInstallProgress:
                     m_UpdateAppSync(eventArgs.StoreId, false, eventArgs.Progress).InvokeListener();
                     break;
 
-                case AppManager.SyncResult.DownloadFailed:
-                case AppManager.SyncResult.InstallFailed:
+                case AppManager.SyncResult.SyncDownloadFail:
+                case AppManager.SyncResult.SyncInstallFail:
                     FSLogger.ErrorC("AppSync Fail: %s1", s1: eventArgs.StoreId);
                     // A failed download or install is stored as dimmed with progress -1.
                     // ProgressImg then yields an empty image path, and OnAppInstallChange uses -1
@@ -222,7 +222,7 @@ namespace Tizen.TV.Service.CoBA.Core
                     m_UpdateAppSync(eventArgs.StoreId, true, -1).InvokeListener();
                     break;
 
-                case AppManager.SyncResult.InstallComplete:
+                case AppManager.SyncResult.SyncInstallComplete:
                     m_UpdateAppSync(eventArgs.StoreId, false, eventArgs.Progress).InvokeInstallcomplete();
                     break;
             }
@@ -382,10 +382,10 @@ namespace Tizen.TV.Service.CoBA.Core
         {
             switch (callBackEventType)
             {
-                case AppManager.CallBackEventType.DownloadFailed:
-                case AppManager.CallBackEventType.DownloadCanceled:
-                case AppManager.CallBackEventType.InstallSuccess:
-                case AppManager.CallBackEventType.InstallFailed:
+                case AppManager.CallBackEventType.WAS_EVENT_DOWNLOAD_FAILED:
+                case AppManager.CallBackEventType.WAS_EVENT_DOWNLOAD_CANCELED:
+                case AppManager.CallBackEventType.WAS_EVENT_INSTALL_SUCCESS:
+                case AppManager.CallBackEventType.WAS_EVENT_INSTALL_FALIED:
                     return true;
             }
 
@@ -417,28 +417,28 @@ namespace Tizen.TV.Service.CoBA.Core
             SetAppInstallState(storeId, type);
             switch (callBackEventType)
             {
-                case AppManager.CallBackEventType.InstallStart:
+                case AppManager.CallBackEventType.WAS_EVENT_INSTALL_START:
                     FSLogger.DebugC("Case [%s1]: %s2 install start", s1: eventType, s2: storedID);
                     break;
-                case AppManager.CallBackEventType.DownloadProgress:
+                case AppManager.CallBackEventType.WAS_EVENT_DOWNLOAD_PROGRESS:
                     FSLogger.DebugC("Case [%s1]: %s2 download progress = %d1", progressValue, s1: eventType, s2: storedID);
                     break;
-                case AppManager.CallBackEventType.DownloadSuccess:
+                case AppManager.CallBackEventType.WAS_EVENT_DOWNLOAD_SUCCESS:
                     FSLogger.DebugC("Case [%s1]: %s2 download success", s1: eventType, s2: storedID);
                     break;
-                case AppManager.CallBackEventType.DownloadFailed:
+                case AppManager.CallBackEventType.WAS_EVENT_DOWNLOAD_FAILED:
                     FSLogger.DebugC("Case [%s1]: %s2 download failed, errorcode %s3", s1: eventType, s2: storedID, s3: FSLogger.GetEnumName(errorCodeEnum));
                     break;
-                case AppManager.CallBackEventType.DownloadCanceled:
+                case AppManager.CallBackEventType.WAS_EVENT_DOWNLOAD_CANCELED:
                     FSLogger.DebugC("Case [%s1]: %s2 download canceled", s1: eventType, s2: storedID);
                     break;
-                case AppManager.CallBackEventType.InstallProgress:
+                case AppManager.CallBackEventType.WAS_EVENT_INSTALL_PROGRESS:
                     FSLogger.DebugC("Case [%s1]: %s2 install progress = %d1", progressValue, s1: eventType, s2: storedID);
                     break;
-                case AppManager.CallBackEventType.InstallSuccess:
+                case AppManager.CallBackEventType.WAS_EVENT_INSTALL_SUCCESS:
                     FSLogger.DebugC("Case [%s1]: %s2 install success", s1: eventType, s2: storedID);
                     break;
-                case AppManager.CallBackEventType.InstallFailed:
+                case AppManager.CallBackEventType.WAS_EVENT_INSTALL_FALIED:
                     FSLogger.DebugC("Case [%s1]: %s2 install failed, errorcode %s3", s1: eventType, s2: storedID, s3: FSLogger.GetEnumName(errorCodeEnum));
                     break;
             }

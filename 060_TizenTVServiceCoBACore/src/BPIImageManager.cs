@@ -86,7 +86,7 @@ namespace Tizen.TV.Service.CoBA.Core
         public void OnDownloadComponet(FSUrl url, FSDLResult result)
         {
             // Failed downloads keep the URL pending, so a later success can still notify.
-            if (result != FSDLResult.DL_SUCCESS)
+            if (result != FSDLResult.Success)
                 return;
 
             if (reqDownloadNotify.Contains(url.srcUrl))

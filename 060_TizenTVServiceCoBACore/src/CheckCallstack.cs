@@ -37,7 +37,7 @@ namespace Tizen.TV.Service.CoBA.Core
         {
             // Only VERBOSE messages in develop mode reach the toast, keeping other levels off the
             // screen.
-            if (level != LogLevel.VERBOSE)
+            if (level != LogLevel.DBG)
                 return;
 
             if (FSSystemProperty.IsDevelopMode == false)

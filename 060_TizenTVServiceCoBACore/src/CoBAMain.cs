@@ -59,7 +59,7 @@ namespace Tizen.TV.Service.CoBA.Core
                     string resourcePath = Singleton<ResourceManager>.GetInstance().Path();
                     FSLogger.CheckTimeEx("------------------ OnCreate Start --------------------- BEGIN : resource package: %s", resourcePath);
 
-                    FSEventManager.Send(CheckPerformance, new FSEventManager.Object(0), FSEventManager.Priority.Normal);
+                    FSEventManager.Send(CheckPerformance, new FSEventManager.Object(0), FSEventManager.Priority.Mid);
 
                     alm = new AppListManager(null);
                     alm.SetInitialFocusID(initialFocusID);
@@ -202,7 +202,7 @@ namespace Tizen.TV.Service.CoBA.Core
                         FSEventManager.Send((FSEventManager.Object o) =>
                         {
                             alm?.SetFocusOnShow();
-                        }, null, FSEventManager.Priority.Normal);
+                        }, null, FSEventManager.Priority.Mid);
                     }
                 }
 
@@ -219,7 +219,7 @@ namespace Tizen.TV.Service.CoBA.Core
                             FSEventManager.Send((FSEventManager.Object o) =>
                             {
                                 alm?.SetFocusOnShow();
-                            }, null, FSEventManager.Priority.Normal);
+                            }, null, FSEventManager.Priority.Mid);
                         }
                     }
                 }
@@ -231,7 +231,7 @@ namespace Tizen.TV.Service.CoBA.Core
 
                 if (updateIcon)
                 {
-                    FSEventManager.Send(OnWASIconUpdated, new FSEventManager.Object(null), FSEventManager.Priority.Normal);
+                    FSEventManager.Send(OnWASIconUpdated, new FSEventManager.Object(null), FSEventManager.Priority.Mid);
                 }
 
                 if (showTnC)

@@ -246,10 +246,10 @@ namespace Tizen.TV.Service.CoBA.Core
                 {
                     DownloadableApp appInfo = FSWebApp.GetAppInfoByStoreIdOrAppId(this.storeID);
 
-                    string unfocusedPath = FSWebApp.GetWasIcon(appInfo, FSWebApp.WasIconType.UNFOCUSED);
+                    string unfocusedPath = FSWebApp.GetWasIcon(appInfo, FSWebApp.WasIconType.WasLauncherNormalSize);
                     FSLogger.ErrorC("unfocused_path : %s", unfocusedPath);
 
-                    string focusedPath = FSWebApp.GetWasIcon(appInfo, FSWebApp.WasIconType.FOCUSED);
+                    string focusedPath = FSWebApp.GetWasIcon(appInfo, FSWebApp.WasIconType.WasLauncherFocusedSize);
                     FSLogger.ErrorC("focused_path : %s", focusedPath);
 
                     PreviewManager manager = new PreviewManager();

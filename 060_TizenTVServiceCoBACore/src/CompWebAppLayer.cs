@@ -70,7 +70,7 @@ namespace Tizen.TV.Service.CoBA.Core
                 FSLogger.InfoC("Send Event to update the progress bar on the preivew channel [%s1].", parent?.ID);
                 // The update is posted as an event rather than run here, so the tiles are handled
                 // by the event manager instead of inside the timer callback.
-                FSEventManager.Send(parent.OnUpdateTiles, new FSEventManager.Object(null), FSEventManager.Priority.NORMAL);
+                FSEventManager.Send(parent.OnUpdateTiles, new FSEventManager.Object(null), FSEventManager.Priority.Mid);
                 // Returning true keeps the timer repeating every interval until Destroy stops it.
                 return true;
             }
@@ -321,7 +321,7 @@ namespace Tizen.TV.Service.CoBA.Core
                     tileUpdateTimer.Destroy();
 
                 tileUpdateTimer = new UpdateTimer(this);
-            }, new FSEventManager.Object(null), FSEventManager.Priority.NORMAL);
+            }, new FSEventManager.Object(null), FSEventManager.Priority.Mid);
         }
 
         /// <summary>

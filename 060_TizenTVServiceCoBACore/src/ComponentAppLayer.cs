@@ -463,7 +463,7 @@ namespace Tizen.TV.Service.CoBA.Core
             // The layout work is posted as an event instead of being done here, with both lists
             // passed in one object array whose order cbCheckSS1App relies on.
             FSEventManager.Send(cbCheckSS1App, new FSEventManager.Object(null, new object[] { removeList, ss1AppList }),
-                FSEventManager.Priority.Normal);
+                FSEventManager.Priority.Mid);
         }
 
         private void cbCheckSS1App(FSEventManager.Object o)

@@ -870,7 +870,7 @@ namespace Tizen.TV.Service.CoBA.Core
                         try
                         {
                              Alloc(ids, list);
-                            var priority = Priority.NORMAL;
+                            var priority = Priority.Mid;
                             if (m_component.PriorityLoad)
                             {
                                 priority = Priority.HIGH;
@@ -1035,7 +1035,7 @@ namespace Tizen.TV.Service.CoBA.Core
                 (o) =>
                 {
                     CbThreadAllocForMainThread(null);
-                }, null, Priority.NORMAL);
+                }, null, Priority.Mid);
         }
         // Load2
         private Tuple<Boolean, uint> AddNewComponent(Component comp, List<string> childList, Boolean notify = false, int syncCount = 0)

@@ -150,7 +150,7 @@ namespace Tizen.TV.Service.CoBA.Core
                 // fail, none of them are registered.
                 for (int i = 0; i < 5; i++)
                 {
-                    int ret = SysEvent.WaitDbusReady(SysEvent.BusType.SESSION_BUS, 10000);
+                    int ret = SysEvent.WaitDbusReady(SysEvent.BusType.Session, 10000);
                     if (ret == (int)SysEvent.ErrorType.SUCCESS)
                     {
                         using (var c2 = new CheckTime("PackageEventHandler"))

@@ -15,8 +15,11 @@ namespace Tizen.TV.Service.CoBA.Core
 		public DelegateFork function = null;
 		public int version = 0;
 
+		/// <summary>The version of a component whose creation depends on its caller.</summary>
+		public const int DEPENDENCY_CALLER = 1;
+
 		// constructor
-		public ComponentAgent(DelegateFork function, int version)
+		public ComponentAgent(DelegateFork function, int version = 0)
 		{
 			FSPrivilegeUtil.PrivilegeChecker();
 			this.function = function;

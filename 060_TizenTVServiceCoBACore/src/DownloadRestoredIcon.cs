@@ -102,8 +102,8 @@ namespace Tizen.TV.Service.CoBA.Core
 
                     // The ICON_NORMAL result is passed to UpdateIcon as the focused icon and
                     // ICON_SELECTED as the normal one.
-                    string FocusedIconFullPath = FSWebApp.GetWasIcon(Downloadableapp, FSWebApp.WasIconType.ICON_NORMAL);
-                    string NormalIconFullPath = FSWebApp.GetWasIcon(Downloadableapp, FSWebApp.WasIconType.ICON_SELECTED);
+                    string FocusedIconFullPath = FSWebApp.GetWasIcon(Downloadableapp, FSWebApp.WasIconType.WasLauncherNormalSize);
+                    string NormalIconFullPath = FSWebApp.GetWasIcon(Downloadableapp, FSWebApp.WasIconType.WasLauncherFocusedSize);
 
                     FSLogger.DebugC(FocusedIconFullPath + ", " + NormalIconFullPath);
 

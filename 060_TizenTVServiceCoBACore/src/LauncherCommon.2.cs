@@ -132,7 +132,7 @@ namespace Tizen.TV.Service.CoBA.Core
 
             switch (comp.MenuOption)
             {
-                case Component.SubMenu.Removable:
+                case Component.SubMenu.Remove:
                     menu.Add(new LauncherMenuRemove(comp, launcherTypeString));
                     break;
                 default:

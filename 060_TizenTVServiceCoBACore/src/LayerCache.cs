@@ -97,8 +97,8 @@ namespace Tizen.TV.Service.CoBA.Core
                     dirty = true;
                     // Two events are queued at different priorities, so SaveLater may run twice;
                     // the second run rewrites the same contents.
-                    FSEventManager.Send(OnSaveOnMainThread, new FSEventManager.Object(this), FSEventManager.Priority.CRITICAL);
-                    FSEventManager.Send(OnSaveOnMainThread, new FSEventManager.Object(this), FSEventManager.Priority.RESERVED);
+                    FSEventManager.Send(OnSaveOnMainThread, new FSEventManager.Object(this), FSEventManager.Priority.High);
+                    FSEventManager.Send(OnSaveOnMainThread, new FSEventManager.Object(this), FSEventManager.Priority.Mid);
 
                 }
             }

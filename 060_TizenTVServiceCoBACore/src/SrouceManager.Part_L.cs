@@ -168,6 +168,7 @@ namespace Tizen.TV.Service.CoBA.Core
 			WIDI = 59,               // BPI_INPUT_SRC_NO_SUBINPUT_EXTERNAL,
 			USBCAM = 67,             // BPI_INPUT_SRC_USBCAM,
 			REMOTEWORKSPACE = 100000,// BPI_INPUT_SRC_REMOTE_DESKTOP
+			OPTICAL,                 // no file gives its number
 		}
 
 		/// <summary>

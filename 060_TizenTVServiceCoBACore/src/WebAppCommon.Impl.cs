@@ -1450,7 +1450,7 @@ namespace Tizen.TV.Service.CoBA.Core
                     using (new CheckTime("GetAppList"))
                     {
                         AppDB adb = new AppDB();
-                        return adb.GetAppList(APPFeature.FEATURE_ALL, APPViewMode.APP_VIEW_MODE_INSTALLED_APP);
+                        return adb.GetAppList(APPFeature.FEATURED_ALL, APPViewMode.APP_VIEW_MODE_INSTALLED_APP);
                     }
                 }
                 catch (DownLoadableAppException e)

@@ -57,7 +57,7 @@ namespace Tizen.TV.Service.CoBA.Core
                 WebAppCommon.GetInstance().RegisterListenerByStoreId(Parent.InstanceID, this);
                 AppSyncManager.GetInstance().RegisterAppSyncListener(storeId, this);
                 AppSyncManager.GetInstance().SyncStart();
-            }, null, FSEventManager.Priority.APP);
+            }, null, FSEventManager.Priority.Mid);
         }
 
         /// <summary>
@@ -232,7 +232,7 @@ namespace Tizen.TV.Service.CoBA.Core
                         }
                         component.UpdateAll();
                     }
-                }, null, FSEventManager.Priority.APP);
+                }, null, FSEventManager.Priority.Mid);
             }
             catch (System.Exception e)
             {
@@ -246,7 +246,7 @@ namespace Tizen.TV.Service.CoBA.Core
             FSEventManager.Send<FSEventManager.Object>(obj =>
             {
                 (Parent as Component)?.UpdateAll();
-            }, null, FSEventManager.Priority.APP);
+            }, null, FSEventManager.Priority.Mid);
         }
 
         /// <summary>

@@ -226,6 +226,7 @@ namespace Tizen.TV.System.Boost
         /// Select user request stop event
         // </summary>
         BOOST_CSFS_EVENT_USER_REQUEST_STOP,
+        BOOST_CSFS_EVENT_BOOT,
     };
 
     /// <summary>

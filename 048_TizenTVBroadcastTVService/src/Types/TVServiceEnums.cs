@@ -130,6 +130,10 @@ namespace Tizen.TV.Broadcast.TVService.Types
         SATELLITE_FREETOAIR_OTHERS,
         ANALOG,
         Astra,
+        ServiceModePvr,
+        ServiceModePvrRecording,
+        ServiceModePvrPlayback,
+        ServiceModePvrTimeshift,
         MAX,
     }
 

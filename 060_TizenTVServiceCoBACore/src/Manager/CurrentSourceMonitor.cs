@@ -461,7 +461,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             IsCurrent = isCurrent;
             // Not current maps to Locked. Current maps to VCService when last_service is
             // vc-service, and to Unlocked otherwise.
-            CurrentSourceInfo.Update(interestSource.SourceID,isCurrent ? (isVCService ? Status.VCService : Status.Unlocked) : Status.Locked);
+            CurrentSourceInfo.Update(interestSource.SourceID,isCurrent ? (isVCService ? Status.Selected_TVPlus : Status.Selected) : Status.None);
             return ret;
         }
         

@@ -230,7 +230,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                                         var obj = new Common.FSEventManager.Object(null, new object[]
                                             {modifyType, source, oldSource});
                                         Common.FSEventManager.Send(NotifyMbrStateChanged, obj,
-                                            Common.FSEventManager.Priority.NORMAL);
+                                            Common.FSEventManager.Priority.Mid);
                                     }
                                 }
                                 catch (Exception e)

@@ -290,7 +290,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
 
             int iDevType;
             SourceList.GetSourceDeviceType(Convert.ToInt32((sourceInfo.SourceType)), out iDevType);
-            if ((int)DeviceType.DEVICE_TYPE_EXTENDER == iDevType)
+            if ((int)DeviceType.HDBT == iDevType)
             {
                 sourceInfo.Conditions |= SourceCondition.HDBT;
             }

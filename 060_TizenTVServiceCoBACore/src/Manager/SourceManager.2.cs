@@ -32,14 +32,14 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
 
             switch (sourceType) // Only for HDMI except the PC
             {
-                case SourceType.HDMI1:
-                case SourceType.HDMI2:
-                case SourceType.HDMI3:
-                case SourceType.HDMI4:
-                case SourceType.HDMI5:
-                case SourceType.HDMI6:
-                case SourceType.HDMI7:
-                case SourceType.HDMI8:
+                case Manager.SourceType.HDMI1:
+                case Manager.SourceType.HDMI2:
+                case Manager.SourceType.HDMI3:
+                case Manager.SourceType.HDMI4:
+                case Manager.SourceType.HDMI5:
+                case Manager.SourceType.HDMI6:
+                case Manager.SourceType.HDMI7:
+                case Manager.SourceType.HDMI8:
                     int PortIndex = SourceTypeConverter.GetHdmiPortIndex(sourceType);
                     if (1 <= PortIndex && PortIndex <= numOfHdmi)
                     {
@@ -105,7 +105,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                 string processedDeviceType = deviceType;
                 if (String.IsNullOrEmpty(deviceType))
                 {
-                    deviceType = SourceCategory.None.ToString();
+                    deviceType = Manager.SourceCategory.None.ToString();
                 }
                 if (String.IsNullOrEmpty(sourceName))
                 {
@@ -266,7 +266,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                 msoConfigValue.Length == 0)
             {
                 FSLogger.ErrorC("mso config is unset!!!");
-                sourceType = SourceType.Undefined;
+                sourceType = Manager.SourceType.Undefined;
                 return false;
             }
             FSLogger.InfoC("mso config : %s1", msoConfigValue);
@@ -293,42 +293,42 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                 switch (strTvSource)
                 {
                     case "TV":
-                        sourceType = SourceType.TV;
+                        sourceType = Manager.SourceType.TV;
                         break;
                     case "HDMI1":
-                        sourceType = SourceType.HDMI1;
+                        sourceType = Manager.SourceType.HDMI1;
                         break;
                     case "HDMI2":
-                        sourceType = SourceType.HDMI2;
+                        sourceType = Manager.SourceType.HDMI2;
                         break;
                     case "HDMI3":
-                        sourceType = SourceType.HDMI3;
+                        sourceType = Manager.SourceType.HDMI3;
                         break;
                     case "HDMI4":
-                        sourceType = SourceType.HDMI4;
+                        sourceType = Manager.SourceType.HDMI4;
                         break;
                     case "HDMI5":
-                        sourceType = SourceType.HDMI5;
+                        sourceType = Manager.SourceType.HDMI5;
                         break;
                     case "HDMI6":
-                        sourceType = SourceType.HDMI6;
+                        sourceType = Manager.SourceType.HDMI6;
                         break;
                     case "HDMI7":
-                        sourceType = SourceType.HDMI7;
+                        sourceType = Manager.SourceType.HDMI7;
                         break;
                     case "HDMI8":
-                        sourceType = SourceType.HDMI8;
+                        sourceType = Manager.SourceType.HDMI8;
                         break;
                     // The provider names one AV or component input, which is taken to be the first
                     // one.
                     case "AV":
-                        sourceType = SourceType.AV1; // Mapping with AV1
+                        sourceType = Manager.SourceType.AV1; // Mapping with AV1
                         break;
                     case "COMP":
-                        sourceType = SourceType.COMP1; // Mapping with COMP1
+                        sourceType = Manager.SourceType.COMP1; // Mapping with COMP1
                         break;
                     default:
-                        sourceType = SourceType.Undefined;
+                        sourceType = Manager.SourceType.Undefined;
                         break;
                 }
 
@@ -337,7 +337,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             catch (Exception e)
             {
                 FSLogger.Error(e);
-                sourceType = SourceType.Undefined;
+                sourceType = Manager.SourceType.Undefined;
                 return false;
             }
         }
@@ -413,30 +413,30 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                 string sourceID = sourceInfo.SourceType.ToString();
                 switch (sourceInfo.SourceType)
                 {
-                    case SourceType.USB:
-                    case SourceType.PTP:
-                    case SourceType.DLNA:
-                    case SourceType.RVU:
-                    case SourceType.WIDI:
+                    case Manager.SourceType.USB:
+                    case Manager.SourceType.PTP:
+                    case Manager.SourceType.DLNA:
+                    case Manager.SourceType.RVU:
+                    case Manager.SourceType.WIDI:
                     {
                         sourceID += "/" + sourceInfo.UniqueKey;
                         break;
                     }
 
-                    case SourceType.AV1:
-                    case SourceType.AV2:
-                    case SourceType.AV3:
-                    case SourceType.COMP1:
-                    case SourceType.COMP2:
-                    case SourceType.COMP3:
-                    case SourceType.HDMI1:
-                    case SourceType.HDMI2:
-                    case SourceType.HDMI3:
-                    case SourceType.HDMI4:
-                    case SourceType.HDMI5:
-                    case SourceType.HDMI6:
-                    case SourceType.HDMI7:
-                    case SourceType.HDMI8:
+                    case Manager.SourceType.AV1:
+                    case Manager.SourceType.AV2:
+                    case Manager.SourceType.AV3:
+                    case Manager.SourceType.COMP1:
+                    case Manager.SourceType.COMP2:
+                    case Manager.SourceType.COMP3:
+                    case Manager.SourceType.HDMI1:
+                    case Manager.SourceType.HDMI2:
+                    case Manager.SourceType.HDMI3:
+                    case Manager.SourceType.HDMI4:
+                    case Manager.SourceType.HDMI5:
+                    case Manager.SourceType.HDMI6:
+                    case Manager.SourceType.HDMI7:
+                    case Manager.SourceType.HDMI8:
                     {
                         if (sourceInfo.MbrActivityIndex >= 0)
                         {

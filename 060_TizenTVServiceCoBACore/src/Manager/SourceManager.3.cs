@@ -63,27 +63,27 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
 
                     switch (source.SourceType)
                     {
-                        case SourceType.AV1:
-                        case SourceType.AV2:
-                        case SourceType.AV3:
-                        case SourceType.COMP1:
-                        case SourceType.COMP2:
-                        case SourceType.COMP3:
-                        case SourceType.DISPLAYPORT:
+                        case Manager.SourceType.AV1:
+                        case Manager.SourceType.AV2:
+                        case Manager.SourceType.AV3:
+                        case Manager.SourceType.COMP1:
+                        case Manager.SourceType.COMP2:
+                        case Manager.SourceType.COMP3:
+                        case Manager.SourceType.DISPLAYPORT:
                             SourceListHelper.BuildSourceCondition(ref source);
                             source.SourceCategory = _SourceCategory(source);
                             source.MbrActivityMode = _MbrActivityMode(source);
                             break;
 
-                        case SourceType.HDMI1:
-                        case SourceType.HDMI2:
-                        case SourceType.HDMI3:
-                        case SourceType.HDMI4:
-                        case SourceType.HDMI5:
-                        case SourceType.HDMI6:
-                        case SourceType.USB_C:
-                        case SourceType.HDMI7:
-                        case SourceType.HDMI8:
+                        case Manager.SourceType.HDMI1:
+                        case Manager.SourceType.HDMI2:
+                        case Manager.SourceType.HDMI3:
+                        case Manager.SourceType.HDMI4:
+                        case Manager.SourceType.HDMI5:
+                        case Manager.SourceType.HDMI6:
+                        case Manager.SourceType.USB_C:
+                        case Manager.SourceType.HDMI7:
+                        case Manager.SourceType.HDMI8:
                             SourceListHelper.BuildSourceCondition(ref source);
                             // Receives sourceInfoList while it is still being filled, so it only
                             // sees sources that come earlier in srcList.
@@ -92,12 +92,12 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                             source.MbrActivityMode = _MbrActivityMode(source);
                             break;
 
-                        case SourceType.USB:
+                        case Manager.SourceType.USB:
                             SourceListHelper.UpdateUSBInfo(ref source, src.uniqueKey);
                             strToHash += SourceListHelper.BuildHashStringForUSB(source);
                             break;
 
-                        case SourceType.DLNA:
+                        case Manager.SourceType.DLNA:
                             if (false == string.IsNullOrEmpty(source.IconPath))
                             {
                                 try
@@ -147,7 +147,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                         SourceListHelper.RemoveCachedMountedItem(sourceID, source);
                     }
 
-                    if (source.SourceCategory == SourceCategory.PC)
+                    if (source.SourceCategory == Manager.SourceCategory.PC)
                     {
                         ++pcCount;
                         FSLogger.Info(sourceID + " is PC. [pcCount: " + pcCount + "]");

@@ -85,37 +85,37 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             int hdmiConnected;
             switch (sourceType)
             {
-                case SourceType.HDMI1:
+                case Manager.SourceType.HDMI1:
                     FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.VFSCONFIG_INT_PORT_HDMI1, out hdmiConnected);
                     break;
 
-                case SourceType.HDMI2:
+                case Manager.SourceType.HDMI2:
                     FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.VFSCONFIG_INT_PORT_HDMI2, out hdmiConnected);
                     break;
 
-                case SourceType.HDMI3:
+                case Manager.SourceType.HDMI3:
                     FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.VFSCONFIG_INT_PORT_HDMI3, out hdmiConnected);
                     break;
 
-                case SourceType.HDMI4:
+                case Manager.SourceType.HDMI4:
                     FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.VFSCONFIG_INT_PORT_HDMI4, out hdmiConnected);
                     break;
 
                 // Only HDMI1 to HDMI8 have a port config key; every other source type reports not
                 // connected without touching the config store.
-                case SourceType.HDMI5:
+                case Manager.SourceType.HDMI5:
                     FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.VFSCONFIG_INT_PORT_HDMI5, out hdmiConnected);
                     break;
 
-                case SourceType.HDMI6:
+                case Manager.SourceType.HDMI6:
                     FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.VFSCONFIG_INT_PORT_HDMI6, out hdmiConnected);
                     break;
 
-                case SourceType.HDMI7:
+                case Manager.SourceType.HDMI7:
                     FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.VFSCONFIG_INT_PORT_HDMI7, out hdmiConnected);
                     break;
 
-                case SourceType.HDMI8:
+                case Manager.SourceType.HDMI8:
                     FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.VFSCONFIG_INT_PORT_HDMI8, out hdmiConnected);
                     break;
 
@@ -143,35 +143,35 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             FSConfigAdapter.StrKey key;
             switch (sourceType)
             {
-                case SourceType.HDMI1:
+                case Manager.SourceType.HDMI1:
                     key = FSConfigAdapter.StrKey.VFSCONFIG_STR_PORT_HDMI1;
                     break;
 
-                case SourceType.HDMI2:
+                case Manager.SourceType.HDMI2:
                     key = FSConfigAdapter.StrKey.VFSCONFIG_STR_PORT_HDMI2;
                     break;
 
-                case SourceType.HDMI3:
+                case Manager.SourceType.HDMI3:
                     key = FSConfigAdapter.StrKey.VFSCONFIG_STR_PORT_HDMI3;
                     break;
 
-                case SourceType.HDMI4:
+                case Manager.SourceType.HDMI4:
                     key = FSConfigAdapter.StrKey.VFSCONFIG_STR_PORT_HDMI4;
                     break;
 
-                case SourceType.HDMI5:
+                case Manager.SourceType.HDMI5:
                     key = FSConfigAdapter.StrKey.VFSCONFIG_STR_PORT_HDMI5;
                     break;
 
-                case SourceType.HDMI6:
+                case Manager.SourceType.HDMI6:
                     key = FSConfigAdapter.StrKey.VFSCONFIG_STR_PORT_HDMI6;
                     break;
 
-                case SourceType.HDMI7:
+                case Manager.SourceType.HDMI7:
                     key = FSConfigAdapter.StrKey.VFSCONFIG_STR_PORT_HDMI7;
                     break;
 
-                case SourceType.HDMI8:
+                case Manager.SourceType.HDMI8:
                     key = FSConfigAdapter.StrKey.VFSCONFIG_STR_PORT_HDMI8;
                     break;
 
@@ -281,7 +281,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
 
                 // Any state ordered above Connected is narrowed further by the second-depth check:
                 // 1 means Detected2nd, any other value means Receiver.
-                if (connectionState > ReceiverConnectionState.Connected)
+                if (connectionState > ReceiverConnectionState.HTS1st)
                 {
                     int secondDepth = HdmiCec.CecCheckIsSecondDepthAvailable();
                     FSLogger.ErrorC("CecCheckIsSecondDepthAvailable : %d1", secondDepth);
@@ -321,7 +321,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
 
             // Until readiness reaches Response, the decision uses the categories already stored on
             // sourceInfo instead of querying fresh ones.
-            if (readyForUse < ReadyForUse.Response)
+            if (readyForUse < ReadyForUse.Phase2)
             {
                 FSLogger.ErrorC("%s1 ===> use previous data [%s2|%s3|%s4]"
                     , FSLogger.GetEnumName(readyForUse)
@@ -333,9 +333,9 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                 // A home theater source counts as a cable box only when it has a non-negative MBR
                 // activity index and the STBHTS activity mode.
                 return
-                    sourceInfo.SourceCategory == SourceCategory.CABLE_BOX
+                    sourceInfo.SourceCategory == Manager.SourceCategory.CABLE_BOX
                     ||
-                    (sourceInfo.SourceCategory == SourceCategory.HOME_THEATER
+                    (sourceInfo.SourceCategory == Manager.SourceCategory.HOME_THEATER
                     && sourceInfo.MbrActivityIndex >= 0
                     && sourceInfo.MbrActivityMode == SourceMbrActivityMode.STBHTS);
             }
@@ -343,7 +343,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             try
             {
                 SourceCategory srcCategory = _SourceCategory(sourceInfo);
-                if (srcCategory == SourceCategory.CABLE_BOX)
+                if (srcCategory == Manager.SourceCategory.CABLE_BOX)
                 {
                     return true;
                 }
@@ -352,7 +352,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
 
                 // Same home theater rule as the cached path above, but using freshly resolved
                 // category and activity mode.
-                if (srcCategory == SourceCategory.HOME_THEATER
+                if (srcCategory == Manager.SourceCategory.HOME_THEATER
                      && sourceInfo.MbrActivityIndex >= 0)
                 {
                     SourceMbrActivityMode mode = _MbrActivityMode(sourceInfo);
@@ -386,13 +386,13 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             try
             {
                 SourceCategory srcCategory = _SourceCategory(sourceInfo);
-                if (srcCategory != SourceCategory.CABLE_BOX)
+                if (srcCategory != Manager.SourceCategory.CABLE_BOX)
                 {
                     FSLogger.ErrorC("Invalid Source: [%s1] [ORG:%s2]", FSLogger.GetEnumName(srcCategory), FSLogger.GetEnumName(sourceInfo.SourceCategory));
 
                     // A home theater source in STBHTS mode returns true right away, skipping the
                     // MBR and provider checks below.
-                    if (srcCategory == SourceCategory.HOME_THEATER
+                    if (srcCategory == Manager.SourceCategory.HOME_THEATER
                          && sourceInfo.MbrActivityIndex >= 0)
                     {
                         SourceMbrActivityMode mode = _MbrActivityMode(sourceInfo);

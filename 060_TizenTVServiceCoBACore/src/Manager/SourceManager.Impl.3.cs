@@ -45,12 +45,12 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             DeviceType type;
             switch (sourceCategory)
             {
-                case SourceCategory.CABLE_BOX: type = DeviceType.CableSTB; break;
-                case SourceCategory.GAME_CONSOLE: type = DeviceType.Game; break;
-                case SourceCategory.PC: type = DeviceType.PC; break;
-                case SourceCategory.DISC_PLAYER: type = DeviceType.DVD; break;
-                case SourceCategory.HOME_THEATER: type = DeviceType.HTS; break;
-                case SourceCategory.None:
+                case Manager.SourceCategory.CABLE_BOX: type = DeviceType.CableSTB; break;
+                case Manager.SourceCategory.GAME_CONSOLE: type = DeviceType.Game; break;
+                case Manager.SourceCategory.PC: type = DeviceType.PC; break;
+                case Manager.SourceCategory.DISC_PLAYER: type = DeviceType.DVD; break;
+                case Manager.SourceCategory.HOME_THEATER: type = DeviceType.HTS; break;
+                case Manager.SourceCategory.None:
                 default: type = DeviceType.Undefined; break;
             }
 
@@ -72,7 +72,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                 FSLogger.DebugC("%s1[%d1] mount path: %s2", usbList.IndexOf(useMount), connected ? "Connected" : "Disconnected", useMount);
                 var getInfo = new SourceInfo
                 {
-                    SourceType = SourceType.USB,
+                    SourceType = Manager.SourceType.USB,
                     EditName = "Mass Storage Device",
                     DetectedName = "",
                     IconPath = "",
@@ -136,7 +136,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             // "-" is shown when EditName is empty or has no icon entry in EditIconPath.
             string editIconFile = string.IsNullOrEmpty(sourceInfo.EditName) == false && sourceInfo.EditIconPath.ContainsKey(sourceInfo.EditName) ? sourceInfo.EditIconPath[sourceInfo.EditName] : "-";
 
-            string usbStr = sourceInfo.SourceType == SourceType.USB
+            string usbStr = sourceInfo.SourceType == Manager.SourceType.USB
                 ? $"usb => [{sourceInfo.UsbCalledApp} | D:{sourceInfo.UsbDeviceType} | D:{sourceInfo.UsbDeviceName} | Ven:{sourceInfo.UsbVendorName} | Vol:{sourceInfo.UsbVolumeName} | M:{sourceInfo.UsbDevicePath}]"
                 : "";
 
@@ -254,7 +254,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             }
         }
 
-        private static void OnSourceChangeEvent(FSEventManager.Object context, FSEventManager.Priority priority = FSEventManager.Priority.Default)
+        private static void OnSourceChangeEvent(FSEventManager.Object context, FSEventManager.Priority priority = FSEventManager.Priority.Mid)
         {
             // Finished and power-off are checked again here, not only in the callers. An event
             // queued before shutdown or power-off is dropped when it actually runs.
@@ -301,7 +301,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
 
                                     foreach (var cached in cachedSourceInfoList)
                                     {
-                                        if (cached.Value.SourceType == SourceType.DLNA)
+                                        if (cached.Value.SourceType == Manager.SourceType.DLNA)
                                         {
                                             // Cached DLNA entries have their icon path cleared
                                             // before the diff is built. The diff is made from

@@ -490,14 +490,14 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                     {
                         // Sync priority delivers the cached list to listeners before readyForUse
                         // moves to Phase1.
-                        OnSourceChangeEvent(new FSEventManager.Object(this, SourceChangeEventType.Cache, sourceCache.SourceInfoList), FSEventManager.Priority.Sync);
+                        OnSourceChangeEvent(new FSEventManager.Object(this, SourceChangeEventType.Cache, sourceCache.SourceInfoList), FSEventManager.Priority.High);
                     }
                     readyForUse = ReadyForUse.Phase1;
 
                     // Init SourceList module and register eventHandler
                     InitSourceList();
 
-                    OnSourceChangeEvent(new FSEventManager.Object(this, SourceChangeEventType.SourceList), FSEventManager.Priority.Sync);
+                    OnSourceChangeEvent(new FSEventManager.Object(this, SourceChangeEventType.SourceList), FSEventManager.Priority.High);
                     readyForUse = ReadyForUse.Phase2;
                 }
 
@@ -603,7 +603,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
         /// </summary>
         private void CheckPowerStateForFlagSetting(string msg)
         {
-            if (powerManager != null && powerManager.PowerState() != FSPowerManager.State.WorkingPowerAndNetwork)
+            if (powerManager != null && powerManager.PowerState() != FSPowerManager.State.On)
             {
                 throw new Exception("wrong power state for " + msg);
             }

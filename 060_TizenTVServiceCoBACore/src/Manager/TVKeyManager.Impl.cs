@@ -182,8 +182,8 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                     }
                     // Both operator TV and operator app update signals lead to the same full cache
                     // rebuild.
-                    tvkeySignalSubscriber.Subscribe(SignalSubscriber.SignalType.OP_TV, IntPtr.Zero, Broadcast.TVService.Types.Profile.Live, 0);
-                    tvkeySignalSubscriber.Subscribe(SignalSubscriber.SignalType.OP_APP_UPDATE, IntPtr.Zero, Broadcast.TVService.Types.Profile.Live, 0);
+                    tvkeySignalSubscriber.Subscribe(SignalSubscriber.SignalType.OP_TV, IntPtr.Zero, Broadcast.TVService.Types.Profile.Main, 0);
+                    tvkeySignalSubscriber.Subscribe(SignalSubscriber.SignalType.OP_APP_UPDATE, IntPtr.Zero, Broadcast.TVService.Types.Profile.Main, 0);
                 }
                 catch (DllNotFoundException e)
                 {

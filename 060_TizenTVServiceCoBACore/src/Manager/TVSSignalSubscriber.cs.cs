@@ -48,10 +48,10 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
         }
 
         /// <summary>
-        /// Defaults are Profile.DEFAULT and screen 0, the same values the short Subscribe overloads
+        /// Defaults are Profile.Main and screen 0, the same values the short Subscribe overloads
         /// pass.
         /// </summary>
-        private SignalListenerKey MakeSignalListenerKey(Tizen.TV.Broadcast.TVService.Types.SignalType signalType, Tizen.TV.Broadcast.TVService.Types.Profile profileId = Tizen.TV.Broadcast.TVService.Types.Profile.DEFAULT, ushort screenId = 0)
+        private SignalListenerKey MakeSignalListenerKey(Tizen.TV.Broadcast.TVService.Types.SignalType signalType, Tizen.TV.Broadcast.TVService.Types.Profile profileId = Tizen.TV.Broadcast.TVService.Types.Profile.Main, ushort screenId = 0)
         {
             return new SignalListenerKey(signalType, profileId, screenId);
         }
@@ -100,17 +100,17 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
         internal void Subscribe(Tizen.TV.Broadcast.TVService.Types.SignalType signalType)
         {
             FSLogger.DebugC("TVS ISignalSubscriber.Subscribe => " + signalType.GetEnumName());
-            tvsSignalSubscriber.Subscribe(signalType, new object(), Profile.DEFAULT, 0);
+            tvsSignalSubscriber.Subscribe(signalType, new object(), Profile.Main, 0);
         }
 
         public void Subscribe(Tizen.TV.Broadcast.TVService.Types.SignalType signalType, ITvsSignalListener handler)
         {
-            SubscribeSignal(signalType, Profile.DEFAULT, 0, handler);
+            SubscribeSignal(signalType, Profile.Main, 0, handler);
         }
 
         public void Unsubscribe(Tizen.TV.Broadcast.TVService.Types.SignalType signalType, ITvsSignalListener handler)
         {
-            UnsubscribeSignal(signalType, Profile.DEFAULT, 0, handler);
+            UnsubscribeSignal(signalType, Profile.Main, 0, handler);
         }
 
         public void Subscribe(Tizen.TV.Broadcast.TVService.Types.SignalType signalType, Tizen.TV.Broadcast.TVService.Types.Profile profileId, ushort screenId, ITvsSignalEventListener handler)
@@ -125,12 +125,12 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
 
         public void SubscribeForNoDelayedNotification(Tizen.TV.Broadcast.TVService.Types.SignalType signalType, ITvsSignalListener handler)
         {
-            SubscribeSignal(signalType, Profile.DEFAULT, 0, handler, true);
+            SubscribeSignal(signalType, Profile.Main, 0, handler, true);
         }
 
         public void UnsubscribeForNoDelayedNotification(Tizen.TV.Broadcast.TVService.Types.SignalType signalType, ITvsSignalListener handler)
         {
-            UnsubscribeSignal(signalType, Profile.DEFAULT, 0, handler, true);
+            UnsubscribeSignal(signalType, Profile.Main, 0, handler, true);
         }
 
         private void SubscribeSignal(Tizen.TV.Broadcast.TVService.Types.SignalType signalType, Tizen.TV.Broadcast.TVService.Types.Profile profileId, ushort screenId, ITvsSignalListener handler, bool noDelay = false)

@@ -418,7 +418,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                     ChannelType.Ip,
                     ChannelType.Hybrid,
                     ChannelType.Dvbt,
-                    ChannelType.Dvbc,
+                    ChannelType.DvbC,
                     ChannelType.DataCast
                 };
 
@@ -428,7 +428,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                 if (is3rdSAvailable)
                     typeList.Add(ChannelType.XsatSatellite);
 
-                using (TVNavigation tvNavi = TVServiceAPI.Instance().CreateServiceNavigation(Profile.Profile1))
+                using (TVNavigation tvNavi = TVServiceAPI.Instance().CreateServiceNavigation(Profile.Main))
                 {
                     using (TVDataUtil serviceDataUtility = TVServiceAPI.Instance().CreateServiceDataUtility())
                     {
@@ -544,249 +544,249 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             switch (strLanguageCode)
             {
                 case "ko_KR.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Kor;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.KOR;
                     break;
                 case "en_GB.utf8":
                 case "en_US.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Eng;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.ENG;
                     break;
                 case "fr_CA.utf8":
                 case "fr_FR.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Fra;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.FRA;
                     break;
                 case "es_ES.utf8":
                 case "es_MX.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Spa;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.SPA;
                     break;
                 case "pt_PT.utf8":
                 case "pt_BR.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Por;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.POR;
                     break;
                 case "sq_AL.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Alb;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.ALB;
                     break;
                 case "az_AZ.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Aze;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.AZE;
                     break;
                 case "bs_BA.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Bos;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.BOS;
                     break;
                 case "bg_BG.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Bul;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.BUL;
                     break;
                 case "hr_HR.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Hrv;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.HRV;
                     break;
                 case "cs_CZ.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Cze;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.CZE;
                     break;
                 case "da_DK.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Dan;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.DAN;
                     break;
                 case "nl_NL.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Dut;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.DUT;
                     break;
                 case "et_EE.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Est;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.EST;
                     break;
                 case "fi_FI.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Fin;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.FIN;
                     break;
                 case "de_DE.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Deu;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.DEU;
                     break;
                 case "el_GR.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Gre;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.GRE;
                     break;
                 case "hu_HU.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Hun;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.HUN;
                     break;
                 case "it_IT.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Ita;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.ITA;
                     break;
                 case "kk_KZ.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Kaz;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.KAZ;
                     break;
                 case "lv_LV.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Lav;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.LAV;
                     break;
                 case "nn_NO.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Nor;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.NOR;
                     break;
                 case "pl_PL.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Pol;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.POL;
                     break;
                 case "ro_RO.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Rum;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.RUM;
                     break;
                 case "ru_RU.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Rus;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.RUS;
                     break;
                 case "sr_RS.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Srp;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.SRP;
                     break;
                 case "sk_SK.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Slk;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.SLK;
                     break;
                 case "sl_SI.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Slv;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.SLV;
                     break;
                 case "uk_UA.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Ukr;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.UKR;
                     break;
                 case "uz_UZ.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Uzb;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.UZB;
                     break;
                 case "zh_CN.utf8":
                 case "zh_HK.utf8":
                 case "zh_TW.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Chi;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.CHI;
                     break;
                 case "th_TH.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Tha;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.THA;
                     break;
                 case "ar_AE.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Ara;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.ARA;
                     break;
                 case "fa_IR.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Per;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.PER;
                     break;
                 case "he_IL.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Heb;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.HEB;
                     break;
                 case "id_ID.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Ind;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.IND;
                     break;
                 case "ms_MA.utf8":
                 case "ms_MY.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Msa;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.MSA;
                     break;
                 case "vi_VN.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Vie;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.VIE;
                     break;
                 case "as_IN.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Asm;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.ASM;
                     break;
                 case "bn_IN.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Ben;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.BEN;
                     break;
                 case "gu_IN.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Guj;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.GUJ;
                     break;
                 case "kok_IN.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Kan;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.KAN;
                     break;
                 case "ko_KO.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Kok;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.KOK;
                     break;
                 case "my_MY.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Mal;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.MAL;
                     break;
                 case "ma_MA.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Mar;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.MAR;
                     break;
                 case "or_OR.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Ori;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.ORI;
                     break;
                 case "pu_PU.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Pan;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.PAN;
                     break;
                 case "ta_IN.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Tam;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.TAM;
                     break;
                 case "te_IN.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Tel;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.TEL;
                     break;
                 case "ur_PK.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Urd;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.URD;
                     break;
                 case "af_ZA.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Afr;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.AFR;
                     break;
                 case "zu_ZA.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Zul;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.ZUL;
                     break;
                 case "sw_KE.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Sca;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.SCA;
                     break;
                 case "am_ET.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Amh;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.AMH;
                     break;
                 case "yo_NG.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Yor;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.YOR;
                     break;
                 case "ig_NG.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Igb;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.IGB;
                     break;
                 case "ha_NG.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Hau;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.HAU;
                     break;
                 case "xh_ZA.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Xho;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.XHO;
                     break;
                 case "mn.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Mon;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.MON;
                     break;
                 case "ja_JP.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Jpn;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.JPN;
                     break;
                 case "ak_GH.utf8":
                 case "ee_GH.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Dag;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.DAG;
                     break;
                 case "hi_IN.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Hin;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.HIN;
                     break;
                 case "ca_ES.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Cat;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.CAT;
                     break;
                 case "eu_ES.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Eus;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.EUS;
                     break;
                 case "ph_PH.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Fil;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.FIL;
                     break;
                 case "ga.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Gdh;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.GDH;
                     break;
                 case "gl_ES.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Glg;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.GLG;
                     break;
                 case "ga_IE.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Iri;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.IRI;
                     break;
                 case "lt_LT.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Lit;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.LIT;
                     break;
                 case "mi_NZ.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Mao;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.MAO;
                     break;
                 case "mk_MK.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Mkd;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.MKD;
                     break;
                 case "nr_ZA.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Nbl;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.NBL;
                     break;
                 case "nos_ZA.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Nso;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.NSO;
                     break;
                 case "st_ZA.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Sot;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.SOT;
                     break;
                 case "tn_ZA.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Tsn;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.TSN;
                     break;
                 case "ts_ZA.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Tso;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.TSO;
                     break;
                 case "ve_ZA.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Ven;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.VEN;
                     break;
                 case "cy_GB.utf8":
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Cym;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.CYM;
                     break;
                 default:
-                    languageCode = Broadcast.TVService.Types.LanguageCode.Eng;
+                    languageCode = Broadcast.TVService.Types.LanguageCode.ENG;
                     FSLogger.InfoC("unhandled language, returning LanguageCode.ENG");
                     break;
             }
@@ -917,7 +917,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             {
                 foreach (var listener in listeners)
                 {
-                    Send(o => listener.OnServiceListChanged(eventArgs), null, FSEventManager.Priority.PRIORITY_HIGH);
+                    Send(o => listener.OnServiceListChanged(eventArgs), null, FSEventManager.Priority.High);
                 }
             }
         }
@@ -941,7 +941,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
 
         void FSPowerManager.IListener.OnPowerChange(FSPowerManager.State current, FSPowerManager.State previous)
         {
-            if (current == FSPowerManager.State.RESUME)
+            if (current == FSPowerManager.State.On)
             {
                 var t = new Thread(() =>
                 {
@@ -1058,7 +1058,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             foreach (var item in sourceInfoList)
             {
                 // Only sources in NORMAL or STBHTS MBR activity mode are counted.
-                if (item.Value.MbrActivityMode == SourceMbrActivityMode.NORMAL
+                if (item.Value.MbrActivityMode == SourceMbrActivityMode.None
                     || item.Value.MbrActivityMode == SourceMbrActivityMode.STBHTS)
                     ++count;
             }

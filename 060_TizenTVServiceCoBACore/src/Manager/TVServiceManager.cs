@@ -99,7 +99,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
         /// Always returns an object. On a timeout or a result other than 1, it may be left
         /// unfilled.
         /// </summary>
-        public ServiceData GetCurrentServiceData(Profile profile = Profile.ATSC)
+        public ServiceData GetCurrentServiceData(Profile profile = Profile.Main)
         {
             ServiceData returnData = new ServiceData();
             try {
@@ -149,7 +149,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             if (false == GetCurrentTvMode(out currentTvMode))
             {
                 FSLogger.ErrorC("Failed to GetCurrentTvMode, return AntennaMode.Undefined");
-                return ServiceMode.Undefined;
+                return ServiceMode.Unknown;
             }
             FSLogger.ErrorC("ServiceMode [%s1]", FSLogger.GetEnumName(currentTvMode.serviceMode));
             return currentTvMode.serviceMode;
@@ -289,7 +289,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                 int serviceCount = 0;
 
                 bool timeoutRet = FSTimeoutCall.Run<object>(o => {
-                    using (IServiceNavigation iSN = TVServiceAPI.Instance().CreateServiceNavigation(Profile.ATSC, 1))
+                    using (IServiceNavigation iSN = TVServiceAPI.Instance().CreateServiceNavigation(Profile.Main, 1))
                     {
                         // Success is only a return value of 1. For the count below, any value that
                         // is not negative counts as success.
@@ -311,7 +311,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                     criteria.Fetch(12);
 
                     List<ServiceData> servicedatas = new List<ServiceData>();
-                    using (IServiceNavigation iSN = TVServiceAPI.Instance().CreateServiceNavigation(Profile.ATSC, 1))
+                    using (IServiceNavigation iSN = TVServiceAPI.Instance().CreateServiceNavigation(Profile.Main, 1))
                     {
                         ret = iSN.GetServiceCount(criteria, ref serviceCount);
                     }
@@ -372,7 +372,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
 
                 int ret = 0;
                 bool timeoutRet = FSTimeoutCall.Run<object>(o => {
-                    using (IServiceNavigation iSN = TVServiceAPI.Instance().CreateServiceNavigation(Profile.ATSC, 0))
+                    using (IServiceNavigation iSN = TVServiceAPI.Instance().CreateServiceNavigation(Profile.Main, 0))
                     {
                         ret = iSN.SetTvMode(tvMode, DB.PACKAGE_NAME);
                     }
@@ -745,7 +745,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                 int ret = 0;
                 bool timeoutRet = FSTimeoutCall.Run<object>(o =>
                 {
-                    using (IServiceNavigation iSN = TVServiceAPI.Instance().CreateServiceNavigation(Profile.ATSC, 0))
+                    using (IServiceNavigation iSN = TVServiceAPI.Instance().CreateServiceNavigation(Profile.Main, 0))
                     {
                         CriteriaHelper criteria = CreateCriteria(source, antennaMode);
                         criteria.Fetch(12);
@@ -790,7 +790,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                 ulong serviceID = 0;
                 bool timeoutRet = FSTimeoutCall.Run<object>(o =>
                 {
-                    using (IServiceNavigation iSN = TVServiceAPI.Instance().CreateServiceNavigation(Profile.ATSC, 0))
+                    using (IServiceNavigation iSN = TVServiceAPI.Instance().CreateServiceNavigation(Profile.Main, 0))
                     {
                         if (source == TVSourceType.RF)
                         {
@@ -852,7 +852,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                 }
 
 
-                using (IServiceNavigation iSN = TVServiceAPI.Instance().CreateServiceNavigation(Profile.ATSC, 0))
+                using (IServiceNavigation iSN = TVServiceAPI.Instance().CreateServiceNavigation(Profile.Main, 0))
                 {
                     foreach (ChannelType channelType in channelTypeArray)
                     {

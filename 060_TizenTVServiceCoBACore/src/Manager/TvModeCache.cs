@@ -68,7 +68,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager{
 
 					bool isGetTimeout = !FSTimeoutCall.Run<object>(
 						(o) => {
-							using(var serviceNavigation = TVServiceAPI.Instance().CreateServiceNavigation(Types.Profile.MAIN, 0))
+							using(var serviceNavigation = TVServiceAPI.Instance().CreateServiceNavigation(Types.Profile.Main, 0))
 							using(new CheckTime("IServiceNavigation::GetTvMode")){
 								serviceNavigation.GetTvMode(tvsTvMode);
 							}
@@ -142,7 +142,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager{
 
 				bool isGetTimeout = !FSTimeoutCall.Run<object>(
 					(o) => {
-						using(var serviceNavigation = TVServiceAPI.Instance().CreateServiceNavigation(Types.Profile.MAIN, 0)){
+						using(var serviceNavigation = TVServiceAPI.Instance().CreateServiceNavigation(Types.Profile.Main, 0)){
 							var antennaTypes = new List<int>();
 							// Any other antenna mode leaves the list empty.
 							switch(tvsTvMode.antennaMode){

@@ -306,8 +306,8 @@ namespace Tizen.TV.Service.CoBA.Core.Util
                 }
 
                 BoostCsfsInfo boostInfo = new BoostCsfsInfo();
-                boostInfo.parent.frameworkType = BoostTypeFramework.BOOST_TYPE_SVC_CSFS;
-                boostInfo.csfsEvent = BoostCsfsEvent.BOOST_EVENT_CSFS_BOOT;
+                boostInfo.parent.frameworkType = BoostTypeFramework.BOOST_CSFS;
+                boostInfo.csfsEvent = BoostCsfsEvent.BOOST_CSFS_EVENT_BOOT;
                 boostInfo.boostingTimeMs = 0;
 
                 // The block above guarantees pid is set before this cast.

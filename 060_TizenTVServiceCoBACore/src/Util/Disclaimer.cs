@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Enums = Tizen.TV.Service.CoBA.Common.FSEnumConstraint;
 using static Tizen.TV.Service.CoBA.Common.PlatformHelper;
 using Tizen.TV.Service.CoBA.BPI;
-using Tizen.TV.Service.BnR;
+using Tizen.TV.Service.Bnr;
 using Tizen.TV.Service.CoBA.Common;
 
 namespace Tizen.TV.Service.CoBA.Core.Util

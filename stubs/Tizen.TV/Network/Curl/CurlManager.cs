@@ -13,6 +13,12 @@ namespace Tizen.TV.Network.Curl
             value = new StringBuilder();
         }
 
+        public static void GetInfoLinkFirmcodeout(out StringBuilder infoLink, out StringBuilder firmcodeOut)
+        {
+            infoLink = new StringBuilder();
+            firmcodeOut = new StringBuilder();
+        }
+
         public static void GetDUIDValue(out StringBuilder key, out StringBuilder value)
         {
             key = new StringBuilder("duid");

@@ -14,6 +14,8 @@ namespace Tizen.TV.Service.Sso
 
         public static string GetGuid() => "";
 
+        public static string GetLoginUid() => "";
+
         public static bool CheckTemporaryLogoutCondition() => false;
 
         public static bool CheckEnforceLoginCondition() => false;

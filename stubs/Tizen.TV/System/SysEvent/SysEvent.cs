@@ -10,6 +10,12 @@ namespace Tizen.TV.System.SysEvent
             Session
         }
 
+        /// <summary>The ready answer of WaitDbusReady.</summary>
+        public enum ErrorType
+        {
+            SUCCESS = 1
+        }
+
         public static int WaitDbusReady(BusType busType, int timeoutMs) => 1;
     }
 }

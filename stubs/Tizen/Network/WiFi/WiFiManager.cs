@@ -10,5 +10,10 @@ namespace Tizen.Network.WiFi
         {
             return null;
         }
+
+        public static global::System.Collections.Generic.IEnumerable<WiFiConfiguration> GetWiFiConfigurations()
+        {
+            return new WiFiConfiguration[0];
+        }
     }
 }

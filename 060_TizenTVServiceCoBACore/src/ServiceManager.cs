@@ -1,0 +1,81 @@
+using System.Collections.Generic;
+using Tizen.TV.Service.CoBA.BPI;
+using Tizen.TV.Service.CoBA.Common;
+
+namespace Tizen.TV.Service.CoBA.Core
+{
+	/// <summary>
+	/// Named service commands: a handler registers a command (IHandleService) and anyone invokes it with values and
+	/// a reply callback. A command no handler of this process registered goes to the presentation's extension, which
+	/// reaches the other processes.
+	/// </summary>
+	public class ServiceManager : Singleton<ServiceManager>
+	{
+		public delegate void ReplyCallback(Dictionary<string, string> reply);
+
+		private sealed class Command
+		{
+			internal string name;
+			internal string description;
+			internal IHandleService handler;
+		}
+
+		private readonly Dictionary<string, Command> commands = new Dictionary<string, Command>();
+
+		private ServiceManager()
+		{
+		}
+
+		/// <summary>Returns the registration, which UnregisterCommand takes back.</summary>
+		public object RegisterCommand(string command, string description, IHandleService handler)
+		{
+			var registration = new Command { name = command, description = description, handler = handler };
+			lock (commands)
+			{
+				commands[command] = registration;
+			}
+			return registration;
+		}
+
+		public void UnregisterCommand(object registration)
+		{
+			if (registration is Command command)
+			{
+				lock (commands)
+				{
+					if (commands.TryGetValue(command.name, out Command current) && current == command)
+					{
+						commands.Remove(command.name);
+					}
+				}
+			}
+		}
+
+		public bool IsServiceReady(string command)
+		{
+			lock (commands)
+			{
+				if (commands.ContainsKey(command))
+				{
+					return true;
+				}
+			}
+			return (BPIFactory.GetExtInstance()?.IsServiceReady(command)) ?? false;
+		}
+
+		public bool InvokeService(string command, Dictionary<string, string> values, ReplyCallback callback = null)
+		{
+			Command registration;
+			lock (commands)
+			{
+				commands.TryGetValue(command, out registration);
+			}
+			if (registration != null)
+			{
+				registration.handler.OnCommand(command, values, callback);
+				return true;
+			}
+			return (BPIFactory.GetExtInstance()?.InvokeService(command, values)) ?? false;
+		}
+	}
+}

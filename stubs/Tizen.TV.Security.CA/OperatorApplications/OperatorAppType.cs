@@ -1,0 +1,8 @@
+// Stand-in for the TV's conditional-access library (Tizen.TV.Security.CA.OperatorApplications.OperatorAppType): the
+// operator's app kinds; no caller names one.
+namespace Tizen.TV.Security.CA.OperatorApplications
+{
+    public enum OperatorAppType
+    {
+    }
+}
