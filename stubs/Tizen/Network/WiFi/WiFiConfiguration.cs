@@ -1,7 +1,10 @@
-// Stand-in for the OS Wi-Fi manager (Tizen.Network.WiFi.WiFiConfiguration): a saved Wi-Fi network (none here).
+// Stand-in for the OS saved Wi-Fi configuration (Tizen.Network.WiFi.WiFiConfiguration).
 namespace Tizen.Network.WiFi
 {
     public class WiFiConfiguration
     {
+        internal WiFiConfiguration()
+        {
+        }
     }
 }

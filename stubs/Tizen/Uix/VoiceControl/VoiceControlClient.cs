@@ -1,6 +1,4 @@
-// Stand-in for the OS voice control client (Tizen.Uix.VoiceControl.VoiceControlClient): the languages it supports
-// are those VOICE_LANGUAGES lists (comma-separated), else en_US.
-using System;
+// Stand-in for the OS voice-control client (Tizen.Uix.VoiceControl.VoiceControlClient): no voice engine here.
 using System.Collections.Generic;
 
 namespace Tizen.Uix.VoiceControl
@@ -14,10 +12,10 @@ namespace Tizen.Uix.VoiceControl
             State = State.Initialized;
         }
 
+        /// <summary>No voice engine runs here: no language is supported.</summary>
         public static IEnumerable<string> GetSupportedLanguages()
         {
-            string list = Environment.GetEnvironmentVariable("VOICE_LANGUAGES");
-            return string.IsNullOrEmpty(list) ? new[] { "en_US" } : list.Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
+            return new List<string>();
         }
     }
 }
