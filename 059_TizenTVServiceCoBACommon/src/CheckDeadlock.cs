@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Runtime.CompilerServices;
 
@@ -16,6 +17,16 @@ namespace Tizen.TV.Service.CoBA.Common
         private readonly string sourceFilePath;
         private readonly int sourceLineNumber;
         private readonly Stopwatch watch = Stopwatch.StartNew();
+        private static readonly Dictionary<IWatchdogHandler, int> watchdogs = new Dictionary<IWatchdogHandler, int>();
+
+        /// <summary>A guarded block that runs longer than the handler's seconds calls its OnDeadlock.</summary>
+        public static void SetWatchdogEvent(IWatchdogHandler handler, int seconds)
+        {
+            lock (watchdogs)
+            {
+                watchdogs[handler] = seconds;
+            }
+        }
 
         public CheckDeadlock(string message, [CallerMemberName] string memberName = "", [CallerFilePath] string sourceFilePath = "", [CallerLineNumber] int sourceLineNumber = 0)
         {
@@ -31,6 +42,21 @@ namespace Tizen.TV.Service.CoBA.Common
             if (elapsed > LIMIT_MS)
             {
                 FSLogger.Error("Deadlock suspected: " + message + " took " + elapsed + "ms", memberName, sourceFilePath, sourceLineNumber);
+            }
+            List<IWatchdogHandler> expired = new List<IWatchdogHandler>();
+            lock (watchdogs)
+            {
+                foreach (var watchdog in watchdogs)
+                {
+                    if (elapsed > watchdog.Value * 1000L)
+                    {
+                        expired.Add(watchdog.Key);
+                    }
+                }
+            }
+            foreach (var handler in expired)
+            {
+                handler.OnDeadlock();
             }
         }
     }

@@ -231,6 +231,12 @@ namespace Tizen.TV.Service.CoBA.Common
             return singleton.RequestDownloadImage(url, listenerNew, autofilename, 0, 0);
         }
 
+        /// <summary>Without a listener: only the subscribed handlers hear of the download.</summary>
+        public bool RequestDownloadImage(FSUrl url)
+        {
+            return singleton.RequestDownloadImage(url, null, null, 0, 0);
+        }
+
         public bool RequestDownloadImage(FSUrl url, FSListener listener, string autofilename = null)
         {
             return singleton.RequestDownloadImage(url, listener, autofilename, 0, 0);

@@ -30,6 +30,11 @@ namespace Tizen.TV.Service.CoBA.Common
             return expression + ":" + (value == null ? "null" : value.ToString());
         }
 
+        public static void _Exception(Exception e, [CallerMemberName] string memberName = "", [CallerFilePath] string sourceFilePath = "", [CallerLineNumber] int sourceLineNumber = 0)
+        {
+            FSLogger.Exception(e, memberName, sourceFilePath, sourceLineNumber);
+        }
+
         public static string _strFile
         {
             get

@@ -182,6 +182,24 @@ namespace Tizen.TV.Service.CoBA.Common
         }
 
 
+        /// <summary>Posts a callback that needs no data (it gets null).</summary>
+        public static void Send(FunctionCallback<Object> callback, Priority priority = Priority.Low,
+                                   [CallerMemberName] string memberName = "",
+                                   [CallerFilePath] string sourceFilePath = "",
+                                   [CallerLineNumber] int sourceLineNumber = 0)
+        {
+            Send(callback, (Object)null, true, priority, memberName, sourceFilePath, sourceLineNumber);
+        }
+
+        /// <summary>Posts a callback that needs no data (it gets the type's default).</summary>
+        public static void Send<T>(FunctionCallback<T> callback, Priority priority = Priority.Low,
+                                   [CallerMemberName] string memberName = "",
+                                   [CallerFilePath] string sourceFilePath = "",
+                                   [CallerLineNumber] int sourceLineNumber = 0)
+        {
+            Send(callback, default(T), true, priority, memberName, sourceFilePath, sourceLineNumber);
+        }
+
         public static void Send<T>(FunctionCallback<T> callback, T obj, Priority priority = Priority.Low,
                                    [CallerMemberName] string memberName = "",
                                    [CallerFilePath] string sourceFilePath = "",

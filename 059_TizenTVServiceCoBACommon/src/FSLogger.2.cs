@@ -98,6 +98,11 @@ namespace Tizen.TV.Service.CoBA.Common
             Debug(Format(format, args), caller.GetMethod()?.Name ?? "", caller.GetFileName() ?? "", caller.GetFileLineNumber());
         }
 
+        public static void DebugC() {
+            StackFrame caller = new StackFrame(1, true);
+            Debug("", caller.GetMethod()?.Name ?? "", caller.GetFileName() ?? "", caller.GetFileLineNumber());
+        }
+
         public static void Debug() {
             StackFrame caller = new StackFrame(1, true);
             Debug("", caller.GetMethod()?.Name ?? "", caller.GetFileName() ?? "", caller.GetFileLineNumber());

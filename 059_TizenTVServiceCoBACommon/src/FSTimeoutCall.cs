@@ -36,6 +36,14 @@ namespace Tizen.TV.Service.CoBA.Common
             return done;
         }
 
+        /// <summary>The form without a type: the call gets obj (null when none is given); no file gives the default
+        /// limit, which is FSParallelThread's default wait.</summary>
+        public static bool Run(FunctionCall<object> function, object obj = null, int timeoutMs = 5000, bool throwException = false,
+            [CallerMemberName] string memberName = "", [CallerFilePath] string sourceFilePath = "", [CallerLineNumber] int sourceLineNumber = 0)
+        {
+            return Run<object>(function, obj, timeoutMs, throwException, memberName, sourceFilePath, sourceLineNumber);
+        }
+
         public static bool Run<T>(FunctionCall<T> function, T obj, int timeoutMs, string memberName, string sourceFilePath = "", int sourceLineNumber = 0)
         {
             return Run(function, obj, timeoutMs, false, memberName, sourceFilePath, sourceLineNumber);

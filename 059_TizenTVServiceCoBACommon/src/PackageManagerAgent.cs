@@ -29,6 +29,24 @@ namespace Tizen.TV.Service.CoBA.Common
             }
         }
 
+        /// <summary>The package's path; privileged when the package holds the platform privilege.</summary>
+        public string Path(string packageId, out bool privileged)
+        {
+            privileged = false;
+            var package = string.IsNullOrEmpty(packageId) ? null : Tizen.Applications.PackageManager.GetPackage(packageId);
+            if (package != null)
+            {
+                foreach (string privilege in package.Privileges)
+                {
+                    if (privilege == "http://tizen.org/privilege/internal/default/platform")
+                    {
+                        privileged = true;
+                    }
+                }
+            }
+            return Path(packageId);
+        }
+
         public string Path(string packageId)
         {
             if (string.IsNullOrEmpty(packageId))

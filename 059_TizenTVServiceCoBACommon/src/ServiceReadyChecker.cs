@@ -9,7 +9,7 @@ namespace Tizen.TV.Service.CoBA.Common
     /// </summary>
     public static class ServiceReadyChecker
     {
-        public static bool WaitServiceReady(string readyFile, int timeoutMs)
+        public static bool WaitServiceReady(string readyFile, int timeoutMs = 0)
         {
             Stopwatch watch = Stopwatch.StartNew();
             while (!File.Exists(readyFile))

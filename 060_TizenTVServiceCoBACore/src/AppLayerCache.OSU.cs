@@ -3,7 +3,7 @@ using Tizen.TV.Service.CoBA.Common;
 using static Tizen.TV.Service.CoBA.Common.FSConstants;
 using Tizen.TV.DownloadableApplications;
 using System.Runtime.InteropServices;
-using Tizen.TV.Service.CoBA.Common.FSFileDownloader;
+using static Tizen.TV.Service.CoBA.Common.FSFileDownloader;
 using System.Collections.Generic;
 
 namespace Tizen.TV.Service.CoBA.Core

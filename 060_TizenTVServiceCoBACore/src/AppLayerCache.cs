@@ -7,7 +7,7 @@ using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core.Util;
 using Tizen.TV.DownloadableApplications;
 using System.Threading.Tasks;
-using Tizen.TV.Service.CoBA.Common.FSFileDownloader;
+using static Tizen.TV.Service.CoBA.Common.FSFileDownloader;
 
 namespace Tizen.TV.Service.CoBA.Core
 {
@@ -40,7 +40,7 @@ namespace Tizen.TV.Service.CoBA.Core
 
             // During an OS upgrade, setup seeding and its icon downloads are skipped here. Web
             // apps are restored later through OnChange, once the disclaimer is agreed.
-            bool isOSU = Common.Singleton<Common.OSUpgradeUtil>.GetInstance().IsOSUpgrade();
+            bool isOSU = Common.Singleton<OSUpgradeUtil>.GetInstance().IsOSUpgrade();
             if (!isOSU)
             {
                 // WebApp아이콘 다운로드까지  기다리기위해 여기서는 OSU가 구동되는경우 아이콘

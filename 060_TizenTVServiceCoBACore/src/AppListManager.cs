@@ -454,7 +454,7 @@ namespace Tizen.TV.Service.CoBA.Core
         /// </summary>
         /// <param name="list"> list of Applications </param>
         /// <param name="callerId"> Caller Id </param>
-        [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+        [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
         public void ReloadAppLayer(List<string> list, string callerId)
         {
             FSLogger.ErrorC("ReloadAppLayer by %s1", callerId);

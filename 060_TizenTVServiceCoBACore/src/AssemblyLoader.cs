@@ -17,7 +17,7 @@ namespace Tizen.TV.Service.CoBA.Core
         /// </summary>
         public static object CreateByName(string dllName, string className)
         {
-            var assembly = System.Reflection.Assembly.LoadFile(dllName);
+            var assembly = global::System.Reflection.Assembly.LoadFile(dllName);
             if (assembly != null)
             {
                 var type = assembly.ExportedTypes.FirstOrDefault(type => type.Name == className);

@@ -360,7 +360,7 @@ namespace Tizen.TV.Service.CoBA.Core
                         if ( domain.GetName().Name.StartsWith( "Tizen.TV.Service.CoBA" ) )
                         {
                             somePath = domain.Location;
-                            var dll = System.Diagnostics.FileVersionInfo.GetVersionInfo( somePath );
+                            var dll = global::System.Diagnostics.FileVersionInfo.GetVersionInfo( somePath );
                             ret += ", " + domain.GetName().Name + ":" + dll.ProductVersion;
                         }
                     }

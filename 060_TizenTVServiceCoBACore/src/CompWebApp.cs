@@ -7,7 +7,7 @@ using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.DownloadableApplications;
 using Tizen.TV.Service.CoBA.BPI.Library;
 using Tizen.TV.Service.CoBA.Core.Util;
-using Tizen.Applications.PackageManager;
+using static Tizen.Applications.PackageManager;
 using System.Threading;
 using System.IO;
 using Tizen.Applications;

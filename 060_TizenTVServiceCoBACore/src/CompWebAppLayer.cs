@@ -290,7 +290,7 @@ namespace Tizen.TV.Service.CoBA.Core
                 FSLogger.DebugC("OnShow %s1", this.ID);
                 base.OnShow();
             }
-            catch(System.Exception e)
+            catch(global::System.Exception e)
             {
                 FSLogger.Exception(e);
             }

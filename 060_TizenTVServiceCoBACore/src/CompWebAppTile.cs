@@ -6,7 +6,6 @@ using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.BPI.Library;
 using static Tizen.TV.Service.CoBA.BPI.MessageBox;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.CoBA.Core.Launcher;
 using Tizen.TV.Service.CoBA.Core.Util;
 
 namespace Tizen.TV.Service.CoBA.Core
@@ -119,7 +118,7 @@ namespace Tizen.TV.Service.CoBA.Core
         public CompWebAppTile(Component parent, string instanceId)
             : base(parent, CLASS_ID, instanceId)
         {
-            using (new CheckTime(display: "CompWebAppTile:" + instanceId))
+            using (new CheckTime(message: "CompWebAppTile:" + instanceId))
             {
                 this.element = new TileElement(this);
                 Elements = new Element[] { this.element };

@@ -35,6 +35,16 @@ namespace Tizen.TV.Service.CoBA.Core
         }
         public Status status = Status.Normal;
 
+        /// <summary>
+        /// How many levels below a component Run creates at once (its syncCount): the first screen its layers and
+        /// their items, a layer its items.
+        /// </summary>
+        public enum RUN_COMPONENT
+        {
+            AUTOFILL = 1,
+            STATIC_AUTOFILL = 2,
+        }
+
         public enum ChildEvent
         {
             Add,
@@ -542,7 +552,7 @@ namespace Tizen.TV.Service.CoBA.Core
             Parent?.OnChildEvent(ChildEvent.Hide, this);
         }
 
-        internal static List<System.Threading.Thread> listThread = null;
+        internal static List<global::System.Threading.Thread> listThread = null;
         internal static List<Component> listUpdateComponent = null;
         internal static Component focusComponent = null;
         internal static int minPriority = 0;
@@ -627,7 +637,7 @@ namespace Tizen.TV.Service.CoBA.Core
                     return "";
                 }
                 PerfJson o = new PerfJson();
-                var jsonMenu = System.Text.Json.Nodes.JsonNode.Parse(element.UIJson);
+                var jsonMenu = global::System.Text.Json.Nodes.JsonNode.Parse(element.UIJson);
                 if (jsonMenu != null)
                 {
                     int positionIndex = 0;

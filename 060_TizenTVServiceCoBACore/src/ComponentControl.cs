@@ -873,7 +873,7 @@ namespace Tizen.TV.Service.CoBA.Core
                             var priority = Priority.Mid;
                             if (m_component.PriorityLoad)
                             {
-                                priority = Priority.HIGH;
+                                priority = Priority.High;
                             }
                             FSEventManager.Send(CbThreadAllocForMainThread, new Object(this, new object[] { list }), priority);
                         }
@@ -884,7 +884,7 @@ namespace Tizen.TV.Service.CoBA.Core
 
                         return null;
                     },
-                    null, timeout: 5000);
+                    null, waitMs: 5000);
             }
             else
             {
@@ -1031,7 +1031,7 @@ namespace Tizen.TV.Service.CoBA.Core
             // Must run on every path, including the skipped ones. Otherwise the queue would never
             // move to the next batch.
             listObj.Remove(obj);
-            Send(
+            Send<object>(
                 (o) =>
                 {
                     CbThreadAllocForMainThread(null);

@@ -51,7 +51,7 @@ namespace Tizen.TV.Service.CoBA.Core
                         bool check = true;
                         foreach (string filePath in dic[packageId])
                         {
-                            if (!System.IO.File.Exists(filePath))
+                            if (!global::System.IO.File.Exists(filePath))
                             {
                                 check = false;
                                 FSLogger.ErrorC("File not exist " + filePath);

@@ -1016,7 +1016,7 @@ namespace Tizen.TV.Service.CoBA.Core
             return result;
         }
 
-        internal Component Instance(string id, Component parent)
+        internal Component Instance(string id, Component parent = null)
         {
             Component ret = null;
             using (var t = new CheckTime("Instance:" + id))

@@ -278,7 +278,7 @@ namespace Tizen.TV.Service.CoBA.Core
       }
     }
     /**<! @note CoBA2.ProcessEvents[useThread true] <- ExpMain->HandlExp->excute_parallel_component_caching->ThreadPool::RunComponent */
-    public bool RunComponent(Component comp, bool useThread)
+    public bool RunComponent(Component comp, bool useThread = false)
     {
       bool has = false;
       string[] ids = null!;

@@ -316,7 +316,7 @@ namespace Tizen.TV.Service.CoBA.Core
                             {
                                 continue;
                             }
-                            var encoded = System.Web.HttpUtility.UrlEncode(appName);
+                            var encoded = global::System.Web.HttpUtility.UrlEncode(appName);
                             data.groupTitle = appName;
                         }
                         dataToSend.Add(kvp.Key, data);
@@ -352,7 +352,7 @@ namespace Tizen.TV.Service.CoBA.Core
                         title = kvp.Value.title;
                     }
 
-                    var encoded = System.Web.HttpUtility.UrlEncode(title);
+                    var encoded = global::System.Web.HttpUtility.UrlEncode(title);
                     // Positions and URL-encoded titles are appended with a trailing '|' in the
                     // same order, so the n-th position matches the n-th title. For example, two
                     // items give "1/5|2/5|".

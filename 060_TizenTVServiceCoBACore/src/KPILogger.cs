@@ -135,7 +135,7 @@ namespace Tizen.TV.Service.CoBA.Core
             }
         }
 
-        internal void SetHideReason(string reason, Component clickedComp)
+        internal void SetHideReason(string reason, Component clickedComp = null)
         {
             FSLogger.DebugC(clickedComp?.ID);
             hideReason = reason;

@@ -81,7 +81,7 @@ namespace Tizen.TV.Service.CoBA.Core
                 if (category == null)
                 {
                     List<Component> categories = new List<Component>();
-                    AppListManager.GetInstance().GetComponents(categoryID, ref categories, visibility: 1, needLoad: 1);
+                    AppListManager.GetInstance().GetComponents(categoryID, ref categories, max: 1, depth: 1);
                     if (categories.Count == 0)
                     {
                         FSLogger.Exception(new Exception(categoryID + " category has not created yet!!"));

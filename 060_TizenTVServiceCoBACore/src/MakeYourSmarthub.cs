@@ -156,7 +156,7 @@ namespace Tizen.TV.Service.CoBA.Core
                     return;
                 }
             }
-            catch (System.Net.WebException webException)
+            catch (global::System.Net.WebException webException)
             {
                 FSLogger.ErrorC($"Status: {FSLogger.GetEnumName(webException.Status)}");
                 FSLogger.ErrorC($"Message: {webException.Message}");

@@ -6,16 +6,16 @@ namespace Tizen.TV.Service.CoBA.Core
 	/// Thin adapter over FSPowerManager. Every instance shares one static PowerManagerST, so
 	/// listeners and state are common to all instances in the process.
 	/// </summary>
-	[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-	[System.Obsolete("PowerManager is deprecated, please use FSPowerManager(Tizen.TV.Service.CoBA.Common) instead.")]
+	[global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
+	[global::System.Obsolete("PowerManager is deprecated, please use FSPowerManager(Tizen.TV.Service.CoBA.Common) instead.")]
 	public sealed class PowerManager
 	{
 		/// <summary>
 		/// Interface for start, standby and off.
 		/// <remarks>Client must implement this interface to use PowerManager Class</remarks>
 		/// </summary>
-		[System.Obsolete("IListener of PowerManager is deprecated, please use IListener of FSPowerManager(Tizen.TV.Service.CoBA.Common) instead.")]
-		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+		[global::System.Obsolete("IListener of PowerManager is deprecated, please use IListener of FSPowerManager(Tizen.TV.Service.CoBA.Common) instead.")]
+		[global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
 		public interface IListener
 		{
 			/// <summary>
@@ -28,8 +28,8 @@ namespace Tizen.TV.Service.CoBA.Core
 		/// <summary>
 		/// Status of Power state.
 		/// </summary>
-		[System.Obsolete("State of PowerManager is deprecated, please use State of FSPowerManager(Tizen.TV.Service.CoBA.Common) instead.")]
-		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+		[global::System.Obsolete("State of PowerManager is deprecated, please use State of FSPowerManager(Tizen.TV.Service.CoBA.Common) instead.")]
+		[global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
 		public enum State
 		{
 			/// <summary>
@@ -44,8 +44,8 @@ namespace Tizen.TV.Service.CoBA.Core
 		/// <summary>
 		/// Set listening for power change events.
 		/// </summary>
-		[System.Obsolete("SetListener of PowerManager is deprecated, please use SetListener of FSPowerManager(Tizen.TV.Service.CoBA.Common) instead.")]
-		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+		[global::System.Obsolete("SetListener of PowerManager is deprecated, please use SetListener of FSPowerManager(Tizen.TV.Service.CoBA.Common) instead.")]
+		[global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
 		public void SetListener(IListener listener)
 		{
 			st.AddListener(listener);
@@ -54,8 +54,8 @@ namespace Tizen.TV.Service.CoBA.Core
 		/// <summary>
 		/// Remove listening for power change events.
 		/// </summary>
-		[System.Obsolete("RemoveListener of PowerManager is deprecated, please use RemoveListener of FSPowerManager(Tizen.TV.Service.CoBA.Common) instead.")]
-		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+		[global::System.Obsolete("RemoveListener of PowerManager is deprecated, please use RemoveListener of FSPowerManager(Tizen.TV.Service.CoBA.Common) instead.")]
+		[global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
 		public void RemoveListener(IListener listener)
 		{
 			st.RemoveListener(listener);
@@ -65,8 +65,8 @@ namespace Tizen.TV.Service.CoBA.Core
 		/// Client need to implement IListener.OnPowerChange() for reaction to power state change.
 		/// </summary>
 		/// <param name="state">Can be STANDBY or OFF or ON</param>
-		[System.Obsolete("SetPowerState of PowerManager is deprecated, please use SetPowerState of FSPowerManager(Tizen.TV.Service.CoBA.Common) instead.")]
-		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+		[global::System.Obsolete("SetPowerState of PowerManager is deprecated, please use SetPowerState of FSPowerManager(Tizen.TV.Service.CoBA.Common) instead.")]
+		[global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
 		public void SetPowerState(PowerManager.State state)
 		{
 			st.SetPowerState(state);
@@ -76,15 +76,15 @@ namespace Tizen.TV.Service.CoBA.Core
 		/// Gets current power state.
 		/// </summary>
 		/// <returns>ON, STANDBY or OFF</returns>
-		[System.Obsolete("PowerState of PowerManager is deprecated, please use PowerState of FSPowerManager(Tizen.TV.Service.CoBA.Common) instead.")]
-		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+		[global::System.Obsolete("PowerState of PowerManager is deprecated, please use PowerState of FSPowerManager(Tizen.TV.Service.CoBA.Common) instead.")]
+		[global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
 		public PowerManager.State PowerState()
 		{
 			return st.PowerState();
 		}
 
-		[System.Obsolete("PowerManager is deprecated, please use FSPowerManager(Tizen.TV.Service.CoBA.Common) instead.")]
-		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+		[global::System.Obsolete("PowerManager is deprecated, please use FSPowerManager(Tizen.TV.Service.CoBA.Common) instead.")]
+		[global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
 		public PowerManager()
 		{
 			// The first instance performs the privilege check and builds the shared backend. Later
@@ -129,7 +129,7 @@ namespace Tizen.TV.Service.CoBA.Core
 		protected internal class PowerManagerST : FSPowerManager.IListener
 		{
 			private FSPowerManager pm = new FSPowerManager();
-			private System.Collections.Generic.List<IListener> listListener = new System.Collections.Generic.List<IListener>();
+			private global::System.Collections.Generic.List<IListener> listListener = new global::System.Collections.Generic.List<IListener>();
 
 			public PowerManagerST() 
 			{
@@ -184,13 +184,13 @@ namespace Tizen.TV.Service.CoBA.Core
 
 			public void OnPowerChange(FSPowerManager.State current, FSPowerManager.State previous) 
 			{
-				System.Collections.Generic.List<IListener> l = null;
+				global::System.Collections.Generic.List<IListener> l = null;
 				lock(this.listListener) 
 				{
 					// Callbacks run on a snapshot taken under the lock, so a listener can add or
 					// remove listeners during delivery without hitting a collection-modified
 					// exception or a deadlock.
-					l = new System.Collections.Generic.List<IListener>(this.listListener);
+					l = new global::System.Collections.Generic.List<IListener>(this.listListener);
 				}
 
 				if(l != null) 

@@ -1,12 +1,11 @@
 namespace Tizen.TV.Service.CoBA.Core
 {
-	using System.Diagnostics;
-	using System.Linq;
-	using System.Collections.Generic;
+	using global::System.Diagnostics;
+	using global::System.Linq;
+	using global::System.Collections.Generic;
 
 	using Tizen.Applications;
 	using Tizen.TV.Service.CoBA.Common;
-	using Tizen.TV.Service.CoBA.Common.Manager;
 
 	/// <summary>
 	/// Facade over one static PreviewManagerDBST shared by all instances. The backend is created
@@ -21,7 +20,7 @@ namespace Tizen.TV.Service.CoBA.Core
 		/// Holds component ids registered through UpdateMediaList. CheckInMedia looks ids up here,
 		/// and the list itself is the lock object.
 		/// </summary>
-		private static List<string> mediaChildList = new System.Collections.Generic.List<string>();
+		private static List<string> mediaChildList = new global::System.Collections.Generic.List<string>();
 		
 		/// <summary>
 		/// Public static flag that this class never reads.
@@ -134,7 +133,7 @@ namespace Tizen.TV.Service.CoBA.Core
 		/// Adds key/value attributes to the component of the store id.
 		/// When save is true, component is stored in db. (auto save)
 		/// </summary>
-		public void Set(string id, string key, string value, bool save)
+		public void Set(string id, string key, string value, bool save = true)
 		{
 			FSLogger.Debug("id:" + id + ", key:" + key + ", value:" + value);
 			singleton.Set(id, key, value, save);

@@ -375,10 +375,10 @@ namespace Tizen.TV.Service.CoBA.Core
                 }
             }
 
-            var files = System.IO.Directory.GetFiles(DB.PATH_DATA + "previewdb", "*");
+            var files = global::System.IO.Directory.GetFiles(DB.PATH_DATA + "previewdb", "*");
             foreach (var file in files)
             {
-                System.IO.FileInfo info = new FileInfo(file);
+                global::System.IO.FileInfo info = new FileInfo(file);
                 text += $"{file}:{info.Length}\n";
             }
             text += "-----------------\n";

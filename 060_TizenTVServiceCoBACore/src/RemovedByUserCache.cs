@@ -88,7 +88,7 @@ namespace Tizen.TV.Service.CoBA.Core
                     removedList = new Dictionary<string, bool>();
                 }
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.ErrorC("Can't read %s1 file: %s2", LIST_OF_REMOVED_BY_USER, e.Message);
                 removedList = new Dictionary<string, bool>();
@@ -104,7 +104,7 @@ namespace Tizen.TV.Service.CoBA.Core
                     sw.WriteLine(JsonMap.Serialize(removedList));
                 }
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.ErrorC("Can't write %s1 file: %s2", LIST_OF_REMOVED_BY_USER, e.Message);
             }

@@ -26,7 +26,7 @@ namespace Tizen.TV.Service.CoBA.Core
                 try
                 {
                     bool isPreloaded = false;
-                    path = PackageManagerAgent.GetInstance().Path(packageName, ref isPreloaded) + "/shared/res/";
+                    path = PackageManagerAgent.GetInstance().Path(packageName, out isPreloaded) + "/shared/res/";
                 }
                 catch (Exception e)
                 {

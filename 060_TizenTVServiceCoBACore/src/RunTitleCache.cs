@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-using Tizen.Applications.PackageManager;
+using static Tizen.Applications.PackageManager;
 using Tizen.TV.DownloadableApplications;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.BPI.Library;

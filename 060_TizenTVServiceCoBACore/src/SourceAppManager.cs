@@ -69,7 +69,7 @@ namespace Tizen.TV.Service.CoBA.Core
         void InitializingThread()
         {
             FSThread.SetName("SrcAppMgr.Init");
-            using (new CheckTime(displayName: "SourceAppManager - InitializingThread"))
+            using (new CheckTime(message: "SourceAppManager - InitializingThread"))
             {
                 alm = new AppListManager();
                 addToHomeHandler = new AddToHomeHandler(this);

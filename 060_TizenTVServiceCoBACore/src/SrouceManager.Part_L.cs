@@ -172,6 +172,15 @@ namespace Tizen.TV.Service.CoBA.Core
 		}
 
 		/// <summary>
+		/// A source's device type edit state as the source list gives it: 0 (not edited) in its list; no file gives
+		/// the number of EDITED, taken as the next one.
+		/// </summary>
+		public enum DeviceTypeEdit
+		{
+			EDITED = 1,
+		}
+
+		/// <summary>
 		/// [Condition.Mbr] deviceType
 		/// </summary>
 		public enum DeviceType

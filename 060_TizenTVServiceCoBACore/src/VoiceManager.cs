@@ -42,6 +42,29 @@ namespace Tizen.TV.Service.CoBA.Core
 			}
 		}
 
+		/// <summary>Registers each component's voice name; without append the action's earlier commands go first.</summary>
+		public void RegisterVoiceCommandList(List<Component> components, VCAction action, bool append)
+		{
+			if (!append)
+			{
+				lock (commands)
+				{
+					var keys = new List<KeyValuePair<string, VCAction>>(commands.Keys);
+					foreach (var key in keys)
+					{
+						if (key.Value == action)
+						{
+							commands.Remove(key);
+						}
+					}
+				}
+			}
+			foreach (Component component in components ?? new List<Component>())
+			{
+				RegisterVoiceCommand(component?.VoiceName(), action, component);
+			}
+		}
+
 		public void UnregisterVoiceCommandList(List<Component> components, VCAction action)
 		{
 			foreach (Component component in components ?? new List<Component>())

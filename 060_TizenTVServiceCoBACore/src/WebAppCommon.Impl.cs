@@ -23,6 +23,15 @@ namespace Tizen.TV.Service.CoBA.Core
     */
     public sealed class WebAppCommon : Singleton<WebAppCommon>
     {
+		/// <summary>
+		/// App types as the app database numbers them, beside DownloadableApp.AppsType; no file gives Wayland's number:
+		/// it follows the three 051 declares.
+		/// </summary>
+		public enum AppType
+		{
+			Wayland = 3,
+		}
+
 		public void RegisterListenerByStoreId(string storedId, IChangedWebAppListener _listener)
 		{
 			WebAppCommon.singleton.RegisterListener(storedId, _listener);
@@ -99,7 +108,7 @@ namespace Tizen.TV.Service.CoBA.Core
 			return WebAppCommon.WebAppCommonST.ReconstructExtraData(data, comp);
 		}
 
-		internal System.Collections.Generic.List<Tizen.TV.DownloadableApplications.DownloadableApp> InstalledAppList() 
+		internal global::System.Collections.Generic.List<Tizen.TV.DownloadableApplications.DownloadableApp> InstalledAppList() 
 		{
 			return WebAppCommon.WebAppCommonST.InstalledAppList();
 		}
@@ -171,7 +180,7 @@ namespace Tizen.TV.Service.CoBA.Core
                 /// Listeners are held weakly so registering does not keep them alive; dead entries
                 /// are skipped when notifying and pruned on unregister.
                 /// </summary>
-                public System.Collections.Generic.List<System.WeakReference<IChangedWebAppListener> > listHandler = new System.Collections.Generic.List<System.WeakReference<IChangedWebAppListener>>();
+                public global::System.Collections.Generic.List<global::System.WeakReference<IChangedWebAppListener> > listHandler = new global::System.Collections.Generic.List<global::System.WeakReference<IChangedWebAppListener>>();
 
                 public WebAppInfo()
                 {
@@ -179,15 +188,15 @@ namespace Tizen.TV.Service.CoBA.Core
                 }
             };
 
-            private System.Collections.Generic.List<string> revocationList = null;
+            private global::System.Collections.Generic.List<string> revocationList = null;
             // Caching
-            private System.Collections.Generic.Dictionary<string, WebAppInfo> infoStore = new System.Collections.Generic.Dictionary<string, WebAppInfo>();
-            private System.Collections.Generic.Dictionary<string, OtherIds> fromStoreToOthers = new System.Collections.Generic.Dictionary<string, OtherIds>();
+            private global::System.Collections.Generic.Dictionary<string, WebAppInfo> infoStore = new global::System.Collections.Generic.Dictionary<string, WebAppInfo>();
+            private global::System.Collections.Generic.Dictionary<string, OtherIds> fromStoreToOthers = new global::System.Collections.Generic.Dictionary<string, OtherIds>();
             private Dictionary<string, string> fromPackageToStore = new Dictionary<string, string>();
             private Dictionary<string, string> fromStoreToPackage = new Dictionary<string, string>();
             private bool dirty = false;
             static private readonly string VERSION = "3";
-            private System.Collections.Generic.Dictionary<string, ApplicationInfo> dicAppInfo = new Dictionary<string, ApplicationInfo>();
+            private global::System.Collections.Generic.Dictionary<string, ApplicationInfo> dicAppInfo = new Dictionary<string, ApplicationInfo>();
 
             internal class OtherIds
             {
@@ -234,7 +243,7 @@ namespace Tizen.TV.Service.CoBA.Core
                 {
                     try
                     {
-                        System.Collections.Generic.Dictionary<string, OtherIds> webAppInfos = new System.Collections.Generic.Dictionary<string, OtherIds>();
+                        global::System.Collections.Generic.Dictionary<string, OtherIds> webAppInfos = new global::System.Collections.Generic.Dictionary<string, OtherIds>();
 
                         using (FSStreamReader sr = new FSStreamReader(DB.PATH_DATA + FILE_CACHE))
                         {
@@ -293,7 +302,7 @@ namespace Tizen.TV.Service.CoBA.Core
                             }
                         }
                     }
-                    catch (System.Exception e)
+                    catch (global::System.Exception e)
                     {
                         // A cache file that cannot be read is deleted and the in-memory store map
                         // reset, so the ids are fetched again from the app database on demand.
@@ -302,7 +311,7 @@ namespace Tizen.TV.Service.CoBA.Core
                         FSLogger.ErrorC("MESSAGE : %s1", e.Message);
                         lock (autolock)
                         {
-                            fromStoreToOthers = new System.Collections.Generic.Dictionary<string, OtherIds>();
+                            fromStoreToOthers = new global::System.Collections.Generic.Dictionary<string, OtherIds>();
                         }
                     }
                 }
@@ -338,7 +347,7 @@ namespace Tizen.TV.Service.CoBA.Core
                             {
                                 dirty = false;
 
-                                throw new System.Exception("fromStoreToOthers should not be null.");
+                                throw new global::System.Exception("fromStoreToOthers should not be null.");
                             }
                         }
 
@@ -366,7 +375,7 @@ namespace Tizen.TV.Service.CoBA.Core
                             }
                         }
                     }
-                    catch (System.Exception e)
+                    catch (global::System.Exception e)
                     {
                         FSLogger.ErrorC("MESSAGE : %s1", e.Message);
                     }
@@ -483,15 +492,15 @@ namespace Tizen.TV.Service.CoBA.Core
             {
                 FSLogger.DebugC("");
 
-                System.Collections.Generic.Dictionary<string, WebAppInfo> dic = null;
-                System.Collections.Generic.List<AppObj> list = new System.Collections.Generic.List<AppObj>();
+                global::System.Collections.Generic.Dictionary<string, WebAppInfo> dic = null;
+                global::System.Collections.Generic.List<AppObj> list = new global::System.Collections.Generic.List<AppObj>();
 
                 lock (autolock)
                 {
-                    dic = new System.Collections.Generic.Dictionary<string, WebAppInfo>(infoStore);
+                    dic = new global::System.Collections.Generic.Dictionary<string, WebAppInfo>(infoStore);
                 }
 
-                foreach (System.Collections.Generic.KeyValuePair<string, WebAppInfo> pair in dic)
+                foreach (global::System.Collections.Generic.KeyValuePair<string, WebAppInfo> pair in dic)
                 {
                     string storeId = pair.Key;
                     
@@ -500,7 +509,7 @@ namespace Tizen.TV.Service.CoBA.Core
                     bool flag = FSWebApp.CheckExistApp(storeId);
                     FSLogger.DebugC("============> isExist:%s1", flag ? "T" : "F");
 
-                    foreach (System.WeakReference<IChangedWebAppListener> wr in pair.Value.listHandler)
+                    foreach (global::System.WeakReference<IChangedWebAppListener> wr in pair.Value.listHandler)
                     {
                         IChangedWebAppListener listener = null;
                         wr.TryGetTarget(out listener);
@@ -571,16 +580,16 @@ namespace Tizen.TV.Service.CoBA.Core
             {
                 FSLogger.DebugC("storeId:%s1", storeId);
 
-                System.Collections.Generic.Dictionary<string, WebAppInfo> dic = null;
+                global::System.Collections.Generic.Dictionary<string, WebAppInfo> dic = null;
 
                 lock (autolock)
                 {
-                    dic = new System.Collections.Generic.Dictionary<string, WebAppInfo>(infoStore);
+                    dic = new global::System.Collections.Generic.Dictionary<string, WebAppInfo>(infoStore);
                 }
 
                 if (dic.ContainsKey(storeId))
                 {
-                    foreach (System.WeakReference<IChangedWebAppListener> wr in dic[storeId].listHandler)
+                    foreach (global::System.WeakReference<IChangedWebAppListener> wr in dic[storeId].listHandler)
                     {
                         IChangedWebAppListener listener = null;
                         wr.TryGetTarget(out listener);
@@ -597,16 +606,16 @@ namespace Tizen.TV.Service.CoBA.Core
 
             private void OnChangedUSBApp(FSConfigAdapter.IntKey key, int changedValue)
             {
-                System.Collections.Generic.List<AppObj> list = new System.Collections.Generic.List<AppObj>();
+                global::System.Collections.Generic.List<AppObj> list = new global::System.Collections.Generic.List<AppObj>();
 
                 FSLogger.DebugC("changedValue:%d1", changedValue);
-                System.Collections.Generic.Dictionary<string, WebAppInfo> dic = null;
+                global::System.Collections.Generic.Dictionary<string, WebAppInfo> dic = null;
 
                 lock (autolock)
                 {
-                    dic = new System.Collections.Generic.Dictionary<string, WebAppInfo>(infoStore);
+                    dic = new global::System.Collections.Generic.Dictionary<string, WebAppInfo>(infoStore);
                 }
-                foreach (System.Collections.Generic.KeyValuePair<string, WebAppInfo> pair in dic)
+                foreach (global::System.Collections.Generic.KeyValuePair<string, WebAppInfo> pair in dic)
                 {
                     string storeId = pair.Key;
 
@@ -620,7 +629,7 @@ namespace Tizen.TV.Service.CoBA.Core
 
                         flag = FSWebApp.CheckExistApp(storeId);
                         FSLogger.InfoC("%s1============> isExist:%s2", storeId, flag ? "T" : "F");
-                    foreach (System.WeakReference<IChangedWebAppListener> wr in pair.Value.listHandler)
+                    foreach (global::System.WeakReference<IChangedWebAppListener> wr in pair.Value.listHandler)
                     {
                         IChangedWebAppListener listener = null;
                         wr.TryGetTarget(out listener);
@@ -642,13 +651,13 @@ namespace Tizen.TV.Service.CoBA.Core
             {
                 FSLogger.DebugC("");
 
-                System.Collections.Generic.Dictionary<string, WebAppInfo> dic = null;
+                global::System.Collections.Generic.Dictionary<string, WebAppInfo> dic = null;
 
                 lock (autolock)
                 {
                     // The dictionary is copied under the lock so the worker can iterate without
                     // holding it while new apps are registered.
-                    dic = new System.Collections.Generic.Dictionary<string, WebAppInfo>(infoStore);
+                    dic = new global::System.Collections.Generic.Dictionary<string, WebAppInfo>(infoStore);
                 }
 
                 // The per-app IsLocked queries run on a parallel worker thread so a configuration
@@ -659,7 +668,7 @@ namespace Tizen.TV.Service.CoBA.Core
                     try
                     {
 
-                        foreach (System.Collections.Generic.KeyValuePair<string, WebAppInfo> pair in dic)
+                        foreach (global::System.Collections.Generic.KeyValuePair<string, WebAppInfo> pair in dic)
                         {
                             string storeId = pair.Key;
 
@@ -679,7 +688,7 @@ namespace Tizen.TV.Service.CoBA.Core
 
                             pair.Value.islocked = flag;
 
-                            foreach (System.WeakReference<IChangedWebAppListener> wr in pair.Value.listHandler)
+                            foreach (global::System.WeakReference<IChangedWebAppListener> wr in pair.Value.listHandler)
                             {
                                 IChangedWebAppListener listener = null;
                                 wr.TryGetTarget(out listener);
@@ -784,7 +793,7 @@ namespace Tizen.TV.Service.CoBA.Core
                     {
                         FSLogger.DebugC("storeId:%s1, exist", storeId);
 
-                        infoStore[storeId].listHandler.Add(new System.WeakReference<IChangedWebAppListener>(listener));
+                        infoStore[storeId].listHandler.Add(new global::System.WeakReference<IChangedWebAppListener>(listener));
                     }
                 }
                 else
@@ -799,7 +808,7 @@ namespace Tizen.TV.Service.CoBA.Core
                         this.infoStore[storeId] = new WebAppInfo();
                         this.infoStore[storeId].islocked = false;
                         this.infoStore[storeId].isUSBApp = false;
-                        this.infoStore[storeId].listHandler.Add(new System.WeakReference<IChangedWebAppListener>(listener));
+                        this.infoStore[storeId].listHandler.Add(new global::System.WeakReference<IChangedWebAppListener>(listener));
                     }
 
                     // IsLocked and IsUSBApp are queried off the calling thread, and the result is
@@ -843,7 +852,7 @@ namespace Tizen.TV.Service.CoBA.Core
                                         {
                                             using (new CheckTime("ProcessLockEvent:" + storeId))
                                             {
-                                                System.Collections.Generic.List<System.WeakReference<IChangedWebAppListener>> temp = null;
+                                                global::System.Collections.Generic.List<global::System.WeakReference<IChangedWebAppListener>> temp = null;
 
                                                 lock (autolock)
                                                 {
@@ -853,7 +862,7 @@ namespace Tizen.TV.Service.CoBA.Core
                                                         // listener callbacks run outside it and a listener
                                                         // may register or unregister during its own callback
                                                         // without altering the list being iterated.
-                                                        temp = new System.Collections.Generic.List<System.WeakReference<IChangedWebAppListener>>(infoStore[storeId].listHandler);
+                                                        temp = new global::System.Collections.Generic.List<global::System.WeakReference<IChangedWebAppListener>>(infoStore[storeId].listHandler);
                                                     }
                                                 }
 
@@ -862,7 +871,7 @@ namespace Tizen.TV.Service.CoBA.Core
                                                     return;
                                                 }
 
-                                                foreach (System.WeakReference<IChangedWebAppListener> wr in temp)
+                                                foreach (global::System.WeakReference<IChangedWebAppListener> wr in temp)
                                                 {
                                                     IChangedWebAppListener listener = null;
                                                     wr.TryGetTarget(out listener);
@@ -1294,7 +1303,7 @@ namespace Tizen.TV.Service.CoBA.Core
                     // throws and is treated as a package name instead. For example "3201505002690"
                     // parses back to itself, so it takes the store path, while "com.example.app"
                     // throws and sets isStore.
-                    if (long.Parse(id, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture).ToString() == id)
+                    if (long.Parse(id, global::System.Globalization.NumberStyles.Any, global::System.Globalization.CultureInfo.InvariantCulture).ToString() == id)
                     {
                         FSLogger.DebugC("AAAAA : %s1", id);
                     }
@@ -1443,7 +1452,7 @@ namespace Tizen.TV.Service.CoBA.Core
                 return ret;
             }
 
-            public static System.Collections.Generic.List<Tizen.TV.DownloadableApplications.DownloadableApp> InstalledAppList()
+            public static global::System.Collections.Generic.List<Tizen.TV.DownloadableApplications.DownloadableApp> InstalledAppList()
             {
                 try
                 {

@@ -84,7 +84,7 @@ namespace Tizen.TV.Service.CoBA.Core
                     {
                         // The converter lets the boolean fields in ElementData be read from JSON
                         // string values as well as JSON booleans.
-                        var option = new System.Text.Json.JsonSerializerOptions
+                        var option = new global::System.Text.Json.JsonSerializerOptions
                         {
                             Converters =
                             {
@@ -140,7 +140,7 @@ namespace Tizen.TV.Service.CoBA.Core
                     UIJson = JsonMap.Serialize(elementData);
                     FSLogger.DebugC("===> UIJson:%s1", UIJson);
                 }
-                catch (System.Exception e)
+                catch (global::System.Exception e)
                 {
                     FSLogger.Exception(e);
                 }
@@ -234,7 +234,7 @@ namespace Tizen.TV.Service.CoBA.Core
                     }
                 }, null, FSEventManager.Priority.Mid);
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Exception(e);
             }

@@ -49,7 +49,7 @@ namespace Tizen.TV.Service.CoBA.Core
                     ((ApplicationInfoFilter)filter).Filter.Add(FS_WIDGET_METADATA_KEY, "true");
                     // Task.Run plus .Result waits synchronously for the async query; any failure
                     // lands in the catch below.
-                    IEnumerable<ApplicationInfo> task = System.Threading.Tasks.Task.Run(() => ApplicationManager.GetInstalledApplicationsAsync(filter)).Result;
+                    IEnumerable<ApplicationInfo> task = global::System.Threading.Tasks.Task.Run(() => ApplicationManager.GetInstalledApplicationsAsync(filter)).Result;
 
                     if (task != null)
                     {
@@ -135,7 +135,7 @@ namespace Tizen.TV.Service.CoBA.Core
                 }
 
                 bool checkPrivilege = false;
-                string widgetPkgPath = PackageManagerAgent.GetInstance().Path(packageID, ref checkPrivilege);
+                string widgetPkgPath = PackageManagerAgent.GetInstance().Path(packageID, out checkPrivilege);
                 // A missing path or failed privilege check aborts loading; the exception is caught
                 // and logged below.
                 if (string.IsNullOrEmpty(widgetPkgPath) || (checkPrivilege == false))

@@ -54,6 +54,14 @@ namespace Tizen.TV.Broadcast.TVService.Types
             this.serviceMode = TVService.Types.ServiceMode.Unknown;
         }
 
+        /// <summary>A TV mode packed in one number (a TV key profile's tvMode). No file gives the packing: the
+        /// antenna mode is taken from the low 16 bits, the service mode from the high 16 bits.</summary>
+        public TvMode(uint tvMode)
+        {
+            this.antennaMode = (AntennaMode)(tvMode & 0xFFFF);
+            this.serviceMode = (ServiceMode)(tvMode >> 16);
+        }
+
         /// <summary>Initializes a new instance of the TvMode class.</summary>
         /// <param name="AntennaMode">antennaMode to write </param> 
         /// <param name="ServiceMode">serviceMode to write </param> 

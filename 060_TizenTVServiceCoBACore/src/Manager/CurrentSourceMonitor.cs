@@ -125,7 +125,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             }
         }
 
-        public CurrentSourceMonitor(string sourceID, List<string> appIDs, ICurrentSource listener, [System.Runtime.CompilerServices.CallerFilePath] string filepath = null)
+        public CurrentSourceMonitor(string sourceID, List<string> appIDs, ICurrentSource listener, [global::System.Runtime.CompilerServices.CallerFilePath] string filepath = null)
         {
             this.Caller = filepath;
             // A null listener is only logged and construction goes on. Notification uses a
@@ -386,7 +386,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                     FSLogger.Exception(e);
                 }
                 return null;
-            },null, timeout: TIMEOUT_MSEC);
+            },null, waitMs: TIMEOUT_MSEC);
         }
 
         private void CurrentSourceCheckThread()
@@ -646,23 +646,23 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                 if (sourceType == SourceType.Undefined)
                 {
                     // from TVS
-                    SourceEvent source = SourceEvent.UnDefined;
+                    SourceEvent source = SourceEvent.Undefined;
                     int result = 0;
                     FSTimeoutCall.Run((o) =>
                     {
-                        using (ISourceControl sourceControl = TVServiceAPI.Instance().CreateSourceControl(Profile.TV, 0))
+                        using (ISourceControl sourceControl = TVServiceAPI.Instance().CreateSourceControl(Profile.Main, 0))
                         {
                             result = sourceControl.GetCurrentSourceInfo(ref source);
                         }
-                    }, timeout: TIMEOUT_MSEC);
+                    }, timeoutMs: TIMEOUT_MSEC);
 
-                    if (result != ErrorCode.SUCCESS)
+                    if (result != (int)Tv_Result.TV_SUCCESS)
                     {
                         FSLogger.ErrorC("[%s1] Cannot get current source type from GetCurrentSourceInfo!!! result : %d1", FSLogger.GetEnumName(interestSource.Type), result);
                     }
                     else
                     {
-                        sourceType = source;
+                        sourceType = (SourceType)source;
                         FSLogger.DebugC("[%s1] SourceType from TVS: %s2", FSLogger.GetEnumName(interestSource.Type), FSLogger.GetEnumName(sourceType));
                     }
                 }
@@ -752,7 +752,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                         // With a numeric UID, an index of 0 or more must equal it, so "HDMI2/1" is
                         // current only at index 1.
                         if (string.IsNullOrEmpty(interestSource.UID) && activityIndex == -2) return true; //hdmi is current and not multisource
-                        if (activityIndex >= 0 && int.TryParse(interestSource.UID, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out int interestActivityIndex))
+                        if (activityIndex >= 0 && int.TryParse(interestSource.UID, global::System.Globalization.NumberStyles.Any, global::System.Globalization.CultureInfo.InvariantCulture, out int interestActivityIndex))
                         {
                             if (interestActivityIndex == activityIndex)
                             {
@@ -776,7 +776,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             FSTimeoutCall.Run((o) =>
             {
                 activityIndex = (int)Tizen.TV.System.Mbr.Mbr.GetActivityIndex();
-            }, timeout: TIMEOUT_MSEC);
+            }, timeoutMs: TIMEOUT_MSEC);
             FSLogger.DebugC("[%s1] CurrentActivityIndex:%d1", interestSource.SourceID, activityIndex);
             return activityIndex;
         }

@@ -140,7 +140,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                         // timed call is handled by FSTimeoutCall or the catch here, and either way
                         // Undefined/Invalid is returned.
                         type = (SourceType)infoUnit.videoSource;
-                        index = infoUnit.activityIndex;
+                        index = (SourceMbrActivityIndex)infoUnit.activityIndex;
                     }
                 );
                 if (!result)
@@ -256,7 +256,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                     var bResult = Common.FSTimeoutCall.Run(
                         o =>
                         {
-                            using (var sourceControl =  Tizen.TV.Broadcast.TVService.TVServiceAPI.Instance().CreateSourceControl(Tizen.TV.Broadcast.TVService.Types.Profile.USER, 0))
+                            using (var sourceControl =  Tizen.TV.Broadcast.TVService.TVServiceAPI.Instance().CreateSourceControl(Tizen.TV.Broadcast.TVService.Types.Profile.Main, 0))
                             {
                                 result = sourceControl.GetCurrentSourceInfo(ref tvsSource);
                             }
@@ -353,7 +353,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                     return SourceMbrActivityIndex.Invalid;
                 }
                 
-                return activityInfoUnit.activityIndex;
+                return (SourceMbrActivityIndex)activityInfoUnit.activityIndex;
             }
             catch (Exception e)
             {
@@ -385,7 +385,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                     return SourceMbrActivityIndex.Invalid;
                 }
 
-                return activityInfoUnit.activityIndex;
+                return (SourceMbrActivityIndex)activityInfoUnit.activityIndex;
             }
             catch (Exception e)
             {

@@ -34,5 +34,6 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
 		public string UsbVendorName { get; set; }
 		public string UsbVolumeName { get; set; }
 		public string UsbDevicePath { get; set; }
+		public bool mounted { get; set; }
 	}
 }

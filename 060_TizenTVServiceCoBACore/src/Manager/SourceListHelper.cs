@@ -93,7 +93,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
 
                 FSTimeoutCall.Run((o) =>
                 {
-                    SourceList.GetSourceList(out sourceList);
+                    SourceList.SourceList.GetSourceList(out sourceList);
                 }
                 , null, 5000, true, "SourceList.GetSourceList");
 
@@ -235,7 +235,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                 // its earlier USB fields.
                 bool success = FSTimeoutCall.Run((o) =>
                 {
-                    SourceList.GetUsbData(usbUniqueKey, out usbData);
+                    SourceList.SourceList.GetUsbData(usbUniqueKey, out usbData);
                 }
                 , null);
 
@@ -289,7 +289,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             }
 
             int iDevType;
-            SourceList.GetSourceDeviceType(Convert.ToInt32((sourceInfo.SourceType)), out iDevType);
+            SourceList.SourceList.GetSourceDeviceType(Convert.ToInt32((sourceInfo.SourceType)), out iDevType);
             if ((int)DeviceType.HDBT == iDevType)
             {
                 sourceInfo.Conditions |= SourceCondition.HDBT;

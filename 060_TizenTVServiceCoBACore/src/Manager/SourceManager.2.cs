@@ -465,7 +465,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
         {
             var currentTime = FSLogger.CurrentTime();
             FSLogger.DebugC("_TryToUpdateCurrentSource. %s1", currentTime.ToString());
-            _ = FSEventManager.Send(
+            FSEventManager.Send(
                 new FSEventManager.FunctionCallback<FSEventManager.Object>(_ => {
                     (SourceManager.GetInstance().provider as IPrivateListener).OnCurrentSourceChanged();
                     (SourceManager.GetInstance().provider as IListener).OnSourceInfoChanged();

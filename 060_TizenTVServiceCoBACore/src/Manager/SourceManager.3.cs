@@ -2,8 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Collections.Generic;
-using Tizen.TV.Service.CoBA.Core.Converter;
-using Tizen.TV.Service.CoBA.Core.Wrapper;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.System;
 using Tizen.TV.Service.CoBA.BPI.Resource;

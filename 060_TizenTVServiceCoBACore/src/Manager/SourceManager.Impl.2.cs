@@ -5,6 +5,7 @@ using Tizen.TV.System;
 using Tizen.TV.System.Mbr;
 using Tizen.TV.System.Hdmicec;
 using Tizen.TV.Service.CoBA.Common;
+using static Tizen.TV.Service.CoBA.Common.FSAssertion;
 
 
 namespace Tizen.TV.Service.CoBA.Core.Manager

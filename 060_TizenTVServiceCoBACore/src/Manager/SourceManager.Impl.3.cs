@@ -244,7 +244,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
 
                 }
             }
-            catch (System.Threading.ThreadInterruptedException e)
+            catch (global::System.Threading.ThreadInterruptedException e)
             {
                 FSLogger.DebugC(e.Message);
             }
@@ -273,7 +273,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             // Only one source-change pass runs at a time. A caller that cannot get the lock within
             // 500 ms does not queue; it sets retryOnSourceChangeEvent so the pass holding the lock
             // starts one more refresh before it releases.
-            if (System.Threading.Monitor.TryEnter(lockForOnSourceChangeEvent, TimeSpan.FromMilliseconds(500)))
+            if (global::System.Threading.Monitor.TryEnter(lockForOnSourceChangeEvent, TimeSpan.FromMilliseconds(500)))
             {
                 try
                 {
@@ -389,7 +389,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                 }
                 finally
                 {
-                    System.Threading.Monitor.Exit(lockForOnSourceChangeEvent);
+                    global::System.Threading.Monitor.Exit(lockForOnSourceChangeEvent);
                 }
             }
             else

@@ -4,7 +4,6 @@ using Tizen.Applications;
 using Tizen.TV;
 using Tizen.TV.Broadcast.Hybridcast;
 using Tizen.TV.Broadcast.TVService;
-using Tizen.TV.Service.CoBA.Core.CommBus;
 using Tizen.TV.Service.CoBA.Common;
 
 namespace Tizen.TV.Service.CoBA.Core.Manager

@@ -4,7 +4,6 @@ using Tizen.TV.Security.CA;
 using Tizen.TV.Security.CA.OperatorApplications;
 using Tizen.TV.Broadcast.TVService;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.CoBA.Core.Utils;
 
 namespace Tizen.TV.Service.CoBA.Core.Manager
 {
@@ -53,7 +52,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                         info.sourceLogoPath = profile.source_logo_path;
 
                         int svcCnt = 0;
-                        Singleton<TVServiceManager>.Instance.GetServiceCountWithTVMode((UInt32)profile.tvMode, ref svcCnt);
+                        Singleton<TVServiceManager>.Instance.GetServiceCountWithTVMode(info.tvMode, ref svcCnt);
                         // A profile whose mode has no services stays in the list but is marked
                         // disabled.
                         if (svcCnt <= 0)

@@ -5,7 +5,6 @@ using Tizen.Applications;
 using Tizen.TV;
 using Tizen.TV.Broadcast.Hybridcast;
 using Tizen.TV.Broadcast.TVService;
-using Tizen.TV.Service.CoBA.Core.CommBus;
 using Tizen.TV.Service.CoBA.Common;
 
 namespace Tizen.TV.Service.CoBA.Core.Manager
@@ -237,7 +236,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             // arriving before that job runs do not trigger a refresh.
             FSLazyThread.RegisterJob(RegisterTVKeyStatusEvent, "TVKeyManager.ctor");
 
-            if (Singleton<ServiceManager>.Instance.IsServiceReady(ServicePath.NO_DELETE_ON_SMARTHUB_RESET))
+            if (Singleton<ServiceManager>.Instance.IsServiceReady(ServiceClass.NO_DELETE_ON_SMARTHUB_RESET))
             {
                 // Passes the cache file names with ".1" and ".2" suffixes under keys "0" and "1".
                 Dictionary<string, string> param = new Dictionary<string, string>()
@@ -245,7 +244,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                     { "0", CACHE_FILENAME + ".1" },
                     { "1", CACHE_FILENAME + ".2" }
                 };
-                Singleton<ServiceManager>.Instance.InvokeService(ServicePath.NO_DELETE_ON_SMARTHUB_RESET, param);
+                Singleton<ServiceManager>.Instance.InvokeService(ServiceClass.NO_DELETE_ON_SMARTHUB_RESET, param);
             }
 
         }

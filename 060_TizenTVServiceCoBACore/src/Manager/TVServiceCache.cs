@@ -5,17 +5,12 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.CoBA.Core.Common;
 using Tizen.TV.Service.CoBA.BPI;
-using Tizen.TV.Service.CoBA.Core.BPI;
 using Tizen.TV.Service.CoBA2.BPI;
 using Tizen.TV.Broadcast.TVService.Types;
 using Tizen.TV.Broadcast.TVService.API.Interface;
 using Tizen.TV.Broadcast.TVService;
-using Tizen.TV.Service.CoBA.Core.Manager.TVData;
 
-using TVInfo = Tizen.TV.Broadcast.TVService.API.Interface.IServiceInformation;
-using TVUtil = Tizen.TV.Broadcast.TVService.API.Interface.IUtility;
 using TVDataUtil = Tizen.TV.Broadcast.TVService.API.Interface.IServiceDataUtility;
 using TVNavigation = Tizen.TV.Broadcast.TVService.API.Interface.IServiceNavigation;
 
@@ -74,7 +69,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                     ulong serviceIDLong;
                     // A failed parse leaves serviceIDLong at 0, so an unparsable id looks up key
                     // 0.
-                    ulong.TryParse(serviceID, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out serviceIDLong);
+                    ulong.TryParse(serviceID, global::System.Globalization.NumberStyles.Any, global::System.Globalization.CultureInfo.InvariantCulture, out serviceIDLong);
                     if (serviceListCache.ContainsKey(serviceIDLong))
                     {
                         FSLogger.DebugC("Service Data was found. {0}", serviceID);
@@ -325,7 +320,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                     // The file is one count line, then that many tab-separated lines of service
                     // id, major, minor, channel type as an int, and name, as written by
                     // SaveServiceListCache.
-                    if (!int.TryParse(line, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out count))
+                    if (!int.TryParse(line, global::System.Globalization.NumberStyles.Any, global::System.Globalization.CultureInfo.InvariantCulture, out count))
                     {
                         FSLogger.DebugC("Cannot parse DATA Count ---> return!!!");
                         // Returning here, or on any exception below, keeps the current in-memory
@@ -349,10 +344,10 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                         try
                         {
                             ServiceData item = new ServiceData();
-                            item.SetServiceId(ulong.Parse(items[0], System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture));
-                            item.SetMajor(ushort.Parse(items[1], System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture));
-                            item.SetMinor(int.Parse(items[2], System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture));
-                            item.SetChannelType((Broadcast.TVService.Types.ChannelType)int.Parse(items[3], System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture));
+                            item.SetServiceId(ulong.Parse(items[0], global::System.Globalization.NumberStyles.Any, global::System.Globalization.CultureInfo.InvariantCulture));
+                            item.SetMajor(ushort.Parse(items[1], global::System.Globalization.NumberStyles.Any, global::System.Globalization.CultureInfo.InvariantCulture));
+                            item.SetMinor(int.Parse(items[2], global::System.Globalization.NumberStyles.Any, global::System.Globalization.CultureInfo.InvariantCulture));
+                            item.SetChannelType((Broadcast.TVService.Types.ChannelType)int.Parse(items[3], global::System.Globalization.NumberStyles.Any, global::System.Globalization.CultureInfo.InvariantCulture));
                             // Names containing a tab are split across more fields and only the
                             // part before the tab is kept.
                             item.SetServiceName(items[4]);
@@ -430,7 +425,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
 
                 using (TVNavigation tvNavi = TVServiceAPI.Instance().CreateServiceNavigation(Profile.Main))
                 {
-                    using (TVDataUtil serviceDataUtility = TVServiceAPI.Instance().CreateServiceDataUtility())
+                    using (TVDataUtil serviceDataUtility = TVServiceAPI.Instance().CreateServiceDataUtility(Profile.Main, 0))
                     {
                         Broadcast.TVService.Types.LanguageCode languageCode;
                         GetLanguageCode(out languageCode);
@@ -917,7 +912,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             {
                 foreach (var listener in listeners)
                 {
-                    Send(o => listener.OnServiceListChanged(eventArgs), null, FSEventManager.Priority.High);
+                    Send<object>(o => listener.OnServiceListChanged(eventArgs), null, FSEventManager.Priority.High);
                 }
             }
         }
@@ -1041,7 +1036,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             }
             if (serviceID != null)
             {
-                criteria.Where(CriteriaItemEnum.ServiceId, ulong.Parse(serviceID, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture));
+                criteria.Where(CriteriaItemEnum.ServiceId, ulong.Parse(serviceID, global::System.Globalization.NumberStyles.Any, global::System.Globalization.CultureInfo.InvariantCulture));
             }
             // Results are ordered by major number, so within each channel type the cache is filled
             // in that order.

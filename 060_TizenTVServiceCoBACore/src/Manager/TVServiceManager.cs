@@ -11,20 +11,20 @@ using Tizen.TV.Broadcast.Pvr;
 
 namespace Tizen.TV.Service.CoBA.Core.Manager
 {
-    public sealed class TVServiceManager : Singleton<TVServiceManager>, Tizen.TV.Service.CoBA.Core.ITvsSignalListener, Tizen.TV.Service.CoBA.BPI.Library.ITimer
+    public sealed class TVServiceManager : Singleton<TVServiceManager>, Tizen.TV.Service.CoBA.Core.Manager.ITvsSignalListener, Tizen.TV.Service.CoBA.BPI.Library.ITimer
     {
         public void InitializeServiceListCache()
         {
             tvsCache.Initialize();
         }
 
-        public void RegisterServiceListChangedHandler(Tizen.TV.Service.CoBA.Core.IServiceListChangedListener handler)
+        public void RegisterServiceListChangedHandler(Tizen.TV.Service.CoBA.Core.Manager.IServiceListChangedListener handler)
         {
             FSLogger.DebugC("RegisterServiceListChangedHandler");
             tvsCache.RegisterEventHandler(handler);
         }
 
-        public void UnregisterServiceListChangedHandler(Tizen.TV.Service.CoBA.Core.IServiceListChangedListener handler)
+        public void UnregisterServiceListChangedHandler(Tizen.TV.Service.CoBA.Core.Manager.IServiceListChangedListener handler)
         {
             FSLogger.DebugC("UnregisterServiceListChangedHandler");
             tvsCache.UnregisterEventHandler(handler);
@@ -464,7 +464,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                         CriteriaHelper criteria = TVServiceCache.CreateTVSCriteria(ChannelType.Any, serviceID);
                         // By default only scanned services match. Passing true also allows deleted
                         // ones.
-                        criteria.Where(WhereType.SCANNED, (bool)findDeletedService == false);
+                        criteria.Where(CriteriaItemEnum.Scanned, (bool)findDeletedService == false);
                         using (new CheckTime("IService::FindService [" + serviceID + "]"))
                         {
                             ret = iS.FindService(criteria, serviceData, true);
@@ -700,11 +700,11 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                         CriteriaHelper criteria = new CriteriaHelper();
                         if (source == TVSourceType.TVPlus)
                         {
-                            criteria.Where(WhereType.CHANNEL_TYPE, (int)ChannelType.TVPlus);
+                            criteria.Where(CriteriaItemEnum.ChannelType, (int)ChannelType.TVPlus);
                         }
                         else if (source == TVSourceType.RF)
                         {
-                            criteria.WhereNot(WhereType.CHANNEL_TYPE, (int)ChannelType.TVPlus);
+                            criteria.WhereNot(CriteriaItemEnum.ChannelType, (int)ChannelType.TVPlus);
                         }
                         criteria.Fetch(12);
                         using (new CheckTime("IService::GetServiceCount"))
@@ -909,20 +909,20 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                         FSLogger.DebugC("Don't set ChannelType :%s1", FSLogger.GetEnumName(antennaMode));
                         break;
                 }
-                criteria.WhereNot(WhereType.CHANNEL_TYPE, (int)ChannelType.TVPlus);
+                criteria.WhereNot(CriteriaItemEnum.ChannelType, (int)ChannelType.TVPlus);
             }
             else if (source == TVSourceType.TVPlus)
             {
                 channelTypeValue.Add((int)ChannelType.TVPlus);
                 if(antennaMode != AntennaMode.Undefined)
                 {
-                    criteria.Where(WhereType.TVPLUS_TUNER, (int)antennaMode);
+                    criteria.Where(CriteriaItemEnum.TVPlusTuner, (int)antennaMode);
                 }
             }
 
             if (channelTypeValue.Count != 0)
             {
-                criteria.WhereIn(WhereType.CHANNEL_TYPE, channelTypeValue);
+                criteria.WhereIn(CriteriaItemEnum.ChannelType, channelTypeValue);
             }
             return criteria;
         }

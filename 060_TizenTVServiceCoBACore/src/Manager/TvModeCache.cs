@@ -103,7 +103,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager{
 					lock(tvModeLock){
 						tvModeCache = null;
 					}
-					System.Threading.Thread thread = new System.Threading.Thread(() =>
+					global::System.Threading.Thread thread = new global::System.Threading.Thread(() =>
 						{
 							FSThread.SetName( "UpdateTvMode" );
 							UpdateTvMode();
@@ -156,14 +156,14 @@ namespace Tizen.TV.Service.CoBA.Core.Manager{
 									antennaTypes.Add((int)Types.ServiceType.DVBS2);
 									break;
 								}
-								case Types.AntennaMode.ANT_CABLE : {
+								case Types.AntennaMode.Cable : {
 									antennaTypes.Add((int)Types.ServiceType.DVBC);
 									break;
 								}
 							}
 							var criteria = new Types.CriteriaHelper();
-							criteria.WhereIn(Types.CriteriaAttribute.SERVICE_TYPE, antennaTypes);
-							criteria.WhereNot(Types.CriteriaAttribute.SERVICE_TYPE, (int)Types.ServiceType.OTA);
+							criteria.WhereIn(Types.CriteriaItemEnum.ServiceType, antennaTypes);
+							criteria.WhereNot(Types.CriteriaItemEnum.ServiceType, (int)Types.ServiceType.OTA);
 							criteria.Fetch(12);
 
 							using(new CheckTime("GetNavigationCriteria")){
@@ -232,8 +232,8 @@ namespace Tizen.TV.Service.CoBA.Core.Manager{
 					using(var reader = new FSStreamReader(DB.PATH_DATA + LIVETV_TVMODE_CACHE)){
 						lock(tvModeLock){
 							livetvTvModeCache = new Types.TvMode(
-								(Types.AntennaMode)int.Parse( reader.ReadLine(), System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture ),
-								(Types.ServiceMode)int.Parse( reader.ReadLine(), System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture )
+								(Types.AntennaMode)int.Parse( reader.ReadLine(), global::System.Globalization.NumberStyles.Any, global::System.Globalization.CultureInfo.InvariantCulture ),
+								(Types.ServiceMode)int.Parse( reader.ReadLine(), global::System.Globalization.NumberStyles.Any, global::System.Globalization.CultureInfo.InvariantCulture )
 							);
 						}
 					}

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Enums = Tizen.TV.Service.CoBA.Common.FSEnumConstraint;
 using static Tizen.TV.Service.CoBA.Common.PlatformHelper;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.Bnr;

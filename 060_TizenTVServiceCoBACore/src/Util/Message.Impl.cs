@@ -28,7 +28,7 @@ namespace Tizen.TV.Service.CoBA.Core.Util
                 return true;
             }
 
-            var btnList = new System.Collections.Generic.List<MessageBox.Button>
+            var btnList = new global::System.Collections.Generic.List<MessageBox.Button>
             { new MessageBox.Button(ResourceCommon.Text(ResourceCommon.TextType.Ok), null) };
             var strMessage = ResourceCommon.Text(ResourceCommon.TextType.DrmWarning);
             var msgbox = new MessageBox("", strMessage, btnList, 0, DimType.ThreeDepth);
@@ -120,7 +120,7 @@ namespace Tizen.TV.Service.CoBA.Core.Util
             // get a plain setup-or-cancel prompt.
             if (!FSSystemProperty.IsSignage && !FSSystemProperty.IsB2BSupport && !FSSystemProperty.IsBizTV)
             {
-                var btnList = new System.Collections.Generic.List<MessageBox.Button>();
+                var btnList = new global::System.Collections.Generic.List<MessageBox.Button>();
                 btnList.Add(new MessageBox.Button(ResourceCommon.Text(ResourceCommon.TextType.StartSetup), OnDisclaimerOkSelected));
                 string strTitle, strMessage, strDescription1, strDescription2;
                 strTitle = (ResourceCommon.Text(ResourceCommon.TextType.CanUseSmartFeatures) ?? "");
@@ -150,7 +150,7 @@ namespace Tizen.TV.Service.CoBA.Core.Util
             }
             else
             {
-                var btnList = new System.Collections.Generic.List<MessageBox.Button>();
+                var btnList = new global::System.Collections.Generic.List<MessageBox.Button>();
                 btnList.Add(new MessageBox.Button(ResourceHelper.Text("COM_STR_SETUP"), OnDisclaimerOkSelected));
                 btnList.Add(new MessageBox.Button(ResourceCommon.Text(ResourceCommon.TextType.Cancel), null));
                 string strTitle, strMessage;
@@ -192,7 +192,7 @@ namespace Tizen.TV.Service.CoBA.Core.Util
                 return true;
             }
 
-            var btnList = new System.Collections.Generic.List<MessageBox.Button> { new MessageBox.Button(ResourceCommon.Text(ResourceCommon.TextType.SignIn), OnSignInOkSelected) };
+            var btnList = new global::System.Collections.Generic.List<MessageBox.Button> { new MessageBox.Button(ResourceCommon.Text(ResourceCommon.TextType.SignIn), OnSignInOkSelected) };
             string strTitle, strMessage, strDescription1, strDescription2;
             strTitle = (ResourceCommon.Text(ResourceCommon.TextType.GetServicesFeatures) ?? "");
             strMessage = (ResourceCommon.Text(ResourceCommon.TextType.ContentSmartHub) ?? "");

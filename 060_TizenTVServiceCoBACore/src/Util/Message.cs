@@ -74,7 +74,7 @@ namespace Tizen.TV.Service.CoBA.Core.Util
                 return false;
             }
 
-            var btnList = new System.Collections.Generic.List<MessageBox.Button>
+            var btnList = new global::System.Collections.Generic.List<MessageBox.Button>
             { new MessageBox.Button(ResourceCommon.Text(ResourceCommon.TextType.Yes), onUnInstallHandler),
               new MessageBox.Button(ResourceCommon.Text(ResourceCommon.TextType.No), null) };
             var strMessage = String.Format(ResourceCommon.Text(ResourceCommon.TextType.NoLongerAvailableMix), FSWebApp.Title(storeId))
@@ -87,7 +87,7 @@ namespace Tizen.TV.Service.CoBA.Core.Util
 
         internal static void ShowMsgSourceServiceNotReady()
         {
-            var btnList = new System.Collections.Generic.List<MessageBox.Button>
+            var btnList = new global::System.Collections.Generic.List<MessageBox.Button>
             { new MessageBox.Button(ResourceCommon.Text(ResourceCommon.TextType.Ok), null) };
             var strMessage = ResourceCommon.Text(ResourceCommon.TextType.UpdateingTryAgain);
             var msgbox = new MessageBox("", strMessage, btnList, 0, DimType.ThreeDepth);

@@ -39,6 +39,12 @@ namespace Tizen.Applications
         /// <summary>The privilege= lines.</summary>
         public IEnumerable<string> Privileges => PackageStore.Values(info, "privilege");
 
+        /// <summary>The package.ini here does not tell UI apps from service apps: every app counts as any type.</summary>
+        public IEnumerable<ApplicationInfo> GetApplications(ApplicationType type)
+        {
+            return GetApplications();
+        }
+
         public IEnumerable<ApplicationInfo> GetApplications()
         {
             var list = new List<ApplicationInfo>();

@@ -4,15 +4,18 @@ using System;
 using System.Linq;
 using System.Reflection;
 
-namespace Tizen.TV.Dotnet.ReflectionEliminator
+namespace Tizen.TV.Dotnet
 {
-    public static class BPILoader
+    public static partial class ReflectionEliminator
     {
-        public static object Invoke(TypeInfo iface, string dllName)
+        public static class BPILoader
         {
-            Assembly assembly = Assembly.LoadFrom(dllName);
-            Type type = assembly.ExportedTypes.First(t => !t.IsAbstract && iface.IsAssignableFrom(t));
-            return Activator.CreateInstance(type);
+            public static object Invoke(TypeInfo iface, string dllName)
+            {
+                Assembly assembly = Assembly.LoadFrom(dllName);
+                Type type = assembly.ExportedTypes.First(t => !t.IsAbstract && iface.IsAssignableFrom(t));
+                return Activator.CreateInstance(type);
+            }
         }
     }
 }

@@ -3,25 +3,28 @@
 using System;
 using System.Reflection;
 
-namespace Tizen.TV.Dotnet.ReflectionEliminator
+namespace Tizen.TV.Dotnet
 {
-    public static class ComponentLoader
+    public static partial class ReflectionEliminator
     {
-        private const string FactoryType = "Tizen.Tv.App.CoBA.Components.Factory";
-
-        /// <summary>
-        /// Loads the library at <paramref name="file"/>, makes its Factory and calls GetComponents(ref versionManager)
-        /// with a new version manager; returns the version manager as the factory left it.
-        /// </summary>
-        public static object Invoke(string file)
+        public static class ComponentLoader
         {
-            Assembly assembly = Assembly.LoadFrom(file);
-            Type factoryType = assembly.GetType(FactoryType, true);
-            MethodInfo getComponents = factoryType.GetMethod("GetComponents");
-            Type managerType = getComponents.GetParameters()[0].ParameterType.GetElementType();
-            object[] args = { Activator.CreateInstance(managerType) };
-            getComponents.Invoke(Activator.CreateInstance(factoryType), args);
-            return args[0];
+            private const string FactoryType = "Tizen.Tv.App.CoBA.Components.Factory";
+
+            /// <summary>
+            /// Loads the library at <paramref name="file"/>, makes its Factory and calls GetComponents(ref versionManager)
+            /// with a new version manager; returns the version manager as the factory left it.
+            /// </summary>
+            public static object Invoke(string file)
+            {
+                Assembly assembly = Assembly.LoadFrom(file);
+                Type factoryType = assembly.GetType(FactoryType, true);
+                MethodInfo getComponents = factoryType.GetMethod("GetComponents");
+                Type managerType = getComponents.GetParameters()[0].ParameterType.GetElementType();
+                object[] args = { Activator.CreateInstance(managerType) };
+                getComponents.Invoke(Activator.CreateInstance(factoryType), args);
+                return args[0];
+            }
         }
     }
 }
