@@ -21,6 +21,7 @@ namespace Tizen.TV.Service.CoBA.Core
 		}
 
 		private readonly Dictionary<string, Command> commands = new Dictionary<string, Command>();
+		private readonly List<KeyValuePair<string, IServiceReady>> readyListeners = new List<KeyValuePair<string, IServiceReady>>();
 
 		private ServiceManager()
 		{
@@ -34,7 +35,44 @@ namespace Tizen.TV.Service.CoBA.Core
 			{
 				commands[command] = registration;
 			}
+			List<IServiceReady> listeners = new List<IServiceReady>();
+			lock (readyListeners)
+			{
+				foreach (var item in readyListeners)
+				{
+					if (item.Key == command)
+					{
+						listeners.Add(item.Value);
+					}
+				}
+			}
+			foreach (IServiceReady listener in listeners)
+			{
+				listener.OnServiceReady(command);
+			}
 			return registration;
+		}
+
+		/// <summary>The listener hears when a handler registers the command; returns the registration.</summary>
+		public object RegisterServiceReady(string command, IServiceReady listener)
+		{
+			var registration = new KeyValuePair<string, IServiceReady>(command, listener);
+			lock (readyListeners)
+			{
+				readyListeners.Add(registration);
+			}
+			return registration;
+		}
+
+		public void UnregisterServiceReady(string command, object registration)
+		{
+			if (registration is KeyValuePair<string, IServiceReady> item)
+			{
+				lock (readyListeners)
+				{
+					readyListeners.Remove(item);
+				}
+			}
 		}
 
 		public void UnregisterCommand(object registration)

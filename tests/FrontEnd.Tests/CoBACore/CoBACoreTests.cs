@@ -1,0 +1,114 @@
+using System.Collections.Generic;
+using Tizen.TV.Service.CoBA.Common;
+using Tizen.TV.Service.CoBA.Core;
+using Xunit;
+
+namespace FrontEnd.Tests.CoBACore
+{
+    public class ServiceCommandTests
+    {
+        private sealed class Handler : IHandleService
+        {
+            public Dictionary<string, string> Values;
+
+            public void OnCommand(string command, Dictionary<string, string> values, ServiceManager.ReplyCallback callback)
+            {
+                Values = values;
+                callback?.Invoke(new Dictionary<string, string> { { "result", "done" } });
+            }
+        }
+
+        private sealed class ReadyListener : IServiceReady
+        {
+            public string Ready;
+
+            public void OnServiceReady(string command)
+            {
+                Ready = command;
+            }
+        }
+
+        [Fact]
+        public void RegisteredCommandIsReadyAndInvokedWithValuesAndReply()
+        {
+            var manager = Singleton<ServiceManager>.GetInstance();
+            var handler = new Handler();
+            object registration = manager.RegisterCommand("test_register_invoke", "test", handler);
+            Dictionary<string, string> reply = null;
+
+            Assert.True(manager.IsServiceReady("test_register_invoke"));
+            Assert.True(manager.InvokeService("test_register_invoke", new Dictionary<string, string> { { "0", ".cache.1" } }, r => reply = r));
+            Assert.Equal(".cache.1", handler.Values["0"]);
+            Assert.Equal("done", reply["result"]);
+
+            manager.UnregisterCommand(registration);
+            Assert.False(manager.IsServiceReady("test_register_invoke"));
+        }
+
+        [Fact]
+        public void ReadyListenerHearsWhenTheCommandIsRegistered()
+        {
+            var manager = Singleton<ServiceManager>.GetInstance();
+            var listener = new ReadyListener();
+            object ready = manager.RegisterServiceReady("test_ready_later", listener);
+
+            object registration = manager.RegisterCommand("test_ready_later", "test", new Handler());
+
+            Assert.Equal("test_ready_later", listener.Ready);
+            manager.UnregisterServiceReady("test_ready_later", ready);
+            manager.UnregisterCommand(registration);
+        }
+    }
+
+    public class VdbTests
+    {
+        private sealed class Listener : IChangeValue
+        {
+            public int IntValue = -1;
+            public object CustomValue;
+
+            public void OnChangeValue(Vdb.StringKey key, string value)
+            {
+            }
+
+            public void OnChangeValue(Vdb.IntegerKey key, int value)
+            {
+                IntValue = value;
+            }
+
+            public void OnChangeValue(string key, object value)
+            {
+                CustomValue = value;
+            }
+        }
+
+        [Fact]
+        public void ValueSetIsReadBackAndToldToItsListener()
+        {
+            var vdb = Singleton<Vdb>.GetInstance();
+            var listener = new Listener();
+            vdb.RegisterListener(Vdb.IntegerKey.TriggerSmartHubReset, listener);
+            vdb.RegisterListener("__COBA_REQUEST_FOCUS_GROUPTAG__", listener);
+
+            vdb.Set(Vdb.IntegerKey.TriggerSmartHubReset, 1);
+            vdb.SetCustomKey("__COBA_REQUEST_FOCUS_GROUPTAG__", "apps");
+
+            Assert.Equal(1, vdb.Data(Vdb.IntegerKey.TriggerSmartHubReset));
+            Assert.Equal(1, listener.IntValue);
+            Assert.Equal("apps", listener.CustomValue);
+            vdb.UnregisterListener(Vdb.IntegerKey.TriggerSmartHubReset, listener);
+            vdb.UnregisterListener("__COBA_REQUEST_FOCUS_GROUPTAG__", listener);
+        }
+    }
+
+    public class CoreTextTests
+    {
+        [Fact]
+        public void TextsComeFromTheCoreResourcesAndFillTheTitle()
+        {
+            Assert.Equal("Ok", ResourceCommon.Text(ResourceCommon.TextType.Ok));
+            Assert.Contains("My App", ResourceBaseComponent.MessageBoxContent(ResourceBaseComponent.AppType.Source, ResourceBaseComponent.MessageType.RemoveTile, "My App"));
+            Assert.Null(ResourceHelper.Text("NO_SUCH_TEXT_ID"));
+        }
+    }
+}
