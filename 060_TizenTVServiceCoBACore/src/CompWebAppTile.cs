@@ -2,12 +2,10 @@ using System;
 using System.Text.Json;
 using System.Text.Json.Serialization;
 using Tizen.Applications;
-using Tizen.System;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.BPI.Library;
 using static Tizen.TV.Service.CoBA.BPI.MessageBox;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.CoBA.Core.Launcher;
 using Tizen.TV.Service.CoBA.Core.Util;
 
 namespace Tizen.TV.Service.CoBA.Core
@@ -120,7 +118,7 @@ namespace Tizen.TV.Service.CoBA.Core
         public CompWebAppTile(Component parent, string instanceId)
             : base(parent, CLASS_ID, instanceId)
         {
-            using (new CheckTime(display: "CompWebAppTile:" + instanceId))
+            using (new CheckTime(message: "CompWebAppTile:" + instanceId))
             {
                 this.element = new TileElement(this);
                 Elements = new Element[] { this.element };

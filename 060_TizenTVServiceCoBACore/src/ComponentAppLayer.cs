@@ -6,6 +6,7 @@ using Tizen.TV.DownloadableApplications;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.BPI.Library;
 using Tizen.TV.Service.CoBA.Common;
+using static Tizen.TV.Service.CoBA.Common.FSLogger;
 using Tizen.TV.Service.CoBA.Core.Manager;
 using Tizen.TV.Service.CoBA.Core.Util;
 
@@ -463,7 +464,7 @@ namespace Tizen.TV.Service.CoBA.Core
             // The layout work is posted as an event instead of being done here, with both lists
             // passed in one object array whose order cbCheckSS1App relies on.
             FSEventManager.Send(cbCheckSS1App, new FSEventManager.Object(null, new object[] { removeList, ss1AppList }),
-                FSEventManager.Priority.Normal);
+                FSEventManager.Priority.Mid);
         }
 
         private void cbCheckSS1App(FSEventManager.Object o)

@@ -11,20 +11,20 @@ using Tizen.TV.Broadcast.Pvr;
 
 namespace Tizen.TV.Service.CoBA.Core.Manager
 {
-    public sealed class TVServiceManager : Singleton<TVServiceManager>, Tizen.TV.Service.CoBA.Core.ITvsSignalListener, Tizen.TV.Service.CoBA.BPI.Library.ITimer
+    public sealed class TVServiceManager : Singleton<TVServiceManager>, Tizen.TV.Service.CoBA.Core.Manager.ITvsSignalListener, Tizen.TV.Service.CoBA.BPI.Library.ITimer
     {
         public void InitializeServiceListCache()
         {
             tvsCache.Initialize();
         }
 
-        public void RegisterServiceListChangedHandler(Tizen.TV.Service.CoBA.Core.IServiceListChangedListener handler)
+        public void RegisterServiceListChangedHandler(Tizen.TV.Service.CoBA.Core.Manager.IServiceListChangedListener handler)
         {
             FSLogger.DebugC("RegisterServiceListChangedHandler");
             tvsCache.RegisterEventHandler(handler);
         }
 
-        public void UnregisterServiceListChangedHandler(Tizen.TV.Service.CoBA.Core.IServiceListChangedListener handler)
+        public void UnregisterServiceListChangedHandler(Tizen.TV.Service.CoBA.Core.Manager.IServiceListChangedListener handler)
         {
             FSLogger.DebugC("UnregisterServiceListChangedHandler");
             tvsCache.UnregisterEventHandler(handler);
@@ -99,7 +99,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
         /// Always returns an object. On a timeout or a result other than 1, it may be left
         /// unfilled.
         /// </summary>
-        public ServiceData GetCurrentServiceData(Profile profile = Profile.ATSC)
+        public ServiceData GetCurrentServiceData(Profile profile = Profile.Main)
         {
             ServiceData returnData = new ServiceData();
             try {
@@ -149,7 +149,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             if (false == GetCurrentTvMode(out currentTvMode))
             {
                 FSLogger.ErrorC("Failed to GetCurrentTvMode, return AntennaMode.Undefined");
-                return ServiceMode.Undefined;
+                return ServiceMode.Unknown;
             }
             FSLogger.ErrorC("ServiceMode [%s1]", FSLogger.GetEnumName(currentTvMode.serviceMode));
             return currentTvMode.serviceMode;
@@ -289,7 +289,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                 int serviceCount = 0;
 
                 bool timeoutRet = FSTimeoutCall.Run<object>(o => {
-                    using (IServiceNavigation iSN = TVServiceAPI.Instance().CreateServiceNavigation(Profile.ATSC, 1))
+                    using (IServiceNavigation iSN = TVServiceAPI.Instance().CreateServiceNavigation(Profile.Main, 1))
                     {
                         // Success is only a return value of 1. For the count below, any value that
                         // is not negative counts as success.
@@ -311,7 +311,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                     criteria.Fetch(12);
 
                     List<ServiceData> servicedatas = new List<ServiceData>();
-                    using (IServiceNavigation iSN = TVServiceAPI.Instance().CreateServiceNavigation(Profile.ATSC, 1))
+                    using (IServiceNavigation iSN = TVServiceAPI.Instance().CreateServiceNavigation(Profile.Main, 1))
                     {
                         ret = iSN.GetServiceCount(criteria, ref serviceCount);
                     }
@@ -372,7 +372,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
 
                 int ret = 0;
                 bool timeoutRet = FSTimeoutCall.Run<object>(o => {
-                    using (IServiceNavigation iSN = TVServiceAPI.Instance().CreateServiceNavigation(Profile.ATSC, 0))
+                    using (IServiceNavigation iSN = TVServiceAPI.Instance().CreateServiceNavigation(Profile.Main, 0))
                     {
                         ret = iSN.SetTvMode(tvMode, DB.PACKAGE_NAME);
                     }
@@ -464,7 +464,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                         CriteriaHelper criteria = TVServiceCache.CreateTVSCriteria(ChannelType.Any, serviceID);
                         // By default only scanned services match. Passing true also allows deleted
                         // ones.
-                        criteria.Where(WhereType.SCANNED, (bool)findDeletedService == false);
+                        criteria.Where(CriteriaItemEnum.Scanned, (bool)findDeletedService == false);
                         using (new CheckTime("IService::FindService [" + serviceID + "]"))
                         {
                             ret = iS.FindService(criteria, serviceData, true);
@@ -700,11 +700,11 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                         CriteriaHelper criteria = new CriteriaHelper();
                         if (source == TVSourceType.TVPlus)
                         {
-                            criteria.Where(WhereType.CHANNEL_TYPE, (int)ChannelType.TVPlus);
+                            criteria.Where(CriteriaItemEnum.ChannelType, (int)ChannelType.TVPlus);
                         }
                         else if (source == TVSourceType.RF)
                         {
-                            criteria.WhereNot(WhereType.CHANNEL_TYPE, (int)ChannelType.TVPlus);
+                            criteria.WhereNot(CriteriaItemEnum.ChannelType, (int)ChannelType.TVPlus);
                         }
                         criteria.Fetch(12);
                         using (new CheckTime("IService::GetServiceCount"))
@@ -745,7 +745,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                 int ret = 0;
                 bool timeoutRet = FSTimeoutCall.Run<object>(o =>
                 {
-                    using (IServiceNavigation iSN = TVServiceAPI.Instance().CreateServiceNavigation(Profile.ATSC, 0))
+                    using (IServiceNavigation iSN = TVServiceAPI.Instance().CreateServiceNavigation(Profile.Main, 0))
                     {
                         CriteriaHelper criteria = CreateCriteria(source, antennaMode);
                         criteria.Fetch(12);
@@ -790,7 +790,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                 ulong serviceID = 0;
                 bool timeoutRet = FSTimeoutCall.Run<object>(o =>
                 {
-                    using (IServiceNavigation iSN = TVServiceAPI.Instance().CreateServiceNavigation(Profile.ATSC, 0))
+                    using (IServiceNavigation iSN = TVServiceAPI.Instance().CreateServiceNavigation(Profile.Main, 0))
                     {
                         if (source == TVSourceType.RF)
                         {
@@ -852,7 +852,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                 }
 
 
-                using (IServiceNavigation iSN = TVServiceAPI.Instance().CreateServiceNavigation(Profile.ATSC, 0))
+                using (IServiceNavigation iSN = TVServiceAPI.Instance().CreateServiceNavigation(Profile.Main, 0))
                 {
                     foreach (ChannelType channelType in channelTypeArray)
                     {
@@ -909,20 +909,20 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                         FSLogger.DebugC("Don't set ChannelType :%s1", FSLogger.GetEnumName(antennaMode));
                         break;
                 }
-                criteria.WhereNot(WhereType.CHANNEL_TYPE, (int)ChannelType.TVPlus);
+                criteria.WhereNot(CriteriaItemEnum.ChannelType, (int)ChannelType.TVPlus);
             }
             else if (source == TVSourceType.TVPlus)
             {
                 channelTypeValue.Add((int)ChannelType.TVPlus);
                 if(antennaMode != AntennaMode.Undefined)
                 {
-                    criteria.Where(WhereType.TVPLUS_TUNER, (int)antennaMode);
+                    criteria.Where(CriteriaItemEnum.TVPlusTuner, (int)antennaMode);
                 }
             }
 
             if (channelTypeValue.Count != 0)
             {
-                criteria.WhereIn(WhereType.CHANNEL_TYPE, channelTypeValue);
+                criteria.WhereIn(CriteriaItemEnum.ChannelType, channelTypeValue);
             }
             return criteria;
         }
