@@ -255,7 +255,6 @@ namespace Tizen.TV.System.PAM
             videoClipEngine = engineController.GetProperClipEngine();
             if (videoClipEngine == null)
             {
-                url = imageUrl;
                 Show(imageUrl);
             }
             else

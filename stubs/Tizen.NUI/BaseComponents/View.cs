@@ -158,6 +158,11 @@ namespace Tizen.NUI.BaseComponents
         public void RaiseToTop() => MoveInParent(int.MaxValue);
         public void LowerToBottom() => MoveInParent(0);
 
+        /// <summary>Turns the view further by the angle about the axis (the turn kept; nothing is drawn).</summary>
+        public void RotateBy(Degree angle, Vector3 axis) => Orientation = new Rotation(new Radian(Orientation.Angle.Value + new Radian(angle).Value), axis);
+
+        internal Rotation Orientation { get; private set; } = new Rotation();
+
         private void MoveInParent(int index)
         {
             List<View> siblings = ParentContainer?.ChildViews;
