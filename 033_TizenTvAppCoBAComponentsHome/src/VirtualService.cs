@@ -220,11 +220,11 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     using (IService broadcast = TVServiceAPI.Instance().CreateService())
                     {
                         CriteriaHelper criteria = new CriteriaHelper();
-                        criteria.Where(ServiceCriteriaContext.SERVICE_CRITERIA_TUNED_TYPE,
-                            (int)ChannelType.CHANNEL_TYPE_TVPLUS);
+                        criteria.Where(CriteriaItemEnum.ChannelType,
+                            (int)ChannelType.TVPlus);
                         if (remembered)
                         {
-                            criteria.Where(ServiceCriteriaContext.SERVICE_CRITERIA_REMEMBERED,
+                            criteria.Where(CriteriaItemEnum.Scanned,
                                 remembered);
                         }
 

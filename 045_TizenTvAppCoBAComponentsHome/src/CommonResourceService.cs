@@ -15,7 +15,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             get
             {
                 // Only UHD gets the 4K asset; every other resolution falls back to 2K.
-                if (FSSystemProperty.Resolution == FSSystemProperty.ImageResolution.RESOLUTION_UHD)
+                if (FSSystemProperty.Resolution == FSSystemProperty.ImageResolution.Image4K)
                 {
                     return "/icons/Eden/eden_i_icon_tvplus_f_4K.png";
                 }
@@ -30,7 +30,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         {
             get
             {
-                if (FSSystemProperty.Resolution == FSSystemProperty.ImageResolution.RESOLUTION_UHD)
+                if (FSSystemProperty.Resolution == FSSystemProperty.ImageResolution.Image4K)
                 {
                     return "/icons/Eden/eden_i_icon_tvplus_n_4K.png";
                 }

@@ -879,7 +879,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             {
                 // The packaged fallback folder is chosen by the reported image resolution. Both
                 // branches use the same file name.
-                if (FSSystemProperty.Resolution == FSSystemProperty.ImageResolution.FHD)
+                if (FSSystemProperty.Resolution == FSSystemProperty.ImageResolution.Image2K)
                 {
                     resourcePath = ResourceHelper.GetResourcePathLiveTV("eden_i_icon_tvplus_f.webp", "LIVE_TV/TVplus/4k/");
                 }
@@ -900,7 +900,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             string resourcePath = ResourceHelper.GetCommonServiceRsourcePath("TVPlus", CommonResourceService.TVPLUS_LAUNCHER_UNFOCUSED_ICON);
             if (string.IsNullOrEmpty(resourcePath))
             {
-                if (FSSystemProperty.Resolution == FSSystemProperty.ImageResolution.FHD)
+                if (FSSystemProperty.Resolution == FSSystemProperty.ImageResolution.Image2K)
                 {
                     resourcePath = ResourceHelper.GetResourcePathLiveTV("eden_i_icon_tvplus_n.webp", "LIVE_TV/TVplus/4k/");
                 }

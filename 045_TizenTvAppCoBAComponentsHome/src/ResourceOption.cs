@@ -97,7 +97,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 json.title = Text(TextType.ParentalLock);
                 json.focused_icon = json.unfocused_icon = ResourceHelper.GetResourcePath("home_i_icon_media_option_lock.json");
             }
-            catch (System.Collections.Generic.KeyNotFoundException keyEx)
+            catch (global::System.Collections.Generic.KeyNotFoundException keyEx)
             {
                 FSLogger.InfoC("KeyNotFoundException : %s1", keyEx.Message);
             }
@@ -136,7 +136,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                         }
                 }
             }
-            catch (System.Collections.Generic.KeyNotFoundException keyEx)
+            catch (global::System.Collections.Generic.KeyNotFoundException keyEx)
             {
                 FSLogger.InfoC("KeyNotFoundException : %s1", keyEx.Message);
             }

@@ -1,5 +1,4 @@
 using System;
-using Tizen.TV.App.CoBA.Datas;
 using Tizen.TV.Service.CoBA.Common;
 
 namespace Tizen.Tv.App.CoBA.Components.Home
@@ -89,7 +88,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             public string tvplus_text { get; set; } = "";
             public string portait_focus_icon { get; set; } = null;
             public string content_title { get; set; } = null;
-            public System.Collections.Generic.List<string> content_logo { get; set; } = null;
+            public global::System.Collections.Generic.List<string> content_logo { get; set; } = null;
         }
 
         public static string HomeVideoRecentPreview = "HomeVideoRecentPreview";

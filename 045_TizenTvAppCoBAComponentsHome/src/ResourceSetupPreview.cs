@@ -1,4 +1,3 @@
-using Tizen.TV.App.Launcher.Components.Home;
 
 namespace Tizen.Tv.App.CoBA.Components.Home
 {

@@ -834,7 +834,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
                 return JsonMap.Serialize(result);
             }
-            catch (System.Collections.Generic.KeyNotFoundException e)
+            catch (global::System.Collections.Generic.KeyNotFoundException e)
             {
                 FSLogger.InfoC("KeyNotFoundException : " + e.Message);
             }
@@ -864,7 +864,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 }
                 uiJsonObj.item_separator = false;
             }
-            catch (System.Collections.Generic.KeyNotFoundException e)
+            catch (global::System.Collections.Generic.KeyNotFoundException e)
             {
                 FSLogger.Exception(e);
             }
@@ -887,7 +887,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 uiJsonObj.title = ResourceHelper.Text(resourceTable[key].Item1);
                 uiJsonObj.item_separator = false;
             }
-            catch (System.Collections.Generic.KeyNotFoundException e)
+            catch (global::System.Collections.Generic.KeyNotFoundException e)
             {
                 FSLogger.Exception(e);
             }
@@ -1120,7 +1120,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     }
                 }
             }
-            catch (System.Collections.Generic.KeyNotFoundException e)
+            catch (global::System.Collections.Generic.KeyNotFoundException e)
             {
                 FSLogger.InfoC("KeyNotFoundException : " + e.Message);
             }
@@ -1148,7 +1148,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 uiJsonObj.title = ResourceHelper.Text(resourceTable[resourceKey].Item1);
                 uiJsonObj.focused_icon = ResourcePath(resourceTable[resourceKey].Item2);
             }
-            catch (System.Collections.Generic.KeyNotFoundException e)
+            catch (global::System.Collections.Generic.KeyNotFoundException e)
             {
                 FSLogger.InfoC("KeyNotFoundException : " + e.Message);
             }
@@ -1284,7 +1284,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     }
                 }
             }
-            catch (System.Collections.Generic.KeyNotFoundException e)
+            catch (global::System.Collections.Generic.KeyNotFoundException e)
             {
                 FSLogger.InfoC("KeyNotFoundException : " + e.Message);
             }
@@ -1357,7 +1357,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                         break;
                 }
             }
-            catch (System.Collections.Generic.KeyNotFoundException e)
+            catch (global::System.Collections.Generic.KeyNotFoundException e)
             {
                 FSLogger.InfoC("KeyNotFoundException : " + e.Message);
             }
@@ -1395,7 +1395,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     uiJsonObj.extension.text = ResourceHelper.Text("TV_SID_MOVE_TILE_LOCATION_PRESS_SELECT_BUTTON");
                 }
             }
-            catch (System.Collections.Generic.KeyNotFoundException e)
+            catch (global::System.Collections.Generic.KeyNotFoundException e)
             {
                 FSLogger.InfoC("KeyNotFoundException : " + e.Message);
             }
@@ -1472,7 +1472,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 uiJsonObj.title = ResourceHelper.Text(resourceTable[resourceKey].Item1);
                 uiJsonObj.item_separator = true;
             }
-            catch (System.Collections.Generic.KeyNotFoundException e)
+            catch (global::System.Collections.Generic.KeyNotFoundException e)
             {
                 FSLogger.InfoC("KeyNotFoundException : " + e.Message);
             }
@@ -1498,7 +1498,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 uiJsonObj.title = ResourceHelper.Text(resourceTable[resourceKey].Item1);
                 uiJsonObj.focused_icon = ResourcePath(resourceTable[resourceKey].Item2);
             }
-            catch (System.Collections.Generic.KeyNotFoundException e)
+            catch (global::System.Collections.Generic.KeyNotFoundException e)
             {
                 FSLogger.InfoC("KeyNotFoundException : " + e.Message);
             }

@@ -4,6 +4,7 @@ using Tizen.TV.UIFW.UIConfig;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core.Manager;
 using Tizen.TV.System;
+using Config = Tizen.TV.System.Config;
 
 namespace Tizen.Tv.App.CoBA.Components.Home
 {

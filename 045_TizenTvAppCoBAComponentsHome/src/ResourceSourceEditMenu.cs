@@ -143,7 +143,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
                 retValue = JsonMap.Serialize(result);
             }
-            catch(System.Collections.Generic.KeyNotFoundException e)
+            catch(global::System.Collections.Generic.KeyNotFoundException e)
             {
                 FSLogger.InfoC("KeyNotFoundException : " + e.Message);
                 return "";
@@ -186,7 +186,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                                 ResourcePath(editMenuResourceTable[itemType.ToString()].Item3));
                 }
             }
-            catch(System.Collections.Generic.KeyNotFoundException e)
+            catch(global::System.Collections.Generic.KeyNotFoundException e)
             {
                 FSLogger.InfoC("KeyNotFoundException : " + e.Message);
                 info = null;

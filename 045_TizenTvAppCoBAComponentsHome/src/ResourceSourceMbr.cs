@@ -43,7 +43,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                             ResourcePath(activityModeResourceTable[modeType.ToString()].Item2),
                             ResourcePath(activityModeResourceTable[modeType.ToString()].Item3));
             }
-            catch (System.Collections.Generic.KeyNotFoundException e)
+            catch (global::System.Collections.Generic.KeyNotFoundException e)
             {
                 FSLogger.InfoC("KeyNotFoundException : " + e.Message);
                 info = null;

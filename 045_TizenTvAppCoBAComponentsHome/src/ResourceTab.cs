@@ -168,7 +168,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         {
             get
             {
-                if (FSSystemProperty.Resolution == FSSystemProperty.ImageResolution.IMAGE_RESOLUTION_720P || Is720P)
+                if (FSSystemProperty.Resolution == FSSystemProperty.ImageResolution.Image720P || Is720P)
                 {
                     return "home_i_bg_sidebar_home_closed.webp";
                 }

@@ -201,7 +201,7 @@ namespace Tizen.TV.Service.CoBA.Common
 
         public enum ImageResolution
         {
-            Image2K, Image4K
+            Image2K, Image4K, Image720P
         }
         private static ImageResolution? resolution = null;
         public static ImageResolution Resolution

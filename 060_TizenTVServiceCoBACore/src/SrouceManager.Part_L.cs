@@ -33,6 +33,7 @@ namespace Tizen.TV.Service.CoBA.Core
 			Unknown = 0,
 			On,
 			Off,
+			StandBy,
 		}
 
 		public enum SourceServiceType : int

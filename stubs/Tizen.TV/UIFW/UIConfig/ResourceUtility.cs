@@ -25,10 +25,16 @@ namespace Tizen.TV.UIFW.UIConfig
         /// A common resource of the platform: under the folder TV_COMMON_RESOURCES_DIR names, else
         /// /usr/share/resources/image (the folder 044 names for the platform's loading images).
         /// </summary>
-        public static string GetCommonResourcePath(string name, ResourceSizes size)
+        public static string GetCommonResourcePath(string name, ResourceSizes size = ResourceSizes.High)
         {
             string dir = global::System.Environment.GetEnvironmentVariable("TV_COMMON_RESOURCES_DIR");
             return (string.IsNullOrEmpty(dir) ? "/usr/share/resources/image" : dir) + "/" + name;
+        }
+
+        /// <summary>A service's icon among the common resources: the folder of its tag under them.</summary>
+        public static string GetCommonServiceResourcePath(string serviceTag, string iconName)
+        {
+            return GetCommonResourcePath(serviceTag + "/" + iconName);
         }
     }
 }
