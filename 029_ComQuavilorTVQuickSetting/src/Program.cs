@@ -6,6 +6,7 @@ using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.System;
+using Config = Tizen.TV.System.Config;
 
 namespace Com.Quavilor.TV.QuickSetting
 {
