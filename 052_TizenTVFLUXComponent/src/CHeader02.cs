@@ -28,7 +28,7 @@ public class CHeader02 : HeaderPreset
 		{
 			UnitSizeHeight = 10
 		};
-		subHeaderLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent;
+		subHeaderLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
 		subHeaderLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Reserved;
 		AddToElementTree(SUB_HEADER_LAYOUT_PATH, subHeaderLayout, "SubHeaderLayout");
 
@@ -58,7 +58,7 @@ public class CHeader02 : HeaderPreset
 			{
 				Rearrange = RearrangeRules.Off,
 				ItemGap = 4,
-				Align = Aligns.CenterLeft
+				Align = Aligns.LeftCenter
 			}
 		};
 		AddToElementTree(SUB_HEADER_PATH, subHeader, "SubHeader");
@@ -85,7 +85,7 @@ public class CHeader02 : HeaderPreset
 		// The function area wraps its content and aligns right, opposite the left-aligned sub
 		// text.
 		FunctionArea.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Wrap;
-		FunctionArea.LayoutParam.Align = Aligns.CenterRight;
+		FunctionArea.LayoutParam.Align = Aligns.RightCenter;
 		AddToElementTree(FUNCTION_AREA_PATH, FunctionArea, "FunctionArea");
 	}
 }

@@ -23,7 +23,7 @@ internal class CHeader03 : HeaderPreset
 		{
 			UnitSizeHeight = 10
 		};
-		subHeaderLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent;
+		subHeaderLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
 		subHeaderLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Reserved;
 		// The path "1-2" is registered under the name "SubHeader" here, while CHeader02 uses
 		// "SubHeaderLayout".

@@ -24,7 +24,7 @@ public class CImageTileBottom01 : CImageTileBottomBase
 		// The main info is registered under two names, "TextTile" and "MainInfo".
 		AddToElementTree("1-2-2", MainInfo, "TextTile");
 		AddToElementTree("1-2-2", MainInfo, "MainInfo");
-		MainInfo.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent;
+		MainInfo.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
 
 		// Additional properties
 		if (MainInfo.GetElement("MainText") is TextBox mainText)

@@ -25,7 +25,7 @@ public class CImageTileBottom03 : CImageTileBottomBase
 		CreateMainInfo("1-2-2", "C_TextTileDoubleLine_03", 12);
 		AddToElementTree("1-2-2", MainInfo, "TextTile");
 		AddToElementTree("1-2-2", MainInfo, "MainInfo");
-		MainInfo.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent;
+		MainInfo.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
 
 		// Additional properties
 		if (MainInfo.GetElement("MainText") is TextBox mainText)

@@ -45,7 +45,7 @@ public class CImageTileBottomBase : ImageTilePreset
 		
 		// Image layout
 		var imageLayout = new Layout(LayoutTypes.Frame);
-		imageLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent;
+		imageLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
 		// Shared lets the image take the height that the text tile leaves in the FlexV area.
 		imageLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Shared;
 		

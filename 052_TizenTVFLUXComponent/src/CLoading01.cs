@@ -75,7 +75,7 @@ public class CLoading01 : PresetBase
 		};
 		// The text block spans the root's width but wraps its height, so hidden texts add no
 		// height.
-		textLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent;
+		textLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
 		textLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Wrap;
 		textLayout.LayoutParam.Align = Aligns.TopCenter;
 		textLayout.LayoutParam.ItemGap = 0;
@@ -92,7 +92,7 @@ public class CLoading01 : PresetBase
 			ThemeTextColorChip = "CC_Basic1100",
 			TextWeight = "QuavilorOneUI_700"
 		};
-		MainText.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent;
+		MainText.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
 		MainText.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Reserved;
 		// Both texts start hidden; callers show them only when there is text to display.
 		MainText.Hide();
@@ -109,7 +109,7 @@ public class CLoading01 : PresetBase
 			ThemeTextColorChip = "CC_Basic180",
 			TextWeight = "QuavilorOneUI_500"
 		};
-		SubText.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent;
+		SubText.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
 		SubText.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Reserved;
 		SubText.Hide();
 		// "1-2-2" places the sub text below the main text inside the text layout.

@@ -34,7 +34,7 @@ namespace Tizen.TV.FLUX.Component
                 TextBox TextMessage = CreateTextBox("C_TextBoxSingleLine_01", "CC_Basic1100", Constant.T28, HorizontalAlignment.Center);
                 TextMessage.UnitSizeWidth = 49;
                 TextMessage.UnitSizeHeight = 6;
-                TextMessage.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent;
+                TextMessage.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
                 // Reserved height keeps the 6-unit message row in the layout while it is hidden,
                 // so the PIN row does not shift when the message appears.
                 TextMessage.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Reserved;
@@ -47,7 +47,7 @@ namespace Tizen.TV.FLUX.Component
                 Layout PinLayout = CreateLayout("1-2", LayoutTypes.Linear);
                 PinLayout.LayoutParam.Align = Aligns.Center;
                 PinLayout.LayoutParam.ItemGap = 1;
-                PinLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent;
+                PinLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
                 PinLayout.UnitSizeHeight = 7;
                 // RTL is turned off so the digit boxes keep left-to-right order in right-to-left
                 // locales.

@@ -2,7 +2,6 @@ using Tizen.NUI;
 using Tizen.NUI.Components;
 using Tizen.NUI.Accessibility;
 using Tizen.NUI.BaseComponents;
-using Tizen.TV.FLUX.AI;
 using Tizen.TV.UIFW.UIConfig;
 using Tizen.TV.System;
 
@@ -32,7 +31,7 @@ namespace Tizen.TV.FLUX.Component
                 // Level 2.1
                 Layout EnterPinLayout = CreateLayout($"1-1", LayoutTypes.FlexV);
                 EnterPinLayout.LayoutParam.Align = Aligns.Center;
-                EnterPinLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent;
+                EnterPinLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
                 EnterPinLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Wrap;
                 EnterPinLayout.LayoutParam.Padding.Top = 2;
                 EnterPinLayout.LayoutParam.Padding.Bottom = 2;
@@ -44,7 +43,7 @@ namespace Tizen.TV.FLUX.Component
                     TextBox TextMessage = CreateTextBox("C_TextBoxSingleLine_01", "CC_Basic1100", Constant.T28, HorizontalAlignment.Center);
                     TextMessage.UnitSizeWidth = 49;
                     TextMessage.UnitSizeHeight = 6;
-                    TextMessage.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent;
+                    TextMessage.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
                     TextMessage.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Reserved;
                     TextMessage.TextWeight = "QuavilorOneUI_500";
                     TextMessage.OverflowOption = (int)AutoScrollDisplayOption.Ellipsis;
@@ -56,7 +55,7 @@ namespace Tizen.TV.FLUX.Component
                     Layout PinLayout = CreateLayout("1-1-2", LayoutTypes.Linear);
                     PinLayout.LayoutParam.ItemGap = 1;
                     PinLayout.LayoutParam.Align = Aligns.Center;
-                    PinLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent;
+                    PinLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
                     PinLayout.UnitSizeHeight = 7;
                     // RTL is off so digits read left to right in every locale, matching CPin1Line.
                     PinLayout.LayoutParam.EnableRTL = false;
@@ -66,7 +65,7 @@ namespace Tizen.TV.FLUX.Component
                 // Level 2.2
                 Layout ConfirmPinLayout = CreateLayout("1-2", LayoutTypes.FlexV);
                 ConfirmPinLayout.LayoutParam.Align = Aligns.Center;
-                ConfirmPinLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent;
+                ConfirmPinLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
                 ConfirmPinLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Wrap;
                 ConfirmPinLayout.LayoutParam.Padding.Top = 2;
                 ConfirmPinLayout.LayoutParam.Padding.Bottom = 2;
@@ -78,7 +77,7 @@ namespace Tizen.TV.FLUX.Component
                     TextBox TextMessage = CreateTextBox("C_TextBoxSingleLine_01", "CC_Basic1100", Constant.T28, HorizontalAlignment.Center);
                     TextMessage.UnitSizeWidth = 49;
                     TextMessage.UnitSizeHeight = 6;
-                    TextMessage.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent;
+                    TextMessage.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
                     TextMessage.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Reserved;
                     TextMessage.TextWeight = "QuavilorOneUI_500";
                     TextMessage.OverflowOption = (int)AutoScrollDisplayOption.Ellipsis;
@@ -90,7 +89,7 @@ namespace Tizen.TV.FLUX.Component
                     Layout PinLayout = CreateLayout("1-2-2", LayoutTypes.Linear);
                     PinLayout.LayoutParam.ItemGap = 1;
                     PinLayout.LayoutParam.Align = Aligns.Center;
-                    PinLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent;
+                    PinLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
                     PinLayout.UnitSizeHeight = 7;
                     PinLayout.LayoutParam.EnableRTL = false;
                 } // End of ConfirmPinLayout

@@ -215,7 +215,7 @@ namespace Tizen.TV.FLUX.Component
         /// @param e the event data.
         /// @kind Method
         /// @return void
-        protected override void OnHighContrastChanged(object sender, System.EventArgs e)
+        protected override void OnHighContrastChanged(object sender, global::System.EventArgs e)
         {
             OnHandleHighcontrast();
         }

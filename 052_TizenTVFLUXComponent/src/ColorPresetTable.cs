@@ -56,6 +56,6 @@ namespace Tizen.TV.FLUX.Component
         /// Keys use the default ordinal, case-sensitive string comparer, so "Normal" and "normal"
         /// would be separate states.
         /// </summary>
-        private System.Collections.Generic.Dictionary<string, string> ColorSet = new System.Collections.Generic.Dictionary<string, string>();
+        private global::System.Collections.Generic.Dictionary<string, string> ColorSet = new global::System.Collections.Generic.Dictionary<string, string>();
     }
 }

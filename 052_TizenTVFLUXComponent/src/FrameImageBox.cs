@@ -962,7 +962,7 @@ namespace Tizen.TV.FLUX.Component
                 FluxLogger.InfoP(" End ");
             }
         }
-        private void AnimatedVectorFinished(object sender, System.EventArgs e)
+        private void AnimatedVectorFinished(object sender, global::System.EventArgs e)
         {
             FluxLogger.DebugP("ID:%d1: isVector :%d2, AnimatedVectorFinished", ID, Convert.ToInt32(isVector));
 

@@ -617,8 +617,8 @@ namespace Tizen.TV.FLUX.Component
                 bannerView.Name = "buttonBannerView";
                 bannerView.UnitSizeWidth = 0;
                 bannerView.UnitSizeHeight = 0;
-                bannerView.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent;
-                bannerView.LayoutParam.HeightResizePolicy = ResizePolicyTypes.MatchParent;
+                bannerView.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+                bannerView.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
                 bannerViewLayout.Add(bannerView);
             }
             else

@@ -1046,7 +1046,7 @@ namespace Tizen.TV.FLUX.Component
 
             // Auto-fit cells fill the computed width. Otherwise, the item keeps its fixed size.
             item.ItemView.LayoutParam.WidthResizePolicy = autoFit ?
-                ResizePolicyTypes.Fill : ResizePolicyTypes.Fixed;
+                ResizePolicyTypes.FillToParent : ResizePolicyTypes.Fixed;
             item.ItemView.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fixed;
 
             item.LayoutView(layoutState.ApplyPosition);
@@ -1112,7 +1112,7 @@ namespace Tizen.TV.FLUX.Component
 
             item.ItemView.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fixed;
             item.ItemView.LayoutParam.HeightResizePolicy = autoFit ?
-                ResizePolicyTypes.Fill : ResizePolicyTypes.Fixed;
+                ResizePolicyTypes.FillToParent : ResizePolicyTypes.Fixed;
 
             item.LayoutView(layoutState.ApplyPosition);
         }

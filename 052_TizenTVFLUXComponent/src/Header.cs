@@ -520,7 +520,7 @@ namespace Tizen.TV.FLUX.Component
                 throw new ArgumentNullException($"preset was wrong : {preset}");
             // The header always fills its parent's width. UpdateLayout then sizes the backgrounds
             // from either this width or the UI area width.
-            LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent;
+            LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
         }
 
         /// <summary>

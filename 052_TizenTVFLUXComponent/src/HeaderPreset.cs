@@ -83,7 +83,7 @@ public class HeaderPreset : PresetBase
 		{
 			UnitSizeHeight = 16
 		};
-		mainHeaderLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent;
+		mainHeaderLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
 		AddToElementTree("1-1", mainHeaderLayout, "MainHeaderLayout");
 
 		// Background
@@ -129,7 +129,7 @@ public class HeaderPreset : PresetBase
 			{
 				Rearrange = RearrangeRules.Off,
 				ItemGap = 4,
-				Align = Aligns.CenterLeft
+				Align = Aligns.LeftCenter
 			}
 		};
 		AddToElementTree("1-1-2", mainHeader, "MainHeader");
@@ -168,7 +168,7 @@ public class HeaderPreset : PresetBase
 		};
 		// The additional area wraps its content and aligns to the right of the title.
 		AdditionalArea.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Wrap;
-		AdditionalArea.LayoutParam.Align = Aligns.CenterRight;
+		AdditionalArea.LayoutParam.Align = Aligns.RightCenter;
 		AddToElementTree("1-1-2-3", AdditionalArea, "AdditionalArea");
 	}
 

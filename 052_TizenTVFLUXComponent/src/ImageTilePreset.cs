@@ -346,7 +346,7 @@ namespace Tizen.TV.FLUX.Component
             StateUtility.UpdateDisabledOpacityValue(MainImage, Constant.OPACITY_DIM);
             StateUtility.UpdatePressedOpacityValue(MainImage, Constant.OPACITY_PRESSED_65);
 
-            AdditionalArea = new Layout(LayoutTypes.Box);
+            AdditionalArea = new Layout(LayoutTypes.Frame);
             AdditionalArea.LayoutParam.Padding.Top = AdditionalAreaPaddingTop;
             AdditionalArea.LayoutParam.Padding.Bottom = AdditionalAreaPaddingBottom;
             AdditionalArea.LayoutParam.Padding.Left = AdditionalAreaPaddingLeft;

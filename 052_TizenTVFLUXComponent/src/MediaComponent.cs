@@ -8,7 +8,7 @@ using Tizen.NUI;
 using Tizen.NUI.Binding;
 
 using Tizen.TV.System;
-using SystemProperty = Tizen.TV.System.Property;
+using SystemProperty = Tizen.TV.FLUX.SystemProperty;
 using Tizen.TV.UIFW.UIConfig;
 using static Tizen.TV.FLUX.ViewUtility;
 namespace Tizen.TV.FLUX.Component
@@ -232,8 +232,8 @@ namespace Tizen.TV.FLUX.Component
                     mainContentView = value;
                     mainContentView.LayoutParam = new LayoutItemParam()
                     {
-                        HeightResizePolicy = ResizePolicyTypes.MatchParent,
-                        WidthResizePolicy = ResizePolicyTypes.MatchParent
+                        HeightResizePolicy = ResizePolicyTypes.FillToParent,
+                        WidthResizePolicy = ResizePolicyTypes.FillToParent
                     };
 
                     mediaComponentPreset.MainContents?.Add(mainContentView);

@@ -42,7 +42,7 @@ namespace Tizen.TV.FLUX.Component
             // The banner view fills the width, and its height is Shared so it takes the space the
             // other rows leave.
             Layout bannerView = CreateLayout("1-1", LayoutTypes.FlexV);
-            bannerView.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent;
+            bannerView.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             bannerView.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Shared;
 
             // ADLayout
@@ -52,7 +52,7 @@ namespace Tizen.TV.FLUX.Component
             // The mark area is a fixed four units high and stretches to the full width.
             sponsoredMarkArea.UnitSizeWidth = 1;
             sponsoredMarkArea.UnitSizeHeight = 4;
-            sponsoredMarkArea.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent;
+            sponsoredMarkArea.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             sponsoredMarkArea.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fixed;
             AddToElementTree("1-2", sponsoredMarkArea, Tag.SponsoredMarkArea);
             // ADLayout-SponsoredText
@@ -70,7 +70,7 @@ namespace Tizen.TV.FLUX.Component
             ElementName[Tag.Pagination] = "1-3";
             // The dot row fills the width and reserves its own height below the banner.
             Pagination pagination = CreatePagination("1-3");
-            pagination.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent;
+            pagination.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             pagination.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Reserved;
             AddToElementTree("1-3", pagination, Tag.PaginationArea);
 

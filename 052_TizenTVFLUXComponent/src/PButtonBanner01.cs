@@ -40,7 +40,7 @@ namespace Tizen.TV.FLUX.Component
             // BannerView
             ElementName[Tag.BannerView] = "1-1";
             Layout bannerView = CreateLayout("1-1", LayoutTypes.FlexV);
-            bannerView.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent;
+            bannerView.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             // The Shared height lets the banner take whatever height the fixed and reserved rows
             // leave.
             bannerView.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Shared;
@@ -51,7 +51,7 @@ namespace Tizen.TV.FLUX.Component
             Component sponsoredMarkArea = CreateComponentArea("1-2");
             sponsoredMarkArea.UnitSizeWidth = 1;
             sponsoredMarkArea.UnitSizeHeight = 4;
-            sponsoredMarkArea.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent;
+            sponsoredMarkArea.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             sponsoredMarkArea.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fixed;
             AddToElementTree("1-2", sponsoredMarkArea, Tag.SponsoredMarkArea);
             // ADLayout-SponsoredText
@@ -74,7 +74,7 @@ namespace Tizen.TV.FLUX.Component
             // This uses the shared PBannerBase helper, so the dot size stays the same as in the
             // other banners.
             Pagination pagination = CreateBannerPagination("1-3");
-            pagination.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent;
+            pagination.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             pagination.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Reserved;
             AddToElementTree("1-3", pagination, Tag.PaginationArea);
         }

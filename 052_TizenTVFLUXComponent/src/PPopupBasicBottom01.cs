@@ -61,7 +61,7 @@ namespace Tizen.TV.FLUX.Component
             if (Custom)
             {
                 Layout Custom = (Layout)this.Custom;
-                Custom.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent;
+                Custom.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
                 Custom.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Reserved;
                 // The custom area height is the landscape custom maximum plus one item gap plus
                 // the minimum button height. The custom area can therefore take over the space of
@@ -93,7 +93,7 @@ namespace Tizen.TV.FLUX.Component
             };
             ButtonLayout.LayoutParam.ItemGap = 1;
             ButtonLayout.LayoutParam.Align = Aligns.BottomCenter;
-            ButtonLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent;
+            ButtonLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             ButtonLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fixed;
             // This is the root maximum width minus the horizontal padding, for example
             // 121-6-6=109.

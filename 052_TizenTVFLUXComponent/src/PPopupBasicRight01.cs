@@ -72,7 +72,7 @@ namespace Tizen.TV.FLUX.Component
             Layout L_FlexH = new Layout(LayoutTypes.FlexH);
             if (L_FlexH)
             {
-                L_FlexH.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent; // MatchParent
+                L_FlexH.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent; // MatchParent
                 L_FlexH.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Wrap;
                 L_FlexH.LayoutParam.ItemGap = Constant.POPUP_CUSTOM_BUTTON_AREA_ITEM_GAP;
                 L_FlexH.LayoutParam.Align = Aligns.Center; //Align CustomBottom Button Top Layout
@@ -109,7 +109,7 @@ namespace Tizen.TV.FLUX.Component
             }; // Design is how to use Layout LayoutParam
 
             ButtonLayout.LayoutParam.ItemGap = 1;
-            ButtonLayout.LayoutParam.Align = Aligns.CenterLeft;
+            ButtonLayout.LayoutParam.Align = Aligns.LeftCenter;
             ButtonLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fixed;
             // With a fixed width and reserved height, the column keeps its size when buttons are
             // removed.

@@ -112,7 +112,7 @@ namespace Tizen.TV.FLUX.Component
                 return;
             }
 
-            Title.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent;
+            Title.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             Title.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fixed;
             Title.UnitSizeHeight = TitleHeight;
         }
@@ -124,7 +124,7 @@ namespace Tizen.TV.FLUX.Component
                 return;
             }
 
-            Message.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent;
+            Message.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             Message.UnitSizeHeight = MessageHeightInLandscapeMode;
             // The width ranges from 121-6-6=109 to 192-6-6=180. The height is fixed at 18.
             Message.MinimumUnitSize = new UnitSize(
@@ -143,7 +143,7 @@ namespace Tizen.TV.FLUX.Component
                 return;
             }
 
-            Custom.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent;
+            Custom.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             // Shared height lets the custom area take the space left by the hidden message and
             // buttons, between 64 and 98.
             Custom.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Shared;
@@ -164,7 +164,7 @@ namespace Tizen.TV.FLUX.Component
                 return;
             }
 
-            ButtonLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent;
+            ButtonLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             ButtonLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fixed;
             ButtonLayout.UnitSizeHeight = 10;
             // The button row keeps a fixed height of 10 but starts hidden.

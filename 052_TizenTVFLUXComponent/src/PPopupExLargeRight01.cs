@@ -1,6 +1,5 @@
 using Tizen.TV.FLUX;
 using Tizen.NUI;
-using Tizen.TV.UIControl.Utility;
 using Tizen.TV.UIControl.Tts;
 using Tizen.TV.UIControl.Component.ConstantValue;
 using static Tizen.TV.FLUX.Constant;
@@ -144,7 +143,7 @@ namespace Tizen.TV.FLUX.Component
 
             // The title stretches to the InfoArea width and keeps a fixed 9-unit height.
             // PPopupExLargeRight02 relies on that 9 when it hides the title.
-            Title.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent;
+            Title.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             Title.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fixed;
             Title.UnitSizeHeight = TitleHeight;
         }
@@ -153,7 +152,7 @@ namespace Tizen.TV.FLUX.Component
         {
             if (Message == null) return;
 
-            Message.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent;
+            Message.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
 
             Message.UnitSizeHeight = MessageHeightInLandscapeMode;
             // The Message width follows the root width minus the InfoArea side paddings: from 121

@@ -1,7 +1,6 @@
 using Tizen.TV.FLUX;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
-using Tizen.TV.UIControl.Utility;
 using Tizen.TV.UIControl.Tts;
 using Tizen.TV.UIControl.Component.ConstantValue;
 using static Tizen.TV.FLUX.Constant;
@@ -76,7 +75,7 @@ namespace Tizen.TV.FLUX.Component
                 RootLayout.MaximumUnitSize = new UnitSize(161, 109);
                 // Here the width uses MatchParent instead of Reserved, unlike the ExLarge variant.
                 // That variant overrides this back to Reserved.
-                RootLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent;
+                RootLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
                 RootLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Reserved;
             }
 
@@ -100,7 +99,7 @@ namespace Tizen.TV.FLUX.Component
             {
                 view1.UnitSizeWidth = 149;
                 view1.UnitSizeHeight = 52;
-                view1.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent;
+                view1.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
                 view1.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Shared;
             }
 
@@ -113,7 +112,7 @@ namespace Tizen.TV.FLUX.Component
                 Custom.MinimumUnitSize = new UnitSize(69, 52);
                 Custom.MaximumUnitSize = new UnitSize(104, 73);
                 Custom.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Shared;
-                Custom.LayoutParam.HeightResizePolicy = ResizePolicyTypes.MatchParent;
+                Custom.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             }
             if (ButtonLayout != null)
             {
@@ -121,7 +120,7 @@ namespace Tizen.TV.FLUX.Component
                 ButtonLayout.UnitSizeHeight = 52;
                 ButtonLayout.MinimumUnitSize = new UnitSize(34, 52);
                 ButtonLayout.MaximumUnitSize = new UnitSize(39, 73);
-                ButtonLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.MatchParent;
+                ButtonLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             }
         }
 

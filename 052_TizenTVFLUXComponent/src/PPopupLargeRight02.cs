@@ -1,6 +1,5 @@
 using Tizen.TV.FLUX;
 using Tizen.NUI.BaseComponents;
-using Tizen.TV.UIControl.Utility;
 using Tizen.TV.UIControl.Tts;
 using Tizen.TV.UIControl.Component.ConstantValue;
 using static Tizen.TV.FLUX.Constant;

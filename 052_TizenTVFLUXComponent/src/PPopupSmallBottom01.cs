@@ -1,6 +1,5 @@
 using Tizen.TV.FLUX;
 using Tizen.NUI;
-using Tizen.TV.UIControl.Utility;
 using Tizen.TV.UIControl.Tts;
 using Tizen.TV.UIControl.Component.ConstantValue;
 using static Tizen.TV.FLUX.Constant;
@@ -93,7 +92,7 @@ namespace Tizen.TV.FLUX.Component
             // A width of 77 is the 89-unit root minus the 6-unit InfoArea paddings on each side.
             Message.MinimumUnitSize = new UnitSize(77, 12);
             Message.MaximumUnitSize = new UnitSize(77, MessageMaxHeight);
-            Message.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent;
+            Message.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
         }
 
         private void CreateCustom()
@@ -111,7 +110,7 @@ namespace Tizen.TV.FLUX.Component
 
             Custom.MinimumUnitSize = new UnitSize(77, 16);
             Custom.MaximumUnitSize = new UnitSize(77, CustomMaxHeight);
-            Custom.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent;
+            Custom.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
 
             Utility.SetUnitCornerRadius(Custom, Utility.GetUnitCornerRadiusSize(Constant.CORNER_RADIUS_DEFAULT_TYPE));
 
@@ -130,7 +129,7 @@ namespace Tizen.TV.FLUX.Component
             }
             // The 10-unit height fits the 9-unit buttons plus the 1-unit top padding.
             ButtonLayout.UnitSizeHeight = 10;
-            ButtonLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent;
+            ButtonLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             ButtonLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fixed;
             ButtonLayout.LayoutParam.Align = Aligns.BottomCenter;
             ButtonLayout.LayoutParam.Padding = new Padding()

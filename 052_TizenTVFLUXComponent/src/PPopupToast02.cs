@@ -73,7 +73,7 @@ namespace Tizen.TV.FLUX.Component
             view2.LayoutParam.Align = Aligns.Center;
             // The body fills the reserved root width, so multi-line text wraps at a set width
             // instead of shrinking the toast.
-            view2.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent;
+            view2.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             view2.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Wrap;
 
             AddToElementTree("1-2", view2, GlobalConstants.ComponentId.COMPONENT_ID_FLEXV);
@@ -83,7 +83,7 @@ namespace Tizen.TV.FLUX.Component
             if (Message)
             {
                 Message.TextWeight = FontWeights.FontWeight_QuavilorOneUI_500;
-                Message.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent;
+                Message.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
                 Message.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Reserved;
                 // The message starts 10 units tall and can grow to 60 as text wraps. The minimum
                 // of 12 takes over from the starting value once the bounds apply.

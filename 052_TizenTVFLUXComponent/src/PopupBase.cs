@@ -10,7 +10,7 @@ using Tizen.TV.UIFW.UIConfig;
 
 namespace Tizen.TV.FLUX.Component
 {
-    [EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+    [EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
     public class PopupBase : PopupToastBase
     {
         private PopupUtility popupUtility;

@@ -126,7 +126,7 @@ namespace Tizen.TV.FLUX.Component
                     UnitSizeWidth = 109,
                     UnitSizeHeight = 9
                 };
-                Title.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent;
+                Title.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
                 Title.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fixed;
                 AddToElementTree("1-2-1", Title, "Title");
 
@@ -147,7 +147,7 @@ namespace Tizen.TV.FLUX.Component
                     MinimumUnitSize = new UnitSize(0, 18),
                     MaximumUnitSize = new UnitSize(240, 78)
                 };
-                Message.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent;
+                Message.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
                 // Reserved height keeps the message slot sized while the message is hidden.
                 Message.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Reserved;
                 // The message starts hidden, so only popups that set text show it.

@@ -336,7 +336,7 @@ namespace Tizen.TV.FLUX.Component
         }
 
         /// @cond DEPRECATED_1.3.0
-        [System.Obsolete("CurrentLabelThemeTextColorChip is deprecated. Please use ThemeColor[ProgressBarWide.CurrentLabelTextThemeColor].ColorChip")]
+        [global::System.Obsolete("CurrentLabelThemeTextColorChip is deprecated. Please use ThemeColor[ProgressBarWide.CurrentLabelTextThemeColor].ColorChip")]
         [EditorBrowsable(EditorBrowsableState.Never)]
         public string CurrentLabelThemeTextColorChip
         {
@@ -415,7 +415,7 @@ namespace Tizen.TV.FLUX.Component
         }
 
         /// @cond DEPRECATED_1.3.0
-        [System.Obsolete("TotalLabelThemeTextColorChip is deprecated. Please use ThemeColor[ProgressBarWide.TotalLabelTextThemeColor].ColorChip")]
+        [global::System.Obsolete("TotalLabelThemeTextColorChip is deprecated. Please use ThemeColor[ProgressBarWide.TotalLabelTextThemeColor].ColorChip")]
         [EditorBrowsable(EditorBrowsableState.Never)]
         public string TotalLabelThemeTextColorChip
         {

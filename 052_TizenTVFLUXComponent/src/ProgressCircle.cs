@@ -210,7 +210,7 @@ namespace Tizen.TV.FLUX.Component
         }
 
         /// @cond DEPRECATED_1.3.0
-        [System.Obsolete("CurrentValueThemeTextColorChip is deprecated. Please use ThemeColor[ProgressCircle.CurrentLabelTextThemeColor].ColorChip")]
+        [global::System.Obsolete("CurrentValueThemeTextColorChip is deprecated. Please use ThemeColor[ProgressCircle.CurrentLabelTextThemeColor].ColorChip")]
         [EditorBrowsable(EditorBrowsableState.Never)]
         public string CurrentValueThemeTextColorChip
         {

@@ -1,7 +1,6 @@
 using System;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
-using Tizen.TV.Uix.Feedback;
 
 using AUIView = Tizen.NUI.BaseComponents.View;
 

@@ -5,7 +5,6 @@ using Tizen.NUI.Binding;
 using Tizen.NUI.BaseComponents;
 using Tizen.NUI.Components;
 using Tizen.TV.FLUX;
-using static Tizen.TV.FLUX.Component.FluxComponentGenerator;
 
 namespace Tizen.TV.FLUX.Component
 {

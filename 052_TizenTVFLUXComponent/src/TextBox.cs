@@ -1,4 +1,4 @@
-using FluxView;
+using Tizen.TV.FLUX;
 using System;
 using System.ComponentModel;
 using Tizen.System;

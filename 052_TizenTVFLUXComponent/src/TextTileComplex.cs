@@ -1,11 +1,11 @@
 namespace Tizen.TV.FLUX.Component
 {
-	using System;
+	using global::System;
 	using Tizen.NUI;
 	using Tizen.NUI.Binding;
 	using Tizen.NUI.BaseComponents;
 	using Tizen.NUI.Accessibility;
-	using System.ComponentModel;
+	using global::System.ComponentModel;
 
 
 	/// <summary>

@@ -73,7 +73,7 @@ namespace Tizen.TV.FLUX.Component
                     // The first read builds, sizes, registers and inserts the slider; later reads
                     // return the same instance.
                     slider = CreateSlider();
-                    slider.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent;
+                    slider.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
                     AddToElementTree("1-2-3-2", slider, "Slider");
                     // The slider goes at index 1 of MainInfoArea. It is not inserted when
                     // MainInfoArea is null.
@@ -110,7 +110,7 @@ namespace Tizen.TV.FLUX.Component
                     subText = CreateSubText();
                     subText.KeepHeightByRatio = false;
                     subText.UnitSizeHeight = 4;
-                    subText.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent;
+                    subText.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
                     subText.PointSize = Constant.T20;
                     subText.State.ChangeStatePropertyValueInternal(Basic, "TextWeight", "QuavilorOneUI_400");
                     subText.State.ChangeStatePropertyValueInternal(Focused, "TextWeight", "QuavilorOneUI_600");
@@ -155,7 +155,7 @@ namespace Tizen.TV.FLUX.Component
         {
             var MainText = CreateTextBox("C_TextBoxSingleLine_01", "CP_Info1100", Constant.T28, TizenHorizontalAlignment.Begin);
             MainText.UnitSizeHeight = MainTextHeight;
-            MainText.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent;
+            MainText.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             MainText.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fixed;
             // The main text goes from weight 600 to 700 on focus, as in the double-line base.
             MainText.OverflowOption = 4;

@@ -200,9 +200,9 @@ namespace Tizen.TV.FLUX.Component
                 // The text column shares width with its siblings and fills the height, with its
                 // items left-centered.
                 textLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Shared;
-                textLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.MatchParent;
+                textLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
                 textLayout.LayoutParam.ItemGap = 0;
-                textLayout.LayoutParam.Align = Aligns.CenterLeft;
+                textLayout.LayoutParam.Align = Aligns.LeftCenter;
                 AddToElementTree("1-2-3-1", textLayout, "TextAreaLayout");
 
                 MainText = CreateMainText();
@@ -227,7 +227,7 @@ namespace Tizen.TV.FLUX.Component
         private TextBox CreateMainText()
         {
             var MainText = CreateTextBox("C_TextBoxSingleLine_01", "CP_Info1100", Constant.T28, TizenHorizontalAlignment.Begin);
-            MainText.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent;
+            MainText.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             MainText.UnitSizeHeight = MainTextHeight;
             // The text keeps a weight of 600, rising to 700 when focused.
             MainText.OverflowOption = 4;
@@ -239,7 +239,7 @@ namespace Tizen.TV.FLUX.Component
         private Layout CreateSubTextArea()
         {
             var subTextLayout = new Layout(LayoutTypes.FlexH);
-            subTextLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent;
+            subTextLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             subTextLayout.UnitSizeHeight = 4;
             subTextLayout.LayoutParam.ItemGap = 1;
             subTextLayout.LayoutParam.Align = Aligns.Center;

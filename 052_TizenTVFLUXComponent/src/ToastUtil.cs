@@ -85,7 +85,7 @@ namespace Tizen.TV.FLUX.Component
             }
         }
 
-        private static bool TimerTick(object source, System.EventArgs e)
+        private static bool TimerTick(object source, global::System.EventArgs e)
         {
             DisposeTimer();
 

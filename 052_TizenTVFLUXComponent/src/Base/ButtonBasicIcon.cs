@@ -1,0 +1,12 @@
+using System;
+using System.Collections.Generic;
+using Tizen.NUI;
+using Tizen.NUI.BaseComponents;
+
+namespace Tizen.TV.FLUX.Component
+{
+    /// <summary>A button showing an icon.</summary>
+    public class ButtonBasicIcon : ButtonBase
+    {
+    }
+}

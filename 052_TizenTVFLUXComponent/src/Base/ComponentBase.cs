@@ -1,0 +1,74 @@
+using System;
+using System.Collections.Generic;
+using Tizen.NUI;
+using Tizen.NUI.BaseComponents;
+
+namespace Tizen.TV.FLUX.Component
+{
+    /// <summary>
+    /// The base of every FLUX component and layout: a view sized in units, placed by the layout that holds it
+    /// according to its <see cref="LayoutParam"/>, and laid out again in the other direction when the UI direction
+    /// changes.
+    /// </summary>
+    public class ComponentBase : FluxView
+    {
+        private LayoutParam layoutParam;
+        private bool isDestroyed;
+
+        public ComponentBase()
+        {
+            UIDirectionChangedEvent += (sender, e) => UIDirectionChanged(sender, e);
+        }
+
+        /// <summary>How the layout that holds this component sizes and places it.</summary>
+        public LayoutParam LayoutParam
+        {
+            get => layoutParam ??= new LayoutItemParam();
+            set => layoutParam = value;
+        }
+
+        /// <summary>Whether <see cref="Destroy"/> has run.</summary>
+        internal bool IsDestroyed => isDestroyed;
+
+        /// <summary>Lays out the children again (a plain component has none to place).</summary>
+        public virtual void UpdateLayout()
+        {
+        }
+
+        /// <summary>The component's children that are components, in order.</summary>
+        internal IEnumerable<ComponentBase> ChildComponents
+        {
+            get
+            {
+                foreach (View child in Children)
+                {
+                    if (child is ComponentBase component)
+                    {
+                        yield return component;
+                    }
+                }
+            }
+        }
+
+        /// <summary>Called when the UI direction of the component changes: the layout is mirrored.</summary>
+        internal virtual void UIDirectionChanged(object sender, DirectionChangedEventArgs e)
+        {
+            UpdateLayout();
+        }
+
+        /// <summary>Releases the component's children and takes it off its parent.</summary>
+        internal virtual void Destroy()
+        {
+            if (isDestroyed)
+            {
+                return;
+            }
+            isDestroyed = true;
+            foreach (ComponentBase child in new List<ComponentBase>(ChildComponents))
+            {
+                child.Destroy();
+            }
+            Unparent();
+        }
+    }
+}

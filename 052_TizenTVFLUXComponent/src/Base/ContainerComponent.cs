@@ -1,0 +1,34 @@
+using System;
+using System.Collections.Generic;
+using Tizen.NUI;
+using Tizen.NUI.BaseComponents;
+
+namespace Tizen.TV.FLUX.Component
+{
+    /// <summary>A component that holds other components.</summary>
+    public class ContainerComponent : Component
+    {
+        /// <summary>Adds an item to the container.</summary>
+        public virtual void AddItem(ComponentBase item)
+        {
+            if (item != null)
+            {
+                Add(item);
+            }
+        }
+
+        /// <summary>Takes an item off the container.</summary>
+        public virtual void RemoveItem(ComponentBase item)
+        {
+            if (item != null && item.GetParent() == this)
+            {
+                Remove(item);
+            }
+        }
+
+        /// <summary>Places the container on the screen (or shows it iconified).</summary>
+        internal virtual void SetGeometry(bool isIconified = false, int x = 0, int y = 0, int w = 0, int h = 0)
+        {
+        }
+    }
+}

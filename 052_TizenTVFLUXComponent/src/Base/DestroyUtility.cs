@@ -1,0 +1,55 @@
+using System;
+using Tizen.NUI;
+using Tizen.NUI.BaseComponents;
+
+namespace Tizen.TV.FLUX.Component
+{
+    /// <summary>
+    /// Takes a view, layer, timer or animation player off what holds it, disposes it and clears the caller's field.
+    /// </summary>
+    internal static class DestroyUtility
+    {
+        internal static void DestroyView<T>(ref T view) where T : View
+        {
+            if (view == null)
+            {
+                return;
+            }
+            if (view is ComponentBase component)
+            {
+                component.Destroy();
+            }
+            view.Unparent();
+            view.Dispose();
+            view = null;
+        }
+
+        internal static void DestroyLayer(ref Layer layer)
+        {
+            layer?.Dispose();
+            layer = null;
+        }
+
+        internal static void DestroyTimer(ref Timer timer)
+        {
+            if (timer == null)
+            {
+                return;
+            }
+            timer.Stop();
+            timer.Dispose();
+            timer = null;
+        }
+
+        internal static void DestroyFluxAnimationPlayer(ref FluxAnimationPlayer player)
+        {
+            player?.Stop(FluxAnimationPlayer.EndActions.StopFinal);
+            player = null;
+        }
+
+        internal static void DestroyFrameAnimation(ref FrameAnimation animation)
+        {
+            animation = null;
+        }
+    }
+}

@@ -1,0 +1,215 @@
+using System;
+using System.Collections.Generic;
+using Tizen.NUI;
+using Tizen.NUI.BaseComponents;
+
+namespace Tizen.TV.FLUX.Component
+{
+    /// <summary>
+    /// A container component that places its children by its <see cref="LayoutType"/>: stacked in its area
+    /// (<see cref="LayoutTypes.Frame"/>), in a row (<see cref="LayoutTypes.Linear"/>, <see cref="LayoutTypes.FlexH"/>)
+    /// or in a column (<see cref="LayoutTypes.FlexV"/>), inside its padding, with <c>ItemGap</c> units between
+    /// them, aligned by <c>Align</c>. Each child is sized by its own resize policies: its unit size (Fixed), the
+    /// area (FillToParent), its own content (Wrap), as it is (Reserved) or a weighted share of what the fixed
+    /// items leave along the row or column (Shared). Sizes are in units (<see cref="DisplayMetrics"/>).
+    /// </summary>
+    public class Layout : ComponentBase
+    {
+        public Layout() : this(LayoutTypes.Frame)
+        {
+        }
+
+        public Layout(LayoutTypes layoutType)
+        {
+            LayoutType = layoutType;
+        }
+
+        /// <summary>How the children are placed.</summary>
+        public LayoutTypes LayoutType { get; set; }
+
+        public override void Add(View child)
+        {
+            base.Add(child);
+            UpdateLayout();
+        }
+
+        public override void UpdateLayout()
+        {
+            List<ComponentBase> items = new List<ComponentBase>(ChildComponents);
+            foreach (ComponentBase item in items)
+            {
+                // A wrapping child takes its size from its own children first.
+                item.UpdateLayout();
+            }
+
+            Padding padding = LayoutParam.Padding;
+            bool row = LayoutType == LayoutTypes.Linear || LayoutType == LayoutTypes.FlexH;
+            bool column = LayoutType == LayoutTypes.FlexV;
+            int gap = LayoutParam.ItemGap;
+
+            if (LayoutParam.WidthResizePolicy == ResizePolicyTypes.Wrap || LayoutParam.HeightResizePolicy == ResizePolicyTypes.Wrap)
+            {
+                int contentWidth = 0, contentHeight = 0;
+                foreach (ComponentBase item in items)
+                {
+                    int w = item.LayoutParam.WidthResizePolicy == ResizePolicyTypes.FillToParent ? 0 : item.UnitSizeWidth;
+                    int h = item.LayoutParam.HeightResizePolicy == ResizePolicyTypes.FillToParent ? 0 : item.UnitSizeHeight;
+                    contentWidth = row ? contentWidth + w : Math.Max(contentWidth, w);
+                    contentHeight = column ? contentHeight + h : Math.Max(contentHeight, h);
+                }
+                if (items.Count > 1)
+                {
+                    contentWidth += row ? gap * (items.Count - 1) : 0;
+                    contentHeight += column ? gap * (items.Count - 1) : 0;
+                }
+                if (LayoutParam.WidthResizePolicy == ResizePolicyTypes.Wrap)
+                {
+                    UnitSizeWidth = contentWidth + padding.Left + padding.Right;
+                }
+                if (LayoutParam.HeightResizePolicy == ResizePolicyTypes.Wrap)
+                {
+                    UnitSizeHeight = contentHeight + padding.Top + padding.Bottom;
+                }
+            }
+
+            int areaWidth = Math.Max(0, UnitSizeWidth - padding.Left - padding.Right);
+            int areaHeight = Math.Max(0, UnitSizeHeight - padding.Top - padding.Bottom);
+
+            // Sizes: fixed and wrapped items keep theirs, filling ones take the area, shared ones split what is left.
+            int used = 0;
+            float weights = 0;
+            foreach (ComponentBase item in items)
+            {
+                if (item.LayoutParam.WidthResizePolicy == ResizePolicyTypes.FillToParent)
+                {
+                    item.UnitSizeWidth = areaWidth;
+                }
+                if (item.LayoutParam.HeightResizePolicy == ResizePolicyTypes.FillToParent)
+                {
+                    item.UnitSizeHeight = areaHeight;
+                }
+                ResizePolicyTypes mainPolicy = column ? item.LayoutParam.HeightResizePolicy : item.LayoutParam.WidthResizePolicy;
+                if (mainPolicy == ResizePolicyTypes.Shared)
+                {
+                    weights += item.LayoutParam.Weight;
+                }
+                else
+                {
+                    used += column ? item.UnitSizeHeight : item.UnitSizeWidth;
+                }
+                if (!row && !column)
+                {
+                    if (item.LayoutParam.WidthResizePolicy == ResizePolicyTypes.Shared)
+                    {
+                        item.UnitSizeWidth = areaWidth;
+                    }
+                    if (item.LayoutParam.HeightResizePolicy == ResizePolicyTypes.Shared)
+                    {
+                        item.UnitSizeHeight = areaHeight;
+                    }
+                }
+            }
+            if (row || column)
+            {
+                int free = Math.Max(0, (column ? areaHeight : areaWidth) - used - (items.Count > 1 ? gap * (items.Count - 1) : 0));
+                foreach (ComponentBase item in items)
+                {
+                    if ((column ? item.LayoutParam.HeightResizePolicy : item.LayoutParam.WidthResizePolicy) != ResizePolicyTypes.Shared || weights <= 0)
+                    {
+                        continue;
+                    }
+                    int share = (int)(free * item.LayoutParam.Weight / weights);
+                    if (column)
+                    {
+                        item.UnitSizeHeight = share;
+                    }
+                    else
+                    {
+                        item.UnitSizeWidth = share;
+                    }
+                }
+            }
+
+            // Places: the row or column starts where the alignment puts the whole run; a frame aligns each item.
+            int runLength = 0;
+            foreach (ComponentBase item in items)
+            {
+                runLength += column ? item.UnitSizeHeight : item.UnitSizeWidth;
+            }
+            if (items.Count > 1)
+            {
+                runLength += gap * (items.Count - 1);
+            }
+            bool rtl = UIDirection == UIDirection.RTL;
+            int cursor = 0;
+            foreach (ComponentBase item in items)
+            {
+                int x, y;
+                if (row)
+                {
+                    x = AlignOffset(HorizontalPart(LayoutParam.Align), areaWidth, runLength) + cursor;
+                    y = AlignOffset(VerticalPart(LayoutParam.Align), areaHeight, item.UnitSizeHeight);
+                    cursor += item.UnitSizeWidth + gap;
+                }
+                else if (column)
+                {
+                    x = AlignOffset(HorizontalPart(LayoutParam.Align), areaWidth, item.UnitSizeWidth);
+                    y = AlignOffset(VerticalPart(LayoutParam.Align), areaHeight, runLength) + cursor;
+                    cursor += item.UnitSizeHeight + gap;
+                }
+                else
+                {
+                    x = AlignOffset(HorizontalPart(LayoutParam.Align), areaWidth, item.UnitSizeWidth);
+                    y = AlignOffset(VerticalPart(LayoutParam.Align), areaHeight, item.UnitSizeHeight);
+                }
+                if (rtl)
+                {
+                    x = areaWidth - x - item.UnitSizeWidth;
+                }
+                item.UnitPositionX = padding.Left + x;
+                item.UnitPositionY = padding.Top + y;
+            }
+        }
+
+        /// <summary>0 start, 1 centre, 2 end of the horizontal part of an alignment.</summary>
+        internal static int HorizontalPart(Aligns align)
+        {
+            switch (align)
+            {
+                case Aligns.TopCenter:
+                case Aligns.Center:
+                case Aligns.BottomCenter:
+                    return 1;
+                case Aligns.TopRight:
+                case Aligns.RightCenter:
+                case Aligns.BottomRight:
+                    return 2;
+                default:
+                    return 0;
+            }
+        }
+
+        /// <summary>0 top, 1 centre, 2 bottom of the vertical part of an alignment.</summary>
+        internal static int VerticalPart(Aligns align)
+        {
+            switch (align)
+            {
+                case Aligns.LeftCenter:
+                case Aligns.Center:
+                case Aligns.RightCenter:
+                    return 1;
+                case Aligns.BottomLeft:
+                case Aligns.BottomCenter:
+                case Aligns.BottomRight:
+                    return 2;
+                default:
+                    return 0;
+            }
+        }
+
+        private static int AlignOffset(int part, int area, int size)
+        {
+            return part == 0 ? 0 : part == 1 ? (area - size) / 2 : area - size;
+        }
+    }
+}

@@ -1,0 +1,37 @@
+using System;
+
+namespace Tizen.TV.FLUX.Component
+{
+    /// <summary>
+    /// How a component is sized and placed by the layout that holds it, and how it places its own children.
+    /// </summary>
+    public class LayoutParam
+    {
+        private Padding padding = new Padding();
+
+        /// <summary>How the width is taken (its own unit width until set).</summary>
+        public ResizePolicyTypes WidthResizePolicy { get; set; } = ResizePolicyTypes.Fixed;
+
+        /// <summary>How the height is taken (its own unit height until set).</summary>
+        public ResizePolicyTypes HeightResizePolicy { get; set; } = ResizePolicyTypes.Fixed;
+
+        /// <summary>The space kept free inside the edges, in units.</summary>
+        public Padding Padding
+        {
+            get => padding;
+            set => padding = value ?? new Padding();
+        }
+
+        /// <summary>The share of the space left by the siblings that a <see cref="ResizePolicyTypes.Shared"/> item takes.</summary>
+        public float Weight { get; set; } = 1.0f;
+
+        /// <summary>Where the children sit in the area.</summary>
+        public Aligns Align { get; set; } = Aligns.TopLeft;
+
+        /// <summary>The gap between two children in a row or column, in units.</summary>
+        public int ItemGap { get; set; }
+
+        /// <summary>Whether the width reaches out to the UI area's edges.</summary>
+        public bool ExpandWidthToUIArea { get; set; }
+    }
+}

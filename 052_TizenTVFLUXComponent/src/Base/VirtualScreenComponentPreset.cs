@@ -1,0 +1,9 @@
+using System;
+
+namespace Tizen.TV.FLUX.Component
+{
+    /// <summary>The preset of a VirtualScreenComponent.</summary>
+    public class VirtualScreenComponentPreset : PresetBase
+    {
+    }
+}
