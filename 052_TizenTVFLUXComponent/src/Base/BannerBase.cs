@@ -6,7 +6,7 @@ using Tizen.NUI.BaseComponents;
 namespace Tizen.TV.FLUX.Component
 {
     /// <summary>The base of the banners.</summary>
-    public class BannerBase : Component
+    public class BannerBase : ContainerComponent
     {
     }
 }

@@ -8,5 +8,23 @@ namespace Tizen.TV.FLUX.Component
     /// <summary>The base of the buttons.</summary>
     public class ButtonBase : Component
     {
+        /// <summary>The capsule (rounded ends) shape of a button.</summary>
+        public enum CapsuleTypes
+        {
+            None,
+            Capsule
+        }
+
+        public ButtonBase(string presetName, string name = null) : base(presetName, name)
+        {
+        }
+
+        public ButtonBase(string presetName, string name, CapsuleTypes capsuleType) : base(presetName, name)
+        {
+            CapsuleType = capsuleType;
+        }
+
+        /// <summary>The button's capsule shape.</summary>
+        internal CapsuleTypes CapsuleType { get; set; }
     }
 }

@@ -8,5 +8,8 @@ namespace Tizen.TV.FLUX.Component
     /// <summary>A button showing an icon.</summary>
     public class ButtonBasicIcon : ButtonBase
     {
+        public ButtonBasicIcon(string presetName = "C_ButtonBasicIcon_01", string name = null) : base(presetName, name)
+        {
+        }
     }
 }

@@ -24,6 +24,20 @@ namespace Tizen.TV.FLUX.Component
             KeyEvent += (sender, e) => OnKeyEvent(sender, e);
         }
 
+        /// <summary>A component made from the preset registered under a key, named (when a name is given).</summary>
+        public Component(string presetName, string name = null) : this()
+        {
+            if (name != null)
+            {
+                Name = name;
+            }
+            PresetName = presetName;
+            InitializeComponent(PresetManager.GetPreset(presetName));
+        }
+
+        /// <summary>The key of the component's preset.</summary>
+        internal string PresetName { get; private set; }
+
         /// <summary>The layout at the root of the component's parts.</summary>
         internal Layout RootLayout { get; set; }
 

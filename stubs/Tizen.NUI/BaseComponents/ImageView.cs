@@ -13,5 +13,9 @@ namespace Tizen.NUI.BaseComponents
         public string ResourceUrl { get; set; } = "";
 
         public void SetImage(string url) => ResourceUrl = url;
+
+        public class ResourceReadyEventArgs : global::System.EventArgs
+        {
+        }
     }
 }

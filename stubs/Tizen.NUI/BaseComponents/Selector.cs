@@ -1,0 +1,20 @@
+// Stand-in for the OS UI toolkit (Tizen.NUI): a value chosen by a view's state, a plain value for every state here.
+using System;
+
+namespace Tizen.NUI.BaseComponents
+{
+    public class Selector<T>
+    {
+        public Selector()
+        {
+        }
+
+        public Selector(T value)
+        {
+            All = value;
+        }
+
+        /// <summary>The value in every state.</summary>
+        public T All { get; set; }
+    }
+}
