@@ -1,5 +1,4 @@
 using Tizen.TV.FLUX;
-using Tizen.TV.UIControl.Component.ConstantValue;
 
 using Constant = Tizen.TV.FLUX.Constant;
 

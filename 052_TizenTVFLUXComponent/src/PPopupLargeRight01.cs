@@ -2,7 +2,6 @@ using Tizen.TV.FLUX;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.UIControl.Tts;
-using Tizen.TV.UIControl.Component.ConstantValue;
 using static Tizen.TV.FLUX.Constant;
 using static Tizen.TV.FLUX.RequestUtility;
 

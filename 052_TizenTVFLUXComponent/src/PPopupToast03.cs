@@ -1,6 +1,5 @@
 using Tizen.TV.FLUX;
 using Tizen.NUI;
-using Tizen.TV.UIControl.Component.ConstantValue;
 using Constant = Tizen.TV.FLUX.Constant;
 
 namespace Tizen.TV.FLUX.Component

@@ -14,7 +14,7 @@ namespace Tizen.TV.FLUX.Component
     public class Component : ComponentBase
     {
         private string currentState = StateUtility.Normal;
-        private PresetBase preset;
+        internal PresetBase preset;
 
         public Component()
         {
@@ -91,7 +91,7 @@ namespace Tizen.TV.FLUX.Component
             ChangeState(StateUtility.Normal);
         }
 
-        private UnitCornerRadiusSizeTypes unitCornerRadiusSizeType;
+        internal UnitCornerRadiusSizeTypes unitCornerRadiusSizeType;
 
         /// <summary>Sets a part's colour by the property's name; a component without such a part answers false.</summary>
         public virtual bool SetColorByPropertyInternal(string property, Color color)

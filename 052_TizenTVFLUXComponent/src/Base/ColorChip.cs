@@ -1,16 +1,19 @@
-// Stand-in for the TV's UI controls' colour chip names (Tizen.TV.UIControl.Component.ConstantValue.ColorChip).
 using System;
 
-namespace Tizen.TV.UIControl.Component.ConstantValue
+namespace Tizen.TV.FLUX.Component
 {
-    /// <summary>A colour chip of the TV's colour table, by its name (the key of the colour tables).</summary>
+    /// <summary>
+    /// The colour chips of the colour tables the components use, by name: a chip's <see cref="Name"/> is its key in
+    /// the colour tables ("CC_" and the chip, as the callers set them: "CC_Basic1100").
+    /// </summary>
     public class ColorChip
     {
-        private ColorChip(string name)
+        private ColorChip(string chip)
         {
-            Name = name;
+            Name = "CC_" + chip;
         }
 
+        /// <summary>The chip's key in the colour tables.</summary>
         public string Name { get; }
 
         public static readonly ColorChip BG1100 = new ColorChip("BG1100");
