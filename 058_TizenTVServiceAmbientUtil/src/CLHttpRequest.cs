@@ -29,7 +29,7 @@ namespace Tizen.TV.Service.Ambient.Util
         {
             if (string.IsNullOrEmpty(API))
             {
-                throw new System.ArgumentNullException(nameof(API));
+                throw new global::System.ArgumentNullException(nameof(API));
             }
 
             this.API = API;

@@ -19,11 +19,11 @@ namespace Tizen.TV.Service.Ambient.Util
         private readonly string eTagDataPath;
         private ETagManager()
         {
-            if (Application.Current != null)
+            if (Tizen.Applications.Application.Current != null)
             {
                 // DirectoryInfo.Data is used as given, with "ETAG/" appended and no separator
                 // added.
-                eTagDataPath = Application.Current.DirectoryInfo?.Data + "ETAG/";
+                eTagDataPath = Tizen.Applications.Application.Current.DirectoryInfo?.Data + "ETAG/";
                 if (!Directory.Exists(eTagDataPath))
                 {
                     Log.Error(DEFINE.COMMON.LOG_TAG, "create dir");
@@ -140,7 +140,7 @@ namespace Tizen.TV.Service.Ambient.Util
             // Only AbsolutePath is used, with each non-alphanumeric character turned into "_". For
             // example, "/a/b.json" becomes "_a_b_json". The query string is dropped, so urls that
             // differ only in their query collide.
-            string dataFile = eTagDataPath + System.Text.RegularExpressions.Regex.Replace(uri.AbsolutePath, "[^a-zA-Z0-9]", "_");
+            string dataFile = eTagDataPath + global::System.Text.RegularExpressions.Regex.Replace(uri.AbsolutePath, "[^a-zA-Z0-9]", "_");
             Log.Error(DEFINE.COMMON.LOG_TAG, dataFile);
             return dataFile;
         }

@@ -155,7 +155,7 @@ namespace Tizen.TV.Service.Ambient.Util
         // apply common headers for CLAPI request
         public static void ApplyCLSettings(this HttpWebRequest req)
         {
-            req.AutomaticDecompression = System.Net.DecompressionMethods.Deflate | System.Net.DecompressionMethods.GZip;
+            req.AutomaticDecompression = global::System.Net.DecompressionMethods.Deflate | global::System.Net.DecompressionMethods.GZip;
             req.Timeout = DEFINE.COMMON.TIMEOUT;
             req.ApplyCommonHeaders();
         }

@@ -180,14 +180,14 @@ namespace Tizen.TV.Service.Ambient.Util
 
                 reqx.ApplyCommonHeaders();
 
-                if (Application.Current != null)
+                if (Tizen.Applications.Application.Current != null)
                 {
-                    reqx.Headers["Package-Name"] = Application.Current.ApplicationInfo?.ApplicationId;
-                    reqx.Headers["Package-Version"] = PackageManager.GetPackage(Application.Current.ApplicationInfo?.ApplicationId)?.Version;
+                    reqx.Headers["Package-Name"] = Tizen.Applications.Application.Current.ApplicationInfo?.ApplicationId;
+                    reqx.Headers["Package-Version"] = PackageManager.GetPackage(Tizen.Applications.Application.Current.ApplicationInfo?.ApplicationId)?.Version;
                 }
                 else
                 {
-                    Log.Error(DEFINE.COMMON.LOG_TAG,"Application.Current return null");
+                    Log.Error(DEFINE.COMMON.LOG_TAG,"Tizen.Applications.Application.Current return null");
                 }
                 reqx.Headers["Client-OS-Version"] = SystemConfig.system_info.GetString(SystemConfig.SystemInfoKeye.OS_VERSION_NAME);
                 reqx.Headers["Client-Model"] = Vconf.GetString("db/comss/modelid");

@@ -1,6 +1,7 @@
 // Stand-in for the TV's server-request helper (Tizen.TV.Network.Curl.CurlManager): the request headers that carry the
 // TV's user token, device id and access token. No file gives their names or values: each header is named as its
-// value's kind and its value is empty (no account, no token here).
+// value's kind and its value is empty (no account, no token here); API addresses are on the server CURL_SERVER_URI names, else this machine.
+using System;
 using System.Text;
 
 namespace Tizen.TV.Network.Curl
@@ -17,6 +18,18 @@ namespace Tizen.TV.Network.Curl
         {
             key = new StringBuilder("duid");
             value = new StringBuilder();
+        }
+
+        public static void GetSmartTVClient(out StringBuilder key, out StringBuilder value)
+        {
+            key = new StringBuilder("smarttvclient");
+            value = new StringBuilder();
+        }
+
+        /// <summary>The server address of an API path with its query: the server CURL_SERVER_URI names, else this machine.</summary>
+        public static void GetUri(string api, string query, out StringBuilder uri)
+        {
+            uri = new StringBuilder(Environment.GetEnvironmentVariable("CURL_SERVER_URI") ?? "http://localhost").Append(api).Append(query);
         }
 
         public static void GetATokenValue(out StringBuilder key, out StringBuilder value)

@@ -1,0 +1,18 @@
+// Stand-in for the OS UI toolkit (Tizen.NUI): a four-component vector of fractions (e.g. an image's pixel area).
+namespace Tizen.NUI
+{
+    public class RelativeVector4
+    {
+        public RelativeVector4() { }
+
+        public RelativeVector4(float x, float y, float z, float w)
+        {
+            X = x; Y = y; Z = z; W = w;
+        }
+
+        public float X { get; set; }
+        public float Y { get; set; }
+        public float Z { get; set; }
+        public float W { get; set; }
+    }
+}
