@@ -33,6 +33,7 @@ namespace Tizen.NUI
         }
 
         public class FocusGroupChangedEventArgs : EventArgs { }
+        public class FocusedViewActivatedEventArgs : EventArgs { }
 
         /// <summary>An algorithm that picks the view an arrow moves the focus to.</summary>
         public interface ICustomFocusAlgorithm

@@ -75,7 +75,7 @@ namespace Tizen.TV.Service.SAFSdk
                 }
 
                 //load assembly
-                System.Reflection.Assembly assembly = System.Reflection.Assembly.LoadFrom(extDLLInfo.libPath);
+                global::System.Reflection.Assembly assembly = global::System.Reflection.Assembly.LoadFrom(extDLLInfo.libPath);
 
                 SAFLogger.Log("LoadFromDLL end");
 
@@ -134,7 +134,7 @@ namespace Tizen.TV.Service.SAFSdk
                 }
 
                 //load assembly
-                System.Reflection.Assembly assembly = System.Reflection.Assembly.LoadFrom(extDLLInfo.libPath);
+                global::System.Reflection.Assembly assembly = global::System.Reflection.Assembly.LoadFrom(extDLLInfo.libPath);
 
                 SAFLogger.Log("LoadFromDLL end");
 
@@ -192,7 +192,7 @@ namespace Tizen.TV.Service.SAFSdk
                 }
 
                 //load assembly
-                System.Reflection.Assembly assembly = System.Reflection.Assembly.LoadFrom(extDLLInfo.libPath);
+                global::System.Reflection.Assembly assembly = global::System.Reflection.Assembly.LoadFrom(extDLLInfo.libPath);
 
                 SAFLogger.Log("LoadFromDLL end");
 
@@ -253,7 +253,7 @@ namespace Tizen.TV.Service.SAFSdk
                 }
 
                 //load assembly
-                System.Reflection.Assembly assembly = System.Reflection.Assembly.LoadFrom(extDLLInfo.libPath);
+                global::System.Reflection.Assembly assembly = global::System.Reflection.Assembly.LoadFrom(extDLLInfo.libPath);
 
                 SAFLogger.Log("LoadFromDLL end");
 
@@ -316,7 +316,7 @@ namespace Tizen.TV.Service.SAFSdk
                 }
 
                 //load assembly
-                System.Reflection.Assembly assembly = System.Reflection.Assembly.LoadFrom(extDLLInfo.libPath);
+                global::System.Reflection.Assembly assembly = global::System.Reflection.Assembly.LoadFrom(extDLLInfo.libPath);
 
                 SAFLogger.Log("LoadFromDLL end");
 

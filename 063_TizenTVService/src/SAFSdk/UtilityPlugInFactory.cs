@@ -69,7 +69,7 @@ namespace Tizen.TV.Service.SAFSdk
                 }
                 // LoadFrom loads into the process and the assembly stays loaded for the process
                 // lifetime, even if the later steps fail.
-                Assembly asm = System.Reflection.Assembly.LoadFrom(utilityPlugInInfo.libPath);
+                Assembly asm = global::System.Reflection.Assembly.LoadFrom(utilityPlugInInfo.libPath);
                 SAFLogger.Log("LoadFromDLL end");
                 UtilityPlugIn utilityPlugIn = new UtilityPlugIn();
                 // GetType returns null when className is missing or not found. CreateInstance then
@@ -123,7 +123,7 @@ namespace Tizen.TV.Service.SAFSdk
                 // Logged only after both checks pass, unlike the registry path.
                 CommonFunctions.PrintDllInfo(utilityPlugInInfo);
 
-                Assembly asm = System.Reflection.Assembly.LoadFrom(utilityPlugInInfo.libPath);
+                Assembly asm = global::System.Reflection.Assembly.LoadFrom(utilityPlugInInfo.libPath);
                 SAFLogger.Log("LoadFromDLL end");
                 UtilityPlugIn utilityPlugIn = new UtilityPlugIn();
                 utilityPlugIn.type = asm.GetType(utilityPlugInInfo.className);
@@ -164,7 +164,7 @@ namespace Tizen.TV.Service.SAFSdk
                 }
                 CommonFunctions.PrintDllInfo(utilityPlugInInfo);
                 string utilityPlugIn5dllPath = utilityPlugInInfo.libPath;
-                Assembly asm5 = System.Reflection.Assembly.LoadFrom(utilityPlugIn5dllPath);
+                Assembly asm5 = global::System.Reflection.Assembly.LoadFrom(utilityPlugIn5dllPath);
                 SAFLogger.Log("LoadFromDLL end");
                 UtilityPlugIn utilityPlugIn5 = new UtilityPlugIn();
                 utilityPlugIn5.type = asm5.GetType(utilityPlugInInfo.className);
@@ -211,7 +211,7 @@ namespace Tizen.TV.Service.SAFSdk
                 }
                 CommonFunctions.PrintDllInfo(utilityPlugInInfo);
 
-                Assembly asm = System.Reflection.Assembly.LoadFrom(utilityPlugInInfo.libPath);
+                Assembly asm = global::System.Reflection.Assembly.LoadFrom(utilityPlugInInfo.libPath);
                 SAFLogger.Log("LoadFromDLL end");
                 UtilityPlugIn utilityPlugIn = new UtilityPlugIn();
                 utilityPlugIn.type = asm.GetType(utilityPlugInInfo.className);
@@ -258,7 +258,7 @@ namespace Tizen.TV.Service.SAFSdk
                 }
                 CommonFunctions.PrintDllInfo(utilityPlugInInfo);
 
-                Assembly asm = System.Reflection.Assembly.LoadFrom(utilityPlugInInfo.libPath);
+                Assembly asm = global::System.Reflection.Assembly.LoadFrom(utilityPlugInInfo.libPath);
                 SAFLogger.Log("LoadFromDLL end");
                 UtilityPlugIn utilityPlugIn = new UtilityPlugIn();
                 utilityPlugIn.type = asm.GetType(utilityPlugInInfo.className);

@@ -11,6 +11,7 @@ namespace FrontEnd.Tests.NotificationService
     /// The notification service started as the OS starts it: Run with the launch request's extra data, the main loop
     /// reading an empty input. Its databases are process-wide, so every case is in this one class.
     /// </summary>
+    [Collection("MainLoop")]
     public class NotificationServiceTests : IDisposable
     {
         static readonly string SharedDir = Path.Combine(Path.GetTempPath(), "noti-service-" + Guid.NewGuid().ToString("N"));

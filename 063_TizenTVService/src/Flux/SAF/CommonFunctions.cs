@@ -61,7 +61,7 @@ public class CommonFunctions
             if(model != null)
             {
                 Type t = model.GetType();
-                System.Reflection.PropertyInfo[] propertys = t.GetProperties();
+                global::System.Reflection.PropertyInfo[] propertys = t.GetProperties();
                 foreach(PropertyInfo p in propertys)
                 {
                     String name = p.Name;

@@ -92,11 +92,11 @@ namespace Tizen.TV.Service.Flux.SAF
         }
         public void AddParameters(string InKey, int InValue)
         {
-            Prms.Add(InKey, InValue);
+            ((global::System.Collections.IDictionary)Prms).Add(InKey, InValue);
         }
         public void AddParameters(string InKey, LitJson.JsonData InValue)
         {
-            Prms.Add(InKey, InValue);
+            ((global::System.Collections.IDictionary)Prms).Add(InKey, InValue);
         }
         /// <summary>
         /// Adds params to the command; a second call throws on the duplicate key, so the catch
@@ -106,7 +106,7 @@ namespace Tizen.TV.Service.Flux.SAF
         {
             try
             {
-                Cmd.Add("params", Prms);
+                ((global::System.Collections.IDictionary)Cmd).Add("params", Prms);
                 return Cmd.ToString();
             }
             catch (Exception err)

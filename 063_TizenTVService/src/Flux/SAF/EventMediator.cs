@@ -91,7 +91,7 @@ public static class EventMediator
                 {
                     SAFLogger.Log( "Exe Event:" + eventName + "'s callback = " + thisCB.Method.Name + "()");
                     thisCB(para);
-                }catch(System.Exception e)
+                }catch(global::System.Exception e)
                 {
                     SAFLogger.Log("Fatal!!! event:" + eventName + "'s callback[" + thisCB.Method.Name + "()] throw exception = " + e.Message);
                 }

@@ -86,7 +86,7 @@ namespace Tizen.TV.Service.Flux.SAF
             SAFLogger.Log("RaisePropertyChanged, propertyName = "+propertyName);
             if (PropertyChanged != null)
             {
-                PropertyChanged.Invoke(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
+                PropertyChanged.Invoke(this, new global::System.ComponentModel.PropertyChangedEventArgs(propertyName));
             }
         }
     }

@@ -1,0 +1,7 @@
+namespace Tizen.TV.Service.Flux.SAF
+{
+    public enum ViewType
+    {
+        DEFAULT,
+    }
+}
