@@ -199,7 +199,7 @@ namespace Tizen.TV.Graphics.Avatar
 
             if (!Util.IsFileExist(diffusePath))
             {
-                throw new System.IO.FileNotFoundException("File " + diffusePath + " not exist");
+                throw new global::System.IO.FileNotFoundException("File " + diffusePath + " not exist");
             }
 
             if (string.IsNullOrEmpty(specularPath))
@@ -209,7 +209,7 @@ namespace Tizen.TV.Graphics.Avatar
 
             if (!Util.IsFileExist(specularPath))
             {
-                throw new System.IO.FileNotFoundException("File " + specularPath + " not exist");
+                throw new global::System.IO.FileNotFoundException("File " + specularPath + " not exist");
             }
 
             setIBL(diffusePath, specularPath, intensityFactor);
@@ -428,7 +428,7 @@ namespace Tizen.TV.Graphics.Avatar
             if (!Util.IsFileExist(filePath))
             {
                 // The file doesn't exist.
-                throw new System.IO.FileNotFoundException("File " + filePath + " not exist");
+                throw new global::System.IO.FileNotFoundException("File " + filePath + " not exist");
             }
 
             Log.I($"Avatar [{ID}] - load model: " + filePath);

@@ -14,7 +14,7 @@ namespace Tizen.TV.Graphics.Avatar
         /// One player per motion format; PlayMotion and SetIdleMotion index by motion.Type, so a
         /// type without an entry throws KeyNotFoundException rather than being skipped.
         /// </summary>
-        private System.Collections.Generic.Dictionary<MotionTypes, MotionPlayer> playerManager;
+        private global::System.Collections.Generic.Dictionary<MotionTypes, MotionPlayer> playerManager;
 
         private uint id = 0;
         private bool isNeedLoadIdleMotion = false;

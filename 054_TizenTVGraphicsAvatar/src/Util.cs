@@ -78,7 +78,7 @@ namespace Tizen.TV.Graphics.Avatar
            try {
                // The caller's security label is read from the process's own attributes; a read
                // failure still reaches CynaraFinish through the finally.
-               smack = System.IO.File.ReadAllText("/proc/self/attr/current");
+               smack = global::System.IO.File.ReadAllText("/proc/self/attr/current");
                uid = Cynara.GetUid();
                ret = Cynara.CynaraCheck(smack, ucolor, uid, checkType);
                if (ret != cynaraAccessAllowed)

@@ -52,6 +52,11 @@ namespace Tizen.NUI
         public EndActions EndAction { get; set; } = EndActions.Cancel;
         public States State { get; private set; } = States.Stopped;
 
+        private static uint lastId;
+
+        /// <summary>A number of its own for each animation.</summary>
+        public uint Id { get; } = ++lastId;
+
         public void AnimateTo(Animatable target, string property, object destinationValue, AlphaFunction alphaFunction = null)
             => Add(target, property, destinationValue, null);
 
@@ -76,6 +81,14 @@ namespace Tizen.NUI
                 scheduled.Add(MainLoopClock.Schedule(Math.Min(step.EndTime ?? Duration, Duration), () => Apply(current)));
             }
             scheduled.Add(MainLoopClock.Schedule(Duration, Finish));
+        }
+
+        /// <summary>Holds the animation where it is; Play starts its timing again (its remaining time is not kept).</summary>
+        public void Pause()
+        {
+            if (State != States.Playing) return;
+            CancelScheduled();
+            State = States.Paused;
         }
 
         public void Stop()

@@ -26,6 +26,7 @@ namespace Tizen.NUI
             child.ParentContainer = this;
             child.SetInheritedBindingContext(BindingContext);
             child.NotifyWindowChanged();
+            child.RaiseAddedToWindow();
         }
 
         public virtual void Remove(View child)

@@ -5,7 +5,9 @@ namespace Tizen.NUI
 {
     public class PropertyValue : IDisposable
     {
-        internal object Value { get; }
+        internal object Value { get; private set; }
+
+        internal void Set(PropertyValue other) => Value = other.Value;
 
         public PropertyValue() { }
 
@@ -40,6 +42,7 @@ namespace Tizen.NUI
         public bool Get(out int value) => GetAs(out value);
         public bool Get(out float value) => GetAs(out value);
         public bool Get(out string value) => GetAs(out value);
+        public bool Get(Vector3 value) { if (!(Value is Vector3 v)) return false; value.X = v.X; value.Y = v.Y; value.Z = v.Z; return true; }
 
         public void Dispose() { }
     }

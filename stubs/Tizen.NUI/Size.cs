@@ -20,6 +20,8 @@ namespace Tizen.NUI
         public static implicit operator Size(Size2D size) => size == null ? null : new Size(size.Width, size.Height);
         public static implicit operator Size2D(Size size) => size == null ? null : new Size2D((int)size.Width, (int)size.Height);
 
+        public static Size operator *(Size a, float b) => new Size(a.Width * b, a.Height * b, a.Depth * b);
+
         public static bool operator ==(Size a, Size b) => ReferenceEquals(a, b) || (a is not null && a.Equals(b));
         public static bool operator !=(Size a, Size b) => !(a == b);
         public override bool Equals(object obj) => obj is Size s && s.Width == Width && s.Height == Height && s.Depth == Depth;

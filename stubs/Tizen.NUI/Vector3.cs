@@ -28,6 +28,7 @@ namespace Tizen.NUI
 
         public static bool operator ==(Vector3 a, Vector3 b) => ReferenceEquals(a, b) || (a is not null && a.Equals(b));
         public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
+        public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.X + b.X, a.Y + b.Y, a.Z + b.Z);
         public override bool Equals(object obj) => obj is Vector3 v && v.X == X && v.Y == Y && v.Z == Z;
         public override int GetHashCode() => (X, Y, Z).GetHashCode();
         public override string ToString() => $"({X}, {Y}, {Z})";

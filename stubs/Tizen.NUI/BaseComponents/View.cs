@@ -135,8 +135,8 @@ namespace Tizen.NUI.BaseComponents
         /// <summary>True while the view itself is shown (its parents may still hide it).</summary>
         public bool Visibility => visibility;
 
-        public void Show() => visibility = true;
-        public void Hide() => visibility = false;
+        public void Show() { visibility = true; RaiseVisibilityChanged(true, VisibilityChangeType.Self); }
+        public void Hide() { visibility = false; RaiseVisibilityChanged(false, VisibilityChangeType.Self); }
 
         public bool Focusable { get; set; }
 

@@ -1,0 +1,8 @@
+namespace Tizen.TV.Graphics.Avatar
+{
+    public enum MotionLoopModes
+    {
+        Once,
+        Loop,
+    }
+}
