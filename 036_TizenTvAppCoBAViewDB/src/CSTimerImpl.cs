@@ -35,7 +35,7 @@ namespace Tizen.Tv.App.CoBA.ViewDB
                 // Frame 2 skips this constructor and its direct caller's frame to name the code
                 // that created the timer; the caller-info arguments are used only if this lookup
                 // throws.
-                System.Diagnostics.StackFrame[] frameArray = new StackTrace().GetFrames();
+                global::System.Diagnostics.StackFrame[] frameArray = new StackTrace().GetFrames();
                 this.sourceFilePath = frameArray[2].GetFileName();
                 this.memberName = $"{frameArray[2].GetMethod().ReflectedType.Name}.{frameArray[2].GetMethod().Name}";
                 this.sourceLineNumber = frameArray[2].GetFileLineNumber();
@@ -199,6 +199,16 @@ namespace Tizen.Tv.App.CoBA.ViewDB
             this.timer!.Elapsed -= CbTimerElapsed;
 
             FSLogger.DebugC("[CSTimerImpl Debug] timer.Elapsed is unregistered: Interval (%d1) / Caller (%s1)", ms, Caller());
+        }
+
+        public override void Start([CallerMemberName] string memberName = "", [CallerFilePath] string sourceFilePath = "", [CallerLineNumber] int sourceLineNumber = 0)
+        {
+            FSEventManager.Send<FSEventManager.Object>(CbStart, new FSEventManager.Object(this), FSEventManager.Priority.High, memberName + "/CSTimer.Start", sourceFilePath, sourceLineNumber);
+        }
+
+        public override void Stop(bool sync = false)
+        {
+            FSEventManager.Send<FSEventManager.Object>(CbStop, new FSEventManager.Object(this), FSEventManager.Priority.High);
         }
 
         public override void SetHandler(ITimer timer)

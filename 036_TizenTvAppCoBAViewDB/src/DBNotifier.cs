@@ -9,6 +9,7 @@ using Timer = System.Timers.Timer;
 using TableEntity = Tizen.TV.Service.CoBA.BPI.TableEntity;
 using EntityData = Tizen.TV.Service.CoBA.BusinessData.EntityData;
 using Tizen.TV.Service.CoBA.Common;
+using Common = Tizen.TV.Service.CoBA.Common;
 
 namespace Tizen.Tv.App.CoBA.ViewDB
 {
@@ -47,7 +48,7 @@ namespace Tizen.Tv.App.CoBA.ViewDB
                 {
                     if (notifyChangeDBTimer == null)
                     {
-                        notifyChangeDBTimer = new System.Timers.Timer();
+                        notifyChangeDBTimer = new global::System.Timers.Timer();
                         notifyChangeDBTimer.Interval = notifyTimerInterval;
                         notifyChangeDBTimer.Elapsed += CbTimerElapsed;
                         // One-shot: each request restarts the timer, and it fires once after the
@@ -56,7 +57,7 @@ namespace Tizen.Tv.App.CoBA.ViewDB
                     }
                 }
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.ErrorC("[Exception] Failed to initialize notify timer: Interval({%d1})", notifyTimerInterval);
                 FSLogger.Exception(e);
@@ -89,13 +90,13 @@ namespace Tizen.Tv.App.CoBA.ViewDB
             dbNotifier?.FlushNotifyEvent();
         }
 
-        private void CbTimerElapsed(System.Object source, System.Timers.ElapsedEventArgs e)
+        private void CbTimerElapsed(global::System.Object source, global::System.Timers.ElapsedEventArgs e)
         {
             FSLogger.InfoC("[Object (%s1)]", s1: source.GetType().FullName);
 
             // The elapsed event runs on a thread-pool thread; the flush is posted to the event
             // manager at high priority instead of being run here.
-            Send(CbNotifyChangeDB, new FSEventManager.Object(this), Priority.HIGH);
+            Send(CbNotifyChangeDB, new FSEventManager.Object(this), Priority.High);
         }
 
         public bool IsEnableDB()
@@ -273,13 +274,13 @@ namespace Tizen.Tv.App.CoBA.ViewDB
                             // is marked successful, so it reads the rows just written.
                             NotifyDBChanged(handler);
 
-                            handler.UpdateTransactionStatus(ControlDBHandler.Result.SUCCESS);
+                            handler.UpdateTransactionStatus(ControlDBHandler.Result.OK);
                         }
                     });
                     eventList.Clear();
                 }
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Exception(e);
             }
@@ -290,17 +291,17 @@ namespace Tizen.Tv.App.CoBA.ViewDB
             FSLogger.ErrorC("AddItem Or InsertItem [%s1]", s1: e.Entity.entity.ID);
 
             var ret = viewDBControl.CreateOrUpdateEntity(handler, e.Entity, e.ParentEntity);
-            FSLogger.ErrorC("create: %s1, updated:%s2", s1: ret.created ? "T" : "F", s2: ret.updated ? "T" : "F");
+            FSLogger.ErrorC("create: %s1, updated:%s2", s1: ret.isEntityCreated ? "T" : "F", s2: ret.isEntityUpdated ? "T" : "F");
 
             // Generating Notification Message
             var notifyType = Common.DBBPIType.DB_NONE;
-            if (ret.created)
+            if (ret.isEntityCreated)
             {
                 // A newly created row keeps the caller's type (add or insert); an existing row
                 // that changed is reported as an update.
                 notifyType = e.Type;
             }
-            else if (ret.updated)
+            else if (ret.isEntityUpdated)
             {
                 notifyType = Common.DBBPIType.DB_UPDATE;
             }
@@ -313,7 +314,7 @@ namespace Tizen.Tv.App.CoBA.ViewDB
             // DB_UPDATE will block by viewdb 
             // now force update childEntityList for resync
             if (e.ParentEntity != null && e.ParentEntity.UID != -1 &&
-                childListCache.ContainsKey(e.ParentEntity.UID) && !ret.created && !childListCache[e.ParentEntity.UID].Contains(e.Entity.UID))
+                childListCache.ContainsKey(e.ParentEntity.UID) && !ret.isEntityCreated && !childListCache[e.ParentEntity.UID].Contains(e.Entity.UID))
             {
                 Common.FSLogger.InfoC($"Force Reset [%d1][%s1] childEntityList", e.Entity.UID, s1: e.Entity.entity.ID);
 
@@ -623,7 +624,7 @@ namespace Tizen.Tv.App.CoBA.ViewDB
                     notifyChangeDBTimer.Start();
                 }
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Exception(e);
             }

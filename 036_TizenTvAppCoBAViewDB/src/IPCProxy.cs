@@ -41,7 +41,7 @@ namespace Tizen.Tv.App.CoBA.ViewDB
         /// <summary>
         /// TimeOut 설정
         /// </summary>
-        private System.Timers.Timer connectTimer = null;
+        private global::System.Timers.Timer connectTimer = null;
 
         /// <summary>
         /// coba.manager에 Notify를 보내기 위한 Proxy
@@ -147,7 +147,7 @@ namespace Tizen.Tv.App.CoBA.ViewDB
                         state = State.Connecting;
                         if (connectTimer == null)
                         {
-                            connectTimer = new System.Timers.Timer();
+                            connectTimer = new global::System.Timers.Timer();
                             connectTimer.Interval = CONNECT_TIMEOUT;
                             connectTimer.Elapsed += CbTimerElapsed;
                         }
@@ -577,8 +577,8 @@ namespace Tizen.Tv.App.CoBA.ViewDB
                 }
             }
 
-            VconfKeyNode vconfKeyNode = System.Runtime.InteropServices.Marshal.PtrToStructure<VconfKeyNode>(node);
-            string keyname = System.Runtime.InteropServices.Marshal.PtrToStringAnsi(vconfKeyNode.keyname);
+            VconfKeyNode vconfKeyNode = global::System.Runtime.InteropServices.Marshal.PtrToStructure<VconfKeyNode>(node);
+            string keyname = global::System.Runtime.InteropServices.Marshal.PtrToStringAnsi(vconfKeyNode.keyname);
             int intValue = vconfKeyNode.intValue;
             FSLogger.ErrorC("keyNode name: {0}, value: {1}", keyname, intValue);
             // Reacts only to the first-screen key turning to 1, which is the release condition

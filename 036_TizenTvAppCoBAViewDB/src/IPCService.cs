@@ -1,4 +1,3 @@
-using EntityDB;
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -2,7 +2,6 @@ using System;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.BPI.Library;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.System.Product;
 using Application = Tizen.Applications.Application;
 
 namespace Tizen.Tv.App.CoBA.ViewDB

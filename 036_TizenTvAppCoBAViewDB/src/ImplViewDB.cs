@@ -161,8 +161,8 @@ namespace Tizen.Tv.App.CoBA.ViewDB
                 // change to New.
                 UpdateEntityStatus(rootImplEntity, EntityStatus.New);
 
-                Singleton<DBNotifier>.GetInstance().RequestDBChangeNotify(DBBPIType.ViewDB_ADD, null, rootImplEntity);
-                Singleton<ViewDBLogger>.GetInstance().Put($"[{DBBPIType.ViewDB_ADD}] {rootImplEntity?.entity?.ID} (Root)");
+                Singleton<DBNotifier>.GetInstance().RequestDBChangeNotify(DBBPIType.DB_ADD, null, rootImplEntity);
+                Singleton<ViewDBLogger>.GetInstance().Put($"[{DBBPIType.DB_ADD}] {rootImplEntity?.entity?.ID} (Root)");
 
                 FSLogger.InfoC("[AddRootEntity END] New Root Entity is added: Root EntityID(%s1)", s1: entity.ID);
                 return rootImplEntity;
@@ -195,8 +195,8 @@ namespace Tizen.Tv.App.CoBA.ViewDB
 
                 UpdateEntityStatus(implEntity, EntityStatus.New);
 
-                Singleton<DBNotifier>.GetInstance().RequestDBChangeNotify(DBBPIType.ViewDB_ADD, parentImplEntity, implEntity);
-                Singleton<ViewDBLogger>.GetInstance().Put($"[{DBBPIType.ViewDB_ADD}] {implEntity?.entity?.ID} (P:{parentImplEntity?.entity?.ID})");
+                Singleton<DBNotifier>.GetInstance().RequestDBChangeNotify(DBBPIType.DB_ADD, parentImplEntity, implEntity);
+                Singleton<ViewDBLogger>.GetInstance().Put($"[{DBBPIType.DB_ADD}] {implEntity?.entity?.ID} (P:{parentImplEntity?.entity?.ID})");
 
                 FSLogger.InfoC("[AddChildEntity END] New Child Entity is added: EntityID(%s1) => Parent(UID[%d1], ID[%s2], ChildCount[%d2])", d1: parentImplEntity.UID, d2: parentImplEntity.Children.Count, s1: entity.ID, s2: parentImplEntity.entity?.ID);
                 return implEntity;
@@ -266,8 +266,8 @@ namespace Tizen.Tv.App.CoBA.ViewDB
 
                 UpdateEntityStatus(implEntity, EntityStatus.New);
 
-                Singleton<DBNotifier>.GetInstance().RequestDBChangeNotify(DBBPIType.ViewDB_INSERT, parentImplEntity, implEntity);
-                Singleton<ViewDBLogger>.GetInstance().Put($"[{DBBPIType.ViewDB_INSERT}] {implEntity?.entity?.ID} (P:{parentImplEntity?.entity?.ID})");
+                Singleton<DBNotifier>.GetInstance().RequestDBChangeNotify(DBBPIType.DB_INSERT, parentImplEntity, implEntity);
+                Singleton<ViewDBLogger>.GetInstance().Put($"[{DBBPIType.DB_INSERT}] {implEntity?.entity?.ID} (P:{parentImplEntity?.entity?.ID})");
 
                 FSLogger.InfoC("[InsertItem END] New Entity(UID[%d1], ID[%s1]) is inserted of Parent(UID[%d2], ID[%s2]), Previous(UID[%d3], ID[%s3])", d1: implEntity.UID, d2: parentImplEntity.UID, d3: (previous as ImplEntity)?.UID ?? -1, s1: entity.ID, s2: parentImplEntity.entity?.ID, s3: (previous as ImplEntity)?.entity?.ID);
                 result = implEntity;
@@ -320,7 +320,7 @@ namespace Tizen.Tv.App.CoBA.ViewDB
                 UpdateEntityStatus(updateEntity, EntityStatus.Update);
 
                 // An update is announced to listeners but is not written to the change log.
-                Singleton<DBNotifier>.GetInstance().RequestDBChangeNotify(DBBPIType.ViewDB_UPDATE, parentImplEntity, updateEntity);
+                Singleton<DBNotifier>.GetInstance().RequestDBChangeNotify(DBBPIType.DB_UPDATE, parentImplEntity, updateEntity);
 
                 FSLogger.InfoC("[UpdateItem END] EntityID(%s1) is updated: Entity(UID[%d1], ID[%s2]), Parent(UID[%d2], ID[%s3], ChildCount[%d3])", d1: updateEntity.UID, d2: parentImplEntity != null ? parentImplEntity.UID : -1, d3: parentImplEntity?.Children?.Count ?? -1, s1: entity.ID, s2: updateEntity.entity?.ID, s3: parentImplEntity != null ? parentImplEntity.entity?.ID : null);
                 return true;
@@ -386,8 +386,8 @@ namespace Tizen.Tv.App.CoBA.ViewDB
                 // The status stays at its old value unless it is currently None or Done.
                 UpdateEntityStatus(removeImplEntity, EntityStatus.Remove);
 
-                Singleton<DBNotifier>.GetInstance().RequestDBChangeNotify(DBBPIType.ViewDB_REMOVE, parentImplEntity, removeImplEntity);
-                Singleton<ViewDBLogger>.GetInstance().Put($"[{DBBPIType.ViewDB_REMOVE}] {removeImplEntity?.entity?.ID} (P:{parentImplEntity?.entity?.ID})");
+                Singleton<DBNotifier>.GetInstance().RequestDBChangeNotify(DBBPIType.DB_REMOVE, parentImplEntity, removeImplEntity);
+                Singleton<ViewDBLogger>.GetInstance().Put($"[{DBBPIType.DB_REMOVE}] {removeImplEntity?.entity?.ID} (P:{parentImplEntity?.entity?.ID})");
 
                 FSLogger.InfoC("[RemoveItem END] Entity(UID[%d1], ID[%s1]) is removed: Parent(UID[%d2], ID[%s2], ChildCount[%d3])", d1: removeImplEntity.UID, d2: parentImplEntity != null ? parentImplEntity.UID : -1, d3: parentImplEntity?.Children?.Count ?? -1, s1: removeImplEntity.entity?.ID, s2: parentImplEntity != null ? parentImplEntity.entity?.ID : null);
                 return true;
@@ -469,7 +469,7 @@ namespace Tizen.Tv.App.CoBA.ViewDB
                 }
                 UpdateEntityStatus(currentImplEntity, EntityStatus.Move);
 
-                Singleton<DBNotifier>.GetInstance().RequestDBChangeNotify(DBBPIType.ViewDB_MOVE, parentImplEntity, currentImplEntity);
+                Singleton<DBNotifier>.GetInstance().RequestDBChangeNotify(DBBPIType.DB_MOVE, parentImplEntity, currentImplEntity);
 
                 FSLogger.InfoC("[MoveItem END] Entity(UID[%d1], ID[%s1]) is moved after Previous(UID[%d2], ID[%s2]): Parent(UID[%d3], ID[%s3], ChildCount[%d4])", d1: currentImplEntity.UID, d2: previousImplEntity?.UID ?? -1, d3: parentImplEntity.UID, d4: parentImplEntity.Children.Count, s1: currentImplEntity.entity.ID, s2: previousImplEntity?.entity?.ID, s3: parentImplEntity.entity.ID);
                 return true;
@@ -575,7 +575,7 @@ namespace Tizen.Tv.App.CoBA.ViewDB
                 // child produces its own REMOVE notification instead.
                 if (currImplEntity.Children == null || currImplEntity.Children.Count == 0)
                 {
-                    Singleton<DBNotifier>.GetInstance().RequestDBChangeNotify(DBBPIType.ViewDB_CLEAR, parentImplEntity, currImplEntity);
+                    Singleton<DBNotifier>.GetInstance().RequestDBChangeNotify(DBBPIType.DB_CLEAR_ALL, parentImplEntity, currImplEntity);
                 }
                 else
                 {
@@ -587,7 +587,7 @@ namespace Tizen.Tv.App.CoBA.ViewDB
                     }
                 }
 
-                Singleton<ViewDBLogger>.GetInstance().Put($"[{DBBPIType.ViewDB_CLEAR}] {currImplEntity?.entity?.ID}");
+                Singleton<ViewDBLogger>.GetInstance().Put($"[{DBBPIType.DB_CLEAR_ALL}] {currImplEntity?.entity?.ID}");
 
                 FSLogger.InfoC("[ClearChild END] Cleared Entity(UID[%d1], ID[%s1], ChildCount[%d2]), Parent(UID[%d3], ID[%s2] ", d1: currImplEntity.UID, d2: currImplEntity.Children?.Count ?? -1, d3: parentImplEntity != null ? parentImplEntity.UID : -1, s1: currImplEntity?.entity?.ID, s2: parentImplEntity != null ? parentImplEntity.entity?.ID : null);
             }
@@ -615,8 +615,8 @@ namespace Tizen.Tv.App.CoBA.ViewDB
                 FSLogger.InfoC("[SyncChildList START]: %d1, %s1", d1: currImplEntity.UID, s1: currImplEntity.entity?.ID);
 
                 // Sync is announced with a null parent whatever the entity's position in the tree.
-                Singleton<DBNotifier>.GetInstance().RequestDBChangeNotify(DBBPIType.ViewDB_SYNC, null, currImplEntity);
-                Singleton<ViewDBLogger>.GetInstance().Put($"[{DBBPIType.ViewDB_SYNC}] {currImplEntity.entity?.ID}");
+                Singleton<DBNotifier>.GetInstance().RequestDBChangeNotify(DBBPIType.DB_SYNC_CHILD_LIST, null, currImplEntity);
+                Singleton<ViewDBLogger>.GetInstance().Put($"[{DBBPIType.DB_SYNC_CHILD_LIST}] {currImplEntity.entity?.ID}");
 
                 FSLogger.InfoC("[SyncChildList END]: %d1, %s1", d1: currImplEntity.UID, s1: currImplEntity.entity?.ID);
             }
@@ -634,8 +634,8 @@ namespace Tizen.Tv.App.CoBA.ViewDB
         {
             FSLogger.InfoC("[TransactionBegin START]");
 
-            Singleton<DBNotifier>.GetInstance().RequestDBChangeNotify(DBBPIType.Transaction_Begin, null, null);
-            Singleton<ViewDBLogger>.GetInstance().Put($"[{DBBPIType.Transaction_Begin}]");
+            Singleton<DBNotifier>.GetInstance().RequestDBChangeNotify(DBBPIType.DB_TRANSACTION_BEGIN, null, null);
+            Singleton<ViewDBLogger>.GetInstance().Put($"[{DBBPIType.DB_TRANSACTION_BEGIN}]");
 
             FSLogger.InfoC("[TransactionBegin END]");
         }
@@ -648,8 +648,8 @@ namespace Tizen.Tv.App.CoBA.ViewDB
         {
             FSLogger.InfoC("[TransactionEnd START]");
 
-            Singleton<DBNotifier>.GetInstance().RequestDBChangeNotify(DBBPIType.Transaction_End, null, null);
-            Singleton<ViewDBLogger>.GetInstance().Put($"[{DBBPIType.Transaction_End}]");
+            Singleton<DBNotifier>.GetInstance().RequestDBChangeNotify(DBBPIType.DB_TRANSACTION_END, null, null);
+            Singleton<ViewDBLogger>.GetInstance().Put($"[{DBBPIType.DB_TRANSACTION_END}]");
 
             FSLogger.InfoC("[TransactionEnd END]");
         }

@@ -5,9 +5,7 @@ using System.Linq;
 using Tizen.Applications;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.BPI;
-using Tizen.TV.Service.CoBA.ViewDBIF;
 using Tizen.TV.Service.CoBA.BusinessData;
-using Tizen.TV.Service.CoBA.Core.Message;
 using Tizen.TV.Service.CoBA.Common;
 using System.Text.Json;
 using System.Xml.Linq;
@@ -67,7 +65,7 @@ namespace Tizen.Tv.App.CoBA.ViewDB
                         using (ControlDBHandler controlDBHandler = new ControlDBHandler())
                         {
                             businessData.LoadAllCache(controlDBHandler);
-                            controlDBHandler.UpdateTransactionStatus(ControlDBHandler.Result.SUCCESS);
+                            controlDBHandler.UpdateTransactionStatus(ControlDBHandler.Result.OK);
                         }
                     }
                 }, 5);
@@ -115,7 +113,7 @@ namespace Tizen.Tv.App.CoBA.ViewDB
                         using (ControlDBHandler controlDBHandler = new ControlDBHandler())
                         {
                             businessData.LoadAllCache(controlDBHandler);
-                            controlDBHandler.UpdateTransactionStatus(ControlDBHandler.Result.SUCCESS);
+                            controlDBHandler.UpdateTransactionStatus(ControlDBHandler.Result.OK);
                         }
                     }
                     catch (SQLiteException cex)
@@ -251,7 +249,7 @@ namespace Tizen.Tv.App.CoBA.ViewDB
                 using (ControlDBHandler handler = new ControlDBHandler())
                 {
                     dbEntityValue = businessData.GetEntity(handler, entityUID);
-                    handler.UpdateTransactionStatus(ControlDBHandler.Result.SUCCESS);
+                    handler.UpdateTransactionStatus(ControlDBHandler.Result.OK);
                 }
             }, retryCount);
             return dbEntityValue?.componentID;
