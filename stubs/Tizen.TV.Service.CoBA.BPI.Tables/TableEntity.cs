@@ -3,6 +3,7 @@ using Tizen.TV.Service.CoBA.Common;
 
 namespace Tizen.TV.Service.CoBA.BPI
 {
+    [global::System.Serializable]
     public class TableEntity : TableBase
     {
         public int parentUID { get; set; }

@@ -3,6 +3,7 @@ using Tizen.TV.Service.CoBA.Common;
 
 namespace Tizen.TV.Service.CoBA.BPI
 {
+    [global::System.Serializable]
     public class TableMenuItem : TableBase
     {
         public int entityUID { get; set; }
