@@ -1061,22 +1061,22 @@ namespace Tizen.TV.FLUX.Component
                         {
                             // Every non-digit run is stripped, so "a1b2.png" yields "12" and sorts
                             // as frame 12, not frame 1 or 2.
-                            reg1 = System.Text.RegularExpressions.Regex.Replace(name1[0], @"[^0-9]+", "");
-                            reg2 = System.Text.RegularExpressions.Regex.Replace(name2[0], @"[^0-9]+", "");
+                            reg1 = global::System.Text.RegularExpressions.Regex.Replace(name1[0], @"[^0-9]+", "");
+                            reg2 = global::System.Text.RegularExpressions.Regex.Replace(name2[0], @"[^0-9]+", "");
                         }
                         catch (ArgumentException e)
                         {
                             FluxLogger.ErrorP("Failed to extract numbers from string : %s1", e.Message);
                         }
-                        catch (System.Text.RegularExpressions.RegexMatchTimeoutException e)
+                        catch (global::System.Text.RegularExpressions.RegexMatchTimeoutException e)
                         {
                             FluxLogger.ErrorP("Failed to extract numbers from string : %s1", e.Message);
                         }
 
-                        bool result1 = Int32.TryParse(reg1, System.Globalization.NumberStyles.Integer,
-                                    System.Globalization.CultureInfo.CurrentCulture, out int num1);
-                        bool result2 = Int32.TryParse(reg2, System.Globalization.NumberStyles.Integer,
-                                    System.Globalization.CultureInfo.CurrentCulture, out int num2);
+                        bool result1 = Int32.TryParse(reg1, global::System.Globalization.NumberStyles.Integer,
+                                    global::System.Globalization.CultureInfo.CurrentCulture, out int num1);
+                        bool result2 = Int32.TryParse(reg2, global::System.Globalization.NumberStyles.Integer,
+                                    global::System.Globalization.CultureInfo.CurrentCulture, out int num2);
 
                         if (result1 && result2)
                         {

@@ -49,7 +49,7 @@ namespace Tizen.TV.FLUX.Component
             // The owner is required because every added definition is forwarded to it.
             if (owner == null)
             {
-                throw new System.ArgumentNullException("the arugment 'owner' is null");
+                throw new global::System.ArgumentNullException("the arugment 'owner' is null");
             }
             this.owner = owner;
         }

@@ -397,14 +397,14 @@ namespace Tizen.TV.FLUX.Component
             stepIndicatorPreset = preset as StepIndicatorPresetBase;
             if (stepIndicatorPreset == null)
             {
-                throw new System.ArgumentNullException($"preset was wrong : {preset}");
+                throw new global::System.ArgumentNullException($"preset was wrong : {preset}");
             }
 
             if (stepIndicatorPreset.pagination == null || stepIndicatorPreset.ArrowL == null ||
                 stepIndicatorPreset.ArrowR == null || stepIndicatorPreset.TextL == null
                 || stepIndicatorPreset.TextR == null)
             {
-                throw new System.ArgumentNullException($"pagination or ArrowL or ArrowR or TextR or TextL  was wrong ");
+                throw new global::System.ArgumentNullException($"pagination or ArrowL or ArrowR or TextR or TextL  was wrong ");
             }
 
             // Hover is turned off on the container while each arrow gets touch, tap and hover, so

@@ -26,7 +26,7 @@ namespace Tizen.TV.FLUX.Component
         public static PopupToast BakeToast(string message, int duration = 3000)
         {
             if (message == null)
-                throw new System.ArgumentNullException("message", "message cannot be null");
+                throw new global::System.ArgumentNullException("message", "message cannot be null");
 
             if (popupToast == null)
                 CreateToast();

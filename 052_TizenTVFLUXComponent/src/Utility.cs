@@ -161,7 +161,7 @@ namespace Tizen.TV.FLUX.Component
                 if (filename != null)
                 {
                     string filePath = "/tmp/" + filename;
-                    System.IO.StreamWriter fileWriter = new System.IO.StreamWriter(filePath, true);
+                    global::System.IO.StreamWriter fileWriter = new global::System.IO.StreamWriter(filePath, true);
                     fileWriter.WriteLine(stackTrace);
                     fileWriter.WriteLine("-------------------------------------------------------");
                     fileWriter.Flush();

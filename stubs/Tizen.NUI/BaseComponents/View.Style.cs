@@ -5,11 +5,6 @@ namespace Tizen.NUI.BaseComponents
 {
     public partial class View
     {
-        public class VisibilityChangedEventArgs : EventArgs
-        {
-            public bool Visibility { get; set; }
-        }
-
         /// <summary>The style a view starts with (a plain one here).</summary>
         protected virtual ViewStyle CreateViewStyle()
         {
