@@ -4,7 +4,7 @@ using System.Linq;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
-using Tizen.TV.Service.CoBA.Core.AddToHomeManager;
+using static Tizen.TV.Service.CoBA.Core.AddToHomeManager;
 using Tizen.TV.Service.CoBA.Core.Manager;
 using Tizen.Applications;
 using Tizen.Applications.Exceptions;
@@ -140,7 +140,7 @@ namespace Tizen.TV.Service.CoBA2.Core
                 FSEventManager.Send(new FSEventManager.FunctionCallback<FSEventManager.Object>((FSEventManager.Object o) =>
                 {
                     AddSetupComponent(componentId);
-                }), new FSEventManager.Object());
+                }), new FSEventManager.Object(null));
                 return;
             }
 
@@ -180,7 +180,7 @@ namespace Tizen.TV.Service.CoBA2.Core
                 case AddToHomeFrom.ConnectionLayer:
                     SourceManager.GetInstance().GetSourceInfo(instanceID, out var srcInfo);
 
-                    SourceCategory category = (srcInfo == null) ? SourceCategory.UNKNOWN : srcInfo.SourceCategory;
+                    SourceCategory category = (srcInfo == null) ? SourceCategory.Invalid : srcInfo.SourceCategory;
 
                     string livetv_component = Component.ComponentID("s/livetv", instanceID);
                     string oldComponentId = Component.ComponentID(name, srcInfo?.SourceType.ToString());
@@ -191,7 +191,7 @@ namespace Tizen.TV.Service.CoBA2.Core
                     ret |= CheckAndRemoveComponent(livetv_component);
                     ret |= CheckAndRemoveComponent(componentId);
 
-                    var newComponentId = category == SourceCategory.PCAV ? livetv_component : componentId;
+                    var newComponentId = category == SourceCategory.PC ? livetv_component : componentId;
 
                     if (ret)
                     {
@@ -266,9 +266,9 @@ namespace Tizen.TV.Service.CoBA2.Core
 
                 SourceManager.GetInstance().GetSourceInfo(instanceID, out var srcInfo);
 
-                SourceCategory category = (srcInfo == null) ? SourceCategory.UNKNOWN : srcInfo.SourceCategory;
+                SourceCategory category = (srcInfo == null) ? SourceCategory.Invalid : srcInfo.SourceCategory;
 
-                if (category == SourceCategory.PCAV)
+                if (category == SourceCategory.PC)
                 {
                     continue;
                 }

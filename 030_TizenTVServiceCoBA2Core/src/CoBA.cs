@@ -52,10 +52,10 @@ namespace Tizen.TV.Service.CoBA2.Core
             Singleton<ComponentManager>.GetInstance().PreStart();
             long time5 = FSLogger.CurrentTime();
 
-            FSLogger.CheckTime("Initialize Start : %d1", FSLogger.CurrentTime() - startTime);
+            FSLogger.CheckTimeC("Initialize Start : %d1", FSLogger.CurrentTime() - startTime);
             // The five marks are absolute clock readings, not durations; each gap gives one
             // stage's cost.
-            FSLogger.CheckTime("Initialize Start : %d1, %d2, %d3, %d4, %d5", time1, time2, time3, time4, time5);
+            FSLogger.CheckTimeC("Initialize Start : %d1, %d2, %d3, %d4, %d5", time1, time2, time3, time4, time5);
 
             FSDebug.Initialize();
 
@@ -126,7 +126,7 @@ namespace Tizen.TV.Service.CoBA2.Core
             // Sync runs only after both apps are registered.
             Singleton<ComponentManager>.GetInstance().Sync();
 
-            FSLogger.CheckTime("Initialize END : %d1", FSLogger.CurrentTime() - startTime);
+            FSLogger.CheckTimeC("Initialize END : %d1", FSLogger.CurrentTime() - startTime);
 
             // Waiting here means Initialize does not return before resource paths are set; an
             // exception from SetPath comes out of this Wait.

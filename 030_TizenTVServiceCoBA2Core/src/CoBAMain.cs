@@ -46,7 +46,7 @@ namespace Tizen.TV.Service.CoBA2.Core
             }
             else
             {
-                FSEventManager.Send(CheckPerformance, new FSEventManager.Object(0), FSEventManager.Priority.NORMAL, "CheckPerformance");
+                FSEventManager.Send(CheckPerformance, new FSEventManager.Object(0), FSEventManager.Priority.Mid, "CheckPerformance");
             }
         }
 
@@ -69,7 +69,7 @@ namespace Tizen.TV.Service.CoBA2.Core
 
                     FSLogger.CheckTimeC("------------------ OnCreate Start --------------------- BEGIN : resource package: %s1", 9999999, 9999999, 9999999, 9999999, 9999999, resourcePath);
 
-                    FSEventManager.Send(CheckPerformance, new FSEventManager.Object(0), FSEventManager.Priority.NORMAL);
+                    FSEventManager.Send(CheckPerformance, new FSEventManager.Object(0), FSEventManager.Priority.Mid);
 
                     alm = new AppListManager(null);
                     alm.SetInitialFocusID(initialFocusID);
@@ -195,7 +195,7 @@ namespace Tizen.TV.Service.CoBA2.Core
                     }
                     else if (kv.Key == "PERFMON_LINE_NUM")
                     {
-                        perfmonLine = int.Parse(kv.Value, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture);
+                        perfmonLine = int.Parse(kv.Value, global::System.Globalization.NumberStyles.Any, global::System.Globalization.CultureInfo.InvariantCulture);
                     }
                     else if (kv.Key == "disable_comp")
                     {
@@ -209,10 +209,10 @@ namespace Tizen.TV.Service.CoBA2.Core
                     }
                     else if (kv.Key == "__COBA_REQUEST_FOCUS_GROUPTAG__")
                     {
-                        FSEventManager.Send(o =>
+                        FSEventManager.Send<object>(o =>
                         {
                             alm?.SetFocusOnShow();
-                        }, null, FSEventManager.Priority.HIGH, "OnAppControlReceived");
+                        }, null, FSEventManager.Priority.High, "OnAppControlReceived");
                     }
                 }
 
@@ -226,9 +226,9 @@ namespace Tizen.TV.Service.CoBA2.Core
                         }
                     }
 
-                    if (Singleton<AddToHomeManager>.GetInstance().HasAddInfo(AddToHomeManager.AddType.SOURCE))
+                    if (Singleton<AddToHomeManager>.GetInstance().HasAddInfo(AddToHomeManager.AddType.Source))
                     {
-                        Singleton<AddToHomeManager>.GetInstance().SwitchPageAndAddComponent(AddToHomeManager.AddType.SOURCE);
+                        Singleton<AddToHomeManager>.GetInstance().SwitchPageAndAddComponent(AddToHomeManager.AddType.Source);
 
                         e.control.Add("addSource", "true");
 
@@ -238,18 +238,18 @@ namespace Tizen.TV.Service.CoBA2.Core
 
                 if (redraw)
                 {
-                    FSEventManager.Send(OnWASIconUpdated, new FSEventManager.Object(null), FSEventManager.Priority.HIGH, "OnAppControlReceived");
+                    FSEventManager.Send(OnWASIconUpdated, new FSEventManager.Object(null), FSEventManager.Priority.High, "OnAppControlReceived");
                 }
 
                 if (tnc)
                 {
-                    if (Message.Show(Message.Type.NETWORK_DISABLE, e.CallerAppId, true))
+                    if (Message.Show(Message.Type.NetworkDisable, e.CallerAppId, true))
                     {
                         FSLogger.DebugC("NetworkDisable return");
                         return;
                     }
 
-                    if (Message.Show(Message.Type.VOICE_ASSISTANT_DISCLAIMER_WARNING, e.CallerAppId, true))
+                    if (Message.Show(Message.Type.DisclaimerWarning, e.CallerAppId, true))
                     {
                         FSLogger.DebugC("DisclaimerWarning return");
                         return;
@@ -269,7 +269,7 @@ namespace Tizen.TV.Service.CoBA2.Core
                 FSLogger.DebugC("OnAppControlReceive    ========= END");
             }
 
-            Singleton<Vdb>.GetInstance().Set(Vdb.StringKey.CALLER_APP_ID, e.CallerAppId);
+            Singleton<Vdb>.GetInstance().Set(Vdb.StringKey.CallerAppId, e.CallerAppId);
         }
 
         private static string GetCurrentDefaultAssistantAppID()
@@ -423,7 +423,7 @@ namespace Tizen.TV.Service.CoBA2.Core
 
                 foreach (var comp in compList)
                 {
-                    FSEventManager.Send(CbLanguageUpdate, new FSEventManager.Object(comp, lang), FSEventManager.Priority.HIGH, "UpdateLanguageAll");
+                    FSEventManager.Send(CbLanguageUpdate, new FSEventManager.Object(comp, lang), FSEventManager.Priority.High, "UpdateLanguageAll");
                 }
             }
         }
@@ -459,9 +459,9 @@ namespace Tizen.TV.Service.CoBA2.Core
 
         public void OnResume()
         {
-            if (Singleton<AddToHomeManager>.GetInstance().HasAddInfo(AddToHomeManager.AddType.SOURCE) && addSource == false)
+            if (Singleton<AddToHomeManager>.GetInstance().HasAddInfo(AddToHomeManager.AddType.Source) && addSource == false)
             {
-                Singleton<AddToHomeManager>.GetInstance().SwitchPageAndAddComponent(AddToHomeManager.AddType.SOURCE);
+                Singleton<AddToHomeManager>.GetInstance().SwitchPageAndAddComponent(AddToHomeManager.AddType.Source);
             }
 
             addSource = false;
@@ -498,7 +498,7 @@ namespace Tizen.TV.Service.CoBA2.Core
 
             FSConfigAdapter.GetInstance().UnregisterConfigIntChanged(FSConfigAdapter.IntKey.PICTURE_MODE_CENTRAL_VISION, (IConfigIntListener)this);
 
-            powerManager?.SetPowerState(FSPowerManager.State.NORMAL);
+            powerManager?.SetPowerState(FSPowerManager.State.On);
 
             imageManagerBPI.Destroy();
             imageManagerBPI = null;

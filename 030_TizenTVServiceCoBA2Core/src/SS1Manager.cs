@@ -51,7 +51,7 @@ namespace Tizen.TV.Service.CoBA2.Core
                     }
                     else
                     {
-                        var ss1AppList = new System.Collections.Generic.List<MakeYourSmarthub.Data>();
+                        var ss1AppList = new global::System.Collections.Generic.List<MakeYourSmarthub.Data>();
                         foreach (var item in mshList)
                         {
                             // An entry matches on either its content id or its launcher type; the
@@ -66,7 +66,7 @@ namespace Tizen.TV.Service.CoBA2.Core
                         }
 
                         PreviewManager preview = new PreviewManager();
-                        var removeList = new System.Collections.Generic.List<string>();
+                        var removeList = new global::System.Collections.Generic.List<string>();
                         var components = AppListManager.GetInstance().Components();
                         foreach(var comp in components)
                         {
@@ -115,8 +115,8 @@ namespace Tizen.TV.Service.CoBA2.Core
             {
                 // The casts rely on the array built in OnComplete; any other payload shape leaves
                 // these null and the Count reads fail.
-                System.Collections.Generic.List<string> removeList = ((object[])o.param)[0] as System.Collections.Generic.List<string>;
-                System.Collections.Generic.List<MakeYourSmarthub.Data> ss1AppList = ((object[])o.param)[1] as System.Collections.Generic.List<MakeYourSmarthub.Data>;
+                global::System.Collections.Generic.List<string> removeList = ((object[])o.param)[0] as global::System.Collections.Generic.List<string>;
+                global::System.Collections.Generic.List<MakeYourSmarthub.Data> ss1AppList = ((object[])o.param)[1] as global::System.Collections.Generic.List<MakeYourSmarthub.Data>;
 
                 FSLogger.DebugC("removeList: %d1, ss1AppList: %d2", d1: removeList.Count, d2: ss1AppList.Count);
 

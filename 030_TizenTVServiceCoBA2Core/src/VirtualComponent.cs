@@ -9,6 +9,8 @@ using Tizen.TV.Service.CoBA.Core;
 
 namespace Tizen.TV.Service.CoBA2.Core
 {
+    using Component = Tizen.TV.Service.CoBA.Core.Component;
+
     [Obsolete("VirtualComponent of VirtualComponent is deprecated.")]
     [EditorBrowsable(EditorBrowsableState.Never)]
     public class VirtualComponent

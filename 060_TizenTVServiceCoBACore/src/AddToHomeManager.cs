@@ -14,7 +14,7 @@ namespace Tizen.TV.Service.CoBA.Core
     public class AddToHomeManager : Singleton<AddToHomeManager>, OnBPIListener
     {
         public enum AddType { None, App, Source };
-        public enum AddToHomeFrom { Setup, Hotplug, ManualSetup, User };
+        public enum AddToHomeFrom { Setup, Hotplug, ManualSetup, User, LaunchSettingApp, ConfirmLayer, ConnectionLayer, ChannelsLive };
 
         AddType addType = AddType.None;
 

@@ -28,6 +28,7 @@ namespace Tizen.TV.Service.CoBA.Core
         /// </summary>
         public enum Pattern
         {
+            ASSISTANT_APP_IN, // no file gives its number
             MoveNavigation = 65,
             Select = 69,
             Home_Open = 90,

@@ -75,7 +75,7 @@ namespace Tizen.TV.Service.CoBA.Core
             {
                 m_base = new ComponentBaseCoBA1(this);
             }
-            else if (CoBAVersionManager.CoBAVersion == CoBAVersionManager.Version.CoBA_2)
+            else if (CoBAVersionManager.CoBAVersion == CoBAVersionManager.Version.CoBA_2 || CoBAVersionManager.CoBAVersion == CoBAVersionManager.Version.V3)
             {
                 m_base = new ComponentBaseCoBA2(this);
             }

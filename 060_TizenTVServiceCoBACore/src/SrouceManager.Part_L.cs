@@ -223,6 +223,8 @@ namespace Tizen.TV.Service.CoBA.Core
 			None = 0,
 			Manual,
 			AutoDetection,
+			LaunchSettingApp,
+			Virtual,
 		}
 	}
 }
