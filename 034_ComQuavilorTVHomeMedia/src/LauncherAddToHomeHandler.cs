@@ -10,6 +10,8 @@ using Tizen.TV.Broadcast.Hybridcast.TVPlus;
 
 namespace Com.Quavilor.TV.Home.Media
 {
+    using Component = Tizen.TV.Service.CoBA.Core.Component;
+
     internal class LauncherAddToHomeHandler : Singleton<LauncherAddToHomeHandler>, IConfigBoolListener, IConfigIntListener, IServiceListChangedListener, IHandleService, ITVKeyStatusListener, IChangeApp, IReset, IAdditionalConfigStrListener
     {
         public static readonly string LIVETV_TV_ID = Component.ComponentID("s/livetv", "RF");
@@ -128,7 +130,7 @@ namespace Com.Quavilor.TV.Home.Media
                 string metaComp = null;
                 // A provider source of TV or INVALID has no separate provider tile to anchor to,
                 // so indexMeta stays -1 and metaComp stays null.
-                if ((msoSource != SourceType.SOURCE_TYPE_TV) && (msoSource != SourceType.SOURCE_TYPE_INVALID))
+                if ((msoSource != SourceType.TV) && (msoSource != SourceType.Undefined))
                 {
                     // The provider tile is matched by substring on the enum name, so the first
                     // component whose ID contains that name is taken.
@@ -221,7 +223,7 @@ namespace Com.Quavilor.TV.Home.Media
                 int livetvChannelsOfLivetvTvMode = 0;
                 TvMode tvModeForLivetv;
 
-                if (Singleton<TVServiceManager>.GetInstance().GetTvModeForSourceChange(TVSourceType.LIVETV, out tvModeForLivetv))
+                if (Singleton<TVServiceManager>.GetInstance().GetTvModeForSourceChange(TVSourceType.RF, out tvModeForLivetv))
                 {
                     livetvChannelsOfLivetvTvMode = Singleton<TVServiceManager>.GetInstance().GetServiceCount(tvModeForLivetv.antennaMode, tvModeForLivetv.serviceMode);
                     FSLogger.Error($"livetvChannelsOfLivetvTvMode: {livetvChannelsOfLivetvTvMode}");
@@ -479,14 +481,14 @@ namespace Com.Quavilor.TV.Home.Media
         private static bool IsConfigurableSource(SourceType sourceType)
         {
             if (IsAutoDetectionSupportSource(sourceType)
-                    || (sourceType == SourceType.SOURCE_TYPE_HDMI_PC)
-                    || (sourceType == SourceType.SOURCE_TYPE_APP)
-                    || (sourceType == SourceType.SOURCE_TYPE_AV1)
-                    || (sourceType == SourceType.SOURCE_TYPE_AV2)
-                    || (sourceType == SourceType.SOURCE_TYPE_AV3)
-                    || (sourceType == SourceType.SOURCE_TYPE_YPBPR1)
-                    || (sourceType == SourceType.SOURCE_TYPE_YPBPR2)
-                    || (sourceType == SourceType.SOURCE_TYPE_YPBPR3))
+                    || (sourceType == SourceType.HDMI_PC)
+                    || (sourceType == SourceType.APP)
+                    || (sourceType == SourceType.AV1)
+                    || (sourceType == SourceType.AV2)
+                    || (sourceType == SourceType.AV3)
+                    || (sourceType == SourceType.COMP1)
+                    || (sourceType == SourceType.COMP2)
+                    || (sourceType == SourceType.COMP3))
             {
                 return true;
             }
@@ -554,7 +556,7 @@ namespace Com.Quavilor.TV.Home.Media
                         /** Add LiveTV*/
                         if (Singleton<TVServiceManager>.GetInstance().GetRFChannelCount() != 0)
                         {
-                            if (msoSource == SourceType.SOURCE_TYPE_TV)
+                            if (msoSource == SourceType.TV)
                             {
                                 FSLogger.InfoC("Add RF at the head (Meta RF)");
                                 frontSourceList.Insert(0, LIVETV_TV_ID);
@@ -672,7 +674,7 @@ namespace Com.Quavilor.TV.Home.Media
         {
             FSLogger.DebugC("InsertCompToAppListManager %s1", id);
             /* alm.VisibleChildCount return -1 when AppListManager constructor is not called */
-            int componentCount = alm.VisibleChildCount(AppListManager.Type.TOP);
+            int componentCount = alm.VisibleChildCount(AppListManager.Type.All);
 
             // Inserting an ID that is already present does nothing, so callers may call this
             // repeatedly.

@@ -2,7 +2,6 @@ using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.BPI.Scenario;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
-using Tizen.TV.Service.CoBA.Optimizer;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 

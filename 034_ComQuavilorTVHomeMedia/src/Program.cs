@@ -9,17 +9,14 @@ using Tizen.TV.Application;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
-using Tizen.TV.Service.CoBA.Core.Serialization;
 using Tizen.TV.Service.CoBA.Core.Manager;
 using Tizen.TV.Service.CoBA.Core.Util;
 using Tizen.TV.System;
-using Tizen.TV.Service.CoBA.Core.Handler;
 using System.Linq.Expressions;
 using System.Threading.Tasks;
 using System.Globalization;
 using Newtonsoft.Json;
 
-using Tizen.TV.Service.CoBA.Common.property;
 using Tizen;
 using Tizen.TV.Service.CoBA2.Core;
 using Tizen.System;
@@ -27,6 +24,9 @@ using Tizen.System;
 
 namespace Com.Quavilor.TV.Home.Media
 {
+    using CoBA = Tizen.TV.Service.CoBA2.Core.CoBA;
+    using CoBAInitData = Tizen.TV.Service.CoBA2.Core.CoBAInitData;
+
     internal class Program : BPIMain, OnBPIListener
     {
         private static readonly string LOGTAG = "HOME_MEDIA";
@@ -410,7 +410,7 @@ namespace Com.Quavilor.TV.Home.Media
 
             Singleton<PreviewSyncManager>.GetInstance().Start();
 
-            DB.Initialize(HomeMediaPackageName);
+            DB.Initialize(HomeMediaPackageName, null);
             CheckDBFile();
 
             FSSystemProperty.IsEdenProfile = true;
@@ -449,6 +449,7 @@ namespace Com.Quavilor.TV.Home.Media
             var manager = Singleton<ComponentManager>.GetInstance();
             manager.AddComponent(MediaFirstscreen.CLASS_ID, MediaFirstscreen.Alloc, 4);
             manager.AddComponent(MediaSystemLayer.CLASS_ID, MediaSystemLayer.Alloc, 4);
+            manager.AddComponent(MediaAppLayer.CLASS_ID, MediaAppLayer.Alloc, 4);
             FSLogger.ErrorC("%s1", "BuildConfiguration END!!!!");
         }
 

@@ -109,7 +109,7 @@ namespace Com.Quavilor.TV.Home.Media
             DeleteAllFiles(DB.PATH_DATA, shReset, true);
             DeleteAllFiles(DB.PATH_SHARED_TRUSTED, shReset);
 
-            bool eden_for_b2btv = Config.system_info.GetCustomBoolean("com.quavilor/featureconf/ep.eden_for_b2btv.support");
+            bool eden_for_b2btv = Tizen.TV.System.Config.system_info.GetCustomBoolean("com.quavilor/featureconf/ep.eden_for_b2btv.support");
             if (eden_for_b2btv)
             {
                 String shared_data = "/home/owner/apps_rw/" + DB.PACKAGE_NAME + "/shared/data/";

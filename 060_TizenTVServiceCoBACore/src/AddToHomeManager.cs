@@ -13,8 +13,8 @@ namespace Tizen.TV.Service.CoBA.Core
     /// </summary>
     public class AddToHomeManager : Singleton<AddToHomeManager>, OnBPIListener
     {
-        public enum AddType { None, App, Source };
-        public enum AddToHomeFrom { Setup, Hotplug, ManualSetup, User, LaunchSettingApp, ConfirmLayer, ConnectionLayer, ChannelsLive };
+        public enum AddType { None, App, Source, EDIT, VOD };
+        public enum AddToHomeFrom { Setup, Hotplug, ManualSetup, User, LaunchSettingApp, ConfirmLayer, ConnectionLayer, ChannelsLive, TAP_NONE, TAP_MEDIA_LAUNCHER, TAP_BY_TVKEY };
 
         AddType addType = AddType.None;
 

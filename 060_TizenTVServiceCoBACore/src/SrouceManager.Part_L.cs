@@ -169,6 +169,8 @@ namespace Tizen.TV.Service.CoBA.Core
 			USBCAM = 67,             // BPI_INPUT_SRC_USBCAM,
 			REMOTEWORKSPACE = 100000,// BPI_INPUT_SRC_REMOTE_DESKTOP
 			OPTICAL,                 // no file gives its number
+			HDMI_PC,                 // no file gives its number
+			APP,                     // no file gives its number
 		}
 
 		/// <summary>
@@ -225,6 +227,7 @@ namespace Tizen.TV.Service.CoBA.Core
 			AutoDetection,
 			LaunchSettingApp,
 			Virtual,
+			USB,
 		}
 	}
 }

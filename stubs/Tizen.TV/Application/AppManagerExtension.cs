@@ -9,5 +9,16 @@ namespace Tizen.TV.Application
         {
             return ApplicationManager.GetInstalledApplication(applicationId) != null;
         }
+
+        /// <summary>The pid of the app that last launched the process: no other process here, so the process itself.</summary>
+        public static int GetLastCallerPid(int pid)
+        {
+            return pid;
+        }
+
+        /// <summary>Puts the child in the owner's process group: one process here, nothing to move.</summary>
+        public static void SetProcessGroup(int ownerPid, int childPid)
+        {
+        }
     }
 }

@@ -41,6 +41,8 @@ namespace Tizen.TV.Broadcast.Hybridcast
                 this.on = on;
                 return true;
             }
+
+            public bool IsTVPlusLaunched() => on;
         }
     }
 }

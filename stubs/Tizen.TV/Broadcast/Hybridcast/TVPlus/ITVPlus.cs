@@ -4,5 +4,6 @@ namespace Tizen.TV.Broadcast.Hybridcast.TVPlus
     public interface ITVPlus
     {
         bool SetTVPlusOnOff(bool on);
+        bool IsTVPlusLaunched();
     }
 }
