@@ -136,7 +136,7 @@ namespace Com.Quavilor.TV.Home.Sidebar
             using (new CheckTime("OpenCSFS")) {
                 // While the TV is off, the request is remembered in bixbyOpenCSFS and replayed by
                 // OnPowerChange, rather than launched now.
-                if (pm.PowerState() == FSPowerManager.State.ON) {
+                if (pm.PowerState() == FSPowerManager.State.On) {
                     if (IsCSFSOnScreen()) {
                         FSLogger.Error("CSFS is aleady shown.");
                         return;
@@ -206,7 +206,7 @@ namespace Com.Quavilor.TV.Home.Sidebar
         private void OpenContentsBrowser()
         {
             using (new CheckTime("OpenContentsBrowser")) {
-                if (pm.PowerState() == FSPowerManager.State.ON) {
+                if (pm.PowerState() == FSPowerManager.State.On) {
                     // Switches to the media page first. The extra launch parameter then asks home
                     // to open the contents browser on it.
                     LaunchUtil.LaunchSwitchPage(mediaId, true);

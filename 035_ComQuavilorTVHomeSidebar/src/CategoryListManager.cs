@@ -256,7 +256,7 @@ namespace Com.Quavilor.TV.Home.Sidebar
             {
                 HttpRequest httpRequest = new HttpRequest();
                 jsonData = await httpRequest.RequestData(inputData,
-                    RequestMethodType.Get,
+                    RequestMethodType.GET,
                     inputData.API + "/firstscreen/cachekey");
             }
             catch (WebException webException)

@@ -41,7 +41,7 @@ namespace Com.Quavilor.TV.Home.Sidebar
 
             FSLogger.CheckTimeC("2 %d1", FSLogger.CurrentTime());
 
-            DB.Initialize(HomeSidbarPackageName);
+            DB.Initialize(HomeSidbarPackageName, null);
             CheckDBFile();
 
             FSSystemProperty.IsEdenProfile = true;

@@ -22,7 +22,7 @@ namespace Com.Quavilor.TV.Home.Sidebar
         /// Only Run notifications are subscribed to, yet OnCompNotify acts only on END for the
         /// settings editor class.
         /// </summary>
-        private readonly uint componentObserveMask = Mask.NotifyType.Run;
+        private readonly uint componentObserveMask = Tizen.TV.Service.CoBA.Core.Mask.NotifyType.Run;
         private SidebarCompFirstScreenCache compSidebarCache = null;
 
         public SidebarFirstscreen(Component parent, string instanceId) : base(parent, CLASS_ID, instanceId)
@@ -219,7 +219,7 @@ namespace Com.Quavilor.TV.Home.Sidebar
 
             switch (notifyType)
             {
-                case CompNotifyType.END:
+                case CompNotifyType.End:
                     switch (classID)
                     {
                         // When the settings layer editor ends, quick setting counts as loaded.

@@ -16,9 +16,9 @@ namespace FrontEnd.Tests.HomeMedia
 
             Assert.True(manager.AvailableClassID("s/firstscreen"));
             Assert.True(manager.AvailableClassID("s/app.layer"));
-            Component firstScreen = manager._Instance("s/firstscreen", null, null);
-            Assert.IsType<MediaFirstscreen>(firstScreen);
-            Assert.Equal("s/firstscreen", firstScreen.ClassID);
+            Component appLayer = manager._Instance("s/app.layer", null, null);
+            Assert.IsType<MediaAppLayer>(appLayer);
+            Assert.Equal("s/app.layer", appLayer.ClassID);
         }
     }
 }
