@@ -170,6 +170,8 @@ namespace Tizen.TV.Service.CoBA.Core
 			USBCAM = 67,             // BPI_INPUT_SRC_USBCAM,
 			REMOTEWORKSPACE = 100000,// BPI_INPUT_SRC_REMOTE_DESKTOP
 			OPTICAL,                 // no file gives its number
+			HDMI_PC,                 // no file gives its number
+			APP,                     // no file gives its number
 		}
 
 		/// <summary>
@@ -224,6 +226,9 @@ namespace Tizen.TV.Service.CoBA.Core
 			None = 0,
 			Manual,
 			AutoDetection,
+			LaunchSettingApp,
+			Virtual,
+			USB,
 		}
 	}
 }

@@ -43,6 +43,7 @@ namespace Tizen.TV.Broadcast.Hybridcast
             }
 
             public bool IsTVPlusLaunched() => false;
+            public bool IsTVPlusLaunched() => on;
         }
     }
 }
