@@ -3,6 +3,7 @@ using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.Applications;
 using CompHomeNotification = Tizen.Tv.App.CoBA.Components.HomeNotification.CompHomeNotification;
+using Globals = Tizen.Tv.App.CoBA.Components.HomeNotification.Globals;
 using System.Runtime.Loader;
 using Tizen.Tv.App.CoBA.Components.HomeNotification;
 

@@ -40,7 +40,7 @@ namespace Tizen.Tv.App.CoBA.Components.HomeNotification {
 			FSLogger.InfoC ("CompNotification Const");
 			// Reads the saved count directly into the field, bypassing the setter, because the
 			// element does not exist yet.
-			FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.NotifyCnt, out notiCount);
+			FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.NotiCount, out notiCount);
 
 			do { // KidMode 가 Enable이면,  Notification Badge를 표시하지 않는다. 일단 항상 Notification App을 띄운다.
 				kidModeChangedCallback = OnKidModeStateChanged;
@@ -77,7 +77,7 @@ namespace Tizen.Tv.App.CoBA.Components.HomeNotification {
 			// Count changes are only received after Run; OnExit unregisters them along with the
 			// kids mode callback.
 			base.Run (syncCount);
-			FSConfigAdapter.GetInstance().RegisterConfigIntChanged(FSConfigAdapter.IntKey.NotifyCnt, this);
+			FSConfigAdapter.GetInstance().RegisterConfigIntChanged(FSConfigAdapter.IntKey.NotiCount, this);
 		}
 		public override void OnExit () {
 			base.OnExit();
@@ -85,7 +85,7 @@ namespace Tizen.Tv.App.CoBA.Components.HomeNotification {
 				Vconf.IgnoreKeyChanged( keyKidMode, kidModeChangedCallback );
 				kidModeChangedCallback = null;
 			}
-			FSConfigAdapter.GetInstance().UnregisterConfigIntChanged(FSConfigAdapter.IntKey.NotifyCnt, this);
+			FSConfigAdapter.GetInstance().UnregisterConfigIntChanged(FSConfigAdapter.IntKey.NotiCount, this);
 		}
 		public override void OnSelected(Element element) {
 			base.OnSelected (element);
@@ -130,7 +130,7 @@ namespace Tizen.Tv.App.CoBA.Components.HomeNotification {
 		public void OnChange (FSConfigAdapter.IntKey key, int changedValue) {
 			FSLogger.InfoC ("Config Changed : key[%s1] value[%d1]", s1: FSLogger.GetEnumName(key), d1: changedValue);
 			switch (key) {
-				case FSConfigAdapter.IntKey.NotifyCnt:
+				case FSConfigAdapter.IntKey.NotiCount:
 					NotiCount = changedValue;
 					break;
 

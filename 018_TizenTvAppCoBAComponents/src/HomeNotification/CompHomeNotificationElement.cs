@@ -16,7 +16,7 @@ namespace Tizen.Tv.App.CoBA.Components.HomeNotification {
 		public override void Update () {
 			FSLogger.InfoC ("CompNotificationElement Update");
 			int notiCount = -1;
-			bool getConfig = FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.NotifyCnt, out notiCount);
+			bool getConfig = FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.NotiCount, out notiCount);
 			UIJson = R.CreateNotificationUIJsonData (notiCount);
 		}
 	}
