@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text.Json;
 using Tizen.TV.Broadcast.Hybridcast;
 using Tizen.TV.Broadcast.TVService.API.Interface;
-using Tizen.TV.Broadcast.TVService.Services;
 using Tizen.TV.Broadcast.TVService.Types;
 using Tizen.TV.Broadcast.TVService;
 using Tizen.TV.Service.CoBA.Common;
@@ -68,7 +67,7 @@ namespace Tizen.Tv.App.CoBA.Components.EPG
             }
 
             // Genre
-            IServiceNavigation serviceNavigation = TVServiceAPI.Instance().CreateServiceNavigation(Types.Profile.DVBT, (ushort)ServiceId.VIRTUAL_CHANNEL_EPG);
+            IServiceNavigation serviceNavigation = TVServiceAPI.Instance().CreateServiceNavigation(Profile.Main, (ushort)ServiceId.VIRTUAL_CHANNEL_EPG);
             if (serviceNavigation != null)
             {
                 TvMode curTvModel = new TvMode();
@@ -174,7 +173,7 @@ namespace Tizen.Tv.App.CoBA.Components.EPG
         {
             bool ret = false;
 
-            IServiceNavigation serviceNavigation = TVServiceAPI.Instance().CreateServiceNavigation(Types.Profile.DVBT,
+            IServiceNavigation serviceNavigation = TVServiceAPI.Instance().CreateServiceNavigation(Profile.Main,
                 (ushort)ServiceId.VIRTUAL_CHANNEL_EPG);
             if (serviceNavigation != null)
             {

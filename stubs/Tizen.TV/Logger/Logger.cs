@@ -7,5 +7,10 @@ namespace Tizen.TV.Logger
         {
             Tizen.Log.Info("TVLogger", $"{serviceName} {eventName} {category} {desc}");
         }
+
+        public static void AddEventLogAsync(string serviceName, string eventName, string category, string desc, object callback, global::System.IntPtr userData)
+        {
+            AddEventLogSync(serviceName, eventName, category, desc);
+        }
     }
 }

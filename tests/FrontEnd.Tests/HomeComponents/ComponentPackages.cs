@@ -11,13 +11,18 @@ namespace FrontEnd.Tests.HomeComponents
     {
         private static readonly object sync = new object();
 
+        internal static string Root(string packageId)
+        {
+            string dir = Environment.GetEnvironmentVariable("TV_PACKAGES_DIR");
+            return Path.Combine(string.IsNullOrEmpty(dir) ? Path.Combine(Path.GetTempPath(), "tv-packages") : dir, packageId);
+        }
+
         internal static void Install(string packageId)
         {
             lock (sync)
             {
                 string built = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../../out/packages", packageId));
-                string dir = Environment.GetEnvironmentVariable("TV_PACKAGES_DIR");
-                string target = Path.Combine(string.IsNullOrEmpty(dir) ? Path.Combine(Path.GetTempPath(), "tv-packages") : dir, packageId);
+                string target = Root(packageId);
                 foreach (string file in Directory.GetFiles(built, "*", SearchOption.AllDirectories))
                 {
                     string to = Path.Combine(target, Path.GetRelativePath(built, file));

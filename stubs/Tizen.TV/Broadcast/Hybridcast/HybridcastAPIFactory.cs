@@ -43,6 +43,12 @@ namespace Tizen.TV.Broadcast.Hybridcast
             }
 
             public bool IsTVPlusLaunched() => false;
+
+            public bool GetGenreId(ulong bouquetId, out string genreId)
+            {
+                genreId = null;
+                return false;
+            }
         }
     }
 }

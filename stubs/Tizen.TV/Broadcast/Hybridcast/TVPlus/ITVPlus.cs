@@ -6,5 +6,7 @@ namespace Tizen.TV.Broadcast.Hybridcast.TVPlus
         bool SetTVPlusOnOff(bool on);
 
         bool IsTVPlusLaunched();
+
+        bool GetGenreId(ulong bouquetId, out string genreId);
     }
 }
