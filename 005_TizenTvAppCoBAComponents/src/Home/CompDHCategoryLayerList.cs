@@ -85,7 +85,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                             FSLogger.ErrorC($"PreviewManager Data for {tile} is null");
                             break;
                         }
-                        System.Threading.Thread.Sleep(10);
+                        global::System.Threading.Thread.Sleep(10);
                     }
                     else
                     {
@@ -124,8 +124,8 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 {
                     // Parse throws on non-numeric or out-of-range text. The catch below turns that
                     // into None.
-                    utcDisplayFrom = UInt64.Parse(displayFrom, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture);
-                    utcDisplayUntil = UInt64.Parse(displayUntil, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture);
+                    utcDisplayFrom = UInt64.Parse(displayFrom, global::System.Globalization.NumberStyles.Any, global::System.Globalization.CultureInfo.InvariantCulture);
+                    utcDisplayUntil = UInt64.Parse(displayUntil, global::System.Globalization.NumberStyles.Any, global::System.Globalization.CultureInfo.InvariantCulture);
                 }
                 FSLogger.DebugC($"[displayFrom] {utcDisplayFrom.ToString()}");
                 FSLogger.DebugC($"[utcCurrent] {currentTime.ToString()}");
@@ -151,7 +151,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 FSLogger.DebugC($"{FSLogger.GetEnumName(condition)}, CompDHCategoryTile ID: {tile} ({tileData.title})");
 
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Exception(e);
             }

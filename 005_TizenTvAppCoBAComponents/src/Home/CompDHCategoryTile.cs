@@ -4,7 +4,7 @@ using System.Text.Json.Nodes;
 using System.Threading;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.CoBA.Common.FSJson;
+using static Tizen.TV.Service.CoBA.Common.FSJson;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.NUI;
 

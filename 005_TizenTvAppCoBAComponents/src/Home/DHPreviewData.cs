@@ -1,5 +1,5 @@
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.CoBA.Common.FSJson;
+using static Tizen.TV.Service.CoBA.Common.FSJson;
 using System;
 using System.Text.Json;
 

@@ -89,7 +89,7 @@ namespace Tizen.Tv.App.CoBA.Components.TerraBottom
             {
                 // The icon is a .webp file on Tizen Lite and a .svg file elsewhere.
                 uiMap.Add("focused_icon", ResourceUtility.GetResourcePath("com.quavilor.tv.csfs", "home_i_icon_arrow_up." + ((FSSystemProperty.IsTizenLite)?"webp":"svg")));
-                btnText = ResourceDHCategory.Text(ResourceDHCategory.TextType.BOTTOM_TXT);
+                btnText = ResourceDHCategory.Text(ResourceDHCategory.TextType.TV_SID_EDEN_MOVE_TO_TOP);
             }
             Dictionary<string, object> extension = new Dictionary<string, object>()
             {

@@ -9,7 +9,7 @@ namespace Tizen.TV.Service.CoBA.BPI.Library
         public abstract void Start([CallerMemberName] string memberName = "", [CallerFilePath] string sourceFilePath = "", [CallerLineNumber] int sourceLineNumber = 0);
 
         /// <summary>Stops ticking.</summary>
-        public abstract void Stop(bool sync = false);
+        public abstract void Stop(bool force = false);
 
         public abstract void SetHandler(ITimer timer);
 

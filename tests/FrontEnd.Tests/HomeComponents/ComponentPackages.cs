@@ -10,6 +10,7 @@ namespace FrontEnd.Tests.HomeComponents
     internal static class ComponentPackages
     {
         private static readonly object sync = new object();
+        private static readonly System.Collections.Generic.HashSet<string> installed = new System.Collections.Generic.HashSet<string>();
 
         internal static string Root(string packageId)
         {
@@ -21,13 +22,19 @@ namespace FrontEnd.Tests.HomeComponents
         {
             lock (sync)
             {
+                if (!installed.Add(packageId))
+                {
+                    return;
+                }
                 string built = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../../out/packages", packageId));
                 string target = Root(packageId);
                 foreach (string file in Directory.GetFiles(built, "*", SearchOption.AllDirectories))
                 {
                     string to = Path.Combine(target, Path.GetRelativePath(built, file));
                     Directory.CreateDirectory(Path.GetDirectoryName(to));
-                    File.Copy(file, to, true);
+                    // Renamed into place, so that other tests reading the packages folder never see a file half written.
+                    File.Copy(file, to + ".tmp", true);
+                    File.Move(to + ".tmp", to, true);
                 }
             }
         }
