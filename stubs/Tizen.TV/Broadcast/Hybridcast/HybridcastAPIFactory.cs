@@ -44,6 +44,12 @@ namespace Tizen.TV.Broadcast.Hybridcast
 
             public bool IsTVPlusLaunched() => false;
             public bool IsTVPlusLaunched() => on;
+
+            public bool GetGenreId(ulong bouquetId, out string genreId)
+            {
+                genreId = null;
+                return false;
+            }
         }
     }
 }
