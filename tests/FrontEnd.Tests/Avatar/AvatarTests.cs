@@ -92,4 +92,10 @@ namespace FrontEnd.Tests.Avatar
             Assert.Throws<ArgumentNullException>(() => new AvatarMotion("", MotionTypes.Json));
         }
     }
+
+    /// <summary>Tests that run an app's main loop on standard input run alone: the loops would read each other's input.</summary>
+    [CollectionDefinition("MainLoop", DisableParallelization = true)]
+    public class MainLoopCollection
+    {
+    }
 }

@@ -34,7 +34,7 @@ namespace Tizen.TV.Broadcast.Hybridcast
 
         private class TVPlusAPI : ITVPlus
         {
-            private bool on = true;
+            private bool on;
 
             public bool SetTVPlusOnOff(bool on)
             {
@@ -42,7 +42,6 @@ namespace Tizen.TV.Broadcast.Hybridcast
                 return true;
             }
 
-            public bool IsTVPlusLaunched() => false;
             public bool IsTVPlusLaunched() => on;
 
             public bool GetGenreId(ulong bouquetId, out string genreId)
