@@ -3,25 +3,6 @@ using System.Collections.Generic;
 
 namespace Tizen.TV.NUI
 {
-    /// <summary>
-    /// Motion kinds that the toolkit maps to an animation curve through TVMotionCuveTable.
-    /// </summary>
-    enum TVMotionType
-    {
-        FocusIn,
-        FocusOut,
-        SelectIn,
-        SelectOut,
-        DimIn,
-        DimOut,
-        PressFeedback,
-        Appear,
-        Disappear,
-        Show,
-        Hide,
-        Scroll,
-    };
-
     class AnimationStyle
     {
         /// <summary>

@@ -476,7 +476,7 @@ namespace Tizen.TV.NUI
         /// 누르는 피드백 동작을 재생합니다.
         /// </summary>
         [EditorBrowsable(EditorBrowsableState.Never)]
-        [System.Obsolete("Please do not use! This will be deprecated! Please use PlayMotion() instead!")]
+        [global::System.Obsolete("Please do not use! This will be deprecated! Please use PlayMotion() instead!")]
         public void Select()
         {
         }

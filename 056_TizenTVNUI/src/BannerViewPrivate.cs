@@ -1,4 +1,5 @@
 using System;
+using Tizen.NUI.BaseComponents;
 using System.Collections.Generic;
 using System.Linq;
 using Tizen.NUI;

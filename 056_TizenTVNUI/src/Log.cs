@@ -50,22 +50,22 @@ namespace Tizen.TV.NUI
             /// referenced, or the garbage collector may free it while native code still holds the
             /// pointer.
             /// </summary>
-            [System.Runtime.InteropServices.UnmanagedFunctionPointer(System.Runtime.InteropServices.CallingConvention.Cdecl)]
+            [global::System.Runtime.InteropServices.UnmanagedFunctionPointer(global::System.Runtime.InteropServices.CallingConvention.Cdecl)]
             internal delegate void NUIAnalyzerCallback();
 
-             [System.Runtime.InteropServices.UnmanagedFunctionPointer(System.Runtime.InteropServices.CallingConvention.Cdecl)]
+             [global::System.Runtime.InteropServices.UnmanagedFunctionPointer(global::System.Runtime.InteropServices.CallingConvention.Cdecl)]
             internal delegate void NUIAnalyzerHighlightCallback(int x, int y, int w, int h);
             
-            [System.Runtime.InteropServices.DllImport(Library.NUIAnalyzer, EntryPoint = "clouseau_init", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+            [global::System.Runtime.InteropServices.DllImport(Library.NUIAnalyzer, EntryPoint = "clouseau_init", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl)]
             public static extern IntPtr Initialize();
 
-            [System.Runtime.InteropServices.DllImport(Library.NUIAnalyzer, EntryPoint = "clouseau_app_connect", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+            [global::System.Runtime.InteropServices.DllImport(Library.NUIAnalyzer, EntryPoint = "clouseau_app_connect", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl)]
             public static extern IntPtr Connect(string name);
 
-            [System.Runtime.InteropServices.DllImport(Library.NUIAnalyzer, EntryPoint = "analyzer_user_recive_event_register", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+            [global::System.Runtime.InteropServices.DllImport(Library.NUIAnalyzer, EntryPoint = "analyzer_user_recive_event_register", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl)]
             public static extern void RegisterRequestCallback(NUIAnalyzerCallback func);
 
-            [System.Runtime.InteropServices.DllImport(Library.NUIAnalyzer, EntryPoint = "analyzer_user_highlight_register", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+            [global::System.Runtime.InteropServices.DllImport(Library.NUIAnalyzer, EntryPoint = "analyzer_user_highlight_register", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl)]
             public static extern void RegisterHighlighyCallback(NUIAnalyzerHighlightCallback func);
         }
     }

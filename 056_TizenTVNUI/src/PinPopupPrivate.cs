@@ -1,4 +1,5 @@
 using System;
+using Tizen.NUI.BaseComponents;
 using Tizen.NUI;
 using Tizen.TV.System.Information;
 

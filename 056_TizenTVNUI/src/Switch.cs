@@ -1,8 +1,8 @@
 namespace Tizen.TV.NUI
 {
-using System;
+using global::System;
 
-using System.Collections.Generic;
+using global::System.Collections.Generic;
 
 using Tizen.TV.NUI.GUIBuilder;
 using Tizen.TV.NUI;

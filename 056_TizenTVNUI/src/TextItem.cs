@@ -1,4 +1,5 @@
 using System;
+using Tizen.NUI.BaseComponents;
 using System.ComponentModel;
 using System.Collections.Generic;
 using Tizen.NUI;

@@ -2,7 +2,7 @@ namespace Tizen.TV.NUI
 {
     using Tizen.NUI;
     using Tizen.NUI.BaseComponents;
-    using System.Diagnostics;
+    using global::System.Diagnostics;
     using Tizen.System;
 
 

@@ -1,4 +1,5 @@
 using Tizen.NUI;
+using Tizen.NUI.BaseComponents;
 
 
 namespace Tizen.TV.NUI

@@ -1,0 +1,9 @@
+namespace Tizen.TV.NUI
+{
+    public enum AppearAnimationType
+    {
+        Basic,
+        Ambient,
+        Parallax,
+    }
+}

@@ -1,0 +1,7 @@
+namespace Tizen.TV.NUI
+{
+    public enum FocusAnimationType
+    {
+        Elastic,
+    }
+}

@@ -1,0 +1,7 @@
+namespace Tizen.TV.NUI.GUIBuilder
+{
+    /// <summary>The namespace, which the widgets name in a using directive but take nothing from.</summary>
+    internal static class NamespaceMarker
+    {
+    }
+}

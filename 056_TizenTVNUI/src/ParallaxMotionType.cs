@@ -1,0 +1,8 @@
+namespace Tizen.TV.NUI
+{
+    public enum ParallaxMotionType
+    {
+        Appear,
+        Disappear,
+    }
+}
