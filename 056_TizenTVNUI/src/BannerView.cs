@@ -443,7 +443,7 @@ namespace Tizen.TV.NUI
 
             // In right-to-left layouts items run from right to left, so the key direction is
             // swapped. Left on screen then means the next index.
-            if (SystemProperty.Instance.UIDirection == UIDirection.Rtl)
+            if (SystemProperty.Instance.UIDirection == UIDirection.RTL)
             {
                 if (direction == Direction.Left)
                 {

@@ -123,7 +123,7 @@ namespace Tizen.TV.NUI
             };
             // In right-to-left layouts the group is anchored at the top-right corner and every X
             // is negated, so rect values stay in left-to-right terms.
-            if (SystemProperty.Instance.UIDirection == UIDirection.Rtl)
+            if (SystemProperty.Instance.UIDirection == UIDirection.RTL)
             {
                 itemGroup.ParentOrigin = ParentOrigin.TopRight;
                 itemGroup.PivotPoint = Tizen.NUI.PivotPoint.TopRight;
@@ -236,7 +236,7 @@ namespace Tizen.TV.NUI
                 }
 
                 itemGroup.Add(item.itemView);
-                if (SystemProperty.Instance.UIDirection == UIDirection.Rtl)
+                if (SystemProperty.Instance.UIDirection == UIDirection.RTL)
                 {
                     item.itemView.ParentOrigin = ParentOrigin.TopRight;
                 }
@@ -251,7 +251,7 @@ namespace Tizen.TV.NUI
             }
 
             // Place
-            if (SystemProperty.Instance.UIDirection == UIDirection.Rtl)
+            if (SystemProperty.Instance.UIDirection == UIDirection.RTL)
             {
                 // This mirrors the layout. Width 300 and rect.X 100 give -400 from the right edge,
                 // so the card spans 400 to 100 from the right, matching 100 to 400 from the left
@@ -425,7 +425,7 @@ namespace Tizen.TV.NUI
                     itemGroupScrollAni.DefaultAnimationCurve = AnimationCurve.Basic;
                 }
 
-                if (SystemProperty.Instance.UIDirection == UIDirection.Rtl)
+                if (SystemProperty.Instance.UIDirection == UIDirection.RTL)
                 {
                     itemGroupScrollAni.AnimateTo(itemGroup, "PositionX", -itemGroupRect.X);
                 }
@@ -459,7 +459,7 @@ namespace Tizen.TV.NUI
             // After StopFinal the position is also written directly, so the group ends exactly at
             // itemGroupRect.X.
             itemGroupScrollAni.Stop(AnimationPlayer.EndActions.StopFinal);
-            if (SystemProperty.Instance.UIDirection == UIDirection.Rtl)
+            if (SystemProperty.Instance.UIDirection == UIDirection.RTL)
             {
                 itemGroup.PositionX = -itemGroupRect.X;
             }
@@ -473,7 +473,7 @@ namespace Tizen.TV.NUI
         {
             if (view == null) return;
 
-            if (SystemProperty.Instance.UIDirection == UIDirection.Rtl)
+            if (SystemProperty.Instance.UIDirection == UIDirection.RTL)
             {
                 // Same mirroring as LoadItem: the view's right edge lands x from the parent's
                 // right edge.
@@ -631,7 +631,7 @@ namespace Tizen.TV.NUI
             {
                 // MoveFocus swaps the direction back in right-to-left layouts, so auto scroll
                 // always advances to the next index.
-                if (SystemProperty.Instance.UIDirection == UIDirection.Rtl)
+                if (SystemProperty.Instance.UIDirection == UIDirection.RTL)
                 {
                     MoveFocus(Direction.Left);
                 }
@@ -652,7 +652,7 @@ namespace Tizen.TV.NUI
 
             // rect and itemGroupRect stay in left-to-right terms. Only anchors and signs are
             // reapplied for the new direction.
-            if (e.ParentUIDirection == UIDirection.Rtl)
+            if (e.ParentUIDirection == UIDirection.RTL)
             {
                 itemGroup.ParentOrigin = ParentOrigin.TopRight;
                 itemGroup.PivotPoint = Tizen.NUI.PivotPoint.TopRight;
@@ -665,7 +665,7 @@ namespace Tizen.TV.NUI
                     item.itemView.Position = new Tizen.NUI.Position(-item.rect.Width- item.rect.X, item.rect.Y, 0.0f);
                 }
             }
-            else if (e.ParentUIDirection == UIDirection.Ltr)
+            else if (e.ParentUIDirection == UIDirection.LTR)
             {
                 itemGroup.ParentOrigin = ParentOrigin.TopLeft;
                 itemGroup.PivotPoint = Tizen.NUI.PivotPoint.TopLeft;

@@ -16,7 +16,7 @@ namespace Tizen.TV.NUI
             this.PivotPoint = Tizen.NUI.PivotPoint.Center;
             // The initial layout direction is read from the system. It is updated later by
             // OnUIDirectionChangedEvent.
-            isRTL = SystemProperty.Instance.UIDirection == UIDirection.Rtl;
+            isRTL = SystemProperty.Instance.UIDirection == UIDirection.RTL;
 
             stateActionTable = new Dictionary<KeyValuePair<States, States>, Action>()
             {
@@ -439,7 +439,7 @@ namespace Tizen.TV.NUI
 
         private void OnUIDirectionChangedEvent(object sender, ControlBase.DirectionChangedEventArgs e)
         {
-            isRTL = e.ParentUIDirection == UIDirection.Rtl ? true : false;
+            isRTL = e.ParentUIDirection == UIDirection.RTL ? true : false;
             LayoutContents(isRTL);
         }
 

@@ -29,9 +29,11 @@ namespace Tizen.TV.NUI
             }
         }
 
-        /// <summary>The attributes in force.</summary>
-        protected Attributes attributes;
+        /// <summary>The attributes in force; each widget keeps them here in its OnUpdate.</summary>
+        protected Attributes attrs;
+        private Attributes attributes;
         private string style;
+        private readonly VoiceIndex voiceIndex = new VoiceIndex();
         private bool updated;
 
         public Control() : this((Attributes)null, null)
@@ -51,33 +53,60 @@ namespace Tizen.TV.NUI
         public Control(string style, string name = null) : this((Attributes)null, name)
         {
             this.style = style;
-            attributes = GetStyleAttributes(style);
+            attributes = StyleSet.GetAttribute(style, name ?? GetType().Name);
+        }
+
+        /// <summary>Whether the widget has the focus.</summary>
+        public bool IsFocused => HasFocus();
+
+        /// <summary>The texts a voice command names the widget by.</summary>
+        public string[] VoiceTexts { get; set; }
+
+        /// <summary>The translatable texts a voice command names the widget by.</summary>
+        public string[] TranslatableVoiceTexts { get; set; }
+
+        /// <summary>Where the widget's voice texts point.</summary>
+        public VoiceIndex VoiceIndex => voiceIndex;
+
+        /// <summary>What the enlarge mode enlarges for this widget.</summary>
+        public EnlargeType EnlargeType { get; set; } = EnlargeType.TextOnly;
+
+        /// <summary>Whether the widget is modal (keys and focus stay in it).</summary>
+        public bool StateModalEnable { get; set; }
+
+        /// <summary>Whether a linear view selects the widget as its item.</summary>
+        public bool StateLinearViewSelect { get; set; }
+
+        /// <summary>Whether the widget takes the focus on a touch.</summary>
+        public bool StateFocusableOnTouchMode { get; set; }
+
+        /// <summary>Whether a voice touch reaches the widget.</summary>
+        public bool StateVoiceTouchEnable { get; set; }
+
+        /// <summary>
+        /// Copies the attributes that are set (not null) onto the view's properties of the same name (ResourceURL
+        /// onto ResourceUrl).
+        /// </summary>
+        public static void ApplyAttributes(View view, ViewAttributes viewAttrs)
+        {
+            if (view == null || viewAttrs == null)
+            {
+                return;
+            }
+            foreach (FieldInfo field in viewAttrs.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+            {
+                object value = field.GetValue(viewAttrs);
+                PropertyInfo property = view.GetType().GetProperty(field.Name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
+                if (value == null || property == null || !property.CanWrite || !property.PropertyType.IsInstanceOfType(value))
+                {
+                    continue;
+                }
+                property.SetValue(view, value);
+            }
         }
 
         /// <summary>The style name the widget was made with.</summary>
         public string Style => style;
-
-        /// <summary>
-        /// The attributes that the style table of this widget (the class NAMEStyle, NAME being the widget's class
-        /// or a base of it, with or without a trailing "View") gives for the style at the widget's size.
-        /// </summary>
-        private Attributes GetStyleAttributes(string styleName)
-        {
-            for (Type type = GetType(); type != null && type != typeof(Control); type = type.BaseType)
-            {
-                foreach (string name in new[] { type.Name + "Style", type.Name.Replace("View", "") + "Style" })
-                {
-                    Type styleType = typeof(Control).Assembly.GetType("Tizen.TV.NUI." + name);
-                    if (styleType == null || !typeof(Style).IsAssignableFrom(styleType))
-                    {
-                        continue;
-                    }
-                    Style table = styleType.GetProperty("Instance", BindingFlags.Public | BindingFlags.Static)?.GetValue(null) as Style;
-                    return table?.GetAttr(styleName, new Size(SizeWidth, SizeHeight, 0), false, EnlargeType.TextOnly, false);
-                }
-            }
-            return null;
-        }
 
         /// <summary>Sets new attributes and applies them.</summary>
         public void SetAttributes(Attributes attrs)

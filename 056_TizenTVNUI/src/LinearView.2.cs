@@ -90,7 +90,7 @@ namespace Tizen.TV.NUI
             {
                 item.divider = new View()
                 {
-                    Size = new Size((hasFixArea && item.groupIndex == 0) ? fixAreaItemSpace : itemSpace, item.rect.H, 0),
+                    Size = new Size((hasFixArea && item.groupIndex == 0) ? fixAreaItemSpace : itemSpace, item.rect.Height, 0),
                 };
 
                 item.dividerContent = new ImageView()
@@ -123,7 +123,7 @@ namespace Tizen.TV.NUI
             // GetElementPositionX.
             item.divider.ParentOrigin = (IsRTL) ? ParentOrigin.TopRight : ParentOrigin.TopLeft;
             item.divider.Position = new Position(
-                GetElementPositionX(item.divider, item.rect.X + item.rect.W + offset), item.rect.Y, 0);
+                GetElementPositionX(item.divider, item.rect.X + item.rect.Width + offset), item.rect.Y, 0);
 
             // Fix-area dividers in group 0 go on this control rather than the scrolling strip, so
             // they do not move with the strip.
@@ -151,7 +151,7 @@ namespace Tizen.TV.NUI
                 item.HideDivider();
             }
 
-            TNLog.I($@"[Name : {Name}] item.rect.X = {item.rect.X} item.rect.W = {item.rect.W}");
+            TNLog.I($@"[Name : {Name}] item.rect.X = {item.rect.X} item.rect.Width = {item.rect.Width}");
         }
 
         private void SetViewTypeCount(int typeCount)
@@ -376,7 +376,7 @@ namespace Tizen.TV.NUI
 
             foreach (Group group in groupList)
             {
-                group.rect.H = SizeHeight;
+                group.rect.Height = SizeHeight;
                 if (group.divider)
                 {
                     group.divider.Size = new Size(group.divider.SizeWidth, SizeHeight, 0);
@@ -536,8 +536,8 @@ namespace Tizen.TV.NUI
                                 float diff = -size.Width;
                                 if (item != null)
                                 {
-                                    diff = item.rect.W - size.Width;
-                                    item.rect.W = size.Width;
+                                    diff = item.rect.Width - size.Width;
+                                    item.rect.Width = size.Width;
                                 }
 
                                 Group currentGroup = GetGroup(groupIndex);
@@ -554,7 +554,7 @@ namespace Tizen.TV.NUI
                                 // The group, every later group with all its items, and the whole
                                 // item strip shrink or grow by the same diff, so positions stay
                                 // contiguous.
-                                currentGroup.rect.W -= diff;
+                                currentGroup.rect.Width -= diff;
                                 for (int i = groupIndex + 1; i < groupList.Count; i++)
                                 {
                                     Group tmpGroup = GetGroup(i);
@@ -565,7 +565,7 @@ namespace Tizen.TV.NUI
                                     }
                                 }
 
-                                itemGroupRect.W -= diff;
+                                itemGroupRect.Width -= diff;
                                 itemGroup.SizeWidth -= diff;
 
                                 LoadItem(item);
@@ -810,7 +810,7 @@ namespace Tizen.TV.NUI
             tagFocusGroupIndex = curFocusGroupIndex;
             tagFocusItemIndex = curFocusItemIndex;
 
-            group.rect.W -= deleteWidth;
+            group.rect.Width -= deleteWidth;
             ShiftRightGroups(groupIndex, -deleteWidth);
 
             float newDistance = 0;
@@ -883,7 +883,7 @@ namespace Tizen.TV.NUI
                         // If the strip now overflows the scroll area after focus moved, it is
                         // shifted left by one item plus its gap, so the focused item stays in
                         // place.
-                        if (itemGroupRect.X + itemGroupRect.W > scrollArea.SizeWidth)
+                        if (itemGroupRect.X + itemGroupRect.Width > scrollArea.SizeWidth)
                         {
                             itemGroupRect.X = itemGroupRect.X - size.Width - itemSpace;
                             itemGroup.PositionX = GetViewPositionX(itemGroup, itemGroupRect.X);

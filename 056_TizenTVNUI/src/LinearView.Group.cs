@@ -90,7 +90,7 @@ namespace Tizen.TV.NUI
             /// <summary>Whether a horizontal position falls inside the group.</summary>
             public bool IsPosXCrossGroup(float posX)
             {
-                return posX >= rect.X && posX <= rect.X + rect.W;
+                return posX >= rect.X && posX <= rect.X + rect.Width;
             }
 
             public void ResetTitlePosition(float offset, bool bAni, bool isRTL)
@@ -105,7 +105,7 @@ namespace Tizen.TV.NUI
             {
                 if (divider != null)
                 {
-                    divider.PositionX = rect.X + rect.W + offset;
+                    divider.PositionX = rect.X + rect.Width + offset;
                 }
             }
 

@@ -53,7 +53,7 @@ namespace Tizen.TV.NUI
             /// <summary>Places the item's view at its rect, moved by the offset (mirrored right to left).</summary>
             public void ResetItemPosition(float offset, bool bAni, bool isRTL, bool bCheckOffset = false)
             {
-                MoveTo(itemView, itemPosXAni, rect.X + offset, bAni, isRTL, rect.W);
+                MoveTo(itemView, itemPosXAni, rect.X + offset, bAni, isRTL, rect.Width);
                 ResetDividerPosition(offset, bAni, isRTL);
             }
 
@@ -66,7 +66,7 @@ namespace Tizen.TV.NUI
             /// <summary>Places the divider after the item's rect, moved by the offset.</summary>
             public void ResetDividerPosition(float offset, bool bAni, bool isRTL)
             {
-                MoveTo(divider, dividerPosXAni, rect.X + rect.W + offset, bAni, isRTL, 0);
+                MoveTo(divider, dividerPosXAni, rect.X + rect.Width + offset, bAni, isRTL, 0);
             }
 
             /// <summary>Puts the item's view at its rect at once.</summary>

@@ -827,7 +827,7 @@ namespace Tizen.TV.NUI
             }
 
             //top line globle geo-location 
-            pos.X = (int)(((IsRTL ? (itemGroupRect.W - item.rect.W - (item.rect.X + pleft)) : item.rect.X + pleft)) + itemGroupPosX);
+            pos.X = (int)(((IsRTL ? (itemGroupRect.Width - item.rect.Width - (item.rect.X + pleft)) : item.rect.X + pleft)) + itemGroupPosX);
             pos.Y = (int)(item.rect.Y + itemGroupRect.Y);
             return resultPos + pos;
         }
@@ -963,7 +963,7 @@ namespace Tizen.TV.NUI
             if (moveItem != null)
             {
                 tempView = moveItem.itemView;
-                tempWidth = moveItem.rect.W;
+                tempWidth = moveItem.rect.Width;
                 moveItem.itemView = null;
                 moveItem.IsScaled = false;
             }
@@ -978,8 +978,8 @@ namespace Tizen.TV.NUI
                 currentItem.itemView = previousItem.itemView;
                 // The slot takes the previous view's width, so X moves left by the width
                 // difference; e.g. tempWidth 200 and previous width 300 moves X back by 100.
-                currentItem.rect.X = currentItem.rect.X - (previousItem.rect.W - tempWidth);
-                currentItem.rect.W = previousItem.rect.W;
+                currentItem.rect.X = currentItem.rect.X - (previousItem.rect.Width - tempWidth);
+                currentItem.rect.Width = previousItem.rect.Width;
 
                 Control control = currentItem.itemView as Control;
                 if (control != null)
@@ -1002,7 +1002,7 @@ namespace Tizen.TV.NUI
             Item finalItem = curGroup.GetItem(originalItemIndex);
             finalItem.itemView = tempView;
             finalItem.IsScaled = true;
-            finalItem.rect.W = tempWidth;
+            finalItem.rect.Width = tempWidth;
 
             Control fcontrol = finalItem.itemView as Control;
             if (fcontrol != null)
@@ -1037,7 +1037,7 @@ namespace Tizen.TV.NUI
             if (moveItem != null)
             {
                 tempView = moveItem.itemView;
-                tempWidth = moveItem.rect.W;
+                tempWidth = moveItem.rect.Width;
                 moveItem.itemView = null;
                 moveItem.IsScaled = false;
             }
@@ -1046,7 +1046,7 @@ namespace Tizen.TV.NUI
                 Item currentItem = curGroup.GetItem(i);
                 Item nextItem = curGroup.GetItem(i + 1);
                 currentItem.itemView = nextItem.itemView;
-                currentItem.rect.W = nextItem.rect.W;
+                currentItem.rect.Width = nextItem.rect.Width;
                 // Each slot takes its right neighbour's X minus the moved width and itemSpace,
                 // closing the gap the moved item leaves.
                 currentItem.rect.X = (nextItem.rect.X - tempWidth) - itemSpace;
@@ -1068,7 +1068,7 @@ namespace Tizen.TV.NUI
             Item finalItem = curGroup.GetItem(originalItemIndex);
             finalItem.itemView = tempView;
             finalItem.IsScaled = true;
-            finalItem.rect.W = tempWidth;
+            finalItem.rect.Width = tempWidth;
             Control fcontrol = finalItem.itemView as Control;
             if (fcontrol != null)
             {
@@ -1080,7 +1080,7 @@ namespace Tizen.TV.NUI
             if ((originalItemIndex > 0) && (originalItemIndex != curFocusItemIndex))
             {
                 Item preItem = curGroup.GetItem(originalItemIndex - 1);
-                finalItem.rect.X = (preItem.rect.X + preItem.rect.W) + itemSpace;
+                finalItem.rect.X = (preItem.rect.X + preItem.rect.Width) + itemSpace;
             }
             SetCurFocusIndex(curFocusGroupIndex, originalItemIndex);
             tagFocusItemIndex = originalItemIndex;

@@ -28,9 +28,9 @@ namespace Tizen.TV.NUI
                 return;
             }
 
-            // Example: itemGroupRect.X = -300, rect.X = 900, rect.W = 200 gives a center of 700 in
+            // Example: itemGroupRect.X = -300, rect.X = 900, rect.Width = 200 gives a center of 700 in
             // view coordinates.
-            float nextItemCenterX = itemGroupRect.X + nextItem.rect.X + nextItem.rect.W / 2F;
+            float nextItemCenterX = itemGroupRect.X + nextItem.rect.X + nextItem.rect.Width / 2F;
 
             if (bRight)//to bottom or right
             {
@@ -38,9 +38,9 @@ namespace Tizen.TV.NUI
 
                 // Stops the window at the end of the list so the last item stays listRightPadding
                 // away from the right edge instead of going past it.
-                if (-visibleArea.X + itemGroupRect.W < Size.Width - listRightPadding)
+                if (-visibleArea.X + itemGroupRect.Width < Size.Width - listRightPadding)
                 {
-                    visibleArea.X = itemGroupRect.W - Size.Width + listRightPadding;
+                    visibleArea.X = itemGroupRect.Width - Size.Width + listRightPadding;
                 }
             }
             else//to top or left
@@ -57,9 +57,9 @@ namespace Tizen.TV.NUI
 
             // If the list fits in the scroll area, or the new window equals the current scroll,
             // there is nothing to page, so only PageToEnd is reported.
-            if (itemGroupRect.W <= scrollArea.SizeWidth || (Math.Abs(visibleArea.X + itemGroupRect.X) <= EPSINON))
+            if (itemGroupRect.Width <= scrollArea.SizeWidth || (Math.Abs(visibleArea.X + itemGroupRect.X) <= EPSINON))
             {
-                TNLog.I($"[Name : {Name}] Don't need move : visibleArea.X = {visibleArea.X} itemGroupRect.X = {itemGroupRect.X} itemGroupRect.W : {itemGroupRect.W}");
+                TNLog.I($"[Name : {Name}] Don't need move : visibleArea.X = {visibleArea.X} itemGroupRect.X = {itemGroupRect.X} itemGroupRect.Width : {itemGroupRect.Width}");
                 SendListEvent(ListEventType.PageToEnd, curFocusGroupIndex, curFocusItemIndex, bRight ? 1 : -1, 0);
                 return;
             }
@@ -306,7 +306,7 @@ namespace Tizen.TV.NUI
                 offset = ScreenPosition.X + listLeftPadding - firstView.ScreenPosition.X + GetPositionMoveOffset(curFocusGroupIndex, curFocusItemIndex);
                 // The offset is clamped so the list's end does not scroll past the right edge of
                 // the view.
-                float edgeOffset = Size.Width - (itemGroupRect.W + itemGroup.PositionX) - GetPositionMoveOffset(curFocusGroupIndex, curFocusItemIndex);
+                float edgeOffset = Size.Width - (itemGroupRect.Width + itemGroup.PositionX) - GetPositionMoveOffset(curFocusGroupIndex, curFocusItemIndex);
                 offset = offset > edgeOffset ? offset : edgeOffset;
             }
             PlayPageMoveAnimation(offset);
@@ -354,7 +354,7 @@ namespace Tizen.TV.NUI
                 offset = ScreenPosition.X + listLeftPadding - lastView.ScreenPosition.X + GetPositionMoveOffset(curFocusGroupIndex, curFocusItemIndex);
 
                 // Clamps so the list's end stays at or beyond the view's right edge.
-                float edgeOffset = Size.Width - (itemGroupRect.W + itemGroup.PositionX);
+                float edgeOffset = Size.Width - (itemGroupRect.Width + itemGroup.PositionX);
                 offset = offset > edgeOffset ? offset : edgeOffset;
             }
             else

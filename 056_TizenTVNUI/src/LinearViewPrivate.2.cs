@@ -43,7 +43,7 @@ namespace Tizen.TV.NUI
 
                 // Items sit edge to edge with the spacing between them. Example: last item at X
                 // 100 with W 200 and spacing 20 puts the new item at X 320.
-                newItem.rect.X = lastItem.rect.X + lastItem.rect.W + groupOffset;
+                newItem.rect.X = lastItem.rect.X + lastItem.rect.Width + groupOffset;
             }
             else
             {
@@ -52,8 +52,8 @@ namespace Tizen.TV.NUI
             }
 
             newItem.rect.Y = itemTopPad;
-            newItem.rect.H = itemHeight;
-            newItem.rect.W = itemWidth;
+            newItem.rect.Height = itemHeight;
+            newItem.rect.Width = itemWidth;
             newItem.groupIndex = groupIndex;
             newItem.index = itemIndex;
             mItemGroup.AddItem(newItem);
@@ -188,8 +188,8 @@ namespace Tizen.TV.NUI
             group.divider = new View()
             {
                 Size = new Size((hasFixArea && group.index == 0 && IsGroupDividerRight(0)) ? groupSpace / 2 : groupSpace,
-                                   group.rect.H, 0),
-                Position = new Position(group.rect.X + group.rect.W, group.rect.Y, 0),
+                                   group.rect.Height, 0),
+                Position = new Position(group.rect.X + group.rect.Width, group.rect.Y, 0),
                 ParentOrigin = IsRTL ? Tizen.NUI.ParentOrigin.TopRight : Tizen.NUI.ParentOrigin.TopLeft,
             };
 
@@ -289,16 +289,16 @@ namespace Tizen.TV.NUI
 
             Item lastItem = lastGroup.GetItem(itemIndex);
             // Example: last item at X 1000 with W 200 and padding 40 gives a width of 1240.
-            float itemWidth = lastItem.rect.X + lastItem.rect.W + listRightPadding;
+            float itemWidth = lastItem.rect.X + lastItem.rect.Width + listRightPadding;
             float height = base.SizeHeight;
-            itemGroupRect.W = itemWidth;
-            itemGroupRect.H = height;
-            itemGroup.SizeWidth = itemGroupRect.W;
-            itemGroup.SizeHeight = itemGroupRect.H;
-            TNLog.I($"[Name : {Name}] {$"X = {itemGroupRect.X} , Y = {itemGroupRect.Y}, W = {itemGroupRect.W}, H = {itemGroupRect.H}"}");
+            itemGroupRect.Width = itemWidth;
+            itemGroupRect.Height = height;
+            itemGroup.SizeWidth = itemGroupRect.Width;
+            itemGroup.SizeHeight = itemGroupRect.Height;
+            TNLog.I($"[Name : {Name}] {$"X = {itemGroupRect.X} , Y = {itemGroupRect.Y}, W = {itemGroupRect.Width}, H = {itemGroupRect.Height}"}");
             foreach (Group group in groupList)
             {
-                group.rect.H = height;
+                group.rect.Height = height;
             }
             // With a fixed area, the scroll area starts after the fixed group and its divider gap,
             // and is narrowed by the same amount. Its height is extended by clipOffset at the top
@@ -328,13 +328,13 @@ namespace Tizen.TV.NUI
                 itemGroupRect.X = 0;
             }
             // Align right
-            else if ((itemGroupRect.X + itemGroupRect.W) < scrollArea.SizeWidth)
+            else if ((itemGroupRect.X + itemGroupRect.Width) < scrollArea.SizeWidth)
             {
-                if (itemGroupRect.W >= scrollArea.SizeWidth)
+                if (itemGroupRect.Width >= scrollArea.SizeWidth)
                 {
                     if (CurrentState == States.Normal)
                     {
-                        itemGroupRect.X = scrollArea.SizeWidth - itemGroupRect.W;
+                        itemGroupRect.X = scrollArea.SizeWidth - itemGroupRect.Width;
                     }
                 }
                 else
@@ -368,7 +368,7 @@ namespace Tizen.TV.NUI
                 itemGroupRect.X = itemGroupPos.X;
             }
 
-            TNLog.I($"[Name : {Name}] {$"X = {visibleAreaOfItemGroup.X} , Y = {visibleAreaOfItemGroup.Y}, W = {visibleAreaOfItemGroup.W}, H = {visibleAreaOfItemGroup.H}"}");
+            TNLog.I($"[Name : {Name}] {$"X = {visibleAreaOfItemGroup.X} , Y = {visibleAreaOfItemGroup.Y}, W = {visibleAreaOfItemGroup.Width}, H = {visibleAreaOfItemGroup.Height}"}");
             List<Item> loadItem = new List<Item>();
             List<Item> unloadItem = new List<Item>();
             GetChangedItems(visibleAreaOfItemGroup, ref loadItem, ref unloadItem);
@@ -396,7 +396,7 @@ namespace Tizen.TV.NUI
         {
             // A zero-width window without a fixed area leaves both lists empty. With a fixed area
             // the fixed items are still gathered.
-            if (!hasFixArea && curVisibleArea.W <= EPSINON)
+            if (!hasFixArea && curVisibleArea.Width <= EPSINON)
             {
                 TNLog.I($"[Name : {Name}] Visible area is null");
                 return;
@@ -418,9 +418,9 @@ namespace Tizen.TV.NUI
         /// </summary>
         private Range GetNextLoadedRange(Rect visibleAreaOfItemGroup, bool bInArea = false)
         {
-            TNLog.I($"[Name : {Name}] {$"X = {visibleAreaOfItemGroup.X} , Y = {visibleAreaOfItemGroup.Y}, W = {visibleAreaOfItemGroup.W}, H = {visibleAreaOfItemGroup.H}"}");
+            TNLog.I($"[Name : {Name}] {$"X = {visibleAreaOfItemGroup.X} , Y = {visibleAreaOfItemGroup.Y}, W = {visibleAreaOfItemGroup.Width}, H = {visibleAreaOfItemGroup.Height}"}");
             float visibleAreaStartPos = visibleAreaOfItemGroup.X;
-            float visibleAreaEndPos = visibleAreaOfItemGroup.X + visibleAreaOfItemGroup.W;
+            float visibleAreaEndPos = visibleAreaOfItemGroup.X + visibleAreaOfItemGroup.Width;
             bool flag = false;
             Range range = new Range();
             // Get start loaded item
@@ -469,7 +469,7 @@ namespace Tizen.TV.NUI
                     for (int i = 0; i < group.ItemCount; i++)
                     {
                         Item item = group.GetItem(i);
-                        if (item.rect.X + item.rect.W > visibleAreaEndPos)
+                        if (item.rect.X + item.rect.Width > visibleAreaEndPos)
                         {
                             range.endGroupIndex = group.index;
                             range.endItemIndex = i;

@@ -51,9 +51,9 @@ namespace Tizen.TV.NUI
                 // The strip is pulled left by the new group's width plus one gap only when it
                 // already overflows the scroll area. This keeps the focused item at the same place
                 // on screen.
-                if (isFocusToLeft && (itemGroupRect.X + itemGroupRect.W > scrollArea.SizeWidth))
+                if (isFocusToLeft && (itemGroupRect.X + itemGroupRect.Width > scrollArea.SizeWidth))
                 {
-                    itemGroupRect.X -= newGroup.rect.W + groupSpace;
+                    itemGroupRect.X -= newGroup.rect.Width + groupSpace;
                     itemGroup.PositionX = GetViewPositionX(itemGroup, itemGroupRect.X);
                 }
 
@@ -134,7 +134,7 @@ namespace Tizen.TV.NUI
             var deleteGroup = GetGroup(groupIndex);
             // Every group to the right moves left by the removed width plus one gap. For example,
             // a 400-wide group with a 40 gap moves them by -440.
-            ShiftRightGroups(groupIndex, -deleteGroup.rect.W - groupSpace);
+            ShiftRightGroups(groupIndex, -deleteGroup.rect.Width - groupSpace);
 
             for (int i = groupIndex + 1; i < groupCount; ++i)
             {
@@ -373,8 +373,8 @@ namespace Tizen.TV.NUI
             // reported by the bridge for this slot.
             newItem.rect.X = image.rect.X;
             newItem.rect.Y = image.rect.Y;
-            newItem.rect.H = normalSize.Height;
-            newItem.rect.W = normalSize.Width;
+            newItem.rect.Height = normalSize.Height;
+            newItem.rect.Width = normalSize.Width;
             newItem.groupIndex = groupIndex;
             newItem.index = itemIndex;
             // When this item finishes scaling up as a jump target, the jump is cleared. Move mode
@@ -473,7 +473,7 @@ namespace Tizen.TV.NUI
                     (item.itemView as Control).VoiceIndex.IndexOfYAxis += 1;
                 }
             }
-            group.rect.W += offset;
+            group.rect.Width += offset;
             ShiftRightGroups(groupIndex, offset);
 
             group.InsertItem(itemIndex, newItem);
@@ -556,12 +556,12 @@ namespace Tizen.TV.NUI
                 return;
             }
 
-            targetGroup.rect.W += offset;
+            targetGroup.rect.Width += offset;
             if (targetGroup.divider != null)
             {
-                // The divider sits at the right edge of the group, at rect.X + rect.W after the
+                // The divider sits at the right edge of the group, at rect.X + rect.Width after the
                 // width change.
-                targetGroup.divider.PositionX = GetElementPositionX(targetGroup.divider, targetGroup.rect.X + targetGroup.rect.W);
+                targetGroup.divider.PositionX = GetElementPositionX(targetGroup.divider, targetGroup.rect.X + targetGroup.rect.Width);
             }
             ShiftRightGroups(targetGroup.index, offset);
         }

@@ -101,14 +101,14 @@ namespace Tizen.TV.NUI
 
             // The indicator is wider than the item by the move offset for this position, so the
             // arrows sit in the gap opened beside the item.
-            movingIndicator.Size = new Tizen.NUI.Size(item.rect.W + moveOffsetCustomized, item.rect.H, 0);
+            movingIndicator.Size = new Tizen.NUI.Size(item.rect.Width + moveOffsetCustomized, item.rect.Height, 0);
             // GetViewPositionX is used so the indicator is pixel-aligned in the same way as
             // itemGroup.
             movingIndicator.Position = new Tizen.NUI.Position(GetViewPositionX(movingIndicator, item.rect.X), item.rect.Y, 0);
 
             leftIndicator = new Tizen.NUI.BaseComponents.View()
             {
-                Size = new Tizen.NUI.Size(MoveOffset, item.rect.H, 0),
+                Size = new Tizen.NUI.Size(MoveOffset, item.rect.Height, 0),
                 PositionUsesPivotPoint = true,
                 ParentOrigin = Tizen.NUI.ParentOrigin.CenterLeft,
                 PivotPoint = Tizen.NUI.PivotPoint.CenterLeft,
@@ -118,7 +118,7 @@ namespace Tizen.TV.NUI
 
             rightIndicator = new Tizen.NUI.BaseComponents.View()
             {
-                Size = new Tizen.NUI.Size(MoveOffset, item.rect.H, 0),
+                Size = new Tizen.NUI.Size(MoveOffset, item.rect.Height, 0),
                 PositionUsesPivotPoint = true,
                 ParentOrigin = Tizen.NUI.ParentOrigin.CenterRight,
                 PivotPoint = Tizen.NUI.PivotPoint.CenterRight,
@@ -453,7 +453,7 @@ namespace Tizen.TV.NUI
             {
                 scrollBar.Hide();
                 // The enlarged width of the last item is added because focusing it grows the
-                // content past itemGroupRect.W.
+                // content past itemGroupRect.Width.
                 float tailVisibleValue = 0;
                 Group group = GetGroup(GetGroupCount() - 1);
                 if (group != null)
@@ -463,12 +463,12 @@ namespace Tizen.TV.NUI
                 }
                 // The scroll bar is attached only when the content is wider than the view;
                 // otherwise it stays hidden.
-                if (itemGroupRect.W + tailVisibleValue > SizeWidth)
+                if (itemGroupRect.Width + tailVisibleValue > SizeWidth)
                 {
                     TNLog.I($"[Name : {Name}] InitScrollBar");
                     // The thumb is sized to the visible share of the content. For a 400 px bar and
                     // 1600 px of content, the thumb is 400 * 400 / 1600 = 100 px.
-                    scrollBar.ThumbSize = new Tizen.NUI.Size(scrollBar.SizeWidth * scrollBar.SizeWidth / (itemGroupRect.W + tailVisibleValue), scrollBar.SizeHeight, 0);
+                    scrollBar.ThumbSize = new Tizen.NUI.Size(scrollBar.SizeWidth * scrollBar.SizeWidth / (itemGroupRect.Width + tailVisibleValue), scrollBar.SizeHeight, 0);
                     scrollBar.MinValue = 0;
                     scrollBar.MaxValue = (uint)scrollBar.SizeWidth;
                     scrollBar.CurrentValue = 0;

@@ -89,7 +89,7 @@ namespace Tizen.TV.NUI
                 (isRTL ? Size.Width - scrollArea.Size.Width - 0f : 0f);
             // Example: scroll width 1000, list W 1500, X -200 gives RTL PositionX -300, a mirror
             // of the LTR offset.
-            itemGroup.PositionX = isRTL ? scrollArea.Size.Width - itemGroupRect.W - itemGroupRect.X : itemGroupRect.X;
+            itemGroup.PositionX = isRTL ? scrollArea.Size.Width - itemGroupRect.Width - itemGroupRect.X : itemGroupRect.X;
 
             foreach (Group group in groupList)
             {
@@ -187,7 +187,7 @@ namespace Tizen.TV.NUI
         }
         private void OnScrollAniFinished(object source, EventArgs e)
         {
-            TNLog.I($"[Name : {Name}] X = {itemGroupRect.X} , Y = {itemGroupRect.Y}, W = {itemGroupRect.W}, H = {itemGroupRect.H}");
+            TNLog.I($"[Name : {Name}] X = {itemGroupRect.X} , Y = {itemGroupRect.Y}, W = {itemGroupRect.Width}, H = {itemGroupRect.Height}");
         }
 
         private void OnItemAniFinished(object source, EventArgs e)

@@ -5,15 +5,15 @@ namespace Tizen.TV.NUI
     {
         public float X;
         public float Y;
-        public float W;
-        public float H;
+        public float Width;
+        public float Height;
 
-        public Rect(float x, float y, float w, float h)
+        public Rect(float x, float y, float width, float height)
         {
             X = x;
             Y = y;
-            W = w;
-            H = h;
+            Width = width;
+            Height = height;
         }
     }
 }

@@ -9,5 +9,11 @@ namespace Tizen.TV.NUI
 
         /// <summary>The UI's writing direction; left to right until set.</summary>
         public UIDirection UIDirection { get; set; } = UIDirection.LTR;
+
+        /// <summary>The accessibility enlarged-text mode; off until set.</summary>
+        public bool Enlarge { get; set; }
+
+        /// <summary>The accessibility high-contrast mode; off until set.</summary>
+        public bool HighContrast { get; set; }
     }
 }

@@ -334,7 +334,7 @@ namespace Tizen.TV.NUI
             }
             subText2.PositionUsesPivotPoint = true;
 
-            if (uiDirection == UIDirection.Rtl)
+            if (uiDirection == UIDirection.RTL)
             {
                 subText2.ParentOrigin = ParentOrigin.TopRight;
                 subText2.PivotPoint = PivotPoint.TopRight;
@@ -344,7 +344,7 @@ namespace Tizen.TV.NUI
                 // once per switch.
                 subText2.PositionX = -subText2.PositionX;
             }
-            else if (uiDirection == UIDirection.Ltr)
+            else if (uiDirection == UIDirection.LTR)
             {
                 subText2.ParentOrigin = ParentOrigin.TopLeft;
                 subText2.PivotPoint = PivotPoint.TopLeft;
@@ -363,13 +363,13 @@ namespace Tizen.TV.NUI
             }
             iconText.PositionUsesPivotPoint = true;
 
-            if (uiDirection == UIDirection.Rtl)
+            if (uiDirection == UIDirection.RTL)
             {
                 iconText.ParentOrigin = ParentOrigin.TopRight;
                 iconText.PivotPoint = PivotPoint.TopRight;
                 iconText.PositionX = -iconText.PositionX;
             }
-            else if (uiDirection == UIDirection.Ltr)
+            else if (uiDirection == UIDirection.LTR)
             {
                 iconText.ParentOrigin = ParentOrigin.TopLeft;
                 iconText.PivotPoint = PivotPoint.TopLeft;
@@ -385,13 +385,13 @@ namespace Tizen.TV.NUI
             }
             checkIcon.PositionUsesPivotPoint = true;
 
-            if (uiDirection == UIDirection.Rtl)
+            if (uiDirection == UIDirection.RTL)
             {
                 checkIcon.ParentOrigin = ParentOrigin.TopRight;
                 checkIcon.PivotPoint = PivotPoint.TopRight;
                 checkIcon.PositionX = -checkIcon.PositionX;
             }
-            else if (uiDirection == UIDirection.Ltr)
+            else if (uiDirection == UIDirection.LTR)
             {
                 checkIcon.ParentOrigin = ParentOrigin.TopLeft;
                 checkIcon.PivotPoint = PivotPoint.TopLeft;
@@ -408,13 +408,13 @@ namespace Tizen.TV.NUI
 
             progressBar.PositionUsesPivotPoint = true;
 
-            if (uiDirection == UIDirection.Rtl)
+            if (uiDirection == UIDirection.RTL)
             {
                 progressBar.ParentOrigin = ParentOrigin.TopRight;
                 progressBar.PivotPoint = PivotPoint.TopRight;
                 progressBar.PositionX = -progressBar.PositionX;
             }
-            else if (uiDirection == UIDirection.Ltr)
+            else if (uiDirection == UIDirection.LTR)
             {
                 progressBar.ParentOrigin = ParentOrigin.TopLeft;
                 progressBar.PivotPoint = PivotPoint.TopLeft;
@@ -431,13 +431,13 @@ namespace Tizen.TV.NUI
 
             switchObj.PositionUsesPivotPoint = true;
 
-            if (uiDirection == UIDirection.Rtl)
+            if (uiDirection == UIDirection.RTL)
             {
                 switchObj.ParentOrigin = ParentOrigin.TopRight;
                 switchObj.PivotPoint = PivotPoint.TopRight;
                 switchObj.PositionX = -switchObj.PositionX;
             }
-            else if (uiDirection == UIDirection.Ltr)
+            else if (uiDirection == UIDirection.LTR)
             {
                 switchObj.ParentOrigin = ParentOrigin.TopLeft;
                 switchObj.PivotPoint = PivotPoint.TopLeft;
@@ -454,13 +454,13 @@ namespace Tizen.TV.NUI
 
             slider.PositionUsesPivotPoint = true;
 
-            if (uiDirection == UIDirection.Rtl)
+            if (uiDirection == UIDirection.RTL)
             {
                 slider.ParentOrigin = ParentOrigin.TopRight;
                 slider.PivotPoint = PivotPoint.TopRight;
                 slider.PositionX = -slider.PositionX;
             }
-            else if (uiDirection == UIDirection.Ltr)
+            else if (uiDirection == UIDirection.LTR)
             {
                 slider.ParentOrigin = ParentOrigin.TopLeft;
                 slider.PivotPoint = PivotPoint.TopLeft;
@@ -491,7 +491,7 @@ namespace Tizen.TV.NUI
             {
                 if (informationIconArray[i] != null)
                 {
-                    if (uiDirection == UIDirection.Rtl)
+                    if (uiDirection == UIDirection.RTL)
                     {
                         // Each non-null icon is mirrored the same way as the other children. Null
                         // slots are skipped.
@@ -500,7 +500,7 @@ namespace Tizen.TV.NUI
                         informationIconArray[i].PivotPoint = PivotPoint.TopRight;
                         informationIconArray[i].PositionX = -informationIconArray[i].PositionX;
                     }
-                    else if (uiDirection == UIDirection.Ltr)
+                    else if (uiDirection == UIDirection.LTR)
                     {
                         informationIconArray[i].PositionUsesPivotPoint = true;
                         informationIconArray[i].ParentOrigin = ParentOrigin.TopLeft;
@@ -553,7 +553,7 @@ namespace Tizen.TV.NUI
             // where the in animation ends. For example, first = 200 and second = 300 give in over
             // 0–200 and out over 200–500. In Rtl both targets are negated so the slide moves
             // toward the opposite edge.
-            if (uiDirection == UIDirection.Rtl)
+            if (uiDirection == UIDirection.RTL)
             {
                 selectedInAni.AnimateTo(informationRootView, "PositionX", -selectedInOffsetX, 0, selectedDurationFirst, AnimationCurve.Basic);
                 selectedOutAni.AnimateTo(informationRootView, "PositionX", -selectedOutOffsetX,
@@ -564,7 +564,7 @@ namespace Tizen.TV.NUI
                 // next animation.
                 informationRootView.PositionX = -informationRootView.PositionX;
             }
-            else if (uiDirection == UIDirection.Ltr)
+            else if (uiDirection == UIDirection.LTR)
             {
                 selectedInAni.AnimateTo(informationRootView, "PositionX", selectedInOffsetX, 0, selectedDurationFirst, AnimationCurve.Basic);
                 selectedOutAni.AnimateTo(informationRootView, "PositionX", selectedOutOffsetX,

@@ -247,7 +247,7 @@ namespace Tizen.TV.NUI
             }
 
             // The RTL relayout runs after the left-to-right position has been set above.
-            if (uiDirection == UIDirection.Rtl)
+            if (uiDirection == UIDirection.RTL)
             {
                 RelayoutMainIcon();
             }

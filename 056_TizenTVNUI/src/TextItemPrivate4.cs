@@ -370,7 +370,7 @@ namespace Tizen.TV.NUI
 
             // In right-to-left layouts the position is set in left-to-right terms first and then
             // mirrored by RelayoutMainText.
-            if (uiDirection == UIDirection.UiNuiRtol)
+            if (uiDirection == UIDirection.RTL)
             {
                 RelayoutMainText();
             }
@@ -542,7 +542,7 @@ namespace Tizen.TV.NUI
             TNLog.I("result Position, x = " + x + ", y = " + y);
             subText1.Position = new Position(x, y);
 
-            if (uiDirection == UIDirection.UiNuiRtol)
+            if (uiDirection == UIDirection.RTL)
             {
                 RelayoutSubText1();
             }

@@ -219,7 +219,7 @@ namespace Tizen.TV.NUI
 
             // In LTR no mirroring is done here, so a later direction change relies on the Relayout
             // methods being called again.
-            if (this.uiDirection == UIDirection.Rtl)
+            if (this.uiDirection == UIDirection.RTL)
             {
                 RelayoutCheckIcon();
             }
@@ -349,7 +349,7 @@ namespace Tizen.TV.NUI
             checkBox.PositionUsesPivotPoint = true;
             // With TopRight parent origin and pivot, a negated X measures the same distance from
             // the right edge instead of the left. A left offset of 40 becomes 40 from the right.
-            if (uiDirection == UIDirection.Rtl)
+            if (uiDirection == UIDirection.RTL)
             {
                 checkBox.ParentOrigin = ParentOrigin.TopRight;
                 checkBox.PivotPoint = PivotPoint.TopRight;
@@ -358,7 +358,7 @@ namespace Tizen.TV.NUI
                 // pass.
                 checkBox.PositionX = -checkBox.PositionX;
             }
-            else if (uiDirection == UIDirection.Ltr)
+            else if (uiDirection == UIDirection.LTR)
             {
                 checkBox.ParentOrigin = ParentOrigin.TopLeft;
                 checkBox.PivotPoint = PivotPoint.TopLeft;
@@ -378,13 +378,13 @@ namespace Tizen.TV.NUI
             // PositionUsesPivotPoint must be on before the anchors are set, or ParentOrigin and
             // PivotPoint would not affect where the position is measured from.
             mainIcon.PositionUsesPivotPoint = true;
-            if (uiDirection == UIDirection.Rtl)
+            if (uiDirection == UIDirection.RTL)
             {
                 mainIcon.ParentOrigin = ParentOrigin.TopRight;
                 mainIcon.PivotPoint = PivotPoint.TopRight;
                 mainIcon.PositionX = -mainIcon.PositionX;
             }
-            else if (uiDirection == UIDirection.Ltr)
+            else if (uiDirection == UIDirection.LTR)
             {
                 mainIcon.ParentOrigin = ParentOrigin.TopLeft;
                 mainIcon.PivotPoint = PivotPoint.TopLeft;
@@ -402,13 +402,13 @@ namespace Tizen.TV.NUI
             // The same mirroring rule as the check box applies: the anchor moves to the right edge
             // and the X offset changes sign.
             mainText.PositionUsesPivotPoint = true;
-            if (uiDirection == UIDirection.Rtl)
+            if (uiDirection == UIDirection.RTL)
             {
                 mainText.ParentOrigin = ParentOrigin.TopRight;
                 mainText.PivotPoint = PivotPoint.TopRight;
                 mainText.PositionX = -mainText.PositionX;
             }
-            else if (uiDirection == UIDirection.Ltr)
+            else if (uiDirection == UIDirection.LTR)
             {
                 mainText.ParentOrigin = ParentOrigin.TopLeft;
                 mainText.PivotPoint = PivotPoint.TopLeft;
@@ -425,13 +425,13 @@ namespace Tizen.TV.NUI
 
             // The same mirroring rule as the main text applies to sub text 1.
             subText1.PositionUsesPivotPoint = true;
-            if (uiDirection == UIDirection.Rtl)
+            if (uiDirection == UIDirection.RTL)
             {
                 subText1.ParentOrigin = ParentOrigin.TopRight;
                 subText1.PivotPoint = PivotPoint.TopRight;
                 subText1.PositionX = -subText1.PositionX;
             }
-            else if (uiDirection == UIDirection.Ltr)
+            else if (uiDirection == UIDirection.LTR)
             {
                 subText1.ParentOrigin = ParentOrigin.TopLeft;
                 subText1.PivotPoint = PivotPoint.TopLeft;

@@ -10,6 +10,18 @@ namespace Tizen.NUI
             X = x; Y = y; Z = z;
         }
 
+        // The points of a view, as ParentOrigin and PivotPoint name them (inside a view, where ParentOrigin and
+        // PivotPoint are the view's properties of this type, 056 names the points through them).
+        public static Position TopLeft => ParentOrigin.TopLeft;
+        public static Position TopCenter => ParentOrigin.TopCenter;
+        public static Position TopRight => ParentOrigin.TopRight;
+        public static Position CenterLeft => ParentOrigin.CenterLeft;
+        public static Position Center => ParentOrigin.Center;
+        public static Position CenterRight => ParentOrigin.CenterRight;
+        public static Position BottomLeft => ParentOrigin.BottomLeft;
+        public static Position BottomCenter => ParentOrigin.BottomCenter;
+        public static Position BottomRight => ParentOrigin.BottomRight;
+
         public float X { get; set; }
         public float Y { get; set; }
         public float Z { get; set; }
