@@ -8,7 +8,7 @@ namespace Tizen.TV.NUI
     {
         private void Initialize()
         {
-            TNLog.I($"[{this.Name}] enter into button " + System.Reflection.MethodBase.GetCurrentMethod().Name);
+            TNLog.I($"[{this.Name}] enter into button " + global::System.Reflection.MethodBase.GetCurrentMethod().Name);
             // Positions are measured from the top-left corner of the parent. GetTopLeftPosition
             // assumes this unless PositionUsesPivotPoint is turned on.
             this.PositionUsesPivotPoint = false;
@@ -76,7 +76,7 @@ namespace Tizen.TV.NUI
 
         private void CreateBgImage()
         {
-            TNLog.I($"[{this.Name}] enter into button " + System.Reflection.MethodBase.GetCurrentMethod().Name);
+            TNLog.I($"[{this.Name}] enter into button " + global::System.Reflection.MethodBase.GetCurrentMethod().Name);
             bgImage = new Tizen.NUI.BaseComponents.ImageView()
             {
                 Name = "button background",
@@ -87,7 +87,7 @@ namespace Tizen.TV.NUI
 
         private void CreateIcon()
         {
-            TNLog.I($"[{this.Name}] enter into button " + System.Reflection.MethodBase.GetCurrentMethod().Name);
+            TNLog.I($"[{this.Name}] enter into button " + global::System.Reflection.MethodBase.GetCurrentMethod().Name);
             // Any existing icon is removed first, so calling this again does not leave two icons
             // attached.
             if (btnIcon != null)
@@ -105,7 +105,7 @@ namespace Tizen.TV.NUI
 
         private void CreateText()
         {
-            TNLog.I($"[{this.Name}] enter into button " + System.Reflection.MethodBase.GetCurrentMethod().Name);
+            TNLog.I($"[{this.Name}] enter into button " + global::System.Reflection.MethodBase.GetCurrentMethod().Name);
             if (btnText != null)
             {
                 this.Remove(btnText);
@@ -122,7 +122,7 @@ namespace Tizen.TV.NUI
         // Create Animation
         private void CreateAnimation()
         {
-            TNLog.I($"[{this.Name}] enter into button " + System.Reflection.MethodBase.GetCurrentMethod().Name);
+            TNLog.I($"[{this.Name}] enter into button " + global::System.Reflection.MethodBase.GetCurrentMethod().Name);
             focusInAniPlayer = new AnimationPlayer(this, TVMotionType.FocusIn);
             focusOutAniPlayer = new AnimationPlayer(this, TVMotionType.FocusOut);
             // With EnlargeType.All the focus motions are set up for the current enlarge setting.
@@ -176,7 +176,7 @@ namespace Tizen.TV.NUI
 
         private void PlayFocusInMotion()
         {
-            TNLog.I($"[" + this.Name + "] enter into button " + System.Reflection.MethodBase.GetCurrentMethod().Name);
+            TNLog.I($"[" + this.Name + "] enter into button " + global::System.Reflection.MethodBase.GetCurrentMethod().Name);
 
             // Both focus players are stopped first, so a quick focus-in followed by focus-out does
             // not run two motions at the same time.
@@ -189,7 +189,7 @@ namespace Tizen.TV.NUI
 
         private void PlayFocusOutMotion()
         {
-            TNLog.I($"[" + this.Name + "] enter into button " + System.Reflection.MethodBase.GetCurrentMethod().Name);
+            TNLog.I($"[" + this.Name + "] enter into button " + global::System.Reflection.MethodBase.GetCurrentMethod().Name);
 
             StopPlayer(focusInAniPlayer);
             StopPlayer(focusOutAniPlayer);
@@ -202,7 +202,7 @@ namespace Tizen.TV.NUI
 
         private void PlayPressFeedbackMotion()
         {
-            TNLog.I($"[" + this.Name + "] enter into button " + System.Reflection.MethodBase.GetCurrentMethod().Name);
+            TNLog.I($"[" + this.Name + "] enter into button " + global::System.Reflection.MethodBase.GetCurrentMethod().Name);
 
             // Only focus-in is stopped. The press feedback runs on top of the focused look.
             StopPlayer(focusInAniPlayer);
@@ -290,7 +290,7 @@ namespace Tizen.TV.NUI
         {
             if (statesChangeHandler != null)
             {
-                TNLog.I($"[{this.Name}] enter into button " + System.Reflection.MethodBase.GetCurrentMethod().Name);
+                TNLog.I($"[{this.Name}] enter into button " + global::System.Reflection.MethodBase.GetCurrentMethod().Name);
                 statesChangeHandler(sender, e);
             }
         }
@@ -298,7 +298,7 @@ namespace Tizen.TV.NUI
         {
             if (clickCallbacks != null)
             {
-                TNLog.I($"[{this.Name}] enter into button " + System.Reflection.MethodBase.GetCurrentMethod().Name);
+                TNLog.I($"[{this.Name}] enter into button " + global::System.Reflection.MethodBase.GetCurrentMethod().Name);
                 clickCallbacks(this, eventArgs);
             }
         }

@@ -116,7 +116,7 @@ namespace Tizen.TV.NUI
         // Attributes
         protected override void OnUpdate(Control.Attributes attrs)
         {
-            TNLog.I($"[" + this.Name + "] enter into button  " + System.Reflection.MethodBase.GetCurrentMethod().Name);
+            TNLog.I($"[" + this.Name + "] enter into button  " + global::System.Reflection.MethodBase.GetCurrentMethod().Name);
 
             // The first update stores the attributes and applies dimming if the button was
             // disabled before any attributes existed.
@@ -145,12 +145,12 @@ namespace Tizen.TV.NUI
             // The current state is always re-applied, so new attributes take effect at once.
             UpdateState(currentState);
 
-            TNLog.I($"[" + this.Name + "] enter into button  " + System.Reflection.MethodBase.GetCurrentMethod().Name + " finished!");
+            TNLog.I($"[" + this.Name + "] enter into button  " + global::System.Reflection.MethodBase.GetCurrentMethod().Name + " finished!");
         }
 
         protected virtual void UpdateState(States targetState)
         {
-            TNLog.I($"[{this.Name}][{this.ID}] enter into " + System.Reflection.MethodBase.GetCurrentMethod().Name + "  targetState : " + targetState);
+            TNLog.I($"[{this.Name}][{this.ID}] enter into " + global::System.Reflection.MethodBase.GetCurrentMethod().Name + "  targetState : " + targetState);
 
             States lastState = currentState;
             // currentState is set before the text attributes are applied, because
@@ -202,7 +202,7 @@ namespace Tizen.TV.NUI
             // nothing.
             PlayMotion(lastState, targetState);
 
-            TNLog.I($"[" + this.Name + "] end button  "+ System.Reflection.MethodBase.GetCurrentMethod().Name + "!");
+            TNLog.I($"[" + this.Name + "] end button  "+ global::System.Reflection.MethodBase.GetCurrentMethod().Name + "!");
 
             TNLog.I($"[" + this.Name + "] StateChangedEvent before");
             Button.StatesChangeEventArgs eventArgs = new Button.StatesChangeEventArgs()
@@ -299,7 +299,7 @@ namespace Tizen.TV.NUI
 
         protected virtual void OnEnterKey(States currentState)
         {
-            TNLog.I($"[" + this.Name + "] enter into button " + System.Reflection.MethodBase.GetCurrentMethod().Name);
+            TNLog.I($"[" + this.Name + "] enter into button " + global::System.Reflection.MethodBase.GetCurrentMethod().Name);
             // The select sound and press motion play before ClickedEvent is raised in OnKey.
             AudioFeedback.Instance.Play(AudioFeedback.Pattern.Select);
 
@@ -308,7 +308,7 @@ namespace Tizen.TV.NUI
 
         protected void HideTooltips()
         {
-            TNLog.I($"[" + this.Name + "] enter into button " + System.Reflection.MethodBase.GetCurrentMethod().Name);
+            TNLog.I($"[" + this.Name + "] enter into button " + global::System.Reflection.MethodBase.GetCurrentMethod().Name);
 
             // Dont hide tooltip if already set show active.
             if (isShowTooltip) return;
@@ -321,7 +321,7 @@ namespace Tizen.TV.NUI
 
         protected void ShowTooltips()
         {
-            TNLog.I($"[" + this.Name + "] enter into button " + System.Reflection.MethodBase.GetCurrentMethod().Name);
+            TNLog.I($"[" + this.Name + "] enter into button " + global::System.Reflection.MethodBase.GetCurrentMethod().Name);
 
             // Dont Show tooltip if already set show active.
             if (isShowTooltip) return;
@@ -377,7 +377,7 @@ namespace Tizen.TV.NUI
         /// </summary>
         protected virtual void PlaySelectedInMotion()
         {
-            TNLog.I($"[" + this.Name + "] enter into button " + System.Reflection.MethodBase.GetCurrentMethod().Name);
+            TNLog.I($"[" + this.Name + "] enter into button " + global::System.Reflection.MethodBase.GetCurrentMethod().Name);
         }
 
         protected virtual void StopSelectedMotion(Tizen.NUI.Animation.EndActions action = Tizen.NUI.Animation.EndActions.Cancel)
@@ -386,19 +386,19 @@ namespace Tizen.TV.NUI
 
         protected virtual void PlaySelectedOutMotion()
         {
-            TNLog.I($"[" + this.Name + "] enter into button " + System.Reflection.MethodBase.GetCurrentMethod().Name);
+            TNLog.I($"[" + this.Name + "] enter into button " + global::System.Reflection.MethodBase.GetCurrentMethod().Name);
         }
 
         protected virtual void PlayDimInMotion()
         {
-            TNLog.I($"[" + this.Name + "] enter into button " + System.Reflection.MethodBase.GetCurrentMethod().Name);
+            TNLog.I($"[" + this.Name + "] enter into button " + global::System.Reflection.MethodBase.GetCurrentMethod().Name);
             StopPlayer(dimOutAniPlayer);
             dimInAniPlayer.Play();
         }
 
         protected virtual void PlayDimOutMotion()
         {
-            TNLog.I($"[" + this.Name + "] enter into button " + System.Reflection.MethodBase.GetCurrentMethod().Name);
+            TNLog.I($"[" + this.Name + "] enter into button " + global::System.Reflection.MethodBase.GetCurrentMethod().Name);
             StopPlayer(dimInAniPlayer);
             dimOutAniPlayer.Play();
         }

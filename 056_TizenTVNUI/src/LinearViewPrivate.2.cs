@@ -63,7 +63,7 @@ namespace Tizen.TV.NUI
             // Runs when the focus scale-up animation finishes. When this item was the jump target,
             // the pending jump is cleared before the move-state or remind-timer work, so a later
             // scale-up on this item does not repeat it.
-            newItem.scaleUpHandler = (object source, System.EventArgs e) =>
+            newItem.scaleUpHandler = (object source, global::System.EventArgs e) =>
             {
                 TNLog.I($"[Name : {Name}] " + "newItemIndex : " + newItem.index.ToString() + " jumpToItem : " + (jumpToItem?.ToString()));
                 if (newItem == jumpToItem)
@@ -84,7 +84,7 @@ namespace Tizen.TV.NUI
             // Runs when the scale-down animation finishes while a focus jump is pending. It either
             // scrolls the item group by itemGroupScrollOffset, or hides the group, jumps it to
             // itemGroupRect.X and fades it back in.
-            newItem.scaleDnHandler = (object source, System.EventArgs e) =>
+            newItem.scaleDnHandler = (object source, global::System.EventArgs e) =>
             {
                 TNLog.I($"[Name : {Name}] " + "newItemIndex : " + newItem.index.ToString() + " jumpToItem : " + (jumpToItem?.ToString()));
                 if (jumpToItem != null)
@@ -127,7 +127,7 @@ namespace Tizen.TV.NUI
             };
             // Resets the position animation's duration and easing curve each time it finishes, so
             // the next use starts with the standard settings.
-            newItem.itemPosXHandler = (object source, System.EventArgs e) =>
+            newItem.itemPosXHandler = (object source, global::System.EventArgs e) =>
             {
                 if (newItem.itemPosXAni != null)
                 {

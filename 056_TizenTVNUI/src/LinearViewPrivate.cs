@@ -21,7 +21,7 @@ namespace Tizen.TV.NUI
             // repeatedly.
             if (!isMoveEnabled)
             {
-                TNLog.I(String.Format("[Name : " + Name + " Don't need cancel move mode When item is not moving.", System.Array.Empty<object>()));
+                TNLog.I(String.Format("[Name : " + Name + " Don't need cancel move mode When item is not moving.", global::System.Array.Empty<object>()));
                 return;
             }
 
@@ -214,7 +214,7 @@ namespace Tizen.TV.NUI
         /// <since_tizen> 4 </since_tizen>
         public virtual void PlayAppearAni()
         {
-            TNLog.I(String.Format(String.Format("[Name : {0}] appear animation start {1}.", Name, isAppearAnimationPlayed), System.Array.Empty<object>()));
+            TNLog.I(String.Format(String.Format("[Name : {0}] appear animation start {1}.", Name, isAppearAnimationPlayed), global::System.Array.Empty<object>()));
             // Once played, the animation does not replay until isAppearAnimationPlayed is cleared
             // elsewhere.
             if (!isAnimationEnable || isAppearAnimationPlayed)
@@ -398,7 +398,7 @@ namespace Tizen.TV.NUI
             // match the focused item's visual state.
             if (HasFocused())
             {
-                TNLog.I(String.Format("[Name : " + Name + "] Don't support ResetLinearView when it has focus, please use SetFocusTo", System.Array.Empty<object>()));
+                TNLog.I(String.Format("[Name : " + Name + "] Don't support ResetLinearView when it has focus, please use SetFocusTo", global::System.Array.Empty<object>()));
                 return;
             }
             // The logical rect and the view position are updated together; GetViewPositionX
@@ -707,7 +707,7 @@ namespace Tizen.TV.NUI
             // dispose. Base disposal always runs.
             if (type == DisposeTypes.Explicit)
             {
-                TNLog.I(String.Format("[Name : " + Name + "] Initiative dispose.", System.Array.Empty<object>()));
+                TNLog.I(String.Format("[Name : " + Name + "] Initiative dispose.", global::System.Array.Empty<object>()));
                 if (isDisposed)
                 {
                     return;
@@ -744,25 +744,25 @@ namespace Tizen.TV.NUI
         /// <since_tizen> 4 </since_tizen>
         protected virtual void OnFocusGained(object sourceObj, EventArgs args)
         {
-            TNLog.I(String.Format("[Name : " + Name + "] ++++++++++++++++On focus in+++++++++++++++++", System.Array.Empty<object>()));
+            TNLog.I(String.Format("[Name : " + Name + "] ++++++++++++++++On focus in+++++++++++++++++", global::System.Array.Empty<object>()));
             // Without data or a valid focus index, the list stays Normal and drops any pending
             // select animation.
             if (itemBridge == null || !IsItemIndexValid(curFocusGroupIndex, curFocusItemIndex))
             {
-                TNLog.I(String.Format("[Name : " + Name + "] No data bind to this list.", System.Array.Empty<object>()));
+                TNLog.I(String.Format("[Name : " + Name + "] No data bind to this list.", global::System.Array.Empty<object>()));
                 CurrentState = States.Normal;
                 StateSelectEnable = false;
                 return;
             }
             else if (CurrentState == States.Focused || CurrentState == States.Moving)
             {
-                TNLog.I(String.Format("[Name : " + Name + "] Already focused in.", System.Array.Empty<object>()));
+                TNLog.I(String.Format("[Name : " + Name + "] Already focused in.", global::System.Array.Empty<object>()));
                 return;
             }
             Item focusItem = GetItem(curFocusGroupIndex, curFocusItemIndex);
             if (focusItem == null)
             {
-                TNLog.I(String.Format("[Name : " + Name + "] Focus item is null, do nothing.", System.Array.Empty<object>()));
+                TNLog.I(String.Format("[Name : " + Name + "] Focus item is null, do nothing.", global::System.Array.Empty<object>()));
                 return;
             }
 

@@ -10,17 +10,17 @@ namespace Tizen.NUI
             X = x; Y = y; Z = z;
         }
 
-        // The points of a view, as ParentOrigin and PivotPoint name them (inside a view, where ParentOrigin and
-        // PivotPoint are the view's properties of this type, 056 names the points through them).
-        public static Position TopLeft => ParentOrigin.TopLeft;
-        public static Position TopCenter => ParentOrigin.TopCenter;
-        public static Position TopRight => ParentOrigin.TopRight;
-        public static Position CenterLeft => ParentOrigin.CenterLeft;
-        public static Position Center => ParentOrigin.Center;
-        public static Position CenterRight => ParentOrigin.CenterRight;
-        public static Position BottomLeft => ParentOrigin.BottomLeft;
-        public static Position BottomCenter => ParentOrigin.BottomCenter;
-        public static Position BottomRight => ParentOrigin.BottomRight;
+        // The points of a view as ParentOrigin and PivotPoint name them, read through a position: inside a view
+        // ParentOrigin and PivotPoint are the view's own properties of this type, and 056 names the points so.
+        public Position TopLeft => ParentOrigin.TopLeft;
+        public Position TopCenter => ParentOrigin.TopCenter;
+        public Position TopRight => ParentOrigin.TopRight;
+        public Position CenterLeft => ParentOrigin.CenterLeft;
+        public Position Center => ParentOrigin.Center;
+        public Position CenterRight => ParentOrigin.CenterRight;
+        public Position BottomLeft => ParentOrigin.BottomLeft;
+        public Position BottomCenter => ParentOrigin.BottomCenter;
+        public Position BottomRight => ParentOrigin.BottomRight;
 
         public float X { get; set; }
         public float Y { get; set; }

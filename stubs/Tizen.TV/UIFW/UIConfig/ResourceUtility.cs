@@ -25,7 +25,7 @@ namespace Tizen.TV.UIFW.UIConfig
         /// A common resource of the platform: under the folder TV_COMMON_RESOURCES_DIR names, else
         /// /usr/share/resources/image (the folder 044 names for the platform's loading images).
         /// </summary>
-        public static string GetCommonResourcePath(string name, ResourceSizes size)
+        public static string GetCommonResourcePath(string name, ResourceSizes size = ResourceSizes.High)
         {
             string dir = global::System.Environment.GetEnvironmentVariable("TV_COMMON_RESOURCES_DIR");
             return (string.IsNullOrEmpty(dir) ? "/usr/share/resources/image" : dir) + "/" + name;
