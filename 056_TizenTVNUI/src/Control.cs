@@ -53,7 +53,7 @@ namespace Tizen.TV.NUI
         public Control(string style, string name = null) : this((Attributes)null, name)
         {
             this.style = style;
-            attributes = StyleSet.GetAttribute(style, name ?? GetType().Name);
+            attributes = StyleSet.GetAttribute(style);
         }
 
         /// <summary>Whether the widget has the focus.</summary>

@@ -31,12 +31,36 @@ namespace Tizen.TV.NUI
 
         public new class Attributes : Control.Attributes
         {
+            public ButtonPositionStyle ButtonStyle;
+            public float?[] ButtonWidth = new float?[5];
+            public float? ButtonHeight;
+            public float? ButtonGap;
+            public float? ButtonBottomOffsetY;
+            public float? ButtonRightOffsetX;
+            public float? TitleHeight;
+            public ImageAttributes ColorPickMaskImageAttrs;
+            public ImageAttributes BgImageAttributes;
+            public TextAttributes TitleAttributes;
             public Attributes() : base()
             {
             }
 
             public Attributes(Attributes attrs) : base(attrs)
             {
+                if (attrs == null)
+                {
+                    return;
+                }
+                ButtonStyle = attrs.ButtonStyle;
+                ButtonWidth = (float?[])attrs.ButtonWidth?.Clone();
+                ButtonHeight = attrs.ButtonHeight;
+                ButtonGap = attrs.ButtonGap;
+                ButtonBottomOffsetY = attrs.ButtonBottomOffsetY;
+                ButtonRightOffsetX = attrs.ButtonRightOffsetX;
+                TitleHeight = attrs.TitleHeight;
+                ColorPickMaskImageAttrs = attrs.ColorPickMaskImageAttrs;
+                BgImageAttributes = attrs.BgImageAttributes;
+                TitleAttributes = attrs.TitleAttributes;
             }
 
             public override Control.Attributes Clone()

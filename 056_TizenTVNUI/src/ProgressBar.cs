@@ -22,6 +22,11 @@ namespace Tizen.TV.NUI
 
         public class AnimationAttributes
         {
+            public float OffsetX;
+            public float OpacityMax;
+            public float OpacityMin;
+            public int Part1Duration;
+            public int Part2Duration;
         }
 
         public new class Attributes : Control.Attributes
@@ -29,6 +34,11 @@ namespace Tizen.TV.NUI
             public DirectionType Direction;
             public Style style;
             public AnimationAttributes AnimationAttrs;
+            public Tizen.NUI.Color ProgressColor;
+            public Tizen.NUI.Color BufferColor;
+            public Tizen.NUI.Color TrackColor;
+            public string LoadingImageURL;
+            public float? DisabledOpacity;
 
             public Attributes() : base()
             {
@@ -39,6 +49,11 @@ namespace Tizen.TV.NUI
                 Direction = attrs.Direction;
                 style = attrs.style;
                 AnimationAttrs = attrs.AnimationAttrs;
+                ProgressColor = attrs.ProgressColor;
+                BufferColor = attrs.BufferColor;
+                TrackColor = attrs.TrackColor;
+                LoadingImageURL = attrs.LoadingImageURL;
+                DisabledOpacity = attrs.DisabledOpacity;
             }
 
             public override Control.Attributes Clone()

@@ -6,9 +6,8 @@ using Tizen.NUI;
 namespace Tizen.TV.NUI
 {
     /// <summary>
-    /// The widgets' styles by name: the style tables (the Style classes of this library) are asked in turn, the
-    /// one named after the widget (NAMEStyle) first, and the first that knows the style gives its attributes.
-    /// A style is made at size 0 (no widget size is known when it is looked up).
+    /// The widgets' styles by name: the style tables (the Style classes of this library) are asked in turn, and
+    /// the first that knows the style gives its attributes, made for the size given (0 when none is).
     /// </summary>
     internal static class StyleSet
     {
@@ -30,14 +29,14 @@ namespace Tizen.TV.NUI
             }
         }
 
-        public static Control.Attributes GetAttribute(string style, string name = null, bool enlargeState = false, EnlargeType enlargeType = EnlargeType.TextOnly, bool highContrastState = false)
+        public static Control.Attributes GetAttribute(string style, Size newSize = null, bool enlargeState = false, EnlargeType enlargeType = EnlargeType.TextOnly, bool highContrastState = false)
         {
             if (style == null)
             {
                 return null;
             }
-            Size size = new Size(0, 0, 0);
-            foreach (Style table in Tables.OrderBy(t => name != null && t.GetType().Name == name + "Style" ? 0 : 1))
+            Size size = newSize ?? new Size(0, 0, 0);
+            foreach (Style table in Tables)
             {
                 Control.Attributes attrs = table.GetAttr(style, size, enlargeState, enlargeType, highContrastState);
                 if (attrs != null)

@@ -13,5 +13,10 @@ namespace Tizen.NUI.BaseComponents
         public string ResourceUrl { get; set; } = "";
 
         public void SetImage(string url) => ResourceUrl = url;
+
+        // 056's image members, kept as set.
+        public Rectangle Border { get; set; }
+        public PropertyMap Image { get; set; }
+        public Extents Padding { get; set; }
     }
 }

@@ -19,5 +19,16 @@ namespace Tizen.NUI.BaseComponents
         public bool MultiLine { get; set; }
         public bool EnableMarkup { get; set; }
         public bool EnableAutoScroll { get; set; }
+
+        // 056's text members: kept as set; nothing lays text out here, so the natural size is the label's size
+        // and a label is one line high for any width.
+        public bool MatchSystemLanguageDirection { get; set; }
+        public string TranslatableText { get; set; } = "";
+        public bool Ellipsis { get; set; } = true;
+        public Extents Padding { get; set; }
+        public Vector3 NaturalSize => new Vector3(SizeWidth, SizeHeight, 0);
+        public Size2D NaturalSize2D => new Size2D((int)SizeWidth, (int)SizeHeight);
+        public int LineCount => 1;
+        public float GetHeightForWidth(float width) => SizeHeight;
     }
 }
