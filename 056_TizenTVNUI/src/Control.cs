@@ -109,7 +109,7 @@ namespace Tizen.TV.NUI
         public string Style => style;
 
         /// <summary>Sets new attributes and applies them.</summary>
-        public void SetAttributes(Attributes attrs)
+        public void Update(Attributes attrs)
         {
             attributes = attrs?.Clone();
             if (attributes != null)

@@ -2,6 +2,7 @@
 // colours and visibility; it takes the focus and the keys. Nothing is drawn.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Tizen.NUI.BaseComponents
 {
@@ -225,6 +226,25 @@ namespace Tizen.NUI.BaseComponents
         {
             View focused = FocusManager.Instance.GetCurrentFocusView();
             if (focused != null && focused.OwnerWindow == null) FocusManager.Instance.ClearFocus();
+            RaiseWindowChange();
+        }
+
+        private bool onWindow;
+
+        /// <summary>Raised when this view (or a parent of it) is added to a window.</summary>
+        public event EventHandler AddedToWindow;
+
+        /// <summary>Raised when this view (or a parent of it) leaves its window.</summary>
+        public event EventHandler RemovedFromWindow;
+
+        private void RaiseWindowChange()
+        {
+            bool now = OwnerWindow != null;
+            if (now == onWindow) return;
+            onWindow = now;
+            if (now) AddedToWindow?.Invoke(this, EventArgs.Empty);
+            else RemovedFromWindow?.Invoke(this, EventArgs.Empty);
+            foreach (View child in Children.ToArray()) child.RaiseWindowChange();
         }
 
         /// <summary>The top left corner in window coordinates.</summary>
