@@ -41,16 +41,6 @@ namespace Tizen.TV.NUI
             views.AddRange(viewList);
         }
 
-        /// <summary>The curve of steps added without one.</summary>
-        public AlphaFunction DefaultAlphaFunction { get; set; }
-
-        /// <summary>Stops with the given end action.</summary>
-        public void Stop(EndActions action)
-        {
-            EndAction = action;
-            Stop();
-        }
-
         public void AnimateTo(View target, string property, object destinationValue, AnimationCurve curve)
         {
             AnimateTo(target, property, destinationValue, AlphaOf(curve));

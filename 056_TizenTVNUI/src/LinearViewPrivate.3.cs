@@ -96,27 +96,27 @@ namespace Tizen.TV.NUI
                         // well before they reach full size.
                         item.itemView.Scale = new Vector3(0f, 0f, 1f);
                         item.itemView.Opacity = 0f;
-                        addItemAnimation.AnimateTo(item.itemView, "Scale", new Vector3(1f, 1f, 1f), 153, 600, new AnimationCurve(AnimationCurve.AppearS));
-                        addItemAnimation.AnimateTo(item.itemView, "Opacity", 1, 153, 300, new AnimationCurve(AnimationCurve.Basic));
+                        addItemAnimation.AnimateTo(item.itemView, "Scale", new Vector3(1f, 1f, 1f), 153, 600, AnimationStyle.NUIAlphaFunction[AnimationCurve.AppearS]);
+                        addItemAnimation.AnimateTo(item.itemView, "Opacity", 1, 153, 300, AnimationStyle.NUIAlphaFunction[AnimationCurve.Basic]);
                     }
 
                     if (item.divider != null)
                     {
                         item.divider.Opacity = 0f;
-                        addItemAnimation.AnimateTo(item.divider, "Opacity", 1, 153, 300, new AnimationCurve(AnimationCurve.Basic));
+                        addItemAnimation.AnimateTo(item.divider, "Opacity", 1, 153, 300, AnimationStyle.NUIAlphaFunction[AnimationCurve.Basic]);
                     }
                 }
 
                 if (newGroup.divider != null)
                 {
                     newGroup.divider.Opacity = 0f;
-                    addItemAnimation.AnimateTo(newGroup.divider, "Opacity", 1, 153, 300, new AnimationCurve(AnimationCurve.Basic));
+                    addItemAnimation.AnimateTo(newGroup.divider, "Opacity", 1, 153, 300, AnimationStyle.NUIAlphaFunction[AnimationCurve.Basic]);
                 }
 
                 if (newGroup.title != null)
                 {
                     newGroup.title.Opacity = 0f;
-                    addItemAnimation.AnimateTo(newGroup.title, "Opacity", 1, 153, 300, new AnimationCurve(AnimationCurve.Basic));
+                    addItemAnimation.AnimateTo(newGroup.title, "Opacity", 1, 153, 300, AnimationStyle.NUIAlphaFunction[AnimationCurve.Basic]);
                 }
 
                 addItemAnimation.Play();
@@ -312,7 +312,7 @@ namespace Tizen.TV.NUI
 
                 scrollAni.Clear();
                 scrollAni.Duration = BASIC_DURATION;
-                scrollAni.AnimateTo(itemGroup, "PositionX", GetViewPositionX(itemGroup, scrollPos.X), new AnimationCurve(AnimationCurve.Basic));
+                scrollAni.AnimateTo(itemGroup, "PositionX", GetViewPositionX(itemGroup, scrollPos.X), AnimationStyle.NUIAlphaFunction[AnimationCurve.Basic]);
                 scrollAni.Play();
             }
 

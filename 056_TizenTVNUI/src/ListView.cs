@@ -1,4 +1,5 @@
 using System;
+using Tizen.NUI;
 
 namespace Tizen.TV.NUI
 {
@@ -11,6 +12,42 @@ namespace Tizen.TV.NUI
 
         public ListView(string style, string name = null) : base(style, name)
         {
+        }
+
+        /// <summary>The list's attributes: its margins, shadows and focus-scale and scroll motions.</summary>
+        public new class Attributes : LinearView.Attributes
+        {
+            public Vector4 Margin;
+            public ImageAttributes TopShadowImageAttrs;
+            public ImageAttributes BottomShadowImageAttrs;
+            public float? FocusInScaleFactor;
+            public AnimationAttributes FocusInScaleAnimationAttrs;
+            public AnimationAttributes FocusOutScaleAnimationAttrs;
+            public AnimationAttributes ScrollAnimationAttrs;
+
+            public Attributes() : base()
+            {
+            }
+
+            public Attributes(Attributes attrs) : base()
+            {
+                if (attrs == null)
+                {
+                    return;
+                }
+                Margin = attrs.Margin;
+                TopShadowImageAttrs = attrs.TopShadowImageAttrs;
+                BottomShadowImageAttrs = attrs.BottomShadowImageAttrs;
+                FocusInScaleFactor = attrs.FocusInScaleFactor;
+                FocusInScaleAnimationAttrs = attrs.FocusInScaleAnimationAttrs;
+                FocusOutScaleAnimationAttrs = attrs.FocusOutScaleAnimationAttrs;
+                ScrollAnimationAttrs = attrs.ScrollAnimationAttrs;
+            }
+
+            public override Control.Attributes Clone()
+            {
+                return new Attributes(this);
+            }
         }
     }
 }

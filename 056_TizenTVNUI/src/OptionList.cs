@@ -9,12 +9,25 @@ namespace Tizen.TV.NUI
 
         public new class Attributes : ListView.Attributes
         {
+            public ImageAttributes BGImageAttrs;
+            public ImageAttributes CoverImageAttrs;
+            public ListView.Attributes ListAttrs;
+            public TextItem.Attributes ItemAttrs;
+
             public Attributes() : base()
             {
             }
 
             public Attributes(Attributes attrs) : base(attrs)
             {
+                if (attrs == null)
+                {
+                    return;
+                }
+                BGImageAttrs = attrs.BGImageAttrs;
+                CoverImageAttrs = attrs.CoverImageAttrs;
+                ListAttrs = attrs.ListAttrs;
+                ItemAttrs = attrs.ItemAttrs;
             }
 
             public override Control.Attributes Clone()

@@ -6,7 +6,6 @@ using Tizen.TV.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.UIFW.UIConfig;
 
-using Tizen.TV.Log;
 
 namespace Tizen.TV.NUI
 {

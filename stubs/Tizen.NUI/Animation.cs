@@ -89,6 +89,16 @@ namespace Tizen.NUI
             }
         }
 
+        /// <summary>Stops with the given end action (kept as the animation's end action).</summary>
+        public void Stop(EndActions action)
+        {
+            EndAction = action;
+            Stop();
+        }
+
+        /// <summary>The curve of steps added without one; kept (steps move at once at their end time here).</summary>
+        public AlphaFunction DefaultAlphaFunction { get; set; }
+
         public void Clear()
         {
             CancelScheduled();
