@@ -12,8 +12,9 @@ namespace Tizen.TV.NUI
     internal class AnimationPlayer : Tizen.NUI.Animation
     {
         private readonly AnimatorType animatorType;
-        private readonly TVMotionType motionType = TVMotionType.UserDefine;
         private readonly List<View> views = new List<View>();
+        private AnimationCurve defaultAnimationCurve = AnimationCurve.Linear;
+        private bool isEnlarged;
 
         public AnimationPlayer() : this(AnimatorType.NUIAnimator)
         {
@@ -31,14 +32,37 @@ namespace Tizen.TV.NUI
 
         public AnimationPlayer(View view, TVMotionType type, AnimatorType animator = AnimatorType.NUIAnimator) : this(animator)
         {
-            motionType = type;
+            MotionType = type;
             views.Add(view);
         }
 
         public AnimationPlayer(List<View> viewList, TVMotionType type, AnimatorType animator = AnimatorType.NUIAnimator) : this(animator)
         {
-            motionType = type;
+            MotionType = type;
             views.AddRange(viewList);
+        }
+
+        /// <summary>The motion the player was made for (UserDefine when made without one).</summary>
+        public TVMotionType MotionType { get; set; } = TVMotionType.UserDefine;
+
+        /// <summary>The named curve of steps added without one.</summary>
+        public AnimationCurve DefaultAnimationCurve
+        {
+            get
+            {
+                return defaultAnimationCurve;
+            }
+            set
+            {
+                defaultAnimationCurve = value;
+                DefaultAlphaFunction = AlphaOf(value);
+            }
+        }
+
+        /// <summary>Whether the motion is played for enlarged views; kept (no file shows what it changes).</summary>
+        public void EnlargeUpdate(bool enlarge)
+        {
+            isEnlarged = enlarge;
         }
 
         public void AnimateTo(View target, string property, object destinationValue, AnimationCurve curve)

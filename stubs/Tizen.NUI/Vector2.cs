@@ -15,6 +15,13 @@ namespace Tizen.NUI
         public float Width { get => X; set => X = value; }
         public float Height { get => Y; set => Y = value; }
 
+        /// <summary>X (0) or Y (1).</summary>
+        public float this[uint index]
+        {
+            get => index == 0 ? X : Y;
+            set { if (index == 0) X = value; else Y = value; }
+        }
+
         public static Vector2 Zero => new Vector2(0, 0);
 
         public static bool operator ==(Vector2 a, Vector2 b) => ReferenceEquals(a, b) || (a is not null && a.Equals(b));

@@ -15,6 +15,13 @@ namespace Tizen.NUI
         public float Z { get; set; }
         public float W { get; set; }
 
+        /// <summary>X (0), Y (1), Z (2) or W (3).</summary>
+        public float this[uint index]
+        {
+            get => index == 0 ? X : index == 1 ? Y : index == 2 ? Z : W;
+            set { if (index == 0) X = value; else if (index == 1) Y = value; else if (index == 2) Z = value; else W = value; }
+        }
+
         public static Vector4 Zero => new Vector4(0, 0, 0, 0);
 
         public static implicit operator Vector4(Color color) => color == null ? null : new Vector4(color.R, color.G, color.B, color.A);
