@@ -1,8 +1,6 @@
 using Tizen.TV.FLUX;
 using Tizen.NUI;
-using Tizen.TV.UIControl.Utility;
 using Tizen.TV.UIControl.Tts;
-using Tizen.TV.UIControl.Component.ConstantValue;
 using static Tizen.TV.FLUX.Constant;
 using static Tizen.TV.FLUX.RequestUtility;
 
@@ -144,7 +142,7 @@ namespace Tizen.TV.FLUX.Component
 
             // The title stretches to the InfoArea width and keeps a fixed 9-unit height.
             // PPopupExLargeRight02 relies on that 9 when it hides the title.
-            Title.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent;
+            Title.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             Title.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fixed;
             Title.UnitSizeHeight = TitleHeight;
         }
@@ -153,7 +151,7 @@ namespace Tizen.TV.FLUX.Component
         {
             if (Message == null) return;
 
-            Message.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent;
+            Message.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
 
             Message.UnitSizeHeight = MessageHeightInLandscapeMode;
             // The Message width follows the root width minus the InfoArea side paddings: from 121

@@ -870,10 +870,10 @@ namespace Tizen.TV.Service.CoBA.Core
                         try
                         {
                              Alloc(ids, list);
-                            var priority = Priority.NORMAL;
+                            var priority = Priority.Mid;
                             if (m_component.PriorityLoad)
                             {
-                                priority = Priority.HIGH;
+                                priority = Priority.High;
                             }
                             FSEventManager.Send(CbThreadAllocForMainThread, new Object(this, new object[] { list }), priority);
                         }
@@ -884,7 +884,7 @@ namespace Tizen.TV.Service.CoBA.Core
 
                         return null;
                     },
-                    null, timeout: 5000);
+                    null, waitMs: 5000);
             }
             else
             {
@@ -1031,11 +1031,11 @@ namespace Tizen.TV.Service.CoBA.Core
             // Must run on every path, including the skipped ones. Otherwise the queue would never
             // move to the next batch.
             listObj.Remove(obj);
-            Send(
+            Send<object>(
                 (o) =>
                 {
                     CbThreadAllocForMainThread(null);
-                }, null, Priority.NORMAL);
+                }, null, Priority.Mid);
         }
         // Load2
         private Tuple<Boolean, uint> AddNewComponent(Component comp, List<string> childList, Boolean notify = false, int syncCount = 0)

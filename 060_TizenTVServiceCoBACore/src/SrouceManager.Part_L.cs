@@ -33,6 +33,7 @@ namespace Tizen.TV.Service.CoBA.Core
 			Unknown = 0,
 			On,
 			Off,
+			StandBy,
 		}
 
 		public enum SourceServiceType : int
@@ -168,6 +169,16 @@ namespace Tizen.TV.Service.CoBA.Core
 			WIDI = 59,               // BPI_INPUT_SRC_NO_SUBINPUT_EXTERNAL,
 			USBCAM = 67,             // BPI_INPUT_SRC_USBCAM,
 			REMOTEWORKSPACE = 100000,// BPI_INPUT_SRC_REMOTE_DESKTOP
+			OPTICAL,                 // no file gives its number
+		}
+
+		/// <summary>
+		/// A source's device type edit state as the source list gives it: 0 (not edited) in its list; no file gives
+		/// the number of EDITED, taken as the next one.
+		/// </summary>
+		public enum DeviceTypeEdit
+		{
+			EDITED = 1,
 		}
 
 		/// <summary>

@@ -57,7 +57,7 @@ namespace Tizen.TV.Service.CoBA.Core
                 WebAppCommon.GetInstance().RegisterListenerByStoreId(Parent.InstanceID, this);
                 AppSyncManager.GetInstance().RegisterAppSyncListener(storeId, this);
                 AppSyncManager.GetInstance().SyncStart();
-            }, null, FSEventManager.Priority.APP);
+            }, null, FSEventManager.Priority.Mid);
         }
 
         /// <summary>
@@ -84,7 +84,7 @@ namespace Tizen.TV.Service.CoBA.Core
                     {
                         // The converter lets the boolean fields in ElementData be read from JSON
                         // string values as well as JSON booleans.
-                        var option = new System.Text.Json.JsonSerializerOptions
+                        var option = new global::System.Text.Json.JsonSerializerOptions
                         {
                             Converters =
                             {
@@ -140,7 +140,7 @@ namespace Tizen.TV.Service.CoBA.Core
                     UIJson = JsonMap.Serialize(elementData);
                     FSLogger.DebugC("===> UIJson:%s1", UIJson);
                 }
-                catch (System.Exception e)
+                catch (global::System.Exception e)
                 {
                     FSLogger.Exception(e);
                 }
@@ -232,9 +232,9 @@ namespace Tizen.TV.Service.CoBA.Core
                         }
                         component.UpdateAll();
                     }
-                }, null, FSEventManager.Priority.APP);
+                }, null, FSEventManager.Priority.Mid);
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Exception(e);
             }
@@ -246,7 +246,7 @@ namespace Tizen.TV.Service.CoBA.Core
             FSEventManager.Send<FSEventManager.Object>(obj =>
             {
                 (Parent as Component)?.UpdateAll();
-            }, null, FSEventManager.Priority.APP);
+            }, null, FSEventManager.Priority.Mid);
         }
 
         /// <summary>

@@ -14,6 +14,10 @@ namespace Tizen.NUI.BaseComponents
 
         public void SetImage(string url) => ResourceUrl = url;
 
+        public class ResourceReadyEventArgs : global::System.EventArgs
+        {
+        }
+
         // 056's image members, kept as set.
         public Rectangle Border { get; set; }
         public PropertyMap Image { get; set; }

@@ -30,5 +30,11 @@ namespace Tizen.TV.UIFW.UIConfig
             string dir = global::System.Environment.GetEnvironmentVariable("TV_COMMON_RESOURCES_DIR");
             return (string.IsNullOrEmpty(dir) ? "/usr/share/resources/image" : dir) + "/" + name;
         }
+
+        /// <summary>A service's icon among the common resources: the folder of its tag under them.</summary>
+        public static string GetCommonServiceResourcePath(string serviceTag, string iconName)
+        {
+            return GetCommonResourcePath(serviceTag + "/" + iconName);
+        }
     }
 }
