@@ -10,6 +10,18 @@ namespace Tizen.NUI
             X = x; Y = y; Z = z;
         }
 
+        // The points of a view as ParentOrigin and PivotPoint name them, read through a position: inside a view
+        // ParentOrigin and PivotPoint are the view's own properties of this type, and 056 names the points so.
+        public Position TopLeft => ParentOrigin.TopLeft;
+        public Position TopCenter => ParentOrigin.TopCenter;
+        public Position TopRight => ParentOrigin.TopRight;
+        public Position CenterLeft => ParentOrigin.CenterLeft;
+        public Position Center => ParentOrigin.Center;
+        public Position CenterRight => ParentOrigin.CenterRight;
+        public Position BottomLeft => ParentOrigin.BottomLeft;
+        public Position BottomCenter => ParentOrigin.BottomCenter;
+        public Position BottomRight => ParentOrigin.BottomRight;
+
         public float X { get; set; }
         public float Y { get; set; }
         public float Z { get; set; }

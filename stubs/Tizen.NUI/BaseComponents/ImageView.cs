@@ -51,5 +51,10 @@ namespace Tizen.NUI.BaseComponents
         public class ResourceReadyEventArgs : global::System.EventArgs
         {
         }
+
+        // 056's image members, kept as set.
+        public Rectangle Border { get; set; }
+        public PropertyMap Image { get; set; }
+        public Extents Padding { get; set; }
     }
 }

@@ -1,0 +1,24 @@
+namespace Tizen.TV.NUI
+{
+    /// <summary>
+    /// The widgets' sound feedback. No file gives the sound a pattern plays nor the feedback library's number of
+    /// it: a pattern played is logged.
+    /// </summary>
+    public class AudioFeedback
+    {
+        private static readonly AudioFeedback instance = new AudioFeedback();
+
+        public enum Pattern
+        {
+            Select,
+            MoveNavigation,
+        }
+
+        public static AudioFeedback Instance => instance;
+
+        public void Play(Pattern pattern)
+        {
+            TNLog.I("audio feedback " + pattern);
+        }
+    }
+}
