@@ -26,7 +26,6 @@ namespace Tizen.NUI
             child.ParentContainer = this;
             child.SetInheritedBindingContext(BindingContext);
             child.NotifyWindowChanged();
-            child.RaiseAddedToWindow();
         }
 
         public virtual void Remove(View child)

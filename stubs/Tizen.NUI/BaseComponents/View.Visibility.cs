@@ -1,5 +1,5 @@
 // Stand-in for the OS UI toolkit (Tizen.NUI.BaseComponents): a view's visibility change (Show/Hide of the view itself,
-// Self; of a parent, Parent, to each view below it) and its joining a window (AddedToWindow).
+// Self; of a parent, Parent, to each view below it).
 using System;
 
 namespace Tizen.NUI.BaseComponents
@@ -15,19 +15,10 @@ namespace Tizen.NUI.BaseComponents
 
         public event EventHandler<VisibilityChangedEventArgs> VisibilityChanged;
 
-        public event EventHandler AddedToWindow;
-
         private void RaiseVisibilityChanged(bool shown, VisibilityChangeType type)
         {
             VisibilityChanged?.Invoke(this, new VisibilityChangedEventArgs { View = this, Visibility = shown, Type = type });
             foreach (View child in Children) child.RaiseVisibilityChanged(shown, VisibilityChangeType.Parent);
-        }
-
-        internal void RaiseAddedToWindow()
-        {
-            if (OwnerWindow == null) return;
-            AddedToWindow?.Invoke(this, EventArgs.Empty);
-            foreach (View child in Children) child.RaiseAddedToWindow();
         }
     }
 }
