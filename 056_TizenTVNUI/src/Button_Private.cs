@@ -1,4 +1,5 @@
 using System;
+using Tizen.TV.Application.Window;
 using Tizen.NUI.BaseComponents;
 using System.Collections.Generic;
 

@@ -1,4 +1,5 @@
 using System;
+using Tizen.TV.Application.Window;
 using System.Collections.Generic;
 
 namespace Tizen.TV.NUI

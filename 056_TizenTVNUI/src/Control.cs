@@ -32,7 +32,9 @@ namespace Tizen.TV.NUI
         /// <summary>The attributes in force; each widget keeps them here in its OnUpdate.</summary>
         protected Attributes attrs;
         private Attributes attributes;
-        private string style;
+        protected string style;
+        private AnimationPlayer showHidePlayer;
+        private bool isShowing;
         private readonly VoiceIndex voiceIndex = new VoiceIndex();
         private bool updated;
 
@@ -70,6 +72,9 @@ namespace Tizen.TV.NUI
 
         /// <summary>What the enlarge mode enlarges for this widget.</summary>
         public EnlargeType EnlargeType { get; set; } = EnlargeType.TextOnly;
+
+        /// <summary>Whether the widget follows the system's enlarge mode.</summary>
+        public bool EnlargeEnable { get; set; }
 
         /// <summary>Whether the widget is modal (keys and focus stay in it).</summary>
         public bool StateModalEnable { get; set; }
@@ -152,15 +157,33 @@ namespace Tizen.TV.NUI
         {
             Opacity = opacityStart;
             Scale = new Vector3(scaleStart, scaleStart, 1);
+            isShowing = opacityEnd >= opacityStart;
             AnimationPlayer player = new AnimationPlayer(Math.Max(opacityStartTime + opacityDuration, scaleStartTime + scaleDuration), AnimatorType.NUIAnimator);
             player.AnimateTo(this, "Opacity", opacityEnd, opacityStartTime, opacityStartTime + opacityDuration, AnimationStyle.GetAnimationCurve(opacityCurve));
             player.AnimateTo(this, "Scale", new Vector3(scaleEnd, scaleEnd, 1), scaleStartTime, scaleStartTime + scaleDuration, AnimationStyle.GetAnimationCurve(scaleCurve));
             player.Finished += (s, e) =>
             {
+                if (showHidePlayer == player)
+                {
+                    showHidePlayer = null;
+                }
                 finished?.Invoke();
                 player.Dispose();
             };
+            showHidePlayer = player;
             player.Play();
+        }
+
+        /// <summary>Whether the widget's show animation plays.</summary>
+        protected bool IsShowAnimationPlaying()
+        {
+            return showHidePlayer != null && isShowing && showHidePlayer.State == Animation.States.Playing;
+        }
+
+        /// <summary>Whether the widget's hide animation plays.</summary>
+        protected bool IsHideAnimationPlaying()
+        {
+            return showHidePlayer != null && !isShowing && showHidePlayer.State == Animation.States.Playing;
         }
 
         private void OnControlAddedToWindow(object sender, EventArgs e)

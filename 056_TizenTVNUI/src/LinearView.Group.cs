@@ -37,6 +37,9 @@ namespace Tizen.TV.NUI
 
             public int LastItemIndex => itemList.Count - 1;
 
+            /// <summary>Where the group ends: its X plus its width.</summary>
+            public float EndPos => rect.X + rect.Width;
+
             public Item LastItem => itemList.Count > 0 ? itemList[itemList.Count - 1] : null;
 
             public Item GetItem(int itemIndex)

@@ -40,6 +40,18 @@ namespace Tizen.TV.NUI
                 }
             }
 
+            /// <summary>Stops the item's scale animations where they are.</summary>
+            public void StopScaleAni()
+            {
+                foreach (Animation ani in new[] { scaleUpAni, scaleDnAni })
+                {
+                    if (ani != null && ani.State == Animation.States.Playing)
+                    {
+                        ani.Stop();
+                    }
+                }
+            }
+
             public void ShowDivider()
             {
                 divider?.Show();
@@ -57,10 +69,11 @@ namespace Tizen.TV.NUI
                 ResetDividerPosition(offset, bAni, isRTL);
             }
 
-            /// <summary>Places the focused item's view; without scaling it stays at its rect.</summary>
+            /// <summary>Places the focused item's view: it grows both ways, so it moves by half the offset (without scaling it stays at its rect); its divider moves by the offset.</summary>
             public void ResetFocusItemPosition(float offset, bool bAni, bool isRTL, bool noScale)
             {
-                ResetItemPosition(offset, bAni, isRTL);
+                MoveTo(itemView, itemPosXAni, rect.X + (noScale ? 0 : offset / 2), bAni, isRTL, rect.Width);
+                ResetDividerPosition(offset, bAni, isRTL);
             }
 
             /// <summary>Places the divider after the item's rect, moved by the offset.</summary>

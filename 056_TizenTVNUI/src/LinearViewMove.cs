@@ -608,7 +608,7 @@ namespace Tizen.TV.NUI
             curFocusItem = null;
         }
 
-        private void ResetRightItemDuration(int groupIndex, int itemIndex)
+        private void ResetRightItemDuration(int groupIndex = 0, int itemIndex = 0)
         {
             for (int i = groupIndex; i < groupList.Count; i++)
             {

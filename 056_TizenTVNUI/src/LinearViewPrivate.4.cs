@@ -564,7 +564,7 @@ namespace Tizen.TV.NUI
         /// <summary>
         /// Show the scroll bar.
         /// </summary>
-        private void ShowScrollBar(bool bAni)
+        private void ShowScrollBar(bool bAni = true)
         {
             TNLog.I($"[Name : {Name}] ShowScrollBar");
             if (scrollBar != null)

@@ -1,6 +1,7 @@
 using System;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
+using Tizen.TV.FLUX;
 
 /// <summary>
 /// Tizen.TV.NUI.Components
@@ -515,7 +516,7 @@ namespace Tizen.TV.NUI
 
             // The more key is grabbed at top position only while this field has focus. It is
             // released in OnFocusLost and Dispose.
-            TVWindow.GrabKey(Window.Instance, "XF86More", TVKeyGrabModes.TopPosition);
+            TVWindow.GrabKey(Window.Instance, "XF86More", TVKeyGrabModes.TopmostPositionGrab);
         }
 
         /// <summary>
@@ -532,7 +533,7 @@ namespace Tizen.TV.NUI
                 timer.Stop();
             }
 
-            TVWindow.UnGrabKey(Window.Instance, "XF86More", TVKeyGrabModes.TopPosition);
+            TVWindow.UnGrabKey(Window.Instance, "XF86More", TVKeyGrabModes.TopmostPositionGrab);
         }
 
         /// <summary>
@@ -575,7 +576,7 @@ namespace Tizen.TV.NUI
                 // An explicit dispose also closes the number pad and releases the grabbed key, so
                 // neither outlives the control.
                 HideNumberPad();
-                TVWindow.UnGrabKey(Window.Instance, "XF86More", TVKeyGrabModes.TopPosition);
+                TVWindow.UnGrabKey(Window.Instance, "XF86More", TVKeyGrabModes.TopmostPositionGrab);
                 Window.Instance.KeyEvent -= OnKeyEventFromWindow;
                 if (timer != null)
                 {

@@ -6,6 +6,7 @@ using Tizen.TV.NUI;
 using Tizen.Applications;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
+using Tizen.TV.FLUX;
 using Tizen.TV.System;
 using Tizen.TV.System.Information;
 
@@ -521,7 +522,7 @@ namespace Tizen.TV.NUI
             }
             isPinGainedFocusFromUpPress = false;
 
-            TVWindow.GrabKey(Window.Instance, "XF86More", TVKeyGrabModes.TopPosition);
+            TVWindow.GrabKey(Window.Instance, "XF86More", TVKeyGrabModes.TopmostPositionGrab);
         }
 
         /// <summary>
@@ -538,7 +539,7 @@ namespace Tizen.TV.NUI
                 timer.Stop();
             }
 
-            TVWindow.UnGrabKey(Window.Instance, "XF86More", TVKeyGrabModes.TopPosition);
+            TVWindow.UnGrabKey(Window.Instance, "XF86More", TVKeyGrabModes.TopmostPositionGrab);
         }
 
         /// <summary>
@@ -573,7 +574,7 @@ namespace Tizen.TV.NUI
                 /* Release your own managed resources here. */
                 /* You should release all of your own disposable objects here. */
                 HideNumberPad();
-                TVWindow.UnGrabKey(Window.Instance, "XF86More", TVKeyGrabModes.TopPosition);
+                TVWindow.UnGrabKey(Window.Instance, "XF86More", TVKeyGrabModes.TopmostPositionGrab);
 
                 /* Unregist event. */
                 Window.Instance.KeyEvent -= OnKeyEventFromWindow;

@@ -19,7 +19,7 @@ namespace Tizen.TV.NUI
             }
         }
 
-        internal override Control.Attributes GetAttr(string style, Size newSize, bool enlargeState, EnlargeType enlargeType, bool highContrastState)
+        internal override Control.Attributes GetAttr(string style, Size newSize, bool enlargeState, EnlargeType enlargeType, bool highContrastState = false)
         {
             return new Tooltip.Attributes();
         }

@@ -24,5 +24,12 @@ namespace Tizen.NUI
         {
             disposed = true;
         }
+
+        /// <summary>A handle counts as true while it is not disposed (a null one as false).</summary>
+        public static bool operator true(BaseHandle handle) => handle is not null && !handle.disposed;
+        public static bool operator false(BaseHandle handle) => handle is null || handle.disposed;
+
+        /// <summary>Whether the handle still holds its object (not disposed).</summary>
+        public bool HasBody() => !disposed;
     }
 }

@@ -31,5 +31,8 @@ namespace Tizen.NUI
 
         /// <summary>The key's name as a vertical list reads it: a wheel's Left/Right would be Up/Down; keys here keep theirs.</summary>
         public string KeyPressedNameInVerticalDirection() => KeyPressedName;
+
+        /// <summary>The modifier keys held with the key; kept as set.</summary>
+        public int KeyModifier { get; set; }
     }
 }

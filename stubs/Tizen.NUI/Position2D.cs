@@ -18,5 +18,9 @@ namespace Tizen.NUI
         public override bool Equals(object obj) => obj is Position2D p && p.X == X && p.Y == Y;
         public override int GetHashCode() => (X, Y).GetHashCode();
         public override string ToString() => $"({X}, {Y})";
+
+        public Position2D(Vector2 position) : this((int)position.X, (int)position.Y) { }
+
+        public static Position2D operator +(Position2D a, Position2D b) => new Position2D(a.X + b.X, a.Y + b.Y);
     }
 }
