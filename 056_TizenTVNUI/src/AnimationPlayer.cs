@@ -75,6 +75,44 @@ namespace Tizen.TV.NUI
             AnimateTo(target, property, destinationValue, startTime, endTime, AlphaOf(curve));
         }
 
+        /// <summary>
+        /// The step of the player's motion on its (first) view over the player's duration, on the motion's curve:
+        /// a Show brings the opacity to 1, a Hide to 0; other motions have no default step (no property).
+        /// </summary>
+        public AnimationParameter DefaultParam
+        {
+            get
+            {
+                AnimationParameter param = new AnimationParameter()
+                {
+                    Target = views.Count > 0 ? views[0] : null,
+                    StartTime = 0,
+                    EndTime = Duration,
+                };
+                AnimationCurve curve;
+                if (AnimationStyle.TVMotionCuveTable.TryGetValue(MotionType, out curve))
+                {
+                    param.Curve = curve;
+                }
+                if (MotionType == TVMotionType.Show || MotionType == TVMotionType.Hide)
+                {
+                    param.Property = "Opacity";
+                    param.DestinationValue = MotionType == TVMotionType.Show ? 1.0f : 0.0f;
+                }
+                return param;
+            }
+        }
+
+        /// <summary>Adds a step; one without a view or property adds nothing.</summary>
+        public void AnimateTo(AnimationParameter param)
+        {
+            if (param?.Target == null || param.Property == null)
+            {
+                return;
+            }
+            AnimateTo(param.Target, param.Property, param.DestinationValue, param.StartTime, param.EndTime, param.Curve);
+        }
+
         private AlphaFunction AlphaOf(AnimationCurve curve)
         {
             AlphaFunction alpha;

@@ -593,7 +593,7 @@ namespace Tizen.TV.NUI
         {
             TNLog.D(String.Format("[{0}] e.ParentUIDirection: {1} e.OwnUIDirection: {2}", Name, e.ParentUIDirection, e.OwnUIDirection));
             // Before the first attributes arrive there is no position to mirror.
-            if (attrs == null)
+            if (this.attrs == null)
             {
                 return;
             }

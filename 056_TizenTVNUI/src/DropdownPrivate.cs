@@ -12,6 +12,9 @@ namespace Tizen.TV.NUI
     /// </summary>
     public partial class Dropdown : Control
     {
+        /// <summary>The part of the dropdown that has the keys: its button, or its open option list.</summary>
+        private Control FocusedControl { get; set; }
+
         /// <summary>
         /// This is called by the UIManager when Dropdown property is being changed.
         /// </summary>

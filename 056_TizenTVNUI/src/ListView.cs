@@ -14,6 +14,19 @@ namespace Tizen.TV.NUI
         {
         }
 
+        /// <summary>The index of the focused item of the list (its one group); setting it moves the focus there.</summary>
+        public int FocusItemIndex
+        {
+            get
+            {
+                return curFocusItemIndex;
+            }
+            set
+            {
+                SetFocusTo(0, value, true);
+            }
+        }
+
         /// <summary>The list's attributes: its margins, shadows and focus-scale and scroll motions.</summary>
         public new class Attributes : LinearView.Attributes
         {

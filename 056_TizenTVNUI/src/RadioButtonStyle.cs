@@ -116,33 +116,33 @@ namespace Tizen.TV.NUI
                         // Only the two highlight states get a sprite size. The normal slots stay
                         // null and their images are used without one.
                         articleAttr.BackgroundImageSpritSize = new float[4][];
-                        articleAttr.BackgroundImageAttributes[(int)Style.Normal] = new ImageAttributes()
+                        articleAttr.BackgroundImageAttributes[(int)Selection.States.Normal] = new ImageAttributes()
                         {
                             ResourceURL = UIConfig.ResourceUtility.GetCommonResourcePath("component/c_textitem/c_textitem_normal_transparentbg.png"),
                         };
 
-                        articleAttr.BackgroundImageAttributes[(int)Style.NormalDisabled] = new ImageAttributes()
+                        articleAttr.BackgroundImageAttributes[(int)Selection.States.Disabled] = new ImageAttributes()
                         {
                             ResourceURL = UIConfig.ResourceUtility.GetCommonResourcePath("component/c_textitem/c_textitem_normal_transparentbg.png"),
                         };
 
-                        articleAttr.BackgroundImageAttributes[(int)Style.Highlight] = new ImageAttributes()
+                        articleAttr.BackgroundImageAttributes[(int)Selection.States.Focused] = new ImageAttributes()
                         {
                             ResourceURL = Utility.HighlightBgResource,
                         };
-                        articleAttr.BackgroundImageSpritSize[(int)Style.Highlight] = new float[] { 7f, 7f, 12f, 12f };
+                        articleAttr.BackgroundImageSpritSize[(int)Selection.States.Focused] = new float[] { 7f, 7f, 12f, 12f };
 
-                        articleAttr.BackgroundImageAttributes[(int)Style.HighlightDisabled] = new ImageAttributes()
+                        articleAttr.BackgroundImageAttributes[(int)Selection.States.DisabledFocused] = new ImageAttributes()
                         {
                             ResourceURL = Utility.HighlightBgResource,
                         };
-                        articleAttr.BackgroundImageSpritSize[(int)Style.HighlightDisabled] = new float[] { 7f, 7f, 12f, 12f };
+                        articleAttr.BackgroundImageSpritSize[(int)Selection.States.DisabledFocused] = new float[] { 7f, 7f, 12f, 12f };
 
                         articleAttr.TextAttributes = new TextAttributes[4];
-                        articleAttr.TextAttributes[(int)Style.Normal] = FontStyle.GetAttribute(radioTextStyle, FontStyle.AttributeName.Normal, enlargeState, enlargeType, highContrastState);
-                        articleAttr.TextAttributes[(int)Style.Highlight] = FontStyle.GetAttribute(radioTextStyle, FontStyle.AttributeName.Focused, enlargeState, enlargeType, highContrastState);
-                        articleAttr.TextAttributes[(int)Style.NormalDisabled] = FontStyle.GetAttribute(radioTextStyle, FontStyle.AttributeName.Disable, enlargeState, enlargeType, highContrastState);
-                        articleAttr.TextAttributes[(int)Style.HighlightDisabled] = FontStyle.GetAttribute(radioTextStyle, FontStyle.AttributeName.DisableFocused, enlargeState, enlargeType, highContrastState);
+                        articleAttr.TextAttributes[(int)Selection.States.Normal] = FontStyle.GetAttribute(radioTextStyle, FontStyle.AttributeName.Normal, enlargeState, enlargeType, highContrastState);
+                        articleAttr.TextAttributes[(int)Selection.States.Focused] = FontStyle.GetAttribute(radioTextStyle, FontStyle.AttributeName.Focused, enlargeState, enlargeType, highContrastState);
+                        articleAttr.TextAttributes[(int)Selection.States.Disabled] = FontStyle.GetAttribute(radioTextStyle, FontStyle.AttributeName.Disable, enlargeState, enlargeType, highContrastState);
+                        articleAttr.TextAttributes[(int)Selection.States.DisabledFocused] = FontStyle.GetAttribute(radioTextStyle, FontStyle.AttributeName.DisableFocused, enlargeState, enlargeType, highContrastState);
                         // The loop reads all four text attribute entries. Auto-scroll stays off
                         // when enlarged text or high contrast is on, and is enabled only when both
                         // are off.

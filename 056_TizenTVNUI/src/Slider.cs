@@ -3885,5 +3885,15 @@ namespace Tizen.TV.NUI
                 }
             }
         }
+
+        /// <summary>The slider's states: normal, or focused.</summary>
+        public enum States
+        {
+            Normal,
+            Focused,
+        }
+
+        /// <summary>The slider's state: focused while it has the focus.</summary>
+        public States State => IsFocused ? States.Focused : States.Normal;
     }
 }

@@ -126,7 +126,9 @@ namespace Tizen.TV.NUI
             WhiteMultiline01,
             WhiteMultiline01_Expand,
             WhiteMultiline02,
-            WhiteMultiline03
+            WhiteMultiline03,
+            WhiteMultiline05,
+            WhiteSingleline01_AutoWrap_001
         }
     }
 }

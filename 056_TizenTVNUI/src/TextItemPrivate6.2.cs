@@ -471,7 +471,7 @@ namespace Tizen.TV.NUI
                     TNLog.I("Apply Switch attributes, switchState = " + this.switchState);
 
                     // switchState true maps to On, false to Off.
-                    this.switchObj.CurrentState = this.switchState ? Switch.OnOffStates.On : Switch.OnOffStates.Off;
+                    this.switchObj.CurrentState = this.switchState ? Switch.OnOffStates.OnState : Switch.OnOffStates.OffState;
                 }
             }
             else if (this.componentTypes == ComponentTypes.Slider)

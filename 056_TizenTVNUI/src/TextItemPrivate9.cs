@@ -237,7 +237,7 @@ namespace Tizen.TV.NUI
             }
 
             TNLog.I("Update Switch state = " + switchState.ToString());
-            switchObj.CurrentState = switchState ? Switch.OnOffStates.On : Switch.OnOffStates.Off;
+            switchObj.CurrentState = switchState ? Switch.OnOffStates.OnState : Switch.OnOffStates.OffState;
         }
 
         /// <summary>

@@ -6,5 +6,6 @@ namespace Tizen.TV.NUI
         public Control TargetControl;
         public int IndexOfXAxis;
         public int IndexOfYAxis;
+        public int IndexOfZAxis;
     }
 }
