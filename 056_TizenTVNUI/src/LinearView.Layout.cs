@@ -159,7 +159,11 @@ namespace Tizen.TV.NUI
             focusOutAlphaFunction = AnimationStyle.NUIAlphaFunction[AnimationCurve.Out];
         }
 
-        /// <summary>Builds the groups and their items' places from the bridge (dropping the ones laid out before).</summary>
+        /// <summary>
+        /// Builds the groups and their items' places from the bridge (dropping the ones laid out before); a list
+        /// without a valid focus takes its first item (of the first group with items, the one after the header
+        /// group when the header is on) as the item to focus.
+        /// </summary>
         private void RequestLayout()
         {
             if (itemBridge == null)
@@ -175,6 +179,15 @@ namespace Tizen.TV.NUI
             for (int i = 0; i < groupCount; i++)
             {
                 AddItemListGroup(i);
+            }
+            if (!IsItemIndexValid(curFocusGroupIndex, curFocusItemIndex))
+            {
+                int first = NextGroupWithItems(isHeaderEnable && GetGroupCount() > 1 ? 0 : -1, 1);
+                curFocusGroupIndex = first < 0 ? INVALID_COUNT : first;
+                curFocusItemIndex = first < 0 ? INVALID_COUNT : 0;
+                tagFocusGroupIndex = Math.Max(0, curFocusGroupIndex);
+                tagFocusItemIndex = Math.Max(0, curFocusItemIndex);
+                curFocusItem = GetItem(curFocusGroupIndex, curFocusItemIndex);
             }
         }
 

@@ -7,11 +7,15 @@ namespace Tizen.TV.NUI
 {
     /// <summary>
     /// The widgets' styles by name: the style tables (the Style classes of this library) are asked in turn, and
-    /// the first that knows the style gives its attributes, made for the size given (0 when none is).
+    /// the first that knows the style gives its attributes, made for the size given (0 when none is). A table that
+    /// asks for another style while it makes its own (a dropdown its list's) is not asked again for that one.
     /// </summary>
     internal static class StyleSet
     {
         private static Style[] tables;
+
+        [ThreadStatic]
+        private static global::System.Collections.Generic.HashSet<Style> asking;
 
         private static Style[] Tables
         {
@@ -36,9 +40,22 @@ namespace Tizen.TV.NUI
                 return null;
             }
             Size size = newSize ?? new Size(0, 0, 0);
+            asking = asking ?? new global::System.Collections.Generic.HashSet<Style>();
             foreach (Style table in Tables)
             {
-                Control.Attributes attrs = table.GetAttr(style, size, enlargeState, enlargeType, highContrastState);
+                if (!asking.Add(table))
+                {
+                    continue;
+                }
+                Control.Attributes attrs;
+                try
+                {
+                    attrs = table.GetAttr(style, size, enlargeState, enlargeType, highContrastState);
+                }
+                finally
+                {
+                    asking.Remove(table);
+                }
                 if (attrs != null)
                 {
                     return attrs;

@@ -1,0 +1,212 @@
+using System.Collections.Generic;
+using Tizen.NUI;
+using Tizen.NUI.BaseComponents;
+using Tizen.TV.NUI;
+using Xunit;
+
+namespace FrontEnd.Tests.TizenTVNUI
+{
+    [Collection("MainLoop")]
+    public class WidgetTests
+    {
+        static T Focused<T>(T view) where T : View
+        {
+            view.Focusable = true;
+            Window.Instance.Add(view);
+            FocusManager.Instance.SetCurrentFocusView(view);
+            return view;
+        }
+
+        [Fact]
+        public void ButtonIsClickedByReturnWhileFocused()
+        {
+            var clicks = new List<Key>();
+            Button button = null;
+            WidgetLoop.Run("Return\nwait 500", () =>
+            {
+                button = Focused(new Button("C_ButtonBasic_WhiteText") { Text = "OK" });
+                button.ClickedEvent += (s, e) => clicks.Add(e.EventKey);
+            });
+
+            Assert.Equal("Return", Assert.Single(clicks).KeyPressedName);
+            Assert.Equal("OK", button.Text);
+            Assert.Equal(Button.States.Focused, button.CurrentState);
+        }
+
+        [Fact]
+        public void ButtonThatIsNotFocusedOrIsDisabledIgnoresReturn()
+        {
+            int clicks = 0;
+            WidgetLoop.Run("Return", () =>
+            {
+                var disabled = Focused(new Button("C_ButtonBasic_WhiteText"));
+                disabled.StateEnable = false;
+                disabled.ClickedEvent += (s, e) => clicks++;
+                var other = new Button("C_ButtonBasic_WhiteText");
+                Window.Instance.Add(other);
+                other.ClickedEvent += (s, e) => clicks++;
+            });
+
+            Assert.Equal(0, clicks);
+        }
+
+        [Fact]
+        public void ToggleButtonRaisesItsClickOnReturn()
+        {
+            int clicks = 0;
+            WidgetLoop.Run("Return\nwait 500", () =>
+            {
+                var toggle = Focused(new ToggleButton(new[] { "on.png", "off.png" }));
+                toggle.Click += (s, e) => clicks++;
+            });
+
+            Assert.Equal(1, clicks);
+        }
+
+        static Switch.Attributes SwitchImages() => new Switch.Attributes { OnImageArray = new[] { "on_00.png", "on_01.png" }, OffImageArray = new[] { "off_00.png", "off_01.png" } };
+
+        [Fact]
+        public void SwitchKeepsItsStateAndTellsEachChange()
+        {
+            var told = new List<Switch.OnOffStates>();
+            Switch sw = null;
+            WidgetLoop.Run("wait 100", () =>
+            {
+                sw = new Switch(SwitchImages());
+                Window.Instance.Add(sw);
+                sw.StateChangeEvent += (s, e) => told.Add(sw.CurrentState);
+                sw.CurrentState = Switch.OnOffStates.OnState;
+                sw.CurrentState = Switch.OnOffStates.OffState;
+                sw.CurrentState = Switch.OnOffStates.OnState;
+                sw.CurrentState = Switch.OnOffStates.OnState;
+            });
+
+            Assert.Equal(Switch.OnOffStates.OnState, sw.CurrentState);
+            Assert.Equal(new[] { Switch.OnOffStates.OffState, Switch.OnOffStates.OnState }, told);
+        }
+
+        [Fact]
+        public void DisabledSwitchKeepsItsState()
+        {
+            Switch sw = null;
+            WidgetLoop.Run("wait 100", () =>
+            {
+                sw = new Switch(SwitchImages());
+                Window.Instance.Add(sw);
+                sw.IsEnable = false;
+                sw.CurrentState = Switch.OnOffStates.OnState;
+            });
+
+            Assert.Equal(Switch.OnOffStates.OffState, sw.CurrentState);
+        }
+
+        [Fact]
+        public void TextItemKeepsItsTextsAndFocusState()
+        {
+            TextItem item = null;
+            WidgetLoop.Run("wait 500", () =>
+            {
+                item = new TextItem(new TextItem.Attributes()) { Size2D = new Size2D(600, 80), MainText = "Picture", IconText = "Standard" };
+                Window.Instance.Add(item);
+                item.StateFocused = true;
+                item.StateSelected = true;
+            });
+
+            Assert.Equal("Picture", item.MainText);
+            Assert.Equal("Standard", item.IconText);
+            Assert.True(item.StateFocused);
+            Assert.True(item.StateSelected);
+        }
+
+        [Fact]
+        public void ToastPopupShowsForItsTimeThenHides()
+        {
+            ToastPopup toast = null;
+            bool shownAtFirst = false;
+            WidgetLoop.Run("wait 2000", () =>
+            {
+                toast = new ToastPopup() { Text = "Saved" };
+                Window.Instance.Add(toast);
+                toast.Show(1000);
+                shownAtFirst = toast.Visibility;
+            });
+
+            Assert.True(shownAtFirst);
+            Assert.Equal("Saved", toast.Text);
+            Assert.False(toast.Visibility);
+        }
+
+        [Fact]
+        public void ProgressBarFillsInProportionToItsValue()
+        {
+            var bar = new ProgressBar { Size = new Size(400, 10, 0), MinValue = 0, MaxValue = 200, CurrentValue = 50 };
+            Assert.Equal(100, bar.ProgressWidth, 3);
+            bar.CurrentValue = 500;
+            Assert.Equal(400, bar.ProgressWidth, 3);
+        }
+
+        [Fact]
+        public void PopupButtonsTakeTheFocusAndReportTheirClicks()
+        {
+            var clicked = new List<int>();
+            var focusedTo = new List<int>();
+            Popup popup = null;
+            WidgetLoop.Run("Return\nwait 500", () =>
+            {
+                popup = new Popup("C_PopupBasic_WhiteBottom") { ButtonCount = 2, TitleText = "Delete?" };
+                Window.Instance.Add(popup);
+                popup.SetButtonText(0, "Yes");
+                popup.SetButtonText(1, "No");
+                popup.PopupEvent += (s, e) => clicked.Add(e.ButtonIndex);
+                popup.FocusChangedEvent += (s, e) => focusedTo.Add(e.ToIndex);
+                popup.FocusedButtonIndex = 1;
+            });
+
+            Assert.Equal("No", popup.GetButtonText(1));
+            Assert.Equal(new[] { 1 }, focusedTo);
+            Assert.Equal(new[] { 1 }, clicked);
+            Assert.Throws<System.ArgumentException>(() => popup.SetButtonText(2, "Later"));
+        }
+
+        [Fact]
+        public void OptionListMovesUpAndDownItsOptionsAndReportsTheSelectedOne()
+        {
+            var selected = new List<int>();
+            OptionList list = null;
+            WidgetLoop.Run("Down\nDown\nUp\nReturn\nwait 1000", () =>
+            {
+                list = new OptionList { Size = new Size(400, 300, 0) };
+                Window.Instance.Add(list);
+                list.AddData("Auto");
+                list.AddData("On");
+                list.AddData("Off");
+                list.OptionListEvent += (s, e) =>
+                {
+                    if (e.EventType == LinearView.ListEventType.ItemSelected)
+                    {
+                        selected.Add(e.param[1]);
+                        list.SelectItemIndex = e.param[1];
+                    }
+                };
+                // As the dropdown does: Up and Down move in the list, Return goes to the list itself.
+                list.KeyEvent += (s, e) =>
+                {
+                    if (e.Key.State == Key.StateType.Down && e.Key.KeyPressedName != "Return")
+                    {
+                        list.Move(e.Key.KeyPressedName);
+                    }
+                    return true;
+                };
+                FocusManager.Instance.SetCurrentFocusView(list);
+            });
+
+            Assert.Equal(3, list.NumOfItem);
+            Assert.Equal(new[] { 1 }, selected);
+            Assert.Equal("On", list.TextString(list.SelectItemIndex));
+            Assert.Equal(1, list.FocusItemIndex);
+            list.RemoveData(0, 2);
+            Assert.Equal(new[] { "Off" }, new[] { list.TextString(0) });
+            Assert.Null(list.TextString(1));
+        }
+    }
+}
