@@ -12,8 +12,45 @@ namespace Tizen.TV.NUI
     /// </summary>
     public partial class Dropdown : Control
     {
-        /// <summary>The part of the dropdown that has the keys: its button, or its open option list.</summary>
-        private Control FocusedControl { get; set; }
+        private Control focusedControl;
+
+        /// <summary>
+        /// The part of the dropdown that has the keys (the real focus stays on the dropdown): its button, or its
+        /// open option list. The part it moves to shows the focus (the list by its fake focus), the one it leaves
+        /// shows it no more.
+        /// </summary>
+        private Control FocusedControl
+        {
+            get
+            {
+                return focusedControl;
+            }
+            set
+            {
+                if (focusedControl == value)
+                {
+                    return;
+                }
+                Control old = focusedControl;
+                focusedControl = value;
+                if (old is LinearView oldList)
+                {
+                    oldList.StateFakeFocusEnable = false;
+                }
+                else
+                {
+                    old?.OnFocusLost();
+                }
+                if (value is LinearView newList)
+                {
+                    newList.StateFakeFocusEnable = true;
+                }
+                else
+                {
+                    value?.OnFocusGained();
+                }
+            }
+        }
 
         /// <summary>
         /// This is called by the UIManager when Dropdown property is being changed.

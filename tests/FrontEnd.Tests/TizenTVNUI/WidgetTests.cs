@@ -208,5 +208,46 @@ namespace FrontEnd.Tests.TizenTVNUI
             Assert.Equal(new[] { "Off" }, new[] { list.TextString(0) });
             Assert.Null(list.TextString(1));
         }
+
+        [Fact]
+        public void DropdownOpensItsListOnReturnAndSelectsTheFocusedOption()
+        {
+            var selected = new List<int>();
+            Dropdown dropdown = null;
+            WidgetLoop.Run("Return\nwait 1000\nDown\nDown\nReturn\nwait 1000", () =>
+            {
+                dropdown = Focused(new Dropdown("C_Dropdown_WhiteDown"));
+                dropdown.ResetListData(new List<string> { "Auto", "On", "Off" });
+                dropdown.ItemSelectedEvent += (s, e) => selected.Add(e.SelectedItemIndex);
+            });
+
+            Assert.Equal(3, dropdown.ListItemNumbers);
+            Assert.Equal(new[] { 2 }, selected);
+            Assert.Equal(2, dropdown.SelectedListItemIndex);
+            Assert.Equal("Off", dropdown.ButtonText);
+        }
+
+        [Fact]
+        public void PinFieldTakesDigitsIntoItsPinsAndTellsWhenAllAreIn()
+        {
+            // The TV's number pad app, which the field opens for its input.
+            string packages = System.Environment.GetEnvironmentVariable("TV_PACKAGES_DIR");
+            string pad = System.IO.Path.Combine(string.IsNullOrEmpty(packages) ? System.IO.Path.Combine(System.IO.Path.GetTempPath(), "tv-packages") : packages, "org.tizen.function-osd");
+            System.IO.Directory.CreateDirectory(pad);
+            System.IO.File.WriteAllText(System.IO.Path.Combine(pad, "package.ini"), "type=tpk\nlabel=function-osd\n");
+            var inputs = new List<(int, int)>();
+            int completed = 0;
+            PinField pins = null;
+            WidgetLoop.Run("1\n9\n0\n4\nwait 1000", () =>
+            {
+                pins = Focused(new PinField("C_PINFIELD1Line_White", 4));
+                pins.PinInputEvent += (s, e) => inputs.Add((e.PinIndex, e.PinNumber));
+                pins.PinInputCompletedEvent += (s, e) => completed++;
+            });
+
+            Assert.Equal(new[] { (0, 1), (1, 9), (2, 0), (3, 4) }, inputs);
+            Assert.Equal(1, completed);
+            Assert.Equal(new[] { 1, 9, 0, 4 }, pins.GetInputtedPins());
+        }
     }
 }
