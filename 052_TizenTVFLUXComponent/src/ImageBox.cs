@@ -1110,7 +1110,7 @@ namespace Tizen.TV.FLUX.Component
                     if (isGeted && urlflag.StartsWith("*Resource*"))
                     {
                         urlflag = urlflag.Replace("*Resource*", applicationResource);
-                        urlMap.Insert(NDalic.ImageVisualUrl, new PropertyValue(urlflag));
+                        urlMap.Add(NDalic.ImageVisualUrl, new PropertyValue(urlflag));
                     }
 
 
@@ -1124,7 +1124,7 @@ namespace Tizen.TV.FLUX.Component
                     if (isGeted && alphaMaskUrlFlag.StartsWith("*Resource*"))
                     {
                         alphaMaskUrlFlag = alphaMaskUrlFlag.Replace("*Resource*", applicationResource);
-                        urlMap.Insert(NDalic.ImageVisualAlphaMaskUrl, new PropertyValue(alphaMaskUrlFlag));
+                        urlMap.Add(NDalic.ImageVisualAlphaMaskUrl, new PropertyValue(alphaMaskUrlFlag));
                     }
 
                     isGeted = false;
@@ -1137,7 +1137,7 @@ namespace Tizen.TV.FLUX.Component
                     if (isGeted && auxiliaryImageUrlFlag.StartsWith("*Resource*"))
                     {
                         auxiliaryImageUrlFlag = auxiliaryImageUrlFlag.Replace("*Resource*", applicationResource);
-                        urlMap.Insert(NDalic.ImageVisualAuxiliaryImageUrl, new PropertyValue(auxiliaryImageUrlFlag));
+                        urlMap.Add(NDalic.ImageVisualAuxiliaryImageUrl, new PropertyValue(auxiliaryImageUrlFlag));
                     }
 
                     imageMap.Merge(urlMap);

@@ -18,7 +18,7 @@ namespace Tizen.TV.Service.Ambient.Util
         {
             // Synchronous loading is needed so NaturalSize2D holds the real image size right after
             // ResourceUrl is set.
-            iv.SynchronosLoading = true;
+            iv.SynchronousLoading = true;
             iv.ResourceUrl = url;
             int nHeight = iv.NaturalSize2D.Height;
             int nWidth = iv.NaturalSize2D.Width;

@@ -63,6 +63,10 @@ namespace Tizen.NUI
         public void AnimateTo(Animatable target, string property, object destinationValue, int startTime, int endTime, AlphaFunction alphaFunction = null)
             => Add(target, property, destinationValue, endTime);
 
+        /// <summary>Fades the view from one opacity to another over the animation (it takes the last at the end).</summary>
+        public void Opacity(BaseComponents.View view, float from, float to, AlphaFunction alphaFunction = null)
+            => Add(view, nameof(BaseComponents.View.Opacity), to, null);
+
         private void Add(Animatable target, string property, object destinationValue, int? endTime)
         {
             PropertyInfo info = target.GetType().GetProperty(property, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);

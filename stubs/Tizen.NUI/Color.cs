@@ -10,6 +10,9 @@ namespace Tizen.NUI
             R = r; G = g; B = b; A = a;
         }
 
+        /// <summary>The colour's native handle (the colour itself as its wrapper).</summary>
+        internal global::System.Runtime.InteropServices.HandleRef SwigCPtr => new global::System.Runtime.InteropServices.HandleRef(this, global::System.IntPtr.Zero);
+
         public float R { get; set; }
         public float G { get; set; }
         public float B { get; set; }

@@ -12,6 +12,8 @@ namespace Tizen.NUI
 
         public int Count() => entries.Count;
 
+        public bool Empty() => entries.Count == 0;
+
         private int IndexOf(object key) => entries.FindIndex(e => e.Key.Equals(key));
 
         private PropertyMap Set(object key, PropertyValue value)

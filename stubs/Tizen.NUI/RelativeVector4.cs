@@ -17,6 +17,9 @@ namespace Tizen.NUI
             W = w;
         }
 
+        /// <summary>The vector's native handle (the vector itself as its wrapper).</summary>
+        internal global::System.Runtime.InteropServices.HandleRef SwigCPtr => new global::System.Runtime.InteropServices.HandleRef(this, IntPtr.Zero);
+
         public float X { get; set; }
 
         public float Y { get; set; }

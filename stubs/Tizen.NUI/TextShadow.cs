@@ -11,5 +11,8 @@ namespace Tizen.NUI
         }
 
         internal PropertyMap PropertyMap { get; }
+
+        /// <summary>The shadow as a property value (its map).</summary>
+        internal static PropertyValue ToPropertyValue(TextShadow shadow) => new PropertyValue(shadow?.PropertyMap);
     }
 }

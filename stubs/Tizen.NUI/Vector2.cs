@@ -10,8 +10,18 @@ namespace Tizen.NUI
             X = x; Y = y;
         }
 
-        public float X { get; set; }
-        public float Y { get; set; }
+        private readonly global::System.Action<float, float> changed;
+        private float x;
+        private float y;
+
+        /// <summary>A vector that tells the callback its new values when X or Y is set.</summary>
+        internal Vector2(global::System.Action<float, float> callback, float x, float y) : this(x, y)
+        {
+            changed = callback;
+        }
+
+        public float X { get => x; set { x = value; changed?.Invoke(x, y); } }
+        public float Y { get => y; set { y = value; changed?.Invoke(x, y); } }
         public float Width { get => X; set => X = value; }
         public float Height { get => Y; set => Y = value; }
 

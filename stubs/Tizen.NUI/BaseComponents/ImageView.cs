@@ -2,6 +2,7 @@
 using System;
 using System.Buffers.Binary;
 using System.IO;
+using Tizen.NUI.Binding;
 
 namespace Tizen.NUI.BaseComponents
 {
@@ -14,12 +15,18 @@ namespace Tizen.NUI.BaseComponents
             ResourceUrl = url;
         }
 
-        public string ResourceUrl { get; set; } = "";
+        public static readonly BindableProperty ResourceUrlProperty = BindableProperty.Create(nameof(ResourceUrl), typeof(string), typeof(ImageView), "");
+
+        public string ResourceUrl
+        {
+            get => (string)GetValue(ResourceUrlProperty);
+            set => SetValue(ResourceUrlProperty, value);
+        }
 
         public void SetImage(string url) => ResourceUrl = url;
 
         /// <summary>Whether the image loads before ResourceUrl returns (kept; nothing is loaded).</summary>
-        public bool SynchronosLoading { get; set; }
+        public bool SynchronousLoading { get; set; }
 
         /// <summary>The part of the image shown, in fractions of its size.</summary>
         public RelativeVector4 PixelArea { get; set; } = new RelativeVector4(0, 0, 1, 1);
@@ -50,6 +57,18 @@ namespace Tizen.NUI.BaseComponents
 
         public class ResourceReadyEventArgs : global::System.EventArgs
         {
+        }
+
+        /// <summary>Raised when the image is ready (never here: no image is loaded).</summary>
+        public event EventHandler<ResourceReadyEventArgs> ResourceReady;
+
+        /// <summary>How the image fits the view (kept).</summary>
+        public FittingModeType FittingMode { get; set; }
+
+        /// <summary>The native image view's property indices (see Interop.ImageView).</summary>
+        internal new class Property
+        {
+            internal static readonly int IMAGE = Interop.ImageView.ImageGet();
         }
 
         // 056's image members, kept as set.

@@ -14,7 +14,18 @@ namespace Tizen.NUI.BaseComponents
             All = value;
         }
 
+        private T all;
+
         /// <summary>The value in every state.</summary>
-        public T All { get; set; }
+        public T All
+        {
+            get => all;
+            set { all = value; HasAllValue = true; }
+        }
+
+        private bool HasAllValue { get; set; }
+
+        /// <summary>True once a value for every state was set.</summary>
+        public bool HasAll() => HasAllValue;
     }
 }

@@ -26,9 +26,30 @@ namespace Tizen.NUI.BaseComponents
         public string TranslatableText { get; set; } = "";
         public bool Ellipsis { get; set; } = true;
         public Extents Padding { get; set; }
-        public Vector3 NaturalSize => new Vector3(SizeWidth, SizeHeight, 0);
         public Size2D NaturalSize2D => new Size2D((int)SizeWidth, (int)SizeHeight);
         public int LineCount => 1;
         public float GetHeightForWidth(float width) => SizeHeight;
+
+        // 001's and 042's text members, kept as set.
+        public float PixelSize { get; set; }
+        public int Lines { get; set; }
+        public int AutoScrollLoopCount { get; set; }
+        public AutoScrollStopMode AutoScrollStopMode { get; set; }
+
+        /// <summary>What a text too long for the label does.</summary>
+        public enum OverflowType
+        {
+            Truncation,
+            Extend,
+        }
+
+        /// <summary>The native text label's property indices (see Interop.TextLabel).</summary>
+        internal new class Property
+        {
+            internal static readonly int UNDERLINE = Interop.TextLabel.UnderlineGet();
+            internal static readonly int SHADOW = Interop.TextLabel.ShadowGet();
+            internal static readonly int TextColor = Interop.TextLabel.TextColorGet();
+            internal static readonly int TextDirection = Interop.TextLabel.TextDirectionGet();
+        }
     }
 }

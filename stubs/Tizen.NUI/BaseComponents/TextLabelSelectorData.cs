@@ -5,5 +5,12 @@ namespace Tizen.NUI.BaseComponents
 {
     internal class TextLabelSelectorData
     {
+        public TriggerableSelector<string> TranslatableText { get; set; }
+        public TriggerableSelector<string> Text { get; set; }
+        public TriggerableSelector<string> FontFamily { get; set; }
+        public TriggerableSelector<float?> PointSize { get; set; }
+        public TriggerableSelector<float?> PixelSize { get; set; }
+        public TriggerableSelector<Color> TextColor { get; set; }
+        public TriggerableSelector<TextShadow> TextShadow { get; set; }
     }
 }

@@ -6,6 +6,7 @@ namespace Tizen.NUI.BaseComponents
     internal class TriggerableSelector<T>
     {
         private readonly Action<T> setter;
+        private Selector<T> selector;
 
         public TriggerableSelector(View view, Selector<T> selector, Action<T> setter, bool throwAway = false)
         {
@@ -21,6 +22,7 @@ namespace Tizen.NUI.BaseComponents
         /// <summary>Keeps a new selector and sets its value on the property.</summary>
         public void Update(View view, Selector<T> selector, bool notify = true)
         {
+            this.selector = selector;
             if (selector != null)
             {
                 setter?.Invoke(selector.All);
@@ -30,11 +32,16 @@ namespace Tizen.NUI.BaseComponents
         /// <summary>Sets a plain value on the property.</summary>
         public void Update(View view, T value)
         {
+            selector = null;
             setter?.Invoke(value);
         }
 
         public void Reset(View view)
         {
+            selector = null;
         }
+
+        /// <summary>The selector kept (null after a plain value or a reset).</summary>
+        public Selector<T> Get() => selector;
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the OS UI toolkit (Tizen.NUI): a view's style, visibility change and native handle release.
+// Stand-in for the OS UI toolkit (Tizen.NUI): a view's style, visibility change and native object release.
 using System;
 
 namespace Tizen.NUI.BaseComponents
@@ -11,9 +11,10 @@ namespace Tizen.NUI.BaseComponents
             return new ViewStyle();
         }
 
-        /// <summary>Releases the native handle of the view (there is none here).</summary>
+        /// <summary>Releases the native object of the view.</summary>
         protected virtual void ReleaseSwigCPtr(global::System.Runtime.InteropServices.HandleRef swigCPtr)
         {
+            NativeStore.Delete(swigCPtr);
         }
     }
 }

@@ -16,6 +16,8 @@ namespace Tizen.NUI.BaseComponents
         public View()
         {
             ID = ++lastId;
+            swigCPtr = NativeStore.Create();
+            NativeStore.SetOwner(swigCPtr, this);
         }
 
         public enum FocusDirection
@@ -272,6 +274,7 @@ namespace Tizen.NUI.BaseComponents
         {
             if (disposed) return;
             if (type == DisposeTypes.Explicit) Unparent();
+            ReleaseSwigCPtr(SwigCPtr);
             base.Dispose(type);
         }
     }
