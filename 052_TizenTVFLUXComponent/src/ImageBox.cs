@@ -1152,7 +1152,7 @@ namespace Tizen.TV.FLUX.Component
                     self.cachedImagePropertyMap?.Dispose();
                     self.cachedImagePropertyMap = null;
                     self.MergeCachedImageVisualProperty(imageMap);
-                    Tizen.NUI.Object.SetProperty(self.SwigCPtr, ImageBox.Property.IMAGE, new PropertyValue(imageMap));       
+                    self.SetProperty(ImageBox.Property.IMAGE, new PropertyValue(imageMap));       
                 }
             }
         }, defaultValueCreator: (bindable) =>
@@ -1165,7 +1165,7 @@ namespace Tizen.TV.FLUX.Component
             {
                 self.UpdateImage();
                 PropertyMap property = new PropertyMap();
-                Tizen.NUI.Object.GetProperty(self.SwigCPtr, ImageBox.Property.IMAGE).Get(property);
+                self.GetProperty(ImageBox.Property.IMAGE).Get(property);
                 if (property != null)
                 {
                     self.MergeCachedImageVisualProperty(property);
@@ -1400,12 +1400,12 @@ namespace Tizen.TV.FLUX.Component
             ImageBox self = (ImageBox)bindable;
             if (null != newValue)
             {
-                Tizen.NUI.Object.InternalSetPropertyString(self.SwigCPtr, ImageBox.Property.PlaceHolderUrl, (string)newValue);
+                Tizen.NUI.Interop.Actor.InternalSetPropertyString(self.SwigCPtr, ImageBox.Property.PlaceHolderUrl, (string)newValue);
             }
         }, defaultValueCreator: (bindable) =>
         {
             ImageBox self = (ImageBox)bindable;
-            return Tizen.NUI.Object.InternalGetPropertyString(self.SwigCPtr, ImageBox.Property.PlaceHolderUrl);
+            return Tizen.NUI.Interop.Actor.InternalGetPropertyString(self.SwigCPtr, ImageBox.Property.PlaceHolderUrl);
         });
 
         private static readonly BindableProperty TransitionEffectProperty = BindableProperty.Create("TransitionEffect", typeof(bool), typeof(ImageBox), false, propertyChanged: (bindable, oldValue, newValue) =>
@@ -1413,12 +1413,12 @@ namespace Tizen.TV.FLUX.Component
             ImageBox self = (ImageBox)bindable;
             if (null != newValue)
             {
-                Tizen.NUI.Object.InternalSetPropertyBool(self.SwigCPtr, ImageBox.Property.TransitionEffect, (bool)newValue);
+                Tizen.NUI.Interop.Actor.InternalSetPropertyBool(self.SwigCPtr, ImageBox.Property.TransitionEffect, (bool)newValue);
             }
         }, defaultValueCreator: (bindable) =>
         {
             ImageBox self = (ImageBox)bindable;
-            return Tizen.NUI.Object.InternalGetPropertyBool(self.SwigCPtr, ImageBox.Property.TransitionEffect);
+            return Tizen.NUI.Interop.Actor.InternalGetPropertyBool(self.SwigCPtr, ImageBox.Property.TransitionEffect);
         });
 
         [EditorBrowsable(EditorBrowsableState.Never)]
@@ -2066,7 +2066,7 @@ namespace Tizen.TV.FLUX.Component
         void UpdateImageMap()
         {
             using PropertyMap map = new PropertyMap();
-            using (PropertyValue imageMap = Tizen.NUI.Object.GetProperty(SwigCPtr, ImageView.Property.IMAGE))
+            using (PropertyValue imageMap = GetProperty(ImageView.Property.IMAGE))
             {
                 imageMap?.Get(map);
             }

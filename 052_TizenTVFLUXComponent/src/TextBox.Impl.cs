@@ -850,7 +850,7 @@ namespace Tizen.TV.FLUX.Component
             {
                 // This writes the same native SHADOW property that Shadow, ShadowOffset and
                 // ShadowColor use, so these settings overwrite one another.
-                Tizen.NUI.Object.SetProperty(SwigCPtr, TextBox.Property.SHADOW, TextShadow.ToPropertyValue(value));
+                SetProperty(TextBox.Property.SHADOW, TextShadow.ToPropertyValue(value));
             }
         }
 

@@ -462,14 +462,14 @@ namespace Tizen.TV.FLUX.Component
                 TextBox view = (TextBox)bindable;
                 if (newValue != null)
                 {
-                    Tizen.NUI.Object.SetProperty(view.SwigCPtr, TextBox.Property.FontStyle, new PropertyValue((PropertyMap)newValue));
+                    view.SetProperty(TextBox.Property.FontStyle, new PropertyValue((PropertyMap)newValue));
                 }
             }, defaultValueCreator: (bindable) =>
             {
                 TextBox view = (TextBox)bindable;
                 PropertyMap propertyMap = new PropertyMap();
 
-                Tizen.NUI.Object.GetProperty(view.SwigCPtr, TextBox.Property.FontStyle).Get(propertyMap);
+                view.GetProperty(TextBox.Property.FontStyle).Get(propertyMap);
                 return propertyMap;
             });
 
@@ -508,14 +508,14 @@ namespace Tizen.TV.FLUX.Component
                 TextBox view = (TextBox)bindable;
                 if (newValue != null)
                 {
-                    Tizen.NUI.Object.SetProperty(view.SwigCPtr, TextBox.Property.UNDERLINE, new PropertyValue((PropertyMap)newValue));
+                    view.SetProperty(TextBox.Property.UNDERLINE, new PropertyValue((PropertyMap)newValue));
                 }
             }, defaultValueCreator: (bindable) =>
             {
                 TextBox view = (TextBox)bindable;
                 PropertyMap propertyMap = new PropertyMap();
 
-                Tizen.NUI.Object.GetProperty(view.SwigCPtr, TextBox.Property.UNDERLINE).Get(propertyMap);
+                view.GetProperty(TextBox.Property.UNDERLINE).Get(propertyMap);
                 return propertyMap;
             });
 
@@ -529,14 +529,14 @@ namespace Tizen.TV.FLUX.Component
                 TextBox view = (TextBox)bindable;
                 if (newValue != null)
                 {
-                    Tizen.NUI.Object.SetProperty(view.SwigCPtr, TextBox.Property.SHADOW, new PropertyValue((PropertyMap)newValue));
+                    view.SetProperty(TextBox.Property.SHADOW, new PropertyValue((PropertyMap)newValue));
                 }
             }, defaultValueCreator: (bindable) =>
             {
                 TextBox view = (TextBox)bindable;
                 PropertyMap propertyMap = new PropertyMap();
 
-                Tizen.NUI.Object.GetProperty(view.SwigCPtr, TextBox.Property.SHADOW).Get(propertyMap);
+                view.GetProperty(TextBox.Property.SHADOW).Get(propertyMap);
                 return propertyMap;
             });
 
@@ -562,7 +562,7 @@ namespace Tizen.TV.FLUX.Component
             {
                 TextBox view = (TextBox)bindable;
                 PropertyMap propertyMap = new PropertyMap();
-                Tizen.NUI.Object.GetProperty(view.SwigCPtr, TextBox.Property.SHADOW).Get(propertyMap);
+                view.GetProperty(TextBox.Property.SHADOW).Get(propertyMap);
                 // An empty native shadow map reads as null.
                 return propertyMap.Empty() ? null : new TextShadow(propertyMap);
             });
@@ -595,14 +595,14 @@ namespace Tizen.TV.FLUX.Component
                 TextBox view = (TextBox)bindable;
                 if (newValue != null)
                 {
-                    Tizen.NUI.Object.SetProperty(view.SwigCPtr, TextBox.Property.OUTLINE, new PropertyValue((PropertyMap)newValue));
+                    view.SetProperty(TextBox.Property.OUTLINE, new PropertyValue((PropertyMap)newValue));
                 }
             }, defaultValueCreator: (bindable) =>
             {
                 TextBox view = (TextBox)bindable;
                 PropertyMap propertyMap = new PropertyMap();
 
-                Tizen.NUI.Object.GetProperty(view.SwigCPtr, TextBox.Property.OUTLINE).Get(propertyMap);
+                view.GetProperty(TextBox.Property.OUTLINE).Get(propertyMap);
                 return propertyMap;
             });
 
@@ -733,14 +733,14 @@ namespace Tizen.TV.FLUX.Component
                 TextBox view = (TextBox)bindable;
                 if (newValue != null)
                 {
-                    Tizen.NUI.Object.SetProperty(view.SwigCPtr, TextBox.Property.TextFit, new PropertyValue((PropertyMap)newValue));
+                    view.SetProperty(TextBox.Property.TextFit, new PropertyValue((PropertyMap)newValue));
                 }
             }, defaultValueCreator: (bindable) =>
             {
                 TextBox view = (TextBox)bindable;
                 PropertyMap propertyMap = new PropertyMap();
 
-                Tizen.NUI.Object.GetProperty(view.SwigCPtr, TextBox.Property.TextFit).Get(propertyMap);
+                view.GetProperty(TextBox.Property.TextFit).Get(propertyMap);
                 return propertyMap;
             });
 

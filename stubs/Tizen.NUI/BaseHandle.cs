@@ -13,6 +13,10 @@ namespace Tizen.NUI
 
         public bool Disposed => disposed;
 
+        /// <summary>A handle tests true while it is there and not disposed (if (handle) ...).</summary>
+        public static bool operator true(BaseHandle handle) => handle is not null && !handle.disposed;
+        public static bool operator false(BaseHandle handle) => handle is null || handle.disposed;
+
         public void Dispose()
         {
             if (disposed) return;

@@ -13,6 +13,8 @@ namespace Tizen.NUI
         public int X { get; set; }
         public int Y { get; set; }
 
+        public static explicit operator Position2D(Vector2 vector) => vector == null ? null : new Position2D((int)vector.X, (int)vector.Y);
+
         public static bool operator ==(Position2D a, Position2D b) => ReferenceEquals(a, b) || (a is not null && a.Equals(b));
         public static bool operator !=(Position2D a, Position2D b) => !(a == b);
         public override bool Equals(object obj) => obj is Position2D p && p.X == X && p.Y == Y;

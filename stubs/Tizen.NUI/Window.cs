@@ -315,12 +315,17 @@ namespace Tizen.NUI
         public bool IsVisible() => visible;
 
         /// <summary>
-        /// A key from the remote: the focused view has it first, then its parents, then the window's KeyEvent.
+        /// A key from the remote: the focused view has it first, then its parents, then the window's KeyEvent; a release
+        /// first tells the focused view and its parents that the press is complete (KeyDetachedEvent).
         /// An arrow key pressed that none consumed moves the focus that way.
         /// </summary>
         public void FeedKey(Key key)
         {
             bool consumed = false;
+            if (key.State == Key.StateType.Up)
+            {
+                for (View view = FocusManager.Instance.GetCurrentFocusView(); view != null; view = view.Parent) view.RaiseKeyDetached(key);
+            }
             for (View view = FocusManager.Instance.GetCurrentFocusView(); view != null && !consumed; view = view.Parent)
             {
                 consumed = view.DispatchKey(key);

@@ -31,7 +31,7 @@ namespace Tizen.NUI.BaseComponents
         }
 
         /// <summary>The value kept under the property index (an empty value when none was set).</summary>
-        internal PropertyValue GetProperty(int index) => Tizen.NUI.Object.GetProperty(SwigCPtr, index);
+        internal PropertyValue GetProperty(int index) => new PropertyValue(NativeStore.Get(SwigCPtr, index));
 
         /// <summary>Keeps the value (a property value's content, or the object itself) under the property index.</summary>
         public void SetProperty(int index, object value) => NativeStore.Set(SwigCPtr, index, value is PropertyValue property ? property.Value : value);

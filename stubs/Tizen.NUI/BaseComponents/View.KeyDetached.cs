@@ -1,0 +1,16 @@
+// Stand-in for the OS UI toolkit (Tizen.NUI.BaseComponents): a view's key-detached event, raised when a key is released while
+// the view or one below it has the focus (a key line is a short press: never a long one here).
+using System;
+
+namespace Tizen.NUI.BaseComponents
+{
+    public partial class View
+    {
+        public event Action<KeyDetachedEventArgs> KeyDetachedEvent;
+
+        internal void RaiseKeyDetached(Key key)
+        {
+            KeyDetachedEvent?.Invoke(new KeyDetachedEventArgs { CompleteResult = new CompleteLongPressResult { KeyName = key.KeyPressedName, IsLonKeyPress = false } });
+        }
+    }
+}
