@@ -13,10 +13,19 @@ namespace Tizen.NUI
         /// <summary>The colour's native handle (the colour itself as its wrapper).</summary>
         internal global::System.Runtime.InteropServices.HandleRef SwigCPtr => new global::System.Runtime.InteropServices.HandleRef(this, global::System.IntPtr.Zero);
 
-        public float R { get; set; }
-        public float G { get; set; }
-        public float B { get; set; }
-        public float A { get; set; }
+        private readonly global::System.Action<float, float, float, float> changed;
+        private float r, g, b, a;
+
+        /// <summary>A colour that tells the callback its new values when one of them is set.</summary>
+        internal Color(global::System.Action<float, float, float, float> callback, float r, float g, float b, float a) : this(r, g, b, a)
+        {
+            changed = callback;
+        }
+
+        public float R { get => r; set { r = value; changed?.Invoke(r, g, b, a); } }
+        public float G { get => g; set { g = value; changed?.Invoke(r, g, b, a); } }
+        public float B { get => b; set { b = value; changed?.Invoke(r, g, b, a); } }
+        public float A { get => a; set { a = value; changed?.Invoke(r, g, b, a); } }
 
         public static Color Transparent => new Color(0, 0, 0, 0);
         public static Color Black => new Color(0, 0, 0, 1);

@@ -15,6 +15,9 @@ namespace Tizen.NUI
         public StateType State { get; set; }
         public int KeyCode { get; set; }
 
+        /// <summary>The modifier keys held with the key (kept).</summary>
+        public int KeyModifier { get; set; }
+
         /// <summary>The input device's name; empty here, where keys come from no device.</summary>
         public string DeviceName { get; set; } = "";
 

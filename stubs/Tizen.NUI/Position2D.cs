@@ -15,6 +15,8 @@ namespace Tizen.NUI
 
         public static explicit operator Position2D(Vector2 vector) => vector == null ? null : new Position2D((int)vector.X, (int)vector.Y);
 
+        public static Position2D operator +(Position2D a, Position2D b) => new Position2D(a.X + b.X, a.Y + b.Y);
+
         public static bool operator ==(Position2D a, Position2D b) => ReferenceEquals(a, b) || (a is not null && a.Equals(b));
         public static bool operator !=(Position2D a, Position2D b) => !(a == b);
         public override bool Equals(object obj) => obj is Position2D p && p.X == X && p.Y == Y;

@@ -25,6 +25,8 @@ namespace Tizen.NUI
             return this;
         }
 
+        public PropertyValue this[int key] { get => Find(key); set => Set(key, value); }
+
         public PropertyMap Add(string key, PropertyValue value) => Set(key, value);
         public PropertyMap Add(int key, PropertyValue value) => Set(key, value);
 

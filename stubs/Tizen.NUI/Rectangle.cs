@@ -1,9 +1,20 @@
 // Stand-in for the OS UI toolkit (Tizen.NUI): a rectangle, x, y, width and height.
 namespace Tizen.NUI
 {
-    public class Rectangle
+    public class Rectangle : global::System.IDisposable
     {
+        private readonly global::System.Action<int, int, int, int> changed;
+        private int x, y, width, height;
+
         public Rectangle() { }
+
+        /// <summary>A rectangle that tells the callback its new values when one of them is set.</summary>
+        internal Rectangle(global::System.Action<int, int, int, int> callback, int x, int y, int width, int height) : this(x, y, width, height)
+        {
+            changed = callback;
+        }
+
+        public void Dispose() { }
 
         public Rectangle(int x, int y, int width, int height)
         {
@@ -15,10 +26,10 @@ namespace Tizen.NUI
             X = x; Y = y; Width = width; Height = height;
         }
 
-        public int X { get; set; }
-        public int Y { get; set; }
-        public int Width { get; set; }
-        public int Height { get; set; }
+        public int X { get => x; set { x = value; changed?.Invoke(x, y, width, height); } }
+        public int Y { get => y; set { y = value; changed?.Invoke(x, y, width, height); } }
+        public int Width { get => width; set { width = value; changed?.Invoke(x, y, width, height); } }
+        public int Height { get => height; set { height = value; changed?.Invoke(x, y, width, height); } }
 
         public static bool operator ==(Rectangle a, Rectangle b) => ReferenceEquals(a, b) || (a is not null && a.Equals(b));
         public static bool operator !=(Rectangle a, Rectangle b) => !(a == b);

@@ -19,7 +19,7 @@ namespace Tizen.NUI
             public TapGesture TapGesture { get; set; }
         }
 
-        public event EventHandler<DetectedEventArgs> Detected;
+        public event DaliEventHandler<object, DetectedEventArgs> Detected;
 
         internal uint MaximumTapsRequired { get; private set; } = 1;
 

@@ -10,10 +10,19 @@ namespace Tizen.NUI
             X = x; Y = y; Z = z; W = w;
         }
 
-        public float X { get; set; }
-        public float Y { get; set; }
-        public float Z { get; set; }
-        public float W { get; set; }
+        private readonly global::System.Action<float, float, float, float> changed;
+        private float x, y, z, w;
+
+        /// <summary>A vector that tells the callback its new values when one of them is set.</summary>
+        internal Vector4(global::System.Action<float, float, float, float> callback, float x, float y, float z, float w) : this(x, y, z, w)
+        {
+            changed = callback;
+        }
+
+        public float X { get => x; set { x = value; changed?.Invoke(x, y, z, w); } }
+        public float Y { get => y; set { y = value; changed?.Invoke(x, y, z, w); } }
+        public float Z { get => z; set { z = value; changed?.Invoke(x, y, z, w); } }
+        public float W { get => w; set { w = value; changed?.Invoke(x, y, z, w); } }
 
         /// <summary>X (0), Y (1), Z (2) or W (3).</summary>
         public float this[uint index]

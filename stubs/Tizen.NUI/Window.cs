@@ -314,6 +314,11 @@ namespace Tizen.NUI
 
         public bool IsVisible() => visible;
 
+        private Key lastKey;
+
+        /// <summary>The last key fed to the window (null before the first).</summary>
+        public Key GetLastKeyEvent() => lastKey;
+
         /// <summary>
         /// A key from the remote: the focused view has it first, then its parents, then the window's KeyEvent; a release
         /// first tells the focused view and its parents that the press is complete (KeyDetachedEvent).
@@ -321,6 +326,7 @@ namespace Tizen.NUI
         /// </summary>
         public void FeedKey(Key key)
         {
+            lastKey = key;
             bool consumed = false;
             if (key.State == Key.StateType.Up)
             {

@@ -1,5 +1,5 @@
-// Stand-in for the OS UI toolkit (Tizen.NUI): a vector animation image (its file, frames and repeat kept; nothing is decoded or
-// played, so it has no frames and Play raises nothing).
+// Stand-in for the OS UI toolkit (Tizen.NUI): a vector animation image (its file, frames, repeat and play state kept; nothing
+// is decoded or played, so it has no frames and Play raises nothing).
 using System;
 
 namespace Tizen.NUI.BaseComponents
@@ -12,6 +12,16 @@ namespace Tizen.NUI.BaseComponents
             Discard,
             StopFinal,
         }
+
+        public enum AnimationStates
+        {
+            Stopped,
+            Playing,
+            Paused,
+        }
+
+        /// <summary>Playing after Play, paused after Pause, stopped after Stop (no frame moves here).</summary>
+        public AnimationStates AnimationState { get; private set; }
 
         public enum RepeatModes
         {
@@ -52,12 +62,10 @@ namespace Tizen.NUI.BaseComponents
             MaxMarker = marker2;
         }
 
-        public void Play()
-        {
-        }
+        public void Play() => AnimationState = AnimationStates.Playing;
 
-        public void Stop(EndActions endAction = EndActions.Cancel)
-        {
-        }
+        public void Pause() => AnimationState = AnimationStates.Paused;
+
+        public void Stop(EndActions endAction = EndActions.Cancel) => AnimationState = AnimationStates.Stopped;
     }
 }

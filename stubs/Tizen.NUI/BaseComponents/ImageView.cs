@@ -62,6 +62,16 @@ namespace Tizen.NUI.BaseComponents
         /// <summary>Raised when the image is ready (never here: no image is loaded).</summary>
         public event EventHandler<ResourceReadyEventArgs> ResourceReady;
 
+        public enum LoadingStatusType
+        {
+            Preparing,
+            Ready,
+            Failed,
+        }
+
+        /// <summary>Ready once the view has an image (nothing is loaded or decoded), else preparing.</summary>
+        public LoadingStatusType LoadingStatus => string.IsNullOrEmpty(ResourceUrl) ? LoadingStatusType.Preparing : LoadingStatusType.Ready;
+
         /// <summary>How the image fits the view (kept).</summary>
         public FittingModeType FittingMode { get; set; }
 

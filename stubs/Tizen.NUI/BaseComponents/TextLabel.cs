@@ -32,6 +32,7 @@ namespace Tizen.NUI.BaseComponents
 
         // 001's and 042's text members, kept as set.
         public float PixelSize { get; set; }
+        public float LineSpacing { get; set; }
         public int Lines { get; set; }
         public int AutoScrollLoopCount { get; set; }
         public AutoScrollStopMode AutoScrollStopMode { get; set; }

@@ -12,5 +12,17 @@ namespace Tizen.NUI.BaseComponents
         public TriggerableSelector<float?> PixelSize { get; set; }
         public TriggerableSelector<Color> TextColor { get; set; }
         public TriggerableSelector<TextShadow> TextShadow { get; set; }
+
+        /// <summary>Drops every selector kept.</summary>
+        public void Reset(View view)
+        {
+            TranslatableText?.Reset(view);
+            Text?.Reset(view);
+            FontFamily?.Reset(view);
+            PointSize?.Reset(view);
+            PixelSize?.Reset(view);
+            TextColor?.Reset(view);
+            TextShadow?.Reset(view);
+        }
     }
 }
