@@ -140,7 +140,7 @@ namespace Tizen.NUI
 
         private static (float, float) Center(View view)
         {
-            Position corner = view.ScreenPosition();
+            Position corner = view.WindowCorner();
             Size size = view.Size;
             return (corner.X + size.Width / 2, corner.Y + size.Height / 2);
         }

@@ -14,6 +14,8 @@ namespace Tizen.NUI
             changed = callback;
         }
 
+        public Rectangle(Rectangle other) : this(other.X, other.Y, other.Width, other.Height) { }
+
         public void Dispose() { }
 
         public Rectangle(int x, int y, int width, int height)

@@ -5,6 +5,9 @@ namespace Tizen.NUI
     {
         public Vector4() { }
 
+        /// <summary>The same value in all four.</summary>
+        public Vector4(float value) : this(value, value, value, value) { }
+
         public Vector4(float x, float y, float z, float w)
         {
             X = x; Y = y; Z = z; W = w;
@@ -34,7 +37,7 @@ namespace Tizen.NUI
         public static Vector4 Zero => new Vector4(0, 0, 0, 0);
 
         /// <summary>The same value in all four (e.g. one radius for every corner).</summary>
-        public static implicit operator Vector4(float value) => new Vector4(value, value, value, value);
+        public static implicit operator Vector4(float value) => new Vector4(value);
 
         public static implicit operator Vector4(Color color) => color == null ? null : new Vector4(color.R, color.G, color.B, color.A);
         public static implicit operator Color(Vector4 vector) => vector == null ? null : new Color(vector.X, vector.Y, vector.Z, vector.W);

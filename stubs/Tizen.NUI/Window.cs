@@ -264,7 +264,7 @@ namespace Tizen.NUI
                 if (!layers[i].Visibility) continue;
                 for (int j = layers[i].ChildViews.Count - 1; j >= 0 && hit == null; j--) hit = layers[i].ChildViews[j].HitTest(x, y);
             }
-            Position corner = hit?.ScreenPosition() ?? new Position(0, 0);
+            Position corner = hit?.WindowCorner() ?? new Position(0, 0);
             foreach (PointStateType state in new[] { PointStateType.Down, PointStateType.Up })
             {
                 var touch = new Touch();

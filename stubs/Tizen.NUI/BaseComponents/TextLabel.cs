@@ -28,7 +28,6 @@ namespace Tizen.NUI.BaseComponents
         public Extents Padding { get; set; }
         public Size2D NaturalSize2D => new Size2D((int)SizeWidth, (int)SizeHeight);
         public int LineCount => 1;
-        public float GetHeightForWidth(float width) => SizeHeight;
 
         // 001's and 042's text members, kept as set.
         public float PixelSize { get; set; }

@@ -84,8 +84,21 @@ namespace Tizen.NUI.BaseComponents
         /// <summary>The view's size as its content would have it: its own size here (nothing lays content out).</summary>
         public Vector3 NaturalSize => new Vector3(SizeWidth, SizeHeight, 0);
 
-        public float WorldPositionX => ScreenPosition().X;
-        public float WorldPositionY => ScreenPosition().Y;
+        /// <summary>The height the view's content needs at the width: its own height here (nothing lays content out).</summary>
+        public float GetHeightForWidth(float width) => SizeHeight;
+
+        /// <summary>The view's top left corner in window coordinates.</summary>
+        public Vector2 ScreenPosition
+        {
+            get
+            {
+                Position corner = WindowCorner();
+                return new Vector2(corner.X, corner.Y);
+            }
+        }
+
+        public float WorldPositionX => WindowCorner().X;
+        public float WorldPositionY => WindowCorner().Y;
 
         /// <summary>The scale of the view times the scales of its parents.</summary>
         public Vector3 WorldScale

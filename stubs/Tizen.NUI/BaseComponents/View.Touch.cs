@@ -49,7 +49,7 @@ namespace Tizen.NUI.BaseComponents
                 View hit = ChildViews[i].HitTest(x, y);
                 if (hit != null) return hit;
             }
-            Position corner = ScreenPosition();
+            Position corner = WindowCorner();
             Size size = Size;
             return x >= corner.X && y >= corner.Y && x < corner.X + size.Width && y < corner.Y + size.Height ? this : null;
         }

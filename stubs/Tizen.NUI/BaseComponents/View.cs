@@ -164,7 +164,7 @@ namespace Tizen.NUI.BaseComponents
         /// <summary>Turns the view further by the angle about the axis (the turn kept; nothing is drawn).</summary>
         public void RotateBy(Degree angle, Vector3 axis) => Orientation = new Rotation(new Radian(Orientation.Angle.Value + new Radian(angle).Value), axis);
 
-        internal Rotation Orientation { get; private set; } = new Rotation();
+        public Rotation Orientation { get; set; } = new Rotation();
 
         private void MoveInParent(int index)
         {
@@ -255,10 +255,10 @@ namespace Tizen.NUI.BaseComponents
         }
 
         /// <summary>The top left corner in window coordinates.</summary>
-        internal Position ScreenPosition()
+        internal Position WindowCorner()
         {
             View parent = Parent;
-            Position corner = parent?.ScreenPosition() ?? new Position(0, 0);
+            Position corner = parent?.WindowCorner() ?? new Position(0, 0);
             Size parentSize = parent?.Size ?? new Size(0, 0);
             float x = corner.X + parentSize.Width * ParentOrigin.X + position.X;
             float y = corner.Y + parentSize.Height * ParentOrigin.Y + position.Y;
