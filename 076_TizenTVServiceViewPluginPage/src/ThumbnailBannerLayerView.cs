@@ -153,7 +153,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         private void TapGestureDetectorDetected(object source, TapGestureDetector.DetectedEventArgs e)
         {
             View touchedView = e.View;
-            if (touchedView is ViewPluginWrapper view && e.TapGesture?.SourceType == GestureSourceType.Touch)
+            if (touchedView is ViewPluginWrapper view && e.TapGesture?.Source == Gesture.SourceType.Touch)
             {
                 BannerTileViewData focusedData = tileViewList.Find(x => x.TileView == view);
                 if (focusedData != null)

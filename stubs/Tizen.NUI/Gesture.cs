@@ -14,6 +14,7 @@ namespace Tizen.NUI
         public enum SourceType
         {
             Touch,
+            Mouse,
         }
 
         public Gesture() { }

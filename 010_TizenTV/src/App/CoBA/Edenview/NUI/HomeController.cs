@@ -1332,7 +1332,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
         private void TapGestureDetectorDetected(object source, TapGestureDetector.DetectedEventArgs e)
         {
-            if (e.TapGesture?.SourceType == GestureSourceType.Mouse)
+            if (e.TapGesture?.Source == Gesture.SourceType.Mouse)
             {
             }
         }
