@@ -15,6 +15,9 @@ namespace Tizen.NUI
         public StateType State { get; set; }
         public int KeyCode { get; set; }
 
+        /// <summary>The modifier keys held with the key (kept).</summary>
+        public int KeyModifier { get; set; }
+
         /// <summary>The input device's name; empty here, where keys come from no device.</summary>
         public string DeviceName { get; set; } = "";
 
@@ -31,8 +34,5 @@ namespace Tizen.NUI
 
         /// <summary>The key's name as a vertical list reads it: a wheel's Left/Right would be Up/Down; keys here keep theirs.</summary>
         public string KeyPressedNameInVerticalDirection() => KeyPressedName;
-
-        /// <summary>The modifier keys held with the key; kept as set.</summary>
-        public int KeyModifier { get; set; }
     }
 }

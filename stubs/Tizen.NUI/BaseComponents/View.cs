@@ -16,6 +16,8 @@ namespace Tizen.NUI.BaseComponents
         public View()
         {
             ID = ++lastId;
+            swigCPtr = NativeStore.Create();
+            NativeStore.SetOwner(swigCPtr, this);
         }
 
         public enum FocusDirection
@@ -253,10 +255,10 @@ namespace Tizen.NUI.BaseComponents
         }
 
         /// <summary>The top left corner in window coordinates.</summary>
-        internal Position ScreenCorner()
+        internal Position WindowCorner()
         {
             View parent = Parent;
-            Position corner = parent?.ScreenCorner() ?? new Position(0, 0);
+            Position corner = parent?.WindowCorner() ?? new Position(0, 0);
             Size parentSize = parent?.Size ?? new Size(0, 0);
             float x = corner.X + parentSize.Width * ParentOrigin.X + position.X;
             float y = corner.Y + parentSize.Height * ParentOrigin.Y + position.Y;
@@ -272,6 +274,7 @@ namespace Tizen.NUI.BaseComponents
         {
             if (disposed) return;
             if (type == DisposeTypes.Explicit) Unparent();
+            ReleaseSwigCPtr(SwigCPtr);
             base.Dispose(type);
         }
     }
