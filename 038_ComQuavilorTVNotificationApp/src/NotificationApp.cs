@@ -146,7 +146,7 @@ namespace Com.Quavilor.TV.NotificationApp
 
             NotiLogger.Info("Enable button touch execute!");
             //Enabling Button touch execute event
-            UIConfig.SupportPointingMode = UIConfig.PointingMode.Enable;
+            UIConfig.SupportPointingMode = UIConfig.PointingMode.Visible;
         }
 
         public void ShowNotificationCenter()

@@ -2,8 +2,8 @@ using System.ComponentModel;
 using Tizen.Applications;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.UIFW.UIConfig;
-using static Tizen.TV.FLUX.Constant;
-using static Tizen.TV.FLUX.StateUtility;
+using static Tizen.TV.FLUX.Component.Constant;
+using static Tizen.TV.FLUX.Component.StateUtility;
 using TizenHorizontalAlignment = Tizen.NUI.HorizontalAlignment;
 using TizenVerticalAlignment = Tizen.NUI.VerticalAlignment;
 

@@ -33,7 +33,7 @@ namespace Tizen.TV.FLUX.Component
         public bool FocusEffectEnabled
         {
             // In single pointing mode this is always false, whatever the stored flag holds.
-            get { return UIConfig.SupportPointingMode != UIConfig.PointingMode.Single && focusEffectEnabled; }
+            get { return UIConfig.SupportPointingMode != UIConfig.PointingMode.MouseLike && focusEffectEnabled; }
         }
 
         static readonly InputDeviceManager instance = new InputDeviceManager();
@@ -56,7 +56,7 @@ namespace Tizen.TV.FLUX.Component
             FluxLogger.InfoP("LastInputDevice = %s1", FluxLogger.EnumToString(currentDevClass));
 
             // app can change initial InputDeviceState if default state will be changed to MouseOrTouchInputted
-            if (currentDevClass == DevClass.MOUSE_XY || currentDevClass == DevClass.TOUCH_XY)
+            if (currentDevClass == DevClass.Mouse || currentDevClass == DevClass.Touch)
             {
                 TVKeyExtension.InputDeviceState = Constant.InputDeviceStates.MouseOrTouchInputted;
                 //suppress focus by flux.json settings
@@ -75,7 +75,7 @@ namespace Tizen.TV.FLUX.Component
         private Vector2 prevScreenPosition = new Vector2();
         private Vector2 currScreenPosition = new Vector2();
         private Component savedFocusView;
-        private DevClass currentDevClass = DevClass.KEY;
+        private DevClass currentDevClass = DevClass.Key;
         private static bool focusEffectEnabled = true;
 
         internal event EventHandler<InputDeviceChangedEventArgs> FocusChangedEvent;
@@ -173,12 +173,12 @@ namespace Tizen.TV.FLUX.Component
             // the old device during handlers.
             SendInputDeviceChangedEvent(currentDevClass, devClass);
             currentDevClass = devClass;
-            if (devClass == DevClass.MOUSE_XY || devClass == DevClass.TOUCH_XY)
+            if (devClass == DevClass.Mouse || devClass == DevClass.Touch)
             {
                 TVKeyExtension.InputDeviceState = Constant.InputDeviceStates.MouseOrTouchInputted;
                 ClearKeyFocus();
             }
-            else if (devClass == DevClass.KEY)
+            else if (devClass == DevClass.Key)
             {
                 RestoreKeyFocus();
             }

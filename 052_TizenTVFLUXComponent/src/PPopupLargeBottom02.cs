@@ -1,6 +1,6 @@
 using Tizen.TV.FLUX;
 
-using Constant = Tizen.TV.FLUX.Constant;
+using Constant = Tizen.TV.FLUX.Component.Constant;
 
 namespace Tizen.TV.FLUX.Component
 {

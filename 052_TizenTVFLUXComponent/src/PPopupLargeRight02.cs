@@ -1,7 +1,7 @@
 using Tizen.TV.FLUX;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.UIControl.Tts;
-using static Tizen.TV.FLUX.Constant;
+using static Tizen.TV.FLUX.Component.Constant;
 using static Tizen.TV.FLUX.RequestUtility;
 
 namespace Tizen.TV.FLUX.Component

@@ -78,7 +78,7 @@ namespace Tizen.TV.FLUX.Component
 
             // The More key grab is taken in OnFocusGained, so it is released here to keep the two
             // calls paired.
-            TVWindow.UnGrabKey(Window.Instance, "XF86More", TVKeyGrabModes.TopMost);
+            TVWindow.UnGrabKey(Window.Instance, "XF86More", TVKeyGrabModes.TopmostPositionGrab);
         }
 
         /// <summary>
@@ -100,7 +100,7 @@ namespace Tizen.TV.FLUX.Component
             /* Add event handler */
             Window.Instance.KeyEvent += OnKeyEventFromWindow;
 
-            TVWindow.GrabKey(Window.Instance, "XF86More", TVKeyGrabModes.TopMost);
+            TVWindow.GrabKey(Window.Instance, "XF86More", TVKeyGrabModes.TopmostPositionGrab);
         }
 
         /// <summary>
@@ -222,7 +222,7 @@ namespace Tizen.TV.FLUX.Component
                 HideNumberPad();
 
                 /* UICGrab */
-                TVWindow.UnGrabKey(Window.Instance, "XF86More", TVKeyGrabModes.TopMost);
+                TVWindow.UnGrabKey(Window.Instance, "XF86More", TVKeyGrabModes.TopmostPositionGrab);
 
                 // This undoes the handlers and touch grab set in AddActionToUIPlate, for each
                 // plate that still exists.

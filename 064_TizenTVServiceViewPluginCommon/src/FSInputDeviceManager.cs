@@ -47,7 +47,7 @@ namespace Tizen.TV.Service.ViewPlugin.Common
         public bool CheckInputDeviceRemoteKey()
         {
             // Both the plain IR and front-panel IR device classes count as remote key input.
-            return inputDevice == CursorMgrUtilExtension.DevClass.DEV_CLASS_IR || inputDevice == CursorMgrUtilExtension.DevClass.DEV_CLASS_FRONTIR;
+            return inputDevice == CursorMgrUtilExtension.DevClass.Remote || inputDevice == CursorMgrUtilExtension.DevClass.FrontRemote;
         }
 
         private void InputDeviceChangedEvent(object sender, InputDeviceChangedEventArgs e)

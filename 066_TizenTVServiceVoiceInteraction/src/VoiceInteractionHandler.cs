@@ -25,7 +25,7 @@ namespace Tizen.TV.Service.VoiceInteraction
         private Applications.EventManager.EventReceiver receiver = null;
         private ActionHandler actionHandler = null;
         private Thread eventReceiverEstablisher = null;
-        private string applicationId = Application.Current.ApplicationInfo.ApplicationId;
+        private string applicationId = Tizen.Applications.Application.Current.ApplicationInfo.ApplicationId;
         private string initEventName = "event.com.quavilor.tv.vif.InitEvent";
         private string version = "0";
         private string logTag = "VIHandler";

@@ -83,7 +83,7 @@ namespace Tizen.TV.Service.ViewPlugin
             dummyBgLayout = new Layout();
             dummyBgLayout.UnitSize = (CurrentState.IsWideWindow ? myViewSize_Wide : myViewSize);
             // The horizontal offset is mirrored for right-to-left layouts.
-            dummyBgLayout.UnitPositionX = (SystemProperty.Instance.UIDirection == UIDirection.Rtl ? -3 : 3);
+            dummyBgLayout.UnitPositionX = (SystemProperty.Instance.UIDirection == UIDirection.RTL ? -3 : 3);
             dummyBgLayout.UnitPositionY = -8;
             MyFluxView.UnitSize = (CurrentState.IsWideWindow ? myViewSize_Wide : myViewSize);
             dummyBgLayout.LayoutParam.Align = Aligns.Bottom;
@@ -207,7 +207,7 @@ namespace Tizen.TV.Service.ViewPlugin
         void UpdateSize()
         {
             // This runs on every update because the UI direction may change between updates.
-            dummyBgLayout.UnitPositionX = (SystemProperty.Instance.UIDirection == UIDirection.Rtl ? -3 : 3);
+            dummyBgLayout.UnitPositionX = (SystemProperty.Instance.UIDirection == UIDirection.RTL ? -3 : 3);
 
             // The sizes are reapplied only when the portrait state differs from the last state
             // applied.

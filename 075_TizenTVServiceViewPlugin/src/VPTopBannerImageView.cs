@@ -362,7 +362,7 @@ namespace Tizen.TV.Service.ViewPlugin
             }
             // In right-to-left layouts the frame is anchored to the top-right corner, so it grows
             // from the right edge.
-            if (SystemProperty.Instance.UIDirection == UIDirection.Rtl)
+            if (SystemProperty.Instance.UIDirection == UIDirection.RTL)
             {
                 bgFrame.PivotPoint = PivotPoint.TopRight;
                 bgFrame.ParentOrigin = ParentOrigin.TopRight;

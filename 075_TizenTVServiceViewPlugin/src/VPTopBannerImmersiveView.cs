@@ -515,7 +515,7 @@ namespace Tizen.TV.Service.ViewPlugin
             // The gradient image is mirrored by a 180° turn about the Y axis for left-to-right
             // layouts, and left unrotated for right-to-left ones, so it sits on the reading-start
             // side.
-            if (SystemProperty.Instance.UIDirection == UIDirection.Rtl)
+            if (SystemProperty.Instance.UIDirection == UIDirection.RTL)
             {
                 leftGradient.Orientation = new Rotation(new Radian(new Degree(0.0f)), new Vector3(0.0f, 1.0f, 0.0f));
             }

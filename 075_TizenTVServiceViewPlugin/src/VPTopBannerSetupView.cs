@@ -477,7 +477,7 @@ namespace Tizen.TV.Service.ViewPlugin
 
             // In a right-to-left UI the frame is anchored at the top right, so the content mirrors
             // and the left padding of the text becomes the side nearest the start edge.
-            if (SystemProperty.Instance.UIDirection == UIDirection.Rtl)
+            if (SystemProperty.Instance.UIDirection == UIDirection.RTL)
             {
                 bgFrame.PivotPoint = PivotPoint.TopRight;
                 bgFrame.ParentOrigin = ParentOrigin.TopRight;

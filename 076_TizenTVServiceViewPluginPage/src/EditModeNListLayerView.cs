@@ -794,7 +794,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                     case "Right":
                         // In right-to-left layouts the Right key moves the tile backward and Left
                         // moves it forward.
-                        if (AppsKeyProcessing(key, !(SystemProperty.Instance.UIDirection == UIDirection.Rtl)))
+                        if (AppsKeyProcessing(key, !(SystemProperty.Instance.UIDirection == UIDirection.RTL)))
                         {
                             return true;
                         }
@@ -806,7 +806,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                         }
                         break;
                     case "Left":
-                        if (AppsKeyProcessing(key, SystemProperty.Instance.UIDirection == UIDirection.Rtl))
+                        if (AppsKeyProcessing(key, SystemProperty.Instance.UIDirection == UIDirection.RTL))
                         {
                             return true;
                         }

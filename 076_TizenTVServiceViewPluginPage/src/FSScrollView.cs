@@ -159,7 +159,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         {
             if (currentTabGroup > preTabGroup)
             {
-                if (SystemProperty.Instance.UIDirection == UIDirection.Rtl)
+                if (SystemProperty.Instance.UIDirection == UIDirection.RTL)
                 {
                     return swapIn ? -10 : 10;
                 }
@@ -170,7 +170,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             }
             else
             {
-                if (SystemProperty.Instance.UIDirection == UIDirection.Rtl)
+                if (SystemProperty.Instance.UIDirection == UIDirection.RTL)
                 {
                     return swapIn ? 10 : -10;
                 }
@@ -565,8 +565,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                             // In LTR, wheel Left moves focus to the last item, and in RTL wheel
                             // Right does. The other direction moves to the first item. The key is
                             // consumed.
-                            if ((SystemProperty.Instance.UIDirection == UIDirection.Rtl && e.Key.KeyPressedName == "Right")
-                                    || (SystemProperty.Instance.UIDirection == UIDirection.Ltr && e.Key.KeyPressedName == "Left"))
+                            if ((SystemProperty.Instance.UIDirection == UIDirection.RTL && e.Key.KeyPressedName == "Right")
+                                    || (SystemProperty.Instance.UIDirection == UIDirection.LTR && e.Key.KeyPressedName == "Left"))
                             {
                                 setFocusType = SetFocusType.LastItem;
                                 keyEvent = "Down";

@@ -187,7 +187,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                     if (toGroupIndex != -1 && toItemIndex != -1)
                     {
                         var currentInputDevice =
-                            Singleton<FSInputDeviceManager>.GetInstance().CurrentInputDevice == CursorMgrUtilExtension.DevClass.Keyboard
+                            Singleton<FSInputDeviceManager>.GetInstance().CurrentInputDevice == CursorMgrUtilExtension.DevClass.Key
                                 ? "keyboard" : Singleton<FSInputDeviceManager>.GetInstance().CurrentInputDevice == CursorMgrUtilExtension.DevClass.Mouse
                                     ? "mouse" : Singleton<FSInputDeviceManager>.GetInstance().CurrentInputDevice == CursorMgrUtilExtension.DevClass.Touch
                                         ? "touch" : "none";

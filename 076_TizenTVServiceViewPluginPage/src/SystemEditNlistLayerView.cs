@@ -503,14 +503,14 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                             // In right-to-left layouts Right and Left swap their direction flag.
                             // While menu mode is active these keys are consumed here.
                             if (bMenuModeActivated || AppsKeyProcessing(keyname,
-                                    !(SystemProperty.Instance.UIDirection == UIDirection.Rtl)))
+                                    !(SystemProperty.Instance.UIDirection == UIDirection.RTL)))
                                 return true; //has long press key action
                         }
                         break;
                     case "Left":
                         {
                             if (bMenuModeActivated || AppsKeyProcessing(keyname,
-                                    SystemProperty.Instance.UIDirection == UIDirection.Rtl))
+                                    SystemProperty.Instance.UIDirection == UIDirection.RTL))
                                 return true; //has long press key action
                         }
                         break;

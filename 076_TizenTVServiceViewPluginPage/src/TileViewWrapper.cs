@@ -29,7 +29,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         private bool bIsIndicatorShown = false;
         protected bool systemMenuExist = false;
 
-        DevClass prevInputDev = DevClass.NONE;
+        DevClass prevInputDev = DevClass.None;
 
         protected bool bIsCurrInputTouch = false;
 
@@ -48,7 +48,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             {
                 Attribute = attribute;
             }
-            if (Singleton<FSInputDeviceManager>.GetInstance().CurrentInputDevice == DevClass.TOUCH)
+            if (Singleton<FSInputDeviceManager>.GetInstance().CurrentInputDevice == DevClass.Touch)
             {
                 bIsCurrInputTouch = true;
             }
@@ -93,12 +93,12 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             // Touch shows the arrow and keyboard hides it. Any other device clears the touch flag
             // but leaves the arrow as it is.
             bIsCurrInputTouch = false;
-            if (Singleton<FSInputDeviceManager>.GetInstance().CurrentInputDevice == DevClass.TOUCH)
+            if (Singleton<FSInputDeviceManager>.GetInstance().CurrentInputDevice == DevClass.Touch)
             {
                 ShowIndicator(true);
                 bIsCurrInputTouch = true;
             }
-            else if (Singleton<FSInputDeviceManager>.GetInstance().CurrentInputDevice == DevClass.KEYBOARD)
+            else if (Singleton<FSInputDeviceManager>.GetInstance().CurrentInputDevice == DevClass.Key)
             {
                 HideIndicator(true);
             }
@@ -278,7 +278,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             // With touch input there is no hover to subscribe to scroll changes, so showing the
             // description does it here. HideFloatingDescription removes it again under the same
             // condition.
-            if (Singleton<FSInputDeviceManager>.GetInstance().CurrentInputDevice == DevClass.TOUCH)
+            if (Singleton<FSInputDeviceManager>.GetInstance().CurrentInputDevice == DevClass.Touch)
             {
                 VPGUIConfig.ScrollStateChanged += ProcessScroll;
             }
@@ -334,7 +334,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         public void HideFloatingDescription()
         {
             FSLogger.InfoC("HideFloatingDescription: %s1", tvm?.Tile.ID);
-            if (Singleton<FSInputDeviceManager>.GetInstance().CurrentInputDevice == DevClass.TOUCH)
+            if (Singleton<FSInputDeviceManager>.GetInstance().CurrentInputDevice == DevClass.Touch)
             {
                 VPGUIConfig.ScrollStateChanged -= ProcessScroll;
             }

@@ -59,6 +59,13 @@ namespace Tizen.TV.FLUX
             Post(() => callback?.Invoke(id));
         }
 
+        /// <summary>Calls the function (no arguments) once, when the main loop is next idle: on its next turn.</summary>
+        public bool AddIdle(Delegate func)
+        {
+            Post(() => func.DynamicInvoke());
+            return true;
+        }
+
         protected override void OnTerminate()
         {
             IsTerminated = true;

@@ -11,10 +11,18 @@ namespace Tizen.TV.FLUX
         /// <summary>The UI's writing direction; left to right until set.</summary>
         public UIDirection UIDirection { get; set; } = UIDirection.LTR;
 
-        /// <summary>The accessibility high-contrast mode; off until set.</summary>
-        public bool HighContrast { get; set; }
+        /// <summary>The accessibility high-contrast mode: the TV window library's setting (off until set).</summary>
+        public bool HighContrast
+        {
+            get => Tizen.TV.Application.Window.AccessibilityManager.Instance.HighContrast;
+            set => Tizen.TV.Application.Window.AccessibilityManager.Instance.HighContrast = value;
+        }
 
-        /// <summary>The accessibility enlarged-text mode; off until set.</summary>
-        public bool Enlarge { get; set; }
+        /// <summary>The accessibility enlarged-text mode: the TV window library's setting (off until set).</summary>
+        public bool Enlarge
+        {
+            get => Tizen.TV.Application.Window.AccessibilityManager.Instance.Enlarge;
+            set => Tizen.TV.Application.Window.AccessibilityManager.Instance.Enlarge = value;
+        }
     }
 }

@@ -271,11 +271,11 @@ public class ContentPageManager
 	{
 		_logger.TraceBegin();
 
-		TVWindow.GrabKey(Tizen.NUI.Window.Instance, "Up", TVKeyGrabModes.OnTop);
-		TVWindow.GrabKey(Tizen.NUI.Window.Instance, "Down", TVKeyGrabModes.OnTop);
-		TVWindow.GrabKey(Tizen.NUI.Window.Instance, "Left", TVKeyGrabModes.OnTop);
-		TVWindow.GrabKey(Tizen.NUI.Window.Instance, "Right", TVKeyGrabModes.OnTop);
-		TVWindow.GrabKey(Tizen.NUI.Window.Instance, "Return", TVKeyGrabModes.OnTop);
+		TVWindow.GrabKey(Tizen.NUI.Window.Instance, "Up", TVKeyGrabModes.TopmostPositionGrab);
+		TVWindow.GrabKey(Tizen.NUI.Window.Instance, "Down", TVKeyGrabModes.TopmostPositionGrab);
+		TVWindow.GrabKey(Tizen.NUI.Window.Instance, "Left", TVKeyGrabModes.TopmostPositionGrab);
+		TVWindow.GrabKey(Tizen.NUI.Window.Instance, "Right", TVKeyGrabModes.TopmostPositionGrab);
+		TVWindow.GrabKey(Tizen.NUI.Window.Instance, "Return", TVKeyGrabModes.TopmostPositionGrab);
 		
 		_logger.TraceEnd();
 	}
@@ -284,11 +284,11 @@ public class ContentPageManager
 	{
 		_logger.TraceBegin();
 
-		TVWindow.UnGrabKey(Tizen.NUI.Window.Instance, "Up", TVKeyGrabModes.OnTop);
-		TVWindow.UnGrabKey(Tizen.NUI.Window.Instance, "Down", TVKeyGrabModes.OnTop);
-		TVWindow.UnGrabKey(Tizen.NUI.Window.Instance, "Left", TVKeyGrabModes.OnTop);
-		TVWindow.UnGrabKey(Tizen.NUI.Window.Instance, "Right", TVKeyGrabModes.OnTop);
-		TVWindow.UnGrabKey(Tizen.NUI.Window.Instance, "Return", TVKeyGrabModes.OnTop);
+		TVWindow.UnGrabKey(Tizen.NUI.Window.Instance, "Up", TVKeyGrabModes.TopmostPositionGrab);
+		TVWindow.UnGrabKey(Tizen.NUI.Window.Instance, "Down", TVKeyGrabModes.TopmostPositionGrab);
+		TVWindow.UnGrabKey(Tizen.NUI.Window.Instance, "Left", TVKeyGrabModes.TopmostPositionGrab);
+		TVWindow.UnGrabKey(Tizen.NUI.Window.Instance, "Right", TVKeyGrabModes.TopmostPositionGrab);
+		TVWindow.UnGrabKey(Tizen.NUI.Window.Instance, "Return", TVKeyGrabModes.TopmostPositionGrab);
 		
 		_logger.TraceEnd();
 	}

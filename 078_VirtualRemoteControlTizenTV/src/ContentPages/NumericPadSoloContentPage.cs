@@ -80,7 +80,7 @@ namespace VirtualRemoteControl.TizenTV.ContentPages
         {
             using var _ = new LogFunctionScope(_logger);
 
-            if (SystemProperty.Instance.UIDirection == UIDirection.RightToLeft)
+            if (SystemProperty.Instance.UIDirection == UIDirection.RTL)
             {
                 // The right-to-left variant of each layout is assumed to sit directly after its
                 // left-to-right value in LayoutKind, so adding one selects the mirrored layout.
@@ -187,7 +187,7 @@ namespace VirtualRemoteControl.TizenTV.ContentPages
         public void OnUIDirectionChanged()
         {
             _logger.Info($"Current Layout : {_currentLayoutKind}");
-            if (SystemProperty.Instance.UIDirection == UIDirection.RightToLeft)
+            if (SystemProperty.Instance.UIDirection == UIDirection.RTL)
             {
                 // This steps one value along LayoutKind on every direction change, so it only
                 // stays correct if changes alternate between the two directions; two changes in

@@ -206,7 +206,7 @@ namespace VirtualRemoteControl.TizenTV.Views
 
                     if (IsFirstIndex(groupIndex, itemIndex))
                     {
-                        if (_direction != UIDirection.RightToLeft)
+                        if (_direction != UIDirection.RTL)
                         {
                             // On the left side of the first item, move the focus to the last item.
                             if (key.KeyPressedName == "Left")
@@ -227,7 +227,7 @@ namespace VirtualRemoteControl.TizenTV.Views
                     }
                     else if (IsLastIndex(groupIndex, itemIndex))
                     {
-                        if (_direction != UIDirection.RightToLeft)
+                        if (_direction != UIDirection.RTL)
                         {
                             // On the right side of the last item, move the focus to the first item.
                             if (key.KeyPressedName == "Right")

@@ -745,8 +745,8 @@ namespace VirtualRemoteControl.TizenTV.Views
         /// </summary>
         public void GrabKeys()
         {
-            TVWindow.GrabKey(Window.Instance, "XF86PlayBack", TVKeyGrabModes.Topmost);
-            TVWindow.GrabKey(Window.Instance, "XF86Back", TVKeyGrabModes.Topmost);
+            TVWindow.GrabKey(Window.Instance, "XF86PlayBack", TVKeyGrabModes.TopmostPositionGrab);
+            TVWindow.GrabKey(Window.Instance, "XF86Back", TVKeyGrabModes.TopmostPositionGrab);
             TVWindow.GrabKey(Window.Instance, "XF86Exit");
             TVWindow.GrabKey(Window.Instance, "XF86Home");
             TVWindow.GrabKey(Window.Instance, "XF86Netflix");
@@ -764,8 +764,8 @@ namespace VirtualRemoteControl.TizenTV.Views
         /// </summary>
         public void UnGrabKeys()
         {
-            TVWindow.UnGrabKey(Window.Instance, "XF86PlayBack", TVKeyGrabModes.Topmost);
-            TVWindow.UnGrabKey(Window.Instance, "XF86Back", TVKeyGrabModes.Topmost);
+            TVWindow.UnGrabKey(Window.Instance, "XF86PlayBack", TVKeyGrabModes.TopmostPositionGrab);
+            TVWindow.UnGrabKey(Window.Instance, "XF86Back", TVKeyGrabModes.TopmostPositionGrab);
             TVWindow.UnGrabKey(Window.Instance, "XF86Exit");
             TVWindow.UnGrabKey(Window.Instance, "XF86Home");
             TVWindow.UnGrabKey(Window.Instance, "XF86Netflix");

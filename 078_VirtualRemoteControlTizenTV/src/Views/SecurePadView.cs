@@ -179,10 +179,10 @@ class SecurePadView : Layout
 	/// </summary>
 	public void GrabKeys()
 	{
-		_ = TVWindow.GrabKey(Window.Instance, "XF86PlayBack", TVKeyGrabModes.TopmostPosition); // REC
-		_ = TVWindow.GrabKey(Window.Instance, "XF86AndroidMenu", TVKeyGrabModes.TopmostPosition); // RED_BUTTON
-		_ = TVWindow.GrabKey(Window.Instance, "XF86More", TVKeyGrabModes.TopmostPosition);
-		_ = TVWindow.GrabKey(Window.Instance, "XF86Color", TVKeyGrabModes.TopmostPosition);
+		_ = TVWindow.GrabKey(Window.Instance, "XF86PlayBack", TVKeyGrabModes.TopmostPositionGrab); // REC
+		_ = TVWindow.GrabKey(Window.Instance, "XF86AndroidMenu", TVKeyGrabModes.TopmostPositionGrab); // RED_BUTTON
+		_ = TVWindow.GrabKey(Window.Instance, "XF86More", TVKeyGrabModes.TopmostPositionGrab);
+		_ = TVWindow.GrabKey(Window.Instance, "XF86Color", TVKeyGrabModes.TopmostPositionGrab);
 		_ = TVWindow.GrabKey(Window.Instance, "XF86Home", TVKeyGrabModes.Exclusive);
 		_ = TVWindow.GrabKey(Window.Instance, "XF86Netflix", TVKeyGrabModes.Exclusive);
 		_ = TVWindow.GrabKey(Window.Instance, "XF86Amazon", TVKeyGrabModes.Exclusive);
@@ -199,10 +199,10 @@ class SecurePadView : Layout
 	/// </summary>
 	public void UnGrabKeys()
 	{
-		_ = TVWindow.UnGrabKey(Window.Instance, "XF86PlayBack", TVKeyGrabModes.TopmostPosition); // REC
-		_ = TVWindow.UnGrabKey(Window.Instance, "XF86AndroidMenu", TVKeyGrabModes.TopmostPosition); // RED_BUTTON
-		_ = TVWindow.UnGrabKey(Window.Instance, "XF86More", TVKeyGrabModes.TopmostPosition);
-		_ = TVWindow.UnGrabKey(Window.Instance, "XF86Color", TVKeyGrabModes.TopmostPosition);
+		_ = TVWindow.UnGrabKey(Window.Instance, "XF86PlayBack", TVKeyGrabModes.TopmostPositionGrab); // REC
+		_ = TVWindow.UnGrabKey(Window.Instance, "XF86AndroidMenu", TVKeyGrabModes.TopmostPositionGrab); // RED_BUTTON
+		_ = TVWindow.UnGrabKey(Window.Instance, "XF86More", TVKeyGrabModes.TopmostPositionGrab);
+		_ = TVWindow.UnGrabKey(Window.Instance, "XF86Color", TVKeyGrabModes.TopmostPositionGrab);
 		_ = TVWindow.UnGrabKey(Window.Instance, "XF86Home", TVKeyGrabModes.Exclusive);
 		_ = TVWindow.UnGrabKey(Window.Instance, "XF86Netflix", TVKeyGrabModes.Exclusive);
 		_ = TVWindow.UnGrabKey(Window.Instance, "XF86Amazon", TVKeyGrabModes.Exclusive);

@@ -19,25 +19,25 @@ namespace Tizen.TV.Service.Wizard.Core.Utils
             FSLogger.Info();
             // Grabs on the main window at the top position, so this window receives the
             // rotate-panel key first.
-            TVWindow.GrabKey(Window.Instance, KEY_ROTATEPANEL, TVKeyGrabModes.TOP_POSITION);
+            TVWindow.GrabKey(Window.Instance, KEY_ROTATEPANEL, TVKeyGrabModes.TopmostPositionGrab);
         }
 
         public static void UngrabRotationKey()
         {
             FSLogger.Info();
-            TVWindow.UnGrabKey(Window.Instance, KEY_ROTATEPANEL, TVKeyGrabModes.TOP_POSITION);
+            TVWindow.UnGrabKey(Window.Instance, KEY_ROTATEPANEL, TVKeyGrabModes.TopmostPositionGrab);
         }
 
         public static void GrabHomeKey()
         {
             FSLogger.Info();
-            TVWindow.GrabKey(Window.Instance, KEY_HOME, TVKeyGrabModes.TOP_POSITION);
+            TVWindow.GrabKey(Window.Instance, KEY_HOME, TVKeyGrabModes.TopmostPositionGrab);
         }
 
         public static void UngrabHomeKey()
         {
             FSLogger.Info();
-            TVWindow.UnGrabKey(Window.Instance, KEY_HOME, TVKeyGrabModes.TOP_POSITION);
+            TVWindow.UnGrabKey(Window.Instance, KEY_HOME, TVKeyGrabModes.TopmostPositionGrab);
         }
 
         /// <summary>

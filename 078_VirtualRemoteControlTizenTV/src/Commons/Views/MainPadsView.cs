@@ -136,7 +136,7 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
         /// </summary>
         public void GrabKeys()
         {
-            TVWindow.GrabKey(Window.Instance, Key.KeyCode.XF86Back, TVKeyGrabModes.ExclusiveGrab);
+            TVWindow.GrabKey(Window.Instance, Key.KeyCode.XF86Back, TVKeyGrabModes.Exclusive);
             TVWindow.GrabKey(Window.Instance, Key.KeyCode.XF86Exit, TVKeyGrabModes.TopmostPositionGrab);
 
             TVWindow.GrabKey(Window.Instance, Key.KeyCode.XF86Home, TVKeyGrabModes.TopmostPositionGrab);
@@ -157,7 +157,7 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
         /// </summary>
         public void UnGrabKeys()
         {
-            TVWindow.UnGrabKey(Window.Instance, Key.KeyCode.XF86Back, TVKeyGrabModes.ExclusiveGrab);
+            TVWindow.UnGrabKey(Window.Instance, Key.KeyCode.XF86Back, TVKeyGrabModes.Exclusive);
             TVWindow.UnGrabKey(Window.Instance, Key.KeyCode.XF86Exit, TVKeyGrabModes.TopmostPositionGrab);
 
             TVWindow.UnGrabKey(Window.Instance, Key.KeyCode.XF86Home, TVKeyGrabModes.TopmostPositionGrab);

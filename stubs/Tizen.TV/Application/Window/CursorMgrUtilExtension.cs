@@ -14,6 +14,11 @@ namespace Tizen.TV.Application.Window
             Mouse,
             Touch,
             CURS_DEVCLASS_CLICKER,
+            Touchpad,
+            Remote,
+            FrontRemote,
+            MouseOrTouchpad,
+            None,
         }
 
         public static CursorMgrUtilExtension Instance => instance;

@@ -12,7 +12,19 @@ namespace Tizen.TV.UIFW.UIConfig
         public enum ResourceSizes
         {
             High,
+            Small,
+            Size1,
+            FHD,
         }
+
+        /// <summary>Whether the FLUX framework's resources are in use; kept as set.</summary>
+        public static bool IsFlux { get; set; }
+
+        /// <summary>Whether the high-contrast resources are in use; kept as set.</summary>
+        public static bool IsHighContrast { get; set; }
+
+        /// <summary>Whether the 4K (scale 2) resources are in use; kept as set.</summary>
+        public static bool IsHighDimension { get; set; }
 
         /// <summary>A file of a package's shared/res folder (packages folder of the package-manager stand-in).</summary>
         public static string GetResourcePath(string packageId, string fileName)

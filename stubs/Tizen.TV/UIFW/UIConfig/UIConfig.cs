@@ -8,16 +8,22 @@ namespace Tizen.TV.UIFW.UIConfig
         /// <summary>How the pointer works on the product (no file gives the native numbers: declared order).</summary>
         public enum PointingMode
         {
-            None,
-            Pointing,
-            Touch
+            NotUse,
+            MouseLike,
+            InScene,
+            QuavilorCursor,
+            Touch,
+            Visible
         }
 
         /// <summary>The pointing the product supports: none on the headless TV until set.</summary>
-        public static PointingMode SupportPointingMode { get; set; } = PointingMode.None;
+        public static PointingMode SupportPointingMode { get; set; } = PointingMode.NotUse;
 
         /// <summary>Whether the product is a full smart TV (animations on); true until set.</summary>
         public static bool IsFullSmart { get; set; } = true;
+
+        /// <summary>The corner radius of the UI's plates, in units: 2 (the radius its callers' plates and popups default to) until set.</summary>
+        public static int UIRadius { get; set; } = 2;
 
         /// <summary>The UI's scale against 1920 pixels wide (1 until set).</summary>
         public static float ScaleFactor { get; set; } = 1.0f;

@@ -806,8 +806,8 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                 programInfoTimer.Start(itemData);
                 // Pointer input (mouse or touch) never starts the tune timer for plain focus. An
                 // activated channel always starts it, whatever the device.
-                if (!channelActivated && (CursorMgrUtilExtension.Instance.CursorManagerGetLastInputDevice() == CursorMgrUtilExtension.DevClass.MOUSE
-                    || CursorMgrUtilExtension.Instance.CursorManagerGetLastInputDevice() == CursorMgrUtilExtension.DevClass.TOUCH))
+                if (!channelActivated && (CursorMgrUtilExtension.Instance.CursorManagerGetLastInputDevice() == CursorMgrUtilExtension.DevClass.Mouse
+                    || CursorMgrUtilExtension.Instance.CursorManagerGetLastInputDevice() == CursorMgrUtilExtension.DevClass.Touch))
                 {
                     Logger.Debug("Mouse or touch. Don't start tuneTimer");
                 }

@@ -228,7 +228,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             for (int i = 0; i < listItems.Count; i++)
             {
                 SystemTileView temp = listItems[i];
-                if (SystemProperty.Instance.UIDirection == UIDirection.Rtl)
+                if (SystemProperty.Instance.UIDirection == UIDirection.RTL)
                 {
                     temp.title.UnitPositionX -= titleLeftPadding;
                 }
@@ -294,7 +294,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 int newPosition = 0;
                 // In right-to-left layouts the padding is subtracted instead of added, mirroring
                 // the horizontal shift.
-                if (SystemProperty.Instance.UIDirection == UIDirection.Rtl)
+                if (SystemProperty.Instance.UIDirection == UIDirection.RTL)
                 {
                     newPosition = temp.title.UnitPositionX - titleLeftPadding;
                 }

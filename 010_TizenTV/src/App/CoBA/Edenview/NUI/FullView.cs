@@ -932,7 +932,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         /// </summary>
         private void SidebarAnimationLayoutAlign()
         {
-            if (SystemProperty.Instance.UIDirection == UIDirection.LTOR)
+            if (SystemProperty.Instance.UIDirection == UIDirection.LTR)
             {
                 sidebarBGFlexHLayout.ParentOrigin = Tizen.NUI.ParentOrigin.CenterRight;
                 sidebarBGFlexHLayout.PivotPoint = Tizen.NUI.PivotPoint.CenterRight;
@@ -976,7 +976,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         private void UpdateLayoutPosition()
         {
             SidebarAnimationLayoutAlign();
-            if (SystemProperty.Instance.UIDirection == UIDirection.LTOR)
+            if (SystemProperty.Instance.UIDirection == UIDirection.LTR)
             {
                 if (homeController.ShowTitle)
                 {
@@ -1147,8 +1147,8 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
             // End offsets depend on direction. For example, spread width W becomes +W in LTR and
             // -W in RTL. The system page uses the extended width instead.
-            int categoryEndPosition   = SystemProperty.Instance.UIDirection == UIDirection.LTOR ?  GUIDef.SIDEBAR_SPREAD_WIDTH  : -GUIDef.SIDEBAR_SPREAD_WIDTH;
-            int extendedEndPosition   = SystemProperty.Instance.UIDirection == UIDirection.LTOR ?  GUIDef.SIDEBAR_EXTENDED_WIDTH : -GUIDef.SIDEBAR_EXTENDED_WIDTH;
+            int categoryEndPosition   = SystemProperty.Instance.UIDirection == UIDirection.LTR ?  GUIDef.SIDEBAR_SPREAD_WIDTH  : -GUIDef.SIDEBAR_SPREAD_WIDTH;
+            int extendedEndPosition   = SystemProperty.Instance.UIDirection == UIDirection.LTR ?  GUIDef.SIDEBAR_EXTENDED_WIDTH : -GUIDef.SIDEBAR_EXTENDED_WIDTH;
 
             if (withAni && TPage.CurrentState.Shown)
             {

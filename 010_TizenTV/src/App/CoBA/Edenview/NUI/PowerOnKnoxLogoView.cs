@@ -51,7 +51,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
             // The right-to-left variant is picked from the UI direction, and a UHD display gets
             // the plain .webp while other resolutions get the "_2k.webp" asset.
-            string imagePath = Tizen.TV.FLUX.SystemProperty.Instance.UIDirection == UIDirection.Rtl ? "i_logo_knox_poweron_rtl" : "i_logo_knox_poweron";
+            string imagePath = Tizen.TV.FLUX.SystemProperty.Instance.UIDirection == UIDirection.RTL ? "i_logo_knox_poweron_rtl" : "i_logo_knox_poweron";
 
             imagePath = imagePath + (FSSystemProperty.Resolution == FSSystemProperty.ImageResolution.UHD ? ".webp" : "_2k.webp");
             image.ResourceUrl = ResourceUtility.GetResourcePath(Globals.PACKAGE_ID, imagePath);

@@ -156,7 +156,7 @@ namespace Tizen.TV.Service.Adinfo
             /// </summary>
             internal UuidManager()
             {
-                Application app = Application.Current;
+                Application app = Tizen.Applications.Application.Current;
                 if (app != null)
                 {
                     ApplicationInfo info = app.ApplicationInfo;
