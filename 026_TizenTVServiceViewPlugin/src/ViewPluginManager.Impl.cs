@@ -92,7 +92,7 @@ namespace Tizen.TV.Service.ViewPlugin
                 FSLogger.InfoC("Wait SESSION_BUS");
                 for (int i = 0; i < 5; i++)
                 {
-                    int ret = SysEvent.WaitDbusReady(SysEvent.BusType.SESSION_BUS, 10000);
+                    int ret = SysEvent.WaitDbusReady(SysEvent.BusType.Session, 10000);
                     if (ret == 1)
                     {
                         FSLogger.InfoC("SESSION_BUS is Ready");

@@ -529,7 +529,7 @@ namespace Tizen.TV.NUI
             // some parts.
             if (btnText != null && colorChip != null)
             {
-                Tizen.TV.UIFW.UIConfig.ThemeHelper.Instance.ChangeColorchip(btnText, "TextColor", colorChip);
+                Tizen.TV.UIFW.UIConfig.ThemeHelper.Instance.MapColorChip(btnText, "TextColor", colorChip);
             }
 
             if (btnIcon != null && iconPath != null)

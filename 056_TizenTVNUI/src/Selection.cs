@@ -534,7 +534,7 @@ namespace Tizen.TV.NUI
 
             if (selectionText != null && colorChip != null)
             {
-                ThemeHelper.Instance.ChangeColorchip(selectionText, "TextColor", colorChip);
+                ThemeHelper.Instance.MapColorChip(selectionText, "TextColor", colorChip);
             }
         }
 

@@ -366,22 +366,22 @@ namespace Tizen.TV.NUI
         {
             if(mainText != null && textsColor.Length > 0 && textsColor[0] != null)
             {
-                ThemeHelper.Instance.ChangeColorchip(mainText, "TextColor", textsColor[0]);
+                ThemeHelper.Instance.MapColorChip(mainText, "TextColor", textsColor[0]);
             }
 
             if(subText1 != null && textsColor.Length > 1 && textsColor[1] != null)
             {
-                ThemeHelper.Instance.ChangeColorchip(subText1, "TextColor", textsColor[1]);
+                ThemeHelper.Instance.MapColorChip(subText1, "TextColor", textsColor[1]);
             }
 
             if(subText2 != null && textsColor.Length > 2 && textsColor[2] != null)
             {
-                ThemeHelper.Instance.ChangeColorchip(subText2, "TextColor", textsColor[2]);
+                ThemeHelper.Instance.MapColorChip(subText2, "TextColor", textsColor[2]);
             }
 
             if(iconText != null && textsColor.Length > 3 && textsColor[3] != null)
             {
-                ThemeHelper.Instance.ChangeColorchip(iconText, "TextColor", textsColor[3]);
+                ThemeHelper.Instance.MapColorChip(iconText, "TextColor", textsColor[3]);
             }
         }
 

@@ -943,7 +943,7 @@ namespace Tizen.TV.Service.Ambient
             {
                 // The grab is shared at top-most level, so this window gets the key without taking
                 // it away from other grabbers.
-                TVWindow.GrabKey(Window.Instance, "XF863XSpeed", TVKeyGrabModes.TopMostShared);
+                TVWindow.GrabKey(Window.Instance, "XF863XSpeed", TVKeyGrabModes.TopmostPositionGrab | TVKeyGrabModes.Shared);
             }
             catch (Exception ex)
             {
@@ -960,7 +960,7 @@ namespace Tizen.TV.Service.Ambient
         {
             try
             {
-                TVWindow.UnGrabKey(Window.Instance, "XF863XSpeed", TVKeyGrabModes.TopMostShared);
+                TVWindow.UnGrabKey(Window.Instance, "XF863XSpeed", TVKeyGrabModes.TopmostPositionGrab | TVKeyGrabModes.Shared);
             }
             catch (Exception ex)
             {

@@ -191,7 +191,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 {
                     // A zero result means the session bus is not ready, so no client is made and
                     // this text is dropped.
-                    if (SysEvent.WaitDbusReady(SysEvent.BusType.SESSION_BUS) == 0)
+                    if (SysEvent.WaitDbusReady(SysEvent.BusType.Session) == 0)
                     {
                         FSLogger.ErrorC("SESSION_BUS is not ready!!");
                         return;

@@ -66,7 +66,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 {
                     // A return value of 1 means ready. Any other value is retried, and after the
                     // last attempt no package events are ever subscribed.
-                    int ret = Tizen.TV.System.SysEvent.SysEvent.WaitDbusReady(Tizen.TV.System.SysEvent.SysEvent.BusType.SESSION_BUS, 10000);
+                    int ret = Tizen.TV.System.SysEvent.SysEvent.WaitDbusReady(Tizen.TV.System.SysEvent.SysEvent.BusType.Session, 10000);
 
                     if (ret == 1)
                     {

@@ -8,7 +8,6 @@ namespace Tizen.TV.FLUX.PageTransition { internal static class NamespaceMarker {
 namespace Tizen.TV.FLUX.Rcu.Constants { internal static class NamespaceMarker { } }
 namespace Tizen.TV.FLUX.Rcu.Key { internal static class NamespaceMarker { } }
 namespace Tizen.TV.FLUX.Style { internal static class NamespaceMarker { } }
-namespace Tizen.TV.FLUX.UIConfig { internal static class NamespaceMarker { } }
 namespace Tizen.TV.FLUX.Util { internal static class NamespaceMarker { } }
 namespace Tizen.TV.FLUX.Windows { internal static class NamespaceMarker { } }
 namespace Tizen.TV.FLUX.AccessibilityDataService { internal static class NamespaceMarker { } }

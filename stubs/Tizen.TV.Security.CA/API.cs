@@ -12,5 +12,9 @@ namespace Tizen.TV.Security.CA
         public static General GetGeneral() => general;
 
         public static SignalSubscriber GetSignalSubscriber(SignalSubscriber.SignalCallback callback) => new SignalSubscriber(callback);
+
+        private static readonly OperatorApplications.OperatorApplicationsAPI operatorApplications = new OperatorApplications.OperatorApplicationsAPI();
+
+        public static OperatorApplications.OperatorApplicationsAPI GetOperatorApplications() => operatorApplications;
     }
 }

@@ -15,6 +15,7 @@ namespace Tizen.TV.Security.CA
             public int launcher_position;
             public string launcher_logo_path;
             public string source_logo_path;
+            public int profileType;
         }
 
         public bool GetInstalledOperatorProfiles(out List<OperatorProfileData> profiles)

@@ -1,4 +1,4 @@
-// Stand-in for the TV's UI configuration (Tizen.TV.UIFW.UIConfig.ThemeHelper): the colour chip (a theme colour's name) bound to a view's colour property, kept per view and property; no theme table is known here, so no colour is drawn from it.
+// Stand-in for the TV's UI configuration (Tizen.TV.UIFW.UIConfig.ThemeHelper): the colour chips (theme colours' names) mapped to views' colour properties, kept per view and property until unmapped; no theme table is known here, so no colour is drawn from them.
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 
@@ -10,10 +10,18 @@ namespace Tizen.TV.UIFW.UIConfig
 
         public static ThemeHelper Instance { get; } = new ThemeHelper();
 
-        /// <summary>Binds the colour chip to the view's property (e.g. "TextColor").</summary>
-        public void ChangeColorchip(object view, string property, string colorChip)
+        /// <summary>The theme in use: none is loaded here ("" until set).</summary>
+        public string CurrentTheme { get; set; } = "";
+
+        /// <summary>Maps the colour chip to the view's property (e.g. "TextColor"), so the property follows the theme.</summary>
+        public void MapColorChip(object view, string property, string colorChip)
         {
             chips.GetOrCreateValue(view)[property] = colorChip;
+        }
+
+        public void UnMapColorChip(object view, string property)
+        {
+            if (chips.TryGetValue(view, out var map)) map.Remove(property);
         }
     }
 }

@@ -226,7 +226,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     {
                         // Waits up to 10000 ms for the session bus; a return of 0 is only logged
                         // and startup continues.
-                        int ret = SysEvent.WaitDbusReady(SysEvent.BusType.SESSION_BUS, 10000);
+                        int ret = SysEvent.WaitDbusReady(SysEvent.BusType.Session, 10000);
                         if (ret == 0)
                         {
                             FSLogger.ErrorC("dbus is not ready");
