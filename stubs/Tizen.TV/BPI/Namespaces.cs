@@ -11,3 +11,4 @@ namespace Tizen.TV.Service.CoBA.BPI.Extension { internal static class NamespaceM
 namespace Tizen.TV.Service.CoBA.BPI.Audio { internal static class NamespaceMarker { } }
 namespace Tizen.TV.Service.CoBA.BPI.API.Source { internal static class NamespaceMarker { } }
 namespace Tizen.TV.Service.CoBA.BPI.API.Configuration { internal static class NamespaceMarker { } }
+namespace Tizen.TV.Service.CoBA.BPI.Tile { internal static class NamespaceMarker { } }

@@ -2,6 +2,7 @@
 // subscriber keeps its handler and subscriptions (no hybrid broadcast here raises an event); TV Plus keeps its on/off.
 using System.Collections.Generic;
 using Tizen.TV.Broadcast.Hybridcast.TVPlus;
+using Tizen.TV.Broadcast.Hybridcast.Types;
 
 namespace Tizen.TV.Broadcast.Hybridcast
 {
@@ -47,6 +48,39 @@ namespace Tizen.TV.Broadcast.Hybridcast
             public bool GetGenreId(ulong bouquetId, out string genreId)
             {
                 genreId = null;
+                return false;
+            }
+
+            private bool myTvPlus;
+            private string deepLink;
+
+            /// <summary>Whether the TV Plus content is locked by its rating: no rated content plays here (false).</summary>
+            public bool CheckTVPlusRatingLock() => false;
+
+            public bool SetMyTvplus(bool on)
+            {
+                myTvPlus = on;
+                return true;
+            }
+
+            /// <summary>Keeps the deep link TV Plus opens at its next launch.</summary>
+            public bool SetDeepLink(string deepLink)
+            {
+                this.deepLink = deepLink;
+                return true;
+            }
+
+            /// <summary>Launches TV Plus on its home screen: it counts as launched.</summary>
+            public bool LaunchTVPlusHomeScreen()
+            {
+                on = true;
+                return true;
+            }
+
+            /// <summary>A channel's logo file: no TV Plus channel has one here (false, no path).</summary>
+            public bool GetChannelLogo(ulong serviceId, ChannelLogoSize size, out string path)
+            {
+                path = null;
                 return false;
             }
         }
