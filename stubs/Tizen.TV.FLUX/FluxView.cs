@@ -84,6 +84,9 @@ namespace Tizen.TV.FLUX
             set => SetPixelSize((int)SizeWidth, DisplayMetrics.Instance.UnitToPixel(value));
         }
 
+        /// <summary>The parameters a parent layout places the view by (the component library's LayoutItemParam); kept as set.</summary>
+        public object LayoutParam { get; set; }
+
         /// <summary>The least size a layout gives the view, in units (kept as set).</summary>
         public UnitSize MinimumUnitSize { get; set; }
 
