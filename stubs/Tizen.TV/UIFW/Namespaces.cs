@@ -3,3 +3,4 @@ namespace Tizen.TV.UIFW.UIConfig.Keys { internal static class NamespaceMarker { 
 namespace Tizen.TV.UIFW.UIConfig.Resource { internal static class NamespaceMarker { } }
 namespace Tizen.TV.UIFW.UIConfig.UIThemeManager { internal static class NamespaceMarker { } }
 namespace Tizen.TV.UIFW.UIConstant.TextAlignment { internal static class NamespaceMarker { } }
+namespace Tizen.TV.UIFW.UIConfig.ColorManager { internal static class NamespaceMarker { } }
