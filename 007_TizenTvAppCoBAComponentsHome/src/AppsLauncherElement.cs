@@ -27,7 +27,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
         private string UIData()
         {
-            return ResourceApps.Data(ResourceApps.UIType.F4, 0);
+            return ResourceApps.Data(ResourceApps.UIType.LAUNCHER, 0);
         }
     }
 }

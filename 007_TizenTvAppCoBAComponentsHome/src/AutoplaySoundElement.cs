@@ -14,7 +14,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 		/// <summary>
 		/// Defaults to unmuted until SetCurrentState is called.
 		/// </summary>
-		private int curState = ( int )ResourceOption.AutoplayVieoState.AutoplayUnMute;
+		private int curState = ( int )ResourceOption.AutoplayVieoState.On;
 		public AutoplaySoundElement(Entity parent, string json = null) : base(parent, json)
 		{
 		}

@@ -27,7 +27,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 // Handler registration runs later through the event queue at priority 2, not
                 // inside the constructor.
                 FSEventManager.Send(_ => { RegisterUpdateHandler(); },
-                    priority: FSEventManager.Priority.Priority_2);
+                    priority: FSEventManager.Priority.Mid);
             }
         }
 
@@ -99,8 +99,8 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
         private static void ShowMsgSourceServiceNotReady()
         {
-            var buttons = new List<Button>() { new(ResourceApps.Text(ResourceApps.TextType.Ok)) };
-            var msg     = ResourceApps.Text(ResourceApps.TextType.SourceServiceNotReady);
+            var buttons = new List<Button>() { new(ResourceApps.Text(ResourceApps.TextType.OK)) };
+            var msg     = ResourceApps.Text(ResourceApps.TextType.UpdateingTryAgain);
             // The message box has an empty title and a single OK button.
             var mBox    = new MessageBox("", msg, buttons);
             mBox.Show();

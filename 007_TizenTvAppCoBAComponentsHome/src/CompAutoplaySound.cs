@@ -39,10 +39,10 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 			base.OnSelected(element);
 
 			FSConfigAdapter.GetInstance().GetConfigInt(VCONF_MUTE_AUTOPLAY_SOUND, out var curValue);
-			// Flips the stored value. Any value other than AutoplayUnMute, unknown values
-			// included, becomes AutoplayUnMute.
-			int newState = ( curValue == ( int )ResourceOption.AutoplayVieoState.AutoplayUnMute ) ?
-							( int )ResourceOption.AutoplayVieoState.AutoplayMute : ( int )ResourceOption.AutoplayVieoState.AutoplayUnMute;
+			// Flips the stored value. Any value other than On, unknown values
+			// included, becomes On.
+			int newState = ( curValue == ( int )ResourceOption.AutoplayVieoState.On ) ?
+							( int )ResourceOption.AutoplayVieoState.Off : ( int )ResourceOption.AutoplayVieoState.On;
 
 			FSConfigAdapter.GetInstance().SetConfigInt(VCONF_MUTE_AUTOPLAY_SOUND, newState);
 			(CurrentElement as AutoplaySoundElement)?.SetCurrentState(newState);

@@ -6,7 +6,7 @@ using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.Settings;
 using Tizen.TV.System;
 using Tizen.TV.System.Config;
-using Resource = ResourceLauncher.ResourceLauncher;
+using Resource = Tizen.Tv.App.CoBA.Components.Home.ResourceLauncher;
 
 namespace Tizen.Tv.App.CoBA.Components.Home
 {
@@ -106,7 +106,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
             // The hint toast is shown before the menu request, so it appears even when no BPI
             // instance is available.
-            var toast = new ToastPopup(Resource.Text(Resource.TextType.T4)
+            var toast = new ToastPopup(Resource.Text(Resource.TextType.EDIT_GUIDE_MSG)
                 , ToastPopup.Type.NoFocus, ToastPopup.Position.Bottom);
             toast.Show();
 
@@ -183,8 +183,8 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             {
                 case ChangeType.Add:
                 case ChangeType.Remove:
-                case ChangeType.Move_App:
-                case ChangeType.DLM_Completed:
+                case ChangeType.Move:
+                case ChangeType.Init:
                     {
                         ChangeVisibility();
                         break;

@@ -1,7 +1,6 @@
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
-using ResourceHome;
 using System.Collections.Generic;
 
 namespace Tizen.Tv.App.CoBA.Components.Home
@@ -19,13 +18,13 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         {
             var jsonPair = new Dictionary<string, object> 
             { 
-                { "focused_icon", ResourceLauncher.Image(ResourceLauncher.ImageType.EDIT) }, 
+                { "focused_icon", ResourceLauncher.Image(ResourceLauncher.ImageType.LAUNCHER_EDIT_ICON) }, 
                 { "type", "HomeEditView" },
                 { "fixed_position", true} 
             };
             var extensionPair = new Dictionary<string, object>
             {
-                { "tooltip_msg", ResourceLauncher.Text(ResourceLauncher.TextType.EDIT) }
+                { "tooltip_msg", ResourceLauncher.Text(ResourceLauncher.TextType.EDIT_TOOLTIP) }
             };
             // The tooltip sits under the nested "extension" key, not at the top level.
             jsonPair.Add("extension", extensionPair);

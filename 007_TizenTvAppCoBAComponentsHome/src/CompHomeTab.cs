@@ -62,9 +62,9 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 		{
 			Dictionary<string, object> jsonMap = new Dictionary<string, object>
 			{
-				{ "title", ResourceTab.Text(ResourceTab.TextType.DiscoverTab) },
+				{ "title", ResourceTab.Text(ResourceTab.TextType.DISCOVER) },
 				{ "type", "MultiTab" },
-				{ "unfocused_bg_icon", ResourceTab.Image(ResourceTab.ImageType.Compass) }
+				{ "unfocused_bg_icon", ResourceTab.Image(ResourceTab.ImageType.UNFOCUSED_BG_ICON) }
 			};
 
 			Dictionary<string, object> jsonMapExtension = new Dictionary<string, object>()

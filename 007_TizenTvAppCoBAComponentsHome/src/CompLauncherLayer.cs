@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
-using Tizen.TV.Service.CoBA.Core.Definitions;
 using Tizen.TV.Service.CoBA.Core.Manager;
+using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.BPI.Library;
 
 namespace Tizen.Tv.App.CoBA.Components.Home
@@ -94,7 +94,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 				int index = 0;
 
 				var comp = m_control.listComponent[from];
-				comp.SetStatus(Component.Status.Running);
+				comp.SetStatus(Component.Status.Normal);
 				comp.PositionIndex(ref position, ref parentid, ref index);
 
 				base.OnMove(from, to);
@@ -189,7 +189,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 			FSLogger.DebugC("%s1, %s2", FSLogger.GetEnumName(type), comp.ID);
 			switch (type)
 			{
-				case Component.ChildEvent.ChildAdded:
+				case Component.ChildEvent.Add:
 				{
 					// A pending "AddedToHomeSourceID" is cleared here only when the added child is
 					// the live-TV extra tile itself.
@@ -205,7 +205,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 					OnAddChild(comp);
 					break;
 				}
-				case Component.ChildEvent.ChildEnterUnload:
+				case Component.ChildEvent.Remove:
 				{
 					// Only the unload event is forwarded to the parent; other child events stop at
 					// this layer.

@@ -43,7 +43,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 		{
 			Dictionary<string, object> jsonMap = new Dictionary<string, object>
 			{
-				{ "title", ResourceTab.Text(ResourceTab.TextType.LiveTab) },
+				{ "title", ResourceTab.Text(ResourceTab.TextType.LIVE) },
 				{ "type", "MultiTab" }
 			};
 
@@ -51,7 +51,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 			// "unfocused_bg_icon" at the top level.
 			Dictionary<string, object> jsonMapExtension = new Dictionary<string, object>()
 			{
-				{ "tab_icon", ResourceTab.Image(ResourceTab.ImageType.TV) }
+				{ "tab_icon", ResourceTab.Image(ResourceTab.ImageType.TAB_ICON) }
 			};
 
 			jsonMap.Add("extension", jsonMapExtension);

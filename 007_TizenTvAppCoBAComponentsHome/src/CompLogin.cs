@@ -22,15 +22,15 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 		{
 			var extension = new
 			{
-				displayText = ResourceLauncher.Text(ResourceLauncher.TextType.Login),
-				rtl_focused_bg_icon = ResourceLauncher.Image(ResourceLauncher.ImageType.RTL_IP),
+				displayText = ResourceLauncher.Text(ResourceLauncher.TextType.AppAvailMsg),
+				rtl_focused_bg_icon = ResourceLauncher.Image(ResourceLauncher.ImageType.LOGIN_RTL),
 			};
 
 			var json = new
 			{
-				focused_bg_icon = ResourceLauncher.Image(ResourceLauncher.ImageType.IP),
+				focused_bg_icon = ResourceLauncher.Image(ResourceLauncher.ImageType.LOGIN),
 				type = "AccountMessage",
-				title = ResourceLauncher.Text(ResourceLauncher.TextType.IP),
+				title = ResourceLauncher.Text(ResourceLauncher.TextType.LOGIN_TITLE),
 				extension = extension,
 			};
 			
@@ -85,7 +85,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 		{
 			base.OnSelected(element);
 			FSLogger.ErrorC("%s1 Selected", base.ID);
-			Singleton<Disclaimer>.GetInstance().Launch(Disclaimer.LaunchType.Smarthub);
+			Singleton<Disclaimer>.GetInstance().Launch(Disclaimer.LaunchType.SmartHubSetup);
 		}
 
 		public void OnDisclaimerChanged(object arg)

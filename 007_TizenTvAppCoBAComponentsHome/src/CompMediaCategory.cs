@@ -22,19 +22,19 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         public override void Update()
         {
             var json = new Dictionary<string, object>() {
-                { "title", ResourceTab.Text(ResourceTab.TextType.Media) },
-                { "focused_icon", ResourceTab.Image(ResourceTab.ImageType.CategoryMediaFocusImage) },
+                { "title", ResourceTab.Text(ResourceTab.TextType.HOME) },
+                { "focused_icon", ResourceTab.Image(ResourceTab.ImageType.SIDEBAR_MEDIA_ICON) },
                 { "type", "TabMediaLayer" }
             };
             var extension = new Dictionary<string, object>() {
                 { "bp_id", "com.quavilor.tv.home.media" },
-                { "selected_icon", ResourceTab.Image(ResourceTab.ImageType.CategoryMediaSelectedImage) },
-                { "color_table", ResourceTab.Image(ResourceTab.ImageType.CategoryMediaColorTable) },
+                { "selected_icon", ResourceTab.Image(ResourceTab.ImageType.SIDEBAR_MEDIA_SELECTED_ICON) },
+                { "color_table", ResourceTab.Image(ResourceTab.ImageType.MEDIA_COLOR_TABLE) },
                 { "sidebar_colorchip", "CC_HomeBG_Side_Home" },
                 { "sidebar_spread_colorchip", "CC_Home_BG_Side_Black" },
-                { "sidebar_fold_bg", ResourceTab.Image(ResourceTab.ImageType.CategorySiedbarFoldBg) },
-                { "lighting_url_portrait", ResourceTab.Image(ResourceTab.ImageType.CategoryMediaLightingImagePortrait) },
-                { "lighting_url", ResourceTab.Image(ResourceTab.ImageType.CategoryMediaLightingImage) },
+                { "sidebar_fold_bg", ResourceTab.Image(ResourceTab.ImageType.BG_SIDEBAR_CLOSED) },
+                { "lighting_url_portrait", ResourceTab.Image(ResourceTab.ImageType.MEDIA_LIGHTING_PORTRAIT) },
+                { "lighting_url", ResourceTab.Image(ResourceTab.ImageType.MEDIA_LIGHTING) },
                 { "bg_colorchip", "CC_HomeBG_Main_Home" },
                 { "bg_dim_colorchip", "CC_HomeBG_Dim_Home" },
                 { "menu_colorchip", "CC_Home_Option" },
@@ -42,7 +42,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 { "sidebar_system_color_normal", "CC_Home_Menu1100" },
                 { "sidebar_system_color_selected", "CC_Home_Menu1100" },
                 { "sidebar_system_color_disabled", "CC_Home_Menu130" },
-                { "loading_icon", ResourceTab.Image(ResourceTab.ImageType.CategoryMediaLoadingIcon) },
+                { "loading_icon", ResourceTab.Image(ResourceTab.ImageType.LOADING_ICON) },
                 { "preloading", true },
                 { "show_knox_logo", true }
             };
@@ -52,7 +52,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             // next update.
             if (!Singleton<Disclaimer>.GetInstance().IsDisclaimerAgreeDefault())
             {
-                extension.Add("bg_bottom_resource", ResourceTab.Image(ResourceTab.ImageType.CategoryMediaDisclaimerImage));
+                extension.Add("bg_bottom_resource", ResourceTab.Image(ResourceTab.ImageType.DUMBTV_BG));
             }
 
             json.Add("extension", extension);
@@ -202,7 +202,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             // only when the power state is not ON, the reboot mode flag is non-zero and this is
             // the first focus request since power-off.
             priority = 10;
-            if (powerManager.PowerState() == FSPowerManager.State.ON)
+            if (powerManager.PowerState() == FSPowerManager.State.On)
             {
                 FSLogger.InfoC("Power is on. priority : %d1 / focusCount : %d2", priority, focusCount);
                 // The count is incremented on the ON path as well. Any request made before a later
@@ -267,7 +267,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         {
             switch (current)
             {
-                case FSPowerManager.State.OFF:
+                case FSPowerManager.State.Off:
                     // This is the only place focusCount goes back to zero, so the next power cycle
                     // can claim the reboot priority again. Any state other than OFF leaves the
                     // count unchanged.

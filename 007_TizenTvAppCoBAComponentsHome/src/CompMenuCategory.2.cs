@@ -3,9 +3,8 @@ using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.System;
 using Tizen.TV.Broadcast.TVService;
 using Tizen.TV.Broadcast.TVService.Types;
-using Tizen.TV.Broadcast.TVService.BPI;
+using Component = Tizen.TV.Service.CoBA.Core.Component;
 using System;
-using ResourceHome;
 using Tizen.TV.Service.CoBA.Common;
 
 namespace Tizen.Tv.App.CoBA.Components.Home
@@ -75,16 +74,16 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             FSLogger.Debug($"{type}, {comp.ID}");
             switch (type)
             {
-                case ChildEvent.INPUT:
+                case ChildEvent.Selected:
                     OnChildSelected(comp);
                     break;
-                case ChildEvent.FOCUS:
+                case ChildEvent.FocusGained:
                     focusedChild = comp.ID;
                     break;
-                case ChildEvent.UNFOCUS:
+                case ChildEvent.FocusLost:
                     focusedChild = "";
                     break;
-                case ChildEvent.LOAD:
+                case ChildEvent.Add:
                     {
                         if (comp.ID == "s/source")
                         {
@@ -135,9 +134,9 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
         private void OnVconfCallBack(IntPtr node, IntPtr userData)
         {
-            VconfKeyNode keyNode = System.Runtime.InteropServices.Marshal.PtrToStructure<VconfKeyNode>(node);
-            string key = System.Runtime.InteropServices.Marshal.PtrToStringAnsi(keyNode.keyname);
-            string value = System.Runtime.InteropServices.Marshal.PtrToStringAnsi(keyNode.strValue);
+            VconfKeyNode keyNode = global::System.Runtime.InteropServices.Marshal.PtrToStructure<VconfKeyNode>(node);
+            string key = global::System.Runtime.InteropServices.Marshal.PtrToStringAnsi(keyNode.keyname);
+            string value = global::System.Runtime.InteropServices.Marshal.PtrToStringAnsi(keyNode.strValue);
             FSLogger.DebugC("keyNode name: %s1, value: %s2", s1: key, s2: value);
             // A show status of "partial" triggers the restore. Other values of this key are
             // ignored.
@@ -219,12 +218,12 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             try
             {
                 using (var checkScope = new CheckTime("IsTVSActive"))
-                using (var sourceControl = TVServiceAPI.Instance().CreateSourceControl(Profile.DEFAULT))
+                using (var sourceControl = TVServiceAPI.Instance().CreateSourceControl(Profile.Main))
                 using (var scope = new CheckTime("ISourceControl.IsActive"))
                 {
                     bool isActive = true;
                     // isActive starts true, so a call that does not set it also reads as active.
-                    System.Int32 ret = sourceControl.IsActive(ref isActive);
+                    global::System.Int32 ret = sourceControl.IsActive(ref isActive);
                     FSLogger.InfoC("IsActive[%s1], ret[%d1] (1:valid, 0:invalid, -1:api fail)", s1: isActive ? "T" : "F", d1: ret);
                     if (ret == (int)ValidValue.OK)
                     {
@@ -247,7 +246,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         {
             try
             {
-                using (var sourceControl = TVServiceAPI.Instance().CreateSourceControl(Profile.DEFAULT))
+                using (var sourceControl = TVServiceAPI.Instance().CreateSourceControl(Profile.Main))
                 {
                     Source curSource = Source.MAX;
                     Int32 ret = sourceControl.GetCurrentSourceInfo(ref curSource);
@@ -277,7 +276,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         {
             try
             {
-                using (var sourceControl = TVServiceAPI.Instance().CreateSourceControl(Profile.DEFAULT))
+                using (var sourceControl = TVServiceAPI.Instance().CreateSourceControl(Profile.Main))
                 {
                     Source beforePreviewSource = Source.MAX;
                     Int32 ret = sourceControl.GetCurrentSourceInfoBeforePreview(ref beforePreviewSource);
@@ -308,7 +307,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         {
             try
             {
-                using (var sourceControl = TVServiceAPI.Instance().CreateSourceControl(Profile.DEFAULT))
+                using (var sourceControl = TVServiceAPI.Instance().CreateSourceControl(Profile.Main))
                 {
                     Int32 ret = sourceControl.SetSource(source, "com.quavilor.tv.csfs");
                     FSLogger.InfoC("SetSource[%s1], ret[%d1]", s1: source.GetEnumName(), d1: ret);

@@ -48,8 +48,8 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         public override void Update()
         {
             var json = new Dictionary<string, object>() {
-                { "title", ResourceTab.Text(ResourceTab.TextType.CategoryMenu) },
-                { "focused_icon", ResourceTab.Image(ResourceTab.ImageType.CategoryMenuFocusImage) },
+                { "title", ResourceTab.Text(ResourceTab.TextType.MENU) },
+                { "focused_icon", ResourceTab.Image(ResourceTab.ImageType.SIDEBAR_MENU_ICON) },
                 { "type", "SysMultiLayer" },
                 { "keep_view", true }
             };
@@ -57,8 +57,8 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             // color table.
             var extension = new Dictionary<string, object>() {
                 { "bp_id", "com.quavilor.tv.home.sidebar" },
-                { "arrow_url", ResourceTab.Image(ResourceTab.ImageType.CategoryMenuArrowImage) },
-                { "color_table", ResourceTab.Image(ResourceTab.ImageType.CategoryMediaColorTable) },
+                { "arrow_url", ResourceTab.Image(ResourceTab.ImageType.BG_ARROW_ICON) },
+                { "color_table", ResourceTab.Image(ResourceTab.ImageType.MEDIA_COLOR_TABLE) },
                 { "full_mode", FSSystemProperty.IsEdenProfile },
                 { "menu_colorchip", "CC_Home_Option" },
                 { "preloading", true },

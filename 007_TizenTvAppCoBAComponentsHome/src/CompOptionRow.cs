@@ -1,7 +1,6 @@
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
-using Tizen.TV.Service.CoBA.Core.Definitions;
 
 namespace Tizen.Tv.App.CoBA.Components.Home
 {

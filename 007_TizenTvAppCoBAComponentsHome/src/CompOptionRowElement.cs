@@ -19,7 +19,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 			JsonMapPair prop = new JsonMapPair();
 
 			// The map is disposed only after ToJsonString has copied its contents.
-			prop.Add("title", ResourceOption.Text(ResourceOption.TextType.Launcher));
+			prop.Add("title", ResourceOption.Text(ResourceOption.TextType.MediaOption));
 
 			// property
 			UIJson = prop.ToJsonString();

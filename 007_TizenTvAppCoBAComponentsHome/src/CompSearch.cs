@@ -94,7 +94,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 			if (AppManagerExtension.IsApplicationInstalled("com.quavilor.tv.searchall"))
 			{
 				Dictionary<string, string> extendedDictionary = new Dictionary<string, string>();
-				extendedDictionary.Add("Title", ResourceSearch.Text(ResourceSearch.TextType.SearchText));
+				extendedDictionary.Add("Title", ResourceSearch.Text(ResourceSearch.TextType.Title));
 				extendedDictionary.Add("enter_point", "firstscreen");
 				extendedDictionary.Add("launcherType", "Volt");
 				extendedDictionary.Add("__K_SPLASH_SCREEN", "LA_UI_DEFAULT");
@@ -113,9 +113,9 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 		{
 			List<Button> buttons = new List<Button>
 			{
-				new Button(ResourceSearch.Text(ResourceSearch.TextType.OkButton))
+				new Button(ResourceSearch.Text(ResourceSearch.TextType.OK))
 			};
-			string content = ResourceSearch.Text(ResourceSearch.TextType.NotAvailableToConnectToSource);
+			string content = ResourceSearch.Text(ResourceSearch.TextType.UpdatingTryAgain);
 			MessageBox msg = new MessageBox("", content, buttons, 0, DimType.Full);
 			msg.Show();
 		}

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Tizen.TV.Broadcast.Hybridcast;
 using Tizen.TV.Service.CoBA.BPI;
 using static Tizen.TV.Service.CoBA.BPI.Element;

@@ -24,7 +24,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
 			// Before the country check has finished, the cached tab list decides whether Live is
 			// shown, so the tab set does not change on start.
-			if (tabSupport == HomeCommon.TVPlusSupport.NotInitialized)
+			if (tabSupport == HomeCommon.TVPlusSupport.Unknown)
 			{
 				Dictionary<string, string> tabCacheList = TabListInfo.GetTabCache();
 				if (tabCacheList.ContainsKey(CompLiveTab.CLASS_ID))
@@ -32,7 +32,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 					tabList.Add(CompLiveTab.CLASS_ID, CompLiveTab.TAB_ID);
 				}
 			}
-			else if (tabSupport == HomeCommon.TVPlusSupport.Support)
+			else if (tabSupport == HomeCommon.TVPlusSupport.Supported)
 			{
 				tabList.Add(CompLiveTab.CLASS_ID, CompLiveTab.TAB_ID);
 			}

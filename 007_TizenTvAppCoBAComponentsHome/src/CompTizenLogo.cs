@@ -1,6 +1,5 @@
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Core;
-using ResourceHome;
 
 namespace Tizen.Tv.App.CoBA.Components.Home
 {

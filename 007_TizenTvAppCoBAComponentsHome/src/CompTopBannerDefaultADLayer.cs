@@ -1,4 +1,3 @@
-using ResourceHome;
 using Tizen.TV.Service.CoBA.BPI;
 using static Tizen.TV.Service.CoBA.BPI.Element;
 using Tizen.TV.Service.CoBA.BPI.Library;

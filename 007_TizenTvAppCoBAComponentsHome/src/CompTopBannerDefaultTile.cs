@@ -1,4 +1,4 @@
-using ResourceHome;
+using System.Collections.Generic;
 using Tizen.TV.Service.CoBA.BPI;
 using static Tizen.TV.Service.CoBA.BPI.Element;
 using Tizen.TV.Service.CoBA.BPI.Library;
@@ -43,9 +43,9 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         {
             if (FSSystemProperty.IsBizTV)
             {
-                return ResourceTopBanner.Image(ResourceTopBanner.ImageType.BUSINESS);
+                return ResourceTopBanner.Image(ResourceTopBanner.ImageType.TOPBANNER_DEFAULT_BG_FOR_BIZ_TV);
             }
-            return ResourceTopBanner.Image(ResourceTopBanner.ImageType.IMMERSIVE_TOP_1);
+            return ResourceTopBanner.Image(ResourceTopBanner.ImageType.TOPBANNER_DEFAULT_BG);
         }
 
         private string GetTitle()
@@ -54,7 +54,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             {
                 return "";
             }
-            return ResourceTopBanner.Text(ResourceTopBanner.TextType.TITLE1);
+            return ResourceTopBanner.Text(ResourceTopBanner.TextType.TOPBANNER_DEFAULT_TITLE);
         }
 
         private string GetSubtitle()
@@ -63,7 +63,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             {
                 return "";
             }
-            return ResourceTopBanner.Text(ResourceTopBanner.TextType.SUBTITLE1);
+            return ResourceTopBanner.Text(ResourceTopBanner.TextType.TOPBANNER_DEFAULT_SUBTITLE);
         }
 
         /// <summary>
@@ -73,9 +73,9 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         {
             if (FSSystemProperty.IsBizTV)
             {
-                return ResourceTopBanner.Image(ResourceTopBanner.ImageType.BUSINESS);
+                return ResourceTopBanner.Image(ResourceTopBanner.ImageType.TOPBANNER_DEFAULT_BG_FOR_BIZ_TV);
             }
-            return ResourceTopBanner.Image(ResourceTopBanner.ImageType.BACKGROUND);
+            return ResourceTopBanner.Image(ResourceTopBanner.ImageType.TOPBANNER_DEFAULT_WIDE_BG);
         }
     }
 

@@ -1,4 +1,4 @@
-using ResourceHome;
+using System.Collections.Generic;
 using System.Text.Json;
 using Tizen.TV.Service.CoBA.BPI;
 using static Tizen.TV.Service.CoBA.BPI.Element;

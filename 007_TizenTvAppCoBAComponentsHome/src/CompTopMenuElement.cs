@@ -1,6 +1,5 @@
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
-using ResourceHome;
 
 namespace Tizen.Tv.App.CoBA.Components.Home
 {
@@ -17,7 +16,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             jsonMap.Add("title", "Top Menu");
             // Uses the same title and icon as the layer element. Only type differs, Launcher here
             // versus Layer.
-            jsonMap.Add("focused_icon", ResourceTab.Image(ResourceTab.ImageType.MAIN_LOGO));
+            jsonMap.Add("focused_icon", ResourceTab.Image(ResourceTab.ImageType.TIZEN_LOGO));
             jsonMap.Add("type", "Launcher");
             UIJson = jsonMap.ToJsonString();
 

@@ -1,6 +1,5 @@
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
-using ResourceHome;
 
 namespace Tizen.Tv.App.CoBA.Components.Home
 {
@@ -15,7 +14,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             var jsonMap = new JsonMapPair();
 
             jsonMap.Add("title", "Top Menu");
-            jsonMap.Add("focused_icon", ResourceTab.Image(ResourceTab.ImageType.MAIN_LOGO));
+            jsonMap.Add("focused_icon", ResourceTab.Image(ResourceTab.ImageType.TIZEN_LOGO));
             // Layer type distinguishes this element from the Launcher-typed top menu element.
             jsonMap.Add("type", "Layer");
             UIJson = jsonMap.ToJsonString();

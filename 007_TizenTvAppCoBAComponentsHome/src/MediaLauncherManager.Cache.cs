@@ -57,8 +57,8 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             {
                 FSLogger.ErrorC("OnFSResult {0}, {1}, {2}, {3}", flag, url.srcUrl, url.fullfilename, FSLogger.GetEnumName(result));
 
-                if (result == FSDLResult.SUCCESS ||
-                    result == FSDLResult.FAIL_OPERATION_TIMEOUT)
+                if (result == FSDLResult.Success ||
+                    result == FSDLResult.Fail)
                 {
                     flag++;
                     var listMgr = new AppListManager(null);
@@ -97,7 +97,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                                 resultList[0].Visible = true;
                                 resultList[0].UpdateAll();
                             }
-                        }), null, FSEventManager.Priority.EMERGENT);
+                        }), null, FSEventManager.Priority.High);
                     }
 
                     base.OnFSResult(result, url);
@@ -128,10 +128,10 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 }
                 else
                 {
-                    FSLogger.ErrorC("ChangeAppLayer:{0}", Singleton<Vdb>.GetInstance().Data(Vdb.IntegerKey.CHANGE_APP_LAYER));
-                    if (Singleton<Vdb>.GetInstance().Data(Vdb.IntegerKey.CHANGE_APP_LAYER) == 0)
+                    FSLogger.ErrorC("ChangeAppLayer:{0}", Singleton<Vdb>.GetInstance().Data(Vdb.IntegerKey.ChangeAppLayer));
+                    if (Singleton<Vdb>.GetInstance().Data(Vdb.IntegerKey.ChangeAppLayer) == 0)
                     {
-                        FSEventManager.Send(new FSEventManager.FunctionCallback<FSEventManager.Object>(CbRetryMakeYourSmartHub), new FSEventManager.Object(this, null), FSEventManager.Priority.EMERGENT);
+                        FSEventManager.Send(new FSEventManager.FunctionCallback<FSEventManager.Object>(CbRetryMakeYourSmartHub), new FSEventManager.Object(this, null), FSEventManager.Priority.High);
                     }
                 }
             }

@@ -8,9 +8,9 @@ using Tizen.Applications;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.BPI.Library;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.CoBA.Common.TV;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Core.Manager;
+using Manager = Tizen.TV.Service.CoBA.Core.Manager;
 using Tizen.TV.Service.CoBA.Core.Util;
 
 namespace Tizen.Tv.App.CoBA.Components.Home
@@ -347,12 +347,12 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                         var newComponent = Component.ComponentID(Manager.SourceIDConverter.SourceClassID(list.SourceType), candidate.Value);
                         // The change is treated as leaving the set-top box only when the new input
                         // is connected, is not an STB and the old tile was live TV.
-                        if (list.MbrActivityIndex != Manager.SourceActivityIndex.RESERVED_NO_INPUT_CONNECTED &&
-                            list.SourceCategory != Manager.SourceCategory.STB_SOURCE &&
+                        if (list.MbrActivityIndex != Manager.SourceMbrActivityIndex.Invalid &&
+                            list.SourceCategory != Manager.SourceCategory.CABLE_BOX &&
                             oldItem.Contains("s/livetv"))
                         {
                             FSLogger.InfoC("Changed from STB(LiveTV: {1}) to Other(Source: {2})", FSLogger.GetEnumName(list.SourceType), oldItem, newComponent);
-                            if (list.SettingMethod == Manager.SourceSettingMethod.AUTO_DETECTED)
+                            if (list.SettingMethod == Manager.SourceSettingMethod.AutoDetection)
                             {
                                 FSLogger.ErrorC("No need to rename component. {0} is auto detected and will be added automatically.", newComponent);
                                 continue;

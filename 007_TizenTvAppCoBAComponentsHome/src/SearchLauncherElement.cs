@@ -19,7 +19,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 		public override void Update()
 		{
 			FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.THEME_TYPE, out int themeType);
-			UIJson = ResourceSearch.Data(ResourceSearch.UIType.ImageMenu, themeType);
+			UIJson = ResourceSearch.Data(ResourceSearch.UIType.Launcher, themeType);
 			JsonNode? rootobj = JsonNode.Parse(UIJson);
 			// If the JSON has no "extension" object, the error is logged and the JSON is
 			// reserialized without the colour override.

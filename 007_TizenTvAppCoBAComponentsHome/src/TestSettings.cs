@@ -108,7 +108,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     {
                         // The result comes from a custom feature key, not from the region setting.
                         // Whatever it returns is cached for the life of the process.
-                        isKOR = Config.system_info.GetCustomBoolean("com.quavilor/featureconf/searchall.adult_lock");
+                        isKOR = Tizen.TV.System.Config.system_info.GetCustomBoolean("com.quavilor/featureconf/searchall.adult_lock");
                     }
 
                     return (bool)isKOR;

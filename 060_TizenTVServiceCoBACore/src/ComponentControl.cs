@@ -56,6 +56,13 @@ namespace Tizen.TV.Service.CoBA.Core
         /// </summary>
         private List<string> cacheList = null;
 
+        /// <summary>
+        /// The control of a component that has no child list.
+        /// </summary>
+        public ComponentControl(Component component) : this(component, null)
+        {
+        }
+
         public ComponentControl(Component component, ComponentCache list)
         {
             FSPrivilegeUtil.PrivilegeChecker();

@@ -15,7 +15,10 @@ namespace Tizen.TV.Service.CoBA.Core
     /// </summary>
     public abstract class LauncherManagerBase : OnBPIListener
     {
-        public abstract void Initialize();
+        public virtual void Initialize()
+        {
+        }
+
         private LauncherLayerCache currentList = null;
         protected Component launcherLayer = null;
         private Component category = null;
@@ -162,6 +165,21 @@ namespace Tizen.TV.Service.CoBA.Core
                     FSLogger.Exception(e);
                 }
             }
+        }
+
+        /// <summary>
+        /// The component ids another launcher's setting holds: its value lists them separated by commas, after the
+        /// setting's version, which withoutVersion drops. Empty fields are skipped.
+        /// </summary>
+        protected List<string> GetOtherLauncherList(string value, bool withoutVersion)
+        {
+            var list = new List<string>((value ?? "").Split(','));
+            if (withoutVersion && list.Count > 0)
+            {
+                list.RemoveAt(0);
+            }
+            list.RemoveAll(string.IsNullOrWhiteSpace);
+            return list;
         }
 
         protected void AddFromOtherLauncher(string id)

@@ -53,6 +53,7 @@ namespace Tizen.TV.Service.CoBA.Core
 			/// value.
 			/// </summary>
 			UsbCam, /* USB CAM */
+			HMT, /* head-mounted theater */
 		}
 
 		/// <summary>

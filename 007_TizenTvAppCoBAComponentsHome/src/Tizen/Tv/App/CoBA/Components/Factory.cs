@@ -5,6 +5,7 @@ using Tizen.TV.Service.CoBA.Common;
 using System.Runtime.Loader;
 using System.Linq.Expressions;
 using Tizen.Tv.App.CoBA.Components.Home;
+using Globals = Tizen.Tv.App.CoBA.Components.Home.Globals;
 
 namespace Tizen.Tv.App.CoBA.Components
 {
