@@ -26,5 +26,8 @@ namespace Tizen.TV.FLUX.Component
 
         /// <summary>The button's capsule shape.</summary>
         internal CapsuleTypes CapsuleType { get; set; }
+
+        /// <summary>The button's preset as a basic button preset (null for another preset).</summary>
+        internal ButtonBasicPresetBase buttonBasicPreset => preset as ButtonBasicPresetBase;
     }
 }

@@ -295,5 +295,8 @@ namespace Tizen.TV.FLUX.Component
                 PostUpdateLayout();
             }
         }
+
+        /// <summary>The key of the component's preset, as the components read and set it.</summary>
+        internal string presetName { get => PresetName; set => PresetName = value; }
     }
 }

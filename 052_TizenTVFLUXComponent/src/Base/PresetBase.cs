@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 
 namespace Tizen.TV.FLUX.Component
@@ -10,8 +11,17 @@ namespace Tizen.TV.FLUX.Component
     /// </summary>
     public class PresetBase
     {
-        private readonly Dictionary<string, View> elementsById = new Dictionary<string, View>();
-        private readonly Dictionary<string, string> idsByName = new Dictionary<string, string>();
+        /// <summary>The elements by path id (some presets also keep an element under its name).</summary>
+        internal Dictionary<string, ComponentBase> elements = new Dictionary<string, ComponentBase>();
+
+        /// <summary>The path id of each element name.</summary>
+        internal Dictionary<string, string> ElementName = new Dictionary<string, string>();
+
+        /// <summary>The text size of a popup message.</summary>
+        internal static int MESSAGE_FONT_SIZE => Constant.T28;
+
+        /// <summary>The colour preset of the component's background plane.</summary>
+        internal string ThemeBackgroundColorPreset { get; set; }
 
         /// <summary>The element ids in the order they were added.</summary>
         internal List<string> ElementIds { get; } = new List<string>();
@@ -20,19 +30,74 @@ namespace Tizen.TV.FLUX.Component
         /// Adds an element under its path id; its parent is the element of the id without the last part. A null
         /// element reserves the id for an element made on demand.
         /// </summary>
-        internal void AddToElementTree(string id, View element, string name)
+        internal void AddToElementTree(string id, ComponentBase element, string name)
         {
-            elementsById[id] = element;
+            elements.TryGetValue(id, out ComponentBase old);
+            elements[id] = element;
             if (name != null)
             {
-                idsByName[name] = id;
+                ElementName[name] = id;
             }
-            ElementIds.Add(id);
+            if (!ElementIds.Contains(id))
+            {
+                ElementIds.Add(id);
+            }
             int last = id.LastIndexOf('-');
-            if (element != null && last > 0 && elementsById.TryGetValue(id.Substring(0, last), out View parent) && parent != null)
+            if (element != null && element != old && element.GetParent() == null && last > 0
+                && elements.TryGetValue(id.Substring(0, last), out ComponentBase parent) && parent != null)
             {
                 parent.Add(element);
             }
+        }
+
+        /// <summary>The resource string of a key (a preset or resource name), as it is given.</summary>
+        internal string ConvertToResourceString(string key)
+        {
+            return key;
+        }
+
+        /// <summary>A layout of a type, named.</summary>
+        internal Layout CreateLayout(string name, LayoutTypes layoutType)
+        {
+            return new Layout(layoutType) { Name = name };
+        }
+
+        /// <summary>
+        /// A text box of a text preset, its text colour given as a colour preset ("CP_...") or a colour chip name, its
+        /// point size and horizontal alignment.
+        /// </summary>
+        internal TextBox CreateTextBox(string preset, string color, int pointSize, HorizontalAlignment horizontalAlign)
+        {
+            var textBox = new TextBox(preset);
+            if (color != null && color.StartsWith("CP_"))
+            {
+                textBox.ThemeColor[TextBox.TextThemeColor].ColorPreset = color;
+            }
+            else
+            {
+                textBox.ThemeColor[TextBox.TextThemeColor].ColorChip = color;
+            }
+            textBox.PointSize = pointSize;
+            textBox.HorizontalAlign = horizontalAlign;
+            return textBox;
+        }
+
+        /// <summary>A frame image box, named.</summary>
+        internal FrameImageBox CreateFrameImageBox(string name)
+        {
+            return new FrameImageBox() { Name = name };
+        }
+
+        /// <summary>A UI plate of a shape ("Rect", "RoundRect", "Round": preset "I_UIPlate" + shape), with or without its shader round corner.</summary>
+        internal UIPlate CreateUIPlate(string shape, bool shaderRoundCorner)
+        {
+            return new UIPlate("I_UIPlate" + (shape == "Rect" ? "" : shape), shaderRoundCorner);
+        }
+
+        /// <summary>An empty component that holds another component's area, named.</summary>
+        internal Component CreateComponentArea(string name)
+        {
+            return new Component() { Name = name };
         }
 
         /// <summary>Gives a component the preset's settings (a preset gives none beyond its tree).</summary>
@@ -43,34 +108,34 @@ namespace Tizen.TV.FLUX.Component
         /// <summary>Releases the preset's elements that no component took over.</summary>
         internal virtual void Destroy()
         {
-            foreach (View element in elementsById.Values)
+            foreach (ComponentBase element in elements.Values)
             {
                 if (element != null && element.GetParent() == null)
                 {
                     element.Dispose();
                 }
             }
-            elementsById.Clear();
-            idsByName.Clear();
+            elements.Clear();
+            ElementName.Clear();
             ElementIds.Clear();
         }
 
         /// <summary>The element under an id, or null.</summary>
-        internal View GetElementById(string id)
+        internal ComponentBase GetElementById(string id)
         {
-            return id != null && elementsById.TryGetValue(id, out View element) ? element : null;
+            return id != null && elements.TryGetValue(id, out ComponentBase element) ? element : null;
         }
 
         /// <summary>The element of a name, or null.</summary>
-        internal View GetElement(string name)
+        internal ComponentBase GetElement(string name)
         {
-            return name != null && idsByName.TryGetValue(name, out string id) ? GetElementById(id) : null;
+            return name != null && ElementName.TryGetValue(name, out string id) ? GetElementById(id) : null;
         }
 
         /// <summary>The id of a named element, or null.</summary>
         internal string GetElementId(string name)
         {
-            return name != null && idsByName.TryGetValue(name, out string id) ? id : null;
+            return name != null && ElementName.TryGetValue(name, out string id) ? id : null;
         }
     }
 }

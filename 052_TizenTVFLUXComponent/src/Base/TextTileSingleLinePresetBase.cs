@@ -5,8 +5,34 @@ using Tizen.NUI.BaseComponents;
 
 namespace Tizen.TV.FLUX.Component
 {
-    /// <summary>The preset of a single-line text tile.</summary>
+    /// <summary>
+    /// The preset of a single-line text tile: the main text ("1-2-3-1-1") in a text row ("1-2-3-1") that may also
+    /// hold a sub text.
+    /// </summary>
     public class TextTileSingleLinePresetBase : TextTilePreset
     {
+        public TextTileSingleLinePresetBase() : base()
+        {
+            var textLayout = CreateLayout("TextLayout", LayoutTypes.FlexH);
+            textLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+            textLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
+            textLayout.LayoutParam.ItemGap = 1;
+            textLayout.LayoutParam.Align = Aligns.LeftCenter;
+            AddToElementTree("1-2-3-1", textLayout, "TextLayout");
+
+            MainText = CreateTextBox("C_TextBoxSingleLine_01", "CP_Info1100", Constant.T28, HorizontalAlignment.Begin);
+            MainText.Name = "MainText";
+            MainText.UnitSizeHeight = MainTextHeight;
+            MainText.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Shared;
+            AddToElementTree("1-2-3-1-1", MainText, "MainText");
+        }
+
+        /// <summary>The sub text as it is (null while not made).</summary>
+        internal TextBox SubText1R => SubText1Obj;
+
+        internal override void UpdateMainText(UIDirection UIDirection)
+        {
+            MainText.HorizontalAlign = Utility.NeedKeepOriginalSettings(UIDirection) ? HorizontalAlignment.Begin : HorizontalAlignment.End;
+        }
     }
 }

@@ -5,8 +5,11 @@ using Tizen.NUI.BaseComponents;
 
 namespace Tizen.TV.FLUX.Component
 {
-    /// <summary>What a theme colour value is: a colour chip name or a colour.</summary>
+    /// <summary>What a theme colour value is: a colour chip name ("CC_..."), a colour preset name ("CP_...") or a colour code.</summary>
     public enum ThemeColorType
     {
+        Chip,
+        Preset,
+        ColorCode
     }
 }

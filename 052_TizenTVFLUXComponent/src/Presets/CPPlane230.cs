@@ -1,0 +1,26 @@
+using System;
+
+namespace Tizen.TV.FLUX.Component
+{
+    /// <summary>
+    /// Preset of color for Plane230: the colour chip CC_BG230 in every state.
+    /// </summary>
+    public class CPPlane230 : ColorPreset
+    {
+        /// <summary>
+        /// Name of preset
+        /// </summary>
+        public const string Name = "CP_Plane230";
+
+        public CPPlane230() : base()
+        {
+            foreach (string state in new string[] { StateUtility.Normal, StateUtility.Selected, StateUtility.Disabled,
+                StateUtility.NormalFocused, StateUtility.SelectedFocused, StateUtility.DisabledFocused,
+                StateUtility.NormalChecked, StateUtility.SelectedChecked, StateUtility.DisabledChecked,
+                StateUtility.NormalFocusedChecked, StateUtility.SelectedFocusedChecked, StateUtility.DisabledFocusedChecked })
+            {
+                ColorPresetSet[state] = "CC_BG230";
+            }
+        }
+    }
+}
