@@ -20,6 +20,9 @@ namespace Tizen.TV.FLUX.Component
         /// <summary>The text size of a popup message.</summary>
         internal static int MESSAGE_FONT_SIZE => Constant.T28;
 
+        /// <summary>The component's size in units that the preset gives (null: none).</summary>
+        internal UnitSize UnitSize { get; set; }
+
         /// <summary>The colour preset of the component's background plane.</summary>
         internal string ThemeBackgroundColorPreset { get; set; }
 
