@@ -12,10 +12,10 @@ namespace Tizen.TV.FLUX.Component
     public class PresetBase
     {
         /// <summary>The elements by path id (some presets also keep an element under its name).</summary>
-        internal Dictionary<string, ComponentBase> elements = new Dictionary<string, ComponentBase>();
+        protected internal Dictionary<string, ComponentBase> elements = new Dictionary<string, ComponentBase>();
 
         /// <summary>The path id of each element name.</summary>
-        internal Dictionary<string, string> ElementName = new Dictionary<string, string>();
+        protected internal Dictionary<string, string> ElementName = new Dictionary<string, string>();
 
         /// <summary>The text size of a popup message.</summary>
         internal static int MESSAGE_FONT_SIZE => Constant.T28;
@@ -33,7 +33,7 @@ namespace Tizen.TV.FLUX.Component
         /// Adds an element under its path id; its parent is the element of the id without the last part. A null
         /// element reserves the id for an element made on demand.
         /// </summary>
-        internal void AddToElementTree(string id, ComponentBase element, string name)
+        protected internal void AddToElementTree(string id, ComponentBase element, string name = null)
         {
             elements.TryGetValue(id, out ComponentBase old);
             elements[id] = element;
