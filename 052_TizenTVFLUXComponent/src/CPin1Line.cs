@@ -39,7 +39,7 @@ namespace Tizen.TV.FLUX.Component
                 // so the PIN row does not shift when the message appears.
                 TextMessage.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Reserved;
                 TextMessage.TextWeight = "QuavilorOneUI_500";
-                TextMessage.OverflowOption = (int)AutoScrollDisplayOption.Ellipsis;
+                TextMessage.OverflowOption = TextBox.OverFlowOption1;
                 TextMessage.Hide();
                 AddToElementTree("1-1", TextMessage, "Message");
 

@@ -46,7 +46,7 @@ namespace Tizen.TV.FLUX.Component
                     TextMessage.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
                     TextMessage.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Reserved;
                     TextMessage.TextWeight = "QuavilorOneUI_500";
-                    TextMessage.OverflowOption = (int)AutoScrollDisplayOption.Ellipsis;
+                    TextMessage.OverflowOption = TextBox.OverFlowOption1;
                     TextMessage.Hide();
                     AddToElementTree("1-1-1", TextMessage, "EnterMessage");
 
@@ -80,7 +80,7 @@ namespace Tizen.TV.FLUX.Component
                     TextMessage.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
                     TextMessage.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Reserved;
                     TextMessage.TextWeight = "QuavilorOneUI_500";
-                    TextMessage.OverflowOption = (int)AutoScrollDisplayOption.Ellipsis;
+                    TextMessage.OverflowOption = TextBox.OverFlowOption1;
                     TextMessage.Hide();
                     AddToElementTree("1-2-1", TextMessage, "ConfirmMessage");
 

@@ -88,7 +88,7 @@ namespace Tizen.TV.FLUX.Component
                 Message.TextWeight = FontWeights.FontWeight_QuavilorOneUI_500;
                 // This is a single-line toast, so text that is too long scrolls with the Bounce
                 // mode instead of wrapping.
-                Message.OverflowOption = (int)AutoScrollModeTypes.Bounce;
+                Message.OverflowOption = TextBox.OverFlowOption5;
 
                 // set property
                 Message.UnitSizeHeight = (int)GlyphMetricHeightSize.COMMON_AREA_1LINE; // 10 * 3/5

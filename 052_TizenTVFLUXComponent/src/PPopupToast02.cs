@@ -87,7 +87,7 @@ namespace Tizen.TV.FLUX.Component
                 // The message starts 10 units tall and can grow to 60 as text wraps. The minimum
                 // of 12 takes over from the starting value once the bounds apply.
                 Message.UnitSizeHeight = 10;
-                Message.OverflowOption = (int)AutoScrollModeTypes.Bounce;
+                Message.OverflowOption = TextBox.OverFlowOption5;
 
                 Message.IsTextEnlarge = false;
 

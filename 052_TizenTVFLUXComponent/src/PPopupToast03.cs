@@ -80,7 +80,7 @@ namespace Tizen.TV.FLUX.Component
             if (Message)
             {
                 Message.TextWeight = FontWeights.FontWeight_QuavilorOneUI_500;
-                Message.OverflowOption = (int)AutoScrollModeTypes.Bounce;
+                Message.OverflowOption = TextBox.OverFlowOption5;
                 Message.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Reserved;
                 Message.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Reserved;
                 Message.IsTextEnlarge = false;

@@ -121,7 +121,7 @@ namespace Tizen.TV.FLUX.Component
                     PointSize = Constant.T36,
                     TextWeight = "QuavilorOneUI_700",
                     IsTextEnlarge = false,
-                    OverflowOption = (int)AutoScrollDisplayOption.TrueEllipsis,
+                    OverflowOption = TextBox.OverFlowOption1,
                     UnitPadding = new Extents(0, 0, 0, 2),
                     UnitSizeWidth = 109,
                     UnitSizeHeight = 9
@@ -140,7 +140,7 @@ namespace Tizen.TV.FLUX.Component
                     PointSize = Constant.T28,
                     TextWeight = "QuavilorOneUI_500",
                     IsTextEnlarge = false,
-                    OverflowOption = (int)AutoScrollDisplayOption.Ellipsis,
+                    OverflowOption = TextBox.OverFlowOption1,
                     AutoHorizontalAlignmentEnabled = true,
                     UnitSizeWidth = 109,
                     UnitSizeHeight = 18,

@@ -6,7 +6,7 @@ using Tizen.NUI.BaseComponents;
 namespace Tizen.TV.FLUX.Component
 {
     /// <summary>
-    /// The preset of a slider: a root row ("1") of the front title ("1-1"), the front (minus) arrow ("1-2"), the
+    /// The preset of a slider: a root row (a column for a vertical slider) ("1") of the front title ("1-1"), the front (minus) arrow ("1-2"), the
     /// slider ("1-3"), the back (plus) arrow ("1-4"), the back title ("1-5") and a state icon ("1-6"). Titles, arrows
     /// and the icon are made on first use; an arrow made later is announced by its created event.
     /// </summary>
@@ -40,9 +40,14 @@ namespace Tizen.TV.FLUX.Component
         private TouchableArrow indicatorBack;
         private ImageBox stateIcon;
 
-        public SliderPresetBase() : base()
+        public SliderPresetBase() : this(false)
         {
-            RootLayout = CreateLayout("RootLayout", LayoutTypes.FlexH);
+        }
+
+        /// <summary>A slider preset whose elements run in a row, or (vertical) in a column.</summary>
+        internal SliderPresetBase(bool isVertical) : base()
+        {
+            RootLayout = CreateLayout("RootLayout", isVertical ? LayoutTypes.FlexV : LayoutTypes.FlexH);
             RootLayout.LayoutParam.Align = Aligns.Center;
             RootLayout.LayoutParam.ItemGap = 1;
             AddToElementTree("1", RootLayout, "RootLayout");
@@ -51,7 +56,14 @@ namespace Tizen.TV.FLUX.Component
             AddToElementTree("1-2", null, "IndicatorFront");
 
             Slider = new Slider() { Name = "Slider" };
-            Slider.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Shared;
+            if (isVertical)
+            {
+                Slider.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Shared;
+            }
+            else
+            {
+                Slider.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Shared;
+            }
             AddToElementTree("1-3", Slider, "Slider");
 
             AddToElementTree("1-4", null, "IndicatorBack");
