@@ -11,9 +11,8 @@ namespace Tizen.TV.FLUX.Component
     /// <see cref="RootLayout"/>) and whose look follows its state (normal, focused, selected, disabled, ...).
     /// Focus gained or lost moves the state between focused and not.
     /// </summary>
-    public class Component : ComponentBase
+    public partial class Component : ComponentBase
     {
-        private string currentState = StateUtility.Normal;
         internal PresetBase preset;
 
         public Component()
@@ -22,6 +21,8 @@ namespace Tizen.TV.FLUX.Component
             FocusGained += (sender, e) => OnFocusGained(sender, e);
             FocusLost += (sender, e) => OnFocusLost(sender, e);
             KeyEvent += (sender, e) => OnKeyEvent(sender, e);
+            TouchEvent += (sender, e) => InputEnabler[ReservedInputTypes.Touch] && OnTouched(sender, e);
+            HoverEvent += (sender, e) => InputEnabler[ReservedInputTypes.Hover] && OnHovered(sender, e);
         }
 
         /// <summary>A component made from the preset registered under a key, named (when a name is given).</summary>
@@ -31,18 +32,18 @@ namespace Tizen.TV.FLUX.Component
             {
                 Name = name;
             }
-            PresetName = presetName;
+            this.presetName = presetName;
             InitializeComponent(PresetManager.GetPreset(presetName));
         }
 
         /// <summary>The key of the component's preset.</summary>
-        internal string PresetName { get; private set; }
+        internal string PresetName => presetName;
 
         /// <summary>The layout at the root of the component's parts.</summary>
         internal Layout RootLayout { get; set; }
 
         /// <summary>The component's state now (a <see cref="StateUtility"/> name).</summary>
-        internal string CurrentState => currentState;
+        internal string CurrentState => State.CurrentState;
 
         /// <summary>Takes over a preset's element tree: its root becomes the component's root layout.</summary>
         internal virtual void InitializeComponent(PresetBase preset)
@@ -68,27 +69,43 @@ namespace Tizen.TV.FLUX.Component
         /// <summary>Moves the component to a state and applies that state's look.</summary>
         internal void ChangeState(string state)
         {
-            if (state == null || state == currentState)
-            {
-                return;
-            }
-            currentState = state;
-            ApplyComponentStateSpec(state);
+            State.SetState(state);
         }
 
-        /// <summary>Applies the look of a state (the parts' colours and motions).</summary>
+        /// <summary>Applies the look of a state: the state's properties, the theme colours, then the parts that follow the state.</summary>
         internal virtual void ApplyComponentStateSpec(string currentState, FluxAnimationPlayer animator = null)
         {
+            ApplyStateProperty(currentState, animator);
+            themeColor?.ApplyAll();
+            PropagateToParts(this, currentState, animator);
+        }
+
+        private static void PropagateToParts(View parent, string currentState, FluxAnimationPlayer animator)
+        {
+            foreach (View child in new List<View>(parent.Children))
+            {
+                if (child is ComponentBase part && part.EnablePropagateState)
+                {
+                    if (part is Component component)
+                    {
+                        component.PropagateState(currentState, animator, false);
+                    }
+                    else
+                    {
+                        PropagateToParts(part, currentState, animator);
+                    }
+                }
+            }
         }
 
         protected virtual void OnFocusGained(object sender, EventArgs e)
         {
-            ChangeState(StateUtility.NormalFocused);
+            State.UpdateState(StateUtility.Focused, true);
         }
 
         protected virtual void OnFocusLost(object sender, EventArgs e)
         {
-            ChangeState(StateUtility.Normal);
+            State.UpdateState(StateUtility.Focused, false);
         }
 
         internal UnitCornerRadiusSizeTypes unitCornerRadiusSizeType;
@@ -117,10 +134,12 @@ namespace Tizen.TV.FLUX.Component
             set => unitCornerRadiusSizeType = value;
         }
 
-        /// <summary>Turns the round corners on or off; answers the radius in pixels now applied.</summary>
+        /// <summary>Turns the round corners on or off; answers the radius in units now applied (0: square).</summary>
         internal virtual int UpdateRoundCornerEnabledState(bool isRoundCornerEnabled)
         {
-            return isRoundCornerEnabled ? DisplayMetrics.Instance.UnitToPixel((int)UnitCornerRadiusSizeTypeInternal) : 0;
+            int unitRadius = (isRoundCornerEnabled || isRoundCornerForceEnabled) ? Utility.GetUnitCornerRadiusSize(UnitCornerRadiusSizeTypeInternal) : 0;
+            UnitCornerRadius = new Vector4(unitRadius, unitRadius, unitRadius, unitRadius);
+            return unitRadius;
         }
 
         internal virtual void UpdateRoundCornerForceEnabledState(bool isRoundCornerForceEnabled)
@@ -137,9 +156,18 @@ namespace Tizen.TV.FLUX.Component
             return true;
         }
 
-        /// <summary>Applies the properties a state gives the component's parts.</summary>
+        /// <summary>Applies the properties the current state gives the component.</summary>
         internal virtual void ApplyStateProperty(string changeState, FluxAnimationPlayer animator = null)
         {
+            StateProperty stateProperty = State.GetCurrentStateProperty();
+            if (stateProperty.animatable.Count != 0)
+            {
+                SetPropertyBoost(stateProperty.animatable);
+            }
+            if (stateProperty.unanimatable.Count != 0)
+            {
+                SetProperty(stateProperty.unanimatable);
+            }
         }
 
         internal virtual void PrepareStateMotion(FluxAnimationPlayer animator)
@@ -272,9 +300,14 @@ namespace Tizen.TV.FLUX.Component
             return false;
         }
 
-        /// <summary>A key on the focused component: not consumed here, so the arrows move the focus on.</summary>
+        /// <summary>A key on the focused component: the OK key executes it; other keys are not consumed, so the arrows move the focus on.</summary>
         internal virtual bool OnKeyEvent(object sender, View.KeyEventArgs e)
         {
+            if (e.Key.State == Key.StateType.Up && e.Key.KeyPressedName == "Return")
+            {
+                SendExecuteEvent();
+                return true;
+            }
             return false;
         }
 

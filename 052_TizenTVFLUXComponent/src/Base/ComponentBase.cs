@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 
@@ -25,6 +26,18 @@ namespace Tizen.TV.FLUX.Component
         {
             get => layoutParam ??= new LayoutItemParam();
             set => layoutParam = value;
+        }
+
+        /// <summary>Whether the component takes the state of the component it is a part of (on by default).</summary>
+        public bool EnablePropagateState { get; set; } = true;
+
+        /// <summary>The corner radius in units (top-left, top-right, bottom-right, bottom-left).</summary>
+        public Vector4 UnitCornerRadius { get; set; }
+
+        /// <summary>Tells the property's bindings that its value changed.</summary>
+        protected internal void NotifyPropertyChanged([CallerMemberName] string propertyName = null)
+        {
+            OnPropertyChanged(propertyName);
         }
 
         /// <summary>Whether <see cref="Destroy"/> has run.</summary>
