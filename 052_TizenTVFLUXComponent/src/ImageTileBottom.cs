@@ -758,27 +758,27 @@ namespace Tizen.TV.FLUX.Component
 
         internal override void UpdateRectUIPlateSize()
         {
-            if (Component.commonUIplate == null)
+            if (commonUIplate == null)
             {
                 return;
             }
 
             // The plate starts at the full tile size on every call, so the reduction below never
             // builds up across calls.
-            Component.commonUIplate.UnitSizeWidth = UnitSizeWidth;
-            Component.commonUIplate.UnitSizeHeight = UnitSizeHeight;
+            commonUIplate.UnitSizeWidth = UnitSizeWidth;
+            commonUIplate.UnitSizeHeight = UnitSizeHeight;
 
             // When focused in transparent mode, the plate is cut by the text area height. For
             // example, a unit height of 10 with a MainInfo unit height of 3 gives 7.
             if ((mainInfoTransparentBGEnabled == true) && (Focused == true) && imageTilePreset.MainInfo != null)
             {
-                var height = Component.commonUIplate.UnitSize.Height - imageTilePreset.MainInfo.UnitSize.Height;
+                var height = commonUIplate.UnitSize.Height - imageTilePreset.MainInfo.UnitSize.Height;
                 // A difference of zero or less would make an empty or negative plate, so the full
                 // height is kept instead.
-                Component.commonUIplate.UnitSize.Height = height > 0 ? height : Component.commonUIplate.UnitSize.Height;
+                commonUIplate.UnitSize.Height = height > 0 ? height : commonUIplate.UnitSize.Height;
             }
             // The plate layout is refreshed after its final size is known.
-            Component.commonUIplate.UpdateLayout();
+            commonUIplate.UpdateLayout();
         }
 
         internal override void UpdateInnerLineSize()

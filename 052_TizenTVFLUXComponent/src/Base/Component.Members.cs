@@ -78,8 +78,6 @@ namespace Tizen.TV.FLUX.Component
         private ThemeColor themeColor;
         private readonly InputEnablerSet inputEnabler = new InputEnablerSet();
 
-        internal string presetName;
-
         internal UIPlate commonUIplate;
         internal bool commonUIplateAdded;
         private bool enableCommonUIPlate;

@@ -32,12 +32,25 @@ namespace Tizen.TV.FLUX.Component
             {
                 Name = name;
             }
-            this.presetName = presetName;
+            PresetName = presetName;
+            InitializeComponent(PresetManager.GetPreset(presetName));
+        }
+
+        /// <summary>A component over a native view made by the caller (a text label), from the preset under a key.</summary>
+        internal Component(string presetName, global::System.IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn)
+        {
+            Focusable = true;
+            FocusGained += (sender, e) => OnFocusGained(sender, e);
+            FocusLost += (sender, e) => OnFocusLost(sender, e);
+            KeyEvent += (sender, e) => OnKeyEvent(sender, e);
+            TouchEvent += (sender, e) => InputEnabler[ReservedInputTypes.Touch] && OnTouched(sender, e);
+            HoverEvent += (sender, e) => InputEnabler[ReservedInputTypes.Hover] && OnHovered(sender, e);
+            PresetName = presetName;
             InitializeComponent(PresetManager.GetPreset(presetName));
         }
 
         /// <summary>The key of the component's preset.</summary>
-        internal string PresetName => presetName;
+        internal string PresetName { get; private set; }
 
         /// <summary>The layout at the root of the component's parts.</summary>
         internal Layout RootLayout { get; set; }
@@ -61,9 +74,9 @@ namespace Tizen.TV.FLUX.Component
         }
 
         /// <summary>An element of the component's preset by name, or null.</summary>
-        internal View GetElement(string name)
+        public ComponentBase GetElement(string name)
         {
-            return preset?.GetElement(name);
+            return preset?.GetElement(name) as ComponentBase;
         }
 
         /// <summary>Moves the component to a state and applies that state's look.</summary>

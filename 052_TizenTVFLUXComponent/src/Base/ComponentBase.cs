@@ -21,6 +21,12 @@ namespace Tizen.TV.FLUX.Component
             UIDirectionChangedEvent += (sender, e) => UIDirectionChanged(sender, e);
         }
 
+        /// <summary>A component over a native view made by the caller.</summary>
+        internal ComponentBase(global::System.IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn)
+        {
+            UIDirectionChangedEvent += (sender, e) => UIDirectionChanged(sender, e);
+        }
+
         /// <summary>How the layout that holds this component sizes and places it.</summary>
         public LayoutParam LayoutParam
         {

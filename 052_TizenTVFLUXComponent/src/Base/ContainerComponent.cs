@@ -8,6 +8,15 @@ namespace Tizen.TV.FLUX.Component
     /// <summary>A component that holds other components.</summary>
     public class ContainerComponent : Component
     {
+        public ContainerComponent()
+        {
+        }
+
+        /// <summary>A container made from the preset registered under a key.</summary>
+        public ContainerComponent(string presetName, string name = null) : base(presetName, name)
+        {
+        }
+
         /// <summary>Adds an item to the container.</summary>
         public virtual void AddItem(ComponentBase item)
         {

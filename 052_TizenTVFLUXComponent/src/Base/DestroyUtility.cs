@@ -41,13 +41,13 @@ namespace Tizen.TV.FLUX.Component
             timer = null;
         }
 
-        internal static void DestroyFluxAnimationPlayer(ref FluxAnimationPlayer player)
+        internal static void DestroyFluxAnimationPlayer<T>(ref T player) where T : FluxAnimationPlayer
         {
             player?.Stop(FluxAnimationPlayer.EndActions.StopFinal);
             player = null;
         }
 
-        internal static void DestroyFrameAnimation(ref FrameAnimation animation)
+        internal static void DestroyFrameAnimation<T>(ref T animation) where T : FrameAnimation
         {
             animation = null;
         }

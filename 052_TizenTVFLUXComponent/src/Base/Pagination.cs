@@ -6,7 +6,14 @@ using Tizen.NUI.BaseComponents;
 namespace Tizen.TV.FLUX.Component
 {
     /// <summary>The page dots of a banner: one dot a page, the current one marked.</summary>
-    public class Pagination : Component
+    public class Pagination : PaginationBase
     {
+        public Pagination()
+        {
+        }
+
+        public Pagination(string preset) : base(preset)
+        {
+        }
     }
 }
