@@ -80,8 +80,8 @@ namespace Tizen.TV.FLUX.Component
 			// UnitSize, including the new height.
 			if (commonUIplate != null && commonUIplateAdded == true)
 			{
-				Component.commonUIplate.UnitSize = this.UnitSize;
-				Component.commonUIplate.UpdateLayout();
+				commonUIplate.UnitSize = this.UnitSize;
+				commonUIplate.UpdateLayout();
 			}
 
 			// The first child of "ComponentArea" is laid out by hand. The root layout pass does

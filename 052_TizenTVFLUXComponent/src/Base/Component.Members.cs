@@ -197,6 +197,53 @@ namespace Tizen.TV.FLUX.Component
 
         private bool touched;
 
+        /// <summary>The UI direction the component was last laid out in.</summary>
+        internal UIDirection currentDirection;
+
+        /// <summary>Fillers of a log call's unused number arguments.</summary>
+        internal const long xnameDebugLogNo = 9999999L;
+        internal const long znameDebugLogNo = 9999999L;
+        internal const long cnameDebugLogNo = 9999999L;
+
+        /// <summary>What pointing at the component does.</summary>
+        internal PointingBehaviorMode PointingBehavior { get; set; }
+
+        /// <summary>Adds a view to the component (it takes the component's state when asked).</summary>
+        public void Attach(ComponentBase view, bool enablePropagateState = false)
+        {
+            if (view == null)
+            {
+                return;
+            }
+            view.EnablePropagateState = enablePropagateState;
+            Add(view);
+            if (enablePropagateState && view is Component component)
+            {
+                component.PropagateState(State.CurrentState);
+            }
+        }
+
+        /// <summary>Takes a view added by <see cref="Attach"/> off the component.</summary>
+        public void Detach(ComponentBase view)
+        {
+            if (view != null && view.GetParent() == this)
+            {
+                Remove(view);
+            }
+        }
+
+        /// <summary>Shows the component with its appear motion.</summary>
+        public void ShowWithAppearAnimation()
+        {
+            PlayAppearAnimation();
+        }
+
+        /// <summary>Hides the component with its disappear motion.</summary>
+        public void HideWithDisappearAnimation()
+        {
+            PlayDisappearAnimation();
+        }
+
         /// <summary>Whether the component is the focused view of the window.</summary>
         internal bool IsFocused => FocusManager.Instance.GetCurrentFocusView() == this;
 

@@ -340,6 +340,7 @@ namespace Tizen.TV.FLUX.Component
                 RootLayout.UpdateLayout();
                 PostUpdateLayout();
             }
+            currentDirection = UIDirection;
         }
     }
 }

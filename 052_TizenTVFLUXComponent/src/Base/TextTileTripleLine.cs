@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
@@ -28,6 +29,22 @@ namespace Tizen.TV.FLUX.Component
             {
                 subText.Text = value;
             }
+        }
+
+        /// <summary>Properties of the sub texts by name (those each takes).</summary>
+        public Dictionary<string, object> SubText1_1PropertyMap
+        {
+            set => SetPropertyToPart(GetElement("SubText1-1") as TextBox, value);
+        }
+
+        public Dictionary<string, object> SubText1_2PropertyMap
+        {
+            set => SetPropertyToPart(GetElement("SubText1-2") as TextBox, value);
+        }
+
+        public Dictionary<string, object> SubText2_1PropertyMap
+        {
+            set => SetPropertyToPart(GetElement("SubText2-1") as TextBox, value);
         }
 
         /// <summary>The first sub text of the first sub line.</summary>

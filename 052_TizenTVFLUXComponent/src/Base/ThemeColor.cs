@@ -170,6 +170,12 @@ namespace Tizen.TV.FLUX.Component
             }
         }
 
+        /// <summary>Applies the colours again for the owner's state now.</summary>
+        public void UpdateState()
+        {
+            ApplyAll();
+        }
+
         /// <summary>Applies every property's colour for the owner's state now.</summary>
         internal void ApplyAll()
         {
