@@ -102,7 +102,7 @@ namespace Tizen.TV.FLUX.Component
                     }
                     if (pattern.HasValue)
                     {                        
-                        Feedback.FeedbackPlay((int)pattern.Value);
+                        Feedback.FeedbackPlay((FeedbackPattern)(int)pattern.Value);
                     }
                 }
                 if (end)

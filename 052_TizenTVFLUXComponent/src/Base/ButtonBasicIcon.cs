@@ -11,5 +11,18 @@ namespace Tizen.TV.FLUX.Component
         public ButtonBasicIcon(string presetName = "C_ButtonBasicIcon_01", string name = null) : base(presetName, name)
         {
         }
+
+        /// <summary>The image of the button's icon.</summary>
+        public string IconResourceURL
+        {
+            get => buttonBasicPreset?.Icon?.ResourceUrl;
+            set
+            {
+                if (buttonBasicPreset?.Icon != null)
+                {
+                    buttonBasicPreset.Icon.ResourceUrl = value;
+                }
+            }
+        }
     }
 }

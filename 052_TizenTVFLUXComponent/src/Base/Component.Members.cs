@@ -232,6 +232,17 @@ namespace Tizen.TV.FLUX.Component
             }
         }
 
+        /// <summary>Destroys the component's parts (the tree under its root layout).</summary>
+        internal void DestroyTree()
+        {
+            Layout root = RootLayout;
+            RootLayout = null;
+            if (root != null)
+            {
+                DestroyUtility.DestroyView(ref root);
+            }
+        }
+
         /// <summary>Shows the component with its appear motion.</summary>
         public void ShowWithAppearAnimation()
         {

@@ -123,9 +123,14 @@ namespace Tizen.TV.FLUX.Component
 
         internal UnitCornerRadiusSizeTypes unitCornerRadiusSizeType;
 
-        /// <summary>Sets a part's colour by the property's name; a component without such a part answers false.</summary>
+        /// <summary>Sets a colour by the property's name: the plate's here; a component without such a part answers false.</summary>
         public virtual bool SetColorByPropertyInternal(string property, Color color)
         {
+            if (property == PlaneThemeColor)
+            {
+                SetPlaneColor(color);
+                return true;
+            }
             return false;
         }
 

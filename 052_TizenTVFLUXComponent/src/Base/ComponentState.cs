@@ -200,8 +200,12 @@ namespace Tizen.TV.FLUX.Component
         /// <summary>Called after every state change with the state before and after.</summary>
         public event Action<string, string> PostStateAction;
 
-        /// <summary>The state's name now.</summary>
-        public string CurrentState => stateController.CurrentState;
+        /// <summary>The state's name now; setting it moves the component to that state.</summary>
+        public string CurrentState
+        {
+            get => stateController.CurrentState;
+            set => SetState(value);
+        }
 
         /// <summary>The properties set for a state's name (not merged), made empty when first asked for.</summary>
         public StateProperty this[string state]

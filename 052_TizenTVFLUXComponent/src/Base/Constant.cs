@@ -18,24 +18,24 @@ namespace Tizen.TV.FLUX.Component
             MouseOrTouchInputted
         }
 
-        public const float T12 = 12f;
-        public const float T16 = 16f;
-        public const float T20 = 20f;
-        public const float T24 = 24f;
-        public const float T28 = 28f;
-        public const float T32 = 32f;
-        public const float T36 = 36f;
-        public const float T40 = 40f;
-        public const float T44 = 44f;
-        public const float T48 = 48f;
-        public const float T52 = 52f;
-        public const float T56 = 56f;
-        public const float T60 = 60f;
-        public const float T64 = 64f;
-        public const float T68 = 68f;
-        public const float T72 = 72f;
-        public const float T120 = 120f;
-        public const float T144 = 144f;
+        public const int T12 = 12;
+        public const int T16 = 16;
+        public const int T20 = 20;
+        public const int T24 = 24;
+        public const int T28 = 28;
+        public const int T32 = 32;
+        public const int T36 = 36;
+        public const int T40 = 40;
+        public const int T44 = 44;
+        public const int T48 = 48;
+        public const int T52 = 52;
+        public const int T56 = 56;
+        public const int T60 = 60;
+        public const int T64 = 64;
+        public const int T68 = 68;
+        public const int T72 = 72;
+        public const int T120 = 120;
+        public const int T144 = 144;
 
         public const float SCALE_ORIGINAL = 1.0f;
         public const float SCALE_FOCUS_IN = 1.1f;

@@ -35,6 +35,24 @@ namespace Tizen.TV.FLUX.Component
             }
         }
 
+        /// <summary>Adds a view of the container's own (not an item) as its child.</summary>
+        internal void AddChildView(View view)
+        {
+            if (view != null)
+            {
+                Add(view);
+            }
+        }
+
+        /// <summary>Takes a view added by <see cref="AddChildView"/> off the container.</summary>
+        internal void RemoveChildView(View view)
+        {
+            if (view != null && view.GetParent() == this)
+            {
+                Remove(view);
+            }
+        }
+
         /// <summary>Places the container on the screen (or shows it iconified).</summary>
         internal virtual void SetGeometry(bool isIconified = false, int x = 0, int y = 0, int w = 0, int h = 0)
         {

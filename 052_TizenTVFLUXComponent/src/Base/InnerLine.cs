@@ -12,7 +12,7 @@ namespace Tizen.TV.FLUX.Component
     internal class InnerLine : Component
     {
         private const string BorderlineThemeColor = ReservedThemeColorNames.BorderlineColor;
-        private int lineWidth = 1;
+        private int lineWidthPixel = 1;
         private Color borderColor = Color.Transparent;
 
         internal InnerLine()
@@ -20,11 +20,18 @@ namespace Tizen.TV.FLUX.Component
             Focusable = false;
         }
 
-        /// <summary>The line's width in pixels.</summary>
+        /// <summary>The line's width in units.</summary>
         internal int LineWidth
         {
-            get => lineWidth;
-            set => lineWidth = value;
+            get => DisplayMetrics.Instance.PixelToUnit(lineWidthPixel);
+            set => lineWidthPixel = DisplayMetrics.Instance.UnitToPixel(value);
+        }
+
+        /// <summary>The line's width in pixels.</summary>
+        internal int LineWidthPixel
+        {
+            get => lineWidthPixel;
+            set => lineWidthPixel = value;
         }
 
         /// <summary>The line's colour.</summary>

@@ -26,6 +26,9 @@ namespace Tizen.TV.FLUX.Component
         /// <summary>Whether the scale factor is being changed now (the layouts wait for it).</summary>
         internal bool IsChangingScaleFactor { get; set; }
 
+        /// <summary>Whether the window's size is being changed now.</summary>
+        internal bool IsChangingSize { get; set; }
+
         /// <summary>The UI area in units: the window's size.</summary>
         internal UnitSize UIAreaUnitSize
         {

@@ -164,9 +164,9 @@ namespace Tizen.TV.FLUX.Component
                 return;
             }
             string chip = value.GetColorChip(owner.State.CurrentState);
-            if (chip != null)
+            if (ColorChipTable.Instance.TryGetColor(chip, out Color color))
             {
-                owner.SetColorByPropertyInternal(propertyName, ColorChipTable.Instance.GetColor(chip));
+                owner.SetColorByPropertyInternal(propertyName, new Color(color.R, color.G, color.B, color.A));
             }
         }
 
