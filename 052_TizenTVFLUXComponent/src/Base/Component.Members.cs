@@ -177,6 +177,33 @@ namespace Tizen.TV.FLUX.Component
             set => State.UpdateState(StateUtility.Selected, value);
         }
 
+        /// <summary>Whether the component is checked (its state is a checked one).</summary>
+        public bool Checked
+        {
+            get => State.CurrentState.Contains(StateUtility.Checked);
+            set => State.UpdateState(StateUtility.Checked, value);
+        }
+
+        /// <summary>Whether a touch shows the pressed state.</summary>
+        public bool PressedStateEnabled { get; set; }
+
+        /// <summary>Whether the corners are round even where round corners are off.</summary>
+        public bool RoundCornerForceEnabled
+        {
+            get => isRoundCornerForceEnabled;
+            set
+            {
+                isRoundCornerForceEnabled = value;
+                UpdateRoundCornerForceEnabledState(value);
+            }
+        }
+
+        /// <summary>Takes the component's background colour off.</summary>
+        internal void ClearBackground()
+        {
+            BackgroundColor = new Color(0, 0, 0, 0);
+        }
+
         /// <summary>Whether the pointer is over the component.</summary>
         public bool Hovered
         {
@@ -191,7 +218,10 @@ namespace Tizen.TV.FLUX.Component
             set
             {
                 touched = value;
-                State.UpdateState(StateUtility.Pressed, value);
+                if (PressedStateEnabled)
+                {
+                    State.UpdateState(StateUtility.Pressed, value);
+                }
             }
         }
 

@@ -18,6 +18,12 @@ namespace Tizen.TV.FLUX.Component
 
         internal static GestureDetector Instance => instance ??= new GestureDetector();
 
+        /// <summary>Drops the shared instance (at clean-up).</summary>
+        internal void Dispose()
+        {
+            instance = null;
+        }
+
         /// <summary>Whether a gesture was made with the primary button.</summary>
         internal bool IsPrimaryMouseButton(Gesture gesture)
         {
