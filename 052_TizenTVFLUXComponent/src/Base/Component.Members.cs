@@ -72,7 +72,11 @@ namespace Tizen.TV.FLUX.Component
                     themeColor.Attach(component);
                 }
             },
-            defaultValueCreator: (bindable) => ((Component)bindable).themeColor);
+            defaultValueCreator: (bindable) =>
+            {
+                var component = (Component)bindable;
+                return component.themeColor ??= new ThemeColor(component);
+            });
 
         private ComponentState state;
         private ThemeColor themeColor;

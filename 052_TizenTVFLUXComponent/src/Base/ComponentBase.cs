@@ -37,6 +37,9 @@ namespace Tizen.TV.FLUX.Component
         /// <summary>Whether the component takes the state of the component it is a part of (on by default).</summary>
         public bool EnablePropagateState { get; set; } = true;
 
+        /// <summary>Whether the height keeps its ratio to the width when the component is resized (a wrapped text's box).</summary>
+        public bool KeepHeightByRatio { get; set; }
+
         /// <summary>The corner radius in units (top-left, top-right, bottom-right, bottom-left).</summary>
         public Vector4 UnitCornerRadius { get; set; }
 
