@@ -89,6 +89,10 @@ namespace Tizen.TV.FLUX.Component
         internal virtual void ApplyComponentStateSpec(string currentState, FluxAnimationPlayer animator = null)
         {
             ApplyStateProperty(currentState, animator);
+            if (StateUtility.TryGetOpacity(this, currentState, out float opacity))
+            {
+                Opacity = opacity;
+            }
             themeColor?.ApplyAll();
             PropagateToParts(this, currentState, animator);
         }

@@ -105,6 +105,18 @@ namespace Tizen.TV.FLUX.Component
             return 1.0f;
         }
 
+        /// <summary>The opacity a view with a disabled or pressed opacity set takes in a state; false for a view without one.</summary>
+        internal static bool TryGetOpacity(View view, string state, out float opacity)
+        {
+            opacity = 1.0f;
+            if (view == null || !opacities.TryGetValue(view, out Dictionary<string, float> _))
+            {
+                return false;
+            }
+            opacity = GetOpacity(view, state);
+            return true;
+        }
+
         private static void SetOpacity(View view, string kind, float opacity)
         {
             if (view != null)
