@@ -439,8 +439,8 @@ namespace Tizen.TV.FLUX.Component
 
             // Logical left means a lower index. That is isLeft in left to right layouts, or
             // !isLeft in Rtl.
-            if (isLeft && (UIDirection != UIDirection.Rtl) ||
-                !isLeft && (UIDirection == UIDirection.Rtl))
+            if (isLeft && (UIDirection != UIDirection.RTL) ||
+                !isLeft && (UIDirection == UIDirection.RTL))
             {   // GO Left
                 // The index is changed first and undone on failure, so currentSpinIndex stays
                 // unchanged when the move is refused.

@@ -330,7 +330,7 @@ namespace Tizen.TV.FLUX.Component
         {
             // The two arrows share an image, so one is turned 180 degrees to point the other way.
             // In the mirrored direction the rotations swap so each arrow still points outward.
-            if (UIDirection == UIDirection.Horizontal)
+            if (UIDirection == UIDirection.LTR)
             {
 
                 stepIndicatorPreset.ArrowL.Orientation = new Rotation(new Radian(new Degree(0f)), PositionAxis.Z);
@@ -466,7 +466,7 @@ namespace Tizen.TV.FLUX.Component
             // consumed even if the step is at an end and does not change.
             if (e.Key.KeyPressedName == "Left")
             {
-                if (UIDirection == UIDirection.Horizontal)
+                if (UIDirection == UIDirection.LTR)
                 {
                     CurrentStep--;
                 }
@@ -478,7 +478,7 @@ namespace Tizen.TV.FLUX.Component
             }
             else if (e.Key.KeyPressedName == "Right")
             {
-                if (UIDirection == UIDirection.Horizontal)
+                if (UIDirection == UIDirection.LTR)
                 {
                     CurrentStep++;
                 }

@@ -229,8 +229,8 @@ namespace Tizen.TV.FLUX.Component
         {
             // True only when the requested direction matches the system direction and that
             // direction is Left2Right or Right2Left.
-            if ((SystemProperty.Instance.UIDirection == UIDirection.Left2Right && UIDirection == UIDirection.Left2Right)
-                 || (SystemProperty.Instance.UIDirection == UIDirection.Right2Left && UIDirection == UIDirection.Right2Left))
+            if ((SystemProperty.Instance.UIDirection == UIDirection.LTR && UIDirection == UIDirection.LTR)
+                 || (SystemProperty.Instance.UIDirection == UIDirection.RTL && UIDirection == UIDirection.RTL))
             {
                 return true;
             }
