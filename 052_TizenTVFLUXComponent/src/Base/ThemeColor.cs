@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Tizen.NUI;
+using Tizen.TV.UIFW.UIConfig;
 
 namespace Tizen.TV.FLUX.Component
 {
@@ -164,9 +165,9 @@ namespace Tizen.TV.FLUX.Component
                 return;
             }
             string chip = value.GetColorChip(owner.State.CurrentState);
-            if (ColorChipTable.Instance.TryGetColor(chip, out Color color))
+            if (chip != null && ColorChipTable.Instance.ExistColorChip(chip))
             {
-                owner.SetColorByPropertyInternal(propertyName, new Color(color.R, color.G, color.B, color.A));
+                owner.SetColorByPropertyInternal(propertyName, ColorChipTable.Instance.GetColor(chip));
             }
         }
 
