@@ -34,6 +34,12 @@ namespace Tizen.TV.FLUX.Component
     public class InputEnablerSet
     {
         private readonly Dictionary<string, bool> enabled = new Dictionary<string, bool>();
+        private readonly Component owner;
+
+        internal InputEnablerSet(Component owner)
+        {
+            this.owner = owner;
+        }
 
         public bool this[string inputType]
         {
@@ -43,6 +49,7 @@ namespace Tizen.TV.FLUX.Component
                 if (inputType != null)
                 {
                     enabled[inputType] = value;
+                    owner?.OnInputEnablerChanged(inputType, value);
                 }
             }
         }
@@ -80,7 +87,9 @@ namespace Tizen.TV.FLUX.Component
 
         private ComponentState state;
         private ThemeColor themeColor;
-        private readonly InputEnablerSet inputEnabler = new InputEnablerSet();
+        private InputEnablerSet inputEnabler;
+        private TapGestureDetector tapGestureDetector;
+        private LongPressGestureDetector longPressGestureDetector;
 
         internal UIPlate commonUIplate;
         internal bool commonUIplateAdded;
@@ -104,7 +113,40 @@ namespace Tizen.TV.FLUX.Component
         }
 
         /// <summary>Which inputs the component takes ("Touch", "Tap", "Hover", "TouchLongPress").</summary>
-        public InputEnablerSet InputEnabler => inputEnabler;
+        public InputEnablerSet InputEnabler => inputEnabler ??= new InputEnablerSet(this);
+
+        /// <summary>A tap executes the component and a long press reaches <see cref="OnTouchLongPressed"/> while those inputs are on.</summary>
+        internal void OnInputEnablerChanged(string inputType, bool enabled)
+        {
+            if (inputType == ReservedInputTypes.Tap)
+            {
+                if (enabled && tapGestureDetector == null)
+                {
+                    tapGestureDetector = new TapGestureDetector();
+                    tapGestureDetector.Detected += (sender, e) => SendExecuteEvent();
+                    tapGestureDetector.Attach(this);
+                }
+                else if (!enabled && tapGestureDetector != null)
+                {
+                    tapGestureDetector.Detach(this);
+                    tapGestureDetector = null;
+                }
+            }
+            else if (inputType == ReservedInputTypes.TouchLongPress)
+            {
+                if (enabled && longPressGestureDetector == null)
+                {
+                    longPressGestureDetector = new LongPressGestureDetector();
+                    longPressGestureDetector.Detected += (sender, e) => OnTouchLongPressed(sender, e);
+                    longPressGestureDetector.Attach(this);
+                }
+                else if (!enabled && longPressGestureDetector != null)
+                {
+                    longPressGestureDetector.Detach(this);
+                    longPressGestureDetector = null;
+                }
+            }
+        }
 
         /// <summary>Raised when the component is executed (the OK key on it, or a tap).</summary>
         public event EventHandler<ExecuteEventArgs> Execute;
