@@ -36,8 +36,8 @@ namespace Tizen.TV.FLUX.Component
             InitializeComponent(PresetManager.GetPreset(presetName));
         }
 
-        /// <summary>A component over a native view made by the caller (a text label), from the preset under a key.</summary>
-        internal Component(string presetName, global::System.IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn)
+        /// <summary>A component over a native view made by the caller (an image view), without a preset.</summary>
+        internal Component(global::System.IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn)
         {
             Focusable = true;
             FocusGained += (sender, e) => OnFocusGained(sender, e);
@@ -45,6 +45,11 @@ namespace Tizen.TV.FLUX.Component
             KeyEvent += (sender, e) => OnKeyEvent(sender, e);
             TouchEvent += (sender, e) => InputEnabler[ReservedInputTypes.Touch] && OnTouched(sender, e);
             HoverEvent += (sender, e) => InputEnabler[ReservedInputTypes.Hover] && OnHovered(sender, e);
+        }
+
+        /// <summary>A component over a native view made by the caller (a text label), from the preset under a key.</summary>
+        internal Component(string presetName, global::System.IntPtr cPtr, bool cMemoryOwn) : this(cPtr, cMemoryOwn)
+        {
             PresetName = presetName;
             InitializeComponent(PresetManager.GetPreset(presetName));
         }
