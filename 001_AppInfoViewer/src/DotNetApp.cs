@@ -448,7 +448,7 @@ namespace AppInfoViewer
             bool ret = false;
             // The RW app folder is listed on every call, and GetFiles throws if that folder is
             // missing.
-            DirectoryInfo di = new DirectoryInfo(ComDef.RW_APP_PATH);
+            System.IO.DirectoryInfo di = new System.IO.DirectoryInfo(ComDef.RW_APP_PATH);
             FileInfo[] fi = di.GetFiles();
             foreach (FileInfo file in fi)
             {
@@ -470,7 +470,7 @@ namespace AppInfoViewer
             }
 
             bool ret = false;
-            DirectoryInfo di = new DirectoryInfo(ComDef.DATA_PATH + ComDef.BACKGROUND_UPDATE_FOLDER);
+            System.IO.DirectoryInfo di = new System.IO.DirectoryInfo(ComDef.DATA_PATH + ComDef.BACKGROUND_UPDATE_FOLDER);
             FileInfo[] fi = di.GetFiles();
             foreach (FileInfo file in fi)
             {

@@ -1,5 +1,4 @@
 using System;
-using Tizen.Common.Log;
 using Tizen.NUI;
 using Tizen.TV.Common;
 using Tizen.TV.FLUX;

@@ -278,7 +278,7 @@ namespace Tizen.TV.Service.Ambient
             string supportRotation = string.Empty;
             // The metadata dictionary may be absent; "?? false" treats that case the same as a
             // missing key, so no rotation support is set up.
-            if ( Application.Current.ApplicationInfo.Metadata?.TryGetValue(
+            if ( Tizen.Applications.Application.Current.ApplicationInfo.Metadata?.TryGetValue(
             "http://developer.quavilor.com/tizen/metadata/support-ambient-screen-rotation",
             out supportRotation) ?? false)
             {
@@ -309,7 +309,7 @@ namespace Tizen.TV.Service.Ambient
             SerialLog.E("Get Metadata(http://developer.quavilor.com/tizen/metadata/support-ambient-screen-rotation) ---");
 
             // When user support ambient rotation, window hint "wm.screencontroller.rotation.effect" must be added with "dim" value.
-            if ((Application.Current.ApplicationInfo.Metadata?.TryGetValue("http://developer.quavilor.com/tizen/metadata/need-ambient-rotation-effect", out supportRotation) ?? false) && supportRotation == "true")
+            if ((Tizen.Applications.Application.Current.ApplicationInfo.Metadata?.TryGetValue("http://developer.quavilor.com/tizen/metadata/need-ambient-rotation-effect", out supportRotation) ?? false) && supportRotation == "true")
             {
                 SerialLog.E("Add window hint : wm.screencontroller.rotation.effect , dim");
                 Window.Instance.AddAuxiliaryHint("wm.screencontroller.rotation.effect", "dim");
@@ -413,7 +413,7 @@ namespace Tizen.TV.Service.Ambient
             try
             {
                 HWLog.H("[HW][TOMATO][ContentAppBase] Start Launch Timer");
-                string contentId = Application.Current.ApplicationInfo.ApplicationId;
+                string contentId = Tizen.Applications.Application.Current.ApplicationInfo.ApplicationId;
                 baseControl.StartLaunchTimer(contentId);
             }
             catch (Exception ex)
@@ -645,7 +645,7 @@ namespace Tizen.TV.Service.Ambient
         [Obsolete("This method is obsolete. Please do NOT use it.")]
         protected string GetAppConfigPath()
         {
-            var configPath = "/home/owner/share/AmbientConfigs/" + Application.Current.ApplicationInfo.ApplicationId + "/Configfile.json";
+            var configPath = "/home/owner/share/AmbientConfigs/" + Tizen.Applications.Application.Current.ApplicationInfo.ApplicationId + "/Configfile.json";
             Console.WriteLine(" Config Path : " + configPath);
 
             HWLog.H("[HW][TOMATO][ContentAppBase] GetAppConfigPath ");

@@ -224,7 +224,7 @@ namespace Tizen.TV.Service.Ambient
             // window take all four orientations and re-launch on resize. "rotation_only_fx"
             // disables the window transform and reports orientation through OnConfigUpdated. Any
             // other value, or no entry, leaves rotation off.
-            if (Application.Current.ApplicationInfo.Metadata?.TryGetValue("http://developer.quavilor.com/tizen/metadata/support-ambient-screen-rotation", out value) == true)
+            if (Tizen.Applications.Application.Current.ApplicationInfo.Metadata?.TryGetValue("http://developer.quavilor.com/tizen/metadata/support-ambient-screen-rotation", out value) == true)
             {
                 if (value == "true" || value == "rotation_all")
                 {
@@ -250,7 +250,7 @@ namespace Tizen.TV.Service.Ambient
                 }
             }
 
-            if (Application.Current.ApplicationInfo.Metadata?.TryGetValue("http://developer.quavilor.com/tizen/metadata/need-ambient-rotation-effect", out value) == true &&
+            if (Tizen.Applications.Application.Current.ApplicationInfo.Metadata?.TryGetValue("http://developer.quavilor.com/tizen/metadata/need-ambient-rotation-effect", out value) == true &&
                 value == "true")
             {
                 SerialLog.E("Add window hint : wm.screencontroller.rotation.effect , dim");
@@ -354,7 +354,7 @@ namespace Tizen.TV.Service.Ambient
             // the launch that has already been set up above still stands.
             try
             {
-                string appId = Application.Current.ApplicationInfo.ApplicationId;
+                string appId = Tizen.Applications.Application.Current.ApplicationInfo.ApplicationId;
                 baseControl.StartLaunchTimer(appId);
             }
             catch (Exception ex)
@@ -553,7 +553,7 @@ namespace Tizen.TV.Service.Ambient
         [Obsolete("This method is obsolete. Please do NOT use it.")]
         protected string GetAppConfigPath()
         {
-            string path = "/home/owner/share/AmbientConfigs/" + Application.Current.ApplicationInfo.ApplicationId + "/Configfile.json";
+            string path = "/home/owner/share/AmbientConfigs/" + Tizen.Applications.Application.Current.ApplicationInfo.ApplicationId + "/Configfile.json";
             Console.WriteLine(" Config Path : " + path);
 
             HWLog.H("[HW][TOMATO][TemplateAppBase] GetAppConfigPath ");

@@ -3,7 +3,6 @@ using System.Text.Encodings.Web;
 using System.Text.Json;
 using System.Text.Unicode;
 
-using Log = Tizen.TV.Service.CoBA.Common.FSLogger;
 using Tizen.NUI.Text;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
@@ -22,6 +21,7 @@ using Tizen.TV.Service.ViewPlugin.Page;
 
 namespace Tizen.TV.Service.ViewPlugin
 {
+    using Log = Tizen.TV.Service.CoBA.Common.FSLogger;
     class VPVideoView : VPFlexibleViewBase, IConfigStrListener, IHandleService
     {
         public static readonly string CLASS_ID = "VideoPreview";

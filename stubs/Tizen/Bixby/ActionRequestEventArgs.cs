@@ -1,15 +1,21 @@
-// Stand-in for the voice assistant's action request data (Tizen.Bixby.ActionRequestEventArgs): the key its reply names.
+// Stand-in for the voice assistant's action request data (Tizen.Bixby.ActionRequestEventArgs): the key its reply names, its parameters and the response set.
 using System;
+using Tizen.Applications;
 
 namespace Tizen.Bixby
 {
     public class ActionRequestEventArgs : EventArgs
     {
-        public ActionRequestEventArgs(string actionHandlerKey)
+        internal ActionRequestEventArgs(int actionHandlerKey, Bundle parameters)
         {
             ActionHandlerKey = actionHandlerKey;
+            Parameters = parameters;
         }
 
-        public string ActionHandlerKey { get; }
+        public int ActionHandlerKey { get; }
+
+        public Bundle Parameters { get; }
+
+        public string Response { get; set; }
     }
 }

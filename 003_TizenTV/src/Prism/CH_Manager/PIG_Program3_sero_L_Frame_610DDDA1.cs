@@ -8,7 +8,6 @@ using Tizen.NUI;
 using Tizen.NUI.Binding;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.UIFW.UIConfig;
-using Tizen.Common.SystemServices;
 using Tizen.CoreBase;
 using Tizen.TV.FLUX;
 using Tizen.TV.Service.Settings;

@@ -4,7 +4,7 @@ using Tizen.Applications.Notifications;
 
 namespace Tizen.Applications.NotificationEventListener
 {
-    public class NotificationEventArgs : EventArgs
+    public partial class NotificationEventArgs : EventArgs
     {
         internal NotificationEventArgs(Notification n)
         {
@@ -34,8 +34,8 @@ namespace Tizen.Applications.NotificationEventListener
 
         public DateTime TimeStamp { get; }
 
-        /// <summary>What a posted notification doesn't set reads as the OS's plain defaults.</summary>
-        public double Progress { get; }
+        /// <summary>What a posted notification doesn't set reads as the OS's plain defaults: no progress (null).</summary>
+        public ProgressArgs Progress { get; }
 
         public bool IsVisible { get; } = true;
 
@@ -50,6 +50,26 @@ namespace Tizen.Applications.NotificationEventListener
         {
             value = null;
             return false;
+        }
+
+        /// <summary>The extra data under the key; none is carried here: null.</summary>
+        public Bundle GetExtraData(string key)
+        {
+            TryGetExtraData(key, out Bundle value);
+            return value;
+        }
+
+        /// <summary>The TV's details bundle of the notification; none is carried here: false.</summary>
+        public bool TryGetVDDetails(out Bundle value)
+        {
+            value = null;
+            return false;
+        }
+
+        /// <summary>The style of type T the notification carries; a notification posted here carries none: null.</summary>
+        public T GetStyle<T>() where T : class
+        {
+            return null;
         }
     }
 }

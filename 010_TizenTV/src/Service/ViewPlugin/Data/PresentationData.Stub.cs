@@ -186,7 +186,7 @@ namespace Tizen.TV.Service.ViewPlugin.Data
         private void ProcessRecivedData(string process, string funcName, Bundle data)
         {
             string strUID;
-            data.TryGetItem<string>("UID", out strUID);
+            data.TryGetItem("UID", out strUID);
             if(string.IsNullOrEmpty(strUID))
             {
                 FSLogger.ErrorC("UID is empty");
@@ -200,7 +200,7 @@ namespace Tizen.TV.Service.ViewPlugin.Data
                 case "DBChanged":
                     List<EntityData> updatedList = null;
                     byte[] arryUPDATELIST;
-                    data.TryGetItem<byte[]>("UPDATELIST", out arryUPDATELIST);
+                    data.TryGetItem("UPDATELIST", out arryUPDATELIST);
                     if (arryUPDATELIST != null)
                     {
                         updatedList = GetEntityDataList(process, strUID, arryUPDATELIST);
@@ -216,7 +216,7 @@ namespace Tizen.TV.Service.ViewPlugin.Data
 
                     List<string> childEntityList = null;
                     string strChildEntityList;
-                    data.TryGetItem<string>("CHILDLIST", out strChildEntityList);
+                    data.TryGetItem("CHILDLIST", out strChildEntityList);
                     if(!string.IsNullOrEmpty(strChildEntityList))
                     {
                         childEntityList = strChildEntityList.Split('_').ToList();
@@ -236,7 +236,7 @@ namespace Tizen.TV.Service.ViewPlugin.Data
                     break;
                 case "RequestMove":
                     string strTimeout;
-                    data.TryGetItem<string>("TIMEOUT", out strTimeout);
+                    data.TryGetItem("TIMEOUT", out strTimeout);
                     FSLogger.DebugC("RequestMove : %s1, %s2, %s3", s1: process, s2: strUID, s3: strTimeout);
                     RequestMove(process, strUID, strTimeout);
                     break;

@@ -10,7 +10,7 @@ using Tizen.TV.Service.ViewPlugin.Common;
 using Tizen.TV.Service.ViewPlugin.Page;
 using Tizen.TV.System;
 using Tizen.TV.UIFW.UIConfig;
-using static Tracer.Tracer;
+using static Tizen.Tracer;
 
 namespace Tizen.Tv.App.CoBA.Edenview.NUI
 {
