@@ -122,7 +122,7 @@ namespace Tizen.Tv.App.CoBA.Widget.Source
 
                 BPIFactory.GetInstance().RegisterWidget(instance);
             }
-            catch (System.Text.Json.JsonException e)
+            catch (global::System.Text.Json.JsonException e)
             {
                 FSLogger.ErrorC(e.Message);
             }

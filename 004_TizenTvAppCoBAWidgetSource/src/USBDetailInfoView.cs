@@ -497,7 +497,7 @@ namespace Tizen.Tv.App.CoBA.Widget.Source
                 case "BODY1": return "QuavilorOneUI_500";
                 case "BODY2": return "QuavilorOneUI_600";
             }
-            throw new System.Exception("There is no such TextFont whose type is " + type);
+            throw new global::System.Exception("There is no such TextFont whose type is " + type);
         }
 
         private static string GetColorTheme(string type)
@@ -508,7 +508,7 @@ namespace Tizen.Tv.App.CoBA.Widget.Source
                 case "BODY1": return "FC_White01";
                 case "BODY2": return "FC_White04";
             }
-            throw new System.Exception("There is no such TextFont whose type is " + type);
+            throw new global::System.Exception("There is no such TextFont whose type is " + type);
         }
 
         private static int GetPointSize(string type)
@@ -520,7 +520,7 @@ namespace Tizen.Tv.App.CoBA.Widget.Source
                 case "BODY2":
                     return Constant.T28;
             }
-            throw new System.Exception("There is no such TextFont whose type is " + type);
+            throw new global::System.Exception("There is no such TextFont whose type is " + type);
         }
 
     }

@@ -56,8 +56,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         /// </summary>
         private void MaintenanceModeChangedCallback(IntPtr node, IntPtr userData)
         {
-            var keynode = System.Runtime.InteropServices.Marshal.PtrToStructure<VconfKeyNode>(node);
-            var key = System.Runtime.InteropServices.Marshal.PtrToStringAnsi(keynode.keyname);
+            var keynode = global::System.Runtime.InteropServices.Marshal.PtrToStructure<VconfKeyNode>(node);
+            var key = global::System.Runtime.InteropServices.Marshal.PtrToStringAnsi(keynode.keyname);
             var value = keynode.intValue;
             FSLogger.InfoC("MaintenanceModeVconf Changed :: Key: %s1, Value: %d1", value, key);
 
@@ -516,8 +516,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         private void OnForceUpdateVconfCallback(IntPtr node, IntPtr userData)
         {
             FSLogger.DebugC("OnForceUpdateVconfCallback");
-            var keynode = System.Runtime.InteropServices.Marshal.PtrToStructure<VconfKeyNode>(node);
-            var key = System.Runtime.InteropServices.Marshal.PtrToStringAnsi(keynode.keyname);
+            var keynode = global::System.Runtime.InteropServices.Marshal.PtrToStructure<VconfKeyNode>(node);
+            var key = global::System.Runtime.InteropServices.Marshal.PtrToStringAnsi(keynode.keyname);
             var value = keynode.intValue;
             FSLogger.InfoC("ForceUpdateVconf Changed, Key: %s1, Value: %d1, timerInProgress: %s2", value, key, updateByShowTimer != null ? "T" : "F");
 

@@ -932,7 +932,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             string? content = reader.ReadToEnd();
             // If the file holds malformed JSON this throws; GetUIJsonCache catches and logs it and
             // returns null, while the SetUIJsonCache path has no catch of its own.
-            jsonCache = System.Text.Json.JsonSerializer.Deserialize<Dictionary<string, CacheInfo>>(content);
+            jsonCache = global::System.Text.Json.JsonSerializer.Deserialize<Dictionary<string, CacheInfo>>(content);
         }
 
         /// <summary>
@@ -1057,8 +1057,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                         // menu language rather than the one the cache was loaded with.
                         writer.WriteLine(language);
 
-                        var options = new System.Text.Json.JsonSerializerOptions { WriteIndented = true };
-                        string jsonString = System.Text.Json.JsonSerializer.Serialize(jsonCacheClone, options);
+                        var options = new global::System.Text.Json.JsonSerializerOptions { WriteIndented = true };
+                        string jsonString = global::System.Text.Json.JsonSerializer.Serialize(jsonCacheClone, options);
 
                         FSLogger.DebugC($"SetUIJsonCache str : {jsonString}");
 
@@ -1072,7 +1072,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
                 // Pause after each write so that frequent updates are written at most about twice
                 // a second.
-                System.Threading.Thread.Sleep(500);
+                global::System.Threading.Thread.Sleep(500);
             }
         }
 
@@ -1085,13 +1085,13 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             {
                 jsonCache?.Clear();
                 jsonCache = null;
-                if (System.IO.File.Exists(CacheFile + ".1"))
+                if (global::System.IO.File.Exists(CacheFile + ".1"))
                 {
-                    System.IO.File.Delete(CacheFile + ".1");
+                    global::System.IO.File.Delete(CacheFile + ".1");
                 }
-                if (System.IO.File.Exists(CacheFile + ".2"))
+                if (global::System.IO.File.Exists(CacheFile + ".2"))
                 {
-                    System.IO.File.Delete(CacheFile + ".2");
+                    global::System.IO.File.Delete(CacheFile + ".2");
                 }
             }
         }

@@ -494,7 +494,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             // Holds a value that matches neither accepted success code, so the list stays empty
             // unless the call reports success.
             AvocErrore ret = (AvocErrore)(-1);
-            using (new CheckDeadlock(System.Reflection.MethodInfo.GetCurrentMethod().Name))
+            using (new CheckDeadlock(global::System.Reflection.MethodInfo.GetCurrentMethod().Name))
             {
                 ret = Avocd.AvocCheckPictureModeByGroup(ref input);
             }
@@ -554,7 +554,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
         private void TogglePictureMode()
         {
-            using (new CheckDeadlock(System.Reflection.MethodInfo.GetCurrentMethod().Name))
+            using (new CheckDeadlock(global::System.Reflection.MethodInfo.GetCurrentMethod().Name))
             {
                 try
                 {

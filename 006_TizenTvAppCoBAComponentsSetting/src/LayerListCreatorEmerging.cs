@@ -114,7 +114,7 @@ public sealed class LayerListCreatorEmerging : LayerListCreator
             retVal = system_info.GetCustomBoolean("com.quavilor/featureconf/product.connectivity.rf_tuner_support");
             FSLogger.DebugC("[rf_tuner_support|%s1]", retVal ? "T" : "F");
         }
-        catch (System.Exception e)
+        catch (global::System.Exception e)
         {
             FSLogger.ErrorC("Exception:[IsTunerSupport] - %s1", e.Message);
             // If the feature key cannot be read, the device is assumed to have a tuner.

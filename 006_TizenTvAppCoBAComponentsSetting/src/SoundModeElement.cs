@@ -30,7 +30,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             // The single argument formatted as "T" or "F" fills the %s1 placeholder; the same
             // pattern is used in the other log calls here.
             FSLogger.DebugC("enable: %s1", enable ? "T" : "F");
-            this.Menu = new System.Collections.Generic.List<MenuItem>();
+            this.Menu = new global::System.Collections.Generic.List<MenuItem>();
             // The menu item takes the AI status at construction time, so a later change to
             // SoundModeCommon.AIStatus does not reach this item.
             this.Menu.Add(new SoundModeMenuItem(this, SoundModeCommon.AIStatus));

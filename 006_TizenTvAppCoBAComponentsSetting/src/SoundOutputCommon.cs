@@ -589,7 +589,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
 				while (!isServiceReady)
 				{
-					await System.Threading.Tasks.Task.Delay(1000);
+					await global::System.Threading.Tasks.Task.Delay(1000);
 					waitTime += 1000;
 					isServiceReady = AcmApi.bisAcmServiceLaunched();
 					FSLogger.DebugC("Waiting ACM Service Ready: " + waitTime);

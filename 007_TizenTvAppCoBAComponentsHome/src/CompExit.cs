@@ -85,8 +85,8 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         {
             // The native node is copied into a managed struct before the key name and int value
             // are read.
-            var changedValue = System.Runtime.InteropServices.Marshal.PtrToStructure<VconfKeyNode>(node);
-            string keyName = System.Runtime.InteropServices.Marshal.PtrToStringAnsi(changedValue.keyname)!;
+            var changedValue = global::System.Runtime.InteropServices.Marshal.PtrToStructure<VconfKeyNode>(node);
+            string keyName = global::System.Runtime.InteropServices.Marshal.PtrToStringAnsi(changedValue.keyname)!;
             int maintenanceModeVconfValue = changedValue.intValue;
             FSLogger.InfoC("MaintenanceModeVconf Changed :: Key: %s1, Value: %d1", d1: maintenanceModeVconfValue, s1: keyName);
 

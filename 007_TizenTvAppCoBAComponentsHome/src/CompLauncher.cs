@@ -90,7 +90,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         {
             // The KPI report runs on a thread-pool task so that it does not hold up the selection
             // handling.
-            System.Threading.Tasks.Task.Run(() =>
+            global::System.Threading.Tasks.Task.Run(() =>
             {
                 KPIManager.SendSelectLauncher(comp);
             });

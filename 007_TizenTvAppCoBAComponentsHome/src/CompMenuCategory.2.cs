@@ -135,9 +135,9 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
         private void OnVconfCallBack(IntPtr node, IntPtr userData)
         {
-            VconfKeyNode keyNode = System.Runtime.InteropServices.Marshal.PtrToStructure<VconfKeyNode>(node);
-            string key = System.Runtime.InteropServices.Marshal.PtrToStringAnsi(keyNode.keyname);
-            string value = System.Runtime.InteropServices.Marshal.PtrToStringAnsi(keyNode.strValue);
+            VconfKeyNode keyNode = global::System.Runtime.InteropServices.Marshal.PtrToStructure<VconfKeyNode>(node);
+            string key = global::System.Runtime.InteropServices.Marshal.PtrToStringAnsi(keyNode.keyname);
+            string value = global::System.Runtime.InteropServices.Marshal.PtrToStringAnsi(keyNode.strValue);
             FSLogger.DebugC("keyNode name: %s1, value: %s2", s1: key, s2: value);
             // A show status of "partial" triggers the restore. Other values of this key are
             // ignored.
@@ -224,7 +224,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 {
                     bool isActive = true;
                     // isActive starts true, so a call that does not set it also reads as active.
-                    System.Int32 ret = sourceControl.IsActive(ref isActive);
+                    global::System.Int32 ret = sourceControl.IsActive(ref isActive);
                     FSLogger.InfoC("IsActive[%s1], ret[%d1] (1:valid, 0:invalid, -1:api fail)", s1: isActive ? "T" : "F", d1: ret);
                     if (ret == (int)ValidValue.OK)
                     {

@@ -49,8 +49,8 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
         private void MaintenanceModeChangedCallback(IntPtr node, IntPtr userData)
         {
-            VconfKeyNode keyNode = System.Runtime.InteropServices.Marshal.PtrToStructure<VconfKeyNode>(node);
-            string key = System.Runtime.InteropServices.Marshal.PtrToStringAnsi(keyNode.keyname);
+            VconfKeyNode keyNode = global::System.Runtime.InteropServices.Marshal.PtrToStructure<VconfKeyNode>(node);
+            string key = global::System.Runtime.InteropServices.Marshal.PtrToStringAnsi(keyNode.keyname);
             int value = keyNode.intValue;
 
             FSLogger.InfoC("MaintenanceModeVconf Changed :: Key: %s1, Value: %d1", s1: key, d1: value);

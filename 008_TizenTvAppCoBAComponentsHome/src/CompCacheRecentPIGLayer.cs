@@ -92,7 +92,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             {
                 if (CheckNoRecentFlag())
                 {
-                    System.IO.File.Delete(NO_RECENT_FLAG_PATH);
+                    global::System.IO.File.Delete(NO_RECENT_FLAG_PATH);
                 }
                 else
                 {
@@ -108,7 +108,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
         bool CheckNoRecentFlag()
         {
-            return System.IO.File.Exists(NO_RECENT_FLAG_PATH);
+            return global::System.IO.File.Exists(NO_RECENT_FLAG_PATH);
         }
     }
 }

@@ -565,7 +565,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                             // for example 7 becomes "00007", which sorts before "00012". Appending
                             // the ID keeps the keys unique when positions are equal. Negative
                             // values or values wider than five digits break this order.
-                            int.TryParse(LiveTVUtil.GetJsonValue(json, "position"), System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out position);
+                            int.TryParse(LiveTVUtil.GetJsonValue(json, "position"), global::System.Globalization.NumberStyles.Any, global::System.Globalization.CultureInfo.InvariantCulture, out position);
                             string key = String.Format("{0:D5}", position) + "," + id;
                             posList.Add(key, id);
                         }
@@ -620,13 +620,13 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             {
                 lock (cacheFileLock)
                 {
-                    using (System.IO.Stream stream = System.IO.File.Open(DB.PATH_DATA + RECENT_SECTION_CACHE, System.IO.FileMode.Open, System.IO.FileAccess.Read))
-                    using (System.IO.StreamReader reader = new System.IO.StreamReader(stream))
+                    using (global::System.IO.Stream stream = global::System.IO.File.Open(DB.PATH_DATA + RECENT_SECTION_CACHE, global::System.IO.FileMode.Open, global::System.IO.FileAccess.Read))
+                    using (global::System.IO.StreamReader reader = new global::System.IO.StreamReader(stream))
                     {
                         // The file format is a count line followed by one ID per line. A missing
                         // or corrupt file raises an exception, and the list keeps its previous
                         // contents. A file shorter than its count adds null entries.
-                        int count = int.Parse(reader.ReadLine(), System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture);
+                        int count = int.Parse(reader.ReadLine(), global::System.Globalization.NumberStyles.Any, global::System.Globalization.CultureInfo.InvariantCulture);
                         for (int i = 0; i < count; ++i)
                         {
                             string sectionId = reader.ReadLine();
@@ -671,8 +671,8 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 {
                     // Create truncates the file. A failure part-way through leaves a partial file,
                     // which the next load rejects or reads short.
-                    using (System.IO.Stream stream = System.IO.File.Open(DB.PATH_DATA + RECENT_SECTION_CACHE, System.IO.FileMode.Create))
-                    using (System.IO.StreamWriter writer = new System.IO.StreamWriter(stream))
+                    using (global::System.IO.Stream stream = global::System.IO.File.Open(DB.PATH_DATA + RECENT_SECTION_CACHE, global::System.IO.FileMode.Create))
+                    using (global::System.IO.StreamWriter writer = new global::System.IO.StreamWriter(stream))
                     {
                         int count = tmp.Count;
                         writer.WriteLine(count.ToString());

@@ -95,7 +95,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home {
                 (o) => {
                     try {
                         Singleton<ContentKPIManager>.GetInstance().SendClickContent(this, info);
-                    } catch(System.Exception e) {
+                    } catch(global::System.Exception e) {
                         FSLogger.Error(e);
                     }
                     return null;

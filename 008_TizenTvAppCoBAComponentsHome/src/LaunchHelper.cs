@@ -466,13 +466,13 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             FSLogger.ErrorC("[HTTP RequestAsync] {0}", url);
             try
             {
-                using (var httpClient = new System.Net.Http.HttpClient()
+                using (var httpClient = new global::System.Net.Http.HttpClient()
                 {
                     Timeout = TimeSpan.FromMilliseconds(10000)
                 })
                 {
-                    using (var request = new System.Net.Http.HttpRequestMessage(
-                        new System.Net.Http.HttpMethod("GET"), url))
+                    using (var request = new global::System.Net.Http.HttpRequestMessage(
+                        new global::System.Net.Http.HttpMethod("GET"), url))
                     {
                         var response = await httpClient.SendAsync(request);
                         FSLogger.ErrorC("[HTTP RESPONSE] StatusCode: {0}", response.StatusCode);

@@ -106,7 +106,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
             // The text after the last "/" must parse as a number, e.g. "AV1/2" gives 2; an empty
             // or non-numeric tail throws.
-            return int.Parse(value.Substring(value.LastIndexOf("/", System.StringComparison.InvariantCulture) + 1), NumberStyles.Number, CultureInfo.InvariantCulture);
+            return int.Parse(value.Substring(value.LastIndexOf("/", global::System.StringComparison.InvariantCulture) + 1), NumberStyles.Number, CultureInfo.InvariantCulture);
         }
 
         private static bool CanHaveMbrActivityIndex(LiveTVParameter param)

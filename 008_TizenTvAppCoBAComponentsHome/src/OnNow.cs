@@ -345,7 +345,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                         {
                             string data = manager.Data(itemNumber);
                             FSLogger.DebugC("[%s1] %s2", itemNumber, data);
-                            int.TryParse(LiveTVUtil.GetJsonValue(data, "position"), System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out int position);
+                            int.TryParse(LiveTVUtil.GetJsonValue(data, "position"), global::System.Globalization.NumberStyles.Any, global::System.Globalization.CultureInfo.InvariantCulture, out int position);
                             // The key is the position zero-padded to five digits, then the item
                             // id, so ordinal string order in the SortedDictionary matches numeric
                             // position order. For example, position 7 on item "ab" gives

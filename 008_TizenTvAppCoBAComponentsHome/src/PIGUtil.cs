@@ -94,9 +94,9 @@ namespace Tizen.Tv.App.CoBA.Components.Home {
             get {
                 if(null == rosep_ocl_config) {
                     try {
-                        if(System.IO.File.Exists(FILE_ROSEP_OCL_CONFIG)) {
-                            using(System.IO.Stream stream = System.IO.File.Open(FILE_ROSEP_OCL_CONFIG, System.IO.FileMode.Open, System.IO.FileAccess.Read)) {
-                                using(System.IO.StreamReader reader = new System.IO.StreamReader(stream)) {
+                        if(global::System.IO.File.Exists(FILE_ROSEP_OCL_CONFIG)) {
+                            using(global::System.IO.Stream stream = global::System.IO.File.Open(FILE_ROSEP_OCL_CONFIG, global::System.IO.FileMode.Open, global::System.IO.FileAccess.Read)) {
+                                using(global::System.IO.StreamReader reader = new global::System.IO.StreamReader(stream)) {
                                     // Only the first line is kept; an empty file caches null from
                                     // ReadLine, so the file is read again next time.
                                     rosep_ocl_config = reader.ReadLine();

@@ -266,12 +266,12 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 					// NumberStyles.Any with the invariant culture accepts signs, whitespace and
 					// separators regardless of the device locale. A parse failure lands in the
 					// catch below, and the tile keeps the status None.
-					retval.utcFrom = long.Parse(expireFrom, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture);
+					retval.utcFrom = long.Parse(expireFrom, global::System.Globalization.NumberStyles.Any, global::System.Globalization.CultureInfo.InvariantCulture);
 				}
 
 				if (!string.IsNullOrEmpty(expireUntil))
 				{
-					retval.utcUntil = long.Parse(expireUntil, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture);
+					retval.utcUntil = long.Parse(expireUntil, global::System.Globalization.NumberStyles.Any, global::System.Globalization.CultureInfo.InvariantCulture);
 				}
 
 				/// display_until == display_from : running program

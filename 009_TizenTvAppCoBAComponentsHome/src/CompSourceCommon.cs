@@ -614,7 +614,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     // The mode is decided once by the presence of this marker file and never
                     // rechecked.
                     var fileName = DB.PATH_ROOT + "shared/res/SidebarMode";
-                    sidebarMode = System.IO.File.Exists(fileName);
+                    sidebarMode = global::System.IO.File.Exists(fileName);
                     FSLogger.ErrorC("SidebarMode : %s1", sidebarMode.Value? "T" : "F");
                 }
                 return (bool)sidebarMode;

@@ -433,7 +433,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         {
             if (!string.IsNullOrEmpty(path))
             {
-                string file_name = System.IO.Path.GetFileName(path);
+                string file_name = global::System.IO.Path.GetFileName(path);
 
                 // Returns the path only for known device icon files or folders; any other path
                 // gives null, which callers use to pick a fallback.

@@ -56,10 +56,10 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         {
             base.Run(syncCount);
             // Key changes are watched only after the layer starts running.
-            Vconf.NotifyKeyChanged(Globals.VCONF_KEY_TV_TO_LUXO_INSTANCEID_LIST, new Vconf.VconfCallBack(OnLuxoVconfCallback), System.IntPtr.Zero);
+            Vconf.NotifyKeyChanged(Globals.VCONF_KEY_TV_TO_LUXO_INSTANCEID_LIST, new Vconf.VconfCallBack(OnLuxoVconfCallback), global::System.IntPtr.Zero);
         }
 
-        private void OnLuxoVconfCallback(System.IntPtr node, System.IntPtr userData)
+        private void OnLuxoVconfCallback(global::System.IntPtr node, global::System.IntPtr userData)
         {
             FSLogger.DebugC("");
 

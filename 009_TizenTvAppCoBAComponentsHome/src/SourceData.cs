@@ -174,18 +174,18 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                         readMap = tempMap;
                 }
             }
-            catch (System.Security.SecurityException e)
+            catch (global::System.Security.SecurityException e)
             {
                 FSLogger.Exception(e);
                 // The file is removed on access errors so later loads stop failing on it.
                 TryToDelete(SORTED_ITEM_LIST_CACHE_PATH);
             }
-            catch (System.UnauthorizedAccessException e)
+            catch (global::System.UnauthorizedAccessException e)
             {
                 FSLogger.Exception(e);
                 TryToDelete(SORTED_ITEM_LIST_CACHE_PATH);
             }
-            catch (System.IO.FileNotFoundException e)
+            catch (global::System.IO.FileNotFoundException e)
             {
                 // A missing file is the normal first-run case, so it is logged as info and not as
                 // an error.

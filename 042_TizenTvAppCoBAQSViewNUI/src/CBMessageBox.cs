@@ -121,7 +121,7 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
         /// </summary>
         private void SendMsgToUI() {
             CommLogger.InfoC($"SendMsgToUI VPopRootView");
-            (MessageBoxView.Instance.RootView as View).SetProperty(View.Property.Transition, new System.Collections.Generic.Dictionary<string, object>
+            (MessageBoxView.Instance.RootView as View).SetProperty(View.Property.Transition, new global::System.Collections.Generic.Dictionary<string, object>
             {
                 {"Type", "NotifyUI"},
                 { "TargetProperty", "opacity" },

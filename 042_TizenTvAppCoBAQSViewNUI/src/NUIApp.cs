@@ -488,7 +488,7 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
         /// <summary>
         /// Any change of the fullscreen app, whatever the new value, hides the overlay.
         /// </summary>
-        private void OnFullScreenChanged(System.IntPtr node, System.IntPtr userData)
+        private void OnFullScreenChanged(global::System.IntPtr node, global::System.IntPtr userData)
         {
             CommLogger.Info("OnFullScreenChanged");
             // Full screen changed hide quicksetting

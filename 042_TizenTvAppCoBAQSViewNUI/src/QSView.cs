@@ -36,7 +36,7 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
         public QSView()
         {
             CommLogger.InfoC("[PERFORMANCE_TEST] QSView START");
-            mainThreadID = System.Threading.Thread.CurrentThread.ManagedThreadId;
+            mainThreadID = global::System.Threading.Thread.CurrentThread.ManagedThreadId;
             CommLogger.InfoC($"MainThread ID: {mainThreadID}");
             nuiApp = new NUIApp();
             // The app handler is passed by ref, so NUIApp receives the same field this object uses
@@ -501,7 +501,7 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
         /// </summary>
         private void CheckMainThread()
         {
-            int threadID = System.Threading.Thread.CurrentThread.ManagedThreadId;
+            int threadID = global::System.Threading.Thread.CurrentThread.ManagedThreadId;
             if (mainThreadID != threadID)
             {
                 CommLogger.InfoC($"QAView has been called by ThreadID[{threadID}]  (Main:[{mainThreadID}])");

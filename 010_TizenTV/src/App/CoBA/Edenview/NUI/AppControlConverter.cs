@@ -418,7 +418,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 return;
             }
 
-            using (System.IO.StreamReader sr = new System.IO.StreamReader("/proc/uptime"))
+            using (global::System.IO.StreamReader sr = new global::System.IO.StreamReader("/proc/uptime"))
             {
                 try
                 {
@@ -426,7 +426,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     // The first field of the uptime file is the seconds since boot. Parsing with
                     // the invariant culture keeps '.' as the decimal separator.
                     string[] values = value.Split(' ');
-                    float fValue = float.Parse(values[0], System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture);
+                    float fValue = float.Parse(values[0], global::System.Globalization.NumberStyles.Any, global::System.Globalization.CultureInfo.InvariantCulture);
                     FSLogger.InfoC($"current uptime = {fValue}");
                     if(fValue > 120.00f)
                     {

@@ -92,7 +92,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             FSLogger.ErrorC("ShowAfterInterval");
             FSEventManager.Object obj = (FSEventManager.Object)param;
             int interval = (int)obj.userdata;
-            System.Threading.Thread.Sleep(interval);
+            global::System.Threading.Thread.Sleep(interval);
             // The show is posted through the event manager instead of called on this sleeping
             // worker. The flag is cleared after posting, so a new request in between is still
             // dropped.
@@ -197,7 +197,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 FSLogger.CheckTimeC(filename);
                 // Creates an empty file. Only its existence matters to readers such as
                 // CheckShowStatus.
-                Stream textFile = File.Open(filename, System.IO.FileMode.Create);
+                Stream textFile = File.Open(filename, global::System.IO.FileMode.Create);
                 using (BinaryWriter sw = new BinaryWriter(textFile))
                 {
                 }

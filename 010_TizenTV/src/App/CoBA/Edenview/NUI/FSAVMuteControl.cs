@@ -237,7 +237,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             AvocSettingForHome(0, true);
         }
 
-        internal System.Action PanelMute = null;
+        internal global::System.Action PanelMute = null;
         private bool waitingCheckResolution = false;
         private bool needCallResolution = false;
         /// <summary>

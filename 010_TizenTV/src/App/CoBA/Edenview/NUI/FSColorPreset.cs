@@ -68,7 +68,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                         }
                     }
                 }
-                catch (System.Exception e)
+                catch (global::System.Exception e)
                 {
                     FSLogger.Error(e);
                 }

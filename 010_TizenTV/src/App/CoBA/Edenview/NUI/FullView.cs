@@ -319,7 +319,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             // Same sequence as the JObject overload below. The color tables are registered before
             // SetBGColor so that ExistColorChip can see the new chips. An empty or null string
             // does nothing.
-            var uiExtension = System.Text.Json.JsonSerializer.Deserialize<SideBarUtil.SideBarExtension>(sendData);
+            var uiExtension = global::System.Text.Json.JsonSerializer.Deserialize<SideBarUtil.SideBarExtension>(sendData);
             if (uiExtension != null)
             {
                 PresetController.RegisterColorChipTable(uiExtension.color_table);
@@ -573,12 +573,12 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         private void RetryMuteAV(int retry)
         {
             Singleton<Common.TVServiceController>.GetInstance().MuteAV(1);
-            System.Threading.Tasks.Task.Run(() =>
+            global::System.Threading.Tasks.Task.Run(() =>
             {
-                System.Threading.Thread.Sleep(100);
+                global::System.Threading.Thread.Sleep(100);
                 while (retry > 0)
                 {
-                    System.Threading.Thread.Sleep(100);
+                    global::System.Threading.Thread.Sleep(100);
                     FSLogger.InfoC("retry[%d1] curMode=%s1, curFocusType=%s2", retry, FSLogger.GetEnumName(TPage.CurrentState.CurrentMode), FSLogger.GetEnumName(TPage.CurrentState.FocusedViewType()));
                     if (TPage.CurrentState.CurrentMode == TPage.ShowMode.FULLSCREEN_MENU)
                     {

@@ -1,11 +1,11 @@
 namespace Tizen.Tv.App.CoBA.Edenview.NUI
 {
     using System;
-    using System.Collections.Generic;
+    using global::System.Collections.Generic;
     using Tizen.TV.Service.CoBA.Common;
     using Tizen.TV.Service.ViewPlugin.Page;
 	using Tizen.TV.Service.CNMedia;
-    using System.Linq;
+    using global::System.Linq;
     using Tizen.TV.Service.CoBA.BusinessData;
     using Tizen.TV.Service.ViewPlugin.Common;
 

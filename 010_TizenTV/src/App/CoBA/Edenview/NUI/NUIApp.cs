@@ -1402,7 +1402,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 // splash never finishes, this loop keeps its thread forever.
                 for (; ; )
                 {
-                    System.Threading.Thread.Sleep(300);
+                    global::System.Threading.Thread.Sleep(300);
                     if ((FSSystemProperty.IsLightHome && IsProjectorReady && IsFinishSplashAni) ||
                         (!FSSystemProperty.IsLightHome && IsFinishSplashAni))
                     {
@@ -1443,7 +1443,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     {
                         FSLogger.Info("Wait ===> Pulse Audio not ready");
                     }
-                    System.Threading.Thread.Sleep(300);
+                    global::System.Threading.Thread.Sleep(300);
                 }
                 if (!CurrentState.Shown)
                 {
@@ -1460,7 +1460,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             FSLogger.CheckTime("Wait %s1", readyFile);
             while (!File.Exists(readyFile))
             {
-                System.Threading.Thread.Sleep(100);
+                global::System.Threading.Thread.Sleep(100);
                 FSLogger.Debug("Waiting for %s1...", readyFile);
             }
             FSLogger.CheckTime("%s1 done", readyFile);

@@ -97,11 +97,11 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
                     JsonMapNode appInfo_node = (JsonMapNode)appList_map.GetChildNode(appList_map.GetNode("app_info"), 0);
 
-                    string value_isHidden = appList_map.GetValueStr(appList_map.GetNode((System.IntPtr)appInfo_node, "is_hidden"));
-                    string value_isLock = appList_map.GetValueStr(appList_map.GetNode((System.IntPtr)appInfo_node, "is_lock"));
+                    string value_isHidden = appList_map.GetValueStr(appList_map.GetNode((global::System.IntPtr)appInfo_node, "is_hidden"));
+                    string value_isLock = appList_map.GetValueStr(appList_map.GetNode((global::System.IntPtr)appInfo_node, "is_lock"));
                     // A missing policy reads as "na", which ends in the error branch and
                     // NotSupport.
-                    string value_Policy = appList_map.GetValueStr(appList_map.GetNode((System.IntPtr)appInfo_node, "home_recent_policy")) ?? "na";
+                    string value_Policy = appList_map.GetValueStr(appList_map.GetNode((global::System.IntPtr)appInfo_node, "home_recent_policy")) ?? "na";
 
                     SetRecentAppID(appId);
 
@@ -163,7 +163,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     recentAppPolicy = (Policy)p;
                     FSLogger.Info($"Policy: {p}");
                 }
-                catch (System.Exception e)
+                catch (global::System.Exception e)
                 {
                     FSLogger.Error($"Exception: {e.Message}");
                     return Policy.Allow;

@@ -340,7 +340,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         private bool IsValidSmartControllerType()
         {
             var scType = (SmartControllerType)Tizen.TV.System.Config.system_info.GetCustomInt("com.quavilor/featureconf/sc_type");
-            return System.Enum.IsDefined(typeof(SmartControllerType), scType);
+            return global::System.Enum.IsDefined(typeof(SmartControllerType), scType);
         }
 
         /// <summary>

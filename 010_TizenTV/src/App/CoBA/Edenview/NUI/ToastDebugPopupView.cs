@@ -11,7 +11,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
     /// For developers only to check stateless widgets
     /// Do not support multilanguage which includes multibyte
     /// </summary>
-    internal class ToastDebugPopupView : System.IDisposable
+    internal class ToastDebugPopupView : global::System.IDisposable
     {
         /// <summary>
         /// Lazily created singleton. The message list outlives each popup because only the views

@@ -58,7 +58,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI {
             // A failed creation is logged, not thrown. The tile stays empty and ViewPlugObj is
             // left unchanged.
             if (rootViewPlugin == null) {
-                FSLogger.Exception(new System.Exception("rootViewPlugin==null"));
+                FSLogger.Exception(new global::System.Exception("rootViewPlugin==null"));
             } else {
                 // The update runs on every bind, including the bind that just created the plugin.
                 vpManager.Update(rootViewPlugin,

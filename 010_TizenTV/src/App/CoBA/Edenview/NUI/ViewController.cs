@@ -163,7 +163,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     // /proc/uptime holds "seconds_up idle_seconds". Only the first field is used,
                     // and it is parsed with the invariant culture so the decimal point is read the
                     // same under every locale.
-                    float uptime = float.Parse(info[0], System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture);
+                    float uptime = float.Parse(info[0], global::System.Globalization.NumberStyles.Any, global::System.Globalization.CultureInfo.InvariantCulture);
                     FSLogger.InfoC("current uptime = %f1", (double)(uptime));
                     return uptime;                    
                 }
@@ -1735,7 +1735,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                                     // A value that does not parse sets i to 0, for example "True",
                                     // so the reset timer interval becomes 0 and not the 1000
                                     // default.
-                                    uint.TryParse(value, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out i); 
+                                    uint.TryParse(value, global::System.Globalization.NumberStyles.Any, global::System.Globalization.CultureInfo.InvariantCulture, out i); 
                                 }
                                 catch
                                 {

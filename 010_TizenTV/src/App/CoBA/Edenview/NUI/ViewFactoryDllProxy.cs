@@ -42,14 +42,14 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             FSLogger.Error($"Type of returned object is {retObj.GetType().FullName}");
             return retObj as View;
         }
-        public Nullable<System.Drawing.Size> GetUnfocusedSize(string json)
+        public Nullable<global::System.Drawing.Size> GetUnfocusedSize(string json)
         {
             // A result that is not a Size becomes null instead of throwing.
-            return Call("GetUnfocusedSize", new object[]{ json }) as Nullable<System.Drawing.Size>;
+            return Call("GetUnfocusedSize", new object[]{ json }) as Nullable<global::System.Drawing.Size>;
         }
-        public Nullable<System.Drawing.Size> GetFocusedSize(string json)
+        public Nullable<global::System.Drawing.Size> GetFocusedSize(string json)
         {
-            return Call("GetFocusedSize", new object[]{ json }) as Nullable<System.Drawing.Size>;
+            return Call("GetFocusedSize", new object[]{ json }) as Nullable<global::System.Drawing.Size>;
         }
         public void OnFocused(View view)
         {

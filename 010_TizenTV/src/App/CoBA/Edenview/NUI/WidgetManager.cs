@@ -10,9 +10,9 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
     using Tizen.TV.Service.ViewPlugin.Page;
     using Tizen.TV.System;
     using System;
-    using System.Collections.Generic;
-    using System.Globalization;
-    using System.IO;
+    using global::System.Collections.Generic;
+    using global::System.Globalization;
+    using global::System.IO;
 
     public class WidgetManager : IReceived
     {

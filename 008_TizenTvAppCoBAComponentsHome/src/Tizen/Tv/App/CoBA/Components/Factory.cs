@@ -79,7 +79,7 @@ namespace Tizen.Tv.App.CoBA.Components
                 // later calls.
                 LoadResource();
             }
-            catch (System.Exception ex)
+            catch (global::System.Exception ex)
             {
                 // Load failures are only logged, so the caller still gets true from GetComponents.
                 FSLogger.ErrorC("Exception: %s1", ex.Message);
@@ -94,7 +94,7 @@ namespace Tizen.Tv.App.CoBA.Components
                 // Failures here are logged separately and do not undo the loaded flag.
                 Home.ResourceLiveTV.Prepare();
             }
-            catch (System.Exception ex)
+            catch (global::System.Exception ex)
             {
                 FSLogger.ErrorC("Exception: %s1", ex.Message);
             }
