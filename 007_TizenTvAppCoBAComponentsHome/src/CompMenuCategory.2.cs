@@ -3,9 +3,8 @@ using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.System;
 using Tizen.TV.Broadcast.TVService;
 using Tizen.TV.Broadcast.TVService.Types;
-using Tizen.TV.Broadcast.TVService.BPI;
+using Component = Tizen.TV.Service.CoBA.Core.Component;
 using System;
-using ResourceHome;
 using Tizen.TV.Service.CoBA.Common;
 
 namespace Tizen.Tv.App.CoBA.Components.Home
@@ -75,16 +74,16 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             FSLogger.Debug($"{type}, {comp.ID}");
             switch (type)
             {
-                case ChildEvent.INPUT:
+                case ChildEvent.Selected:
                     OnChildSelected(comp);
                     break;
-                case ChildEvent.FOCUS:
+                case ChildEvent.FocusGained:
                     focusedChild = comp.ID;
                     break;
-                case ChildEvent.UNFOCUS:
+                case ChildEvent.FocusLost:
                     focusedChild = "";
                     break;
-                case ChildEvent.LOAD:
+                case ChildEvent.Add:
                     {
                         if (comp.ID == "s/source")
                         {
@@ -219,7 +218,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             try
             {
                 using (var checkScope = new CheckTime("IsTVSActive"))
-                using (var sourceControl = TVServiceAPI.Instance().CreateSourceControl(Profile.DEFAULT))
+                using (var sourceControl = TVServiceAPI.Instance().CreateSourceControl(Profile.Main))
                 using (var scope = new CheckTime("ISourceControl.IsActive"))
                 {
                     bool isActive = true;
@@ -247,7 +246,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         {
             try
             {
-                using (var sourceControl = TVServiceAPI.Instance().CreateSourceControl(Profile.DEFAULT))
+                using (var sourceControl = TVServiceAPI.Instance().CreateSourceControl(Profile.Main))
                 {
                     Source curSource = Source.MAX;
                     Int32 ret = sourceControl.GetCurrentSourceInfo(ref curSource);
@@ -277,7 +276,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         {
             try
             {
-                using (var sourceControl = TVServiceAPI.Instance().CreateSourceControl(Profile.DEFAULT))
+                using (var sourceControl = TVServiceAPI.Instance().CreateSourceControl(Profile.Main))
                 {
                     Source beforePreviewSource = Source.MAX;
                     Int32 ret = sourceControl.GetCurrentSourceInfoBeforePreview(ref beforePreviewSource);
@@ -308,7 +307,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         {
             try
             {
-                using (var sourceControl = TVServiceAPI.Instance().CreateSourceControl(Profile.DEFAULT))
+                using (var sourceControl = TVServiceAPI.Instance().CreateSourceControl(Profile.Main))
                 {
                     Int32 ret = sourceControl.SetSource(source, "com.quavilor.tv.csfs");
                     FSLogger.InfoC("SetSource[%s1], ret[%d1]", s1: source.GetEnumName(), d1: ret);
