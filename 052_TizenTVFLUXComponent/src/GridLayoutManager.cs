@@ -66,7 +66,7 @@ namespace Tizen.TV.FLUX.Component
             // layout the start is adjusted instead, see GetColumnStart.
             if (PushedBackEnabled && !shouldReverseLayout)
             {
-                if (orientation == LinearLayoutManagerinternal.HORIZONTAL)
+                if (orientation == LinearLayoutManager.HORIZONTAL)
                 {
                     end -= item.Padding.Left + item.Padding.Right;
                 }
@@ -123,7 +123,7 @@ namespace Tizen.TV.FLUX.Component
 
             if (PushedBackEnabled && shouldReverseLayout)
             {
-                if (orientation == LinearLayoutManagerinternal.HORIZONTAL)
+                if (orientation == LinearLayoutManager.HORIZONTAL)
                 {
                     start += item.Padding.Left + item.Padding.Right;
                 }
@@ -275,12 +275,12 @@ namespace Tizen.TV.FLUX.Component
                 if (itemInitSize != null)
                 {
                     itemSize = orientation ==
-                        LinearLayoutManagerinternal.VERTICAL ? itemInitSize.Height : itemInitSize.Width;
+                        LinearLayoutManager.VERTICAL ? itemInitSize.Height : itemInitSize.Width;
                 }
                 else
                 {
                     itemSize = orientation ==
-                        LinearLayoutManagerinternal.VERTICAL ? item.ItemView.SizeHeight : item.ItemView.SizeWidth;
+                        LinearLayoutManager.VERTICAL ? item.ItemView.SizeHeight : item.ItemView.SizeWidth;
                 }
 
                 if (itemSize > row_height)
@@ -309,7 +309,7 @@ namespace Tizen.TV.FLUX.Component
             for (int index = 0; index < pendingLayoutViews.Count; index++)
             {
                 ScrollableItem item = pendingLayoutViews[index];
-                if (orientation == LinearLayoutManagerinternal.VERTICAL)
+                if (orientation == LinearLayoutManager.VERTICAL)
                 {
                     LayoutItemInRow(item, row_height, info.FocusGroupIndex, info.FocusItemIndex);
                 }
@@ -339,7 +339,7 @@ namespace Tizen.TV.FLUX.Component
             // following the RTL setting. A vertical grid uses the base handling.
             if (TVKeyExtension.IsWheelEvent(key))
             {
-                if (orientation == LinearLayoutManagerinternal.HORIZONTAL)
+                if (orientation == LinearLayoutManager.HORIZONTAL)
                 {
                     int iDirection = 0;
                     if (key.KeyPressedName == "Left")
@@ -371,7 +371,7 @@ namespace Tizen.TV.FLUX.Component
 
             int spanForCurrentItemIndex = current.ItemIndex % spanCount;
 
-            if (orientation == LinearLayoutManagerinternal.HORIZONTAL)
+            if (orientation == LinearLayoutManager.HORIZONTAL)
             {
                 // Focus cannot leave the grid across its span axis. From the first or last span
                 // position the method returns null, so the caller can handle the edge, for example
@@ -494,7 +494,7 @@ namespace Tizen.TV.FLUX.Component
         {
             // Only a vertical grid with horizontal push-back animates PositionX here. Every other
             // combination uses the base animation.
-            if (orientation == LinearLayoutManagerinternal.HORIZONTAL || !GridVPushBackHorizontally)
+            if (orientation == LinearLayoutManager.HORIZONTAL || !GridVPushBackHorizontally)
             {
                 base.ConfigureFocusMoveAnimation(prevFocusItem, focusedItem, recycler, childInfo, childCount);
                 return;
@@ -528,7 +528,7 @@ namespace Tizen.TV.FLUX.Component
 
         internal override void PlayBounceBackMotion(View.FocusDirection direction)
         {
-            FluxLogger.FatalP("direction:%s1", FluxLogger.EnumToString(direction));
+            FluxLogger.FatalP("direction:%s1", s1: FluxLogger.EnumToString(direction));
             if (!InputDeviceManager.Instance.FocusEffectEnabled)
             {
                 FluxLogger.WarnP("FocusEffectEnabled is false, NOT support bounce back.");
@@ -548,9 +548,9 @@ namespace Tizen.TV.FLUX.Component
                 return;
             }
 
-            StopMotion(LinearLayoutManagerinternal.MOTION_DELETE);
-            StopMotion(LinearLayoutManagerinternal.MOTION_FOCUSMOVE);
-            StopMotion(LinearLayoutManagerinternal.MOTION_SWAPITEM);
+            StopMotion(LinearLayoutManager.MOTION_DELETE);
+            StopMotion(LinearLayoutManager.MOTION_FOCUSMOVE);
+            StopMotion(LinearLayoutManager.MOTION_SWAPITEM);
 
             // A bounce that is still playing is not restarted. A fresh bounce replaces only a
             // finished or cleared one.
@@ -639,7 +639,7 @@ namespace Tizen.TV.FLUX.Component
 
                 if (child.ItemIndex == focusItemIndex)
                 {
-                    if (orientation == LinearLayoutManagerinternal.HORIZONTAL || GridVPushBackHorizontally)
+                    if (orientation == LinearLayoutManager.HORIZONTAL || GridVPushBackHorizontally)
                     {
                         focusScaleFactor = GetItemScaleFactorByState(child, StateUtility.Focused).X;
                         // The focused item gets half its growth as padding on each side. For
@@ -658,7 +658,7 @@ namespace Tizen.TV.FLUX.Component
                 else if (child.ItemIndex > focusItemIndex)
                 {
                     // Right for Horizontal or Down for Vertical
-                    if (orientation == LinearLayoutManagerinternal.HORIZONTAL || GridVPushBackHorizontally)
+                    if (orientation == LinearLayoutManager.HORIZONTAL || GridVPushBackHorizontally)
                     {
                         if (!IsLayoutRTL())
                         {
@@ -1125,7 +1125,7 @@ namespace Tizen.TV.FLUX.Component
                 return false;
             }
 
-            if (orientation == LinearLayoutManagerinternal.HORIZONTAL || !GridVPushBackHorizontally)
+            if (orientation == LinearLayoutManager.HORIZONTAL || !GridVPushBackHorizontally)
             {
                 if (item.ItemIndex % spanCount != focusItemIndex % spanCount) return false;
             }
@@ -1145,7 +1145,7 @@ namespace Tizen.TV.FLUX.Component
                 Size2D itemSize = GetItemSize(baseGroupIndex, baseItemIndex, StateUtility.Normal);
                 if (itemSize != null)
                 {
-                    if (orientation == LinearLayoutManagerinternal.VERTICAL)
+                    if (orientation == LinearLayoutManager.VERTICAL)
                     {
                         // The number of items that fit is counted with one extra gap, since n
                         // items need only n - 1 gaps. For example, width 1000, item width 230 and

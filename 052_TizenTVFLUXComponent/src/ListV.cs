@@ -577,7 +577,7 @@ namespace Tizen.TV.FLUX.Component
                 // out as a column. It runs from the constructor after the base has built the
                 // preset. Without a list, no layout manager is set, and KeepUnfoldedAtSelectState
                 // then falls back to its defaults.
-                LinearLayoutManager lLManager = new LinearLayoutManager(LinearLayoutManagerinternal.VERTICAL);
+                LinearLayoutManager lLManager = new LinearLayoutManager(LinearLayoutManager.VERTICAL);
                 listBasePreset.List.SetLayoutManager(lLManager);
             }
          }

@@ -24,8 +24,14 @@ namespace Tizen.TV.FLUX.Component
             LayoutType = layoutType;
         }
 
-        /// <summary>How the children are placed.</summary>
-        public LayoutTypes LayoutType { get; set; }
+        /// <summary>How the children are placed (the type of the root layout parameters, when they give one).</summary>
+        public LayoutTypes LayoutType
+        {
+            get => (LayoutParam as RootLayoutParam)?.LayoutType ?? layoutType;
+            set => layoutType = value;
+        }
+
+        private LayoutTypes layoutType;
 
         public override void Add(View child)
         {
@@ -36,6 +42,10 @@ namespace Tizen.TV.FLUX.Component
         public override void UpdateLayout()
         {
             List<ComponentBase> items = new List<ComponentBase>(ChildComponents);
+            if (LayoutParam.Rearrange == RearrangeRules.ShownOnly)
+            {
+                items.RemoveAll(item => !item.Visibility);
+            }
             foreach (ComponentBase item in items)
             {
                 // A wrapping child takes its size from its own children first.
@@ -140,7 +150,7 @@ namespace Tizen.TV.FLUX.Component
             {
                 runLength += gap * (items.Count - 1);
             }
-            bool rtl = UIDirection == UIDirection.RTL;
+            bool rtl = UIDirection == UIDirection.RTL && LayoutParam.EnableRTL;
             int cursor = 0;
             foreach (ComponentBase item in items)
             {
@@ -148,19 +158,19 @@ namespace Tizen.TV.FLUX.Component
                 if (row)
                 {
                     x = AlignOffset(HorizontalPart(LayoutParam.Align), areaWidth, runLength) + cursor;
-                    y = AlignOffset(VerticalPart(LayoutParam.Align), areaHeight, item.UnitSizeHeight);
+                    y = AlignOffset(VerticalPart(ItemAlignOf(item)), areaHeight, item.UnitSizeHeight);
                     cursor += item.UnitSizeWidth + gap;
                 }
                 else if (column)
                 {
-                    x = AlignOffset(HorizontalPart(LayoutParam.Align), areaWidth, item.UnitSizeWidth);
+                    x = AlignOffset(HorizontalPart(ItemAlignOf(item)), areaWidth, item.UnitSizeWidth);
                     y = AlignOffset(VerticalPart(LayoutParam.Align), areaHeight, runLength) + cursor;
                     cursor += item.UnitSizeHeight + gap;
                 }
                 else
                 {
                     x = AlignOffset(HorizontalPart(LayoutParam.Align), areaWidth, item.UnitSizeWidth);
-                    y = AlignOffset(VerticalPart(LayoutParam.Align), areaHeight, item.UnitSizeHeight);
+                    y = AlignOffset(VerticalPart(ItemAlignOf(item)), areaHeight, item.UnitSizeHeight);
                 }
                 if (rtl)
                 {
@@ -169,6 +179,15 @@ namespace Tizen.TV.FLUX.Component
                 item.UnitPositionX = padding.Left + x;
                 item.UnitPositionY = padding.Top + y;
             }
+        }
+
+        /// <summary>The colour chip of the layout's background (a key of the theme's colour table).</summary>
+        public string ThemeBackgroundColorChip { get; set; }
+
+        /// <summary>Where an item sits across the run (or in a frame): its own alignment, else the layout's.</summary>
+        private Aligns ItemAlignOf(ComponentBase item)
+        {
+            return item.LayoutParam.HasItemAlign ? item.LayoutParam.ItemAlign : LayoutParam.Align;
         }
 
         /// <summary>0 start, 1 centre, 2 end of the horizontal part of an alignment.</summary>

@@ -33,5 +33,23 @@ namespace Tizen.TV.FLUX.Component
 
         /// <summary>Whether the width reaches out to the UI area's edges.</summary>
         public bool ExpandWidthToUIArea { get; set; }
+
+        /// <summary>Where this item sits in the layout that holds it (the layout's <see cref="Align"/> until set).</summary>
+        public Aligns ItemAlign
+        {
+            get => itemAlign ?? Align;
+            set => itemAlign = value;
+        }
+
+        /// <summary>Whether <see cref="ItemAlign"/> was set.</summary>
+        internal bool HasItemAlign => itemAlign.HasValue;
+
+        /// <summary>Whether the children are mirrored in a right-to-left UI.</summary>
+        public bool EnableRTL { get; set; } = true;
+
+        /// <summary>Which children take a place: all of them (Off) or only the shown ones.</summary>
+        public RearrangeRules Rearrange { get; set; } = RearrangeRules.Off;
+
+        private Aligns? itemAlign;
     }
 }

@@ -5,8 +5,12 @@ using Tizen.NUI.BaseComponents;
 
 namespace Tizen.TV.FLUX.Component
 {
-    /// <summary>A horizontal list.</summary>
+    /// <summary>A horizontal list: its items in a row (from the right in a right-to-left UI).</summary>
     public class ListH : ListBase
     {
+        public ListH(string preset = "P_ListH_01") : base(preset)
+        {
+            listBasePreset.List?.SetLayoutManager(new LinearLayoutManager(LinearLayoutManager.HORIZONTAL));
+        }
     }
 }

@@ -72,5 +72,13 @@ namespace Tizen.TV.FLUX.Component
         {
             return name != null && idsByName.TryGetValue(name, out string id) ? id : null;
         }
+
+        /// <summary>Makes a layout of a type and adds it to the element tree under an id.</summary>
+        internal Layout CreateLayout(string id, LayoutTypes layoutType)
+        {
+            Layout layout = new Layout(layoutType);
+            AddToElementTree(id, layout, null);
+            return layout;
+        }
     }
 }

@@ -1,9 +1,12 @@
 using System;
+using Tizen.NUI;
 
 namespace Tizen.TV.FLUX.Component
 {
     /// <summary>
-    /// The layout at the root of a component: it fills the component and places the component's parts.
+    /// The layout at the root of a component: it fills the component and places the component's parts. Made on a
+    /// window layer, it is the root of a screen: it fills the window and is laid out again when the window's size
+    /// changes.
     /// </summary>
     public class RootLayout : Layout
     {
@@ -14,6 +17,25 @@ namespace Tizen.TV.FLUX.Component
         public RootLayout(LayoutTypes layoutType) : base(layoutType)
         {
             LayoutParam = new RootLayoutParam();
+        }
+
+        /// <summary>A root layout on a window layer, filling the window.</summary>
+        public RootLayout(Layer layer, LayoutTypes layoutType = LayoutTypes.Frame) : this(layoutType)
+        {
+            FitToWindow();
+            Window.Instance.Resized += (sender, e) =>
+            {
+                FitToWindow();
+                UpdateLayout();
+            };
+            layer?.Add(this);
+        }
+
+        private void FitToWindow()
+        {
+            Size2D size = Window.Instance.Size;
+            UnitSizeWidth = DisplayMetrics.Instance.PixelToUnit(size.Width);
+            UnitSizeHeight = DisplayMetrics.Instance.PixelToUnit(size.Height);
         }
     }
 }

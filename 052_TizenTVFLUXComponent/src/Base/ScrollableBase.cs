@@ -2,11 +2,249 @@ using System;
 using System.Collections.Generic;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
+using Tizen.TV.FLUX.Component.ScrollableBaseInternal;
 
 namespace Tizen.TV.FLUX.Component
 {
-    /// <summary>The base of the scrollable lists: items placed by a layout manager, scrolled to keep the focused one shown.</summary>
+    /// <summary>The base of the scrollable lists: items given by a bridge, placed by a layout manager, their views
+    /// reused as they scroll in and out, and scrolled to keep the focused one shown as the arrow keys move the focus.</summary>
     public class ScrollableBase : Component
     {
+        public enum ListEventType
+        {
+            ItemInserted,
+            ItemDeleted
+        }
+
+        public class ListEventArgs : EventArgs
+        {
+            public ListEventType EventType { get; set; }
+
+            /// <summary>The group, the item, the count of items and a spare value of the event.</summary>
+            public int[] param { get; set; }
+        }
+
+        private readonly ChildHelper childHelper;
+        private readonly RecycledViewPool recyclerPool = new RecycledViewPool();
+        private readonly Recycler recycler;
+        private readonly ScrollableInfo info = new ScrollableInfo();
+        private readonly ItemManager itemManager;
+        private ScrollableLayoutManager layoutManager;
+        private BindableBridge bridge;
+
+        public ScrollableBase()
+        {
+            childHelper = new ChildHelper(this);
+            recycler = new Recycler(this, childHelper, recyclerPool);
+            itemManager = new ItemManager(childHelper, recycler, recyclerPool);
+        }
+
+        /// <summary>Raised for the list's events (items inserted, deleted).</summary>
+        public event EventHandler<ListEventArgs> ListEvent;
+
+        /// <summary>Whether the focus goes round from the last item to the first.</summary>
+        public bool LoopEnabled { get; set; }
+
+        /// <summary>The title of the shown group kept at the top of the list (none unless set).</summary>
+        internal AttachedGroupTitle AttachedTitle { get; set; }
+
+        /// <summary>The motion type of the sub titles.</summary>
+        public string SubtitleMotionType { get; set; }
+
+        /// <summary>Whether items have a selected state besides focused.</summary>
+        public bool StateSelectEnabled { get; set; }
+
+        /// <summary>Whether the focused item can be moved in the list.</summary>
+        public bool EditModeEnabled
+        {
+            get => itemManager.EditModeEnabled;
+            set => itemManager.EditModeEnabled = value;
+        }
+
+        /// <summary>Whether pressing an item starts the edit mode.</summary>
+        public bool AutoEditModeEnabled { get; set; }
+
+        /// <summary>Whether a touch outside the list ends the edit mode.</summary>
+        public bool AutoTouchEditModeExit { get; set; }
+
+        /// <summary>The gap between the item being moved and the others, in units.</summary>
+        public int EditItemGap { get; set; }
+
+        /// <summary>The gap between the edit indicators, in units.</summary>
+        public int EditIndicatorGap { get; set; }
+
+        /// <summary>The properties of the first (up or left) edit arrow.</summary>
+        public Dictionary<string, object> EditArrow1PropertyMap { get; set; }
+
+        /// <summary>The properties of the second (down or right) edit arrow.</summary>
+        public Dictionary<string, object> EditArrow2PropertyMap { get; set; }
+
+        /// <summary>The first and last item of the range of a group that can be edited (-1: from the first, to the last).</summary>
+        internal int EditableGroupIndex { get; private set; } = ScrollableItem.NO_INDEX;
+
+        internal int EditableFirstItemIndex { get; private set; } = ScrollableItem.NO_INDEX;
+
+        internal int EditableLastItemIndex { get; private set; } = ScrollableItem.NO_INDEX;
+
+        internal Component EditArrowUp { get; private set; }
+
+        internal Component EditArrowDown { get; private set; }
+
+        /// <summary>Gives the list its data and lays it out.</summary>
+        public void SetBridge(BindableBridge bridge)
+        {
+            if (this.bridge != null)
+            {
+                this.bridge.Owner = null;
+            }
+            this.bridge = bridge;
+            if (bridge != null)
+            {
+                bridge.Owner = this;
+            }
+            itemManager.OnItemReset(this, layoutManager, 0, 0, 0, 0, false);
+        }
+
+        internal BindableBridge GetBridge()
+        {
+            return bridge;
+        }
+
+        internal void SetLayoutManager(ScrollableLayoutManager manager)
+        {
+            layoutManager = manager;
+            layoutManager?.Attach(this, childHelper, recycler, info);
+            UpdateLayout();
+        }
+
+        internal ScrollableLayoutManager GetLayoutManager()
+        {
+            return layoutManager;
+        }
+
+        internal ScrollableInfo GetScrollableInfo()
+        {
+            return info;
+        }
+
+        internal ChildHelper GetChildHelper()
+        {
+            return childHelper;
+        }
+
+        internal void NotifyListEvent(ListEventArgs e)
+        {
+            ListEvent?.Invoke(this, e);
+        }
+
+        /// <summary>Items of a group were inserted in the data.</summary>
+        internal bool NotifyItemRangeInserted(int groupIndex, int itemIndex, int itemCount)
+        {
+            return itemManager.OnItemRangeInserted(this, layoutManager, groupIndex, itemIndex, itemCount, true);
+        }
+
+        /// <summary>Items of a group were removed from the data.</summary>
+        internal bool NotifyItemRangeRemoved(int groupIndex, int itemIndex, int itemCount)
+        {
+            return itemManager.OnItemRangeRemoved(this, layoutManager, info, groupIndex, itemIndex, itemCount, true);
+        }
+
+        /// <summary>Items of a group changed in the data: their views are bound again.</summary>
+        internal bool NotifyItemRangeChanged(int groupIndex, int itemIndex, int itemCount)
+        {
+            return itemManager.OnItemRangeChanged(this, groupIndex, itemIndex, itemCount);
+        }
+
+        /// <summary>Gives the focus to an item, scrolling the list to it when it is not loaded.</summary>
+        internal void SetFocusTo(int groupIndex, int itemIndex)
+        {
+            info.SetFocusedIndex(groupIndex, itemIndex);
+            Component view = itemManager.GetLoadedItemView(groupIndex, itemIndex, layoutManager?.GetItemCount(groupIndex) ?? 0);
+            if (view == null && layoutManager != null)
+            {
+                layoutManager.ScrollToPositionWithOffset(groupIndex, itemIndex, 0);
+                view = itemManager.GetLoadedItemView(groupIndex, itemIndex, layoutManager.GetItemCount(groupIndex));
+            }
+            if (view != null)
+            {
+                itemManager.FocusedItem = itemManager.GetItem(groupIndex, itemIndex, ScrollableItem.Type.TYPE_ITEM_VIEW);
+                FocusManager.Instance.SetCurrentFocusView(view);
+            }
+        }
+
+        /// <summary>Sets the range of a group's items that can be edited (a negative first index: from the first; -1
+        /// as the last: to the last).</summary>
+        public void SetEditableRange(int groupIndex, int itemIndex1, int itemIndex2)
+        {
+            EditableGroupIndex = groupIndex;
+            EditableFirstItemIndex = itemIndex1 < 0 ? 0 : itemIndex1;
+            EditableLastItemIndex = itemIndex2;
+        }
+
+        /// <summary>Sets the arrows shown beside the item being moved.</summary>
+        public void SetEditArrow(Component editArrowUp, Component editArrowDown)
+        {
+            EditArrowUp = editArrowUp;
+            EditArrowDown = editArrowDown;
+        }
+
+        /// <summary>Ends the edit mode; the items are laid out again from the data.</summary>
+        public void EditModeExit(bool submit)
+        {
+            if (!EditModeEnabled)
+            {
+                return;
+            }
+            EditModeEnabled = false;
+            EditArrowUp?.Hide();
+            EditArrowDown?.Hide();
+            UpdateLayout();
+        }
+
+        public override void UpdateLayout()
+        {
+            base.UpdateLayout();
+            if (layoutManager == null)
+            {
+                return;
+            }
+            layoutManager.OnLayoutChildren(recycler);
+            childHelper.RemoveAndRecycleScraps(recycler);
+        }
+
+        /// <summary>An arrow key moves the focus to the next item along the list, scrolling it into view; at the
+        /// list's end the items bounce back.</summary>
+        internal override bool OnKeyEvent(object sender, View.KeyEventArgs e)
+        {
+            LinearLayoutManager manager = layoutManager as LinearLayoutManager;
+            if (manager == null || e?.Key == null || e.Key.State != Key.StateType.Down)
+            {
+                return base.OnKeyEvent(sender, e);
+            }
+            string name = e.Key.KeyPressedName;
+            if (name != "Left" && name != "Right" && name != "Up" && name != "Down")
+            {
+                return base.OnKeyEvent(sender, e);
+            }
+            ScrollableItem focused = manager.GetFocusedItem();
+            if (focused == null || !ScrollableUtil.IsScrollable(manager, ScrollableUtil.GetFocusDirection(name)))
+            {
+                return false;
+            }
+            ScrollableItem next = manager.FindNextFocusableItem(focused, e.Key);
+            if (next == null)
+            {
+                manager.PlayBounceBackMotion(ScrollableUtil.GetFocusDirection(name));
+                return true;
+            }
+            manager.MoveFocus(focused, next, recycler);
+            itemManager.FocusedItem = next;
+            info.SetFocusedIndex(next.GroupIndex, next.ItemIndex);
+            if (next.ItemView != null)
+            {
+                FocusManager.Instance.SetCurrentFocusView(next.ItemView);
+            }
+            return true;
+        }
     }
 }
