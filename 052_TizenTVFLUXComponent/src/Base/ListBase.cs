@@ -9,6 +9,19 @@ namespace Tizen.TV.FLUX.Component
     /// of the component's preset.</summary>
     public class ListBase : Component
     {
+        /// <summary>An item picked: by the OK key ("Execute").</summary>
+        public class ItemClickEventArgs : EventArgs
+        {
+            public int GroupIndex { get; set; }
+
+            public int ItemIndex { get; set; }
+
+            public Component ItemView { get; set; }
+
+            /// <summary>How the item was picked ("Execute": the OK key).</summary>
+            public string Type { get; set; }
+        }
+
         internal ListBasePreset listBasePreset;
         private bool textEnlargeEnabled = true;
 
@@ -21,7 +34,20 @@ namespace Tizen.TV.FLUX.Component
                 listBasePreset = new ListBasePreset();
                 InitializeComponent(listBasePreset);
             }
+            if (listBasePreset.List != null)
+            {
+                listBasePreset.List.ItemExecuted += (sender, item) => ItemClickEvent?.Invoke(this, new ItemClickEventArgs
+                {
+                    GroupIndex = item.GroupIndex,
+                    ItemIndex = item.ItemIndex,
+                    ItemView = item.ItemView,
+                    Type = "Execute"
+                });
+            }
         }
+
+        /// <summary>Raised when an item is picked.</summary>
+        public event EventHandler<ItemClickEventArgs> ItemClickEvent;
 
         /// <summary>Whether the texts of the items grow with the enlarged text setting.</summary>
         public bool TextEnlargeEnabled
@@ -38,6 +64,26 @@ namespace Tizen.TV.FLUX.Component
         public void SetBridge(BindableBridge bridge)
         {
             listBasePreset?.List?.SetBridge(bridge);
+        }
+
+        /// <summary>Gives the focus to an item of the first group.</summary>
+        public void SetFocusTo(int itemIndex)
+        {
+            SetFocusTo(0, itemIndex);
+        }
+
+        /// <summary>Gives the focus to an item, scrolling the list to it.</summary>
+        public void SetFocusTo(int groupIndex, int itemIndex)
+        {
+            listBasePreset?.List?.SetFocusTo(groupIndex, itemIndex);
+        }
+
+        /// <summary>The group and item index of the focused item.</summary>
+        public void GetFocusedItemIndex(out int groupIndex, out int itemIndex)
+        {
+            ScrollableInfo info = listBasePreset?.List?.GetScrollableInfo();
+            groupIndex = info?.FocusGroupIndex ?? ScrollableItem.NO_INDEX;
+            itemIndex = info?.FocusItemIndex ?? ScrollableItem.NO_INDEX;
         }
 
         public override void UpdateLayout()

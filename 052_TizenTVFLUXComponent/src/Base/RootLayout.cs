@@ -20,8 +20,18 @@ namespace Tizen.TV.FLUX.Component
         }
 
         /// <summary>A root layout on a window layer, filling the window.</summary>
-        public RootLayout(Layer layer, LayoutTypes layoutType = LayoutTypes.Frame) : this(layoutType)
+        public RootLayout(Layer layer, LayoutTypes layoutType = LayoutTypes.Frame) : this(layer, layoutType, false)
         {
+        }
+
+        /// <summary>A root layout on a window layer, filling the window, with an opaque background when asked (no
+        /// file gives the theme's background colour: black here).</summary>
+        public RootLayout(Layer layer, LayoutTypes layoutType, bool enableDefaultBackground) : this(layoutType)
+        {
+            if (enableDefaultBackground)
+            {
+                BackgroundColor = Color.Black;
+            }
             FitToWindow();
             Window.Instance.Resized += (sender, e) =>
             {

@@ -42,6 +42,9 @@ namespace Tizen.TV.FLUX.Component
         /// <summary>Raised for the list's events (items inserted, deleted).</summary>
         public event EventHandler<ListEventArgs> ListEvent;
 
+        /// <summary>Raised when the OK key is pressed on an item.</summary>
+        internal event EventHandler<ScrollableItem> ItemExecuted;
+
         /// <summary>Whether the focus goes round from the last item to the first.</summary>
         public bool LoopEnabled { get; set; }
 
@@ -222,6 +225,16 @@ namespace Tizen.TV.FLUX.Component
                 return base.OnKeyEvent(sender, e);
             }
             string name = e.Key.KeyPressedName;
+            if (name == "Return")
+            {
+                ScrollableItem executed = manager.GetFocusedItem();
+                if (executed?.ItemView == null || !executed.ItemView.HasFocus())
+                {
+                    return false;
+                }
+                ItemExecuted?.Invoke(this, executed);
+                return true;
+            }
             if (name != "Left" && name != "Right" && name != "Up" && name != "Down")
             {
                 return base.OnKeyEvent(sender, e);

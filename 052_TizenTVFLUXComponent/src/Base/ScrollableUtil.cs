@@ -34,5 +34,25 @@ namespace Tizen.TV.FLUX.Component
             bool horizontalMove = direction == View.FocusDirection.Left || direction == View.FocusDirection.Right;
             return horizontalMove ? layoutManager.CanScrollHorizontally() : layoutManager.CanScrollVertically();
         }
+
+        /// <summary>The position of a view relative to one of its ancestors (the sum of the positions between them),
+        /// into a vector made when none is given; (0, 0) when the view is not under the ancestor.</summary>
+        internal static void GetRelatePosition(ref Vector2 position, View ancestor, View child)
+        {
+            if (position == null)
+            {
+                position = new Vector2(0, 0);
+            }
+            float x = 0, y = 0;
+            View view = child;
+            while (view != null && view != ancestor)
+            {
+                x += view.PositionX;
+                y += view.PositionY;
+                view = view.GetParent() as View;
+            }
+            position.X = view == ancestor ? x : 0;
+            position.Y = view == ancestor ? y : 0;
+        }
     }
 }
