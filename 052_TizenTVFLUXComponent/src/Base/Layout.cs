@@ -179,6 +179,16 @@ namespace Tizen.TV.FLUX.Component
                 item.UnitPositionX = padding.Left + x;
                 item.UnitPositionY = padding.Top + y;
             }
+
+            // Items this layout sized lay out their own children again in their new size.
+            foreach (ComponentBase item in items)
+            {
+                if (item.LayoutParam.WidthResizePolicy == ResizePolicyTypes.FillToParent || item.LayoutParam.WidthResizePolicy == ResizePolicyTypes.Shared ||
+                    item.LayoutParam.HeightResizePolicy == ResizePolicyTypes.FillToParent || item.LayoutParam.HeightResizePolicy == ResizePolicyTypes.Shared)
+                {
+                    item.UpdateLayout();
+                }
+            }
         }
 
         /// <summary>The colour chip of the layout's background (a key of the theme's colour table).</summary>

@@ -382,6 +382,7 @@ namespace Tizen.TV.FLUX.Component
                 }
             }
             ScrollableItem first = FindFirstVisibleItem(false) ?? GetChildAt(0);
+            recycler = recycler ?? this.recycler;
             if (first != null && recycler != null)
             {
                 pendingAnchor = new AnchorInfo { GroupIndex = first.GroupIndex, ItemIndex = first.ItemIndex, Coordinate = orientationHelper.GetItemStart(first) };
@@ -466,11 +467,17 @@ namespace Tizen.TV.FLUX.Component
             Fill(recycler);
         }
 
+        /// <summary>Places items while there is room, and one more beyond the edge so the focus can move to it.</summary>
         private void Fill(Recycler recycler)
         {
             LayoutChunkResult result = new LayoutChunkResult();
-            while (layoutState.Available > 0 && layoutState.CurrentGroupIndex >= 0 && layoutState.CurrentGroupIndex < GetGroupCount())
+            int extra = ExtraLayoutItems;
+            while (layoutState.CurrentGroupIndex >= 0 && layoutState.CurrentGroupIndex < GetGroupCount())
             {
+                if (layoutState.Available <= 0 && extra-- <= 0)
+                {
+                    break;
+                }
                 result.Reset();
                 LayoutChunk(recycler, layoutState, result);
                 if (result.Finished)
@@ -480,6 +487,9 @@ namespace Tizen.TV.FLUX.Component
                 layoutState.Available -= result.Consumed;
             }
         }
+
+        /// <summary>The items placed beyond each edge of the shown area.</summary>
+        private const int ExtraLayoutItems = 1;
 
         /// <summary>Where an item starts, counted from the start of the list's axis (the right in a reversed list).</summary>
         private float LogicalStart(ScrollableItem item)
