@@ -215,8 +215,8 @@ namespace Tizen.TV.FLUX.Component
             childHelper.RemoveAndRecycleScraps(recycler);
         }
 
-        /// <summary>An arrow key moves the focus to the next item along the list, scrolling it into view; at the
-        /// list's end the items bounce back.</summary>
+        /// <summary>An arrow key moves the focus to the item the layout manager finds that way, scrolling it into
+        /// view; at the list's end the items bounce back. The OK key picks the focused item.</summary>
         internal override bool OnKeyEvent(object sender, View.KeyEventArgs e)
         {
             LinearLayoutManager manager = layoutManager as LinearLayoutManager;
@@ -240,14 +240,20 @@ namespace Tizen.TV.FLUX.Component
                 return base.OnKeyEvent(sender, e);
             }
             ScrollableItem focused = manager.GetFocusedItem();
-            if (focused == null || !ScrollableUtil.IsScrollable(manager, ScrollableUtil.GetFocusDirection(name)))
+            if (focused == null)
             {
                 return false;
             }
             ScrollableItem next = manager.FindNextFocusableItem(focused, e.Key);
             if (next == null)
             {
-                manager.PlayBounceBackMotion(ScrollableUtil.GetFocusDirection(name));
+                // At the end of the list the items bounce back; across the list the focus may leave it.
+                View.FocusDirection direction = ScrollableUtil.GetFocusDirection(name);
+                if (!ScrollableUtil.IsScrollable(manager, direction))
+                {
+                    return false;
+                }
+                manager.PlayBounceBackMotion(direction);
                 return true;
             }
             manager.MoveFocus(focused, next, recycler);
