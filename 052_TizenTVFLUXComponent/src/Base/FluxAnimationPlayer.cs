@@ -6,7 +6,7 @@ using Tizen.NUI.BaseComponents;
 namespace Tizen.TV.FLUX.Component
 {
     /// <summary>Plays a component's motions (a motion type's duration and curve) and stops them with an end action.</summary>
-    public class FluxAnimationPlayer : IDisposable
+    public partial class FluxAnimationPlayer : IDisposable
     {
         public enum EndActions
         {
