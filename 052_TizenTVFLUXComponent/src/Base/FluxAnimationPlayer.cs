@@ -92,6 +92,11 @@ namespace Tizen.TV.FLUX.Component
             {
                 curve = spec.Curve;
             }
+            if (destinationValue is float scale && string.Equals(property, "Scale", StringComparison.OrdinalIgnoreCase))
+            {
+                // A single scale value scales the view evenly.
+                destinationValue = new Vector3(scale, scale, 1.0f);
+            }
             duration = Math.Max(duration, endTime);
             animation.Duration = duration;
             animation.AnimateTo(target, property, destinationValue, startTime, endTime - startTime, curve);
