@@ -7,8 +7,8 @@ namespace Tizen.TV.FLUX.Component
 {
     /// <summary>
     /// A container component that places its children by its <see cref="LayoutType"/>: stacked in its area
-    /// (<see cref="LayoutTypes.Frame"/>), in a row (<see cref="LayoutTypes.Linear"/>, <see cref="LayoutTypes.FlexH"/>)
-    /// or in a column (<see cref="LayoutTypes.FlexV"/>), inside its padding, with <c>ItemGap</c> units between
+    /// (<see cref="LayoutTypes.Frame"/>), in a row (<see cref="LayoutTypes.Linear"/>, <see cref="LayoutTypes.FlexH"/>),
+    /// in a column (<see cref="LayoutTypes.FlexV"/>) or where they put themselves (<see cref="LayoutTypes.Absolute"/>), inside its padding, with <c>ItemGap</c> units between
     /// them, aligned by <c>Align</c>. Each child is sized by its own resize policies: its unit size (Fixed), the
     /// area (FillToParent), its own content (Wrap), as it is (Reserved) or a weighted share of what the fixed
     /// items leave along the row or column (Shared). Sizes are in units (<see cref="DisplayMetrics"/>).
@@ -154,6 +154,11 @@ namespace Tizen.TV.FLUX.Component
             int cursor = 0;
             foreach (ComponentBase item in items)
             {
+                if (LayoutType == LayoutTypes.Absolute)
+                {
+                    // Children of an absolute layout keep the places they were given.
+                    break;
+                }
                 int x, y;
                 if (row)
                 {

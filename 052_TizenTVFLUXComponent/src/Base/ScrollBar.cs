@@ -40,6 +40,17 @@ namespace Tizen.TV.FLUX.Component
         public ScrollBar(DirectionType direction)
         {
             Direction = direction;
+            Initialize();
+        }
+
+        /// <summary>A scroll bar made from the preset registered under a key (the preset gives its direction).</summary>
+        public ScrollBar(string preset) : base(preset)
+        {
+            Initialize();
+        }
+
+        private void Initialize()
+        {
             Focusable = false;
             thumb.Focusable = false;
             Add(thumb);
