@@ -1,15 +1,19 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
+using Tizen.NUI.Binding;
 
 namespace Tizen.TV.FLUX.Component
 {
     /// <summary>
     /// Gives a list its data: how many groups and items it has, the view type of each item, and the views (made,
-    /// bound to an item, unbound and destroyed), and the groups' titles.
+    /// bound to an item, unbound and destroyed), and the groups' titles. By default the items are the list's
+    /// <c>ItemsSource</c> (one group), their views are made by its <c>ItemTemplate</c> (a template selector picks by
+    /// the view type) and bound by taking the item as their binding context.
     /// </summary>
-    public abstract class BindableBridge
+    public class BindableBridge
     {
         /// <summary>The list the bridge gives its data to.</summary>
         internal ScrollableBase Owner { get; set; }
@@ -21,7 +25,14 @@ namespace Tizen.TV.FLUX.Component
 
         public virtual int GetItemCount(int groupIndex)
         {
-            return 0;
+            return Owner?.ItemsSource?.Count ?? 0;
+        }
+
+        /// <summary>The data of an item (of the list's items source), or null.</summary>
+        public virtual object GetItemSourceAt(int groupIndex, int itemIndex)
+        {
+            IList items = Owner?.ItemsSource;
+            return items != null && itemIndex >= 0 && itemIndex < items.Count ? items[itemIndex] : null;
         }
 
         /// <summary>The type of an item's view: items of one type reuse each other's views.</summary>
@@ -30,12 +41,33 @@ namespace Tizen.TV.FLUX.Component
             return "";
         }
 
-        public abstract Component OnCreateItemView(string viewType);
+        /// <summary>A new view for a view type, made by the list's item template.</summary>
+        public virtual Component OnCreateItemView(string viewType)
+        {
+            DataTemplate template = Owner?.ItemTemplate;
+            if (template is DataTemplateSelector selector)
+            {
+                template = selector.SelectTemplate(viewType, Owner);
+            }
+            return template?.CreateContent() as Component;
+        }
 
-        public abstract void OnBindItemView(Component itemView, int groupIndex, int itemIndex);
+        /// <summary>Binds a view to an item: the item's data becomes its binding context.</summary>
+        public virtual void OnBindItemView(Component itemView, int groupIndex, int itemIndex)
+        {
+            if (itemView != null)
+            {
+                itemView.BindingContext = GetItemSourceAt(groupIndex, itemIndex);
+            }
+        }
 
+        /// <summary>Unbinds a view kept for reuse.</summary>
         public virtual void OnUnBindItemView(string itemViewType, Component itemView)
         {
+            if (itemView != null)
+            {
+                itemView.BindingContext = null;
+            }
         }
 
         public virtual void OnDestroyItemView(Component itemView)

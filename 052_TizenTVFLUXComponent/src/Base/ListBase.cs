@@ -1,7 +1,9 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
+using Tizen.NUI.Binding;
 
 namespace Tizen.TV.FLUX.Component
 {
@@ -57,6 +59,36 @@ namespace Tizen.TV.FLUX.Component
             {
                 textEnlargeEnabled = value;
                 ApplyTextEnlarge(listBasePreset?.List);
+            }
+        }
+
+        /// <summary>The items of the list.</summary>
+        public static readonly BindableProperty ItemsSourceProperty = BindableProperty.Create(nameof(ItemsSource), typeof(IList), typeof(ListBase), null, propertyChanged: (bindable, oldValue, newValue) =>
+        {
+            ScrollableBase list = ((ListBase)bindable).listBasePreset?.List;
+            if (list != null)
+            {
+                list.ItemsSource = (IList)newValue;
+            }
+        });
+
+        /// <summary>The items of the list, shown by the bridge (a plain one when none is set).</summary>
+        public IList ItemsSource
+        {
+            get => (IList)GetValue(ItemsSourceProperty);
+            set => SetValue(ItemsSourceProperty, value);
+        }
+
+        /// <summary>Makes the items' views (a template selector picks by the item's view type).</summary>
+        public DataTemplate ItemTemplate
+        {
+            get => listBasePreset?.List?.ItemTemplate;
+            set
+            {
+                if (listBasePreset?.List != null)
+                {
+                    listBasePreset.List.ItemTemplate = value;
+                }
             }
         }
 

@@ -1,7 +1,10 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
+using Tizen.NUI.Binding;
 using Tizen.TV.FLUX.Component.ScrollableBaseInternal;
 
 namespace Tizen.TV.FLUX.Component
@@ -92,6 +95,57 @@ namespace Tizen.TV.FLUX.Component
         internal Component EditArrowUp { get; private set; }
 
         internal Component EditArrowDown { get; private set; }
+
+        /// <summary>The items of the list (with no bridge set, a plain <see cref="BindableBridge"/> shows them); a
+        /// collection that tells its changes has its inserted and removed items shown as they change.</summary>
+        internal IList ItemsSource
+        {
+            get => itemsSource;
+            set
+            {
+                if (itemsSource is INotifyCollectionChanged oldCollection)
+                {
+                    oldCollection.CollectionChanged -= OnItemsSourceChanged;
+                }
+                itemsSource = value;
+                if (itemsSource is INotifyCollectionChanged newCollection)
+                {
+                    newCollection.CollectionChanged += OnItemsSourceChanged;
+                }
+                if (bridge == null)
+                {
+                    SetBridge(new BindableBridge());
+                }
+                else
+                {
+                    itemManager.OnItemReset(this, layoutManager, 0, 0, 0, 0, false);
+                }
+            }
+        }
+
+        /// <summary>Makes the items' views (a template selector picks by the view type).</summary>
+        internal DataTemplate ItemTemplate { get; set; }
+
+        private IList itemsSource;
+
+        private void OnItemsSourceChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            switch (e.Action)
+            {
+                case NotifyCollectionChangedAction.Add:
+                    NotifyItemRangeInserted(0, e.NewStartingIndex, e.NewItems?.Count ?? 0);
+                    break;
+                case NotifyCollectionChangedAction.Remove:
+                    NotifyItemRangeRemoved(0, e.OldStartingIndex, e.OldItems?.Count ?? 0);
+                    break;
+                case NotifyCollectionChangedAction.Replace:
+                    NotifyItemRangeChanged(0, e.NewStartingIndex, e.NewItems?.Count ?? 0);
+                    break;
+                default:
+                    itemManager.OnItemReset(this, layoutManager, 0, 0, 0, 0, false);
+                    break;
+            }
+        }
 
         /// <summary>Gives the list its data and lays it out.</summary>
         public void SetBridge(BindableBridge bridge)
