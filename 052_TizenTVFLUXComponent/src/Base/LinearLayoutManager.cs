@@ -50,6 +50,9 @@ namespace Tizen.TV.FLUX.Component
         /// <summary>The gap between two rows of a grid, in pixels.</summary>
         internal float RowGap { get; set; }
 
+        /// <summary>The gap between two groups, in pixels.</summary>
+        internal float GroupGap { get; set; }
+
         /// <summary>The gap under a group's title, in pixels.</summary>
         internal float TitleGap { get; set; }
 
@@ -497,10 +500,16 @@ namespace Tizen.TV.FLUX.Component
             return shouldReverseLayout ? AxisSize - orientationHelper.GetItemEnd(item) : orientationHelper.GetItemStart(item);
         }
 
-        /// <summary>The gap before the next item: none before the first one.</summary>
+        /// <summary>The gap before the next item: none before the first one, the group gap too where a group ends.</summary>
         internal int GetOffsetGap(LayoutState layoutState)
         {
-            return GetChildCount() > 0 ? (int)ItemGap : 0;
+            if (GetChildCount() == 0)
+            {
+                return 0;
+            }
+            ScrollableItem last = layoutState.ItemDirection == LayoutState.ITEM_DIRECTION_TAIL ? GetChildAt(GetChildCount() - 1) : GetChildAt(0);
+            bool newGroup = last != null && last.GroupIndex != layoutState.CurrentGroupIndex;
+            return (int)(ItemGap + (newGroup ? GroupGap : 0));
         }
 
         /// <summary>Moves the place of the next item by a gap, the way the layout goes.</summary>

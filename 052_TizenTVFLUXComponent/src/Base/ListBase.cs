@@ -48,6 +48,62 @@ namespace Tizen.TV.FLUX.Component
             }
         }
 
+        /// <summary>How far the drawn area of the list reaches beyond its edges (so focused items can grow out of it).</summary>
+        public class ClippingArea
+        {
+            /// <summary>How the area is given ("Fixed": by <see cref="ClippingUnitArea"/>).</summary>
+            public string ExpandingType { get; set; }
+
+            /// <summary>The units the area reaches beyond each edge (start, end, top, bottom).</summary>
+            public Extents ClippingUnitArea { get; set; }
+        }
+
+        private ClippingArea expandingClippingArea;
+        private int rowGap;
+        private int groupGap;
+
+        /// <summary>How far the drawn area reaches beyond the list's edges (none unless set).</summary>
+        public ClippingArea ExpandingClippingArea
+        {
+            get => expandingClippingArea;
+            set
+            {
+                expandingClippingArea = value;
+                UpdateLayout();
+            }
+        }
+
+        /// <summary>The gap between two items along the list, in units.</summary>
+        public int RowGap
+        {
+            get => rowGap;
+            set
+            {
+                rowGap = value;
+                if (listBasePreset?.List?.GetLayoutManager() is LinearLayoutManager manager)
+                {
+                    manager.ItemGap = DisplayMetrics.Instance.UnitToPixel(value);
+                    manager.RowGap = manager.ItemGap;
+                }
+                listBasePreset?.List?.UpdateLayout();
+            }
+        }
+
+        /// <summary>The gap between two groups of items, in units.</summary>
+        public int GroupGap
+        {
+            get => groupGap;
+            set
+            {
+                groupGap = value;
+                if (listBasePreset?.List?.GetLayoutManager() is LinearLayoutManager manager)
+                {
+                    manager.GroupGap = DisplayMetrics.Instance.UnitToPixel(value);
+                }
+                listBasePreset?.List?.UpdateLayout();
+            }
+        }
+
         /// <summary>Raised when an item is picked.</summary>
         public event EventHandler<ItemClickEventArgs> ItemClickEvent;
 
@@ -121,7 +177,24 @@ namespace Tizen.TV.FLUX.Component
         public override void UpdateLayout()
         {
             base.UpdateLayout();
-            listBasePreset?.List?.UpdateLayout();
+            Layout clipRoot = listBasePreset?.ClipRoot;
+            ScrollableBase list = listBasePreset?.List;
+            Extents area = expandingClippingArea?.ClippingUnitArea;
+            if (clipRoot != null && list != null && area != null)
+            {
+                // The clipping area grows by the given units; the list keeps its place and size inside it.
+                int width = clipRoot.UnitSizeWidth;
+                int height = clipRoot.UnitSizeHeight;
+                clipRoot.UnitPositionX -= area.Start;
+                clipRoot.UnitPositionY -= area.Top;
+                clipRoot.UnitSizeWidth = width + area.Start + area.End;
+                clipRoot.UnitSizeHeight = height + area.Top + area.Bottom;
+                list.UnitPositionX = area.Start;
+                list.UnitPositionY = area.Top;
+                list.UnitSizeWidth = width;
+                list.UnitSizeHeight = height;
+            }
+            list?.UpdateLayout();
         }
 
         private void ApplyTextEnlarge(View view)
