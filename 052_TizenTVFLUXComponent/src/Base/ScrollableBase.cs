@@ -42,6 +42,14 @@ namespace Tizen.TV.FLUX.Component
             itemManager = new ItemManager(childHelper, recycler, recyclerPool);
         }
 
+        /// <summary>A list made from the preset registered under a key.</summary>
+        public ScrollableBase(string preset) : base(preset)
+        {
+            childHelper = new ChildHelper(this);
+            recycler = new Recycler(this, childHelper, recyclerPool);
+            itemManager = new ItemManager(childHelper, recycler, recyclerPool);
+        }
+
         /// <summary>Raised for the list's events (items inserted, deleted).</summary>
         public event EventHandler<ListEventArgs> ListEvent;
 
