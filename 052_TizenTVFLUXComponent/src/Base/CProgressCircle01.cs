@@ -20,7 +20,7 @@ namespace Tizen.TV.FLUX.Component
 
         public CProgressCircle01() : base()
         {
-            RootLayout = CreateLayout("RootLayout", LayoutTypes.Frame);
+            RootLayout = new Layout(LayoutTypes.Frame) { Name = "RootLayout" };
             AddToElementTree("1", RootLayout, "RootLayout");
 
             Indicator = CreateFrameImageBox("Indicator");

@@ -42,7 +42,7 @@ namespace Tizen.TV.FLUX.Component
 
         private Layout CreateSubTextLine(string name)
         {
-            var layout = CreateLayout(name, LayoutTypes.FlexH);
+            var layout = new Layout(LayoutTypes.FlexH) { Name = name };
             layout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             layout.UnitSizeHeight = 4;
             layout.LayoutParam.ItemGap = 1;

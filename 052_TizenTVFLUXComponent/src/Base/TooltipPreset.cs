@@ -28,7 +28,7 @@ namespace Tizen.TV.FLUX.Component
         /// <summary>A tooltip preset whose label takes a text preset, with or without a sub label.</summary>
         internal TooltipPreset(string labelPreset, bool hasSubLabel) : base()
         {
-            RootLayout = CreateLayout("RootLayout", LayoutTypes.Frame);
+            RootLayout = new Layout(LayoutTypes.Frame) { Name = "RootLayout" };
             RootLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Wrap;
             RootLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Wrap;
             AddToElementTree("1", RootLayout, "RootLayout");
@@ -38,7 +38,7 @@ namespace Tizen.TV.FLUX.Component
             BackgroundShape.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             AddToElementTree("1-1", BackgroundShape, "BackgroundShape");
 
-            TooltipLayout = CreateLayout("TooltipLayout", LayoutTypes.FlexH);
+            TooltipLayout = new Layout(LayoutTypes.FlexH) { Name = "TooltipLayout" };
             TooltipLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Wrap;
             TooltipLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Wrap;
             TooltipLayout.LayoutParam.ItemGap = 1;
@@ -50,7 +50,7 @@ namespace Tizen.TV.FLUX.Component
             Icon.Hide();
             AddToElementTree("1-2-1", Icon, "Icon");
 
-            LabelLayout = CreateLayout("LabelLayout", LayoutTypes.FlexV);
+            LabelLayout = new Layout(LayoutTypes.FlexV) { Name = "LabelLayout" };
             LabelLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Wrap;
             LabelLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Wrap;
             LabelLayout.LayoutParam.ItemGap = 0;
