@@ -267,10 +267,7 @@ namespace Tizen.TV.NUI
                     return;
                 }
             }
-            if (hasFixArea && CurrentState == States.Moving && toGroupIndex != groupIndex)
-            {
-                return;
-            }
+            // A moving item stays in its group.
             if (CurrentState == States.Moving && toGroupIndex != groupIndex)
             {
                 return;

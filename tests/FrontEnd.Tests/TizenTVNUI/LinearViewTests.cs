@@ -149,5 +149,25 @@ namespace FrontEnd.Tests.TizenTVNUI
             Assert.True(pos.X < before, $"{pos.X} < {before}");
             Assert.True(pos.X + 240 <= 1920, $"{pos.X} + 240 <= 1920");
         }
+
+        [Fact]
+        public void SetFocusToJumpsToAnItemAndBadIndexesOrBridgesAreRefused()
+        {
+            var events = new List<LinearView.ListEventArgs>();
+            LinearView list = null;
+            WidgetLoop.Run("wait 100", () =>
+            {
+                list = FocusedList(new ItemBridge(3, 4), events);
+                list.SetFocusTo(1, 2, false);
+            });
+
+            list.GetFocusItemIndex(out int group, out int item);
+            Assert.Equal((1, 2), (group, item));
+            Assert.False(list.IsLast(1, 2));
+            Assert.True(list.IsLast(1, 3));
+            Assert.Throws<System.ArgumentException>(() => list.SetCurFocusIndex(2, 0));
+            Assert.Throws<System.ArgumentException>(() => list.SetFocusTo(0, 3));
+            Assert.Throws<System.ArgumentNullException>(() => list.SetBridge(null));
+        }
     }
 }

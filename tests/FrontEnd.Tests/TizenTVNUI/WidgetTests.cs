@@ -166,6 +166,7 @@ namespace FrontEnd.Tests.TizenTVNUI
             Assert.Equal(new[] { 1 }, focusedTo);
             Assert.Equal(new[] { 1 }, clicked);
             Assert.Throws<System.ArgumentException>(() => popup.SetButtonText(2, "Later"));
+            Assert.Throws<System.ArgumentNullException>(() => popup.SetButtonText(0, null));
         }
 
         [Fact]
