@@ -44,7 +44,7 @@ namespace FrontEnd.Tests.TizenTVNUI
 
         public override int GetItemCount(int groupIndex) => counts[groupIndex];
 
-        public override View GetItemView(int groupIndex, int itemIndex) => new View { Name = $"item{groupIndex}.{itemIndex}" };
+        public override View GetItemView(int groupIndex, int itemIndex) => new View { Name = $"item{groupIndex}.{itemIndex}", Size = new Size(200, 100, 0) };
 
         public override Size GetNormalSize(int groupIndex, int itemIndex) => new Size(200, 100, 0);
 
@@ -168,6 +168,25 @@ namespace FrontEnd.Tests.TizenTVNUI
             Assert.Throws<System.ArgumentException>(() => list.SetCurFocusIndex(2, 0));
             Assert.Throws<System.ArgumentException>(() => list.SetFocusTo(0, 3));
             Assert.Throws<System.ArgumentNullException>(() => list.SetBridge(null));
+        }
+
+        [Fact]
+        public void ATouchOnAnItemFocusesItAndReportsTheClick()
+        {
+            var events = new List<LinearView.ListEventArgs>();
+            LinearView list = null;
+            // The second item lies at x 242..442 (left padding 40, item 200 wide, item space 2), y 70..170.
+            WidgetLoop.Run("touch 300 100\nwait 1000", () =>
+            {
+                list = FocusedList(new ItemBridge(4), events);
+                list.StateFocusableOnTouchMode = true;
+            });
+
+            var clicked = events.Find(e => e.EventType == LinearView.ListEventType.ItemClicked);
+            Assert.NotNull(clicked);
+            Assert.Equal(new[] { 0, 1 }, new[] { clicked.param[0], clicked.param[1] });
+            list.GetFocusItemIndex(out int group, out int item);
+            Assert.Equal((0, 1), (group, item));
         }
     }
 }
