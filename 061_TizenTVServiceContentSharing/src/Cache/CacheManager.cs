@@ -159,7 +159,7 @@ namespace Tizen.TV.Service.ContentSharing.Cache
             long maxSize = 0;
 
             // Free disk space is only logged; the choice uses the configured limits.
-            var di = new System.IO.DriveInfo(CacheConfiguration.CachePath);
+            var di = new global::System.IO.DriveInfo(CacheConfiguration.CachePath);
             var freeSpace = di.TotalFreeSpace;
             long used;
             CacheManager.GetInstance().GetUsedSize(CacheStrategy.NodeType.Default, out used);
@@ -180,7 +180,7 @@ namespace Tizen.TV.Service.ContentSharing.Cache
             if (PackageInfo.RuntimeMode == RuntimeMode.Service)
             {
                 /* Check Temp */
-                di = new System.IO.DriveInfo(CacheConfiguration.TempCachePath);
+                di = new global::System.IO.DriveInfo(CacheConfiguration.TempCachePath);
                 var freeTempSpace = di.TotalFreeSpace;
                 long usedTempSize;
 
@@ -252,7 +252,7 @@ namespace Tizen.TV.Service.ContentSharing.Cache
         {
             if (size == 0)
             {
-                var di = new System.IO.DriveInfo(CacheConfiguration.CachePath);
+                var di = new global::System.IO.DriveInfo(CacheConfiguration.CachePath);
                 CacheConfiguration.MaxCacheSize = di.TotalSize * CacheConfiguration.MaxCachePercentage / 100;
             }
             else

@@ -78,7 +78,7 @@ namespace Tizen.TV.Service.ContentSharing.Cache
         protected string MetadataBasePath => Path.GetFullPath(UseSameDirectory ? CacheConfiguration.CachePath : CacheMetaPath);
 
         /* For debug */
-        [System.Flags]
+        [global::System.Flags]
         protected enum PrintMode
         {
             None = 0x0,

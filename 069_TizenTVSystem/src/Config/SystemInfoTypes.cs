@@ -157,5 +157,6 @@ namespace Tizen.TV.System.Config
     public enum SystemInfoDdrE
     {
         SYSTEM_INFO_DDR_256M,
+        D250MB,
     }
 }

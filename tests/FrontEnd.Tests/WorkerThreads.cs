@@ -1,0 +1,17 @@
+using System;
+using Tizen.TV.Service.CoBA.Common;
+
+namespace FrontEnd.Tests
+{
+    /// <summary>059's worker threads, made once for the test process (FSParallelThread.Initialize throws when called twice).</summary>
+    public static class WorkerThreads
+    {
+        private static readonly Lazy<bool> started = new Lazy<bool>(() =>
+        {
+            FSParallelThread.Initialize(2);
+            return true;
+        });
+
+        public static void Start() => _ = started.Value;
+    }
+}
