@@ -6,7 +6,7 @@ namespace Tizen.TV.Service.CoBA.Core
 {
 	/// <summary>
 	/// Tells the listeners subscribed with a mask (Mask.EventType, Mask.NotifyType bits) about component events:
-	/// a pre-condition every listener may refuse, the post-condition once done, and notifications. It keeps the
+	/// a pre-condition any listener may take over, the post-condition once done, and notifications. It keeps the
 	/// component last focused.
 	/// </summary>
 	public class ComponentObserver : Singleton<ComponentObserver>
@@ -34,17 +34,17 @@ namespace Tizen.TV.Service.CoBA.Core
 			}
 		}
 
-		/// <summary>false when a listener of this event refuses it.</summary>
+		/// <summary>true when a listener of this event takes it over (its callers then stop); false lets it go on.</summary>
 		public bool CheckPreCondition(CompEventType eventType, object obj)
 		{
 			foreach (IComponentListener listener in Listeners(1u << (int)eventType))
 			{
-				if (!listener.OnCompPreCondition(eventType, obj))
+				if (listener.OnCompPreCondition(eventType, obj))
 				{
-					return false;
+					return true;
 				}
 			}
-			return true;
+			return false;
 		}
 
 		public void SetPostCondition(CompEventType eventType, object obj)
