@@ -6,9 +6,11 @@ namespace FrontEnd.Tests
     /// <summary>059's worker threads, made once for the test process (FSParallelThread.Initialize throws when called twice).</summary>
     public static class WorkerThreads
     {
+        public const int Count = 2;
+
         private static readonly Lazy<bool> started = new Lazy<bool>(() =>
         {
-            FSParallelThread.Initialize(2);
+            FSParallelThread.Initialize(Count);
             return true;
         });
 

@@ -134,6 +134,39 @@ namespace FrontEnd.Tests.ContentSharing
         }
 
         [Fact]
+        public void CancelledRequestEndsWithoutRunning()
+        {
+            string cp = NewProvider("cp.cancel." + Guid.NewGuid().ToString("N"));
+            StartService();
+            var gate = new System.Threading.ManualResetEventSlim();
+            try
+            {
+                var (resolver, listener) = ServiceResolver();
+                using (resolver)
+                {
+                    // Both worker threads held, so the request waits in the queue.
+                    for (int i = 0; i < WorkerThreads.Count; i++)
+                    {
+                        FSParallelThread.Task(o => { gate.Wait(5000); return null; });
+                    }
+                    Request insert = resolver.Insert(new SqlInsert { ContentProviderID = cp, Table = "content", Values = Map("id", "1") });
+                    resolver.CancelRequest(new List<Request> { insert });
+                    gate.Set();
+
+                    var done = listener.Wait(insert);
+                    Assert.False(done.Result);
+                    Assert.Equal("Cancelled", done.ResponseInfo.Message);
+                    Assert.Equal(0, listener.Wait(resolver.Query(new SqlQuery { ContentProviderID = cp, Table = "content" })).ResponseInfo.Count);
+                }
+            }
+            finally
+            {
+                gate.Set();
+                CoSSServiceHost.Stop();
+            }
+        }
+
+        [Fact]
         public void ServiceTellsItsProvidersAndTheirChangesAndRefusesAPrivateCache()
         {
             string cp = NewProvider("cp.refresh." + Guid.NewGuid().ToString("N"));
