@@ -122,6 +122,7 @@ namespace FrontEnd.Tests.ContentSharing
 
                     string destination = Path.Combine(Path.GetTempPath(), "coss-copy-" + Guid.NewGuid().ToString("N"));
                     var copied = listener.Wait(resolver.CopyTo(new SqlCopyTo { ContentProviderID = cp, Table = "content", Column = "path", Where = Map("id", "1"), Destination = destination }));
+                    Assert.Equal(1, copied.ResponseInfo.Count);
                     Assert.Equal("jpeg", File.ReadAllText(Path.Combine(destination, "poster.jpg")));
 
                     Assert.Equal(1, listener.Wait(resolver.Delete(new SqlDelete { ContentProviderID = cp, Table = "content", Where = Map("id", "2") })).ResponseInfo.Count);
