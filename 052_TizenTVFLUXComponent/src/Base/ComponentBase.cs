@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 
@@ -20,11 +21,32 @@ namespace Tizen.TV.FLUX.Component
             UIDirectionChangedEvent += (sender, e) => UIDirectionChanged(sender, e);
         }
 
+        /// <summary>A component over a native view made by the caller.</summary>
+        internal ComponentBase(global::System.IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn)
+        {
+            UIDirectionChangedEvent += (sender, e) => UIDirectionChanged(sender, e);
+        }
+
         /// <summary>How the layout that holds this component sizes and places it.</summary>
         public LayoutParam LayoutParam
         {
             get => layoutParam ??= new LayoutItemParam();
             set => layoutParam = value;
+        }
+
+        /// <summary>Whether the component takes the state of the component it is a part of (on by default).</summary>
+        public bool EnablePropagateState { get; set; } = true;
+
+        /// <summary>Whether the height keeps its ratio to the width when the component is resized (a wrapped text's box).</summary>
+        public bool KeepHeightByRatio { get; set; }
+
+        /// <summary>The corner radius in units (top-left, top-right, bottom-right, bottom-left).</summary>
+        public Vector4 UnitCornerRadius { get; set; }
+
+        /// <summary>Tells the property's bindings that its value changed.</summary>
+        protected internal void NotifyPropertyChanged([CallerMemberName] string propertyName = null)
+        {
+            OnPropertyChanged(propertyName);
         }
 
         /// <summary>Whether <see cref="Destroy"/> has run.</summary>

@@ -8,6 +8,15 @@ namespace Tizen.TV.FLUX.Component
     /// <summary>A component that holds other components.</summary>
     public class ContainerComponent : Component
     {
+        public ContainerComponent()
+        {
+        }
+
+        /// <summary>A container made from the preset registered under a key.</summary>
+        public ContainerComponent(string presetName, string name = null) : base(presetName, name)
+        {
+        }
+
         /// <summary>Adds an item to the container.</summary>
         public virtual void AddItem(ComponentBase item)
         {
@@ -23,6 +32,24 @@ namespace Tizen.TV.FLUX.Component
             if (item != null && item.GetParent() == this)
             {
                 Remove(item);
+            }
+        }
+
+        /// <summary>Adds a view of the container's own (not an item) as its child.</summary>
+        internal void AddChildView(View view)
+        {
+            if (view != null)
+            {
+                Add(view);
+            }
+        }
+
+        /// <summary>Takes a view added by <see cref="AddChildView"/> off the container.</summary>
+        internal void RemoveChildView(View view)
+        {
+            if (view != null && view.GetParent() == this)
+            {
+                Remove(view);
             }
         }
 
