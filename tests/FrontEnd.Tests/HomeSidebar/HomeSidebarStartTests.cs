@@ -45,33 +45,36 @@ namespace FrontEnd.Tests.HomeSidebar
             };
             start.ArgumentList.Add("exec");
             start.ArgumentList.Add(ProgramPath());
+            var log = new System.Collections.Concurrent.ConcurrentQueue<string>();
+            var terminated = new System.Threading.ManualResetEventSlim();
             using (Process program = Process.Start(start))
             {
                 program.OutputDataReceived += (s, e) => { };
+                program.ErrorDataReceived += (s, e) =>
+                {
+                    if (e.Data == null)
+                    {
+                        return;
+                    }
+                    log.Enqueue(e.Data);
+                    if (e.Data.Contains("> Terminated Com.Quavilor.TV.Home.Sidebar"))
+                    {
+                        terminated.Set();
+                    }
+                };
                 program.BeginOutputReadLine();
+                program.BeginErrorReadLine();
                 program.StandardInput.WriteLine("wait 500");
                 program.StandardInput.WriteLine("exit");
                 program.StandardInput.Close();
-                bool terminated = false;
-                var log = new List<string>();
-                DateTime until = DateTime.Now.AddSeconds(90);
-                string line;
-                while (DateTime.Now < until && (line = program.StandardError.ReadLine()) != null)
-                {
-                    log.Add(line);
-                    if (line.Contains("> Terminated Com.Quavilor.TV.Home.Sidebar"))
-                    {
-                        terminated = true;
-                        break;
-                    }
-                }
-                // Its main loop has ended; worker threads that still sleep keep the process: it is ended here.
+                bool ended = terminated.Wait(90000);
+                // Its main loop has ended; worker threads that still wait keep the process: it is ended here.
                 if (!program.WaitForExit(3000))
                 {
                     program.Kill();
-                    program.WaitForExit();
                 }
-                Assert.True(terminated, string.Join("\n", log.Where(l => l.StartsWith("E/") || l.Contains("Exception")).Take(40)));
+                program.WaitForExit();
+                Assert.True(ended, string.Join("\n", log.Where(l => l.StartsWith("E/") || l.Contains("Exception")).Take(40)));
             }
 
             // The system SQLite, as every SQLite user of the test process (a provider already frozen is kept).
