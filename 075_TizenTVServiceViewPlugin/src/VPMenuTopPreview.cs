@@ -129,7 +129,7 @@ namespace Tizen.TV.Service.ViewPlugin
 
             // In right-to-left layouts the badge sits on the top-left corner instead of the
             // top-right; the centre pivot makes it straddle the corner either way.
-            if (SystemProperty.Instance.UIDirection == UIDirection.RIGHT)
+            if (SystemProperty.Instance.UIDirection == UIDirection.RTL)
             {
                 badge.ParentOrigin = Tizen.NUI.ParentOrigin.TopLeft;
                 badge.PivotPoint = Tizen.NUI.PivotPoint.Center;

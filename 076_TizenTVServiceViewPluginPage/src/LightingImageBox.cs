@@ -100,7 +100,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         {
             // A 180-degree turn about the Y axis mirrors the image horizontally for reversed
             // reading direction.
-            if (SystemProperty.Instance.UIDirection == UIDirection.Normal)
+            if (SystemProperty.Instance.UIDirection == UIDirection.LTR)
             {
                 Orientation = new Rotation(new Radian(new Degree(0)), new Vector3(0.0f, 1.0f, 0.0f));
             }

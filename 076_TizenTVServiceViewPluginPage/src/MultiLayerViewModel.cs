@@ -605,8 +605,8 @@ public class MultiLayerViewModel : ListViewModel
         // right-to-left layouts, and any other direction goes the opposite way. The value returned
         // is the target index, not a step.
         int increaseInterval = itemIndex;
-        if (SystemProperty.Instance.UIDirection == UIDirection.Right)
-        { //UIDirection.Right ==1 means Arabic Language 
+        if (SystemProperty.Instance.UIDirection == UIDirection.RTL)
+        { //UIDirection.RTL means Arabic Language 
             increaseInterval += (direction == "Left" ? -1 : 1);
         }
         else

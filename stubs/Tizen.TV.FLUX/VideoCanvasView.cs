@@ -12,6 +12,9 @@ namespace Tizen.TV.FLUX
         /// <summary>Whether the player's geometry follows the view on a later turn instead of at once.</summary>
         public bool AsynchronousPlayerUpdate { get; set; }
 
+        /// <summary>The view's type name, as logs show it.</summary>
+        public string GetTypeName() => GetType().Name;
+
         /// <summary>True until the view is disposed.</summary>
         public bool HasBody() => !Disposed;
 

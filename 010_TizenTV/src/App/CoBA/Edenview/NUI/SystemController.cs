@@ -147,8 +147,8 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     // to the plugin, and the other is swallowed.
                     if (CurrentState.IsFocused(FocusType.SYSTEM) && (CurrentStateManager.SelectedPageTile != null || GUIDef.MAINTENANCE_MODE))
                     {
-                        if ((SystemProperty.Instance.UIDirection == UIDirection.LATIN && e.Key.KeyPressedName == "Right")
-                            || (SystemProperty.Instance.UIDirection == UIDirection.ARABIC && e.Key.KeyPressedName == "Left"))
+                        if ((SystemProperty.Instance.UIDirection == UIDirection.LTR && e.Key.KeyPressedName == "Right")
+                            || (SystemProperty.Instance.UIDirection == UIDirection.RTL && e.Key.KeyPressedName == "Left"))
                         {
                             page?.OnPartialChanged(false);
                             CurrentState.ShownWithRecentApp = RecentAppSupportType.FOCUSED;
