@@ -1,5 +1,7 @@
-// Stand-in for the TV's media player (Tizen.TV.Multimedia.Player): the OS player stand-in (states and settings kept, nothing played) with the TV's extras: the app it plays for, the rate read back, seeking, subtitle events (none decoded, so none raised).
+// Stand-in for the TV's media player (Tizen.TV.Multimedia.Player): the OS player stand-in (states and settings kept, nothing played) with the TV's extras: the app it plays for, the rate read back, seeking, a cancellable prepare, subtitle events (none decoded, so none raised).
 using System;
+using System.Threading;
+using System.Threading.Tasks;
 using Tizen.Multimedia;
 
 namespace Tizen.TV.Multimedia
@@ -22,6 +24,13 @@ namespace Tizen.TV.Multimedia
         {
             base.SetPlaybackRate(rate);
             playbackRate = rate;
+        }
+
+        /// <summary>Prepares the source, unless the token is already cancelled (then the task is cancelled).</summary>
+        public Task PrepareAsync(CancellationToken cancellationToken)
+        {
+            if (cancellationToken.IsCancellationRequested) return Task.FromCanceled(cancellationToken);
+            return PrepareAsync();
         }
 
         /// <summary>The rate last set (1 until set).</summary>

@@ -1,4 +1,4 @@
-// Stand-in for the TV picture library's picture modes (Tizen.TV.System.Avoc.LibavocEnum); no file gives their numbers:
+// Stand-in for the TV picture library's picture and game modes (Tizen.TV.System.Avoc.LibavocEnum); no file gives their numbers:
 // declared in the order their caller names them, from 0.
 namespace Tizen.TV.System.Avoc
 {
@@ -40,6 +40,11 @@ namespace Tizen.TV.System.Avoc
             AVOC_PICTURE_MODE_SEAMLESS,
             AVOC_PICTURE_MODE_STANDARD_NOT_2D,
             AVOC_PICTURE_MODE_ECO_ALL,
+        }
+
+        public enum AvocGameModee
+        {
+            AVOC_GAME_MODE_OFF,
         }
 
         public enum AvocSaveTypee

@@ -391,7 +391,7 @@ namespace PanelKeyApp.TizenTV.Infrastructures
         private bool IsGameItemEnabled()
         {
             // Any game mode other than AVOC_GAME_MODE_OFF counts as enabled.
-            Avocd.AvocGetGameMode(LibavocEnum.AvocSaveTypee.SAVE_REAL, out LibavocEnum.AvocGameModee gameMode);
+            Avocd.AvocGetGameMode(LibavocEnum.AvocSaveTypee.AVOC_SAVE_TYPE_CURRENT, out LibavocEnum.AvocGameModee gameMode);
             _logger.Info($"GameMode: {gameMode}");
             if (gameMode != LibavocEnum.AvocGameModee.AVOC_GAME_MODE_OFF)
             {
