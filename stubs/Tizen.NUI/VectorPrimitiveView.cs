@@ -6,8 +6,8 @@ namespace Tizen.NUI
     public class VectorPrimitiveView : Tizen.NUI.BaseComponents.View
     {
         /// <summary>The shape the view draws (kept; nothing is drawn).</summary>
-        internal BaseHandle Shape { get; private set; }
+        internal CustomShape Shape { get; private set; }
 
-        public void SetShape(BaseHandle shape) => Shape = shape;
+        public void SetShape(CustomShape shape) => Shape = shape;
     }
 }
