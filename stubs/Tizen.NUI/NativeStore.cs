@@ -8,17 +8,14 @@ namespace Tizen.NUI
     internal static class NativeStore
     {
         private static readonly Dictionary<IntPtr, Dictionary<int, object>> objects = new Dictionary<IntPtr, Dictionary<int, object>>();
-        private static readonly Dictionary<IntPtr, BaseHandle> owners = new Dictionary<IntPtr, BaseHandle>();
         private static long last;
 
-        /// <summary>A new native object; its pointer is its number.</summary>
+        /// <summary>A new native object; its pointer is its number (its store is made on the first value set).</summary>
         public static IntPtr Create()
         {
             lock (objects)
             {
-                IntPtr ptr = new IntPtr(++last);
-                objects[ptr] = new Dictionary<int, object>();
-                return ptr;
+                return new IntPtr(++last);
             }
         }
 
@@ -27,24 +24,7 @@ namespace Tizen.NUI
             lock (objects)
             {
                 objects.Remove(handle.Handle);
-                owners.Remove(handle.Handle);
             }
-        }
-
-        public static bool Exists(IntPtr ptr)
-        {
-            lock (objects) return objects.ContainsKey(ptr);
-        }
-
-        /// <summary>Records the managed handle that wraps the native object.</summary>
-        public static void SetOwner(IntPtr ptr, BaseHandle owner)
-        {
-            lock (objects) owners[ptr] = owner;
-        }
-
-        public static BaseHandle Owner(IntPtr ptr)
-        {
-            lock (objects) return owners.TryGetValue(ptr, out BaseHandle owner) ? owner : null;
         }
 
         public static void Set(HandleRef handle, int index, object value)

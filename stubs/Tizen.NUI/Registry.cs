@@ -3,8 +3,9 @@ namespace Tizen.NUI
 {
     internal static class Registry
     {
-        /// <summary>The managed handle recorded for the native object of the given handle (null when none).</summary>
+        /// <summary>The managed handle of the native object of the given handle: the view itself while it has its native object
+        /// (each native object here has one managed view), null otherwise.</summary>
         public static BaseHandle GetManagedBaseHandleFromNativePtr(BaseHandle handle) =>
-            handle is BaseComponents.View view ? NativeStore.Owner(view.SwigCPtr.Handle) : null;
+            handle is BaseComponents.View view && view.HasBody() ? view : null;
     }
 }

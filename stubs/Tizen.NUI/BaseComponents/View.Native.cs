@@ -16,7 +16,6 @@ namespace Tizen.NUI.BaseComponents
         {
             NativeStore.Delete(SwigCPtr);
             swigCPtr = cPtr;
-            NativeStore.SetOwner(cPtr, this);
         }
 
         /// <summary>The view's native object.</summary>
@@ -42,7 +41,7 @@ namespace Tizen.NUI.BaseComponents
         }
 
         /// <summary>True while the view's native object is there (until it is disposed).</summary>
-        public bool HasBody() => !disposed && NativeStore.Exists(swigCPtr);
+        public bool HasBody() => !disposed && swigCPtr != IntPtr.Zero;
 
         internal void NotifyPropertyChanged([CallerMemberName] string propertyName = "") => OnPropertyChanged(propertyName);
 
@@ -83,6 +82,9 @@ namespace Tizen.NUI.BaseComponents
 
         /// <summary>The view's size as its content would have it: its own size here (nothing lays content out).</summary>
         public Vector3 NaturalSize => new Vector3(SizeWidth, SizeHeight, 0);
+
+        /// <summary>The size the view has now (the size set: nothing animates it in between here).</summary>
+        public Size2D CurrentSize => Size2D;
 
         /// <summary>The height the view's content needs at the width: its own height here (nothing lays content out).</summary>
         public float GetHeightForWidth(float width) => SizeHeight;

@@ -17,7 +17,6 @@ namespace Tizen.NUI.BaseComponents
         {
             ID = ++lastId;
             swigCPtr = NativeStore.Create();
-            NativeStore.SetOwner(swigCPtr, this);
         }
 
         public enum FocusDirection
