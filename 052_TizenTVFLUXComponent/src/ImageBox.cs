@@ -786,7 +786,7 @@ namespace Tizen.TV.FLUX.Component
             }
             else
             {
-                imageSize = this.GetNaturalSize();
+                imageSize = this.NaturalSize;
             }
 
             // A zero dimension on the image or the box falls back to the full area (0,0,1,1)

@@ -1,8 +1,10 @@
 // Stand-in for the OS UI toolkit (Tizen.NUI): a size in whole pixels, width and height.
 namespace Tizen.NUI
 {
-    public class Size2D
+    public class Size2D : global::System.IDisposable
     {
+        public void Dispose() { }
+
         public Size2D() { }
 
         public Size2D(int width, int height)

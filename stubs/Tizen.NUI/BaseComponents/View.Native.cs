@@ -86,6 +86,21 @@ namespace Tizen.NUI.BaseComponents
         /// <summary>The size the view has now (the size set: nothing animates it in between here).</summary>
         public Size2D CurrentSize => Size2D;
 
+        /// <summary>The place the view has now (the place set).</summary>
+        public Position CurrentPosition => Position;
+
+        /// <summary>Whether the view keeps a touch that leaves it (kept).</summary>
+        public bool GrabTouchAfterLeave { get; set; }
+
+        /// <summary>Puts the view just below the target among their parent's children.</summary>
+        public void LowerBelow(View target)
+        {
+            if (target == null || target.ParentContainer != ParentContainer || ParentContainer == null) return;
+            var siblings = ParentContainer.ChildViews;
+            siblings.Remove(this);
+            siblings.Insert(siblings.IndexOf(target), this);
+        }
+
         /// <summary>The height the view's content needs at the width: its own height here (nothing lays content out).</summary>
         public float GetHeightForWidth(float width) => SizeHeight;
 
