@@ -43,6 +43,7 @@ namespace Tizen.NUI
         public bool Get(out float value) => GetAs(out value);
         public bool Get(out string value) => GetAs(out value);
         public bool Get(Color value) { Vector4 v = Value as Vector4 ?? (Value is Color c ? new Vector4(c.R, c.G, c.B, c.A) : null); if (v == null) return false; value.R = v.X; value.G = v.Y; value.B = v.Z; value.A = v.W; return true; }
+        public bool Get(Vector4 value) { Vector4 v = Value as Vector4 ?? (Value is Color c ? new Vector4(c.R, c.G, c.B, c.A) : null); if (v == null) return false; value.X = v.X; value.Y = v.Y; value.Z = v.Z; value.W = v.W; return true; }
         public bool Get(Vector2 value) { if (!(Value is Vector2 v)) return false; value.X = v.X; value.Y = v.Y; return true; }
         public bool Get(PropertyMap value) { if (!(Value is PropertyMap m)) return false; value.Merge(m); return true; }
         public bool Get(Vector3 value) { if (!(Value is Vector3 v)) return false; value.X = v.X; value.Y = v.Y; value.Z = v.Z; return true; }

@@ -1,8 +1,10 @@
 // Stand-in for the OS UI toolkit (Tizen.NUI): a four-component vector (also corner radii and colours).
 namespace Tizen.NUI
 {
-    public class Vector4
+    public class Vector4 : global::System.IDisposable
     {
+        public void Dispose() { }
+
         public Vector4() { }
 
         /// <summary>The same value in all four.</summary>
