@@ -6,7 +6,7 @@ using Tizen.NUI.BaseComponents;
 namespace Tizen.TV.FLUX.Component
 {
     /// <summary>The base of the buttons.</summary>
-    public class ButtonBase : Component
+    public partial class ButtonBase : Component
     {
         /// <summary>The capsule (rounded ends) shape of a button.</summary>
         public enum CapsuleTypes
@@ -26,5 +26,8 @@ namespace Tizen.TV.FLUX.Component
 
         /// <summary>The button's capsule shape.</summary>
         internal CapsuleTypes CapsuleType { get; set; }
+
+        /// <summary>The button's preset as a basic button preset (null for another preset).</summary>
+        internal ButtonBasicPresetBase buttonBasicPreset => preset as ButtonBasicPresetBase;
     }
 }

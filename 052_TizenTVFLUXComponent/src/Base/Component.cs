@@ -11,9 +11,8 @@ namespace Tizen.TV.FLUX.Component
     /// <see cref="RootLayout"/>) and whose look follows its state (normal, focused, selected, disabled, ...).
     /// Focus gained or lost moves the state between focused and not.
     /// </summary>
-    public class Component : ComponentBase
+    public partial class Component : ComponentBase
     {
-        private string currentState = StateUtility.Normal;
         internal PresetBase preset;
 
         public Component()
@@ -22,6 +21,8 @@ namespace Tizen.TV.FLUX.Component
             FocusGained += (sender, e) => OnFocusGained(sender, e);
             FocusLost += (sender, e) => OnFocusLost(sender, e);
             KeyEvent += (sender, e) => OnKeyEvent(sender, e);
+            TouchEvent += (sender, e) => InputEnabler[ReservedInputTypes.Touch] && OnTouched(sender, e);
+            HoverEvent += (sender, e) => InputEnabler[ReservedInputTypes.Hover] && OnHovered(sender, e);
         }
 
         /// <summary>A component made from the preset registered under a key, named (when a name is given).</summary>
@@ -35,6 +36,24 @@ namespace Tizen.TV.FLUX.Component
             InitializeComponent(PresetManager.GetPreset(presetName));
         }
 
+        /// <summary>A component over a native view made by the caller (an image view), without a preset.</summary>
+        internal Component(global::System.IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn)
+        {
+            Focusable = true;
+            FocusGained += (sender, e) => OnFocusGained(sender, e);
+            FocusLost += (sender, e) => OnFocusLost(sender, e);
+            KeyEvent += (sender, e) => OnKeyEvent(sender, e);
+            TouchEvent += (sender, e) => InputEnabler[ReservedInputTypes.Touch] && OnTouched(sender, e);
+            HoverEvent += (sender, e) => InputEnabler[ReservedInputTypes.Hover] && OnHovered(sender, e);
+        }
+
+        /// <summary>A component over a native view made by the caller (a text label), from the preset under a key.</summary>
+        internal Component(string presetName, global::System.IntPtr cPtr, bool cMemoryOwn) : this(cPtr, cMemoryOwn)
+        {
+            PresetName = presetName;
+            InitializeComponent(PresetManager.GetPreset(presetName));
+        }
+
         /// <summary>The key of the component's preset.</summary>
         internal string PresetName { get; private set; }
 
@@ -42,7 +61,7 @@ namespace Tizen.TV.FLUX.Component
         internal Layout RootLayout { get; set; }
 
         /// <summary>The component's state now (a <see cref="StateUtility"/> name).</summary>
-        internal string CurrentState => currentState;
+        internal string CurrentState => State.CurrentState;
 
         /// <summary>Takes over a preset's element tree: its root becomes the component's root layout.</summary>
         internal virtual void InitializeComponent(PresetBase preset)
@@ -60,42 +79,67 @@ namespace Tizen.TV.FLUX.Component
         }
 
         /// <summary>An element of the component's preset by name, or null.</summary>
-        internal View GetElement(string name)
+        public ComponentBase GetElement(string name)
         {
-            return preset?.GetElement(name);
+            return preset?.GetElement(name) as ComponentBase;
         }
 
         /// <summary>Moves the component to a state and applies that state's look.</summary>
         internal void ChangeState(string state)
         {
-            if (state == null || state == currentState)
-            {
-                return;
-            }
-            currentState = state;
-            ApplyComponentStateSpec(state);
+            State.SetState(state);
         }
 
-        /// <summary>Applies the look of a state (the parts' colours and motions).</summary>
+        /// <summary>Applies the look of a state: the state's properties, the theme colours, then the parts that follow the state.</summary>
         internal virtual void ApplyComponentStateSpec(string currentState, FluxAnimationPlayer animator = null)
         {
+            ApplyStateProperty(currentState, animator);
+            if (StateUtility.TryGetOpacity(this, currentState, out float opacity))
+            {
+                Opacity = opacity;
+            }
+            themeColor?.ApplyAll();
+            PropagateToParts(this, currentState, animator);
+        }
+
+        private static void PropagateToParts(View parent, string currentState, FluxAnimationPlayer animator)
+        {
+            foreach (View child in new List<View>(parent.Children))
+            {
+                if (child is ComponentBase part && part.EnablePropagateState)
+                {
+                    if (part is Component component)
+                    {
+                        component.PropagateState(currentState, animator, false);
+                    }
+                    else
+                    {
+                        PropagateToParts(part, currentState, animator);
+                    }
+                }
+            }
         }
 
         protected virtual void OnFocusGained(object sender, EventArgs e)
         {
-            ChangeState(StateUtility.NormalFocused);
+            State.UpdateState(StateUtility.Focused, true);
         }
 
         protected virtual void OnFocusLost(object sender, EventArgs e)
         {
-            ChangeState(StateUtility.Normal);
+            State.UpdateState(StateUtility.Focused, false);
         }
 
         internal UnitCornerRadiusSizeTypes unitCornerRadiusSizeType;
 
-        /// <summary>Sets a part's colour by the property's name; a component without such a part answers false.</summary>
+        /// <summary>Sets a colour by the property's name: the plate's here; a component without such a part answers false.</summary>
         public virtual bool SetColorByPropertyInternal(string property, Color color)
         {
+            if (property == PlaneThemeColor)
+            {
+                SetPlaneColor(color);
+                return true;
+            }
             return false;
         }
 
@@ -117,10 +161,12 @@ namespace Tizen.TV.FLUX.Component
             set => unitCornerRadiusSizeType = value;
         }
 
-        /// <summary>Turns the round corners on or off; answers the radius in pixels now applied.</summary>
+        /// <summary>Turns the round corners on or off; answers the radius in units now applied (0: square).</summary>
         internal virtual int UpdateRoundCornerEnabledState(bool isRoundCornerEnabled)
         {
-            return isRoundCornerEnabled ? DisplayMetrics.Instance.UnitToPixel((int)UnitCornerRadiusSizeTypeInternal) : 0;
+            int unitRadius = (isRoundCornerEnabled || isRoundCornerForceEnabled) ? Utility.GetUnitCornerRadiusSize(UnitCornerRadiusSizeTypeInternal) : 0;
+            UnitCornerRadius = new Vector4(unitRadius, unitRadius, unitRadius, unitRadius);
+            return unitRadius;
         }
 
         internal virtual void UpdateRoundCornerForceEnabledState(bool isRoundCornerForceEnabled)
@@ -137,9 +183,18 @@ namespace Tizen.TV.FLUX.Component
             return true;
         }
 
-        /// <summary>Applies the properties a state gives the component's parts.</summary>
+        /// <summary>Applies the properties the current state gives the component.</summary>
         internal virtual void ApplyStateProperty(string changeState, FluxAnimationPlayer animator = null)
         {
+            StateProperty stateProperty = State.GetCurrentStateProperty();
+            if (stateProperty.animatable.Count != 0)
+            {
+                SetPropertyBoost(stateProperty.animatable);
+            }
+            if (stateProperty.unanimatable.Count != 0)
+            {
+                SetProperty(stateProperty.unanimatable);
+            }
         }
 
         internal virtual void PrepareStateMotion(FluxAnimationPlayer animator)
@@ -272,9 +327,14 @@ namespace Tizen.TV.FLUX.Component
             return false;
         }
 
-        /// <summary>A key on the focused component: not consumed here, so the arrows move the focus on.</summary>
+        /// <summary>A key on the focused component: the OK key executes it; other keys are not consumed, so the arrows move the focus on.</summary>
         internal virtual bool OnKeyEvent(object sender, View.KeyEventArgs e)
         {
+            if (e.Key.State == Key.StateType.Up && e.Key.KeyPressedName == "Return")
+            {
+                SendExecuteEvent();
+                return true;
+            }
             return false;
         }
 
@@ -294,6 +354,15 @@ namespace Tizen.TV.FLUX.Component
                 RootLayout.UpdateLayout();
                 PostUpdateLayout();
             }
+            currentDirection = UIDirection;
         }
+
+        /// <summary>The key of the component's preset, as the components read and set it.</summary>
+        internal string presetName { get => PresetName; set => PresetName = value; }
+
+        /// <summary>The preset's elements by path id and their ids by name, as the components change them.</summary>
+        internal Dictionary<string, ComponentBase> elements => preset?.elements;
+
+        internal Dictionary<string, string> elementName => preset?.ElementName;
     }
 }
