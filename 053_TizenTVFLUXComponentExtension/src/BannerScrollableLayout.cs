@@ -381,7 +381,7 @@ namespace Tizen.TV.FLUX.Component.Extension
                 for (var i = startItemIndex; i <= endItemIndex; ++i)
                 {
                     var item = view.Items[i];
-                    item.ItemRect.dest.X = UIDirection == UIDirection.BackWard ? (item.ItemRect.X - offset) : (item.ItemRect.X + offset);
+                    item.ItemRect.dest.X = UIDirection == UIDirection.RTL ? (item.ItemRect.X - offset) : (item.ItemRect.X + offset);
                 }
             }
             else
@@ -389,13 +389,13 @@ namespace Tizen.TV.FLUX.Component.Extension
                 for (var i = startItemIndex; i <= view.Items.Count - 1; ++i)
                 {
                     var item = view.Items[i];
-                    item.ItemRect.dest.X = UIDirection == UIDirection.BackWard ? (item.ItemRect.X - offset) : (item.ItemRect.X + offset);
+                    item.ItemRect.dest.X = UIDirection == UIDirection.RTL ? (item.ItemRect.X - offset) : (item.ItemRect.X + offset);
                 }
 
                 for (var i = 0; i <= endItemIndex; ++i)
                 {
                     var item = view.Items[i];
-                    item.ItemRect.dest.X = UIDirection == UIDirection.BackWard ? (item.ItemRect.X - offset) : (item.ItemRect.X + offset);
+                    item.ItemRect.dest.X = UIDirection == UIDirection.RTL ? (item.ItemRect.X - offset) : (item.ItemRect.X + offset);
                 }
             }
         }
@@ -406,7 +406,7 @@ namespace Tizen.TV.FLUX.Component.Extension
             // the scroll will land rather than where it is now.
             var destCenter = GetItemOnScreenScrollDestination(FocusedGroupIndex, FocusedItemIndex, renderCore.scrollPosition.curr);
 
-            if (UIDirection == (UIDirection.BackWard))
+            if (UIDirection == (UIDirection.RTL))
             {
                 //Last <- First
                 while (groupList[0].Items[FirstIndex].ItemRect.X + destCenter < containerPixelWidth + BufferSize)
@@ -453,11 +453,11 @@ namespace Tizen.TV.FLUX.Component.Extension
 
             if (firstItem != null && lastItem != null)
             {
-                firstItem.ItemRect.X = UIDirection == UIDirection.Forward ? (lastItem.ItemRect.X + lastItem.ItemRect.Width + ColGap) : (lastItem.ItemRect.X - ColGap - firstItem.ItemRect.Width);
+                firstItem.ItemRect.X = UIDirection == UIDirection.LTR ? (lastItem.ItemRect.X + lastItem.ItemRect.Width + ColGap) : (lastItem.ItemRect.X - ColGap - firstItem.ItemRect.Width);
                 // sour, curr and dest are all set, so the moved item jumps into place without
                 // animating.
                 firstItem.ItemRect.sour.X = firstItem.ItemRect.curr.X = firstItem.ItemRect.dest.X =
-                UIDirection == UIDirection.Forward ? (lastItem.ItemRect.dest.X + lastItem.ItemRect.Width + ColGap + motionDiff) : (lastItem.ItemRect.dest.X - firstItem.ItemRect.Width - ColGap - motionDiff);
+                UIDirection == UIDirection.LTR ? (lastItem.ItemRect.dest.X + lastItem.ItemRect.Width + ColGap + motionDiff) : (lastItem.ItemRect.dest.X - firstItem.ItemRect.Width - ColGap - motionDiff);
 
                 var col = GetColumn(groupList[0], firstItem.ItemIndex);
                 // The column position follows the moved item, so range lookups by column stay in
@@ -484,9 +484,9 @@ namespace Tizen.TV.FLUX.Component.Extension
 
             if (lastItem != null && firstItem != null)
             {
-                lastItem.ItemRect.X = UIDirection == UIDirection.Forward ? (firstItem.ItemRect.X - ColGap - lastItem.ItemRect.Width) : (firstItem.ItemRect.X + firstItem.ItemRect.Width + ColGap);
+                lastItem.ItemRect.X = UIDirection == UIDirection.LTR ? (firstItem.ItemRect.X - ColGap - lastItem.ItemRect.Width) : (firstItem.ItemRect.X + firstItem.ItemRect.Width + ColGap);
                 lastItem.ItemRect.sour.X = lastItem.ItemRect.curr.X = lastItem.ItemRect.dest.X =
-            UIDirection == UIDirection.Forward ? (firstItem.ItemRect.dest.X - lastItem.ItemRect.Width - ColGap - motionDiff) : (firstItem.ItemRect.dest.X + firstItem.ItemRect.Width + ColGap + motionDiff);
+            UIDirection == UIDirection.LTR ? (firstItem.ItemRect.dest.X - lastItem.ItemRect.Width - ColGap - motionDiff) : (firstItem.ItemRect.dest.X + firstItem.ItemRect.Width + ColGap + motionDiff);
 
                 var col = GetColumn(groupList[0], lastItem.ItemIndex);
                 col.Position = (int)lastItem.ItemRect.X;

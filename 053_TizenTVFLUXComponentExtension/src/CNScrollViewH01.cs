@@ -23,7 +23,7 @@ namespace Tizen.TV.FLUX.Component.Extension
 
         private void Initialize()
         {
-            RootLayout = new Layout((LayoutTypes.LinearHorizontal));
+            RootLayout = new Layout((LayoutTypes.Linear));
             RootLayout.LayoutParam.ItemGap = 0;
 
             // The dotted ids give the element-tree position; for example, "1-1-1-1" is ListArea
@@ -36,7 +36,7 @@ namespace Tizen.TV.FLUX.Component.Extension
                     LayoutParam =
                     {
                         WidthResizePolicy = ResizePolicyTypes.FillToParent,
-                        HeightResizePolicy = ResizePolicyTypes.FitToChildren,
+                        HeightResizePolicy = ResizePolicyTypes.Wrap,
                     },
                 };
                 AddToElementTree("1-1", MainRoot, nameof(MainRoot));
@@ -54,13 +54,13 @@ namespace Tizen.TV.FLUX.Component.Extension
                     }
                 }
 
-                ScrollBarArea = new Layout((LayoutTypes.LinearHorizontal))
+                ScrollBarArea = new Layout((LayoutTypes.Linear))
                 {
                     UnitSizeHeight = 2  // 1 UnitSizeHeight for scrollbar + 1 for spacing
                 };
                 ScrollBarArea.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
-                ScrollBarArea.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FitToUnitSize;
-                ScrollBarArea.LayoutParam.Align = Aligns.Bottom;
+                ScrollBarArea.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fixed;
+                ScrollBarArea.LayoutParam.Align = Aligns.BottomCenter;
                 AddToElementTree("1-2", ScrollBarArea, nameof(ScrollBarArea));
                 {
                     // Added a scroll bar dynamically when necessary.
@@ -86,7 +86,7 @@ namespace Tizen.TV.FLUX.Component.Extension
                         UnitSizeHeight = 1,
                     };
                     scrollBar.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
-                    scrollBar.LayoutParam.HeightResizePolicy = ResizePolicyTypes.UseUnitSize;
+                    scrollBar.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fixed;
                     AddToElementTree("1-2-1", scrollBar, nameof(ScrollBar));
                     ScrollBarArea.Add(scrollBar);
                     // The area is laid out again so the newly added bar is positioned right away.

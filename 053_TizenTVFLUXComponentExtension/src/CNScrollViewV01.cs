@@ -23,7 +23,7 @@ namespace Tizen.TV.FLUX.Component.Extension
 
         private void Initialize()
         {
-            RootLayout = new Layout((LayoutTypes.LinearVertical));
+            RootLayout = new Layout((LayoutTypes.FlexV));
             // Only shown children take part in the layout, so a hidden scrollbar area takes up no
             // width.
             RootLayout.LayoutParam.Rearrange = RearrangeRules.ShownOnly;
@@ -36,7 +36,7 @@ namespace Tizen.TV.FLUX.Component.Extension
                 {
                     LayoutParam =
                     {
-                        WidthResizePolicy = ResizePolicyTypes.FitToChildren,
+                        WidthResizePolicy = ResizePolicyTypes.Wrap,
                         HeightResizePolicy = ResizePolicyTypes.FillToParent,
                     },
                 };
@@ -53,13 +53,13 @@ namespace Tizen.TV.FLUX.Component.Extension
                     }
                 }
 
-                ScrollBarArea = new Layout((LayoutTypes.LinearHorizontal))
+                ScrollBarArea = new Layout((LayoutTypes.Linear))
                 {
                     UnitSizeWidth = 3   // 1 UnitSizeWidth for scrollbar + 2 for spacing
                 };
-                ScrollBarArea.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FitToUnitSize;
+                ScrollBarArea.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fixed;
                 ScrollBarArea.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
-                ScrollBarArea.LayoutParam.Align = Aligns.Top;
+                ScrollBarArea.LayoutParam.Align = Aligns.TopCenter;
                 AddToElementTree("1-2", ScrollBarArea, nameof(ScrollBarArea));
                 {
                     // Added a scroll bar dynamically when necessary.
@@ -78,7 +78,7 @@ namespace Tizen.TV.FLUX.Component.Extension
                         EnablePropagateState = false,
                         UnitSizeWidth = 1,
                     };
-                    scrollBar.LayoutParam.WidthResizePolicy = ResizePolicyTypes.UseUnitSize;
+                    scrollBar.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fixed;
                     scrollBar.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
                     AddToElementTree("1-2-1", scrollBar, nameof(ScrollBar));
                     ScrollBarArea.Add(scrollBar);

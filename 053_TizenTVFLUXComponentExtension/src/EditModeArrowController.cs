@@ -9,7 +9,7 @@ namespace Tizen.TV.FLUX.Component.Extension
     /// Shows two arrows around the focused item in edit mode; tapping one feeds a direction key to
     /// the window, so the move goes through the list's normal key handling.
     /// </summary>
-    internal class EditModeArrowController : System.IDisposable
+    internal class EditModeArrowController : global::System.IDisposable
     {
         /// <summary>
         /// Left,Right,Up,Down
@@ -33,8 +33,8 @@ namespace Tizen.TV.FLUX.Component.Extension
 
         private Key key;
 
-        public System.Collections.Generic.Dictionary<string, object> EditArrowPrevPropertyMap { get; set; }
-        public System.Collections.Generic.Dictionary<string, object> EditArrowNextPropertyMap { get; set; }
+        public global::System.Collections.Generic.Dictionary<string, object> EditArrowPrevPropertyMap { get; set; }
+        public global::System.Collections.Generic.Dictionary<string, object> EditArrowNextPropertyMap { get; set; }
 
         /// <summary>
         /// Reading this property creates the default arrow if none is set, so even the null checks
@@ -103,7 +103,7 @@ namespace Tizen.TV.FLUX.Component.Extension
         public int EditModeFocusedItemUnitGap { get; set; } = 12;
         public int EditModeIndicatorUnitGap { get; set; } = 0;
 
-        internal UIDirection UIDirection { get; set; } = UIDirection.Lrtb;
+        internal UIDirection UIDirection { get; set; } = UIDirection.LTR;
 
         public EditModeArrowController(string orientation)
         {
@@ -247,7 +247,7 @@ namespace Tizen.TV.FLUX.Component.Extension
             Component comp2 = null;
 
             // Vertical lists ignore UIDirection; up is always prev.
-            if (UIDirection == UIDirection.Lrtb || orientation == "Vertical")
+            if (UIDirection == UIDirection.LTR || orientation == "Vertical")
             {
                 comp2 = EditModeArrowNext;
                 comp1 = EditModeArrowPrev;
@@ -329,7 +329,7 @@ namespace Tizen.TV.FLUX.Component.Extension
         /// After loading, jumps to the last frame so the arrow shows its final image rather than
         /// frame 0.
         /// </summary>
-        private void Arrow_ResourcesLoaded(object sender, System.EventArgs e)
+        private void Arrow_ResourcesLoaded(object sender, global::System.EventArgs e)
         {
             var imageBox = sender as FrameImageBox;
             if (imageBox != null)

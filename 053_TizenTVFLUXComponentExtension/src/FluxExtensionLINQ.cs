@@ -79,7 +79,7 @@ namespace Tizen.TV.FLUX.Component.Extension
             // An empty list throws IndexOutOfRangeException, not the InvalidOperationException
             // that Enumerable.First throws.
             if (list.Count == 0)
-                throw new System.IndexOutOfRangeException();
+                throw new global::System.IndexOutOfRangeException();
 
             return list[0];
         }
@@ -90,7 +90,7 @@ namespace Tizen.TV.FLUX.Component.Extension
         public static T OptimizedLast<T>([NotNull] this IList<T> list)
         {
             if (list.Count == 0)
-                throw new System.IndexOutOfRangeException();
+                throw new global::System.IndexOutOfRangeException();
 
             return list[list.Count - 1];
         }

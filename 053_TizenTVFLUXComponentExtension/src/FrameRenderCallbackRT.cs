@@ -150,7 +150,7 @@ namespace Tizen.TV.FLUX.Component.Extension
 
                 if (orientation == LayoutOrientation.Horizontal)
                 {
-                    float delta = System.Math.Abs(scrollPosition.curr - vOnUpdatePrePos.X);
+                    float delta = global::System.Math.Abs(scrollPosition.curr - vOnUpdatePrePos.X);
                     if (delta != 0)
                     {
                         FluxExLogger.DebugP("[%s1] Apply position to [%f2] delta [%f1]", s1: Name, f1: delta, f2: scrollPosition.curr);
@@ -160,7 +160,7 @@ namespace Tizen.TV.FLUX.Component.Extension
                 }
                 else
                 {
-                    float delta = System.Math.Abs(scrollPosition.curr - vOnUpdatePrePos.Y);
+                    float delta = global::System.Math.Abs(scrollPosition.curr - vOnUpdatePrePos.Y);
                     FluxExLogger.InfoP("[%d1] Apply position to [%f2] delta [%f1] progress: [%f3] elapsedSeconds:[%f4]",
                          (int)ContainerID.Value,
                        f1: delta,

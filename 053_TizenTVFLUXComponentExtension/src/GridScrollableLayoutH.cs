@@ -26,13 +26,13 @@ namespace Tizen.TV.FLUX.Component.Extension
             GroupDividerEnabled = true;
         }
 
-        internal override bool ShouldReverseLayout => UIDirection == UIDirection.BackWard;
+        internal override bool ShouldReverseLayout => UIDirection == UIDirection.RTL;
         internal override int ContainerSize => containerPixelWidth;
 
         public override void MovePage(bool nextPage)
         {
             int offset;
-            if ((UIDirection == UIDirection.Forward && nextPage) || (UIDirection == UIDirection.BackWard && !nextPage))
+            if ((UIDirection == UIDirection.LTR && nextPage) || (UIDirection == UIDirection.RTL && !nextPage))
             {
                 offset = -containerPixelWidth;
             }
@@ -58,7 +58,7 @@ namespace Tizen.TV.FLUX.Component.Extension
 
             var totalSize = lastGroup.Offset + lastGroup.Size;
             var pos = renderCore.scrollPosition.curr + offset;
-            if (UIDirection == UIDirection.Forward)
+            if (UIDirection == UIDirection.LTR)
             {
                 if (pos > 0 || containerPixelWidth > totalSize)
                 {
@@ -101,7 +101,7 @@ namespace Tizen.TV.FLUX.Component.Extension
 
                     // In BackWard direction columns grow leftward from group.Offset, so the
                     // column's left edge is the offset minus ColWidth.
-                    var columnPos = (UIDirection == UIDirection.Forward) ? group.Offset + colIndex * (ColWidth + ColGap) : group.Offset - colIndex * (ColWidth + ColGap) - ColWidth;
+                    var columnPos = (UIDirection == UIDirection.LTR) ? group.Offset + colIndex * (ColWidth + ColGap) : group.Offset - colIndex * (ColWidth + ColGap) - ColWidth;
 
                     // The first row item of each column sets that column's geometry. The last
                     // column may be short, so its end index is clamped to the last item.
@@ -193,7 +193,7 @@ namespace Tizen.TV.FLUX.Component.Extension
                 // item moves 20 and every later item in its row moves 40.
                 var effectSize = (int)(currItem.ItemRect.dest.Width * (FocusScaleFactor - 1));
 
-                currItem.ItemRect.dest.X = (UIDirection == UIDirection.Forward) ? currItem.ItemRect.X + effectSize / 2 : currItem.ItemRect.X - effectSize / 2;
+                currItem.ItemRect.dest.X = (UIDirection == UIDirection.LTR) ? currItem.ItemRect.X + effectSize / 2 : currItem.ItemRect.X - effectSize / 2;
                 UpdateItemsPosXDestination(currFocusGroupIndex, currFocusItemIndex + SpanCount, groupList[currFocusGroupIndex].Items.Count - 1, effectSize);
             }
         }
@@ -223,7 +223,7 @@ namespace Tizen.TV.FLUX.Component.Extension
                 var totalSize = GetTotalSize();
 
                 //in case of less than container
-                if (UIDirection == UIDirection.Forward)
+                if (UIDirection == UIDirection.LTR)
                 {
                     if (destPos + totalSize < containerPixelWidth)
                     {
@@ -256,7 +256,7 @@ namespace Tizen.TV.FLUX.Component.Extension
         {
             var group = groupList[groupIndex];
             var firstRowItem = group.Items[0];
-            pos.X = (float)((UIDirection == UIDirection.Forward) ? group.Offset : group.Offset - group.TitleWidth);
+            pos.X = (float)((UIDirection == UIDirection.LTR) ? group.Offset : group.Offset - group.TitleWidth);
             pos.Y = firstRowItem.ItemRect.curr.Y - TitleGap - group.TitleHeight;
             if (!firstRowItem.ItemRect.curr.Scale.Equals(1))
             {
@@ -269,7 +269,7 @@ namespace Tizen.TV.FLUX.Component.Extension
         protected override void GetGroupDividerCurrentPos(int groupIndex, ref Vector3 pos)
         {
             var group = groupList[groupIndex];
-            pos.X = (float)((UIDirection == UIDirection.Forward) ?
+            pos.X = (float)((UIDirection == UIDirection.LTR) ?
                 group.Offset + group.Size + GroupGap :
                 group.Offset - group.Size - GroupGap - DisplayMetrics.Instance.UnitToPixel(GroupDividerUnitSize));
             pos.Y = 0;
@@ -282,7 +282,7 @@ namespace Tizen.TV.FLUX.Component.Extension
             if (group != null)
             {
                 // A title is never wider than the group or the container.
-                return System.Math.Min(group.Size, containerPixelWidth);
+                return global::System.Math.Min(group.Size, containerPixelWidth);
             }
             return 0;
         }
@@ -330,7 +330,7 @@ namespace Tizen.TV.FLUX.Component.Extension
                     break;
 
                 var item = groupList[groupIndex].Items[i];
-                item.ItemRect.dest.X = (UIDirection == UIDirection.Forward) ? item.ItemRect.X + offset : item.ItemRect.X - offset;
+                item.ItemRect.dest.X = (UIDirection == UIDirection.LTR) ? item.ItemRect.X + offset : item.ItemRect.X - offset;
                 i += SpanCount;
             }
         }

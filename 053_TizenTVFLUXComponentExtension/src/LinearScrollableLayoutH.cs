@@ -18,7 +18,7 @@ namespace Tizen.TV.FLUX.Component.Extension {
 
 		}
 
-		internal override bool ShouldReverseLayout => base.UIDirection == UIDirection.RIGHT_TO_LEFT;
+		internal override bool ShouldReverseLayout => base.UIDirection == UIDirection.RTL;
 
 		internal override int ContainerSize => this.containerPixelWidth;
 
@@ -29,7 +29,7 @@ namespace Tizen.TV.FLUX.Component.Extension {
 		/// <param name="nextPage">To Next page or not</param>
 		public override void MovePage(bool nextPage) {
 			int offset;
-			if ((this.UIDirection == UIDirection.LEFT_TO_RIGHT && nextPage) || (this.UIDirection == UIDirection.RIGHT_TO_LEFT && !nextPage)) {
+			if ((this.UIDirection == UIDirection.LTR && nextPage) || (this.UIDirection == UIDirection.RTL && !nextPage)) {
 				offset = -this.containerPixelWidth;
 			} else {
 				offset = this.containerPixelWidth;
@@ -43,7 +43,7 @@ namespace Tizen.TV.FLUX.Component.Extension {
 			// content edge. The limits depend on direction and on whether focus is pinned.
 			float destX = this.renderCore.scrollPosition.curr + offset;
 			if (this.FixedFocus == false) {
-				if (this.UIDirection == UIDirection.LEFT_TO_RIGHT) {
+				if (this.UIDirection == UIDirection.LTR) {
 					if (destX > 0) {
 						destX = 0;
 					} else if (destX < this.containerPixelWidth - (lastGroup.Offset + lastGroup.Size)) {
@@ -65,7 +65,7 @@ namespace Tizen.TV.FLUX.Component.Extension {
 			} else {
 				Column lastColumn = lastGroup.Columns[lastGroup.Columns.Count - 1];
 				// As FocusedX is fixed, FixedX = ItemX + CurrentX, CurrentX = FixedX - ItemX
-				if (this.UIDirection == UIDirection.LEFT_TO_RIGHT) {
+				if (this.UIDirection == UIDirection.LTR) {
 					if (destX > 0) {
 						destX = 0;
 					} else if (destX < -lastColumn.Position) {
@@ -111,7 +111,7 @@ namespace Tizen.TV.FLUX.Component.Extension {
 				Item item = g.Items[itemEnd];
 				int w = DisplayMetrics.Instance.UnitToPixel(item.UnitWidth);
 				if (preColumn != null) {
-					if (this.UIDirection == UIDirection.RIGHT_TO_LEFT) {
+					if (this.UIDirection == UIDirection.RTL) {
 						// Under right-to-left the next column sits to the left of the previous
 						// one, so its own width is subtracted as well as the gap.
 						column.Position = preColumn.Position - ColGap - w;
@@ -127,7 +127,7 @@ namespace Tizen.TV.FLUX.Component.Extension {
 						}
 					}
 				} else {
-					column.Position = this.UIDirection == UIDirection.RIGHT_TO_LEFT ? g.Offset - w : g.Offset;
+					column.Position = this.UIDirection == UIDirection.RTL ? g.Offset - w : g.Offset;
 				}
 				column.Size = w;
 				column.StartItemIndex = column.EndItemIndex = itemEnd;
@@ -208,7 +208,7 @@ namespace Tizen.TV.FLUX.Component.Extension {
 					// with editItemGap 10 give 20 + 20 = 40, so the item moves 20.
 					totalIncreasedSize = (int)(currItem.ItemRect.dest.Width * this.FocusScaleFactor - currItem.ItemRect.Width) + (this.editItemGap * 2);
 					// When in Edit mode, Fix to center
-					currItem.ItemRect.dest.X = this.UIDirection == UIDirection.RIGHT_TO_LEFT ? (currItem.ItemRect.X - totalIncreasedSize / 2) : (currItem.ItemRect.X + totalIncreasedSize / 2);
+					currItem.ItemRect.dest.X = this.UIDirection == UIDirection.RTL ? (currItem.ItemRect.X - totalIncreasedSize / 2) : (currItem.ItemRect.X + totalIncreasedSize / 2);
 				} else {
 					// Without push-back, or while the layout is not focused, only a real width
 					// change pushes neighbours. Scaling then grows over them instead of moving
@@ -218,7 +218,7 @@ namespace Tizen.TV.FLUX.Component.Extension {
 						currItem.ItemRect.dest.X = currItem.ItemRect.X;
 					} else {
 						totalIncreasedSize = (int)(currItem.ItemRect.dest.Width * this.FocusScaleFactor - currItem.ItemRect.Width);
-						currItem.ItemRect.dest.X = this.UIDirection == UIDirection.RIGHT_TO_LEFT ? (currItem.ItemRect.X - totalIncreasedSize / 2) : (currItem.ItemRect.X + totalIncreasedSize / 2);
+						currItem.ItemRect.dest.X = this.UIDirection == UIDirection.RTL ? (currItem.ItemRect.X - totalIncreasedSize / 2) : (currItem.ItemRect.X + totalIncreasedSize / 2);
 					}
 				}
 				// Every item after the focused one, up to the last item of the last group, is
@@ -240,7 +240,7 @@ namespace Tizen.TV.FLUX.Component.Extension {
 				}
 
 				if (this.FixedFocus) {
-					return this.UIDirection == UIDirection.RIGHT_TO_LEFT ? (this.containerPixelWidth - itemDestEnd) : -itemDestStart;
+					return this.UIDirection == UIDirection.RTL ? (this.containerPixelWidth - itemDestEnd) : -itemDestStart;
 				} else {
 					float retPos = currentPos;
 					FluxExLogger.InfoP("Item: [%d1, %d2],itemDestStart=[%d3] itemDestEnd=[%d4], currentPos=[%f1] containerPixelWidth=[%d5]",
@@ -255,7 +255,7 @@ namespace Tizen.TV.FLUX.Component.Extension {
 					}
 
 					int totalSize = this.GetTotalSize();
-					if (this.UIDirection == UIDirection.LEFT_TO_RIGHT) {
+					if (this.UIDirection == UIDirection.LTR) {
 						// Short content is kept against the start edge: under left-to-right,
 						// retPos is first limited so the content end reaches the container, and
 						// then it is capped at 0.
@@ -293,7 +293,7 @@ namespace Tizen.TV.FLUX.Component.Extension {
 		}
 
 		protected override void GetItemDividerCurrentPos(Item item, ref Vector3 pos) {
-			if (this.UIDirection == UIDirection.RIGHT_TO_LEFT) {
+			if (this.UIDirection == UIDirection.RTL) {
 				pos.X = item.ItemRect.curr.X - this.ColGap - this.ItemDividerSize;
 				// @NOTE Division by zero Exception on Screen Size Switching via Screen Mode. (Scale is NaN),
 				if (!item.ItemRect.curr.Scale.Equals(1.0f) && this.PushBackEnabled) {
@@ -318,9 +318,9 @@ namespace Tizen.TV.FLUX.Component.Extension {
 			Item firstItem = group.Items[0];
 
 			if (this.PushBackEnabled && IsValidGroupIndex(this.FocusedGroupIndex) && (groupIndex > this.FocusedGroupIndex)) {
-				pos.X = this.UIDirection == UIDirection.RIGHT_TO_LEFT ? (firstItem.ItemRect.curr.X + firstItem.ItemRect.curr.Width - group.TitleWidth) : firstItem.ItemRect.curr.X;
+				pos.X = this.UIDirection == UIDirection.RTL ? (firstItem.ItemRect.curr.X + firstItem.ItemRect.curr.Width - group.TitleWidth) : firstItem.ItemRect.curr.X;
 			} else {
-				pos.X = this.UIDirection == UIDirection.RIGHT_TO_LEFT ? group.Offset - group.TitleWidth : group.Offset;
+				pos.X = this.UIDirection == UIDirection.RTL ? group.Offset - group.TitleWidth : group.Offset;
 			}
 
 			pos.Y = firstItem.ItemRect.curr.Y - this.TitleGap - group.TitleHeight;
@@ -339,13 +339,13 @@ namespace Tizen.TV.FLUX.Component.Extension {
 				// the next group's first item. This keeps it between the pushed groups.
 				if ((!lastItem.ItemRect.curr.Scale.Equals(1.0f)) && this.groupList.ElementAtOrDefault(groupIndex + 1) != null) {
 					Item nextGroupFirstItem = this.groupList[groupIndex + 1].Items.OptimizedFirst();
-					if (this.UIDirection == UIDirection.RIGHT_TO_LEFT) {
+					if (this.UIDirection == UIDirection.RTL) {
 						pos.X = nextGroupFirstItem.ItemRect.curr.X + nextGroupFirstItem.ItemRect.curr.Width * (nextGroupFirstItem.ItemRect.curr.Scale + 1f) / 2f + this.GroupGap;
 					} else {
 						pos.X = nextGroupFirstItem.ItemRect.curr.X - nextGroupFirstItem.ItemRect.curr.Width * (nextGroupFirstItem.ItemRect.curr.Scale - 1f) / 2f - this.GroupGap - this.GroupDividerSize;
 					}
 				} else {
-					if (this.UIDirection == UIDirection.RIGHT_TO_LEFT) {
+					if (this.UIDirection == UIDirection.RTL) {
 						pos.X = lastItem.ItemRect.curr.X - this.GroupGap - this.GroupDividerSize;
 					} else {
 						pos.X = lastItem.ItemRect.curr.X + lastItem.ItemRect.curr.Width + this.GroupGap;
@@ -556,7 +556,7 @@ namespace Tizen.TV.FLUX.Component.Extension {
 
 				for (; i <= max; i++) {
 					Item item = group.Items[i];
-					item.ItemRect.dest.X = this.UIDirection == UIDirection.RIGHT_TO_LEFT ? (item.ItemRect.X - offset) : (item.ItemRect.X + offset);
+					item.ItemRect.dest.X = this.UIDirection == UIDirection.RTL ? (item.ItemRect.X - offset) : (item.ItemRect.X + offset);
 				}
 			}
 		}

@@ -80,7 +80,7 @@ namespace Tizen.TV.FLUX.Component.Extension
 
         private void Initialize()
         {
-            bannerLayout = new Layout(LayoutTypes.Absolute)
+            bannerLayout = new Layout(LayoutTypes.Frame)
             {
                 EnablePropagateState = true
             };
@@ -138,8 +138,8 @@ namespace Tizen.TV.FLUX.Component.Extension
         {
             if (key.State == Key.StateType.Down)
             {
-                if ((key.KeyPressedName == "Left" && UIDirection == Tizen.TV.FLUX.UIDirection.LeftToRight)
-                    || (key.KeyPressedName == "Right" && UIDirection == Tizen.TV.FLUX.UIDirection.RightToLeft))
+                if ((key.KeyPressedName == "Left" && UIDirection == Tizen.TV.FLUX.UIDirection.LTR)
+                    || (key.KeyPressedName == "Right" && UIDirection == Tizen.TV.FLUX.UIDirection.RTL))
                 {
                     if (IsFirst(scrollableView.FocusedGroupIndex, scrollableView.FocusedItemIndex) &&
                         !BannerScrollableView.IsLooping)
@@ -161,8 +161,8 @@ namespace Tizen.TV.FLUX.Component.Extension
                     UpdateFocus(groupIndex, itemIndex);
                     return true;
                 }
-                else if ((key.KeyPressedName == "Right" && UIDirection == Tizen.TV.FLUX.UIDirection.LeftToRight)
-                    || (key.KeyPressedName == "Left" && UIDirection == Tizen.TV.FLUX.UIDirection.RightToLeft))
+                else if ((key.KeyPressedName == "Right" && UIDirection == Tizen.TV.FLUX.UIDirection.LTR)
+                    || (key.KeyPressedName == "Left" && UIDirection == Tizen.TV.FLUX.UIDirection.RTL))
                 {
                     if (IsLast(scrollableView.FocusedGroupIndex, scrollableView.FocusedItemIndex) &&
                         !BannerScrollableView.IsLooping)
@@ -422,8 +422,8 @@ namespace Tizen.TV.FLUX.Component.Extension
             if (itemView is BannerItem banniner)
             {
                 banniner.Name = "Item" + data.TextString;
-                banniner.LayoutParam.WidthResizePolicy = ResizePolicyTypes.UseNaturalSize;
-                banniner.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fill;
+                banniner.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Reserved;
+                banniner.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
                 banniner.ResourceUrl = data.ResourceURL;
 
             }

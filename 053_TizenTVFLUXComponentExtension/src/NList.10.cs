@@ -71,7 +71,7 @@ namespace Tizen.TV.FLUX.Component.Extension
             public Component ItemView;
         }
 
-        public partial class ListEventArgs : System.EventArgs
+        public partial class ListEventArgs : global::System.EventArgs
         {
             public ListEventType EventType { get; set; }
         }

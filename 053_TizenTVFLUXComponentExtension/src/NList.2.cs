@@ -188,7 +188,7 @@ namespace Tizen.TV.FLUX.Component.Extension
         /// <summary>
         /// Stays null unless assigned somewhere else.
         /// </summary>
-        private System.Action<int, int> landingFinished = null;
+        private global::System.Action<int, int> landingFinished = null;
 
         public float EditModeOpacity
         {

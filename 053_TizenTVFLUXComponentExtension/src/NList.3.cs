@@ -167,7 +167,7 @@ namespace Tizen.TV.FLUX.Component.Extension
             // Arrows are hidden unless the current device is a mouse. They are also hidden when
             // the list is empty, in edit mode, or left by the hover. Without fixed focus, they are
             // hidden when one item exists or all pages fit the container width.
-            if (InputDeviceManager.Instance.CurrentDevice != CursorMgrUtilExtension.DevClass.CLASS_MOUSE
+            if (InputDeviceManager.Instance.CurrentDevice != CursorMgrUtilExtension.DevClass.Mouse
                 || (scrollableView.FixedFocus == false && totalItemCount == 1)
                 || totalItemCount == 0 || EditModeEnabled || hoverLeaved
                 || (!scrollableView.FixedFocus && scrollableView.ContainerPixelWidth >= scrollableView.TotalPageWidth))
@@ -313,7 +313,7 @@ namespace Tizen.TV.FLUX.Component.Extension
                 case MouseArrowEventType.CONTAINER_PRESSED:
                 case MouseArrowEventType.DOT_PRESSED:
                 case MouseArrowEventType.GRADIENT_PRESSED:
-                    if (direction == MouseArrowItemType.PREV)
+                    if (direction == MouseArrowItemType.PREVIOUS)
                     {
                         MovePreviousPage();
                     }

@@ -1,12 +1,12 @@
 namespace Tizen.TV.FLUX.Component.Extension
 {
     using System;
-    using System.Collections.Generic;
-    using System.Collections.Concurrent;
-    using System.Linq;
+    using global::System.Collections.Generic;
+    using global::System.Collections.Concurrent;
+    using global::System.Linq;
     using Tizen.NUI;
     using Tizen.NUI.BaseComponents;
-    using System.Timers;
+    using global::System.Timers;
 
 
     //--------------------------------------

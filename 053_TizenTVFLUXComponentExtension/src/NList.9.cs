@@ -37,7 +37,7 @@ namespace Tizen.TV.FLUX.Component.Extension
             }
         }
 
-        private System.Collections.IList privateItemsSource
+        private global::System.Collections.IList privateItemsSource
         {
             get
             {
@@ -88,7 +88,7 @@ namespace Tizen.TV.FLUX.Component.Extension
             }
         }
 
-        private System.Collections.IList privateTitlesSource
+        private global::System.Collections.IList privateTitlesSource
         {
             get
             {
@@ -346,7 +346,7 @@ namespace Tizen.TV.FLUX.Component.Extension
                     return i;
                 }
             }
-            FluxExLogger.ErrorP("Index Error!! [%s1][%d1][%d2] Items.Count:%d3  HasBridge?:%d4 param UID:%d5", (long)this.ID, (long)(scrollableView == null ? System.UInt64.MaxValue : scrollableView.ID), MAIN.NItems.Count, ownBridge == null ? 0 : 1, id, this.Name);
+            FluxExLogger.ErrorP("Index Error!! [%s1][%d1][%d2] Items.Count:%d3  HasBridge?:%d4 param UID:%d5", (long)this.ID, (long)(scrollableView == null ? global::System.UInt64.MaxValue : scrollableView.ID), MAIN.NItems.Count, ownBridge == null ? 0 : 1, id, this.Name);
             return -1;
         }
 
@@ -364,7 +364,7 @@ namespace Tizen.TV.FLUX.Component.Extension
                     return i;
                 }
             }
-            FluxExLogger.ErrorP("Index Error!! [%s1][%d1][%d2] Items.Count:%d3  HasBridge?:%d4 param UID:%d5", (long)this.ID, (long)(scrollableView == null ? System.UInt64.MaxValue : scrollableView.ID), MAIN.NItems.Count, ownBridge == null ? 0 : 1, uid, this.Name);
+            FluxExLogger.ErrorP("Index Error!! [%s1][%d1][%d2] Items.Count:%d3  HasBridge?:%d4 param UID:%d5", (long)this.ID, (long)(scrollableView == null ? global::System.UInt64.MaxValue : scrollableView.ID), MAIN.NItems.Count, ownBridge == null ? 0 : 1, uid, this.Name);
             return -1;
         }
 

@@ -465,7 +465,7 @@ namespace Tizen.TV.FLUX.Component.Extension
         /// <remarks>
         /// This also calls OnDestroyItemView() to remove a item.
         /// </remarks>
-        public void NotifyDataRemoved(int groupIndex, int itemIndex, int count, bool motionEnabled)
+        public void NotifyDataRemoved(int groupIndex, int itemIndex, int count, bool motionEnabled = false)
         {
             ItemEventArgs e = ItemEventArgs.GetReusableInstance();
             e.EventType = ItemEventTypes.Remove;

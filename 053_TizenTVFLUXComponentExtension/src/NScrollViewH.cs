@@ -210,7 +210,7 @@ namespace Tizen.TV.FLUX.Component.Extension
                 case Gesture.StateType.Continuing:
                     // The horizontal displacement of each pan step scrolls the list at once
                     // without animation; only X is used because the pan direction is horizontal.
-                    scrollableView.Scroll((int)e.PanGesture.Displacement.X, animate: false);
+                    scrollableView.Scroll((int)e.PanGesture.Displacement.X, flagAni: false);
                     UpdateRendering(10);
                     break;
                 case Gesture.StateType.Finished:
@@ -375,7 +375,7 @@ namespace Tizen.TV.FLUX.Component.Extension
                 UpdateFocus(scrollableView.FocusedGroupIndex, scrollableView.FocusedItemIndex, focusMovedIn: false, focusMovedOut: true);
                 scrollableView.focusMovedOut = true;
             }
-            else if (e.CurrentInputDevice == CursorMgrUtilExtension.DevClass.Remote)
+            else if (e.CurrentInputDevice == CursorMgrUtilExtension.DevClass.Key)
             {
                 UpdateFocus(scrollableView.FocusedGroupIndex, scrollableView.FocusedItemIndex, focusMovedIn: true, focusMovedOut: false);
                 scrollableView.focusMovedIn = true;

@@ -323,7 +323,7 @@ namespace Tizen.TV.FLUX.Component.Extension
 
             // Touch and keyboard count as focus moving out, mouse or touchpad as focus moving in.
             // UpdateFocus is called before the scrollableView flag is set.
-            if (e.CurrentInputDevice == CursorMgrUtilExtension.DevClass.Touch || e.CurrentInputDevice == CursorMgrUtilExtension.DevClass.Keyboard)
+            if (e.CurrentInputDevice == CursorMgrUtilExtension.DevClass.Touch || e.CurrentInputDevice == CursorMgrUtilExtension.DevClass.Key)
             {
                 UpdateFocus(scrollableView.FocusedGroupIndex, scrollableView.FocusedItemIndex, false, true);
                 scrollableView.focusMovedOut = true;

@@ -12,7 +12,7 @@ namespace Tizen.TV.FLUX.Component.Extension
         /// <summary>
         /// This event is triggered when the size of the item changes.
         /// </summary>
-        public System.Action<ComponentBase> SizeChanged = null;
+        public global::System.Action<ComponentBase> SizeChanged = null;
 
         /// <summary>
         /// Creates an item.
@@ -149,7 +149,7 @@ namespace Tizen.TV.FLUX.Component.Extension
         /// <summary>
         /// [DEPRECATED] Using GetUnitOffset instead.
         /// </summary>
-        [System.Obsolete]
+        [global::System.Obsolete]
         public override int GetExpectedWidth(int groupIndex, int itemIndex)
         {
             return 8;

@@ -58,7 +58,7 @@ namespace Tizen.TV.FLUX.Component.Extension
                 {
                     // In right-to-left layouts the offset is measured from the right edge, so the
                     // item's end is placed FocusOffset pixels from the container width.
-                    if (UIDirection == Tizen.TV.FLUX.UIDirection.RightToLeft)
+                    if (UIDirection == Tizen.TV.FLUX.UIDirection.RTL)
                         return containerPixelWidth - item.FocusOffset - (int)GetItemDestinationEnd(item);
                     else
                         return item.FocusOffset - (int)GetItemDestinationStart(item);
@@ -66,7 +66,7 @@ namespace Tizen.TV.FLUX.Component.Extension
                 }
                 else if (item.FocusPolicy == FocusPolicy.FitToLeft)
                 {
-                    if (UIDirection == Tizen.TV.FLUX.UIDirection.RightToLeft)
+                    if (UIDirection == Tizen.TV.FLUX.UIDirection.RTL)
                         return containerPixelWidth;
                     else
                         return 0;
@@ -77,7 +77,7 @@ namespace Tizen.TV.FLUX.Component.Extension
                 {
                     // FitToRight aligns the end of all content with the container edge; e.g. a
                     // width of 1920 and a total size of 3000 give -1080 left-to-right.
-                    if (UIDirection == Tizen.TV.FLUX.UIDirection.RightToLeft)
+                    if (UIDirection == Tizen.TV.FLUX.UIDirection.RTL)
                         return GetTotalSize();
                     else
                         return containerPixelWidth - GetTotalSize();

@@ -316,10 +316,10 @@ namespace Tizen.TV.FLUX.Component.Extension
             }
         }
 
-        private IList<(int groupIndex, int itemIndex)> ToIndices(int[] uids)
+        private IList<(int groupIndex, int itemIndex)> ToIndices(IList<int> uids)
         {
             List<(int groupIndex, int itemIndex)> indices = new List<(int groupIndex, int itemIndex)>();
-            foreach (int uid in uids ?? new int[0])
+            foreach (int uid in uids ?? new List<int>())
             {
                 if (itemsByUID.TryGetValue(uid, out ListItem item))
                 {
@@ -496,7 +496,7 @@ namespace Tizen.TV.FLUX.Component.Extension
         }
 
         /// <summary>After a touch scroll, a focused item left out of view gives the focus to the first one in view.</summary>
-        internal void TouchScrollFinished(View source, float velocity)
+        internal void TouchScrollFinished(Gesture.SourceType source, float velocity)
         {
             scrollableView.GetFirstCompletelyVisibleItem(out int firstGroupIndex, out int firstItemIndex);
             scrollableView.GetLastCompletelyVisibleItem(out int lastGroupIndex, out int lastItemIndex);
@@ -590,8 +590,10 @@ namespace Tizen.TV.FLUX.Component.Extension
         public override void UpdateLayout()
         {
             base.UpdateLayout();
-            scrollableView.ContainerPixelWidth = DisplayMetrics.Instance.UnitToPixel(UnitSizeWidth);
-            scrollableView.ContainerPixelHeight = DisplayMetrics.Instance.UnitToPixel(UnitSizeHeight);
+            RenderEvent layoutEvent = new RenderEvent() { requestType = RenderEvent.EType.LAYOUT_CHANGED };
+            layoutEvent.update.width = DisplayMetrics.Instance.UnitToPixel(UnitSizeWidth);
+            layoutEvent.update.height = DisplayMetrics.Instance.UnitToPixel(UnitSizeHeight);
+            scrollableView.PostRenderEvent(layoutEvent);
             UpdateRendering(1000);
         }
 

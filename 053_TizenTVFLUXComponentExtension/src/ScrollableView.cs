@@ -56,8 +56,8 @@
       private bool flagDisableScrollMotion = false;
       private bool bindBridgeCompleted = false;
 
-      internal System.Action ProcessEventAction = null;
-      internal System.Action<MainEvent> PutEventAction = null;
+      internal global::System.Action ProcessEventAction = null;
+      internal global::System.Action<MainEvent> PutEventAction = null;
       private ConcurrentQueue<RenderEvent> queueM2R = new ConcurrentQueue<RenderEvent>();
 
       internal bool PushbackEnabled { get; set; } = false;
@@ -68,8 +68,8 @@
 
 
       internal bool GestureScrollMode = false;
-      internal System.Action<int> FocusChangeAction = null;
-      internal System.Action<int, int, int> ShiftMotionAtion = null;
+      internal global::System.Action<int> FocusChangeAction = null;
+      internal global::System.Action<int, int, int> ShiftMotionAtion = null;
       internal uint ScrollDuration { get; set; } = 1000; /// backKey speed
 
       internal uint FollowComponentID { get; set; } = 0;
@@ -142,7 +142,7 @@
       internal bool NeedUpdate { get => needUpdate; set => needUpdate = value; }
       internal bool FocusChanged { get => focusChanged; set => focusChanged = value; }
       internal bool FixedFocus { get => fixedFocus; set => fixedFocus = value; }
-      internal System.Nullable<bool> FlagFocus { get; set; } = null;
+      internal global::System.Nullable<bool> FlagFocus { get; set; } = null;
 
       internal bool Pause
       {

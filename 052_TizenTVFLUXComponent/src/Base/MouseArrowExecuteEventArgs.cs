@@ -11,7 +11,10 @@ namespace Tizen.TV.FLUX.Component
         Tap,
         DooubleTap,
         LongPressStarted,
-        LongPressFinished
+        LongPressFinished,
+        CONTAINER_PRESSED,
+        DOT_PRESSED,
+        GRADIENT_PRESSED,
     }
 
     /// <summary>The arguments of an execute on a mouse arrow: which arrow and what the pointer did.</summary>

@@ -14,6 +14,8 @@ namespace Tizen.TV.Application.Window
             Mouse,
             Touch,
             CURS_DEVCLASS_CLICKER,
+            Touchpad,
+            MouseOrTouchpad,
         }
 
         public static CursorMgrUtilExtension Instance => instance;

@@ -5,6 +5,7 @@ namespace Tizen.TV.Application.Window
 {
     public enum MouseArrowType
     {
-        Horizontal
+        Horizontal,
+        GRADIENT_SOLID,
     }
 }
