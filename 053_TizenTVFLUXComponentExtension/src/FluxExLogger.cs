@@ -24,11 +24,13 @@ namespace Tizen.TV.FLUX.Component.Extension
 
         public static void Info(Func<string> message) => FluxLogger.Info(message());
 
+        /// <summary>A debug line; a tag, when given, goes before the message.</summary>
         public static void DebugP(string message,
             long d1 = Unused, long d2 = Unused, long d3 = Unused, long d4 = Unused, long d5 = Unused,
             string s1 = null, string s2 = null, string s3 = null, string s4 = null, string s5 = null,
-            double f1 = Unused, double f2 = Unused, double f3 = Unused, double f4 = Unused, double f5 = Unused)
-            => FluxLogger.DebugP(message, d1, d2, d3, d4, d5, s1, s2, s3, s4, s5, f1, f2, f3, f4, f5);
+            double f1 = Unused, double f2 = Unused, double f3 = Unused, double f4 = Unused, double f5 = Unused,
+            string tag = null)
+            => FluxLogger.DebugP(tag == null ? message : "[" + tag + "] " + message, d1, d2, d3, d4, d5, s1, s2, s3, s4, s5, f1, f2, f3, f4, f5);
 
         public static void InfoP(string message,
             long d1 = Unused, long d2 = Unused, long d3 = Unused, long d4 = Unused, long d5 = Unused,

@@ -255,7 +255,7 @@ namespace Tizen.TV.FLUX.Component.Extension
             return ret;
         }
 
-        public bool UpdateComponentProperty(uint componentID, Vector3 pos, Vector3 size = null, float scale = 1f, float opacity = 1f)
+        public bool UpdateComponentProperty(uint componentID, Vector3 pos, Vector3 size, float scale, float opacity)
         {
             bool ret = true;
             if (GetPositionAndSize(componentID, vUpdateComponentRectPos, vUpdateComponentRectSize) == false)

@@ -435,7 +435,7 @@ namespace Tizen.TV.FLUX.Component.Extension {
 			} else {
 				diff = DisplayMetrics.Instance.UnitToPixel(newSizeWidth - item.UnitWidth);
 				item.UnitWidth = newSizeWidth;
-				item.ItemRect.SetChanges(width: DisplayMetrics.Instance.UnitToPixel(newSizeWidth));
+				item.ItemRect.SetChanges(w: DisplayMetrics.Instance.UnitToPixel(newSizeWidth));
 				return true;
 			}
 		}

@@ -501,7 +501,7 @@ namespace Tizen.TV.FLUX.Component.Extension
             if (newSizeWidth > 0 && newSizeWidth != item.UnitWidth)
             {
                 item.UnitWidth = newSizeWidth;
-                item.ItemRect.SetChanges(width: DisplayMetrics.Instance.UnitToPixel(newSizeWidth));
+                item.ItemRect.SetChanges(w: DisplayMetrics.Instance.UnitToPixel(newSizeWidth));
                 if (UIDirection == UIDirection.RTL)
                 {
                     int paddingStart = GroupBackgroundEnabled ? GroupBackgroundPaddingStart : 0;
@@ -522,7 +522,7 @@ namespace Tizen.TV.FLUX.Component.Extension
             diff = DisplayMetrics.Instance.UnitToPixel(newSizeHeight - item.UnitHeight);
 
             item.UnitHeight = newSizeHeight;
-            item.ItemRect.SetChanges(height: DisplayMetrics.Instance.UnitToPixel(newSizeHeight));
+            item.ItemRect.SetChanges(h: DisplayMetrics.Instance.UnitToPixel(newSizeHeight));
 
             return true;
         }
@@ -541,7 +541,7 @@ namespace Tizen.TV.FLUX.Component.Extension
                     int width = item.UnitWidth <= 0 ? containerWidth : DisplayMetrics.Instance.UnitToPixel(item.UnitWidth);
                     int paddingStart = GroupBackgroundEnabled ? GroupBackgroundPaddingStart : 0;
                     int x = UIDirection == UIDirection.LTR ? paddingStart : containerPixelWidth - paddingStart - width;
-                    item.ItemRect.SetChanges(x: x, width: width);
+                    item.ItemRect.SetChanges(x: x, w: width);
                 }
             }
 

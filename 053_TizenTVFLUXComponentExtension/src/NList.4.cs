@@ -288,7 +288,7 @@ namespace Tizen.TV.FLUX.Component.Extension
                 if (InputDeviceManager.Instance.FocusEffectEnabled &&
                     !InputDeviceManager.Instance.FocusLostByFirstTouch)
                 {
-                    ExitEditModePrivate(callEvent: true);
+                    ExitEditModePrivate(submit: true);
                 }
             }
 
@@ -360,7 +360,7 @@ namespace Tizen.TV.FLUX.Component.Extension
                 if (currentEditModeInstance != this)
                 {
                     if (currentEditModeInstance.EditModeEnabled)
-                        currentEditModeInstance.ExitEditModePrivate(callEvent: true);
+                        currentEditModeInstance.ExitEditModePrivate(submit: true);
                 }
             }
 
@@ -411,13 +411,13 @@ namespace Tizen.TV.FLUX.Component.Extension
                 eventHanlder.EventType = ListEventType.FocusMoveIn;
                 // MoveIn reports only the group and item; relative and absolute index are always
                 // -1.
-                eventHanlder.SetParam(groupIndex, itemIdx: itemIndex, relativeIndex: -1, absoluteIndex: -1);
+                eventHanlder.SetParam(groupIndex, itemIndex, -1, -1);
                 ListEvent(this, eventHanlder);
             }
 
         }
 
-        private void UpdateRendering(int duration)
+        private void UpdateRendering(int duration = 1000)
         {
             RenderingBehaviorManager.Instance.UpdateRendering(renderRequestView, duration);
             FluxExLogger.DebugP("isDirty = true");

@@ -6,7 +6,6 @@ using System.Linq;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.NUI.Binding;
-using static Tizen.TV.FLUX.Component.FluxComponent;
 
 namespace Tizen.TV.FLUX.Component.Extension
 {
@@ -21,7 +20,7 @@ namespace Tizen.TV.FLUX.Component.Extension
 
             // An index the new data cannot resolve falls back to the parameterless reset instead
             // of focusing a wrong item.
-            FlattenIndex(out int linearIndex, groupIndex, itemIndex);
+            ConvertIndexToLinear(out int linearIndex, groupIndex, itemIndex);
             if (linearIndex == -1)
             {
                 FluxExLogger.ErrorP("[%d1] NotifiedResetData - Index is out of range, NotifiedResetData without parameters will be called", ID);

@@ -543,7 +543,7 @@ namespace Tizen.TV.FLUX.Component.Extension
             else
             {
                 Component focusedComponent = MAIN.NItems.ElementAtOrDefault(focusIndex)?.comp;
-                WriteGeometryInfoInternal(focusedComponent, groupIdx, itemIdx);
+                SetBaseGeometry(focusedComponent, groupIdx, itemIdx);
             }
         }
 

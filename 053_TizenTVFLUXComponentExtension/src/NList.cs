@@ -363,9 +363,9 @@ namespace Tizen.TV.FLUX.Component.Extension
                 LoopMode ret = LoopMode.OFF;
                 if (scrollableView != null)
                 {
-                    // AutoLoop maps only to ONLY_FIRST_LAST; no other loop mode is reported.
+                    // AutoLoop maps only to AUTO; no other loop mode is reported.
                     // Without a view the mode is OFF.
-                    ret = scrollableView.AutoLoop ? LoopMode.ONLY_FIRST_LAST : LoopMode.OFF;
+                    ret = scrollableView.AutoLoop ? LoopMode.AUTO : LoopMode.OFF;
                 }
                 return ret;
             }

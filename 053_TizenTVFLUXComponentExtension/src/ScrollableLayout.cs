@@ -433,11 +433,11 @@ namespace Tizen.TV.FLUX.Component.Extension
         protected abstract void RearrangeItems(int groupIndex, int itemStart, bool flagMotion);
         protected abstract void OffsetItem(Item item, int offset, bool flagMotion);
         protected abstract void CalculateItemCurrentPos(Item item, float progress);
-        protected abstract void GetItemDividerCurrentPos(Item item, ref Vector3 pos);
+        protected virtual void GetItemDividerCurrentPos(Item item, ref Vector3 pos) { }
         protected abstract void GetGroupTitleCurrentPos(int groupIndex, ref Vector3 pos);
         protected abstract void GetGroupDividerCurrentPos(int groupIndex, ref Vector3 pos);
         protected abstract int GetGroupTitleWidth(int groupIndex);
-        protected abstract void GetItemDividerSize(Item item, ref Vector3 size);
+        protected virtual void GetItemDividerSize(Item item, ref Vector3 size) { }
         protected abstract void GetGroupDividerSize(int groupIndex, ref Vector3 size);
         protected abstract void UpdateItemsPushDestination(int prevFocusGroupIndex, int prevFocusItemIndex, int currFocusGroupIndex, int currFocusItemIndex);
         protected abstract void GetVisibleBoundary(float currentPos, out int start, out int end);

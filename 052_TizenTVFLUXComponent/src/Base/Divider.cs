@@ -61,5 +61,22 @@ namespace Tizen.TV.FLUX.Component
                     return base.SetColorByPropertyInternal(property, color);
             }
         }
+
+        /// <summary>The colour chip (by name) of the main line.</summary>
+        public string MainColorChip
+        {
+            get => ThemeColor[MainThemeColor].ColorChip;
+            set => ThemeColor[MainThemeColor].ColorChip = value;
+        }
+
+        /// <summary>The colour chip (by name) of the sub line.</summary>
+        public string SubColorChip
+        {
+            get => ThemeColor[SubThemeColor].ColorChip;
+            set => ThemeColor[SubThemeColor].ColorChip = value;
+        }
+
+        /// <summary>The space around the lines, in units (kept).</summary>
+        public Extents UnitPadding { get; set; } = new Extents(0, 0, 0, 0);
     }
 }
