@@ -20,7 +20,7 @@ namespace Tizen.TV.FLUX.Component
 
         public CProgressBarStack01() : base()
         {
-            RootLayout = CreateLayout("RootLayout", LayoutTypes.FlexV);
+            RootLayout = new Layout(LayoutTypes.FlexV) { Name = "RootLayout" };
             RootLayout.LayoutParam.ItemGap = 1;
             AddToElementTree("1", RootLayout, "RootLayout");
 

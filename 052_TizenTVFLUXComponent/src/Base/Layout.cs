@@ -7,8 +7,8 @@ namespace Tizen.TV.FLUX.Component
 {
     /// <summary>
     /// A container component that places its children by its <see cref="LayoutType"/>: stacked in its area
-    /// (<see cref="LayoutTypes.Frame"/>), in a row (<see cref="LayoutTypes.Linear"/>, <see cref="LayoutTypes.FlexH"/>)
-    /// or in a column (<see cref="LayoutTypes.FlexV"/>), inside its padding, with <c>ItemGap</c> units between
+    /// (<see cref="LayoutTypes.Frame"/>), in a row (<see cref="LayoutTypes.Linear"/>, <see cref="LayoutTypes.FlexH"/>),
+    /// in a column (<see cref="LayoutTypes.FlexV"/>) or where they put themselves (<see cref="LayoutTypes.Absolute"/>), inside its padding, with <c>ItemGap</c> units between
     /// them, aligned by <c>Align</c>. Each child is sized by its own resize policies: its unit size (Fixed), the
     /// area (FillToParent), its own content (Wrap), as it is (Reserved) or a weighted share of what the fixed
     /// items leave along the row or column (Shared). Sizes are in units (<see cref="DisplayMetrics"/>).
@@ -24,8 +24,14 @@ namespace Tizen.TV.FLUX.Component
             LayoutType = layoutType;
         }
 
-        /// <summary>How the children are placed.</summary>
-        public LayoutTypes LayoutType { get; set; }
+        /// <summary>How the children are placed (the type of the root layout parameters, when they give one).</summary>
+        public LayoutTypes LayoutType
+        {
+            get => (LayoutParam as RootLayoutParam)?.LayoutType ?? layoutType;
+            set => layoutType = value;
+        }
+
+        private LayoutTypes layoutType;
 
         public override void Add(View child)
         {
@@ -36,6 +42,10 @@ namespace Tizen.TV.FLUX.Component
         public override void UpdateLayout()
         {
             List<ComponentBase> items = new List<ComponentBase>(ChildComponents);
+            if (LayoutParam.Rearrange == RearrangeRules.ShownOnly)
+            {
+                items.RemoveAll(item => !item.Visibility);
+            }
             foreach (ComponentBase item in items)
             {
                 // A wrapping child takes its size from its own children first.
@@ -140,27 +150,32 @@ namespace Tizen.TV.FLUX.Component
             {
                 runLength += gap * (items.Count - 1);
             }
-            bool rtl = UIDirection == UIDirection.RTL;
+            bool rtl = UIDirection == UIDirection.RTL && LayoutParam.EnableRTL;
             int cursor = 0;
             foreach (ComponentBase item in items)
             {
+                if (LayoutType == LayoutTypes.Absolute)
+                {
+                    // Children of an absolute layout keep the places they were given.
+                    break;
+                }
                 int x, y;
                 if (row)
                 {
                     x = AlignOffset(HorizontalPart(LayoutParam.Align), areaWidth, runLength) + cursor;
-                    y = AlignOffset(VerticalPart(LayoutParam.Align), areaHeight, item.UnitSizeHeight);
+                    y = AlignOffset(VerticalPart(ItemAlignOf(item)), areaHeight, item.UnitSizeHeight);
                     cursor += item.UnitSizeWidth + gap;
                 }
                 else if (column)
                 {
-                    x = AlignOffset(HorizontalPart(LayoutParam.Align), areaWidth, item.UnitSizeWidth);
+                    x = AlignOffset(HorizontalPart(ItemAlignOf(item)), areaWidth, item.UnitSizeWidth);
                     y = AlignOffset(VerticalPart(LayoutParam.Align), areaHeight, runLength) + cursor;
                     cursor += item.UnitSizeHeight + gap;
                 }
                 else
                 {
                     x = AlignOffset(HorizontalPart(LayoutParam.Align), areaWidth, item.UnitSizeWidth);
-                    y = AlignOffset(VerticalPart(LayoutParam.Align), areaHeight, item.UnitSizeHeight);
+                    y = AlignOffset(VerticalPart(ItemAlignOf(item)), areaHeight, item.UnitSizeHeight);
                 }
                 if (rtl)
                 {
@@ -169,6 +184,25 @@ namespace Tizen.TV.FLUX.Component
                 item.UnitPositionX = padding.Left + x;
                 item.UnitPositionY = padding.Top + y;
             }
+
+            // Items this layout sized lay out their own children again in their new size.
+            foreach (ComponentBase item in items)
+            {
+                if (item.LayoutParam.WidthResizePolicy == ResizePolicyTypes.FillToParent || item.LayoutParam.WidthResizePolicy == ResizePolicyTypes.Shared ||
+                    item.LayoutParam.HeightResizePolicy == ResizePolicyTypes.FillToParent || item.LayoutParam.HeightResizePolicy == ResizePolicyTypes.Shared)
+                {
+                    item.UpdateLayout();
+                }
+            }
+        }
+
+        /// <summary>The colour chip of the layout's background (a key of the theme's colour table).</summary>
+        public string ThemeBackgroundColorChip { get; set; }
+
+        /// <summary>Where an item sits across the run (or in a frame): its own alignment, else the layout's.</summary>
+        private Aligns ItemAlignOf(ComponentBase item)
+        {
+            return item.LayoutParam.HasItemAlign ? item.LayoutParam.ItemAlign : LayoutParam.Align;
         }
 
         /// <summary>0 start, 1 centre, 2 end of the horizontal part of an alignment.</summary>

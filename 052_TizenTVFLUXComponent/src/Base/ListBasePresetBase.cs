@@ -13,7 +13,7 @@ namespace Tizen.TV.FLUX.Component
 
         public ListBasePresetBase() : base()
         {
-            ClipRoot = CreateLayout("ClipRoot", LayoutTypes.Frame);
+            ClipRoot = new Layout(LayoutTypes.Frame) { Name = "ClipRoot" };
             ClipRoot.ClippingMode = ClippingModeType.ClipToBoundingBox;
             AddToElementTree("1", ClipRoot, "ClipRoot");
 

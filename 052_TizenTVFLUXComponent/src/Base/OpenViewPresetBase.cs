@@ -24,10 +24,10 @@ namespace Tizen.TV.FLUX.Component
 
         public OpenViewPresetBase() : base()
         {
-            RootLayout = CreateLayout("RootLayout", LayoutTypes.Frame);
+            RootLayout = new Layout(LayoutTypes.Frame) { Name = "RootLayout" };
             AddToElementTree("1", RootLayout, "RootLayout");
 
-            viewArea = CreateLayout("ViewArea", LayoutTypes.Frame);
+            viewArea = new Layout(LayoutTypes.Frame) { Name = "ViewArea" };
             viewArea.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             viewArea.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             viewArea.ClippingMode = ClippingModeType.ClipToBoundingBox;

@@ -23,7 +23,7 @@ namespace Tizen.TV.FLUX.Component
         /// <summary>A step indicator preset whose pagination takes a preset.</summary>
         internal StepIndicatorPresetBase(string paginationPreset) : base()
         {
-            RootLayout = CreateLayout("RootLayout", LayoutTypes.FlexH);
+            RootLayout = new Layout(LayoutTypes.FlexH) { Name = "RootLayout" };
             RootLayout.LayoutParam.Align = Aligns.Center;
             RootLayout.LayoutParam.ItemGap = 1;
             AddToElementTree("1", RootLayout, "RootLayout");
