@@ -188,7 +188,7 @@ namespace Tizen.TV.FLUX.Component.Extension
             FluxExLogger.DebugP("Comp ID [%d1] Comp Size [%d2,%d3] EditModeArrowPrev position [%f1,%f2]", focusedComp.ID, (int)focusedComp.SizeWidth, (int)focusedComp.SizeHeight, f1: EditModeArrowPrev.PositionX, f2: EditModeArrowPrev.PositionY);
             UpdateVisiblity(focusedLinearIndex);
         }
-        private void EditArrowPrev_Execute(object sender, Component.ExecuteEventArgs e)
+        private void EditArrowPrev_Execute(object sender, ExecuteEventArgs e)
         {
             if (orientation == "Horizontal")
                 FeedKeyEvent("Left");
@@ -196,7 +196,7 @@ namespace Tizen.TV.FLUX.Component.Extension
                 FeedKeyEvent("Up");
         }
 
-        private void EditModeArrowNext_Execute(object sender, Component.ExecuteEventArgs e)
+        private void EditModeArrowNext_Execute(object sender, ExecuteEventArgs e)
         {
             if (orientation == "Horizontal")
                 FeedKeyEvent("Right");

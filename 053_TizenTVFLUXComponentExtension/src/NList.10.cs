@@ -4,13 +4,11 @@ using System.ComponentModel;
 using System;
 
 using Tizen.TV.FLUX;
-using ADS = Tizen.TV.FLUX.AccessibilityDataService;
 
 using Tizen.NUI;
 using Tizen.NUI.Binding;
 using Tizen.NUI.BaseComponents;
 
-using Tizen.TV.FLUX.Util;
 
 
 namespace Tizen.TV.FLUX.Component.Extension

@@ -517,7 +517,7 @@ namespace Tizen.TV.FLUX.Component.Extension
                 // If there is no flick motion then move to origin.
                 if (Math.Abs(move_dist_screen) >= DisplayMetrics.Instance.UnitToPixel(5))
                 {
-                    scrollableView.Scroll(move_dist_screen, 0, false, Constants.FlickDuration);
+                    scrollableView.Scroll(move_dist_screen, 0, false, (uint)Constants.FlickDuration);
                     return true;
                 }
             }

@@ -1,6 +1,6 @@
 namespace Tizen.TV.FLUX.Component.Extension
 {
-    using System;
+    using global::System;
     using global::System.Collections.Generic;
     using global::System.Collections.Concurrent;
     using global::System.Linq;

@@ -353,7 +353,7 @@ namespace Tizen.TV.FLUX.Component.Extension
             groupItem.divider = null;
         }
 
-        void OnTileExecute(object sender, Component.ExecuteEventArgs e)
+        void OnTileExecute(object sender, ExecuteEventArgs e)
         {
             NList thiz = sender as NList;
             if (thiz != null)

@@ -416,7 +416,7 @@ namespace Tizen.TV.FLUX.Component.Extension
         {
             // A null name means the wheel event has no horizontal key equivalent, so it is left
             // unhandled.
-            string convQualifiedKeyName = GestureDetector.Instance.ConvertWheelEventToHorizontal(e);
+            string convQualifiedKeyName = GestureDetector.Instance.ConvertWheelEventToHorizontal(e, false);
             if (convQualifiedKeyName == null) return false;
             // Only a Down state is built, so the wheel behaves as a single key press with no
             // release.

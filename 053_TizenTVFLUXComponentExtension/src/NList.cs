@@ -13,7 +13,6 @@ using Tizen.NUI.Binding;
 using Tizen.TV.FLUX;
 using Size = Tizen.NUI.Size;
 using Color = Tizen.NUI.Color;
-using BlendModeType = Tizen.NUI.BlendModeType;
 using Tizen.TV.FLUX.Component;
 using Tizen.NUI.Uix.Scroll;
 using Tizen.TV.UIFW.UIConfig;

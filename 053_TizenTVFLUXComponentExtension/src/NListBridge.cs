@@ -295,7 +295,7 @@ namespace Tizen.TV.FLUX.Component.Extension
         /// <remarks>
         /// Before item is changed, size should be known.
         /// </remarks>
-        virtual public UnitSize ExpectedItemUnitSize(int groupIndex, int itemIndex)
+        virtual public UnitSize ExpectedItemUnitSize(int groupIndex = 0, int itemIndex = 0)
         {
             return null;
         }

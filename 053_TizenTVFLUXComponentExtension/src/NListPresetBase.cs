@@ -3,8 +3,6 @@ using Tizen.NUI.Binding;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.UIFW.UIConfig;
 using Tizen.TV.FLUX;
-using Tizen.TV.FLUX.Rcu.Constants;
-using Tizen.TV.FLUX.Style;
 
 namespace Tizen.TV.FLUX.Component.Extension
 {

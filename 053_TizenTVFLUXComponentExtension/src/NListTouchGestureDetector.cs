@@ -7,7 +7,6 @@ using Tizen.NUI.BaseComponents;
 using Tizen.NUI.Binding;
 using Tizen.NUI.UIComponents;
 using Tizen.TV.FLUX.Component.Extension.Interop;
-using Tizen.TV.FLUX.Component.Styles;
 
 namespace Tizen.TV.FLUX.Component.Extension {
     /// <summary>

@@ -3,11 +3,8 @@ using System.Collections.Concurrent;
 using Tizen.NUI.BaseComponents;
 using Tizen.NUI.Binding;
 using Tizen.NUI;
-using Tizen.TV.FLUX.Component.Animation;
 using TVApplicationWindow = Tizen.TV.Application.Window;
 using Tizen.TV.Application.Window; // RCU Pointing type
-using Tizen.TV.FLUX.Rcu.Key;
-using Tizen.TV.FLUX.Rcu.Constants;
 using Tizen.TV.FLUX.Component.Extension;
 using Tizen.TV.UIFW.UIConfig;
 using System.ComponentModel;

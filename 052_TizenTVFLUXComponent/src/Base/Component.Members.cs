@@ -264,6 +264,7 @@ namespace Tizen.TV.FLUX.Component
             set
             {
                 touched = value;
+                PressedComponent = value ? this : (PressedComponent == this ? null : PressedComponent);
                 if (PressedStateEnabled)
                 {
                     State.UpdateState(StateUtility.Pressed, value);

@@ -315,6 +315,7 @@ namespace Tizen.TV.FLUX.Component
 
         internal virtual void OnTouchLongPressed(object source, LongPressGestureDetector.DetectedEventArgs e)
         {
+            OnLongPressExecute();
         }
 
         internal virtual bool OnTouched(object source, View.TouchEventArgs e)

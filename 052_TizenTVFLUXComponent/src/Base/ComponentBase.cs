@@ -92,5 +92,26 @@ namespace Tizen.TV.FLUX.Component
             }
             Unparent();
         }
+
+        /// <summary>Whether the component's view is still there (not disposed).</summary>
+        public bool HasBody() => !Disposed;
+
+        /// <summary>Adds a view to the component.</summary>
+        public void Attach(View view)
+        {
+            if (view != null)
+            {
+                Add(view);
+            }
+        }
+
+        /// <summary>Takes a view added by <see cref="Attach(View)"/> off the component.</summary>
+        public void Detach(View view)
+        {
+            if (view != null && view.GetParent() == this)
+            {
+                Remove(view);
+            }
+        }
     }
 }
