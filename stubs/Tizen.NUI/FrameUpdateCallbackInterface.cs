@@ -84,5 +84,8 @@ namespace Tizen.NUI
             view.Color = new Color(color.X, color.Y, color.Z, color.W);
             return true;
         }
+
+        /// <summary>Releases the callback; nothing is held here.</summary>
+        public void Dispose() { }
     }
 }

@@ -1,0 +1,18 @@
+// Stand-in for the OS UI toolkit (Tizen.NUI.BaseComponents): a view's loaded resources (nothing is loaded here, so the
+// event is kept and never raised), its position as drawn and whether it asks for leave events.
+using System;
+
+namespace Tizen.NUI.BaseComponents
+{
+    public partial class View
+    {
+        /// <summary>Raised when the view's resources (its images) are loaded; nothing loads them here.</summary>
+        public event EventHandler ResourcesLoaded;
+
+        /// <summary>The position as drawn: the position set (no frame moves it here).</summary>
+        public Position CurrentPosition => Position;
+
+        /// <summary>Whether the view asks for a leave event when a touch moves out of it; kept.</summary>
+        public bool LeaveRequired { get; set; }
+    }
+}
