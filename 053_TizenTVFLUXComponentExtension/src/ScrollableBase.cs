@@ -17,20 +17,8 @@ namespace Tizen.TV.FLUX.Component.Extension
         /// <summary>The items (group index, item index) that came into view and went out of view.</summary>
         public delegate void ItemVisiblityChangedEventHandler(object sender, IList<(int groupIndex, int itemIndex)> incomingItemIndex, IList<(int groupIndex, int itemIndex)> outgoingItemIndex);
 
-        /// <summary>Raised when items come into or go out of view (the layout checks only while someone listens).</summary>
-        public event ItemVisiblityChangedEventHandler ItemVisibilityChanged
-        {
-            add
-            {
-                itemVisibilityChanged += value;
-                scrollableView.UseVisibilityChange = true;
-            }
-            remove
-            {
-                itemVisibilityChanged -= value;
-                scrollableView.UseVisibilityChange = itemVisibilityChanged != null;
-            }
-        }
+        /// <summary>Raised when items come into or go out of view (while <see cref="UseVisibilityChange"/> is on).</summary>
+        public event ItemVisiblityChangedEventHandler ItemVisibilityChanged;
 
         /// <summary>Focus moves of the items, touch scrolls, inserted and removed items.</summary>
         public event EventHandler<NList.ListEventArgs> ListEvent;
@@ -42,7 +30,48 @@ namespace Tizen.TV.FLUX.Component.Extension
         /// <summary>The wheel moves the focus as the keys do.</summary>
         public bool WheelScrollEnabled { get; set; } = false;
 
-        private ItemVisiblityChangedEventHandler itemVisibilityChanged;
+        /// <summary>Whether the layout tells the items coming into and going out of view.</summary>
+        public bool UseVisibilityChange
+        {
+            get => scrollableView.UseVisibilityChange;
+            set => scrollableView.UseVisibilityChange = value;
+        }
+
+        /// <summary>Whether the layout tells the focused column for a scroll bar.</summary>
+        public bool ScrollBarEnabled
+        {
+            get => scrollableView.UseScrollBar;
+            set => scrollableView.UseScrollBar = value;
+        }
+
+        /// <summary>The gap between groups, in units.</summary>
+        public int GroupUnitGap
+        {
+            get => scrollableView.GroupUnitGap;
+            set => scrollableView.GroupUnitGap = value;
+        }
+
+        /// <summary>The gap between columns, in units.</summary>
+        public int ColumnUnitGap
+        {
+            get => scrollableView.ColUnitGap;
+            set => scrollableView.ColUnitGap = value;
+        }
+
+        /// <summary>The size of the divider between groups, in units.</summary>
+        public int GroupDividerUnitSize
+        {
+            get => scrollableView.GroupDividerUnitSize;
+            set => scrollableView.GroupDividerUnitSize = value;
+        }
+
+        /// <summary>How far beyond the shown area items are still bound, in units.</summary>
+        public int BufferAreaUnitSize
+        {
+            get => DisplayMetrics.Instance.PixelToUnit(scrollableView.BufferSize);
+            set => scrollableView.BufferSize = DisplayMetrics.Instance.UnitToPixel(value);
+        }
+
         private readonly ConcurrentQueue<MainEvent> queueR2M = new ConcurrentQueue<MainEvent>();
         private readonly List<List<ListItem>> groups = new List<List<ListItem>>();
         private readonly Dictionary<int, ListItem> itemsByUID = new Dictionary<int, ListItem>();
@@ -310,7 +339,7 @@ namespace Tizen.TV.FLUX.Component.Extension
                         }
                         break;
                     case MainEvent.EType.VISIBILITY_CHANGED:
-                        itemVisibilityChanged?.Invoke(this, ToIndices(ev.visibilityChangeItems.incomingUID), ToIndices(ev.visibilityChangeItems.outgoingUID));
+                        ItemVisibilityChanged?.Invoke(this, ToIndices(ev.visibilityChangeItems.incomingUID), ToIndices(ev.visibilityChangeItems.outgoingUID));
                         break;
                 }
             }
@@ -416,6 +445,12 @@ namespace Tizen.TV.FLUX.Component.Extension
                 return null;
             }
             return groups[groupIndex][itemIndex];
+        }
+
+        /// <summary>The view bound to an item, as the type asked for, or null when it is not bound (or of another type).</summary>
+        public T GetLoadedItemView<T>(int groupIndex, int itemIndex) where T : View
+        {
+            return GetItem(groupIndex, itemIndex)?.ItemView as T;
         }
 
         internal bool IsValidItemIndex(int groupIndex, int itemIndex)
