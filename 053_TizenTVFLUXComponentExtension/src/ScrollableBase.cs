@@ -414,6 +414,10 @@ namespace Tizen.TV.FLUX.Component.Extension
                 if (item.ItemView == sender)
                 {
                     UpdateFocus(item.GroupIndex, item.ItemIndex, focusMovedIn: !wasFocused);
+                    if (!wasFocused)
+                    {
+                        SendListEvent(NList.ListEventType.FocusMoveIn, item.GroupIndex, item.ItemIndex, 0);
+                    }
                     return;
                 }
             }
@@ -432,8 +436,13 @@ namespace Tizen.TV.FLUX.Component.Extension
             {
                 return;
             }
+            if (!scrollableView.isFocused)
+            {
+                return;
+            }
             scrollableView.isFocused = false;
             scrollableView.focusMovedOut = true;
+            SendListEvent(NList.ListEventType.FocusMoveOut, scrollableView.FocusedGroupIndex, scrollableView.FocusedItemIndex, 0);
             UpdateRendering(300);
         }
 
@@ -611,8 +620,13 @@ namespace Tizen.TV.FLUX.Component.Extension
         public override void OnFocusGained()
         {
             base.OnFocusGained();
+            bool wasFocused = scrollableView.isFocused;
             scrollableView.isFocused = true;
             UpdateFocus(scrollableView.FocusedGroupIndex, scrollableView.FocusedItemIndex, focusMovedIn: true);
+            if (!wasFocused)
+            {
+                SendListEvent(NList.ListEventType.FocusMoveIn, scrollableView.FocusedGroupIndex, scrollableView.FocusedItemIndex, 0);
+            }
         }
 
         public override void OnFocusLost()
