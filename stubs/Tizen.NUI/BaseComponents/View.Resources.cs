@@ -1,5 +1,5 @@
 // Stand-in for the OS UI toolkit (Tizen.NUI.BaseComponents): a view's loaded resources (nothing is loaded here, so the
-// event is kept and never raised), its position as drawn and whether it asks for leave events.
+// event is kept and never raised), and its position as drawn.
 using System;
 
 namespace Tizen.NUI.BaseComponents
@@ -11,8 +11,5 @@ namespace Tizen.NUI.BaseComponents
 
         /// <summary>The position as drawn: the position set (no frame moves it here).</summary>
         public Position CurrentPosition => Position;
-
-        /// <summary>Whether the view asks for a leave event when a touch moves out of it; kept.</summary>
-        public bool LeaveRequired { get; set; }
     }
 }
