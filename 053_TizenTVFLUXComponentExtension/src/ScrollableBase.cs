@@ -241,6 +241,13 @@ namespace Tizen.TV.FLUX.Component.Extension
             }
             group.RemoveRange(itemIndex, count);
             Reindex(groupIndex);
+            // The focus stays on its item when an earlier one goes; a removed focused item hands it to the item
+            // now in its place (or the group's last).
+            if (scrollableView.FocusedGroupIndex == groupIndex && scrollableView.FocusedItemIndex >= itemIndex)
+            {
+                int focusItemIndex = scrollableView.FocusedItemIndex < itemIndex + count ? itemIndex : scrollableView.FocusedItemIndex - count;
+                scrollableView.FocusedItemIndex = Math.Max(0, Math.Min(focusItemIndex, group.Count - 1));
+            }
             RenderEvent removeEvent = new RenderEvent()
             {
                 requestType = RenderEvent.EType.REMOVE,
