@@ -111,6 +111,47 @@ namespace FrontEnd.Tests.FLUXComponentExtension
         }
     }
 
+    public class NListTests
+    {
+        private class Bridge : NListBridge
+        {
+            private readonly int count;
+
+            public Bridge(int count) => this.count = count;
+
+            public override Component OnCreateItemView(string viewType) => new Component();
+            public override void OnBindItemView(Component itemView, int groupIndex, int itemIndex) { }
+            public override void OnDestroyItemView(Component itemView) => itemView.Dispose();
+            public override int GetGroupCount() => 1;
+            public override int GetItemCount(int groupIndex) => count;
+            public override int GetExpectedWidth(int groupIndex, int itemIndex) => 10;
+        }
+
+        private static Key Down(string name) => new Key() { KeyPressedName = name, State = Key.StateType.Down };
+
+        [Fact]
+        public void RightKeyMovesTheFocusAndReturnClicksTheFocusedItem()
+        {
+            var list = new NList("P_NListH_01", new Bridge(3));
+            var clicks = new List<(int, int)>();
+            list.ItemClickEvent += (s, e) => clicks.Add((e.GroupIndex, e.ItemIndex));
+
+            Assert.True(list.OnKey(Down("Right")));
+            Assert.True(list.OnKey(Down("Right")));
+            Assert.False(list.OnKey(Down("Right")));
+            list.OnKey(Down("Return"));
+
+            Assert.Equal(new List<(int, int)> { (0, 2) }, clicks);
+        }
+
+        [Fact]
+        public void LeftKeyAtTheFirstItemAndKeysOnAnEmptyListLeaveTheList()
+        {
+            Assert.False(new NList("P_NListH_01", new Bridge(3)).OnKey(Down("Left")));
+            Assert.False(new NList("P_NListH_01", new Bridge(0)).OnKey(Down("Right")));
+        }
+    }
+
     public class BannerTests
     {
         static BannerTests() => ComponentExtensionEntry.Initialize();
