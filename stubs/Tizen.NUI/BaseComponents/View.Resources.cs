@@ -1,5 +1,5 @@
 // Stand-in for the OS UI toolkit (Tizen.NUI.BaseComponents): a view's loaded resources (nothing is loaded here, so the
-// event is kept and never raised), and its position as drawn.
+// event is kept and never raised).
 using System;
 
 namespace Tizen.NUI.BaseComponents
@@ -8,8 +8,5 @@ namespace Tizen.NUI.BaseComponents
     {
         /// <summary>Raised when the view's resources (its images) are loaded; nothing loads them here.</summary>
         public event EventHandler ResourcesLoaded;
-
-        /// <summary>The position as drawn: the position set (no frame moves it here).</summary>
-        public Position CurrentPosition => Position;
     }
 }
