@@ -5,6 +5,7 @@ using System.Linq;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.FLUX;
+using Tizen.TV.FLUX.Extension;
 using static Tizen.TV.FLUX.Component.Component;
 using System.ComponentModel;
 using View = Tizen.NUI.BaseComponents.View;

@@ -375,7 +375,7 @@ namespace Tizen.TV.FLUX.Component.Extension
                 UpdateFocus(scrollableView.FocusedGroupIndex, scrollableView.FocusedItemIndex, focusMovedIn: false, focusMovedOut: true);
                 scrollableView.focusMovedOut = true;
             }
-            else if (e.CurrentInputDevice == CursorMgrUtilExtension.DevClass.Key)
+            else if (e.CurrentInputDevice == CursorMgrUtilExtension.DevClass.Remote)
             {
                 UpdateFocus(scrollableView.FocusedGroupIndex, scrollableView.FocusedItemIndex, focusMovedIn: true, focusMovedOut: false);
                 scrollableView.focusMovedIn = true;

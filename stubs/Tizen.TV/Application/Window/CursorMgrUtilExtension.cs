@@ -15,7 +15,10 @@ namespace Tizen.TV.Application.Window
             Touch,
             CURS_DEVCLASS_CLICKER,
             Touchpad,
+            Remote,
+            FrontRemote,
             MouseOrTouchpad,
+            None,
         }
 
         public static CursorMgrUtilExtension Instance => instance;

@@ -6,6 +6,6 @@ namespace Tizen.TV.Application.Window
     public enum MouseArrowType
     {
         Horizontal,
-        GRADIENT_SOLID,
+        GRADIENT_SOLID
     }
 }
