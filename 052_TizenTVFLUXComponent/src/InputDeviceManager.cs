@@ -5,7 +5,6 @@ using Tizen.NUI.BaseComponents;
 using Tizen.TV.Application.Window;
 using static Tizen.TV.Application.Window.CursorMgrUtilExtension;
 using Tizen.TV.UIFW.UIConfig;
-using DevClass = Tizen.TV.Application.Window.CursorMgrUtilExtension.DevClass;
 
 namespace Tizen.TV.FLUX.Component
 {
