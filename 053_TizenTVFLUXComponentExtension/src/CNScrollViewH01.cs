@@ -68,7 +68,7 @@ namespace Tizen.TV.FLUX.Component.Extension
             }
 
             // The mouse arrow is enabled only in the cursor pointing mode.
-            if (Tizen.TV.UIFW.UIConfig.UIConfig.SupportPointingMode == Tizen.TV.UIFW.UIConfig.UIConfig.PointingMode.Pointing)
+            if (Tizen.TV.UIFW.UIConfig.UIConfig.SupportPointingMode == Tizen.TV.UIFW.UIConfig.UIConfig.PointingMode.QuavilorCursor)
             {
                 MouseArrowEnabled = true;
             }

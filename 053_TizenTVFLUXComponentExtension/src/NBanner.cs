@@ -80,7 +80,7 @@ namespace Tizen.TV.FLUX.Component.Extension
 
         private void Initialize()
         {
-            bannerLayout = new Layout(LayoutTypes.Frame)
+            bannerLayout = new Layout(LayoutTypes.Absolute)
             {
                 EnablePropagateState = true
             };
