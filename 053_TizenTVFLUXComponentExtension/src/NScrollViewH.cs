@@ -210,7 +210,7 @@ namespace Tizen.TV.FLUX.Component.Extension
                 case Gesture.StateType.Continuing:
                     // The horizontal displacement of each pan step scrolls the list at once
                     // without animation; only X is used because the pan direction is horizontal.
-                    scrollableView.Scroll((int)e.PanGesture.Displacement.X, animate: false);
+                    scrollableView.Scroll((int)e.PanGesture.Displacement.X, flagAni: false);
                     UpdateRendering(10);
                     break;
                 case Gesture.StateType.Finished:
