@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
-using Tizen.TV.FluxComponentCS;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Extension;
 using static Tizen.TV.FLUX.Component.Component;
@@ -188,7 +187,7 @@ namespace Tizen.TV.FLUX.Component.Extension
         /// <summary>
         /// Stays null unless assigned somewhere else.
         /// </summary>
-        private System.Action<int, int> landingFinished = null;
+        private global::System.Action<int, int> landingFinished = null;
 
         public float EditModeOpacity
         {
