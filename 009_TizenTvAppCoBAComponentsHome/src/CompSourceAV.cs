@@ -31,7 +31,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
             CompSourceAVElement compSource = CurrentElement as CompSourceAVElement;
 
-            ResourceSource.GetResourceInfoWithFullPath(ResourceSource.ComponentType.SOURCE_LAYER, SourceInfo.SourceType.ToString(), out var result);
+            ResourceSource.GetResourceInfoWithFullPath(ResourceSource.ComponentType.SourcePreview, SourceInfo.SourceType.ToString(), out var result);
             // With no detected name the resource title is used, otherwise the source type name.
             // The element's icon path overrides the resource icon when set.
             CompSourceCommon.ChangeSource(InstanceID, new Tuple<string, string>((SourceInfo.DetectedName == null) ? result.Item1 : SourceInfo.SourceType.ToString(), compSource?.sourceIconPath ?? result.Item2), compSource?.prefixTitle, IsSupportMSLayer);

@@ -11,7 +11,7 @@ using Tizen.TV.ScreenOnScreen.MVPreviewData;
 using Tizen.TV.ScreenOnScreen;
 using Tizen.TV.Service.ScreenOnScreen;
 using Tizen.TV.System;
-using Tizen.TV.System.MBRManager;
+// using Tizen.TV.System.MBRManager; (no file declares this namespace; nothing in it is used here)
 using Tizen.TV.Service.CoBA.BPI;
 
 using Element = Tizen.TV.Service.CoBA.BPI.Element;
@@ -172,7 +172,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 {
                     // Only a running source claims focus, except TV, which also counts when
                     // running in the background. The claim is made at priority 10.
-                    if (state == CurrentSourceInfo.Status.RUNNING ||
+                    if (state == CurrentSourceInfo.Status.Selected ||
                         (currentId.Equals("TV") && state == CurrentSourceInfo.Status.BKG_RUNNING))
                     {
                         priority = 10;
@@ -615,7 +615,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     switch (this.SourceInfo.SourceType)
                     {
                         case SourceType.TV:
-                        case SourceType.DVI:
+                        case SourceType.DVI1:
                         case SourceType.HDMI1:
                         case SourceType.HDMI2:
                         case SourceType.HDMI3:
@@ -665,7 +665,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
                 // The reload is queued at high priority instead of run inline, so it happens after
                 // this event handler returns.
-                FSEventManager.Send<FSEventManager.Object>(OnReload, new FSEventManager.Object(null), FSEventManager.Priority.HIGH);
+                FSEventManager.Send<FSEventManager.Object>(OnReload, new FSEventManager.Object(null), FSEventManager.Priority.High);
             }
         }
 
@@ -733,7 +733,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             SourceManager.GetInstance().GetSourceInfo(sourceID, out SourceInfo info);
             // Unknown sources map to the INVALID category entry, and the table must contain that
             // key.
-            string categoryID = CompSourceCommon.sourceCategoryTable[info?.SourceCategory ?? SourceCategory.INVALID];
+            string categoryID = CompSourceCommon.sourceCategoryTable[info?.SourceCategory ?? SourceCategory.Invalid];
             FSLogger.DebugC("[%s1]categoryID : [%s2], GetSourceInfo Success(%s3)", sourceID, categoryID, (info == null) ? "F" : "T");
             return categoryID;
         }

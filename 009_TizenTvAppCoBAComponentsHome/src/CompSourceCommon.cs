@@ -18,10 +18,10 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         private static readonly string DAILYPLUS_CATEGORY_ID = "d/lifeplus.category";
         internal static Dictionary <SourceCategory, string> sourceCategoryTable = new Dictionary<SourceCategory, string>()
         {
-            {SourceCategory.UNDEFINED, MEDIA_CATEGORY_ID},
+            {SourceCategory.None, MEDIA_CATEGORY_ID},
             {SourceCategory.DTV, MEDIA_CATEGORY_ID},
             {SourceCategory.ANALOG, MEDIA_CATEGORY_ID},
-            {SourceCategory.GAME, GAME_CATEGORY_ID},
+            {SourceCategory.GAME_CONSOLE, GAME_CATEGORY_ID},
             // If Product is Smart Monitor, its main layer display via launcher. This means PC/mobile contents are more utilized than media contents in productivity aspect.
             // In common aspect, game and PC is neighbor. It changes whenever these category is undefined, but it seems will be preserved.
             {SourceCategory.PC, (FSSystemProperty.IsArk? GAME_CATEGORY_ID: (FSSystemProperty.IsSmartMonitor? DAILYPLUS_CATEGORY_ID : MEDIA_CATEGORY_ID))},
@@ -54,7 +54,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 cardType = SourceCondition.HDMI_CAM.ToString();
 
             Tuple<string, string, string, string, string> resourceInfo;
-            ResourceSource.GetResourceInfoWithFullPath(ResourceSource.ComponentType.CARD, cardType, out resourceInfo);
+            ResourceSource.GetResourceInfoWithFullPath(ResourceSource.ComponentType.SourcePreview, cardType, out resourceInfo);
 
             var category = SourceManager.GetInstance().SourceCategory(sourceInfo);
             ResourceSource.EditMenuItem menuItem = ConvertSourceDeviceTypeToMenuItem(category.ToString());
@@ -64,7 +64,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             var editDeviceType = string.IsNullOrEmpty(sourceInfo.EditDeviceType) ? "none" : sourceInfo.EditDeviceType;
 
             //Definition edit type for Active source in Edit mode
-            if (editDeviceType == "none" && string.IsNullOrEmpty(sourceInfo.DetectedName) && menuItem != ResourceSource.EditMenuItem.NONE)
+            if (editDeviceType == "none" && string.IsNullOrEmpty(sourceInfo.DetectedName) && menuItem != ResourceSource.EditMenuItem.None)
                 editDeviceType = menuItem.ToString();
 
             var payloadForMenu =
@@ -76,7 +76,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     {"sourceIcon", string.IsNullOrEmpty(sourceInfo.DetectedName) ? resourceInfo.Item2 : (sourceInfo.OrgIconPath ?? resourceInfo.Item2)},
                     {"mbrIndex", Convert.ToInt32(sourceInfo.MbrActivityIndex).ToString()},
                     {"deviceType", editDeviceType},
-                    {"sourceName", (sourceInfo.SourceCategory == SourceCategory.EXTERNAL && sourceInfo.Conditions.HasFlag(SourceCondition.LIVETV)) ? (sourceInfo.Conditions.HasFlag(SourceCondition.DETECTED_PC) ? (sourceInfo.EditName=="PC" ? resourceInfo.Item1 : sourceInfo.EditName) : resourceInfo.Item1) : sourceInfo.EditName ?? resourceInfo.Item1}
+                    {"sourceName", (sourceInfo.SourceCategory == SourceCategory.EXTERNAL && sourceInfo.Conditions.HasFlag(SourceCondition.LIVETV)) ? (sourceInfo.Conditions.HasFlag(SourceCondition.ConnectedToPC) ? (sourceInfo.EditName=="PC" ? resourceInfo.Item1 : sourceInfo.EditName) : resourceInfo.Item1) : sourceInfo.EditName ?? resourceInfo.Item1}
                     , {"ReplacedSourceName", (sourceInfo.Conditions.HasFlag(SourceCondition.LIVETV) ? resourceInfo.Item1 : "none" )}
                 };
 
@@ -174,7 +174,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             catch (Exception e)
             {
                 FSLogger.InfoC("Exception: %s1", e.Message);
-                return ResourceSource.EditMenuItem.NONE;
+                return ResourceSource.EditMenuItem.None;
             }
 
         }
@@ -329,7 +329,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             var edittedLabel = sourceInfo.EditName;
             var category = SourceManager.GetInstance().SourceCategory(sourceInfo);
 
-            var isBrandLogo = sourceInfo.Conditions.HasFlag(SourceCondition.BRAND_LOGO);
+            var isBrandLogo = sourceInfo.Conditions.HasFlag(SourceCondition.BrandLogo);
             var isBrandLogoApp = (!string.IsNullOrEmpty(sourceInfo.LauncherFocusedIconPath)
                                     && !string.IsNullOrEmpty(sourceInfo.LauncherUnfocusedIconPath));
 
@@ -349,7 +349,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
                     // The first element is dropped when the category has no edit menu item, but
                     // the two remaining paths are still used.
-                    info = new Tuple<string, string, string>((menuItem == ResourceSource.EditMenuItem.NONE)? null : editInfo.Item1, editInfo.Item2, editInfo.Item3);
+                    info = new Tuple<string, string, string>((menuItem == ResourceSource.EditMenuItem.None)? null : editInfo.Item1, editInfo.Item2, editInfo.Item3);
                     return;
                 }
                 catch (Exception e)
@@ -386,7 +386,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             }
 
             SourceMbrActivityMode activityMode = SourceManager.GetInstance().MbrActivityMode(sourceInfo);
-            if (sourceInfo.Conditions.HasFlag(SourceCondition.MULTI_TUNE) && activityMode != SourceMbrActivityMode.ACTIVITY_UNKNOWN)
+            if (sourceInfo.Conditions.HasFlag(SourceCondition.MULTI_TUNE) && activityMode != SourceMbrActivityMode.None)
             {
                 FSLogger.InfoC("try to get MBR resources");
                 try
@@ -896,10 +896,10 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         {
             List<Button> buttons = new List<Button>
             {
-                new Button(ResourceSource.GetText(ResourceSource.TextType.OK), null)
+                new Button(ResourceSource.GetText(ResourceSource.TextType.Ok), null)
             };
-            var title = ResourceSource.GetText(ResourceSource.TextType.ADD_CABLE_TITLE);
-            var description = ResourceSource.GetText(ResourceSource.TextType.ADD_CABLE_DESCRIPTION);
+            var title = ResourceSource.GetText(ResourceSource.TextType.Information);
+            var description = ResourceSource.GetText(ResourceSource.TextType.TVplusDisabledStatus);
             var tvplusDisabledPopup = new MessageBox(title, description, buttons, 0, DimType.Window);
             tvplusDisabledPopup.Show();
         }

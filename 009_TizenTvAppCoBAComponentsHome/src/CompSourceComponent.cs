@@ -46,7 +46,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
             CompSourceComponentElement curElement = CurrentElement as CompSourceComponentElement;
             Tuple<string, string, string, string, string> resourceInfo;
-            ResourceSource.GetResourceInfoWithFullPath(ResourceSource.ComponentType.INPUTSOURCE_LIST, SourceInfo.SourceType.ToString(), out resourceInfo);
+            ResourceSource.GetResourceInfoWithFullPath(ResourceSource.ComponentType.SourceLauncher, SourceInfo.SourceType.ToString(), out resourceInfo);
             // An input type with no entry in the input source list is logged and skipped, so the
             // screen is left on its current source.
             if (resourceInfo == null)

@@ -60,7 +60,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 return false;
             }
 
-            string appControlData = Singleton<Tizen.TV.Service.CoBA.Core.Vdb>.GetInstance().Data(StringKey.APP_CONTROL_DATA);
+            string appControlData = Singleton<Tizen.TV.Service.CoBA.Core.Vdb>.GetInstance().Data(StringKey.AppControlData);
             FSLogger.Info("AppControlData: %s1", appControlData);
             // Null, empty or "{}" control data all mean a plain launch, which is the only case
             // that keeps focus.

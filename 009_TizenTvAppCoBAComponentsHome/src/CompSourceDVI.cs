@@ -45,7 +45,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
             Tuple<string, string, string, string, string> resourceInfo;
 
-            ResourceSource.GetResourceInfoWithFullPath(ResourceSource.ComponentType.INPUTSOURCE_LIST, SourceInfo.SourceType.ToString(), out resourceInfo);
+            ResourceSource.GetResourceInfoWithFullPath(ResourceSource.ComponentType.SourceLauncher, SourceInfo.SourceType.ToString(), out resourceInfo);
             // A missing resource entry is logged and the change is abandoned.
             if (resourceInfo == null)
             {

@@ -45,7 +45,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             CompSourceDisplayPortElement curElement = CurrentElement as CompSourceDisplayPortElement;
 
             Tuple<string, string, string, string, string> resourceInfo;
-            ResourceSource.GetResourceInfoWithFullPath(ResourceSource.ComponentType.INPUTSOURCE_LIST, SourceInfo.SourceType.ToString(), out resourceInfo);
+            ResourceSource.GetResourceInfoWithFullPath(ResourceSource.ComponentType.SourceLauncher, SourceInfo.SourceType.ToString(), out resourceInfo);
             // A missing resource entry is logged and the change is abandoned, so no input switch
             // happens.
             if (resourceInfo == null)

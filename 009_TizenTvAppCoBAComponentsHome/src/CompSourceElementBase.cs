@@ -228,7 +228,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             UpdateMSLayer();
 
             FSLogger.DebugC(base.UIJson);
-            this.rawTitle = ResourceSource.SourceRawTitle(commonData, ResourceSource.ComponentType.PREVIEW);
+            this.rawTitle = ResourceSource.SourceRawTitle(commonData, ResourceSource.ComponentType.SourcePreview);
             this.title = CompSourceCommon.ExtractTitle(this.parent.ID, base.UIJson, sourceInfo.SourceType.ToString());
             FSLogger.InfoC("ID: [%s1] title: [%s2] rawTitle: [%s3]", 9999999L, 9999999L, 9999999L, 9999999L, 9999999L, this.parent.ID, title, rawTitle);
 
@@ -294,7 +294,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             if (currentSourceState == CurrentSourceState.Unknown)
             {
                 prevent = this.currentSourceMonitor?.IsCurrent ?? false;
-                this.currentSourceState = prevent ? CurrentSourceState.Current : CurrentSourceState.NotCurrent;
+                this.currentSourceState = prevent ? CurrentSourceState.Selected : CurrentSourceState.Unselected;
                 FSLogger.InfoC("[%s1] currentSourceState : %s2", 9999999L, 9999999L, 9999999L, 9999999L, 9999999L,
                     this.parent.ID, FSLogger.GetEnumName(this.currentSourceState));
             }
@@ -314,7 +314,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
                 // A known state is stored even when unchanged, and the return value reflects the
                 // stored state.
-                prevent = (this.currentSourceState == CurrentSourceState.Current);
+                prevent = (this.currentSourceState == CurrentSourceState.Selected);
             }
 
             return prevent;
@@ -326,7 +326,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
             var sourceCategory = SourceManager.GetInstance().SourceCategory(source);
 
-            bool isConnectable = sourceCategory != SourceCategory.NONE && sourceCategory != SourceCategory.UNKNOWN;
+            bool isConnectable = sourceCategory != SourceCategory.None && sourceCategory != SourceCategory.Unknown;
             bool isTuner = sourceCategory == SourceCategory.TUNER;
 
 
@@ -382,7 +382,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 FSLogger.InfoC("Update title. %s1", 9999999L, 9999999L, 9999999L, 9999999L, 9999999L, previewData.title);
             }
 
-            base.UIJson = ResourceSource.SourceLauncher(previewData, ResourceSource.ComponentType.PREVIEW);
+            base.UIJson = ResourceSource.SourceLauncher(previewData, ResourceSource.ComponentType.SourcePreview);
         }
 
         protected string GetUSBHubCableSubtitle(SourceType sourceType)
@@ -547,7 +547,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
         public void OnCurrentSourceChanged(bool changed)
         {
-            bool bAfterChange = (currentSourceState == CurrentSourceState.Current);
+            bool bAfterChange = (currentSourceState == CurrentSourceState.Selected);
             // An Unknown state always triggers an update so the first event resolves the tile.
             bool toUpdate = (currentSourceState == CurrentSourceState.Unknown);
             if (bAfterChange == changed)
@@ -564,7 +564,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
             // The new state is passed explicitly so IsCurrentSource does not need to query the
             // monitor again.
-            if (toUpdate && Update(changed ? CurrentSourceState.Current : CurrentSourceState.NotCurrent))
+            if (toUpdate && Update(changed ? CurrentSourceState.Selected : CurrentSourceState.Unselected))
             {
                 FSLogger.InfoC("[%s1] Update", 9999999L, 9999999L, 9999999L, 9999999L, 9999999L,
                     this.parent.ID);

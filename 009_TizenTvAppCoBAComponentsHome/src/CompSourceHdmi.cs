@@ -9,7 +9,7 @@ using Tizen.TV.Service.CoBA.Core.Manager;
 
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.System.Mbr;
-using Tizen.TV.Service.CoBA.Common.Specialization;
+// using Tizen.TV.Service.CoBA.Common.Specialization; (no file declares this namespace; nothing in it is used here)
 
 namespace Tizen.Tv.App.CoBA.Components.Home
 {
@@ -179,7 +179,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 detectedName = SourceCondition.HDMI_HD_CONTENTS.ToString();
             }
 
-            ResourceSource.GetResourceInfoWithFullPath(ResourceSource.ComponentType.Source, detectedName, out Tuple<string, string, string, string, string> resInfo);
+            ResourceSource.GetResourceInfoWithFullPath(ResourceSource.ComponentType.SourceLauncher, detectedName, out Tuple<string, string, string, string, string> resInfo);
 
             // Element icon and title prefix take priority; resource values are the fallback when
             // the element is absent or has no icon.
@@ -274,7 +274,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             // Null SourceInfo makes both category tests false, so the result is false.
             if (CompSourceCommon.IsUsbInputPortSetUpSupport &&
                 (SourceInfo?.SourceCategory == SourceCategory.HDMIUniversal ||
- SourceInfo?.SourceCategory == SourceCategory.Cable))
+ SourceInfo?.SourceCategory == SourceCategory.CABLE_BOX))
             {
                 return true;
             }

@@ -77,7 +77,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             {
                 resource.title = info.EditName ?? info.DetectedName;
 
-                if (info.SourceCategory == SourceCategory.ExternalDevice && (info.Conditions & SourceCondition.Active) == SourceCondition.Active)
+                if (info.SourceCategory == SourceCategory.EXTERNAL && (info.Conditions & SourceCondition.Active) == SourceCondition.Active)
                 {
                     // An active external device shows its edited name only while connected. The
                     // name "PC" is dropped, so the tile shows no title.
@@ -139,13 +139,13 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 resource.focused_icon = launcherFocusedIconPath;
                 resource.unfocused_icon = launcherUnfocusedIconPath;
 
-                UIJson = ResourceSource.SourceLauncher(resource, noTitle ? ResourceSource.ComponentType.NoTitleSource : ResourceSource.ComponentType.Source);
+                UIJson = ResourceSource.SourceLauncher(resource, noTitle ? ResourceSource.ComponentType.SourceLauncherIcon : ResourceSource.ComponentType.SourceLauncher);
             }
 
             UpdateDefaultFocus();
             UpdateMSLayer();
             FSLogger.InfoC(UIJson);
-            rawTitle = ResourceSource.SourceRawTitle(resource, ResourceSource.ComponentType.Source);
+            rawTitle = ResourceSource.SourceRawTitle(resource, ResourceSource.ComponentType.SourceLauncher);
             FSLogger.InfoC($"ID: [{parent.ID}]   rawTitle: [{rawTitle}]");
 
             // The title is taken from the final JSON, so it has to run after UIJson is assigned.
@@ -310,10 +310,10 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 FSLogger.DebugC($"{FSLogger.GetEnumName(eventType)}|{component.ID}");
                 switch (eventType)
                 {
-                    case CompEventType.ShowRequest:
+                    case CompEventType.Show:
                         previousVisible = true;
                         break;
-                    case CompEventType.HideRequest:
+                    case CompEventType.Hide:
                         previousVisible = false;
                         break;
                 }

@@ -449,12 +449,12 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             if (keyEventHandler == null)
             {
             }
-            else if (type == ChildEvent.OnFocused)
+            else if (type == ChildEvent.FocusGained)
             {
                 // Updating current focused child ID in keyEventHandler
                 keyEventHandler.SetFocusedChildID(comp.ID);
             }
-            else if (type == ChildEvent.OnInitUnfocusing)
+            else if (type == ChildEvent.FocusLost)
             {
                 // Reset focused child ID in keyEventHandler
                 keyEventHandler.SetFocusedChildID(null);
@@ -569,11 +569,11 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             {
                 switch (eventType)
                 {
-                    case CompEventType.OnFocused:
+                    case CompEventType.Focused:
                         FSLogger.InfoC($"OnFocused : {comp.ID}");
                         SetAutoSourceChange(comp.ID);
                         break;
-                    case CompEventType.OnUnfocused:
+                    case CompEventType.Unfocused:
                         FSLogger.InfoC($"OnUnfocused : {comp.ID}");
                         ResetAutoSourceChange(comp.ID);
                         break;

@@ -417,7 +417,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                         continue;
                     }
 
-                    if (sourceInfo.SourceType == SourceType.Unknown)
+                    if (sourceInfo.SourceType == SourceType.Undefined)
                     {
                         FSLogger.ErrorC($"Undefined sourceType! - sourceID : {sourceID}");
                         continue;
@@ -632,7 +632,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     }
 
                     SourceType sourceType = sourceInfo.SourceType;
-                    if(sourceType == SourceType.Unknown)
+                    if(sourceType == SourceType.Undefined)
                     {
                         FSLogger.ErrorC($"Undefined sourceType! - sourceID : {sourceID}");
                         continue;

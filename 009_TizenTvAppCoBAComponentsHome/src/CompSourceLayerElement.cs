@@ -4,7 +4,7 @@ using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 
-using Tizen.Tv.App.CoBA.Components.Base;
+// using Tizen.Tv.App.CoBA.Components.Base; (no file declares this namespace; nothing in it is used here)
 
 
 using System.Text.Json;

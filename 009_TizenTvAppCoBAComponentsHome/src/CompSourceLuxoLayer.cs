@@ -59,7 +59,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             Vconf.NotifyKeyChanged(Globals.VCONF_KEY_TV_TO_LUXO_INSTANCEID_LIST, new Vconf.VconfCallBack(OnLuxoVconfCallback), System.IntPtr.Zero);
         }
 
-        private void OnLuxoVconfCallback(System.IntPtr node, System.IntPtr userData)
+        private void OnLuxoVconfCallback(global::System.IntPtr node, global::System.IntPtr userData)
         {
             FSLogger.DebugC("");
 

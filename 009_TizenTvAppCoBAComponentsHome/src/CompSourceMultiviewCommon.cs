@@ -266,7 +266,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 {
                     targetAppID = targetApp;
 
-                    if (sourceType == (int)(SourceType.USBCamera))
+                    if (sourceType == (int)(SourceType.USBCAM))
                     {
                         FSLogger.ErrorC("[MVP] Launch UsbCam");
                     }
@@ -317,9 +317,9 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     switch (result)
                     {
                         case MVLaunchData.MVLaunchResult.NeedToCheckSettings:
-                            string message = string.Format(ResourceSource.GetText(ResourceSource.TextType.MULTIVIEW_NEED_TO_CHECK_SETTINGS),
-                                ResourceSource.GetText(ResourceSource.TextType.MULTIVIEW),
-                                ResourceSource.GetText(ResourceSource.TextType.SETTINGS));
+                            string message = string.Format(ResourceSource.GetText(ResourceSource.TextType.TV_SID_ACC_MIX_CAOCT_FUNCTION_NOT_AVAIL_USING_KR_MULTIVIEW),
+                                ResourceSource.GetText(ResourceSource.TextType.TV_SID_MULTI_VIEW_NAME_KR_REMOTE),
+                                ResourceSource.GetText(ResourceSource.TextType.TV_SID_SETTINGS_CCJUL_MAGNIFICATION));
                             ToastPopup toastPopup = new ToastPopup(message);
                             toastPopup.Show();
 
@@ -358,11 +358,11 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             FSLogger.DebugC("[MVP] ShowMsgMultiViewNotSupported");
 
             List<MessageBox.Button> buttonList = new List<MessageBox.Button>();
-            buttonList.Add(new MessageBox.Button(ResourceSource.GetText(ResourceSource.TextType.HOME_LAUNCH), new MessageBox.Button.ButtonSelectHandler(OnLaunch)));
-            buttonList.Add(new MessageBox.Button(ResourceSource.GetText(ResourceSource.TextType.CANCEL), new MessageBox.Button.ButtonSelectHandler(OnCancel)));
+            buttonList.Add(new MessageBox.Button(ResourceSource.GetText(ResourceSource.TextType.TV_SID_MULTIVIEW_CAOCT_LAUNCH), new MessageBox.Button.ButtonSelectHandler(OnLaunch)));
+            buttonList.Add(new MessageBox.Button(ResourceSource.GetText(ResourceSource.TextType.Cancel), new MessageBox.Button.ButtonSelectHandler(OnCancel)));
 
-            string multiviewStr = ResourceSource.GetText(ResourceSource.TextType.MULTIVIEW);
-            string message = CompSourceCommon.IsSupportAoT ? string.Format(ResourceSource.GetText(ResourceSource.TextType.CONTINUE_TO_APP_QUESTION), multiviewStr) : string.Format(ResourceSource.GetText(ResourceSource.TextType.LAUNCH_APP_QUESTION), multiviewStr);
+            string multiviewStr = ResourceSource.GetText(ResourceSource.TextType.TV_SID_MULTI_VIEW_NAME_KR_REMOTE);
+            string message = CompSourceCommon.IsSupportAoT ? string.Format(ResourceSource.GetText(ResourceSource.TextType.TV_SID_MVIEW_MIX_CANOV_CURRENT_FUNCTION_UNAVAIL_APP_INSTEAD), multiviewStr) : string.Format(ResourceSource.GetText(ResourceSource.TextType.TV_SID_CHI_HOME_MIX_CCJJUL_CURRENT_FUNCTION_UNAVAIL_INSTEAD), multiviewStr);
             MessageBox messageBox = new MessageBox("", message, buttonList);
             messageBox.Show();
         }
@@ -398,7 +398,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         {
             string appID = DefaultTVViewerAppID;
 
-            if (sourceType == (int)SourceType.USBCamera)
+            if (sourceType == (int)SourceType.USBCAM)
             {
                 appID = UsbCamAppID;
             }

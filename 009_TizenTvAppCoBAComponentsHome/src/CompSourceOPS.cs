@@ -36,7 +36,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             }
 
             CompSourceOPSElement compElement = CurrentElement as CompSourceOPSElement;
-            ResourceSource.GetResourceInfoWithFullPath(ResourceSource.ComponentType.Source, SourceInfo.SourceType.ToString(), out Tuple<string, string, string, string, string> resourceInfo);
+            ResourceSource.GetResourceInfoWithFullPath(ResourceSource.ComponentType.SourceLauncher, SourceInfo.SourceType.ToString(), out Tuple<string, string, string, string, string> resourceInfo);
 
             // When the source type has no resource entry, the switch is skipped with only a log
             // line.

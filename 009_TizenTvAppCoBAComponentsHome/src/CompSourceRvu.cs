@@ -57,7 +57,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             // use this component's SourceInfo. The lookup result is not checked, so a missing
             // source type or resource entry throws.
             SourceManager.GetInstance().GetSourceInfo(InstanceID, out SourceInfo sourceInfo);
-            ResourceSource.GetResourceInfoWithFullPath(ResourceSource.ComponentType.Source, sourceInfo.SourceType.ToString(), out Tuple<string, string, string, string, string> resourceInfo);
+            ResourceSource.GetResourceInfoWithFullPath(ResourceSource.ComponentType.SourceLauncher, sourceInfo.SourceType.ToString(), out Tuple<string, string, string, string, string> resourceInfo);
             var payloadForMenu = new Dictionary<string, string>()
             {
                 { "sourceId", InstanceID },

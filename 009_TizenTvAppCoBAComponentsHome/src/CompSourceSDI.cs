@@ -39,7 +39,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             // compElement may be null, in which case the default icon is used and no prefix title
             // is passed.
             CompSourceSDIElement compElement = CurrentElement as CompSourceSDIElement;
-            ResourceSource.GetResourceInfoWithFullPath(ResourceSource.ComponentType.Source, SourceInfo.SourceType.ToString(), out Tuple<string, string, string, string, string> resourceInfo);
+            ResourceSource.GetResourceInfoWithFullPath(ResourceSource.ComponentType.SourceLauncher, SourceInfo.SourceType.ToString(), out Tuple<string, string, string, string, string> resourceInfo);
 
             if (resourceInfo == null)
             {

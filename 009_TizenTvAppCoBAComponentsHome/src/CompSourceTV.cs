@@ -15,7 +15,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
     {
         public static readonly string CLASS_ID = typeof(CompSourceTV).CreateClassID();
 
-        private System.IDisposable? deviceSubscription;
+        private global::System.IDisposable? deviceSubscription;
         private Globals.TVType tvType;
         private string? inputSignalType;
         

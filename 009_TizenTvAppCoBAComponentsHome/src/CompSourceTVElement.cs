@@ -85,13 +85,13 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 // The launcher variant carries only the real TV type name, with no current-source
                 // or operator data.
                 common.source = CompSourceCommon.RealTVType(tvType).ToString();
-                UIJson = ResourceSource.SourceLauncher(common, ResourceSource.ComponentType.CT_ButtonIcon);
+                UIJson = ResourceSource.SourceLauncher(common, ResourceSource.ComponentType.SourceLauncherIcon);
             }
             UpdateDefaultFocus();
             UpdateMSLayer();
 
             FSLogger.InfoC(UIJson);
-            rawTitle = ResourceSource.SourceRawTitle(common, ResourceSource.ComponentType.CT_ButtonIcon);
+            rawTitle = ResourceSource.SourceRawTitle(common, ResourceSource.ComponentType.SourceLauncherIcon);
             FSLogger.InfoC($"ID: [{parent.ID}]   rawTitle: [{rawTitle}]");
 
             return true;
@@ -116,7 +116,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
             CurrentSourceInfo.GetCurrentSource(out string sourceType, out CurrentSourceInfo.Status status);
 
-            if(status == CurrentSourceInfo.Status.TV)
+            if(status == CurrentSourceInfo.Status.Selected)
                 return tvType.Equals(Globals.TVType.TVPlus);
             else
                 return tvType.Equals(Globals.TVType.TV);

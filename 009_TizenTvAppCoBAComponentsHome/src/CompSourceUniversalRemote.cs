@@ -32,7 +32,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         /// <returns></returns>
         public override bool WantToMaintainLastFocus()
         {
-            string callerAppId = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.VDB_STRING_KEY_CALLER_APP_ID);
+            string callerAppId = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.CallerAppId);
             FSLogger.DebugC("CallerAppId: " + callerAppId);
             if (callerAppId != "org.tizen.mbr-app")
             {
@@ -40,7 +40,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 return false;
             }
 
-            string appControlReplyData = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.VDB_STRING_APPCONTROL_FOR_RESULT_DATA);
+            string appControlReplyData = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.AppControlReplyData);
             FSLogger.DebugC("AppControlReplyData: " + appControlReplyData);
             if (appControlReplyData == "" || appControlReplyData == null)
             {

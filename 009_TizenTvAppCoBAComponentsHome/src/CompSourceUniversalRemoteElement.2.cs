@@ -4,10 +4,11 @@ using Tizen.TV.Service.CoBA.Common;
 
 namespace Tizen.Tv.App.CoBA.Components.Home
 {
-    class CompSourceUniversalRemoteElement : CompSourceElementBase
+    partial class CompSourceUniversalRemoteElement : CompSourceElementBase
     {
-        public CompSourceUniversalRemoteElement(Entity parent) : base(parent, false)
-        {}
+        // The constructor is CompSourceUniversalRemoteElement.cs's (base(entity, true)); this file's form (base(parent, false)) would be a second one of the same signature:
+        // public CompSourceUniversalRemoteElement(Entity parent) : base(parent, false)
+        // {}
 
         public static readonly string TITLE = "Universal Remote Setup";
         public override void Update()

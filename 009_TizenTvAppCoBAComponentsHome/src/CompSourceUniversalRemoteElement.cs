@@ -8,7 +8,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
     /// <summary>
     /// Element for the universal remote tile.
     /// </summary>
-    internal class CompSourceUniversalRemoteElement : CompSourceElementBase
+    internal partial class CompSourceUniversalRemoteElement : CompSourceElementBase
     {
         public CompSourceUniversalRemoteElement(Entity entity) : base(entity, true)
         {
@@ -26,7 +26,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 ResourceSource.SourceLauncherMovable(commonData) : ResourceSource.SourcePreview(commonData);
             // This overwrites the layout chosen above, so the tile always uses the icon launcher
             // layout.
-            UIJson = ResourceSource.SourceLauncher(commonData, ResourceSource.ComponentType.CT_Icon);
+            UIJson = ResourceSource.SourceLauncher(commonData, ResourceSource.ComponentType.SourceLauncherIcon);
             UpdateDefaultFocus();
             UpdateMSLayer();
 

@@ -38,7 +38,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             var c_symbol = CurrentElement as CompSourceUsbCElement;
 
             ResourceSource.GetResourceInfoWithFullPath
-                (ResourceSource.ComponentType.CT_ButtonText, SourceInfo.SourceType.ToString(), out var sourceInfo);
+                (ResourceSource.ComponentType.SourceLauncherText, SourceInfo.SourceType.ToString(), out var sourceInfo);
 
             var id = InstanceID;
             // An undetected device uses the resource title; a detected one uses the source type

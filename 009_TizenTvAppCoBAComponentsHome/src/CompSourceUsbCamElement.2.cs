@@ -4,9 +4,10 @@ using Tizen.TV.Service.CoBA.BPI;
 
 namespace Tizen.Tv.App.CoBA.Components.Home
 {
-    class CompSourceUsbCamElement : CompSourceElementBase
+    partial class CompSourceUsbCamElement : CompSourceElementBase
     {
-        public CompSourceUsbCamElement(Entity entity) : base(entity, true) {}
+        // The same constructor is in the class's other file:
+        // public CompSourceUsbCamElement(Entity entity) : base(entity, true) {}
 
         /// <summary>
         /// A new single-entry list per call, so callers may change it freely.

@@ -8,7 +8,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
     /// <summary>
     /// Element for the USB camera tile.
     /// </summary>
-    internal class CompSourceUsbCamElement : CompSourceElementBase
+    internal partial class CompSourceUsbCamElement : CompSourceElementBase
     {
         public CompSourceUsbCamElement(Entity entity) : base(entity, true) { }
         public override bool Update(CurrentSourceState currentSourceState)

@@ -4,9 +4,10 @@ using Tizen.TV.Service.CoBA.BPI;
 
 namespace Tizen.Tv.App.CoBA.Components.Home
 {
-    class CompSourceUsbElement : CompSourceElementBase
+    partial class CompSourceUsbElement : CompSourceElementBase
     {
-        public CompSourceUsbElement(Entity entity) : base(entity, true) {}
+        // The same constructor is in the class's other file:
+        // public CompSourceUsbElement(Entity entity) : base(entity, true) {}
 
         /// <summary>
         /// A new list is built on every call, so a caller can change it without affecting later

@@ -8,7 +8,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
     /// <summary>
     /// Element for the USB storage tile.
     /// </summary>
-    internal class CompSourceUsbElement : CompSourceElementBase
+    internal partial class CompSourceUsbElement : CompSourceElementBase
     {
         public CompSourceUsbElement(Entity entity) : base(entity, true) { }
 

@@ -7,8 +7,9 @@ namespace Tizen.Tv.App.CoBA.Components.Home
     /// <summary>
     /// Overrides nothing; all behaviour comes from the base class.
     /// </summary>
-    class CompSourceWIDIElement : CompSourceElementBase
+    partial class CompSourceWIDIElement : CompSourceElementBase
     {
-        public CompSourceWIDIElement(Entity entity) : base(entity, true) {}
+        // The same constructor is in the class's other file:
+        // public CompSourceWIDIElement(Entity entity) : base(entity, true) {}
     }
 }

@@ -9,7 +9,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
     /// <summary>
     /// Element that draws the wireless display tile; it is always shown as connected.
     /// </summary>
-    internal class CompSourceWIDIElement : CompSourceElementBase
+    internal partial class CompSourceWIDIElement : CompSourceElementBase
     {
         public CompSourceWIDIElement(Entity entity) : base(entity, true)
         {

@@ -21,13 +21,13 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 throw new Exception("resourceInfo is null!!!");
             }
 
-            if (sourceInfo.SourceType == SourceType.Tv)
+            if (sourceInfo.SourceType == SourceType.TV)
             {
                 try
                 {
                     // This block only sets the finish view id for ATSC air channels; any failure
                     // is logged and the source change continues.
-                    using (var service = Singleton<TVServiceManager>.GetInstance().GetCurrentServiceData(Profile.Atsc))
+                    using (var service = Singleton<TVServiceManager>.GetInstance().GetCurrentServiceData(Profile.Main))
                     {
                         // A null service gives Type_None, so the finish view id is left unchanged.
                         var channelType = service?.GetChannelType() ?? ChannelType.Type_None;
@@ -93,8 +93,8 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                         requestSource = true;
 
                         // add parameter to hide source bubble
-                        if (sourceInfo.SourceCategory == SourceCategory.ExternalInput
-                            || sourceInfo.SourceCategory == SourceCategory.Usb
+                        if (sourceInfo.SourceCategory == SourceCategory.EXTERNAL
+                            || sourceInfo.SourceCategory == SourceCategory.USB
                             || sourceInfo.SourceCategory == SourceCategory.Mirroring)
                         {
                             param.Add("sourceswitch_banner", "disable");
@@ -123,7 +123,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     {
                         using (new CheckTime($"SetSource {sourceInfo.SourceType}"))
                         {
-                            using (var sourceControl = TVServiceAPI.Instance().CreateSourceControl(Profile.Atsc))
+                            using (var sourceControl = TVServiceAPI.Instance().CreateSourceControl(Profile.Main))
                             {
                                 string pkglist;
                                 // The home service app id from config is passed to SetSource as
@@ -153,7 +153,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             {
                 using (new CheckTime($"IsTVSActive"))
                 {
-                    using (var sourceControl = TVServiceAPI.Instance().CreateSourceControl(Profile.Atsc))
+                    using (var sourceControl = TVServiceAPI.Instance().CreateSourceControl(Profile.Main))
                     {
                         using (new CheckTime($"ISourceControl.IsActive"))
                         {
@@ -245,7 +245,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 var isTimeout = !FSTimeoutCall.Run<object>(o =>
                 {
 
-                    using (var sourceControl = TVServiceAPI.Instance().CreateSourceControl(Profile.Atsc))
+                    using (var sourceControl = TVServiceAPI.Instance().CreateSourceControl(Profile.Main))
                     {
                         var ret = sourceControl.SetSource(sourceInfo.SourceType, "NoAppId");
                         // A result other than 1 is only logged; no retry or fallback follows.
@@ -283,7 +283,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 var param = new Dictionary<string, string>();
                 switch (sourceInfo.SourceType)
                 {
-                    case SourceType.UsbVideo:
+                    case SourceType.USB:
                         {
                             // An invalid mount path shows the try-again popup instead of opening
                             // the player.
@@ -302,7 +302,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                             // built from the source data.
                             if (string.IsNullOrEmpty(sourceInfo.UsbDeviceName))
                             {
-                                param.Add("device_name", ResourceHelper.Text(ResourceSource.SourceRawTitle(sourceCommonData, ResourceSource.ComponentType.UsbVideo)));
+                                param.Add("device_name", ResourceHelper.Text(ResourceSource.SourceRawTitle(sourceCommonData, ResourceSource.ComponentType.SourceLauncher)));
                             }
                             else
                             {
@@ -310,7 +310,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                             }
                             // The unique key is used when no device path is set.
                             param.Add("device_path", sourceInfo.UsbDevicePath ?? sourceInfo.UniqueKey);
-                            param.Add("device_type", SourceType.UsbVideo.ToString());
+                            param.Add("device_type", SourceType.USB.ToString());
                             param.Add("called_app", DB.PACKAGE_NAME);
                             param.Add("__K_SPLASH_SCREEN", "LA_UI_DEFAULT");
                             //for suspended service, add to application finsh this package when back key input

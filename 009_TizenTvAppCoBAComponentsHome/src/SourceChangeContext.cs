@@ -3,9 +3,9 @@ using System.IO;
 using Tizen.Applications;
 using Tizen.Applications.Exceptions;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.CoBA.Core.Event.EventArgs;
-using Tizen.TV.Service.CoBA.Core.Event.EventHandler;
-using Tizen.TV.Service.CoBA.Core.Event.Mapper;
+// using Tizen.TV.Service.CoBA.Core.Event.EventArgs; (no file declares this namespace; nothing in it is used here)
+// using Tizen.TV.Service.CoBA.Core.Event.EventHandler; (no file declares this namespace; nothing in it is used here)
+// using Tizen.TV.Service.CoBA.Core.Event.Mapper; (no file declares this namespace; nothing in it is used here)
 using Tizen.TV.Service.CoBA.Core.Manager;
 using Tizen.TV.Service.CoBA.BPI.API.Configuration;
 using Tizen.TV.Service.CoBA.BPI.API.Source;
@@ -47,11 +47,11 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 case SourceType.STB:
                 case SourceType.CABLE_STB:
                 case SourceType.SATELLITE_STB:
-                case SourceType.SOURCE_TYPE_IPTV:
-                case SourceType.SOURCE_TYPE_HDMI1:
-                case SourceType.SOURCE_TYPE_HDMI4:
-                case SourceType.SOURCE_TYPE_HDMI2:
-                case SourceType.SOURCE_TYPE_HDMI3:
+                case SourceType.IP_TV:
+                case SourceType.HDMI1:
+                case SourceType.HDMI4:
+                case SourceType.HDMI2:
+                case SourceType.HDMI3:
                     {
                         // HDMI-type inputs go to the wizard only when the port is not the adaptive
                         // EDID port, MBR is supported and a cable is connected; any other case
@@ -82,7 +82,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                         }
                         break;
                     }
-                case SourceType.SOURCE_TYPE_APPLICATION_VIEW:
+                case SourceType.APP:
                     {
                         sourceChangeStrategy = new SourceChangeViaAppControl();
                         break;
@@ -90,8 +90,8 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 case SourceType.SOURCE_TYPE_USB:
                 case SourceType.SOURCE_TYPE_USB1:
                 case SourceType.SOURCE_TYPE_USB2:
-                case SourceType.Media:
-                case SourceType.SOURCE_TYPE_USB_CAMERA:
+                case SourceType.USB:
+                case SourceType.USBCAM:
                     {
                         sourceChangeStrategy = new SourceChangeViaSourcelist();
                         break;
@@ -223,7 +223,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             {
                 FSLogger.InfoC("SourceService is not ready");
 
-                if (sourceInfo.SourceType == SourceType.SOURCE_TYPE_USB_CAMERA)
+                if (sourceInfo.SourceType == SourceType.USBCAM)
                 {
                     LaunchCameraLauncher();
                 }
@@ -247,7 +247,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     {
                         switch (sourceInfo.SourceType)
                         {
-                            case SourceType.Media:
+                            case SourceType.USB:
                             case SourceType.SOURCE_TYPE_USB:
                                 // For Media and the first USB input, focus is set to the
                                 // my-contents view before the switch.
@@ -255,7 +255,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                                 break;
                         }
 
-                        if (sourceInfo.SourceType == SourceType.SOURCE_TYPE_USB_CAMERA)
+                        if (sourceInfo.SourceType == SourceType.USBCAM)
                         {
                             // The camera is switched by type alone; other inputs are switched by
                             // type together with their unique key.

@@ -5,7 +5,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core.Manager;
-using Tizen.TV.Service.CoBA.Core.UI.Common;
+// using Tizen.TV.Service.CoBA.Core.UI.Common; (no file declares this namespace; nothing in it is used here)
 
 namespace Tizen.Tv.App.CoBA.Components.Home
 {

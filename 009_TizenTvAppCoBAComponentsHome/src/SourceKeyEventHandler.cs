@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.CoBA.Common.DataModel;
+// using Tizen.TV.Service.CoBA.Common.DataModel; (no file declares this namespace; nothing in it is used here)
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Core.Manager;
 using Tizen.TV.Service.CoBA.Core.Util;
@@ -197,7 +197,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             if (isSupportTVPlusTileForExternalLayer && currentSourceID == SourceType.EXTERNAL.ToString())
             {
                 currentSourceComponentID = Component.ComponentID(Globals.CLASS_ID_TV,
-                    status == CurrentSourceInfo.Status.TVPLUS ? Globals.TV_TVPLUS : Globals.TV_TV
+                    status == CurrentSourceInfo.Status.Selected_TVPlus ? Globals.TV_TVPLUS : Globals.TV_TV
                 );
             }
             else
@@ -503,7 +503,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     FSLogger.InfoC("Time to Source Change : [%s1]", setFocusID);
                     // The change is posted to the event manager, not run on this worker thread.
                     // DoSourceChange looks the component up again when it runs.
-                    FSEventManager.Send<FSEventManager.Object>(DoSourceChange, new FSEventManager.Object(this, new object[] { setFocusID }), FSEventManager.Priority.Higher);
+                    FSEventManager.Send<FSEventManager.Object>(DoSourceChange, new FSEventManager.Object(this, new object[] { setFocusID }), FSEventManager.Priority.High);
                 }
 
                 FSLogger.InfoC("Timer is successfully stopped!!!");

@@ -174,7 +174,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         /// Each entry takes its own bit so that sets of entries can be compared with a single
         /// equality test.
         /// </summary>
-        [System.Flags]
+        [global::System.Flags]
         public enum MenuItemType
         {
             None = 0,

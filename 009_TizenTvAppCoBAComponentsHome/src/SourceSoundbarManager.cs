@@ -6,7 +6,7 @@ using Tizen.TV.System.Hdmicec;
 using Tizen.TV.System.Mbr;
 using Tizen.TV.Service.CoBA.Core.Manager;
 using Tizen.TV.Service.CoBA.Common;
-using ResourceHome;
+// using ResourceHome; (no file declares this namespace; nothing in it is used here)
 
 namespace Tizen.Tv.App.CoBA.Components.Home
 {
@@ -33,7 +33,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
     public class SoundbarState
     {
-      internal SourceType sourceType =  SourceType.UNKNOWN;
+      internal SourceType sourceType =  SourceType.Undefined;
       internal bool SoundbarVisible = true;
       internal bool ReceiverTitleFlag = false;
       internal bool ShowAnynetPlusrMenu = false;
@@ -142,8 +142,8 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
       private void SetAnynetPlusMenuSupportedFlag(ReceiverConnectionState connectionState)
       {
-        if ((connectionState == ReceiverConnectionState.CONNECTED_PROPER_1DEPTH_RECEIVER) ||
-            (connectionState == ReceiverConnectionState.CONNECTED_PROPER_RECEIVER))
+        if ((connectionState == ReceiverConnectionState.Detected2nd) ||
+            (connectionState == ReceiverConnectionState.HTS1st))
         {
           ShowAnynetPlusrMenu = true;
         }
@@ -160,7 +160,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
           // States above CONNECTED_PROPER_RECEIVER are folded into one of two values by the
           // second-depth check, so the switch below only meets NO_RECEIVER, 1DEPTH, PROPER or the
           // default.
-          if (connectionState > ReceiverConnectionState.CONNECTED_PROPER_RECEIVER)
+          if (connectionState > ReceiverConnectionState.HTS1st)
           {
             int secondDepthStatus = HdmiCec.CecCheckIsSecondDepthAvailable();
             if(secondDepthStatus == (int)CecSecondDepthPicture.CECSECONDDEPTH_TYPE_DETECTED)
@@ -169,7 +169,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                  FSLogger.GetEnumName(sourceType),
                  FSLogger.GetEnumName(connectionState),
                  secondDepthStatus);
-              connectionState = ReceiverConnectionState.CONNECTED_PROPER_1DEPTH_RECEIVER;
+              connectionState = ReceiverConnectionState.Detected2nd;
             }
             else
             {
@@ -177,23 +177,23 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                  FSLogger.GetEnumName(sourceType),
                  FSLogger.GetEnumName(connectionState),
                  secondDepthStatus);
-              connectionState = ReceiverConnectionState.CONNECTED_NO_RECEIVER;
+              connectionState = ReceiverConnectionState.Receiver;
             }
           }
           FSLogger.Info("SourceType [{0}], connectionState [{1}]", FSLogger.GetEnumName(sourceType), FSLogger.GetEnumName(connectionState));
           switch (connectionState)
           {
-            case ReceiverConnectionState.CONNECTED_NO_RECEIVER:
+            case ReceiverConnectionState.Receiver:
               SoundbarVisible = false;
               ReceiverTitleFlag = false;
               break;
-            case ReceiverConnectionState.CONNECTED_PROPER_1DEPTH_RECEIVER:
+            case ReceiverConnectionState.Detected2nd:
               SoundbarVisible = true;
               // With a 1-depth receiver the receiver title shows only when MBR has no activity for
               // this source in one of the listed modes.
               ReceiverTitleFlag = IsMbrSetted(sourceType) ? false : true;
               break;
-            case ReceiverConnectionState.CONNECTED_PROPER_RECEIVER:
+            case ReceiverConnectionState.HTS1st:
             default:
               SoundbarVisible = true;
               ReceiverTitleFlag = false;
@@ -453,7 +453,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         }
         foreach (var callback in callbackList)
         {
-          FSEventManager.Send<FSEventManager.Object>((obj) => { callback(changedList); }, new FSEventManager.Object(), FSEventManager.Priority.Normal);
+          FSEventManager.Send<FSEventManager.Object>((obj) => { callback(changedList); }, new FSEventManager.Object(), FSEventManager.Priority.Mid);
         }
         return null;
       }, null, false, 5000);

@@ -1,6 +1,6 @@
 namespace Tizen.Tv.App.CoBA.Components.Home
 {
-    using System;
+    using global::System;
     using Tizen.TV.Service.CoBA.Common;
     using Tizen.TV.Service.CoBA.Core;
     using Tizen.TV.Service.CoBA.Core.Manager;

@@ -922,6 +922,9 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             public bool bottom_badge_icon { get; set; } = false;
             public bool connection_state { get; set; } = false;
             public string bg_colorchip { get; set; } = null;
+            public bool isTVKeyOperatorEnable { get; set; } = false;
+            public bool is_multi_view { get; set; } = false;
+            public string mount_path { get; set; } = null;
         }
 
         /// <summary>
@@ -1554,6 +1557,16 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         public static string GetMSSourceLayerTitle()
         {
             return ResourceHelper.Text("TV_SID_MVIEW_CADEC_ADD_VIEW");
+        }
+
+        /// <summary>
+        /// The launcher icon of a source name (the source list's TV tile: "TV", "TVPlus", ...), null for a name the
+        /// table does not hold.
+        /// </summary>
+        public static void GetSourceIconPathAndResourceUpdate(string source, out string path)
+        {
+            path = resourceTable.TryGetValue(new Tuple<ComponentType, string>(ComponentType.SourceLauncher, source), out var info) && info != null
+                ? ResourcePath(info.Item2) : null;
         }
 
         /// <summary>

@@ -88,5 +88,12 @@ namespace Tizen.TV.Service.CoBA.Common
             }
         }
 
+        /// <summary>The connection guide app (the id 078 names) and the TV sources' provider names, as the source
+        /// list (009) reads them; no file gives the provider names: they are the source names of the home's resources.</summary>
+        public static readonly string PKG_CONNECTION_GUIDE = "org.tizen.connection-guide-app";
+        public static readonly string TV_CP_NAME = "TV";
+        public static readonly string ATV_CP_NAME = "ATV";
+        public static readonly string DTV_CP_NAME = "DTV";
+        public static readonly string TVPLUS_CP_NAME = "TVPlus";
     }
 }

@@ -26,6 +26,17 @@ namespace Tizen.TV.Service.CoBA.Core
 			/// Bits 0 to 6 are used, so the next new flag takes 1 &lt;&lt; 7.
 			/// </summary>
 			IsSourceNameReplaced = 1 << 6,
+			// The source list's (009) other conditions.
+			HDMI_CAM = 1 << 7,
+			HDMI_HD_CONTENTS = 1 << 8,
+			LIVETV = 1 << 9,
+			ConnectedToPC = 1 << 10,
+			MULTI_TUNE = 1 << 11,
+			NoDevice = 1 << 12,
+			Active = 1 << 13,
+			Connected = 1 << 14,
+			SubTitle = 1 << 15,
+			Icon = 1 << 16,
 		}
 
 		public enum SourcePowerState
@@ -34,6 +45,7 @@ namespace Tizen.TV.Service.CoBA.Core
 			On,
 			Off,
 			StandBy,
+			NO_CAP,     // the source list's (009); no file gives its number
 		}
 
 		public enum SourceServiceType : int
@@ -71,6 +83,8 @@ namespace Tizen.TV.Service.CoBA.Core
 			DISC_PLAYER,
 			HOME_THEATER,
 			OTT,
+			// The source list's (009) kinds of source; no file gives their numbers.
+			Unknown, DTV, ANALOG, MOBILE, URL, BROWSER, TUNER, HDMI, HDMIUniversal, USB, USB_DUAL_MODE, EXTERNAL, ExternalHub, Mirroring,
 		}
 
 		public enum TVSourceType : int
@@ -172,6 +186,10 @@ namespace Tizen.TV.Service.CoBA.Core
 			OPTICAL,                 // no file gives its number
 			HDMI_PC,                 // no file gives its number
 			APP,                     // no file gives its number
+			// The source list's (009) other inputs; no file gives their numbers.
+			ATV, DTV, SOURCE_TYPE_PANORAMA, SOURCE_TYPE_AIR, ISDBT, DTMB, NAVIGATION_ONE_SEG, SOURCE_TYPE_TV_SELF_SCAN, ISDB_CS1, ISDB_CS2, CADTV,
+			MEDIA_APP, STB, CABLE_STB, SATELLITE_STB, IP_TV, CUSTOM_IP, SOURCE_TYPE_USB, SOURCE_TYPE_USB1, SOURCE_TYPE_USB2,
+			Dp1, Dp2, Dp3, Dp4, DpCon, Lan, HDMI1_DVI, HDMI1_PC, HDMI2_PC, WIDGIT_MULTIVIEW, WIDGIT_APPLET, EXTERNAL,
 		}
 
 		/// <summary>

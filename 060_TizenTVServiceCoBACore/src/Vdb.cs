@@ -28,6 +28,7 @@ namespace Tizen.TV.Service.CoBA.Core
 			BixbySetFocusCompID,
 			FOCUS_BIXBY,
 			CONTROL,
+			HALF_HOME_LAUNCH_APP_ID,
 		}
 
 		private readonly Dictionary<IntegerKey, int> integers = new Dictionary<IntegerKey, int>();

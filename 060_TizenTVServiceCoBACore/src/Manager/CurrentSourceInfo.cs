@@ -29,6 +29,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             None,
             Selected,
             Selected_TVPlus,
+            BKG_RUNNING,    // the source list's (009) source running in the background
         }
 
         protected static void Add(string sourceID)
