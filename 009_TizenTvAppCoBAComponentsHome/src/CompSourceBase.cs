@@ -18,7 +18,7 @@ using Element = Tizen.TV.Service.CoBA.BPI.Element;
 
 namespace Tizen.Tv.App.CoBA.Components.Home
 {
-    public class CompSourceBase : Component, IMenuEnabler, IMenuDelegator, IConfigIntListener
+    public partial class CompSourceBase : Component, IMenuEnabler, IMenuDelegator, IConfigIntListener
     {
         public SourceInfo SourceInfo
         {
@@ -464,10 +464,10 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 // The list page path is tried first; if no add info can be made, the component
                 // falls back to the user page through the AppListManager.
                 if (Singleton<AddToHomeManager>.GetInstance().MakeAddInfo(componentID,
-                                                    AddToHomeManager.AddType.LIST,
-                                                    AddToHomeManager.AddToHomeFrom.APP_LIST))
+                                                    AddToHomeManager.AddType.Source,
+                                                    AddToHomeManager.AddToHomeFrom.User))
                 {
-                    Singleton<AddToHomeManager>.GetInstance().SwitchPageAndAddComponent(AddToHomeManager.AddType.LIST);
+                    Singleton<AddToHomeManager>.GetInstance().SwitchPageAndAddComponent(AddToHomeManager.AddType.Source);
                     AddedToHomeSourceID = componentID;
                     return true;
                 }
@@ -492,12 +492,12 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
         public virtual void DelegateGetDetailInformation(out ResourceSource.UsbDetailInfo viewInfo)
         {
-            throw new System.NotImplementedException("[" + ID + "]");
+            throw new global::System.NotImplementedException("[" + ID + "]");
         }
 
         public virtual void DelegateGetPayloadForHddFormat(out Dictionary<string, string> payload)
         {
-            throw new System.NotImplementedException("[" + ID + "]");
+            throw new global::System.NotImplementedException("[" + ID + "]");
         }
 
         public virtual void DelegateGetPayloadForEditMenu(out Dictionary<string, string> payload)
@@ -511,7 +511,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             // Returns a null payload instead of throwing, so callers must handle null.
             if (SourceInfo == null)
             {
-                FSLogger.Exception(new System.InvalidOperationException("[" + ID + "] SourceInfo is NULL!"));
+                FSLogger.Exception(new global::System.InvalidOperationException("[" + ID + "] SourceInfo is NULL!"));
 
                 // return value
                 payload = null;
@@ -700,7 +700,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             if (SourceInfo == null)
             {
                 // Throws rather than switching to an unknown source.
-                throw new System.Exception("[" + ID + "] Invalid Source Info");
+                throw new global::System.Exception("[" + ID + "] Invalid Source Info");
             }
 
             CompSourceCommon.ChangeSource(this.InstanceID, null, null, IsSupportMSLayer);

@@ -18,7 +18,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         private static readonly string DAILYPLUS_CATEGORY_ID = "d/lifeplus.category";
         internal static Dictionary <SourceCategory, string> sourceCategoryTable = new Dictionary<SourceCategory, string>()
         {
-            {SourceCategory.None, MEDIA_CATEGORY_ID},
+            {SourceCategory.Invalid, MEDIA_CATEGORY_ID},
             {SourceCategory.DTV, MEDIA_CATEGORY_ID},
             {SourceCategory.ANALOG, MEDIA_CATEGORY_ID},
             {SourceCategory.GAME_CONSOLE, GAME_CATEGORY_ID},
@@ -203,7 +203,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         /// </summary>
         public static bool IsMovableState(bool originalComponent, Component comp)
         {
-            if (!originalComponent && comp.GetStatus() == Component.Status.WAIT_FOR_RESPONSE)
+            if (!originalComponent && comp.GetStatus() == Component.Status.WaitingForUserResponse)
             {
                 FSLogger.InfoC("MovableState : %s1 is waiting for user response on %s2.", comp.ID, comp.Parent?.ID);
                 return true;
@@ -614,7 +614,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     // The mode is decided once by the presence of this marker file and never
                     // rechecked.
                     var fileName = DB.PATH_ROOT + "shared/res/SidebarMode";
-                    sidebarMode = System.IO.File.Exists(fileName);
+                    sidebarMode = global::System.IO.File.Exists(fileName);
                     FSLogger.ErrorC("SidebarMode : %s1", sidebarMode.Value? "T" : "F");
                 }
                 return (bool)sidebarMode;

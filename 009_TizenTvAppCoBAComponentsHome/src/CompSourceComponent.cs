@@ -41,7 +41,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             // instead of switching to nothing.
             if (SourceInfo == null)
             {
-                throw new System.Exception("Invalid Source Info : [" + ID + "]");
+                throw new global::System.Exception("Invalid Source Info : [" + ID + "]");
             }
 
             CompSourceComponentElement curElement = CurrentElement as CompSourceComponentElement;

@@ -80,7 +80,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         public override void DoSourceChange()
         {
             FSLogger.Info("launch Connection Guide !!!");
-            Dictionary<string, string> bundle = new System.Collections.Generic.Dictionary<string, string>();
+            Dictionary<string, string> bundle = new global::System.Collections.Generic.Dictionary<string, string>();
             // Tells the guide app which package launched it, and asks it to place itself below
             // this package and allow a return to home.
             bundle.Add("launchedby", DB.PACKAGE_NAME);

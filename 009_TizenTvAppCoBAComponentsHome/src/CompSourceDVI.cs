@@ -38,7 +38,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             {
                 // Without SourceInfo there is no source type to look up, so the change fails
                 // loudly.
-                throw new System.Exception("Invalid Source Info : [" + ID + "]");
+                throw new global::System.Exception("Invalid Source Info : [" + ID + "]");
             }
 
             CompSourceDVIElement curElement = CurrentElement as CompSourceDVIElement;

@@ -9,7 +9,7 @@ using Tizen.TV.System;
 
 namespace Tizen.Tv.App.CoBA.Components.Home
 {
-    public class CompSourceElementBase : Element, ICurrentSource, IAdditionalConfigIntListener
+    public partial class CompSourceElementBase : Element, ICurrentSource, IAdditionalConfigIntListener
     {
         public CompSourceBase parent = null;
 
@@ -433,7 +433,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         {
             if (!string.IsNullOrEmpty(path))
             {
-                string file_name = System.IO.Path.GetFileName(path);
+                string file_name = global::System.IO.Path.GetFileName(path);
 
                 // Returns the path only for known device icon files or folders; any other path
                 // gives null, which callers use to pick a fallback.
@@ -570,6 +570,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     this.parent.ID);
                 this.parent.UpdateItem();
             }
+            currentSourceChanged?.Invoke(this, new CurrentSourceChangedArgs(changed));
         }
 
         protected void UpdateMSLayer()

@@ -55,7 +55,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 FSLogger.InfoC("  my user data : [%s1]", args);
                 // Only an exact match with the hotplug postfix marks this tile as added from
                 // hotplug; any other string clears the flag.
-                fromHotplug = (args == Globals.HOTPLUG_POSTFIX);
+                fromHotplug = (args == Tizen.TV.Service.CoBA.Core.Globals.HOTPLUG_POSTFIX);
                 if (fromHotplug)
                 {
                     FSLogger.ErrorC("  AddToHome from Hotplug : [%s1]   fromHotplug:[%s2 | %s3]", ID, fromHotplug ? "T" : "F", FromHotplug ? "T" : "F");
@@ -144,7 +144,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                             }
                             UpdateItem();
                         }
-                    }, new FSEventManager.Object());
+                    }, new FSEventManager.Object(null));
                 }
                 return null;
             });
@@ -159,7 +159,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             {
                 // Powersync is bounded by FSTimeoutCall; on timeout only an error is logged and
                 // the source change still goes ahead.
-                var ret = FSTimeoutCall.Run<object>((o) =>
+                var ret = FSTimeoutCall.Run((o) =>
                 {
                     Mbr.Powersync(Convert.ToInt32(SourceInfo.SourceType));
                 });

@@ -90,7 +90,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 // for CloudAPPList
                 Singleton<VirtualService>.GetInstance();
                 // parallel running 
-                var thread = new System.Threading.Thread(() =>
+                var thread = new global::System.Threading.Thread(() =>
                 {
                     // Load the SourceData in advance, as AppList is not ready yet to display.
                     SourceData.GetInstance().Load();

@@ -5,6 +5,7 @@ using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Core.Manager;
 using Tizen.TV.System;
+using Config = Tizen.TV.System.Config;
 
 namespace Tizen.Tv.App.CoBA.Components.Home
 {
@@ -50,7 +51,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                         if (_numOfViews == 0) _numOfViews = 2;
                         FSLogger.ErrorC($"[MVP] {FMS_MULTIVIEW_NUM_OF_VIEWS} is {_numOfViews}");
                     }
-                    catch (System.Exception e)
+                    catch (global::System.Exception e)
                     {
                         FSLogger.ErrorC($"[MVP] Fail to get '{FMS_MULTIVIEW_NUM_OF_VIEWS}'. error {e.Message}");
                         // On failure the field stays null, so the lookup is tried again on the
@@ -720,7 +721,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                         }
                     }
                 }
-                catch (System.Exception e)
+                catch (global::System.Exception e)
                 {
                     FSLogger.InfoC($"Exception: {e.Message}");
                 }

@@ -4,6 +4,7 @@ using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Core.Manager;
+using Vconf = Tizen.TV.System.Vconf;
 
 namespace Tizen.Tv.App.CoBA.Components.Home
 {
@@ -56,7 +57,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         {
             base.Run(syncCount);
             // Key changes are watched only after the layer starts running.
-            Vconf.NotifyKeyChanged(Globals.VCONF_KEY_TV_TO_LUXO_INSTANCEID_LIST, new Vconf.VconfCallBack(OnLuxoVconfCallback), System.IntPtr.Zero);
+            Vconf.NotifyKeyChanged(Globals.VCONF_KEY_TV_TO_LUXO_INSTANCEID_LIST, new Vconf.VconfCallBack(OnLuxoVconfCallback), global::System.IntPtr.Zero);
         }
 
         private void OnLuxoVconfCallback(global::System.IntPtr node, global::System.IntPtr userData)

@@ -8,6 +8,7 @@ using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core.Manager;
 using Tizen.TV.Service.CoBA.Core.Util;
 using Tizen.TV.System;
+using Config = Tizen.TV.System.Config;
 using Tizen.TV.System.DeviceTracker;
 using MVLaunchData = Tizen.TV.ScreenOnScreen.MVLaunchData;
 
@@ -103,6 +104,9 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 return (bool)isSupportMultiView;
             }
         }
+
+        /// <summary>Whether the TV shows more than one screen now.</summary>
+        public static bool IsMultiViewOn => Singleton<MultiviewMonitor>.GetInstance().State != MultiviewState.STATE_SINGLE;
 
         public static bool IsMultiViewSetupOn
         {

@@ -8,7 +8,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
     /// <summary>
     /// Element for the operator logo TV tile, redrawn when the current channel changes.
     /// </summary>
-    internal class CompSourceTVOplLogoElement : CompSourceElementBase
+    internal partial class CompSourceTVOplLogoElement : CompSourceElementBase
     {
         public CompSourceTVOplLogoElement(Entity entity) : base(entity, true)
         {
@@ -30,7 +30,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
         private void OnTVOpenedMonitor(object? sender, CurrentSourceChangedArgs args)
         {
-            if(IsCurrentSource(null))
+            if(IsCurrentSource(CurrentSourceState.Unknown))
                 UpdateItem();
         }
 
@@ -57,7 +57,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         private bool IsValidTVKeyOperator()
         {
             return CompSourceCommon.GetTVTypeFromComponent(parent).HasFlag(Globals.TVType.TV) &&
-                TVKeyManager.GetInstance()?.IsValidTVKeyOperator() == true;
+                TVKeyManager.GetInstance()?.IsinstalledOperatorExist() == true;
         }
     }
 }

@@ -35,7 +35,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             if (e.modifiedList.Contains(InstanceID))
             {
                 FSLogger.InfoC("Modified Source : " + InstanceID);
-                UpdateSourceInfo(e.sourceInfoList[InstanceID], updateLabel: true);
+                UpdateSourceInfo(e.sourceInfoList[InstanceID], updateElement: true);
                 UpdateItem();
             }
         }

@@ -76,7 +76,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 // finish in time, which is logged and the launch still goes ahead.
                 var isMbrTimeout = !FSTimeoutCall.Run<object>(o =>
                 {
-                    Tizen.TV.System.Mbr.Mbr.SetActivityIndex(sourceInfo.MbrActivityIndex);
+                    Tizen.TV.System.Mbr.Mbr.SetActivityIndex((Tizen.TV.System.Mbr.MbrActivityIndex)sourceInfo.MbrActivityIndex);
                 }, null, 5000);
 
                 if (isMbrTimeout)
@@ -129,7 +129,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                                 // The home service app id from config is passed to SetSource as
                                 // the caller's app id.
                                 FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.Str_HomeServiceAppId, out pkglist);
-                                var ret = sourceControl.SetSource(sourceInfo.SourceType, pkglist);
+                                var ret = sourceControl.SetSource(Enum.Parse<Tizen.TV.Broadcast.TVService.Types.Source>(sourceInfo.SourceType.ToString(), true), pkglist);
                                 FSLogger.InfoC("SetSource[%s1], ret[%d1], appId[%s2]", d1: ret, s1: FSLogger.GetEnumName(sourceInfo.SourceType), s2: pkglist);
                             }
                         }
@@ -247,7 +247,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
                     using (var sourceControl = TVServiceAPI.Instance().CreateSourceControl(Profile.Main))
                     {
-                        var ret = sourceControl.SetSource(sourceInfo.SourceType, "NoAppId");
+                        var ret = sourceControl.SetSource(Enum.Parse<Tizen.TV.Broadcast.TVService.Types.Source>(sourceInfo.SourceType.ToString(), true), "NoAppId");
                         // A result other than 1 is only logged; no retry or fallback follows.
                         if (ret != 1)
                         {
@@ -283,7 +283,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 var param = new Dictionary<string, string>();
                 switch (sourceInfo.SourceType)
                 {
-                    case SourceType.USB:
+                    case SourceType.UsbVideo:
                         {
                             // An invalid mount path shows the try-again popup instead of opening
                             // the player.
@@ -310,7 +310,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                             }
                             // The unique key is used when no device path is set.
                             param.Add("device_path", sourceInfo.UsbDevicePath ?? sourceInfo.UniqueKey);
-                            param.Add("device_type", SourceType.USB.ToString());
+                            param.Add("device_type", SourceType.UsbVideo.ToString());
                             param.Add("called_app", DB.PACKAGE_NAME);
                             param.Add("__K_SPLASH_SCREEN", "LA_UI_DEFAULT");
                             //for suspended service, add to application finsh this package when back key input

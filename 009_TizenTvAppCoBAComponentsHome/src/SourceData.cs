@@ -13,7 +13,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
     {
         static SourceData instance = null;
 
-        static readonly string DB_ROOT_PATH = Common.DB.PATH_DATA;
+        static readonly string DB_ROOT_PATH = Tizen.TV.Service.CoBA.Common.DB.PATH_DATA;
         static readonly string SORTED_ITEM_LIST_CACHE_PATH = DB_ROOT_PATH + ".sourceSortedItemListCache";
 
         // Test USB
@@ -174,18 +174,18 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                         readMap = tempMap;
                 }
             }
-            catch (System.Security.SecurityException e)
+            catch (global::System.Security.SecurityException e)
             {
                 FSLogger.Exception(e);
                 // The file is removed on access errors so later loads stop failing on it.
                 TryToDelete(SORTED_ITEM_LIST_CACHE_PATH);
             }
-            catch (System.UnauthorizedAccessException e)
+            catch (global::System.UnauthorizedAccessException e)
             {
                 FSLogger.Exception(e);
                 TryToDelete(SORTED_ITEM_LIST_CACHE_PATH);
             }
-            catch (System.IO.FileNotFoundException e)
+            catch (global::System.IO.FileNotFoundException e)
             {
                 // A missing file is the normal first-run case, so it is logged as info and not as
                 // an error.
@@ -251,7 +251,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             List<string> tempTestUsbList = new List<string>();
             foreach (string id in currentList)
             {
-                if (SourceManager.GetInstance().SourceType(id) == Core.Manager.SourceType.USB)
+                if (SourceManager.GetInstance().SourceType(id) == Tizen.TV.Service.CoBA.Core.Manager.SourceType.USB)
                 {
                     SourceManager.GetInstance().GetSourceInfo(id, out var info);
                     if (info?.UsbVolumeName == LOG_TEST_USB)

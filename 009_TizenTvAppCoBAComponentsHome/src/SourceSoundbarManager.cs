@@ -453,7 +453,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         }
         foreach (var callback in callbackList)
         {
-          FSEventManager.Send<FSEventManager.Object>((obj) => { callback(changedList); }, new FSEventManager.Object(), FSEventManager.Priority.Mid);
+          FSEventManager.Send<FSEventManager.Object>((obj) => { callback(changedList); }, new FSEventManager.Object(null), FSEventManager.Priority.Mid);
         }
         return null;
       }, null, false, 5000);

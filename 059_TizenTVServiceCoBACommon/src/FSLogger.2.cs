@@ -103,6 +103,11 @@ namespace Tizen.TV.Service.CoBA.Common
             Debug("", caller.GetMethod()?.Name ?? "", caller.GetFileName() ?? "", caller.GetFileLineNumber());
         }
 
+        public static void InfoC() {
+            StackFrame caller = new StackFrame(1, true);
+            Info("", caller.GetMethod()?.Name ?? "", caller.GetFileName() ?? "", caller.GetFileLineNumber());
+        }
+
         public static void Debug() {
             StackFrame caller = new StackFrame(1, true);
             Debug("", caller.GetMethod()?.Name ?? "", caller.GetFileName() ?? "", caller.GetFileLineNumber());

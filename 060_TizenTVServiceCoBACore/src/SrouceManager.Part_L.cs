@@ -37,6 +37,8 @@ namespace Tizen.TV.Service.CoBA.Core
 			Connected = 1 << 14,
 			SubTitle = 1 << 15,
 			Icon = 1 << 16,
+			NoComputer = 1 << 17,
+			NonLaptop = 1 << 18,
 		}
 
 		public enum SourcePowerState
@@ -189,7 +191,7 @@ namespace Tizen.TV.Service.CoBA.Core
 			// The source list's (009) other inputs; no file gives their numbers.
 			ATV, DTV, SOURCE_TYPE_PANORAMA, SOURCE_TYPE_AIR, ISDBT, DTMB, NAVIGATION_ONE_SEG, SOURCE_TYPE_TV_SELF_SCAN, ISDB_CS1, ISDB_CS2, CADTV,
 			MEDIA_APP, STB, CABLE_STB, SATELLITE_STB, IP_TV, CUSTOM_IP, SOURCE_TYPE_USB, SOURCE_TYPE_USB1, SOURCE_TYPE_USB2,
-			Dp1, Dp2, Dp3, Dp4, DpCon, Lan, HDMI1_DVI, HDMI1_PC, HDMI2_PC, WIDGIT_MULTIVIEW, WIDGIT_APPLET, EXTERNAL,
+			Dp1, Dp2, Dp3, Dp4, DpCon, Lan, HDMI1_DVI, HDMI1_PC, HDMI2_PC, WIDGIT_MULTIVIEW, WIDGIT_APPLET, EXTERNAL, UsbVideo,
 		}
 
 		/// <summary>

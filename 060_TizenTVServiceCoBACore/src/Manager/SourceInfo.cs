@@ -35,5 +35,21 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
 		public string UsbVolumeName { get; set; }
 		public string UsbDevicePath { get; set; }
 		public bool mounted { get; set; }
+
+		/// <summary>A USB device's folder exists (the source list, 009, shows an original USB tile connected so).</summary>
+		public bool IsExistPath => !string.IsNullOrEmpty(UsbDevicePath) && global::System.IO.Directory.Exists(UsbDevicePath);
+
+		/// <summary>A USB device's folder exists and is mounted.</summary>
+		public bool IsAccessiblePath => IsExistPath && mounted;
+
+		/// <summary>
+		/// MBR activity indexes without an active device: NoMbrActivity is the reset index (-1, Current); no file gives
+		/// the tuner display partition's, placed past the known ones.
+		/// </summary>
+		public static class MbrActivity
+		{
+			public const SourceMbrActivityIndex NoMbrActivity = SourceMbrActivityIndex.Current;
+			public const SourceMbrActivityIndex TunerDisplayPartition = SourceMbrActivityIndex.Max + 2;
+		}
 	}
 }

@@ -70,18 +70,18 @@ namespace Tizen.Tv.App.CoBA.Components
             {
                 FSLogger.DebugC("LoadResources");
 
-                string sharedLibPath = Globals.SHARED_LIB_PATH;
-                FSLogger.DebugC("Load dll path : %s1", sharedLibPath + Globals.HOME_COMMON_DLL);
+                string sharedLibPath = Home.Globals.SHARED_LIB_PATH;
+                FSLogger.DebugC("Load dll path : %s1", sharedLibPath + Home.Globals.HOME_COMMON_DLL);
                 // Paths are built by plain concatenation, so SHARED_LIB_PATH must end with a
                 // directory separator. The three loads run in order and stop at the first one that
                 // throws.
-                System.Runtime.Loader.AssemblyLoadContext.Default.LoadFromAssemblyPath(sharedLibPath + Globals.HOME_COMMON_DLL);
+                global::System.Runtime.Loader.AssemblyLoadContext.Default.LoadFromAssemblyPath(sharedLibPath + Home.Globals.HOME_COMMON_DLL);
 
-                FSLogger.DebugC("Load dll path : %s1", sharedLibPath + Globals.RESOURCE_LOGIC_DLL);
-                System.Runtime.Loader.AssemblyLoadContext.Default.LoadFromAssemblyPath(sharedLibPath + Globals.RESOURCE_LOGIC_DLL);
+                FSLogger.DebugC("Load dll path : %s1", sharedLibPath + Home.Globals.RESOURCE_LOGIC_DLL);
+                global::System.Runtime.Loader.AssemblyLoadContext.Default.LoadFromAssemblyPath(sharedLibPath + Home.Globals.RESOURCE_LOGIC_DLL);
 
-                FSLogger.DebugC("Load dll path : %s1", sharedLibPath + Globals.TEXT_RESOURCE_DLL);
-                System.Runtime.Loader.AssemblyLoadContext.Default.LoadFromAssemblyPath(sharedLibPath + Globals.TEXT_RESOURCE_DLL);
+                FSLogger.DebugC("Load dll path : %s1", sharedLibPath + Home.Globals.TEXT_RESOURCE_DLL);
+                global::System.Runtime.Loader.AssemblyLoadContext.Default.LoadFromAssemblyPath(sharedLibPath + Home.Globals.TEXT_RESOURCE_DLL);
 
                 // Reaching this line means all three loads succeeded; a throw above leaves the
                 // flag false.
