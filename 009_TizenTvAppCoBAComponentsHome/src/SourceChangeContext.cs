@@ -29,7 +29,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             switch (sourceInfo.SourceType)
             {
                 case SourceType.ATV:
-                case SourceType.DTV:
+                case SourceType.TV:
                 case SourceType.SOURCE_TYPE_PANORAMA:
                 case SourceType.SOURCE_TYPE_AIR:
                 case SourceType.ISDBT:

@@ -121,7 +121,7 @@ namespace FrontEnd.Tests.CoBACommon
         [Fact]
         public void SyncTaskRunsOnAWorkerAndReturnsItsResult()
         {
-            FSParallelThread.Initialize(2);
+            CoBAWorkers.Start();
             int caller = Thread.CurrentThread.ManagedThreadId;
             object result = FSParallelThread.Task(o => (int)o * 2 + (Thread.CurrentThread.ManagedThreadId == caller ? 1000 : 0), 21, true);
             Assert.Equal(42, result);

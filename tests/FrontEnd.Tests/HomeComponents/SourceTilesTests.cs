@@ -1,0 +1,137 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Text.Json;
+using System.Threading;
+using Tizen.Applications;
+using Tizen.TV.Service.CoBA.BPI;
+using Tizen.TV.Service.CoBA.Common;
+using Tizen.TV.Service.CoBA.Core;
+using Tizen.TV.Service.CoBA.Core.Manager;
+using Tizen.TV.System;
+using Xunit;
+
+namespace FrontEnd.Tests.HomeComponents
+{
+    /// <summary>
+    /// 009's source list (CompSource.dll of the new home's package) as the core loads it; its sources are 060's
+    /// SourceManager list, read from the source list stand-in (stubs/native/sourcelist.json: the TV, HDMI1 with an MBR
+    /// activity, HDMI2 unplugged) once the OS has marked the source service ready.
+    /// </summary>
+    public class SourceTilesTests
+    {
+        private const string Package = "com.quavilor.tv.coba.newhome";
+        private const string Hdmi1Tile = "s/source.layer.hdmi@HDMI1/0";
+
+        public SourceTilesTests()
+        {
+            Directory.CreateDirectory("/run/user/5001");
+            File.WriteAllText("/run/user/5001/source_service_ready", "");
+            DB.Initialize("org.test.coba-db", new ServiceApplication().DirectoryInfo);
+            FSEventManager.Initialize();
+            CoBACommon.CoBAWorkers.Start();
+            ComponentPackages.Install(Package);
+            ComponentManager.GetInstance().LoadExtComponent(Package);
+            Assert.True(SpinWait.SpinUntil(() =>
+            {
+                SourceManager.GetInstance().GetCurrentList(out List<string> sources);
+                return sources.Contains("HDMI1/0");
+            }, 10000));
+        }
+
+        private static Component Layer()
+        {
+            Component source = ComponentManager.GetInstance()._Instance("s/source", null, null);
+            return ComponentManager.GetInstance()._Instance("s/source.layer", null, source);
+        }
+
+        [Fact]
+        public void SourceLayerHasATileForEachSourceOfTheSourceList()
+        {
+            Component layer = Layer();
+            // As the core runs a layer the presentation does not show.
+            layer.IsVirtual = true;
+            layer.Run();
+
+            Assert.Equal(new List<string> { "s/source.layer.tv@TV", Hdmi1Tile }, layer.CacheList());
+            Assert.Null(ComponentManager.GetInstance()._Instance("s/source.layer.hdmi", "HDMI2", layer));
+        }
+
+        [Fact]
+        public void HdmiTileIsAPreviewWithTheSourcesEditedName()
+        {
+            Component.SeperateComponentID(Hdmi1Tile, out string classId, out string instanceId);
+            Component tile = ComponentManager.GetInstance()._Instance(classId, instanceId, Layer());
+            tile.CurrentElement.Update();
+            JsonElement json = JsonDocument.Parse(tile.CurrentElement.UIJson).RootElement;
+
+            Assert.Equal("Game Console", json.GetProperty("title").GetString());
+            Assert.Equal("SourcePreview", json.GetProperty("type").GetString());
+            Assert.EndsWith("i_icon_device_m_hdmi1", json.GetProperty("focused_icon").GetString());
+            Assert.False(json.GetProperty("extension").GetProperty("current_source").GetBoolean());
+        }
+
+        [Fact]
+        public void SelectingASourceTileOpensTheTVViewer()
+        {
+            string viewer = Path.Combine(Path.GetDirectoryName(ComponentPackages.Root(Package)), "org.tizen.tv-viewer");
+            Directory.CreateDirectory(viewer);
+            File.WriteAllText(Path.Combine(viewer, "package.ini"), "type=tpk\nlabel=tv-viewer\n");
+            if (BPIFactory.GetInstance() == null)
+            {
+                BPIFactory.SetInstance(DispatchProxy.Create<BPIBase, Presentation>());
+            }
+            var launched = new List<string>();
+            EventHandler<ApplicationLaunchedEventArgs> onLaunched = (s, e) => { lock (launched) { launched.Add(e.ApplicationRunningContext.ApplicationId); } };
+            ApplicationManager.ApplicationLaunched += onLaunched;
+            try
+            {
+                // The presentation's selection of a tile of the source layer.
+                Component.SeperateComponentID(Hdmi1Tile, out string classId, out string instanceId);
+                Component tile = ComponentManager.GetInstance()._Instance(classId, instanceId, Layer());
+                tile.OnSelected(tile.CurrentElement);
+            }
+            finally
+            {
+                ApplicationManager.ApplicationLaunched -= onLaunched;
+            }
+
+            lock (launched)
+            {
+                Assert.Contains("org.tizen.tv-viewer", launched);
+            }
+        }
+
+        [Fact]
+        public void MaintenanceModeShowsOnlyTheSourceLayer()
+        {
+            Component source = ComponentManager.GetInstance()._Instance("s/source", null, null);
+            Assert.Equal(new List<string> { "s/source.connectlayer", "s/source.layer", "s/connect.layer.smartthings.cards", "s/source.defaultlayer" },
+                source.CacheList());
+
+            Vconf.SetInt("db/menu/maintenance_mode", 1);
+            try
+            {
+                Assert.Equal(new List<string> { "s/source.layer" }, source.CacheList());
+            }
+            finally
+            {
+                Vconf.SetInt("db/menu/maintenance_mode", 0);
+            }
+        }
+
+        /// <summary>A presentation whose main thread is its caller's; it shows nothing.</summary>
+        public class Presentation : DispatchProxy
+        {
+            protected override object Invoke(MethodInfo method, object[] args)
+            {
+                if (method.Name == nameof(BPIBase.MainThreadID))
+                {
+                    return Environment.CurrentManagedThreadId;
+                }
+                return method.ReturnType.IsValueType && method.ReturnType != typeof(void) ? Activator.CreateInstance(method.ReturnType) : null;
+            }
+        }
+    }
+}
