@@ -72,12 +72,12 @@ namespace FrontEnd.Tests.HomeComponents
             Assert.False(json.GetProperty("extension").GetProperty("current_source").GetBoolean());
         }
 
-        [Fact]
-        public void SelectingASourceTileOpensTheTVViewer()
+        /// <summary>The apps launched while a tile is selected (an app of the packages folder, as installed here).</summary>
+        private static List<string> LaunchedOnSelect(string appId, string classId, string instanceId, Component parent)
         {
-            string viewer = Path.Combine(Path.GetDirectoryName(ComponentPackages.Root(Package)), "org.tizen.tv-viewer");
-            Directory.CreateDirectory(viewer);
-            File.WriteAllText(Path.Combine(viewer, "package.ini"), "type=tpk\nlabel=tv-viewer\n");
+            string app = Path.Combine(Path.GetDirectoryName(ComponentPackages.Root(Package)), appId);
+            Directory.CreateDirectory(app);
+            File.WriteAllText(Path.Combine(app, "package.ini"), "type=tpk\nlabel=" + appId + "\n");
             if (BPIFactory.GetInstance() == null)
             {
                 BPIFactory.SetInstance(DispatchProxy.Create<BPIBase, Presentation>());
@@ -87,20 +87,40 @@ namespace FrontEnd.Tests.HomeComponents
             ApplicationManager.ApplicationLaunched += onLaunched;
             try
             {
-                // The presentation's selection of a tile of the source layer.
-                Component.SeperateComponentID(Hdmi1Tile, out string classId, out string instanceId);
-                Component tile = ComponentManager.GetInstance()._Instance(classId, instanceId, Layer());
+                // The presentation's selection of a tile the core made.
+                Component tile = ComponentManager.GetInstance()._Instance(classId, instanceId, parent);
                 tile.OnSelected(tile.CurrentElement);
             }
             finally
             {
                 ApplicationManager.ApplicationLaunched -= onLaunched;
             }
-
             lock (launched)
             {
-                Assert.Contains("org.tizen.tv-viewer", launched);
+                return new List<string>(launched);
             }
+        }
+
+        [Fact]
+        public void SelectingASourceTileOpensTheTVViewer()
+        {
+            Component.SeperateComponentID(Hdmi1Tile, out string classId, out string instanceId);
+            Assert.Contains("org.tizen.tv-viewer", LaunchedOnSelect("org.tizen.tv-viewer", classId, instanceId, Layer()));
+        }
+
+        [Fact]
+        public void UniversalRemoteTileOpensTheRemoteSetupAndKeepsTheFocusOnlyOnItsReturn()
+        {
+            Component defaultLayer = ComponentManager.GetInstance()._Instance("s/source.defaultlayer", null, null);
+            Assert.Contains("org.tizen.mbr-app", LaunchedOnSelect("org.tizen.mbr-app", "s/source.layer.universalremote", null, defaultLayer));
+
+            Component tile = ComponentManager.GetInstance()._Instance("s/source.layer.universalremote", null, defaultLayer);
+            Vdb vdb = Singleton<Vdb>.GetInstance();
+            vdb.Set(Vdb.StringKey.CallerAppId, "org.tizen.mbr-app");
+            vdb.Set(Vdb.StringKey.AppControlReplyData, "{\"return_point\":\"manual_return_firstscreen\"}");
+            Assert.True(tile.WantToMaintainLastFocus());
+            vdb.Set(Vdb.StringKey.AppControlReplyData, "{\"return_point\":\"home\"}");
+            Assert.False(tile.WantToMaintainLastFocus());
         }
 
         [Fact]
