@@ -1,6 +1,6 @@
 using Tizen.TV.FLUX;
 using Tizen.NUI;
-using Constant = Tizen.TV.FLUX.Constant;
+using Constant = Tizen.TV.FLUX.Component.Constant;
 
 namespace Tizen.TV.FLUX.Component
 {
@@ -80,7 +80,7 @@ namespace Tizen.TV.FLUX.Component
             if (Message)
             {
                 Message.TextWeight = FontWeights.FontWeight_QuavilorOneUI_500;
-                Message.OverflowOption = (int)AutoScrollModeTypes.Bounce;
+                Message.OverflowOption = TextBox.OverFlowOption5;
                 Message.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Reserved;
                 Message.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Reserved;
                 Message.IsTextEnlarge = false;

@@ -3,7 +3,6 @@ using System.Collections.Concurrent;
 using Tizen.NUI.BaseComponents;
 using Tizen.NUI.Binding;
 using Tizen.NUI;
-using Tizen.TV.FLUX.Component.Animation;
 using TVApplicationWindow = Tizen.TV.Application.Window;
 using Tizen.TV.Application.Window; // RCU Pointing type
 using Tizen.TV.FLUX.Rcu.Key;
@@ -323,7 +322,7 @@ namespace Tizen.TV.FLUX.Component.Extension
 
             // Touch and keyboard count as focus moving out, mouse or touchpad as focus moving in.
             // UpdateFocus is called before the scrollableView flag is set.
-            if (e.CurrentInputDevice == CursorMgrUtilExtension.DevClass.Touch || e.CurrentInputDevice == CursorMgrUtilExtension.DevClass.Keyboard)
+            if (e.CurrentInputDevice == CursorMgrUtilExtension.DevClass.Touch || e.CurrentInputDevice == CursorMgrUtilExtension.DevClass.Key)
             {
                 UpdateFocus(scrollableView.FocusedGroupIndex, scrollableView.FocusedItemIndex, false, true);
                 scrollableView.focusMovedOut = true;

@@ -30,7 +30,7 @@ namespace FrontEnd.Tests.HomeComponents
             File.WriteAllText("/run/user/5001/source_service_ready", "");
             DB.Initialize("org.test.coba-db", new ServiceApplication().DirectoryInfo);
             FSEventManager.Initialize();
-            CoBACommon.CoBAWorkers.Start();
+            WorkerThreads.Start();
             ComponentPackages.Install(Package);
             ComponentManager.GetInstance().LoadExtComponent(Package);
             Assert.True(SpinWait.SpinUntil(() =>

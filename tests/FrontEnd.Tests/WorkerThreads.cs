@@ -1,0 +1,19 @@
+using System;
+using Tizen.TV.Service.CoBA.Common;
+
+namespace FrontEnd.Tests
+{
+    /// <summary>059's worker threads, made once for the test process (FSParallelThread.Initialize throws when called twice).</summary>
+    public static class WorkerThreads
+    {
+        public const int Count = 2;
+
+        private static readonly Lazy<bool> started = new Lazy<bool>(() =>
+        {
+            FSParallelThread.Initialize(Count);
+            return true;
+        });
+
+        public static void Start() => _ = started.Value;
+    }
+}
