@@ -9,7 +9,7 @@ using Tizen.TV.Service.CoBA.Core.Manager;
 
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.System.Mbr;
-using Tizen.TV.Service.CoBA.Common.Specialization;
+// using Tizen.TV.Service.CoBA.Common.Specialization; (no file declares this namespace; nothing in it is used here)
 
 namespace Tizen.Tv.App.CoBA.Components.Home
 {
@@ -55,7 +55,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 FSLogger.InfoC("  my user data : [%s1]", args);
                 // Only an exact match with the hotplug postfix marks this tile as added from
                 // hotplug; any other string clears the flag.
-                fromHotplug = (args == Globals.HOTPLUG_POSTFIX);
+                fromHotplug = (args == Tizen.TV.Service.CoBA.Core.Globals.HOTPLUG_POSTFIX);
                 if (fromHotplug)
                 {
                     FSLogger.ErrorC("  AddToHome from Hotplug : [%s1]   fromHotplug:[%s2 | %s3]", ID, fromHotplug ? "T" : "F", FromHotplug ? "T" : "F");
@@ -144,7 +144,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                             }
                             UpdateItem();
                         }
-                    }, new FSEventManager.Object());
+                    }, new FSEventManager.Object(null));
                 }
                 return null;
             });
@@ -159,7 +159,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             {
                 // Powersync is bounded by FSTimeoutCall; on timeout only an error is logged and
                 // the source change still goes ahead.
-                var ret = FSTimeoutCall.Run<object>((o) =>
+                var ret = FSTimeoutCall.Run((o) =>
                 {
                     Mbr.Powersync(Convert.ToInt32(SourceInfo.SourceType));
                 });
@@ -179,7 +179,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 detectedName = SourceCondition.HDMI_HD_CONTENTS.ToString();
             }
 
-            ResourceSource.GetResourceInfoWithFullPath(ResourceSource.ComponentType.Source, detectedName, out Tuple<string, string, string, string, string> resInfo);
+            ResourceSource.GetResourceInfoWithFullPath(ResourceSource.ComponentType.SourceLauncher, detectedName, out Tuple<string, string, string, string, string> resInfo);
 
             // Element icon and title prefix take priority; resource values are the fallback when
             // the element is absent or has no icon.
@@ -274,7 +274,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             // Null SourceInfo makes both category tests false, so the result is false.
             if (CompSourceCommon.IsUsbInputPortSetUpSupport &&
                 (SourceInfo?.SourceCategory == SourceCategory.HDMIUniversal ||
- SourceInfo?.SourceCategory == SourceCategory.Cable))
+ SourceInfo?.SourceCategory == SourceCategory.CABLE_BOX))
             {
                 return true;
             }

@@ -5,6 +5,7 @@ using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Core.Manager;
 using Tizen.TV.System;
+using Config = Tizen.TV.System.Config;
 
 namespace Tizen.Tv.App.CoBA.Components.Home
 {
@@ -417,7 +418,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                         continue;
                     }
 
-                    if (sourceInfo.SourceType == SourceType.Unknown)
+                    if (sourceInfo.SourceType == SourceType.Undefined)
                     {
                         FSLogger.ErrorC($"Undefined sourceType! - sourceID : {sourceID}");
                         continue;
@@ -632,7 +633,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     }
 
                     SourceType sourceType = sourceInfo.SourceType;
-                    if(sourceType == SourceType.Unknown)
+                    if(sourceType == SourceType.Undefined)
                     {
                         FSLogger.ErrorC($"Undefined sourceType! - sourceID : {sourceID}");
                         continue;

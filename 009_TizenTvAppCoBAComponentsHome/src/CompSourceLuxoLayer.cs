@@ -4,6 +4,7 @@ using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Core.Manager;
+using Vconf = Tizen.TV.System.Vconf;
 
 namespace Tizen.Tv.App.CoBA.Components.Home
 {

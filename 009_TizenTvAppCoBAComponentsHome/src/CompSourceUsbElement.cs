@@ -2,13 +2,14 @@ using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Core.Manager;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
+using Tizen.TV.ScreenOnScreen.Common;
 
 namespace Tizen.Tv.App.CoBA.Components.Home
 {
     /// <summary>
     /// Element for the USB storage tile.
     /// </summary>
-    internal class CompSourceUsbElement : CompSourceElementBase
+    internal partial class CompSourceUsbElement : CompSourceElementBase
     {
         public CompSourceUsbElement(Entity entity) : base(entity, true) { }
 

@@ -21,13 +21,13 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 throw new Exception("resourceInfo is null!!!");
             }
 
-            if (sourceInfo.SourceType == SourceType.Tv)
+            if (sourceInfo.SourceType == SourceType.TV)
             {
                 try
                 {
                     // This block only sets the finish view id for ATSC air channels; any failure
                     // is logged and the source change continues.
-                    using (var service = Singleton<TVServiceManager>.GetInstance().GetCurrentServiceData(Profile.Atsc))
+                    using (var service = Singleton<TVServiceManager>.GetInstance().GetCurrentServiceData(Profile.Main))
                     {
                         // A null service gives Type_None, so the finish view id is left unchanged.
                         var channelType = service?.GetChannelType() ?? ChannelType.Type_None;
@@ -76,7 +76,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 // finish in time, which is logged and the launch still goes ahead.
                 var isMbrTimeout = !FSTimeoutCall.Run<object>(o =>
                 {
-                    Tizen.TV.System.Mbr.Mbr.SetActivityIndex(sourceInfo.MbrActivityIndex);
+                    Tizen.TV.System.Mbr.Mbr.SetActivityIndex((Tizen.TV.System.Mbr.MbrActivityIndex)sourceInfo.MbrActivityIndex);
                 }, null, 5000);
 
                 if (isMbrTimeout)
@@ -93,8 +93,8 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                         requestSource = true;
 
                         // add parameter to hide source bubble
-                        if (sourceInfo.SourceCategory == SourceCategory.ExternalInput
-                            || sourceInfo.SourceCategory == SourceCategory.Usb
+                        if (sourceInfo.SourceCategory == SourceCategory.EXTERNAL
+                            || sourceInfo.SourceCategory == SourceCategory.USB
                             || sourceInfo.SourceCategory == SourceCategory.Mirroring)
                         {
                             param.Add("sourceswitch_banner", "disable");
@@ -123,13 +123,13 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     {
                         using (new CheckTime($"SetSource {sourceInfo.SourceType}"))
                         {
-                            using (var sourceControl = TVServiceAPI.Instance().CreateSourceControl(Profile.Atsc))
+                            using (var sourceControl = TVServiceAPI.Instance().CreateSourceControl(Profile.Main))
                             {
                                 string pkglist;
                                 // The home service app id from config is passed to SetSource as
                                 // the caller's app id.
                                 FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.Str_HomeServiceAppId, out pkglist);
-                                var ret = sourceControl.SetSource(sourceInfo.SourceType, pkglist);
+                                var ret = sourceControl.SetSource(Enum.Parse<Tizen.TV.Broadcast.TVService.Types.Source>(sourceInfo.SourceType.ToString(), true), pkglist);
                                 FSLogger.InfoC("SetSource[%s1], ret[%d1], appId[%s2]", d1: ret, s1: FSLogger.GetEnumName(sourceInfo.SourceType), s2: pkglist);
                             }
                         }
@@ -153,7 +153,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             {
                 using (new CheckTime($"IsTVSActive"))
                 {
-                    using (var sourceControl = TVServiceAPI.Instance().CreateSourceControl(Profile.Atsc))
+                    using (var sourceControl = TVServiceAPI.Instance().CreateSourceControl(Profile.Main))
                     {
                         using (new CheckTime($"ISourceControl.IsActive"))
                         {
@@ -245,9 +245,9 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 var isTimeout = !FSTimeoutCall.Run<object>(o =>
                 {
 
-                    using (var sourceControl = TVServiceAPI.Instance().CreateSourceControl(Profile.Atsc))
+                    using (var sourceControl = TVServiceAPI.Instance().CreateSourceControl(Profile.Main))
                     {
-                        var ret = sourceControl.SetSource(sourceInfo.SourceType, "NoAppId");
+                        var ret = sourceControl.SetSource(Enum.Parse<Tizen.TV.Broadcast.TVService.Types.Source>(sourceInfo.SourceType.ToString(), true), "NoAppId");
                         // A result other than 1 is only logged; no retry or fallback follows.
                         if (ret != 1)
                         {
@@ -302,7 +302,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                             // built from the source data.
                             if (string.IsNullOrEmpty(sourceInfo.UsbDeviceName))
                             {
-                                param.Add("device_name", ResourceHelper.Text(ResourceSource.SourceRawTitle(sourceCommonData, ResourceSource.ComponentType.UsbVideo)));
+                                param.Add("device_name", ResourceHelper.Text(ResourceSource.SourceRawTitle(sourceCommonData, ResourceSource.ComponentType.SourceLauncher)));
                             }
                             else
                             {

@@ -5,7 +5,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core.Manager;
-using Tizen.TV.Service.CoBA.Core.UI.Common;
+// using Tizen.TV.Service.CoBA.Core.UI.Common; (no file declares this namespace; nothing in it is used here)
 
 namespace Tizen.Tv.App.CoBA.Components.Home
 {
@@ -13,7 +13,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
     {
         static SourceData instance = null;
 
-        static readonly string DB_ROOT_PATH = Common.DB.PATH_DATA;
+        static readonly string DB_ROOT_PATH = Tizen.TV.Service.CoBA.Common.DB.PATH_DATA;
         static readonly string SORTED_ITEM_LIST_CACHE_PATH = DB_ROOT_PATH + ".sourceSortedItemListCache";
 
         // Test USB
@@ -251,7 +251,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             List<string> tempTestUsbList = new List<string>();
             foreach (string id in currentList)
             {
-                if (SourceManager.GetInstance().SourceType(id) == Core.Manager.SourceType.USB)
+                if (SourceManager.GetInstance().SourceType(id) == Tizen.TV.Service.CoBA.Core.Manager.SourceType.USB)
                 {
                     SourceManager.GetInstance().GetSourceInfo(id, out var info);
                     if (info?.UsbVolumeName == LOG_TEST_USB)
