@@ -6,7 +6,7 @@ using Tizen.NUI.BaseComponents;
 namespace Tizen.TV.FLUX.Component
 {
     /// <summary>The base of the buttons.</summary>
-    public class ButtonBase : Component
+    public partial class ButtonBase : Component
     {
         /// <summary>The capsule (rounded ends) shape of a button.</summary>
         public enum CapsuleTypes

@@ -18,7 +18,7 @@ namespace Tizen.TV.FLUX.Component
 
         public CProgressBarWide01() : base()
         {
-            RootLayout = CreateLayout("RootLayout", LayoutTypes.FlexV);
+            RootLayout = new Layout(LayoutTypes.FlexV) { Name = "RootLayout" };
             RootLayout.LayoutParam.ItemGap = 1;
             AddToElementTree("1", RootLayout, "RootLayout");
 
@@ -27,7 +27,7 @@ namespace Tizen.TV.FLUX.Component
             ProgressBar.UnitSizeHeight = 1;
             AddToElementTree("1-1", ProgressBar, "ProgressBar");
 
-            var valueLayout = CreateLayout("ValueLayout", LayoutTypes.FlexH);
+            var valueLayout = new Layout(LayoutTypes.FlexH) { Name = "ValueLayout" };
             valueLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             valueLayout.UnitSizeHeight = 4;
             AddToElementTree("1-2", valueLayout, "ValueLayout");

@@ -59,12 +59,6 @@ namespace Tizen.TV.FLUX.Component
             return key;
         }
 
-        /// <summary>A layout of a type, named.</summary>
-        internal Layout CreateLayout(string name, LayoutTypes layoutType)
-        {
-            return new Layout(layoutType) { Name = name };
-        }
-
         /// <summary>
         /// A text box of a text preset, its text colour given as a colour preset ("CP_...") or a colour chip name, its
         /// point size and horizontal alignment.
@@ -139,6 +133,14 @@ namespace Tizen.TV.FLUX.Component
         internal string GetElementId(string name)
         {
             return name != null && ElementName.TryGetValue(name, out string id) ? id : null;
+        }
+
+        /// <summary>Makes a layout of a type and adds it to the element tree under an id.</summary>
+        internal Layout CreateLayout(string id, LayoutTypes layoutType)
+        {
+            Layout layout = new Layout(layoutType);
+            AddToElementTree(id, layout, null);
+            return layout;
         }
     }
 }

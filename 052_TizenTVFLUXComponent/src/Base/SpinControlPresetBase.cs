@@ -32,7 +32,7 @@ namespace Tizen.TV.FLUX.Component
         {
             this.isHorizontal = isHorizontal;
 
-            RootLayout = CreateLayout("RootLayout", LayoutTypes.Frame);
+            RootLayout = new Layout(LayoutTypes.Frame) { Name = "RootLayout" };
             RootLayout.ClippingMode = ClippingModeType.ClipToBoundingBox;
             AddToElementTree("1", RootLayout, "RootLayout");
 

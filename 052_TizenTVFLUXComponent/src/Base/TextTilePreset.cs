@@ -44,17 +44,17 @@ namespace Tizen.TV.FLUX.Component
 
         public TextTilePreset() : base()
         {
-            RootLayout = CreateLayout("RootLayout", LayoutTypes.Frame);
+            RootLayout = new Layout(LayoutTypes.Frame) { Name = "RootLayout" };
             AddToElementTree("1", RootLayout, "RootLayout");
 
-            InfoArea = CreateLayout("InfoArea", LayoutTypes.FlexH);
+            InfoArea = new Layout(LayoutTypes.FlexH) { Name = "InfoArea" };
             InfoArea.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             InfoArea.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             InfoArea.LayoutParam.ItemGap = 1;
             InfoArea.LayoutParam.Align = Aligns.LeftCenter;
             AddToElementTree("1-2", InfoArea, "InfoArea");
 
-            MainInfoArea = CreateLayout("MainInfoArea", LayoutTypes.FlexV);
+            MainInfoArea = new Layout(LayoutTypes.FlexV) { Name = "MainInfoArea" };
             MainInfoArea.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Shared;
             MainInfoArea.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             MainInfoArea.LayoutParam.Align = Aligns.LeftCenter;

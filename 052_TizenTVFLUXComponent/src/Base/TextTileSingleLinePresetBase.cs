@@ -13,7 +13,7 @@ namespace Tizen.TV.FLUX.Component
     {
         public TextTileSingleLinePresetBase() : base()
         {
-            var textLayout = CreateLayout("TextLayout", LayoutTypes.FlexH);
+            var textLayout = new Layout(LayoutTypes.FlexH) { Name = "TextLayout" };
             textLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             textLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             textLayout.LayoutParam.ItemGap = 1;

@@ -14,7 +14,7 @@ namespace Tizen.TV.FLUX.Component
 
         public VirtualScreenComponentPreset() : base()
         {
-            RootLayout = CreateLayout("RootLayout", LayoutTypes.Frame);
+            RootLayout = new Layout(LayoutTypes.Frame) { Name = "RootLayout" };
             AddToElementTree("1", RootLayout, "RootLayout");
         }
 
