@@ -5,11 +5,9 @@ using Tizen.TV.ContextAware;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
-using Tizen.TV.Service.CoBA.Core.BPI_Resource;
 using Tizen.TV.Service.CoBA.Core.Manager;
-using Tizen.TV.Service.CoBA.Core.Util.Disclaimer;
-using Tizen.TV.Service.CoBA.Core.Vdb;
-using Tizen.TV.SourceList;
+using static Tizen.TV.Service.CoBA.Core.Util.Disclaimer;
+using static Tizen.TV.Service.CoBA.Core.Vdb;
 using Tizen.TV.Broadcast.TVService;
 using Tizen.TV.Service.CoBA.Core.Util;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
-using HomeCommon;
 using Tizen.TV.Broadcast.Hybridcast;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.BPI.Library;
@@ -207,7 +206,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         public void OnServiceListChanged(ServiceListChangedEventArgs args)
         {
             FSLogger.DebugC("[%s1] OnServiceListChanged : numOfLiveTV(%d1), LiveTVServiceCount(%d2)", isPartialDefaultLayerSupported == true ? "T" : "F", numOfLiveTV, args.LiveTVServiceCount);
-            if (HomeCommon.HomeCommon.IsTVPlusSupportedCountry() == HomeCommon.HomeCommon.TVPlusSupport.Full)
+            if (HomeCommon.IsTVPlusSupportedCountry() == HomeCommon.TVPlusSupport.Supported)
             {
                 // In full-support countries the live-TV count only affects the row when the
                 // partial default layer is on. When it is off, numOfLiveTV is left unchanged here.
@@ -260,7 +259,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
         private void ConnectVconf()
         {
-            if (HomeCommon.HomeCommon.IsTVPlusSupportedCountry() == HomeCommon.HomeCommon.TVPlusSupport.Full)
+            if (HomeCommon.IsTVPlusSupportedCountry() == HomeCommon.TVPlusSupport.Supported)
             {
                 // Registers only once. Later network events do not re-read the country, because
                 // HA_HUB_COUNTRY changes arrive through OnChange.
@@ -356,11 +355,11 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 }
                 else
                 {
-                    HomeCommon.HomeCommon.TVPlusSupport tvplusSupport = HomeCommon.HomeCommon.IsTVPlusSupportedCountry();
+                    HomeCommon.TVPlusSupport tvplusSupport = HomeCommon.IsTVPlusSupportedCountry();
 
                     switch (tvplusSupport)
                     {
-                        case HomeCommon.HomeCommon.TVPlusSupport.Full:
+                        case HomeCommon.TVPlusSupport.Supported:
                             recentSections.Clear();
                             if (Singleton<VirtualService>.GetInstance().IsTVPlusDisabled())
                             {
@@ -372,7 +371,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                                 SetTVPlusSections();
                             }
                             break;
-                        case HomeCommon.HomeCommon.TVPlusSupport.Partial:
+                        case HomeCommon.TVPlusSupport.Partial:
                             recentSections.Clear();
                             if (numOfLiveTV == 0)
                             {

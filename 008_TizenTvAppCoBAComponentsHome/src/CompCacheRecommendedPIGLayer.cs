@@ -2,6 +2,7 @@ using System;
 
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
+using Component = Tizen.TV.Service.CoBA.Core.Component;
 using Tizen.TV.Service.CoBA.Core.Manager;
 
 using Tizen.TV.Broadcast.TVService;
@@ -99,7 +100,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
         public void OnUpdateChildLock()
         {
-            FSEventManager.Send<FSEventManager.Object>(this.pigComponent.OnUpdateTileForLock, new FSEventManager.Object(null), FSEventManager.Priority.Middle);
+            FSEventManager.Send<FSEventManager.Object>(this.pigComponent.OnUpdateTileForLock, new FSEventManager.Object(null), FSEventManager.Priority.Mid);
         }
 
         // EntityDB change event. (Not service information change event.)
@@ -111,7 +112,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             {
                 FSLogger.DebugC($"{id} is updated");
                 // clear cache of component that related to changed data.
-                this.pigComponent.UpdateChildListAndReloadChild(FSEventManager.Priority.Middle, this.ipControlChanged ? this.ipControlType : null);
+                this.pigComponent.UpdateChildListAndReloadChild(FSEventManager.Priority.Mid, this.ipControlChanged ? this.ipControlType : null);
                 this.ipControlChanged = false;
             }
         }
@@ -130,7 +131,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             if (signal == SignalType.SignalSystemTimeUpdated)
             {
                 FSLogger.InfoC($"[{this.pigComponent.ID}] SignalSystemTimeUpdated:: noDelayed {(noDelayed ? "T" : "F")}");
-                this.pigComponent.UpdateChildListAndReloadChild(FSEventManager.Priority.Middle);
+                this.pigComponent.UpdateChildListAndReloadChild(FSEventManager.Priority.Mid);
                 // After the first time update, a no-delay subscription is swapped for a normal
                 // one; the same flag tells UnRegisterEvent which unsubscribe to call.
                 if (noDelayed)

@@ -1,6 +1,7 @@
 using System;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
+using Component = Tizen.TV.Service.CoBA.Core.Component;
 using Tizen.TV.Service.CoBA.Core.Manager;
 using Tizen.TV.Service.CoBA.BPI;
 using static Tizen.TV.Service.CoBA.Common.FSLogger;

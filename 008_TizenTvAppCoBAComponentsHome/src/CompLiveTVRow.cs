@@ -4,7 +4,6 @@ using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core.Manager;
-using Tizen.TV.Service.CoBA.Core.Assets.Manager;
 using Tizen.Tv.App.CoBA.Components.Home;
 using static Tizen.TV.Service.CoBA.Common.FSLogger;
 

@@ -2,7 +2,7 @@ using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Core.Manager;
-using Tizen.TV.Service.CoBA.Core.KPIManager;
+using static Tizen.TV.Service.CoBA.Core.KPIManager;
 
 namespace Tizen.Tv.App.CoBA.Components.Home {
     /// <summary>

@@ -161,7 +161,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         /// Refreshes the recommended cache, then calls the action if one is given. Nothing happens
         /// when recData is null, which holds for all but Recommended layers.
         /// </summary>
-        public void UpdateChildList(ReloadChildAction action, FSEventManager.Priority priority = FSEventManager.Priority.HIGH, string ipControlType = null)
+        public void UpdateChildList(ReloadChildAction action, FSEventManager.Priority priority = FSEventManager.Priority.High, string ipControlType = null)
         {
             if (recData == null)
             {
@@ -197,7 +197,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         /// Refreshes the cache on a worker thread, then hands the reload back through
         /// ReloadChildWithMainThread.
         /// </summary>
-        public void UpdateChildListAndReloadChild(FSEventManager.Priority priority = FSEventManager.Priority.HIGH, string ipControlType = null)
+        public void UpdateChildListAndReloadChild(FSEventManager.Priority priority = FSEventManager.Priority.High, string ipControlType = null)
         {
             FSParallelThread.Task(delegate (object o)
             {

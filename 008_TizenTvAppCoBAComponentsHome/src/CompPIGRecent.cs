@@ -1,10 +1,8 @@
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
-using Tizen.TV.Service.CoBA.Core.Image;
+using Component = Tizen.TV.Service.CoBA.Core.Component;
 using Tizen.TV.Service.CoBA.Core.Manager;
-using Tizen.TV.Service.CoBA.Core.Page;
-using Tizen.TV.Service.CoBA.DLL;
 using Tizen.TV.Service.SourceList;
 using System;
 using System.Collections.Generic;
@@ -97,7 +95,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     // before another window shows; the flag is reset so the next "full" change can
                     // refresh again.
                     lastHomeShowState = false;
-                    ClearTileData(FSEventManager.Priority.HIGH);
+                    ClearTileData(FSEventManager.Priority.High);
                 }
             }
         }
@@ -215,7 +213,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             }, null, false, 5000);
         }
 
-        private void ClearTileData(FSEventManager.Priority priority = FSEventManager.Priority.MID)
+        private void ClearTileData(FSEventManager.Priority priority = FSEventManager.Priority.Mid)
         {
             (tileData as RecentPIGData)?.Clear();
             UpdateViewWithMainThread(priority);
@@ -309,7 +307,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                             FSLogger.DebugC("[%s1] modified", s1: ID);
                             Singleton<LastWatchedPIG>.GetInstance().ClearLastPIG();
                             UpdateTileData();
-                            UpdateViewWithMainThread(FSEventManager.Priority.MID);
+                            UpdateViewWithMainThread(FSEventManager.Priority.Mid);
                         }
                         return null;
                     }, null, false, 5000);

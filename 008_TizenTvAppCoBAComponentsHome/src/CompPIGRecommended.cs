@@ -9,7 +9,7 @@ using Tizen.TV.Service.CoBA.Core.Manager;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 
-using Tizen.TV.Service.CoBA.Core.KPIManager;
+using static Tizen.TV.Service.CoBA.Core.KPIManager;
 using static Tizen.TV.Service.CoBA.Core.Vdb;
 
 namespace Tizen.Tv.App.CoBA.Components.Home
@@ -79,13 +79,13 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     {
                         FSLogger.ErrorC("Update Visible false. %s1", tileData.ProgramName);
                         Visible = false;
-                        UpdateViewWithMainThread(FSEventManager.Priority.HIGH);
+                        UpdateViewWithMainThread(FSEventManager.Priority.High);
                     }
                     else if (!invalidChannel && !Visible)
                     {
                         FSLogger.ErrorC("Update Visible true. %s1", tileData.ProgramName);
                         Visible = true;
-                        UpdateViewWithMainThread(FSEventManager.Priority.HIGH);
+                        UpdateViewWithMainThread(FSEventManager.Priority.High);
                     }
                 }
             }
@@ -118,7 +118,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
                 if (update)
                 {
-                    UpdateViewWithMainThread(FSEventManager.Priority.HIGH);
+                    UpdateViewWithMainThread(FSEventManager.Priority.High);
                 }
                 return null;
             }, null,false);
@@ -146,7 +146,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 if ((tileData as RecommendedPIGData)?.UpdateRatingLock() ?? false)
                 {
                     FSLogger.DebugC($"[%s1] update ui", tileData.ProgramName + "/" + tileData.ChannelName);
-                    UpdateViewWithMainThread(FSEventManager.Priority.HIGH);
+                    UpdateViewWithMainThread(FSEventManager.Priority.High);
                 }
                 return null;
             }, null, false);
@@ -171,7 +171,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             {
                 FSLogger.DebugC($"[%s1] update", tileData.ProgramName + "/" + tileData.ChannelName);
                 UpdateTileData();
-                UpdateViewWithMainThread(FSEventManager.Priority.HIGH);
+                UpdateViewWithMainThread(FSEventManager.Priority.High);
                 return null;
             }, null, false);
         }
@@ -289,7 +289,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     if (UpdateTileData())
                     {
                         FSLogger.DebugC($" SourceInfo is Updated! %s1", ID);
-                        UpdateViewWithMainThread(FSEventManager.Priority.HIGH);
+                        UpdateViewWithMainThread(FSEventManager.Priority.High);
                     }
 
                     return null;
@@ -418,7 +418,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 // last full check is used.
                 if (UpdateVisible(false, serviceID))
                 {
-                    UpdateViewWithMainThread(FSEventManager.Priority.HIGH);
+                    UpdateViewWithMainThread(FSEventManager.Priority.High);
                 }
                 return null;
             }, null, false);

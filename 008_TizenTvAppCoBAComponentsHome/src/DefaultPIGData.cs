@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core.Manager;
-using Tizen.TV.Service.CoBA.Core.UIData;
 using static Tizen.TV.Service.CoBA.Common.Singleton<Tizen.TV.Service.CoBA.Common.ChannelInfo>;
 using ServiceMode = Tizen.TV.Broadcast.TVService.Types.ServiceMode;
 using ChannelType = Tizen.TV.Broadcast.TVService.Types.ChannelType;

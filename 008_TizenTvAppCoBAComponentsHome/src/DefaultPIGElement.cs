@@ -1,8 +1,5 @@
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.CoBA.Core.UIData;
 using Tizen.TV.Service.CoBA.BPI;
-using HomeCommon.Constants;
-using HomeCommon.Wrapper;
 
 namespace Tizen.Tv.App.CoBA.Components.Home
 {

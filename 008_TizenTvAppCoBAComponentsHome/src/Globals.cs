@@ -1,6 +1,5 @@
 using System.Linq;
 
-using Tizen.TV.Service.CoBA.Core.Models;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.BPI;
 using CoBA = Tizen.TV.Service.CoBA;

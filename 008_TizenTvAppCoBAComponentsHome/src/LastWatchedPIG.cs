@@ -15,7 +15,6 @@ using Tizen.TV.Service.CoBA;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.Applications;
 using System.Diagnostics;
-using Tizen.TV.Service.CoBA.Core.Data;
 using static Tizen.TV.Service.CoBA.Core.Manager.CurrentSourceInfo;
 namespace Tizen.Tv.App.CoBA.Components.Home
 {

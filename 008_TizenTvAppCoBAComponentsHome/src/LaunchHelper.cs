@@ -1,5 +1,5 @@
 using Tizen.TV.Broadcast.TVService;
-using ResourceLiveTV = LiveTV.ResourceHome.ResourceLiveTV;
+using ResourceLiveTV = Tizen.Tv.App.CoBA.Components.Home.ResourceLiveTV;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core.Manager;

@@ -1,5 +1,4 @@
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.CoBA.Core.Aspects;
 using System.Collections.Generic;
 
 namespace Tizen.Tv.App.CoBA.Components.Home

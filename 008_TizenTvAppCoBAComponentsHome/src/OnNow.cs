@@ -10,10 +10,8 @@ using System.Collections.Generic;
 using System.Linq;
 
 using OperationResult = Tizen.TV.Service.CoBA.BPI.OperationResult;
-using TVIPOccasionID = Tizen.TV.Service.CoBA.Core.CommonAndtvDefine.TVIPOccasionID;
 
 using static Tizen.TV.Service.CoBA.Core.Vdb;
-using static Tizen.TV.Service.CoBA.Core.Vdb.ObjectBase;
 
 using System.Threading;
 using Tizen.TV.Broadcast.Pvr;

@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using Tizen.TV.Broadcast.TVService.Types;
-using Tizen.Tv.App.CoBA.Components.LiveTV;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Core.Manager;

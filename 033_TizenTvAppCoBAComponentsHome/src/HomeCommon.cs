@@ -17,7 +17,8 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         {
             Unknown = -1,
             NotSupported = 0,
-            Supported = 1
+            Supported = 1,
+            Partial = 2
         }
 
         /// <summary>
