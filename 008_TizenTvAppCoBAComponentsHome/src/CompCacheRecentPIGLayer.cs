@@ -65,7 +65,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                         m_component.ReloadChild();
                         // The parent refreshes after the child reload, so it sees the new tile.
                         m_component.Parent?.UpdateItem();
-                    }, null, FSEventManager.Priority.Normal);
+                    }, null, FSEventManager.Priority.Mid);
                 }
             }
         }

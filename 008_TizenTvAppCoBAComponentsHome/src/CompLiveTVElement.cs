@@ -293,7 +293,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             string newtitle = "";
             switch (antennaMode)
             {
-                case AntennaMode.AIR:
+                case AntennaMode.Air:
                     // The listed country codes use the generic live TV text for AIR. Every other
                     // code uses the digital antenna text.
                     switch (digitalCountryCode)
@@ -322,10 +322,10 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                             break;
                     }
                     break;
-                case AntennaMode.CABLE:
+                case AntennaMode.Cable:
                     newtitle = ResourceLiveTV.Text(ResourceLiveTV.TextType.DIGITAL_CABLE);
                     break;
-                case AntennaMode.SATELLITE:
+                case AntennaMode.Satellite:
                     newtitle = SatelliteServiceName(serviceMode, digitalCountryCode);
                     break;
             }
@@ -350,8 +350,8 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         {
             switch (serviceMode)
             {
-                case ServiceMode.Invalid:
-                case ServiceMode.NONE:
+                case ServiceMode.Unknown:
+                case ServiceMode.Unknown:
                 case ServiceMode.NONE1:
                 case ServiceMode.NONE2:
                     return ResourceLiveTV.Text(ResourceLiveTV.TextType.DIGITAL_SATELLITE);

@@ -49,7 +49,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 try
                 {
                     UpdateTileData();
-                    UpdateViewWithMainThread(FSEventManager.Priority.IMM);
+                    UpdateViewWithMainThread(FSEventManager.Priority.High);
                     RegisterEvent();
                 }
                 catch (Exception e)
@@ -96,7 +96,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             if (tileData.UpdateManualLock())
             {
                 FSLogger.InfoC("Channel Lock Changed. %s1", tileData.ChannelName);
-                UpdateViewWithMainThread(FSEventManager.Priority.IMM);
+                UpdateViewWithMainThread(FSEventManager.Priority.High);
             }
         }
 

@@ -285,13 +285,13 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     AntennaMode antennaMode = TVServiceManager.GetInstance().GetAntennaMode();
                     switch (antennaMode)
                     {
-                        case AntennaMode.AIR:
+                        case AntennaMode.Air:
                             caExtSrcType = ContextAwareSrcExtType.Air;
                             break;
-                        case AntennaMode.CABLE:
+                        case AntennaMode.Cable:
                             caExtSrcType = ContextAwareSrcExtType.Cable;
                             break;
-                        case AntennaMode.SATELLITE:
+                        case AntennaMode.Satellite:
                             caExtSrcType = ContextAwareSrcExtType.Satellite;
                             break;
                         // Any antenna mode other than air, cable or satellite is treated as cable.

@@ -366,7 +366,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     var fsPM = new FSPowerManager();
 
                     //standby mode : AppID empty
-                    if (fsPM.PowerState() == FSPowerManager.State.STANDBY_MODE)
+                    if (fsPM.PowerState() == FSPowerManager.State.Standby)
                     {
                         //home show
                         if (LiveTVUtil.IsHomeHideState())
@@ -533,7 +533,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     var fsPM2 = new FSPowerManager();
                     // Channel changes are tracked only in standby; while powered on, they are not
                     // followed here.
-                    if (fsPM2.PowerState() == FSPowerManager.State.STANDBY_MODE)
+                    if (fsPM2.PowerState() == FSPowerManager.State.Standby)
                     {
                         if (lastPIG.SourceType != SourceType.TUNER_ATV || LiveTVUtil.IsHomeHideState())
                         {
@@ -798,7 +798,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 jmap.Dispose();
             }
 
-            if (new FSPowerManager().PowerState() == FSPowerManager.State.STANDBY_MODE && PIGUtil.IsHotelMode())
+            if (new FSPowerManager().PowerState() == FSPowerManager.State.Standby && PIGUtil.IsHotelMode())
             {
                 FSLogger.ErrorC("Hotel Mode. Skip to update recent info");
                 if (!updateSkipped)
@@ -866,7 +866,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 {
                     if (sourceInfo.SourceType == SourceType.TVPLUS)
                     {
-                        using (IServiceNavigation serviceNavigation = TVServiceAPI.Instance().CreateServiceNavigation(Profile.MAIN, 0))
+                        using (IServiceNavigation serviceNavigation = TVServiceAPI.Instance().CreateServiceNavigation(Profile.Main, 0))
                         {
                             Source source = Source.UNKNOWN;
                             var ret = serviceNavigation.GetStartService(ref livetvServiceId, ref source);
@@ -930,13 +930,13 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 // True only when the SPEC_2_0 tag reads exactly "1".
                 channelInfo.ATSC30 = ((atsc30 != null ? atsc30.ToString() : null) == "1") ? true : false;
                 ChannelType type = serviceData.GetChannelType();
-                if (type == ChannelType.TVPLUS)
+                if (type == ChannelType.TVPlus)
                 {
                     SetTVPlusTvMode(serviceData, ref channelInfo);
                 }
 
 
-                if (!HomeCommon.IsTunerSupport &&  type != ChannelType.TVPLUS)
+                if (!HomeCommon.IsTunerSupport &&  type != ChannelType.TVPlus)
                 {
                     FSLogger.ErrorC("Current channel is not tvplus. but it is Tunerless model. Set TVPlus");
                     sourceInfo.IsTVPlus = true;
@@ -983,7 +983,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
         private void SetChannelNumber(ServiceData serviceData, ChannelType channelType, ref PIGSource sourceInfo, ref PIGChannel channelInfo)
         {
-            if (channelType == ChannelType.TVPLUS)
+            if (channelType == ChannelType.TVPlus)
             {
                 sourceInfo.IsTVPlus = true;
                 channelInfo.ChannelNumber = channelInfo.ChMajor = serviceData.GetMajor().ToString();
@@ -1008,7 +1008,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 return;
             }
 
-            using (var serviceDataUtility = TVServiceAPI.Instance().CreateServiceDataUtility(Profile.MAIN, 0))
+            using (var serviceDataUtility = TVServiceAPI.Instance().CreateServiceDataUtility(Profile.Main, 0))
             {
                 Tizen.TV.Broadcast.TVService.Types.LanguageCode nativeLanguageCode;
                 LiveTVUtil.GetLanguageCode(out nativeLanguageCode);
@@ -1163,7 +1163,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 Resolution resolution = default(Resolution);
                 using (new CheckTime("GetResolution"))
                 {
-                    using (IAVControl avControl = TVServiceAPI.Instance().CreateAVControl(Profile.MAIN, 0))
+                    using (IAVControl avControl = TVServiceAPI.Instance().CreateAVControl(Profile.Main, 0))
                     {
                         ResolutionInformation resolutionInfo = new ResolutionInformation();
                         var ret = avControl.GetResolution(ref resolution, resolutionInfo);

@@ -10,8 +10,8 @@ namespace Tizen.Tv.App.CoBA.Components.Home
     /// </summary>
     public class PIGChannel
     {
-        public AntennaMode TVPlusAntennaMode = AntennaMode.Invalid;
-        public ServiceMode TVPlusServiceMode = ServiceMode.Invalid;
+        public AntennaMode TVPlusAntennaMode = AntennaMode.Undefined;
+        public ServiceMode TVPlusServiceMode = ServiceMode.Unknown;
 
         public string ActionData = "";
         public string ProgramSourceID = "";
@@ -74,8 +74,8 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         /// </summary>
         public void Clear()
         {
-            this.TVPlusAntennaMode = AntennaMode.Invalid;
-            this.TVPlusServiceMode = ServiceMode.Invalid;
+            this.TVPlusAntennaMode = AntennaMode.Undefined;
+            this.TVPlusServiceMode = ServiceMode.Unknown;
             this.ActionData = "";
             this.ProgramSourceID = "";
             this.ChannelName = "";

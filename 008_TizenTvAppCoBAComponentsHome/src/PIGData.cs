@@ -32,7 +32,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
         public bool IsTVPlus = false;
         public bool IsPC144 = false;
-        public Tuple<AntennaMode, ServiceMode> TVPlusTvMode = new Tuple<AntennaMode, ServiceMode>(AntennaMode.Unknown, ServiceMode.Unknown);
+        public Tuple<AntennaMode, ServiceMode> TVPlusTvMode = new Tuple<AntennaMode, ServiceMode>(AntennaMode.Undefined, ServiceMode.Unknown);
 
         public string ActionData = ""; // PlayServiceUri
         public ActionType ActionType = ActionType.Unknown;
@@ -295,7 +295,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
                 IsTVPlus = false;
                 IsPC144 = false;
-                TVPlusTvMode = new Tuple<AntennaMode, ServiceMode>(AntennaMode.Unknown, ServiceMode.Unknown);
+                TVPlusTvMode = new Tuple<AntennaMode, ServiceMode>(AntennaMode.Undefined, ServiceMode.Unknown);
 
                 ActionData = "";
                 ActionType = ActionType.Unknown;

@@ -243,8 +243,8 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         private void SetTVPlusTvMode(ref UIDataPIGCh uiData, PIGData tileData)
         {
             // Non-TV Plus tiles always report None for both modes, whatever TVPlusTvMode holds.
-            uiData.extension.tvplus_antenna_mode = tileData.IsTVPlus ? tileData.TVPlusTvMode.Item1.ToString() : AntennaMode.None.ToString();
-            uiData.extension.tvplus_service_mode = tileData.IsTVPlus ? tileData.TVPlusTvMode.Item2.ToString() : ServiceMode.None.ToString();
+            uiData.extension.tvplus_antenna_mode = tileData.IsTVPlus ? tileData.TVPlusTvMode.Item1.ToString() : AntennaMode.Undefined.ToString();
+            uiData.extension.tvplus_service_mode = tileData.IsTVPlus ? tileData.TVPlusTvMode.Item2.ToString() : ServiceMode.Unknown.ToString();
         }
 
         private string GetTVPlusDeviceIcon()

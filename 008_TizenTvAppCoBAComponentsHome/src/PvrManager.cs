@@ -124,7 +124,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home {
                 FSEventManager.Send(
                     (FSEventManager.Object o) => {
                         callback(result);
-                    }, null, FSEventManager.Priority.NORMAL);
+                    }, null, FSEventManager.Priority.Mid);
             }
         }
     }

@@ -212,7 +212,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             this.ATSC30 = pigInfo.ChannelInfo.ATSC30;
             // Antenna and service modes are only taken for TV Plus; any other source gets Invalid
             // for both.
-            TVPlusTvMode = IsTVPlus ? new Tuple<AntennaMode, ServiceMode>(pigInfo.ChannelInfo.TVPlusAntennaMode, pigInfo.ChannelInfo.TVPlusServiceMode) : new Tuple < AntennaMode, ServiceMode>(AntennaMode.Invalid, ServiceMode.Invalid);
+            TVPlusTvMode = IsTVPlus ? new Tuple<AntennaMode, ServiceMode>(pigInfo.ChannelInfo.TVPlusAntennaMode, pigInfo.ChannelInfo.TVPlusServiceMode) : new Tuple < AntennaMode, ServiceMode>(AntennaMode.Undefined, ServiceMode.Unknown);
         }
 
         /// <summary>

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Tizen;
-using Tizen.TV.Broadcast.Hybridcast.InteractiveAVManager;
 using Tizen.TV.Broadcast.Hybridcast.Thumbnail;
 using Tizen.TV.Broadcast.Hybridcast.Thumbnail.Data;
 using Tizen.TV.Broadcast.Hybridcast; // for hybridcast events
@@ -148,7 +147,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     {
                         listener.OnSLiveEvent(args);
                     }
-                    ), null, FSEventManager.Priority.Normal);
+                    ), null, FSEventManager.Priority.Mid);
                 }
             }
         }

@@ -141,7 +141,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 		if (attr != null)
 		{
 			FSLogger.DebugC("MSO IS SET to %s1.", FSLogger.GetEnumName(attr.SourceType));
-			return attr.SourceType;
+			return (SourceType)attr.SourceType;
 		}
 
 		FSLogger.DebugC("MSO is NOT SET in this target.");

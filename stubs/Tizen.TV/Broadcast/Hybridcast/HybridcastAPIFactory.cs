@@ -5,7 +5,7 @@ using Tizen.TV.Broadcast.Hybridcast.TVPlus;
 
 namespace Tizen.TV.Broadcast.Hybridcast
 {
-    public static class HybridcastAPIFactory
+    public static partial class HybridcastAPIFactory
     {
         private static readonly Subscriber subscriber = new Subscriber();
         private static readonly TVPlusAPI tvPlus = new TVPlusAPI();
@@ -49,6 +49,14 @@ namespace Tizen.TV.Broadcast.Hybridcast
                 genreId = null;
                 return false;
             }
+
+            public bool SetMyTvplus(bool on) => true;
+
+            public bool SetDeepLink(string deeplink) => true;
+
+            public bool LaunchTVPlusHomeScreen() => true;
+
+            public bool CheckTVPlusRatingLock() => false;
         }
     }
 }

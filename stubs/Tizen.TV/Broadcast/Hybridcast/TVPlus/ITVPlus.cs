@@ -8,5 +8,13 @@ namespace Tizen.TV.Broadcast.Hybridcast.TVPlus
         bool IsTVPlusLaunched();
 
         bool GetGenreId(ulong bouquetId, out string genreId);
+
+        bool SetMyTvplus(bool on);
+
+        bool SetDeepLink(string deeplink);
+
+        bool LaunchTVPlusHomeScreen();
+
+        bool CheckTVPlusRatingLock();
     }
 }

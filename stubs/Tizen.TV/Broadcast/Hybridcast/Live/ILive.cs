@@ -1,0 +1,17 @@
+// Stand-in for the TV's hybrid broadcast library (Tizen.TV.Broadcast.Hybridcast.Live.ILive): the broadband live channels, programmes and MSO config.
+using System.Collections.Generic;
+using Tizen.TV.Broadcast.Hybridcast.Types;
+
+namespace Tizen.TV.Broadcast.Hybridcast.Live
+{
+    public interface ILive
+    {
+        bool GetFeaturedChannels(LiveContentActivity activity, out List<LiveChannelAttribute> channels);
+
+        bool GetTunableChannelList(LiveContentActivity activity, out List<LiveChannelAttribute> channels);
+
+        bool GetLiveProgramByProgramSourceID(LiveContentActivity activity, string programSourceID, ulong utcTime, out LiveProgramAttribute program);
+
+        bool GetLiveContentConfig(LiveContentActivity activity, out LiveMSOConfigAttribute config);
+    }
+}
