@@ -15,7 +15,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 {
     public class CompCacheDefaulPIGLayer : ComponentCache, ISLiveEventListener, IContextAwareEventListener, IServiceListChangedListener, IChangeValue
     {
-        private SourceType sourceType = SourceType.UNKNOWN;
+        private SourceType sourceType = SourceType.Undefined;
         private string sourceID = "";
         private int maxDefaultChNum = 0;
 

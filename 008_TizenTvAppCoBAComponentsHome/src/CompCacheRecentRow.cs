@@ -481,9 +481,9 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 // Antenna channels take priority when the provider source is DVB_T or unknown.
                 // Otherwise a set-top-box layer is added for the current source. With neither,
                 // nothing is added.
-                if (numOfLiveTV > 0 && (source == SourceType.DVB_T || source == SourceType.Invalid))
+                if (numOfLiveTV > 0 && (source == SourceType.TV || source == SourceType.Undefined))
                 {
-                    string compID = Component.ComponentID("s/livetv.pig_layer", $"Default.{SourceType.DVB_T}.{maxChNum}");
+                    string compID = Component.ComponentID("s/livetv.pig_layer", $"Default.{SourceType.TV}.{maxChNum}");
                     if (!recentSections.Contains(compID))
                     {
                         recentSections.Add(compID);

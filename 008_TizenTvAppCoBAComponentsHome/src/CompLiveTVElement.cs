@@ -315,15 +315,15 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                         case 74:
                         case 80:
                         case 87:
-                            newtitle = ResourceLiveTV.Text(ResourceLiveTV.TextType.LIVE_TV);
+                            newtitle = ResourceLiveTV.Text(ResourceLiveTV.TextType.TV_SID_EDEN_LIVE_TV);
                             break;
                         default:
-                            newtitle = ResourceLiveTV.Text(ResourceLiveTV.TextType.DIGITAL_ANTENNA);
+                            newtitle = ResourceLiveTV.Text(ResourceLiveTV.TextType.Air);
                             break;
                     }
                     break;
                 case AntennaMode.Cable:
-                    newtitle = ResourceLiveTV.Text(ResourceLiveTV.TextType.DIGITAL_CABLE);
+                    newtitle = ResourceLiveTV.Text(ResourceLiveTV.TextType.Cable);
                     break;
                 case AntennaMode.Satellite:
                     newtitle = SatelliteServiceName(serviceMode, digitalCountryCode);
@@ -351,10 +351,9 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             switch (serviceMode)
             {
                 case ServiceMode.Unknown:
-                case ServiceMode.Unknown:
                 case ServiceMode.NONE1:
                 case ServiceMode.NONE2:
-                    return ResourceLiveTV.Text(ResourceLiveTV.TextType.DIGITAL_SATELLITE);
+                    return ResourceLiveTV.Text(ResourceLiveTV.TextType.Satellite);
                 case ServiceMode.ARIB_BSCS_930:
                 case ServiceMode.CS_PREMIUM_JP_950:
                     return ResourceLiveTV.Text(ResourceLiveTV.TextType.CS);
@@ -387,11 +386,11 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 case ServiceMode.SATELLITE_MEXICO:
                 case ServiceMode.SATELLITE_NORWAY:
                 case ServiceMode.SATELLITE_TURKEY:
-                    return ResourceLiveTV.Text(ResourceLiveTV.TextType.DIGITAL_SATELLITE);
+                    return ResourceLiveTV.Text(ResourceLiveTV.TextType.Satellite);
                 case ServiceMode.DVBS:
                     return ResourceLiveTV.Text(ResourceLiveTV.TextType.SATELLITE_DVBS);
                 case ServiceMode.FREESAT:
-                    return ResourceLiveTV.Text(ResourceLiveTV.TextType.SATELLITE_FREESAT);
+                    return ResourceLiveTV.Text(ResourceLiveTV.TextType.SID_FREESAT);
                 case ServiceMode.ARIB_SKY_PERFECTV_500_64:
                     return ResourceLiveTV.Text(ResourceLiveTV.TextType.SATELLITE_JCSAT);
                 case ServiceMode.ARIB_SKY_PERFECTV_124_128:
@@ -403,7 +402,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 case ServiceMode.ARIB_DTV_SKY_PERFECTV_CLASS:
                 case ServiceMode.ARIB_SKY_PERFECTVPLAY_110:
                 case ServiceMode.ARIB_SKY_PERFECTVPLAY_110_SAME_POS:
-                    return ResourceLiveTV.Text(ResourceLiveTV.TextType.DIGITAL_SATELLITE);
+                    return ResourceLiveTV.Text(ResourceLiveTV.TextType.Satellite);
                 case ServiceMode.SATELLITE_OPERATOR_1:
                     return ResourceLiveTV.Text(ResourceLiveTV.TextType.SATELLITE_OPERATOR_1);
                 case ServiceMode.SATELLITE_OPERATOR_2:
@@ -449,7 +448,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 case ServiceMode.SATELLITE_FREETOAIR_OTHERS:
                     return ResourceLiveTV.Text(ResourceLiveTV.TextType.FREE_TO_AIR_OTHERS);
                 default:
-                    return ResourceLiveTV.Text(ResourceLiveTV.TextType.DIGITAL_SATELLITE);
+                    return ResourceLiveTV.Text(ResourceLiveTV.TextType.Satellite);
             }
         }
     }

@@ -116,7 +116,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             // Shown only when there are no TV Plus channels, at least one set-top box or RF
             // channel, and no provider source set; for example, tvplus 0, stb 0, rf 30, Invalid
             // shows the layer.
-            if (tvplusCount == 0 && (stbCount > 0 || liveChCount > 0) && providerSource == SourceType.Invalid)
+            if (tvplusCount == 0 && (stbCount > 0 || liveChCount > 0) && providerSource == SourceType.Undefined)
             {
                 base.Visible = true;
             }

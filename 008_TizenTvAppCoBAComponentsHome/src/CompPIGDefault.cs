@@ -59,7 +59,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home {
 
         protected override void RegisterEvent() {
             base.RegisterEvent();
-            if(SourceType.LIVE == tileData.SourceType) {
+            if(SourceType.TV == tileData.SourceType) {
                 Singleton<TVServiceManager>.GetInstance().RegisterServiceListChangedHandler(this);
 
                 delegateManualLockUpdate = new ChannelLockUpdate(UpdateChannelLock);
@@ -71,7 +71,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home {
             base.UnregisterEvent();
             // Relies on SourceType being unchanged since RegisterEvent; otherwise the handlers
             // stay registered.
-            if(SourceType.LIVE == tileData.SourceType) {
+            if(SourceType.TV == tileData.SourceType) {
                 Singleton<TVServiceManager>.GetInstance().UnregisterServiceListChangedHandler(this);
 
                 Singleton<LockUpdater>.GetInstance().UnregisterLockUpdateCallback(delegateManualLockUpdate);

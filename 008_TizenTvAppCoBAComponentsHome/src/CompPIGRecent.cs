@@ -248,7 +248,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             // Only tuner tiles depend on recordings. If the channel can still be changed during
             // the recording, the tile is left as it is; otherwise the last PIG is cleared and the
             // tile reloaded.
-            if (tileData.SourceType != SourceType.TUNER)
+            if (tileData.SourceType != SourceType.TV)
             {
                 return;
             }
@@ -295,7 +295,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 case PIGDataType.Source:
                     // A tuner source is not in the source manager's list, so its changes come
                     // through recording and service-list events instead.
-                    if (tileData.SourceType == SourceType.TUNER) return;
+                    if (tileData.SourceType == SourceType.TV) return;
 
                     FSParallelThread.Task((o) =>
                     {

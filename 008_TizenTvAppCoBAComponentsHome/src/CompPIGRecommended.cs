@@ -103,7 +103,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         public void OnServiceListChanged(ServiceListChangedEventArgs args)
         {
             // 추천hdr 경우(OTA, UserPreferenceChanged, TTA를 통해서 서비스 리스트가 변경될 경우 이벤트 발생)
-            if (tileData.SourceType != SourceType.HDREADYCAB_ANTENNA)
+            if (tileData.SourceType != SourceType.TV)
             {
                 return;
             }
@@ -128,7 +128,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         {
             if (key == "RecentSourceInfo")
             {
-                if (tileData.SourceType == SourceType.HDREADYCAB_ANTENNA)
+                if (tileData.SourceType == SourceType.TV)
                 {
                     // 최근본채널은 IP활성화 이벤트로 갱신
                     CheckVisibleAndUpdateView();
@@ -179,7 +179,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         public void OnCurrentChannelChanged(string curServiceID)
         {
             // 추천hdr 경우(방송 진행중일때 OTA, TTA를 통해 채널변경 이벤트 발생)
-            if (tileData.SourceType != SourceType.HDREADYCAB_ANTENNA)
+            if (tileData.SourceType != SourceType.TV)
             {
                 return;
             }
@@ -275,7 +275,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         {
             // Antenna tiles follow service list events instead, so source list changes are ignored
             // for them.
-            if (tileData.SourceType == SourceType.HDREADYCAB_ANTENNA)
+            if (tileData.SourceType == SourceType.TV)
             {
                 return;
             }
@@ -311,7 +311,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             }
 
             // 추천hdr 경우 현재 채널과 타일의 채널이 겹치면 숨김 처리단 홈 진입 후엔 숨기지 않음.
-            if (!invalidChannel && tileData.SourceType == SourceType.HDREADYCAB_ANTENNA)
+            if (!invalidChannel && tileData.SourceType == SourceType.TV)
             {
                 if (LiveTVUtil.IsHomeShowState())
                 {
@@ -345,7 +345,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         {
             switch (tileData.SourceType)
             {
-                case SourceType.HDREADYCAB_ANTENNA:
+                case SourceType.TV:
                     {
                         // Until the tv-service ready marker file exists the channel is treated as
                         // existing, so the tile is not hidden during startup before the service
@@ -386,7 +386,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     }
                 // A tile with no source type is always treated as a missing channel and stays
                 // hidden.
-                case SourceType.NONE:
+                case SourceType.Undefined:
                     return false;
                 default:
                     {

@@ -42,7 +42,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
     {
         const string CACHE_FILE_PREFIX = ".contextAwareCache.";
 
-        SourceType Source = SourceType.NONE;
+        SourceType Source = SourceType.Undefined;
         string CacheFileName = null;
         Object cacheLock = new object();
         List<ContextAwareChannel> Cache = null;
@@ -280,7 +280,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         {
             switch (source)
             {
-                case SourceType.TVMODE:
+                case SourceType.TV:
                     caSrcType = ContextAwareSrcType.Tv;
                     AntennaMode antennaMode = TVServiceManager.GetInstance().GetAntennaMode();
                     switch (antennaMode)

@@ -22,7 +22,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             // that it sets.
             ParseInstanceID(instanceID);
 
-            if (SourceType == SourceType.TUNER)
+            if (SourceType == SourceType.TV)
             {
                 ActionType = ActionType.TunnerRequest;
                 // For the tuner, ActionData is a service ID, so number and name are looked up from
@@ -112,7 +112,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
             // Tuner IDs carry one extra part, so their action data is the fourth part rather than
             // the third.
-            ActionData = SourceType == SourceType.TUNER ? _sInstanceID[3] : _sInstanceID[2];
+            ActionData = SourceType == SourceType.TV ? _sInstanceID[3] : _sInstanceID[2];
         }
 
         /// <summary>

@@ -16,21 +16,21 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         {
             try
             {
-                string smartRemote = ResourceLiveTV.Text(ResourceLiveTV.TextType.IDS_SMARTRCU);
+                string smartRemote = ResourceLiveTV.Text(ResourceLiveTV.TextType.TV_SID_QUAVILOR_SMART_REMOTE);
                 // Without the remote name the description cannot be formatted, so no box is shown.
                 if(smartRemote == null)
                 {
                     FSLogger.ErrorC("smartRemote is null");
                     return;
                 }
-                string title = ResourceLiveTV.Text(ResourceLiveTV.TextType.IDS_LIVETV_HEADER_LIVE_TV);
-                string descriptionFmt = ResourceLiveTV.Text(ResourceLiveTV.TextType.IDS_USING_ANOTHER_DEVICE);
+                string title = ResourceLiveTV.Text(ResourceLiveTV.TextType.TV_SID_EDEN_LIVE_TV);
+                string descriptionFmt = ResourceLiveTV.Text(ResourceLiveTV.TextType.TV_SID_INCORRECT_REMOTE_CONTROL);
                 // The description text holds a placeholder that the remote name fills.
                 string description = string.Format(descriptionFmt, smartRemote);
            
                 List<MessageBox.Button> buttonList = new List<MessageBox.Button>()
                 {
-                    new MessageBox.Button(ResourceLiveTV.Text(ResourceLiveTV.TextType.IDS_BUTTON_OK), null),
+                    new MessageBox.Button(ResourceLiveTV.Text(ResourceLiveTV.TextType.Ok), null),
                 };
 
                 // A single OK button with a null handler, so pressing it only closes the box.
@@ -52,7 +52,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         public static bool IsExceptCaseOfAutoPlay(PIGData data)
         {
             // Applies only to non-TV Plus air sources whose channel cannot change while recording.
-            if (data.SourceType == SourceType.AIR && !data.IsTVPlus && !LiveTVUtil.IsChChangeAvailableOnRecording(data.ActionData))
+            if (data.SourceType == SourceType.TV && !data.IsTVPlus && !LiveTVUtil.IsChChangeAvailableOnRecording(data.ActionData))
             {
                 ShowToastPIGAutoPlayNotAvailable();
                 return true;
@@ -70,7 +70,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         public static void ShowRecordingStarted()
         {
             // LiveTV row preview: Ch Change not available on recording + Recording has started.Exit the action to check the channel list
-            ToastPopup toast = new ToastPopup(ResourceLiveTV.Text(ResourceLiveTV.TextType.IDS_RECORDING_STARTED_YOU_CAN_SEE_THE_REC_CONTENT_HOME_E_RECORDING)
+            ToastPopup toast = new ToastPopup(ResourceLiveTV.Text(ResourceLiveTV.TextType.TV_SID_RECORDING_STARTED)
                 + " " + ResourceLiveTV.Text(ResourceLiveTV.TextType.IDS_CHANGE_CHANNEL_POPUP_UNAVAILABLE_WHILE_RECORDING));
             toast.Show();
         }

@@ -288,11 +288,11 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 }
                 else
                 {
-                    if (lastPIG.SourceType == SourceType.UNKNOWN)
+                    if (lastPIG.SourceType == SourceType.Undefined)
                     {
                         Update();
                     }
-                    else if (lastPIG.SourceType == SourceType.TUNER_ATV)
+                    else if (lastPIG.SourceType == SourceType.TV)
                     {
                         // With updateChannel, the channel is reloaded only when the tuned service
                         // id differs from the cached one; otherwise only an expired programme is
@@ -417,7 +417,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
                 case SignalType.MUSIC_MODE_INFO:
                 case SignalType.BLACKOUT_MODE_INFO:
-                    if (lastPIG.SourceType != SourceType.TUNER_ATV || LiveTVUtil.IsHomeHideState()){
+                    if (lastPIG.SourceType != SourceType.TV || LiveTVUtil.IsHomeHideState()){
                         break;
                     }
                         
@@ -496,7 +496,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
                     // Recording can force the tuner off the cached channel, so the recent item is
                     // reloaded.
-                    if (lastPIG.SourceType == SourceType.TUNER_ATV && !LiveTVUtil.IsChChangeAvailableOnRecording(lastPIG.ChannelInfo.ActionData))
+                    if (lastPIG.SourceType == SourceType.TV && !LiveTVUtil.IsChChangeAvailableOnRecording(lastPIG.ChannelInfo.ActionData))
                     {
                         FSLogger.ErrorC("Current service id is changed due to recording");
                         FSParallelThread.Task((o) =>
@@ -535,7 +535,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     // followed here.
                     if (fsPM2.PowerState() == FSPowerManager.State.Standby)
                     {
-                        if (lastPIG.SourceType != SourceType.TUNER_ATV || LiveTVUtil.IsHomeHideState())
+                        if (lastPIG.SourceType != SourceType.TV || LiveTVUtil.IsHomeHideState())
                         {
                             break;
                         }
@@ -613,7 +613,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
                 // The multiview value is applied only while no source is known; GetLastSource
                 // returns UNKNOWN in multiview mode.
-                if (lastPIG.SourceType != SourceType.UNKNOWN)
+                if (lastPIG.SourceType != SourceType.Undefined)
                 {
                     FSLogger.Debug("no need to update current source");
                     return;
@@ -725,8 +725,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 
                 switch (tmpPIG.SourceType)
                 {
-                    case SourceType.TUNER_ATV:
-                    case SourceType.TVPLUS:
+                    case SourceType.TV:
                         SetChannelInfo(ref tmpPIG);
                         break;
                     default:
@@ -736,7 +735,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                         if ((sourceName.Length >= 3 && sourceName.Substring(0, 2).ToUpperInvariant() == "AV") ||
                             (sourceName.Length >= 5 && sourceName.Substring(0, 4).ToUpperInvariant() == "COMP") ||
                             (sourceName.Length >= 5 && sourceName.Substring(0, 4).ToUpperInvariant() == "HDMI") ||
-                            tmpPIG.SourceType == SourceType.TUNER_NTSC
+                            tmpPIG.SourceType == SourceType.TV
                             )
                         {
                             String curSource;
@@ -793,7 +792,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 if (jmap.CheckValueStr(jmap.GetNode("mode"), "on"))
                 {
                     jmap.Dispose();
-                    return SourceType.UNKNOWN;
+                    return SourceType.Undefined;
                 }
                 jmap.Dispose();
             }
@@ -806,7 +805,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     updateSkipped = true;
                     TVSSignalSubscriber.GetInstance().Subscribe(SignalType.RESUME_ATV_SIGNAL_INFO, this);
                 }
-                return SourceType.UNKNOWN;
+                return SourceType.Undefined;
             }
 
             return LiveTVUtil.GetCurrentSource(subid);
@@ -864,7 +863,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 }
                 else
                 {
-                    if (sourceInfo.SourceType == SourceType.TVPLUS)
+                    if (sourceInfo.SourceType == SourceType.TV)
                     {
                         using (IServiceNavigation serviceNavigation = TVServiceAPI.Instance().CreateServiceNavigation(Profile.Main, 0))
                         {

@@ -174,11 +174,11 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     break;
                 case ParamSource.AV:
                     isNeedSetSource = true;
-                    appLaunchData.Add("change_source", ((int)SourceType.AV).ToString());
+                    appLaunchData.Add("change_source", ((int)SourceType.AV1).ToString());
                     break;
                 case ParamSource.COMP:
                     isNeedSetSource = true;
-                    appLaunchData.Add("change_source", ((int)SourceType.Component).ToString());
+                    appLaunchData.Add("change_source", ((int)SourceType.COMP1).ToString());
                     break;
                 case ParamSource.HDMI:
                     {

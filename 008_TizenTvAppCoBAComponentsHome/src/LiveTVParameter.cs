@@ -23,15 +23,15 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 switch (Source)
                 {
                     case ParamSource.RF:
-                        return SourceType.Tv;
+                        return SourceType.TV;
                     case ParamSource.AV:
-                        return SourceType.Av1;
+                        return SourceType.AV1;
                     case ParamSource.COMP:
-                        return SourceType.Component;
+                        return SourceType.COMP1;
                     case ParamSource.HDMI:
                         return SourceTypeConverter.GetHdmiSourceType(HdmiPort);
                     case ParamSource.RVU:
-                        return SourceType.Rvu;
+                        return SourceType.RVU;
                     default:
                         break;
                 }
@@ -136,11 +136,11 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 case ParamSource.RF:
                 case ParamSource.TVPlus:
                 case ParamSource.TVKey:
-                    return SourceType.Tv;
+                    return SourceType.TV;
                 case ParamSource.AV:
-                    return SourceType.Av1;
+                    return SourceType.AV1;
                 case ParamSource.COMP:
-                    return SourceType.Component;
+                    return SourceType.COMP1;
                 case ParamSource.HDMI:
                     return SourceTypeConverter.GetHdmiSourceType(hdmiPort);
                 default:

@@ -27,7 +27,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         public string USBDevicePath = "";
         public string UniqueKey = "";
 
-        public SourceType SourceType = SourceType.Unknown;
+        public SourceType SourceType = SourceType.Undefined;
         public SourceMbrActivityIndex MbrIndex = SourceMbrActivityIndex.None;
 
         public bool IsTVPlus = false;
@@ -290,7 +290,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 UniqueKey = "";
                 USBDevicePath = "";
 
-                SourceType = SourceType.Unknown;
+                SourceType = SourceType.Undefined;
                 MbrIndex = SourceMbrActivityIndex.None;
 
                 IsTVPlus = false;

@@ -197,9 +197,9 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             uiData.extension.error_msg = null;
             uiData.extension.not_supported_title = null;
             uiData.extension.not_supported_focused_icon = GetNoSignalImagePath();
-            uiData.extension.no_signal_title = ResourceLiveTV.Text(ResourceLiveTV.TextType.BlockCondition357);
+            uiData.extension.no_signal_title = ResourceLiveTV.Text(ResourceLiveTV.TextType.SID_NO_SIGNAL);
             uiData.extension.no_signal_focused_icon = GetNoSignalImagePath();
-            uiData.extension.audio_only_title = ResourceLiveTV.Text(ResourceLiveTV.TextType.BlockCondition356);
+            uiData.extension.audio_only_title = ResourceLiveTV.Text(ResourceLiveTV.TextType.TV_SID_17_PVR_MSG_AUDIO_CHANNEL);
             uiData.extension.audio_only_focused_icon = GetNoSignalImagePath();
         }
 
@@ -213,7 +213,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             uiData.extension.icon_fit = false;
             uiData.extension.source_icon_url = null;
 
-            if (tileData.SourceType == SourceType.Tuner)
+            if (tileData.SourceType == SourceType.TV)
             {
                 if (tileData.IsTVPlus)
                 {

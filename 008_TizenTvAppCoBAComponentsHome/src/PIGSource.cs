@@ -19,7 +19,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         public string UniqueKey = "";
         public string USBDevicePath = "";
 
-        public SourceType SourceType = SourceType.InvalidSource;
+        public SourceType SourceType = SourceType.Undefined;
         public SourceMbrActivityIndex MbrIndex = SourceMbrActivityIndex.InvalidIndex;
 
         public bool IsTVPlus = false;
@@ -84,7 +84,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             this.AppLock = false;
             this.UniqueKey = "";
             this.USBDevicePath = "";
-            this.SourceType = SourceType.InvalidSource;
+            this.SourceType = SourceType.Undefined;
             this.MbrIndex = SourceMbrActivityIndex.InvalidIndex;
             this.IsTVPlus = false;
             this.IsPC144 = false;

@@ -167,7 +167,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         /// </summary>
         private void SetActionType()
         {
-            if (SourceType == SourceType.TunerSource)
+            if (SourceType == SourceType.TV)
             {
                 this.ActionType = ActionType.TunnerRequest;
             }
@@ -232,7 +232,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
                 switch(this.SourceType)
                 {
-                    case SourceType.TunerSource:
+                    case SourceType.TV:
                         type = IsTVPlus ? "tvplus" : "tuner";
                         return type;
                     default:

@@ -53,10 +53,10 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.DEFAULT_TUNING_CHANNEL, out int defaultChExist);
                     // A tuner source shows no signal when the configured default channel is zero
                     // or negative, or when the tile has no action data to tune with.
-                    if (tileData.SourceType == SourceType.TUNER && (defaultChExist <= 0 || string.IsNullOrEmpty(tileData.ActionData)))
+                    if (tileData.SourceType == SourceType.TV && (defaultChExist <= 0 || string.IsNullOrEmpty(tileData.ActionData)))
                     {
                         //No default tuner channel
-                        uiData.title = ResourceLiveTV.Text(ResourceLiveTV.TextType.NO_SIGNAL);
+                        uiData.title = ResourceLiveTV.Text(ResourceLiveTV.TextType.SID_NO_SIGNAL);
                         uiData.focused_icon = GetNoSignalImagePath();
                     }
                     else
@@ -64,19 +64,19 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                         SetTitleForNoAutoPlay(ref uiData);
                     }
                 }
-                else if (!HomeCommon.IsTunerSupport && tileData.SourceType == SourceType.TUNER)
+                else if (!HomeCommon.IsTunerSupport && tileData.SourceType == SourceType.TV)
                 {
                     uiData.extension.title_display_mode = "UnfocusedOnly";
                     FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.DEFAULT_TUNING_CHANNEL, out int defaultCh);
                     if (defaultCh > 0)
                     {
-                        uiData.title = ResourceLiveTV.Text(ResourceLiveTV.TextType.LIVE_TV);
+                        uiData.title = ResourceLiveTV.Text(ResourceLiveTV.TextType.TV_SID_EDEN_LIVE_TV);
                         uiData.focused_icon = GetDefaultFocusedIconPath();
                     }
                     else
                     {
                         //No default tuner channel
-                        uiData.title = ResourceLiveTV.Text(ResourceLiveTV.TextType.NO_SIGNAL);
+                        uiData.title = ResourceLiveTV.Text(ResourceLiveTV.TextType.SID_NO_SIGNAL);
                         uiData.focused_icon = GetNoSignalImagePath();
                     }
                 }
@@ -88,7 +88,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 // non-app data, since the app branch returns earlier.
                 if (defaultElement)
                 {
-                    uiData.extension.tvplus_text = ResourceLiveTV.Text(ResourceLiveTV.TextType.LIVE_TV);
+                    uiData.extension.tvplus_text = ResourceLiveTV.Text(ResourceLiveTV.TextType.TV_SID_EDEN_LIVE_TV);
                 }
             }
         }

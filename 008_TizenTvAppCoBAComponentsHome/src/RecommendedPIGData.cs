@@ -206,7 +206,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     {
                         case "TUNER_REQUEST":
                             // set SourceType
-                            SourceType = SourceType.TvSat;
+                            SourceType = SourceType.TV;
                             // TV+ or TVSAT. its action data is serviceId or json formatted TVPlus Service Id(text)
                             ActionType = ActionType.TunnerRequest;
                             // A tuner tile cannot be tuned without a play URL, so the exception

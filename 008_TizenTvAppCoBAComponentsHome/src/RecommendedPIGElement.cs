@@ -23,7 +23,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 return false;
             }
 
-            if (tileData.SourceType == SourceType.None || string.IsNullOrEmpty(tileData.ActionData))
+            if (tileData.SourceType == SourceType.Undefined || string.IsNullOrEmpty(tileData.ActionData))
             {
                 FSLogger.DebugC("[{0}] will be updated!", parent.ID);
                 return false;

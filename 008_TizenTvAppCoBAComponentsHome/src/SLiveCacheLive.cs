@@ -162,7 +162,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                                 // major/minor are taken from that service rather than from the
                                 // provider; if the ID lookup fails or the finder is null, the key
                                 // stays null and the channel is dropped.
-                                if (newCache.MSOSource == SourceType.TUNER)
+                                if (newCache.MSOSource == SourceType.TV)
                                 {
                                     if (getSrvId != null)
                                     {

@@ -24,7 +24,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         /// <summary>
         /// NONE until a source is assigned.
         /// </summary>
-        public SourceType MSOSource { get; set; } = SourceType.NONE;
+        public SourceType MSOSource { get; set; } = SourceType.Undefined;
         public Dictionary<string, SLiveChannelInfo> Entry { get; set; } = new Dictionary<string, SLiveChannelInfo>();
     }
 }

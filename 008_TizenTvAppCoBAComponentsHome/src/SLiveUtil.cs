@@ -133,7 +133,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
 	/// <summary>
 	/// Unlike HasMSO, any config object counts here, whether or not it carries JSON extra info;
-	/// returns SourceType.Unknown when none is found.
+	/// returns SourceType.Undefined when none is found.
 	/// </summary>
 	public static SourceType GetMSOSource()
 	{
@@ -145,7 +145,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 		}
 
 		FSLogger.DebugC("MSO is NOT SET in this target.");
-		return SourceType.Unknown;
+		return SourceType.Undefined;
 	}
 
 	/// <summary>

@@ -56,16 +56,16 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     resId = SourceTypeConverter.CheckReplacedWithMicroHdmi(SourceType.HDMI4)?"i_icon_device_m_microhdmi":IsOneHdmiPort?"i_icon_device_m_hdmi":"i_icon_device_m_hdmi4";
                 break;
                 case Source.HDMI1_PC:
-                    resId = SourceTypeConverter.CheckReplacedWithMicroHdmi(SourceType.HDMI1_PC)?"i_icon_device_m_microhdmi":IsOneHdmiPort?"i_icon_device_m_hdmi":"i_icon_device_m_hdmi5";
+                    resId = SourceTypeConverter.CheckReplacedWithMicroHdmi(SourceType.HDMI5)?"i_icon_device_m_microhdmi":IsOneHdmiPort?"i_icon_device_m_hdmi":"i_icon_device_m_hdmi5";
                 break;
                 case Source.HDMI2_PC:
-                    resId = SourceTypeConverter.CheckReplacedWithMicroHdmi(SourceType.HDMI2_PC)?"i_icon_device_m_microhdmi":IsOneHdmiPort?"i_icon_device_m_hdmi":"i_icon_device_m_hdmi6";
+                    resId = SourceTypeConverter.CheckReplacedWithMicroHdmi(SourceType.HDMI6)?"i_icon_device_m_microhdmi":IsOneHdmiPort?"i_icon_device_m_hdmi":"i_icon_device_m_hdmi6";
                 break;
                 case Source.HDMI1_DVI:
-                    resId = SourceTypeConverter.CheckReplacedWithMicroHdmi(SourceType.HDMI1_DVI)?"i_icon_device_m_microhdmi":IsOneHdmiPort?"i_icon_device_m_hdmi":"i_icon_device_m_hdmi7";
+                    resId = SourceTypeConverter.CheckReplacedWithMicroHdmi(SourceType.HDMI7)?"i_icon_device_m_microhdmi":IsOneHdmiPort?"i_icon_device_m_hdmi":"i_icon_device_m_hdmi7";
                 break;
                 case Source.HDMI2_DVI:
-                    resId = SourceTypeConverter.CheckReplacedWithMicroHdmi(SourceType.HDMI2_DVI)?"i_icon_device_m_microhdmi":IsOneHdmiPort?"i_icon_device_m_hdmi":"i_icon_device_m_hdmi8";
+                    resId = SourceTypeConverter.CheckReplacedWithMicroHdmi(SourceType.HDMI8)?"i_icon_device_m_microhdmi":IsOneHdmiPort?"i_icon_device_m_hdmi":"i_icon_device_m_hdmi8";
                 break;
 
                 case Source.DISPLAY_PORT:

@@ -320,7 +320,51 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             /// <summary>
             /// Text_type COM_SID_RADIO.
             /// </summary>
-            Radio
+            Radio,
+            /// <summary>
+            /// Live TV's satellite service names, the combo mode and the recording toast (008); each reads its own name as the string id.
+            /// </summary>
+            ASTRO_108,
+            BS_CS_CONSOLLIDATED,
+            COMBO_MODE,
+            CS,
+            CS_345,
+            CS_RESTRICTED,
+            CS_SAME_POSITION,
+            CS_SAME_POSITION_BR,
+            CS_SAME_POSITION_EU,
+            FREETOAIR_1065,
+            FREETOAIR_95,
+            FREETOVIEW_101,
+            FREETOVIEW_131,
+            FREE_TO_AIR_OTHERS,
+            IDS_CHANGE_CHANNEL_POPUP_UNAVAILABLE_WHILE_RECORDING,
+            MEASAT_919_5,
+            SATELLITE_BS,
+            SATELLITE_CS_110,
+            SATELLITE_CS_110_RESTRICTED,
+            SATELLITE_CS_345,
+            SATELLITE_CS_SAME_POSITION,
+            SATELLITE_DISH_TV_37W,
+            SATELLITE_DISH_TV_83W,
+            SATELLITE_DVBS,
+            SATELLITE_JCSAT,
+            SATELLITE_OPERATOR_1,
+            SATELLITE_OPERATOR_2,
+            SATELLITE_OPERATOR_3,
+            SATELLITE_OPERATOR_4,
+            SATELLITE_OPERATOR_5,
+            SATELLITE_OPERATOR_6,
+            SATELLITE_OPERATOR_7,
+            SATELLITE_OPERATOR_8,
+            SATELLITE_PERFECT_SKYHD,
+            SATELLITE_REGION_1,
+            SATELLITE_REGION_2,
+            SATELLITE_REGION_3,
+            SATELLITE_REGION_4,
+            SATELLITE_REGION_5,
+            SATELLITE_REGION_6,
+            SATELLITE_REGION_7
         }
 
         /// <summary>
@@ -702,6 +746,51 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 case TextType.Radio:
                     {
                         text_return = ResourceHelper.Text("COM_SID_RADIO");
+                        break;
+                    }
+                case TextType.ASTRO_108:
+                case TextType.BS_CS_CONSOLLIDATED:
+                case TextType.COMBO_MODE:
+                case TextType.CS:
+                case TextType.CS_345:
+                case TextType.CS_RESTRICTED:
+                case TextType.CS_SAME_POSITION:
+                case TextType.CS_SAME_POSITION_BR:
+                case TextType.CS_SAME_POSITION_EU:
+                case TextType.FREETOAIR_1065:
+                case TextType.FREETOAIR_95:
+                case TextType.FREETOVIEW_101:
+                case TextType.FREETOVIEW_131:
+                case TextType.FREE_TO_AIR_OTHERS:
+                case TextType.IDS_CHANGE_CHANNEL_POPUP_UNAVAILABLE_WHILE_RECORDING:
+                case TextType.MEASAT_919_5:
+                case TextType.SATELLITE_BS:
+                case TextType.SATELLITE_CS_110:
+                case TextType.SATELLITE_CS_110_RESTRICTED:
+                case TextType.SATELLITE_CS_345:
+                case TextType.SATELLITE_CS_SAME_POSITION:
+                case TextType.SATELLITE_DISH_TV_37W:
+                case TextType.SATELLITE_DISH_TV_83W:
+                case TextType.SATELLITE_DVBS:
+                case TextType.SATELLITE_JCSAT:
+                case TextType.SATELLITE_OPERATOR_1:
+                case TextType.SATELLITE_OPERATOR_2:
+                case TextType.SATELLITE_OPERATOR_3:
+                case TextType.SATELLITE_OPERATOR_4:
+                case TextType.SATELLITE_OPERATOR_5:
+                case TextType.SATELLITE_OPERATOR_6:
+                case TextType.SATELLITE_OPERATOR_7:
+                case TextType.SATELLITE_OPERATOR_8:
+                case TextType.SATELLITE_PERFECT_SKYHD:
+                case TextType.SATELLITE_REGION_1:
+                case TextType.SATELLITE_REGION_2:
+                case TextType.SATELLITE_REGION_3:
+                case TextType.SATELLITE_REGION_4:
+                case TextType.SATELLITE_REGION_5:
+                case TextType.SATELLITE_REGION_6:
+                case TextType.SATELLITE_REGION_7:
+                    {
+                        text_return = ResourceHelper.Text(type.ToString());
                         break;
                     }
                 // Reached only for a TextType value with no case, such as a cast integer. It gives
