@@ -146,7 +146,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         {
             FSLogger.DebugC("[%s] EventName %s", sourceID, FSLogger.GetEnumName(eventArgs.EventName));
 
-            if (eventArgs.EventName == SLiveEvent.N_SLIVE_EVENT_CHANNEL_CHANGED)
+            if (eventArgs.EventName == HybridcastEvent.HYBRIDCAST_EVENT_SLIVE_CACHE_UPDATED)
             {
                 // A channel-list change from SLive always reloads, without the validity check that
                 // ReloadChild does.

@@ -145,7 +145,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     Visible = false;
                     // UpdateElements and UpdateItem are posted through the event manager rather
                     // than called directly from Run.
-                    FSEventManager.Send(o => { UpdateElements(); UpdateItem(); }, new FSEventManager.Object());
+                    FSEventManager.Send(o => { UpdateElements(); UpdateItem(); }, new FSEventManager.Object(null));
                 }
             }
             else if (param.Source == ParamSource.TVKey)
@@ -229,7 +229,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
             // Message.Show returns true when the sign-in prompt is shown; in that case the TV Plus
             // launch is abandoned.
-            if ((param.Source == ParamSource.TVPlus) && Message.Show(Message.Type.NO_SIGNIN, null, true) == true)
+            if ((param.Source == ParamSource.TVPlus) && Message.Show(Message.Type.SSOWarning, null, true) == true)
             {
                 FSLogger.DebugC("No Login : TV Plus cannot be launch");
                 return;
@@ -279,7 +279,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             // here.
             if (key == FSConfigAdapter.BoolKey.RF_VIRTUAL_SOURCE && changedValue == false)
             {
-                FSEventManager.Send(OnReloadLayers, new FSEventManager.Object());
+                FSEventManager.Send(OnReloadLayers, new FSEventManager.Object(null));
             }
         }
 
@@ -294,7 +294,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 // tile is not refreshed mid-search.
                 if (Singleton<TVServiceManager>.GetInstance().IsChannelSearchRunning() == false)
                 {
-                    FSEventManager.Send(OnReloadLayers, new FSEventManager.Object());
+                    FSEventManager.Send(OnReloadLayers, new FSEventManager.Object(null));
                 }
                 else
                 {
@@ -340,7 +340,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             // RF tile reloads only when the visibility from the key cache differs.
             if (param.Source == ParamSource.TVKey)
             {
-                FSEventManager.Send(OnReloadLayers, new FSEventManager.Object());
+                FSEventManager.Send(OnReloadLayers, new FSEventManager.Object(null));
             }
             else if (param.Source == ParamSource.RF)
             {
@@ -359,7 +359,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 {
                     FSLogger.ErrorC("LiveTV tile visible state is updated by TVKEY!!! %s1 -> %s2", s1: (Visible ? "T" : "F"), s2: (visible ? "T" : "F"));
                     Visible = visible;
-                    FSEventManager.Send(OnReloadLayers, new FSEventManager.Object());
+                    FSEventManager.Send(OnReloadLayers, new FSEventManager.Object(null));
                 }
             }
         }
@@ -383,7 +383,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     (value?.ToString() == "hide" && Visible == true))
                 {
                     Visible = !Visible;
-                    FSEventManager.Send(OnReloadLayers, new FSEventManager.Object());
+                    FSEventManager.Send(OnReloadLayers, new FSEventManager.Object(null));
                 }
             }
         }

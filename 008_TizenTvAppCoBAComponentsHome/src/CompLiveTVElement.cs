@@ -118,7 +118,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     }
                     // Not movable: only property-based sources the user has not edited go on to
                     // the brand-logo rules.
-                    if (!info.Conditions.HasFlag(SourceCondition.PropertyBased) || info.Conditions.HasFlag(SourceCondition.UserEdited))
+                    if (!info.Conditions.HasFlag(SourceCondition.PropertyBased) || info.Conditions.HasFlag(SourceCondition.Edited))
                     {
                         return null;
                     }
@@ -283,7 +283,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             object[] param = (object[])obj;
             int digitalCountryCode = (int)param[0];
             Tizen.TV.Broadcast.TVService.Types.TvMode tvMode;
-            Singleton<TVServiceManager>.GetInstance().GetTvModeForSourceChange(TVSourceType.CURRENT_SOURCE, out tvMode);
+            Singleton<TVServiceManager>.GetInstance().GetTvModeForSourceChange(TVSourceType.RF, out tvMode);
 
             Tizen.TV.Broadcast.TVService.Types.AntennaMode antennaMode = tvMode.antennaMode;
             Tizen.TV.Broadcast.TVService.Types.ServiceMode serviceMode = tvMode.serviceMode;
@@ -389,7 +389,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     return ResourceLiveTV.Text(ResourceLiveTV.TextType.Satellite);
                 case ServiceMode.DVBS:
                     return ResourceLiveTV.Text(ResourceLiveTV.TextType.SATELLITE_DVBS);
-                case ServiceMode.FREESAT:
+                case ServiceMode.Freesat:
                     return ResourceLiveTV.Text(ResourceLiveTV.TextType.SID_FREESAT);
                 case ServiceMode.ARIB_SKY_PERFECTV_500_64:
                     return ResourceLiveTV.Text(ResourceLiveTV.TextType.SATELLITE_JCSAT);

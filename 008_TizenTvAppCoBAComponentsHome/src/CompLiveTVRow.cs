@@ -102,7 +102,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         {
             var jsonObj = new Dictionary<string, object>()
             {
-                { "title", ResourcePIGLayer.Text(ResourcePIGLayer.TextType.ONNOW) },
+                { "title", ResourcePIGLayer.Text(ResourcePIGLayer.TextType.OnNow) },
                 { "priority", 10 },
             };
             var onnowLayer = new Dictionary<string, object>()

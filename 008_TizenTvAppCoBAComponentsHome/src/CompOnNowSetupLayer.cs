@@ -149,7 +149,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     {
                         UpdateElements();
                         UpdateItem();
-                    }, new FSEventManager.Object(), FSEventManager.Priority.Mid);
+                    }, new FSEventManager.Object(null), FSEventManager.Priority.Mid);
                 }
                 return null;
             }, null, false, 5000);

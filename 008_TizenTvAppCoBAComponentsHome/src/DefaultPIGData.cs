@@ -55,7 +55,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     ChMajor = int.Parse(ActionData, NumberStyles.Any, CultureInfo.InvariantCulture);
                 }
 
-                ChannelNumber = ChannelInfo.GetInstance().ChannelNumberString(ServiceMode.Unknown, ChannelType.INVALID, ChMajor, ChMinor);
+                ChannelNumber = ChannelInfo.GetInstance().ChannelNumberString(ServiceMode.Unknown, ChannelType.Invalid, ChMajor, ChMinor);
                 ChannelName = LiveTVUtil.GetChannelNameBySLive(SourceType, ChMajor, ChMinor);
             }
             PrintPIGContent();

@@ -745,7 +745,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                             // the text after the slash. Otherwise the MBR manager's current index
                             // is used.
                             if(curSource != null && curSource.Contains(tmpPIG.SourceType.ToString())
-                                && curSource.Contains("/") && curSourceStatus == Status.ACTIVE)
+                                && curSource.Contains("/") && curSourceStatus == Status.Selected)
                             {
                                 tmpPIG.MbrIndex = (SourceMbrActivityIndex)int.Parse(curSource.Substring(curSource.IndexOf("/") + 1), NumberStyles.Any, CultureInfo.InvariantCulture);
                             }
@@ -867,7 +867,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     {
                         using (IServiceNavigation serviceNavigation = TVServiceAPI.Instance().CreateServiceNavigation(Profile.Main, 0))
                         {
-                            Source source = Source.UNKNOWN;
+                            Source source = Source.Undefined;
                             var ret = serviceNavigation.GetStartService(ref livetvServiceId, ref source);
                             if (ret == ResultCode.SUCCESS)
                             {

@@ -254,7 +254,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             using (new CheckTime($"SetSource {sourceType}"))
             {
                 int ret = -1;
-                using (var source_control = TVServiceAPI.Instance().CreateSourceControl(Tizen.TV.Broadcast.TVService.Types.Profile.DTV, 0))
+                using (var source_control = TVServiceAPI.Instance().CreateSourceControl(Tizen.TV.Broadcast.TVService.Types.Profile.Main, 0))
                 {
                     FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.TVVIEWER_DATA_PATH, out var _path);
                     // The SetSource result is only logged; a failure does not stop the launch.

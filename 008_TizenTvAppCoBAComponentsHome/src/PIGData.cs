@@ -28,7 +28,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         public string UniqueKey = "";
 
         public SourceType SourceType = SourceType.Undefined;
-        public SourceMbrActivityIndex MbrIndex = SourceMbrActivityIndex.None;
+        public SourceMbrActivityIndex MbrIndex = SourceMbrActivityIndex.Invalid;
 
         public bool IsTVPlus = false;
         public bool IsPC144 = false;
@@ -147,7 +147,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                         // A non-TV-Plus source queries the live AV profile on index 0 and does not
                         // use this tile's ActionData.
                         using (new CheckTime($"GetRatingLockState"))
-                        using (IAVControl avControl = TVServiceAPI.Instance().CreateAVControl(Profile.PROFILE_LIVE, 0))
+                        using (IAVControl avControl = TVServiceAPI.Instance().CreateAVControl(Profile.Main, 0))
                         {
                             int ret = avControl.GetRatingLockState(ref newLock);
                             FSLogger.InfoC("GetRatingLockState. ret: %d1, currentLock: %s1", d1: ret, s1: newLock ? "T" : "F");
@@ -291,7 +291,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 USBDevicePath = "";
 
                 SourceType = SourceType.Undefined;
-                MbrIndex = SourceMbrActivityIndex.None;
+                MbrIndex = SourceMbrActivityIndex.Invalid;
 
                 IsTVPlus = false;
                 IsPC144 = false;

@@ -20,7 +20,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         public string USBDevicePath = "";
 
         public SourceType SourceType = SourceType.Undefined;
-        public SourceMbrActivityIndex MbrIndex = SourceMbrActivityIndex.InvalidIndex;
+        public SourceMbrActivityIndex MbrIndex = SourceMbrActivityIndex.Invalid;
 
         public bool IsTVPlus = false;
         public bool IsPC144 = false;
@@ -85,7 +85,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             this.UniqueKey = "";
             this.USBDevicePath = "";
             this.SourceType = SourceType.Undefined;
-            this.MbrIndex = SourceMbrActivityIndex.InvalidIndex;
+            this.MbrIndex = SourceMbrActivityIndex.Invalid;
             this.IsTVPlus = false;
             this.IsPC144 = false;
             this.ChannelInfo = null;

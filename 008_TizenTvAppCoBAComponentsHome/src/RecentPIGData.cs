@@ -185,7 +185,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         {
             switch (FSSystemProperty.Resolution)
             {
-                case FSSystemProperty.ImageResolution.FHD:
+                case FSSystemProperty.ImageResolution.Image2K:
                     return 44;
                 default:
                     return 46;
@@ -240,7 +240,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                         SourceManager.GetInstance().GetSourceInfo(LiveTVUtil.GetSourceIDForSourceManager(this.SourceType, (int)this.MbrIndex), out info);
                         // Invalid or undefined categories fall back to the source type name, so
                         // the label is never left empty here.
-                        if(info != null && info.SourceCategory != SourceCategory.InvalidCategory && info.SourceCategory != SourceCategory.NonDefined)
+                        if(info != null && info.SourceCategory != SourceCategory.Invalid && info.SourceCategory != SourceCategory.None)
                         {
                             type = info.SourceCategory.ToString();
                         }

@@ -229,7 +229,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                                 ActionData = pcht.action_play_url;
                             }
 
-                            MbrIndex = SourceMbrActivityIndex.NONE;
+                            MbrIndex = SourceMbrActivityIndex.Invalid;
                             // 1. channel number
                             ChannelNumber = LiveTVUtil.GetChannelNumberByServiceID(ActionData);
                             // 2. channel name

@@ -22,7 +22,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
             switch (sourceType)
             {
-                case Source.ATV:
+                case Source.Atv:
                 case Source.AV1:
                 case Source.AV2:
                     resId = "i_icon_device_m_av";
@@ -68,7 +68,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     resId = SourceTypeConverter.CheckReplacedWithMicroHdmi(SourceType.HDMI8)?"i_icon_device_m_microhdmi":IsOneHdmiPort?"i_icon_device_m_hdmi":"i_icon_device_m_hdmi8";
                 break;
 
-                case Source.DISPLAY_PORT:
+                case Source.DisplayPort:
                     resId = "i_icon_device_m_dpport";
                 break;
 
