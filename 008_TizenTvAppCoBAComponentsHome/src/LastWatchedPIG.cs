@@ -973,10 +973,10 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
         private void SetTVPlusTvMode(ServiceData serviceData, ref PIGChannel channelInfo)
         {
-            TVPlusChannelType tempTVPlusAntennaType = LiveTVUtil.GetTVPlusAntennaMode(serviceData);
+            AntennaMode tempTVPlusAntennaType = LiveTVUtil.GetTVPlusAntennaMode(serviceData);
             channelInfo.TVPlusAntennaMode = tempTVPlusAntennaType;
 
-            TVPlusChannelType tempTVPlusServiceType = LiveTVUtil.GetTVPlusServiceMode(serviceData);
+            ServiceMode tempTVPlusServiceType = LiveTVUtil.GetTVPlusServiceMode(serviceData);
             channelInfo.TVPlusServiceMode = tempTVPlusServiceType;
         }
 
