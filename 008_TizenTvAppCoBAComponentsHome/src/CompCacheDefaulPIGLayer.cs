@@ -5,6 +5,7 @@ using Tizen.TV.ContextAware;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
+using Tizen.TV.Broadcast.Hybridcast;
 using Tizen.TV.Service.CoBA.Core.Manager;
 using static Tizen.TV.Service.CoBA.Core.Util.Disclaimer;
 using static Tizen.TV.Service.CoBA.Core.Vdb;

@@ -422,7 +422,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             updateReason = OnNowUpdateReason.None;
             if (notify)
             {
-                FSEventManager.Send((o) => { callback?.Invoke(reason); }, null);
+                FSEventManager.Send((o) => { callback?.Invoke(reason); });
             }
 
             var retry = false;

@@ -210,12 +210,12 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             // The delegate is kept in a field so that unregistering passes the same instance that
             // was registered.
             this.delegatedRatingSettingChanged = OnRatingSettingChanged;
-            RatingLockInfo.GetInstance().RegisterRatingChanged(this.delegatedRatingSettingChanged);
+            Singleton<RatingLockInfo>.GetInstance().RegisterRatingChanged(this.delegatedRatingSettingChanged);
         }
 
         private void UnregisterEventForLock()
         {
-            RatingLockInfo.GetInstance().UnregisterRatingChanged(this.delegatedRatingSettingChanged);
+            Singleton<RatingLockInfo>.GetInstance().UnregisterRatingChanged(this.delegatedRatingSettingChanged);
             this.delegatedRatingSettingChanged = null;
         }
 

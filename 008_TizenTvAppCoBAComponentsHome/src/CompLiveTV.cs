@@ -181,7 +181,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             // Only operator-profile tiles offer deletion.
             if (param.Source == ParamSource.TVKey)
             {
-                MenuOption = SubMenu.DELETE;
+                MenuOption = SubMenu.Remove;
             }
         }
 

@@ -85,7 +85,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
         bool IsMovableState()
         {
-            if (ParentComp.GetStatus() == Component.Status.Unfocus)
+            if (ParentComp.GetStatus() == Component.Status.WaitingForUserResponse)
             {
                 DebugC("%s1 is MovableState.", ParentComp.ID);
                 return true;

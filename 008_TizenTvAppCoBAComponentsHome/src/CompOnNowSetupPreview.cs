@@ -125,6 +125,17 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             }
         }
 
+        /// <summary>
+        /// The service provider flag from its config value ("false" or "0" is off; no file gives the values); true when it changed.
+        /// </summary>
+        private bool UpdateServiceProvider(string serviceProvider)
+        {
+            bool oldValue = isServiceProviderOn;
+            FSLogger.InfoC("serviceProvider: %s1", serviceProvider);
+            isServiceProviderOn = !(serviceProvider == "false" || serviceProvider == "0");
+            return oldValue != isServiceProviderOn;
+        }
+
         private bool UpdateProviderSetupStatus(string setupStatus)
         {
             bool oldValidStatus = isValidProviderSetupStatus;

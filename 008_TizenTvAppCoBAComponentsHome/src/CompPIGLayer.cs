@@ -47,6 +47,12 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             CurrentElement = Elements[0];
         }
 
+        /// <summary>The layer's title: the recent layer's "Recent"; the others have none.</summary>
+        public string GetTitle()
+        {
+            return Type == PIGType.Recent ? ResourceLiveTV.Text(ResourceLiveTV.TextType.TV_SID_UNIVERSAL_RECENT) : null;
+        }
+
         public static Tizen.TV.Service.CoBA.Core.Component Alloc(Component parent, string instanceId)
         {
             return new CompPIGLayer(parent, instanceId);

@@ -185,7 +185,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         {
             if (tileData.IsTVPlus)
             {
-                LiveTVKPI.SetTVPlusCallerValue(autoTune ? LiveTVKPI.TVPlusCallerType.AUTO_TUNE : LiveTVKPI.TVPlusCallerType.HOME_RECENT);
+                LiveTVKPI.SetTVPlusCallerValue(autoTune ? LiveTVKPI.TVPlusCallerType.RecentAutoTune : LiveTVKPI.TVPlusCallerType.RecentClick);
             }
         }
 
@@ -356,13 +356,13 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 {
                     // UPDATE refreshes on the calling thread, while CHANGED and REMOVED do the
                     // refresh on a parallel task.
-                    case LastWatchedPIG.RecentPIGChangedEvent.UPDATE:
+                    case LastWatchedPIG.RecentPIGChangedEvent.ProgramInfoChanged:
                         UpdateTileData();
                         UpdateViewWithMainThread();
                         break;
 
-                    case LastWatchedPIG.RecentPIGChangedEvent.CHANGED:
-                    case LastWatchedPIG.RecentPIGChangedEvent.REMOVED:
+                    case LastWatchedPIG.RecentPIGChangedEvent.RecentInfoUpdated:
+                    case LastWatchedPIG.RecentPIGChangedEvent.RecentInfoUpdatedByTVPlus:
                         FSParallelThread.Task((o) =>
                         {
                             UpdateTileData();

@@ -247,12 +247,12 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 // 타일이 최근본채널인지
                 if (Parent?.Parent?.ID?.Contains("d/recent.row") == true)
                 {
-                    LiveTVKPI.SetTVPlusCallerValue(autoTune ? LiveTVKPI.TVPlusCallerType.RECENT_POPUP_AUTO : LiveTVKPI.TVPlusCallerType.RECENT_POPUP_SELECT);
+                    LiveTVKPI.SetTVPlusCallerValue(autoTune ? LiveTVKPI.TVPlusCallerType.RecentAutoTune : LiveTVKPI.TVPlusCallerType.RecentClick);
                 }
                 // 타일이 s/livetv.row인지
                 else if (Parent?.Parent?.ID?.Contains("s/livetv.row") == true)
                 {
-                    LiveTVKPI.SetTVPlusCallerValue(autoTune ? LiveTVKPI.TVPlusCallerType.LIVEADGUIDE_POPUP_AUTO : LiveTVKPI.TVPlusCallerType.LIVEADGUIDE_POPUP_SELECT);
+                    LiveTVKPI.SetTVPlusCallerValue(autoTune ? LiveTVKPI.TVPlusCallerType.OnNowAutoTune : LiveTVKPI.TVPlusCallerType.OnNowClick);
                 }
             }
         }
@@ -282,7 +282,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             string sourceID = LiveTVUtil.GetSourceIDForSourceManager(tileData.SourceType, (int)tileData.MbrIndex);
             // An MBR index of NONE always triggers a refresh, so a tile that could not build a
             // matching source ID still picks up any source list change.
-            if (e.mbrChangedList.Any(item => item.Key == sourceID) || e.modifiedList.Contains(sourceID) || tileData.MbrIndex == MbrIndexType.NONE)
+            if (e.mbrChangedList.Any(item => item.Key == sourceID) || e.modifiedList.Contains(sourceID) || tileData.MbrIndex == SourceMbrActivityIndex.Invalid)
             {
                 FSParallelThread.Task(o =>
                 {
@@ -392,7 +392,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     {
                         // Without an MBR index no source ID can be built, so the channel counts as
                         // missing.
-                        if (tileData.MbrIndex == MbrIndexType.NONE)
+                        if (tileData.MbrIndex == SourceMbrActivityIndex.Invalid)
                         {
                             FSLogger.ErrorC("MbrIndex is invalide. %s1", ID);
                             return false;

@@ -375,8 +375,8 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                         // The signal payload carries a source number, compared with the cached
                         // source type. The source is reloaded if an app is cached or the source
                         // differs.
-                        Source timeShiftSource = (Source)(int.Parse(signaldata.l.FixedElementField.ToString(), NumberStyles.Any, CultureInfo.InvariantCulture));
-                        if (lastPIG.HasAppInfo() || timeShiftSource != lastPIG.SourceType)
+                        Source timeShiftSource = (Source)(int.Parse(((int)signaldata.ll).ToString(CultureInfo.InvariantCulture), NumberStyles.Any, CultureInfo.InvariantCulture));
+                        if (lastPIG.HasAppInfo() || timeShiftSource != LiveTVUtil.ToBroadcastSource(lastPIG.SourceType))
                         {
                             var tmpStr = lastPIG.HasAppInfo() ? lastPIG.AppTitle : lastPIG.SourceType.ToString();
                             FSLogger.ErrorC("[%s1] %s2 -> %s3", FSLogger.GetEnumName(type), tmpStr, FSLogger.GetEnumName(timeShiftSource));
@@ -678,6 +678,48 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             }
         }
 
+        /// <summary>
+        /// A downloadable app's id and title from the installed apps; its store id is the app id. It is not playable or
+        /// locked here.
+        /// </summary>
+        private void GetDownloadableAppInfo(RecentAppPolicy policy, string candidateID, ref string appID, ref string appTitle, ref string appStoreID, ref bool appPlayable, ref bool appLock)
+        {
+            ApplicationInfo info = null;
+            try
+            {
+                info = ApplicationManager.GetInstalledApplication(candidateID);
+            }
+            catch (Exception e)
+            {
+                FSLogger.ErrorC("Not installed %s1: %s2", candidateID, e.Message);
+            }
+
+            if (info == null)
+            {
+                return;
+            }
+
+            appID = info.ApplicationId;
+            appTitle = info.Label;
+            appStoreID = info.ApplicationId;
+            appPlayable = false;
+            appLock = false;
+        }
+
+        /// <summary>
+        /// The multiview's status changed while no source was known: the recent source is read again and told.
+        /// </summary>
+        private void UpdateSourceByMultiviewSource(string multiviewStatus)
+        {
+            SourceType source = GetLastSource();
+            FSLogger.InfoC("Multiview %s1 -> source %s2", multiviewStatus, FSLogger.GetEnumName(source));
+            if (source != SourceType.Undefined)
+            {
+                lastPIG.SourceType = source;
+                InvokeCallback(RecentPIGChangedEvent.RecentInfoUpdated);
+            }
+        }
+
         private void InvokeCallback(RecentPIGChangedEvent type)
         {
             // Live delegates are copied out under the lock and invoked after it is released, so a
@@ -869,10 +911,10 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                         {
                             Source source = Source.Undefined;
                             var ret = serviceNavigation.GetStartService(ref livetvServiceId, ref source);
-                            if (ret == ResultCode.SUCCESS)
+                            if (ret == 0)
                             {
                                 FSLogger.DebugC("livetv service id [%s1] source [%s2]", livetvServiceId.ToString(),FSLogger.GetEnumName(source));
-                                sourceInfo.SourceType = source;
+                                sourceInfo.SourceType = LiveTVUtil.ToSourceType(source);
                             }
                             else
                             {

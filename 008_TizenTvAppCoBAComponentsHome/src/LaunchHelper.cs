@@ -258,7 +258,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 {
                     FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.TVVIEWER_DATA_PATH, out var _path);
                     // The SetSource result is only logged; a failure does not stop the launch.
-                    ret = source_control.SetSource(sourceType, _path);
+                    ret = source_control.SetSource(LiveTVUtil.ToBroadcastSource(sourceType), _path);
 
                     FSLogger.InfoC("SetSource[{0}], ret[{1}]", sourceType, ret);
                 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Tizen.TV.Broadcast.TVService.Types;
 using Tizen.TV.ContextAware;
 using Tizen.TV.Service.CoBA.Core.Manager;
 
@@ -90,5 +91,19 @@ namespace Tizen.Tv.App.CoBA.Components.Home
     public interface IContextAwareEventListener
     {
         void OnContextAwareEvent(ContextAwareEventType eventType, SourceType source);
+    }
+
+    /// <summary>
+    /// The TV's hotel mode setting (059's TV_INT_HOTEL_MODE); no file gives its numbers (only the general TV is named).
+    /// </summary>
+    public enum HotelMode
+    {
+        HotelModeGenerlTV,
+    }
+
+    /// <summary>The broadcast service's signals of the context-aware service.</summary>
+    public static class ContextAwareExtensions
+    {
+        public const SignalType StatusReady = SignalType.ContextAwareStatusReady;
     }
 }

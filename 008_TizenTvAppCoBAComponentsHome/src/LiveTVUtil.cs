@@ -434,6 +434,28 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             return new Tuple<string, string>(text, info.IconPath ?? "");
         }
 
+        /// <summary>The broadcast service's source of a source type (the tuner for TV; others by name).</summary>
+        public static Source ToBroadcastSource(SourceType sourceType)
+        {
+            if (sourceType == SourceType.TV)
+            {
+                return Source.TUNER;
+            }
+
+            return Enum.TryParse(sourceType.ToString(), out Source source) ? source : Source.Undefined;
+        }
+
+        /// <summary>The source type of a broadcast service's source (the tuners are TV; others by name).</summary>
+        public static SourceType ToSourceType(Source source)
+        {
+            if (source == Source.TUNER || source == Source.Atv)
+            {
+                return SourceType.TV;
+            }
+
+            return Enum.TryParse(source.ToString(), out SourceType type) ? type : SourceType.Undefined;
+        }
+
         public static SourceType GetCurrentSource(int subid)
         {
             SourceManager.GetInstance().GetCurrentSourceID(out string sourceID);

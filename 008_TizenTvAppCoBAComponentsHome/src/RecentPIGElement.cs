@@ -14,7 +14,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         private static int init;
         private bool defaultElement = false;
 
-        public RecentPIGElement(Entity component, PIGData data, bool defaultElement) : base(component, data)
+        public RecentPIGElement(Entity component, PIGData data, bool defaultElement = false) : base(component, data)
         {
             this.defaultElement = defaultElement;
         }

@@ -129,7 +129,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     }
                     else
                     {
-                        lockResult = Singleton<RatingLockInfo>.GetInstance().IsContentRatingLocked(contentRating, IsTVPlus);
+                        lockResult = Singleton<RatingLockInfo>.GetInstance().IsContentRatingLocked(contentRating);
                         FSLogger.InfoC("[{0}] RatingLock({1}) {2} -> {3}", ProgramName, contentRating, rLock ? "T": "F", lockResult ? "T" : "F");
                     }
 

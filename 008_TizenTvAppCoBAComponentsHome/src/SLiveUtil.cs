@@ -19,7 +19,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         {
             try
             {
-                FSLogger.ErrorC();
+                FSLogger.ErrorC("");
                 var tvplus = HybridcastAPIFactory.GetTVPlusAPI();
                 if (tvplus == null)
                 {
@@ -69,7 +69,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         {
             try
             {
-                FSLogger.ErrorC();
+                FSLogger.ErrorC("");
                 var tvplus = HybridcastAPIFactory.GetTVPlusAPI();
                 if (tvplus == null)
                 {

@@ -262,5 +262,13 @@ namespace Tizen.TV.Service.CoBA.Common
                 }
             }
         }
+
+        /// <summary>
+        /// The job queued like Task(job) after callaterTime ms (008's delayed reads).
+        /// </summary>
+        public static void Task(WorkerTask job, int callaterTime)
+        {
+            global::System.Threading.Tasks.Task.Delay(callaterTime).ContinueWith(_ => Task(job));
+        }
     }
 }

@@ -26,6 +26,7 @@ namespace Tizen.TV.Service.CoBA.Core
 			/// Bits 0 to 6 are used, so the next new flag takes 1 &lt;&lt; 7.
 			/// </summary>
 			IsSourceNameReplaced = 1 << 6,
+			PropertyBased = 1 << 7, // 008's
 		}
 
 		public enum SourcePowerState
@@ -34,6 +35,7 @@ namespace Tizen.TV.Service.CoBA.Core
 			On,
 			Off,
 			StandBy,
+			S3_Resume, // 008's; no file gives its number
 		}
 
 		public enum SourceServiceType : int
@@ -72,6 +74,9 @@ namespace Tizen.TV.Service.CoBA.Core
 			DISC_PLAYER,
 			HOME_THEATER,
 			OTT,
+			HDMI_CEC, // 008's; no file gives the numbers of these three
+			HDMI_ARC_eARC,
+			HDMI_RSE,
 		}
 
 		public enum TVSourceType : int
@@ -123,6 +128,7 @@ namespace Tizen.TV.Service.CoBA.Core
 			/// unnamed.
 			/// </summary>
 			Max = 8,
+			RfOneCoba, // 008's (the RF, TV key and TV Plus launches); no file gives its number
 		}
 
 		public enum SourceType

@@ -185,6 +185,7 @@ namespace Tizen.TV.Broadcast.TVService.Types
         ResolutionChanged,
         VIDEO_INFO,
         VIDEO_STATUS_INFO,
+        ContextAwareStatusReady,
     }
 
     /// <summary>The service's ChannelType values.</summary>
