@@ -255,6 +255,12 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             }
         }
 
+        /// <summary>The focus priority of the tile whose source is on screen; no file gives its number.</summary>
+        private enum Priority
+        {
+            AVTAKEN = 1000,
+        }
+
         public override bool WantToFocus(ref int priority)
         {
             if (LiveTVUtil.IsCurrentSource(InstanceID, param.Source))
