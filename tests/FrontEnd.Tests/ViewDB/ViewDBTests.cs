@@ -23,7 +23,7 @@ namespace FrontEnd.Tests.ViewDB
         private static readonly object sync = new object();
         private static BPIBase bpi;
 
-        private static BPIBase Load()
+        internal static BPIBase Load()
         {
             lock (sync)
             {

@@ -1,0 +1,103 @@
+using System.IO;
+using System.Text.Json;
+using Tizen.Applications;
+using Tizen.TV.Broadcast.Hybridcast;
+using Tizen.TV.Service.CoBA.Common;
+using Tizen.TV.Service.CoBA.Core;
+using FrontEnd.Tests.HomeComponents;
+using Xunit;
+
+namespace FrontEnd.Tests.LiveTV
+{
+    public class LiveTVTests
+    {
+        private const string Package = "com.quavilor.tv.coba.newhome";
+        private const string Viewer = "org.tizen.tv-viewer";
+
+        public LiveTVTests()
+        {
+            // As the host does before it starts the components.
+            DB.Initialize("org.test.coba-db", new ServiceApplication().DirectoryInfo);
+            FSEventManager.Initialize();
+            ComponentPackages.Install(Package);
+            ComponentManager.GetInstance().LoadExtComponent(Package);
+        }
+
+        private static Component Instance(string classId, string instanceId)
+        {
+            return ComponentManager.GetInstance()._Instance(classId, instanceId, null);
+        }
+
+        private static JsonElement Json(Component component)
+        {
+            component.CurrentElement.Update();
+            return JsonDocument.Parse(component.CurrentElement.UIJson).RootElement;
+        }
+
+        [Fact]
+        public void RecentRowStartsWithTheRecentPIGLayer()
+        {
+            Component row = Instance("d/recent.row", "OnNow");
+
+            Assert.Equal("s/livetv.pig_layer@Recent", row.CacheList()[0]);
+        }
+    }
+
+    /// <summary>
+    /// Selections reach the presentation (the core asks it for its main thread): these run with 036's, in its collection.
+    /// </summary>
+    [Collection("ViewDB")]
+    public class LiveTVSelectTests
+    {
+        private const string Package = "com.quavilor.tv.coba.newhome";
+        private const string Viewer = "org.tizen.tv-viewer";
+
+        public LiveTVSelectTests()
+        {
+            FrontEnd.Tests.ViewDB.ViewDBTests.Load();
+            ComponentPackages.Install(Package);
+            ComponentManager.GetInstance().LoadExtComponent(Package);
+        }
+
+        private static Component Instance(string classId, string instanceId)
+        {
+            return ComponentManager.GetInstance()._Instance(classId, instanceId, null);
+        }
+
+        private static JsonElement Json(Component component)
+        {
+            component.CurrentElement.Update();
+            return JsonDocument.Parse(component.CurrentElement.UIJson).RootElement;
+        }
+
+        [Fact]
+        public void LiveTVTileLaunchesTheViewerOnTheTuner()
+        {
+            // The TV's viewer app, installed in the packages folder.
+            string viewer = ComponentPackages.Root(Viewer);
+            Directory.CreateDirectory(viewer);
+            File.WriteAllText(Path.Combine(viewer, "package.ini"), "type=tpk\nlabel=viewer\napp=" + Viewer + "\n");
+
+            Component tile = Instance("s/livetv", "RF");
+            tile.OnSelected(tile.CurrentElement);
+
+            Assert.True(ApplicationManager.IsRunning(Viewer));
+        }
+
+        [Fact]
+        public void TVPlusBannerOffersTheRestoreAndSwitchesTVPlusOn()
+        {
+            Component layer = Instance("s/livetv.tvplus_banner_layer", null);
+            Assert.Equal("s/livetv.tvplus_banner", layer.CacheList()[0]);
+
+            Component banner = Instance("s/livetv.tvplus_banner", null);
+            Assert.False(string.IsNullOrEmpty(Json(banner).GetProperty("extension").GetProperty("btn_text").GetString()));
+
+            // TV Plus disabled: its setting off and no TV Plus channel remembered.
+            FSConfigAdapter.GetInstance().SetConfigInt(FSConfigAdapter.IntKey.TV_PLUS_SUPPORTED_SVCTYPE, 0);
+            banner.OnSelected(banner.CurrentElement);
+
+            Assert.True(HybridcastAPIFactory.GetTVPlusAPI().IsTVPlusLaunched());
+        }
+    }
+}
