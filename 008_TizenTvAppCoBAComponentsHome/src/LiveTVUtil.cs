@@ -376,7 +376,13 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
         public static SourceMbrActivityIndex GetMbrActivityIndex(SourceType sourceType)
         {
-            SourceManager.GetInstance().GetSourceInfo(GetSourceIDForSourceManager(sourceType, -1), out SourceInfo info);
+            string id = GetSourceIDForSourceManager(sourceType, -1);
+            if (id == null)
+            {
+                return SourceMbrActivityIndex.Invalid;
+            }
+
+            SourceManager.GetInstance().GetSourceInfo(id, out SourceInfo info);
             return info != null ? info.MbrActivityIndex : SourceMbrActivityIndex.Invalid;
         }
 
@@ -423,7 +429,13 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 return isTVPlus ? ResourceLiveTV.GetTVPlusSourceResource() : ResourceLiveTV.GetLiveTVSourceResource();
             }
 
-            SourceManager.GetInstance().GetSourceInfo(GetSourceIDForSourceManager(sourceType, mbrIndex), out SourceInfo info);
+            string id = GetSourceIDForSourceManager(sourceType, mbrIndex);
+            if (id == null)
+            {
+                return new Tuple<string, string>("", "");
+            }
+
+            SourceManager.GetInstance().GetSourceInfo(id, out SourceInfo info);
             if (info == null)
             {
                 return new Tuple<string, string>(sourceType.ToString(), "");

@@ -4,6 +4,7 @@ using Tizen.Applications;
 using Tizen.TV.Broadcast.Hybridcast;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
+using Tizen.Tv.App.CoBA.Components.Home;
 using FrontEnd.Tests.HomeComponents;
 using Xunit;
 
@@ -41,10 +42,17 @@ namespace FrontEnd.Tests.LiveTV
 
             Assert.Equal("s/livetv.pig_layer@Recent", row.CacheList()[0]);
         }
+
+        [Fact]
+        public void LiveLayerHoldsTheEPGLauncher()
+        {
+            Assert.Equal(new[] { "s/epg.genre@epg_launcher" }, Instance("s/live.layer", null).CacheList());
+        }
     }
 
     /// <summary>
-    /// Selections reach the presentation (the core asks it for its main thread): these run with 036's, in its collection.
+    /// Selections and the last watched channel reach the presentation (the core asks it for its main thread, the
+    /// last watched channel listens to it): these run with 036's, in its collection.
     /// </summary>
     [Collection("ViewDB")]
     public class LiveTVSelectTests
@@ -82,6 +90,40 @@ namespace FrontEnd.Tests.LiveTV
             tile.OnSelected(tile.CurrentElement);
 
             Assert.True(ApplicationManager.IsRunning(Viewer));
+        }
+
+        [Fact]
+        public void RecentPIGDefaultTileCarriesTheLiveTVText()
+        {
+            Component tile = Instance("s/livetv.recent_pig", "Recent");
+            tile.Elements[1].Update();
+
+            JsonElement json = JsonDocument.Parse(tile.Elements[1].UIJson).RootElement;
+            Assert.Equal(ResourceLiveTV.Text(ResourceLiveTV.TextType.TV_SID_EDEN_LIVE_TV), json.GetProperty("extension").GetProperty("tvplus_text").GetString());
+        }
+
+        [Fact]
+        public void DefaultPIGTunesToTheServiceOfItsInstance()
+        {
+            // A default tuner tile: source TV, kind Default, then the broadcast service (1002 of stubs/native/tvs-channels.txt).
+            JsonElement extension = Json(Instance("s/livetv.default_pig", "TV.Default.0.1002")).GetProperty("extension");
+
+            Assert.Equal("TunnerRequest", extension.GetProperty("action_type").GetString());
+            Assert.Equal("1002", extension.GetProperty("action_play_url").GetString());
+        }
+
+        [Fact]
+        public void OnNowSetupPreviewOpensTheProviderSetup()
+        {
+            string wizard = ComponentPackages.Root("org.tizen.wizard");
+            Directory.CreateDirectory(wizard);
+            File.WriteAllText(Path.Combine(wizard, "package.ini"), "type=tpk\nlabel=wizard\n");
+            Assert.Equal(new[] { "s/livetv.setup_layer.preview" }, Instance("s/livetv.setup_layer", null).CacheList());
+
+            Component preview = Instance("s/livetv.setup_layer.preview", null);
+            preview.OnSelected(preview.CurrentElement);
+
+            Assert.True(ApplicationManager.IsRunning("org.tizen.wizard"));
         }
 
         [Fact]
