@@ -5,11 +5,10 @@ using Tizen.TV.ContextAware;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
-using Tizen.TV.Service.CoBA.Core.BPI_Resource;
+using Tizen.TV.Broadcast.Hybridcast;
 using Tizen.TV.Service.CoBA.Core.Manager;
-using Tizen.TV.Service.CoBA.Core.Util.Disclaimer;
-using Tizen.TV.Service.CoBA.Core.Vdb;
-using Tizen.TV.SourceList;
+using static Tizen.TV.Service.CoBA.Core.Util.Disclaimer;
+using static Tizen.TV.Service.CoBA.Core.Vdb;
 using Tizen.TV.Broadcast.TVService;
 using Tizen.TV.Service.CoBA.Core.Util;
 
@@ -17,7 +16,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 {
     public class CompCacheDefaulPIGLayer : ComponentCache, ISLiveEventListener, IContextAwareEventListener, IServiceListChangedListener, IChangeValue
     {
-        private SourceType sourceType = SourceType.UNKNOWN;
+        private SourceType sourceType = SourceType.Undefined;
         private string sourceID = "";
         private int maxDefaultChNum = 0;
 
@@ -148,7 +147,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         {
             FSLogger.DebugC("[%s] EventName %s", sourceID, FSLogger.GetEnumName(eventArgs.EventName));
 
-            if (eventArgs.EventName == SLiveEvent.N_SLIVE_EVENT_CHANNEL_CHANGED)
+            if (eventArgs.EventName == HybridcastEvent.HYBRIDCAST_EVENT_SLIVE_CACHE_UPDATED)
             {
                 // A channel-list change from SLive always reloads, without the validity check that
                 // ReloadChild does.

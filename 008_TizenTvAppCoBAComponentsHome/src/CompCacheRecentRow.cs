@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
-using HomeCommon;
 using Tizen.TV.Broadcast.Hybridcast;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.BPI.Library;
@@ -207,7 +206,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         public void OnServiceListChanged(ServiceListChangedEventArgs args)
         {
             FSLogger.DebugC("[%s1] OnServiceListChanged : numOfLiveTV(%d1), LiveTVServiceCount(%d2)", isPartialDefaultLayerSupported == true ? "T" : "F", numOfLiveTV, args.LiveTVServiceCount);
-            if (HomeCommon.HomeCommon.IsTVPlusSupportedCountry() == HomeCommon.HomeCommon.TVPlusSupport.Full)
+            if (HomeCommon.IsTVPlusSupportedCountry() == HomeCommon.TVPlusSupport.Supported)
             {
                 // In full-support countries the live-TV count only affects the row when the
                 // partial default layer is on. When it is off, numOfLiveTV is left unchanged here.
@@ -260,7 +259,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
         private void ConnectVconf()
         {
-            if (HomeCommon.HomeCommon.IsTVPlusSupportedCountry() == HomeCommon.HomeCommon.TVPlusSupport.Full)
+            if (HomeCommon.IsTVPlusSupportedCountry() == HomeCommon.TVPlusSupport.Supported)
             {
                 // Registers only once. Later network events do not re-read the country, because
                 // HA_HUB_COUNTRY changes arrive through OnChange.
@@ -356,11 +355,11 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 }
                 else
                 {
-                    HomeCommon.HomeCommon.TVPlusSupport tvplusSupport = HomeCommon.HomeCommon.IsTVPlusSupportedCountry();
+                    HomeCommon.TVPlusSupport tvplusSupport = HomeCommon.IsTVPlusSupportedCountry();
 
                     switch (tvplusSupport)
                     {
-                        case HomeCommon.HomeCommon.TVPlusSupport.Full:
+                        case HomeCommon.TVPlusSupport.Supported:
                             recentSections.Clear();
                             if (Singleton<VirtualService>.GetInstance().IsTVPlusDisabled())
                             {
@@ -372,7 +371,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                                 SetTVPlusSections();
                             }
                             break;
-                        case HomeCommon.HomeCommon.TVPlusSupport.Partial:
+                        case HomeCommon.TVPlusSupport.Partial:
                             recentSections.Clear();
                             if (numOfLiveTV == 0)
                             {
@@ -423,7 +422,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             updateReason = OnNowUpdateReason.None;
             if (notify)
             {
-                FSEventManager.Send((o) => { callback?.Invoke(reason); }, null);
+                FSEventManager.Send((o) => { callback?.Invoke(reason); });
             }
 
             var retry = false;
@@ -482,9 +481,9 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 // Antenna channels take priority when the provider source is DVB_T or unknown.
                 // Otherwise a set-top-box layer is added for the current source. With neither,
                 // nothing is added.
-                if (numOfLiveTV > 0 && (source == SourceType.DVB_T || source == SourceType.Invalid))
+                if (numOfLiveTV > 0 && (source == SourceType.TV || source == SourceType.Undefined))
                 {
-                    string compID = Component.ComponentID("s/livetv.pig_layer", $"Default.{SourceType.DVB_T}.{maxChNum}");
+                    string compID = Component.ComponentID("s/livetv.pig_layer", $"Default.{SourceType.TV}.{maxChNum}");
                     if (!recentSections.Contains(compID))
                     {
                         recentSections.Add(compID);

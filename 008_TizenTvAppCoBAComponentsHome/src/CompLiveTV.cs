@@ -145,7 +145,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     Visible = false;
                     // UpdateElements and UpdateItem are posted through the event manager rather
                     // than called directly from Run.
-                    FSEventManager.Send(o => { UpdateElements(); UpdateItem(); }, new FSEventManager.Object());
+                    FSEventManager.Send(o => { UpdateElements(); UpdateItem(); }, new FSEventManager.Object(null));
                 }
             }
             else if (param.Source == ParamSource.TVKey)
@@ -181,7 +181,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             // Only operator-profile tiles offer deletion.
             if (param.Source == ParamSource.TVKey)
             {
-                MenuOption = SubMenu.DELETE;
+                MenuOption = SubMenu.Remove;
             }
         }
 
@@ -229,7 +229,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
             // Message.Show returns true when the sign-in prompt is shown; in that case the TV Plus
             // launch is abandoned.
-            if ((param.Source == ParamSource.TVPlus) && Message.Show(Message.Type.NO_SIGNIN, null, true) == true)
+            if ((param.Source == ParamSource.TVPlus) && Message.Show(Message.Type.SSOWarning, null, true) == true)
             {
                 FSLogger.DebugC("No Login : TV Plus cannot be launch");
                 return;
@@ -253,6 +253,12 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     LaunchHelper.ChangeSource(param.Source, param.HdmiPort, param.MbrIndex, param.TVKeyID);
                     break;
             }
+        }
+
+        /// <summary>The focus priority of the tile whose source is on screen; no file gives its number.</summary>
+        private enum Priority
+        {
+            AVTAKEN = 1000,
         }
 
         public override bool WantToFocus(ref int priority)
@@ -279,7 +285,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             // here.
             if (key == FSConfigAdapter.BoolKey.RF_VIRTUAL_SOURCE && changedValue == false)
             {
-                FSEventManager.Send(OnReloadLayers, new FSEventManager.Object());
+                FSEventManager.Send(OnReloadLayers, new FSEventManager.Object(null));
             }
         }
 
@@ -294,7 +300,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 // tile is not refreshed mid-search.
                 if (Singleton<TVServiceManager>.GetInstance().IsChannelSearchRunning() == false)
                 {
-                    FSEventManager.Send(OnReloadLayers, new FSEventManager.Object());
+                    FSEventManager.Send(OnReloadLayers, new FSEventManager.Object(null));
                 }
                 else
                 {
@@ -340,7 +346,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             // RF tile reloads only when the visibility from the key cache differs.
             if (param.Source == ParamSource.TVKey)
             {
-                FSEventManager.Send(OnReloadLayers, new FSEventManager.Object());
+                FSEventManager.Send(OnReloadLayers, new FSEventManager.Object(null));
             }
             else if (param.Source == ParamSource.RF)
             {
@@ -359,7 +365,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 {
                     FSLogger.ErrorC("LiveTV tile visible state is updated by TVKEY!!! %s1 -> %s2", s1: (Visible ? "T" : "F"), s2: (visible ? "T" : "F"));
                     Visible = visible;
-                    FSEventManager.Send(OnReloadLayers, new FSEventManager.Object());
+                    FSEventManager.Send(OnReloadLayers, new FSEventManager.Object(null));
                 }
             }
         }
@@ -383,7 +389,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     (value?.ToString() == "hide" && Visible == true))
                 {
                     Visible = !Visible;
-                    FSEventManager.Send(OnReloadLayers, new FSEventManager.Object());
+                    FSEventManager.Send(OnReloadLayers, new FSEventManager.Object(null));
                 }
             }
         }

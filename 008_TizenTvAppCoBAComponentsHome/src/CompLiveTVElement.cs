@@ -1,6 +1,7 @@
 using System;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
+using Component = Tizen.TV.Service.CoBA.Core.Component;
 using Tizen.TV.Service.CoBA.Core.Manager;
 using Tizen.TV.Service.CoBA.BPI;
 using static Tizen.TV.Service.CoBA.Common.FSLogger;
@@ -84,7 +85,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
         bool IsMovableState()
         {
-            if (ParentComp.GetStatus() == Component.Status.Unfocus)
+            if (ParentComp.GetStatus() == Component.Status.WaitingForUserResponse)
             {
                 DebugC("%s1 is MovableState.", ParentComp.ID);
                 return true;
@@ -117,7 +118,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     }
                     // Not movable: only property-based sources the user has not edited go on to
                     // the brand-logo rules.
-                    if (!info.Conditions.HasFlag(SourceCondition.PropertyBased) || info.Conditions.HasFlag(SourceCondition.UserEdited))
+                    if (!info.Conditions.HasFlag(SourceCondition.PropertyBased) || info.Conditions.HasFlag(SourceCondition.Edited))
                     {
                         return null;
                     }
@@ -282,7 +283,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             object[] param = (object[])obj;
             int digitalCountryCode = (int)param[0];
             Tizen.TV.Broadcast.TVService.Types.TvMode tvMode;
-            Singleton<TVServiceManager>.GetInstance().GetTvModeForSourceChange(TVSourceType.CURRENT_SOURCE, out tvMode);
+            Singleton<TVServiceManager>.GetInstance().GetTvModeForSourceChange(TVSourceType.RF, out tvMode);
 
             Tizen.TV.Broadcast.TVService.Types.AntennaMode antennaMode = tvMode.antennaMode;
             Tizen.TV.Broadcast.TVService.Types.ServiceMode serviceMode = tvMode.serviceMode;
@@ -292,7 +293,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             string newtitle = "";
             switch (antennaMode)
             {
-                case AntennaMode.AIR:
+                case AntennaMode.Air:
                     // The listed country codes use the generic live TV text for AIR. Every other
                     // code uses the digital antenna text.
                     switch (digitalCountryCode)
@@ -314,17 +315,17 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                         case 74:
                         case 80:
                         case 87:
-                            newtitle = ResourceLiveTV.Text(ResourceLiveTV.TextType.LIVE_TV);
+                            newtitle = ResourceLiveTV.Text(ResourceLiveTV.TextType.TV_SID_EDEN_LIVE_TV);
                             break;
                         default:
-                            newtitle = ResourceLiveTV.Text(ResourceLiveTV.TextType.DIGITAL_ANTENNA);
+                            newtitle = ResourceLiveTV.Text(ResourceLiveTV.TextType.Air);
                             break;
                     }
                     break;
-                case AntennaMode.CABLE:
-                    newtitle = ResourceLiveTV.Text(ResourceLiveTV.TextType.DIGITAL_CABLE);
+                case AntennaMode.Cable:
+                    newtitle = ResourceLiveTV.Text(ResourceLiveTV.TextType.Cable);
                     break;
-                case AntennaMode.SATELLITE:
+                case AntennaMode.Satellite:
                     newtitle = SatelliteServiceName(serviceMode, digitalCountryCode);
                     break;
             }
@@ -349,11 +350,10 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         {
             switch (serviceMode)
             {
-                case ServiceMode.Invalid:
-                case ServiceMode.NONE:
+                case ServiceMode.Unknown:
                 case ServiceMode.NONE1:
                 case ServiceMode.NONE2:
-                    return ResourceLiveTV.Text(ResourceLiveTV.TextType.DIGITAL_SATELLITE);
+                    return ResourceLiveTV.Text(ResourceLiveTV.TextType.Satellite);
                 case ServiceMode.ARIB_BSCS_930:
                 case ServiceMode.CS_PREMIUM_JP_950:
                     return ResourceLiveTV.Text(ResourceLiveTV.TextType.CS);
@@ -386,11 +386,11 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 case ServiceMode.SATELLITE_MEXICO:
                 case ServiceMode.SATELLITE_NORWAY:
                 case ServiceMode.SATELLITE_TURKEY:
-                    return ResourceLiveTV.Text(ResourceLiveTV.TextType.DIGITAL_SATELLITE);
+                    return ResourceLiveTV.Text(ResourceLiveTV.TextType.Satellite);
                 case ServiceMode.DVBS:
                     return ResourceLiveTV.Text(ResourceLiveTV.TextType.SATELLITE_DVBS);
-                case ServiceMode.FREESAT:
-                    return ResourceLiveTV.Text(ResourceLiveTV.TextType.SATELLITE_FREESAT);
+                case ServiceMode.Freesat:
+                    return ResourceLiveTV.Text(ResourceLiveTV.TextType.SID_FREESAT);
                 case ServiceMode.ARIB_SKY_PERFECTV_500_64:
                     return ResourceLiveTV.Text(ResourceLiveTV.TextType.SATELLITE_JCSAT);
                 case ServiceMode.ARIB_SKY_PERFECTV_124_128:
@@ -402,7 +402,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 case ServiceMode.ARIB_DTV_SKY_PERFECTV_CLASS:
                 case ServiceMode.ARIB_SKY_PERFECTVPLAY_110:
                 case ServiceMode.ARIB_SKY_PERFECTVPLAY_110_SAME_POS:
-                    return ResourceLiveTV.Text(ResourceLiveTV.TextType.DIGITAL_SATELLITE);
+                    return ResourceLiveTV.Text(ResourceLiveTV.TextType.Satellite);
                 case ServiceMode.SATELLITE_OPERATOR_1:
                     return ResourceLiveTV.Text(ResourceLiveTV.TextType.SATELLITE_OPERATOR_1);
                 case ServiceMode.SATELLITE_OPERATOR_2:
@@ -448,7 +448,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 case ServiceMode.SATELLITE_FREETOAIR_OTHERS:
                     return ResourceLiveTV.Text(ResourceLiveTV.TextType.FREE_TO_AIR_OTHERS);
                 default:
-                    return ResourceLiveTV.Text(ResourceLiveTV.TextType.DIGITAL_SATELLITE);
+                    return ResourceLiveTV.Text(ResourceLiveTV.TextType.Satellite);
             }
         }
     }

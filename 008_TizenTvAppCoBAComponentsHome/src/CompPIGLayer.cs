@@ -47,6 +47,12 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             CurrentElement = Elements[0];
         }
 
+        /// <summary>The layer's title: the recent layer's "Recent"; the others have none.</summary>
+        public string GetTitle()
+        {
+            return Type == PIGType.Recent ? ResourceLiveTV.Text(ResourceLiveTV.TextType.TV_SID_UNIVERSAL_RECENT) : null;
+        }
+
         public static Tizen.TV.Service.CoBA.Core.Component Alloc(Component parent, string instanceId)
         {
             return new CompPIGLayer(parent, instanceId);
@@ -161,7 +167,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         /// Refreshes the recommended cache, then calls the action if one is given. Nothing happens
         /// when recData is null, which holds for all but Recommended layers.
         /// </summary>
-        public void UpdateChildList(ReloadChildAction action, FSEventManager.Priority priority = FSEventManager.Priority.HIGH, string ipControlType = null)
+        public void UpdateChildList(ReloadChildAction action, FSEventManager.Priority priority = FSEventManager.Priority.High, string ipControlType = null)
         {
             if (recData == null)
             {
@@ -197,7 +203,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         /// Refreshes the cache on a worker thread, then hands the reload back through
         /// ReloadChildWithMainThread.
         /// </summary>
-        public void UpdateChildListAndReloadChild(FSEventManager.Priority priority = FSEventManager.Priority.HIGH, string ipControlType = null)
+        public void UpdateChildListAndReloadChild(FSEventManager.Priority priority = FSEventManager.Priority.High, string ipControlType = null)
         {
             FSParallelThread.Task(delegate (object o)
             {

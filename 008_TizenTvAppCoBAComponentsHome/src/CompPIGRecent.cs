@@ -1,10 +1,8 @@
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
-using Tizen.TV.Service.CoBA.Core.Image;
+using Component = Tizen.TV.Service.CoBA.Core.Component;
 using Tizen.TV.Service.CoBA.Core.Manager;
-using Tizen.TV.Service.CoBA.Core.Page;
-using Tizen.TV.Service.CoBA.DLL;
 using Tizen.TV.Service.SourceList;
 using System;
 using System.Collections.Generic;
@@ -97,7 +95,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     // before another window shows; the flag is reset so the next "full" change can
                     // refresh again.
                     lastHomeShowState = false;
-                    ClearTileData(FSEventManager.Priority.HIGH);
+                    ClearTileData(FSEventManager.Priority.High);
                 }
             }
         }
@@ -187,7 +185,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         {
             if (tileData.IsTVPlus)
             {
-                LiveTVKPI.SetTVPlusCallerValue(autoTune ? LiveTVKPI.TVPlusCallerType.AUTO_TUNE : LiveTVKPI.TVPlusCallerType.HOME_RECENT);
+                LiveTVKPI.SetTVPlusCallerValue(autoTune ? LiveTVKPI.TVPlusCallerType.RecentAutoTune : LiveTVKPI.TVPlusCallerType.RecentClick);
             }
         }
 
@@ -215,7 +213,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             }, null, false, 5000);
         }
 
-        private void ClearTileData(FSEventManager.Priority priority = FSEventManager.Priority.MID)
+        private void ClearTileData(FSEventManager.Priority priority = FSEventManager.Priority.Mid)
         {
             (tileData as RecentPIGData)?.Clear();
             UpdateViewWithMainThread(priority);
@@ -250,7 +248,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             // Only tuner tiles depend on recordings. If the channel can still be changed during
             // the recording, the tile is left as it is; otherwise the last PIG is cleared and the
             // tile reloaded.
-            if (tileData.SourceType != SourceType.TUNER)
+            if (tileData.SourceType != SourceType.TV)
             {
                 return;
             }
@@ -297,7 +295,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 case PIGDataType.Source:
                     // A tuner source is not in the source manager's list, so its changes come
                     // through recording and service-list events instead.
-                    if (tileData.SourceType == SourceType.TUNER) return;
+                    if (tileData.SourceType == SourceType.TV) return;
 
                     FSParallelThread.Task((o) =>
                     {
@@ -309,7 +307,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                             FSLogger.DebugC("[%s1] modified", s1: ID);
                             Singleton<LastWatchedPIG>.GetInstance().ClearLastPIG();
                             UpdateTileData();
-                            UpdateViewWithMainThread(FSEventManager.Priority.MID);
+                            UpdateViewWithMainThread(FSEventManager.Priority.Mid);
                         }
                         return null;
                     }, null, false, 5000);
@@ -358,13 +356,13 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 {
                     // UPDATE refreshes on the calling thread, while CHANGED and REMOVED do the
                     // refresh on a parallel task.
-                    case LastWatchedPIG.RecentPIGChangedEvent.UPDATE:
+                    case LastWatchedPIG.RecentPIGChangedEvent.ProgramInfoChanged:
                         UpdateTileData();
                         UpdateViewWithMainThread();
                         break;
 
-                    case LastWatchedPIG.RecentPIGChangedEvent.CHANGED:
-                    case LastWatchedPIG.RecentPIGChangedEvent.REMOVED:
+                    case LastWatchedPIG.RecentPIGChangedEvent.RecentInfoUpdated:
+                    case LastWatchedPIG.RecentPIGChangedEvent.RecentInfoUpdatedByTVPlus:
                         FSParallelThread.Task((o) =>
                         {
                             UpdateTileData();

@@ -9,7 +9,7 @@ using Tizen.TV.Service.CoBA.Core.Manager;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 
-using Tizen.TV.Service.CoBA.Core.KPIManager;
+using static Tizen.TV.Service.CoBA.Core.KPIManager;
 using static Tizen.TV.Service.CoBA.Core.Vdb;
 
 namespace Tizen.Tv.App.CoBA.Components.Home
@@ -49,7 +49,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 try
                 {
                     UpdateTileData();
-                    UpdateViewWithMainThread(FSEventManager.Priority.IMM);
+                    UpdateViewWithMainThread(FSEventManager.Priority.High);
                     RegisterEvent();
                 }
                 catch (Exception e)
@@ -79,13 +79,13 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     {
                         FSLogger.ErrorC("Update Visible false. %s1", tileData.ProgramName);
                         Visible = false;
-                        UpdateViewWithMainThread(FSEventManager.Priority.HIGH);
+                        UpdateViewWithMainThread(FSEventManager.Priority.High);
                     }
                     else if (!invalidChannel && !Visible)
                     {
                         FSLogger.ErrorC("Update Visible true. %s1", tileData.ProgramName);
                         Visible = true;
-                        UpdateViewWithMainThread(FSEventManager.Priority.HIGH);
+                        UpdateViewWithMainThread(FSEventManager.Priority.High);
                     }
                 }
             }
@@ -96,14 +96,14 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             if (tileData.UpdateManualLock())
             {
                 FSLogger.InfoC("Channel Lock Changed. %s1", tileData.ChannelName);
-                UpdateViewWithMainThread(FSEventManager.Priority.IMM);
+                UpdateViewWithMainThread(FSEventManager.Priority.High);
             }
         }
 
         public void OnServiceListChanged(ServiceListChangedEventArgs args)
         {
             // 추천hdr 경우(OTA, UserPreferenceChanged, TTA를 통해서 서비스 리스트가 변경될 경우 이벤트 발생)
-            if (tileData.SourceType != SourceType.HDREADYCAB_ANTENNA)
+            if (tileData.SourceType != SourceType.TV)
             {
                 return;
             }
@@ -118,7 +118,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
                 if (update)
                 {
-                    UpdateViewWithMainThread(FSEventManager.Priority.HIGH);
+                    UpdateViewWithMainThread(FSEventManager.Priority.High);
                 }
                 return null;
             }, null,false);
@@ -128,7 +128,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         {
             if (key == "RecentSourceInfo")
             {
-                if (tileData.SourceType == SourceType.HDREADYCAB_ANTENNA)
+                if (tileData.SourceType == SourceType.TV)
                 {
                     // 최근본채널은 IP활성화 이벤트로 갱신
                     CheckVisibleAndUpdateView();
@@ -146,7 +146,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 if ((tileData as RecommendedPIGData)?.UpdateRatingLock() ?? false)
                 {
                     FSLogger.DebugC($"[%s1] update ui", tileData.ProgramName + "/" + tileData.ChannelName);
-                    UpdateViewWithMainThread(FSEventManager.Priority.HIGH);
+                    UpdateViewWithMainThread(FSEventManager.Priority.High);
                 }
                 return null;
             }, null, false);
@@ -171,7 +171,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             {
                 FSLogger.DebugC($"[%s1] update", tileData.ProgramName + "/" + tileData.ChannelName);
                 UpdateTileData();
-                UpdateViewWithMainThread(FSEventManager.Priority.HIGH);
+                UpdateViewWithMainThread(FSEventManager.Priority.High);
                 return null;
             }, null, false);
         }
@@ -179,7 +179,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         public void OnCurrentChannelChanged(string curServiceID)
         {
             // 추천hdr 경우(방송 진행중일때 OTA, TTA를 통해 채널변경 이벤트 발생)
-            if (tileData.SourceType != SourceType.HDREADYCAB_ANTENNA)
+            if (tileData.SourceType != SourceType.TV)
             {
                 return;
             }
@@ -247,12 +247,12 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 // 타일이 최근본채널인지
                 if (Parent?.Parent?.ID?.Contains("d/recent.row") == true)
                 {
-                    LiveTVKPI.SetTVPlusCallerValue(autoTune ? LiveTVKPI.TVPlusCallerType.RECENT_POPUP_AUTO : LiveTVKPI.TVPlusCallerType.RECENT_POPUP_SELECT);
+                    LiveTVKPI.SetTVPlusCallerValue(autoTune ? LiveTVKPI.TVPlusCallerType.RecentAutoTune : LiveTVKPI.TVPlusCallerType.RecentClick);
                 }
                 // 타일이 s/livetv.row인지
                 else if (Parent?.Parent?.ID?.Contains("s/livetv.row") == true)
                 {
-                    LiveTVKPI.SetTVPlusCallerValue(autoTune ? LiveTVKPI.TVPlusCallerType.LIVEADGUIDE_POPUP_AUTO : LiveTVKPI.TVPlusCallerType.LIVEADGUIDE_POPUP_SELECT);
+                    LiveTVKPI.SetTVPlusCallerValue(autoTune ? LiveTVKPI.TVPlusCallerType.OnNowAutoTune : LiveTVKPI.TVPlusCallerType.OnNowClick);
                 }
             }
         }
@@ -275,21 +275,21 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         {
             // Antenna tiles follow service list events instead, so source list changes are ignored
             // for them.
-            if (tileData.SourceType == SourceType.HDREADYCAB_ANTENNA)
+            if (tileData.SourceType == SourceType.TV)
             {
                 return;
             }
             string sourceID = LiveTVUtil.GetSourceIDForSourceManager(tileData.SourceType, (int)tileData.MbrIndex);
             // An MBR index of NONE always triggers a refresh, so a tile that could not build a
             // matching source ID still picks up any source list change.
-            if (e.mbrChangedList.Any(item => item.Key == sourceID) || e.modifiedList.Contains(sourceID) || tileData.MbrIndex == MbrIndexType.NONE)
+            if (e.mbrChangedList.Any(item => item.Key == sourceID) || e.modifiedList.Contains(sourceID) || tileData.MbrIndex == SourceMbrActivityIndex.Invalid)
             {
                 FSParallelThread.Task(o =>
                 {
                     if (UpdateTileData())
                     {
                         FSLogger.DebugC($" SourceInfo is Updated! %s1", ID);
-                        UpdateViewWithMainThread(FSEventManager.Priority.HIGH);
+                        UpdateViewWithMainThread(FSEventManager.Priority.High);
                     }
 
                     return null;
@@ -311,7 +311,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             }
 
             // 추천hdr 경우 현재 채널과 타일의 채널이 겹치면 숨김 처리단 홈 진입 후엔 숨기지 않음.
-            if (!invalidChannel && tileData.SourceType == SourceType.HDREADYCAB_ANTENNA)
+            if (!invalidChannel && tileData.SourceType == SourceType.TV)
             {
                 if (LiveTVUtil.IsHomeShowState())
                 {
@@ -345,7 +345,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         {
             switch (tileData.SourceType)
             {
-                case SourceType.HDREADYCAB_ANTENNA:
+                case SourceType.TV:
                     {
                         // Until the tv-service ready marker file exists the channel is treated as
                         // existing, so the tile is not hidden during startup before the service
@@ -386,13 +386,13 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     }
                 // A tile with no source type is always treated as a missing channel and stays
                 // hidden.
-                case SourceType.NONE:
+                case SourceType.Undefined:
                     return false;
                 default:
                     {
                         // Without an MBR index no source ID can be built, so the channel counts as
                         // missing.
-                        if (tileData.MbrIndex == MbrIndexType.NONE)
+                        if (tileData.MbrIndex == SourceMbrActivityIndex.Invalid)
                         {
                             FSLogger.ErrorC("MbrIndex is invalide. %s1", ID);
                             return false;
@@ -418,7 +418,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 // last full check is used.
                 if (UpdateVisible(false, serviceID))
                 {
-                    UpdateViewWithMainThread(FSEventManager.Priority.HIGH);
+                    UpdateViewWithMainThread(FSEventManager.Priority.High);
                 }
                 return null;
             }, null, false);

@@ -42,7 +42,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
     {
         const string CACHE_FILE_PREFIX = ".contextAwareCache.";
 
-        SourceType Source = SourceType.NONE;
+        SourceType Source = SourceType.Undefined;
         string CacheFileName = null;
         Object cacheLock = new object();
         List<ContextAwareChannel> Cache = null;
@@ -280,18 +280,18 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         {
             switch (source)
             {
-                case SourceType.TVMODE:
+                case SourceType.TV:
                     caSrcType = ContextAwareSrcType.Tv;
                     AntennaMode antennaMode = TVServiceManager.GetInstance().GetAntennaMode();
                     switch (antennaMode)
                     {
-                        case AntennaMode.AIR:
+                        case AntennaMode.Air:
                             caExtSrcType = ContextAwareSrcExtType.Air;
                             break;
-                        case AntennaMode.CABLE:
+                        case AntennaMode.Cable:
                             caExtSrcType = ContextAwareSrcExtType.Cable;
                             break;
-                        case AntennaMode.SATELLITE:
+                        case AntennaMode.Satellite:
                             caExtSrcType = ContextAwareSrcExtType.Satellite;
                             break;
                         // Any antenna mode other than air, cable or satellite is treated as cable.

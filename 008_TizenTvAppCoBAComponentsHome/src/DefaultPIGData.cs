@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core.Manager;
-using Tizen.TV.Service.CoBA.Core.UIData;
 using static Tizen.TV.Service.CoBA.Common.Singleton<Tizen.TV.Service.CoBA.Common.ChannelInfo>;
 using ServiceMode = Tizen.TV.Broadcast.TVService.Types.ServiceMode;
 using ChannelType = Tizen.TV.Broadcast.TVService.Types.ChannelType;
@@ -23,7 +22,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             // that it sets.
             ParseInstanceID(instanceID);
 
-            if (SourceType == SourceType.TUNER)
+            if (SourceType == SourceType.TV)
             {
                 ActionType = ActionType.TunnerRequest;
                 // For the tuner, ActionData is a service ID, so number and name are looked up from
@@ -56,7 +55,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     ChMajor = int.Parse(ActionData, NumberStyles.Any, CultureInfo.InvariantCulture);
                 }
 
-                ChannelNumber = ChannelInfo.GetInstance().ChannelNumberString(ServiceMode.INVALID, ChannelType.INVALID, ChMajor, ChMinor);
+                ChannelNumber = ChannelInfo.GetInstance().ChannelNumberString(ServiceMode.Unknown, ChannelType.Invalid, ChMajor, ChMinor);
                 ChannelName = LiveTVUtil.GetChannelNameBySLive(SourceType, ChMajor, ChMinor);
             }
             PrintPIGContent();
@@ -113,7 +112,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
             // Tuner IDs carry one extra part, so their action data is the fourth part rather than
             // the third.
-            ActionData = SourceType == SourceType.TUNER ? _sInstanceID[3] : _sInstanceID[2];
+            ActionData = SourceType == SourceType.TV ? _sInstanceID[3] : _sInstanceID[2];
         }
 
         /// <summary>

@@ -15,7 +15,6 @@ using Tizen.TV.Service.CoBA;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.Applications;
 using System.Diagnostics;
-using Tizen.TV.Service.CoBA.Core.Data;
 using static Tizen.TV.Service.CoBA.Core.Manager.CurrentSourceInfo;
 namespace Tizen.Tv.App.CoBA.Components.Home
 {
@@ -289,11 +288,11 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 }
                 else
                 {
-                    if (lastPIG.SourceType == SourceType.UNKNOWN)
+                    if (lastPIG.SourceType == SourceType.Undefined)
                     {
                         Update();
                     }
-                    else if (lastPIG.SourceType == SourceType.TUNER_ATV)
+                    else if (lastPIG.SourceType == SourceType.TV)
                     {
                         // With updateChannel, the channel is reloaded only when the tuned service
                         // id differs from the cached one; otherwise only an expired programme is
@@ -367,7 +366,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     var fsPM = new FSPowerManager();
 
                     //standby mode : AppID empty
-                    if (fsPM.PowerState() == FSPowerManager.State.STANDBY_MODE)
+                    if (fsPM.PowerState() == FSPowerManager.State.Standby)
                     {
                         //home show
                         if (LiveTVUtil.IsHomeHideState())
@@ -376,8 +375,8 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                         // The signal payload carries a source number, compared with the cached
                         // source type. The source is reloaded if an app is cached or the source
                         // differs.
-                        Source timeShiftSource = (Source)(int.Parse(signaldata.l.FixedElementField.ToString(), NumberStyles.Any, CultureInfo.InvariantCulture));
-                        if (lastPIG.HasAppInfo() || timeShiftSource != lastPIG.SourceType)
+                        Source timeShiftSource = (Source)(int.Parse(((int)signaldata.ll).ToString(CultureInfo.InvariantCulture), NumberStyles.Any, CultureInfo.InvariantCulture));
+                        if (lastPIG.HasAppInfo() || timeShiftSource != LiveTVUtil.ToBroadcastSource(lastPIG.SourceType))
                         {
                             var tmpStr = lastPIG.HasAppInfo() ? lastPIG.AppTitle : lastPIG.SourceType.ToString();
                             FSLogger.ErrorC("[%s1] %s2 -> %s3", FSLogger.GetEnumName(type), tmpStr, FSLogger.GetEnumName(timeShiftSource));
@@ -418,7 +417,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
                 case SignalType.MUSIC_MODE_INFO:
                 case SignalType.BLACKOUT_MODE_INFO:
-                    if (lastPIG.SourceType != SourceType.TUNER_ATV || LiveTVUtil.IsHomeHideState()){
+                    if (lastPIG.SourceType != SourceType.TV || LiveTVUtil.IsHomeHideState()){
                         break;
                     }
                         
@@ -497,7 +496,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
                     // Recording can force the tuner off the cached channel, so the recent item is
                     // reloaded.
-                    if (lastPIG.SourceType == SourceType.TUNER_ATV && !LiveTVUtil.IsChChangeAvailableOnRecording(lastPIG.ChannelInfo.ActionData))
+                    if (lastPIG.SourceType == SourceType.TV && !LiveTVUtil.IsChChangeAvailableOnRecording(lastPIG.ChannelInfo.ActionData))
                     {
                         FSLogger.ErrorC("Current service id is changed due to recording");
                         FSParallelThread.Task((o) =>
@@ -534,9 +533,9 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     var fsPM2 = new FSPowerManager();
                     // Channel changes are tracked only in standby; while powered on, they are not
                     // followed here.
-                    if (fsPM2.PowerState() == FSPowerManager.State.STANDBY_MODE)
+                    if (fsPM2.PowerState() == FSPowerManager.State.Standby)
                     {
-                        if (lastPIG.SourceType != SourceType.TUNER_ATV || LiveTVUtil.IsHomeHideState())
+                        if (lastPIG.SourceType != SourceType.TV || LiveTVUtil.IsHomeHideState())
                         {
                             break;
                         }
@@ -614,7 +613,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
                 // The multiview value is applied only while no source is known; GetLastSource
                 // returns UNKNOWN in multiview mode.
-                if (lastPIG.SourceType != SourceType.UNKNOWN)
+                if (lastPIG.SourceType != SourceType.Undefined)
                 {
                     FSLogger.Debug("no need to update current source");
                     return;
@@ -679,6 +678,48 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             }
         }
 
+        /// <summary>
+        /// A downloadable app's id and title from the installed apps; its store id is the app id. It is not playable or
+        /// locked here.
+        /// </summary>
+        private void GetDownloadableAppInfo(RecentAppPolicy policy, string candidateID, ref string appID, ref string appTitle, ref string appStoreID, ref bool appPlayable, ref bool appLock)
+        {
+            ApplicationInfo info = null;
+            try
+            {
+                info = ApplicationManager.GetInstalledApplication(candidateID);
+            }
+            catch (Exception e)
+            {
+                FSLogger.ErrorC("Not installed %s1: %s2", candidateID, e.Message);
+            }
+
+            if (info == null)
+            {
+                return;
+            }
+
+            appID = info.ApplicationId;
+            appTitle = info.Label;
+            appStoreID = info.ApplicationId;
+            appPlayable = false;
+            appLock = false;
+        }
+
+        /// <summary>
+        /// The multiview's status changed while no source was known: the recent source is read again and told.
+        /// </summary>
+        private void UpdateSourceByMultiviewSource(string multiviewStatus)
+        {
+            SourceType source = GetLastSource();
+            FSLogger.InfoC("Multiview %s1 -> source %s2", multiviewStatus, FSLogger.GetEnumName(source));
+            if (source != SourceType.Undefined)
+            {
+                lastPIG.SourceType = source;
+                InvokeCallback(RecentPIGChangedEvent.RecentInfoUpdated);
+            }
+        }
+
         private void InvokeCallback(RecentPIGChangedEvent type)
         {
             // Live delegates are copied out under the lock and invoked after it is released, so a
@@ -726,8 +767,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 
                 switch (tmpPIG.SourceType)
                 {
-                    case SourceType.TUNER_ATV:
-                    case SourceType.TVPLUS:
+                    case SourceType.TV:
                         SetChannelInfo(ref tmpPIG);
                         break;
                     default:
@@ -737,7 +777,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                         if ((sourceName.Length >= 3 && sourceName.Substring(0, 2).ToUpperInvariant() == "AV") ||
                             (sourceName.Length >= 5 && sourceName.Substring(0, 4).ToUpperInvariant() == "COMP") ||
                             (sourceName.Length >= 5 && sourceName.Substring(0, 4).ToUpperInvariant() == "HDMI") ||
-                            tmpPIG.SourceType == SourceType.TUNER_NTSC
+                            tmpPIG.SourceType == SourceType.TV
                             )
                         {
                             String curSource;
@@ -747,7 +787,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                             // the text after the slash. Otherwise the MBR manager's current index
                             // is used.
                             if(curSource != null && curSource.Contains(tmpPIG.SourceType.ToString())
-                                && curSource.Contains("/") && curSourceStatus == Status.ACTIVE)
+                                && curSource.Contains("/") && curSourceStatus == Status.Selected)
                             {
                                 tmpPIG.MbrIndex = (SourceMbrActivityIndex)int.Parse(curSource.Substring(curSource.IndexOf("/") + 1), NumberStyles.Any, CultureInfo.InvariantCulture);
                             }
@@ -794,12 +834,12 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 if (jmap.CheckValueStr(jmap.GetNode("mode"), "on"))
                 {
                     jmap.Dispose();
-                    return SourceType.UNKNOWN;
+                    return SourceType.Undefined;
                 }
                 jmap.Dispose();
             }
 
-            if (new FSPowerManager().PowerState() == FSPowerManager.State.STANDBY_MODE && PIGUtil.IsHotelMode())
+            if (new FSPowerManager().PowerState() == FSPowerManager.State.Standby && PIGUtil.IsHotelMode())
             {
                 FSLogger.ErrorC("Hotel Mode. Skip to update recent info");
                 if (!updateSkipped)
@@ -807,7 +847,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     updateSkipped = true;
                     TVSSignalSubscriber.GetInstance().Subscribe(SignalType.RESUME_ATV_SIGNAL_INFO, this);
                 }
-                return SourceType.UNKNOWN;
+                return SourceType.Undefined;
             }
 
             return LiveTVUtil.GetCurrentSource(subid);
@@ -865,16 +905,16 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 }
                 else
                 {
-                    if (sourceInfo.SourceType == SourceType.TVPLUS)
+                    if (sourceInfo.SourceType == SourceType.TV)
                     {
-                        using (IServiceNavigation serviceNavigation = TVServiceAPI.Instance().CreateServiceNavigation(Profile.MAIN, 0))
+                        using (IServiceNavigation serviceNavigation = TVServiceAPI.Instance().CreateServiceNavigation(Profile.Main, 0))
                         {
-                            Source source = Source.UNKNOWN;
+                            Source source = Source.Undefined;
                             var ret = serviceNavigation.GetStartService(ref livetvServiceId, ref source);
-                            if (ret == ResultCode.SUCCESS)
+                            if (ret == 0)
                             {
                                 FSLogger.DebugC("livetv service id [%s1] source [%s2]", livetvServiceId.ToString(),FSLogger.GetEnumName(source));
-                                sourceInfo.SourceType = source;
+                                sourceInfo.SourceType = LiveTVUtil.ToSourceType(source);
                             }
                             else
                             {
@@ -931,13 +971,13 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 // True only when the SPEC_2_0 tag reads exactly "1".
                 channelInfo.ATSC30 = ((atsc30 != null ? atsc30.ToString() : null) == "1") ? true : false;
                 ChannelType type = serviceData.GetChannelType();
-                if (type == ChannelType.TVPLUS)
+                if (type == ChannelType.TVPlus)
                 {
                     SetTVPlusTvMode(serviceData, ref channelInfo);
                 }
 
 
-                if (!HomeCommon.IsTunerSupport &&  type != ChannelType.TVPLUS)
+                if (!HomeCommon.IsTunerSupport &&  type != ChannelType.TVPlus)
                 {
                     FSLogger.ErrorC("Current channel is not tvplus. but it is Tunerless model. Set TVPlus");
                     sourceInfo.IsTVPlus = true;
@@ -975,16 +1015,16 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
         private void SetTVPlusTvMode(ServiceData serviceData, ref PIGChannel channelInfo)
         {
-            TVPlusChannelType tempTVPlusAntennaType = LiveTVUtil.GetTVPlusAntennaMode(serviceData);
+            AntennaMode tempTVPlusAntennaType = LiveTVUtil.GetTVPlusAntennaMode(serviceData);
             channelInfo.TVPlusAntennaMode = tempTVPlusAntennaType;
 
-            TVPlusChannelType tempTVPlusServiceType = LiveTVUtil.GetTVPlusServiceMode(serviceData);
+            ServiceMode tempTVPlusServiceType = LiveTVUtil.GetTVPlusServiceMode(serviceData);
             channelInfo.TVPlusServiceMode = tempTVPlusServiceType;
         }
 
         private void SetChannelNumber(ServiceData serviceData, ChannelType channelType, ref PIGSource sourceInfo, ref PIGChannel channelInfo)
         {
-            if (channelType == ChannelType.TVPLUS)
+            if (channelType == ChannelType.TVPlus)
             {
                 sourceInfo.IsTVPlus = true;
                 channelInfo.ChannelNumber = channelInfo.ChMajor = serviceData.GetMajor().ToString();
@@ -1009,7 +1049,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 return;
             }
 
-            using (var serviceDataUtility = TVServiceAPI.Instance().CreateServiceDataUtility(Profile.MAIN, 0))
+            using (var serviceDataUtility = TVServiceAPI.Instance().CreateServiceDataUtility(Profile.Main, 0))
             {
                 Tizen.TV.Broadcast.TVService.Types.LanguageCode nativeLanguageCode;
                 LiveTVUtil.GetLanguageCode(out nativeLanguageCode);
@@ -1164,7 +1204,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 Resolution resolution = default(Resolution);
                 using (new CheckTime("GetResolution"))
                 {
-                    using (IAVControl avControl = TVServiceAPI.Instance().CreateAVControl(Profile.MAIN, 0))
+                    using (IAVControl avControl = TVServiceAPI.Instance().CreateAVControl(Profile.Main, 0))
                     {
                         ResolutionInformation resolutionInfo = new ResolutionInformation();
                         var ret = avControl.GetResolution(ref resolution, resolutionInfo);

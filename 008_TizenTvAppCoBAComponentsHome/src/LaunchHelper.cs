@@ -1,5 +1,5 @@
 using Tizen.TV.Broadcast.TVService;
-using ResourceLiveTV = LiveTV.ResourceHome.ResourceLiveTV;
+using ResourceLiveTV = Tizen.Tv.App.CoBA.Components.Home.ResourceLiveTV;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core.Manager;
@@ -174,11 +174,11 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     break;
                 case ParamSource.AV:
                     isNeedSetSource = true;
-                    appLaunchData.Add("change_source", ((int)SourceType.AV).ToString());
+                    appLaunchData.Add("change_source", ((int)SourceType.AV1).ToString());
                     break;
                 case ParamSource.COMP:
                     isNeedSetSource = true;
-                    appLaunchData.Add("change_source", ((int)SourceType.Component).ToString());
+                    appLaunchData.Add("change_source", ((int)SourceType.COMP1).ToString());
                     break;
                 case ParamSource.HDMI:
                     {
@@ -254,11 +254,11 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             using (new CheckTime($"SetSource {sourceType}"))
             {
                 int ret = -1;
-                using (var source_control = TVServiceAPI.Instance().CreateSourceControl(Tizen.TV.Broadcast.TVService.Types.Profile.DTV, 0))
+                using (var source_control = TVServiceAPI.Instance().CreateSourceControl(Tizen.TV.Broadcast.TVService.Types.Profile.Main, 0))
                 {
                     FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.TVVIEWER_DATA_PATH, out var _path);
                     // The SetSource result is only logged; a failure does not stop the launch.
-                    ret = source_control.SetSource(sourceType, _path);
+                    ret = source_control.SetSource(LiveTVUtil.ToBroadcastSource(sourceType), _path);
 
                     FSLogger.InfoC("SetSource[{0}], ret[{1}]", sourceType, ret);
                 }

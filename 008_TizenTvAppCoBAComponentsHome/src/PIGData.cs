@@ -27,12 +27,12 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         public string USBDevicePath = "";
         public string UniqueKey = "";
 
-        public SourceType SourceType = SourceType.Unknown;
-        public SourceMbrActivityIndex MbrIndex = SourceMbrActivityIndex.None;
+        public SourceType SourceType = SourceType.Undefined;
+        public SourceMbrActivityIndex MbrIndex = SourceMbrActivityIndex.Invalid;
 
         public bool IsTVPlus = false;
         public bool IsPC144 = false;
-        public Tuple<AntennaMode, ServiceMode> TVPlusTvMode = new Tuple<AntennaMode, ServiceMode>(AntennaMode.Unknown, ServiceMode.Unknown);
+        public Tuple<AntennaMode, ServiceMode> TVPlusTvMode = new Tuple<AntennaMode, ServiceMode>(AntennaMode.Undefined, ServiceMode.Unknown);
 
         public string ActionData = ""; // PlayServiceUri
         public ActionType ActionType = ActionType.Unknown;
@@ -147,7 +147,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                         // A non-TV-Plus source queries the live AV profile on index 0 and does not
                         // use this tile's ActionData.
                         using (new CheckTime($"GetRatingLockState"))
-                        using (IAVControl avControl = TVServiceAPI.Instance().CreateAVControl(Profile.PROFILE_LIVE, 0))
+                        using (IAVControl avControl = TVServiceAPI.Instance().CreateAVControl(Profile.Main, 0))
                         {
                             int ret = avControl.GetRatingLockState(ref newLock);
                             FSLogger.InfoC("GetRatingLockState. ret: %d1, currentLock: %s1", d1: ret, s1: newLock ? "T" : "F");
@@ -290,12 +290,12 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 UniqueKey = "";
                 USBDevicePath = "";
 
-                SourceType = SourceType.Unknown;
-                MbrIndex = SourceMbrActivityIndex.None;
+                SourceType = SourceType.Undefined;
+                MbrIndex = SourceMbrActivityIndex.Invalid;
 
                 IsTVPlus = false;
                 IsPC144 = false;
-                TVPlusTvMode = new Tuple<AntennaMode, ServiceMode>(AntennaMode.Unknown, ServiceMode.Unknown);
+                TVPlusTvMode = new Tuple<AntennaMode, ServiceMode>(AntennaMode.Undefined, ServiceMode.Unknown);
 
                 ActionData = "";
                 ActionType = ActionType.Unknown;

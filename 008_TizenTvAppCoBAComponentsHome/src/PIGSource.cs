@@ -19,8 +19,8 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         public string UniqueKey = "";
         public string USBDevicePath = "";
 
-        public SourceType SourceType = SourceType.InvalidSource;
-        public SourceMbrActivityIndex MbrIndex = SourceMbrActivityIndex.InvalidIndex;
+        public SourceType SourceType = SourceType.Undefined;
+        public SourceMbrActivityIndex MbrIndex = SourceMbrActivityIndex.Invalid;
 
         public bool IsTVPlus = false;
         public bool IsPC144 = false;
@@ -84,8 +84,8 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             this.AppLock = false;
             this.UniqueKey = "";
             this.USBDevicePath = "";
-            this.SourceType = SourceType.InvalidSource;
-            this.MbrIndex = SourceMbrActivityIndex.InvalidIndex;
+            this.SourceType = SourceType.Undefined;
+            this.MbrIndex = SourceMbrActivityIndex.Invalid;
             this.IsTVPlus = false;
             this.IsPC144 = false;
             this.ChannelInfo = null;

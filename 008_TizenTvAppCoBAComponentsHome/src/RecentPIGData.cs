@@ -167,7 +167,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         /// </summary>
         private void SetActionType()
         {
-            if (SourceType == SourceType.TunerSource)
+            if (SourceType == SourceType.TV)
             {
                 this.ActionType = ActionType.TunnerRequest;
             }
@@ -185,7 +185,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         {
             switch (FSSystemProperty.Resolution)
             {
-                case FSSystemProperty.ImageResolution.FHD:
+                case FSSystemProperty.ImageResolution.Image2K:
                     return 44;
                 default:
                     return 46;
@@ -212,7 +212,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             this.ATSC30 = pigInfo.ChannelInfo.ATSC30;
             // Antenna and service modes are only taken for TV Plus; any other source gets Invalid
             // for both.
-            TVPlusTvMode = IsTVPlus ? new Tuple<AntennaMode, ServiceMode>(pigInfo.ChannelInfo.TVPlusAntennaMode, pigInfo.ChannelInfo.TVPlusServiceMode) : new Tuple < AntennaMode, ServiceMode>(AntennaMode.Invalid, ServiceMode.Invalid);
+            TVPlusTvMode = IsTVPlus ? new Tuple<AntennaMode, ServiceMode>(pigInfo.ChannelInfo.TVPlusAntennaMode, pigInfo.ChannelInfo.TVPlusServiceMode) : new Tuple < AntennaMode, ServiceMode>(AntennaMode.Undefined, ServiceMode.Unknown);
         }
 
         /// <summary>
@@ -232,7 +232,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
                 switch(this.SourceType)
                 {
-                    case SourceType.TunerSource:
+                    case SourceType.TV:
                         type = IsTVPlus ? "tvplus" : "tuner";
                         return type;
                     default:
@@ -240,7 +240,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                         SourceManager.GetInstance().GetSourceInfo(LiveTVUtil.GetSourceIDForSourceManager(this.SourceType, (int)this.MbrIndex), out info);
                         // Invalid or undefined categories fall back to the source type name, so
                         // the label is never left empty here.
-                        if(info != null && info.SourceCategory != SourceCategory.InvalidCategory && info.SourceCategory != SourceCategory.NonDefined)
+                        if(info != null && info.SourceCategory != SourceCategory.Invalid && info.SourceCategory != SourceCategory.None)
                         {
                             type = info.SourceCategory.ToString();
                         }

@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using Tizen.TV.Broadcast.TVService.Types;
-using Tizen.Tv.App.CoBA.Components.LiveTV;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Core.Manager;
@@ -130,7 +129,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     }
                     else
                     {
-                        lockResult = Singleton<RatingLockInfo>.GetInstance().IsContentRatingLocked(contentRating, IsTVPlus);
+                        lockResult = Singleton<RatingLockInfo>.GetInstance().IsContentRatingLocked(contentRating);
                         FSLogger.InfoC("[{0}] RatingLock({1}) {2} -> {3}", ProgramName, contentRating, rLock ? "T": "F", lockResult ? "T" : "F");
                     }
 
@@ -207,7 +206,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     {
                         case "TUNER_REQUEST":
                             // set SourceType
-                            SourceType = SourceType.TvSat;
+                            SourceType = SourceType.TV;
                             // TV+ or TVSAT. its action data is serviceId or json formatted TVPlus Service Id(text)
                             ActionType = ActionType.TunnerRequest;
                             // A tuner tile cannot be tuned without a play URL, so the exception
@@ -230,7 +229,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                                 ActionData = pcht.action_play_url;
                             }
 
-                            MbrIndex = SourceMbrActivityIndex.NONE;
+                            MbrIndex = SourceMbrActivityIndex.Invalid;
                             // 1. channel number
                             ChannelNumber = LiveTVUtil.GetChannelNumberByServiceID(ActionData);
                             // 2. channel name

@@ -19,7 +19,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         {
             try
             {
-                FSLogger.ErrorC();
+                FSLogger.ErrorC("");
                 var tvplus = HybridcastAPIFactory.GetTVPlusAPI();
                 if (tvplus == null)
                 {
@@ -69,7 +69,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         {
             try
             {
-                FSLogger.ErrorC();
+                FSLogger.ErrorC("");
                 var tvplus = HybridcastAPIFactory.GetTVPlusAPI();
                 if (tvplus == null)
                 {
@@ -133,7 +133,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
 	/// <summary>
 	/// Unlike HasMSO, any config object counts here, whether or not it carries JSON extra info;
-	/// returns SourceType.Unknown when none is found.
+	/// returns SourceType.Undefined when none is found.
 	/// </summary>
 	public static SourceType GetMSOSource()
 	{
@@ -141,11 +141,11 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 		if (attr != null)
 		{
 			FSLogger.DebugC("MSO IS SET to %s1.", FSLogger.GetEnumName(attr.SourceType));
-			return attr.SourceType;
+			return (SourceType)attr.SourceType;
 		}
 
 		FSLogger.DebugC("MSO is NOT SET in this target.");
-		return SourceType.Unknown;
+		return SourceType.Undefined;
 	}
 
 	/// <summary>

@@ -39,6 +39,7 @@ namespace Tizen.TV.Service.CoBA.Core
 			Icon = 1 << 16,
 			NoComputer = 1 << 17,
 			NonLaptop = 1 << 18,
+			PropertyBased = 1 << 7, // 008's
 		}
 
 		public enum SourcePowerState
@@ -48,6 +49,7 @@ namespace Tizen.TV.Service.CoBA.Core
 			Off,
 			StandBy,
 			NO_CAP,     // the source list's (009); no file gives its number
+			S3_Resume, // 008's; no file gives its number
 		}
 
 		public enum SourceServiceType : int
@@ -88,6 +90,9 @@ namespace Tizen.TV.Service.CoBA.Core
 			OTT,
 			// The source list's (009) kinds of source; no file gives their numbers.
 			Unknown, DTV, ANALOG, MOBILE, URL, BROWSER, TUNER, HDMI, HDMIUniversal, USB, USB_DUAL_MODE, EXTERNAL, ExternalHub, Mirroring,
+			HDMI_CEC, // 008's; no file gives the numbers of these three
+			HDMI_ARC_eARC,
+			HDMI_RSE,
 		}
 
 		public enum TVSourceType : int
@@ -139,6 +144,7 @@ namespace Tizen.TV.Service.CoBA.Core
 			/// unnamed.
 			/// </summary>
 			Max = 8,
+			RfOneCoba, // 008's (the RF, TV key and TV Plus launches); no file gives its number
 		}
 
 		public enum SourceType

@@ -50,6 +50,13 @@ namespace Tizen.TV.Broadcast.Hybridcast
                 return false;
             }
 
+            /// <summary>The operator's live content config: no operator config exists here (false, none).</summary>
+            public bool GetLiveContentConfig(LiveContentActivity activity, out LiveMSOConfigAttribute config)
+            {
+                config = null;
+                return false;
+            }
+
             public bool GetServiceIDByLiveChannel(LiveContentActivity activity, LiveChannelAttribute channel, out ulong serviceID)
             {
                 serviceID = 0;

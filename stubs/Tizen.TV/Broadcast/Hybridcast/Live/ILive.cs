@@ -1,4 +1,4 @@
-// Stand-in for the TV's hybrid broadcast library (Tizen.TV.Broadcast.Hybridcast.Live.ILive): the internet live channels and their programmes.
+// Stand-in for the TV's hybrid broadcast library (Tizen.TV.Broadcast.Hybridcast.Live.ILive): the broadband live channels, programmes and MSO config.
 using System.Collections.Generic;
 using Tizen.TV.Broadcast.Hybridcast.Types;
 
@@ -12,5 +12,7 @@ namespace Tizen.TV.Broadcast.Hybridcast.Live
 
         /// <summary>The programme of a channel (its program source id) at a time (epoch seconds).</summary>
         bool GetLiveProgramByProgramSourceID(LiveContentActivity activity, string programSourceID, ulong time, out LiveProgramAttribute program);
+
+        bool GetLiveContentConfig(LiveContentActivity activity, out LiveMSOConfigAttribute config);
     }
 }
