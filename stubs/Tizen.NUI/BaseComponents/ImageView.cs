@@ -61,6 +61,5 @@ namespace Tizen.NUI.BaseComponents
         // 056's image members, kept as set.
         public Rectangle Border { get; set; }
         public PropertyMap Image { get; set; }
-        public Extents Padding { get; set; }
     }
 }

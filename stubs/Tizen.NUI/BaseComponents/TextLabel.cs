@@ -25,7 +25,6 @@ namespace Tizen.NUI.BaseComponents
         public bool MatchSystemLanguageDirection { get; set; }
         public string TranslatableText { get; set; } = "";
         public bool Ellipsis { get; set; } = true;
-        public Extents Padding { get; set; }
         public Size2D NaturalSize2D => new Size2D((int)SizeWidth, (int)SizeHeight);
         public int LineCount => 1;
 

@@ -89,6 +89,12 @@ namespace Tizen.NUI.BaseComponents
         /// <summary>The place the view has now (the place set).</summary>
         public Position CurrentPosition => Position;
 
+        /// <summary>The space kept inside the view's edges (kept; nothing lays content out).</summary>
+        public Extents Padding { get; set; }
+
+        /// <summary>The smallest size the view may take (kept).</summary>
+        public Size2D MinimumSize { get; set; }
+
         /// <summary>Whether the view keeps a touch that leaves it (kept).</summary>
         public bool GrabTouchAfterLeave { get; set; }
 
