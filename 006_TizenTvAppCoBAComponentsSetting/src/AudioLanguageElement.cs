@@ -5,6 +5,7 @@ using MenuItem = Tizen.TV.Service.CoBA.BPI.MenuItem;
 
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
+using Component = Tizen.TV.Service.CoBA.Core.Component;
 
 using DBTypes = Tizen.TV.Service.ServiceElementData.Database.Types;
 

@@ -6,7 +6,6 @@ using Tizen.TV.Multimedia;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
-using Tizen.TV.Service.CoBA.Core.API;
 using Tizen.TV.Service.CoBA.Core.Manager;
 using Tizen.TV.Service.ServiceElementData.Query;
 using Tizen.TV.Service.ServiceElementData.Query.Resource;

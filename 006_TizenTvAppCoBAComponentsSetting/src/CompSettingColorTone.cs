@@ -6,9 +6,8 @@ using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.BPI.Library;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
+using Component = Tizen.TV.Service.CoBA.Core.Component;
 using Tizen.TV.Service.CoBA.Core.Manager;
-using Tizen.TV.Service.CoBA.Core.Setting;
-using Tizen.TV.Service.CoBA.Feature;
 using Tizen.TV.Service.Settings.Library.AgingServices;
 using Tizen.TV.System.Avoc;
 

@@ -41,7 +41,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         /// Reads the key and value only for logging; any change reloads the children, which reruns
         /// the layer list cache.
         /// </summary>
-        void MaintenanceModeChangedCallback(System.IntPtr node, System.IntPtr userData)
+        void MaintenanceModeChangedCallback(global::System.IntPtr node, global::System.IntPtr userData)
         {
             VconfKeyNode vconfKeyNode = Marshal.PtrToStructure<VconfKeyNode>(node);
             string key = Marshal.PtrToStringAnsi(vconfKeyNode.keyname);

@@ -4,7 +4,6 @@ using Tizen.TV.System;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Core;
-using Tizen.TV.Service.CoBA.Core.Model;
 
 namespace Tizen.Tv.App.CoBA.Components.Setting
 {

@@ -1,4 +1,5 @@
 using Tizen.TV.Service.CoBA.Core;
+using Component = Tizen.TV.Service.CoBA.Core.Component;
 using Tizen.TV.Service.CoBA.BPI;
 using BPI = Tizen.TV.Service.CoBA.BPI;
 using System.Collections.Generic;

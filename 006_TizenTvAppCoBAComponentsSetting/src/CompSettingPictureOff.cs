@@ -3,7 +3,6 @@ using Tizen.TV.System.Manager;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Core;
-using Tizen.TV.Service.CoBA.Core.Model;
 
 namespace Tizen.Tv.App.CoBA.Components.Setting
 {

@@ -19,6 +19,7 @@ using Tizen.TV.Service.CoBA.BPI.Library;
 using static Tizen.TV.Service.CoBA.BPI.MessageBox;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
+using Component = Tizen.TV.Service.CoBA.Core.Component;
 using Tizen.TV.Service.CoBA.Core.Manager;
 using Tizen.TV.Service.GameBar;
 using Tizen.TV.Service.ServiceElementData;
@@ -29,7 +30,6 @@ using Tizen.TV.System.Boost;
 using Tizen.TV.System.Config;
 using Tizen.TV.System.Avoc;
 using Tizen.TV.System.Hdmicec;
-using Tizen.TV.System.Allocator;
 
 namespace Tizen.Tv.App.CoBA.Components.Setting
 {

@@ -1,6 +1,6 @@
 namespace Tizen.Tv.App.CoBA.Components.Setting
 {
-    using System.Collections.Generic;
+    using global::System.Collections.Generic;
     using Tizen.TV.Accessory.Usbsound;
     using Tizen.TV.Multimedia;
     using static Tizen.TV.Service.CoBA.BPI.MessageBox;

@@ -93,6 +93,17 @@ namespace Tizen.TV.Service.CoBA.Common
                 memberName, sourceFilePath, sourceLineNumber);
         }
 
+        /// <summary>The positional (*P) forms: the *C forms with their values in order, or none.</summary>
+        public static void DebugP(String message, object p1 = null, object p2 = null, object p3 = null, object p4 = null, object p5 = null,
+            [CallerMemberName] string memberName = "", [CallerFilePath] string sourceFilePath = "", [CallerLineNumber] int sourceLineNumber = 0) {
+            DebugC(message, p1, p2, p3, p4, p5, null, null, null, null, null, memberName, sourceFilePath, sourceLineNumber);
+        }
+
+        public static void ErrorP(String message, object p1 = null, object p2 = null, object p3 = null, object p4 = null, object p5 = null,
+            [CallerMemberName] string memberName = "", [CallerFilePath] string sourceFilePath = "", [CallerLineNumber] int sourceLineNumber = 0) {
+            ErrorC(message, p1, p2, p3, p4, p5, null, null, null, null, null, memberName, sourceFilePath, sourceLineNumber);
+        }
+
         public static void Debug(string format, params object[] args) {
             StackFrame caller = new StackFrame(1, true);
             Debug(Format(format, args), caller.GetMethod()?.Name ?? "", caller.GetFileName() ?? "", caller.GetFileLineNumber());
