@@ -1,6 +1,6 @@
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
-using static ResourceSetting.ResourceAudioFormat;
+using static Tizen.Tv.App.CoBA.Components.Setting.ResourceAudioFormat;
 
 namespace Tizen.Tv.App.CoBA.Components.Setting
 {

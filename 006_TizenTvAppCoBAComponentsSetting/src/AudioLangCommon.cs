@@ -1,4 +1,3 @@
-using ResourceSetting;
 using Tizen.TV.Broadcast.TVService;
 using Tizen.TV.Broadcast.TVService.Types;
 using Tizen.TV.Service.CoBA.Common;

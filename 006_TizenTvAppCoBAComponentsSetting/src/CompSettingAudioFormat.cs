@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ResourceSetting;
 using Tizen.TV.Multimedia;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
@@ -12,7 +11,7 @@ using Tizen.TV.Service.ServiceElementData.Query.Resource;
 using Tizen.TV.System.Avoc;
 using Tizen.TV.System.Boost;
 using Tizen.TV.System.Config;
-using static ResourceSetting.ResourceAudioFormat;
+using static Tizen.Tv.App.CoBA.Components.Setting.ResourceAudioFormat;
 using QuickValidity = Tizen.TV.Service.ServiceElementData.Query.Resource.ResourceQuickSettingData.Validity;
 
 namespace Tizen.Tv.App.CoBA.Components.Setting

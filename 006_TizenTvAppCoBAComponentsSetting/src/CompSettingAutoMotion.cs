@@ -267,7 +267,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             UpdateCurrentElement();
         }
 
-        public void OnTvsSignalReceived(TVService.Types.SignalType signal)
+        public void OnTvsSignalReceived(SignalType signal)
         {
             FSLogger.DebugC("OnTvsSignalReceived signal: ?1", FSLogger.GetEnumName(signal));
             if (signal != TVService.Types.SignalType.PSMD_MODEL_CHANGED) return;

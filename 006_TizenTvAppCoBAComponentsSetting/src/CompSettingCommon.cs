@@ -18,6 +18,7 @@ using SoundAccessory = Tizen.TV.Accessory.Usbsound;
 using ExternalSpeaker = Tizen.TV.Connectivity.ExternalSpeaker;
 using Tizen.Applications;
 using Path = Tizen.TV.Service.CoBA.Common.Path;
+using Config = Tizen.TV.System.Config;
 using Tizen.Applications.Exceptions;
 using Tizen.TV.System;
 using Tizen.TV.System.Boost;

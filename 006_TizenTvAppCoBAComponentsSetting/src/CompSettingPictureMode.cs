@@ -11,7 +11,7 @@ using Tizen.TV.Service.CoBA.Core.Manager;
 using Tizen.TV.Broadcast.TVService.Types;
 using System.Runtime.InteropServices;
 using Vconf = Tizen.TV.System.Vconf;
-using Tizen.TV.System.Avoc.LibavocEnum;
+using static Tizen.TV.System.Avoc.LibavocEnum;
 using System.Threading.Tasks;
 using Tizen.TV.Service.CoBA.BPI.Library;
 using System;

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Tizen.TV.Service.CoBA.Core.Util;
 using Tizen.TV.Broadcast.TVService.API.Interface;
 using Tizen.TV.System.Avoc;

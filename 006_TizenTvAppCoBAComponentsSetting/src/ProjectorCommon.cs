@@ -2,7 +2,6 @@ using System;
 
 using Tizen.TV.Service.CoBA.BPI;
 using System.Collections.Generic;
-using Tizen.Tv.App.ResourceSetting;
 using Tizen.TV.Service.CoBA.Common;
 using Core = Tizen.TV.Service.CoBA.Core;
 
