@@ -8,6 +8,7 @@ using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.BPI.Library;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
+using Component = Tizen.TV.Service.CoBA.Core.Component;
 using Tizen.TV.Service.CoBA.Core.Manager;
 
 using Tizen.TV.System.Avoc;
@@ -266,7 +267,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             UpdateCurrentElement();
         }
 
-        public void OnTvsSignalReceived(TVService.Types.SignalType signal)
+        public void OnTvsSignalReceived(SignalType signal)
         {
             FSLogger.DebugC("OnTvsSignalReceived signal: ?1", FSLogger.GetEnumName(signal));
             if (signal != TVService.Types.SignalType.PSMD_MODEL_CHANGED) return;
