@@ -25,7 +25,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
         public override void Update ()
         {
-            Title = ResourceAudioLang.Text (ResourceAudioLang.TextType.NAME);
+            Title = ResourceAudioLang.Text (ResourceAudioLang.TextType.AudioOption);
         }
 
         public override string VoiceMenuCommandSid ()

@@ -73,7 +73,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             {
                 if (state == 1)
                 {
-                    CompSettingCommon.ShowToastPopup(ResourceAuraCast.Text(ResourceAuraCast.TextType.WARNING_LABEL_MULTI_AUDIO_DEVICES));
+                    CompSettingCommon.ShowToastPopup(ResourceAuraCast.Text(ResourceAuraCast.TextType.BTConnectionEstablished));
                 }
                 else
                 {

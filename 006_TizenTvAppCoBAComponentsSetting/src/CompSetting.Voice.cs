@@ -27,7 +27,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             voiceCommandList.Add(ResourceSettingLayer.GetVoiceId(ResourceSettingLayer.VoiceId.SettingGeneralCommnad), false); // instant command
             // The boolean is passed to the voice manager as each command's last argument; only the
             // show command is true.
-            voiceCommandList.Add(ResourceSettingLayer.GetVoiceId(ResourceSettingLayer.VoiceId.SettingShowCommand), true); // show for voice command
+            voiceCommandList.Add(ResourceSettingLayer.GetVoiceId(ResourceSettingLayer.VoiceId.QuickSetting), true); // show for voice command
         }
 
         private void SetCompVoiceCommand(bool flagRegister)
@@ -90,7 +90,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         {
             // Every toast command is tied to the same toast message ID and uses its dictionary
             // value as the extra argument.
-            string data = ResourceSettingLayer.GetVoiceId(ResourceSettingLayer.VoiceId.ToastMessageCommand);
+            string data = ResourceSettingLayer.GetVoiceId(ResourceSettingLayer.VoiceId.ToastMessage);
             foreach (var voice in voiceCommandList)
             {
                 if (flagRegister)

@@ -484,11 +484,11 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 case AudioEncodeType.DTS:
                     return ResourceAudioLang.Text(ResourceAudioLang.TextType.LANG_AUDIO_DTS);
                 case AudioEncodeType.DTS_HD_HRA:
-                    return ResourceAudioLang.Text(ResourceAudioLang.TextType.LANG_AUDIO_DTS_HD_HRA);
+                    return ResourceAudioLang.Text(ResourceAudioLang.TextType.DTSHD);
                 case AudioEncodeType.DTS_HD_MA:
-                    return ResourceAudioLang.Text(ResourceAudioLang.TextType.LANG_AUDIO_DTS_HD_MA);
+                    return ResourceAudioLang.Text(ResourceAudioLang.TextType.DTSHD);
                 case AudioEncodeType.DTS_HD_EXPRESS:
-                    return ResourceAudioLang.Text(ResourceAudioLang.TextType.LANG_AUDIO_DTS_HD_EXPRESS);
+                    return ResourceAudioLang.Text(ResourceAudioLang.TextType.DTSHD_LBR);
                 case AudioEncodeType.AC3_PLUNE:
                     return ResourceAudioLang.Text(ResourceAudioLang.TextType.LANG_AUDIO_AC3_PLUNE);
                 case AudioEncodeType.TRHD:
@@ -520,7 +520,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 // Unknown encode types fall back to the generic encoding format text.
                 default:
                     FSLogger.Error("Wrong encode type: %s1", FSLogger.GetEnumName(code));
-                    return ResourceAudioLang.Text(ResourceAudioLang.TextType.LANG_AUDIO_ENCODING_FORMAT);
+                    return ResourceAudioLang.Text(ResourceAudioLang.TextType.Unknown);
             }
         }
 

@@ -276,10 +276,10 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             List<Button> listButtons = new List<Button>()
             {
                 new Button(
-                    ResourcePictureMode.Text(ResourcePictureMode.TextType.NID_COM_BUTTON_OK),
+                    ResourcePictureMode.Text(ResourcePictureMode.TextType.OK),
                     OnOkButtonSelected),
                 new Button(
-                    ResourcePictureMode.Text(ResourcePictureMode.TextType.NID_COM_BUTTON_CANCEL),
+                    ResourcePictureMode.Text(ResourcePictureMode.TextType.CANCEL),
                     OnCancelButtonSelected),
             };
             string contents = string.Format(ResourcePictureMode.Text(ResourcePictureMode.TextType.NID_COM_POP_PS_CURRENT_BRIGHTNESS_CONTROL_WITH_ERP), option);

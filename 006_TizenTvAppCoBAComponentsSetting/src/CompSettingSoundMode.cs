@@ -799,8 +799,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         {
             List<Button> listButtons = new List<Button>
             {
-                new Button(ResourcePictureMode.Text(ResourcePictureMode.TextType.COM_BUTTON_OK), OnOkButtonSelected),
-                new Button(ResourcePictureMode.Text(ResourcePictureMode.TextType.POPUP_BUTTON_CANCEL), OnCancelButtonSelected),
+                new Button(ResourcePictureMode.Text(ResourcePictureMode.TextType.OK), OnOkButtonSelected),
+                new Button(ResourcePictureMode.Text(ResourcePictureMode.TextType.CANCEL), OnCancelButtonSelected),
             };
 
             string contents = string.Format(ResourcePictureMode.Text(ResourcePictureMode.TextType.PICMODE_ENERGY_REG_WARNING_POPUP_DESCRIPTION_TEXT), option);

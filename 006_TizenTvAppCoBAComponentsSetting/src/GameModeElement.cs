@@ -51,7 +51,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             // false, so the device boost query is skipped for them.
             switch ((int)uiType)
             {
-                case (int)ResourceGameMode.UIType.AutoGameMode:
+                case (int)ResourceGameMode.UIType.Auto:
                     return ResourceGameMode.Data(data, flagDim, FlagGameModeBoost());
             }
             return ResourceGameMode.Data(data, flagDim, false);

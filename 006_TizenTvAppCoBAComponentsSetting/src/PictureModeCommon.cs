@@ -218,8 +218,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 message = ResourcePictureMode.Text(ResourcePictureMode.TextType.TvAccessGuidePC);
 
                 //It does not show TV Access  Guide message as below, when RTC get fail.
-                if (uiType == ResourcePictureMode.UIType.TVAccess ||
-                    uiType == ResourcePictureMode.UIType.TVAccessGame)
+                if (uiType == ResourcePictureMode.UIType.TVACCESS_PROFILE)
                 {
                     // The time conversion is used only as a probe: if the clock cannot be read,
                     // the failure guide replaces the TV Access guide.

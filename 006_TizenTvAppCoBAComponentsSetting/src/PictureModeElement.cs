@@ -48,8 +48,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
             switch (uiType)
             {
-                case ResourcePictureMode.UIType.AICustomization:
-                case ResourcePictureMode.UIType.AICustomizationHdr:
+                case ResourcePictureMode.UIType.AI_PICTURE_CUSTOMIZE:
+                case ResourcePictureMode.UIType.AI_PICTURE_HDR_CUSTOMIZE:
                     base.Menu.Add(new AICustomizationModeMenuItem(this, AICustomizationModeMenuItem.Type.Sport));
                     base.Menu.Add(new AICustomizationModeMenuItem(this, AICustomizationModeMenuItem.Type.Movie));
                     base.Menu.Add(new AICustomizationModeMenuItem(this, AICustomizationModeMenuItem.Type.General));

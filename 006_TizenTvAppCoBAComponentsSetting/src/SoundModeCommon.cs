@@ -112,7 +112,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         {
             string contents = ContentsText(type);
             // The one button uses the "No" text and has no handler, so it only closes the box.
-            string confirm = ResourceSoundMode.Text(ResourceSoundMode.TextType.No);
+            string confirm = ResourceSoundMode.Text(ResourceSoundMode.TextType.Ok);
 
             var buttonList = new List<Button>
             {
@@ -139,7 +139,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
             var buttonList = new List<Button>
             {
-                new Button(ResourceSoundMode.Text(ResourceSoundMode.TextType.No), null),
+                new Button(ResourceSoundMode.Text(ResourceSoundMode.TextType.Ok), null),
             };
 
             CompSettingCommon.ShowMessageBox(contents, buttonList);
@@ -158,12 +158,12 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             {
                 case MessageType.SoundModeUnavailable:
                     {
-                        return ResourceSoundMode.Text(ResourceSoundMode.TextType.Message3);
+                        return ResourceSoundMode.Text(ResourceSoundMode.TextType.EqualizerUnavailable);
                     }
 
                 case MessageType.SpearkerUnavailable:
                     {
-                        return ResourceSoundMode.Text(ResourceSoundMode.TextType.Message2);
+                        return ResourceSoundMode.Text(ResourceSoundMode.TextType.SpeakerUnavailable);
                     }
 
                 case MessageType.FunctionUnavailable:

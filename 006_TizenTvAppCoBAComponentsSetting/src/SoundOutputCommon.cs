@@ -310,14 +310,14 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 			directPopupId = multiRoomId;
 			FSLogger.DebugC("ShowPushDirectPopup directPopupId: " + directPopupId);
 			string content = ResourceSoundOutput.Text(ResourceSoundOutput.TextType.AutoSetting);
-			string buttonText = ResourceSoundOutput.Text(ResourceSoundOutput.TextType.No);
+			string buttonText = ResourceSoundOutput.Text(ResourceSoundOutput.TextType.QS_SoundOutput_Cancel);
 			List<MessageBox.Button> buttons = new List<MessageBox.Button>
 			{
 				new MessageBox.Button(content, OnAutoSettingButtonSelected),
 				new MessageBox.Button(buttonText, null)
 			};
 
-			string messageContent = ResourceSoundOutput.Text(ResourceSoundOutput.TextType.SpeakerListPopupMessage);
+			string messageContent = ResourceSoundOutput.Text(ResourceSoundOutput.TextType.PushDirectMessage);
 
 			CompSettingCommon.ShowMessageBox(messageContent, buttons);
 		}

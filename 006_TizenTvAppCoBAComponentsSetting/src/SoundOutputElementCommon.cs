@@ -76,7 +76,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                         string opticalName=Vconf.GetString("memory/org.tizen.bt-settings-external-controller/ext_bt_spk_name"); 
                         FSLogger.InfoC("opticalName: %s1", opticalName);
                         if (!string.IsNullOrEmpty(opticalName)) {
-                            return ResourceSoundOutput.UIType.HM;
+                            return ResourceSoundOutput.UIType.SoundBar;
                         }
                     }
                     FSConfigAdapter.GetInstance().GetConfigBool(FSConfigAdapter.BoolKey.A_N4_3_SUPPORT_OPTICAL, out bool supportOptical);
@@ -87,23 +87,23 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     {
                         if (soundOutputElementData.soundOutputType == SoundOutput.ExternalSpeaker)
                         {
-                            return ResourceSoundOutput.UIType.ExternalSpeaker;
+                            return ResourceSoundOutput.UIType.Speaker;
                         }
                         
-                        return ResourceSoundOutput.UIType.TvDualExternal;
+                        return ResourceSoundOutput.UIType.TvDualAudioOutOptical;
                     } 
                     else
                     {
                         if (soundOutputElementData.soundOutputType == SoundOutput.ExternalSpeaker)
                         {
-                            return ResourceSoundOutput.UIType.OpticalExternalSpeaker;
+                            return ResourceSoundOutput.UIType.OnlyOptical;
                         }
                     }
                     // Only TvDualExternal reaches this line, and only when optical is supported
                     // and audio-out is not.
-                    return ResourceSoundOutput.UIType.OpticalTvDualExternal;
+                    return ResourceSoundOutput.UIType.TvDualOnlyOptical;
                 case SoundOutput.WallCenterModeExternalSpeaker:
-                    return ResourceSoundOutput.UIType.WallCenterModeExternalSpeaker;
+                    return ResourceSoundOutput.UIType.WallCenterModeOptical;
                 case SoundOutput.WallCenterModeReceiver:
                     return ResourceSoundOutput.UIType.WallCenterModeReceiver;
                 case SoundOutput.LineOut:
@@ -130,15 +130,15 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 case "BT Audio Devices":
                     return ResourceSoundOutput.UIType.BtAudioDevice;
                 case "BT Headphone":
-                    return ResourceSoundOutput.UIType.BTHeadphone;
+                    return ResourceSoundOutput.UIType.BtBuds;
                 case "Receiver":
-                    return ResourceSoundOutput.UIType.BAHMP;
+                    return ResourceSoundOutput.UIType.Receiver;
                 case "Ambient360":
-                    return ResourceSoundOutput.UIType.HMA;
+                    return ResourceSoundOutput.UIType.Ambient360;
                 case "Multiroom":
-                    return ResourceSoundOutput.UIType.MultiRoom;
+                    return ResourceSoundOutput.UIType.Surround;
                 case "Soundbar":
-                    return ResourceSoundOutput.UIType.HM;
+                    return ResourceSoundOutput.UIType.SoundBar;
                 default:
                     FSLogger.InfoC("soundOutputElementData.modelName: %s1", soundOutputElementData.modelName);
                     // The model name is consulted only when the device name gave no match. The
@@ -146,47 +146,47 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     switch (soundOutputElementData.modelName)
                     {
                         case "BT Single":
-                            return ResourceSoundOutput.UIType.BTHeadset;
+                            return ResourceSoundOutput.UIType.BtAudioSpeaker;
                         case "BT Dual":
-                            return ResourceSoundOutput.UIType.BTHMA;
+                            return ResourceSoundOutput.UIType.BtAudioDualSpeaker;
                         case "BT Buds":
-                            return ResourceSoundOutput.UIType.BTHM;
+                            return ResourceSoundOutput.UIType.BtBuds;
                         case "BT Buds Dual":
-                            return ResourceSoundOutput.UIType.BTHMP;
+                            return ResourceSoundOutput.UIType.BtBudsDual;
                         case "USB Single":
-                            return ResourceSoundOutput.UIType.UsbHeadsetSingle;
+                            return ResourceSoundOutput.UIType.UsbSpeaker;
                         case "USB Dual":
-                            return ResourceSoundOutput.UIType.UsbHeadsetDual;
+                            return ResourceSoundOutput.UIType.UsbDualSpeaker;
                         case "SD":
                             // An SD model shows AK when it is attached as a Receiver, and HM for
                             // every other output type.
-                            return (soundOutputElementData.soundOutputType == SoundOutput.Receiver)?ResourceSoundOutput.UIType.AK:ResourceSoundOutput.UIType.HM;
+                            return (soundOutputElementData.soundOutputType == SoundOutput.Receiver)?ResourceSoundOutput.UIType.Receiver:ResourceSoundOutput.UIType.SoundBar;
                         case "SA":
-                            return ResourceSoundOutput.UIType.HM;
+                            return ResourceSoundOutput.UIType.SoundBar;
                         case "MA":
-                            return ResourceSoundOutput.UIType.HMA;
+                            return ResourceSoundOutput.UIType.Ambient360;
                         case "MR":
-                            return ResourceSoundOutput.UIType.AR;
+                            return ResourceSoundOutput.UIType.Radient360;
                         case "MD":
                         case "MM":
-                            return ResourceSoundOutput.UIType.AK;
+                            return ResourceSoundOutput.UIType.Receiver;
                         case "M2":
                         case "M3":
                         case "M4":
                         case "M5":
-                            return ResourceSoundOutput.UIType.MultiRoom;
+                            return ResourceSoundOutput.UIType.Surround;
                         case "S2":
-                            return ResourceSoundOutput.UIType.HAP;
+                            return ResourceSoundOutput.UIType.SurrondSoundBar;
                         case "BA":
-                            return ResourceSoundOutput.UIType.BTHeadset;
+                            return ResourceSoundOutput.UIType.BtAudioSpeaker;
                         case "VL":
-                            return ResourceSoundOutput.UIType.HLP;
+                            return ResourceSoundOutput.UIType.VL;
                         case "SF":
                             // An SF model shows AMP only under MultiroomLink and AP otherwise. An
                             // F2 model always shows AMP.
-                            return (soundOutputElementData.soundOutputType == SoundOutput.MultiroomLink)? ResourceSoundOutput.UIType.AMP : ResourceSoundOutput.UIType.AP;
+                            return (soundOutputElementData.soundOutputType == SoundOutput.MultiroomLink)? ResourceSoundOutput.UIType.SoundFrameStero : ResourceSoundOutput.UIType.SoundFrame;
                         case "F2":
-                            return ResourceSoundOutput.UIType.AMP;
+                            return ResourceSoundOutput.UIType.SoundFrameStero;
                         default:
                             FSLogger.ErrorC("Cannot Set UI Type");
                             break;
@@ -196,7 +196,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
             // This is reached when all three lookups miss, and also after an unknown model has
             // been logged.
-            return ResourceSoundOutput.UIType.AK;
+            return ResourceSoundOutput.UIType.Receiver;
         }
 
         /// <summary>
@@ -212,7 +212,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 case SoundOutput.ExternalSpeaker:
                     return ExternalSpeakerTitle();
                 case SoundOutput.WallCenterModeExternalSpeaker:
-                    return ResourceSoundOutput.Text(ResourceSoundOutput.TextType.WallCenterModeExternalSpeaker);
+                    return ResourceSoundOutput.Text(ResourceSoundOutput.TextType.CenterModeOptical);
                 case SoundOutput.LineOut:
                     return ResourceSoundOutput.Text(ResourceSoundOutput.TextType.LineOut);
                 case SoundOutput.HeadPhone:
@@ -238,7 +238,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         private static string ExternalSpeakerTitle()
         {
             string opticalDeviceName = Vconf.GetString("memory/org.tizen.bt-settings-external-controller/ext_bt_spk_name");
-            ResourceSoundOutput.TextType textType = ResourceSoundOutput.TextType.ExternalSpeakerTitle;
+            ResourceSoundOutput.TextType textType = ResourceSoundOutput.TextType.AudioOut;
 
             FSLogger.InfoC("opticalName: %s1", opticalDeviceName);
 

@@ -36,6 +36,21 @@ public sealed class ResourceAudioLang
         HE_ACC_INDICATOR_ACC,
         LANG_AUDIO_AC4,
         Unknown,
+        // The codecs 006 names that none above means (their fixed names are this build's: no file gives them).
+        LANG_AUDIO_AC3_USERDEFINE8,
+        LANG_AUDIO_AAC_PCONVERTED,
+        LANG_AUDIO_MPEG2_AAC,
+        LANG_AUDIO_DDPULC,
+        LANG_AUDIO_AC3_PLUNE,
+        LANG_AUDIO_MLP,
+        LANG_AUDIO_ALS,
+        LANG_AUDIO_RA8,
+        LANG_AUDIO_LINEARPCM,
+        LANG_AUDIO_WMA,
+        LANG_AUDIO_WMA_PRO,
+        LANG_AUDIO_ADPCM,
+        LANG_AUDIO_OPUS,
+        LANG_AUDIO_MP3,
     };
 
     public sealed class InputData
@@ -129,6 +144,34 @@ public sealed class ResourceAudioLang
                 return ResourceSettingHelper.Text("SID_AAC");
             case TextType.LANG_AUDIO_AC4:
                 return ResourceSettingHelper.Text("TV_SID_NON_DOLBY_AUDIO_AC_4_ABBR");
+            case TextType.LANG_AUDIO_AC3_USERDEFINE8:
+                return "AC3+";
+            case TextType.LANG_AUDIO_AAC_PCONVERTED:
+                return "AAC";
+            case TextType.LANG_AUDIO_MPEG2_AAC:
+                return "MPEG2 AAC";
+            case TextType.LANG_AUDIO_DDPULC:
+                return "DD+ ULC";
+            case TextType.LANG_AUDIO_AC3_PLUNE:
+                return "AC3 PLUNE";
+            case TextType.LANG_AUDIO_MLP:
+                return "MLP";
+            case TextType.LANG_AUDIO_ALS:
+                return "ALS";
+            case TextType.LANG_AUDIO_RA8:
+                return "RA8";
+            case TextType.LANG_AUDIO_LINEARPCM:
+                return "LPCM";
+            case TextType.LANG_AUDIO_WMA:
+                return "WMA";
+            case TextType.LANG_AUDIO_WMA_PRO:
+                return "WMA Pro";
+            case TextType.LANG_AUDIO_ADPCM:
+                return "ADPCM";
+            case TextType.LANG_AUDIO_OPUS:
+                return "OPUS";
+            case TextType.LANG_AUDIO_MP3:
+                return "MP3";
             case TextType.Unknown:
                 return ResourceSettingHelper.Text("SID_UNKNOWN");
             // Only a cast value outside the enum lands here; Unknown has its own label above.

@@ -9,6 +9,9 @@ public sealed class ResourceAuraCast
         ChangeSoundOutputToEnable,
         BTConnectionEstablished,
         FunctionUnavailable,
+        // No file gives these two SIDs (the warning title and the Miracast notice).
+        POPUP_TITLE_WARNING,
+        NOTIFY_MIRACAST_CONNECTED,
     };
 
     public enum UIType
@@ -31,6 +34,10 @@ public sealed class ResourceAuraCast
                 return ResourceSettingHelper.Text("COM_SID_AURACAST_CDNOV_BLUETOOTH_CONNECTION_HAS_ALREADY_BEEN_ESTABLISHED");
             case TextType.FunctionUnavailable:
                 return ResourceSettingHelper.Text("TV_SID_GUIDE_CURRENTLY_UNAVAILABLE");
+            case TextType.POPUP_TITLE_WARNING:
+                return ResourceSettingHelper.Text("SID_AURACAST_POPUP_TITLE_WARNING");
+            case TextType.NOTIFY_MIRACAST_CONNECTED:
+                return ResourceSettingHelper.Text("SID_AURACAST_NOTIFY_MIRACAST_CONNECTED");
         }
         FSLogger.DebugC("Wrong type !!! : %s1", FSLogger.GetEnumName(type));
         return "";

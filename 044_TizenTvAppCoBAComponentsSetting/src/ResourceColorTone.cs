@@ -16,6 +16,8 @@ public sealed class ResourceColorTone
         Warm2,
         Natural,
         Auto,
+        /// <summary>The AI custom picture mode's tile, which only shows the tone (no file gives its icon: Standard's).</summary>
+        VisualOnly,
     };
 
     public static string Data(UIType type, bool flagDim)
@@ -63,6 +65,10 @@ public sealed class ResourceColorTone
                 data.focused_icon = ResourceSettingHelper.GetResourcePath("Eden QuickSetting/63_color tone_standard.json");
                 data.unfocused_icon = ResourceSettingHelper.GetResourcePath("Eden QuickSetting/63_color tone_standard.json");
                 data.subtitle = ResourceSettingHelper.Text("COM_SID_AUTO");
+                break;
+            case UIType.VisualOnly:
+                data.focused_icon = ResourceSettingHelper.GetResourcePath("Eden QuickSetting/63_color tone_standard.json");
+                data.unfocused_icon = ResourceSettingHelper.GetResourcePath("Eden QuickSetting/63_color tone_standard.json");
                 break;
             // A cast value outside the enum returns "" and no JSON.
             default:

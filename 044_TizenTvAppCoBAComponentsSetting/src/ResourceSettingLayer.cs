@@ -29,7 +29,21 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             Off,
             On,
             QuickSetting,
-            ToastMessage
+            ToastMessage,
+            // The setting voice commands: no file gives their SIDs (here TV_SID_VOICE_ and the member's name).
+            SettingCommand,
+            SettingMobileCommand,
+            SettingLanguageCommand,
+            SettingTimeCommand,
+            SettingIrCommand,
+            SettingGameCommand,
+            SettingUpdateCommand,
+            SettingAccessibilityCommand,
+            SettingHotelCommand,
+            SettingOneConnectLiteCommand,
+            SettingDemoCommand,
+            SettingGeneralCommnad,
+            SettingHoldPress,
         }
 
         /// <summary>
@@ -74,6 +88,20 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     return "TV_SID_EDEN_QUICK_SETTINGS";
                 case VoiceId.ToastMessage:
                     return "TV_SID_FIRST_SCREEN_SET_MENU_NAME_CHANGE_SETTING_PICTURE_MODE";
+                case VoiceId.SettingCommand:
+                case VoiceId.SettingMobileCommand:
+                case VoiceId.SettingLanguageCommand:
+                case VoiceId.SettingTimeCommand:
+                case VoiceId.SettingIrCommand:
+                case VoiceId.SettingGameCommand:
+                case VoiceId.SettingUpdateCommand:
+                case VoiceId.SettingAccessibilityCommand:
+                case VoiceId.SettingHotelCommand:
+                case VoiceId.SettingOneConnectLiteCommand:
+                case VoiceId.SettingDemoCommand:
+                case VoiceId.SettingGeneralCommnad:
+                case VoiceId.SettingHoldPress:
+                    return "TV_SID_VOICE_" + voiceId;
                 default:
                     FSLogger.DebugC("Wrong type !!! : %s1", FSLogger.GetEnumName(voiceId));
                     return string.Empty;

@@ -46,6 +46,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             HeadPhone,                          // 헤드폰
             QSymphony,                          // Qsymphony
             QS_SoundOutput_SetupQSymphony,                     // Qsymphony Setup
+            ExternalSpeakerWifiConnect,                        // Wi-Fi 스피커 연결 (no file gives its SID)
         }
 
         /// <summary>
@@ -237,6 +238,9 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
                 case TextType.QS_SoundOutput_SetupQSymphony:
                     return ResourceSettingHelper.Text("TV_SID_SOUNDDEVICE_CDAUG_Q_SYMPHONY_SETUP");
+
+                case TextType.ExternalSpeakerWifiConnect:
+                    return ResourceSettingHelper.Text("SID_SOUND_OUTPUT_WIFI_SPEAKER");
 
                 default:
                     // The 9999999 and 9.999999E+06 arguments fill the unused logger slots. Only
