@@ -2,7 +2,6 @@ using Tizen.TV.Broadcast.TVService;
 using Tizen.TV.Broadcast.TVService.Types;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
-using QuickValidity = Tizen.TV.Service.ServiceElementData.Query.Resource.ResourceQuickSettingData.Validity;
 using static ResourceSetting.ResourceSetting;
 
 namespace Tizen.Tv.App.CoBA.Components.Setting

@@ -7,7 +7,6 @@ using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Component = Tizen.TV.Service.CoBA.Core.Component;
 
-using DBTypes = Tizen.TV.Service.ServiceElementData.Database.Types;
 
 using TVTypes = Tizen.TV.Broadcast.TVService.Types;
 

@@ -6,13 +6,10 @@ using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Core.Manager;
-using Tizen.TV.Service.ServiceElementData.Query;
-using Tizen.TV.Service.ServiceElementData.Query.Resource;
 using Tizen.TV.System.Avoc;
 using Tizen.TV.System.Boost;
 using Tizen.TV.System.Config;
 using static Tizen.Tv.App.CoBA.Components.Setting.ResourceAudioFormat;
-using QuickValidity = Tizen.TV.Service.ServiceElementData.Query.Resource.ResourceQuickSettingData.Validity;
 
 namespace Tizen.Tv.App.CoBA.Components.Setting
 {
@@ -158,7 +155,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 {
                     // A format is kept only when the check returns exactly False; any other
                     // result, including an error, hides it.
-                    if (Avocd.AvocCheckAudioFormat((LibavocEnum.AudioFormat)item.Key) != LibavocEnum.AvocErrore.False)
+                    if (Avocd.AvocCheckAudioFormat((LibavocEnum.AudioFormat)item.Key) != LibavocEnum.AvocError.AVOC_ERROR_NOT_SUPPORTED)
                     {
                         FSLogger.DebugC("audioFormatMode disalbe: %s1", FSLogger.GetEnumName(item.Key));
                         continue;
@@ -315,7 +312,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 try
                 {
                     if (Avocd.AvocSetAudioFormat((LibavocEnum.AudioFormat)audioFormatData[currentIndex])
-                        != LibavocEnum.AvocErrore.NoError)
+                        != LibavocEnum.AvocError.AVOC_ERROR_NONE)
                     {
                         FSLogger.ErrorC("AvocSetColorToneMode is failed");
                     }

@@ -317,7 +317,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     // The device result is only logged; currentIndex has already advanced, and
                     // SetCurrentElement re-reads the actual mode afterwards.
                     if (Avocd.AvocSetAutoMotionPlus(autoMotionData[currentIndex], LibavocEnum.AvocSaveTypee.FOREGROUND)
-                        != LibavocEnum.AvocResult.Success)
+                        != LibavocEnum.AvocError.AVOC_ERROR_NONE)
                     {
                         FSLogger.ErrorC("AvocSetAutoMotionPlus is failed");
                     }

@@ -325,8 +325,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             {
                 try
                 {
-                    LibavocEnum.AvocResult result = Avocd.AvocSetColorSpace((ColorSpaceType)colorSpaceData[currentIndex], AvocSaveTypee.EASM);
-                    if (result != AvocResult.OK)
+                    LibavocEnum.AvocError result = Avocd.AvocSetColorSpace((ColorSpaceType)colorSpaceData[currentIndex], AvocSaveTypee.EASM);
+                    if (result != AvocError.AVOC_ERROR_NONE)
                     {
                         FSLogger.ErrorC("AvocSetColorSpace is failed");
                     }

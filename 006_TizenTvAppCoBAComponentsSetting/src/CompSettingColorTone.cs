@@ -163,7 +163,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                         // Only modes the device reports as supported get an index; unsupported
                         // ones are skipped without consuming one.
                         var ret = Avocd.AvocCheckColorToneMode(item.Key);
-                        if (ret == LibavocEnum.AvocErrore.AVOC_NOT_SUPPORT)
+                        if (ret == LibavocEnum.AvocError.AVOC_ERROR_NOT_SUPPORTED)
                         {
                             FSLogger.DebugC("colorToneMode disalbe: %s1", FSLogger.GetEnumName(item.Key));
                             continue;
@@ -333,7 +333,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 try
                 {
                     if (Avocd.AvocSetColorToneMode(colorToneData[currentIndex],
-                        LibavocEnum.AvocSaveTypee.CALLED_BY_USER) != 0)
+                        LibavocEnum.AvocSaveTypee.User) != 0)
                     {
                         FSLogger.ErrorC("AvocSetColorToneMode is failed");
                     }

@@ -304,7 +304,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     // The mode value, not the index, is sent and saved as the user's choice. On
                     // failure currentIndex has still advanced, but SetCurrentElement re-reads the
                     // device afterward.
-                    if (Avocd.AvocSetDynamicContrast(contrastEnhancerData[currentIndex], AvocSaveTypee.User) != AvocError_t.AVOC_ERROR_NONE)
+                    if (Avocd.AvocSetDynamicContrast(contrastEnhancerData[currentIndex], AvocSaveTypee.User) != LibavocEnum.AvocError.AVOC_ERROR_NONE)
                     {
                         FSLogger.ErrorC("AvocSetDynamicContrast is failed");
                     }

@@ -188,7 +188,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 try
                 {
                     LibavocEnum.AvocEnergySaving energySaving = LibavocEnum.AvocEnergySaving.AVOC_ENERGY_SAVING_OFF;
-                    LibavocEnum.AvocError ret = Avocd.AvocGetEnergySaving(out energySaving, LibavocEnum.AvocSaveType.AVOC_SAVETYPE_MOTION);
+                    LibavocEnum.AvocError ret = Avocd.AvocGetEnergySaving(out energySaving, LibavocEnum.AvocSaveTypee.AVOC_SAVETYPE_MOTION);
                     if (ret == LibavocEnum.AvocError.AVOC_ERROR_NONE)
                     {
                         FSLogger.DebugC("AvocGetEnergySaving: %s1", FSLogger.GetEnumName(energySaving));
@@ -218,7 +218,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             {
                 try
                 {
-                    LibavocEnum.AvocError ret = Avocd.AvocSetEnergySaving((LibavocEnum.AvocEnergySaving)energySavingSolution, LibavocEnum.AvocSaveType.AVOC_SAVETYPE_MOTION);
+                    LibavocEnum.AvocError ret = Avocd.AvocSetEnergySaving((LibavocEnum.AvocEnergySaving)energySavingSolution, LibavocEnum.AvocSaveTypee.AVOC_SAVETYPE_MOTION);
                     if (ret != LibavocEnum.AvocError.AVOC_ERROR_NONE)
                     {
                         FSLogger.ErrorC("AvocSetEnergySaving is failed");

@@ -332,7 +332,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 try
                 {
                     AvocGameModee value = 0;
-                    if (Avocd.AvocGetGameMode(AvocSaveTypee.Current, out value) == 0)
+                    if (Avocd.AvocGetGameMode(AvocSaveTypee.AVOC_SAVE_TYPE_CURRENT, out value) == 0)
                     {
                         FSLogger.Debug($"AvocGetGameMode: {value.GetEnumName()}");
                         // Pls is shown as On. A failed read or an exception leaves the tile at
@@ -522,7 +522,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             {
                 try
                 {
-                    if (Avocd.AvocSetGameMode(AvocSaveTypee.Current, (AvocGameModee)((int)gameMode)) != 0)
+                    if (Avocd.AvocSetGameMode(AvocSaveTypee.AVOC_SAVE_TYPE_CURRENT, (AvocGameModee)((int)gameMode)) != 0)
                     {
                         FSLogger.Error("AvocSetGameMode is failed");
                     }

@@ -494,7 +494,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
             // Holds a value that matches neither accepted success code, so the list stays empty
             // unless the call reports success.
-            AvocErrore ret = (AvocErrore)(-1);
+            AvocError ret = (AvocError)(-1);
             using (new CheckDeadlock(global::System.Reflection.MethodInfo.GetCurrentMethod().Name))
             {
                 ret = Avocd.AvocCheckPictureModeByGroup(ref input);
@@ -503,7 +503,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             var inputForCalibrate = new Dictionary<int, int>();
             // Either success code is accepted. On any other code the loop is skipped and the
             // fallback below adds Standard.
-            if (ret == AvocErrore.MFM_E_OK || ret == AvocErrore.AVOC_E_OK)
+            if (ret == AvocError.AVOC_ERROR_NONE || ret == AvocError.AVOC_ERROR_NONE)
             {
                 foreach (var item in input)
                 {

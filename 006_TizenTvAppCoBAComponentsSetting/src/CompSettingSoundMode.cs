@@ -621,7 +621,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                         {
                             // Modes the audio controller reports as blocked are left out of the
                             // cycle entirely.
-                            var check = (Avocd.AvocCheckSoundModeByMode((LibavocEnum.AvocAudioSoundModee)soundMode) == LibavocEnum.AvocErrore.AvocErrorSoundModeBlock);
+                            var check = (Avocd.AvocCheckSoundModeByMode((LibavocEnum.AvocAudioSoundModee)soundMode) == LibavocEnum.AvocError.AVOC_ERROR_SOUND_MODE_BLOCK);
                             if (check)
                             {
                                 FSLogger.DebugC($"soundMode disalbe: {FSLogger.GetEnumName(soundMode)}");
@@ -685,7 +685,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     {
                         LibavocEnum.AvocAudioSoundModee currentMode = LibavocEnum.AvocAudioSoundModee.AvocAudioSoundModeStandard;
 
-                        if (Avocd.AvocGetSoundMode(out currentMode, LibavocEnum.AvocSaveTypee.AvocSaveNormal) != 0)
+                        if (Avocd.AvocGetSoundMode(out currentMode, LibavocEnum.AvocSaveTypee.AVOC_SAVE_TYPE_CURRENT) != 0)
                         {
                             FSLogger.ErrorC("AvocGetSoundMode is failed");
                         }
@@ -764,7 +764,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         {
             using (var checkDeadLock = new CheckDeadlock("AvocSetSoundMode"))
             {
-                if (Avocd.AvocSetSoundMode((LibavocEnum.AvocAudioSoundModee)copySoundModeData[currentIndex].soundMode, LibavocEnum.AvocSaveTypee.AvocSaveNormal) != 0)
+                if (Avocd.AvocSetSoundMode((LibavocEnum.AvocAudioSoundModee)copySoundModeData[currentIndex].soundMode, LibavocEnum.AvocSaveTypee.AVOC_SAVE_TYPE_CURRENT) != 0)
                 {
                     FSLogger.ErrorC("AvocSetSoundMode is failed");
                 }
@@ -833,7 +833,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         {
             using (var checkDeadLock = new CheckDeadlock("AvocSetSoundMode"))
             {
-                if (Avocd.AvocSetSoundMode((LibavocEnum.AvocAudioSoundModee)copySoundModeData[currentIndex].soundMode, LibavocEnum.AvocSaveTypee.AvocSaveNormal) != 0)
+                if (Avocd.AvocSetSoundMode((LibavocEnum.AvocAudioSoundModee)copySoundModeData[currentIndex].soundMode, LibavocEnum.AvocSaveTypee.AVOC_SAVE_TYPE_CURRENT) != 0)
                 {
                     FSLogger.Error("AvocSetSoundMode is failed");
                 }

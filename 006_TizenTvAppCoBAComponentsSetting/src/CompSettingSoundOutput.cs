@@ -483,8 +483,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
                 if (SoundOutputCommon.FlagCenterSpeaker)
                 {
-                    SoundTvOutputRoute selectedMode = soundOutputData[currentIndex].soundOutputData.soundOutputType;
-                    if (selectedMode == SoundTvOutputRoute.RECEIVER)
+                    SoundTvOutputRoute selectedMode = (SoundTvOutputRoute)soundOutputData[currentIndex].soundOutputData.soundOutputType;
+                    if (selectedMode == SoundTvOutputRoute.Receiver)
                     {
                         needCheckCM = true;
                     }
@@ -492,7 +492,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     // Center modes ask for confirmation first. The timer is stopped and the switch
                     // is left to OnYes or OnNo, so the list stays at the new index without a
                     // pending toggle until the popup is answered.
-                    if (selectedMode == SoundTvOutputRoute.WALL_CENTER || selectedMode == SoundTvOutputRoute.WALL_CENTER_BUILTIN_SPK)
+                    if (selectedMode == SoundTvOutputRoute.WallCenter || selectedMode == SoundTvOutputRoute.WallCenterBuiltinSpeaker)
                     {
                         timer.Stop(true);
                         ShowCenterModePopup();
@@ -537,8 +537,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 // both.
                 currentIndex = (currentIndex + 1) % soundOutputData.Count;
 
-                SoundTvOutputRoute selectedMode = soundOutputData[currentIndex].soundOutputData.soundOutputType;
-                if (selectedMode == SoundTvOutputRoute.WALL_CENTER || selectedMode == SoundTvOutputRoute.WALL_CENTER_BUILTIN_SPK)
+                SoundTvOutputRoute selectedMode = (SoundTvOutputRoute)soundOutputData[currentIndex].soundOutputData.soundOutputType;
+                if (selectedMode == SoundTvOutputRoute.WallCenter || selectedMode == SoundTvOutputRoute.WallCenterBuiltinSpeaker)
                 {
                     FSLogger.ErrorC("Selected mode is Center mode, Move to next mode");
                     currentIndex = (currentIndex + 1) % soundOutputData.Count;
@@ -599,10 +599,10 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 FSLogger.ErrorC("currentSoundOutput: %s1",FSLogger.GetEnumName(currentSpeaker));
                 FSLogger.ErrorC("currentIndex: %d1, previousIndex: %d2, toSelectIndexByTimer: %d3", currentIndex, previousIndex, toSelectIndexByTimer);
 
-                SoundTvOutputRoute speakerSelection = SoundTvOutputRoute.TV_SPEAKER;
+                SoundTvOutputRoute speakerSelection = SoundTvOutputRoute.Speaker;
                 lock (autoLock)
                 {
-                    speakerSelection = soundOutputData[toSelectIndexByTimer].soundOutputData.soundOutputType;
+                    speakerSelection = (SoundTvOutputRoute)soundOutputData[toSelectIndexByTimer].soundOutputData.soundOutputType;
                     FSLogger.ErrorC("soundOutput: %s1, speakerSelection: %s2", FSLogger.GetEnumName(soundOutputData[toSelectIndexByTimer].soundOutputData.soundOutputType), FSLogger.GetEnumName(speakerSelection));
                 }
 
@@ -621,15 +621,15 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 lastSelectTime = DateTime.UtcNow;
                 switch (speakerSelection)
                 {
-                    case SoundTvOutputRoute.MULTI_ROOM:
+                    case SoundTvOutputRoute.MultiRoom:
                         selectDelay = IGNORE_SELECT_MULTIROOM_DELAY;
                         break;
-                    case SoundTvOutputRoute.BT_SPEAKER:
+                    case SoundTvOutputRoute.Bluetooth:
                         selectDelay = IGNORE_SELECT_BT_DELAY;
                         break;
-                    case SoundTvOutputRoute.RECEIVER:
-                    case SoundTvOutputRoute.WALL_CENTER:
-                    case SoundTvOutputRoute.WALL_CENTER_BUILTIN_SPK:
+                    case SoundTvOutputRoute.Receiver:
+                    case SoundTvOutputRoute.WallCenter:
+                    case SoundTvOutputRoute.WallCenterBuiltinSpeaker:
                         selectDelay = IGNORE_SELECT_RECEIVER_DELAY;
                         break;
                     default:
@@ -639,7 +639,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 FSLogger.DebugC("lastSelectTime: %s1, selectDelay: %f1", lastSelectTime.ToString(), selectDelay);
 
                 // multiroom
-                if (speakerSelection == SoundTvOutputRoute.MULTI_ROOM)
+                if (speakerSelection == SoundTvOutputRoute.MultiRoom)
                 {
                     if (!SelectMultiRoomSpeaker(previousIndex))
                     {
@@ -652,7 +652,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 }
                 else
                 {
-                    if (speakerSelection == SoundTvOutputRoute.BT_SPEAKER)
+                    if (speakerSelection == SoundTvOutputRoute.Bluetooth)
                     {
                         // Bluetooth info events are ignored while switching to a BT speaker;
                         // OnLastBTSpekaerConnectChanged registers them again once the connection

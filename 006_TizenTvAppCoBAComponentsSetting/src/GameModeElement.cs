@@ -160,7 +160,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 try
                 {
                     int type;
-                    if (Avocd.AvocGetGraphicCardType(out type) == LibavocEnum.AvocErrore.None)
+                    if (Avocd.AvocGetGraphicCardType(out type) == LibavocEnum.AvocError.AVOC_ERROR_NONE)
                     {
                         FSLogger.DebugC("AvocGetGraphicCardType: " + type);
                         return type == 1;
@@ -189,7 +189,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 try
                 {
                     LibavocEnum.AvocSettingOnOffe value;
-                    if (Avocd.AvocGetGameBoost(out value) == LibavocEnum.AvocErrore.None)
+                    if (Avocd.AvocGetGameBoost(out value) == LibavocEnum.AvocError.AVOC_ERROR_NONE)
                     {
                         FSLogger.DebugC("AvocGetGameBoost: " + FSLogger.GetEnumName(value));
                         if (value == LibavocEnum.AvocSettingOnOffe.On)

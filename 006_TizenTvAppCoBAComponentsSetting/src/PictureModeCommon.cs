@@ -11,7 +11,7 @@ using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Core.Util;
 using MessageBoxButton = Tizen.TV.Service.CoBA.BPI.MessageBox.Button;
 using AvocPictureModee = Tizen.TV.System.Avoc.LibavocEnum.AvocPictureModee;
-using AvocErrore = Tizen.TV.System.Avoc.LibavocEnum.AvocErrore;
+using AvocError = Tizen.TV.System.Avoc.LibavocEnum.AvocError;
 using AvocHDRTypee = Tizen.TV.System.Avoc.LibavocEnum.AvocHDRTypee;
 using AvocSettingOnOffe = Tizen.TV.System.Avoc.LibavocEnum.AvocSettingOnOffe;
 using AvocSaveTypee = Tizen.TV.System.Avoc.LibavocEnum.AvocSaveTypee;
@@ -249,10 +249,10 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             {
                 try
                 {
-                    AvocErrore result = Avocd.AvocCheckPictureModeByMode((AvocPictureModee)PictureMode.Dynamic);
+                    AvocError result = Avocd.AvocCheckPictureModeByMode((AvocPictureModee)PictureMode.Dynamic);
                     FSLogger.ErrorC("avocError: %s1, AvocExitNoSupport means OS Licensing", 9999999L, 9999999L, 9999999L, 9999999L, 9999999L, FSLogger.GetEnumName(result));
                     // DLP Mode PQ 미지원
-                    if (result == AvocErrore.NoSupport)
+                    if (result == AvocError.AVOC_ERROR_NOT_SUPPORTED)
                         return false;
                 }
                 catch (Exception ex)
@@ -285,7 +285,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 try
                 {
                     AvocHDRTypee hdrTypee = AvocHDRTypee.None;
-                    if (Avocd.AvocGetHdrType(out hdrTypee) != AvocErrore.None)
+                    if (Avocd.AvocGetHdrType(out hdrTypee) != AvocError.AVOC_ERROR_NONE)
                     {
                         FSLogger.ErrorC("AvocGetHdrType failed");
                         HdrType = ResourcePictureMode.HdrType.None;
@@ -327,7 +327,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             // The result is passed by ref; on success it is copied into a new dictionary, so later
             // changes by the caller do not reach the cache.
             var errorcode = Avocd.AvocGetEzcalStatusByPmodeGroup(ref pictureModes);
-            if (errorcode != AvocErrore.None && errorcode != AvocErrore.None)
+            if (errorcode != AvocError.AVOC_ERROR_NONE && errorcode != AvocError.AVOC_ERROR_NONE)
             {
                 FSLogger.DebugC("AvocGetEzcalStatusByPmode return false");
                 // On failure the cache is emptied, so every mode then reads as not calibrated.
@@ -376,7 +376,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 AvocSettingOnOffe status = AvocSettingOnOffe.Off;
                 try
                 {
-                    if (Avocd.AvocGetHdrStatus(out status) != AvocErrore.None)
+                    if (Avocd.AvocGetHdrStatus(out status) != AvocError.AVOC_ERROR_NONE)
                     {
                         FSLogger.ErrorC("AvocGetHdrStatus failed");
                         return false;

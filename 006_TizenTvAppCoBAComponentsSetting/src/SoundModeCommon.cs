@@ -89,7 +89,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 var ret = global::Tizen.TV.System.Avoc.Avocd.AvocGetSoundMode(out var soundMode);
                 // If the sound mode query fails, the code falls through to the generic
                 // function-unavailable message.
-                if (ret == global::Tizen.TV.System.Avoc.LibavocEnum.AvocResulte.AvocResultOk)
+                if (ret == global::Tizen.TV.System.Avoc.LibavocEnum.AvocError.AVOC_ERROR_NONE)
                 {
                     if (soundMode != global::Tizen.TV.System.Avoc.LibavocEnum.AvocAudioSoundModee.AvocAudioSoundModeAmp)
                     {
@@ -207,7 +207,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 {
                     var ret = global::Tizen.TV.System.Avoc.Avocd.AvocGetAiAudioSceneBased(out var aiAudioScene);
                     // A failed call is only logged; aiAudioScene is still compared afterwards.
-                    if (ret != global::Tizen.TV.System.Avoc.LibavocEnum.AvocResulte.AvocResultOk)
+                    if (ret != global::Tizen.TV.System.Avoc.LibavocEnum.AvocError.AVOC_ERROR_NONE)
                     {
                         FSLogger.ErrorC("AvocGetAiAudioSceneBased failed");
                     }

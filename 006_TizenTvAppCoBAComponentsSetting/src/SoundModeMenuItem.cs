@@ -105,7 +105,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     var ret = global::Tizen.TV.System.Avoc.Avocd.AvocGetSoundMode(out var soundMode);
                     // If the sound mode query fails, Enable is left unchanged, so a failure never
                     // disables the menu.
-                    if (ret == global::Tizen.TV.System.Avoc.LibavocEnum.AvocResulte.AvocResultOk)
+                    if (ret == global::Tizen.TV.System.Avoc.LibavocEnum.AvocError.AVOC_ERROR_NONE)
                     {
                         if (soundMode != global::Tizen.TV.System.Avoc.LibavocEnum.AvocAudioSoundModee.AvocAudioSoundModeAmp)
                         {

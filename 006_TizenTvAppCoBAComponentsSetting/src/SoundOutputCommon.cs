@@ -114,7 +114,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 			SoundOutputElementCommon.SoundOutput currentSoundOutput = SoundOutput();
 			FSLogger.InfoC("speakerSelection: " + FSLogger.GetEnumName(speakerSelection));
 
-			if (speakerSelection == SoundTvOutputRoute.SoundOutput_HDMI)
+			if (speakerSelection == SoundTvOutputRoute.HdmiArc)
 			{
 				/*
 				 * External Speaker(HDMI)
@@ -125,7 +125,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 				// The CEC receiver is turned on before audio is routed to HDMI.
 				Audio.SoundManagerSetSpeakerSelection(speakerSelection);
 			}
-			else if (speakerSelection == SoundTvOutputRoute.SoundOutput_BT)
+			else if (speakerSelection == SoundTvOutputRoute.Bluetooth)
 			{
 				/* Bluetooth Audio
 				 * 1. Connect to lastly connected BT speaker
@@ -138,7 +138,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 				Audio.SoundManagerSetSpeakerSelection(speakerSelection);
 				// After routing to the TV speaker, master mute is cleared so sound is audible
 				// there.
-				if (speakerSelection == SoundTvOutputRoute.SoundOutput_TV)
+				if (speakerSelection == SoundTvOutputRoute.Speaker)
 				{
 					FSLogger.DebugC("SoundManagerSetMasterMute as false");
 					Audio.SoundManagerSetMasterMute(false);
@@ -148,14 +148,14 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
 		public static SoundOutputElementCommon.SoundOutput SoundOutput()
 		{
-			SoundTvOutputRoute speakerSelection = SoundTvOutputRoute.SoundOutput_MON;
+			SoundTvOutputRoute speakerSelection = SoundTvOutputRoute.Unknown;
 			Audio.SoundManagerGetSpeakerSelection(ref speakerSelection);
 			FSLogger.DebugC("speakerSelection: " + FSLogger.GetEnumName(speakerSelection));
 			// BT_UDU and HEADSET are folded into BT so that every Bluetooth route shows as the
 			// single Bluetooth entry.
-			if (speakerSelection == SoundTvOutputRoute.SoundOutput_BT_UDU || speakerSelection == SoundTvOutputRoute.SoundOutput_HEADSET)
+			if (speakerSelection == SoundTvOutputRoute.BluetoothUdu || speakerSelection == SoundTvOutputRoute.Headset)
 			{
-				speakerSelection = SoundTvOutputRoute.SoundOutput_BT;
+				speakerSelection = SoundTvOutputRoute.Bluetooth;
 			}
 			// This cast relies on SoundOutputElementCommon.SoundOutput using the same numeric
 			// values as SoundTvOutputRoute. Reordering either enum changes which entry is reported

@@ -16,6 +16,7 @@ namespace Tizen.TV.Multimedia
         public static int SoundManagerSetSpeakerSelection(SoundTvOutputRoute route)
         {
             lock (gate) speakerSelection = route;
+            speakerChanged?.Invoke(null, new SpeakerSelectionChangeEvent(route));
             return (int)SoundManagerError.None;
         }
 
@@ -24,5 +25,8 @@ namespace Tizen.TV.Multimedia
             lock (gate) masterMute = mute;
             return (int)SoundManagerError.None;
         }
+    
+        /// <summary>The speaker selection was set (raised by SoundManagerSetSpeakerSelection).</summary>
+        public static event global::System.EventHandler<SpeakerSelectionChangeEvent> speakerChanged;
     }
 }

@@ -17,5 +17,11 @@ namespace Tizen.TV.Multimedia
         Lineout,
         UsbDac,
         Dual_SpeakerR,
+        Receiver,
+        MultiRoom,
+        WallCenter,
+        WallCenterBuiltinSpeaker,
+        BluetoothUdu,
+        Headset,
     }
 }

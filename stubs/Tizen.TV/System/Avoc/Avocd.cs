@@ -3,7 +3,7 @@ using static Tizen.TV.System.Avoc.LibavocEnum;
 
 namespace Tizen.TV.System.Avoc
 {
-    public static class Avocd
+    public static partial class Avocd
     {
         private static AvocPictureModee pictureMode = AvocPictureModee.AVOC_PICTURE_MODE_NONE;
 

@@ -2,7 +2,7 @@
 // declared in the order their caller names them, from 0.
 namespace Tizen.TV.System.Avoc
 {
-    public static class LibavocEnum
+    public static partial class LibavocEnum
     {
         public enum AvocPictureModee
         {
@@ -45,11 +45,20 @@ namespace Tizen.TV.System.Avoc
         public enum AvocSaveTypee
         {
             AVOC_SAVE_TYPE_CURRENT,
+            Live,
+            API_SAVE,
+            EASM,
+            SettingValueOnly,
+            User,
+            FOREGROUND,
+            AVOC_SAVETYPE_MOTION,
         }
 
         public enum AvocError
         {
             AVOC_ERROR_NONE,
+            AVOC_ERROR_NOT_SUPPORTED,
+            AVOC_ERROR_SOUND_MODE_BLOCK,
         }
     }
 }

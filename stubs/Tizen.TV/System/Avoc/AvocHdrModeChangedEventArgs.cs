@@ -1,0 +1,7 @@
+// Stand-in for the TV picture and sound library's event data (Tizen.TV.System.Avoc.AvocHdrModeChangedEventArgs): the HDR mode changed (no member read).
+namespace Tizen.TV.System.Avoc
+{
+    public class AvocHdrModeChangedEventArgs : global::System.EventArgs
+    {
+    }
+}
