@@ -2,7 +2,6 @@ using Tizen.TV.Broadcast.TVService;
 using Tizen.TV.Broadcast.TVService.Types;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
-using static ResourceSetting.ResourceSetting;
 
 namespace Tizen.Tv.App.CoBA.Components.Setting
 {

@@ -49,12 +49,12 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             else if (IsIsdbAudioSpec ())
             {
                 FSLogger.DebugC("Launch menu with value of audio-language-isdb");
-                CompSettingCommon.LaunchSettingApp("audio-language-isdb");
+                CompSettingCommon.LaunchSettingApp("audio-language-isdb", CompSettingCommon.RelocateType.Below);
             }
             else
             {
                 FSLogger.DebugC("Launch menu with value of audio-language-dvb-entry");
-                CompSettingCommon.LaunchSettingApp("audio-language-dvb-entry");
+                CompSettingCommon.LaunchSettingApp("audio-language-dvb-entry", CompSettingCommon.RelocateType.Below);
             }
         }
 
@@ -79,7 +79,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 case SC.SystemInfoRegionE.PE:
                 case SC.SystemInfoRegionE.VE:
                 case SC.SystemInfoRegionE.AR:
-                case SC.SystemInfoRegionE.JP:
+                case SC.SystemInfoRegionE.SystemInfoRegionJapan:
                     return true;
                 case SC.SystemInfoRegionE.AS:
                 case SC.SystemInfoRegionE.AU:

@@ -63,23 +63,23 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
                 if (flagRegister)
                 {
-                    Singleton<VoiceManager>.GetInstance().RegisterVoiceCommand(voiceSelectCmd, VCAction.SELECT, comp);
+                    Singleton<VoiceManager>.GetInstance().RegisterVoiceCommand(voiceSelectCmd, VCAction.CompSelect, comp);
                     if (menuVoiceCommands != null)
                     {
                         foreach (string command in menuVoiceCommands)
                         {
-                            Singleton<VoiceManager>.GetInstance().RegisterVoiceCommand(command, VCAction.ACTIVATE, comp);
+                            Singleton<VoiceManager>.GetInstance().RegisterVoiceCommand(command, VCAction.FocusedCompSelectMenu, comp);
                         }
                     }
                 }
                 else
                 {
-                    Singleton<VoiceManager>.GetInstance().UnregisterVoiceCommand(voiceSelectCmd, VCAction.SELECT, comp);
+                    Singleton<VoiceManager>.GetInstance().UnregisterVoiceCommand(voiceSelectCmd, VCAction.CompSelect, comp);
                     if (menuVoiceCommands != null)
                     {
                         foreach (string command in menuVoiceCommands)
                         {
-                            Singleton<VoiceManager>.GetInstance().UnregisterVoiceCommand(command, VCAction.ACTIVATE, comp);
+                            Singleton<VoiceManager>.GetInstance().UnregisterVoiceCommand(command, VCAction.FocusedCompSelectMenu, comp);
                         }
                     }
                 }
@@ -95,11 +95,11 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             {
                 if (flagRegister)
                 {
-                    Singleton<VoiceManager>.GetInstance().RegisterVoiceCommand(voice.Key, VCAction.TOAST_MSG, data, voice.Value);
+                    Singleton<VoiceManager>.GetInstance().RegisterVoiceCommand(voice.Key, VCAction.ToastException, data, voice.Value);
                 }
                 else
                 {
-                    Singleton<VoiceManager>.GetInstance().UnregisterVoiceCommand(voice.Key, VCAction.TOAST_MSG, data, voice.Value);
+                    Singleton<VoiceManager>.GetInstance().UnregisterVoiceCommand(voice.Key, VCAction.ToastException, data, voice.Value);
                 }
             }
         }

@@ -397,11 +397,11 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
                 if (register)
                 {
-                    Singleton<VoiceManager>.GetInstance().RegisterVoiceCommand(voiceId, VCAction.SCREEN_REGION_CONTROL, comp, true);
+                    Singleton<VoiceManager>.GetInstance().RegisterVoiceCommand(voiceId, VCAction.ScreenRegionControl, comp, true);
                 }
                 else
                 {
-                    Singleton<VoiceManager>.GetInstance().UnregisterVoiceCommand(voiceId, VCAction.SCREEN_REGION_CONTROL, comp, true);
+                    Singleton<VoiceManager>.GetInstance().UnregisterVoiceCommand(voiceId, VCAction.ScreenRegionControl, comp, true);
                 }
                 break;
             }
@@ -444,7 +444,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         private void OnSettingsServiceReadyDoneEvent()
         {
             // The false value passed here is read as the force flag in UpdateEnableStatus.
-            FSEventManager.Send(UpdateEnableStatus, new FSEventManager.Object(false), priority: FSEventManager.Priority.HIGH);
+            FSEventManager.Send(UpdateEnableStatus, new FSEventManager.Object(false), priority: FSEventManager.Priority.High);
         }
 
         private void UpdateEnableStatus(FSEventManager.Object obj)
@@ -474,7 +474,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                         FSLogger.DebugC("  --> %s1", settingAcceleratorBase?.ID);
                         settingAcceleratorBase?.UpdateEnable();
                     },
-                    priority: FSEventManager.Priority.HIGH
+                    priority: FSEventManager.Priority.High
                 );
             }
         }
@@ -484,7 +484,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             FSLogger.ErrorC("%s1, %s2", FSLogger.GetEnumName(type), comp.ID);
             if (comp.ID.Equals(CompSettingLayer.CLASS_ID))
             {
-                if (type == ChildEvent.EvtShowDone)
+                if (type == ChildEvent.Show)
                 {
                     // Writing this key leads to OnChangeValue, which restarts the delayed update
                     // timer.
@@ -492,7 +492,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     CompSettingCommon.ShowState = true;
                     RegisterFocusVoiceCommand();
                 }
-                else if (type == ChildEvent.EvtHideDone)
+                else if (type == ChildEvent.Hide)
                 {
                     Singleton<Vdb>.GetInstance().SetCustomKey(VDB_CompSettingOnShow, false);
                     CompSettingCommon.ShowState = false;

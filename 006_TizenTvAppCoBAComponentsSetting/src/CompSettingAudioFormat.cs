@@ -80,12 +80,12 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
         private void InitializeAudioFormatUiData()
         {
-            audioFormatUiTypeData.Add(AudioFormatMode.Pcm, UIType.UITypePcm);
-            audioFormatUiTypeData.Add(AudioFormatMode.Auto, UIType.UITypeAuto);
+            audioFormatUiTypeData.Add(AudioFormatMode.Pcm, UIType.Pcm);
+            audioFormatUiTypeData.Add(AudioFormatMode.Auto, UIType.Auto);
 
             if (AudioFormatCommon.IsSupportMenuAudioPassThrough)
             {
-                audioFormatUiTypeData.Add(AudioFormatMode.PassThrough, UIType.UITypePassThrough);
+                audioFormatUiTypeData.Add(AudioFormatMode.PassThrough, UIType.PassThrough);
             }
         }
 
@@ -107,6 +107,13 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             {
                 FSLogger.Exception(e);
             }
+        }
+
+        /// <summary>The mode the picture library holds now (read back from AvocGetAudioFormat).</summary>
+        private AudioFormatMode CurrentAudioFormat()
+        {
+            Avocd.AvocGetAudioFormat(out int mode);
+            return (AudioFormatMode)mode;
         }
 
         private int GetCurrentAudioFormatIndex()

@@ -125,6 +125,13 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             }
         }
 
+        /// <summary>The mode the picture library holds now (read back from AvocGetAutoMotionPlus).</summary>
+        private AutoMotionMode CurrentAutoMotion()
+        {
+            Avocd.AvocGetAutoMotionPlus(out int mode);
+            return (AutoMotionMode)mode;
+        }
+
         private int GetCurrentAutoMotionIndex()
         {
             AutoMotionMode currentAutoMotionMode = CurrentAutoMotion();
@@ -270,7 +277,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         public void OnTvsSignalReceived(SignalType signal)
         {
             FSLogger.DebugC("OnTvsSignalReceived signal: ?1", FSLogger.GetEnumName(signal));
-            if (signal != TVService.Types.SignalType.PSMD_MODEL_CHANGED) return;
+            if (signal != SignalType.PSMD_MODEL_CHANGED) return;
             UpdateCurrentElement();
         }
 

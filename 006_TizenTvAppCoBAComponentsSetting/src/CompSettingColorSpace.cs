@@ -131,6 +131,13 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         /// Returns the index whose mode equals the device's current mode, or INVALID_INDEX when
         /// none does (for example Custom reported while Custom is unsupported).
         /// </summary>
+        /// <summary>The mode the picture library holds now (read back from AvocGetColorSpace).</summary>
+        private ColorSpaceMode CurrentColorSpace()
+        {
+            Avocd.AvocGetColorSpace(out int mode);
+            return (ColorSpaceMode)mode;
+        }
+
         private int GetCurrentColorSpaceIndex()
         {
             var currentColorSpaceMode = CurrentColorSpace();

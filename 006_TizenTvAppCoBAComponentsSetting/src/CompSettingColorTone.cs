@@ -8,7 +8,6 @@ using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Component = Tizen.TV.Service.CoBA.Core.Component;
 using Tizen.TV.Service.CoBA.Core.Manager;
-using Tizen.TV.Service.Settings.Library.AgingServices;
 using Tizen.TV.System.Avoc;
 
 namespace Tizen.Tv.App.CoBA.Components.Setting
@@ -98,6 +97,13 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             {
                 FSLogger.Exception(e);
             }
+        }
+
+        /// <summary>The mode the picture library holds now (read back from AvocGetColorToneMode).</summary>
+        private ColorToneMode CurrentColorTone()
+        {
+            Avocd.AvocGetColorToneMode(out int mode);
+            return (ColorToneMode)mode;
         }
 
         private int GetCurrentColorToneIndex()

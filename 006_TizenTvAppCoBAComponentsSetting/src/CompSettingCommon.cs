@@ -17,7 +17,6 @@ using Tizen.TV.Network.Speaker;
 using SoundAccessory = Tizen.TV.Accessory.Usbsound;
 using ExternalSpeaker = Tizen.TV.Connectivity.ExternalSpeaker;
 using Tizen.Applications;
-using Path = Tizen.TV.Service.CoBA.Common.Path;
 using Config = Tizen.TV.System.Config;
 using Tizen.Applications.Exceptions;
 using Tizen.TV.System;
@@ -117,7 +116,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     return currentSource;
                 }
 
-                using ISourceControl sourceControl = TVServiceAPI.Instance().CreateSourceControl(Config.DEFAULT_SOURCE_PROFILE, (ushort)0);
+                using ISourceControl sourceControl = TVServiceAPI.Instance().CreateSourceControl(Profile.Main, (ushort)0);
                 sourceControl.GetCurrentSourceInfo(ref currentSource);
 
                 FSLogger.InfoC($"currentSource: {currentSource}");
@@ -172,17 +171,17 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         public static Profile CurrentSoundProfie()
         {
             FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.SYSTEM_IS_MUTE, out int isEarphoneMute);
-            Profile soundProfile = Config.DEFAULT_SOUND_PROFILE;
+            Profile soundProfile = Profile.Main;
             if (isEarphoneMute == 1)
             {
                 using var util = TVServiceAPI.Instance().CreateUtil();
-                Profile masterAudioProfile = Config.DEFAULT_SOUND_PROFILE;
+                Profile masterAudioProfile = Profile.Main;
                 int index = -1;
                 util.GetMasterAudio(ref masterAudioProfile, ref index);
                 FSLogger.DebugC($"masterAudioProfile: {masterAudioProfile}");
-                if (masterAudioProfile == Profile.AMPLIFIER)
+                if (masterAudioProfile == Profile.Main)
                 {
-                    soundProfile = Profile.AMPLIFIER;
+                    soundProfile = Profile.Main;
                 }
             }
 
@@ -340,7 +339,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 case Config.SystemInfoRegionE.LA:
                 case Config.SystemInfoRegionE.CIS:
                 case Config.SystemInfoRegionE.OTHEREU:
-                case Config.SystemInfoRegionE.IN:
+                case Config.SystemInfoRegionE.SystemInfoRegionIndia:
                 case Config.SystemInfoRegionE.AU:
                 case Config.SystemInfoRegionE.NZ:
                 case Config.SystemInfoRegionE.OTHERAS:
@@ -348,8 +347,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     return true;
 
                 case Config.SystemInfoRegionE.SACA:
-                case Config.SystemInfoRegionE.NA:
-                case Config.SystemInfoRegionE.KO:
+                case Config.SystemInfoRegionE.SystemInfoRegionNA:
+                case Config.SystemInfoRegionE.SystemInfoRegionKorea:
                 case Config.SystemInfoRegionE.CN:
                 case Config.SystemInfoRegionE.SWA:
                     break;
@@ -369,8 +368,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
             FSLogger.DebugC($"KEY_REGION_KIND: {systeminfoRegionInt} /systemInfoRegion: {systeminfoRegion}");
 
-            if (Config.SystemInfoRegionE.NA == systeminfoRegion ||
-                Config.SystemInfoRegionE.KO == systeminfoRegion ||
+            if (Config.SystemInfoRegionE.SystemInfoRegionNA == systeminfoRegion ||
+                Config.SystemInfoRegionE.SystemInfoRegionKorea == systeminfoRegion ||
                 Config.SystemInfoRegionE.NA_OTT == systeminfoRegion)
             {
                 return true;
@@ -448,8 +447,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 // Only the fields set here are sent; the returned info is overwritten by the out
                 // parameter and not read.
                 BoostCsfsInfo info = default;
-                info.parent.frameworkType = BoostTypeFramework.Scene;
-                info.csfsEvent = BoostCsfsEvent.SettingClick;
+                info.parent.frameworkType = BoostTypeFramework.BOOST_CSFS;
+                info.csfsEvent = BoostCsfsEvent.BOOST_CSFS_EVENT_USER_REQUEST_START;
                 info.boostingTimeMs = 0;
 
                 boost.BoostRequestByAppId(appId, pid, out info); // Out info unused value

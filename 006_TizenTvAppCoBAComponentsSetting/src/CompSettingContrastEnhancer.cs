@@ -120,6 +120,13 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         /// Reverse lookup from the mode reported by the device to the element index, e.g. High (3)
         /// gives index 2.
         /// </summary>
+        /// <summary>The mode the picture library holds now (read back from AvocGetDynamicContrast).</summary>
+        private ContrastEnhancerMode CurrentContrastEnhancer()
+        {
+            Avocd.AvocGetDynamicContrast(out int mode);
+            return (ContrastEnhancerMode)mode;
+        }
+
         private int GetCurrentContrastEnhancerIndex()
         {
             ContrastEnhancerMode currentContrastEnhancerMode = CurrentContrastEnhancer();
@@ -304,7 +311,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     // The mode value, not the index, is sent and saved as the user's choice. On
                     // failure currentIndex has still advanced, but SetCurrentElement re-reads the
                     // device afterward.
-                    if (Avocd.AvocSetDynamicContrast(contrastEnhancerData[currentIndex], AvocSaveTypee.User) != LibavocEnum.AvocError.AVOC_ERROR_NONE)
+                    if (Avocd.AvocSetDynamicContrast(contrastEnhancerData[currentIndex], LibavocEnum.AvocSaveTypee.User) != LibavocEnum.AvocError.AVOC_ERROR_NONE)
                     {
                         FSLogger.ErrorC("AvocSetDynamicContrast is failed");
                     }

@@ -21,9 +21,9 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         public static readonly string COLOR = "color";
         public static readonly string TINT = "tint";
         public static readonly string COLOR_TONE = "color-tone";
-        public static readonly string COLOR_SPACE = "color-space";
+        public static readonly string COLOR_SPACE = "colorspace-mode";
         public static readonly string CONTRAST_ENHANCER = "contrast-enhancer";
-        public static readonly string AUTO_MOTION = "auto-motion-plus";
+        public static readonly string AUTO_MOTION = "picture-clarity-mode";
         public static readonly string PICTURE_SIZE_MENU_ID = "picturesize";
         public static readonly string PICTURE_SIZE_VIDEO = "picturesize-video";
         public static readonly string PICTURE_SIZE_PHOTO = "picturesize-photo";
@@ -38,7 +38,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         public static readonly string EXTENAL_EQUALIZER = "external-equalizer";
         public static readonly string SOUND_OUTPUT = "sound-output";
         public static readonly string AUDIO_FORMAT = "digital-output-audio-format";
-        public static readonly string AUDIO_LANGUAGE_DVB_MENU_ID = "audio-language";
+        public static readonly string AUDIO_LANGUAGE_DVB_MENU_ID = "audio-language-dvb-entry";
         public static readonly string AUDIO_LANGUAGE_ISDB_MENU_ID = "audio-language-isdb";
         public static readonly string CAPTION_MENU_ID = "caption";
 

@@ -11,9 +11,9 @@ using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.System.Avoc;
 using static Tizen.TV.System.Avoc.LibavocEnum;
 using static Tizen.TV.System.Vconf;
-using static Tizen.TV.Service.CoBA.Core.CoreEnum;
+using Tizen.TV.System;
 using static Tizen.TV.Service.CoBA.Core.Component;
-using static ResourceGameMode;
+using static Tizen.Tv.App.CoBA.Components.Setting.ResourceGameMode;
 
 namespace Tizen.Tv.App.CoBA.Components.Setting
 {
@@ -375,7 +375,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     // The target is kept in a field because the box's button handlers run later
                     // and read it from there.
                     energyRegulationIndex = GameMode.On;
-                    ShowEnergyRegulationMessageBox(Text(TextType.Mode_on));
+                    ShowEnergyRegulationMessageBox(ResourceGameMode.Text(ResourceGameMode.TextType.Mode_on));
                     // Returning the unchanged mode keeps the tile on its current element until the
                     // user answers.
                     return toGameMode;
@@ -393,7 +393,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     if (CompSettingCommon.FlagEnergyRegulation)
                     {
                         energyRegulationIndex = GameMode.Auto;
-                        ShowEnergyRegulationMessageBox(Text(TextType.Mode_auto));
+                        ShowEnergyRegulationMessageBox(ResourceGameMode.Text(ResourceGameMode.TextType.Mode_auto));
                         return toGameMode;
                     }
                     toGameMode = GameMode.Auto;
@@ -480,7 +480,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 FSEventManager.Send(_ => {
                     SetAvocMode(energyRegulationIndex);
 
-                }, null, FSEventManager.Priority.High);
+                }, (object)null, FSEventManager.Priority.High);
 
                 SetCurrentElement(Convert.ToInt32(energyRegulationIndex));
                 base.UpdateItem();
@@ -493,23 +493,23 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 if (energyRegulationIndex == GameMode.On && autoModeEnable)
                 {
                     energyRegulationIndex = GameMode.Auto;
-                    ShowEnergyRegulationMessageBox(Text(TextType.Mode_auto));
+                    ShowEnergyRegulationMessageBox(ResourceGameMode.Text(ResourceGameMode.TextType.Mode_auto));
                     return;
                 }
                 FSEventManager.Send(_ => {
                     SetAvocMode(GameMode.Off);
 
-                }, null, FSEventManager.Priority.High);
+                }, (object)null, FSEventManager.Priority.High);
                 SetCurrentElement(Convert.ToInt32(GameMode.Off));
                 base.UpdateItem();
             }
 
-            List<Button> listButtons = new List<Button>() { new Button(Text(TextType.OK), OnOkButtonSelected),
-                                                            new Button(Text(TextType.CANCEL), OnCancelButtonSelected)};
-            string contents = string.Format(Text(TextType.Contents), option);
+            List<Button> listButtons = new List<Button>() { new Button(ResourceGameMode.Text(ResourceGameMode.TextType.OK), OnOkButtonSelected),
+                                                            new Button(ResourceGameMode.Text(ResourceGameMode.TextType.CANCEL), OnCancelButtonSelected)};
+            string contents = string.Format(ResourceGameMode.Text(ResourceGameMode.TextType.Contents), option);
             FSEventManager.Send(_ => {
                 CompSettingCommon.ShowMessageBox(contents, listButtons);
-            }, null, FSEventManager.Priority.Normal);
+            }, (object)null, FSEventManager.Priority.Mid);
         }
 
         /// <summary>

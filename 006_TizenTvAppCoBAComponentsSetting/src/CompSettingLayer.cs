@@ -127,7 +127,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         public override void OnChildEvent(ChildEvent type, Component comp)
         {
             FSLogger.DebugC("%s1, %s2", 9999999L, 9999999L, 9999999L, 9999999L, 9999999L, FSLogger.GetEnumName(type), comp.ID);
-            if (type == ChildEvent.SELECTED)
+            if (type == ChildEvent.Selected)
             {
                 Singleton<CompSettingContextAwareManager>.GetInstance().MarkSelectedToCAF(comp);
             }

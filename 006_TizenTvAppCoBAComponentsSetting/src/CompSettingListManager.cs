@@ -32,7 +32,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         public List<string> GetCurrentList()
         {
             bool disable = false;
-            FSConfigAdapter.GetInstance().GetConfigBool((int)FSConfigAdapter.BoolKey.REGIONAL_BOOL_NOT_SUPPORT_MYORDER, out disable);
+            FSConfigAdapter.GetInstance().GetConfigBool(FSConfigAdapter.BoolKey.REGIONAL_BOOL_NOT_SUPPORT_MYORDER, out disable);
             if (disable)
             {
                 return null;

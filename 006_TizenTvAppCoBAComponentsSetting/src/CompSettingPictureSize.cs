@@ -391,9 +391,9 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 {
                     // On timeout or an exception, the enable flags keep their defaults from
                     // InitializePictureSizeEnableData.
-                    bool res = FSTimeoutCall.Run(() =>
+                    bool res = FSTimeoutCall.Run(_ =>
                     {
-                        Tizen.TV.Broadcast.TVService.API.Interface.IVideoControl videoController = TVServiceAPI.Instance().CreateVideoControl(Profile.FULL, 0);
+                        Tizen.TV.Broadcast.TVService.API.Interface.IVideoControl videoController = TVServiceAPI.Instance().CreateVideoControl(Profile.Main, 0);
                         foreach (PictureSize size in Enum.GetValues(typeof(PictureSize)))
                         {
                             // The size in effect is always kept enabled, even if CheckPictureSize
@@ -502,9 +502,9 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                         FSLogger.Debug("Get Information Start");
                         // FSTimeoutCall bounds the blocking TV service call. On timeout the
                         // default size is kept and only an error is logged.
-                        bool res = FSTimeoutCall.Run(() =>
+                        bool res = FSTimeoutCall.Run(_ =>
                         {
-                            Tizen.TV.Broadcast.TVService.API.Interface.IVideoControl videoController = TVServiceAPI.Instance().CreateVideoControl(Profile.FULL, 0);
+                            Tizen.TV.Broadcast.TVService.API.Interface.IVideoControl videoController = TVServiceAPI.Instance().CreateVideoControl(Profile.Main, 0);
                             PictureSizeType pictureSizeType = PictureSizeType.MaxType;
                             videoController.GetPictureSize(out pictureSizeType);
                             pictureSize = (PictureSize)pictureSizeType;
@@ -557,7 +557,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     // keeps its advanced index.
                     PictureSizeType pictureSizeType = (PictureSizeType)pictureSize;
                     FSLogger.Debug($"TVS pictureSizeType: {FSLogger.GetEnumName(pictureSizeType)}");
-                    TVServiceAPI.Instance().CreateVideoControl(Profile.FULL, 0).SetPictureSize(pictureSizeType);
+                    TVServiceAPI.Instance().CreateVideoControl(Profile.Main, 0).SetPictureSize(pictureSizeType);
                 }
                 catch (Exception exc)
                 {

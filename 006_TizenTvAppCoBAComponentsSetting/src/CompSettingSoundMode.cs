@@ -24,7 +24,6 @@ using Tizen.TV.Service.CoBA.Core.Manager;
 using Tizen.TV.Service.GameBar;
 using Tizen.TV.Service.ServiceElementData;
 using Tizen.TV.Service.Settings;
-using Tizen.TV.Service.Settings.Internal;
 using Tizen.TV.System;
 using Tizen.TV.System.Boost;
 using Tizen.TV.System.Config;
@@ -176,7 +175,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
         public override bool WantToMaintainLastFocus()
         {
-            string callerAppId = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.CALLER_APP_ID);
+            string callerAppId = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.CallerAppId);
 
             FSLogger.DebugC($"CallerAppId: {callerAppId}");
 
@@ -733,7 +732,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 {
                     if (SoundModeCommon.FlagSoundBarMode(speakerSelection))
                     {
-                        if (SSCBridgeAPI.SetMode((Tizen.TV.Connectivity.ExternalSpeaker.SoundmodeType)copySoundModeData[currentIndex].soundMode) != ErrorCode.ERROR_NONE)
+                        if (SSCBridgeAPI.SetMode((Tizen.TV.Connectivity.ExternalSpeaker.SoundmodeType)copySoundModeData[currentIndex].soundMode) != 0)
                         {
                             FSLogger.DebugC("SSCBridgeAPI.SetMode is failed");
                         }

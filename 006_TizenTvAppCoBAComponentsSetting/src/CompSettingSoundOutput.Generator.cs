@@ -1,3 +1,4 @@
+using System;
 using Tizen.TV.Application;
 using Tizen.TV.System;
 using Tizen.TV.System.Hdmicec;

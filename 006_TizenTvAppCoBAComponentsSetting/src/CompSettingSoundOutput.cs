@@ -281,8 +281,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                                                 FSLogger.GetEnumName(eventArgs.Source),
                                                 FSLogger.GetEnumName(eventArgs.OldSource));
 
-            if (eventArgs.EventType == MbrStateEvent.SourceChanged ||
-                eventArgs.EventType == MbrStateEvent.SignalInfoTableChanged)
+            if (eventArgs.EventType == MbrStateEvent.MODIFY ||
+                eventArgs.EventType == MbrStateEvent.UPDATED_CODESET)
             {
                 UpdateAllElements();
             }

@@ -38,7 +38,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         public SubtitleCaption VisibilitySubtitleCaption()
         {
             int region;
-            FSConfigAdapter.GetInstance().GetConfigInt((int)FSConfigAdapter.IntKey.INT_REGION, out region);
+            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.INT_REGION, out region);
             if (REGION_SELA != region) return SubtitleCaption.All;
 
             if (FlagSupportSubtilte())
@@ -116,7 +116,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         private bool FlagSelaCountrySupportSubtitle()
         {
             int country;
-            FSConfigAdapter.GetInstance().GetConfigInt((int)FSConfigAdapter.IntKey.INT_COUNTRY_SETTING, out country);
+            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.INT_COUNTRY_SETTING, out country);
             SystemInfoCountryE systemInfoCountry = (SystemInfoCountryE)country;
             FSLogger.DebugP("KEY_COUNTRY_SETTING: %d1 /systemInfoCountry: %s1", (long)country, FSLogger.GetEnumName(systemInfoCountry));
 
@@ -143,7 +143,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         {
             try
             {
-                using (IDataControl dataControl = TVServiceAPI.Instance().CreateDataControl(Profile.Combinotor, 0))
+                using (IDataControl dataControl = TVServiceAPI.Instance().CreateDataControl(Profile.Main, 0))
                 {
                     CaptionDataMode mode = CaptionDataMode.Unknown;
                     // A result above zero means success.
@@ -176,9 +176,9 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         private bool FlagSupportDTV()
         {
             int numOfDtv = -1;
-            FSConfigAdapter.GetInstance().GetConfigInt((int)FSConfigAdapter.IntKey.NUM_OF_DTV, out numOfDtv);
+            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.NUM_OF_DTV, out numOfDtv);
             int numOfTuner = -1;
-            FSConfigAdapter.GetInstance().GetConfigInt((int)FSConfigAdapter.IntKey.NUM_OF_TUNER, out numOfTuner);
+            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.NUM_OF_TUNER, out numOfTuner);
             FSLogger.DebugP("KEY_NUM_OF_DTV: %d1 /KEY_NUM_OF_TUNER: %d2", numOfDtv, numOfTuner);
 
             // Only an explicit zero disables DTV; if a read leaves -1, DTV counts as supported.

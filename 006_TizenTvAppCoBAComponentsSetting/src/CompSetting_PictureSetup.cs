@@ -235,7 +235,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         {
             // Keeps the last focus only when the tile was opened from the menu app, and not for
             // any other caller.
-            string callerAppId = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.CallerApplicationId);
+            string callerAppId = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.CallerAppId);
             FSLogger.DebugC($"CallerAppId: {callerAppId}");
             if (callerAppId == "org.tizen.menu")
             {

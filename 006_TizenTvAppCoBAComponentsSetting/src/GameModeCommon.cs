@@ -1,3 +1,5 @@
+using Config = Tizen.TV.System.Config;
+using System;
 using System.Collections.Generic;
 using Tizen.TV.Service.CoBA.Core.Util;
 using Tizen.TV.Broadcast.TVService.API.Interface;
@@ -24,10 +26,10 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         private static readonly List<Source> ExternalDeviceSupportSourceList = new List<Source>()
         {
             Source.UsbTypeC,
-            Source.Hdmi1,
-            Source.Hdmi2,
-            Source.Hdmi3,
-            Source.Hdmi4,
+            Source.HDMI1,
+            Source.HDMI2,
+            Source.HDMI3,
+            Source.HDMI4,
             Source.Hdmi1_Side,
             Source.Hdmi2_Side,
             Source.Hdmi3_Side,
@@ -116,7 +118,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     if (tvTerminated == false)
                     {
                         using (ISourceControl source = TVServiceAPI.Instance()
-                                   .CreateSourceControl(Profile.Live, 0))
+                                   .CreateSourceControl(Profile.Main, 0))
                         {
                             source.GetCurrentSourceInfo(ref currentSource);
                         }
@@ -187,7 +189,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 Source source = CompSettingCommon.CurrentSource();
                 switch (source)
                 {
-                    case Source.Hdmi1:
+                    case Source.HDMI1:
                     {
                         // HDBT port numbers 1–4 map to Hdmi1–4 and 5–8 to the side ports. The port
                         // used for HDBT cannot use Auto mode.
@@ -198,7 +200,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                         }
                         return true;
                     }
-                    case Source.Hdmi2:
+                    case Source.HDMI2:
                     {
                         if (IsSupportHdbtSource && HdbtPortNumber == 2)//HDBT2
                         {
@@ -207,7 +209,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                         }
                         return true;
                     }
-                    case Source.Hdmi3:
+                    case Source.HDMI3:
                     {
                         if (IsSupportHdbtSource && HdbtPortNumber == 3)//HDBT3
                         {
@@ -216,7 +218,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                         }
                         return true;
                     }
-                    case Source.Hdmi4:
+                    case Source.HDMI4:
                     {
                         if (IsSupportHdbtSource && HdbtPortNumber == 4)//HDBT4
                         {

@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using Config = Tizen.TV.System.Config;
+using System;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.System.Avoc;
 using Tizen.TV.Service.CoBA.Common;

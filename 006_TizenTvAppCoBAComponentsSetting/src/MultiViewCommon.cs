@@ -1,3 +1,4 @@
+using Config = Tizen.TV.System.Config;
 using System;
 using Tizen.TV.System;
 using Tizen.TV.Service.CoBA.Common;

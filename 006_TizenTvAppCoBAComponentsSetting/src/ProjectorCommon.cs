@@ -48,7 +48,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
         public static bool IsReturnFromProjectorSetting()
         {
-            string callAppId = Singleton<Core.Vdb>.GetInstance().Data(Core.Vdb.StringKey.CallerAppID);
+            string callAppId = Singleton<Core.Vdb>.GetInstance().Data(Core.Vdb.StringKey.CallerAppId);
             FSLogger.DebugC("CallerAppId: %s1", NoLogValue, NoLogValue, NoLogValue, NoLogValue, NoLogValue, callAppId);
 
             // The result is true only for an exact, case-sensitive match; a null or empty caller

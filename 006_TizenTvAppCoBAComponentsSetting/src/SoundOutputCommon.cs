@@ -84,7 +84,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 		/// </returns>
 		public static bool CheckReturnFromSpeakerList()
 		{
-			String callerAppId = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.vdbSettingCallerAppId);
+			String callerAppId = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.CallerAppId);
 			FSLogger.DebugC("CallerAppId: " + callerAppId);
 			// Only a launch from the Bluetooth audio list app can count as a return.
 			if (callerAppId != "org.tizen.btaudiolist")
@@ -93,7 +93,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 			}
 			else
 			{
-				String appControlData = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.vdbSettingAppControlData);
+				String appControlData = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.AppControlData);
 				FSLogger.DebugC("AppControlData: " + appControlData);
 				// Null, empty or "{}" control data means no new request was passed, so this is a
 				// return from the speaker list. Any other data means a fresh launch with a

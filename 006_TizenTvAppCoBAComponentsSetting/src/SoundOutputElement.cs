@@ -88,9 +88,9 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                         Menu.Add(new DisconnectMenuItem(this, soundOutputElementData.deviceName));
                         break;
                     }
-                case SoundOutputElementCommon.SoundOutput.TVSpeaker:
-                case SoundOutputElementCommon.SoundOutput.ArcEarcSpeaker:
-                case SoundOutputElementCommon.SoundOutput.SplitLink:
+                case SoundOutputElementCommon.SoundOutput.TvSpeaker:
+                case SoundOutputElementCommon.SoundOutput.ExternalSpeaker:
+                case SoundOutputElementCommon.SoundOutput.TvDualExternal:
                 case SoundOutputElementCommon.SoundOutput.TVDualSoundFrame:
                     {
                         Menu.Add(new SetupQSymphonyMenuItem(this));

@@ -24,6 +24,11 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             OnlyAvailableWhenConnectedWithExternalDevice,
             DoNotWorkInCloudGameNotSupport,
             Close,
+            Mode_on,
+            Mode_auto,
+            OK,
+            CANCEL,
+            Contents,
         };
 
         public sealed class InputData

@@ -28,7 +28,7 @@ namespace Tizen.TV.Service.CoBA.Common
             }
         }
 
-        public CheckDeadlock(string message, [CallerMemberName] string memberName = "", [CallerFilePath] string sourceFilePath = "", [CallerLineNumber] int sourceLineNumber = 0)
+        public CheckDeadlock(string message = "", [CallerMemberName] string memberName = "", [CallerFilePath] string sourceFilePath = "", [CallerLineNumber] int sourceLineNumber = 0)
         {
             this.message = message;
             this.memberName = memberName;

@@ -15,5 +15,7 @@ namespace Tizen.TV.Service.CoBA.Core
 		LayerSetFocus = 6,
 		LayerSelect = 7,
 		ToastException = 8,
+		// * The setting layer's hold-press command (006); no file gives its number
+		ScreenRegionControl = 9,
 	}
 }

@@ -10,6 +10,8 @@ namespace Tizen.TV.Service.CoBA.Core
 	{
 		private readonly Dictionary<KeyValuePair<string, VCAction>, Component> commands = new Dictionary<KeyValuePair<string, VCAction>, Component>();
 
+		private readonly Dictionary<KeyValuePair<string, VCAction>, string> dataCommands = new Dictionary<KeyValuePair<string, VCAction>, string>();
+
 		private VoiceManager()
 		{
 		}
@@ -23,6 +25,38 @@ namespace Tizen.TV.Service.CoBA.Core
 			lock (commands)
 			{
 				commands[new KeyValuePair<string, VCAction>(name, action)] = component;
+			}
+		}
+
+		/// <summary>The same with the caller's flag, which nothing here reads.</summary>
+		public void RegisterVoiceCommand(string name, VCAction action, Component component, bool flag)
+		{
+			RegisterVoiceCommand(name, action, component);
+		}
+
+		public void UnregisterVoiceCommand(string name, VCAction action, Component component, bool flag)
+		{
+			UnregisterVoiceCommand(name, action, component);
+		}
+
+		/// <summary>A command that answers with a message (its data) rather than a component's action.</summary>
+		public void RegisterVoiceCommand(string name, VCAction action, string data, bool flag)
+		{
+			if (string.IsNullOrEmpty(name))
+			{
+				return;
+			}
+			lock (commands)
+			{
+				dataCommands[new KeyValuePair<string, VCAction>(name, action)] = data;
+			}
+		}
+
+		public void UnregisterVoiceCommand(string name, VCAction action, string data, bool flag)
+		{
+			lock (commands)
+			{
+				dataCommands.Remove(new KeyValuePair<string, VCAction>(name ?? "", action));
 			}
 		}
 
@@ -78,6 +112,7 @@ namespace Tizen.TV.Service.CoBA.Core
 			lock (commands)
 			{
 				commands.Clear();
+				dataCommands.Clear();
 			}
 		}
 	}

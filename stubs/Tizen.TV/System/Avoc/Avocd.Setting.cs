@@ -154,5 +154,35 @@ namespace Tizen.TV.System.Avoc
             Keep("AudioFormat", (int)format);
             return AvocError.AVOC_ERROR_NONE;
         }
+
+        public static AvocError AvocGetColorToneMode(out int mode)
+        {
+            mode = Kept("ColorTone");
+            return AvocError.AVOC_ERROR_NONE;
+        }
+
+        public static AvocError AvocGetColorSpace(out int mode)
+        {
+            mode = Kept("ColorSpace");
+            return AvocError.AVOC_ERROR_NONE;
+        }
+
+        public static AvocError AvocGetAutoMotionPlus(out int mode)
+        {
+            mode = Kept("AutoMotionPlus");
+            return AvocError.AVOC_ERROR_NONE;
+        }
+
+        public static AvocError AvocGetDynamicContrast(out int mode)
+        {
+            mode = Kept("DynamicContrast");
+            return AvocError.AVOC_ERROR_NONE;
+        }
+
+        public static AvocError AvocGetAudioFormat(out int format)
+        {
+            format = Kept("AudioFormat");
+            return AvocError.AVOC_ERROR_NONE;
+        }
     }
 }
