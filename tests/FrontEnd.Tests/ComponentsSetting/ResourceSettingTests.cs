@@ -24,8 +24,9 @@ namespace FrontEnd.Tests.ComponentsSetting
                         string dir = Environment.GetEnvironmentVariable("TV_PACKAGES_DIR");
                         string folder = string.IsNullOrEmpty(dir) ? Path.Combine(Path.GetTempPath(), "tv-packages") : dir;
                         root = Path.Combine(folder, ResourceSettingHelper.PACKAGE_ID);
-                        Directory.CreateDirectory(Path.Combine(root, "shared", "res"));
-                        File.WriteAllText(Path.Combine(root, "package.ini"), "type=tpk\nlabel=setting\n");
+                        // The package the build made (with the setting components' CompSetting.dll), which the
+                        // setting component tests load too.
+                        FrontEnd.Tests.HomeComponents.ComponentPackages.Install(ResourceSettingHelper.PACKAGE_ID);
                     }
                     return root;
                 }
