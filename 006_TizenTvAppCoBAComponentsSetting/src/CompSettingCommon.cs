@@ -486,11 +486,10 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     }
                 }
 
-                // These keys are added after the caller's payload, so a payload holding the same
-                // key makes Add throw; that exception is caught and logged below and the launch is
-                // skipped.
+                // These keys are added after the caller's payload (which carries the boost key), so a
+                // payload holding the same key makes Add throw; that exception is caught and logged
+                // below and the launch is skipped.
                 appControl.ExtraData.Add("Entry", "s/setting");
-                appControl.ExtraData.Add("__K_EX_FORCE_BOOST", "enable");
                 if (!FSSystemProperty.IsEdenProfile)
                 {
                     // The transparent splash screen is requested only outside the Eden profile.

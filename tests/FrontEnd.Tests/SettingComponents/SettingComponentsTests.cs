@@ -8,6 +8,8 @@ using Tizen.Tv.App.CoBA.Components.Setting;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
+using Tizen.TV.Service.Settings;
+using Tizen.TV.System;
 using Tizen.TV.System.Avoc;
 using FrontEnd.Tests.HomeComponents;
 using Xunit;
@@ -80,16 +82,75 @@ namespace FrontEnd.Tests.SettingComponents
         }
 
         [Fact]
-        public void ColorToneSelectSetsThePictureLibrarysNextTone()
+        public void ColorToneSelectSetsTheNextToneOnlyWhileItsMenuIsEnabled()
         {
             // The tone off (0).
             Avocd.AvocSetColorToneMode(LibavocEnum.AvocSettingOnOffe.Off, LibavocEnum.AvocSaveTypee.User);
             Component tile = Tile("s/setting.layer.colortone");
             string before = Json(tile).GetProperty("subtitle").GetString();
 
+            Settings.DisableItem("color-tone", "org.test.setting");
+            try
+            {
+                tile.OnSelected(tile.CurrentElement);
+                Avocd.AvocGetColorToneMode(out int tone);
+                Assert.Equal(0, tone);
+            }
+            finally
+            {
+                Settings.EnableItem("color-tone", "org.test.setting");
+            }
+
             tile.OnSelected(tile.CurrentElement);
 
             Assert.NotEqual(before, Json(tile).GetProperty("subtitle").GetString());
+        }
+
+        [Fact]
+        public void LayerListFollowsTheSavedOrderAndMaintenanceMode()
+        {
+            // The saved order ("MyOrder"): its version, then the tiles.
+            Vconf.SetString("db/quicksetting/list", "0,s/setting.layer.more,s/setting.layer.sleeptimer");
+            Component layer = Tile("s/setting.layer");
+
+            Assert.Equal(new List<string> { "s/setting.layer.more", "s/setting.layer.sleeptimer" }, layer.CacheList());
+
+            Vconf.SetInt("db/menu/maintenance_mode", 1);
+            try
+            {
+                Assert.Equal(new List<string> { "s/setting.layer.more" }, Tile("s/setting.layer").CacheList());
+            }
+            finally
+            {
+                Vconf.SetInt("db/menu/maintenance_mode", 0);
+            }
+        }
+
+        [Fact]
+        public void MoreOpensTheSettingsApp()
+        {
+            string menu = Path.Combine(Path.GetDirectoryName(ComponentPackages.Root(Package)), "org.tizen.menu");
+            Directory.CreateDirectory(menu);
+            string ini = Path.Combine(menu, "package.ini");
+            File.WriteAllText(ini + "." + Guid.NewGuid().ToString("N"), "type=tpk\nlabel=menu\n");
+            foreach (string written in Directory.GetFiles(menu, "package.ini.*"))
+            {
+                try { File.Move(written, ini, true); } catch (IOException) { }
+            }
+            var launched = new List<string>();
+            EventHandler<ApplicationLaunchedEventArgs> onLaunched = (s, e) => { lock (launched) launched.Add(e.ApplicationRunningContext.ApplicationId); };
+            ApplicationManager.ApplicationLaunched += onLaunched;
+            try
+            {
+                Component tile = Tile("s/setting.layer.more");
+                tile.OnSelected(tile.CurrentElement);
+            }
+            finally
+            {
+                ApplicationManager.ApplicationLaunched -= onLaunched;
+            }
+
+            Assert.Contains("org.tizen.menu", launched);
         }
     }
 }
