@@ -152,5 +152,25 @@ namespace FrontEnd.Tests.SettingComponents
 
             Assert.Contains("org.tizen.menu", launched);
         }
+
+        [Fact]
+        public void RunningTileDimsWhenItsMenuIsBlocked()
+        {
+            Component tile = Tile("s/setting.layer.contrastenhancer");
+            tile.Run();
+            try
+            {
+                Settings.DisableItem("contrast-enhancer", "org.test.setting");
+                Assert.True(Json(tile).GetProperty("extension").GetProperty("dim").GetBoolean());
+
+                Settings.EnableItem("contrast-enhancer", "org.test.setting");
+                Assert.False(Json(tile).GetProperty("extension").GetProperty("dim").GetBoolean());
+            }
+            finally
+            {
+                Settings.EnableItem("contrast-enhancer", "org.test.setting");
+                tile.OnExit();
+            }
+        }
     }
 }
