@@ -22,7 +22,7 @@ namespace Tizen.TV.FLUX.Component
         /// <summary>A button preset with or without an icon and a label.</summary>
         internal ButtonBasicPresetBase(bool hasIcon, bool hasLabel) : base()
         {
-            RootLayout = CreateLayout("RootLayout", LayoutTypes.Frame);
+            RootLayout = new Layout(LayoutTypes.Frame) { Name = "RootLayout" };
             AddToElementTree("1", RootLayout, "RootLayout");
 
             Background = CreateUIPlate("RoundRect", true);
@@ -31,7 +31,7 @@ namespace Tizen.TV.FLUX.Component
             Background.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             AddToElementTree("1-1", Background, "Background");
 
-            LayoutFlexH = CreateLayout("Layout", LayoutTypes.FlexH);
+            LayoutFlexH = new Layout(LayoutTypes.FlexH) { Name = "Layout" };
             LayoutFlexH.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             LayoutFlexH.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             LayoutFlexH.LayoutParam.Align = Aligns.Center;

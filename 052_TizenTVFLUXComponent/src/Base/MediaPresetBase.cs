@@ -18,7 +18,7 @@ namespace Tizen.TV.FLUX.Component
 
         public MediaPresetBase() : base()
         {
-            RootLayout = CreateLayout("RootLayout", LayoutTypes.Frame);
+            RootLayout = new Layout(LayoutTypes.Frame) { Name = "RootLayout" };
             AddToElementTree("1", RootLayout, "RootLayout");
 
             ThumbnailImage = new ImageBox() { Name = "ThumbnailImage" };
@@ -26,7 +26,7 @@ namespace Tizen.TV.FLUX.Component
             ThumbnailImage.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             AddToElementTree("1-1", ThumbnailImage, "ThumbnailImage");
 
-            MainContents = CreateLayout("MainContents", LayoutTypes.Frame);
+            MainContents = new Layout(LayoutTypes.Frame) { Name = "MainContents" };
             MainContents.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             MainContents.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             AddToElementTree("1-2", MainContents, "MainContents");
@@ -35,7 +35,7 @@ namespace Tizen.TV.FLUX.Component
         /// <summary>A layout for the additional info, filling the root.</summary>
         internal Layout CreateAdditionalInfo()
         {
-            var additionalInfo = CreateLayout("AdditionalInfo", LayoutTypes.Frame);
+            var additionalInfo = new Layout(LayoutTypes.Frame) { Name = "AdditionalInfo" };
             additionalInfo.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             additionalInfo.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             return additionalInfo;

@@ -17,7 +17,7 @@ namespace Tizen.TV.FLUX.Component
 
         public PickerPresetBase() : base()
         {
-            RootLayout = CreateLayout("RootLayout", LayoutTypes.FlexH);
+            RootLayout = new Layout(LayoutTypes.FlexH) { Name = "RootLayout" };
             RootLayout.LayoutParam.Align = Aligns.Center;
             RootLayout.LayoutParam.ItemGap = 1;
             AddToElementTree("1", RootLayout, "RootLayout");

@@ -12,15 +12,15 @@ namespace Tizen.TV.FLUX.Component
     {
         public PFullBanner01() : base()
         {
-            var rootLayout = CreateLayout("RootLayout", LayoutTypes.Frame);
+            var rootLayout = new Layout(LayoutTypes.Frame) { Name = "RootLayout" };
             AddToElementTree("1", rootLayout, "RootLayout");
 
-            var fullBannerLayout = CreateLayout("FullBannerLayout", LayoutTypes.Frame);
+            var fullBannerLayout = new Layout(LayoutTypes.Frame) { Name = "FullBannerLayout" };
             fullBannerLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             fullBannerLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             AddToElementTree("1-1", fullBannerLayout, "FullBannerLayout");
 
-            var bannerView = CreateLayout("BannerView", LayoutTypes.Frame);
+            var bannerView = new Layout(LayoutTypes.Frame) { Name = "BannerView" };
             bannerView.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             bannerView.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             AddToElementTree("1-1-1", bannerView, "BannerView");

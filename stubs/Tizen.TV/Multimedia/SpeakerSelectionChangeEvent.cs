@@ -1,7 +1,9 @@
-// Stand-in for the TV's sound manager (Tizen.TV.Multimedia.SpeakerSelectionChangeEvent): the route a speaker selection was set to.
+// Stand-in for the TV's sound manager (Tizen.TV.Multimedia.SpeakerSelectionChangeEvent): the speaker selection a change made.
+using System;
+
 namespace Tizen.TV.Multimedia
 {
-    public class SpeakerSelectionChangeEvent : global::System.EventArgs
+    public class SpeakerSelectionChangeEvent : EventArgs
     {
         public SpeakerSelectionChangeEvent(SoundTvOutputRoute route)
         {
