@@ -124,7 +124,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                         return false;
                     }
                     FSLogger.DebugC("AvocGetGameMode: " + gameMode);
-                    if (gameMode == LibavocEnum.AvocGameModee.Off) //AVOC_GAME_MODE_OFF
+                    if (gameMode == LibavocEnum.AvocGameModee.AVOC_GAME_MODE_OFF) //AVOC_GAME_MODE_OFF
                     {
                         return false;
                     }

@@ -39,6 +39,7 @@ namespace FrontEnd.Tests.SettingComponents
             // As the host does before it starts the components.
             DB.Initialize("org.test.coba-db", new ServiceApplication().DirectoryInfo);
             FSEventManager.Initialize();
+            WorkerThreads.Start();
             ComponentPackages.Install(Package);
             ComponentManager.GetInstance().LoadExtComponent(Package);
             lock (typeof(BPIFactory))

@@ -100,15 +100,9 @@ namespace Tizen.TV.System.Avoc
             return AvocError.AVOC_ERROR_NONE;
         }
 
-        public static AvocError AvocGetGameMode(AvocSaveTypee saveType, out AvocGameModee mode)
-        {
-            mode = (AvocGameModee)Kept("GameMode");
-            return AvocError.AVOC_ERROR_NONE;
-        }
-
         public static AvocError AvocSetGameMode(AvocSaveTypee saveType, AvocGameModee mode)
         {
-            Keep("GameMode", (int)mode);
+            lock (settingGate) gameMode = mode;
             GameItemChanged?.Invoke(null, new AvocGameItemChangedEventArgs());
             return AvocError.AVOC_ERROR_NONE;
         }

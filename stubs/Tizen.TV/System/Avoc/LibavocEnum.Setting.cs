@@ -18,15 +18,6 @@ namespace Tizen.TV.System.Avoc
             AVOC_ENERGY_SAVING_OFF,
         }
 
-        public enum AvocGameModee
-        {
-            Off,
-            On,
-            Auto,
-            Pls,
-            Cloud,
-        }
-
         public enum AvocHDRTypee
         {
             None,

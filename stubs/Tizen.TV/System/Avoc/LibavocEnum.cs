@@ -45,6 +45,10 @@ namespace Tizen.TV.System.Avoc
         public enum AvocGameModee
         {
             AVOC_GAME_MODE_OFF,
+            On,
+            Auto,
+            Pls,
+            Cloud,
         }
 
         public enum AvocSaveTypee
