@@ -27,7 +27,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             voiceCommandList.Add(ResourceSettingLayer.GetVoiceId(ResourceSettingLayer.VoiceId.SettingGeneralCommnad), false); // instant command
             // The boolean is passed to the voice manager as each command's last argument; only the
             // show command is true.
-            voiceCommandList.Add(ResourceSettingLayer.GetVoiceId(ResourceSettingLayer.VoiceId.SettingShowCommand), true); // show for voice command
+            voiceCommandList.Add(ResourceSettingLayer.GetVoiceId(ResourceSettingLayer.VoiceId.QuickSetting), true); // show for voice command
         }
 
         private void SetCompVoiceCommand(bool flagRegister)
@@ -63,23 +63,23 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
                 if (flagRegister)
                 {
-                    Singleton<VoiceManager>.GetInstance().RegisterVoiceCommand(voiceSelectCmd, VCAction.SELECT, comp);
+                    Singleton<VoiceManager>.GetInstance().RegisterVoiceCommand(voiceSelectCmd, VCAction.CompSelect, comp);
                     if (menuVoiceCommands != null)
                     {
                         foreach (string command in menuVoiceCommands)
                         {
-                            Singleton<VoiceManager>.GetInstance().RegisterVoiceCommand(command, VCAction.ACTIVATE, comp);
+                            Singleton<VoiceManager>.GetInstance().RegisterVoiceCommand(command, VCAction.FocusedCompSelectMenu, comp);
                         }
                     }
                 }
                 else
                 {
-                    Singleton<VoiceManager>.GetInstance().UnregisterVoiceCommand(voiceSelectCmd, VCAction.SELECT, comp);
+                    Singleton<VoiceManager>.GetInstance().UnregisterVoiceCommand(voiceSelectCmd, VCAction.CompSelect, comp);
                     if (menuVoiceCommands != null)
                     {
                         foreach (string command in menuVoiceCommands)
                         {
-                            Singleton<VoiceManager>.GetInstance().UnregisterVoiceCommand(command, VCAction.ACTIVATE, comp);
+                            Singleton<VoiceManager>.GetInstance().UnregisterVoiceCommand(command, VCAction.FocusedCompSelectMenu, comp);
                         }
                     }
                 }
@@ -90,16 +90,16 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         {
             // Every toast command is tied to the same toast message ID and uses its dictionary
             // value as the extra argument.
-            string data = ResourceSettingLayer.GetVoiceId(ResourceSettingLayer.VoiceId.ToastMessageCommand);
+            string data = ResourceSettingLayer.GetVoiceId(ResourceSettingLayer.VoiceId.ToastMessage);
             foreach (var voice in voiceCommandList)
             {
                 if (flagRegister)
                 {
-                    Singleton<VoiceManager>.GetInstance().RegisterVoiceCommand(voice.Key, VCAction.TOAST_MSG, data, voice.Value);
+                    Singleton<VoiceManager>.GetInstance().RegisterVoiceCommand(voice.Key, VCAction.ToastException, data, voice.Value);
                 }
                 else
                 {
-                    Singleton<VoiceManager>.GetInstance().UnregisterVoiceCommand(voice.Key, VCAction.TOAST_MSG, data, voice.Value);
+                    Singleton<VoiceManager>.GetInstance().UnregisterVoiceCommand(voice.Key, VCAction.ToastException, data, voice.Value);
                 }
             }
         }

@@ -1,20 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ResourceSetting;
 using Tizen.TV.Multimedia;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
-using Tizen.TV.Service.CoBA.Core.API;
 using Tizen.TV.Service.CoBA.Core.Manager;
-using Tizen.TV.Service.ServiceElementData.Query;
-using Tizen.TV.Service.ServiceElementData.Query.Resource;
 using Tizen.TV.System.Avoc;
 using Tizen.TV.System.Boost;
 using Tizen.TV.System.Config;
-using static ResourceSetting.ResourceAudioFormat;
-using QuickValidity = Tizen.TV.Service.ServiceElementData.Query.Resource.ResourceQuickSettingData.Validity;
+using static Tizen.Tv.App.CoBA.Components.Setting.ResourceAudioFormat;
 
 namespace Tizen.Tv.App.CoBA.Components.Setting
 {
@@ -85,12 +80,12 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
         private void InitializeAudioFormatUiData()
         {
-            audioFormatUiTypeData.Add(AudioFormatMode.Pcm, UIType.UITypePcm);
-            audioFormatUiTypeData.Add(AudioFormatMode.Auto, UIType.UITypeAuto);
+            audioFormatUiTypeData.Add(AudioFormatMode.Pcm, UIType.Pcm);
+            audioFormatUiTypeData.Add(AudioFormatMode.Auto, UIType.Auto);
 
             if (AudioFormatCommon.IsSupportMenuAudioPassThrough)
             {
-                audioFormatUiTypeData.Add(AudioFormatMode.PassThrough, UIType.UITypePassThrough);
+                audioFormatUiTypeData.Add(AudioFormatMode.PassThrough, UIType.PassThrough);
             }
         }
 
@@ -112,6 +107,13 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             {
                 FSLogger.Exception(e);
             }
+        }
+
+        /// <summary>The mode the picture library holds now (read back from AvocGetAudioFormat).</summary>
+        private AudioFormatMode CurrentAudioFormat()
+        {
+            Avocd.AvocGetAudioFormat(out int mode);
+            return (AudioFormatMode)mode;
         }
 
         private int GetCurrentAudioFormatIndex()
@@ -160,7 +162,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 {
                     // A format is kept only when the check returns exactly False; any other
                     // result, including an error, hides it.
-                    if (Avocd.AvocCheckAudioFormat((LibavocEnum.AudioFormat)item.Key) != LibavocEnum.AvocErrore.False)
+                    if (Avocd.AvocCheckAudioFormat((LibavocEnum.AudioFormat)item.Key) != LibavocEnum.AvocError.AVOC_ERROR_NOT_SUPPORTED)
                     {
                         FSLogger.DebugC("audioFormatMode disalbe: %s1", FSLogger.GetEnumName(item.Key));
                         continue;
@@ -317,7 +319,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 try
                 {
                     if (Avocd.AvocSetAudioFormat((LibavocEnum.AudioFormat)audioFormatData[currentIndex])
-                        != LibavocEnum.AvocErrore.NoError)
+                        != LibavocEnum.AvocError.AVOC_ERROR_NONE)
                     {
                         FSLogger.ErrorC("AvocSetColorToneMode is failed");
                     }

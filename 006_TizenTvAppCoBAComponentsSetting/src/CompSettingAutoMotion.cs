@@ -8,6 +8,7 @@ using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.BPI.Library;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
+using Component = Tizen.TV.Service.CoBA.Core.Component;
 using Tizen.TV.Service.CoBA.Core.Manager;
 
 using Tizen.TV.System.Avoc;
@@ -122,6 +123,13 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             {
                 FSLogger.Exception(e);
             }
+        }
+
+        /// <summary>The mode the picture library holds now (read back from AvocGetAutoMotionPlus).</summary>
+        private AutoMotionMode CurrentAutoMotion()
+        {
+            Avocd.AvocGetAutoMotionPlus(out int mode);
+            return (AutoMotionMode)mode;
         }
 
         private int GetCurrentAutoMotionIndex()
@@ -266,10 +274,10 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             UpdateCurrentElement();
         }
 
-        public void OnTvsSignalReceived(TVService.Types.SignalType signal)
+        public void OnTvsSignalReceived(SignalType signal)
         {
             FSLogger.DebugC("OnTvsSignalReceived signal: ?1", FSLogger.GetEnumName(signal));
-            if (signal != TVService.Types.SignalType.PSMD_MODEL_CHANGED) return;
+            if (signal != SignalType.PSMD_MODEL_CHANGED) return;
             UpdateCurrentElement();
         }
 
@@ -316,7 +324,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     // The device result is only logged; currentIndex has already advanced, and
                     // SetCurrentElement re-reads the actual mode afterwards.
                     if (Avocd.AvocSetAutoMotionPlus(autoMotionData[currentIndex], LibavocEnum.AvocSaveTypee.FOREGROUND)
-                        != LibavocEnum.AvocResult.Success)
+                        != LibavocEnum.AvocError.AVOC_ERROR_NONE)
                     {
                         FSLogger.ErrorC("AvocSetAutoMotionPlus is failed");
                     }

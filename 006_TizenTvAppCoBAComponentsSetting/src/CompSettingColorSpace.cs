@@ -9,7 +9,7 @@ using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.Core.Manager;
 using Tizen.TV.System.Avoc;
 using Tizen.TV.System.Avoc.Types;
-using Tizen.TV.System.Avoc.LibavocEnum;
+using static Tizen.TV.System.Avoc.LibavocEnum;
 
 namespace Tizen.Tv.App.CoBA.Components.Setting
 {
@@ -131,6 +131,13 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         /// Returns the index whose mode equals the device's current mode, or INVALID_INDEX when
         /// none does (for example Custom reported while Custom is unsupported).
         /// </summary>
+        /// <summary>The mode the picture library holds now (read back from AvocGetColorSpace).</summary>
+        private ColorSpaceMode CurrentColorSpace()
+        {
+            Avocd.AvocGetColorSpace(out int mode);
+            return (ColorSpaceMode)mode;
+        }
+
         private int GetCurrentColorSpaceIndex()
         {
             var currentColorSpaceMode = CurrentColorSpace();
@@ -325,8 +332,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             {
                 try
                 {
-                    LibavocEnum.AvocResult result = Avocd.AvocSetColorSpace((ColorSpaceType)colorSpaceData[currentIndex], AvocSaveTypee.EASM);
-                    if (result != AvocResult.OK)
+                    LibavocEnum.AvocError result = Avocd.AvocSetColorSpace((ColorSpaceType)colorSpaceData[currentIndex], AvocSaveTypee.EASM);
+                    if (result != AvocError.AVOC_ERROR_NONE)
                     {
                         FSLogger.ErrorC("AvocSetColorSpace is failed");
                     }

@@ -6,10 +6,8 @@ using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.BPI.Library;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
+using Component = Tizen.TV.Service.CoBA.Core.Component;
 using Tizen.TV.Service.CoBA.Core.Manager;
-using Tizen.TV.Service.CoBA.Core.Setting;
-using Tizen.TV.Service.CoBA.Feature;
-using Tizen.TV.Service.Settings.Library.AgingServices;
 using Tizen.TV.System.Avoc;
 
 namespace Tizen.Tv.App.CoBA.Components.Setting
@@ -101,6 +99,13 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             }
         }
 
+        /// <summary>The mode the picture library holds now (read back from AvocGetColorToneMode).</summary>
+        private ColorToneMode CurrentColorTone()
+        {
+            Avocd.AvocGetColorToneMode(out int mode);
+            return (ColorToneMode)mode;
+        }
+
         private int GetCurrentColorToneIndex()
         {
             ColorToneMode currentColorToneMode = CurrentColorTone();
@@ -164,7 +169,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                         // Only modes the device reports as supported get an index; unsupported
                         // ones are skipped without consuming one.
                         var ret = Avocd.AvocCheckColorToneMode(item.Key);
-                        if (ret == LibavocEnum.AvocErrore.AVOC_NOT_SUPPORT)
+                        if (ret == LibavocEnum.AvocError.AVOC_ERROR_NOT_SUPPORTED)
                         {
                             FSLogger.DebugC("colorToneMode disalbe: %s1", FSLogger.GetEnumName(item.Key));
                             continue;
@@ -334,7 +339,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 try
                 {
                     if (Avocd.AvocSetColorToneMode(colorToneData[currentIndex],
-                        LibavocEnum.AvocSaveTypee.CALLED_BY_USER) != 0)
+                        LibavocEnum.AvocSaveTypee.User) != 0)
                     {
                         FSLogger.ErrorC("AvocSetColorToneMode is failed");
                     }

@@ -188,7 +188,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 try
                 {
                     LibavocEnum.AvocEnergySaving energySaving = LibavocEnum.AvocEnergySaving.AVOC_ENERGY_SAVING_OFF;
-                    LibavocEnum.AvocError ret = Avocd.AvocGetEnergySaving(out energySaving, LibavocEnum.AvocSaveType.AVOC_SAVETYPE_MOTION);
+                    LibavocEnum.AvocError ret = Avocd.AvocGetEnergySaving(out energySaving, LibavocEnum.AvocSaveTypee.AVOC_SAVETYPE_MOTION);
                     if (ret == LibavocEnum.AvocError.AVOC_ERROR_NONE)
                     {
                         FSLogger.DebugC("AvocGetEnergySaving: %s1", FSLogger.GetEnumName(energySaving));
@@ -218,7 +218,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             {
                 try
                 {
-                    LibavocEnum.AvocError ret = Avocd.AvocSetEnergySaving((LibavocEnum.AvocEnergySaving)energySavingSolution, LibavocEnum.AvocSaveType.AVOC_SAVETYPE_MOTION);
+                    LibavocEnum.AvocError ret = Avocd.AvocSetEnergySaving((LibavocEnum.AvocEnergySaving)energySavingSolution, LibavocEnum.AvocSaveTypee.AVOC_SAVETYPE_MOTION);
                     if (ret != LibavocEnum.AvocError.AVOC_ERROR_NONE)
                     {
                         FSLogger.ErrorC("AvocSetEnergySaving is failed");
@@ -276,10 +276,10 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             List<Button> listButtons = new List<Button>()
             {
                 new Button(
-                    ResourcePictureMode.Text(ResourcePictureMode.TextType.NID_COM_BUTTON_OK),
+                    ResourcePictureMode.Text(ResourcePictureMode.TextType.OK),
                     OnOkButtonSelected),
                 new Button(
-                    ResourcePictureMode.Text(ResourcePictureMode.TextType.NID_COM_BUTTON_CANCEL),
+                    ResourcePictureMode.Text(ResourcePictureMode.TextType.CANCEL),
                     OnCancelButtonSelected),
             };
             string contents = string.Format(ResourcePictureMode.Text(ResourcePictureMode.TextType.NID_COM_POP_PS_CURRENT_BRIGHTNESS_CONTROL_WITH_ERP), option);

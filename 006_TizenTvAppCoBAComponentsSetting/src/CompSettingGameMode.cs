@@ -5,14 +5,15 @@ using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.BPI.Library;
 using static Tizen.TV.Service.CoBA.BPI.MessageBox;
 using Tizen.TV.Service.CoBA.Core;
+using Component = Tizen.TV.Service.CoBA.Core.Component;
 using Tizen.TV.Service.CoBA.Core.Manager;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.System.Avoc;
-using Tizen.TV.System.Avoc.LibavocEnum;
-using Tizen.TV.System.Vconf;
-using static Tizen.TV.Service.CoBA.Core.CoreEnum;
+using static Tizen.TV.System.Avoc.LibavocEnum;
+using static Tizen.TV.System.Vconf;
+using Tizen.TV.System;
 using static Tizen.TV.Service.CoBA.Core.Component;
-using static ResourceGameMode;
+using static Tizen.Tv.App.CoBA.Components.Setting.ResourceGameMode;
 
 namespace Tizen.Tv.App.CoBA.Components.Setting
 {
@@ -331,7 +332,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 try
                 {
                     AvocGameModee value = 0;
-                    if (Avocd.AvocGetGameMode(AvocSaveTypee.Current, out value) == 0)
+                    if (Avocd.AvocGetGameMode(AvocSaveTypee.AVOC_SAVE_TYPE_CURRENT, out value) == 0)
                     {
                         FSLogger.Debug($"AvocGetGameMode: {value.GetEnumName()}");
                         // Pls is shown as On. A failed read or an exception leaves the tile at
@@ -374,7 +375,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     // The target is kept in a field because the box's button handlers run later
                     // and read it from there.
                     energyRegulationIndex = GameMode.On;
-                    ShowEnergyRegulationMessageBox(Text(TextType.Mode_on));
+                    ShowEnergyRegulationMessageBox(ResourceGameMode.Text(ResourceGameMode.TextType.Mode_on));
                     // Returning the unchanged mode keeps the tile on its current element until the
                     // user answers.
                     return toGameMode;
@@ -392,7 +393,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     if (CompSettingCommon.FlagEnergyRegulation)
                     {
                         energyRegulationIndex = GameMode.Auto;
-                        ShowEnergyRegulationMessageBox(Text(TextType.Mode_auto));
+                        ShowEnergyRegulationMessageBox(ResourceGameMode.Text(ResourceGameMode.TextType.Mode_auto));
                         return toGameMode;
                     }
                     toGameMode = GameMode.Auto;
@@ -479,7 +480,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 FSEventManager.Send(_ => {
                     SetAvocMode(energyRegulationIndex);
 
-                }, null, FSEventManager.Priority.High);
+                }, (object)null, FSEventManager.Priority.High);
 
                 SetCurrentElement(Convert.ToInt32(energyRegulationIndex));
                 base.UpdateItem();
@@ -492,23 +493,23 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 if (energyRegulationIndex == GameMode.On && autoModeEnable)
                 {
                     energyRegulationIndex = GameMode.Auto;
-                    ShowEnergyRegulationMessageBox(Text(TextType.Mode_auto));
+                    ShowEnergyRegulationMessageBox(ResourceGameMode.Text(ResourceGameMode.TextType.Mode_auto));
                     return;
                 }
                 FSEventManager.Send(_ => {
                     SetAvocMode(GameMode.Off);
 
-                }, null, FSEventManager.Priority.High);
+                }, (object)null, FSEventManager.Priority.High);
                 SetCurrentElement(Convert.ToInt32(GameMode.Off));
                 base.UpdateItem();
             }
 
-            List<Button> listButtons = new List<Button>() { new Button(Text(TextType.OK), OnOkButtonSelected),
-                                                            new Button(Text(TextType.CANCEL), OnCancelButtonSelected)};
-            string contents = string.Format(Text(TextType.Contents), option);
+            List<Button> listButtons = new List<Button>() { new Button(ResourceGameMode.Text(ResourceGameMode.TextType.OK), OnOkButtonSelected),
+                                                            new Button(ResourceGameMode.Text(ResourceGameMode.TextType.CANCEL), OnCancelButtonSelected)};
+            string contents = string.Format(ResourceGameMode.Text(ResourceGameMode.TextType.Contents), option);
             FSEventManager.Send(_ => {
                 CompSettingCommon.ShowMessageBox(contents, listButtons);
-            }, null, FSEventManager.Priority.Normal);
+            }, (object)null, FSEventManager.Priority.Mid);
         }
 
         /// <summary>
@@ -521,7 +522,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             {
                 try
                 {
-                    if (Avocd.AvocSetGameMode(AvocSaveTypee.Current, (AvocGameModee)((int)gameMode)) != 0)
+                    if (Avocd.AvocSetGameMode(AvocSaveTypee.AVOC_SAVE_TYPE_CURRENT, (AvocGameModee)((int)gameMode)) != 0)
                     {
                         FSLogger.Error("AvocSetGameMode is failed");
                     }

@@ -1,4 +1,5 @@
 using Tizen.TV.Service.CoBA.Core;
+using Component = Tizen.TV.Service.CoBA.Core.Component;
 using Tizen.TV.Service.CoBA.BPI;
 using BPI = Tizen.TV.Service.CoBA.BPI;
 using System.Collections.Generic;
@@ -10,7 +11,7 @@ using Tizen.TV.Service.CoBA.Core.Manager;
 using Tizen.TV.Broadcast.TVService.Types;
 using System.Runtime.InteropServices;
 using Vconf = Tizen.TV.System.Vconf;
-using Tizen.TV.System.Avoc.LibavocEnum;
+using static Tizen.TV.System.Avoc.LibavocEnum;
 using System.Threading.Tasks;
 using Tizen.TV.Service.CoBA.BPI.Library;
 using System;
@@ -493,7 +494,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
             // Holds a value that matches neither accepted success code, so the list stays empty
             // unless the call reports success.
-            AvocErrore ret = (AvocErrore)(-1);
+            AvocError ret = (AvocError)(-1);
             using (new CheckDeadlock(global::System.Reflection.MethodInfo.GetCurrentMethod().Name))
             {
                 ret = Avocd.AvocCheckPictureModeByGroup(ref input);
@@ -502,7 +503,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             var inputForCalibrate = new Dictionary<int, int>();
             // Either success code is accepted. On any other code the loop is skipped and the
             // fallback below adds Standard.
-            if (ret == AvocErrore.MFM_E_OK || ret == AvocErrore.AVOC_E_OK)
+            if (ret == AvocError.AVOC_ERROR_NONE || ret == AvocError.AVOC_ERROR_NONE)
             {
                 foreach (var item in input)
                 {

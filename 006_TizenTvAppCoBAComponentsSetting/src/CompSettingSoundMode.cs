@@ -19,17 +19,16 @@ using Tizen.TV.Service.CoBA.BPI.Library;
 using static Tizen.TV.Service.CoBA.BPI.MessageBox;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
+using Component = Tizen.TV.Service.CoBA.Core.Component;
 using Tizen.TV.Service.CoBA.Core.Manager;
 using Tizen.TV.Service.GameBar;
 using Tizen.TV.Service.ServiceElementData;
 using Tizen.TV.Service.Settings;
-using Tizen.TV.Service.Settings.Internal;
 using Tizen.TV.System;
 using Tizen.TV.System.Boost;
 using Tizen.TV.System.Config;
 using Tizen.TV.System.Avoc;
 using Tizen.TV.System.Hdmicec;
-using Tizen.TV.System.Allocator;
 
 namespace Tizen.Tv.App.CoBA.Components.Setting
 {
@@ -176,7 +175,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
         public override bool WantToMaintainLastFocus()
         {
-            string callerAppId = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.CALLER_APP_ID);
+            string callerAppId = Singleton<Vdb>.GetInstance().Data(Vdb.StringKey.CallerAppId);
 
             FSLogger.DebugC($"CallerAppId: {callerAppId}");
 
@@ -621,7 +620,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                         {
                             // Modes the audio controller reports as blocked are left out of the
                             // cycle entirely.
-                            var check = (Avocd.AvocCheckSoundModeByMode((LibavocEnum.AvocAudioSoundModee)soundMode) == LibavocEnum.AvocErrore.AvocErrorSoundModeBlock);
+                            var check = (Avocd.AvocCheckSoundModeByMode((LibavocEnum.AvocAudioSoundModee)soundMode) == LibavocEnum.AvocError.AVOC_ERROR_SOUND_MODE_BLOCK);
                             if (check)
                             {
                                 FSLogger.DebugC($"soundMode disalbe: {FSLogger.GetEnumName(soundMode)}");
@@ -685,7 +684,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     {
                         LibavocEnum.AvocAudioSoundModee currentMode = LibavocEnum.AvocAudioSoundModee.AvocAudioSoundModeStandard;
 
-                        if (Avocd.AvocGetSoundMode(out currentMode, LibavocEnum.AvocSaveTypee.AvocSaveNormal) != 0)
+                        if (Avocd.AvocGetSoundMode(out currentMode, LibavocEnum.AvocSaveTypee.AVOC_SAVE_TYPE_CURRENT) != 0)
                         {
                             FSLogger.ErrorC("AvocGetSoundMode is failed");
                         }
@@ -733,7 +732,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 {
                     if (SoundModeCommon.FlagSoundBarMode(speakerSelection))
                     {
-                        if (SSCBridgeAPI.SetMode((Tizen.TV.Connectivity.ExternalSpeaker.SoundmodeType)copySoundModeData[currentIndex].soundMode) != ErrorCode.ERROR_NONE)
+                        if (SSCBridgeAPI.SetMode((Tizen.TV.Connectivity.ExternalSpeaker.SoundmodeType)copySoundModeData[currentIndex].soundMode) != 0)
                         {
                             FSLogger.DebugC("SSCBridgeAPI.SetMode is failed");
                         }
@@ -764,7 +763,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         {
             using (var checkDeadLock = new CheckDeadlock("AvocSetSoundMode"))
             {
-                if (Avocd.AvocSetSoundMode((LibavocEnum.AvocAudioSoundModee)copySoundModeData[currentIndex].soundMode, LibavocEnum.AvocSaveTypee.AvocSaveNormal) != 0)
+                if (Avocd.AvocSetSoundMode((LibavocEnum.AvocAudioSoundModee)copySoundModeData[currentIndex].soundMode, LibavocEnum.AvocSaveTypee.AVOC_SAVE_TYPE_CURRENT) != 0)
                 {
                     FSLogger.ErrorC("AvocSetSoundMode is failed");
                 }
@@ -799,8 +798,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         {
             List<Button> listButtons = new List<Button>
             {
-                new Button(ResourcePictureMode.Text(ResourcePictureMode.TextType.COM_BUTTON_OK), OnOkButtonSelected),
-                new Button(ResourcePictureMode.Text(ResourcePictureMode.TextType.POPUP_BUTTON_CANCEL), OnCancelButtonSelected),
+                new Button(ResourcePictureMode.Text(ResourcePictureMode.TextType.OK), OnOkButtonSelected),
+                new Button(ResourcePictureMode.Text(ResourcePictureMode.TextType.CANCEL), OnCancelButtonSelected),
             };
 
             string contents = string.Format(ResourcePictureMode.Text(ResourcePictureMode.TextType.PICMODE_ENERGY_REG_WARNING_POPUP_DESCRIPTION_TEXT), option);
@@ -833,7 +832,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         {
             using (var checkDeadLock = new CheckDeadlock("AvocSetSoundMode"))
             {
-                if (Avocd.AvocSetSoundMode((LibavocEnum.AvocAudioSoundModee)copySoundModeData[currentIndex].soundMode, LibavocEnum.AvocSaveTypee.AvocSaveNormal) != 0)
+                if (Avocd.AvocSetSoundMode((LibavocEnum.AvocAudioSoundModee)copySoundModeData[currentIndex].soundMode, LibavocEnum.AvocSaveTypee.AVOC_SAVE_TYPE_CURRENT) != 0)
                 {
                     FSLogger.Error("AvocSetSoundMode is failed");
                 }

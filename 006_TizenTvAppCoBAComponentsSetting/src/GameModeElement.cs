@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using Config = Tizen.TV.System.Config;
+using System;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.System.Avoc;
 using Tizen.TV.Service.CoBA.Common;
@@ -51,7 +54,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             // false, so the device boost query is skipped for them.
             switch ((int)uiType)
             {
-                case (int)ResourceGameMode.UIType.AutoGameMode:
+                case (int)ResourceGameMode.UIType.Auto:
                     return ResourceGameMode.Data(data, flagDim, FlagGameModeBoost());
             }
             return ResourceGameMode.Data(data, flagDim, false);
@@ -121,7 +124,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                         return false;
                     }
                     FSLogger.DebugC("AvocGetGameMode: " + gameMode);
-                    if (gameMode == LibavocEnum.AvocGameModee.Off) //AVOC_GAME_MODE_OFF
+                    if (gameMode == LibavocEnum.AvocGameModee.AVOC_GAME_MODE_OFF) //AVOC_GAME_MODE_OFF
                     {
                         return false;
                     }
@@ -160,7 +163,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 try
                 {
                     int type;
-                    if (Avocd.AvocGetGraphicCardType(out type) == LibavocEnum.AvocErrore.None)
+                    if (Avocd.AvocGetGraphicCardType(out type) == LibavocEnum.AvocError.AVOC_ERROR_NONE)
                     {
                         FSLogger.DebugC("AvocGetGraphicCardType: " + type);
                         return type == 1;
@@ -189,7 +192,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 try
                 {
                     LibavocEnum.AvocSettingOnOffe value;
-                    if (Avocd.AvocGetGameBoost(out value) == LibavocEnum.AvocErrore.None)
+                    if (Avocd.AvocGetGameBoost(out value) == LibavocEnum.AvocError.AVOC_ERROR_NONE)
                     {
                         FSLogger.DebugC("AvocGetGameBoost: " + FSLogger.GetEnumName(value));
                         if (value == LibavocEnum.AvocSettingOnOffe.On)
