@@ -10,7 +10,9 @@ namespace FrontEnd.Tests.HomeSidebar
 {
     /// <summary>The sidebar home started as a program (its Main: CoBA.Initialize with its init data, CoBA.Start), its
     /// presentation ImplViewDB.dll loaded by BPIFactory from the packages folder the build fills (TV_PACKAGES_DIR of the
-    /// test run), its screen tree read back from the database 036 writes.</summary>
+    /// test run), its screen tree read back from the database 036 writes. It runs apart from the other tests of 036's
+    /// database, and gives the program two seconds of its loop (the tree is written on it) before it exits.</summary>
+    [Collection("ViewDB")]
     public class HomeSidebarStartTests
     {
         private const string Trusted = "/home/owner/apps_rw/com.quavilor.tv.home.sidebar/shared/trusted";
@@ -64,7 +66,7 @@ namespace FrontEnd.Tests.HomeSidebar
                 };
                 program.BeginOutputReadLine();
                 program.BeginErrorReadLine();
-                program.StandardInput.WriteLine("wait 500");
+                program.StandardInput.WriteLine("wait 2000");
                 program.StandardInput.WriteLine("exit");
                 program.StandardInput.Close();
                 bool ended = terminated.Wait(90000);
