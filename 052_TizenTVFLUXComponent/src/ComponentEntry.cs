@@ -5,6 +5,7 @@ using System.Threading;
 using Tizen.NUI;
 using Tizen.TV.Application.Window;
 using Tizen.TV.UIFW.UIConfig;
+using Tizen.TV.UIControl.Tts;
 using System.IO;
 using System.Globalization;
 

@@ -588,7 +588,7 @@ namespace Tizen.TV.FLUX.Component
                 {
                     // Text enlargement is turned off in the subtree that was just added, before
                     // the area is shown and laid out.
-                    _ = custom.Add(value);
+                    custom.Add(value);
 
                     UpdateTextEnlargeSpec(custom);
 
@@ -772,7 +772,7 @@ namespace Tizen.TV.FLUX.Component
                 // it becomes empty.
                 custom.Show();
 
-                _ = custom.Add(child);
+                custom.Add(child);
                 UpdateTextEnlargeSpec(custom);
 
                 UpdateLayoutInternal();
@@ -787,7 +787,7 @@ namespace Tizen.TV.FLUX.Component
                 // A null child adds nothing but still lets an empty area be hidden.
                 if (child != null)
                 {
-                    _ = custom.Remove(child);
+                    custom.Remove(child);
                 }
 
                 // Hides and relays out only once the last child is gone.

@@ -390,7 +390,7 @@ namespace Tizen.TV.FLUX.Component
             }, defaultValueCreator: (bindable) =>
             {
                 TextBox view = (TextBox)bindable;
-                return (LineWrapMode)(Actor.InternalGetPropertyInt(view.SwigCPtr, TextBox.Property.LineWrapMode));
+                return (LineWrapModes)(Actor.InternalGetPropertyInt(view.SwigCPtr, TextBox.Property.LineWrapMode));
             });
 
         /// <summary>

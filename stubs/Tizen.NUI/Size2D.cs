@@ -20,5 +20,8 @@ namespace Tizen.NUI
         public override bool Equals(object obj) => obj is Size2D s && s.Width == Width && s.Height == Height;
         public override int GetHashCode() => (Width, Height).GetHashCode();
         public override string ToString() => $"({Width}, {Height})";
+
+        /// <summary>Nothing to free: the size is a plain object.</summary>
+        public void Dispose() { }
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the OS UI toolkit (Tizen.NUI): a two-component vector.
 namespace Tizen.NUI
 {
-    public class Vector2
+    public class Vector2 : global::System.IDisposable
     {
         public Vector2() { }
 

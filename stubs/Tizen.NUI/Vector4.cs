@@ -1,7 +1,7 @@
 // Stand-in for the OS UI toolkit (Tizen.NUI): a four-component vector (also corner radii and colours).
 namespace Tizen.NUI
 {
-    public class Vector4
+    public class Vector4 : global::System.IDisposable
     {
         public Vector4() { }
 
@@ -47,5 +47,8 @@ namespace Tizen.NUI
         public override bool Equals(object obj) => obj is Vector4 v && v.X == X && v.Y == Y && v.Z == Z && v.W == W;
         public override int GetHashCode() => (X, Y, Z, W).GetHashCode();
         public override string ToString() => $"({X}, {Y}, {Z}, {W})";
+
+        /// <summary>Nothing to free: the vector is a plain object.</summary>
+        public void Dispose() { }
     }
 }

@@ -121,5 +121,11 @@ namespace Tizen.TV.FLUX
         {
             Size = new Size(width, height);
         }
+
+        /// <summary>A view over a native object made before it.</summary>
+        protected FluxView(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn)
+        {
+            Relayout += (sender, e) => SizeChanged?.Invoke(this, new SizeChangedEventArgs(new Size2D((int)SizeWidth, (int)SizeHeight)));
+        }
     }
 }

@@ -1,15 +1,15 @@
 using System;
-using Tizen.NUI;
+using System.Collections.Generic;
 
 namespace Tizen.TV.FLUX.Component
 {
     /// <summary>
-    /// Properties (a property map) for the item at an index, as markup lists them.
+    /// Properties (by name) for the item at an index, as markup lists them.
     /// </summary>
     public class KeyValueOfProperty
     {
         public int Index { get; set; }
 
-        public PropertyMap PropertyMap { get; set; }
+        public Dictionary<string, object> PropertyMap { get; set; }
     }
 }

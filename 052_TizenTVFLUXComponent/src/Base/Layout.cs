@@ -24,10 +24,10 @@ namespace Tizen.TV.FLUX.Component
             LayoutType = layoutType;
         }
 
-        /// <summary>How the children are placed (the type of the root layout parameters, when they give one).</summary>
+        /// <summary>How the children are placed (the type of the layout parameters, when they give one).</summary>
         public LayoutTypes LayoutType
         {
-            get => (LayoutParam as RootLayoutParam)?.LayoutType ?? layoutType;
+            get => LayoutParam.type ?? layoutType;
             set => layoutType = value;
         }
 
@@ -38,6 +38,17 @@ namespace Tizen.TV.FLUX.Component
             base.Add(child);
             UpdateLayout();
         }
+
+        /// <summary>Adds the child at the place among the children (0 the first).</summary>
+        public void Insert(int index, View child)
+        {
+            base.Add(child);
+            child.SiblingOrder = index;
+            UpdateLayout();
+        }
+
+        /// <summary>Adds the child before all others.</summary>
+        public void AddToFirst(View child) => Insert(0, child);
 
         public override void UpdateLayout()
         {

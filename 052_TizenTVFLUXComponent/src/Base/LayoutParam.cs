@@ -50,6 +50,9 @@ namespace Tizen.TV.FLUX.Component
         /// <summary>Which children take a place: all of them (Off) or only the shown ones.</summary>
         public RearrangeRules Rearrange { get; set; } = RearrangeRules.Off;
 
+        /// <summary>How the layout that takes these parameters places its children (its own type when not given).</summary>
+        public LayoutTypes? type { get; set; }
+
         private Aligns? itemAlign;
     }
 }

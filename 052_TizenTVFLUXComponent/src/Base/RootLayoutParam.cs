@@ -18,6 +18,6 @@ namespace Tizen.TV.FLUX.Component
         }
 
         /// <summary>How the layout that takes these parameters places its children (its own type when not given).</summary>
-        public LayoutTypes? LayoutType { get; set; }
+        public LayoutTypes? LayoutType { get => type; set => type = value; }
     }
 }

@@ -29,8 +29,8 @@ namespace Tizen.TV.Application.Window
         /// <summary>Raised when the last input device changes; nothing changes it here.</summary>
         public event Action<DevClass> LastInputDevice;
 
-        /// <summary>Raised when the pointer is shown or hidden; no pointer here.</summary>
-        public event Action<bool> PointerStateChange;
+        /// <summary>Raised with the pointer's new state (0 hidden) when it changes; no pointer here.</summary>
+        public event Action<int> PointerStateChange;
 
         public DevClass CursorManagerGetLastInputDevice() => DevClass.Key;
     }
