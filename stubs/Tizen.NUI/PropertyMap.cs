@@ -12,6 +12,8 @@ namespace Tizen.NUI
 
         public int Count() => entries.Count;
 
+        public bool Empty() => entries.Count == 0;
+
         private int IndexOf(object key) => entries.FindIndex(e => e.Key.Equals(key));
 
         private PropertyMap Set(object key, PropertyValue value)
@@ -22,6 +24,8 @@ namespace Tizen.NUI
             else entries.Add(entry);
             return this;
         }
+
+        public PropertyValue this[int key] { get => Find(key); set => Set(key, value); }
 
         public PropertyMap Add(string key, PropertyValue value) => Set(key, value);
         public PropertyMap Add(int key, PropertyValue value) => Set(key, value);

@@ -264,7 +264,7 @@ namespace Tizen.NUI
                 if (!layers[i].Visibility) continue;
                 for (int j = layers[i].ChildViews.Count - 1; j >= 0 && hit == null; j--) hit = layers[i].ChildViews[j].HitTest(x, y);
             }
-            Position corner = hit?.ScreenPosition() ?? new Position(0, 0);
+            Position corner = hit?.WindowCorner() ?? new Position(0, 0);
             foreach (PointStateType state in new[] { PointStateType.Down, PointStateType.Up })
             {
                 var touch = new Touch();
@@ -314,13 +314,24 @@ namespace Tizen.NUI
 
         public bool IsVisible() => visible;
 
+        private Key lastKey;
+
+        /// <summary>The last key fed to the window (null before the first).</summary>
+        public Key GetLastKeyEvent() => lastKey;
+
         /// <summary>
-        /// A key from the remote: the focused view has it first, then its parents, then the window's KeyEvent.
+        /// A key from the remote: the focused view has it first, then its parents, then the window's KeyEvent; a release
+        /// first tells the focused view and its parents that the press is complete (KeyDetachedEvent).
         /// An arrow key pressed that none consumed moves the focus that way.
         /// </summary>
         public void FeedKey(Key key)
         {
+            lastKey = key;
             bool consumed = false;
+            if (key.State == Key.StateType.Up)
+            {
+                for (View view = FocusManager.Instance.GetCurrentFocusView(); view != null; view = view.Parent) view.RaiseKeyDetached(key);
+            }
             for (View view = FocusManager.Instance.GetCurrentFocusView(); view != null && !consumed; view = view.Parent)
             {
                 consumed = view.DispatchKey(key);
