@@ -1,0 +1,53 @@
+using System.Collections.Generic;
+
+namespace Tizen.TV.App.ChannelList.Common
+{
+    /// <summary>
+    /// One channel list category (a top category or one of its subcategories) as TVS lists it
+    /// </summary>
+    public class Category
+    {
+        public enum ID
+        {
+            All,
+            TVPlus,
+            Favorite,
+            ChannelType,
+            Genre,
+            HotelGenre,
+            HotelLanguage,
+            Antenna,
+        }
+
+        public ID id;
+        public int subID;
+        public string categoryName;
+        public string categoryIcon;
+
+        public Category(ID id, int subID = 0, string categoryName = null, string categoryIcon = null)
+        {
+            this.id = id;
+            this.subID = subID;
+            this.categoryName = categoryName;
+            this.categoryIcon = categoryIcon;
+        }
+
+        public static Category CategoryAll = new Category(ID.All);
+        public static Category CategoryFavorite = new Category(ID.Favorite);
+
+        public override bool Equals(object obj)
+        {
+            return obj is Category c && c.id == id && c.subID == subID;
+        }
+
+        public override int GetHashCode()
+        {
+            return ((int)id << 16) ^ subID;
+        }
+
+        public override string ToString()
+        {
+            return $"{id}/{subID}/{categoryName}";
+        }
+    }
+}
