@@ -6,6 +6,7 @@ using static Tizen.NUI.BaseComponents.View;
 using System.Collections.Generic;
 using Tizen.NUI.BaseComponents;
 using Tizen.NUI.Binding;
+using Component = Tizen.TV.FLUX.Component.Component;
 
 namespace Tizen.TV.App.ChannelList.Common
 {

@@ -101,7 +101,7 @@ namespace Tizen.TV.App.ChannelList.Common
             Logger.Info("After Notify");
         }
 
-        void CategoryUpdateTimerElapsed(System.Timers.ElapsedEventArgs args, object data)
+        void CategoryUpdateTimerElapsed(global::System.Timers.ElapsedEventArgs args, object data)
         {
             Logger.Info("CategoryUpdateTimerElapsed");
             // The timer elapses off the UI thread. Work is posted to the UI thread before it

@@ -5,6 +5,7 @@ using System.Linq;
 using Tizen.NUI;
 using Tizen.NUI.Binding;
 using Tizen.TV.FLUX.Component;
+using Component = Tizen.TV.FLUX.Component.Component;
 
 namespace Tizen.TV.App.ChannelList.Common
 {

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Tizen.TV.Broadcast.TVService;
 using Tizen.TV.Broadcast.TVService.Types;
-using Tizen.TV.Broadcast.TVService.Types.ExternalInput;
-using Tizen.TV.Broadcast.TVService.Service;
 using Tizen.TV.Broadcast.TVService.API.Interface;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.FLUX;

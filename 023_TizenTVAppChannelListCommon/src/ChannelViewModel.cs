@@ -841,7 +841,7 @@ public class ChannelViewModel
     }
 
     // This function handles notifications form ChannelItemData class, not channelItems array
-    protected void ChannelItemPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+    protected void ChannelItemPropertyChanged(object sender, global::System.ComponentModel.PropertyChangedEventArgs e)
     {
         if(e == null)
         {
@@ -1041,7 +1041,7 @@ public class ChannelViewModel
         }
     }
 
-    private void ChannelItemUpdateTimerElapsed(System.Timers.ElapsedEventArgs args, object data)
+    private void ChannelItemUpdateTimerElapsed(global::System.Timers.ElapsedEventArgs args, object data)
     {
         // The timer fires off the UI thread. The work is posted to the UI thread because it
         // touches the list view and itemsToUpdate.

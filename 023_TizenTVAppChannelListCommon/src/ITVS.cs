@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Tizen.TV.Broadcast.BroadcastAppUtil;
 using Tizen.TV.FLUX;
 
 namespace Tizen.TV.App.ChannelList.Common

@@ -13,7 +13,7 @@ namespace Tizen.TV.App.ChannelList.Common
         static SynchronizationContext synchronizationContext;
         public bool IsEnabled {get; set;}
         private INumberInputLayout numberInputLayout = null;
-        private System.Timers.Timer timer = new System.Timers.Timer(3000);
+        private global::System.Timers.Timer timer = new global::System.Timers.Timer(3000);
         private string number = "";
         private int maxLength = 4;
         private bool supportMinor = false;

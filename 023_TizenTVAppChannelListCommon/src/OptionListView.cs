@@ -2,6 +2,7 @@ using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using System;
 using System.Collections.Generic;
+using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.App.ChannelList.ChannelListTextResources;
 using static Tizen.TV.FLUX.Component.ListBase;

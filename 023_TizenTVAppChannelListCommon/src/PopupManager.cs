@@ -301,7 +301,7 @@ namespace Tizen.TV.App.ChannelList.Common
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void TimerElapsed(object sender, System.Timers.ElapsedEventArgs e)
+        private void TimerElapsed(object sender, global::System.Timers.ElapsedEventArgs e)
         {
             Logger.Debug("Timeout occured");
 

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Tizen.TV.Application.Utility;
 using Tizen.TV.Broadcast.TVService;
-using Tizen.TV.Broadcast.TVService.Exceptions;
+using Tizen.TV.Broadcast.BroadcastAppUtil;
 using Tizen.TV.FLUX;
 
 namespace Tizen.TV.App.ChannelList.Common

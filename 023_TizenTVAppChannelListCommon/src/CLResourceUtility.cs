@@ -1,0 +1,38 @@
+using Tizen.Applications;
+
+namespace Tizen.TV.App.ChannelList.Common
+{
+    /// <summary>
+    /// The channel list's images, each a PNG named after its Resources value in the app's
+    /// resource folder (file names no file gives)
+    /// </summary>
+    public static class CLResourceUtility
+    {
+        public enum Resources
+        {
+            None,
+            ChannelDefaultIcon,
+            ChannelDefaultTVPlusIcon,
+            IconCheck,
+            IconDropdownArrow,
+            IconDropdownArrowRTL,
+            IconDynamicAdded,
+            IconDynamicDeleted,
+            IconFavorite,
+            IconInsecureChannel,
+            IconLock,
+            IconRecording,
+            IconScrambled,
+            IconTimeShift,
+        }
+
+        public static string GetResourcePath(Resources resource)
+        {
+            if (resource == Resources.None)
+            {
+                return null;
+            }
+            return Application.Current.DirectoryInfo.Resource + "images/" + resource + ".png";
+        }
+    }
+}
