@@ -33,7 +33,14 @@ namespace Tizen.TV.App.ChannelList.Common
         }
 
         public static Category CategoryAll = new Category(ID.All);
-        public static Category CategoryFavorite = new Category(ID.Favorite);
+
+        /// <summary>
+        /// The favourites list of the given number
+        /// </summary>
+        public static Category CategoryFavorite(int subID)
+        {
+            return new Category(ID.Favorite, subID);
+        }
 
         public override bool Equals(object obj)
         {

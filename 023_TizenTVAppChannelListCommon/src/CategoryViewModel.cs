@@ -654,7 +654,7 @@ namespace Tizen.TV.App.ChannelList.Common
                 else
                 {
                     Logger.Error("current category index is out of range");
-                    System.Diagnostics.Debug.Assert(currentCategoryItemIndex >= 0 && categoryItems.Count > currentCategoryItemIndex, "current category index is out of range");
+                    global::System.Diagnostics.Debug.Assert(currentCategoryItemIndex >= 0 && categoryItems.Count > currentCategoryItemIndex, "current category index is out of range");
                 }
             }
             // Sub-categories only belong to main-list items, so the favourite flag is always false

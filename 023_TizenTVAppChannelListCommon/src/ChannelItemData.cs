@@ -523,7 +523,7 @@ namespace Tizen.TV.App.ChannelList.Common {
 			data!.SetLockedMode(LockedMode.TimeLocked);
 			sdata.Set(ServiceDataTag.SVC_DATA_DENOTIFIABLE, true);
 
-			var svcList = new System.Collections.Generic.List<ServiceData>();
+			var svcList = new global::System.Collections.Generic.List<ServiceData>();
 			svcList.Add(sdata);
 
 			// With a using declaration, the service is disposed when the method exits, including
@@ -560,7 +560,7 @@ namespace Tizen.TV.App.ChannelList.Common {
 			data.SetLockedMode(LockedMode.TimeLocked);
 			data.Set(ServiceDataTag.SVC_DATA_DENOTIFIABLE, true);
 
-			var svcList = new System.Collections.Generic.List<ServiceData> { data };
+			var svcList = new global::System.Collections.Generic.List<ServiceData> { data };
 
 			using var service = TVServiceAPI.Instance().CreateService();
 			Logger.Debug("");
@@ -881,7 +881,7 @@ namespace Tizen.TV.App.ChannelList.Common {
 			this.data.Set(ServiceDataTag.SVC_DATA_HANDLER_NAME, serviceName.Trim());
 			this.data.Set(ServiceDataTag.SVC_DATA_DENOTIFIABLE, true);
 
-			var svcList = new System.Collections.Generic.List<ServiceData> { data };
+			var svcList = new global::System.Collections.Generic.List<ServiceData> { data };
 
 			using var service = TVServiceAPI.Instance().CreateService();
 			Logger.Debug("");

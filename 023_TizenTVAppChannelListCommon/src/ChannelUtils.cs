@@ -16,9 +16,9 @@ namespace Tizen.TV.App.ChannelList.Common {
     /// </summary>
     public class ChannelUtils {
         private static IServiceDataUtility serviceDataUtility
-            = TVServiceAPI.Instance().CreateServiceDataUtility();
+            = TVServiceAPI.Instance().CreateServiceDataUtility(Profile.Main, 0);
         private static IServiceNavigation serviceNavigation 
-            = TVServiceAPI.Instance().CreateServiceNavigation();
+            = TVServiceAPI.Instance().CreateServiceNavigation(Profile.Main);
 
         public const int PREDEFINED_RCN_MIN = 1;
         public const int PREDEFINED_RCN_MAX = 99;
@@ -44,19 +44,19 @@ namespace Tizen.TV.App.ChannelList.Common {
         static CriteriaHelper CriteriaFetch()
         {
             CriteriaHelper criteria = new CriteriaHelper();
-            criteria.Fetch(ServiceCriteria.SERVICE_CRITERIA_SERVICE_ID);
-            criteria.Fetch(ServiceCriteria.SERVICE_CRITERIA_SERVICE_TYPE);
+            criteria.Fetch(CriteriaItemEnum.ServiceId);
+            criteria.Fetch(CriteriaItemEnum.ServiceType);
             criteria.Fetch(ServiceCriteria.SERVICE_CRITERIA_SERVICE_NUMBER);
             criteria.Fetch(ServiceCriteria.SERVICE_CRITERIA_SERVICE_RNUM);
             criteria.Fetch(ServiceCriteria.SERVICE_CRITERIA_PROVIDER_RNUM);
             criteria.Fetch(ServiceCriteria.SERVICE_CRITERIA_SERVICE_FREQUENCY_NUMBER);
             criteria.Fetch(ServiceCriteria.SERVICE_CRITERIA_SERVICE_NAME);
-            criteria.Fetch(ServiceCriteria.SERVICE_CRITERIA_MAJOR_CH);
-            criteria.Fetch(ServiceCriteria.SERVICE_CRITERIA_MINOR_CH);
-            criteria.Fetch(ServiceCriteria.SERVICE_CRITERIA_LCN);
+            criteria.Fetch(CriteriaItemEnum.Major);
+            criteria.Fetch(CriteriaItemEnum.Minor);
+            criteria.Fetch(CriteriaItemEnum.LCN);
             criteria.Fetch(ServiceCriteria.SERVICE_CRITERIA_LOCK);
             criteria.Fetch(ServiceCriteria.SERVICE_CRITERIA_CHANNEL_UNSTABLE);
-            criteria.Fetch(ServiceCriteria.SERVICE_CRITERIA_CHANNEL_HIDE);
+            criteria.Fetch(CriteriaItemEnum.HiddenChannel);
             criteria.Fetch(ServiceCriteria.SERVICE_CRITERIA_FAVORITE);
             criteria.Fetch(ServiceCriteria.SERVICE_CRITERIA_EXTERNAL_INPUT_TYPE);
             criteria.Fetch(ServiceCriteria.SERVICE_CRITERIA_EXTERNAL_INPUT_NUMBER);
@@ -76,8 +76,8 @@ namespace Tizen.TV.App.ChannelList.Common {
         /// </summary>
         internal static ServiceData GetServiceData(ulong serviceId, CriteriaHelper criteria) {
             
-            criteria.Where(ServiceCriteria.SERVICE_CRITERIA_SERVICE_ID, serviceId);
-            NavigationModeHelper.GetNavigationCriteria(NavigationMode.NAVIGATION_MODE_ALL, ref criteria);
+            criteria.Where(CriteriaItemEnum.ServiceId, serviceId);
+            NavigationModeHelper.GetNavigationCriteria(NavigationMode.All, ref criteria);
 
             List<ServiceData> serviceDataCollection = new List<ServiceData>();
             Logger.Debug($"get...");
@@ -105,8 +105,8 @@ namespace Tizen.TV.App.ChannelList.Common {
             CriteriaHelper criteria = CriteriaFetch();
             // The cache reorders results by its own id list, so the order returned here is not
             // relied on.
-            criteria.WhereIn(ServiceCriteria.SERVICE_CRITERIA_SERVICE_ID, services);
-            NavigationModeHelper.GetNavigationCriteria(NavigationMode.NAVIGATION_MODE_ALL, ref criteria);
+            criteria.WhereIn(CriteriaItemEnum.ServiceId, services);
+            NavigationModeHelper.GetNavigationCriteria(NavigationMode.All, ref criteria);
 
             // The capacity is only a hint. The count can be below services.Count when some ids
             // have no service.
@@ -225,7 +225,7 @@ namespace Tizen.TV.App.ChannelList.Common {
             Logger.Debug("");
             // Starts false, so the result is false unless the call sets it.
             bool isLocked = false;
-            using (var avControl = TVServiceAPI.Instance().CreateAVControl(receiverId: 0x01))
+            using (var avControl = TVServiceAPI.Instance().CreateAVControl(Profile.Main))
             {
                 //receiverId use 0x01, 0x00 can not be used.
                 int ret = avControl.GetATSC3ServiceCertWatchStatus(ref isLocked);

@@ -470,7 +470,7 @@ public class ChannelViewModel
     public virtual int SetPreviewCategory(Category category, bool force = false)
     {
         Logger.Debug($"[BEGIN] SetPreviewCategory: {category}, force: {force}");
-        System.Diagnostics.Debug.Assert(category != null, "category is null");
+        global::System.Diagnostics.Debug.Assert(category != null, "category is null");
         Logger.Debug($"new preview category: {category}, force: {force}");
         Logger.Debug($"current preview category:{previewCategory}, force: {force}");
         // Reference equality: the same category as a different object still reloads. The return is
@@ -497,7 +497,7 @@ public class ChannelViewModel
     /// <returns></returns>
     public virtual int SetCategory(Category category)
     {
-        System.Diagnostics.Debug.Assert(category != null, "category is null");
+        global::System.Diagnostics.Debug.Assert(category != null, "category is null");
         Logger.Debug($"category {category} previewCategory {previewCategory}");
         List<ulong> categoryChannels;
         if(previewCategory != category)

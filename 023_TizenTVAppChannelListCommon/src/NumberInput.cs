@@ -26,7 +26,7 @@ namespace Tizen.TV.App.ChannelList.Common
             // overwrites it.
             synchronizationContext = SynchronizationContext.Current;
             numberInputLayout = _numberInputLayout;
-            timer.Elapsed += new System.Timers.ElapsedEventHandler(TimerElapsed);
+            timer.Elapsed += new global::System.Timers.ElapsedEventHandler(TimerElapsed);
             maxLength = TVSUtil.GetMaxChannelNumberLength();
             supportMinor = TVSUtil.CheckSupportMinor();
             if(supportMinor){
@@ -41,7 +41,7 @@ namespace Tizen.TV.App.ChannelList.Common
             if (timer != null) {
                 // A freshly built delegate still unsubscribes, because delegate removal compares
                 // the target and method rather than the instance.
-                timer.Elapsed -= new System.Timers.ElapsedEventHandler(TimerElapsed);
+                timer.Elapsed -= new global::System.Timers.ElapsedEventHandler(TimerElapsed);
             }
             if (numberInputLayout != null){
                 numberInputLayout.CallDispose();

@@ -314,7 +314,7 @@ namespace Tizen.TV.App.ChannelList.Common
             {
                 // timeoutEvent is set only by the generic popup; the other popup types keep
                 // whatever value it already had.
-                if (timeoutEvent != Event.INVALID)
+                if (timeoutEvent != Event.NotDefined)
                 {
                     Logger.Debug("Send timeout event");
                     EventManager.Instance.SendEvent(timeoutEvent, null);

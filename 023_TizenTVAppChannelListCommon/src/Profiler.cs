@@ -53,7 +53,7 @@ namespace Tizen.TV.App.ChannelList.Common
             return elapsed;
         }
 
-        public Profiler(string name, bool negative = false)
+        public Profiler([global::System.Runtime.CompilerServices.CallerMemberName] string name = "", bool negative = false)
         {
             pname = name;
             // Indentation grows by two spaces for each enclosing profiler, so the log shows the

@@ -78,7 +78,7 @@ namespace Tizen.TV.App.ChannelList.Common
             else if (startStop)
             {
                 // to start session, create session control and call StartExclusiveAVSession()
-                maintainedAVControl = TVServiceAPI.Instance().CreateAVControl(Tizen.TV.Broadcast.TVService.Types.Profile.Channellist);
+                maintainedAVControl = TVServiceAPI.Instance().CreateAVControl(Tizen.TV.Broadcast.TVService.Types.Profile.Main);
                 // The return code is only logged; the handle stays set even if the start fails,
                 // and later calls treat the session as started.
                 int ret = maintainedAVControl.StartExclusiveAVSession();
@@ -125,7 +125,7 @@ namespace Tizen.TV.App.ChannelList.Common
             // muted after the session ends.
             avMuted = mute & unmuteOnExit;
 
-            using IAVControl avControl = TVServiceAPI.Instance().CreateAVControl(Tizen.TV.Broadcast.TVService.Types.Profile.Channellist);
+            using IAVControl avControl = TVServiceAPI.Instance().CreateAVControl(Tizen.TV.Broadcast.TVService.Types.Profile.Main);
             // A short-lived control is created and disposed for each call; the long-lived session
             // handle is not used to mute.
             int ret = avControl.MuteVideo(mute ? 1 : 0);
@@ -144,7 +144,7 @@ namespace Tizen.TV.App.ChannelList.Common
                 Logger.Debug("Session is not started");
                 return;
             }
-            using var videoControl = TVServiceAPI.Instance().CreateVideoControl(Tizen.TV.Broadcast.TVService.Types.Profile.Channellist);
+            using var videoControl = TVServiceAPI.Instance().CreateVideoControl(Tizen.TV.Broadcast.TVService.Types.Profile.Main);
             int ret = videoControl.SetXWindow(0); // 0 sets the video invisible
             Logger.Debug($"ret={ret}");
         }
@@ -154,7 +154,7 @@ namespace Tizen.TV.App.ChannelList.Common
         /// </summary>
         public static bool IsTempUnlockedChildLock()
         {
-            using var ratingUtil = TVServiceAPI.Instance().CreateRatingUtil(Tizen.TV.Broadcast.TVService.Types.Profile.Channellist);
+            using var ratingUtil = TVServiceAPI.Instance().CreateRatingUtil(Tizen.TV.Broadcast.TVService.Types.Profile.Main);
             bool isUnlocked = false;
             int ret = ratingUtil.FlagTempUnblockedValsalinChildLock(ref isUnlocked); /* asks TVS whether the child lock is temporarily unblocked */
             Logger.Debug($"ret={ret}, isUnlocked={isUnlocked}");

@@ -1,0 +1,34 @@
+using System.Collections.Generic;
+
+namespace Tizen.TV.App.ChannelList.Common
+{
+    /// <summary>
+    /// The recordings the channel list started, by service id
+    /// </summary>
+    public class PVRState
+    {
+        private static readonly PVRState instance = new PVRState();
+        private readonly HashSet<ulong> recording = new HashSet<ulong>();
+
+        public static PVRState Instance
+        {
+            get { return instance; }
+        }
+
+        public RecordingMode IsRecordingOrTimeShift(ulong serviceId)
+        {
+            lock (recording)
+            {
+                return recording.Contains(serviceId) ? RecordingMode.Recording : RecordingMode.Idle;
+            }
+        }
+
+        public bool StartRecording(ulong serviceId)
+        {
+            lock (recording)
+            {
+                return recording.Add(serviceId);
+            }
+        }
+    }
+}
