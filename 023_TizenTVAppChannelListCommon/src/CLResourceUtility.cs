@@ -32,7 +32,19 @@ namespace Tizen.TV.App.ChannelList.Common
             {
                 return null;
             }
-            return Application.Current.DirectoryInfo.Resource + "images/" + resource + ".png";
+            return Tizen.Applications.Application.Current.DirectoryInfo.Resource + "images/" + resource + ".png";
+        }
+
+        /// <summary>
+        /// An icon shared by the channel list apps, in the common folder of the resources
+        /// </summary>
+        public static string GetCommonIcons(Resources resource)
+        {
+            if (resource == Resources.None)
+            {
+                return null;
+            }
+            return Tizen.Applications.Application.Current.DirectoryInfo.Resource + "images/common/" + resource + ".png";
         }
     }
 }

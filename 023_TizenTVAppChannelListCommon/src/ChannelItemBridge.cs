@@ -100,7 +100,7 @@ namespace Tizen.TV.App.ChannelList.Common
                 {
                     // Scrolling lets long channel names stay readable in the narrow second sub
                     // text instead of being cut off.
-                    SubText2.OverflowOption = TextBox.OverflowOptions.Scroll;
+                    SubText2.OverflowOption = TextBox.OverFlowOption5;
                 }
             }
 

@@ -400,13 +400,13 @@ namespace Tizen.TV.App.ChannelList.Common
 
             // The full-width root layout with a 50% dim chip darkens the screen behind the popup
             // and receives the key events.
-            popupLayout = new RootLayout(popupLayer, LayoutTypes.LayoutNone)
+            popupLayout = new RootLayout(popupLayer, LayoutTypes.Absolute)
             {
                 Name = "channelList_popupLayout",
                 ThemeBackgroundColorChip = "CC_Dim50",
                 LayoutParam =
                     {
-                        Align = Aligns.HVCenter,
+                        Align = Aligns.Center,
                         ExpandWidthToUIArea = true
                     }
             };
@@ -425,7 +425,7 @@ namespace Tizen.TV.App.ChannelList.Common
             var popup = sender as PopupBase;
             if (popup != null)
             {
-                if (e.EventType == PopupBase.EventTypes.Selected)
+                if (e.EventType == PopupBase.EventTypes.ButtonClicked)
                 {
                     Logger.Debug($"(ButtonType)e.ButtonIndex={(ButtonType)e.ButtonIndex}");
                     // If the pressed index has no entry, for example button 1 on the one-button
