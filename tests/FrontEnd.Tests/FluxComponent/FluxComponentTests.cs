@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
+using Tizen.NUI.Binding;
 using Tizen.TV.FLUX.Component;
 using Xunit;
 
@@ -9,7 +11,7 @@ namespace FrontEnd.Tests.FluxComponent
 {
     /// <summary>
     /// The components as the apps use them: ComponentEntry.Initialize in the app's create on the headless loop, then
-    /// components made from presets by key, put on the window and driven by keys fed through the loop.
+    /// components made from presets by key, put on the window and driven by the keys fed through the loop.
     /// </summary>
     [Collection("MainLoop")]
     public class FluxComponentTests
@@ -22,14 +24,30 @@ namespace FrontEnd.Tests.FluxComponent
             {
                 base.OnCreate();
                 ComponentEntry.Initialize();
+                Layer layer = Window.Instance.GetDefaultLayer();
+                foreach (View view in new List<View>(layer.Children))
+                {
+                    layer.Remove(view);
+                }
                 Create();
             }
+        }
+
+        /// <summary>A root layout on the window's default layer holding the view, as the apps put their screens.</summary>
+        static void Show(View view)
+        {
+            new RootLayout(Window.Instance.GetDefaultLayer()).Add(view);
         }
 
         static void RunOnLoop(string input, Action create)
         {
             Console.SetIn(new StringReader(input + "exit\n"));
             new App { Create = create }.Run(new string[0]);
+        }
+
+        static ButtonBasicText Button(string text)
+        {
+            return new ButtonBasicText("C_ButtonBasicText_01") { Text = text, UnitSizeWidth = 20, UnitSizeHeight = 6 };
         }
 
         [Fact]
@@ -40,11 +58,130 @@ namespace FrontEnd.Tests.FluxComponent
             {
                 text = new TextBox("C_TextBoxSingleLine_01");
                 text.Text = "Channel 7";
-                Window.Instance.GetDefaultLayer().Add(text);
+                Show(text);
             });
 
-            Assert.NotNull(PresetManager.GetPreset("C_TextBoxSingleLine_01"));
+            Assert.IsAssignableFrom<PresetBase>(PresetManager.GetPreset("C_TextBoxSingleLine_01"));
             Assert.Equal("Channel 7", text.Text);
+        }
+
+        [Fact]
+        public void ArrowKeysMoveTheFocusAlongALayoutRow()
+        {
+            var buttons = new List<ButtonBasicText>();
+            View focused = null;
+            RunOnLoop("Right\nRight\n", () =>
+            {
+                var row = new Layout(LayoutTypes.FlexH) { UnitSizeWidth = 80, UnitSizeHeight = 10 };
+                row.LayoutParam.ItemGap = 2;
+                for (int i = 0; i < 3; i++)
+                {
+                    buttons.Add(Button("B" + i));
+                    row.Add(buttons[i]);
+                }
+                Show(row);
+                FocusManager.Instance.SetCurrentFocusView(buttons[0]);
+            });
+            focused = FocusManager.Instance.GetCurrentFocusView();
+
+            Assert.True(buttons[1].PositionX > buttons[0].PositionX);
+            Assert.Same(buttons[2], focused);
+        }
+
+        [Fact]
+        public void ButtonRaisesItsClickOnOk()
+        {
+            int clicks = 0;
+            RunOnLoop("Return\n", () =>
+            {
+                ButtonBasicText button = Button("OK");
+                button.Execute += (s, e) => clicks++;
+                Show(button);
+                FocusManager.Instance.SetCurrentFocusView(button);
+            });
+
+            Assert.Equal(1, clicks);
+        }
+
+        static ListV List(int count)
+        {
+            var list = new ListV("P_ListV_01") { UnitSizeWidth = 40, UnitSizeHeight = 30 };
+            list.ItemTemplate = new DataTemplate(() => new ButtonBasicText("C_ButtonBasicText_01") { UnitSizeWidth = 40, UnitSizeHeight = 6 });
+            var items = new List<string>();
+            for (int i = 0; i < count; i++)
+            {
+                items.Add("Item " + i);
+            }
+            list.ItemsSource = items;
+            return list;
+        }
+
+        [Fact]
+        public void ListScrollsToTheFocusedItemAndReportsItOnOk()
+        {
+            ListV list = null;
+            var clicked = new List<int>();
+            RunOnLoop("Down\nDown\nDown\nDown\nDown\nDown\nDown\nDown\nwait 1000\nReturn\n", () =>
+            {
+                list = List(30);
+                list.ItemClickEvent += (s, e) => clicked.Add(e.ItemIndex);
+                Show(list);
+                list.SetFocusTo(0);
+            });
+            list.GetFocusedItemIndex(out int group, out int item);
+            View focused = FocusManager.Instance.GetCurrentFocusView();
+
+            Assert.Equal(8, item);
+            Assert.Equal(new[] { 8 }, clicked);
+            Assert.Equal("Item 8", focused.BindingContext);
+            Assert.InRange(focused.ScreenPosition.Y, 0, list.SizeHeight - focused.SizeHeight);
+        }
+
+        [Fact]
+        public void ListKeepsTheFocusOnItsFirstItemWhenUpIsPressed()
+        {
+            ListV list = null;
+            RunOnLoop("Up\n", () =>
+            {
+                list = List(3);
+                Show(list);
+                list.SetFocusTo(0);
+            });
+            list.GetFocusedItemIndex(out int group, out int item);
+
+            Assert.Equal(0, item);
+        }
+
+        [Fact]
+        public void ToastShowsTheLastMessageAndFadesOutAfterItsTime()
+        {
+            PopupToast toast = null;
+            PopupToast second = null;
+            float opacityWhileShown = -1;
+            RunOnLoop("wait 2000\n", () =>
+            {
+                toast = ToastUtil.BakeToast("Saved", 3000);
+                second = ToastUtil.BakeToast("Deleted", 1000);
+                var probe = new Timer(500);
+                probe.Tick += (s, e) =>
+                {
+                    opacityWhileShown = second.Opacity;
+                    return false;
+                };
+                probe.Start();
+            });
+
+            Assert.Same(toast, second);
+            Assert.Equal("Deleted", second.MessageText);
+            Assert.Equal(1f, opacityWhileShown);
+            Assert.Equal(0f, second.Opacity);
+        }
+
+        [Fact]
+        public void UnknownPresetKeysAndNullToastsAreRefused()
+        {
+            Assert.Null(PresetManager.GetPreset("C_NoSuchPreset_01"));
+            Assert.Throws<ArgumentNullException>(() => ToastUtil.BakeToast(null));
         }
     }
 }
