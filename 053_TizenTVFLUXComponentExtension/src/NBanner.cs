@@ -422,8 +422,8 @@ namespace Tizen.TV.FLUX.Component.Extension
             if (itemView is BannerItem banniner)
             {
                 banniner.Name = "Item" + data.TextString;
-                banniner.LayoutParam.WidthResizePolicy = ResizePolicyTypes.UseNaturalSize;
-                banniner.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fill;
+                banniner.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Reserved;
+                banniner.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
                 banniner.ResourceUrl = data.ResourceURL;
 
             }

@@ -1,4 +1,5 @@
-// Stand-in for the OS UI toolkit (Tizen.NUI): an enum value's text (its Description, else its name) and back.
+// Stand-in for the OS UI toolkit (Tizen.NUI): an enum value as the text the native side keeps for it (its Description, else
+// its name) and back.
 using System;
 using System.ComponentModel;
 using System.Reflection;
@@ -7,24 +8,21 @@ namespace Tizen.NUI
 {
     internal static class EnumHelper
     {
-        internal static string GetDescription<T>(T value) where T : struct, Enum
+        public static string GetDescription<T>(T value) where T : struct, Enum
         {
-            FieldInfo field = typeof(T).GetField(value.ToString());
-            DescriptionAttribute description = field?.GetCustomAttribute<DescriptionAttribute>();
-            return description?.Description ?? value.ToString();
+            string name = value.ToString();
+            FieldInfo field = typeof(T).GetField(name);
+            return field?.GetCustomAttribute<DescriptionAttribute>()?.Description ?? name;
         }
 
-        /// <summary>The value whose text is the given one (case ignored), else the enum's default.</summary>
-        internal static T GetValueByDescription<T>(string description) where T : struct, Enum
+        /// <summary>The value whose description or name is the text (or whose number it is); the first value otherwise.</summary>
+        public static T GetValueByDescription<T>(string description) where T : struct, Enum
         {
             foreach (T value in Enum.GetValues<T>())
             {
-                if (string.Equals(GetDescription(value), description, StringComparison.OrdinalIgnoreCase))
-                {
-                    return value;
-                }
+                if (string.Equals(GetDescription(value), description, StringComparison.OrdinalIgnoreCase)) return value;
             }
-            return default(T);
+            return Enum.TryParse(description, true, out T parsed) ? parsed : default;
         }
     }
 }
