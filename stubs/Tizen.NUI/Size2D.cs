@@ -1,8 +1,10 @@
 // Stand-in for the OS UI toolkit (Tizen.NUI): a size in whole pixels, width and height.
 namespace Tizen.NUI
 {
-    public class Size2D
+    public class Size2D : global::System.IDisposable
     {
+        public void Dispose() { }
+
         public Size2D() { }
 
         public Size2D(int width, int height)
@@ -20,8 +22,5 @@ namespace Tizen.NUI
         public override bool Equals(object obj) => obj is Size2D s && s.Width == Width && s.Height == Height;
         public override int GetHashCode() => (Width, Height).GetHashCode();
         public override string ToString() => $"({Width}, {Height})";
-
-        /// <summary>Nothing to free: the size is a plain object.</summary>
-        public void Dispose() { }
     }
 }

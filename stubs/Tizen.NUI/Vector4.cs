@@ -3,6 +3,8 @@ namespace Tizen.NUI
 {
     public class Vector4 : global::System.IDisposable
     {
+        public void Dispose() { }
+
         public Vector4() { }
 
         /// <summary>The same value in all four.</summary>
@@ -47,8 +49,5 @@ namespace Tizen.NUI
         public override bool Equals(object obj) => obj is Vector4 v && v.X == X && v.Y == Y && v.Z == Z && v.W == W;
         public override int GetHashCode() => (X, Y, Z, W).GetHashCode();
         public override string ToString() => $"({X}, {Y}, {Z}, {W})";
-
-        /// <summary>Nothing to free: the vector is a plain object.</summary>
-        public void Dispose() { }
     }
 }
