@@ -1,4 +1,4 @@
-// Stand-in for the OS UI toolkit (Tizen.NUI): the gesture timings (kept; no gesture is detected from them here).
+// Stand-in for the OS UI toolkit (Tizen.NUI): the gesture recognisers' timings (kept; gestures here come only from touch lines).
 namespace Tizen.NUI
 {
     public class GestureOptions
@@ -8,8 +8,8 @@ namespace Tizen.NUI
         internal int DoubleTapTimeout { get; private set; }
         internal int LongPressMinimumHoldingTime { get; private set; }
 
-        public void SetDoubleTapTimeout(int milliSecond) => DoubleTapTimeout = milliSecond;
+        public void SetDoubleTapTimeout(int milliseconds) => DoubleTapTimeout = milliseconds;
 
-        public void SetLongPressMinimumHoldingTime(int milliSecond) => LongPressMinimumHoldingTime = milliSecond;
+        public void SetLongPressMinimumHoldingTime(int milliseconds) => LongPressMinimumHoldingTime = milliseconds;
     }
 }
