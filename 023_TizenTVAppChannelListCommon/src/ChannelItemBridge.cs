@@ -5,6 +5,7 @@ using System.Linq;
 using Tizen.NUI;
 using Tizen.NUI.Binding;
 using Tizen.TV.FLUX.Component;
+using Component = Tizen.TV.FLUX.Component.Component;
 
 namespace Tizen.TV.App.ChannelList.Common
 {
@@ -99,7 +100,7 @@ namespace Tizen.TV.App.ChannelList.Common
                 {
                     // Scrolling lets long channel names stay readable in the narrow second sub
                     // text instead of being cut off.
-                    SubText2.OverflowOption = TextBox.OverflowOptions.Scroll;
+                    SubText2.OverflowOption = TextBox.OverFlowOption5;
                 }
             }
 

@@ -470,7 +470,7 @@ public class ChannelViewModel
     public virtual int SetPreviewCategory(Category category, bool force = false)
     {
         Logger.Debug($"[BEGIN] SetPreviewCategory: {category}, force: {force}");
-        System.Diagnostics.Debug.Assert(category != null, "category is null");
+        global::System.Diagnostics.Debug.Assert(category != null, "category is null");
         Logger.Debug($"new preview category: {category}, force: {force}");
         Logger.Debug($"current preview category:{previewCategory}, force: {force}");
         // Reference equality: the same category as a different object still reloads. The return is
@@ -497,7 +497,7 @@ public class ChannelViewModel
     /// <returns></returns>
     public virtual int SetCategory(Category category)
     {
-        System.Diagnostics.Debug.Assert(category != null, "category is null");
+        global::System.Diagnostics.Debug.Assert(category != null, "category is null");
         Logger.Debug($"category {category} previewCategory {previewCategory}");
         List<ulong> categoryChannels;
         if(previewCategory != category)
@@ -841,7 +841,7 @@ public class ChannelViewModel
     }
 
     // This function handles notifications form ChannelItemData class, not channelItems array
-    protected void ChannelItemPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+    protected void ChannelItemPropertyChanged(object sender, global::System.ComponentModel.PropertyChangedEventArgs e)
     {
         if(e == null)
         {
@@ -1041,7 +1041,7 @@ public class ChannelViewModel
         }
     }
 
-    private void ChannelItemUpdateTimerElapsed(System.Timers.ElapsedEventArgs args, object data)
+    private void ChannelItemUpdateTimerElapsed(global::System.Timers.ElapsedEventArgs args, object data)
     {
         // The timer fires off the UI thread. The work is posted to the UI thread because it
         // touches the list view and itemsToUpdate.
