@@ -656,9 +656,10 @@ namespace Tizen.TV.NUI
             }
         }
 
-        private void OnPointerStateChange(bool isShown)
+        /// <summary>The pointer's state: 0 is hidden (as 052's mouse arrows read it), any other shows the arrows.</summary>
+        private void OnPointerStateChange(int state)
         {
-            if (isShown)
+            if (state != 0)
             {
                 ShowArrow();
             }
