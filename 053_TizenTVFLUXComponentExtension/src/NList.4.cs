@@ -331,7 +331,7 @@ namespace Tizen.TV.FLUX.Component.Extension
 
                 // find target
                 int lowest = visibilityChecker.FindVisibleItemIndex(MAIN.NItems, clipRoot, WorldScale.X,
-                    isReverseDirection: false, isIncludeIndicator: false);
+                    backwardIteration: false, completeVisible: true);
                 // When focus enters by key, it lands on a visible item rather than on a stored
                 // index that has scrolled out of view. If the stored index is at or before the
                 // first visible item, focus goes to that first item. Otherwise, if it is at or
@@ -345,7 +345,7 @@ namespace Tizen.TV.FLUX.Component.Extension
                 {
                     // find target
                     int highest = visibilityChecker.FindVisibleItemIndex(MAIN.NItems, clipRoot, WorldScale.X,
-                        isReverseDirection: true, isIncludeIndicator: true);
+                        backwardIteration: true, completeVisible: false);
                     if (highest != -1 && scrollableView.CurrentFocusIndex >= highest)
                     {
                         index = highest;

@@ -219,8 +219,8 @@ namespace Tizen.TV.FLUX.Component.Extension
                 itemsByUID[item.UID] = item;
                 UnitSize unitSize = ownBridge.ExpectedItemUnitSize(groupIndex, itemIndex + i);
                 insertEvent.insert.uid[i] = item.UID;
-                insertEvent.insert.width[i] = unitSize.Width;
-                insertEvent.insert.height[i] = unitSize.Height;
+                insertEvent.insert.width[i] = unitSize?.Width ?? 0;
+                insertEvent.insert.height[i] = unitSize?.Height ?? 0;
                 insertEvent.insert.unbindable[i] = ownBridge.IsItemUnbindable(groupIndex, itemIndex + i);
             }
             Reindex(groupIndex);

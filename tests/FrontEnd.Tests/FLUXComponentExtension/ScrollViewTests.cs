@@ -27,7 +27,7 @@ namespace FrontEnd.Tests.FLUXComponentExtension
 
         private static Key Down(string name) => new Key() { KeyPressedName = name, State = Key.StateType.Down };
 
-        private static List<(int, int)> FocusGained(ScrollableBase view)
+        private static List<(int, int)> FocusGained(Tizen.TV.FLUX.Component.Extension.ScrollableBase view)
         {
             var gained = new List<(int, int)>();
             view.ListEvent += (s, e) =>
