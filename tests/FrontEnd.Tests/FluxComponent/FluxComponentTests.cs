@@ -89,6 +89,31 @@ namespace FrontEnd.Tests.FluxComponent
         }
 
         [Fact]
+        public void HiddenItemOfAShownOnlyRowTakesNoPlaceAndIsSkippedByTheFocus()
+        {
+            var buttons = new List<ButtonBasicText>();
+            float second = -1;
+            RunOnLoop("Right\n", () =>
+            {
+                var row = new Layout(LayoutTypes.FlexH) { UnitSizeWidth = 80, UnitSizeHeight = 10 };
+                row.LayoutParam.Rearrange = RearrangeRules.ShownOnly;
+                for (int i = 0; i < 3; i++)
+                {
+                    buttons.Add(Button("B" + i));
+                    row.Add(buttons[i]);
+                }
+                Show(row);
+                second = buttons[1].PositionX;
+                buttons[1].Hide();
+                row.UpdateLayout();
+                FocusManager.Instance.SetCurrentFocusView(buttons[0]);
+            });
+
+            Assert.Equal(second, buttons[2].PositionX);
+            Assert.Same(buttons[2], FocusManager.Instance.GetCurrentFocusView());
+        }
+
+        [Fact]
         public void ButtonRaisesItsClickOnOk()
         {
             int clicks = 0;
