@@ -422,12 +422,12 @@ namespace Tizen.TV.App.ChannelList.Common
 
             // Key focus leaving the list cancels any pending preview, so nothing is previewed
             // after focus has gone.
-            if (e.EventType == ListBase.ListEventType.KEY_FOCUS)
+            if (e.EventType == ListBase.ListEventType.ItemFocusCleared)
             {
                 Logger.Debug("Focus out - force change preview category");
                 categoryChangeTimer.Stop();
             }
-            else if (e.EventType == ListBase.ListEventType.ITEM_FOCUS)
+            else if (e.EventType == ListBase.ListEventType.ItemFocused)
             {
                 Logger.Debug($"e.param={e.param}, e.params: " +
                              $"[0]={e.param[0]} [1]={e.param[1]} [2]={e.param[2]} [3]={e.param[3]}");

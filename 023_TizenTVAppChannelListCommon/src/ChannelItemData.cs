@@ -126,7 +126,7 @@ namespace Tizen.TV.App.ChannelList.Common {
 		public ChannelItemData(ServiceData d) {
 			data = d;
 			serviceId = d.GetServiceId();
-			channelType = (ChannelType)d.Get(ServiceDataTag.SVC_DATA_TYPE);
+			channelType = (ChannelType)d.Get(ServiceDataTag.ChannelType);
 			// originMajor records the major at construction, and it moves only through
 			// UpdateOriginMajor.
 			originMajor = (ushort)d.GetMajor();

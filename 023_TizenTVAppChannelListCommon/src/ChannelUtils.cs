@@ -46,20 +46,20 @@ namespace Tizen.TV.App.ChannelList.Common {
             CriteriaHelper criteria = new CriteriaHelper();
             criteria.Fetch(CriteriaItemEnum.ServiceId);
             criteria.Fetch(CriteriaItemEnum.ServiceType);
-            criteria.Fetch(ServiceCriteria.SERVICE_CRITERIA_SERVICE_NUMBER);
-            criteria.Fetch(ServiceCriteria.SERVICE_CRITERIA_SERVICE_RNUM);
-            criteria.Fetch(ServiceCriteria.SERVICE_CRITERIA_PROVIDER_RNUM);
-            criteria.Fetch(ServiceCriteria.SERVICE_CRITERIA_SERVICE_FREQUENCY_NUMBER);
-            criteria.Fetch(ServiceCriteria.SERVICE_CRITERIA_SERVICE_NAME);
+            criteria.Fetch(CriteriaItemEnum.ServiceNumber);
+            criteria.Fetch(CriteriaItemEnum.ServiceRNum);
+            criteria.Fetch(CriteriaItemEnum.ProviderRNum);
+            criteria.Fetch(CriteriaItemEnum.ServiceFrequencyNumber);
+            criteria.Fetch(CriteriaItemEnum.ServiceName);
             criteria.Fetch(CriteriaItemEnum.Major);
             criteria.Fetch(CriteriaItemEnum.Minor);
             criteria.Fetch(CriteriaItemEnum.LCN);
-            criteria.Fetch(ServiceCriteria.SERVICE_CRITERIA_LOCK);
-            criteria.Fetch(ServiceCriteria.SERVICE_CRITERIA_CHANNEL_UNSTABLE);
+            criteria.Fetch(CriteriaItemEnum.Lock);
+            criteria.Fetch(CriteriaItemEnum.ChannelUnstable);
             criteria.Fetch(CriteriaItemEnum.HiddenChannel);
-            criteria.Fetch(ServiceCriteria.SERVICE_CRITERIA_FAVORITE);
-            criteria.Fetch(ServiceCriteria.SERVICE_CRITERIA_EXTERNAL_INPUT_TYPE);
-            criteria.Fetch(ServiceCriteria.SERVICE_CRITERIA_EXTERNAL_INPUT_NUMBER);
+            criteria.Fetch(CriteriaItemEnum.Favorite);
+            criteria.Fetch(CriteriaItemEnum.ExternalInputType);
+            criteria.Fetch(CriteriaItemEnum.ExternalInputNumber);
             return criteria;
         }
 
@@ -95,8 +95,8 @@ namespace Tizen.TV.App.ChannelList.Common {
         internal static ServiceData GetAdditionalServiceData(ulong serviceId)
         {
             CriteriaHelper criteria = CriteriaFetch();
-            criteria.Fetch(ServiceCriteria.SERVICE_CRITERIA_EXTERNAL_INPUT_TYPE);
-            criteria.Fetch(ServiceCriteria.SERVICE_CRITERIA_EXTERNAL_INPUT_NUMBER);
+            criteria.Fetch(CriteriaItemEnum.ExternalInputType);
+            criteria.Fetch(CriteriaItemEnum.ExternalInputNumber);
             return GetServiceData(serviceId, criteria);
         }
 

@@ -202,7 +202,7 @@ namespace Tizen.TV.App.ChannelList.Common
         void OnListEvent(object sender, ListEventArgs e)
         {
             Logger.Debug($"e.EventType={e.EventType}");
-            if (e.EventType == ListEventType.FocusChanged) {
+            if (e.EventType == ListEventType.ItemFocused) {
                 Logger.Debug($"data[0]={((object[])e.data)[0]}, data[1]={((object[])e.data)[1]}");
                 Logger.Debug($"param[2]={e.param[2]}, param[3]={e.param[3]}");
                 // The new focus index is in param[3]. Negative values are not reported.

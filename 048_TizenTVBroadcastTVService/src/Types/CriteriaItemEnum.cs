@@ -17,5 +17,15 @@ namespace Tizen.TV.Broadcast.TVService.Types
         public const int HiddenChannel = 119;
         public const int Scanned = 120;
         public const int TVPlusTuner = 121;
+        public const int ServiceNumber = 122;
+        public const int ServiceRNum = 123;
+        public const int ProviderRNum = 124;
+        public const int ServiceFrequencyNumber = 125;
+        public const int ServiceName = 126;
+        public const int Lock = 127;
+        public const int ChannelUnstable = 128;
+        public const int Favorite = 129;
+        public const int ExternalInputType = 130;
+        public const int ExternalInputNumber = 131;
     }
 }

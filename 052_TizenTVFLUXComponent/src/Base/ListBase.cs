@@ -9,7 +9,7 @@ namespace Tizen.TV.FLUX.Component
 {
     /// <summary>The base of the lists: items in a row or column that scroll with the focus, in the scrollable list
     /// of the component's preset.</summary>
-    public class ListBase : Component
+    public partial class ListBase : Component
     {
 
         /// <summary>An item picked: by the OK key ("Execute").</summary>

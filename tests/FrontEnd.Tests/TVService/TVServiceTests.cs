@@ -8,6 +8,7 @@ namespace FrontEnd.Tests.TVService
 {
     // One class: the service's state (current source and service) is one per process, so these run one after another.
     // The channel list is stubs/native/tvs-channels.txt.
+    [Collection("BroadcastService")]
     public class TVServiceTests
     {
         [Fact]
