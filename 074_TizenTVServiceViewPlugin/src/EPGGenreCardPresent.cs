@@ -12,28 +12,28 @@ namespace Tizen.TV.Service.ViewPlugin
     {
         public EPGGenreCardPresent()
         {
-            var baseLayout = new Layout(LayoutTypes.FlexibleLinear);
-            baseLayout.LayoutParam.Align = Aligns.CENTER;
+            var baseLayout = new Layout(LayoutTypes.Linear);
+            baseLayout.LayoutParam.Align = Aligns.Center;
             AddToElementTree("1-2", baseLayout);
 
             // iconarea
             var iconLayout = new Layout(LayoutTypes.Absolute) { UnitSize = new UnitSize(Const.EPG_GENRE_CARD_WIDTH, Const.EPG_GENRE_CARD_HEIGHT) };
-            iconLayout.LayoutParam.Align = Aligns.CENTER;
+            iconLayout.LayoutParam.Align = Aligns.Center;
             AddToElementTree("1-2-1", iconLayout);
             var mainIcon = new ImageBox("C_ImageBox_01")
             {
                 Name = "Background",
                 UnitSize = new UnitSize(Const.EPG_GENRE_CARD_WIDTH, Const.EPG_GENRE_CARD_HEIGHT),
-                ScaleType = ImageBox.ScaleTypes.FILL,
+                ScaleType = ImageBox.ScaleTypes.Fill,
                 RoundCornerEnabled = true,
-                RoundCornerStrokeEnabled = true,
+                StrokeEnabled = true,
                 UnitCornerRadiusSizeType = UnitCornerRadiusSizeTypes.SMALL_L,
             };
             AddToElementTree("1-2-1-1", mainIcon, Const.ELEMENT_MAIN_IMAGE);
 
             // info
             var infoLayout = new Layout(LayoutTypes.Absolute) { UnitSize = new UnitSize(31, 10) };
-            infoLayout.LayoutParam.Align = Aligns.MIDDLE_RIGHT;
+            infoLayout.LayoutParam.Align = Aligns.RightCenter;
             infoLayout.LayoutParam.Padding.Right = 2;
             AddToElementTree("1-2-2", infoLayout);
 

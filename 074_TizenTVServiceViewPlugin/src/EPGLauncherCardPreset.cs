@@ -22,20 +22,20 @@ namespace Tizen.TV.Service.ViewPlugin
 
         public EPGLauncherCardPreset()
         {
-            var baseLayout = new Layout(LayoutTypes.FlexibleLinear);
-            baseLayout.LayoutParam.Align = Aligns.CENTER;
+            var baseLayout = new Layout(LayoutTypes.Linear);
+            baseLayout.LayoutParam.Align = Aligns.Center;
             AddToElementTree("1-2", baseLayout);
 
             // title
             var titleLayout = new Layout(LayoutTypes.Linear) { UnitSize = GetCardSize()  };
-            titleLayout.LayoutParam.Align = Aligns.CENTER;
+            titleLayout.LayoutParam.Align = Aligns.Center;
             AddToElementTree("1-2-1", titleLayout);
             var mainIcon = new ImageBox("C_ImageBox_01")
             {
                 Name= "Background",
                 UnitSize = GetCardSize(),
                 RoundCornerEnabled = true,
-                RoundCornerStrokeEnabled = true,
+                StrokeEnabled = true,
                 UnitCornerRadiusSizeType = UnitCornerRadiusSizeTypes.SMALL_L,
             };
             AddToElementTree("1-2-1-1", mainIcon, Const.ELEMENT_MAIN_IMAGE);
@@ -44,11 +44,11 @@ namespace Tizen.TV.Service.ViewPlugin
             var infoLayout = new Layout(LayoutTypes.Linear) { UnitSize = new UnitSize(24, 11) };
             // Info block is 24 by 11, holding a 6-high icon above a 5-high text line (6 + 5 = 11).
             infoLayout.LayoutParam.Padding.Top = 2;
-            infoLayout.LayoutParam.Align = Aligns.CENTER;
+            infoLayout.LayoutParam.Align = Aligns.Center;
             AddToElementTree("1-2-2", infoLayout);
 
             // icon
-            var iconImage = new ImageBox("C_ImageBox_01") { Name = "icon", UnitSize = new UnitSize(10, 6), ScaleType = ImageBox.ScaleTypes.FIT_WIDTH_UP};
+            var iconImage = new ImageBox("C_ImageBox_01") { Name = "icon", UnitSize = new UnitSize(10, 6), ScaleType = ImageBox.ScaleTypes.Fit};
             AddToElementTree("1-2-2-1", iconImage, Const.ELEMENT_ICON_IMAGE);
 
             // The single-line title spans the full 24-unit width of the info block and is centred.

@@ -1,5 +1,4 @@
 using Tizen.TV.FLUX.Component;
-using CustomAttributeManagement;
 using Tizen.NUI;
 
 namespace Tizen.TV.Service.ViewPlugin

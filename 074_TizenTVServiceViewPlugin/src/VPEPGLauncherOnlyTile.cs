@@ -1,4 +1,3 @@
-using CustomAttributeManagement;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.Service.CoBA.Common;

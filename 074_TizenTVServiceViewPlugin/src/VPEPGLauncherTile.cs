@@ -1,4 +1,3 @@
-using CustomAttributeManagement;
 using Tizen.NUI.BaseComponents;
 using System.Text.Json.Nodes;
 using Tizen.TV.FLUX;
