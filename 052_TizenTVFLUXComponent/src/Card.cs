@@ -276,6 +276,7 @@ namespace Tizen.TV.FLUX.Component
         /// @return void No object is returned
         internal override void InitializeComponent(PresetBase preset)
         {
+            base.InitializeComponent(preset);
             if (preset is CardPresetBase cardPreset)
             {
                 DefaultFocusMotionEnabled = true;
