@@ -4,8 +4,6 @@ using System.Text.Json;
 using System.Threading;
 using Tizen.NUI;
 using Tizen.TV.Service.CoBA.Common;
-using static Tizen.TV.Service.CoBA.Core.ipc.TVPlugin;
-using static Tizen.TV.Service.CoBA.Core.ipc.TVPlugin.TVPluginClient;
 using Timer = Tizen.NUI.Timer;
 
 namespace Tizen.TV.Service.ViewPlugin.Common

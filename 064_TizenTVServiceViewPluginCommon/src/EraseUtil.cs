@@ -1,5 +1,7 @@
 using Tizen.NUI;
-using Tizen.TV.NUI;
+using Tizen.NUI.BaseComponents;
+using Tizen.TV.FLUX;
+using Tizen.TV.FLUX.Component;
 
 namespace Tizen.TV.Service.ViewPlugin.Common
 {
@@ -24,14 +26,48 @@ namespace Tizen.TV.Service.ViewPlugin.Common
         /// Stops and detaches the animation and clears the caller's reference; a null reference is
         /// ignored.
         /// </summary>
-        public static void DisposeAndEraseAni(ref FrameAnimation animation)
+        public static void DisposeAndEraseAni<T>(ref T animation)
+            where T : FluxAnimation
         {
             if(animation != null)
             {
                 animation.Stop();
-                animation.Detach();
+                animation.Clear();
                 animation = null;
             }
+        }
+
+        /// <summary>
+        /// Takes the view off its parent, disposes it and clears the caller's reference; a null reference is
+        /// ignored.
+        /// </summary>
+        public static void DisposeAndErase<T>(ref T view)
+            where T : View
+        {
+            if(view != null)
+            {
+                view.Unparent();
+                view.Dispose();
+                view = null;
+            }
+        }
+
+        /// <summary>
+        /// <see cref="DisposeAndErase"/> for a layout.
+        /// </summary>
+        public static void DisposeAndEraseLayout<T>(ref T layout)
+            where T : Layout
+        {
+            DisposeAndErase(ref layout);
+        }
+
+        /// <summary>
+        /// <see cref="DisposeAndErase"/> for a component.
+        /// </summary>
+        public static void DisposeAndEraseComponent<T>(ref T component)
+            where T : Component
+        {
+            DisposeAndErase(ref component);
         }
     }
 }

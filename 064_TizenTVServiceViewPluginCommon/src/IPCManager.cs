@@ -398,7 +398,7 @@ namespace Tizen.TV.Service.ViewPlugin.Common
                         }
                     }
                     loop++;
-                    System.Threading.Thread.Sleep(100);
+                    global::System.Threading.Thread.Sleep(100);
                     FSLogger.InfoC("Waiting for %s1... : %s2", filePath, this.stubAppID);
                 }
             }

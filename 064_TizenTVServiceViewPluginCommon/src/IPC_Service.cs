@@ -244,7 +244,7 @@ namespace Tizen.TV.Service.ViewPlugin.Common
         {
             try
             {
-                FSLogger.ErrorC();
+                FSLogger.ErrorC("");
                 Singleton<IPC_Stub>.GetInstance().Received(Sender, "UpdateAll", bundle);
             }
             catch (Exception e)

@@ -79,7 +79,7 @@ namespace Tizen.TV.Service.ViewPlugin.Common
                 if (requestNotify)
                 {
                     FSLogger.DebugC("Request Again");
-                    dm.RequestDownloadImage(new FSDownloadManager.FSUrl(DB.PACKAGE_NAME, "", srcUrl), null);
+                    dm.RequestDownloadImage(new FSDownloadManager.FSUrl(DB.PACKAGE_NAME, "", srcUrl), (IFSDownloadManagerListener)null);
                     reqDownloadNotify.Add(srcUrl);
                 }
             }
@@ -116,7 +116,7 @@ namespace Tizen.TV.Service.ViewPlugin.Common
                     var fsurl = isLarge ?
                         new FSDownloadManager.FSUrl(DB.PACKAGE_NAME, "", srcUrl, 1048576, null) :
                         new FSDownloadManager.FSUrl(DB.PACKAGE_NAME, "", srcUrl);
-                    dm.RequestDownloadImage(fsurl, null);
+                    dm.RequestDownloadImage(fsurl, (IFSDownloadManagerListener)null);
                     reqDownloadNotify.Add(srcUrl);
                 }
             }
@@ -131,7 +131,7 @@ namespace Tizen.TV.Service.ViewPlugin.Common
         {
             // Failed downloads keep their URL in the pending list, so no notification is sent for
             // them.
-            if (result != FSDLResult.DL_SUCCESS)
+            if (result != FSDLResult.Success)
                 return;
 
             if (reqDownloadNotify.Contains(url.srcUrl))

@@ -195,7 +195,7 @@ namespace Tizen.TV.Service.ViewPlugin.Common
                 FSLogger.Error(e);
                 throw;
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 FSLogger.Error(e);
             }
@@ -222,9 +222,9 @@ namespace Tizen.TV.Service.ViewPlugin.Common
                         // and the parse fails into the catch.
                         string[] viewBoxSizeValue = viewBoxValue.Split(' ');
                         // x = viewBox min-x, viewBox min-y, width, height
-                        x = int.Parse(viewBoxSizeValue[2], System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture );
+                        x = int.Parse(viewBoxSizeValue[2], global::System.Globalization.NumberStyles.Any, global::System.Globalization.CultureInfo.InvariantCulture );
                         // y = viewBox min-x, viewBox min-y, width, height
-                        y = int.Parse(viewBoxSizeValue[3], System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture );
+                        y = int.Parse(viewBoxSizeValue[3], global::System.Globalization.NumberStyles.Any, global::System.Globalization.CultureInfo.InvariantCulture );
                         FSLogger.InfoC("GetImageSize is %d1x%d2 for SVG %s1", x, y, path);
                         return true;
                     }

@@ -5,7 +5,7 @@ using System.Runtime.CompilerServices;
 
 namespace Tizen.TV.Service.ViewPlugin.Common
 {
-    using JsonMapNode = IntPtr;
+
     /// <summary>
     /// Thin wrapper over a lazily created JsonMapParser; every query falls back to an empty result
     /// (zero, IntPtr.Zero, empty string, null or false) until Parse has been called once.

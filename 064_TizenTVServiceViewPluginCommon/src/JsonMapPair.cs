@@ -2,7 +2,7 @@ using System;
 
 namespace Tizen.TV.Service.ViewPlugin.Common
 {
-    using JsonMapNode = IntPtr;
+
     public partial class JsonMapPair : IDisposable
     {
         private IntPtr m_MemoryPool = IntPtr.Zero;

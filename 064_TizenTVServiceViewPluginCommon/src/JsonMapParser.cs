@@ -4,7 +4,7 @@ using System.Runtime.CompilerServices;
 
 namespace Tizen.TV.Service.ViewPlugin.Common
 {
-    using JsonMapNode = IntPtr;
+
 
     partial class JsonMapParser
     {
@@ -317,7 +317,7 @@ namespace Tizen.TV.Service.ViewPlugin.Common
                         }
                         break;
                     case 't':
-                        *pType = JsonMapNodeType.JSONMAP_NODE_TYPE_BOOL;
+                        *pType = JsonMapNodeType.JSONMAP_NODE_TYPE_BOOLEAN;
                         // Bounds check so that reading "rue" cannot run past the end of the JSON
                         // text.
                         if (m_nJsonSize < (pos + 3) - pszJsonBuffer)
@@ -336,7 +336,7 @@ namespace Tizen.TV.Service.ViewPlugin.Common
                         *pTextSize += 5;
                         break;
                     case 'f':
-                        *pType = JsonMapNodeType.JSONMAP_NODE_TYPE_BOOL;
+                        *pType = JsonMapNodeType.JSONMAP_NODE_TYPE_BOOLEAN;
                         if (m_nJsonSize < (pos + 4) - pszJsonBuffer)
                         {
                             dbgprintf(">>> [ERR] It is not boolean value");

@@ -6,7 +6,6 @@ using System.Net.Sockets;
 using System.Threading;
 using System.Text.Json;
 using Tizen.TV.Service.ViewPlugin.Common.KeySystem;
-using Tizen.TV.Service.ViewPlugin.Common.VoiceProvider;
 using static Tizen.System.Resource;
 
 namespace Tizen.TV.Service.ViewPlugin.Common
@@ -61,7 +60,7 @@ namespace Tizen.TV.Service.ViewPlugin.Common
                 string requestData = JsonSerializer.Serialize(requestSocketData);
                 // The JSON is encoded as ASCII, so any non-ASCII character in the uid or component
                 // id becomes '?'.
-                byte[] message = System.Text.Encoding.ASCII.GetBytes(requestData);
+                byte[] message = global::System.Text.Encoding.ASCII.GetBytes(requestData);
                 var isSent = Send(SocketEvent.OnSelected, message, endPointPath, bpAppID);
 
                 if (isSent)
@@ -124,7 +123,7 @@ namespace Tizen.TV.Service.ViewPlugin.Common
                     eventType = SocketEvent.wantToFocus.ToString()
                 };
                 string requestData = JsonSerializer.Serialize(requestSocketData);
-                byte[] message = System.Text.Encoding.ASCII.GetBytes(requestData);
+                byte[] message = global::System.Text.Encoding.ASCII.GetBytes(requestData);
                 return Send(SocketEvent.wantToFocus, message, endPointPath, bpAppID, out compID);
 
             }
@@ -249,7 +248,7 @@ namespace Tizen.TV.Service.ViewPlugin.Common
             {
                 byte[] readData = new byte[1024];
                 socket.Receive(readData);
-                string ConvertStr = System.Text.Encoding.ASCII.GetString(readData);
+                string ConvertStr = global::System.Text.Encoding.ASCII.GetString(readData);
                 // Unfilled bytes of the buffer stay zero, so trailing NULs are stripped before the
                 // JSON is parsed.
                 ConvertStr = ConvertStr.Trim('\0').Trim();
@@ -293,7 +292,7 @@ namespace Tizen.TV.Service.ViewPlugin.Common
             // The socket file is looked up by a fixed per-app path under the app's shared trusted
             // directory; bpAppID is inserted into the path as given.
             string endPointPath = "/home/owner/apps_rw/" + bpAppID + "/shared/trusted/home.sock";
-            if (!System.IO.File.Exists(endPointPath))
+            if (!global::System.IO.File.Exists(endPointPath))
             {
                 FSLogger.InfoC($"{bpAppID} has no socket endpoint path");
                 return "";
@@ -302,7 +301,7 @@ namespace Tizen.TV.Service.ViewPlugin.Common
             return endPointPath;
         }
 
-        private static System.Net.EndPoint CreateUnixDomainSocketEndPoint(String endPoint)
+        private static global::System.Net.EndPoint CreateUnixDomainSocketEndPoint(String endPoint)
         {
             // The endpoint type is looked up by reflection, first in the Socket assembly and then
             // in System.Core. If neither has it, PlatformNotSupportedException is thrown, and
@@ -312,7 +311,7 @@ namespace Tizen.TV.Service.ViewPlugin.Common
                 throw new PlatformNotSupportedException("Current process is not running a compatible .NET runtime.");
 
             var handle = unixDomainSocketEndPointType.GetConstructor(new[] { typeof(string) });
-            return (System.Net.EndPoint)handle.Invoke(new[] { endPoint });
+            return (global::System.Net.EndPoint)handle.Invoke(new[] { endPoint });
         }
     }
 }
