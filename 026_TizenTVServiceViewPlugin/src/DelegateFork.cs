@@ -1,5 +1,7 @@
 namespace Tizen.TV.Service.ViewPlugin
 {
-    /// <summary>Makes a view plug-in of one class for a parent and an instance id.</summary>
+    /// <summary>
+    /// A view plug-in's allocator, registered by class id: makes a plug-in under its parent with its instance id.
+    /// </summary>
     public delegate ViewPluginBase DelegateFork(ViewPluginBase parent, string instanceId);
 }

@@ -1,7 +1,8 @@
 namespace Tizen.TV.Service.ViewPlugin
 {
     /// <summary>
-    /// What a view-plug-in library's Factory does: adds its plug-ins to the version manager it is given.
+    /// The factory of a view plug-in library (its Tizen.TV.Service.ViewPlugin.Factory): adds the library's plug-ins to
+    /// the version manager the loader hands it.
     /// </summary>
     public interface IViewPluginFactory
     {

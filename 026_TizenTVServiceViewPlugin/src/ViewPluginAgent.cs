@@ -1,18 +1,20 @@
 namespace Tizen.TV.Service.ViewPlugin
 {
-    /// <summary>A registered plug-in class: its factory delegate, its version and the package it came from.</summary>
+    /// <summary>
+    /// A registered view plug-in: its allocator, its version and the package it was loaded from.
+    /// </summary>
     public class ViewPluginAgent
     {
+        public string packageId;
+
         public ViewPluginAgent(DelegateFork function, int version)
         {
-            this.function = function;
-            this.version = version;
+            Function = function;
+            Version = version;
         }
 
-        public DelegateFork function;
+        public DelegateFork Function { get; }
 
-        public int version;
-
-        public string packageId;
+        public int Version { get; }
     }
 }

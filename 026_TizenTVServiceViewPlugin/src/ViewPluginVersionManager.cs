@@ -3,12 +3,13 @@ using System.Collections.Generic;
 namespace Tizen.TV.Service.ViewPlugin
 {
     /// <summary>
-    /// The table of plug-in classes by class id. A class id is added once, or again with a higher version,
-    /// which then takes its place.
+    /// The view plug-ins by class id. A class id is added once; a later add replaces it only with a higher version.
     /// </summary>
     public class ViewPluginVersionManager
     {
         public Dictionary<string, ViewPluginAgent> hashs = new Dictionary<string, ViewPluginAgent>();
+
+        private readonly Dictionary<string, string> doxygens = new Dictionary<string, string>();
 
         public bool Add(string classId, ViewPluginAgent agent, string doxygen = null)
         {
@@ -16,18 +17,24 @@ namespace Tizen.TV.Service.ViewPlugin
             {
                 return false;
             }
-            if (hashs.TryGetValue(classId, out ViewPluginAgent present) && present.version >= agent.version)
+            lock (hashs)
             {
-                return false;
+                if (hashs.TryGetValue(classId, out ViewPluginAgent old) && old.Version >= agent.Version)
+                {
+                    return false;
+                }
+                hashs[classId] = agent;
+                if (doxygen != null)
+                {
+                    doxygens[classId] = doxygen;
+                }
             }
-            hashs[classId] = agent;
             return true;
         }
 
-        /// <summary>The factory delegate of a class id, or null.</summary>
         public DelegateFork Data(string classId)
         {
-            return hashs.TryGetValue(classId, out ViewPluginAgent agent) ? agent.function : null;
+            return hashs.TryGetValue(classId, out ViewPluginAgent agent) ? agent.Function : null;
         }
     }
 }
