@@ -149,7 +149,7 @@ namespace Tizen.TV.App.DemoPlayer
             base.Destroy();
         }
 
-        protected override bool OnDemoTimer(object source, System.EventArgs e, ENDEMO_TIMER_ID TimerID)
+        protected override bool OnDemoTimer(object source, global::System.EventArgs e, ENDEMO_TIMER_ID TimerID)
         {
             DemoLog.Info("");
 
@@ -165,7 +165,7 @@ namespace Tizen.TV.App.DemoPlayer
 
             if (sender is PopupBase)
             {
-                if (PopupBase.EventTypes.EventTypeClicked == e.EventType)
+                if (PopupBase.EventTypes.ButtonClicked == e.EventType)
                 {
                     if (e.ButtonIndex == 0)
                     {
@@ -187,12 +187,12 @@ namespace Tizen.TV.App.DemoPlayer
                     DemoCommon.ENDEMO_KEY_TYPE keyType = DemoUtil.GetKeyType(e.Key.KeyPressedName);
                     switch (keyType)
                     {
-                        case DemoCommon.ENDEMO_KEY_TYPE.ENDEMO_KEY_BACK:
-                        case DemoCommon.ENDEMO_KEY_TYPE.ENDEMO_KEY_MENU:
+                        case DemoCommon.ENDEMO_KEY_TYPE.DEMO_KEY_BACK:
+                        case DemoCommon.ENDEMO_KEY_TYPE.DEMO_KEY_MENU:
                             Destroy();
                             return true;
-                        case DemoCommon.ENDEMO_KEY_TYPE.ENDEMO_KEY_UP:
-                        case DemoCommon.ENDEMO_KEY_TYPE.ENDEMO_KEY_DOWN:
+                        case DemoCommon.ENDEMO_KEY_TYPE.DEMO_KEY_UP:
+                        case DemoCommon.ENDEMO_KEY_TYPE.DEMO_KEY_DOWN:
                             // Moving through the list keeps the popup open by restarting its
                             // timeout.
                             ResetTimer(ENDEMO_TIMER_ID.DEMO_TIMER_PLAYLIST_POPUP);

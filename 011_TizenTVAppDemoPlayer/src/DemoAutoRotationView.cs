@@ -34,7 +34,7 @@ namespace Tizen.TV.App.DemoPlayer
             AutoRotationToast.PivotPoint = PivotPoint.Center;
             AutoRotationToast.UnitSizeWidth = 110;
             AutoRotationToast.UnitSizeHeight = 12;
-            AutoRotationToast.MessageAreaAlignment = Aligns.HCenter | Aligns.Top;
+            AutoRotationToast.MessageAreaAlignment = Aligns.TopCenter;
             PopupLayer = new Layer();
             Window.Instance.AddLayer(PopupLayer);
             PopupLayer.Add(AutoRotationToast);

@@ -91,6 +91,7 @@ namespace Tizen.TV.App.DemoPlayer
         public enum ENDEMO_KEY_TYPE
         {
             DEMO_KEY_BACK,
+            DEMO_KEY_MENU,
             DEMO_KEY_OK,
             DEMO_KEY_UP,
             DEMO_KEY_DOWN,

@@ -37,6 +37,20 @@ namespace Tizen.TV.App.DemoPlayer
         }
 
         /// <summary>
+        /// Kept so the registered callback is not collected.
+        /// </summary>
+        private static readonly Vconf.VconfCallBack VconfChangedCallback = OnVconfValueChanged;
+
+        /// <summary>
+        /// Listens to the usage mode and the demo menu, which end the player (OnVconfValueChanged).
+        /// </summary>
+        public static void RegisterVconfKey()
+        {
+            Vconf.NotifyKeyChanged(DemoCommon.DEMO_USAGE_MODE, VconfChangedCallback, IntPtr.Zero);
+            Vconf.NotifyKeyChanged(DemoCommon.INTERNAL_DEMO_MENU_TYPE, VconfChangedCallback, IntPtr.Zero);
+        }
+
+        /// <summary>
         /// Native change callback. Usage mode 0, or the demo menu set to DEMO_MENU_OFF, exits the
         /// player; changes to other keys are only logged.
         /// </summary>

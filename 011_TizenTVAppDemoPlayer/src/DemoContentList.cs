@@ -338,7 +338,7 @@ namespace Tizen.TV.App.DemoPlayer
 					return (GetLandscapeContentCount() > 0 || GetPortraitContentCount() > 0);
 				}
 			}
-			catch (System.Exception e)
+			catch (global::System.Exception e)
 			{
 				DemoLog.Error(e.Message);
 			}
@@ -372,7 +372,7 @@ namespace Tizen.TV.App.DemoPlayer
 						}
 					}
 				}
-				catch (System.Exception e)
+				catch (global::System.Exception e)
 				{
 					DemoLog.Error(e.Message);
 				}

@@ -19,7 +19,7 @@ namespace Tizen.TV.App.DemoPlayer
         {
             DemoLog.Info();
             CreateDisclaimerImage();
-            CreateBaseLayout(DisclaimerImg, Aligns.Bottom | Aligns.Left);
+            CreateBaseLayout(DisclaimerImg, Aligns.BottomLeft);
             return true;
         }
 

@@ -41,7 +41,7 @@ namespace Tizen.TV.App.DemoPlayer
 				DemoConfig.RegisterVconfKey();
 				Interop.DemoAppContextManager.InitAppContextManager();
 			}
-			catch (System.Exception e)
+			catch (global::System.Exception e)
 			{
 				DemoLog.Error($"OnCreate : [{e.Message}]");
 			}
@@ -98,7 +98,7 @@ namespace Tizen.TV.App.DemoPlayer
 				}
 				AppManager.PrepareDemoContent(folderType);
 			}
-			catch (System.Exception err)
+			catch (global::System.Exception err)
 			{
 				DemoLog.Error($"OnAppControlReceived : [{err.Message}]");
 			}
@@ -118,7 +118,7 @@ namespace Tizen.TV.App.DemoPlayer
 		{
 			DemoLog.Info();
 			base.OnResume();
-			DemoUtil.SetMenuItems(resume: true);
+			DemoUtil.SetMenuItems(bDisable: true);
 			// While the panel is rotating, playback is left to restart after rotation completes
 			// instead of starting in the old orientation.
 			if (!DemoAutoRotation.GetInstance().PanelRotating)
@@ -132,7 +132,7 @@ namespace Tizen.TV.App.DemoPlayer
 			{
 				ComponentEntry.CleanUp();
 
-				DemoUtil.SetMenuItems(resume: false);
+				DemoUtil.SetMenuItems(bDisable: false);
 				// Written on terminate so the relaunch timer setting is set to 1 whenever the
 				// player closes normally.
 				DemoConfig.SetConfigInt(DEMO_RELAUNCH_TIMER, 1);
@@ -142,7 +142,7 @@ namespace Tizen.TV.App.DemoPlayer
 				AppManager.Destroy();
 				base.OnTerminate();
 			}
-			catch (System.Exception e)
+			catch (global::System.Exception e)
 			{
 				DemoLog.Error($"OnTerminate : [{e.Message}]");
 			}
@@ -163,7 +163,7 @@ namespace Tizen.TV.App.DemoPlayer
 			{
 				DemoTextResources.TextResources.DemoResources.Culture = new CultureInfo(e.Locale);
 			}
-			catch (System.Exception err)
+			catch (global::System.Exception err)
 			{
 				DemoLog.Error($"Failed to change language  error: [{err.Message}]");
 				// An unparsable locale falls back to en-US so text resources still resolve.
@@ -193,7 +193,7 @@ namespace Tizen.TV.App.DemoPlayer
 				DemoPlayerInstance.Run(args);
 				DemoPlayerInstance.Dispose();
 			}
-			catch (System.Exception e)
+			catch (global::System.Exception e)
 			{
 				DemoLog.Error($"Main : [{e.Message}]");
 			}

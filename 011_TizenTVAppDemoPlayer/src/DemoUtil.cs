@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Tizen.TV.Service.Settings;
 using Tizen.TV.System;
 using Tizen.TV.Multimedia;
+using Config = Tizen.TV.System.Config;
 
 namespace Tizen.TV.App.DemoPlayer
 {

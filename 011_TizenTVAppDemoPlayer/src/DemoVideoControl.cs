@@ -39,7 +39,7 @@ namespace Tizen.TV.App.DemoPlayer
                 VideoPlayer.SubtitleUpdated += OnSubtitleUpdated;
                 VideoPlayer.ErrorOccurred += OnPlayerErrorCB;
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 DemoLog.Error("create video player failed :" + e.Message);
                 DemoUtil.SetDemoPlayBackStatus(DemoCommon.ENDEMO_PLAYBACK_STATUS.DEMO_PLAYBACK_ERROR);
@@ -107,7 +107,7 @@ namespace Tizen.TV.App.DemoPlayer
 
                 }, TaskScheduler.FromCurrentSynchronizationContext());
             }
-            catch (System.Exception e)
+            catch (global::System.Exception e)
             {
                 DemoUtil.SetDemoPlayBackStatus(DemoCommon.ENDEMO_PLAYBACK_STATUS.DEMO_PLAYBACK_ERROR);
                 DemoLog.Error("Prepare video failed :" + e.Message);

@@ -65,7 +65,7 @@ namespace Tizen.TV.App.DemoPlayer
         protected bool CreateBaseLayout(Tizen.NUI.BaseComponents.View ChildLayout, Aligns AlignMode = Aligns.TopRight)
         {
             DemoLog.Info("");
-            BaseLayout = new Layout(LayoutTypes.LayoutLinear)
+            BaseLayout = new Layout(LayoutTypes.Linear)
             {
                 Name = "BaseLayout"
             };

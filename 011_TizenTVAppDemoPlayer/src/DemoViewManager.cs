@@ -158,7 +158,7 @@ namespace Tizen.TV.App.DemoPlayer
             AutoRotationView.Destroy();
         }
 
-        protected override bool OnDemoTimer(object source, System.EventArgs e, ENDEMO_TIMER_ID TimerID)
+        protected override bool OnDemoTimer(object source, global::System.EventArgs e, ENDEMO_TIMER_ID TimerID)
         {
             DemoLog.Info($"TimerID = {TimerID}");
 

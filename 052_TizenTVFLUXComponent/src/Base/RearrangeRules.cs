@@ -7,6 +7,7 @@ namespace Tizen.TV.FLUX.Component
     public enum RearrangeRules
     {
         Off,
-        ShownOnly
+        ShownOnly,
+        Horizontal
     }
 }

@@ -32,5 +32,10 @@ namespace Tizen.Applications
             Log.Info("AppFW", "Exit");
             MainLoop.Quit();
         }
+
+        /// <summary>Releases the app; nothing is held here.</summary>
+        public void Dispose()
+        {
+        }
     }
 }

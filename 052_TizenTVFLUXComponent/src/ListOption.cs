@@ -1,0 +1,72 @@
+using System;
+using System.Collections.Generic;
+
+namespace Tizen.TV.FLUX.Component
+{
+    /// <summary>
+    /// A vertical list of option rows (a main text each), one of them the selected option.
+    /// </summary>
+    public class ListOption : ListV
+    {
+        /// <summary>
+        /// One option row.
+        /// </summary>
+        public class ItemData
+        {
+            public string MainText { get; set; }
+        }
+
+        private List<ItemData> dataList = new List<ItemData>();
+
+        public ListOption(string preset = "P_ListOption_01") : base(preset)
+        {
+        }
+
+        /// <summary>
+        /// Height of a row in units.
+        /// </summary>
+        public int ItemHeight { get; set; }
+
+        /// <summary>
+        /// Rows shown before the list scrolls.
+        /// </summary>
+        public int MaxWrapItemNum { get; set; }
+
+        /// <summary>
+        /// Index of the selected option, -1 for none.
+        /// </summary>
+        public int SelectItemIndex { get; set; } = -1;
+
+        /// <summary>
+        /// The option rows; setting it replaces them.
+        /// </summary>
+        public List<ItemData> DataList
+        {
+            get => dataList;
+            set
+            {
+                dataList = new List<ItemData>();
+                AddData(value);
+            }
+        }
+
+        public int NumOfItem => dataList.Count;
+
+        /// <summary>
+        /// Appends rows; the list shows their main texts.
+        /// </summary>
+        public void AddData(List<ItemData> items)
+        {
+            if (items != null)
+            {
+                dataList.AddRange(items);
+            }
+            var texts = new List<string>();
+            foreach (ItemData item in dataList)
+            {
+                texts.Add(item.MainText);
+            }
+            ItemsSource = texts;
+        }
+    }
+}
