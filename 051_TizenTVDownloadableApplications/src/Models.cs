@@ -46,6 +46,8 @@ namespace Tizen.TV.DownloadableApplications
         public DownLoadableAppException(string message) : base(message)
         {
         }
+
+        public string ErrorMessage => Message;
     }
 
     /// <summary>

@@ -12,6 +12,7 @@ namespace Tizen.TV.FLUX.Component
         Linear,
         FlexH,
         FlexV,
-        Absolute
+        Absolute,
+        TV
     }
 }

@@ -28,6 +28,6 @@ namespace Tizen.NUI.EXaml
         }
 
         /// <summary>Disposes the objects the markup loads made for the view (not the view itself).</summary>
-        public static void DisposeXamlElements(object view) => XamlLoader.DisposeCreated(view);
+        public static void DisposeXamlElements(this object view) => XamlLoader.DisposeCreated(view);
     }
 }

@@ -35,7 +35,7 @@ namespace PanelKeyApp.TizenTV.Infrastructures
         {
             LoadSourceList();
 
-            Source currSrc = Source.NOT_INITIALIZED;
+            Source currSrc = Source.Undefined;
             GetCurrentSource(ref currSrc);
             // This is -1 when the current source is not in _sourceList. That disables switching
             // until PrepareSourceData runs again and finds it.
@@ -227,7 +227,7 @@ namespace PanelKeyApp.TizenTV.Infrastructures
         {
             // A source control is created for the primary profile on each query and disposed when
             // the query ends, so nothing is kept between calls.
-            using (ISourceControl ctrl = TVServiceAPI.Instance().CreateSourceControl(Profile.PRIMARY, 0))
+            using (ISourceControl ctrl = TVServiceAPI.Instance().CreateSourceControl(Profile.Main, 0))
             {
                 // The return value is ignored here. If the call fails, source keeps whatever value
                 // the caller passed in, such as NOT_INITIALIZED.
@@ -261,12 +261,12 @@ namespace PanelKeyApp.TizenTV.Infrastructures
         /// <returns>returns true if the current source is set to PC, else returns false.</returns>
         public bool IsPCSource()
         {
-            Source currSrc = Source.NOT_INITIALIZED;
+            Source currSrc = Source.Undefined;
             try
             {
                 // Get current soruce from TvSource
                 var result = 0;
-                using (ISourceControl ctrl = TVServiceAPI.Instance().CreateSourceControl(Profile.PRIMARY, 0))
+                using (ISourceControl ctrl = TVServiceAPI.Instance().CreateSourceControl(Profile.Main, 0))
                 {
                     result = ctrl.GetCurrentSourceInfo(ref currSrc);
                 }
@@ -303,7 +303,7 @@ namespace PanelKeyApp.TizenTV.Infrastructures
         public bool IsExternalSource()
         {
             bool ret;
-            Source currSrc = Source.NOT_INITIALIZED;
+            Source currSrc = Source.Undefined;
             GetCurrentSource(ref currSrc);
 
             // Source types that are not listed, including NOT_INITIALIZED after a failed lookup,
@@ -341,7 +341,7 @@ namespace PanelKeyApp.TizenTV.Infrastructures
         /// </summary>
         public bool IsDPSource()
         {
-            Source currSrc = Source.NOT_INITIALIZED;
+            Source currSrc = Source.Undefined;
             GetCurrentSource(ref currSrc);
 
             bool ret = Source.DP1 == currSrc;
@@ -365,7 +365,7 @@ namespace PanelKeyApp.TizenTV.Infrastructures
         /// </summary>
         static readonly List<Source> legacySource = new List<Source>
         {
-            Source.ATV,
+            Source.Atv,
             Source.HDMI1, Source.HDMI2, Source.HDMI3, Source.HDMI4,
             Source.HDMI5, Source.HDMI6,
             Source.DTV, Source.CABLE_TV,

@@ -14,6 +14,7 @@ using Tizen.TV.System.Avoc;
 using Tizen.TV.System.Information;
 using KeyCode = Tizen.TV.Application.Window.KeyCode;
 using Vconf = Tizen.TV.System.Vconf;
+using Config = Tizen.TV.System.Config;
 
 namespace PanelKeyApp.TizenTV.Infrastructures
 {
@@ -30,13 +31,13 @@ namespace PanelKeyApp.TizenTV.Infrastructures
             { PanelKeyId.ChannelDown, KeyCode.KeyChannelDown },
             { PanelKeyId.VolumeUp, KeyCode.KeyVolumeUp },
             { PanelKeyId.VolumeDown, KeyCode.KeyVolumeDown },
-            { PanelKeyId.Source, 569 },
-            { PanelKeyId.Up, KeyCode.KeyUp },
-            { PanelKeyId.Down, KeyCode.KeyDown },
-            { PanelKeyId.Left, KeyCode.KeyLeft },
-            { PanelKeyId.Right, KeyCode.KeyRight },
-            { PanelKeyId.Enter, KeyCode.KeyOK },
-            { PanelKeyId.Return, KeyCode.KeyReturn }
+            { PanelKeyId.Rotate, 569 },
+            { PanelKeyId.FocusUp, KeyCode.KeyUp },
+            { PanelKeyId.FocusDown, KeyCode.KeyDown },
+            { PanelKeyId.FocusLeft, KeyCode.KeyLeft },
+            { PanelKeyId.FocusRight, KeyCode.KeyRight },
+            { PanelKeyId.FocusSelect, KeyCode.KeyOK },
+            { PanelKeyId.Back, KeyCode.KeyReturn }
         };
 
         private const uint XF86PlayBackGame = 571;
@@ -291,16 +292,16 @@ namespace PanelKeyApp.TizenTV.Infrastructures
             switch (angle)
             {
                 case 0:
-                    screenRotation = ScreenRotationDegree.Degree_0;
+                    screenRotation = ScreenRotationDegree.CW0;
                     break;
                 case 90:
-                    screenRotation = ScreenRotationDegree.Degree_90;
+                    screenRotation = ScreenRotationDegree.CW90;
                     break;
                 case 180:
-                    screenRotation = ScreenRotationDegree.Degree_180;
+                    screenRotation = ScreenRotationDegree.CW180;
                     break;
                 case 270:
-                    screenRotation = ScreenRotationDegree.Degree_270;
+                    screenRotation = ScreenRotationDegree.CW270;
                     break;
                 default:
                     throw new System.ArgumentOutOfRangeException($"{angle}");

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Threading;
+using ITimer = PanelKeyApp.Core.Infrastructures.ITimer;
 using PanelKeyApp.Core.Infrastructures;
 using Tizen.TV.Prism.One;
 using Tizen.NUI;

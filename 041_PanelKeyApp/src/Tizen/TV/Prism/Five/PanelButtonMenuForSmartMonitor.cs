@@ -74,7 +74,7 @@ namespace Tizen.TV.Prism.Five
 		/// </summary>
 		public PanelButtonMenuForSmartMonitor (Layer parent, LayoutTypes type, bool enableDefaultBackground) : base(parent, type, enableDefaultBackground)
 		{
-			InitializeComponent();
+			__InitComponentRuntime();
 			SetProperties();
 			// Subclasses override this to wire up the named elements; it runs after SetProperties,
 			// so any values set there are already applied.
