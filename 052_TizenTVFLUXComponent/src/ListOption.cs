@@ -3,14 +3,11 @@ using System.Collections.Generic;
 
 namespace Tizen.TV.FLUX.Component
 {
-    /// <summary>A list of options (texts), one of them checked as selected.</summary>
-    public class ListOption : ListBase
-    {
-        /// <summary>An option: its text.</summary>
     /// <summary>
     /// A vertical list of option rows (a main text each), one of them the selected option.
     /// </summary>
     public class ListOption : ListV
+    {
         /// <summary>
         /// One option row.
         /// </summary>
@@ -19,14 +16,12 @@ namespace Tizen.TV.FLUX.Component
             public string MainText { get; set; }
         }
 
-        private List<ItemData> dataList;
         private List<ItemData> dataList = new List<ItemData>();
 
         public ListOption(string preset = "P_ListOption_01") : base(preset)
         {
         }
 
-        /// <summary>The options, shown as the list's items.</summary>
         /// <summary>
         /// Height of a row in units.
         /// </summary>
@@ -50,18 +45,10 @@ namespace Tizen.TV.FLUX.Component
             get => dataList;
             set
             {
-                dataList = value;
-                ItemsSource = value;
-            }
-        }
-
-        /// <summary>The count of options.</summary>
-        public int NumOfItem => dataList?.Count ?? 0;
-
-        /// <summary>The index of the checked option (-1: none).</summary>
-        public int SelectItemIndex { get; set; } = -1;
                 dataList = new List<ItemData>();
                 AddData(value);
+            }
+        }
 
         public int NumOfItem => dataList.Count;
 
@@ -73,10 +60,13 @@ namespace Tizen.TV.FLUX.Component
             if (items != null)
             {
                 dataList.AddRange(items);
+            }
             var texts = new List<string>();
             foreach (ItemData item in dataList)
             {
                 texts.Add(item.MainText);
+            }
             ItemsSource = texts;
+        }
     }
 }
