@@ -183,7 +183,7 @@ namespace AppInfoViewer
 
             // For right-to-left layouts the view is anchored at the top-right, so the 40,20 offset
             // is measured from the right edge.
-            if (SystemProperty.Instance.UIDirection == UIDirection.Rtol)
+            if (SystemProperty.Instance.UIDirection == UIDirection.RTL)
             {
                 rootView.PivotPoint = PivotPoint.TopRight;
                 rootView.ParentOrigin = ParentOrigin.TopRight;

@@ -186,7 +186,7 @@ namespace Tizen.Tv.App.CoBA.Widget.Source
         private void CreateContents()
         {
             // Create contents layout
-            contentLayout = new Layout(LayoutTypes.ExtendedLinearLayoutHorizontal)
+            contentLayout = new Layout(LayoutTypes.Linear)
             {
                 UnitSize = new UnitSize((CONTENT_LAYOUT_WIDTH * 2) + 7, CONTENT_LAYOUT_HEIGHT)
             };
@@ -207,7 +207,7 @@ namespace Tizen.Tv.App.CoBA.Widget.Source
             editSourcePopup.AddToCustom(contentLayout);
 
             // Create left contents layout
-            leftContentLayout = new Layout(LayoutTypes.ExtendedLinearLayoutVertical)
+            leftContentLayout = new Layout(LayoutTypes.FlexV)
             {
                 UnitSize = new UnitSize(CONTENT_LAYOUT_WIDTH, CONTENT_LAYOUT_HEIGHT)
             };
@@ -226,7 +226,7 @@ namespace Tizen.Tv.App.CoBA.Widget.Source
             dividerLayout.Add(contentDivider);
 
             // Create right contents layout
-            rightContentLayout = new Layout(LayoutTypes.ExtendedLinearLayoutVertical)
+            rightContentLayout = new Layout(LayoutTypes.FlexV)
             {
                 UnitSize = new UnitSize(CONTENT_LAYOUT_WIDTH, CONTENT_LAYOUT_HEIGHT)
             };
@@ -382,14 +382,14 @@ namespace Tizen.Tv.App.CoBA.Widget.Source
                     case "Right":
                         // Right moves into the list only in a layout where the list sits to the
                         // right; the key is consumed either way so focus never leaves the popup.
-                        if (SystemProperty.Instance.UIDirection == UIDirection.Left)
+                        if (SystemProperty.Instance.UIDirection == UIDirection.RTL)
                         {
                             deviceList.SetFocusTo(curFocusedIndex);
                             UpdateTimer();
                         }
                         return true;
                     case "Left":
-                        if (SystemProperty.Instance.UIDirection == UIDirection.Right)
+                        if (SystemProperty.Instance.UIDirection == UIDirection.LTR)
                         {
                             deviceList.SetFocusTo(curFocusedIndex);
                             UpdateTimer();
@@ -411,7 +411,7 @@ namespace Tizen.Tv.App.CoBA.Widget.Source
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void InputFieldExecute(object? sender, Component.ExecuteEventArgs e)
+        private void InputFieldExecute(object? sender, ExecuteEventArgs e)
         {
             timer?.Stop(true);
             nameInputfield.ShowInputPanel();
@@ -770,14 +770,14 @@ namespace Tizen.Tv.App.CoBA.Widget.Source
                         UpdateTimer();
                         return true;
                     case "Right":
-                        if (SystemProperty.Instance.UIDirection == UIDirection.Right)
+                        if (SystemProperty.Instance.UIDirection == UIDirection.LTR)
                         {
                             FocusManager.Instance.SetCurrentFocusView(nameInputfield);
                             UpdateTimer();
                         }
                         return true;
                     case "Left":
-                        if (SystemProperty.Instance.UIDirection == UIDirection.Left)
+                        if (SystemProperty.Instance.UIDirection == UIDirection.RTL)
                         {
                             FocusManager.Instance.SetCurrentFocusView(nameInputfield);
                             UpdateTimer();
@@ -799,9 +799,9 @@ namespace Tizen.Tv.App.CoBA.Widget.Source
         /// </summary>
         /// <param name="source"></param>
         /// <param name="e"></param>
-        private void ListEventHandler(object? source, ListBase.ListEventArgs e)
+        private void ListEventHandler(object? source, ScrollableBase.ListEventArgs e)
         {
-            if (e.EventType == ListBase.ListEventType.PageSelected)
+            if (e.EventType == ScrollableBase.ListEventType.PageSelected)
             {
                 FSLogger.InfoC("ListEventHandler e.param[3] : " + e.param[3]);
 
@@ -851,7 +851,7 @@ namespace Tizen.Tv.App.CoBA.Widget.Source
         {
             // Focus links depend on UI direction, so the list and input field swap sides in
             // right-to-left layouts.
-            if (SystemProperty.Instance.UIDirection == UIDirection.Left)
+            if (SystemProperty.Instance.UIDirection == UIDirection.RTL)
             {
                 deviceList.LeftFocusableView = nameInputfield;
                 nameInputfield.RightFocusableView = deviceList;

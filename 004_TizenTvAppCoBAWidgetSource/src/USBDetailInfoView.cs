@@ -226,7 +226,7 @@ namespace Tizen.Tv.App.CoBA.Widget.Source
             usbDetailInfoPopup.KeyEvent += KeyEventHandler;
             usbDetailInfoPopupLayout.Add(usbDetailInfoPopup);
 
-            contentLayout = new Layout(LayoutTypes.Horizontal);
+            contentLayout = new Layout(LayoutTypes.Linear);
             // The content row holds the icon column and the info column side by side: 17 + 85 =
             // 102 units wide.
             contentLayout.UnitSize = new UnitSize(ICON_LAYOUT_WIDTH + LABEL_WIDTH, CONTENT_LAYOUT_HEIGHT);
@@ -251,7 +251,7 @@ namespace Tizen.Tv.App.CoBA.Widget.Source
 
         private void CreateContents()
         {
-            usbInfoLayout = new Layout(LayoutTypes.Horizontal);
+            usbInfoLayout = new Layout(LayoutTypes.Linear);
             usbInfoLayout.UnitSize = new UnitSize(LABEL_WIDTH, CONTENT_LAYOUT_HEIGHT);
             usbInfoLayout.LayoutParam.ItemGap = 0;
 
@@ -421,7 +421,7 @@ namespace Tizen.Tv.App.CoBA.Widget.Source
         {
             switch (e.EventType)
             {
-                case PopupBase.EventTypes.Ok:
+                case PopupBase.EventTypes.ButtonClicked:
                     // Other button events are ignored. Hiding goes through the visibility call,
                     // which in turn leads to OnHide and disposal.
                     BPIFactory.GetInstance().VisibleChange(false, true, DimType.None, false);

@@ -49,7 +49,9 @@ namespace Tizen.TV.FLUX.Component
         public enum EventTypes
         {
             ButtonFocusChanged,
-            ButtonClicked
+            ButtonClicked,
+            DimTouchDown,
+            ButtonTouchDown
         }
 
         public event EventHandler<ButtonEventArgs> ButtonEvent

@@ -16,7 +16,8 @@ namespace Tizen.TV.FLUX.Component
         public enum ListEventType
         {
             ItemInserted,
-            ItemDeleted
+            ItemDeleted,
+            PageSelected
         }
 
         public class ListEventArgs : EventArgs

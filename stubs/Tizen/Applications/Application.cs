@@ -32,5 +32,10 @@ namespace Tizen.Applications
             Log.Info("AppFW", "Exit");
             MainLoop.Quit();
         }
+
+        /// <summary>Releases the app once its Run has returned (a program's Main does so); nothing native is held here.</summary>
+        public void Dispose()
+        {
+        }
     }
 }
