@@ -26,10 +26,16 @@ namespace FrontEnd.Tests.AppInfoViewerStart
             return Path.Combine(root, "001_AppInfoViewer", "bin", configuration, framework, "AppInfoViewer.dll");
         }
 
-        private static string[] Run(string input)
+        private static string[] Run(string input, string installing = null)
         {
             string platform = Path.Combine(Path.GetTempPath(), "appinfoviewer-test-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(platform, "rw"));
+            Directory.CreateDirectory(Path.Combine(platform, "trusted"));
+            if (installing != null)
+            {
+                // The marker the installer writes: the one app being installed.
+                File.WriteAllText(Path.Combine(platform, "trusted", "Install_Info"), installing);
+            }
             Directory.CreateDirectory(Path.Combine(platform, "data", "background-update"));
             var start = new ProcessStartInfo("dotnet")
             {
@@ -42,6 +48,7 @@ namespace FrontEnd.Tests.AppInfoViewerStart
             start.ArgumentList.Add(ProgramPath());
             start.Environment["TZ_SYS_RW_APP"] = Path.Combine(platform, "rw");
             start.Environment["TZ_SYS_DATA"] = Path.Combine(platform, "data");
+            start.Environment["TIZEN_SHARED_TRUSTED_PATH"] = Path.Combine(platform, "trusted");
             using (Process program = Process.Start(start))
             {
                 var error = program.StandardError.ReadToEndAsync();
@@ -54,23 +61,34 @@ namespace FrontEnd.Tests.AppInfoViewerStart
             }
         }
 
-        [Fact]
-        public void LaunchShowsARowForEachInstalledDotnetPackage()
+        private static string[] Row(string installing = null)
         {
             string packages = Environment.GetEnvironmentVariable("TV_PACKAGES_DIR");
             string package = Path.Combine(packages, AppId);
             Directory.CreateDirectory(package);
             File.WriteAllText(Path.Combine(package, "package.ini"), "type=tpk\napptype=dotnet\nversion=1.2.3\nlabel=Sample App\n");
 
-            string[] tree = Run("wait 500\ntree\nexit\n");
+            string[] tree = Run("wait 500\ntree\nexit\n", installing);
 
             int row = Array.FindIndex(tree, l => l.Contains("\"" + AppId + "\""));
             Assert.True(row >= 0, string.Join("\n", tree));
-            string[] cells = tree.Skip(row).Take(11).ToArray();
+            return tree.Skip(row).Take(11).ToArray();
+        }
+
+        [Fact]
+        public void LaunchShowsARowForEachInstalledDotnetPackage()
+        {
+            string[] cells = Row();
             Assert.Contains(cells, l => l.Contains("\"Sample App\""));
             Assert.Contains(cells, l => l.Contains("\"1.2.3\""));
             Assert.Contains(cells, l => l.Contains("\"Installed\""));
             Assert.Contains(cells, l => l.Contains("\"None\""));
+        }
+
+        [Fact]
+        public void AppNamedByTheInstallMarkerShowsAsInstalling()
+        {
+            Assert.Contains(Row(AppId), l => l.Contains("\"Installing\""));
         }
     }
 }

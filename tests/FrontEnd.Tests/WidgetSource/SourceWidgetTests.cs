@@ -107,15 +107,44 @@ namespace FrontEnd.Tests.WidgetSource
             Assert.Equal(25, bar.CurrentValue);
         }
 
-        private static T Find<T>(View view) where T : View
+        [Fact]
+        public void EditSourceCommandListsTheSourceAndItsDeviceTypesWithTheTypeInUseSelected()
         {
-            if (view is T found)
+            string uiJson = "{\"editSourceInfo\":{\"sourceId\":\"HDMI1\",\"deviceType\":\"GAME\",\"sourceName\":\"HDMI 1\","
+                + "\"sourceData\":{\"enumType\":\"NONE\",\"name\":\"HDMI 1\",\"iconPath\":\"hdmi.png\"}},"
+                + "\"fixedInfo\":{\"popupTitle\":\"Edit\",\"deviceIcon\":\"Device Icon\",\"editName\":\"Edit Name\",\"ok\":\"OK\",\"mixItems\":\"{0} items\"},"
+                + "\"deviceDataList\":[{\"enumType\":\"PC\",\"name\":\"PC\",\"iconPath\":\"pc.png\"},{\"enumType\":\"GAME\",\"name\":\"Game Console\",\"iconPath\":\"game.png\"}]}";
+            ListBase list = null;
+            ImageBox icon = null;
+            Console.SetIn(new StringReader("wait 10\nexit\n"));
+            new App
+            {
+                Create = () =>
+                {
+                    ServiceManager.GetInstance().InvokeService("launch_edit_source_popup", new Dictionary<string, string> { { "uiJson", uiJson }, { "callbackId", "7" } });
+                    foreach (View view in Window.Instance.GetDefaultLayer().Children)
+                    {
+                        // The plug-in's own types, as its loader made them (its assembly is not the tests').
+                        list ??= (ListBase)Find<View>(view, "SourceWidgetListOption");
+                        icon ??= (ImageBox)Find<View>(view, "SourceWidgetImageBox");
+                    }
+                }
+            }.Run(new string[0]);
+
+            Assert.Equal(new List<string> { "HDMI 1", "PC", "Game Console" }, new List<string>((IEnumerable<string>)list.ItemsSource));
+            Assert.Equal(2, list.GetType().GetProperty("SelectItemIndex").GetValue(list));
+            Assert.Equal("game.png", Path.GetFileName(icon.ResourceUrl));
+        }
+
+        private static T Find<T>(View view, string typeName = null) where T : View
+        {
+            if (view is T found && (typeName == null || view.GetType().Name == typeName))
             {
                 return found;
             }
             foreach (View child in view.Children)
             {
-                T inner = Find<T>(child);
+                T inner = Find<T>(child, typeName);
                 if (inner != null)
                 {
                     return inner;
