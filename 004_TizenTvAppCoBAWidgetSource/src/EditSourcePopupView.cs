@@ -799,9 +799,9 @@ namespace Tizen.Tv.App.CoBA.Widget.Source
         /// </summary>
         /// <param name="source"></param>
         /// <param name="e"></param>
-        private void ListEventHandler(object? source, ScrollableBase.ListEventArgs e)
+        private void ListEventHandler(object? source, ListBase.ListEventArgs e)
         {
-            if (e.EventType == ScrollableBase.ListEventType.PageSelected)
+            if (e.EventType == ListBase.ListEventType.ItemFocused)
             {
                 FSLogger.InfoC("ListEventHandler e.param[3] : " + e.param[3]);
 

@@ -1,18 +1,37 @@
-using System;
+using System.Collections.Generic;
 
 namespace Tizen.TV.FLUX.Component
 {
-    /// <summary>An option list (presets "P_ListOption_01", "P_ListOption_02"): a list whose rows are options.</summary>
+    /// <summary>A list of options (texts), one of them checked as selected.</summary>
     public class ListOption : ListBase
     {
-        /// <summary>An option row's data.</summary>
+        /// <summary>An option: its text.</summary>
         public class ItemData
         {
             public string MainText { get; set; }
         }
 
+        private List<ItemData> dataList;
+
         public ListOption(string preset = "P_ListOption_01") : base(preset)
         {
         }
+
+        /// <summary>The options, shown as the list's items.</summary>
+        public List<ItemData> DataList
+        {
+            get => dataList;
+            set
+            {
+                dataList = value;
+                ItemsSource = value;
+            }
+        }
+
+        /// <summary>The count of options.</summary>
+        public int NumOfItem => dataList?.Count ?? 0;
+
+        /// <summary>The index of the checked option (-1: none).</summary>
+        public int SelectItemIndex { get; set; } = -1;
     }
 }

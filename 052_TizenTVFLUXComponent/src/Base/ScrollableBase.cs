@@ -16,8 +16,7 @@ namespace Tizen.TV.FLUX.Component
         public enum ListEventType
         {
             ItemInserted,
-            ItemDeleted,
-            PageSelected
+            ItemDeleted
         }
 
         public class ListEventArgs : EventArgs

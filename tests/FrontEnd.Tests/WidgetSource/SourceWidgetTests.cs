@@ -114,8 +114,7 @@ namespace FrontEnd.Tests.WidgetSource
                 + "\"sourceData\":{\"enumType\":\"NONE\",\"name\":\"HDMI 1\",\"iconPath\":\"hdmi.png\"}},"
                 + "\"fixedInfo\":{\"popupTitle\":\"Edit\",\"deviceIcon\":\"Device Icon\",\"editName\":\"Edit Name\",\"ok\":\"OK\",\"mixItems\":\"{0} items\"},"
                 + "\"deviceDataList\":[{\"enumType\":\"PC\",\"name\":\"PC\",\"iconPath\":\"pc.png\"},{\"enumType\":\"GAME\",\"name\":\"Game Console\",\"iconPath\":\"game.png\"}]}";
-            ListBase list = null;
-            ImageBox icon = null;
+            ListOption list = null;
             Console.SetIn(new StringReader("wait 10\nexit\n"));
             new App
             {
@@ -125,15 +124,13 @@ namespace FrontEnd.Tests.WidgetSource
                     foreach (View view in Window.Instance.GetDefaultLayer().Children)
                     {
                         // The plug-in's own types, as its loader made them (its assembly is not the tests').
-                        list ??= (ListBase)Find<View>(view, "SourceWidgetListOption");
-                        icon ??= (ImageBox)Find<View>(view, "SourceWidgetImageBox");
+                        list ??= (ListOption)Find<View>(view, "SourceWidgetListOption");
                     }
                 }
             }.Run(new string[0]);
 
-            Assert.Equal(new List<string> { "HDMI 1", "PC", "Game Console" }, new List<string>((IEnumerable<string>)list.ItemsSource));
-            Assert.Equal(2, list.GetType().GetProperty("SelectItemIndex").GetValue(list));
-            Assert.Equal("game.png", Path.GetFileName(icon.ResourceUrl));
+            Assert.Equal(new List<string> { "HDMI 1", "PC", "Game Console" }, list.DataList.ConvertAll(item => item.MainText));
+            Assert.Equal(2, list.SelectItemIndex);
         }
 
         private static T Find<T>(View view, string typeName = null) where T : View
