@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Tizen.NUI;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
@@ -34,20 +35,20 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
             MessageBoxView.Instance.MessageBoxContent.Text = msgBox.Contents();
             MessageBoxView.Instance.MessageBoxTitle.Text = msgBox.Title();
 
-            MessageBoxView.Instance.MessageBoxPrimaryButton.Text = msgBox.PositiveText();
+            MessageBoxView.Instance.MessageBoxPrimaryButton.Text = msgBox.ListButtons()[0].Text();
             MessageBoxView.Instance.RootView.Show();
             MessageBoxView.Instance.RootView.BackgroundColor = ResourceDef.message_box_bg_color;
             
-            // Any other type leaves the secondary button text and opacity as they were set by the
+            // Any other number of buttons leaves the secondary button text and opacity as they were set by the
             // previous message box.
-            switch (msgBox.Type())
+            switch (msgBox.ListButtons().Count)
             {
-                case MessageBox.MessageBoxType.OK:
+                case 1:
                     MessageBoxView.Instance.MessageBoxSecondaryButton.Text = "";
                     MessageBoxView.Instance.p_btn_secondary.Opacity = VIEW_INIT;
                     break;
-                case MessageBox.MessageBoxType.OKCancel:
-                    MessageBoxView.Instance.MessageBoxSecondaryButton.Text = msgBox.NegativeText();
+                case 2:
+                    MessageBoxView.Instance.MessageBoxSecondaryButton.Text = msgBox.ListButtons()[1].Text();
                     MessageBoxView.Instance.p_btn_secondary.Opacity = 1.0f;
                     break;
                 default:
@@ -80,7 +81,7 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
                 MessageBoxView.Instance.p_btn_primary.Clicked+= ((s, _p)=>
                 {
                     CommLogger.InfoC($"[PERFORMANCE_TEST] Focus index PRIMARY_BUTTON");
-                    message.PositiveClicked?.Invoke(this, EventArgs.Empty);
+                    message.ListButtons().ElementAtOrDefault(0)?.Handler()?.Invoke();
                     this.CloseMsgBox();
                     this.SendMsgToUI();
                 });
@@ -88,7 +89,7 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
                 MessageBoxView.Instance.p_btn_secondary.Clicked+=((s, _p)=>
                 {
                     CommLogger.InfoC($"[PERFORMANCE_TEST] Focus index SECONDARY_BUTTON");
-                    message.NegativeClicked?.Invoke(this, EventArgs.Empty);
+                    message.ListButtons().ElementAtOrDefault(1)?.Handler()?.Invoke();
                     this.CloseMsgBox();
                     this.SendMsgToUI();
                 });
@@ -111,7 +112,7 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
             {
             CommLogger.InfoC("[PERFORMANCE_TEST] Key Release");
                 MessageBoxView.Instance.p_btn_secondary.Leave();
-                message.NegativeClicked?.Invoke(this, EventArgs.Empty);
+                message.ListButtons().ElementAtOrDefault(1)?.Handler()?.Invoke();
             }
         }
 

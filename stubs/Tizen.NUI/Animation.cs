@@ -85,6 +85,8 @@ namespace Tizen.NUI
                 scheduled.Add(MainLoopClock.Schedule(Math.Min(step.EndTime ?? Duration, Duration), () => Apply(current)));
             }
             scheduled.Add(MainLoopClock.Schedule(Duration, Finish));
+            playStart = MainLoopClock.Now;
+            if (ProgressNotification > 0) scheduled.Add(MainLoopClock.Schedule((long)(Duration * ProgressNotification), () => ProgressReached?.Invoke(this, EventArgs.Empty)));
         }
 
         /// <summary>Holds the animation where it is; Play starts its timing again (its remaining time is not kept).</summary>
@@ -163,5 +165,15 @@ namespace Tizen.NUI
             CancelScheduled();
             base.Dispose(type);
         }
+
+        /// <summary>The share of the duration (0..1) at which ProgressReached is raised while playing; 0: never.</summary>
+        public float ProgressNotification { get; set; }
+
+        public event EventHandler ProgressReached;
+
+        private long playStart;
+
+        /// <summary>The share of the duration played so far (0..1); 0 when not playing.</summary>
+        public float CurrentProgress => State != States.Playing || Duration <= 0 ? 0f : Math.Min(1f, (MainLoopClock.Now - playStart) / (float)Duration);
     }
 }

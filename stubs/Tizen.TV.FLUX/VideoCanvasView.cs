@@ -27,5 +27,10 @@ namespace Tizen.TV.FLUX
         public void ForceUpdateVideoGeometry(int x, int y, int width, int height)
         {
         }
+
+        /// <summary>The video window that follows the view; kept.</summary>
+        public void SetPlayer(Tizen.TV.NUI.VideoWindowControl.IVideoWindowControl player) => this.player = player;
+
+        private Tizen.TV.NUI.VideoWindowControl.IVideoWindowControl player;
     }
 }
