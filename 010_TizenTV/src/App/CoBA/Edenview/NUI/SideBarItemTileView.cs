@@ -171,7 +171,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             {
                 int testX = 0;
 
-                if (SystemProperty.Instance.UIDirection == UIDirection.RightLTR)
+                if (SystemProperty.Instance.UIDirection == UIDirection.RTL)
                 {
                     testX = title.UnitPositionX - 20;
                 }
@@ -182,7 +182,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
                 // The fade lasts 100 ms but the slide lasts 500 ms, so the text is already
                 // invisible for most of the slide. For example, with UnitPositionX at 10 the title
-                // slides to 30, or to -10 when the direction is RightLTR.
+                // slides to 30, or to -10 when the direction is RTL.
                 opacityAni.AnimateTo(title, "Opacity", 0f, 0, 100);
                 opacityAni.AnimateTo(title, "UnitPositionX", testX, 0, 500, GUIDef.ALPHAFUNCTION_FLUX_BASIC);
 
@@ -248,9 +248,9 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             if (withAni == true)
             {
                 // The title starts 20 units off its rest position (left when the direction is
-                // RightLTR, right otherwise) and slides back to x. The fade begins after a 150 ms
+                // RTL, right otherwise) and slides back to x. The fade begins after a 150 ms
                 // delay and runs for 300 ms inside the 500 ms slide.
-                if (SystemProperty.Instance.UIDirection == UIDirection.RightLTR)
+                if (SystemProperty.Instance.UIDirection == UIDirection.RTL)
                 {
                     title.UnitPositionX = title.UnitPositionX - 20;
                 }
