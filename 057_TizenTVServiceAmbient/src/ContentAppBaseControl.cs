@@ -77,7 +77,7 @@ namespace Tizen.TV.Service.Ambient
         private BGMusicUtil musicUtil;
 
         private readonly object launchTimerLockObj = new object();
-        private System.Timers.Timer launchTimer;
+        private global::System.Timers.Timer launchTimer;
         private CancellationTokenSource cts;
 
         private DisplayRotateManager rotateManager;
@@ -95,9 +95,9 @@ namespace Tizen.TV.Service.Ambient
         {
             // Platform version 6.5 or later switches messaging to the lifestyle browser app. An
             // unparsable version keeps the default ID.
-            string tizenVersion = Tizen.TV.System.Config.system_info.GetString(Tizen.TV.System.Config.SystemInfoKeye.TIZEN_VERSION);
+            string tizenVersion = Tizen.TV.System.Config.system_info.GetString(Tizen.TV.System.Config.SystemInfoKeye.TizenVersion);
             double tizenDoubleVersion;
-            if (double.TryParse(tizenVersion, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out tizenDoubleVersion))
+            if (double.TryParse(tizenVersion, global::System.Globalization.NumberStyles.Any, global::System.Globalization.CultureInfo.InvariantCulture, out tizenDoubleVersion))
             {
                 if (tizenDoubleVersion >= 6.5)
                 {
@@ -342,7 +342,7 @@ namespace Tizen.TV.Service.Ambient
 
             lock (launchTimerLockObj)
             {
-                launchTimer = new System.Timers.Timer(100);
+                launchTimer = new global::System.Timers.Timer(100);
                 launchTimer.AutoReset = false;
                 launchTimer.Elapsed += OnLaunchTimerElapsed;
                 launchTimer.Start();
@@ -395,7 +395,7 @@ namespace Tizen.TV.Service.Ambient
                         SerialLog.E(err.ToString());
                     }
                     cnt++;
-                    await System.Threading.Tasks.Task.Delay(100, cts.Token).ConfigureAwait(false);
+                    await global::System.Threading.Tasks.Task.Delay(100, cts.Token).ConfigureAwait(false);
                 }
 
                 SendMessageToAmbientApp(EMessageToAmbientApp.E_MESSAGE_PREPARED_LAUNCH);
@@ -465,7 +465,7 @@ namespace Tizen.TV.Service.Ambient
             SerialLog.E("CheckAmbientAppRunning");
             // Runs off the UI thread; the handler is posted back to UIContext, which must be set
             // beforehand, and is called only when the browser app is not running.
-            _ = System.Threading.Tasks.Task.Run(async () =>
+            _ = global::System.Threading.Tasks.Task.Run(async () =>
             {
                 bool ret = await IsAmbientAppRunningAsync();
 
@@ -620,9 +620,9 @@ namespace Tizen.TV.Service.Ambient
             }
         }
 
-        private async System.Threading.Tasks.Task<bool> IsAmbientAppRunningAsync()
+        private async global::System.Threading.Tasks.Task<bool> IsAmbientAppRunningAsync()
         {
-            System.Threading.Tasks.Task<IEnumerable<ApplicationRunningContext>> runningApps = ApplicationManager.GetRunningApplicationsAsync();
+            global::System.Threading.Tasks.Task<IEnumerable<ApplicationRunningContext>> runningApps = ApplicationManager.GetRunningApplicationsAsync();
             var list = await runningApps;
 
             bool ret = false;

@@ -574,7 +574,7 @@ namespace Tizen.TV.Service.Ambient
 
             foreach (string key in e.Message.Keys)
             {
-                SerialLog.E(key + " : " + System.Convert.ToString(e.Message.GetItem(key)));
+                SerialLog.E(key + " : " + global::System.Convert.ToString(e.Message.GetItem(key)));
             }
             
             // An "Event" key takes priority. A "Status" key is read only when no event is present,

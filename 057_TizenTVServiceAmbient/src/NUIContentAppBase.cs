@@ -5,6 +5,7 @@ using System.Runtime.InteropServices;
 using Tizen.Applications.Messages;
 using Tizen.NUI;
 using Tizen.TV.NUI;
+using Tizen.TV.FLUX;
 using Tizen.TV.Service.Ambient.Util;
 using Tizen.TV.System;
 using static Tizen.TV.Service.Ambient.Util.BGMusicUtil;
@@ -819,7 +820,7 @@ namespace Tizen.TV.Service.Ambient
             {
                 // The same key and grab modes must be used in UnRegisterUnusedDefaultKey for the
                 // grab to be released. Errors are logged only.
-                TVWindow.GrabKey(Window.Instance, "XF863XSpeed", TVKeyGrabModes.Top | TVKeyGrabModes.OverridePrivate | TVKeyGrabModes.OverrideExclusive);
+                TVWindow.GrabKey(Window.Instance, "XF863XSpeed", TVKeyGrabModes.TopmostPositionGrab | TVKeyGrabModes.OverridePrivate | TVKeyGrabModes.OverrideExclusive);
             }
             catch (Exception e)
             {
@@ -832,7 +833,7 @@ namespace Tizen.TV.Service.Ambient
         {
             try
             {
-                TVWindow.UnGrabKey(Window.Instance, "XF863XSpeed", TVKeyGrabModes.Top | TVKeyGrabModes.OverridePrivate | TVKeyGrabModes.OverrideExclusive);
+                TVWindow.UnGrabKey(Window.Instance, "XF863XSpeed", TVKeyGrabModes.TopmostPositionGrab | TVKeyGrabModes.OverridePrivate | TVKeyGrabModes.OverrideExclusive);
             }
             catch (Exception e)
             {
