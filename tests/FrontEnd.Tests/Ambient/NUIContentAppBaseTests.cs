@@ -40,7 +40,7 @@ namespace FrontEnd.Tests.Ambient
         }
 
         /// <summary>The browser's port: made while the browser is the app of this process, as on the TV.</summary>
-        static MessagePort BrowserPort(List<Bundle> received)
+        internal static MessagePort BrowserPort(List<Bundle> received)
         {
             string before = Environment.GetEnvironmentVariable("TV_APP_ID");
             Environment.SetEnvironmentVariable("TV_APP_ID", BrowserId);
@@ -64,7 +64,7 @@ namespace FrontEnd.Tests.Ambient
             app.Run(extras);
         }
 
-        static Bundle Event(string evt, string value)
+        internal static Bundle Event(string evt, string value)
         {
             var b = new Bundle();
             b.AddItem("Event", evt);
@@ -72,10 +72,17 @@ namespace FrontEnd.Tests.Ambient
             return b;
         }
 
+        /// <summary>A new app made as in a fresh process's main thread, which has no synchronization context.</summary>
+        static App NewApp()
+        {
+            global::System.Threading.SynchronizationContext.SetSynchronizationContext(null);
+            return new App();
+        }
+
         [Fact]
         public void LaunchExtrasSetTheFontColorAndLaunchStyle()
         {
-            var app = new App();
+            var app = NewApp();
             Run(app, "exit\n", "FontColor=white", "LaunchStyle=FirstRenderPause", "StandAlone=true");
 
             Assert.Equal(EFontStyle.E_WHITE_FONT, app.GetFontColor());
@@ -85,7 +92,7 @@ namespace FrontEnd.Tests.Ambient
         [Fact]
         public void BackgroundImageReadAfterFontColorDecidesTheFont()
         {
-            var app = new App();
+            var app = NewApp();
             Run(app, "exit\n", "FontColor=black", "BackgroundImage=/tmp/bg.png", "StandAlone=true");
 
             Assert.Equal(EFontStyle.E_WHITE_FONT, app.GetFontColor());
@@ -97,7 +104,7 @@ namespace FrontEnd.Tests.Ambient
             var received = new List<Bundle>();
             using (MessagePort browser = BrowserPort(received))
             {
-                var app = new App();
+                var app = NewApp();
                 string appId = app.ApplicationInfo.ApplicationId;
                 app.Resumed = () =>
                 {
@@ -119,7 +126,7 @@ namespace FrontEnd.Tests.Ambient
             var received = new List<Bundle>();
             using (MessagePort browser = BrowserPort(received))
             {
-                var app = new App();
+                var app = NewApp();
                 app.Resumed = () =>
                 {
                     app.NotiFirstRenderFinished();
