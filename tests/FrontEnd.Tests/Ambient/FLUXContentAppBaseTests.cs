@@ -57,6 +57,8 @@ namespace FrontEnd.Tests.Ambient
                 };
                 Console.SetIn(new StringReader("wait 100\nexit\n"));
                 app.Run(new[] { "StandAlone=false" });
+                Tizen.NUI.Window.Instance.SetAcceptFocus(true);
+                Tizen.TV.FLUX.TVWindow.ReceiveKeyEvent(Tizen.NUI.Window.Instance);
 
                 Assert.Equal(new[] { "E_EVENT_INTENSITY_CHANGED 4", "E_EVENT_INTENSITY_CHANGED 10" }, app.Events);
                 var messages = received.ConvertAll(b => (string)b.GetItem("Message"));

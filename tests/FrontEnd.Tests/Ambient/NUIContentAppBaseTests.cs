@@ -62,6 +62,9 @@ namespace FrontEnd.Tests.Ambient
         {
             Console.SetIn(new StringReader(input));
             app.Run(extras);
+            // The window is the process's one: give it back its focus and keys for the tests after.
+            Tizen.NUI.Window.Instance.SetAcceptFocus(true);
+            Tizen.TV.FLUX.TVWindow.ReceiveKeyEvent(Tizen.NUI.Window.Instance);
         }
 
         internal static Bundle Event(string evt, string value)
