@@ -1,19 +1,17 @@
-// Stand-in for the TV window library's screen controller (Tizen.TV.Application.Window.ScreenController): the screen's angle, 0 (landscape) on a headless TV.
+// Stand-in for the TV window library's screen controller (Tizen.TV.Application.Window.ScreenController): the screen's rotation angle kept (0 until set).
 using System;
 
 namespace Tizen.TV.Application.Window
 {
     public class ScreenController : IDisposable
     {
-        public static ScreenController Instance()
-        {
-            return new ScreenController();
-        }
+        private static int currentAngle;
 
-        public int GetCurrentAngle()
-        {
-            return 0;
-        }
+        public static ScreenController Instance() => new ScreenController();
+
+        public int GetCurrentAngle() => currentAngle;
+
+        public void SetCurrentAngle(int angle) => currentAngle = angle;
 
         public void Dispose()
         {
