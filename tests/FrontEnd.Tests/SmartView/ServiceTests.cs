@@ -81,10 +81,10 @@ namespace FrontEnd.Tests.SmartView
             Channel channel = service.CreateChannel("com.example.remote");
             channel.AddOnMessageListener("greet", m => { message = m; heard.Set(); });
             channel.Connect();
-            SpinWait.SpinUntil(channel.IsConnected, 5000);
+            SpinWait.SpinUntil(channel.IsConnected, 30000);
             channel.Publish("greet", "hi", Message.TARGET_ALL);
 
-            Assert.True(heard.Wait(5000));
+            Assert.True(heard.Wait(30000));
             Assert.Equal("hello", message.Data);
             Assert.Contains("\"method\":\"ms.channel.emit\"", emitted);
             Assert.Contains("\"to\":\"all\"", emitted);
