@@ -531,7 +531,7 @@ namespace Com.Quavilor.TV.NotificationApp.Views
             }
 
             // Each new or rebuilt banner resets the screensaver.
-            Screensaver.Reset();
+            Screensaver.ResetTimeout();
 
             //Determine whether to add notification to recent data
             if (noShowInCenterNotifications == null)
@@ -595,7 +595,7 @@ namespace Com.Quavilor.TV.NotificationApp.Views
             }
             // The timeout is in seconds; for example 5 gives a 5000 ms pair timer.
             StartPairTimer((uint)(info.BannerHideTimeOut * 1000));
-            Screensaver.Reset();
+            Screensaver.ResetTimeout();
         }
 
         //Event Handler

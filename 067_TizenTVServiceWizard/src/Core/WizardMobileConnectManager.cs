@@ -281,7 +281,7 @@ namespace Tizen.TV.Service.Wizard.Core
                 }
                 Status = MobileConnectionStatuses.Unconnected;
                 Vconf.SetInt(WIZARD_SETTING_BY_MOBILE, (int)MobileConnectionStatuses.Unconnected);
-                Screensaver.Reset();
+                Screensaver.ResetTimeout();
                 foreach (var item in pagelist)
                 {
                     item.Value.OnMobileUnConnected("", MobileUnConntionReasons.TVBackKey);
@@ -353,7 +353,7 @@ namespace Tizen.TV.Service.Wizard.Core
                     // and "disconnect" also change the state below.
                     if (page == "setting" || page == "disconnect")
                     {
-                        Screensaver.Reset();
+                        Screensaver.ResetTimeout();
                         foreach (var item in pagelist)
                         {
                             if (item.Key == "wizard-error")
@@ -379,7 +379,7 @@ namespace Tizen.TV.Service.Wizard.Core
                         if(Singleton<WizardContext>.GetInstance().WizardType == SetupTypes.OOBE
                             && Singleton<WizardContext>.GetInstance().CurrentPageName == "mobile-promotion")
                         {
-                            Screensaver.Reset();
+                            Screensaver.ResetTimeout();
                             WizardPageControl.GotoSpecificPage("mobile-promotion");
                         }
                         return;
@@ -583,7 +583,7 @@ namespace Tizen.TV.Service.Wizard.Core
                 FSLogger.Info("step:" + step);
                 if (step.Equals("initialize"))
                 {
-                    Screensaver.Reset();
+                    Screensaver.ResetTimeout();
                     var initializeRequestData = JsonConvert.DeserializeObject<InitializeRequestData>(data);
                     if (initializeRequestData != null)
                     {
@@ -611,7 +611,7 @@ namespace Tizen.TV.Service.Wizard.Core
                     var notifyPageChangedRequestData = JsonConvert.DeserializeObject<NotifyPageChangedRequestData>(data);
                     if(notifyPageChangedRequestData != null)
                     {
-                        Screensaver.Reset();
+                        Screensaver.ResetTimeout();
                         // This message itself caused the reconnection, so it is deferred by
                         // WIZARD_MESSAGE_TIME instead of being applied at once.
                         if(IsExceptionCase)
@@ -638,7 +638,7 @@ namespace Tizen.TV.Service.Wizard.Core
                     var exitRequestData = JsonConvert.DeserializeObject<ExitRequestData>(data);
                     if (exitRequestData != null)
                     {
-                        Screensaver.Reset();
+                        Screensaver.ResetTimeout();
                         if (IsExceptionCase)
                         {
                             Step = step;
