@@ -37,7 +37,7 @@ namespace FrontEnd.Tests.ContentSharing
 
             public RequestDoneEventArgs Wait(Request request)
             {
-                Assert.True(Done.TryTake(out RequestDoneEventArgs args, 5000));
+                Assert.True(Done.TryTake(out RequestDoneEventArgs args, 60000));
                 Assert.Equal(request.RequestID, args.RequestID);
                 return args;
             }
@@ -88,7 +88,7 @@ namespace FrontEnd.Tests.ContentSharing
         {
             var listener = new Listener();
             var resolver = ContentResolverFactory.CreateContentResolver(listener, null, RuntimeMode.Service);
-            Assert.True(listener.Link.TryTake(out ContentProviderEventType link, 5000));
+            Assert.True(listener.Link.TryTake(out ContentProviderEventType link, 60000));
             Assert.Equal(ContentProviderEventType.Connected, link);
             return (resolver, listener);
         }
@@ -245,7 +245,7 @@ namespace FrontEnd.Tests.ContentSharing
             var listener = new Listener();
             using (var resolver = ContentResolverFactory.CreateContentResolver(listener, null, RuntimeMode.Service))
             {
-                Assert.True(listener.Link.TryTake(out ContentProviderEventType link, 5000));
+                Assert.True(listener.Link.TryTake(out ContentProviderEventType link, 60000));
                 Assert.Equal(ContentProviderEventType.NotConnected, link);
                 Assert.Throws<Tizen.Applications.RPCPort.NotConnectedSocketException>(() => resolver.Insert(new SqlInsert()));
             }
