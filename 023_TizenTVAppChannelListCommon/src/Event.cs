@@ -197,5 +197,21 @@ namespace Tizen.TV.App.ChannelList.Common
         /// ServiceListChanged should be handled by ChannelList
         /// </summary>
         SignalServiceListChanged,
+
+        // The channel manager's (003) events that no name above means:
+        AddChannelsPopupClosed,
+        ChannelLockChangeRequested,
+        ChannelRenamed,
+        ChannelsCopied,
+        CurrentChannelInfoUpdated,
+        EditFinished,
+        StartServiceUpdate,
+        EndServiceUpdate,
+        RefreshChannelsAfterSourceScan,
+        HidePopup,
+        BixbyShowInfoPopup,
+        UpdateViewButtonStatus,
+        UpdateTitle,
+        WindowResized,
     }
 }

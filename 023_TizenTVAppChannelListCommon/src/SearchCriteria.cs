@@ -34,6 +34,7 @@ namespace Tizen.TV.App.ChannelList.Common
     public class ProgramInfo
     {
         public string Name;
+        public global::System.Collections.Generic.List<IconInfoType> icons;
     }
 
     /// <summary>

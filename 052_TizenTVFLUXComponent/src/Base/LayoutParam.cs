@@ -54,5 +54,11 @@ namespace Tizen.TV.FLUX.Component
         public LayoutTypes? type { get; set; }
 
         private Aligns? itemAlign;
+
+        /// <summary>How the margin area is sized (kept).</summary>
+        public MarginAreaPolicy MarginAreaPolicy { get; set; } = MarginAreaPolicy.None;
+
+        /// <summary>How what does not fit is omitted (kept).</summary>
+        public OmissionRules Omission { get; set; } = OmissionRules.None;
     }
 }

@@ -10,7 +10,7 @@ namespace Tizen.TV.Prism.CH_Manager
         /// Layout built from the XAML, laid out on a flex grid; the default tick-mark image is set
         /// there.
         /// </summary>
-        public Component_L_FlexV_643335E5() : base(LayoutTypes.FluxLayoutFlex) 
+        public Component_L_FlexV_643335E5() : base(LayoutTypes.FlexV) 
         {
             InitializeComponent();
             SetProperties();

@@ -10,7 +10,7 @@ namespace Tizen.TV.Prism.CH_Manager
         /// Layout built from the XAML with a fixed-size grid cell holding one centred single-line
         /// text box.
         /// </summary>
-        public Component_L_FlexV_6BEC8407() : base(LayoutTypes.FluxLayoutFlex) 
+        public Component_L_FlexV_6BEC8407() : base(LayoutTypes.FlexV) 
         {
             InitializeComponent();
             SetProperties();

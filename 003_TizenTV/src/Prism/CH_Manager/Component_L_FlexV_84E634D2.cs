@@ -28,7 +28,7 @@ namespace Tizen.TV.Prism.CH_Manager
         [global::System.CodeDom.Compiler.GeneratedCode("Tizen.NUI.Xaml.Build.Tasks.XamlG", "4.0.0.0")]
         private object eXamlData;
 
-        public Component_L_FlexV_84E634D2() : base(global::Tizen.TV.FLUX.Component.LayoutTypes.Horizontal)
+        public Component_L_FlexV_84E634D2() : base(global::Tizen.TV.FLUX.Component.LayoutTypes.Linear)
         {
             // This must run first: it loads the XAML and binds the named fields. Overrides of
             // InitializeAppLogic rely on those fields being set.

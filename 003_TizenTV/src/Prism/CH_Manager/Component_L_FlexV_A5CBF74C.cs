@@ -16,7 +16,7 @@ public partial class Component_L_FlexV_A5CBF74C : global::Tizen.TV.FLUX.Componen
     /// <summary>
     /// The base is built as a flex layout, matching the LayoutTypes argument given in the XAML.
     /// </summary>
-    public Component_L_FlexV_A5CBF74C() : base(global::Tizen.TV.FLUX.Component.LayoutTypes.FlexLayout)
+    public Component_L_FlexV_A5CBF74C() : base(global::Tizen.TV.FLUX.Component.LayoutTypes.FlexV)
     {
         InitializeComponent();
         SetProperties();

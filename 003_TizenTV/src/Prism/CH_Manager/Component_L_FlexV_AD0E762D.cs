@@ -27,7 +27,7 @@ namespace Tizen.TV.Prism.CH_Manager
         /// The FlexV layout type passed to the base constructor matches the RootLayoutParam built
         /// in InitializeComponent.
         /// </summary>
-        public Component_L_FlexV_AD0E762D() : base(global::Tizen.TV.FLUX.Component.LayoutTypes.L_FlexV)
+        public Component_L_FlexV_AD0E762D() : base(global::Tizen.TV.FLUX.Component.LayoutTypes.FlexV)
         {
             InitializeComponent();
             SetProperties();
@@ -88,13 +88,13 @@ namespace Tizen.TV.Prism.CH_Manager
             mComponent_L_FlexV_AD0E762D.MinimumUnitSize = ((global::Tizen.TV.FLUX.UnitSize)new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("119, 10"));
             mComponent_L_FlexV_AD0E762D.MaximumUnitSize = ((global::Tizen.TV.FLUX.UnitSize)new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("119, 10"));
             mComponent_L_FlexV_AD0E762D.DrawMode = global::Tizen.NUI.DrawModeType.Overlay2D;
-            var Component_L_FlexV_AD0E762D_LayoutParam_RootLayoutParam_1 = new global::Tizen.TV.FLUX.Component.RootLayoutParam(global::Tizen.TV.FLUX.Component.LayoutTypes.L_FlexV);
-            Component_L_FlexV_AD0E762D_LayoutParam_RootLayoutParam_1.Align = global::Tizen.TV.FLUX.Component.Aligns.MiddleCenter;
+            var Component_L_FlexV_AD0E762D_LayoutParam_RootLayoutParam_1 = new global::Tizen.TV.FLUX.Component.RootLayoutParam(global::Tizen.TV.FLUX.Component.LayoutTypes.FlexV);
+            Component_L_FlexV_AD0E762D_LayoutParam_RootLayoutParam_1.Align = global::Tizen.TV.FLUX.Component.Aligns.Center;
             Component_L_FlexV_AD0E762D_LayoutParam_RootLayoutParam_1.ItemGap = 0;
-            Component_L_FlexV_AD0E762D_LayoutParam_RootLayoutParam_1.WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.FollowParent;
-            Component_L_FlexV_AD0E762D_LayoutParam_RootLayoutParam_1.HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.FollowParent;
+            Component_L_FlexV_AD0E762D_LayoutParam_RootLayoutParam_1.WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.FillToParent;
+            Component_L_FlexV_AD0E762D_LayoutParam_RootLayoutParam_1.HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.FillToParent;
             Component_L_FlexV_AD0E762D_LayoutParam_RootLayoutParam_1.ExpandWidthToUIArea = false;
-            Component_L_FlexV_AD0E762D_LayoutParam_RootLayoutParam_1.MarginAreaPolicy = global::Tizen.TV.FLUX.Component.MarginAreaPolicy.Margin;
+            Component_L_FlexV_AD0E762D_LayoutParam_RootLayoutParam_1.MarginAreaPolicy = global::Tizen.TV.FLUX.Component.MarginAreaPolicy.VariableMarginSizeBasedOnLayoutArea;
             Component_L_FlexV_AD0E762D_LayoutParam_RootLayoutParam_1.Rearrange = global::Tizen.TV.FLUX.Component.RearrangeRules.Horizontal;
             Component_L_FlexV_AD0E762D_LayoutParam_RootLayoutParam_1.Omission = global::Tizen.TV.FLUX.Component.OmissionRules.None;
             var Component_L_FlexV_AD0E762D_LayoutParam_RootLayoutParam_2 = new global::Tizen.TV.FLUX.Component.Padding();

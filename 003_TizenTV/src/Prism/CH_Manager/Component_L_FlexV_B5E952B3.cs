@@ -23,7 +23,7 @@ namespace Tizen.TV.Prism.CH_Manager
         public global::Tizen.TV.FLUX.Component.ImageBox _componentC_ImageBox_01_66A15145;
         private ___Type___For___RemoveEvent___ ___Info_Of_RemoveEvent___;
         
-        public Component_L_FlexV_B5E952B3() : base(global::Tizen.TV.FLUX.Component.LayoutTypes.L_FlexV)
+        public Component_L_FlexV_B5E952B3() : base(global::Tizen.TV.FLUX.Component.LayoutTypes.FlexV)
         {
             InitializeComponent();
             SetProperties();
@@ -87,13 +87,13 @@ namespace Tizen.TV.Prism.CH_Manager
             mComponent_L_FlexV_B5E952B3.MinimumUnitSize = ((global::Tizen.TV.FLUX.UnitSize)new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("-99999, -99999"));
             mComponent_L_FlexV_B5E952B3.MaximumUnitSize = ((global::Tizen.TV.FLUX.UnitSize)new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("-99999, -99999"));
             mComponent_L_FlexV_B5E952B3.DrawMode = global::Tizen.NUI.DrawModeType.Overlay2D;
-            var Component_L_FlexV_B5E952B3_LayoutParam_RootLayoutParam_1 = new global::Tizen.TV.FLUX.Component.RootLayoutParam(global::Tizen.TV.FLUX.Component.LayoutTypes.L_FlexV);
-            Component_L_FlexV_B5E952B3_LayoutParam_RootLayoutParam_1.Align = global::Tizen.TV.FLUX.Component.Aligns.MiddleLeft;
+            var Component_L_FlexV_B5E952B3_LayoutParam_RootLayoutParam_1 = new global::Tizen.TV.FLUX.Component.RootLayoutParam(global::Tizen.TV.FLUX.Component.LayoutTypes.FlexV);
+            Component_L_FlexV_B5E952B3_LayoutParam_RootLayoutParam_1.Align = global::Tizen.TV.FLUX.Component.Aligns.LeftCenter;
             Component_L_FlexV_B5E952B3_LayoutParam_RootLayoutParam_1.ItemGap = 0;
             Component_L_FlexV_B5E952B3_LayoutParam_RootLayoutParam_1.WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed;
             Component_L_FlexV_B5E952B3_LayoutParam_RootLayoutParam_1.HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed;
             Component_L_FlexV_B5E952B3_LayoutParam_RootLayoutParam_1.ExpandWidthToUIArea = false;
-            Component_L_FlexV_B5E952B3_LayoutParam_RootLayoutParam_1.MarginAreaPolicy = global::Tizen.TV.FLUX.Component.MarginAreaPolicy.Margin;
+            Component_L_FlexV_B5E952B3_LayoutParam_RootLayoutParam_1.MarginAreaPolicy = global::Tizen.TV.FLUX.Component.MarginAreaPolicy.VariableMarginSizeBasedOnLayoutArea;
             Component_L_FlexV_B5E952B3_LayoutParam_RootLayoutParam_1.Rearrange = global::Tizen.TV.FLUX.Component.RearrangeRules.Horizontal;
             Component_L_FlexV_B5E952B3_LayoutParam_RootLayoutParam_1.Omission = global::Tizen.TV.FLUX.Component.OmissionRules.None;
             var Component_L_FlexV_B5E952B3_LayoutParam_RootLayoutParam_2 = new global::Tizen.TV.FLUX.Component.Padding();

@@ -47,7 +47,7 @@ namespace Tizen.TV.Prism.CH_Manager
         /// InitializeAppLogic touches them, and UpdateLayout comes last so it sees the final icon
         /// and layout settings.
         /// </summary>
-        public Component_L_FlexV_F4248759() : base(LayoutTypes.NO)
+        public Component_L_FlexV_F4248759() : base(LayoutTypes.FlexV)
         {
             InitializeComponent();
             SetProperties();
@@ -103,7 +103,7 @@ namespace Tizen.TV.Prism.CH_Manager
         private void InitializeComponent()
         {
             ___Info_Of_RemoveEvent___ = new Type___For___RemoveEvent___();
-            global::Tizen.TV.FLUX.Component.LayoutTypes __TempValue1 = global::Tizen.TV.FLUX.Component.LayoutTypes.NO;
+            global::Tizen.TV.FLUX.Component.LayoutTypes __TempValue1 = global::Tizen.TV.FLUX.Component.LayoutTypes.FlexV;
             global::Tizen.TV.FLUX.Component.Padding __Padding1 = new global::Tizen.TV.FLUX.Component.Padding();
             global::Tizen.TV.FLUX.Component.RootLayoutParam __RootLayoutParam1 = new global::Tizen.TV.FLUX.Component.RootLayoutParam(__TempValue1);
             global::Tizen.TV.UIFW.UIConfig.XamlResourceUtility __XamlResourceUtility1 = new Tizen.TV.UIFW.UIConfig.XamlResourceUtility();
@@ -127,22 +127,22 @@ namespace Tizen.TV.Prism.CH_Manager
             mComponent_L_FlexV_F4248759.MinimumUnitSize = (global::Tizen.TV.FLUX.UnitSize)(new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("-99999, -99999"));
             mComponent_L_FlexV_F4248759.MaximumUnitSize = (global::Tizen.TV.FLUX.UnitSize)(new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("-99999, -99999"));
             mComponent_L_FlexV_F4248759.DrawMode = Tizen.NUI.DrawModeType.Overlay2D;
-            __RootLayoutParam1.Align = global::Tizen.TV.FLUX.Component.Aligns.HCenter;
+            __RootLayoutParam1.Align = global::Tizen.TV.FLUX.Component.Aligns.Center;
             __RootLayoutParam1.ItemGap = 0;
-            ((global::Tizen.TV.FLUX.Component.LayoutItemParam)__RootLayoutParam1).WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.USE_SIZE;
-            ((global::Tizen.TV.FLUX.Component.LayoutItemParam)__RootLayoutParam1).HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.USE_SIZE;
-            ((global::Tizen.TV.FLUX.Component.LayoutItemParam)__RootLayoutParam1).ExpandWidthToUIArea = 
+            ((global::Tizen.TV.FLUX.Component.LayoutParam)__RootLayoutParam1).WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed;
+            ((global::Tizen.TV.FLUX.Component.LayoutParam)__RootLayoutParam1).HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed;
+            ((global::Tizen.TV.FLUX.Component.LayoutParam)__RootLayoutParam1).ExpandWidthToUIArea = 
                              
         false;
             __RootLayoutParam1.MarginAreaPolicy = global::Tizen.TV.FLUX.Component.MarginAreaPolicy.None;
-            __RootLayoutParam1.Rearrange = global::Tizen.TV.FLUX.Component.RearrangeRules.OnParentResized;
-            ((global::Tizen.TV.FLUX.Component.LayoutItemParam)__RootLayoutParam1).Omission = global::Tizen.TV.FLUX.Component.OmissionRules.None;
+            __RootLayoutParam1.Rearrange = global::Tizen.TV.FLUX.Component.RearrangeRules.Off;
+            ((global::Tizen.TV.FLUX.Component.LayoutParam)__RootLayoutParam1).Omission = global::Tizen.TV.FLUX.Component.OmissionRules.None;
             __Padding1.Top = 0;
             __Padding1.Right = 0;
             __Padding1.Bottom = 0;
             __Padding1.Left = 9;
             __RootLayoutParam1.Padding = __Padding1;
-            mComponent_L_FlexV_F4248759.LayoutParam = (global::Tizen.TV.FLUX.Component.FluxLayoutParam)__RootLayoutParam1;
+            mComponent_L_FlexV_F4248759.LayoutParam = (global::Tizen.TV.FLUX.Component.LayoutParam)__RootLayoutParam1;
 
             _componentC_ImageBox_01_372B05BE.Name = "_componentC_ImageBox_01_372B05BE";
             _componentC_ImageBox_01_372B05BE.UnitSize = (global::Tizen.TV.FLUX.UnitSize)(new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("6, 6"));
@@ -184,8 +184,8 @@ namespace Tizen.TV.Prism.CH_Manager
             _componentC_ImageBox_01_372B05BE.CropToMask = 
                              
         true;
-            __LayoutItemParam1.WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.FIXED;
-            __LayoutItemParam1.HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.FIXED;
+            __LayoutItemParam1.WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed;
+            __LayoutItemParam1.HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed;
             _componentC_ImageBox_01_372B05BE.LayoutParam = (global::Tizen.TV.FLUX.Component.LayoutItemParam)__LayoutItemParam1;
             mComponent_L_FlexV_F4248759.Add((global::Tizen.NUI.BaseComponents.View)_componentC_ImageBox_01_372B05BE);
 

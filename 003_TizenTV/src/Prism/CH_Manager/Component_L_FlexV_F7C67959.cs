@@ -46,7 +46,7 @@ namespace Tizen.TV.Prism.CH_Manager
         /// Same construction order as the antenna row: fields first, then the app logic override,
         /// then layout.
         /// </summary>
-        public Component_L_FlexV_F7C67959() : base(LayoutTypes.NO)
+        public Component_L_FlexV_F7C67959() : base(LayoutTypes.FlexV)
         {
             InitializeComponent();
             SetProperties();
@@ -98,7 +98,7 @@ namespace Tizen.TV.Prism.CH_Manager
         private void InitializeComponent()
         {
             ___Info_Of_RemoveEvent___ = new Type___For___RemoveEvent___();
-            global::Tizen.TV.FLUX.Component.LayoutTypes __TempValue1 = global::Tizen.TV.FLUX.Component.LayoutTypes.NO;
+            global::Tizen.TV.FLUX.Component.LayoutTypes __TempValue1 = global::Tizen.TV.FLUX.Component.LayoutTypes.FlexV;
             global::Tizen.TV.FLUX.Component.Padding __Padding1 = new global::Tizen.TV.FLUX.Component.Padding();
             global::Tizen.TV.FLUX.Component.RootLayoutParam __RootLayoutParam1 = new global::Tizen.TV.FLUX.Component.RootLayoutParam(__TempValue1);
             global::Tizen.TV.UIFW.UIConfig.XamlResourceUtility __XamlResourceUtility1 = new Tizen.TV.UIFW.UIConfig.XamlResourceUtility();
@@ -122,22 +122,22 @@ namespace Tizen.TV.Prism.CH_Manager
             mComponent_L_FlexV_F7C67959.MinimumUnitSize = (global::Tizen.TV.FLUX.UnitSize)(new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("-99999, -99999"));
             mComponent_L_FlexV_F7C67959.MaximumUnitSize = (global::Tizen.TV.FLUX.UnitSize)(new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("-99999, -99999"));
             mComponent_L_FlexV_F7C67959.DrawMode = Tizen.NUI.DrawModeType.Overlay2D;
-            __RootLayoutParam1.Align = global::Tizen.TV.FLUX.Component.Aligns.HCenter;
+            __RootLayoutParam1.Align = global::Tizen.TV.FLUX.Component.Aligns.Center;
             __RootLayoutParam1.ItemGap = 0;
-            ((global::Tizen.TV.FLUX.Component.LayoutItemParam)__RootLayoutParam1).WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.USE_SIZE;
-            ((global::Tizen.TV.FLUX.Component.LayoutItemParam)__RootLayoutParam1).HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.USE_SIZE;
-            ((global::Tizen.TV.FLUX.Component.LayoutItemParam)__RootLayoutParam1).ExpandWidthToUIArea = 
+            ((global::Tizen.TV.FLUX.Component.LayoutParam)__RootLayoutParam1).WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed;
+            ((global::Tizen.TV.FLUX.Component.LayoutParam)__RootLayoutParam1).HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed;
+            ((global::Tizen.TV.FLUX.Component.LayoutParam)__RootLayoutParam1).ExpandWidthToUIArea = 
                              
         false;
             __RootLayoutParam1.MarginAreaPolicy = global::Tizen.TV.FLUX.Component.MarginAreaPolicy.None;
-            __RootLayoutParam1.Rearrange = global::Tizen.TV.FLUX.Component.RearrangeRules.OnParentResized;
-            ((global::Tizen.TV.FLUX.Component.LayoutItemParam)__RootLayoutParam1).Omission = global::Tizen.TV.FLUX.Component.OmissionRules.None;
+            __RootLayoutParam1.Rearrange = global::Tizen.TV.FLUX.Component.RearrangeRules.Off;
+            ((global::Tizen.TV.FLUX.Component.LayoutParam)__RootLayoutParam1).Omission = global::Tizen.TV.FLUX.Component.OmissionRules.None;
             __Padding1.Top = 0;
             __Padding1.Right = 0;
             __Padding1.Bottom = 0;
             __Padding1.Left = 10;
             __RootLayoutParam1.Padding = __Padding1;
-            mComponent_L_FlexV_F7C67959.LayoutParam = (global::Tizen.TV.FLUX.Component.FluxLayoutParam)__RootLayoutParam1;
+            mComponent_L_FlexV_F7C67959.LayoutParam = (global::Tizen.TV.FLUX.Component.LayoutParam)__RootLayoutParam1;
 
             _componentC_ImageBox_01_2606954B.Name = "_componentC_ImageBox_01_2606954B";
             _componentC_ImageBox_01_2606954B.UnitSize = (global::Tizen.TV.FLUX.UnitSize)(new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("6, 6"));
@@ -179,8 +179,8 @@ namespace Tizen.TV.Prism.CH_Manager
             _componentC_ImageBox_01_2606954B.CropToMask = 
                              
         true;
-            __LayoutItemParam1.WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.FIXED;
-            __LayoutItemParam1.HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.FIXED;
+            __LayoutItemParam1.WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed;
+            __LayoutItemParam1.HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed;
             _componentC_ImageBox_01_2606954B.LayoutParam = (global::Tizen.TV.FLUX.Component.LayoutItemParam)__LayoutItemParam1;
             mComponent_L_FlexV_F7C67959.Add((global::Tizen.NUI.BaseComponents.View)_componentC_ImageBox_01_2606954B);
 

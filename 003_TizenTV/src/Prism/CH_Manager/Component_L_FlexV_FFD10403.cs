@@ -16,7 +16,7 @@ namespace Tizen.TV.Prism.CH_Manager
         /// Lays out one lock icon centred in a linear layout; the layout type passed here matches
         /// the one the markup gives as a constructor argument.
         /// </summary>
-        public Component_L_FlexV_FFD10403() : base(LayoutTypes.Liner)
+        public Component_L_FlexV_FFD10403() : base(LayoutTypes.Linear)
         {
             // Markup must load before the layout update, or there are no children to arrange.
             this.InitializeComponent();

@@ -38,7 +38,7 @@ namespace Tizen.TV.Prism.CH_Manager
             NameScope.SetNameScope(__rootInstance, __rootNamescope);
             __rootNamescope.RegisterName("mComponent_L_Frame_679650BF", __rootInstance);
             if (__rootInstance.StyleId == null) __rootInstance.StyleId = "mComponent_L_Frame_679650BF";
-            var _componentL_FlexV_B5E952B3 = new global::Tizen.TV.FLUX.Component.Layout(LayoutTypes.FlexHorizontal) { IsCreateByXaml = true };
+            var _componentL_FlexV_B5E952B3 = new global::Tizen.TV.FLUX.Component.Layout(LayoutTypes.FlexH) { IsCreateByXaml = true };
             __rootNamescope.RegisterName("_componentL_FlexV_B5E952B3", _componentL_FlexV_B5E952B3);
             if (_componentL_FlexV_B5E952B3.StyleId == null) _componentL_FlexV_B5E952B3.StyleId = "_componentL_FlexV_B5E952B3";
             var _componentC_ImageBox_01_66A15145 = new global::Tizen.TV.FLUX.Component.ImageBox { IsCreateByXaml = true };
@@ -56,16 +56,16 @@ namespace Tizen.TV.Prism.CH_Manager
             component_L_Frame_679650BF.MaximumUnitSize = new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("-99999, -99999") as global::Tizen.TV.FLUX.UnitSize;
             component_L_Frame_679650BF.DrawMode = global::Tizen.NUI.DrawModeType.Overlay2D;
 
-            component_L_Frame_679650BF.LayoutParam = new global::Tizen.TV.FLUX.Component.RootLayoutParam(LayoutTypes.AbsoluteLayout)
+            component_L_Frame_679650BF.LayoutParam = new global::Tizen.TV.FLUX.Component.RootLayoutParam(LayoutTypes.Absolute)
             {
-                Align = Aligns.MiddleLeft,
+                Align = Aligns.LeftCenter,
                 ItemGap = 0,
-                WidthResizePolicy = ResizePolicyTypes.LayoutProperty,
-                HeightResizePolicy = ResizePolicyTypes.LayoutProperty,
+                WidthResizePolicy = ResizePolicyTypes.Reserved,
+                HeightResizePolicy = ResizePolicyTypes.Reserved,
                 ExpandWidthToUIArea = false,
-                MarginAreaPolicy = MarginAreaPolicy.FocusableMarginArea,
-                Rearrange = RearrangeRules.Disable,
-                Omission = OmissionRules.Disable,
+                MarginAreaPolicy = MarginAreaPolicy.VariableMarginSizeBasedOnLayoutArea,
+                Rearrange = RearrangeRules.Off,
+                Omission = OmissionRules.None,
                 Padding = new Padding
                 {
                     Top = 0,
@@ -81,16 +81,16 @@ namespace Tizen.TV.Prism.CH_Manager
             _componentL_FlexV_B5E952B3.MinimumUnitSize = new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("-99999, -99999") as global::Tizen.TV.FLUX.UnitSize;
             _componentL_FlexV_B5E952B3.MaximumUnitSize = new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("-99999, -99999") as global::Tizen.TV.FLUX.UnitSize;
 
-            _componentL_FlexV_B5E952B3.LayoutParam = new global::Tizen.TV.FLUX.Component.RootLayoutParam(LayoutTypes.FlexHorizontal)
+            _componentL_FlexV_B5E952B3.LayoutParam = new global::Tizen.TV.FLUX.Component.RootLayoutParam(LayoutTypes.FlexH)
             {
                 Align = Aligns.TopCenter,
                 ItemGap = 0,
-                WidthResizePolicy = ResizePolicyTypes.LayoutProperty,
-                HeightResizePolicy = ResizePolicyTypes.LayoutProperty,
+                WidthResizePolicy = ResizePolicyTypes.Reserved,
+                HeightResizePolicy = ResizePolicyTypes.Reserved,
                 ExpandWidthToUIArea = false,
-                MarginAreaPolicy = MarginAreaPolicy.FocusableMarginArea,
-                Rearrange = RearrangeRules.Disable,
-                Omission = OmissionRules.Disable,
+                MarginAreaPolicy = MarginAreaPolicy.VariableMarginSizeBasedOnLayoutArea,
+                Rearrange = RearrangeRules.Off,
+                Omission = OmissionRules.None,
                 Padding = new Padding
                 {
                     Top = 1,
@@ -128,8 +128,8 @@ namespace Tizen.TV.Prism.CH_Manager
             _componentC_ImageBox_01_66A15145.CropToMask = true;
             _componentC_ImageBox_01_66A15145.LayoutParam = new global::Tizen.TV.FLUX.Component.LayoutItemParam
             {
-                WidthResizePolicy = ResizePolicyTypes.LayoutProperty,
-                HeightResizePolicy = ResizePolicyTypes.LayoutProperty,
+                WidthResizePolicy = ResizePolicyTypes.Reserved,
+                HeightResizePolicy = ResizePolicyTypes.Reserved,
             };
             _componentL_FlexV_B5E952B3.Add(_componentC_ImageBox_01_66A15145);
             component_L_Frame_679650BF.Add(_componentL_FlexV_B5E952B3);

@@ -34,7 +34,7 @@ namespace Tizen.TV.Prism.CH_Manager
         /// Runs the build-time UI construction first, so the named parts exist before properties,
         /// app logic and the layout pass use them.
         /// </summary>
-        public Component_L_Frame_679650BF() : base(LayoutTypes.AbsoluteLayout)
+        public Component_L_Frame_679650BF() : base(LayoutTypes.Absolute)
         {
             InitializeComponent();
             SetProperties();

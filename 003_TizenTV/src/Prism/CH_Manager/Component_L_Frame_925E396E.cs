@@ -30,7 +30,7 @@ namespace Tizen.TV.Prism.CH_Manager{
         /// SetProperties and InitializeAppLogic can reach the fields. UpdateLayout runs last so
         /// layout uses the final values.
         /// </summary>
-        public Component_L_Frame_925E396E() : base(global::Tizen.TV.FLUX.Component.LayoutTypes.VFlexbox)
+        public Component_L_Frame_925E396E() : base(global::Tizen.TV.FLUX.Component.LayoutTypes.FlexV)
         {
             InitializeComponent();
             SetProperties();
@@ -72,7 +72,7 @@ namespace Tizen.TV.Prism.CH_Manager{
             var iB_Icon_001_check__PathValue = new global::Tizen.TV.UIFW.UIConfig.XamlResourceUtility{FileName = "i_icon_info_check.svg",IsAppResource = false};
             var ImageBox_IntanceValue = new global::Tizen.TV.FLUX.Component.ImageBox();
             ImageBox_IntanceValue.IsCreateByXaml = true;
-            var l_Frame_IntanceValue = new global::Tizen.TV.FLUX.Component.Layout(global::Tizen.TV.FLUX.Component.LayoutTypes.HFlexbox);
+            var l_Frame_IntanceValue = new global::Tizen.TV.FLUX.Component.Layout(global::Tizen.TV.FLUX.Component.LayoutTypes.FlexH);
             l_Frame_IntanceValue.IsCreateByXaml = true;
             var Component_L_Frame_925E396E = this;
             this.IsCreateByXaml = true;
@@ -92,12 +92,12 @@ namespace Tizen.TV.Prism.CH_Manager{
             Component_L_Frame_925E396E.MinimumUnitSize = (global::Tizen.TV.FLUX.UnitSize)new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("-99999, -99999");
             Component_L_Frame_925E396E.MaximumUnitSize = (global::Tizen.TV.FLUX.UnitSize)new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("-99999, -99999");
             Component_L_Frame_925E396E.DrawMode = global::Tizen.NUI.DrawModeType.Overlay2D;
-            Component_L_Frame_925E396E.LayoutParam = new global::Tizen.TV.FLUX.Component.RootLayoutParam(Tizen.TV.FLUX.Component.LayoutTypes.VFlexbox){ Align = global::Tizen.TV.FLUX.Component.Aligns.HorizontalCenter, ItemGap = 0, WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.UseLayout, HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.UseLayout, ExpandWidthToUIArea = false, MarginAreaPolicy = global::Tizen.TV.FLUX.Component.MarginAreaPolicy.NoLimited, Rearrange = global::Tizen.TV.FLUX.Component.RearrangeRules.In, Omission = global::Tizen.TV.FLUX.Component.OmissionRules.Accurately, Padding = new global::Tizen.TV.FLUX.Component.Padding{Top = 0, Right = 0, Bottom = 0, Left = 0}};
+            Component_L_Frame_925E396E.LayoutParam = new global::Tizen.TV.FLUX.Component.RootLayoutParam(Tizen.TV.FLUX.Component.LayoutTypes.FlexV){ Align = global::Tizen.TV.FLUX.Component.Aligns.Center, ItemGap = 0, WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Reserved, HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Reserved, ExpandWidthToUIArea = false, MarginAreaPolicy = global::Tizen.TV.FLUX.Component.MarginAreaPolicy.NoLimited, Rearrange = global::Tizen.TV.FLUX.Component.RearrangeRules.Off, Omission = global::Tizen.TV.FLUX.Component.OmissionRules.Accurately, Padding = new global::Tizen.TV.FLUX.Component.Padding{Top = 0, Right = 0, Bottom = 0, Left = 0}};
             l_Frame_IntanceValue.Name = "_componentL_FlexV_471B91FE";
             l_Frame_IntanceValue.UnitSize = (global::Tizen.TV.FLUX.UnitSize)new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("42, 9");
             l_Frame_IntanceValue.MinimumUnitSize = (global::Tizen.TV.FLUX.UnitSize)new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("-99999, -99999");
             l_Frame_IntanceValue.MaximumUnitSize = (global::Tizen.TV.FLUX.UnitSize)new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("-99999, -99999");
-            l_Frame_IntanceValue.LayoutParam = new global::Tizen.TV.FLUX.Component.RootLayoutParam(Tizen.TV.FLUX.Component.LayoutTypes.HFlexbox){ Align = global::Tizen.TV.FLUX.Component.Aligns.VerticalCenter, ItemGap = 0, WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.UseLayout, HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.UseLayout, ExpandWidthToUIArea = false, MarginAreaPolicy = global::Tizen.TV.FLUX.Component.MarginAreaPolicy.NoLimited, Rearrange = global::Tizen.TV.FLUX.Component.RearrangeRules.In, Omission = global::Tizen.TV.FLUX.Component.OmissionRules.Accurately, Padding = new global::Tizen.TV.FLUX.Component.Padding{Top = 1, Right = 0, Bottom = 0, Left = 5}};
+            l_Frame_IntanceValue.LayoutParam = new global::Tizen.TV.FLUX.Component.RootLayoutParam(Tizen.TV.FLUX.Component.LayoutTypes.FlexH){ Align = global::Tizen.TV.FLUX.Component.Aligns.Center, ItemGap = 0, WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Reserved, HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Reserved, ExpandWidthToUIArea = false, MarginAreaPolicy = global::Tizen.TV.FLUX.Component.MarginAreaPolicy.NoLimited, Rearrange = global::Tizen.TV.FLUX.Component.RearrangeRules.Off, Omission = global::Tizen.TV.FLUX.Component.OmissionRules.Accurately, Padding = new global::Tizen.TV.FLUX.Component.Padding{Top = 1, Right = 0, Bottom = 0, Left = 5}};
             ImageBox_IntanceValue.Name = "_componentC_ImageBox_01_DBB4027A";
             ImageBox_IntanceValue.UnitSize = (global::Tizen.TV.FLUX.UnitSize)new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("3, 3");
             ImageBox_IntanceValue.MinimumUnitSize = (global::Tizen.TV.FLUX.UnitSize)new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("3, 3");
@@ -122,7 +122,7 @@ namespace Tizen.TV.Prism.CH_Manager{
             ImageBox_IntanceValue.ResourceUrl = ((global::Tizen.NUI.Xaml.IMarkupExtension<string>)iB_Icon_001_check__PathValue).ProvideValue(serviceProvider);
             ImageBox_IntanceValue.ScaleType = global::Tizen.TV.FLUX.Component.ImageBox.ScaleTypes.FitScale;
             ImageBox_IntanceValue.CropToMask = true;
-            ImageBox_IntanceValue.LayoutParam = new global::Tizen.TV.FLUX.Component.LayoutItemParam{WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.UseLayout, HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.UseLayout};
+            ImageBox_IntanceValue.LayoutParam = new global::Tizen.TV.FLUX.Component.LayoutItemParam{WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Reserved, HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Reserved};
             l_Frame_IntanceValue.Add(ImageBox_IntanceValue);
             Component_L_Frame_925E396E.Add(l_Frame_IntanceValue);
         }

@@ -22,7 +22,7 @@ namespace Tizen.TV.Prism.CH_Manager{
         /// The same order as the other frame: build and name elements, apply properties, run the
         /// subclass hook, then lay out once with the final values.
         /// </summary>
-        public Component_L_Frame_F17DDF14() : base(global::Tizen.TV.FLUX.Component.LayoutTypes.VFlexbox)
+        public Component_L_Frame_F17DDF14() : base(global::Tizen.TV.FLUX.Component.LayoutTypes.FlexV)
         {
             InitializeComponent();
             SetProperties();
@@ -72,7 +72,7 @@ namespace Tizen.TV.Prism.CH_Manager{
             Component_L_Frame_F17DDF14.MinimumUnitSize = (global::Tizen.TV.FLUX.UnitSize)new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("-99999, 18");
             Component_L_Frame_F17DDF14.MaximumUnitSize = (global::Tizen.TV.FLUX.UnitSize)new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("-99999, 43");
             Component_L_Frame_F17DDF14.DrawMode = global::Tizen.NUI.DrawModeType.Overlay2D;
-            Component_L_Frame_F17DDF14.LayoutParam = new global::Tizen.TV.FLUX.Component.RootLayoutParam(Tizen.TV.FLUX.Component.LayoutTypes.VFlexbox){ Align = global::Tizen.TV.FLUX.Component.Aligns.VerticalCenter, ItemGap = 0, WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.UseLayout, HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.UseLayout, ExpandWidthToUIArea = false, MarginAreaPolicy = global::Tizen.TV.FLUX.Component.MarginAreaPolicy.NoLimited, Rearrange = global::Tizen.TV.FLUX.Component.RearrangeRules.In, Omission = global::Tizen.TV.FLUX.Component.OmissionRules.Accurately, Padding = new global::Tizen.TV.FLUX.Component.Padding{Top = 0, Right = 0, Bottom = 0, Left = 0}};
+            Component_L_Frame_F17DDF14.LayoutParam = new global::Tizen.TV.FLUX.Component.RootLayoutParam(Tizen.TV.FLUX.Component.LayoutTypes.FlexV){ Align = global::Tizen.TV.FLUX.Component.Aligns.Center, ItemGap = 0, WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Reserved, HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Reserved, ExpandWidthToUIArea = false, MarginAreaPolicy = global::Tizen.TV.FLUX.Component.MarginAreaPolicy.NoLimited, Rearrange = global::Tizen.TV.FLUX.Component.RearrangeRules.Off, Omission = global::Tizen.TV.FLUX.Component.OmissionRules.Accurately, Padding = new global::Tizen.TV.FLUX.Component.Padding{Top = 0, Right = 0, Bottom = 0, Left = 0}};
         }
         [global::System.CodeDom.Compiler.GeneratedCode("Tizen.NUI.Xaml.Build.Tasks.XamlG", "4.0.0.0")]
         private string GetEXamlPath()

@@ -61,20 +61,20 @@ namespace Tizen.TV.Prism.CH_Manager
 		{
 			___Info_Of_RemoveEvent___ = new ___Type___For___RemoveEvent___();
 			global::Tizen.TV.FLUX.Component.ListOption Component_P_ListOption_02_18EA2DD6;
-			System.Collections.Generic.Dictionary<string, System.Object> _Component_P_ListOption_02_18EA2DD6_TextTilePropertyMap;
+			global::System.Collections.Generic.Dictionary<string, global::System.Object> _Component_P_ListOption_02_18EA2DD6_TextTilePropertyMap;
 			global::Tizen.TV.FLUX.Component.Padding _Component_P_ListOption_02_18EA2DD6_TextTilePropertyMap_InfoAreaPadding;
-			System.Collections.Generic.Dictionary<string, System.Object> _Component_P_ListOption_02_18EA2DD6_TextTilePropertyMap_MainTextPropertyMap;
-			System.Int32 _Component_P_ListOption_02_18EA2DD6_TextTilePropertyMap_MainTextPropertyMap_PointSize;
-			System.Collections.Generic.Dictionary<string, System.Object> _Component_P_ListOption_02_18EA2DD6_InfoTrayPropertyMap;
-			System.Collections.Generic.List<System.String> _Component_P_ListOption_02_18EA2DD6_InfoTrayPropertyMap_ResourceUrlList;
+			global::System.Collections.Generic.Dictionary<string, global::System.Object> _Component_P_ListOption_02_18EA2DD6_TextTilePropertyMap_MainTextPropertyMap;
+			global::System.Int32 _Component_P_ListOption_02_18EA2DD6_TextTilePropertyMap_MainTextPropertyMap_PointSize;
+			global::System.Collections.Generic.Dictionary<string, global::System.Object> _Component_P_ListOption_02_18EA2DD6_InfoTrayPropertyMap;
+			global::System.Collections.Generic.List<global::System.String> _Component_P_ListOption_02_18EA2DD6_InfoTrayPropertyMap_ResourceUrlList;
 			global::Tizen.TV.UIFW.UIConfig.XamlResourceUtility _Component_P_ListOption_02_18EA2DD6_InfoTrayPropertyMap_ResourceUrlList_Value;
 			global::Tizen.NUI.Xaml.XamlServiceProvider _Component_P_ListOption_02_18EA2DD6_InfoTrayPropertyMap_ResourceUrlList_ServiceProvider;
 			global::Tizen.NUI.Xaml.SimpleValueTargetProvider _Component_P_ListOption_02_18EA2DD6_InfoTrayPropertyMap_ResourceUrlList_Target;
 			global::Tizen.NUI.Xaml.XmlNamespaceResolver _Component_P_ListOption_02_18EA2DD6_InfoTrayPropertyMap_ResourceUrlList_Namespaces;
 			global::System.Collections.Generic.List<global::Tizen.TV.FLUX.Component.KeyValueOfProperty> _Component_P_ListOption_02_18EA2DD6_InfoTrayPropertyMap_ImagePropertyMaps;
 			global::Tizen.TV.FLUX.Component.KeyValueOfProperty _Component_P_ListOption_02_18EA2DD6_InfoTrayPropertyMap_ImagePropertyMaps_1;
-			System.Collections.Generic.Dictionary<string, System.Object> _Component_P_ListOption_02_18EA2DD6_InfoTrayPropertyMap_ImagePropertyMaps_1_PropertyMap;
-			System.Int32 _Component_P_ListOption_02_18EA2DD6_InfoTrayPropertyMap_ImagePropertyMaps_1_PropertyMap_UnitSizeWidth;
+			global::System.Collections.Generic.Dictionary<string, global::System.Object> _Component_P_ListOption_02_18EA2DD6_InfoTrayPropertyMap_ImagePropertyMaps_1_PropertyMap;
+			global::System.Int32 _Component_P_ListOption_02_18EA2DD6_InfoTrayPropertyMap_ImagePropertyMaps_1_PropertyMap_UnitSizeWidth;
 			global::Tizen.NUI.Extents _Component_P_ListOption_02_18EA2DD6_Padding;
 			global::Tizen.TV.FLUX.Component.LayoutItemParam _Component_P_ListOption_02_18EA2DD6_LayoutParam;
 			Component_P_ListOption_02_18EA2DD6 = this;
@@ -96,10 +96,10 @@ namespace Tizen.TV.Prism.CH_Manager
 			Component_P_ListOption_02_18EA2DD6.DrawMode = global::Tizen.NUI.DrawModeType.Overlay2D;
 			_Component_P_ListOption_02_18EA2DD6_LayoutParam = new global::Tizen.TV.FLUX.Component.LayoutItemParam(){WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed, HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed, Weight = (0), ExpandWidthToUIArea = (false)};
 			Component_P_ListOption_02_18EA2DD6.LayoutParam = (global::Tizen.TV.FLUX.Component.LayoutItemParam)_Component_P_ListOption_02_18EA2DD6_LayoutParam;
-			_Component_P_ListOption_02_18EA2DD6_Padding = new global::Tizen.NUI.Extents(){Start = ((System.UInt16)(4)), End = ((System.UInt16)(4)), Top = ((System.UInt16)(4)), Bottom = ((System.UInt16)(4))};
+			_Component_P_ListOption_02_18EA2DD6_Padding = new global::Tizen.NUI.Extents(){Start = ((global::System.UInt16)(4)), End = ((global::System.UInt16)(4)), Top = ((global::System.UInt16)(4)), Bottom = ((global::System.UInt16)(4))};
 			Component_P_ListOption_02_18EA2DD6.Padding = (global::Tizen.NUI.Extents)_Component_P_ListOption_02_18EA2DD6_Padding;
-			_Component_P_ListOption_02_18EA2DD6_InfoTrayPropertyMap_ResourceUrlList = new System.Collections.Generic.List<System.String>();
-			_Component_P_ListOption_02_18EA2DD6_InfoTrayPropertyMap = new System.Collections.Generic.Dictionary<string, System.Object>();
+			_Component_P_ListOption_02_18EA2DD6_InfoTrayPropertyMap_ResourceUrlList = new global::System.Collections.Generic.List<global::System.String>();
+			_Component_P_ListOption_02_18EA2DD6_InfoTrayPropertyMap = new global::System.Collections.Generic.Dictionary<string, global::System.Object>();
 			_Component_P_ListOption_02_18EA2DD6_InfoTrayPropertyMap_ResourceUrlList_Value = new global::Tizen.TV.UIFW.UIConfig.XamlResourceUtility(){FileName = "i_icon_info_check.svg", IsAppResource = (false)};
 			_Component_P_ListOption_02_18EA2DD6_InfoTrayPropertyMap_ResourceUrlList_ServiceProvider = new global::Tizen.NUI.Xaml.XamlServiceProvider();
 			_Component_P_ListOption_02_18EA2DD6_InfoTrayPropertyMap_ResourceUrlList_Target = new global::Tizen.NUI.Xaml.SimpleValueTargetProvider(new object[]{_Component_P_ListOption_02_18EA2DD6_InfoTrayPropertyMap_ResourceUrlList, _Component_P_ListOption_02_18EA2DD6_InfoTrayPropertyMap, Component_P_ListOption_02_18EA2DD6}, null);
@@ -121,16 +121,16 @@ namespace Tizen.TV.Prism.CH_Manager
 			_Component_P_ListOption_02_18EA2DD6_InfoTrayPropertyMap_ResourceUrlList.Add(((global::Tizen.NUI.Xaml.IMarkupExtension<string>)_Component_P_ListOption_02_18EA2DD6_InfoTrayPropertyMap_ResourceUrlList_Value).ProvideValue(_Component_P_ListOption_02_18EA2DD6_InfoTrayPropertyMap_ResourceUrlList_ServiceProvider));
 			_Component_P_ListOption_02_18EA2DD6_InfoTrayPropertyMap.Add("ResourceUrlList", _Component_P_ListOption_02_18EA2DD6_InfoTrayPropertyMap_ResourceUrlList);
 			_Component_P_ListOption_02_18EA2DD6_InfoTrayPropertyMap_ImagePropertyMaps_1_PropertyMap_UnitSizeWidth = 3;
-			_Component_P_ListOption_02_18EA2DD6_InfoTrayPropertyMap_ImagePropertyMaps_1_PropertyMap = new System.Collections.Generic.Dictionary<string, System.Object>(){{"UnitSizeWidth", _Component_P_ListOption_02_18EA2DD6_InfoTrayPropertyMap_ImagePropertyMaps_1_PropertyMap_UnitSizeWidth}};
+			_Component_P_ListOption_02_18EA2DD6_InfoTrayPropertyMap_ImagePropertyMaps_1_PropertyMap = new global::System.Collections.Generic.Dictionary<string, global::System.Object>(){{"UnitSizeWidth", _Component_P_ListOption_02_18EA2DD6_InfoTrayPropertyMap_ImagePropertyMaps_1_PropertyMap_UnitSizeWidth}};
 			_Component_P_ListOption_02_18EA2DD6_InfoTrayPropertyMap_ImagePropertyMaps_1 = new global::Tizen.TV.FLUX.Component.KeyValueOfProperty(){Index = (0), PropertyMap = _Component_P_ListOption_02_18EA2DD6_InfoTrayPropertyMap_ImagePropertyMaps_1_PropertyMap};
 			_Component_P_ListOption_02_18EA2DD6_InfoTrayPropertyMap_ImagePropertyMaps = new global::System.Collections.Generic.List<global::Tizen.TV.FLUX.Component.KeyValueOfProperty>(){_Component_P_ListOption_02_18EA2DD6_InfoTrayPropertyMap_ImagePropertyMaps_1};
 			_Component_P_ListOption_02_18EA2DD6_InfoTrayPropertyMap.Add("ImagePropertyMaps", _Component_P_ListOption_02_18EA2DD6_InfoTrayPropertyMap_ImagePropertyMaps);
-			Component_P_ListOption_02_18EA2DD6.InfoTrayPropertyMap = (System.Collections.Generic.Dictionary<System.String, System.Object>)_Component_P_ListOption_02_18EA2DD6_InfoTrayPropertyMap;
+			Component_P_ListOption_02_18EA2DD6.InfoTrayPropertyMap = (global::System.Collections.Generic.Dictionary<global::System.String, global::System.Object>)_Component_P_ListOption_02_18EA2DD6_InfoTrayPropertyMap;
 			_Component_P_ListOption_02_18EA2DD6_TextTilePropertyMap_InfoAreaPadding = new global::Tizen.TV.FLUX.Component.Padding(){Right = (3), Left = (3)};
 			_Component_P_ListOption_02_18EA2DD6_TextTilePropertyMap_MainTextPropertyMap_PointSize = 28;
-			_Component_P_ListOption_02_18EA2DD6_TextTilePropertyMap_MainTextPropertyMap = new System.Collections.Generic.Dictionary<string, System.Object>(){{"PointSize", _Component_P_ListOption_02_18EA2DD6_TextTilePropertyMap_MainTextPropertyMap_PointSize}};
-			_Component_P_ListOption_02_18EA2DD6_TextTilePropertyMap = new System.Collections.Generic.Dictionary<string, System.Object>(){{"InfoAreaPadding", _Component_P_ListOption_02_18EA2DD6_TextTilePropertyMap_InfoAreaPadding}, {"MainTextPropertyMap", _Component_P_ListOption_02_18EA2DD6_TextTilePropertyMap_MainTextPropertyMap}, {"MainTextUnitSizeHeight", 6}};
-			Component_P_ListOption_02_18EA2DD6.TextTilePropertyMap = (System.Collections.Generic.Dictionary<System.String, System.Object>)_Component_P_ListOption_02_18EA2DD6_TextTilePropertyMap;
+			_Component_P_ListOption_02_18EA2DD6_TextTilePropertyMap_MainTextPropertyMap = new global::System.Collections.Generic.Dictionary<string, global::System.Object>(){{"PointSize", _Component_P_ListOption_02_18EA2DD6_TextTilePropertyMap_MainTextPropertyMap_PointSize}};
+			_Component_P_ListOption_02_18EA2DD6_TextTilePropertyMap = new global::System.Collections.Generic.Dictionary<string, global::System.Object>(){{"InfoAreaPadding", _Component_P_ListOption_02_18EA2DD6_TextTilePropertyMap_InfoAreaPadding}, {"MainTextPropertyMap", _Component_P_ListOption_02_18EA2DD6_TextTilePropertyMap_MainTextPropertyMap}, {"MainTextUnitSizeHeight", 6}};
+			Component_P_ListOption_02_18EA2DD6.TextTilePropertyMap = (global::System.Collections.Generic.Dictionary<global::System.String, global::System.Object>)_Component_P_ListOption_02_18EA2DD6_TextTilePropertyMap;
 		}
 
 		[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Tizen.NUI.Xaml.Build.Tasks.XamlG", "4.0.0.0")]

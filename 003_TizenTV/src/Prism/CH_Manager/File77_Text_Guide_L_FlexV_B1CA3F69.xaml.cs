@@ -22,7 +22,7 @@ namespace Tizen.TV.Prism.CH_Manager
         [global::System.CodeDom.Compiler.GeneratedCode("Tizen.NUI.Xaml.Build.Tasks.XamlG", "4.0.0.0")]
         private object eXamlData;
 
-        public Text_Guide_L_FlexV_B1CA3F69() : base(LayoutTypes.LinearRule)
+        public Text_Guide_L_FlexV_B1CA3F69() : base(LayoutTypes.Linear)
         {
             // Named children must exist before the layout pass, so InitializeComponent runs first
             // and UpdateLayout last.
@@ -84,43 +84,43 @@ namespace Tizen.TV.Prism.CH_Manager
             local.MinimumUnitSize = (global::Tizen.TV.FLUX.UnitSize)(object)new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("131, -99999");
             local.MaximumUnitSize = (global::Tizen.TV.FLUX.UnitSize)(object)new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("131, -99999");
             global::Tizen.TV.FLUX.Component.RootLayoutParam local3 = new global::Tizen.TV.FLUX.Component.RootLayoutParam((global::Tizen.TV.FLUX.Component.LayoutTypes)0);
-            ((global::Tizen.TV.FLUX.Component.FluxLayoutParam)local3).Align = (global::Tizen.TV.FLUX.Component.Aligns)5;
-            ((global::Tizen.TV.FLUX.Component.FluxLayoutParam)local3).ItemGap = 0;
-            ((global::Tizen.TV.FLUX.Component.LayoutItemParam)local3).WidthResizePolicy = (global::Tizen.TV.FLUX.Component.ResizePolicyTypes)2;
-            ((global::Tizen.TV.FLUX.Component.LayoutItemParam)local3).HeightResizePolicy = (global::Tizen.TV.FLUX.Component.ResizePolicyTypes)1;
-            ((global::Tizen.TV.FLUX.Component.LayoutItemParam)local3).ExpandWidthToUIArea = false;
-            ((global::Tizen.TV.FLUX.Component.FluxLayoutParam)local3).MarginAreaPolicy = (global::Tizen.TV.FLUX.Component.MarginAreaPolicy)0;
-            ((global::Tizen.TV.FLUX.Component.FluxLayoutParam)local3).Rearrange = (global::Tizen.TV.FLUX.Component.RearrangeRules)1;
-            ((global::Tizen.TV.FLUX.Component.LayoutItemParam)local3).Omission = (global::Tizen.TV.FLUX.Component.OmissionRules)0;
+            ((global::Tizen.TV.FLUX.Component.LayoutParam)local3).Align = (global::Tizen.TV.FLUX.Component.Aligns)5;
+            ((global::Tizen.TV.FLUX.Component.LayoutParam)local3).ItemGap = 0;
+            ((global::Tizen.TV.FLUX.Component.LayoutParam)local3).WidthResizePolicy = (global::Tizen.TV.FLUX.Component.ResizePolicyTypes)2;
+            ((global::Tizen.TV.FLUX.Component.LayoutParam)local3).HeightResizePolicy = (global::Tizen.TV.FLUX.Component.ResizePolicyTypes)1;
+            ((global::Tizen.TV.FLUX.Component.LayoutParam)local3).ExpandWidthToUIArea = false;
+            ((global::Tizen.TV.FLUX.Component.LayoutParam)local3).MarginAreaPolicy = (global::Tizen.TV.FLUX.Component.MarginAreaPolicy)0;
+            ((global::Tizen.TV.FLUX.Component.LayoutParam)local3).Rearrange = (global::Tizen.TV.FLUX.Component.RearrangeRules)1;
+            ((global::Tizen.TV.FLUX.Component.LayoutParam)local3).Omission = (global::Tizen.TV.FLUX.Component.OmissionRules)0;
             global::Tizen.TV.FLUX.Component.Padding local4 = new global::Tizen.TV.FLUX.Component.Padding();
             local4.Top = 0;
             local4.Right = 0;
             local4.Bottom = 0;
             local4.Left = 0;
-            ((global::Tizen.TV.FLUX.Component.FluxLayoutParam)local3).Padding = local4;
-            local.LayoutParam = (global::Tizen.TV.FLUX.Component.FluxLayoutParam)local3;
+            ((global::Tizen.TV.FLUX.Component.LayoutParam)local3).Padding = local4;
+            local.LayoutParam = (global::Tizen.TV.FLUX.Component.LayoutParam)local3;
             ((global::Tizen.NUI.BaseComponents.View)local5).Name = "_text_Guide1L_FlexV_174D92F9";
             ((global::Tizen.TV.FLUX.FluxView)local5).UnitSize = (global::Tizen.TV.FLUX.UnitSize)(object)new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("131, 59");
             ((global::Tizen.TV.FLUX.FluxView)local5).MinimumUnitSize = (global::Tizen.TV.FLUX.UnitSize)(object)new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("69, -99999");
             ((global::Tizen.TV.FLUX.FluxView)local5).MaximumUnitSize = (global::Tizen.TV.FLUX.UnitSize)(object)new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("131, -99999");
             local5.ThemeBackgroundColorChip = "CC_BG200";
             global::Tizen.TV.FLUX.Component.RootLayoutParam local7 = new global::Tizen.TV.FLUX.Component.RootLayoutParam((global::Tizen.TV.FLUX.Component.LayoutTypes)0);
-            ((global::Tizen.TV.FLUX.Component.FluxLayoutParam)local7).Align = (global::Tizen.TV.FLUX.Component.Aligns)5;
-            ((global::Tizen.TV.FLUX.Component.FluxLayoutParam)local7).ItemGap = 0;
-            ((global::Tizen.TV.FLUX.Component.LayoutItemParam)local7).WidthResizePolicy = (global::Tizen.TV.FLUX.Component.ResizePolicyTypes)2;
-            ((global::Tizen.TV.FLUX.Component.LayoutItemParam)local7).HeightResizePolicy = (global::Tizen.TV.FLUX.Component.ResizePolicyTypes)1;
-            ((global::Tizen.TV.FLUX.Component.LayoutItemParam)local7).Weight = 1;
-            ((global::Tizen.TV.FLUX.Component.LayoutItemParam)local7).ExpandWidthToUIArea = false;
-            ((global::Tizen.TV.FLUX.Component.FluxLayoutParam)local7).MarginAreaPolicy = (global::Tizen.TV.FLUX.Component.MarginAreaPolicy)0;
-            ((global::Tizen.TV.FLUX.Component.FluxLayoutParam)local7).Rearrange = (global::Tizen.TV.FLUX.Component.RearrangeRules)1;
-            ((global::Tizen.TV.FLUX.Component.LayoutItemParam)local7).Omission = (global::Tizen.TV.FLUX.Component.OmissionRules)0;
+            ((global::Tizen.TV.FLUX.Component.LayoutParam)local7).Align = (global::Tizen.TV.FLUX.Component.Aligns)5;
+            ((global::Tizen.TV.FLUX.Component.LayoutParam)local7).ItemGap = 0;
+            ((global::Tizen.TV.FLUX.Component.LayoutParam)local7).WidthResizePolicy = (global::Tizen.TV.FLUX.Component.ResizePolicyTypes)2;
+            ((global::Tizen.TV.FLUX.Component.LayoutParam)local7).HeightResizePolicy = (global::Tizen.TV.FLUX.Component.ResizePolicyTypes)1;
+            ((global::Tizen.TV.FLUX.Component.LayoutParam)local7).Weight = 1;
+            ((global::Tizen.TV.FLUX.Component.LayoutParam)local7).ExpandWidthToUIArea = false;
+            ((global::Tizen.TV.FLUX.Component.LayoutParam)local7).MarginAreaPolicy = (global::Tizen.TV.FLUX.Component.MarginAreaPolicy)0;
+            ((global::Tizen.TV.FLUX.Component.LayoutParam)local7).Rearrange = (global::Tizen.TV.FLUX.Component.RearrangeRules)1;
+            ((global::Tizen.TV.FLUX.Component.LayoutParam)local7).Omission = (global::Tizen.TV.FLUX.Component.OmissionRules)0;
             global::Tizen.TV.FLUX.Component.Padding local8 = new global::Tizen.TV.FLUX.Component.Padding();
             local8.Top = 3;
             local8.Right = 0;
             local8.Bottom = 0;
             local8.Left = 0;
-            ((global::Tizen.TV.FLUX.Component.FluxLayoutParam)local7).Padding = local8;
-            local5.LayoutParam = (global::Tizen.TV.FLUX.Component.FluxLayoutParam)local7;
+            ((global::Tizen.TV.FLUX.Component.LayoutParam)local7).Padding = local8;
+            local5.LayoutParam = (global::Tizen.TV.FLUX.Component.LayoutParam)local7;
             ((global::Tizen.NUI.BaseComponents.View)local6).Name = "_componentC_TextBoxMultiLine_01_1BFD3849";
             ((global::Tizen.TV.FLUX.FluxView)local6).UnitSize = (global::Tizen.TV.FLUX.UnitSize)(object)new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("100, 24");
             ((global::Tizen.TV.FLUX.FluxView)local6).MinimumUnitSize = (global::Tizen.TV.FLUX.UnitSize)(object)new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("0, 0");

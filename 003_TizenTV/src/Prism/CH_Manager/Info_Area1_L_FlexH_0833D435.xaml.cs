@@ -17,7 +17,7 @@ namespace Tizen.TV.Prism.CH_Manager
         /// Built as a FlexHorizontal layout, matching the root RootLayoutParam arguments in the
         /// markup; the row is fixed at 182 units wide.
         /// </summary>
-        public Info_Area1_L_FlexH_0833D435() : base(LayoutTypes.FlexHorizontal)
+        public Info_Area1_L_FlexH_0833D435() : base(LayoutTypes.FlexH)
         {
             // Must run before SetProperties and InitializeAppLogic, which can only touch child
             // components once the markup has created them.

@@ -52,7 +52,7 @@ namespace Tizen.TV.Prism.CH_Manager
         /// InitializeAppLogic may then touch the child fields, and UpdateLayout runs last so it
         /// measures the finished tree.
         /// </summary>
-        public Info_Area2_L_FlexH_61D87E63() : base(global::Tizen.TV.FLUX.Component.LayoutTypes.FlexRow)
+        public Info_Area2_L_FlexH_61D87E63() : base(global::Tizen.TV.FLUX.Component.LayoutTypes.FlexH)
         {
             InitializeComponent();
             SetProperties();
@@ -112,7 +112,7 @@ namespace Tizen.TV.Prism.CH_Manager
         IsCreateByXaml = true,
     };
             global::Tizen.TV.FLUX.Component.Layout _componentL_FlexH_F1AC0318Arg2 =
-    new global::Tizen.TV.FLUX.Component.Layout(global::Tizen.TV.FLUX.Component.LayoutTypes.FlexRow)
+    new global::Tizen.TV.FLUX.Component.Layout(global::Tizen.TV.FLUX.Component.LayoutTypes.FlexH)
     {
         IsCreateByXaml = true,
     };
@@ -127,7 +127,7 @@ namespace Tizen.TV.Prism.CH_Manager
         IsCreateByXaml = true,
     };
             global::Tizen.TV.FLUX.Component.Layout _componentL_FlexH_5B7F7189Arg2 =
-    new global::Tizen.TV.FLUX.Component.Layout(global::Tizen.TV.FLUX.Component.LayoutTypes.FlexRow)
+    new global::Tizen.TV.FLUX.Component.Layout(global::Tizen.TV.FLUX.Component.LayoutTypes.FlexH)
     {
         IsCreateByXaml = true,
     };
@@ -206,15 +206,15 @@ namespace Tizen.TV.Prism.CH_Manager
             this.UnitSize = (global::Tizen.TV.FLUX.UnitSize)new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("182, 5");
             this.MinimumUnitSize = (global::Tizen.TV.FLUX.UnitSize)new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("182, -99999");
             this.MaximumUnitSize = (global::Tizen.TV.FLUX.UnitSize)new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("182, -99999");
-            this.LayoutParam = new global::Tizen.TV.FLUX.Component.RootLayoutParam(global::Tizen.TV.FLUX.Component.LayoutTypes.FlexRow)
+            this.LayoutParam = new global::Tizen.TV.FLUX.Component.RootLayoutParam(global::Tizen.TV.FLUX.Component.LayoutTypes.FlexH)
             {
-                Align = global::Tizen.TV.FLUX.Component.Aligns.HCenter,
+                Align = global::Tizen.TV.FLUX.Component.Aligns.Center,
                 ItemGap = (int)1,
-                WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Exact,
-                HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Aspect,
+                WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed,
+                HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed,
                 ExpandWidthToUIArea = false,
-                MarginAreaPolicy = global::Tizen.TV.FLUX.Component.MarginAreaPolicy.ExpandMargin,
-                Rearrange = global::Tizen.TV.FLUX.Component.RearrangeRules.HideAtGap,
+                MarginAreaPolicy = global::Tizen.TV.FLUX.Component.MarginAreaPolicy.NoLimited,
+                Rearrange = global::Tizen.TV.FLUX.Component.RearrangeRules.ShownOnly,
                 Omission = global::Tizen.TV.FLUX.Component.OmissionRules.None,
                 Padding = new global::Tizen.TV.FLUX.Component.Padding
                 {
@@ -254,8 +254,8 @@ namespace Tizen.TV.Prism.CH_Manager
             _componentC_ImageBox_01_F73C3C4AArg2.CropToMask = true;
             _componentC_ImageBox_01_F73C3C4AArg2.LayoutParam = new global::Tizen.TV.FLUX.Component.LayoutItemParam
             {
-                WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Aspect,
-                HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Aspect,
+                WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed,
+                HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed,
             };
             this.Add(_componentC_ImageBox_01_F73C3C4AArg2);
             _componentC_TextBoxSingleLine_01_ABDC2642Arg2.Name = "_componentC_TextBoxSingleLine_01_ABDC2642";
@@ -271,8 +271,8 @@ namespace Tizen.TV.Prism.CH_Manager
             _componentC_TextBoxSingleLine_01_ABDC2642Arg2.OverflowOption = 3;
             _componentC_TextBoxSingleLine_01_ABDC2642Arg2.LayoutParam = new global::Tizen.TV.FLUX.Component.LayoutItemParam
             {
-                WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Exact,
-                HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Aspect,
+                WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed,
+                HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed,
                 Omission = global::Tizen.TV.FLUX.Component.OmissionRules.None,
             };
             _componentC_TextBoxSingleLine_01_ABDC2642Arg2.UnitPadding = new global::Tizen.NUI.Extents
@@ -287,15 +287,15 @@ namespace Tizen.TV.Prism.CH_Manager
             _componentL_FlexH_F1AC0318Arg2.UnitSize = (global::Tizen.TV.FLUX.UnitSize)new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("18, 5");
             _componentL_FlexH_F1AC0318Arg2.MinimumUnitSize = (global::Tizen.TV.FLUX.UnitSize)new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("-99999, -99999");
             _componentL_FlexH_F1AC0318Arg2.MaximumUnitSize = (global::Tizen.TV.FLUX.UnitSize)new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("-99999, -99999");
-            _componentL_FlexH_F1AC0318Arg2.LayoutParam = new global::Tizen.TV.FLUX.Component.RootLayoutParam(global::Tizen.TV.FLUX.Component.LayoutTypes.FlexRow)
+            _componentL_FlexH_F1AC0318Arg2.LayoutParam = new global::Tizen.TV.FLUX.Component.RootLayoutParam(global::Tizen.TV.FLUX.Component.LayoutTypes.FlexH)
             {
-                Align = global::Tizen.TV.FLUX.Component.Aligns.HCenter,
+                Align = global::Tizen.TV.FLUX.Component.Aligns.Center,
                 ItemGap = (int)1,
-                WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.FitToChildren,
-                HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Aspect,
+                WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Wrap,
+                HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed,
                 ExpandWidthToUIArea = false,
-                MarginAreaPolicy = global::Tizen.TV.FLUX.Component.MarginAreaPolicy.ExpandMargin,
-                Rearrange = global::Tizen.TV.FLUX.Component.RearrangeRules.HideAtGap,
+                MarginAreaPolicy = global::Tizen.TV.FLUX.Component.MarginAreaPolicy.NoLimited,
+                Rearrange = global::Tizen.TV.FLUX.Component.RearrangeRules.ShownOnly,
                 Omission = global::Tizen.TV.FLUX.Component.OmissionRules.None,
                 Padding = new global::Tizen.TV.FLUX.Component.Padding
                 {
@@ -305,7 +305,7 @@ namespace Tizen.TV.Prism.CH_Manager
                     Left = default(int),
                 },
             };
-            _componentC_ProgressBarWide_02_4339AEF3Arg2.RootLayoutAlignment = global::Tizen.TV.FLUX.Component.Aligns.Bottom;
+            _componentC_ProgressBarWide_02_4339AEF3Arg2.RootLayoutAlignment = global::Tizen.TV.FLUX.Component.Aligns.BottomCenter;
             _componentC_ProgressBarWide_02_4339AEF3Arg2.RootLayoutItemGap = (int)2;
             _componentC_ProgressBarWide_02_4339AEF3Arg2.RootLayoutPadding = new global::Tizen.TV.FLUX.Component.Padding
             {
@@ -320,8 +320,8 @@ namespace Tizen.TV.Prism.CH_Manager
             _componentC_ProgressBarWide_02_4339AEF3Arg2.MaximumUnitSize = (global::Tizen.TV.FLUX.UnitSize)new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("18, 0");
             _componentC_ProgressBarWide_02_4339AEF3Arg2.LayoutParam = new global::Tizen.TV.FLUX.Component.LayoutItemParam
             {
-                WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Aspect,
-                HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Aspect,
+                WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed,
+                HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed,
                 ExpandWidthToUIArea = false,
             };
             _componentL_FlexH_F1AC0318Arg2.Add(_componentC_ProgressBarWide_02_4339AEF3Arg2);
@@ -339,8 +339,8 @@ namespace Tizen.TV.Prism.CH_Manager
             _componentC_TextBoxSingleLine_01_1878E83AArg2.OverflowOption = 1;
             _componentC_TextBoxSingleLine_01_1878E83AArg2.LayoutParam = new global::Tizen.TV.FLUX.Component.LayoutItemParam
             {
-                WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Exact,
-                HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Aspect,
+                WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed,
+                HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed,
                 Omission = global::Tizen.TV.FLUX.Component.OmissionRules.None,
             };
             _componentC_TextBoxSingleLine_01_1878E83AArg2.UnitPadding = new global::Tizen.NUI.Extents
@@ -355,15 +355,15 @@ namespace Tizen.TV.Prism.CH_Manager
             _componentL_FlexH_5B7F7189Arg2.UnitSize = (global::Tizen.TV.FLUX.UnitSize)new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("35, 5");
             _componentL_FlexH_5B7F7189Arg2.MinimumUnitSize = (global::Tizen.TV.FLUX.UnitSize)new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("35, -99999");
             _componentL_FlexH_5B7F7189Arg2.MaximumUnitSize = (global::Tizen.TV.FLUX.UnitSize)new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("35, -99999");
-            _componentL_FlexH_5B7F7189Arg2.LayoutParam = new global::Tizen.TV.FLUX.Component.RootLayoutParam(global::Tizen.TV.FLUX.Component.LayoutTypes.FlexRow)
+            _componentL_FlexH_5B7F7189Arg2.LayoutParam = new global::Tizen.TV.FLUX.Component.RootLayoutParam(global::Tizen.TV.FLUX.Component.LayoutTypes.FlexH)
             {
-                Align = global::Tizen.TV.FLUX.Component.Aligns.HCenter,
+                Align = global::Tizen.TV.FLUX.Component.Aligns.Center,
                 ItemGap = (int)1,
-                WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Exact,
-                HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Aspect,
+                WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed,
+                HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed,
                 ExpandWidthToUIArea = false,
-                MarginAreaPolicy = global::Tizen.TV.FLUX.Component.MarginAreaPolicy.ExpandMargin,
-                Rearrange = global::Tizen.TV.FLUX.Component.RearrangeRules.HideAtGap,
+                MarginAreaPolicy = global::Tizen.TV.FLUX.Component.MarginAreaPolicy.NoLimited,
+                Rearrange = global::Tizen.TV.FLUX.Component.RearrangeRules.ShownOnly,
                 Omission = global::Tizen.TV.FLUX.Component.OmissionRules.None,
                 Padding = new global::Tizen.TV.FLUX.Component.Padding
                 {
@@ -403,13 +403,13 @@ namespace Tizen.TV.Prism.CH_Manager
             _componentC_ImageBox_01_1BE1B6BCArg2.CropToMask = true;
             _componentC_ImageBox_01_1BE1B6BCArg2.LayoutParam = new global::Tizen.TV.FLUX.Component.LayoutItemParam
             {
-                WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Exact,
-                HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Aspect,
+                WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed,
+                HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed,
             };
             ((global::Tizen.TV.FLUX.Component.ThemeColor)_componentC_ImageBox_01_1BE1B6BCArg2.GetValue(global::Tizen.TV.FLUX.Component.Component.ThemeColorProperty)).Add(new global::Tizen.TV.FLUX.Component.KeyValueOfThemeColor
             {
                 PropertyName = "OverlayColor",
-                ColorType = global::Tizen.TV.FLUX.Component.ThemeColorType.ChipCode,
+                ColorType = global::Tizen.TV.FLUX.Component.ThemeColorType.Chip,
                 ColorValue = "CC_Basic160",
             });
             _componentL_FlexH_5B7F7189Arg2.Add(_componentC_ImageBox_01_1BE1B6BCArg2);
@@ -443,13 +443,13 @@ namespace Tizen.TV.Prism.CH_Manager
             _componentC_ImageBox_01_2A4C461DArg2.CropToMask = true;
             _componentC_ImageBox_01_2A4C461DArg2.LayoutParam = new global::Tizen.TV.FLUX.Component.LayoutItemParam
             {
-                WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Exact,
-                HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Aspect,
+                WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed,
+                HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed,
             };
             ((global::Tizen.TV.FLUX.Component.ThemeColor)_componentC_ImageBox_01_2A4C461DArg2.GetValue(global::Tizen.TV.FLUX.Component.Component.ThemeColorProperty)).Add(new global::Tizen.TV.FLUX.Component.KeyValueOfThemeColor
             {
                 PropertyName = "OverlayColor",
-                ColorType = global::Tizen.TV.FLUX.Component.ThemeColorType.ChipCode,
+                ColorType = global::Tizen.TV.FLUX.Component.ThemeColorType.Chip,
                 ColorValue = "CC_Basic160",
             });
             _componentL_FlexH_5B7F7189Arg2.Add(_componentC_ImageBox_01_2A4C461DArg2);
@@ -483,13 +483,13 @@ namespace Tizen.TV.Prism.CH_Manager
             _componentC_ImageBox_01_46CB547CArg2.CropToMask = true;
             _componentC_ImageBox_01_46CB547CArg2.LayoutParam = new global::Tizen.TV.FLUX.Component.LayoutItemParam
             {
-                WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Exact,
-                HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Aspect,
+                WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed,
+                HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed,
             };
             ((global::Tizen.TV.FLUX.Component.ThemeColor)_componentC_ImageBox_01_46CB547CArg2.GetValue(global::Tizen.TV.FLUX.Component.Component.ThemeColorProperty)).Add(new global::Tizen.TV.FLUX.Component.KeyValueOfThemeColor
             {
                 PropertyName = "OverlayColor",
-                ColorType = global::Tizen.TV.FLUX.Component.ThemeColorType.ChipCode,
+                ColorType = global::Tizen.TV.FLUX.Component.ThemeColorType.Chip,
                 ColorValue = "CC_Basic160",
             });
             _componentL_FlexH_5B7F7189Arg2.Add(_componentC_ImageBox_01_46CB547CArg2);
@@ -523,13 +523,13 @@ namespace Tizen.TV.Prism.CH_Manager
             _componentC_ImageBox_01_B008CC83Arg2.CropToMask = true;
             _componentC_ImageBox_01_B008CC83Arg2.LayoutParam = new global::Tizen.TV.FLUX.Component.LayoutItemParam
             {
-                WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Exact,
-                HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Aspect,
+                WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed,
+                HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed,
             };
             ((global::Tizen.TV.FLUX.Component.ThemeColor)_componentC_ImageBox_01_B008CC83Arg2.GetValue(global::Tizen.TV.FLUX.Component.Component.ThemeColorProperty)).Add(new global::Tizen.TV.FLUX.Component.KeyValueOfThemeColor
             {
                 PropertyName = "OverlayColor",
-                ColorType = global::Tizen.TV.FLUX.Component.ThemeColorType.ChipCode,
+                ColorType = global::Tizen.TV.FLUX.Component.ThemeColorType.Chip,
                 ColorValue = "CC_Basic160",
             });
             _componentL_FlexH_5B7F7189Arg2.Add(_componentC_ImageBox_01_B008CC83Arg2);
@@ -563,13 +563,13 @@ namespace Tizen.TV.Prism.CH_Manager
             _componentC_ImageBox_01_6C2BDA88Arg2.CropToMask = true;
             _componentC_ImageBox_01_6C2BDA88Arg2.LayoutParam = new global::Tizen.TV.FLUX.Component.LayoutItemParam
             {
-                WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Exact,
-                HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Aspect,
+                WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed,
+                HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed,
             };
             ((global::Tizen.TV.FLUX.Component.ThemeColor)_componentC_ImageBox_01_6C2BDA88Arg2.GetValue(global::Tizen.TV.FLUX.Component.Component.ThemeColorProperty)).Add(new global::Tizen.TV.FLUX.Component.KeyValueOfThemeColor
             {
                 PropertyName = "OverlayColor",
-                ColorType = global::Tizen.TV.FLUX.Component.ThemeColorType.ChipCode,
+                ColorType = global::Tizen.TV.FLUX.Component.ThemeColorType.Chip,
                 ColorValue = "CC_Basic160",
             });
             _componentL_FlexH_5B7F7189Arg2.Add(_componentC_ImageBox_01_6C2BDA88Arg2);
@@ -603,13 +603,13 @@ namespace Tizen.TV.Prism.CH_Manager
             _componentC_ImageBox_01_749F8850Arg2.CropToMask = true;
             _componentC_ImageBox_01_749F8850Arg2.LayoutParam = new global::Tizen.TV.FLUX.Component.LayoutItemParam
             {
-                WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Exact,
-                HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Aspect,
+                WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed,
+                HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed,
             };
             ((global::Tizen.TV.FLUX.Component.ThemeColor)_componentC_ImageBox_01_749F8850Arg2.GetValue(global::Tizen.TV.FLUX.Component.Component.ThemeColorProperty)).Add(new global::Tizen.TV.FLUX.Component.KeyValueOfThemeColor
             {
                 PropertyName = "OverlayColor",
-                ColorType = global::Tizen.TV.FLUX.Component.ThemeColorType.ChipCode,
+                ColorType = global::Tizen.TV.FLUX.Component.ThemeColorType.Chip,
                 ColorValue = "CC_Basic160",
             });
             _componentL_FlexH_5B7F7189Arg2.Add(_componentC_ImageBox_01_749F8850Arg2);

@@ -1,7 +1,7 @@
 namespace Tizen.TV.Prism.CH_Manager
 {
     using System;
-    using System.Reflection;
+    using global::System.Reflection;
     using Tizen.NUI.Xaml;
     using Tizen.NUI.Binding;
     using Tizen.NUI.Binding.Internals;
@@ -45,7 +45,7 @@ namespace Tizen.TV.Prism.CH_Manager
         /// Builds the child tree first, then runs the two hooks, then lays out once, so the hooks
         /// see every named child already in place.
         /// </summary>
-        public Info_Area2_P_L_FlexH_D722B7FA() : base(LayoutTypes.Flex)
+        public Info_Area2_P_L_FlexH_D722B7FA() : base(LayoutTypes.FlexH)
         {
             InitializeComponent();
             SetProperties();
@@ -93,7 +93,7 @@ namespace Tizen.TV.Prism.CH_Manager
             ImageBox aspectRatioIcon = MarkCreatedByXaml(new ImageBox());
             ImageBox resolutionIcon = MarkCreatedByXaml(new ImageBox());
             ImageBox hdIcon = MarkCreatedByXaml(new ImageBox());
-            Tizen.TV.FLUX.Component.Layout iconLayout = MarkCreatedByXaml(new Tizen.TV.FLUX.Component.Layout(LayoutTypes.Flex));
+            Tizen.TV.FLUX.Component.Layout iconLayout = MarkCreatedByXaml(new Tizen.TV.FLUX.Component.Layout(LayoutTypes.FlexH));
             this.IsCreateByXaml = true;
 
             var nameScope = new NameScope();
@@ -131,8 +131,8 @@ namespace Tizen.TV.Prism.CH_Manager
             logoImage.ScaleType = ImageBox.ScaleTypes.None;
             logoImage.CropToMask = true;
             var logoParam = new LayoutItemParam();
-            logoParam.WidthResizePolicy = ResizePolicyTypes.UseNatural;
-            logoParam.HeightResizePolicy = ResizePolicyTypes.UseNatural;
+            logoParam.WidthResizePolicy = ResizePolicyTypes.Wrap;
+            logoParam.HeightResizePolicy = ResizePolicyTypes.Wrap;
             ((ComponentBase)logoImage).LayoutParam = logoParam;
             this.Add((View)logoImage);
 
@@ -141,11 +141,11 @@ namespace Tizen.TV.Prism.CH_Manager
             this.Add((View)programText);
 
             SetNameAndUnitSizes(progressBar, "_componentC_ProgressBarWide_02_56EA00C0", "18, 1", "0, 0", "18, 0");
-            progressBar.RootLayoutAlignment = Aligns.End;
+            progressBar.RootLayoutAlignment = Aligns.RightCenter;
             progressBar.RootLayoutItemGap = 2;
             var progressParam = new LayoutItemParam();
-            progressParam.WidthResizePolicy = ResizePolicyTypes.UseNatural;
-            progressParam.HeightResizePolicy = ResizePolicyTypes.UseNatural;
+            progressParam.WidthResizePolicy = ResizePolicyTypes.Wrap;
+            progressParam.HeightResizePolicy = ResizePolicyTypes.Wrap;
             progressParam.ExpandWidthToUIArea = false;
             ((ComponentBase)progressBar).LayoutParam = progressParam;
             var progressPadding = new Tizen.TV.FLUX.Component.Padding();
@@ -199,24 +199,24 @@ namespace Tizen.TV.Prism.CH_Manager
             view.MaximumUnitSize = ParseUnitSize(maximumUnitSize);
         }
 
-        private static FluxLayoutParam CreateFlexLayoutParam()
+        private static LayoutParam CreateFlexLayoutParam()
         {
             var padding = new Tizen.TV.FLUX.Component.Padding();
-            var rootLayoutParam = new RootLayoutParam(LayoutTypes.Flex);
-            FluxLayoutParam layoutParam = rootLayoutParam;
+            var rootLayoutParam = new RootLayoutParam(LayoutTypes.FlexH);
+            LayoutParam layoutParam = rootLayoutParam;
             // The same RootLayoutParam object is set through two views of its type, one for the
             // container rules and one for how this strip sits as an item in its parent.
             LayoutItemParam itemParam = rootLayoutParam;
             layoutParam.Align = Aligns.Center;
             layoutParam.ItemGap = 1;
-            itemParam.WidthResizePolicy = ResizePolicyTypes.Unified;
-            itemParam.HeightResizePolicy = ResizePolicyTypes.UseNatural;
+            itemParam.WidthResizePolicy = ResizePolicyTypes.Shared;
+            itemParam.HeightResizePolicy = ResizePolicyTypes.Wrap;
             itemParam.ExpandWidthToUIArea = false;
-            layoutParam.MarginAreaPolicy = global::Tizen.TV.FLUX.Component.MarginAreaPolicy.ApplyBeforeLayout;
+            layoutParam.MarginAreaPolicy = global::Tizen.TV.FLUX.Component.MarginAreaPolicy.VariableMarginSizeBasedOnLayoutArea;
             // Setting Omission to Visible here and on the text boxes applies one shared rule to
             // every item in the strip.
-            layoutParam.Rearrange = RearrangeRules.WidthAndTotal;
-            itemParam.Omission = OmissionRules.Visible;
+            layoutParam.Rearrange = RearrangeRules.Off;
+            itemParam.Omission = OmissionRules.None;
             padding.Top = 0;
             padding.Right = 0;
             padding.Bottom = 0;
@@ -237,9 +237,9 @@ namespace Tizen.TV.Prism.CH_Manager
             textBox.VerticalAlign = VerticalAlignment.Center;
             textBox.OverflowOption = overflowOption;
             var itemParam = new LayoutItemParam();
-            itemParam.WidthResizePolicy = ResizePolicyTypes.Unified;
-            itemParam.HeightResizePolicy = ResizePolicyTypes.UseNatural;
-            itemParam.Omission = OmissionRules.Visible;
+            itemParam.WidthResizePolicy = ResizePolicyTypes.Shared;
+            itemParam.HeightResizePolicy = ResizePolicyTypes.Wrap;
+            itemParam.Omission = OmissionRules.None;
             ((ComponentBase)textBox).LayoutParam = itemParam;
             var unitPadding = new Extents();
             unitPadding.Start = (ushort)0;
@@ -263,12 +263,12 @@ namespace Tizen.TV.Prism.CH_Manager
             icon.ScaleType = ImageBox.ScaleTypes.Fit;
             icon.CropToMask = true;
             var itemParam = new LayoutItemParam();
-            itemParam.WidthResizePolicy = ResizePolicyTypes.Unified;
-            itemParam.HeightResizePolicy = ResizePolicyTypes.UseNatural;
+            itemParam.WidthResizePolicy = ResizePolicyTypes.Shared;
+            itemParam.HeightResizePolicy = ResizePolicyTypes.Wrap;
             ((ComponentBase)icon).LayoutParam = itemParam;
             var overlayColor = new KeyValueOfThemeColor();
             overlayColor.PropertyName = "OverlayColor";
-            overlayColor.ColorType = ThemeColorType.Text;
+            overlayColor.ColorType = ThemeColorType.Chip;
             overlayColor.ColorValue = "CC_Basic160";
             ((ThemeColor)((BindableObject)icon).GetValue(Component.ThemeColorProperty)).Add(overlayColor);
             iconLayout.Add((View)icon);

@@ -36,7 +36,7 @@ namespace Tizen.TV.Prism.CH_Manager
             // Each string is a "width, height" pair in layout units, in the order size, minimum,
             // maximum. For example, "240, 16" is 240 units wide and 16 units tall.
             SetUnitSizes(headerArea, "240, 16", "0, -99999", "99999, -99999");
-            var headerAreaParam = CreateLayoutParam(LayoutTypes.FlexV, Aligns.TopLeft, 0, ResizePolicyTypes.FillToParent, ResizePolicyTypes.MatchParent, RearrangeRules.Auto, CreatePadding(0, 0, 0, 0));
+            var headerAreaParam = CreateLayoutParam(LayoutTypes.FlexV, Aligns.TopLeft, 0, ResizePolicyTypes.FillToParent, ResizePolicyTypes.FillToParent, RearrangeRules.ShownOnly, CreatePadding(0, 0, 0, 0));
             headerAreaParam.Weight = 1;
             headerArea.LayoutParam = headerAreaParam;
 
@@ -47,8 +47,8 @@ namespace Tizen.TV.Prism.CH_Manager
             header.Text = "Edit Channels";
             header.LayoutParam = new LayoutItemParam
             {
-                WidthResizePolicy = ResizePolicyTypes.WrapContent,
-                HeightResizePolicy = ResizePolicyTypes.MatchParent,
+                WidthResizePolicy = ResizePolicyTypes.Wrap,
+                HeightResizePolicy = ResizePolicyTypes.FillToParent,
                 Weight = 1,
             };
             header.MainTextPropertyMap = new Dictionary<string, object>
@@ -77,7 +77,7 @@ namespace Tizen.TV.Prism.CH_Manager
             // The minimum and maximum heights equal the size height of 27, so the row keeps that
             // height. This matches the Fixed height policy on the next line.
             SetUnitSizes(programArea, "240, 27", "0, 27", "0, 27");
-            var programAreaParam = CreateLayoutParam(LayoutTypes.FlexH, Aligns.TopLeft, 0, ResizePolicyTypes.FillToParent, ResizePolicyTypes.Fixed, RearrangeRules.None, CreatePadding(0, 0, 0, 0));
+            var programAreaParam = CreateLayoutParam(LayoutTypes.FlexH, Aligns.TopLeft, 0, ResizePolicyTypes.FillToParent, ResizePolicyTypes.Fixed, RearrangeRules.Off, CreatePadding(0, 0, 0, 0));
             programAreaParam.Weight = 1;
             programAreaParam.ExpandWidthToUIArea = true;
             programArea.LayoutParam = programAreaParam;
@@ -88,7 +88,7 @@ namespace Tizen.TV.Prism.CH_Manager
             // The width may range from 119 to 999 units around a size of 48, and the height stays
             // at 27.
             SetUnitSizes(previewColumn, "48, 27", "119, 27", "999, 27");
-            var previewColumnParam = CreateLayoutParam(LayoutTypes.FlexV, Aligns.TopLeft, 0, ResizePolicyTypes.Fixed, ResizePolicyTypes.Fixed, RearrangeRules.None, CreatePadding(0, 0, 0, 0));
+            var previewColumnParam = CreateLayoutParam(LayoutTypes.FlexV, Aligns.TopLeft, 0, ResizePolicyTypes.Fixed, ResizePolicyTypes.Fixed, RearrangeRules.Off, CreatePadding(0, 0, 0, 0));
             previewColumnParam.Weight = 1;
             previewColumnParam.ExpandWidthToUIArea = false;
             previewColumn.LayoutParam = previewColumnParam;
@@ -108,7 +108,7 @@ namespace Tizen.TV.Prism.CH_Manager
             infoColumn.ThemeBackgroundColorChip = "CC_CHMANAGER160";
             // CreatePadding takes top, right, bottom, left. Here (0, 5, 0, 5) pads 5 units on the
             // right and left only, with 1 unit of gap between children.
-            var infoColumnParam = CreateLayoutParam(LayoutTypes.FlexV, Aligns.CenterLeft, 1, ResizePolicyTypes.Fixed, ResizePolicyTypes.MatchParent, RearrangeRules.None, CreatePadding(0, 5, 0, 5));
+            var infoColumnParam = CreateLayoutParam(LayoutTypes.FlexV, Aligns.LeftCenter, 1, ResizePolicyTypes.Fixed, ResizePolicyTypes.FillToParent, RearrangeRules.Off, CreatePadding(0, 5, 0, 5));
             infoColumnParam.Weight = 1;
             infoColumnParam.ExpandWidthToUIArea = false;
             infoColumn.LayoutParam = infoColumnParam;
@@ -119,7 +119,7 @@ namespace Tizen.TV.Prism.CH_Manager
             // The row heights 7, 5 and 8 of the title, info and description sum to 20 of the
             // column's 27 units. The rest is taken by the 5-unit side paddings and the item gaps.
             SetUnitSizes(titleRow, "182, 7", "-99999, -99999", "-99999, -99999");
-            var titleRowParam = CreateLayoutParam(LayoutTypes.FlexH, Aligns.TopLeft, 0, ResizePolicyTypes.MatchParent, ResizePolicyTypes.MatchParent, RearrangeRules.Auto, CreatePadding(0, 0, 0, 0));
+            var titleRowParam = CreateLayoutParam(LayoutTypes.FlexH, Aligns.TopLeft, 0, ResizePolicyTypes.FillToParent, ResizePolicyTypes.FillToParent, RearrangeRules.ShownOnly, CreatePadding(0, 0, 0, 0));
             titleRowParam.ExpandWidthToUIArea = false;
             titleRow.LayoutParam = titleRowParam;
 
@@ -137,8 +137,8 @@ namespace Tizen.TV.Prism.CH_Manager
             title.OverflowOption = 1;
             title.LayoutParam = new LayoutItemParam
             {
-                WidthResizePolicy = ResizePolicyTypes.WrapContent,
-                HeightResizePolicy = ResizePolicyTypes.MatchParent,
+                WidthResizePolicy = ResizePolicyTypes.Wrap,
+                HeightResizePolicy = ResizePolicyTypes.FillToParent,
                 Omission = OmissionRules.None,
             };
             // Extents here uses NUI order (start, end, top, bottom), unlike CreatePadding. All
@@ -151,7 +151,7 @@ namespace Tizen.TV.Prism.CH_Manager
             _layout1222L_FlexH_AB0BBF00 = programInfoRow;
             programInfoRow.Name = "_layout1222L_FlexH_AB0BBF00";
             SetUnitSizes(programInfoRow, "182, 5", "-99999, -99999", "-99999, -99999");
-            var programInfoRowParam = CreateLayoutParam(LayoutTypes.FlexH, Aligns.TopLeft, 0, ResizePolicyTypes.MatchParent, ResizePolicyTypes.MatchParent, RearrangeRules.Auto, CreatePadding(0, 0, 0, 0));
+            var programInfoRowParam = CreateLayoutParam(LayoutTypes.FlexH, Aligns.TopLeft, 0, ResizePolicyTypes.FillToParent, ResizePolicyTypes.FillToParent, RearrangeRules.ShownOnly, CreatePadding(0, 0, 0, 0));
             programInfoRowParam.ExpandWidthToUIArea = false;
             programInfoRow.LayoutParam = programInfoRowParam;
 
@@ -165,7 +165,7 @@ namespace Tizen.TV.Prism.CH_Manager
             _layout1223L_FlexH_2D09DD61 = descriptionRow;
             descriptionRow.Name = "_layout1223L_FlexH_2D09DD61";
             SetUnitSizes(descriptionRow, "182, 8", "-99999, -99999", "-99999, -99999");
-            var descriptionRowParam = CreateLayoutParam(LayoutTypes.FlexH, Aligns.TopLeft, 0, ResizePolicyTypes.MatchParent, ResizePolicyTypes.MatchParent, RearrangeRules.Auto, CreatePadding(0, 0, 0, 0));
+            var descriptionRowParam = CreateLayoutParam(LayoutTypes.FlexH, Aligns.TopLeft, 0, ResizePolicyTypes.FillToParent, ResizePolicyTypes.FillToParent, RearrangeRules.ShownOnly, CreatePadding(0, 0, 0, 0));
             descriptionRowParam.ExpandWidthToUIArea = false;
             descriptionRow.LayoutParam = descriptionRowParam;
 
@@ -183,8 +183,8 @@ namespace Tizen.TV.Prism.CH_Manager
             description.Text = "Description description description description description description description description description description description description\ndescription description description description description description description description description";
             description.LayoutParam = new LayoutItemParam
             {
-                WidthResizePolicy = ResizePolicyTypes.WrapContent,
-                HeightResizePolicy = ResizePolicyTypes.MatchParent,
+                WidthResizePolicy = ResizePolicyTypes.Wrap,
+                HeightResizePolicy = ResizePolicyTypes.FillToParent,
                 Omission = OmissionRules.None,
             };
             description.UnitPadding = new Extents(0, 0, 0, 0);
@@ -205,7 +205,7 @@ namespace Tizen.TV.Prism.CH_Manager
             _layout13L_FlexH_CF75C659 = channelArea;
             channelArea.Name = "_layout13L_FlexH_CF75C659";
             SetUnitSizes(channelArea, "240, 92", "0, -99999", "0, -99999");
-            var channelAreaParam = CreateLayoutParam(LayoutTypes.FlexH, Aligns.TopLeft, 0, ResizePolicyTypes.FillToParent, ResizePolicyTypes.MatchParent, RearrangeRules.Auto, CreatePadding(0, 0, 0, 0));
+            var channelAreaParam = CreateLayoutParam(LayoutTypes.FlexH, Aligns.TopLeft, 0, ResizePolicyTypes.FillToParent, ResizePolicyTypes.FillToParent, RearrangeRules.ShownOnly, CreatePadding(0, 0, 0, 0));
             channelAreaParam.ExpandWidthToUIArea = true;
             channelArea.LayoutParam = channelAreaParam;
 
@@ -227,7 +227,7 @@ namespace Tizen.TV.Prism.CH_Manager
             // WrapContent and follows the children.
             SetUnitSizes(listColumn, "48, 92", "119, 0", "999, 99999");
             listColumn.ThemeBackgroundColorChip = "CC_CHMANAGER160";
-            var listColumnParam = CreateLayoutParam(LayoutTypes.FlexV, Aligns.TopLeft, 0, ResizePolicyTypes.Fixed, ResizePolicyTypes.WrapContent, RearrangeRules.Auto, CreatePadding(0, 0, 0, 0));
+            var listColumnParam = CreateLayoutParam(LayoutTypes.FlexV, Aligns.TopLeft, 0, ResizePolicyTypes.Fixed, ResizePolicyTypes.Wrap, RearrangeRules.ShownOnly, CreatePadding(0, 0, 0, 0));
             listColumnParam.Weight = 1;
             listColumnParam.ExpandWidthToUIArea = false;
             listColumn.LayoutParam = listColumnParam;
@@ -237,7 +237,7 @@ namespace Tizen.TV.Prism.CH_Manager
             channelsTitleFrame.Name = "_componentL_Frame_6B547FF9";
             SetUnitSizes(channelsTitleFrame, "48, 4", "0, -99999", "99999, -99999");
             channelsTitleFrame.ThemeBackgroundColorChip = "CC_BG110";
-            var channelsTitleFrameParam = CreateLayoutParam(LayoutTypes.Frame, Aligns.TopLeft, 0, ResizePolicyTypes.WrapContent, ResizePolicyTypes.MatchParent, RearrangeRules.Auto, CreatePadding(0, 0, 0, 0));
+            var channelsTitleFrameParam = CreateLayoutParam(LayoutTypes.Frame, Aligns.TopLeft, 0, ResizePolicyTypes.Wrap, ResizePolicyTypes.FillToParent, RearrangeRules.ShownOnly, CreatePadding(0, 0, 0, 0));
             channelsTitleFrameParam.Weight = 0;
             channelsTitleFrameParam.ExpandWidthToUIArea = false;
             channelsTitleFrame.LayoutParam = channelsTitleFrameParam;
@@ -246,7 +246,7 @@ namespace Tizen.TV.Prism.CH_Manager
             _componentL_FlexH_A5087297 = channelsTitleRow;
             channelsTitleRow.Name = "_componentL_FlexH_A5087297";
             SetUnitSizes(channelsTitleRow, "48, 4", "0, -99999", "0, -99999");
-            var channelsTitleRowParam = CreateLayoutParam(LayoutTypes.FlexH, Aligns.CenterLeft, 0, ResizePolicyTypes.FillToParent, ResizePolicyTypes.MatchParent, RearrangeRules.Auto, CreatePadding(0, 5, 0, 5));
+            var channelsTitleRowParam = CreateLayoutParam(LayoutTypes.FlexH, Aligns.LeftCenter, 0, ResizePolicyTypes.FillToParent, ResizePolicyTypes.FillToParent, RearrangeRules.ShownOnly, CreatePadding(0, 5, 0, 5));
             channelsTitleRowParam.Weight = 0;
             channelsTitleRowParam.ExpandWidthToUIArea = false;
             channelsTitleRow.LayoutParam = channelsTitleRowParam;
@@ -280,7 +280,7 @@ namespace Tizen.TV.Prism.CH_Manager
             // Size, minimum and maximum are all 48 by 50, so this frame never resizes.
             SetUnitSizes(channelListFrame, "48, 50", "48, 50", "48, 50");
             channelListFrame.ThemeBackgroundColorChip = "CC_CHMANAGER160";
-            var channelListFrameParam = CreateLayoutParam(LayoutTypes.Frame, Aligns.TopCenter, 0, ResizePolicyTypes.Fixed, ResizePolicyTypes.Fixed, RearrangeRules.Auto, CreatePadding(0, 0, 0, 0));
+            var channelListFrameParam = CreateLayoutParam(LayoutTypes.Frame, Aligns.TopCenter, 0, ResizePolicyTypes.Fixed, ResizePolicyTypes.Fixed, RearrangeRules.ShownOnly, CreatePadding(0, 0, 0, 0));
             channelListFrameParam.Weight = 0;
             channelListFrameParam.ExpandWidthToUIArea = false;
             channelListFrame.LayoutParam = channelListFrameParam;
@@ -296,8 +296,8 @@ namespace Tizen.TV.Prism.CH_Manager
             ConfigureListView(channelList, "_componentP_ListV_01_3CE6F455", "_componentC_TextTileSingleLine_02_F08F8499");
             channelList.LayoutParam = new LayoutItemParam
             {
-                WidthResizePolicy = ResizePolicyTypes.MatchParent,
-                HeightResizePolicy = ResizePolicyTypes.MatchParent,
+                WidthResizePolicy = ResizePolicyTypes.FillToParent,
+                HeightResizePolicy = ResizePolicyTypes.FillToParent,
                 ExpandWidthToUIArea = false,
             };
             // The up and down arrows get different overlay chips here, while the favourites list
@@ -313,7 +313,7 @@ namespace Tizen.TV.Prism.CH_Manager
             favoritesTitleFrame.Name = "_componentL_Frame_D8AB1B95";
             SetUnitSizes(favoritesTitleFrame, "48, 4", "-99999, -99999", "-99999, -99999");
             favoritesTitleFrame.ThemeBackgroundColorChip = "CC_BG110";
-            var favoritesTitleFrameParam = CreateLayoutParam(LayoutTypes.Frame, Aligns.TopLeft, 0, ResizePolicyTypes.MatchParent, ResizePolicyTypes.MatchParent, RearrangeRules.Auto, CreatePadding(0, 0, 0, 0));
+            var favoritesTitleFrameParam = CreateLayoutParam(LayoutTypes.Frame, Aligns.TopLeft, 0, ResizePolicyTypes.FillToParent, ResizePolicyTypes.FillToParent, RearrangeRules.ShownOnly, CreatePadding(0, 0, 0, 0));
             favoritesTitleFrameParam.Weight = 0;
             favoritesTitleFrameParam.ExpandWidthToUIArea = false;
             favoritesTitleFrame.LayoutParam = favoritesTitleFrameParam;
@@ -324,7 +324,7 @@ namespace Tizen.TV.Prism.CH_Manager
             SetUnitSizes(favoritesTitleRow, "48, 4", "0, -99999", "0, -99999");
             // The item gap of 4 is set although this row holds a single child, so the gap has no
             // visible effect.
-            var favoritesTitleRowParam = CreateLayoutParam(LayoutTypes.FlexH, Aligns.CenterLeft, 4, ResizePolicyTypes.FillToParent, ResizePolicyTypes.MatchParent, RearrangeRules.Auto, CreatePadding(0, 5, 0, 5));
+            var favoritesTitleRowParam = CreateLayoutParam(LayoutTypes.FlexH, Aligns.LeftCenter, 4, ResizePolicyTypes.FillToParent, ResizePolicyTypes.FillToParent, RearrangeRules.ShownOnly, CreatePadding(0, 5, 0, 5));
             favoritesTitleRowParam.Weight = 0;
             favoritesTitleRowParam.ExpandWidthToUIArea = false;
             favoritesTitleRow.LayoutParam = favoritesTitleRowParam;
@@ -342,7 +342,7 @@ namespace Tizen.TV.Prism.CH_Manager
             favoritesTitle.OverflowOption = 1;
             favoritesTitle.LayoutParam = new LayoutItemParam
             {
-                WidthResizePolicy = ResizePolicyTypes.WrapContent,
+                WidthResizePolicy = ResizePolicyTypes.Wrap,
                 HeightResizePolicy = ResizePolicyTypes.Fixed,
                 Weight = 0,
                 Omission = OmissionRules.None,
@@ -357,7 +357,7 @@ namespace Tizen.TV.Prism.CH_Manager
             favoriteListFrame.Name = "_componentL_Frame_D2DFD8FD";
             // Only the height is bounded, fixed at 34 units; the width comes from MatchParent.
             SetUnitSizes(favoriteListFrame, "48, 34", "-99999, 34", "-99999, 34");
-            var favoriteListFrameParam = CreateLayoutParam(LayoutTypes.Frame, Aligns.TopCenter, 0, ResizePolicyTypes.MatchParent, ResizePolicyTypes.Fixed, RearrangeRules.Auto, CreatePadding(0, 0, 0, 0));
+            var favoriteListFrameParam = CreateLayoutParam(LayoutTypes.Frame, Aligns.TopCenter, 0, ResizePolicyTypes.FillToParent, ResizePolicyTypes.Fixed, RearrangeRules.ShownOnly, CreatePadding(0, 0, 0, 0));
             favoriteListFrameParam.Weight = 0;
             favoriteListFrameParam.ExpandWidthToUIArea = false;
             favoriteListFrame.LayoutParam = favoriteListFrameParam;
@@ -370,8 +370,8 @@ namespace Tizen.TV.Prism.CH_Manager
             ConfigureListView(favoriteList, "_componentP_ListV_01_EE220D77", "_componentC_TextTileSingleLine_02_1C60552A");
             favoriteList.LayoutParam = new LayoutItemParam
             {
-                WidthResizePolicy = ResizePolicyTypes.MatchParent,
-                HeightResizePolicy = ResizePolicyTypes.MatchParent,
+                WidthResizePolicy = ResizePolicyTypes.FillToParent,
+                HeightResizePolicy = ResizePolicyTypes.FillToParent,
                 Weight = 0,
                 ExpandWidthToUIArea = false,
             };
@@ -393,7 +393,7 @@ namespace Tizen.TV.Prism.CH_Manager
             _layout132L_FlexH_8D756DD5 = editArea;
             editArea.Name = "_layout132L_FlexH_8D756DD5";
             SetUnitSizes(editArea, "192, 92", "69, 92", "205, 92");
-            var editAreaParam = CreateLayoutParam(LayoutTypes.FlexH, Aligns.TopLeft, 0, ResizePolicyTypes.Fixed, ResizePolicyTypes.Fixed, RearrangeRules.Auto, CreatePadding(0, 0, 0, 0));
+            var editAreaParam = CreateLayoutParam(LayoutTypes.FlexH, Aligns.TopLeft, 0, ResizePolicyTypes.Fixed, ResizePolicyTypes.Fixed, RearrangeRules.ShownOnly, CreatePadding(0, 0, 0, 0));
             editAreaParam.Weight = 1;
             editAreaParam.ExpandWidthToUIArea = false;
             editArea.LayoutParam = editAreaParam;
@@ -403,7 +403,7 @@ namespace Tizen.TV.Prism.CH_Manager
             editListArea.Name = "_layout1321L_FlexH_516C75BA";
             SetUnitSizes(editListArea, "131, 92", "69, 0", "131, 99999");
             editListArea.ThemeBackgroundColorChip = "CC_BG200";
-            var editListAreaParam = CreateLayoutParam(LayoutTypes.FlexH, Aligns.TopCenter, 0, ResizePolicyTypes.WrapContent, ResizePolicyTypes.WrapContent, RearrangeRules.Auto, CreatePadding(0, 0, 0, 0));
+            var editListAreaParam = CreateLayoutParam(LayoutTypes.FlexH, Aligns.TopCenter, 0, ResizePolicyTypes.Wrap, ResizePolicyTypes.Wrap, RearrangeRules.ShownOnly, CreatePadding(0, 0, 0, 0));
             editListAreaParam.Weight = 1;
             editListAreaParam.ExpandWidthToUIArea = false;
             editListArea.LayoutParam = editListAreaParam;
@@ -413,7 +413,7 @@ namespace Tizen.TV.Prism.CH_Manager
             editListRow.Name = "_listL_FlexH_10ADB8A5";
             SetUnitSizes(editListRow, "131, 92", "-99999, -99999", "-99999, -99999");
             editListRow.ThemeBackgroundColorChip = "CC_CHMANAGER135";
-            var editListRowParam = CreateLayoutParam(LayoutTypes.FlexH, Aligns.TopCenter, 0, ResizePolicyTypes.MatchParent, ResizePolicyTypes.MatchParent, RearrangeRules.Auto, CreatePadding(0, 0, 0, 0));
+            var editListRowParam = CreateLayoutParam(LayoutTypes.FlexH, Aligns.TopCenter, 0, ResizePolicyTypes.FillToParent, ResizePolicyTypes.FillToParent, RearrangeRules.ShownOnly, CreatePadding(0, 0, 0, 0));
             editListRowParam.ExpandWidthToUIArea = false;
             editListRow.LayoutParam = editListRowParam;
 
@@ -432,7 +432,7 @@ namespace Tizen.TV.Prism.CH_Manager
             // The width may range from 61 to 205 units; the height is WrapContent from 0 upward.
             SetUnitSizes(actionColumn, "61, 92", "61, 0", "205, 99999");
             actionColumn.ThemeBackgroundColorChip = "CC_CHMANAGER1100";
-            var actionColumnParam = CreateLayoutParam(LayoutTypes.FlexV, Aligns.TopCenter, 0, ResizePolicyTypes.Fixed, ResizePolicyTypes.WrapContent, RearrangeRules.Auto, CreatePadding(0, 0, 0, 0));
+            var actionColumnParam = CreateLayoutParam(LayoutTypes.FlexV, Aligns.TopCenter, 0, ResizePolicyTypes.Fixed, ResizePolicyTypes.Wrap, RearrangeRules.ShownOnly, CreatePadding(0, 0, 0, 0));
             actionColumnParam.Weight = 1;
             actionColumnParam.ExpandWidthToUIArea = false;
             actionColumn.LayoutParam = actionColumnParam;
@@ -442,7 +442,7 @@ namespace Tizen.TV.Prism.CH_Manager
             selectionArea.Name = "_layout13221L_FlexV_B8B3DB88";
             SetUnitSizes(selectionArea, "61, 15", "0, 15", "99999, 15");
             // The padding order is top, right, bottom, left: 2 top, 2 right, 3 bottom and 8 left.
-            var selectionAreaParam = CreateLayoutParam(LayoutTypes.FlexV, Aligns.TopLeft, 0, ResizePolicyTypes.WrapContent, ResizePolicyTypes.Fixed, RearrangeRules.Auto, CreatePadding(2, 2, 3, 8));
+            var selectionAreaParam = CreateLayoutParam(LayoutTypes.FlexV, Aligns.TopLeft, 0, ResizePolicyTypes.Wrap, ResizePolicyTypes.Fixed, RearrangeRules.ShownOnly, CreatePadding(2, 2, 3, 8));
             selectionAreaParam.Weight = 1;
             selectionAreaParam.ExpandWidthToUIArea = false;
             selectionArea.LayoutParam = selectionAreaParam;
@@ -451,7 +451,7 @@ namespace Tizen.TV.Prism.CH_Manager
             _componentL_FlexH_1820E280 = selectAllRow;
             selectAllRow.Name = "_componentL_FlexH_1820E280";
             SetUnitSizes(selectAllRow, "40, 7", "-99999, -99999", "-99999, -99999");
-            var selectAllRowParam = CreateLayoutParam(LayoutTypes.FlexH, Aligns.TopLeft, 2, ResizePolicyTypes.MatchParent, ResizePolicyTypes.MatchParent, RearrangeRules.Auto, CreatePadding(0, 0, 0, 0));
+            var selectAllRowParam = CreateLayoutParam(LayoutTypes.FlexH, Aligns.TopLeft, 2, ResizePolicyTypes.FillToParent, ResizePolicyTypes.FillToParent, RearrangeRules.ShownOnly, CreatePadding(0, 0, 0, 0));
             selectAllRowParam.ExpandWidthToUIArea = false;
             selectAllRow.LayoutParam = selectAllRowParam;
 
@@ -470,8 +470,8 @@ namespace Tizen.TV.Prism.CH_Manager
             selectAll.ImageBoxVisibility = false;
             selectAll.LayoutParam = new LayoutItemParam
             {
-                WidthResizePolicy = ResizePolicyTypes.MatchParent,
-                HeightResizePolicy = ResizePolicyTypes.MatchParent,
+                WidthResizePolicy = ResizePolicyTypes.FillToParent,
+                HeightResizePolicy = ResizePolicyTypes.FillToParent,
                 Weight = 1,
             };
             selectAll.InfoAreaPadding = CreatePadding(1, 2, 1, 2);
@@ -489,7 +489,7 @@ namespace Tizen.TV.Prism.CH_Manager
             _componentL_FlexH_0847C51C = selectedCountRow;
             selectedCountRow.Name = "_componentL_FlexH_0847C51C";
             SetUnitSizes(selectedCountRow, "45, 4", "-99999, -99999", "-99999, -99999");
-            var selectedCountRowParam = CreateLayoutParam(LayoutTypes.FlexH, Aligns.TopLeft, 0, ResizePolicyTypes.MatchParent, ResizePolicyTypes.MatchParent, RearrangeRules.Auto, CreatePadding(0, 0, 0, 8));
+            var selectedCountRowParam = CreateLayoutParam(LayoutTypes.FlexH, Aligns.TopLeft, 0, ResizePolicyTypes.FillToParent, ResizePolicyTypes.FillToParent, RearrangeRules.ShownOnly, CreatePadding(0, 0, 0, 8));
             selectedCountRowParam.ExpandWidthToUIArea = false;
             selectedCountRow.LayoutParam = selectedCountRowParam;
 
@@ -508,8 +508,8 @@ namespace Tizen.TV.Prism.CH_Manager
             selectedCount.OverflowOption = 1;
             selectedCount.LayoutParam = new LayoutItemParam
             {
-                WidthResizePolicy = ResizePolicyTypes.WrapContent,
-                HeightResizePolicy = ResizePolicyTypes.MatchParent,
+                WidthResizePolicy = ResizePolicyTypes.Wrap,
+                HeightResizePolicy = ResizePolicyTypes.FillToParent,
                 Omission = OmissionRules.None,
             };
             selectedCount.UnitPadding = new Extents(0, 0, 0, 0);
@@ -523,7 +523,7 @@ namespace Tizen.TV.Prism.CH_Manager
             // The column is fixed at 46 by 60. The six buttons of 9 units each take 54 units, and
             // the 1-unit item gaps between them add 5, for 59 in total.
             SetUnitSizes(buttonColumn, "46, 60", "46, 60", "46, 60");
-            var buttonColumnParam = CreateLayoutParam(LayoutTypes.FlexV, Aligns.Center, 1, ResizePolicyTypes.Fixed, ResizePolicyTypes.Fixed, RearrangeRules.Auto, CreatePadding(0, 0, 0, 0));
+            var buttonColumnParam = CreateLayoutParam(LayoutTypes.FlexV, Aligns.Center, 1, ResizePolicyTypes.Fixed, ResizePolicyTypes.Fixed, RearrangeRules.ShownOnly, CreatePadding(0, 0, 0, 0));
             buttonColumnParam.Weight = 1;
             buttonColumnParam.ExpandWidthToUIArea = false;
             buttonColumn.LayoutParam = buttonColumnParam;
@@ -548,7 +548,7 @@ namespace Tizen.TV.Prism.CH_Manager
             _layout13223L_FlexV_5E7D7A24 = bottomButtonColumn;
             bottomButtonColumn.Name = "_layout13223L_FlexV_5E7D7A24";
             SetUnitSizes(bottomButtonColumn, "61, 17", "0, 0", "99999, 99999");
-            var bottomButtonColumnParam = CreateLayoutParam(LayoutTypes.FlexV, Aligns.Center, 0, ResizePolicyTypes.WrapContent, ResizePolicyTypes.WrapContent, RearrangeRules.Auto, CreatePadding(0, 0, 0, 0));
+            var bottomButtonColumnParam = CreateLayoutParam(LayoutTypes.FlexV, Aligns.Center, 0, ResizePolicyTypes.Wrap, ResizePolicyTypes.Wrap, RearrangeRules.ShownOnly, CreatePadding(0, 0, 0, 0));
             bottomButtonColumnParam.Weight = 1;
             bottomButtonColumnParam.ExpandWidthToUIArea = false;
             bottomButtonColumn.LayoutParam = bottomButtonColumnParam;
@@ -638,8 +638,8 @@ namespace Tizen.TV.Prism.CH_Manager
             button.Text = "Text28";
             button.LayoutParam = new LayoutItemParam
             {
-                WidthResizePolicy = ResizePolicyTypes.WrapContent,
-                HeightResizePolicy = ResizePolicyTypes.MatchParent,
+                WidthResizePolicy = ResizePolicyTypes.Wrap,
+                HeightResizePolicy = ResizePolicyTypes.FillToParent,
             };
             button.BackgroundPropertyMap = new Dictionary<string, object>
             {
@@ -683,8 +683,8 @@ namespace Tizen.TV.Prism.CH_Manager
             textTile.ImageBoxVisibility = false;
             textTile.LayoutParam = new LayoutItemParam
             {
-                WidthResizePolicy = ResizePolicyTypes.MatchParent,
-                HeightResizePolicy = ResizePolicyTypes.WrapContent,
+                WidthResizePolicy = ResizePolicyTypes.FillToParent,
+                HeightResizePolicy = ResizePolicyTypes.Wrap,
                 Weight = 1,
             };
             textTile.InfoAreaPadding = CreatePadding(1, 2, 1, 2);
@@ -710,8 +710,8 @@ namespace Tizen.TV.Prism.CH_Manager
             textTile.InfoAreaAlignment = Aligns.Center;
             textTile.LayoutParam = new LayoutItemParam
             {
-                WidthResizePolicy = ResizePolicyTypes.MatchParent,
-                HeightResizePolicy = ResizePolicyTypes.WrapContent,
+                WidthResizePolicy = ResizePolicyTypes.FillToParent,
+                HeightResizePolicy = ResizePolicyTypes.Wrap,
             };
             textTile.InfoAreaPadding = CreatePadding(1, 5, 1, 5);
             textTile.MainTextPropertyMap = new Dictionary<string, object>

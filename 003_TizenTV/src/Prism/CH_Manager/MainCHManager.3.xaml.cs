@@ -25,7 +25,7 @@ namespace Tizen.TV.Prism.CH_Manager
                 tile.UnitSize = new UnitSize(42, 11);
                 tile.MinimumUnitSize = new UnitSize(0, 0);
                 tile.MaximumUnitSize = new UnitSize(0, 0);
-                tile.InfoAreaAlignment = Aligns.Left;
+                tile.InfoAreaAlignment = Aligns.LeftCenter;
                 tile.InfoAreaItemGap = 2;
                 tile.ImageBoxVisibility = true;
                 // Two-line tile uses ResourceUrl2 for its main image and ResourceUrl1 for the
@@ -138,7 +138,7 @@ namespace Tizen.TV.Prism.CH_Manager
                 tile.UnitSize = new UnitSize(41, 9);
                 tile.MinimumUnitSize = new UnitSize(0, 0);
                 tile.MaximumUnitSize = new UnitSize(0, 0);
-                tile.InfoAreaAlignment = Aligns.Left;
+                tile.InfoAreaAlignment = Aligns.LeftCenter;
                 tile.InfoAreaItemGap = 2;
                 tile.ImageBoxVisibility = true;
                 tile.SetBinding(TextTileBase.MainImageResourceURLProperty, new Binding("ResourceUrl1"));

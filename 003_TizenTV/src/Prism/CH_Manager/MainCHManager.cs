@@ -214,7 +214,7 @@ namespace Tizen.TV.Prism.CH_Manager
       textTileSingleLine.MaximumUnitSize = unitSize3;
       // Text and image sit center-left with a gap of 2 units between them. The padding set further
       // down, 1 at top and bottom and 2 at left and right, insets this area.
-      textTileSingleLine.InfoAreaAlignment = global::Tizen.TV.FLUX.Component.Aligns.CenterLeft;
+      textTileSingleLine.InfoAreaAlignment = global::Tizen.TV.FLUX.Component.Aligns.LeftCenter;
       textTileSingleLine.InfoAreaItemGap = 2;
       textTileSingleLine.ImageBoxVisibility = true;
         BindingExtension_4.Path = "ResourceUrl1";
@@ -241,11 +241,11 @@ namespace Tizen.TV.Prism.CH_Manager
         textTileSingleLine.SetBinding (global::Tizen.TV.FLUX.Component.Component.CheckedProperty, bindingBase9);
       // With both sizes set to MATCH_PARENT, the tile fills the slot the list gives it, and that
       // slot can differ from the 42 by 11 requested above.
-      layoutItemParam.WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.MATCH_PARENT;
-      layoutItemParam.HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.MATCH_PARENT;
+      layoutItemParam.WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.FillToParent;
+      layoutItemParam.HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.FillToParent;
       textTileSingleLine.LayoutParam = layoutItemParam;
       keyValueOfThemeColor.PropertyName = "PlaneColorInternal";
-      keyValueOfThemeColor.ColorType = global::Tizen.TV.FLUX.Component.ThemeColorType.THEME_COLOR;
+      keyValueOfThemeColor.ColorType = global::Tizen.TV.FLUX.Component.ThemeColorType.Chip;
       keyValueOfThemeColor.ColorValue = "CP_Plane200";
       ((global::Tizen.TV.FLUX.Component.ThemeColor)textTileSingleLine.GetValue (global::Tizen.TV.FLUX.Component.Component.ThemeColorProperty)).Add (keyValueOfThemeColor);
       padding.Top = 1;

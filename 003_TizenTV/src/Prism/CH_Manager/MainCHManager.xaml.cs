@@ -7,7 +7,7 @@ namespace Tizen.TV.Prism.CH_Manager
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MainCHManager : RootLayout
     {
-        public MainCHManager(NUI.Layer parent, LayoutTypes type, bool enableDefaultBackground) : base(parent, type, enableDefaultBackground)
+        public MainCHManager(global::Tizen.NUI.Layer parent, LayoutTypes type, bool enableDefaultBackground) : base(parent, type, enableDefaultBackground)
         {
             InitializeComponent();
             SetProperties();
@@ -32,19 +32,19 @@ namespace Tizen.TV.Prism.CH_Manager
             Layout listLayout = (_componentP_ListV_01_3CE6F455.GetElement("RootLayout") as Layout);
             if (listLayout != null)
             {
-                listLayout.LayoutParam.Align = Aligns.LEFT_CENTER;
-                listLayout.LayoutParam.Rearrange = RearrangeRules.FIRST_VISIBLE_ON_FOCUS;
+                listLayout.LayoutParam.Align = Aligns.LeftCenter;
+                listLayout.LayoutParam.Rearrange = RearrangeRules.Off;
             }
 
             Layout listLayout2 = (_componentP_ListV_01_EE220D77.GetElement("RootLayout") as Layout);
             if (listLayout2 != null)
             {
-                listLayout2.LayoutParam.Align = Aligns.CENTER;
-                listLayout2.LayoutParam.Rearrange = RearrangeRules.FIRST_VISIBLE_ON_FOCUS;
+                listLayout2.LayoutParam.Align = Aligns.Center;
+                listLayout2.LayoutParam.Rearrange = RearrangeRules.Off;
             }
         }
 
-        protected override void Dispose(NUI.DisposeTypes type)
+        protected override void Dispose(global::Tizen.NUI.DisposeTypes type)
         {
             if (Disposed)
             {
@@ -52,7 +52,7 @@ namespace Tizen.TV.Prism.CH_Manager
             }
 
             // Markup resources are released only on explicit disposal.
-            if (type == NUI.DisposeTypes.Explicit)
+            if (type == global::Tizen.NUI.DisposeTypes.Explicit)
             {
                 ExitXaml();
             }

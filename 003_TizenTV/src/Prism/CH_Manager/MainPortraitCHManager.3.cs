@@ -124,13 +124,13 @@ namespace Tizen.TV.Prism.CH_Manager
             __BindingExtension6.Path = "IsChecked";
             var __BindingBase39 = (((global::Tizen.NUI.Xaml.IMarkupExtension<global::Tizen.NUI.Binding.BindingBase>)__BindingExtension6).ProvideValue(null));
             _componentC_TextTileDoubleLine_04_FF3D50FD.SetBinding(global::Tizen.TV.FLUX.Component.Component.CheckedProperty, __BindingBase39);
-            __LayoutItemParam7.@WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.UseLayoutParam;
+            __LayoutItemParam7.@WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Reserved;
             // Width follows the list's layout parameters while height keeps the tile's own FLUX
             // size. Because of this, the 11-unit height above stays in effect inside the list.
-            __LayoutItemParam7.@HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.UseFluxSize;
+            __LayoutItemParam7.@HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed;
             _componentC_TextTileDoubleLine_04_FF3D50FD.@LayoutParam = __LayoutItemParam7;
             __KeyValueOfThemeColor8.PropertyName = "PlaneColorInternal";
-            __KeyValueOfThemeColor8.ColorType = global::Tizen.TV.FLUX.Component.ThemeColorType.UI;
+            __KeyValueOfThemeColor8.ColorType = global::Tizen.TV.FLUX.Component.ThemeColorType.Chip;
             __KeyValueOfThemeColor8.ColorValue = "CP_Plane200";
             ((global::Tizen.TV.FLUX.Component.ThemeColor)_componentC_TextTileDoubleLine_04_FF3D50FD.GetValue(global::Tizen.TV.FLUX.Component.Component.ThemeColorProperty)).Add(__KeyValueOfThemeColor8);
             __Padding9.Top = 0;
@@ -173,11 +173,11 @@ namespace Tizen.TV.Prism.CH_Manager
             // the image to the box's mask shape.
             _imageC_ImageBox_01_B7F83FB5.@ScaleType = global::Tizen.TV.FLUX.Component.ImageBox.ScaleTypes.Fit;
             _imageC_ImageBox_01_B7F83FB5.@CropToMask = true;
-            __LayoutItemParam32.@WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.UseFluxSize;
-            __LayoutItemParam32.@HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.UseFluxSize;
+            __LayoutItemParam32.@WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed;
+            __LayoutItemParam32.@HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed;
             _imageC_ImageBox_01_B7F83FB5.@LayoutParam = __LayoutItemParam32;
             __KeyValueOfThemeColor33.PropertyName = "OverlayColor";
-            __KeyValueOfThemeColor33.ColorType = global::Tizen.TV.FLUX.Component.ThemeColorType.UI;
+            __KeyValueOfThemeColor33.ColorType = global::Tizen.TV.FLUX.Component.ThemeColorType.Chip;
             __KeyValueOfThemeColor33.ColorValue = "CP_Info1100";
             ((global::Tizen.TV.FLUX.Component.ThemeColor)_imageC_ImageBox_01_B7F83FB5.GetValue(global::Tizen.TV.FLUX.Component.Component.ThemeColorProperty)).Add(__KeyValueOfThemeColor33);
             // The image box is attached last, once all of its own properties and bindings have
@@ -258,8 +258,8 @@ namespace Tizen.TV.Prism.CH_Manager
             _componentC_TextTileSingleLine_02_3FF2385B.SetBinding(global::Tizen.TV.FLUX.Component.Component.CheckedProperty, __BindingBase44);
             // Both width and height follow the layout parameters, with a weight of 0. This means
             // the 28 by 9 unit size is not necessarily the size the tile ends up with.
-            __LayoutItemParam17.@WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.UseLayoutParam;
-            __LayoutItemParam17.@HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.UseLayoutParam;
+            __LayoutItemParam17.@WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Reserved;
+            __LayoutItemParam17.@HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Reserved;
             __LayoutItemParam17.@Weight = 0;
             _componentC_TextTileSingleLine_02_3FF2385B.@LayoutParam = __LayoutItemParam17;
             // Padding of 1 unit above and below, plus the 5-unit text height, gives 7 units. That

@@ -135,8 +135,8 @@ namespace Tizen.TV.Prism.CH_Manager
             {
                 // The first list is left-aligned, while the second below is top-aligned. Both keep
                 // centre rearranging.
-                ListV_01.LayoutParam.Align = Aligns.LEFT;
-                ListV_01.LayoutParam.Rearrange = RearrangeRules.CENTER;
+                ListV_01.LayoutParam.Align = Aligns.LeftCenter;
+                ListV_01.LayoutParam.Rearrange = RearrangeRules.Off;
             }
 
             // This is the same null-tolerant lookup as the first list, with its own independent
@@ -144,8 +144,8 @@ namespace Tizen.TV.Prism.CH_Manager
             var ListV_02 = _componentP_ListV_01_71118D17.GetElement("RootLayout") as Layout;
             if (ListV_02 != null)
             {
-                ListV_02.LayoutParam.Align = Aligns.TOP;
-                ListV_02.LayoutParam.Rearrange = RearrangeRules.CENTER;
+                ListV_02.LayoutParam.Align = Aligns.TopCenter;
+                ListV_02.LayoutParam.Rearrange = RearrangeRules.Off;
             }
         }
         protected override void Dispose(DisposeTypes type)

@@ -28,7 +28,7 @@ namespace Tizen.TV.Prism.CH_Manager
 		[global::System.CodeDom.Compiler.GeneratedCode("Tizen.NUI.Xaml.Build.Tasks.XamlG", "4.0.0.0")]public global::Tizen.TV.FLUX.Component.ImageBox _itemC_ImageBox_01_57D51D78;
 		[global::System.CodeDom.Compiler.GeneratedCode("Tizen.NUI.Xaml.Build.Tasks.XamlG", "4.0.0.0")]private object eXamlData;
 		public PIG_Program1_L_Frame_DBD03CD2() :
-				base(global::Tizen.TV.FLUX.Component.LayoutTypes.PIG_SUB)
+				base(global::Tizen.TV.FLUX.Component.LayoutTypes.Frame)
 		{
 			// Order matters: parts are built and named first, so SetProperties and
 			// InitializeAppLogic can rely on the fields being set.
@@ -73,15 +73,15 @@ namespace Tizen.TV.Prism.CH_Manager
 		private void InitializeComponent()
 		{
 			___Info_Of_RemoveEvent___ = new ___Type___For___RemoveEvent___();
-			global::Tizen.TV.FLUX.Component.LayoutTypes __ctorArgOf_mPIG_Program1_L_Frame_DBD03CD2 = global::Tizen.TV.FLUX.Component.LayoutTypes.PIG_SUB;
-			global::Tizen.TV.FLUX.Component.LayoutTypes __ctorArgOf__LayoutParam__mPIG_Program1_L_Frame_DBD03CD2 = global::Tizen.TV.FLUX.Component.LayoutTypes.PIG_SUB;
+			global::Tizen.TV.FLUX.Component.LayoutTypes __ctorArgOf_mPIG_Program1_L_Frame_DBD03CD2 = global::Tizen.TV.FLUX.Component.LayoutTypes.Frame;
+			global::Tizen.TV.FLUX.Component.LayoutTypes __ctorArgOf__LayoutParam__mPIG_Program1_L_Frame_DBD03CD2 = global::Tizen.TV.FLUX.Component.LayoutTypes.Frame;
 			global::Tizen.TV.FLUX.Component.Padding __setterArgOf__LayoutParam__mPIG_Program1_L_Frame_DBD03CD2_Padding = new global::Tizen.TV.FLUX.Component.Padding ();
 			global::Tizen.TV.FLUX.Component.RootLayoutParam __LayoutParamOf_mPIG_Program1_L_Frame_DBD03CD2 = new global::Tizen.TV.FLUX.Component.RootLayoutParam (__ctorArgOf__LayoutParam__mPIG_Program1_L_Frame_DBD03CD2);
 			global::Tizen.TV.UIFW.UIConfig.XamlResourceUtility __setterArgOf__C_Media_01_0D13D276_AlternativeResourceURL = new global::Tizen.TV.UIFW.UIConfig.XamlResourceUtility ();
 			string __ctorArgOf__C_Media_01_0D13D276 = "C_Media_01";
 			global::Tizen.TV.FLUX.Component.LayoutItemParam __setterArgOf__LayoutParam__C_Media_01_0D13D276 = new global::Tizen.TV.FLUX.Component.LayoutItemParam ();
-			global::Tizen.TV.FLUX.Component.LayoutTypes __ctorArgOf__additionalInfoAreaL_FlexV_2C1200C0 = global::Tizen.TV.FLUX.Component.LayoutTypes.VerticalFlex;
-			global::Tizen.TV.FLUX.Component.LayoutTypes __ctorArgOf__LayoutParam__additionalInfoAreaL_FlexV_2C1200C0 = global::Tizen.TV.FLUX.Component.LayoutTypes.VerticalFlex;
+			global::Tizen.TV.FLUX.Component.LayoutTypes __ctorArgOf__additionalInfoAreaL_FlexV_2C1200C0 = global::Tizen.TV.FLUX.Component.LayoutTypes.FlexV;
+			global::Tizen.TV.FLUX.Component.LayoutTypes __ctorArgOf__LayoutParam__additionalInfoAreaL_FlexV_2C1200C0 = global::Tizen.TV.FLUX.Component.LayoutTypes.FlexV;
 			global::Tizen.TV.FLUX.Component.Padding __setterArgOf__LayoutParam__additionalInfoAreaL_FlexV_2C1200C0_Padding = new global::Tizen.TV.FLUX.Component.Padding ();
 			global::Tizen.TV.FLUX.Component.RootLayoutParam __LayoutParamOf__additionalInfoAreaL_FlexV_2C1200C0 = new global::Tizen.TV.FLUX.Component.RootLayoutParam (__ctorArgOf__LayoutParam__additionalInfoAreaL_FlexV_2C1200C0);
 			global::Tizen.TV.UIFW.UIConfig.XamlResourceUtility __setterArgOf__itemComp__ImageBox_01_57D51D78_ResourceUrl = new global::Tizen.TV.UIFW.UIConfig.XamlResourceUtility ();
@@ -124,9 +124,9 @@ namespace Tizen.TV.Prism.CH_Manager
 			__LayoutParamOf_mPIG_Program1_L_Frame_DBD03CD2.WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed;
 			__LayoutParamOf_mPIG_Program1_L_Frame_DBD03CD2.HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed;
 			__LayoutParamOf_mPIG_Program1_L_Frame_DBD03CD2.ExpandWidthToUIArea = false;
-			__LayoutParamOf_mPIG_Program1_L_Frame_DBD03CD2.MarginAreaPolicy = global::Tizen.TV.FLUX.Component.MarginAreaPolicy.DISABLED;
-			__LayoutParamOf_mPIG_Program1_L_Frame_DBD03CD2.Rearrange = global::Tizen.TV.FLUX.Component.RearrangeRules.NoChange;
-			__LayoutParamOf_mPIG_Program1_L_Frame_DBD03CD2.Omission = Tizen.TV.FLUX.Component.OmissionRules.Disable;
+			__LayoutParamOf_mPIG_Program1_L_Frame_DBD03CD2.MarginAreaPolicy = global::Tizen.TV.FLUX.Component.MarginAreaPolicy.None;
+			__LayoutParamOf_mPIG_Program1_L_Frame_DBD03CD2.Rearrange = global::Tizen.TV.FLUX.Component.RearrangeRules.Off;
+			__LayoutParamOf_mPIG_Program1_L_Frame_DBD03CD2.Omission = Tizen.TV.FLUX.Component.OmissionRules.None;
 			__setterArgOf__LayoutParam__mPIG_Program1_L_Frame_DBD03CD2_Padding.Top = 0;
 			__setterArgOf__LayoutParam__mPIG_Program1_L_Frame_DBD03CD2_Padding.Right = 0;
 			__setterArgOf__LayoutParam__mPIG_Program1_L_Frame_DBD03CD2_Padding.Bottom = 0;
@@ -139,7 +139,7 @@ namespace Tizen.TV.Prism.CH_Manager
 			__ctorArgOf__componentC0__component_0D13D276.MaximumUnitSize = (global::Tizen.TV.FLUX.UnitSize)(object)new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("0, 0");
 			__setterArgOf__C_Media_01_0D13D276_AlternativeResourceURL.FileName = "i_img_sw_error";
 			__setterArgOf__C_Media_01_0D13D276_AlternativeResourceURL.IsAppResource = false;
-			string xamlResourceUtility__AlternativeResourceURL_ProvideValue( IServiceProvider root ) { return ((IMarkupExtension<System.String>)__setterArgOf__C_Media_01_0D13D276_AlternativeResourceURL).ProvideValue ( root ); }
+			string xamlResourceUtility__AlternativeResourceURL_ProvideValue( IServiceProvider root ) { return ((IMarkupExtension<global::System.String>)__setterArgOf__C_Media_01_0D13D276_AlternativeResourceURL).ProvideValue ( root ); }
 			XamlServiceProvider __service_provider = new XamlServiceProvider ();
 			SimpleValueTargetProvider __valueTargetProvider = new SimpleValueTargetProvider (new object[] {__ctorArgOf__componentC0__component_0D13D276, __parentOf_componentC0__component_0D13D276}, MediaComponent.AlternativeResourceURLProperty);
 			__service_provider.Add (typeof (IProvideValueTarget), __valueTargetProvider);
@@ -171,9 +171,9 @@ namespace Tizen.TV.Prism.CH_Manager
 			__LayoutParamOf__additionalInfoAreaL_FlexV_2C1200C0.WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed;
 			__LayoutParamOf__additionalInfoAreaL_FlexV_2C1200C0.HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed;
 			__LayoutParamOf__additionalInfoAreaL_FlexV_2C1200C0.ExpandWidthToUIArea = false;
-			__LayoutParamOf__additionalInfoAreaL_FlexV_2C1200C0.MarginAreaPolicy = global::Tizen.TV.FLUX.Component.MarginAreaPolicy.DISABLED;
-			__LayoutParamOf__additionalInfoAreaL_FlexV_2C1200C0.Rearrange = global::Tizen.TV.FLUX.Component.RearrangeRules.NoChange;
-			__LayoutParamOf__additionalInfoAreaL_FlexV_2C1200C0.Omission = Tizen.TV.FLUX.Component.OmissionRules.Disable;
+			__LayoutParamOf__additionalInfoAreaL_FlexV_2C1200C0.MarginAreaPolicy = global::Tizen.TV.FLUX.Component.MarginAreaPolicy.None;
+			__LayoutParamOf__additionalInfoAreaL_FlexV_2C1200C0.Rearrange = global::Tizen.TV.FLUX.Component.RearrangeRules.Off;
+			__LayoutParamOf__additionalInfoAreaL_FlexV_2C1200C0.Omission = Tizen.TV.FLUX.Component.OmissionRules.None;
 			__setterArgOf__LayoutParam__additionalInfoAreaL_FlexV_2C1200C0_Padding.Top = 0;
 			__setterArgOf__LayoutParam__additionalInfoAreaL_FlexV_2C1200C0_Padding.Right = 0;
 			__setterArgOf__LayoutParam__additionalInfoAreaL_FlexV_2C1200C0_Padding.Bottom = 0;
@@ -186,7 +186,7 @@ namespace Tizen.TV.Prism.CH_Manager
 			__ctorArgOf__itemComp__ImageBox_01_57D51D78.MaximumUnitSize = (global::Tizen.TV.FLUX.UnitSize)(object)new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("0, 0");
 			__setterArgOf__itemComp__ImageBox_01_57D51D78_ResourceUrl.FileName = "i_img_sw_error";
 			__setterArgOf__itemComp__ImageBox_01_57D51D78_ResourceUrl.IsAppResource = false;
-			string xamlResourceUtility__ResourceUrl_ProvideValue( IServiceProvider root ) { return ((IMarkupExtension<System.String>)__setterArgOf__itemComp__ImageBox_01_57D51D78_ResourceUrl).ProvideValue ( root ); }
+			string xamlResourceUtility__ResourceUrl_ProvideValue( IServiceProvider root ) { return ((IMarkupExtension<global::System.String>)__setterArgOf__itemComp__ImageBox_01_57D51D78_ResourceUrl).ProvideValue ( root ); }
 			XamlServiceProvider __service_provider__itemComp__ImageBox_01_57D51D78_ResourceUrl = new XamlServiceProvider ();
 			SimpleValueTargetProvider __valueTargetProvider__itemComp__ImageBox_01_57D51D78_ResourceUrl = new SimpleValueTargetProvider (new object[] {__ctorArgOf__itemComp__ImageBox_01_57D51D78, __ctorArgOf__componentC0__layout_item_2C1200C0, __ctorArgOf__componentC0__component_0D13D276, __parentOf_componentC0__component_0D13D276}, ImageBox.ResourceUrlProperty);
 			__service_provider__itemComp__ImageBox_01_57D51D78_ResourceUrl.Add (typeof (IProvideValueTarget), __valueTargetProvider__itemComp__ImageBox_01_57D51D78_ResourceUrl);

@@ -13,10 +13,10 @@ namespace Tizen.TV.Prism.CH_Manager
     public partial class PIG_Program2_sero_L_Frame_3AA4E879 : global::Tizen.TV.FLUX.Component.Layout
     {
         /// <summary>
-        /// Calls base(LayoutTypes.Horizontal) to match the x:Arguments on the XAML root, so the
+        /// Calls base(LayoutTypes.Linear) to match the x:Arguments on the XAML root, so the
         /// code-built and markup-built layout have the same type.
         /// </summary>
-        public PIG_Program2_sero_L_Frame_3AA4E879() : base(LayoutTypes.Horizontal)
+        public PIG_Program2_sero_L_Frame_3AA4E879() : base(LayoutTypes.Linear)
         {
             // The order matters here. Components must exist before SetProperties and
             // InitializeAppLogic touch them, and UpdateLayout runs last so it sees their final

@@ -10,7 +10,7 @@ namespace Tizen.TV.Prism.CH_Manager
 	[XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PIG_Program3_L_Frame_FD338BE3 : Layout
     {
-        public PIG_Program3_L_Frame_FD338BE3() : base(LayoutTypes.Free)
+        public PIG_Program3_L_Frame_FD338BE3() : base(LayoutTypes.Frame)
         {
             InitializeComponent();
             SetProperties();

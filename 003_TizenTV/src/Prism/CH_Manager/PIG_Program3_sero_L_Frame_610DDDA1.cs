@@ -31,7 +31,7 @@ namespace Tizen.TV.Prism.CH_Manager
         [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Tizen.NUI.Xaml.Build.Tasks.XamlG", "4.0.0.0")]
         public Tizen.TV.FLUX.Component.Layout _componentL_FlexH_CD36CB53;
         [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Tizen.NUI.Xaml.Build.Tasks.XamlG", "4.0.0.0")]
-        private System.Object eXamlData;
+        private global::System.Object eXamlData;
         /// <summary>
         /// Holds the object whose Call detaches events; InitializeComponent assigns it first,
         /// before any element is built.
@@ -41,7 +41,7 @@ namespace Tizen.TV.Prism.CH_Manager
         /// Build order matters: the element tree must exist before the app-logic hook runs, and
         /// layout is computed only after the hook can change it.
         /// </summary>
-        public PIG_Program3_sero_L_Frame_610DDDA1() : base(Tizen.TV.FLUX.Component.LayoutTypes.MediaLayout)
+        public PIG_Program3_sero_L_Frame_610DDDA1() : base(Tizen.TV.FLUX.Component.LayoutTypes.Frame)
         {
             this.InitializeComponent();
             this.SetProperties();
@@ -84,14 +84,14 @@ namespace Tizen.TV.Prism.CH_Manager
             mPIG_Program3_sero_L_Frame_610DDDA1.UnitSize = (Tizen.TV.FLUX.UnitSize)new Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("135, 76");
             mPIG_Program3_sero_L_Frame_610DDDA1.MinimumUnitSize = (Tizen.TV.FLUX.UnitSize)new Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("-99999, -99999");
             mPIG_Program3_sero_L_Frame_610DDDA1.MaximumUnitSize = (Tizen.TV.FLUX.UnitSize)new Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("-99999, -99999");
-            var layoutParam1 = new Tizen.TV.FLUX.Component.RootLayoutParam(Tizen.TV.FLUX.Component.LayoutTypes.MediaLayout);
+            var layoutParam1 = new Tizen.TV.FLUX.Component.RootLayoutParam(Tizen.TV.FLUX.Component.LayoutTypes.Frame);
             layoutParam1.Align = Tizen.TV.FLUX.Component.Aligns.TopLeft;
             layoutParam1.ItemGap = 0;
-            layoutParam1.WidthResizePolicy = Tizen.TV.FLUX.Component.ResizePolicyTypes.Units;
-            layoutParam1.HeightResizePolicy = Tizen.TV.FLUX.Component.ResizePolicyTypes.Units;
+            layoutParam1.WidthResizePolicy = Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed;
+            layoutParam1.HeightResizePolicy = Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed;
             layoutParam1.ExpandWidthToUIArea = false;
-            layoutParam1.MarginAreaPolicy = Tizen.TV.FLUX.Component.MarginAreaPolicy.Default;
-            layoutParam1.Rearrange = Tizen.TV.FLUX.Component.RearrangeRules.AreaRule;
+            layoutParam1.MarginAreaPolicy = Tizen.TV.FLUX.Component.MarginAreaPolicy.None;
+            layoutParam1.Rearrange = Tizen.TV.FLUX.Component.RearrangeRules.Off;
             layoutParam1.Omission = Tizen.TV.FLUX.Component.OmissionRules.None;
             var padding1 = new Tizen.TV.FLUX.Component.Padding();
             padding1.Top = 0;
@@ -133,22 +133,22 @@ namespace Tizen.TV.Prism.CH_Manager
                 _componentC_Media_01_5386E682.AlternativeResourceURL = alternativeResourceURL;
             }
             var layoutItemParam2 = new Tizen.TV.FLUX.Component.LayoutItemParam();
-            layoutItemParam2.WidthResizePolicy = Tizen.TV.FLUX.Component.ResizePolicyTypes.Units;
-            layoutItemParam2.HeightResizePolicy = Tizen.TV.FLUX.Component.ResizePolicyTypes.Units;
+            layoutItemParam2.WidthResizePolicy = Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed;
+            layoutItemParam2.HeightResizePolicy = Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed;
             _componentC_Media_01_5386E682.LayoutParam = layoutItemParam2;
-            _additionalInfoAreaL_FlexV_E9FF06B4 = new Tizen.TV.FLUX.Component.Layout(Tizen.TV.FLUX.Component.LayoutTypes.FlexVerticalSide);
+            _additionalInfoAreaL_FlexV_E9FF06B4 = new Tizen.TV.FLUX.Component.Layout(Tizen.TV.FLUX.Component.LayoutTypes.FlexV);
             _additionalInfoAreaL_FlexV_E9FF06B4.Name = "_additionalInfoAreaL_FlexV_E9FF06B4";
             _additionalInfoAreaL_FlexV_E9FF06B4.UnitSize = (Tizen.TV.FLUX.UnitSize)new Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("135, 76");
             _additionalInfoAreaL_FlexV_E9FF06B4.MinimumUnitSize = (Tizen.TV.FLUX.UnitSize)new Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("-99999, -99999");
             _additionalInfoAreaL_FlexV_E9FF06B4.MaximumUnitSize = (Tizen.TV.FLUX.UnitSize)new Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("-99999, -99999");
-            var layoutParam3 = new Tizen.TV.FLUX.Component.RootLayoutParam(Tizen.TV.FLUX.Component.LayoutTypes.FlexVerticalSide);
-            layoutParam3.Align = Tizen.TV.FLUX.Component.Aligns.TopCenterFlexed;
+            var layoutParam3 = new Tizen.TV.FLUX.Component.RootLayoutParam(Tizen.TV.FLUX.Component.LayoutTypes.FlexV);
+            layoutParam3.Align = Tizen.TV.FLUX.Component.Aligns.TopCenter;
             layoutParam3.ItemGap = 0;
-            layoutParam3.WidthResizePolicy = Tizen.TV.FLUX.Component.ResizePolicyTypes.Units;
-            layoutParam3.HeightResizePolicy = Tizen.TV.FLUX.Component.ResizePolicyTypes.Units;
+            layoutParam3.WidthResizePolicy = Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed;
+            layoutParam3.HeightResizePolicy = Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed;
             layoutParam3.ExpandWidthToUIArea = false;
-            layoutParam3.MarginAreaPolicy = Tizen.TV.FLUX.Component.MarginAreaPolicy.Default;
-            layoutParam3.Rearrange = Tizen.TV.FLUX.Component.RearrangeRules.AreaRule;
+            layoutParam3.MarginAreaPolicy = Tizen.TV.FLUX.Component.MarginAreaPolicy.None;
+            layoutParam3.Rearrange = Tizen.TV.FLUX.Component.RearrangeRules.Off;
             layoutParam3.Omission = Tizen.TV.FLUX.Component.OmissionRules.None;
             var padding2 = new Tizen.TV.FLUX.Component.Padding();
             padding2.Top = 0;
@@ -192,26 +192,26 @@ namespace Tizen.TV.Prism.CH_Manager
             _itemC_ImageBox_01_2479B485.ScaleType = Tizen.TV.FLUX.Component.ImageBox.ScaleTypes.FillCrop;
             _itemC_ImageBox_01_2479B485.CropToMask = true;
             var layoutItemParam4 = new Tizen.TV.FLUX.Component.LayoutItemParam();
-            layoutItemParam4.WidthResizePolicy = Tizen.TV.FLUX.Component.ResizePolicyTypes.Units;
-            layoutItemParam4.HeightResizePolicy = Tizen.TV.FLUX.Component.ResizePolicyTypes.Units;
+            layoutItemParam4.WidthResizePolicy = Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed;
+            layoutItemParam4.HeightResizePolicy = Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed;
             _itemC_ImageBox_01_2479B485.LayoutParam = layoutItemParam4;
             _additionalInfoAreaL_FlexV_E9FF06B4.Add (_itemC_ImageBox_01_2479B485);
             _componentC_Media_01_5386E682.AdditionalInfo = _additionalInfoAreaL_FlexV_E9FF06B4;
             mPIG_Program3_sero_L_Frame_610DDDA1.Add (_componentC_Media_01_5386E682);
-            _componentL_FlexH_CD36CB53 = new Tizen.TV.FLUX.Component.Layout(Tizen.TV.FLUX.Component.LayoutTypes.FlexHorizontal);
+            _componentL_FlexH_CD36CB53 = new Tizen.TV.FLUX.Component.Layout(Tizen.TV.FLUX.Component.LayoutTypes.FlexH);
             _componentL_FlexH_CD36CB53.Name = "_componentL_FlexH_CD36CB53";
             _componentL_FlexH_CD36CB53.UnitSize = (Tizen.TV.FLUX.UnitSize)new Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("135, 76");
             _componentL_FlexH_CD36CB53.MinimumUnitSize = (Tizen.TV.FLUX.UnitSize)new Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("-99999, -99999");
             _componentL_FlexH_CD36CB53.MaximumUnitSize = (Tizen.TV.FLUX.UnitSize)new Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("-99999, -99999");
             _componentL_FlexH_CD36CB53.ThemeBackgroundColorChip = "CC_Basic2100";
-            var layoutParam5 = new Tizen.TV.FLUX.Component.RootLayoutParam(Tizen.TV.FLUX.Component.LayoutTypes.FlexHorizontal);
-            layoutParam5.Align = Tizen.TV.FLUX.Component.Aligns.TopCenterFlexed;
+            var layoutParam5 = new Tizen.TV.FLUX.Component.RootLayoutParam(Tizen.TV.FLUX.Component.LayoutTypes.FlexH);
+            layoutParam5.Align = Tizen.TV.FLUX.Component.Aligns.TopCenter;
             layoutParam5.ItemGap = 0;
-            layoutParam5.WidthResizePolicy = Tizen.TV.FLUX.Component.ResizePolicyTypes.Units;
-            layoutParam5.HeightResizePolicy = Tizen.TV.FLUX.Component.ResizePolicyTypes.Units;
+            layoutParam5.WidthResizePolicy = Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed;
+            layoutParam5.HeightResizePolicy = Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed;
             layoutParam5.ExpandWidthToUIArea = false;
-            layoutParam5.MarginAreaPolicy = Tizen.TV.FLUX.Component.MarginAreaPolicy.Default;
-            layoutParam5.Rearrange = Tizen.TV.FLUX.Component.RearrangeRules.AreaRule;
+            layoutParam5.MarginAreaPolicy = Tizen.TV.FLUX.Component.MarginAreaPolicy.None;
+            layoutParam5.Rearrange = Tizen.TV.FLUX.Component.RearrangeRules.Off;
             layoutParam5.Omission = Tizen.TV.FLUX.Component.OmissionRules.None;
             var padding3 = new Tizen.TV.FLUX.Component.Padding();
             padding3.Top = 0;

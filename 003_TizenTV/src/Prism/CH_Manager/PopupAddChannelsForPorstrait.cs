@@ -32,15 +32,15 @@ namespace Tizen.TV.Prism.CH_Manager
 
             if (patternsArea != null)
             {
-                patternsArea.LayoutParam.Align = Aligns.Right;
-                patternsArea.LayoutParam.Rearrange = RearrangeRules.OnlyOneSide;
+                patternsArea.LayoutParam.Align = Aligns.RightCenter;
+                patternsArea.LayoutParam.Rearrange = RearrangeRules.Off;
             }
 
             var channelsArea = _channelListP_ListV_01_528F0EAA.GetElement("RootLayout") as Layout;
             if (channelsArea != null)
             {
-                channelsArea.LayoutParam.Align = Aligns.Left;
-                channelsArea.LayoutParam.Rearrange = RearrangeRules.OnlyOneSide;
+                channelsArea.LayoutParam.Align = Aligns.LeftCenter;
+                channelsArea.LayoutParam.Rearrange = RearrangeRules.Off;
             }
         }
 

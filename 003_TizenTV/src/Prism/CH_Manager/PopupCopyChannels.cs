@@ -54,7 +54,7 @@ namespace Tizen.TV.Prism.CH_Manager
             if (layout != null)
             {
                 layout.LayoutParam.Align = FLUX.Component.Aligns.Center;
-                layout.LayoutParam.Rearrange = RearrangeRules.X;
+                layout.LayoutParam.Rearrange = RearrangeRules.Horizontal;
             }
         }
 
@@ -83,7 +83,7 @@ namespace Tizen.TV.Prism.CH_Manager
             this.IsCreateByXaml = true;
             NameScope.SetNameScope(this, nameScope);
             this.mPopupCopyChannels = this;
-            this._componentL_FlexH_EB13D9AF = new FLUX.Component.Layout(LayoutTypes.FlexHorizontal)
+            this._componentL_FlexH_EB13D9AF = new FLUX.Component.Layout(LayoutTypes.FlexH)
             {
                 IsCreateByXaml = true,
                 Name = "_componentL_FlexH_EB13D9AF",
@@ -91,15 +91,15 @@ namespace Tizen.TV.Prism.CH_Manager
                 MinimumUnitSize = (FLUX.UnitSize)new UnitSizeTypeConverter().ConvertFromInvariantString("-99999, 0"),
                 MaximumUnitSize = (FLUX.UnitSize)new UnitSizeTypeConverter().ConvertFromInvariantString("-99999, 0"),
                 ThemeBackgroundColorChip = "CC_Dim50",
-                LayoutParam = new RootLayoutParam(LayoutTypes.FlexHorizontal)
+                LayoutParam = new RootLayoutParam(LayoutTypes.FlexH)
                 {
-                    Align = FLUX.Component.Aligns.Right,
+                    Align = FLUX.Component.Aligns.RightCenter,
                     ItemGap = 0,
-                    WidthResizePolicy = ResizePolicyTypes.Parent,
-                    HeightResizePolicy = ResizePolicyTypes.Parent,
+                    WidthResizePolicy = ResizePolicyTypes.FillToParent,
+                    HeightResizePolicy = ResizePolicyTypes.FillToParent,
                     ExpandWidthToUIArea = true,
-                    MarginAreaPolicy = MarginAreaPolicy.Padding,
-                    Rearrange = RearrangeRules.X,
+                    MarginAreaPolicy = MarginAreaPolicy.VariableMarginSizeBasedOnLayoutArea,
+                    Rearrange = RearrangeRules.Horizontal,
                     Omission = OmissionRules.JustClipping,
                     Padding = new FLUX.Component.Padding { Top = 0, Right = 0, Bottom = 0, Left = 0 },
                 },
@@ -115,7 +115,7 @@ namespace Tizen.TV.Prism.CH_Manager
                 TitleOverflowOption = 5,
                 MessageText = "100 Channel Name",
                 ButtonCount = 1,
-                ButtonLayoutAlignment = FLUX.Component.Aligns.Right,
+                ButtonLayoutAlignment = FLUX.Component.Aligns.RightCenter,
                 CustomHeight = 49,
                 ThemeCustomAreaColorChip = "CC_BG9100",
                 LayoutParam = new LayoutItemParam
@@ -125,32 +125,32 @@ namespace Tizen.TV.Prism.CH_Manager
                 },
                 TitlePropertyMap = new Dictionary<string, object> {
                     { "PointSize", 36},
-                    { "ThemeColor", new ThemeColor { new KeyValueOfThemeColor { PropertyName = "TextColor", ColorType = ThemeColorType.Text, ColorValue = "CC_Basic1100" } } },
+                    { "ThemeColor", new ThemeColor { new KeyValueOfThemeColor { PropertyName = "TextColor", ColorType = ThemeColorType.Chip, ColorValue = "CC_Basic1100" } } },
                 },
                 MessagePropertyMap = new Dictionary<string, object> {
                     { "PointSize", 28},
                     { "OverflowOption", 3},
-                    { "ThemeColor", new ThemeColor { new KeyValueOfThemeColor { PropertyName = "TextColor", ColorType = ThemeColorType.Text, ColorValue = "CC_Basic180" } } },
+                    { "ThemeColor", new ThemeColor { new KeyValueOfThemeColor { PropertyName = "TextColor", ColorType = ThemeColorType.Chip, ColorValue = "CC_Basic180" } } },
                 },
                 ButtonPropertyMaps = new List<KeyValueOfProperty> { new KeyValueOfProperty { Index = 0, PropertyMap = new Dictionary<string, object> { { "Text", "Text28"}}}},
             };
-            this._customL_FlexV_B83DC630 = new FLUX.Component.Layout(LayoutTypes.FlexVertical)
+            this._customL_FlexV_B83DC630 = new FLUX.Component.Layout(LayoutTypes.FlexV)
             {
                 IsCreateByXaml = true,
                 Name = "_customL_FlexV_B83DC630",
                 UnitSize = (FLUX.UnitSize)new UnitSizeTypeConverter().ConvertFromInvariantString("69, 49"),
                 MinimumUnitSize = (FLUX.UnitSize)new UnitSizeTypeConverter().ConvertFromInvariantString("-99999, -99999"),
                 MaximumUnitSize = (FLUX.UnitSize)new UnitSizeTypeConverter().ConvertFromInvariantString("-99999, -99999"),
-                LayoutParam = new RootLayoutParam(LayoutTypes.FlexVertical)
+                LayoutParam = new RootLayoutParam(LayoutTypes.FlexV)
                 {
-                    Align = FLUX.Component.Aligns.Top,
+                    Align = FLUX.Component.Aligns.TopCenter,
                     ItemGap = 0,
                     WidthResizePolicy = ResizePolicyTypes.FillToParent,
                     HeightResizePolicy = ResizePolicyTypes.FillToParent,
                     Weight = 0,
                     ExpandWidthToUIArea = false,
-                    MarginAreaPolicy = MarginAreaPolicy.Padding,
-                    Rearrange = RearrangeRules.X,
+                    MarginAreaPolicy = MarginAreaPolicy.VariableMarginSizeBasedOnLayoutArea,
+                    Rearrange = RearrangeRules.Horizontal,
                     Omission = OmissionRules.JustClipping,
                     Padding = new FLUX.Component.Padding { Top = 0, Right = 0, Bottom = 0, Left = 0 },
                 },
@@ -173,8 +173,8 @@ namespace Tizen.TV.Prism.CH_Manager
             };
             this._patternsListP_ListV_01_E238EE92.SetBinding(FLUX.Component.ListBase.ItemsSourceProperty, new Binding("_componentC_TextTileSingleLine_02_BE01AA58"));
             this._patternsListP_ListV_01_E238EE92.LayoutParam = new FLUX.Component.LayoutItemParam { WidthResizePolicy = ResizePolicyTypes.FillToParent, HeightResizePolicy = ResizePolicyTypes.FillToParent, ExpandWidthToUIArea = false, };
-            this._patternsListP_ListV_01_E238EE92.UpEditArrowPropertyMap = new Dictionary<string, object> { { "UnitSizeWidth", 6}, { "UnitSizeHeight", 6}, { "ThemeColor", new ThemeColor { new KeyValueOfThemeColor { PropertyName = "OverlayColor", ColorType = ThemeColorType.Text, ColorValue = "CC_Basic1100" } } } };
-            this._patternsListP_ListV_01_E238EE92.DownEditArrowPropertyMap = new Dictionary<string, object> { { "UnitSizeWidth", 6}, { "UnitSizeHeight", 6}, { "ThemeColor", new ThemeColor { new KeyValueOfThemeColor { PropertyName = "OverlayColor", ColorType = ThemeColorType.Text, ColorValue = "CC_Basic1100" } } } };
+            this._patternsListP_ListV_01_E238EE92.UpEditArrowPropertyMap = new Dictionary<string, object> { { "UnitSizeWidth", 6}, { "UnitSizeHeight", 6}, { "ThemeColor", new ThemeColor { new KeyValueOfThemeColor { PropertyName = "OverlayColor", ColorType = ThemeColorType.Chip, ColorValue = "CC_Basic1100" } } } };
+            this._patternsListP_ListV_01_E238EE92.DownEditArrowPropertyMap = new Dictionary<string, object> { { "UnitSizeWidth", 6}, { "UnitSizeHeight", 6}, { "ThemeColor", new ThemeColor { new KeyValueOfThemeColor { PropertyName = "OverlayColor", ColorType = ThemeColorType.Chip, ColorValue = "CC_Basic1100" } } } };
             this._patternsListP_ListV_01_E238EE92.GroupDividerPropertyMap = new Dictionary<string, object> { { "UnitPadding", new Extents(0, 0, 0, 0) } };
             this._patternsListP_ListV_01_E238EE92.Padding = new Extents(2, 0, 2, 0);
             this._patternsListP_ListV_01_E238EE92.ExpandingClippingArea = new FLUX.Component.ListBase.ClippingArea
@@ -232,7 +232,7 @@ namespace Tizen.TV.Prism.CH_Manager
                 textTile.SetBinding(TextTileSingleLine.SelectedProperty, new Binding("IsSelected"));
                 textTile.SetBinding(TextTileSingleLine.CheckedProperty, new Binding("IsChecked"));
                 textTile.LayoutParam = new FLUX.Component.LayoutItemParam { WidthResizePolicy = ResizePolicyTypes.FillToParent, HeightResizePolicy = ResizePolicyTypes.FillToParent };
-                textTile.ThemeColor.Add(new KeyValueOfThemeColor { PropertyName = "PlaneColorInternal", ColorType = ThemeColorType.Plane, ColorValue = "CP_Plane200" });
+                textTile.ThemeColor.Add(new KeyValueOfThemeColor { PropertyName = "PlaneColorInternal", ColorType = ThemeColorType.Chip, ColorValue = "CP_Plane200" });
                 textTile.InfoAreaPadding = new FLUX.Component.Padding { Top = 1, Right = 3, Bottom = 1, Left = 3 };
                 textTile.MainTextPropertyMap = new Dictionary<string, object> {
                     { "PointSize", 28},

@@ -65,7 +65,7 @@ namespace Tizen.TV.Prism.CH_Manager
             global::Tizen.TV.FLUX.Component.PopupBottom __component;
             __component = new global::Tizen.TV.FLUX.Component.PopupBottom ("P_PopupSmallBottom_01") { IsCreateByXaml = true };
             global::Tizen.TV.FLUX.Component.Layout __component2;
-            __component2 = new global::Tizen.TV.FLUX.Component.Layout (global::Tizen.TV.FLUX.Component.LayoutTypes.Flex_H) { IsCreateByXaml = true };
+            __component2 = new global::Tizen.TV.FLUX.Component.Layout (global::Tizen.TV.FLUX.Component.LayoutTypes.FlexH) { IsCreateByXaml = true };
             global::Tizen.TV.Prism.CH_Manager.PopupInformationPopup __parentView;
             __parentView = this;
             __parentView.IsCreateByXaml = true;
@@ -92,16 +92,16 @@ namespace Tizen.TV.Prism.CH_Manager
             __component2.MaximumUnitSize = (global::Tizen.TV.FLUX.UnitSize)new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString(@"-99999, 0");
             __component2.ThemeBackgroundColorChip = @"CC_Dim50";
             global::Tizen.TV.FLUX.Component.RootLayoutParam __layoutParam;
-            __layoutParam = new global::Tizen.TV.FLUX.Component.RootLayoutParam (global::Tizen.TV.FLUX.Component.LayoutTypes.Flex_H);
-            __layoutParam.Align = global::Tizen.TV.FLUX.Component.Aligns.MiddleCenter;
+            __layoutParam = new global::Tizen.TV.FLUX.Component.RootLayoutParam (global::Tizen.TV.FLUX.Component.LayoutTypes.FlexH);
+            __layoutParam.Align = global::Tizen.TV.FLUX.Component.Aligns.Center;
             __layoutParam.ItemGap = 0;
             // Both axes fill the UI area so the CC_Dim50 background dims the whole screen behind
             // the popup.
-            __layoutParam.WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.FillToUIArea;
-            __layoutParam.HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.FillToUIArea;
+            __layoutParam.WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.FillToParent;
+            __layoutParam.HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.FillToParent;
             __layoutParam.ExpandWidthToUIArea = (bool)true;
-            __layoutParam.MarginAreaPolicy = global::Tizen.TV.FLUX.Component.MarginAreaPolicy.NotOverlap;
-            __layoutParam.Rearrange = global::Tizen.TV.FLUX.Component.RearrangeRules.Flexible;
+            __layoutParam.MarginAreaPolicy = global::Tizen.TV.FLUX.Component.MarginAreaPolicy.None;
+            __layoutParam.Rearrange = global::Tizen.TV.FLUX.Component.RearrangeRules.ShownOnly;
             __layoutParam.Omission = global::Tizen.TV.FLUX.Component.OmissionRules.None;
             __layoutParam.Padding = new global::Tizen.TV.FLUX.Component.Padding {
                 Top = 0,
@@ -138,7 +138,7 @@ namespace Tizen.TV.Prism.CH_Manager
             // Theme colour key for the message text; CC_Basic180 is resolved from the current
             // theme, not a fixed RGB value.
             __keyValueOfThemeColor.PropertyName = @"TextColor";
-            __keyValueOfThemeColor.ColorType = global::Tizen.TV.FLUX.Component.ThemeColorType.Label;
+            __keyValueOfThemeColor.ColorType = global::Tizen.TV.FLUX.Component.ThemeColorType.Chip;
             __keyValueOfThemeColor.ColorValue = @"CC_Basic180";
             __themeColor.Add(__keyValueOfThemeColor);
             ((global::System.Collections.Generic.IDictionary<string, object>)__messagePropertyMap).Add(@"ThemeColor", (object)__themeColor);

@@ -37,8 +37,8 @@ namespace Tizen.TV.Prism.CH_Manager
 
             if (layout != null)
             {
-                layout.LayoutParam.Align = Aligns.CenterLeft;
-                layout.LayoutParam.Rearrange = RearrangeRules.Backwardable;
+                layout.LayoutParam.Align = Aligns.LeftCenter;
+                layout.LayoutParam.Rearrange = RearrangeRules.Off;
             }
         }
 

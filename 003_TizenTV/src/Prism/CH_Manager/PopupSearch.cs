@@ -80,7 +80,7 @@ namespace Tizen.TV.Prism.CH_Manager
             {
                 // This replaces the alignment and rearrange rule on the list's inner layout after
                 // its creation, so values set during XAML construction are overwritten.
-                rootLayout.LayoutParam.Align = Aligns.MiddleLeft;
+                rootLayout.LayoutParam.Align = Aligns.LeftCenter;
                 rootLayout.LayoutParam.Rearrange = RearrangeRules.Horizontal;
             }
         }
@@ -131,8 +131,8 @@ namespace Tizen.TV.Prism.CH_Manager
             global::System.Collections.Generic.Dictionary<string, object> __dictionary_d0 = new global::System.Collections.Generic.Dictionary<string, object>();
             global::Tizen.TV.FLUX.Component.KeyValueOfProperty __keyvalue_d1 = new global::Tizen.TV.FLUX.Component.KeyValueOfProperty();
             global::System.Collections.Generic.List<global::Tizen.TV.FLUX.Component.KeyValueOfProperty> __list_d2 = new global::System.Collections.Generic.List<global::Tizen.TV.FLUX.Component.KeyValueOfProperty>();
-            global::Tizen.TV.FLUX.Component.LayoutTypes __type_d3 = global::Tizen.TV.FLUX.Component.LayoutTypes.None;
-            global::Tizen.TV.FLUX.Component.LayoutTypes __type_d4 = global::Tizen.TV.FLUX.Component.LayoutTypes.None;
+            global::Tizen.TV.FLUX.Component.LayoutTypes __type_d3 = global::Tizen.TV.FLUX.Component.LayoutTypes.Frame;
+            global::Tizen.TV.FLUX.Component.LayoutTypes __type_d4 = global::Tizen.TV.FLUX.Component.LayoutTypes.Frame;
             global::Tizen.TV.FLUX.Component.Padding __padding_d5 = new global::Tizen.TV.FLUX.Component.Padding();
             global::Tizen.TV.FLUX.Component.RootLayoutParam __layoutparam_d6 = new global::Tizen.TV.FLUX.Component.RootLayoutParam(__type_d4);
             global::Tizen.NUI.Xaml.ReferenceExtension __refExt_d7 = new global::Tizen.NUI.Xaml.ReferenceExtension();
@@ -193,20 +193,20 @@ namespace Tizen.TV.Prism.CH_Manager
             ((global::Tizen.TV.FLUX.FluxView)__layout_ea).MinimumUnitSize = (global::Tizen.TV.FLUX.UnitSize)new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("-99999, 0");
             ((global::Tizen.TV.FLUX.FluxView)__layout_ea).MaximumUnitSize = (global::Tizen.TV.FLUX.UnitSize)new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("-99999, 0");
             __layout_ea.ThemeBackgroundColorChip = "CC_Dim50";
-            ((global::Tizen.TV.FLUX.Component.FluxLayoutParam)__layoutparam_c5).Align = global::Tizen.TV.FLUX.Component.Aligns.MiddleCenter;
-            ((global::Tizen.TV.FLUX.Component.FluxLayoutParam)__layoutparam_c5).ItemGap = 0;
-            ((global::Tizen.TV.FLUX.Component.LayoutItemParam)__layoutparam_c5).WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.GuideLine;
-            ((global::Tizen.TV.FLUX.Component.LayoutItemParam)__layoutparam_c5).HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.GuideLine;
-            ((global::Tizen.TV.FLUX.Component.LayoutItemParam)__layoutparam_c5).ExpandWidthToUIArea = true;
-            ((global::Tizen.TV.FLUX.Component.FluxLayoutParam)__layoutparam_c5).MarginAreaPolicy = global::Tizen.TV.FLUX.Component.MarginAreaPolicy.None;
-            ((global::Tizen.TV.FLUX.Component.FluxLayoutParam)__layoutparam_c5).Rearrange = global::Tizen.TV.FLUX.Component.RearrangeRules.Horizontal;
-            ((global::Tizen.TV.FLUX.Component.LayoutItemParam)__layoutparam_c5).Omission = global::Tizen.TV.FLUX.Component.OmissionRules.No;
+            ((global::Tizen.TV.FLUX.Component.LayoutParam)__layoutparam_c5).Align = global::Tizen.TV.FLUX.Component.Aligns.Center;
+            ((global::Tizen.TV.FLUX.Component.LayoutParam)__layoutparam_c5).ItemGap = 0;
+            ((global::Tizen.TV.FLUX.Component.LayoutParam)__layoutparam_c5).WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed;
+            ((global::Tizen.TV.FLUX.Component.LayoutParam)__layoutparam_c5).HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed;
+            ((global::Tizen.TV.FLUX.Component.LayoutParam)__layoutparam_c5).ExpandWidthToUIArea = true;
+            ((global::Tizen.TV.FLUX.Component.LayoutParam)__layoutparam_c5).MarginAreaPolicy = global::Tizen.TV.FLUX.Component.MarginAreaPolicy.None;
+            ((global::Tizen.TV.FLUX.Component.LayoutParam)__layoutparam_c5).Rearrange = global::Tizen.TV.FLUX.Component.RearrangeRules.Horizontal;
+            ((global::Tizen.TV.FLUX.Component.LayoutParam)__layoutparam_c5).Omission = global::Tizen.TV.FLUX.Component.OmissionRules.None;
             __padding_c4.Top = 0;
             __padding_c4.Right = 0;
             __padding_c4.Bottom = 0;
             __padding_c4.Left = 0;
-            ((global::Tizen.TV.FLUX.Component.FluxLayoutParam)__layoutparam_c5).Padding = __padding_c4;
-            __layout_ea.LayoutParam = (global::Tizen.TV.FLUX.Component.FluxLayoutParam)__layoutparam_c5;
+            ((global::Tizen.TV.FLUX.Component.LayoutParam)__layoutparam_c5).Padding = __padding_c4;
+            __layout_ea.LayoutParam = (global::Tizen.TV.FLUX.Component.LayoutParam)__layoutparam_c5;
             ((global::Tizen.NUI.BaseComponents.View)__popupBottom_eb).Name = "_componentP_PopupBasicBottom_01_51BD946F";
             ((global::Tizen.TV.FLUX.FluxView)__popupBottom_eb).UnitSize = (global::Tizen.TV.FLUX.UnitSize)new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("121, 95");
             ((global::Tizen.TV.FLUX.FluxView)__popupBottom_eb).MinimumUnitSize = (global::Tizen.TV.FLUX.UnitSize)new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("0, 0");
@@ -222,7 +222,7 @@ namespace Tizen.TV.Prism.CH_Manager
             ((global::Tizen.TV.FLUX.Component.ComponentBase)__popupBottom_eb).LayoutParam = __layoutparam_c7;
             __dictionary_cb.Add("PointSize", __number_c8);
             __keyvalue_c9.PropertyName = "TextColor";
-            __keyvalue_c9.ColorType = global::Tizen.TV.FLUX.Component.ThemeColorType.Text;
+            __keyvalue_c9.ColorType = global::Tizen.TV.FLUX.Component.ThemeColorType.Chip;
             __keyvalue_c9.ColorValue = "CP_Info1100";
             __themecolor_ca.Add(__keyvalue_c9);
             __dictionary_cb.Add("ThemeColor", __themecolor_ca);
@@ -240,21 +240,21 @@ namespace Tizen.TV.Prism.CH_Manager
             ((global::Tizen.TV.FLUX.FluxView)__layout_ec).UnitSize = (global::Tizen.TV.FLUX.UnitSize)new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("109, 58");
             ((global::Tizen.TV.FLUX.FluxView)__layout_ec).MinimumUnitSize = (global::Tizen.TV.FLUX.UnitSize)new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("-99999, -99999");
             ((global::Tizen.TV.FLUX.FluxView)__layout_ec).MaximumUnitSize = (global::Tizen.TV.FLUX.UnitSize)new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("-99999, -99999");
-            ((global::Tizen.TV.FLUX.Component.FluxLayoutParam)__layoutparam_d6).Align = global::Tizen.TV.FLUX.Component.Aligns.TopLeft;
-            ((global::Tizen.TV.FLUX.Component.FluxLayoutParam)__layoutparam_d6).ItemGap = 0;
-            ((global::Tizen.TV.FLUX.Component.LayoutItemParam)__layoutparam_d6).WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed;
-            ((global::Tizen.TV.FLUX.Component.LayoutItemParam)__layoutparam_d6).HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed;
-            ((global::Tizen.TV.FLUX.Component.LayoutItemParam)__layoutparam_d6).Weight = 1;
-            ((global::Tizen.TV.FLUX.Component.LayoutItemParam)__layoutparam_d6).ExpandWidthToUIArea = false;
-            ((global::Tizen.TV.FLUX.Component.FluxLayoutParam)__layoutparam_d6).MarginAreaPolicy = global::Tizen.TV.FLUX.Component.MarginAreaPolicy.None;
-            ((global::Tizen.TV.FLUX.Component.FluxLayoutParam)__layoutparam_d6).Rearrange = global::Tizen.TV.FLUX.Component.RearrangeRules.Horizontal;
-            ((global::Tizen.TV.FLUX.Component.LayoutItemParam)__layoutparam_d6).Omission = global::Tizen.TV.FLUX.Component.OmissionRules.No;
+            ((global::Tizen.TV.FLUX.Component.LayoutParam)__layoutparam_d6).Align = global::Tizen.TV.FLUX.Component.Aligns.TopLeft;
+            ((global::Tizen.TV.FLUX.Component.LayoutParam)__layoutparam_d6).ItemGap = 0;
+            ((global::Tizen.TV.FLUX.Component.LayoutParam)__layoutparam_d6).WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed;
+            ((global::Tizen.TV.FLUX.Component.LayoutParam)__layoutparam_d6).HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed;
+            ((global::Tizen.TV.FLUX.Component.LayoutParam)__layoutparam_d6).Weight = 1;
+            ((global::Tizen.TV.FLUX.Component.LayoutParam)__layoutparam_d6).ExpandWidthToUIArea = false;
+            ((global::Tizen.TV.FLUX.Component.LayoutParam)__layoutparam_d6).MarginAreaPolicy = global::Tizen.TV.FLUX.Component.MarginAreaPolicy.None;
+            ((global::Tizen.TV.FLUX.Component.LayoutParam)__layoutparam_d6).Rearrange = global::Tizen.TV.FLUX.Component.RearrangeRules.Horizontal;
+            ((global::Tizen.TV.FLUX.Component.LayoutParam)__layoutparam_d6).Omission = global::Tizen.TV.FLUX.Component.OmissionRules.None;
             __padding_d5.Top = 0;
             __padding_d5.Right = 0;
             __padding_d5.Bottom = 0;
             __padding_d5.Left = 0;
-            ((global::Tizen.TV.FLUX.Component.FluxLayoutParam)__layoutparam_d6).Padding = __padding_d5;
-            __layout_ec.LayoutParam = (global::Tizen.TV.FLUX.Component.FluxLayoutParam)__layoutparam_d6;
+            ((global::Tizen.TV.FLUX.Component.LayoutParam)__layoutparam_d6).Padding = __padding_d5;
+            __layout_ec.LayoutParam = (global::Tizen.TV.FLUX.Component.LayoutParam)__layoutparam_d6;
             ((global::Tizen.NUI.BaseComponents.View)__listV_e9).Name = "_patternsListP_ListV_01_EF3C411B";
             ((global::Tizen.TV.FLUX.FluxView)__listV_e9).UnitSize = (global::Tizen.TV.FLUX.UnitSize)new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("109, 58");
             ((global::Tizen.TV.FLUX.FluxView)__listV_e9).MinimumUnitSize = (global::Tizen.TV.FLUX.UnitSize)new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("0, 0");
@@ -317,7 +317,7 @@ namespace Tizen.TV.Prism.CH_Manager
             __dictionary_df.Add("UnitSizeWidth", __number_db);
             __dictionary_df.Add("UnitSizeHeight", __number_dc);
             __keyvalue_dd.PropertyName = "OverlayColor";
-            __keyvalue_dd.ColorType = global::Tizen.TV.FLUX.Component.ThemeColorType.Background;
+            __keyvalue_dd.ColorType = global::Tizen.TV.FLUX.Component.ThemeColorType.Chip;
             __keyvalue_dd.ColorValue = "CC_Basic1100";
             __themecolor_de.Add(__keyvalue_dd);
             __dictionary_df.Add("ThemeColor", __themecolor_de);
@@ -325,7 +325,7 @@ namespace Tizen.TV.Prism.CH_Manager
             __dictionary_e4.Add("UnitSizeWidth", __number_e0);
             __dictionary_e4.Add("UnitSizeHeight", __number_e1);
             __keyvalue_e2.PropertyName = "OverlayColor";
-            __keyvalue_e2.ColorType = global::Tizen.TV.FLUX.Component.ThemeColorType.Background;
+            __keyvalue_e2.ColorType = global::Tizen.TV.FLUX.Component.ThemeColorType.Chip;
             __keyvalue_e2.ColorValue = "CC_Basic1100";
             __themecolor_e3.Add(__keyvalue_e2);
             __dictionary_e4.Add("ThemeColor", __themecolor_e3);
@@ -464,7 +464,7 @@ namespace Tizen.TV.Prism.CH_Manager
                 ((global::Tizen.TV.FLUX.FluxView)__textTileSingleLine_110).UnitSize = (global::Tizen.TV.FLUX.UnitSize)new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("100, 10");
                 ((global::Tizen.TV.FLUX.FluxView)__textTileSingleLine_110).MinimumUnitSize = (global::Tizen.TV.FLUX.UnitSize)new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("0, 0");
                 ((global::Tizen.TV.FLUX.FluxView)__textTileSingleLine_110).MaximumUnitSize = (global::Tizen.TV.FLUX.UnitSize)new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("0, 0");
-                ((global::Tizen.TV.FLUX.Component.TextTileBase)__textTileSingleLine_110).InfoAreaAlignment = global::Tizen.TV.FLUX.Component.Aligns.MiddleCenter;
+                ((global::Tizen.TV.FLUX.Component.TextTileBase)__textTileSingleLine_110).InfoAreaAlignment = global::Tizen.TV.FLUX.Component.Aligns.Center;
                 ((global::Tizen.TV.FLUX.Component.TextTileBase)__textTileSingleLine_110).InfoAreaItemGap = 1;
                 ((global::Tizen.TV.FLUX.Component.TextTileBase)__textTileSingleLine_110).MainTextWeight = 1;
                 // The bindings below have no source, so they resolve against the tile's
@@ -499,7 +499,7 @@ namespace Tizen.TV.Prism.CH_Manager
                 // with GetValue, instead of assigning a new collection. Entries the component
                 // already holds are kept.
                 __keyvalue_fc.PropertyName = "PlaneColorInternal";
-                __keyvalue_fc.ColorType = global::Tizen.TV.FLUX.Component.ThemeColorType.Text;
+                __keyvalue_fc.ColorType = global::Tizen.TV.FLUX.Component.ThemeColorType.Chip;
                 __keyvalue_fc.ColorValue = "CP_Plane200";
                 ((global::Tizen.TV.FLUX.Component.ThemeColor)__textTileSingleLine_110.GetValue(global::Tizen.TV.FLUX.Component.Component.ThemeColorProperty)).Add(__keyvalue_fc);
                 // Padding is in the same units as the other unit sizes. For example, 3 on the left

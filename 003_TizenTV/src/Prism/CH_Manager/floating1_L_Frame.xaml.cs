@@ -46,7 +46,7 @@ using Tizen.TV.UIFW.UIConfig;
         void InitializeComponent()
         {
             //create local variables
-            var ___element1 = global::Tizen.TV.FLUX.Component.LayoutTypes.BOX;
+            var ___element1 = global::Tizen.TV.FLUX.Component.LayoutTypes.Frame;
             global::Tizen.TV.FLUX.Component.Padding __rootLayoutParam_Valueis_0 = new global::Tizen.TV.FLUX.Component.Padding();
             global::Tizen.TV.FLUX.Component.RootLayoutParam __rootLayoutParam_0 = new global::Tizen.TV.FLUX.Component.RootLayoutParam(___element1);
             var ___element2 = "P_ListOption_02";
@@ -79,14 +79,14 @@ using Tizen.TV.UIFW.UIConfig;
             mfloating1_L_Frame_7F443B9F.MinimumUnitSize = (global::Tizen.TV.FLUX.UnitSize)new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("-99999, 18");
             mfloating1_L_Frame_7F443B9F.MaximumUnitSize = (global::Tizen.TV.FLUX.UnitSize)new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("-99999, 46");
             mfloating1_L_Frame_7F443B9F.DrawMode = global::Tizen.NUI.DrawModeType.Overlay2D;
-            __rootLayoutParam_0.Align = global::Tizen.TV.FLUX.Component.Aligns.BOTTOM;
+            __rootLayoutParam_0.Align = global::Tizen.TV.FLUX.Component.Aligns.BottomCenter;
             __rootLayoutParam_0.ItemGap = 0;
             __rootLayoutParam_0.WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.FillToParent;
             __rootLayoutParam_0.HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.FillToParent;
             __rootLayoutParam_0.ExpandWidthToUIArea = false;
-            __rootLayoutParam_0.MarginAreaPolicy = global::Tizen.TV.FLUX.Component.MarginAreaPolicy.SCROLL_AVAILABLE;
-            __rootLayoutParam_0.Rearrange = RearrangeRules.Enabled;
-            __rootLayoutParam_0.Omission = OmissionRules.ALL_IN_TEXT_FOCUS;
+            __rootLayoutParam_0.MarginAreaPolicy = global::Tizen.TV.FLUX.Component.MarginAreaPolicy.VariableMarginSizeBasedOnLayoutArea;
+            __rootLayoutParam_0.Rearrange = RearrangeRules.ShownOnly;
+            __rootLayoutParam_0.Omission = OmissionRules.None;
             __rootLayoutParam_Valueis_0.Top = 0;
             __rootLayoutParam_Valueis_0.Right = 0;
             __rootLayoutParam_Valueis_0.Bottom = 0;

@@ -17,7 +17,7 @@ using Tizen.TV.UIFW.UIConfig;
         /// The frame is a BOX layout. InitializeComponent fills it with a single option list, then
         /// the layout is updated once the app logic hook has run.
         /// </summary>
-        public floating1_L_Frame_7F443B9F() : base(LayoutTypes.BOX) {
+        public floating1_L_Frame_7F443B9F() : base(LayoutTypes.Frame) {
             InitializeComponent();
             SetProperties();
             InitializeAppLogic();

@@ -38,7 +38,7 @@ namespace Tizen.TV.Prism.CH_Manager
         /// Build the XAML tree first, then run the hook, then lay out. InitializeAppLogic overrides
         /// therefore see both named fields already set.
         /// </summary>
-        public floating1_L_Frame_E07B0BBC() : base(global::Tizen.TV.FLUX.Component.LayoutTypes.VBox)
+        public floating1_L_Frame_E07B0BBC() : base(global::Tizen.TV.FLUX.Component.LayoutTypes.FlexV)
         {
             InitializeComponent();
             SetProperties();
@@ -79,7 +79,7 @@ namespace Tizen.TV.Prism.CH_Manager
         private void InitializeComponent()
         {
             ___Info_Of_RemoveEvent___ = new ___Type___For___RemoveEvent___();
-            global::Tizen.TV.FLUX.Component.LayoutTypes layoutItem1 = global::Tizen.TV.FLUX.Component.LayoutTypes.VBox;
+            global::Tizen.TV.FLUX.Component.LayoutTypes layoutItem1 = global::Tizen.TV.FLUX.Component.LayoutTypes.FlexV;
             var P_ListOption_02 = new global::Tizen.TV.FLUX.Component.ListOption("P_ListOption_02");
             ((global::Tizen.NUI.Binding.BindableObject)P_ListOption_02).IsCreateByXaml = true;
             var floating1_L_Frame_E07B0BBC = this;
@@ -117,14 +117,14 @@ namespace Tizen.TV.Prism.CH_Manager
                 floating1_L_Frame_E07B0BBC.DrawMode = global::Tizen.NUI.DrawModeType.Overlay2D;
                 floating1_L_Frame_E07B0BBC.LayoutParam = new global::Tizen.TV.FLUX.Component.RootLayoutParam(layoutItem1)
                 {
-                    Align = global::Tizen.TV.FLUX.Component.Aligns.VerticalCenter,
+                    Align = global::Tizen.TV.FLUX.Component.Aligns.Center,
                     ItemGap = 0,
                     WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.FillToParent,
                     HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.FillToParent,
                     ExpandWidthToUIArea = false,
-                    MarginAreaPolicy = global::Tizen.TV.FLUX.Component.MarginAreaPolicy.FillItemArea,
+                    MarginAreaPolicy = global::Tizen.TV.FLUX.Component.MarginAreaPolicy.NoLimited,
                     Rearrange = global::Tizen.TV.FLUX.Component.RearrangeRules.Horizontal,
-                    Omission = global::Tizen.TV.FLUX.Component.OmissionRules.Disabled,
+                    Omission = global::Tizen.TV.FLUX.Component.OmissionRules.None,
                     Padding = new global::Tizen.TV.FLUX.Component.Padding
                     {
                         Top = 0,

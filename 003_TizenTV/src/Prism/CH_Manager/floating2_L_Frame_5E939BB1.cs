@@ -37,7 +37,7 @@ namespace Tizen.TV.Prism.CH_Manager
 
         ///<summary>Create an CS instance.</summary>
         [global::System.CodeDom.Compiler.GeneratedCode("Tizen.NUI.Xaml.Build.Tasks.XamlG", "4.0.0.0")]
-        public floating2_L_Frame_5E939BB1() : base(Tizen.TV.FLUX.Component.LayoutTypes.LinearLayout)
+        public floating2_L_Frame_5E939BB1() : base(Tizen.TV.FLUX.Component.LayoutTypes.Linear)
         {
             // Build order matters: InitializeComponent must create the list option before
             // SetProperties and InitializeAppLogic run, and UpdateLayout runs last so the layout
@@ -89,15 +89,15 @@ namespace Tizen.TV.Prism.CH_Manager
             mfloating2_L_Frame_5E939BB1.MinimumUnitSize = (Tizen.TV.FLUX.UnitSize)new Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("-99999, 18");
             mfloating2_L_Frame_5E939BB1.MaximumUnitSize = (Tizen.TV.FLUX.UnitSize)new Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("-99999, 57");
             mfloating2_L_Frame_5E939BB1.DrawMode = Tizen.NUI.DrawModeType.Overlay2D;
-            var floating2_L_Frame_5E939BB1_LayoutParam = new Tizen.TV.FLUX.Component.RootLayoutParam(Tizen.TV.FLUX.Component.LayoutTypes.LinearLayout);
-            floating2_L_Frame_5E939BB1_LayoutParam.Align = Tizen.TV.FLUX.Component.Aligns.MiddleLeft;
+            var floating2_L_Frame_5E939BB1_LayoutParam = new Tizen.TV.FLUX.Component.RootLayoutParam(Tizen.TV.FLUX.Component.LayoutTypes.Linear);
+            floating2_L_Frame_5E939BB1_LayoutParam.Align = Tizen.TV.FLUX.Component.Aligns.LeftCenter;
             floating2_L_Frame_5E939BB1_LayoutParam.ItemGap = 0;
-            floating2_L_Frame_5E939BB1_LayoutParam.WidthResizePolicy = Tizen.TV.FLUX.Component.ResizePolicyTypes.MatchParent;
-            floating2_L_Frame_5E939BB1_LayoutParam.HeightResizePolicy = Tizen.TV.FLUX.Component.ResizePolicyTypes.MatchParent;
+            floating2_L_Frame_5E939BB1_LayoutParam.WidthResizePolicy = Tizen.TV.FLUX.Component.ResizePolicyTypes.FillToParent;
+            floating2_L_Frame_5E939BB1_LayoutParam.HeightResizePolicy = Tizen.TV.FLUX.Component.ResizePolicyTypes.FillToParent;
             floating2_L_Frame_5E939BB1_LayoutParam.ExpandWidthToUIArea = false;
-            floating2_L_Frame_5E939BB1_LayoutParam.MarginAreaPolicy = Tizen.TV.FLUX.Component.MarginAreaPolicy.UI;
-            floating2_L_Frame_5E939BB1_LayoutParam.Rearrange = Tizen.TV.FLUX.Component.RearrangeRules.BackwardFromEnd;
-            floating2_L_Frame_5E939BB1_LayoutParam.Omission = Tizen.TV.FLUX.Component.OmissionRules.KeepNone;
+            floating2_L_Frame_5E939BB1_LayoutParam.MarginAreaPolicy = Tizen.TV.FLUX.Component.MarginAreaPolicy.VariableMarginSizeBasedOnLayoutArea;
+            floating2_L_Frame_5E939BB1_LayoutParam.Rearrange = Tizen.TV.FLUX.Component.RearrangeRules.Off;
+            floating2_L_Frame_5E939BB1_LayoutParam.Omission = Tizen.TV.FLUX.Component.OmissionRules.None;
             var floating2_L_Frame_5E939BB1_LayoutParam_Padding = new Tizen.TV.FLUX.Component.Padding();
             floating2_L_Frame_5E939BB1_LayoutParam_Padding.Top = 0;
             floating2_L_Frame_5E939BB1_LayoutParam_Padding.Right = 0;
@@ -120,8 +120,8 @@ namespace Tizen.TV.Prism.CH_Manager
             _componentP_ListOption_02_DF81BEDD.ItemDividerEnabled = true;
             _componentP_ListOption_02_DF81BEDD.ItemHeight = 10;
             var _componentP_ListOption_02_DF81BEDD_LayoutParam = new Tizen.TV.FLUX.Component.LayoutItemParam();
-            _componentP_ListOption_02_DF81BEDD_LayoutParam.WidthResizePolicy = Tizen.TV.FLUX.Component.ResizePolicyTypes.MatchParent;
-            _componentP_ListOption_02_DF81BEDD_LayoutParam.HeightResizePolicy = Tizen.TV.FLUX.Component.ResizePolicyTypes.MatchParent;
+            _componentP_ListOption_02_DF81BEDD_LayoutParam.WidthResizePolicy = Tizen.TV.FLUX.Component.ResizePolicyTypes.FillToParent;
+            _componentP_ListOption_02_DF81BEDD_LayoutParam.HeightResizePolicy = Tizen.TV.FLUX.Component.ResizePolicyTypes.FillToParent;
             _componentP_ListOption_02_DF81BEDD_LayoutParam.Weight = 0;
             _componentP_ListOption_02_DF81BEDD_LayoutParam.ExpandWidthToUIArea = false;
             _componentP_ListOption_02_DF81BEDD.LayoutParam = _componentP_ListOption_02_DF81BEDD_LayoutParam;
@@ -157,7 +157,7 @@ namespace Tizen.TV.Prism.CH_Manager
             namespaceResolver0.Add("l", "clr-namespace:Tizen.TV.Prism.CH_Manager");
             namespaceResolver0.Add("scg", "clr-namespace:System.Collections.Generic;assembly=mscorlib");
             namespaceResolver0.Add("x", "http://schemas.microsoft.com/winfx/2009/xaml");
-            serviceProvider0.Add(typeof(Tizen.NUI.Xaml.IXamlTypeResolver), new Tizen.NUI.Xaml.XamlTypeResolver(namespaceResolver0, System.Reflection.IntrospectionExtensions.GetTypeInfo(typeof(floating2_L_Frame_5E939BB1)).Assembly));
+            serviceProvider0.Add(typeof(Tizen.NUI.Xaml.IXamlTypeResolver), new Tizen.NUI.Xaml.XamlTypeResolver(namespaceResolver0, global::System.Reflection.IntrospectionExtensions.GetTypeInfo(typeof(floating2_L_Frame_5E939BB1)).Assembly));
             serviceProvider0.Add(typeof(Tizen.NUI.Xaml.IXmlLineInfoProvider), new Tizen.NUI.Xaml.XmlLineInfoProvider(new Tizen.NUI.Xaml.XmlLineInfo(29, 12)));
             var __01 = ((Tizen.NUI.Xaml.IMarkupExtension<string>)__00).ProvideValue(serviceProvider0);
             ResourceUrlList0.Add(__01);

@@ -32,7 +32,7 @@ namespace Tizen.TV.Prism.CH_Manager
         /// Construction order matters: the named parts exist only after InitializeComponent, so
         /// SetProperties, InitializeAppLogic and UpdateLayout run after it and can rely on them.
         /// </summary>
-        public floating2_L_Frame_5EDE9BF5() : base(LayoutTypes.Relative)
+        public floating2_L_Frame_5EDE9BF5() : base(LayoutTypes.Frame)
         {
             this.InitializeComponent();
             this.SetProperties();
@@ -69,8 +69,8 @@ namespace Tizen.TV.Prism.CH_Manager
         [global::System.CodeDom.Compiler.GeneratedCode("Tizen.NUI.Xaml.Build.Tasks.XamlG", "4.0.0.0")]
         private void InitializeComponent() {
             this.___Info_Of_RemoveEvent___ = new global::Tizen.TV.Prism.CH_Manager.floating2_L_Frame_5EDE9BF5.___Type___For___RemoveEvent___ ();
-            global::Tizen.TV.FLUX.Component.LayoutTypes layout = global::Tizen.TV.FLUX.Component.LayoutTypes.Relative;
-            global::Tizen.TV.FLUX.Component.LayoutTypes layout2 = global::Tizen.TV.FLUX.Component.LayoutTypes.Relative;
+            global::Tizen.TV.FLUX.Component.LayoutTypes layout = global::Tizen.TV.FLUX.Component.LayoutTypes.Frame;
+            global::Tizen.TV.FLUX.Component.LayoutTypes layout2 = global::Tizen.TV.FLUX.Component.LayoutTypes.Frame;
             global::Tizen.TV.FLUX.Component.Padding padding = new global::Tizen.TV.FLUX.Component.Padding();
             global::Tizen.TV.FLUX.Component.RootLayoutParam rootLayoutParam = new global::Tizen.TV.FLUX.Component.RootLayoutParam(layout2);
             string key = "P_ListOption_02";
@@ -111,11 +111,11 @@ namespace Tizen.TV.Prism.CH_Manager
 			
 rootLayoutParam.Align = global::Tizen.TV.FLUX.Component.Aligns.Center;
 			rootLayoutParam.ItemGap = 0;
-			rootLayoutParam.WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.None;
-			rootLayoutParam.HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.None;
+			rootLayoutParam.WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Reserved;
+			rootLayoutParam.HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Reserved;
 			rootLayoutParam.ExpandWidthToUIArea = false;
-			rootLayoutParam.MarginAreaPolicy = global::Tizen.TV.FLUX.Component.MarginAreaPolicy.Allowed;
-			rootLayoutParam.Rearrange = global::Tizen.TV.FLUX.Component.RearrangeRules.None;
+			rootLayoutParam.MarginAreaPolicy = global::Tizen.TV.FLUX.Component.MarginAreaPolicy.NoLimited;
+			rootLayoutParam.Rearrange = global::Tizen.TV.FLUX.Component.RearrangeRules.Off;
 			rootLayoutParam.Omission = global::Tizen.TV.FLUX.Component.OmissionRules.WholeComponents;
 			padding.Top = 0;
 			padding.Right = 0;
@@ -132,8 +132,8 @@ _componentP_ListOption_02_B8777A76.UnitSize = (global::Tizen.TV.FLUX.UnitSize)(o
 			_componentP_ListOption_02_B8777A76.RowGap = 0;
 			_componentP_ListOption_02_B8777A76.ItemDividerEnabled = true;
 			_componentP_ListOption_02_B8777A76.ItemHeight = 10;
-			layoutItemParam.WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.None;
-			layoutItemParam.HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.None;
+			layoutItemParam.WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Reserved;
+			layoutItemParam.HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Reserved;
 			layoutItemParam.Weight = 0;
 			layoutItemParam.ExpandWidthToUIArea = false;
 			_componentP_ListOption_02_B8777A76.LayoutParam = layoutItemParam;

@@ -30,16 +30,16 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         {
             Logger.Debug("");
 
-            EventManager.Instance.RegisterEvent(Event.ADD_FAVORITE_BUTTON_CLICKED, AddFavoritesButtonClicked);
-            EventManager.Instance.RegisterEvent(Event.ADD_CHANNELS_ON_BUTTON_CLICK, AddChannelsOnButtonClicked);
+            EventManager.Instance.RegisterEvent(Event.ChannelManagerAddFavoritesButtonClicked, AddFavoritesButtonClicked);
+            EventManager.Instance.RegisterEvent(Event.ChannelManagerAddChannelsOnButtonClicked, AddChannelsOnButtonClicked);
         }
 
         public override void Dispose()
         {
             Logger.Debug("");
 
-            EventManager.Instance.UnregisterEvent(Event.ADD_FAVORITE_BUTTON_CLICKED, AddFavoritesButtonClicked);
-            EventManager.Instance.UnregisterEvent(Event.ADD_CHANNELS_ON_BUTTON_CLICK, AddChannelsOnButtonClicked);
+            EventManager.Instance.UnregisterEvent(Event.ChannelManagerAddFavoritesButtonClicked, AddFavoritesButtonClicked);
+            EventManager.Instance.UnregisterEvent(Event.ChannelManagerAddChannelsOnButtonClicked, AddChannelsOnButtonClicked);
 
             if (addChannelsViewModel != null)
             {
@@ -107,14 +107,14 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                         Logger.Debug("Set category " + currentCategory.categoryName);
                         // The earlier switch to CategoryAll is undone by returning to the category
                         // the popup was opened for.
-                        Common.EventManager.Instance.SendEvent(Event.CATEGORY_CHANGED, new CategoryEventArgs(currentCategory));
+                        Common.EventManager.Instance.SendEvent(Event.CategoryChanged, new CategoryEventArgs(currentCategory));
 
                         base.ChannelListViewModel.Invalidate();
                         base.ChannelListViewModel.LoadChannels(true);
                         base.ChannelListViewModel.SetFocusToCurrentChannel();
                     }
 
-                    Common.EventManager.Instance.SendEvent(Event.EXTERNAL_KEY_UPDATE, ButtonType.AddFavorite);
+                    Common.EventManager.Instance.SendEvent(Event.UpdateViewButtonStatus, ButtonType.AddFavorite);
                 }
             }
         }
@@ -137,7 +137,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             CategoryViewModel.SetCallbacks(ChannelManagerApp.LayoutManager.SetSelectedIconOnOff);
 
             //Load all channel list
-            Common.EventManager.Instance.SendEvent(Event.CATEGORY_CHANGED, new CategoryEventArgs(Category.CategoryAll));
+            Common.EventManager.Instance.SendEvent(Event.CategoryChanged, new CategoryEventArgs(Category.CategoryAll));
 
             // A new popup replaces any previous reference without destroying it, so a second click
             // while one is open leaves the first window open.

@@ -22,9 +22,9 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         private ButtonBasicText button3;
         private TextBox selectedTextBox;
         private TextTileSingleLine selectAllCheckBox;
-        private PopupBottom popupBottom = new PopupBottom(FLUX.Component.LayoutTypes.P_PopupBasicBottom_01);
+        private PopupBottom popupBottom = new PopupBottom(FLUX.Component.LayoutTypes.Frame);
 
-        public AddChannelsLayout(NUI.Layer parent, LayoutTypes type, bool enableDefaultBackground) : base(parent, type, enableDefaultBackground)
+        public AddChannelsLayout(global::Tizen.NUI.Layer parent, LayoutTypes type, bool enableDefaultBackground) : base(parent, type, enableDefaultBackground)
         {
             Logger.Debug("");
 
@@ -54,16 +54,16 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         
             CategoryList.ItemTemplate = new CategoryDataTemplateSelector()
             {
-                SingleLineDataTemplate = XamlResources["DataTemplate_componentC_TextTileSingleLine_02_8076AC8A"] as NUI.Binding.DataTemplate,
-                DoubleLineDataTemplate = XamlResources["DataTemplate_componentC_TextTileDoubleLine_04_4261AD63"] as NUI.Binding.DataTemplate
+                SingleLineDataTemplate = XamlResources["DataTemplate_componentC_TextTileSingleLine_02_8076AC8A"] as global::Tizen.NUI.Binding.DataTemplate,
+                DoubleLineDataTemplate = XamlResources["DataTemplate_componentC_TextTileDoubleLine_04_4261AD63"] as global::Tizen.NUI.Binding.DataTemplate
             };
              // Both channel templates use the same single-line tile, so channel rows never switch
              // to a double-line layout. Only the info tray row differs.
              List.ItemTemplate = new ChannelItemDataTemplateSelector()
             {
-                SingleLineDataTemplate = XamlResources["DataTemplate_componentC_TextTileSingleLine_02_3E914D9E"] as NUI.Binding.DataTemplate,
-                DoubleLineDataTemplate = XamlResources["DataTemplate_componentC_TextTileSingleLine_02_3E914D9E"] as NUI.Binding.DataTemplate,
-                InfoTrayDataTemplate = XamlResources["DataTemplate_componentC_InfoTray_01_3EE4B224"] as NUI.Binding.DataTemplate
+                SingleLineDataTemplate = XamlResources["DataTemplate_componentC_TextTileSingleLine_02_3E914D9E"] as global::Tizen.NUI.Binding.DataTemplate,
+                DoubleLineDataTemplate = XamlResources["DataTemplate_componentC_TextTileSingleLine_02_3E914D9E"] as global::Tizen.NUI.Binding.DataTemplate,
+                InfoTrayDataTemplate = XamlResources["DataTemplate_componentC_InfoTray_01_3EE4B224"] as global::Tizen.NUI.Binding.DataTemplate
             };   
               
             // TTS callbacks are keyed by component name. The strings below must match the template

@@ -53,11 +53,11 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
 
             if (Config.IsPortrait())
             {
-                this.popupLayout = new AddChannelsPortraitLayout(Window.Instance.GetDefaultLayer(), LayoutTypes.Standard, false);
+                this.popupLayout = new AddChannelsPortraitLayout(Window.Instance.GetDefaultLayer(), LayoutTypes.Frame, false);
             }
             else
             {
-                this.popupLayout = new AddChannelsLayout(Window.Instance.GetDefaultLayer(), LayoutTypes.Standard, false);
+                this.popupLayout = new AddChannelsLayout(Window.Instance.GetDefaultLayer(), LayoutTypes.Frame, false);
             }
 
             // This gives SetFocusOnButtons a target before either button has gained focus.
@@ -98,25 +98,25 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
 
         private void SubscribeEvents()
         {
-            EventManager.Instance.RegisterEvent(Event.PreviewCategoryChangedEvent, PreviewCategoryChangedEvent);
+            EventManager.Instance.RegisterEvent(Event.PreviewCategoryChanged, PreviewCategoryChangedEvent);
             EventManager.Instance.RegisterEvent(Event.AppOrientationChanged, AppOrientationChanged);
             EventManager.Instance.RegisterEvent(Event.ChannelListSelectionChanged, ChannelListSelectionChanged);
-            EventManager.Instance.RegisterEvent(Event.CategoryChangedEvent, CategoryChangedEvent);
-            EventManager.Instance.RegisterEvent(Event.FocusCategory, FocusCategory);
-            EventManager.Instance.RegisterEvent(Event.SetFocusOnChannelListFromButtons, SetFocusFromButton);
+            EventManager.Instance.RegisterEvent(Event.CategoryChanged, CategoryChangedEvent);
+            EventManager.Instance.RegisterEvent(Event.SetFocusOnCategory, FocusCategory);
+            EventManager.Instance.RegisterEvent(Event.SetFocusFromButton, SetFocusFromButton);
             EventManager.Instance.RegisterEvent(Event.SetFocusOnButtons, SetFocusOnButtons);
         }
 
         private void UnsubscribeEvents()
         {
-            EventManager.Instance.UnregisterEvent(Event.CategoryChangedEvent, CategoryChangedEvent);
+            EventManager.Instance.UnregisterEvent(Event.CategoryChanged, CategoryChangedEvent);
 
             EventManager.Instance.UnregisterEvent(Event.ChannelListSelectionChanged, ChannelListSelectionChanged);
             EventManager.Instance.UnregisterEvent(Event.AppOrientationChanged, AppOrientationChanged);
-            EventManager.Instance.UnregisterEvent(Event.PreviewCategoryChangedEvent, PreviewCategoryChangedEvent);
+            EventManager.Instance.UnregisterEvent(Event.PreviewCategoryChanged, PreviewCategoryChangedEvent);
 
-            EventManager.Instance.UnregisterEvent(Event.FocusCategory, FocusCategory);
-            EventManager.Instance.UnregisterEvent(Event.SetFocusOnChannelListFromButtons, SetFocusFromButton);
+            EventManager.Instance.UnregisterEvent(Event.SetFocusOnCategory, FocusCategory);
+            EventManager.Instance.UnregisterEvent(Event.SetFocusFromButton, SetFocusFromButton);
             EventManager.Instance.UnregisterEvent(Event.SetFocusOnButtons, SetFocusOnButtons);
         }
 
@@ -277,7 +277,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                         // right-to-left layouts it is passed on unconsumed.
                         if (Config.IsRTL() == false)
                         {
-                            EventManager.Instance.SendEvent(Event.SetFocusOnChannelListFromButtons, null);
+                            EventManager.Instance.SendEvent(Event.SetFocusFromButton, null);
                             return true;
                         }
                         break;
@@ -287,7 +287,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                         // right-to-left layouts.
                         if (Config.IsRTL() == true)
                         {
-                            EventManager.Instance.SendEvent(Event.SetFocusOnChannelListFromButtons, null);
+                            EventManager.Instance.SendEvent(Event.SetFocusFromButton, null);
                             return true;
                         }
                         break;
@@ -389,7 +389,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             //was empty channel list
             if (channelViewModel.ItemCount()==0)
             {
-                EventManager.Instance.SendEvent(Event.FocusCategory, null);
+                EventManager.Instance.SendEvent(Event.SetFocusOnCategory, null);
             }
             else
             {

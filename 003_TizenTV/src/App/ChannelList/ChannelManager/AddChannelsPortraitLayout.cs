@@ -22,7 +22,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         private TextTileSingleLine selectedCheckBox;
         private TextBox selectedLabel;
 
-        public AddChannelsPortraitLayout(NUI.Layer parent, LayoutTypes type, bool enableDefaultBackground) : base(parent, type, enableDefaultBackground)
+        public AddChannelsPortraitLayout(global::Tizen.NUI.Layer parent, LayoutTypes type, bool enableDefaultBackground) : base(parent, type, enableDefaultBackground)
         {
             Logger.Debug("");
 
@@ -51,16 +51,16 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
 
             CategoryList.ItemTemplate = new CategoryDataTemplateSelector()
             {
-                SingleLineDataTemplate = XamlResources["DataTemplate_componentC_TextTileSingleLine_02_7EE302BB"] as NUI.Binding.DataTemplate,
-                DoubleLineDataTemplate = XamlResources["DataTemplate_componentC_TextTileDoubleLine_04_C2AB25FF"] as NUI.Binding.DataTemplate
+                SingleLineDataTemplate = XamlResources["DataTemplate_componentC_TextTileSingleLine_02_7EE302BB"] as global::Tizen.NUI.Binding.DataTemplate,
+                DoubleLineDataTemplate = XamlResources["DataTemplate_componentC_TextTileDoubleLine_04_C2AB25FF"] as global::Tizen.NUI.Binding.DataTemplate
             };
               // The single-line and double-line channel templates use the same tile, so every
               // channel row looks the same. Only the info tray row differs.
               List.ItemTemplate = new ChannelItemDataTemplateSelector()
             {
-                SingleLineDataTemplate = XamlResources["DataTemplate_componentC_TextTileSingleLine_02_1D020518"] as NUI.Binding.DataTemplate,
-                DoubleLineDataTemplate = XamlResources["DataTemplate_componentC_TextTileSingleLine_02_1D020518"] as NUI.Binding.DataTemplate,
-                InfoTrayDataTemplate = XamlResources["DataTemplate_componentC_InfoTray_01_601790F4"] as NUI.Binding.DataTemplate
+                SingleLineDataTemplate = XamlResources["DataTemplate_componentC_TextTileSingleLine_02_1D020518"] as global::Tizen.NUI.Binding.DataTemplate,
+                DoubleLineDataTemplate = XamlResources["DataTemplate_componentC_TextTileSingleLine_02_1D020518"] as global::Tizen.NUI.Binding.DataTemplate,
+                InfoTrayDataTemplate = XamlResources["DataTemplate_componentC_InfoTray_01_601790F4"] as global::Tizen.NUI.Binding.DataTemplate
             };
 
             // Each string key must match a data template name above, or TTS does not fire for

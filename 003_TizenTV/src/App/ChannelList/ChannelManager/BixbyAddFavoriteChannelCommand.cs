@@ -30,7 +30,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             if (!string.IsNullOrEmpty(serviceProvider) && serviceProvider == "Settop" && goal != BixbyHelper.Goal.ByNum)
             {
                 Logger.Debug("bixby: exception response Add_ServiceProvider_STB_Yes");
-                Common.EventManager.Instance.SendEvent(Common.Event.BIXBY_EXCEPTION_RESPONSE, new Common.BixbyExceptionResponse(e.ActionHandlerKey, BixbyHelper.GetExceptionResponse(goal, BixbyHelper.ExceptionType.Add_ServiceProvider_STB_Yes)));
+                Common.EventManager.Instance.SendEvent(Common.Event.BixbySendExceptionResponse, new Common.BixbyExceptionResponse(e.ActionHandlerKey, BixbyHelper.GetExceptionResponse(goal, BixbyHelper.ExceptionType.Add_ServiceProvider_STB_Yes)));
                 return;
             }
 
@@ -38,7 +38,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             if (serviceId == UInt64.MaxValue)
             {
                 Logger.Error("bixby: exception response Add_Channel_Valid_No");
-                Common.EventManager.Instance.SendEvent(Common.Event.BIXBY_EXCEPTION_RESPONSE, new Common.BixbyExceptionResponse(e.ActionHandlerKey, BixbyHelper.GetExceptionResponse(goal, BixbyHelper.ExceptionType.Add_Channel_Valid_No)));
+                Common.EventManager.Instance.SendEvent(Common.Event.BixbySendExceptionResponse, new Common.BixbyExceptionResponse(e.ActionHandlerKey, BixbyHelper.GetExceptionResponse(goal, BixbyHelper.ExceptionType.Add_Channel_Valid_No)));
             }
             else
             {
@@ -49,7 +49,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                 // the reply has already been sent.
                 if (sendMsg)
                 {
-                    Common.EventManager.Instance.SendEvent(Common.Event.SHOW_INFO_POPUP_BIXBY, null);
+                    Common.EventManager.Instance.SendEvent(Common.Event.BixbyShowInfoPopup, null);
                 }
             }
 
@@ -69,7 +69,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             if (bFavoriteCheck)
             {
                 Logger.Debug("bixby: Already in favorites");
-                Common.EventManager.Instance.SendEvent(Common.Event.BIXBY_EXCEPTION_RESPONSE, new Common.BixbyExceptionResponse(actionHandlerKey, BixbyHelper.GetExceptionResponse(goal, BixbyHelper.ExceptionType.Add_ItemList_Already_Yes)));
+                Common.EventManager.Instance.SendEvent(Common.Event.BixbySendExceptionResponse, new Common.BixbyExceptionResponse(actionHandlerKey, BixbyHelper.GetExceptionResponse(goal, BixbyHelper.ExceptionType.Add_ItemList_Already_Yes)));
 
                 return false;
             }
@@ -80,13 +80,13 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             if (Common.TVSUtil.UpdateFavorites(true, services, 1))
             {
                 Logger.Debug("bixby: response: SUCCESS");
-                Common.EventManager.Instance.SendEvent(Common.Event.BIXBY_RESPONSE, new Common.BixbyResponse(actionHandlerKey, Common.BixbyResponseStatus.SUCCESS, ""));
+                Common.EventManager.Instance.SendEvent(Common.Event.BixbySendResponse, new Common.BixbyResponse(actionHandlerKey, Common.BixbyResponseStatus.SUCCESS, ""));
                 return true;
             }
             else
             {
                 Logger.Debug("bixby: response: FAILURE");
-                Common.EventManager.Instance.SendEvent(Common.Event.BIXBY_RESPONSE, new Common.BixbyResponse(actionHandlerKey, Common.BixbyResponseStatus.FAILURE, ""));
+                Common.EventManager.Instance.SendEvent(Common.Event.BixbySendResponse, new Common.BixbyResponse(actionHandlerKey, Common.BixbyResponseStatus.FAILURE, ""));
                 return false;
             }
         }

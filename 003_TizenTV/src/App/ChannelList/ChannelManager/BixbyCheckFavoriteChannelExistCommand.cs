@@ -26,7 +26,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             if (!string.IsNullOrEmpty(serviceProviderParam) && serviceProviderParam == "Settop" && goal != BixbyHelper.Goal.ByNum)
             {
                 Logger.Debug("bixby: ServiceProvider is Settop. We don't support checking/adding such channels by Name");
-                EventManager.Instance.SendEvent(Event.BIXBY_EXCEPTION_REQUEST, new BixbyExceptionResponse(e.ActionHandlerKey
+                EventManager.Instance.SendEvent(Event.BixbySendExceptionResponse, new BixbyExceptionResponse(e.ActionHandlerKey
                     , BixbyHelper.GetExceptionResponse(goal, BixbyHelper.ExceptionType.Add_ServiceProvider_STB_Yes)));
                 return;
             }
@@ -35,7 +35,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             if (serviceId == BixbyHelper.InvalidServiceId)
             {
                 Logger.Error("bixby: invalid ServiceId");
-                EventManager.Instance.SendEvent(Event.BIXBY_RESPONSE, new BixbyResponse(e.ActionHandlerKey, BixbyResponseStatus.FAILURE));
+                EventManager.Instance.SendEvent(Event.BixbySendResponse, new BixbyResponse(e.ActionHandlerKey, BixbyResponseStatus.FAILURE));
                 return;
             }
 
@@ -44,13 +44,13 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             if (addedToTheList)
             {
                 Logger.Debug("bixby: Already in favorites");
-                EventManager.Instance.SendEvent(Event.BIXBY_RESPONSE, new BixbyResponse(e.ActionHandlerKey, BixbyResponseStatus.SUCCESS));
+                EventManager.Instance.SendEvent(Event.BixbySendResponse, new BixbyResponse(e.ActionHandlerKey, BixbyResponseStatus.SUCCESS));
             }
             else
             {
                 // A channel that is not in the list is reported through the remove-side "not in
                 // list" key. For Goal.Undefined this key is an empty string.
-                EventManager.Instance.SendEvent(Event.BIXBY_EXCEPTION_REQUEST, new BixbyExceptionResponse(e.ActionHandlerKey
+                EventManager.Instance.SendEvent(Event.BixbySendExceptionResponse, new BixbyExceptionResponse(e.ActionHandlerKey
                     , BixbyHelper.GetExceptionResponse(goal, BixbyHelper.ExceptionType.Remove_ItemList_Exist_No)));
             }
         }

@@ -24,7 +24,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             if (string.IsNullOrEmpty(paramStateStr) || string.IsNullOrEmpty(actionName))
             {
                 Logger.Fatal("bixby: Try to execute command without expected parameters");
-                EventManager.Instance.SendEvent(Event.BIXBY_RESPONSE, new BixbyResponse(e.ActionHandlerKey, BixbyResponseStatus.FAILURE));
+                EventManager.Instance.SendEvent(Event.BixbySendResponse, new BixbyResponse(e.ActionHandlerKey, BixbyResponseStatus.FAILURE));
             }
             else
             {
@@ -49,7 +49,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                                 break;
                             default:
                                 Logger.Error("bixby: Invalid state = " + paramStateStr);
-                                EventManager.Instance.SendEvent(Event.BIXBY_RESPONSE, new BixbyResponse(e.ActionHandlerKey, BixbyResponseStatus.FAILURE));
+                                EventManager.Instance.SendEvent(Event.BixbySendResponse, new BixbyResponse(e.ActionHandlerKey, BixbyResponseStatus.FAILURE));
                                 return;
                         }
                         // Opening is allowed only while idle or recording. Any other recording
@@ -59,20 +59,20 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                         {
                             Logger.Debug("bixby: ChannelManager is not supported during Timeshift or recording");
                             var responseError = BixbyHelper.GetExceptionResponse(BixbyHelper.Goal.Undefined, recordingMode == RecordingMode.Timeshift ? BixbyHelper.ExceptionType.Open_RecordingInProgress_Yes : BixbyHelper.ExceptionType.Open_TimeshiftInProgress_Yes);
-                            EventManager.Instance.SendEvent(Event.BIXBY_EXCEPTION_REQUEST, new BixbyExceptionResponse(e.ActionHandlerKey, responseError));
+                            EventManager.Instance.SendEvent(Event.BixbySendExceptionResponse, new BixbyExceptionResponse(e.ActionHandlerKey, responseError));
                             return;
                         }
 
                         // The restart is requested before the flag is set and before success is
                         // reported to Bixby.
-                        EventManager.Instance.SendEvent(Event.RESTART_REQUESTED, restartOption);
+                        EventManager.Instance.SendEvent(Event.AppEventBixbyChannellistRestart, restartOption);
                         // Set so that the app is kept open after the Bixby request completes.
                         BixbyControl.AvoidCloseAppOnBixby = true;
-                        EventManager.Instance.SendEvent(Event.BIXBY_RESPONSE, new BixbyResponse(e.ActionHandlerKey, BixbyResponseStatus.SUCCESS));
+                        EventManager.Instance.SendEvent(Event.BixbySendResponse, new BixbyResponse(e.ActionHandlerKey, BixbyResponseStatus.SUCCESS));
                     }else
                     {
                         Logger.Error("bixby: Can not find state param.");
-                        EventManager.Instance.SendEvent(Event.BIXBY_RESPONSE, new BixbyResponse(e.ActionHandlerKey, BixbyResponseStatus.FAILURE));
+                        EventManager.Instance.SendEvent(Event.BixbySendResponse, new BixbyResponse(e.ActionHandlerKey, BixbyResponseStatus.FAILURE));
                     }
                 }
                 else if (actionName == BIXBY_ACTION_CLOSE)
@@ -81,12 +81,12 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                     // Clearing the flag lets the app close once this request completes. The close
                     // itself is not triggered here.
                     BixbyControl.AvoidCloseAppOnBixby = false;
-                    EventManager.Instance.SendEvent(Event.BIXBY_RESPONSE, new BixbyResponse(e.ActionHandlerKey, BixbyResponseStatus.SUCCESS));
+                    EventManager.Instance.SendEvent(Event.BixbySendResponse, new BixbyResponse(e.ActionHandlerKey, BixbyResponseStatus.SUCCESS));
                 }
                 else
                 {
                     // Unhandled actionName
-                    EventManager.Instance.SendEvent(Event.BIXBY_RESPONSE, new BixbyResponse(e.ActionHandlerKey, BixbyResponseStatus.FAILURE));
+                    EventManager.Instance.SendEvent(Event.BixbySendResponse, new BixbyResponse(e.ActionHandlerKey, BixbyResponseStatus.FAILURE));
                 }
             }
         }

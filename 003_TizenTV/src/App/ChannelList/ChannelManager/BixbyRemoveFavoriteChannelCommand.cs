@@ -31,7 +31,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             var serviceProvider = BixbyUtils.GetBixbyParam(e, "serviceProvider");
             if (!string.IsNullOrEmpty(serviceProvider) && serviceProvider == "Settop" && goal != BixbyHelper.Goal.ByNum)
             {
-                EventManager.Instance.SendEvent(Event.BIXBY_EXCEPTION_RESPONSE, new BixbyExceptionResponse(e.ActionHandlerKey, BixbyHelper.GetExceptionResponse(goal, BixbyHelper.ExceptionType.Remove_ServiceProvider_STB_Yes)));
+                EventManager.Instance.SendEvent(Event.BixbySendExceptionResponse, new BixbyExceptionResponse(e.ActionHandlerKey, BixbyHelper.GetExceptionResponse(goal, BixbyHelper.ExceptionType.Remove_ServiceProvider_STB_Yes)));
                 return;
             }
 
@@ -39,7 +39,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             // request.
             if (serviceId == UInt64.MaxValue)
             {
-                EventManager.Instance.SendEvent(Event.BIXBY_EXCEPTION_RESPONSE, new BixbyExceptionResponse(e.ActionHandlerKey, BixbyHelper.GetExceptionResponse(goal, BixbyHelper.ExceptionType.Remove_Channel_Valid_No)));
+                EventManager.Instance.SendEvent(Event.BixbySendExceptionResponse, new BixbyExceptionResponse(e.ActionHandlerKey, BixbyHelper.GetExceptionResponse(goal, BixbyHelper.ExceptionType.Remove_Channel_Valid_No)));
                 return;
             }
             Logger.Debug($"bixby: serviceId: {serviceId}");
@@ -50,7 +50,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             bool removed = RemoveFromFavoritesRequested(e.ActionHandlerKey, serviceId, goal);
             if (removed)
             {
-                EventManager.Instance.SendEvent(Event.SERVICE_UPDATED, null);
+                EventManager.Instance.SendEvent(Event.BixbyFavoriteListHasBeenChanged, null);
             }
         }
 
@@ -64,7 +64,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             if (InFavList == false)
             {
                 Logger.Debug("bixby: Not in favorites");
-                EventManager.Instance.SendEvent(Event.BIXBY_EXCEPTION_RESPONSE, new BixbyExceptionResponse(actionHandlerKey, BixbyHelper.GetExceptionResponse(goal, BixbyHelper.ExceptionType.Remove_ItemList_Exist_No)));
+                EventManager.Instance.SendEvent(Event.BixbySendExceptionResponse, new BixbyExceptionResponse(actionHandlerKey, BixbyHelper.GetExceptionResponse(goal, BixbyHelper.ExceptionType.Remove_ItemList_Exist_No)));
 
                 return false;
             }
@@ -74,7 +74,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             bool success = TVSUtil.UpdateFavorites(false, serviceIdList, 1);
             if (success)
             {
-                EventManager.Instance.SendEvent(Event.BIXBY_RESPONSE, new BixbyResponse(actionHandlerKey, BixbyResponseStatus.Success, ""));
+                EventManager.Instance.SendEvent(Event.BixbySendResponse, new BixbyResponse(actionHandlerKey, BixbyResponseStatus.Success, ""));
 
                 return true;
             }
@@ -82,7 +82,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             {
                 // A failed update still reports Success, carrying the list name instead of an
                 // empty message, and returns false so no SERVICE_UPDATED follows.
-                EventManager.Instance.SendEvent(Event.BIXBY_RESPONSE, new BixbyResponse(actionHandlerKey, BixbyResponseStatus.Success, TVSUtil.GetFavoriteName(1)));
+                EventManager.Instance.SendEvent(Event.BixbySendResponse, new BixbyResponse(actionHandlerKey, BixbyResponseStatus.Success, TVSUtil.GetFavoriteName(1)));
 
                 return false;
             }

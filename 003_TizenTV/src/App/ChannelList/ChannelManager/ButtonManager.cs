@@ -78,13 +78,13 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
 					button.Execute += OnButtonClicked;
 					button.FocusGained += OnFocusGained;
 				}
-				EventManager.Instance.RegisterEvent((Event)Event.CALLBACK_CHANNELLIST_RELOADED, OnChannelListReloaded);
-				EventManager.Instance.RegisterEvent((Event)Event.SET_FOCUS_TO_BUTTON, OnSetFocusToButton);
+				EventManager.Instance.RegisterEvent((Event)Event.ChannelListReloaded, OnChannelListReloaded);
+				EventManager.Instance.RegisterEvent((Event)Event.SetFocusToButton, OnSetFocusToButton);
 				areEventsRegistered = true;
 			}
 		}
 
-		void OnFocusGained( object sender, System.EventArgs e ){
+		void OnFocusGained( object sender, global::System.EventArgs e ){
 			// Remembered so SetFocusOnButtons can return focus to the same slot.
 			currentPosition = buttons.IndexOf( (ButtonBasicText)sender);
 			channelListViewModel.RemoveFocusedSelectAll();
@@ -94,7 +94,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
 		private void UnregisterEvents(){
 			if (areEventsRegistered) {
 				Logger.Info( "" );
-				EventManager.Instance.UnregisterEvent((Event)Event.CALLBACK_CHANNELLIST_RELOADED, OnChannelListReloaded);
+				EventManager.Instance.UnregisterEvent((Event)Event.ChannelListReloaded, OnChannelListReloaded);
 				foreach ( ButtonBasicText button in buttons) {
 					button.KeyEvent -= OnButtonKeyHandler;
 					button.Execute -= OnButtonClicked;
@@ -320,7 +320,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
 		/// marker and the added count. Later focus uses the default text.
 		/// </summary>
 		string OnFocusedAddFavorite( Component component, object data ){
-			if ( TTSLogic.Instance.lastButtonClickedEvent == (Event)Event.ADD_FAVORITE) {
+			if ( TTSLogic.Instance.lastButtonClickedEvent == (Event)Event.ChannelManagerAddFavoritesButtonClicked) {
 				// When the count is 0, only the focused channel text is spoken.
 				string message = (channelListViewModel.AddedChannelsCount > 0) ? string.Format( TextResources.Resources.TV_SID_BROADCAST_MIX_CH_BEEN_ADDED, channelListViewModel.AddedChannelsCount) : string.Empty;
 
@@ -329,7 +329,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
 				if (-1 != index) {
 					message += TTSLogic.ChannelItemText(channelListViewModel.ChannelItems[index], true);
 				}
-				TTSLogic.Instance.lastButtonClickedEvent = (Event)Event.NONE;
+				TTSLogic.Instance.lastButtonClickedEvent = (Event)Event.NotDefined;
 				channelListViewModel.AddedChannelsCount = 0;
 
 				return message;
@@ -355,11 +355,11 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
 				// The key toward the channel list depends on layout direction: Left in
 				// left-to-right, Right in right-to-left.
 				if ( !Config.IsRTL() && e.Key.KeyPressedName == "Left") {
-					EventManager.Instance.SendEvent( (Event)Event.REQ_SETFOCUS_CHANNELLIST);
+					EventManager.Instance.SendEvent( (Event)Event.SetFocusFromButton);
 					return true;
 				}
 				if (Config.IsRTL() && e.Key.KeyPressedName == "Right") {
-					EventManager.Instance.SendEvent((Event)Event.REQ_SETFOCUS_CHANNELLIST);
+					EventManager.Instance.SendEvent((Event)Event.SetFocusFromButton);
 					return true;
 				}
 			}
@@ -448,29 +448,29 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
 
 		bool ChangeNuberButtonClicked(){
 			Logger.Debug("Change number button clicked");
-			EventManager.Instance.SendEvent( (Event)Event.CHANGE_CHANNEL_NUMBER, ChangeMode.ChangeNumber);
+			EventManager.Instance.SendEvent( (Event)Event.ChannelManagerChangeNumberOrderButtonClicked, ChangeMode.ChangeNumber);
 			return true;
 		}
 
 		bool ChangeOrderButtonClicked() {
 			Logger.Debug("Change number button clicked");
-			EventManager.Instance.SendEvent((Event)Event.CHANGE_CHANNEL_NUMBER, ChangeMode.ChangeOrder);
+			EventManager.Instance.SendEvent((Event)Event.ChannelManagerChangeNumberOrderButtonClicked, ChangeMode.ChangeOrder);
 			return true;
 		}
 
 		bool RemoveFavoriteClocked() {
 			Logger.Debug("Remove favorite button clicked");
-            EventManager.Instance.SendEvent((Event)Event.REMOVE_FAVORITE);
+            EventManager.Instance.SendEvent((Event)Event.ChannelManagerRemoveFavoriteButtonClicked);
 			return true;
 		}
 
 		bool AddFavoriteClicked() {
-			EventManager.Instance.SendEvent((Event)Event.ADD_FAVORITE);
+			EventManager.Instance.SendEvent((Event)Event.ChannelManagerAddFavoritesButtonClicked);
 			return true;
 		}
 
 		bool RestoreTVPlusClicked() {
-			EventManager.Instance.SendEvent((Event)Event.RESTORE_TV_PLUS);
+			EventManager.Instance.SendEvent((Event)Event.ChannelManagerRestoreTVPlusButtonClicked);
 			return true;
 		}
 
@@ -485,37 +485,37 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
 
 		bool RestoreDeleteButtonClicked() {
 			Logger.Debug("Delete button clicked");
-			EventManager.Instance.SendEvent( (Event)Event.DELETE);
+			EventManager.Instance.SendEvent( (Event)Event.ChannelManagerRestoreDeleteButtonClicked);
 			return true;
 		}
 
 		bool SearchButtonClicked() {
 			Logger.Debug("Search button clicked");
-			EventManager.Instance.SendEvent((Event)Event.SEARCH);
+			EventManager.Instance.SendEvent((Event)Event.ChannelManagerSearchButtonClicked);
 			return true;
 		}//bool SearchButtonClicked()
 
 		bool CopyButtonClicked() {
 			Logger.Debug("Copy button clicked");
-			EventManager.Instance.SendEvent((Event)Event.COPY);
+			EventManager.Instance.SendEvent((Event)Event.ChannelManagerCopyButtonClicked);
 			return true;
 		}
 
 		bool RenameButtonClicked() {
 			Logger.Debug("Copy button clicked");
-			EventManager.Instance.SendEvent((Event)Event.RENAME);
+			EventManager.Instance.SendEvent((Event)Event.ChannelManagerRenameButtonClicked);
 			return true;
 		}
         
 		bool LockButtonClicked() {
-			EventManager.Instance.SendEvent( (Event)Event.LOCK);
+			EventManager.Instance.SendEvent( (Event)Event.ChannelManagerLockUnlockButtonClicked);
 			return true;
 		}
 
 		bool RenameFavoriteListButtonClicked()
 		{
 			Logger.Debug("Copy button clicked");
-			EventManager.Instance.SendEvent((Event)Event.RENAME_FAVORITE_LIST);
+			EventManager.Instance.SendEvent((Event)Event.ChannelManagerRenameFavoritesButtonClicked);
 			return true;
 		}
 
@@ -545,7 +545,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
 
 		private bool ExitButtonClicked() {
 			Logger.Debug("");
-			EventManager.Instance.SendEvent( (Event) Event.EXIT_APP);
+			EventManager.Instance.SendEvent( (Event) Event.AppExit);
 			return true;
 		}
 

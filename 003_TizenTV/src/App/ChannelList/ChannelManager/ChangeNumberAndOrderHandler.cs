@@ -25,10 +25,10 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         public ChangeNumberAndOrderHandler(IButtonHandlerController controller) : base(controller)
         {
             Logger.Debug();
-            EventManager.Instance.RegisterEvent(Event.OnChangeNumberOrderClicked, OnChangeNumberOrderClicked);
-            EventManager.Instance.RegisterEvent(Event.OnChangeNumberCancel, OnChangeNumberCancel);
-            EventManager.Instance.RegisterEvent(Event.OnMoveConfirmed, OnMoveConfirmed);
-            EventManager.Instance.RegisterEvent(Event.OnChangeOrderClicked, OnChangeOrderClicked);
+            EventManager.Instance.RegisterEvent(Event.ChannelManagerChangeNumberOrderButtonClicked, OnChangeNumberOrderClicked);
+            EventManager.Instance.RegisterEvent(Event.ChannelManagerOnMoveCancel, OnChangeNumberCancel);
+            EventManager.Instance.RegisterEvent(Event.ChannelManagerOnMoveConfirmed, OnMoveConfirmed);
+            EventManager.Instance.RegisterEvent(Event.ChannelManagerOnMove, OnChangeOrderClicked);
         }
 
         /// <summary>
@@ -38,10 +38,10 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         public override void Dispose()
         {
             Logger.Debug();
-            EventManager.Instance.UnregisterEvent(Event.OnChangeOrderClicked, OnChangeOrderClicked);
-            EventManager.Instance.UnregisterEvent(Event.OnMoveConfirmed, OnMoveConfirmed);
-            EventManager.Instance.UnregisterEvent(Event.OnChangeNumberCancel, OnChangeNumberCancel);
-            EventManager.Instance.UnregisterEvent(Event.OnChangeNumberOrderClicked, OnChangeNumberOrderClicked);
+            EventManager.Instance.UnregisterEvent(Event.ChannelManagerOnMove, OnChangeOrderClicked);
+            EventManager.Instance.UnregisterEvent(Event.ChannelManagerOnMoveConfirmed, OnMoveConfirmed);
+            EventManager.Instance.UnregisterEvent(Event.ChannelManagerOnMoveCancel, OnChangeNumberCancel);
+            EventManager.Instance.UnregisterEvent(Event.ChannelManagerChangeNumberOrderButtonClicked, OnChangeNumberOrderClicked);
             if (isHandlerActive)
             {
                 ChannelListViewModel.DisableEditMode();
@@ -53,14 +53,14 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         {
             Logger.Debug($"{param}");
             isHandlerActive = true;
-            EventManager.Instance.SendEvent(Event.OnEditModeActivated, param);
+            EventManager.Instance.SendEvent(Event.SetEditModeOn, param);
         }
 
         private void Deactivate()
         {
             Logger.Debug();
             isHandlerActive = false;
-            EventManager.Instance.SendEvent(Event.OnEditModeDeactivated);
+            EventManager.Instance.SendEvent(Event.SetEditModeOff);
         }
 		
         private void OnChangeNumberCancel(object eventData, object userData)

@@ -81,8 +81,8 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
 
                 subscribed = true;
 
-                EventManager.Instance.RegisterEvent(Event.CLE_UNSELECT_ALL_CHANNELS, HandleUnselectAllItems);
-                EventManager.Instance.RegisterEvent(Event.VOICE_FAVORITE_LIST_CHANGED, BixbyFavoriteListHasBeenChanged);
+                EventManager.Instance.RegisterEvent(Event.ChannelManagerUnselectAllItems, HandleUnselectAllItems);
+                EventManager.Instance.RegisterEvent(Event.BixbyFavoriteListHasBeenChanged, BixbyFavoriteListHasBeenChanged);
             }
         }
 
@@ -103,8 +103,8 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             {
                 Logger.Info("UnsubscribeEvents");
 
-                EventManager.Instance.UnregisterEvent(Event.VOICE_FAVORITE_LIST_CHANGED, BixbyFavoriteListHasBeenChanged);
-                EventManager.Instance.UnregisterEvent(Event.CLE_UNSELECT_ALL_CHANNELS, HandleUnselectAllItems);
+                EventManager.Instance.UnregisterEvent(Event.BixbyFavoriteListHasBeenChanged, BixbyFavoriteListHasBeenChanged);
+                EventManager.Instance.UnregisterEvent(Event.ChannelManagerUnselectAllItems, HandleUnselectAllItems);
 
                 channelItems.CollectionChanged -= ChannelItemsCollectionChanged;
                 channelListView.ListEvent -= ChannelListListEvent;
@@ -140,12 +140,12 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                 }
                 else if (Config.IsRTL() == false && e.Key.KeyPressedName == "Left")
                 {
-                    EventManager.Instance.SendEvent(Event.CLE_SET_FOCUS_TO_TABBAR);
+                    EventManager.Instance.SendEvent(Event.SetFocusOnButtons);
                     return true;
                 }
                 else if (Config.IsRTL() == true && e.Key.KeyPressedName == "Right")
                 {
-                    EventManager.Instance.SendEvent(Event.CLE_SET_FOCUS_TO_TABBAR);
+                    EventManager.Instance.SendEvent(Event.SetFocusOnButtons);
                     return true;
                 }
             }
@@ -201,7 +201,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
 
             // The broadcast total is the whole collection, including disabled favourites, not the
             // selectable count.
-            EventManager.Instance.SendEvent(Event.CH_EVENT_SET_ALL_CH_CHECKED_STATUS,
+            EventManager.Instance.SendEvent(Event.SelectAllChanged,
                 new Tuple<bool, int>(selectedAllButton.Checked/*isChecked*/, channelItems.Count));
         }
 
@@ -237,20 +237,20 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             return base.SetCategory(category);
         }
 
-        private void ChannelItemsCollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
+        private void ChannelItemsCollectionChanged(object sender, global::System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
         {
             Logger.Debug($"Action: {e.Action} - old: {e.OldItems?.Count}, new: {e.NewItems?.Count}");
 
             switch (e.Action)
             {
-                case System.Collections.Specialized.NotifyCollectionChangedAction.Add:
-                case System.Collections.Specialized.NotifyCollectionChangedAction.Remove:
+                case global::System.Collections.Specialized.NotifyCollectionChangedAction.Add:
+                case global::System.Collections.Specialized.NotifyCollectionChangedAction.Remove:
                     UpdateSelected();
                     break;
 
                 // A Reset leaves no item that the stored indexes could refer to, so they are
                 // dropped. Add and Remove only refresh the counter.
-                case System.Collections.Specialized.NotifyCollectionChangedAction.Reset:
+                case global::System.Collections.Specialized.NotifyCollectionChangedAction.Reset:
                     checkedItems.Clear();
                     UpdateSelected();
                     break;
@@ -286,8 +286,8 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             var ret = base.SetPreviewCategory(category, force);
             // The pair handed over is the live checked-index set and the live collection, not
             // copies, so listeners see later changes too.
-            EventManager.Instance.SendEvent(Event.CLE_UPDATE_TITLE, (checkedItems, channelItems));                
-            EventManager.Instance.SendEvent(Event.CH_EVENT_SET_TITLE, previewCategory);
+            EventManager.Instance.SendEvent(Event.UpdateTitle, (checkedItems, channelItems));                
+            EventManager.Instance.SendEvent(Event.UpdateTitle, previewCategory);
 
             UpdateSelected();
 
@@ -381,7 +381,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                 Logger.Debug("Back key pressed - edit mode disable");
                 DisableEditMode();
 
-                EventManager.Instance.SendEvent(Event.CLE_RELEASE_EDIT_MODE);
+                EventManager.Instance.SendEvent(Event.SetEditModeOff);
                 return true;
             }
             else
@@ -480,7 +480,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                 return;
 
             var indexes = Tuple.Create(fromIndex, toIndex) as Object;
-            EventManager.Instance.SendEvent(Event.CH_EVENT_MOVE_CHANNELS, indexes);
+            EventManager.Instance.SendEvent(Event.ChannelManagerOnMove, indexes);
         }
 
         private void EndEditMode(int itemIndex)
@@ -497,7 +497,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             DisableEditMode();
 
             Logger.Debug($"send confirmed: {channelItems[itemIndex].ChannelName} index: {itemIndex} ");
-            EventManager.Instance.SendEvent(Event.CLE_NOTIFY_EDIT_FINISHED, itemIndex);
+            EventManager.Instance.SendEvent(Event.EditFinished, itemIndex);
         }
 
         private void ChannelListListEvent(object sender, ListBase.ListEventArgs arg)
@@ -686,7 +686,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
 
             UpdateSelectAllButtonCheckState(checkedItems.Count, countForSelected);
             selectedTextBox.Text = $"{ChannelManagerTextResources.TextResources.Resources.COM_SELECTED_COLON} {checkedItems.Count}/{countForSelected}";
-            EventManager.Instance.SendEvent(Event.CLE_UPDATE_TITLE, (checkedItems, channelItems));
+            EventManager.Instance.SendEvent(Event.UpdateTitle, (checkedItems, channelItems));
         }
 
         private bool CheckAllSelectedChannelsAreRemembered()
@@ -760,7 +760,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
 
             // The move starts from the focused item and goes to the channel that currently holds
             // that number.
-            EventManager.Instance.SendEvent(Event.CH_EVENT_MOVE_CHANNELS, Tuple.Create(focusIndex, newIndex));
+            EventManager.Instance.SendEvent(Event.ChannelManagerOnMove, Tuple.Create(focusIndex, newIndex));
         }
 
         internal void RearangeChannelList(SortedSet<int> checkedItems, List<ChannelItemData> channels)

@@ -129,7 +129,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             Window.Instance.Resized += WindowResized;
             LayoutManager.MainLayout.RootLayout.KeyEvent += KeyEvent;
             highContrast.RegisterEvent();
-            EventManager.Instance.RegisterEvent(Event.HIGH_CONTRAST_EVENT, HighContrastChanged);
+            EventManager.Instance.RegisterEvent(Event.HighContrastChanged, HighContrastChanged);
             RegisterEventManagerEvents();
 
             Logger.Debug("------------- end");
@@ -142,30 +142,30 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         private void RegisterEventManagerEvents()
         {
             Logger.Debug("start");
-            EventManager.Instance.RegisterEvent(Event.NUMBER_ENTERED, NumberEntered);
-            EventManager.Instance.RegisterEvent(Event.APP_ORIENTATION_CHANGED, AppOrientationChanged);
-            EventManager.Instance.RegisterEvent(Event.CHANNELLIST_SELECTIONCHANGE, OnChannelListSelectionChanged);
-            EventManager.Instance.RegisterEvent(Event.FOCUSED_CHANNEL_CHANGED, FocusedChannelChangedEvent);
-            EventManager.Instance.RegisterEvent(Event.CHANNEL_ACTIVATED, ChannelActivatedEvent);
-            EventManager.Instance.RegisterEvent(Event.CHANNELLIST_LOST_FOCUS, ChannelListLostFocusEvent);
-            EventManager.Instance.RegisterEvent(Event.CATEGORY_CHANGED, CategoryChangedEvent);
-            EventManager.Instance.RegisterEvent(Event.PREVIEW_CATEGORY_CHANGED, PreviewCategoryChangedEvent);
-            EventManager.Instance.RegisterEvent(Event.FOCUS_GO_TO_1ST_BUTTON, FocusToFirstButtonEvent);
-            EventManager.Instance.RegisterEvent(Event.CURRENT_CHANNEL_INFO_UPDATED, UpdateCurrentChannelView);
-            EventManager.Instance.RegisterEvent(Event.OPTION_LIST_VISIBLE, OptionListVisibleEvent);
-            EventManager.Instance.RegisterEvent(Event.OPTION_LIST_HIDDEN, OptionListHiddenEvent);
-            EventManager.Instance.RegisterEvent(Event.ALL_ITEMS_DELETED, AllChannelsDeleted);
-            EventManager.Instance.RegisterEvent(Event.NO_CHANNELS_VIEW_SHOW, ShowNoChannels);
-            EventManager.Instance.RegisterEvent(Event.NO_CHANNELS_VIEW_HIDE, HideNoChannels);
-            EventManager.Instance.RegisterEvent(Event.CHANNEL_LIST_ITEM_VISIBLE, channelListViewModel.ChannelItemIsVisible);
-            EventManager.Instance.RegisterEvent(Event.CHANNEL_LIST_ITEM_NOT_VISIBLE, channelListViewModel.ChannelItemIsNotVisible);
-            EventManager.Instance.RegisterEvent(Event.CATEGORY_FOCUS_REQUEST, categoryViewModel.FocusCategory);
-            EventManager.Instance.RegisterEvent(Event.FOCUS_SET_FROM_BUTTON, SetFocusFromButton);
-            EventManager.Instance.RegisterEvent(Event.UPDATE_CURRENT_CHANNEL_DATA_VIEW, UpdateCurrentChannelView);
-            EventManager.Instance.RegisterEvent(Event.FOCUS_SET_ON_BUTTON, SetFocusOnButtons);
-            EventManager.Instance.RegisterEvent(Event.CHANNELLIST_EDIT_MODE_ON, SetEditModeOn);
-            EventManager.Instance.RegisterEvent(Event.CHANNELLIST_EDIT_MODE_OFF, SetEditModeOff);
-            EventManager.Instance.RegisterEvent(Event.ATSC3_INSECURE_FLAG_CHANGED, ATSC3InsecureFlagChanged);
+            EventManager.Instance.RegisterEvent(Event.NumberEntered, NumberEntered);
+            EventManager.Instance.RegisterEvent(Event.AppOrientationChanged, AppOrientationChanged);
+            EventManager.Instance.RegisterEvent(Event.ChannelListSelectionChanged, OnChannelListSelectionChanged);
+            EventManager.Instance.RegisterEvent(Event.FocusedChannelChanged, FocusedChannelChangedEvent);
+            EventManager.Instance.RegisterEvent(Event.ChannelActivated, ChannelActivatedEvent);
+            EventManager.Instance.RegisterEvent(Event.ChannelListLostFocus, ChannelListLostFocusEvent);
+            EventManager.Instance.RegisterEvent(Event.CategoryChanged, CategoryChangedEvent);
+            EventManager.Instance.RegisterEvent(Event.PreviewCategoryChanged, PreviewCategoryChangedEvent);
+            EventManager.Instance.RegisterEvent(Event.ChannelManagerFocusToFirstButton, FocusToFirstButtonEvent);
+            EventManager.Instance.RegisterEvent(Event.CurrentChannelInfoUpdated, UpdateCurrentChannelView);
+            EventManager.Instance.RegisterEvent(Event.OptionListVisible, OptionListVisibleEvent);
+            EventManager.Instance.RegisterEvent(Event.OptionListHidden, OptionListHiddenEvent);
+            EventManager.Instance.RegisterEvent(Event.ChannelManagerNoChannels, AllChannelsDeleted);
+            EventManager.Instance.RegisterEvent(Event.ShowNoChannels, ShowNoChannels);
+            EventManager.Instance.RegisterEvent(Event.HideNoChannels, HideNoChannels);
+            EventManager.Instance.RegisterEvent(Event.ChannelItemIsVisible, channelListViewModel.ChannelItemIsVisible);
+            EventManager.Instance.RegisterEvent(Event.ChannelItemIsNotVisible, channelListViewModel.ChannelItemIsNotVisible);
+            EventManager.Instance.RegisterEvent(Event.SetFocusOnCategory, categoryViewModel.FocusCategory);
+            EventManager.Instance.RegisterEvent(Event.SetFocusFromButton, SetFocusFromButton);
+            EventManager.Instance.RegisterEvent(Event.CurrentChannelInfoUpdated, UpdateCurrentChannelView);
+            EventManager.Instance.RegisterEvent(Event.SetFocusOnButtons, SetFocusOnButtons);
+            EventManager.Instance.RegisterEvent(Event.SetEditModeOn, SetEditModeOn);
+            EventManager.Instance.RegisterEvent(Event.SetEditModeOff, SetEditModeOff);
+            EventManager.Instance.RegisterEvent(Event.ATSC3InsecureFlagChanged, ATSC3InsecureFlagChanged);
             Logger.Debug("end");
         }
 
@@ -180,7 +180,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             }
             Window.Instance.Resized -= WindowResized;
             highContrast.UnregisterEvent();
-            EventManager.Instance.UnregisterEvent(Event.HIGH_CONTRAST_EVENT, HighContrastChanged);
+            EventManager.Instance.UnregisterEvent(Event.HighContrastChanged, HighContrastChanged);
             Logger.Debug("------------- end");
         }
 
@@ -188,29 +188,29 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         {
             Logger.Debug("start");
 
-            EventManager.Instance.UnregisterEvent(Event.NO_CHANNELS_VIEW_HIDE, HideNoChannels);
-            EventManager.Instance.UnregisterEvent(Event.NO_CHANNELS_VIEW_SHOW, ShowNoChannels);
-            EventManager.Instance.UnregisterEvent(Event.ALL_ITEMS_DELETED, AllChannelsDeleted);
-            EventManager.Instance.UnregisterEvent(Event.OPTION_LIST_HIDDEN, OptionListHiddenEvent);
-            EventManager.Instance.UnregisterEvent(Event.OPTION_LIST_VISIBLE, OptionListVisibleEvent);
-            EventManager.Instance.UnregisterEvent(Event.CURRENT_CHANNEL_INFO_UPDATED, UpdateCurrentChannelView);
-            EventManager.Instance.UnregisterEvent(Event.FOCUS_GO_TO_1ST_BUTTON, FocusToFirstButtonEvent);
-            EventManager.Instance.UnregisterEvent(Event.PREVIEW_CATEGORY_CHANGED, PreviewCategoryChangedEvent);
-            EventManager.Instance.UnregisterEvent(Event.CATEGORY_CHANGED, CategoryChangedEvent);
-            EventManager.Instance.UnregisterEvent(Event.CHANNELLIST_LOST_FOCUS, ChannelListLostFocusEvent);
-            EventManager.Instance.UnregisterEvent(Event.FOCUSED_CHANNEL_CHANGED, FocusedChannelChangedEvent);
-            EventManager.Instance.UnregisterEvent(Event.CHANNELLIST_SELECTIONCHANGE, OnChannelListSelectionChanged);
-            EventManager.Instance.UnregisterEvent(Event.APP_ORIENTATION_CHANGED, AppOrientationChanged);
-            EventManager.Instance.UnregisterEvent(Event.NUMBER_ENTERED, NumberEntered);
-            EventManager.Instance.UnregisterEvent(Event.CHANNEL_LIST_ITEM_VISIBLE, channelListViewModel.ChannelItemIsVisible);
-            EventManager.Instance.UnregisterEvent(Event.CHANNEL_LIST_ITEM_NOT_VISIBLE, channelListViewModel.ChannelItemIsNotVisible);
-            EventManager.Instance.UnregisterEvent(Event.CATEGORY_FOCUS_REQUEST, categoryViewModel.FocusCategory);
-            EventManager.Instance.UnregisterEvent(Event.FOCUS_SET_FROM_BUTTON, SetFocusFromButton);
-            EventManager.Instance.UnregisterEvent(Event.UPDATE_CURRENT_CHANNEL_DATA_VIEW, UpdateCurrentChannelView);
-            EventManager.Instance.UnregisterEvent(Event.FOCUS_SET_ON_BUTTON, SetFocusOnButtons);
-            EventManager.Instance.UnregisterEvent(Event.CHANNELLIST_EDIT_MODE_ON, SetEditModeOn);
-            EventManager.Instance.UnregisterEvent(Event.CHANNELLIST_EDIT_MODE_OFF, SetEditModeOff);
-            EventManager.Instance.UnregisterEvent(Event.ATSC3_INSECURE_FLAG_CHANGED, ATSC3InsecureFlagChanged);
+            EventManager.Instance.UnregisterEvent(Event.HideNoChannels, HideNoChannels);
+            EventManager.Instance.UnregisterEvent(Event.ShowNoChannels, ShowNoChannels);
+            EventManager.Instance.UnregisterEvent(Event.ChannelManagerNoChannels, AllChannelsDeleted);
+            EventManager.Instance.UnregisterEvent(Event.OptionListHidden, OptionListHiddenEvent);
+            EventManager.Instance.UnregisterEvent(Event.OptionListVisible, OptionListVisibleEvent);
+            EventManager.Instance.UnregisterEvent(Event.CurrentChannelInfoUpdated, UpdateCurrentChannelView);
+            EventManager.Instance.UnregisterEvent(Event.ChannelManagerFocusToFirstButton, FocusToFirstButtonEvent);
+            EventManager.Instance.UnregisterEvent(Event.PreviewCategoryChanged, PreviewCategoryChangedEvent);
+            EventManager.Instance.UnregisterEvent(Event.CategoryChanged, CategoryChangedEvent);
+            EventManager.Instance.UnregisterEvent(Event.ChannelListLostFocus, ChannelListLostFocusEvent);
+            EventManager.Instance.UnregisterEvent(Event.FocusedChannelChanged, FocusedChannelChangedEvent);
+            EventManager.Instance.UnregisterEvent(Event.ChannelListSelectionChanged, OnChannelListSelectionChanged);
+            EventManager.Instance.UnregisterEvent(Event.AppOrientationChanged, AppOrientationChanged);
+            EventManager.Instance.UnregisterEvent(Event.NumberEntered, NumberEntered);
+            EventManager.Instance.UnregisterEvent(Event.ChannelItemIsVisible, channelListViewModel.ChannelItemIsVisible);
+            EventManager.Instance.UnregisterEvent(Event.ChannelItemIsNotVisible, channelListViewModel.ChannelItemIsNotVisible);
+            EventManager.Instance.UnregisterEvent(Event.SetFocusOnCategory, categoryViewModel.FocusCategory);
+            EventManager.Instance.UnregisterEvent(Event.SetFocusFromButton, SetFocusFromButton);
+            EventManager.Instance.UnregisterEvent(Event.CurrentChannelInfoUpdated, UpdateCurrentChannelView);
+            EventManager.Instance.UnregisterEvent(Event.SetFocusOnButtons, SetFocusOnButtons);
+            EventManager.Instance.UnregisterEvent(Event.SetEditModeOn, SetEditModeOn);
+            EventManager.Instance.UnregisterEvent(Event.SetEditModeOff, SetEditModeOff);
+            EventManager.Instance.UnregisterEvent(Event.ATSC3InsecureFlagChanged, ATSC3InsecureFlagChanged);
             Logger.Debug("end");
         }
 
@@ -609,7 +609,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                 {
                     if (categoryServicesCount == 0)
                     {
-                        EventManager.Instance.SendEvent(Event.BUTTON_FOCUS_REQUEST, ButtonType.AddFavorite);
+                        EventManager.Instance.SendEvent(Event.SetFocusToButton, ButtonType.AddFavorite);
                         return;
                     }
                 }
@@ -617,7 +617,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                 {
                     if (categoryServicesCount == 0)
                     {
-                        EventManager.Instance.SendEvent(Event.FOCUS_GO_TO_1ST_BUTTON, null);
+                        EventManager.Instance.SendEvent(Event.ChannelManagerFocusToFirstButton, null);
                         return;
                     }
                 }
@@ -868,7 +868,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                 if (e.Key.KeyPressedName == "XF86Back" && numberInput?.IsActive() != true)
                 {
                     Logger.Debug("Back");
-                    EventManager.Instance.SendEvent(Event.EXIT,
+                    EventManager.Instance.SendEvent(Event.AppExit,
                         ExitEventVariant.Default);
                     return true;
                 }
@@ -969,7 +969,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             if (TVSUtil.TuneChannel(serviceId))
             {
                 Logger.Debug("Tune succesfull. Exiting...");
-                EventManager.Instance.SendEvent(Event.EXIT,
+                EventManager.Instance.SendEvent(Event.AppExit,
                     new Tuple<ExitEventVariant, ulong>(ExitEventVariant.AppExitWithTune, serviceId));
             }
             else
@@ -1064,7 +1064,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                 // PreviewCategoryChangedEvent. If neither has run, it is null here.
                 if (PreviewCategory.id == Category.ID.FAVORITES)
                 {
-                    EventManager.Instance.SendEvent(Event.NO_CHANNELS_VIEW_SHOW, null);
+                    EventManager.Instance.SendEvent(Event.ShowNoChannels, null);
                 }
             }
 
@@ -1093,7 +1093,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                 // list loses focus, does not force a tune. It is cleared only after
                 // APP_ORIENTATION_CHANGED has been handled in full.
                 rotationChange = true;
-                EventManager.Instance.SendEvent(Event.WINDOW_RESIZED, e);
+                EventManager.Instance.SendEvent(Event.WindowResized, e);
                 Logger.Debug("Changed");
                 // NumberInput is built on the default layer of the old layout. It is dropped here
                 // and rebuilt lazily by the next key press in KeyEvent.
@@ -1110,7 +1110,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                     oldLayout.KeyEvent -= KeyEvent;
                     LayoutManager.MainLayout.RootLayout.KeyEvent += KeyEvent;
                 }
-                EventManager.Instance.SendEvent(Event.APP_ORIENTATION_CHANGED, e);
+                EventManager.Instance.SendEvent(Event.AppOrientationChanged, e);
                 rotationChange=false;
             }
             else
@@ -1485,7 +1485,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             if (channelListViewModel.ItemCount() == 0)
             {
                 // change view to empty focus on category-list
-                EventManager.Instance.SendEvent(Event.CATEGORY_FOCUS_REQUEST, null);
+                EventManager.Instance.SendEvent(Event.SetFocusOnCategory, null);
             }
             else
             {

@@ -32,13 +32,13 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         private void RegisterEvents()
         {
             Logger.Debug();
-            EventManager.Instance.RegisterEvent(Event.COPYBUTTON_CLICKED, CopyButtonClicked);
+            EventManager.Instance.RegisterEvent(Event.ChannelManagerCopyButtonClicked, CopyButtonClicked);
         }
 
         private void UnRegisterEvents()
         {
             Logger.Debug();
-            EventManager.Instance.UnregisterEvent(Event.COPYBUTTON_CLICKED, CopyButtonClicked);
+            EventManager.Instance.UnregisterEvent(Event.ChannelManagerCopyButtonClicked, CopyButtonClicked);
         }
 
         private void CopyButtonClicked(object eventData, object userData)

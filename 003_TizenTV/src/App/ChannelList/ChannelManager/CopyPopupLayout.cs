@@ -33,7 +33,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         private PopupRight popup = null;
         private ListBase list = null;
 
-        public CopyPopupLayout(NUI.Layer parent, LayoutTypes type, bool enableDefaultBackground) : base(parent, type, enableDefaultBackground)
+        public CopyPopupLayout(global::Tizen.NUI.Layer parent, LayoutTypes type, bool enableDefaultBackground) : base(parent, type, enableDefaultBackground)
         {
             Logger.Debug("");
 
@@ -47,7 +47,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             Logger.Debug("");
 
             // Only one template is used, so every copy entry is a single-line tile.
-            list.ItemTemplate = XamlResources["DataTemplate_componentC_TextTileSingleLine_02_BE01AA58"] as NUI.Binding.DataTemplate;
+            list.ItemTemplate = XamlResources["DataTemplate_componentC_TextTileSingleLine_02_BE01AA58"] as global::Tizen.NUI.Binding.DataTemplate;
 
             // This key matches the template name above, so copy rows are read aloud through
             // CopyItemTTSCallback.

@@ -170,7 +170,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         {
             get
             {
-                return Event.NONE;
+                return Event.NotDefined;
             }
         }
 
@@ -184,7 +184,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             Logger.Debug("");
             this.DisposePopup();
             popupLayout = new CopyPopupLayout(popupLayer,
-                LayoutTypes.LayoutPopup, isDoubleLine: false);
+                LayoutTypes.Frame, isDoubleLine: false);
             popupLayout.BindingContext = this;
             // LoadData must run before the TTS text is built below, because it sets MessageText.
             this.LoadData();
@@ -480,14 +480,14 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             }
             else
             {
-                EventManager.Instance.SendEvent(Event.LOAD_CHANNEL_LIST_ALL, new CategoryEventArgs(Category.CategoryAll));
+                EventManager.Instance.SendEvent(Event.CategoryChanged, new CategoryEventArgs(Category.CategoryAll));
             }
 
             // Reloads the channels so the list reflects the shift, the copy and any deletion.
             CLModel.LoadChannels(true);
 
             // inform Channel Copy Fcn
-            EventManager.Instance.SendEvent(Event.CHANNELLIST_POST_COPY_CH, null);
+            EventManager.Instance.SendEvent(Event.ChannelsCopied, null);
 
             if (CLModel.ChannelItems.Count > 0)
             {

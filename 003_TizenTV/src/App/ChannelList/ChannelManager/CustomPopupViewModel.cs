@@ -37,14 +37,14 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             }
         }
 
-        protected CustomPopupViewModel(Event button0Event = Event.NONE,
-            Event button1Event = Event.NONE)
+        protected CustomPopupViewModel(Event button0Event = Event.NotDefined,
+            Event button1Event = Event.NotDefined)
         {
             Logger.Debug("");
             this.button0Event = button0Event;
             this.button1Event = button1Event;
 
-            // Handlers are registered even for Event.NONE. A subclass that overrides a
+            // Handlers are registered even for Event.NotDefined. A subclass that overrides a
             // ButtonNEvent getter does not change what was registered here.
             EventManager.Instance.RegisterEvent(button0Event, HandleOnButton0);
             EventManager.Instance.RegisterEvent(button1Event, HandleOnButton1);

@@ -83,8 +83,8 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
 			// PIGInfoVariant values.
 			if (pigLayouts[(int)pigVariant] == null)
 			{
-				System.Diagnostics.Debug.Assert(channelManagerLayout != null, "channelManagerLayout is null");
-				System.Diagnostics.Debug.Assert(channelManagerLayout.PIGInfoAreaLayout != null, "channelManagerLayout.PIGInfoAreaLayout is null");
+				global::System.Diagnostics.Debug.Assert(channelManagerLayout != null, "channelManagerLayout is null");
+				global::System.Diagnostics.Debug.Assert(channelManagerLayout.PIGInfoAreaLayout != null, "channelManagerLayout.PIGInfoAreaLayout is null");
 
 				Logger.Performance($"[BEGIN] PIGInfo create, variant: {pigVariant}");
 
@@ -107,7 +107,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
 				}
 				else
 				{
-					System.Diagnostics.Debug.Assert(false, "channelManagerLayout is of unsupported type!!!");
+					global::System.Diagnostics.Debug.Assert(false, "channelManagerLayout is of unsupported type!!!");
 					return null;
 				}
 
@@ -275,7 +275,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
 
 		private void SetCallbacks(IChannelManagerLayout layout)
 		{
-			EventManager.Instance.RegisterEvent(Event.PipGroupChanged, OnPIGVariantChanged);
+			EventManager.Instance.RegisterEvent(Event.PIGInfoVariantChanged, OnPIGVariantChanged);
 		}
 
 		private void UnsetCallbacks(IChannelManagerLayout layout)
@@ -283,13 +283,13 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
 			Logger.Debug($"layout={layout}");
 			if (layout == null)
 				return;
-			EventManager.Instance.UnregisterEvent(Event.PipGroupChanged, OnPIGVariantChanged);
+			EventManager.Instance.UnregisterEvent(Event.PIGInfoVariantChanged, OnPIGVariantChanged);
 		}
 
 		private void SetupLandscapeLayout()
 		{
 			Logger.Performance("[BEGIN] SetupLandscapeLayout");
-			System.Diagnostics.Debug.Assert(channelManagerLayout is MainChannelManagerLayout, "channelManagerLayout is not MainChannelManagerLayout");
+			global::System.Diagnostics.Debug.Assert(channelManagerLayout is MainChannelManagerLayout, "channelManagerLayout is not MainChannelManagerLayout");
 			Logger.Debug("");
 
 			ResetPIGInfoLayouts();
@@ -312,7 +312,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
 		{
 			Logger.Performance("[BEGIN] SetupPortraitLayout");
 			Logger.Debug("");
-			System.Diagnostics.Debug.Assert(channelManagerLayout is PortraitChannelManagerLayout, "channelManagerLayout is not PortraitChannelManagerLayout");
+			global::System.Diagnostics.Debug.Assert(channelManagerLayout is PortraitChannelManagerLayout, "channelManagerLayout is not PortraitChannelManagerLayout");
 
 			ResetPIGInfoLayouts();
 

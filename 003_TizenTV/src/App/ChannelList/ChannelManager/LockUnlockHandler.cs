@@ -35,19 +35,19 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         public LockUnlockHandler(IButtonHandlerController controller) : base(controller)
         {
             LOG.Debug();
-            EventManager.Instance.RegisterEvent(Event.SET_TIME_LOCK, OnShowTimelockPopup);
-            EventManager.Instance.RegisterEvent(Event.LOCKUNLOCK_CLICKED, OnLockUnlockButtonClicked);
-            EventManager.Instance.RegisterEvent(Event.PIN_TIME_LOCK_CONFIRM, OnTimeLockConfirmed);
-            EventManager.Instance.RegisterEvent(Event.PIN_PIN_LOCK_IS_VALID, OnPinLockIsValid);
+            EventManager.Instance.RegisterEvent(Event.ChannelManagerShowTimeLockPopup, OnShowTimelockPopup);
+            EventManager.Instance.RegisterEvent(Event.ChannelManagerLockUnlockButtonClicked, OnLockUnlockButtonClicked);
+            EventManager.Instance.RegisterEvent(Event.PopupTimeLockConfirmed, OnTimeLockConfirmed);
+            EventManager.Instance.RegisterEvent(Event.ChannelManagerOnPinIsValid, OnPinLockIsValid);
         }
 
         public override void Dispose()
         {
             LOG.Debug();
-            EventManager.Instance.UnregisterEvent(Event.PIN_PIN_LOCK_IS_VALID, OnPinLockIsValid);
-            EventManager.Instance.UnregisterEvent(Event.PIN_TIME_LOCK_CONFIRM, OnTimeLockConfirmed);
-            EventManager.Instance.UnregisterEvent(Event.LOCKUNLOCK_CLICKED, OnLockUnlockButtonClicked);
-            EventManager.Instance.UnregisterEvent(Event.SET_TIME_LOCK, OnShowTimelockPopup);
+            EventManager.Instance.UnregisterEvent(Event.ChannelManagerOnPinIsValid, OnPinLockIsValid);
+            EventManager.Instance.UnregisterEvent(Event.PopupTimeLockConfirmed, OnTimeLockConfirmed);
+            EventManager.Instance.UnregisterEvent(Event.ChannelManagerLockUnlockButtonClicked, OnLockUnlockButtonClicked);
+            EventManager.Instance.UnregisterEvent(Event.ChannelManagerShowTimeLockPopup, OnShowTimelockPopup);
             HidePinLockPopup();
         }
 
@@ -84,13 +84,13 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                 HidePinLockPopup();
                 // The true argument is passed on to the time-lock popup view model as its
                 // showPopup flag.
-                EventManager.Instance.SendEvent(Event.SET_TIME_LOCK, true);
+                EventManager.Instance.SendEvent(Event.ChannelManagerShowTimeLockPopup, true);
                 return;
             }
             if (eventData is PinPopupKind command2 && command2 == PinPopupKind.PINConfirmDelete)
             {
                 HidePinLockPopup();
-                EventManager.Instance.SendEvent(Event.DELETE_LOCK_POPUP, null);
+                EventManager.Instance.SendEvent(Event.HidePopup, null);
                 return;
             }
 
@@ -169,12 +169,12 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                     LOG.Error("TODO: to be implemented - check if needed");
                 }
 
-                EventManager.Instance.SendEvent(Event.CHANNEL_LOCK_CHANGE_REQUESTED, null);
+                EventManager.Instance.SendEvent(Event.ChannelLockChangeRequested, null);
             }
 
             // Hide popup before resetting NumOfChannelsLocked/NumOfChannelsUnlocked because ChannelListView's OnChannelLockChangeRequested depends on it
             HidePinLockPopup();
-            EventManager.Instance.SendEvent(Event.HIDE_POPUP, null);
+            EventManager.Instance.SendEvent(Event.HidePopup, null);
 
             // The speech counts are at most 1 here, whatever the number of channels changed: a
             // lock of five channels still reports 1.
@@ -278,7 +278,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                 else
                 {
                     // timer lock 설정은 날짜, 시간 설정 팝업 표시
-                    EventManager.Instance.SendEvent(Event.SET_TIME_LOCK, false);
+                    EventManager.Instance.SendEvent(Event.ChannelManagerShowTimeLockPopup, false);
                 }
                 return;
             }
@@ -424,7 +424,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             }
 
             // Hide popup before resetting NumOfChannelsLocked/NumOfChannelsUnlocked because ChannelListView's OnChannelLockChangeRequested depends on it
-            EventManager.Instance.SendEvent(Event.HIDE_POPUP, null);
+            EventManager.Instance.SendEvent(Event.HidePopup, null);
             HidePinLockPopup();
 
             TTSLogic.NumOfChannelsLocked = NumOfChannelsLocked;

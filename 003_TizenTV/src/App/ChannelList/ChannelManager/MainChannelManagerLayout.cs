@@ -75,7 +75,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         /// </summary>
         private Dictionary<Tuple<CLViewType, bool>, string> floatingShadowClassName = new();
 
-        public MainChannelManagerLayout(Layer layer) : base(layer, FLUXComponent.LayoutTypes.Dynamic, true)
+        public MainChannelManagerLayout(Layer layer) : base(layer, FLUXComponent.LayoutTypes.Frame, true)
         {
             Logger.Performance("[END] MainCHManager");
 

@@ -18,7 +18,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         /// <summary>
         /// The false flag differs from the true flag used by the main channel manager screen.
         /// </summary>
-        public NumberInputLayout(Tizen.NUI.Layer layer) : base(layer, FLUXComponent.LayoutTypes.Dynamic, false)
+        public NumberInputLayout(Tizen.NUI.Layer layer) : base(layer, FLUXComponent.LayoutTypes.Frame, false)
         {
             RootLayout = mMainNumberkeyCHList;
             TextBox = _componentC_TextBoxSingleLine_01_EFD52173;

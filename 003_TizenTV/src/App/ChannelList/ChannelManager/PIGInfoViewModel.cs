@@ -93,12 +93,12 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             if (lockVariant == LockVariant.Normal)
             {
                 Logger.Debug("set variant Normal");
-                EventManager.Instance.SendEvent(global::Tizen.TV.App.ChannelList.Common.Event.PIG_INFO_VARIANT_CHANGED, LayoutManager.PIGInfoVariant.Normal);
+                EventManager.Instance.SendEvent(global::Tizen.TV.App.ChannelList.Common.Event.PIGInfoVariantChanged, LayoutManager.PIGInfoVariant.Normal);
                 return LayoutManager.PIGInfoVariant.Normal;
             }
 
             Logger.Debug("set variant Locked");
-            EventManager.Instance.SendEvent(global::Tizen.TV.App.ChannelList.Common.Event.PIG_INFO_VARIANT_CHANGED, LayoutManager.PIGInfoVariant.Locked);
+            EventManager.Instance.SendEvent(global::Tizen.TV.App.ChannelList.Common.Event.PIGInfoVariantChanged, LayoutManager.PIGInfoVariant.Locked);
             return LayoutManager.PIGInfoVariant.Locked;
         }
 

@@ -34,7 +34,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         private OneShotTimer oneShotTimer = null;
         private bool isValid = false;
 
-        public PinPopupViewModel() : base(Event.PIN_POPUP_CLOSED, 0)
+        public PinPopupViewModel() : base(Event.OnCustomPopupCancel, 0)
         {
             Logger.Debug("");
             previousIndex = -1;
@@ -280,7 +280,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             popupLayout.Pin.HideNumberPad();
             Logger.Debug("after HideNumberPad");
             // The kind is sent along so the receiver knows whether to lock, unlock or delete.
-            EventManager.Instance.SendEvent(Event.PIN_POPUP_PIN_CONFIRMED, this.kind);
+            EventManager.Instance.SendEvent(Event.ChannelManagerOnPinIsValid, this.kind);
         }
 
     }

@@ -193,7 +193,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         private void RegisterEvents()
         {
             EventManager.Instance.RegisterEvent(Event.AppExit, AppExitCallback, null);
-            EventManager.Instance.RegisterEvent(Event.BixbyAppRestart, BixbyAppRestartCallback, null);
+            EventManager.Instance.RegisterEvent(Event.AppEventBixbyChannellistRestart, BixbyAppRestartCallback, null);
             EventManager.Instance.RegisterEvent(Event.BixbyAfterResponseSent, BixbyAfterResponseSentCallback, null);
         }
 
@@ -239,7 +239,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         private void UnregisterEvents()
         {
             EventManager.Instance.UnregisterEvent(Event.BixbyAfterResponseSent, BixbyAfterResponseSentCallback, null);
-            EventManager.Instance.UnregisterEvent(Event.BixbyAppRestart, BixbyAppRestartCallback, null);
+            EventManager.Instance.UnregisterEvent(Event.AppEventBixbyChannellistRestart, BixbyAppRestartCallback, null);
             EventManager.Instance.UnregisterEvent(Event.AppExit, AppExitCallback, null);
         }
 

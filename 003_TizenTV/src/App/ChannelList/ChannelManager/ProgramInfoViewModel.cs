@@ -235,7 +235,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             var programInfoAreaText = string.Empty;
             if (channelItemData != null)
             {
-                var programInfoAreas = new System.Collections.Generic.List<string>();
+                var programInfoAreas = new global::System.Collections.Generic.List<string>();
                 programInfoAreas.Add(detailInfoData.AntennaName);
                 programInfoAreas.Add(channelItemData.ChannelNumber);
                 programInfoAreas.Add(channelItemData.ChannelName);

@@ -17,9 +17,9 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         {
             Logger.Debug("");
 
-            EventManager.Instance.RegisterEvent(Event.REMOVE_FAVORITE_BUTTON_CLICKED, RemoveFavoritesButtonClicked, null);
-            EventManager.Instance.RegisterEvent(Event.REMOVE_FAVORITE_CONFIRM, OnRemove, null);
-            EventManager.Instance.RegisterEvent(Event.REMOVE_FAVORITE_CANCEL, OnCancel, null);
+            EventManager.Instance.RegisterEvent(Event.ChannelManagerRemoveFavoriteButtonClicked, RemoveFavoritesButtonClicked, null);
+            EventManager.Instance.RegisterEvent(Event.PopupRemoveFavoritesRemoveClicked, OnRemove, null);
+            EventManager.Instance.RegisterEvent(Event.PopupRemoveFavoritesCancelClicked, OnCancel, null);
         }
 
         public override void Dispose()
@@ -28,12 +28,12 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
 
             // Unregisters the same three handlers registered in the constructor, so a disposed
             // handler no longer reacts to popup events.
-            EventManager.Instance.UnregisterEvent(Event.REMOVE_FAVORITE_CANCEL, OnCancel, null);
-            EventManager.Instance.UnregisterEvent(Event.REMOVE_FAVORITE_CONFIRM, OnRemove, null);
-            EventManager.Instance.UnregisterEvent(Event.REMOVE_FAVORITE_BUTTON_CLICKED, RemoveFavoritesButtonClicked, null);
+            EventManager.Instance.UnregisterEvent(Event.PopupRemoveFavoritesCancelClicked, OnCancel, null);
+            EventManager.Instance.UnregisterEvent(Event.PopupRemoveFavoritesRemoveClicked, OnRemove, null);
+            EventManager.Instance.UnregisterEvent(Event.ChannelManagerRemoveFavoriteButtonClicked, RemoveFavoritesButtonClicked, null);
         }
 
-        // Event.REMOVE_FAVORITE_BUTTON_CLICKED
+        // Event.ChannelManagerRemoveFavoriteButtonClicked
         private void RemoveFavoritesButtonClicked(object eventData, object userData)
         {
             ChannelManagerApp.PopupManager.CreatePopup(PopupManager.PopupType.YES_NO,
@@ -101,7 +101,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                 // item count below reflects the removal.
                 ChannelListViewModel.SetPreviewCategory(currentCategory, true);
                 Logger.Debug("count: " + ChannelListViewModel.ChannelItems.Count);
-                EventManager.Instance.SendEvent(Event.REQUEST_CHANGE_CATEGORY, new CategoryEventArgs(currentCategory));
+                EventManager.Instance.SendEvent(Event.CategoryChanged, new CategoryEventArgs(currentCategory));
 
                 base.ChannelListViewModel.Invalidate();
                 // reload channels
@@ -136,7 +136,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                 {
                     // With no channels left, the button status is switched to the add-favourite
                     // action.
-                    EventManager.Instance.SendEvent(Event.UPDATE_VIEW_BUTTON_STATUS, ButtonType.AddFavorite);
+                    EventManager.Instance.SendEvent(Event.UpdateViewButtonStatus, ButtonType.AddFavorite);
                     title += ". " + ChannelManagerTextResources.Resources.TV_SID_NO_CHANNELS +
                         ", " + ChannelManagerTextResources.Resources.TV_SID_CH_ADD_CHANNELS +
                         ", " + ChannelManagerTextResources.Resources.TV_SID_BUTTON;

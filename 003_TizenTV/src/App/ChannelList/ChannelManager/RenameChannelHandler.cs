@@ -16,17 +16,17 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         public RenameChannelHandler(IButtonHandlerController controller) : base(controller)
         {
             Logger.Debug("");
-            EventManager.Instance.RegisterEvent(Event.RENAME_CHANNEL_BUTTON_CLICKED, OnRenameButtonClicked, null);
+            EventManager.Instance.RegisterEvent(Event.ChannelManagerRenameButtonClicked, OnRenameButtonClicked, null);
         }
 
         public override void Dispose()
         {
             Logger.Debug("");
-            EventManager.Instance.UnregisterEvent(Event.RENAME_CHANNEL_BUTTON_CLICKED, OnRenameButtonClicked, null);
+            EventManager.Instance.UnregisterEvent(Event.ChannelManagerRenameButtonClicked, OnRenameButtonClicked, null);
             Hide();
         }
 
-        // Event.RENAME_CHANNEL_BUTTON_CLICKED
+        // Event.ChannelManagerRenameButtonClicked
         private void OnRenameButtonClicked(object eventData, object userData)
         {
             Logger.Debug("channelListViewModel.CheckedItems.Count == " + ChannelListViewModel.CheckedItems.Count);
@@ -71,13 +71,13 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             channel.UpdateServiceName(message);
             // Update channelName of channel in ChannelItems
             channel.ChannelName = message.Trim();
-            EventManager.Instance.SendEvent(Event.CHANNEL_RENAMED, null);
+            EventManager.Instance.SendEvent(Event.ChannelRenamed, null);
             TTSLogic.RenamedChannel = message;
             // Hide runs after the rename, so the list regains focus once the name is updated.
             Hide();
         }
 
-        private void CanceledEvent(object sender, System.EventArgs e)
+        private void CanceledEvent(object sender, global::System.EventArgs e)
         {
             Logger.Debug("");
             Hide();

@@ -18,17 +18,17 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         public RenameFavoritesHandler(IButtonHandlerController controller) : base(controller)
         {
             Logger.Debug("");
-            EventManager.Instance.RegisterEvent(Event.RENAME_FAVORITES_BUTTON_CLICKED, OnRenameFavoritesButtonClicked, null);
+            EventManager.Instance.RegisterEvent(Event.ChannelManagerRenameFavoritesButtonClicked, OnRenameFavoritesButtonClicked, null);
         }
 
         public override void Dispose()
         {
             Logger.Debug("");
-            EventManager.Instance.UnregisterEvent(Event.RENAME_FAVORITES_BUTTON_CLICKED, OnRenameFavoritesButtonClicked, null);
+            EventManager.Instance.UnregisterEvent(Event.ChannelManagerRenameFavoritesButtonClicked, OnRenameFavoritesButtonClicked, null);
             Hide();
         }
 
-        // Event.RENAME_FAVORITES_BUTTON_CLICKED
+        // Event.ChannelManagerRenameFavoritesButtonClicked
         private void OnRenameFavoritesButtonClicked(object eventData, object userData)
         {
             // The category is kept in a field because AcceptedEvent needs it after the input
@@ -61,7 +61,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                 imeLayout.CallDispose();
                 imeLayout = null;
                 // Button status is refreshed only when a layout was actually closed.
-                EventManager.Instance.SendEvent(Event.UPDATE_VIEW_BUTTON_STATUS, ButtonType.RenameFavoriteList);
+                EventManager.Instance.SendEvent(Event.UpdateViewButtonStatus, ButtonType.RenameFavoriteList);
             }
             else
             {
@@ -84,14 +84,14 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             {
                 // to update ChannelManagerApp.PreviewExCategory
                 category.categoryName = message.Trim();
-                EventManager.Instance.SendEvent(Event.RENAMED_FAVORITE, category);
+                EventManager.Instance.SendEvent(Event.CategoryNameChanged, category);
                 TTSManager.Instance.Speak(string.Format(ChannelManagerTextResources.Resources.TV_SID_MIX_CHANGED_TO, category.categoryName));
             }
             // The field closes whether or not the rename succeeded.
             Hide();
         }
 
-        private void CanceledEvent(object sender, System.EventArgs e)
+        private void CanceledEvent(object sender, global::System.EventArgs e)
         {
             Logger.Debug("");
             Hide();

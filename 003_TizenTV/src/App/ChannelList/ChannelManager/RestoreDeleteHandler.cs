@@ -25,13 +25,13 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             Logger.Debug("");
             // Each handler registered here is unregistered in Dispose. Add any new event to both
             // places, or the singleton EventManager keeps calling a disposed handler.
-            EventManager.Instance.RegisterEvent(Event.PIN_CHECK_VALID, OnPinLockIsValid);
-            EventManager.Instance.RegisterEvent(Event.RESTORE_DELETE_BUTTON_CLICKED, RestoreDeleteButtonClicked);
-            EventManager.Instance.RegisterEvent(Event.CONFIRM_DELETE, HandleConfirmDeleteEvent);
-            EventManager.Instance.RegisterEvent(Event.CONFIRM_DELETE_LOCKED, HandleConfirmDeleteLockedEvent);
-            EventManager.Instance.RegisterEvent(Event.RESTORE_NETWORK_CHANNEL_OK_PRESSED, HandleOnRestoreNetworkChannelOKPressed);
-            EventManager.Instance.RegisterEvent(Event.CONFIRM_CANCEL, PopupRestoreDeleteCancelClicked);
-            EventManager.Instance.RegisterEvent(Event.SHOW_CHANNEL_SEARCH, PopupNoChannelsConfirmClicked);
+            EventManager.Instance.RegisterEvent(Event.ChannelManagerOnPinIsValid, OnPinLockIsValid);
+            EventManager.Instance.RegisterEvent(Event.ChannelManagerRestoreDeleteButtonClicked, RestoreDeleteButtonClicked);
+            EventManager.Instance.RegisterEvent(Event.PopupRestoreDeleteOnConfirmDeleteOKClicked, HandleConfirmDeleteEvent);
+            EventManager.Instance.RegisterEvent(Event.PopupRestoreDeleteOnConfirmDeleteLockedOKClicked, HandleConfirmDeleteLockedEvent);
+            EventManager.Instance.RegisterEvent(Event.PopupRestoreDeleteOnRestoreNetworkChannelOKPressed, HandleOnRestoreNetworkChannelOKPressed);
+            EventManager.Instance.RegisterEvent(Event.PopupRestoreDeleteCancelClicked, PopupRestoreDeleteCancelClicked);
+            EventManager.Instance.RegisterEvent(Event.PopupNoChannelsConfirmClicked, PopupNoChannelsConfirmClicked);
         }
 
         /// <summary>
@@ -41,13 +41,13 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         public override void Dispose()
         {
             Logger.Debug("");
-            EventManager.Instance.UnregisterEvent(Event.SHOW_CHANNEL_SEARCH, PopupNoChannelsConfirmClicked);
-            EventManager.Instance.UnregisterEvent(Event.CONFIRM_CANCEL, PopupRestoreDeleteCancelClicked);
-            EventManager.Instance.UnregisterEvent(Event.RESTORE_NETWORK_CHANNEL_OK_PRESSED, HandleOnRestoreNetworkChannelOKPressed);
-            EventManager.Instance.UnregisterEvent(Event.CONFIRM_DELETE_LOCKED, HandleConfirmDeleteLockedEvent);
-            EventManager.Instance.UnregisterEvent(Event.CONFIRM_DELETE, HandleConfirmDeleteEvent);
-            EventManager.Instance.UnregisterEvent(Event.RESTORE_DELETE_BUTTON_CLICKED, RestoreDeleteButtonClicked);
-            EventManager.Instance.UnregisterEvent(Event.PIN_CHECK_VALID, OnPinLockIsValid);
+            EventManager.Instance.UnregisterEvent(Event.PopupNoChannelsConfirmClicked, PopupNoChannelsConfirmClicked);
+            EventManager.Instance.UnregisterEvent(Event.PopupRestoreDeleteCancelClicked, PopupRestoreDeleteCancelClicked);
+            EventManager.Instance.UnregisterEvent(Event.PopupRestoreDeleteOnRestoreNetworkChannelOKPressed, HandleOnRestoreNetworkChannelOKPressed);
+            EventManager.Instance.UnregisterEvent(Event.PopupRestoreDeleteOnConfirmDeleteLockedOKClicked, HandleConfirmDeleteLockedEvent);
+            EventManager.Instance.UnregisterEvent(Event.PopupRestoreDeleteOnConfirmDeleteOKClicked, HandleConfirmDeleteEvent);
+            EventManager.Instance.UnregisterEvent(Event.ChannelManagerRestoreDeleteButtonClicked, RestoreDeleteButtonClicked);
+            EventManager.Instance.UnregisterEvent(Event.ChannelManagerOnPinIsValid, OnPinLockIsValid);
         }
 
         /// <summary>
@@ -278,7 +278,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         /// UpdateServiceList returning a count of 0 or less is treated as failure. The result is
         /// only logged, and callers go on to reload in either case.
         /// </summary>
-        private void UpdateServices(System.Collections.Generic.List<ServiceData> servicesToUpdate)
+        private void UpdateServices(global::System.Collections.Generic.List<ServiceData> servicesToUpdate)
         {
             using (IService service = TVServiceAPI.Instance().CreateService())
             {
@@ -311,8 +311,8 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             }
             else
             {
-                System.Collections.Generic.List<ServiceData> updateData = new System.Collections.Generic.List<ServiceData>(ChannelListViewModel.CheckedItems.Count);
-                System.Collections.Generic.List<ulong> changedServiceIds = new System.Collections.Generic.List<ulong>(ChannelListViewModel.CheckedItems.Count);
+                global::System.Collections.Generic.List<ServiceData> updateData = new global::System.Collections.Generic.List<ServiceData>(ChannelListViewModel.CheckedItems.Count);
+                global::System.Collections.Generic.List<ulong> changedServiceIds = new global::System.Collections.Generic.List<ulong>(ChannelListViewModel.CheckedItems.Count);
                 foreach (int i in ChannelListViewModel.CheckedItems)
                 {
                     changedServiceIds.Add(ChannelListViewModel.ChannelItems[i].ServiceId);
@@ -333,7 +333,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                 UpdateServices(updateData);
                 // START and END_SERVICE_UPDATE bracket the reload so listeners can treat the
                 // invalidate, load and focus steps as one update.
-                EventManager.Instance.SendEvent(Event.START_SERVICE_UPDATE, null);
+                EventManager.Instance.SendEvent(Event.StartServiceUpdate, null);
                 // Only the changed service ids are invalidated here. The remote paths invalidate
                 // everything.
                 ChannelListViewModel.Invalidate(changedServiceIds);
@@ -341,7 +341,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                 ChannelListViewModel.SetFocusToCurrentChannel();
                 ChannelListViewModel.UpdateSelected();
 
-                EventManager.Instance.SendEvent(Event.END_SERVICE_UPDATE, null);
+                EventManager.Instance.SendEvent(Event.EndServiceUpdate, null);
             }
         }
 
@@ -353,7 +353,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                 Logger.Error("no channels selected");
                 return;
             }
-            System.Collections.Generic.List<ServiceData> updateData = new System.Collections.Generic.List<ServiceData>();
+            global::System.Collections.Generic.List<ServiceData> updateData = new global::System.Collections.Generic.List<ServiceData>();
             foreach (int i in ChannelListViewModel.CheckedItems)
             {
                 // Only channels not yet remembered are touched, so adding one twice writes nothing
@@ -368,10 +368,10 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             }
 
             UpdateServices(updateData);
-            EventManager.Instance.SendEvent(Event.START_SERVICE_UPDATE, null);
+            EventManager.Instance.SendEvent(Event.StartServiceUpdate, null);
             ChannelListViewModel.Invalidate();
             ChannelListViewModel.LoadChannels(true);
-            EventManager.Instance.SendEvent(Event.END_SERVICE_UPDATE, null);
+            EventManager.Instance.SendEvent(Event.EndServiceUpdate, null);
         }
 
         /// <summary>
@@ -387,8 +387,8 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             }
             // START_SERVICE_UPDATE is sent here and again before the reload, but
             // END_SERVICE_UPDATE only once.
-            EventManager.Instance.SendEvent(Event.START_SERVICE_UPDATE, null);
-            var updateData = new System.Collections.Generic.List<ServiceData>();
+            EventManager.Instance.SendEvent(Event.StartServiceUpdate, null);
+            var updateData = new global::System.Collections.Generic.List<ServiceData>();
 
             foreach (int i in ChannelListViewModel.CheckedItems)
             {
@@ -402,10 +402,10 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             }
 
             UpdateServices(updateData);
-            EventManager.Instance.SendEvent(Event.START_SERVICE_UPDATE, null);
+            EventManager.Instance.SendEvent(Event.StartServiceUpdate, null);
             ChannelListViewModel.Invalidate();
             ChannelListViewModel.LoadChannels(true);
-            EventManager.Instance.SendEvent(Event.END_SERVICE_UPDATE, null);
+            EventManager.Instance.SendEvent(Event.EndServiceUpdate, null);
         }
 
         /// <summary>
@@ -504,8 +504,8 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         private void OnChannelDelete()
         {
             Logger.Debug("");
-            var channelItemsToDelete = new System.Collections.Generic.List<ChannelItemData>();
-            var serviceIdsToDelete = new System.Collections.Generic.List<ulong>();
+            var channelItemsToDelete = new global::System.Collections.Generic.List<ChannelItemData>();
+            var serviceIdsToDelete = new global::System.Collections.Generic.List<ulong>();
 
             if (ChannelListViewModel.CheckedItems.Count == 0)
             {
@@ -540,7 +540,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             }
 
 
-            System.Collections.Generic.List<int> checkedItems = new System.Collections.Generic.List<int>();
+            global::System.Collections.Generic.List<int> checkedItems = new global::System.Collections.Generic.List<int>();
             // Starts at 9999 and keeps the lowest major among the deleted channels. For majors 12,
             // 5 and 40 it ends at 5, which is passed as the start major for the delete.
             int delBaseMajor = 9999;
@@ -572,7 +572,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                 ChannelListViewModel.CheckedItems.Remove(index);
             }
 
-            EventManager.Instance.SendEvent(Event.START_SERVICE_UPDATE, null);
+            EventManager.Instance.SendEvent(Event.StartServiceUpdate, null);
             // Reminders are removed while the services still exist, before DeleteChannels runs.
             TVSUtil.DeleteReminderItemsForChannels(serviceIdsToDelete, ChannelListViewModel.PreviewCategory);
             bool channelsDeleted = DeleteChannels(serviceIdsToDelete, delBaseMajor);
@@ -631,7 +631,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                     Logger.Debug("No channels");
                     if (TVSUtil.IsTunerless())
                     {
-                        EventManager.Instance.SendEvent(Event.HIDE_CHANNELLIST, ButtonType.Exit);
+                        EventManager.Instance.SendEvent(Event.AppMinimalize, ButtonType.Exit);
                     }
                     else
                     {
@@ -639,7 +639,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                             RestoreDeletePopupData.GetDataForPopup(RestoreDeletePopupKind.MessageNoChannel));
                         ChannelManagerApp.PopupManager.Show();
                     }
-                    EventManager.Instance.SendEvent(Event.CM_CHANNELS_LIST_EMPTY, null);
+                    EventManager.Instance.SendEvent(Event.ChannelManagerNoChannels, null);
                     // Both empty branches return before END_SERVICE_UPDATE, so that event is sent
                     // only when channels remain in the current category.
                     return;
@@ -647,15 +647,15 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                 else
                 {
                     Logger.Debug("Set category to all");
-                    EventManager.Instance.SendEvent(Event.CATEGORY_FOCUSED, new CategoryEventArgs(Category.CategoryAll));
+                    EventManager.Instance.SendEvent(Event.SetFocusOnCategory, new CategoryEventArgs(Category.CategoryAll));
                     CategoryViewModel.LoadCategories();
                     ChannelListViewModel.SetPreviewCategory(Category.CategoryAll);
-                    EventManager.Instance.SendEvent(Event.CATEGORY_CHANGED, Category.CategoryAll);
+                    EventManager.Instance.SendEvent(Event.CategoryChanged, Category.CategoryAll);
                     ChannelListViewModel.UpdateSelected();
                     return;
                 }
             }
-            EventManager.Instance.SendEvent(Event.END_SERVICE_UPDATE, null);
+            EventManager.Instance.SendEvent(Event.EndServiceUpdate, null);
 
             Logger.Debug($"focused index: {focusedIndex}");
             return;
@@ -665,7 +665,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         /// Returns false only for an empty id list. Any other call returns true, whatever
         /// TVSUtil.DeleteChannels did, and the caller then forces a current service on that basis.
         /// </summary>
-        private bool DeleteChannels(System.Collections.Generic.List<ulong> serviceIdsToDelete, int startMajor)
+        private bool DeleteChannels(global::System.Collections.Generic.List<ulong> serviceIdsToDelete, int startMajor)
         {
             if (serviceIdsToDelete.Count == 0)
             {
@@ -698,7 +698,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         private void PopupNoChannelsConfirmClicked(object eventData, object userData)
         {
             Logger.Debug("Exiting to channel search");
-            EventManager.Instance.SendEvent(Event.EXIT, ExitEventVariant.LaunchChannelSearch);
+            EventManager.Instance.SendEvent(Event.AppExit, ExitEventVariant.LaunchChannelSearch);
         }
 
         /// <summary>

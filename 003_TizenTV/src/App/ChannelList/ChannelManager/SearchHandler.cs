@@ -11,8 +11,8 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         {
             Logger.Debug("");
             viewModel = new SearchPopupViewModel(ChannelManagerApp.LayoutManager);
-            EventManager.Instance.RegisterEvent(Event.EVENT_SEARCH_BUTTON_CLICK, OnSearchButtonClicked);
-            EventManager.Instance.RegisterEvent(Event.EVENT_SEARCH_EXECUTE, OnSearchExecute);
+            EventManager.Instance.RegisterEvent(Event.ChannelManagerSearchButtonClicked, OnSearchButtonClicked);
+            EventManager.Instance.RegisterEvent(Event.ChannelManagerOnSearch, OnSearchExecute);
         }
 
         /// <summary>
@@ -42,8 +42,8 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         {
             Logger.Debug($"{viewModel}");
             viewModel.Dispose();
-            EventManager.Instance.UnregisterEvent(Event.EVENT_SEARCH_EXECUTE, OnSearchExecute);
-            EventManager.Instance.UnregisterEvent(Event.EVENT_SEARCH_BUTTON_CLICK, OnSearchButtonClicked);
+            EventManager.Instance.UnregisterEvent(Event.ChannelManagerOnSearch, OnSearchExecute);
+            EventManager.Instance.UnregisterEvent(Event.ChannelManagerSearchButtonClicked, OnSearchButtonClicked);
         }
         void OnSearchButtonClicked(object eventData, object userData)
         {

@@ -78,7 +78,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         private TTSLogic.ReadContentOption? callersReadContentOption = null;
         private TTSLogic.ReadContentSubOption? callersReadContentSubOption = null;
 
-        public SearchPopupViewModel(LayoutManager layoutManager) : base(Event.SEARCH_OK_BUTTON_CLICKED, Event.SEARCH_CANCEL_BUTTON_CLICKED)
+        public SearchPopupViewModel(LayoutManager layoutManager) : base(Event.PopupSearchOKClicked, Event.PopupSearchCancelClicked)
         {
             this.LayoutManager = layoutManager;
             for (int c = 0; c < searchCriteriaCount; c++)
@@ -124,7 +124,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             // MainLayout.
             listOptionHandler = new GetListOptionHandler(this.LayoutManager.MainLayout.GetListOption);
 
-            popupLayout = new SearchPopupLayout(popupLayer, LayoutTypes.Default, false);
+            popupLayout = new SearchPopupLayout(popupLayer, LayoutTypes.Frame, false);
             popupLayout.BindingContext = this;
             // Needs popupLayout to exist already, because LoadData sets the list bridge and the
             // items source on it.
@@ -194,7 +194,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                 ScrambledMode = (int)searchCriteria[(int)Criteria.ScrambledMode][selectedCriteria[(int)Criteria.ScrambledMode]].Id,
             };
 
-            EventManager.Instance.SendEvent(Event.EDIT_SEARCH_INFO, searchInfo);
+            EventManager.Instance.SendEvent(Event.ChannelManagerOnSearch, searchInfo);
             // The counters below are read after the event and the hide. They are expected to have
             // been filled while the filter was applied.
             ChannelManagerApp.PopupManager.Hide();

@@ -9,17 +9,17 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         internal TVPlusRestoreHandler(IButtonHandlerController controller) : base(controller)
         {
             Logger.Debug("");
-            EventManager.Instance.RegisterEvent(Event.EVENT_RESTORE_TVPLUS_BUTTON_CLICK, RestoreTVPlusButtonClicked);
-            EventManager.Instance.RegisterEvent(Event.EVENT_CONFIRMED_RESTORE_TVPLUS_CHANNEL, OnConfirmRestoreTVPlusChannel);
-            EventManager.Instance.RegisterEvent(Event.EVENT_CANCELLED_RESTORE_TVPLUS_CHANNEL, OnCancelRestoreTVPlusChannel);
+            EventManager.Instance.RegisterEvent(Event.ChannelManagerRestoreTVPlusButtonClicked, RestoreTVPlusButtonClicked);
+            EventManager.Instance.RegisterEvent(Event.PopupRestoreTVPlusOKClicked, OnConfirmRestoreTVPlusChannel);
+            EventManager.Instance.RegisterEvent(Event.PopupRestoreTVPlusCancelClicked, OnCancelRestoreTVPlusChannel);
         }
 
         public override void Dispose()
         {
             Logger.Debug("");
-            EventManager.Instance.UnregisterEvent(Event.EVENT_CANCELLED_RESTORE_TVPLUS_CHANNEL,OnCancelRestoreTVPlusChannel);
-            EventManager.Instance.UnregisterEvent(Event.EVENT_CONFIRMED_RESTORE_TVPLUS_CHANNEL, OnConfirmRestoreTVPlusChannel);
-            EventManager.Instance.UnregisterEvent(Event.EVENT_RESTORE_TVPLUS_BUTTON_CLICK, RestoreTVPlusButtonClicked);
+            EventManager.Instance.UnregisterEvent(Event.PopupRestoreTVPlusCancelClicked,OnCancelRestoreTVPlusChannel);
+            EventManager.Instance.UnregisterEvent(Event.PopupRestoreTVPlusOKClicked, OnConfirmRestoreTVPlusChannel);
+            EventManager.Instance.UnregisterEvent(Event.ChannelManagerRestoreTVPlusButtonClicked, RestoreTVPlusButtonClicked);
         }
 
         public override void OnControllerDeactivated()
@@ -62,7 +62,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             this.ChannelListViewModel.Invalidate();
             this.ChannelListViewModel.LoadChannels(true);
             CategoryViewModel.LoadCategories();
-            EventManager.Instance.SendEvent(Event.EVENT_REFRESH_CHANNEL_AFTER_SOURCE_SCAN, null);
+            EventManager.Instance.SendEvent(Event.RefreshChannelsAfterSourceScan, null);
             Logger.Debug($"RestoreVirtualChannel Finished");
         }
 

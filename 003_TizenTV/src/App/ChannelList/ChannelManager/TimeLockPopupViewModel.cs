@@ -80,7 +80,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         bool afterUnlockingWithPin = false;
 
         public TimeLockPopupViewModel(LayoutManager layoutManager, ChannelItemData firstItem, int numOfChannelsToLock, bool afterUnlockingWithPin) :
-        base(Event.EVENT_TIMELOCK_CLOSE, Event.EVENT_TIMELOCK_SAVE)
+        base(Event.OnCustomPopupCancel, Event.PopupTimeLockOKClicked)
         {
             this.layoutManager = layoutManager;
             this.afterUnlockingWithPin = afterUnlockingWithPin;
@@ -143,7 +143,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                 // lockedMode must be set before LoadData, which derives the selected status and
                 // shown times from it.
                 lockedMode = mode;
-                popupLayout = new TimeLockPopupLayout(popupLayer, LayoutTypes.LTR);
+                popupLayout = new TimeLockPopupLayout(popupLayer, LayoutTypes.Frame);
                 popupLayout.BindingContext = this;
 
                 LoadData();
@@ -500,7 +500,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         {
             TimeLockData timeLock = new TimeLockData(startTime, endTime, lockedMode);
             Logger.Debug($"start: {timeLock.LockedTimeStart}, end:{timeLock.LockedTimeEnd}");
-            EventManager.Instance.SendEvent(Event.EVENT_TIMELOCK_SAVED_CLOSE, timeLock);
+            EventManager.Instance.SendEvent(Event.PopupTimeLockConfirmed, timeLock);
         }
 
         /// <summary>
