@@ -10,5 +10,7 @@ namespace Tizen.TV.App.ChannelList.Common
         AddChannelsPopupCategory,
         AddChannelsPopupChannel,
         PIGLayout,
+        // The channel manager's (003) favourites channel list.
+        FavoritesChannel,
     }
 }

@@ -11,18 +11,14 @@ using global::System.Text.Json;
 using global::System.Text.Json.Serialization;
 using global::Tizen.TV.App.ChannelList;
 using global::Tizen.TV.App.ChannelList.Common;
-using global::Tizen.TV.App.ChannelList.Component;
 using global::Tizen.TV.Broadcast.TVService;
 using global::Tizen.TV.Service.Settings;
-using global::Tizen.TV.Prism.CH_Manager.POC;
 using global::Tizen.TV.Prism.CH_Manager;
- using global::ChannelManagerTextResources;
+ using global::Tizen.TV.App.ChannelList.ChannelManagerTextResources;
 using global::Tizen.TV.FLUX.PopupView;
 using Tizen;
 using Tizen.TV.Prism;
 using Tizen.TV.UIFW.UIConfig;
-using Res = Tizen.TV.Prism.CH_Manager.ResourcesUtil;
-using Effect = Tizen.TV.Prism.PrismEffect;
 using global::System.Threading;
 
 namespace Tizen.TV.Prism.CH_Manager

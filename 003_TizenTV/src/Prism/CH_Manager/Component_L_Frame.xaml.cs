@@ -3,7 +3,7 @@ using Tizen.NUI.Binding;
 using Tizen.NUI.Binding.Internals;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.FLUX.Component;
-using ChannelManagerTextResources;
+using Tizen.TV.App.ChannelList.ChannelManagerTextResources;
 
 namespace Tizen.TV.Prism.CH_Manager
 {

@@ -8,7 +8,7 @@ using Tizen.TV;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.UIFW.UIConfig;
-using ChannelManagerTextResources;
+using Tizen.TV.App.ChannelList.ChannelManagerTextResources;
 using Tizen.TV.NUI.VideoWindowControl;
 using View = Tizen.NUI.BaseComponents.View;
 

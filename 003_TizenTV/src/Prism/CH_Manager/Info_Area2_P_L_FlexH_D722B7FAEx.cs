@@ -1,7 +1,5 @@
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
-using Tizen.TV.NUI.GraphicsAdapter;
-using Tizen.TV.Tools;
 using Tizen.TV.UIFW.UIConfig;
 using Log = Tizen.Log;
 

@@ -3,8 +3,6 @@ using Tizen.TV.FLUX.Component;
 
 namespace Tizen.TV.Prism.CH_Manager
 {
-    [XamlFilePath("XAML/MainCHManager.xaml")]
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MainCHManager : RootLayout
     {
         public MainCHManager(global::Tizen.NUI.Layer parent, LayoutTypes type, bool enableDefaultBackground) : base(parent, type, enableDefaultBackground)

@@ -10,7 +10,7 @@ using Tizen.NUI.Xaml;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 
-using Common;
+using Tizen.TV.App.ChannelList.Common;
 using Tizen.TV.UIFW.UIConfig;
 
 namespace Tizen.TV.Prism.CH_Manager

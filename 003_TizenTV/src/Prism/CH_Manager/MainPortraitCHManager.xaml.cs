@@ -2,8 +2,6 @@ using Tizen.NUI.Binding;
 using Tizen.NUI.EXaml;
 namespace Tizen.TV.Prism.CH_Manager
 {
-    [global::Tizen.NUI.Xaml.XamlFilePath("XAML/MainPortraitCHManager.xaml")]
-    [global::Tizen.NUI.Xaml.XamlCompilation(global::Tizen.NUI.Xaml.XamlCompilationOptions.Compile)]
     public partial class MainPortraitCHManager : global::Tizen.TV.FLUX.Component.RootLayout
     {
 

@@ -1,7 +1,5 @@
 using System;
 using System.Reflection;
-using Tizen.TV.Broadcast.TVCore;
-using Tizen.TV.Broadcast.TVOutput;
 using Tizen.TV.Broadcast.TVService;
 using Tizen.TV.Broadcast.TVWindowControl;
 using Tizen.NUI;

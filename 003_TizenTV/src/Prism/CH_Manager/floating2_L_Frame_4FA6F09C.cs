@@ -11,11 +11,8 @@ using Tizen.NUI.EXaml;
 using static Tizen.NUI.Xaml.MarkupExtensions;
 using Tizen.TV.FLUX.Component;
 using System.Text.Json;
-using Tizen.TV.Prism.CH_Manager.Common;
 using System.Runtime.CompilerServices;
 using Tizen.NUI.Components;
-using ChannelInfoTextId = ChannelManagerTextResources.Id.ChannelManager;
-using CH_ListTextId = ChannelManagerTextResources.Id.P_Channel_List;
 
 
 namespace Tizen.TV.Prism.CH_Manager

@@ -10,9 +10,9 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         /// Own Add-mode view model used inside the popup, separate from the controller's main list,
         /// which base.ChannelListViewModel reaches.
         /// </summary>
-        private ChannelListViewModel channelListViewModel = new ChannelListViewModel(CLViewType.Add);
-        private CategoryViewModel categoryViewModel = new CategoryViewModel(CLViewType.Normal);
-        override public Common.ChannelListViewModel ChannelListViewModel
+        private ChannelListViewModel channelListViewModel = new ChannelListViewModel(CLViewType.AddChannelsPopupChannel);
+        private CategoryViewModel categoryViewModel = new CategoryViewModel(CLViewType.AddChannelsPopupCategory);
+        override public ChannelListViewModel ChannelListViewModel
         {
             get { return channelListViewModel; }
         }

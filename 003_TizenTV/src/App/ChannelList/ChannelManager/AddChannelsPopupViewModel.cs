@@ -6,7 +6,6 @@ using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.NUI.Components;
 using Tizen.TV.App.ChannelList.ChannelManagerTextResources;
-using Tizen.TV.App.ChannelList.ChannelListAdapter;
 
 
 namespace Tizen.TV.App.ChannelList.ChannelManager
@@ -228,7 +227,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         /// </summary>
         /// <param name="sender">Component executed</param>
         /// <param name="e">EventArgs.Empty</param>
-        private void AddButtonClicked(object sender, Component.ExecuteEventArgs e)
+        private void AddButtonClicked(object sender, ExecuteEventArgs e)
         {
             Logger.Debug("");
             EventManager.Instance.SendEvent(Event.AddChannelsPopupClosed, AddChannelsButtons.Add);
@@ -239,7 +238,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         /// </summary>
         /// <param name="sender">Component executed</param>
         /// <param name="e">EventArgs.Empty</param>
-        private void CancelButtonClicked(object sender, Component.ExecuteEventArgs e)
+        private void CancelButtonClicked(object sender, ExecuteEventArgs e)
         {
             Logger.Debug("");
             EventManager.Instance.SendEvent(Event.AddChannelsPopupClosed, AddChannelsButtons.Cancel);

@@ -2,10 +2,6 @@ using System;
 using System.Collections.Generic;
 using Tizen.Bixby;
 using Tizen.TV.Broadcast.TVService;
-using Tizen.TV.Prism.Common;
-using Tizen.TV.Prism.NUIComponent;
-using Tizen.TV.System.Prism.PrismUtil;
-using static Tizen.TV.Prism.CH_Manager.Util;
 
 namespace Tizen.TV.App.ChannelList.ChannelManager
 {

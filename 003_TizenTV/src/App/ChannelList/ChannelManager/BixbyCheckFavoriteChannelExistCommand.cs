@@ -1,4 +1,4 @@
-using Common;
+using Tizen.TV.App.ChannelList.Common;
 using Tizen.Bixby;
 using Tizen.TV.App.ChannelList.Common;
 

@@ -1,4 +1,4 @@
-using Common;
+using Tizen.TV.App.ChannelList.Common;
 using System;
 using System.Text.Json.Nodes;
 using Tizen.TV.App.ChannelList.Common;

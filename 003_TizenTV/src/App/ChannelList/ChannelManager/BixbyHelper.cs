@@ -1,4 +1,4 @@
-using Common;
+using Tizen.TV.App.ChannelList.Common;
 using System.Globalization;
 using Tizen.Bixby;
 using Tizen.TV.App.ChannelList.Common;

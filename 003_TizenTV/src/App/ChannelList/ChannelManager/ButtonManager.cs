@@ -4,13 +4,10 @@ using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.App.ChannelList.Common;
 using Tizen.TV.App.ChannelList.ChannelManagerTextResources;
-using UifwWrapper;
 using Tizen.TV.FLUX.Component;
 using static Tizen.TV.App.ChannelList.Common.EventManager;
-using MultiTextRes;
-using ChannelListTextResources;
+using Tizen.TV.App.ChannelList.ChannelListTextResources;
 using sc = System.Collections;
-using static Tizen.TV.App.ChannelList.LogKPIConstants;
 
 namespace Tizen.TV.App.ChannelList.ChannelManager
 {
@@ -366,7 +363,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
 			return false;
 		}
 
-		void OnButtonClicked(object sender, Component.ExecuteEventArgs e)
+		void OnButtonClicked(object sender, ExecuteEventArgs e)
 		{
 			OnButtonPressed(sender as ButtonBasicText);
 		}

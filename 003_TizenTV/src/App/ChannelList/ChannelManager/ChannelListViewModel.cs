@@ -35,7 +35,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
 
         private TapGestureDetector selectAllDetector;
 
-        public ChannelListViewModel(CLViewType channelViewType = CLViewType.CLE_VIEW_LIST) : base(channelViewType)
+        public ChannelListViewModel(CLViewType channelViewType = CLViewType.MainLayoutChannel) : base(channelViewType)
         {
             HandleProgressBarVisibility = false;
             IsFilteredList = false;
@@ -169,7 +169,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                 if (selectedAllButton.Checked)
                 {
                     LogKPI.Instance.LogKPIEvent(
-                                clViewType == CLViewType.CLE_VIEW_LIST ? LogKPI.Event.MARK_ALL_FAVORITES_DETAILS_EXIT_KEY : LogKPI.Event.MARK_ALL_CHANNELS_DETAILS_EXIT_KEY,
+                                clViewType == CLViewType.MainLayoutChannel ? LogKPI.Event.MARK_ALL_FAVORITES_DETAILS_EXIT_KEY : LogKPI.Event.MARK_ALL_CHANNELS_DETAILS_EXIT_KEY,
                                 Utils.GetTextFromSIDOrEnterSID(CategoryCache.CurrentCategory.categoryName),
                                 /*supplementaryData=*/"",
                                 /*supplementaryData2=*/"");
@@ -177,7 +177,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                 else
                 {
                     LogKPI.Instance.LogKPIEvent(
-                            clViewType == CLViewType.CLE_VIEW_LIST ? LogKPI.Event.UNMARK_ALL_FROM_FAVORITES_DETAILS_EXIT_KEY : LogKPI.Event.UNMARK_ALL_FROM_CHANNEL_LIST_DETAILS_EXIT_KEY,
+                            clViewType == CLViewType.MainLayoutChannel ? LogKPI.Event.UNMARK_ALL_FROM_FAVORITES_DETAILS_EXIT_KEY : LogKPI.Event.UNMARK_ALL_FROM_CHANNEL_LIST_DETAILS_EXIT_KEY,
                             Utils.GetTextFromSIDOrEnterSID(CategoryCache.CurrentCategory.categoryName),
                             /*supplementaryData=*/"",
                             /*supplementaryData2=*/"");
@@ -213,7 +213,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         {
             for (int i = 0; i < channelItems.Count; i++)
             {
-                if (clViewType == CLViewType.CLE_VIEW_FAVORITE
+                if (clViewType == CLViewType.FavoritesChannel
                     && channelItems[i].IsDisabled == true)
                     continue;
 
@@ -563,7 +563,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                     {
                         // In the favourite view, disabled channels cannot be checked. In the list
                         // view, any channel can be checked. Unchecking is always allowed.
-                        if (clViewType == CLViewType.CLE_VIEW_LIST
+                        if (clViewType == CLViewType.MainLayoutChannel
                             || channelItems[arg.ItemIndex].IsDisabled == false)
                         {
                             channelItems[arg.ItemIndex].IsChecked = true;
@@ -671,7 +671,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             // In the favourite view, the denominator counts only enabled channels. For example, 10
             // channels with 3 disabled and 2 checked give "Selected: 2/7".
             int countForSelected = channelItems.Count;
-            if (clViewType == CLViewType.CLE_VIEW_FAVORITE)
+            if (clViewType == CLViewType.FavoritesChannel)
             {
                 // In favorite list, non editable channels(high, middle) are not selectable and they are disabled. 
                 selectedAllButton.Disabled = channelItems.All(item => item.IsDisabled);

@@ -366,7 +366,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             CreateViews();
 
             Logger.Performance("[BEGIN] - CategoryViewModel");
-            categoryViewModel = new CategoryViewModel(CLViewType.CATEGORYLIST);
+            categoryViewModel = new CategoryViewModel(CLViewType.MainLayoutCategory);
 
             // Preload TVS data in a separate thread
             Thread preloadThread = new(() => PreloadTVSData(categoryViewModel, channelListViewModel));

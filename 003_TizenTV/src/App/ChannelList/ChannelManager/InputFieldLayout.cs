@@ -4,7 +4,6 @@ using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.NUI.Constants;
 using Tizen.NUI.Components;
-using Tizen.TV.UIControls.NUI;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.FLUX;
 using Tizen.TV.Prism.CH_Manager;

@@ -6,7 +6,7 @@ using Tizen.TV.App.ChannelList.Common;
 using Tizen.TV.Broadcast.TVService.API.Interface;
 using Tizen.TV.Broadcast.TVService.Types;
 
-using LOG = Tizen.TV.App.ChannelList.Common.Logger;
+using LOG = Tizen.TV.App.ChannelList.Logger;
 
 namespace Tizen.TV.App.ChannelList.ChannelManager
 {

@@ -243,7 +243,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             FLUXComponent.Layout retValue = null;
             switch (clViewType)
             {
-                case CLViewType.SelectSingleLine:
+                case CLViewType.MainLayoutChannel:
                     retValue = new CHM.Component_L_FlexV_AD0E762D()
                     {
                         PivotPoint = PivotPoint.CenterLeft,
@@ -252,7 +252,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                         UnitPosition = new(0, 0),
                     };
                     break;
-                case CLViewType.SelectDoubleLine:
+                case CLViewType.AddChannelsPopupCategory:
                     retValue = new CHM.Component_L_FlexV_9526086A()
                     {
                         PivotPoint = PivotPoint.CenterLeft,
@@ -261,7 +261,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                         UnitPosition = new(-8, 0),
                     };
                     break;
-                case CLViewType.Popup:
+                case CLViewType.AddChannelsPopupChannel:
                     retValue = new CHM.Component_L_FlexV_125C6369()
                     {
                         PivotPoint = PivotPoint.Center,
@@ -310,7 +310,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             FLUXComponent.Layout retValue = null;
             switch (clViewType)
             {
-                case CLViewType.SingleLine:
+                case CLViewType.MainLayoutCategory:
                     retValue = new CHM.Component_L_Frame_445C483F()
                     {
                         PivotPoint = PivotPoint.Center,
@@ -319,7 +319,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                         UnitPosition = new(0, 0)
                     };
                     break;
-                case CLViewType.SelectSingleLine:
+                case CLViewType.MainLayoutChannel:
                     retValue = new CHM.Component_L_FlexV_84E634D2()
                     {
                         PivotPoint = PivotPoint.Center,
@@ -367,7 +367,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             FLUXComponent.Layout retValue = null;
             switch (clViewType)
             {
-                case CLViewType.SelectSingleLine:
+                case CLViewType.MainLayoutChannel:
                     if (circle)
                     {
                         retValue = new CHM.Component_L_FlexV_8EBD847FEx()
@@ -389,7 +389,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                         };
                     }
                     break;
-                case CLViewType.Popup:
+                case CLViewType.AddChannelsPopupChannel:
                     if (circle)
                     {
                         retValue = new CHM.Component_L_FlexV_F4248759Ex()

@@ -8,7 +8,6 @@ using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.System;
 using Tizen.NUI.Binding;
-using ChannelList.Model;
 using Tizen.TV.Application.Window;
 using Tizen.TV.App.ChannelList.Common;
 using TextResources = Tizen.TV.App.ChannelList.ChannelManagerTextResources.TextResources.Resources;

@@ -117,7 +117,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             VisualFactory.Instance.UsePreCompiledShader();
             Logger.Debug("VisualFactory.Instance.UsePreCompiledShader");
 
-            channelListViewModel = new ChannelListViewModel(CLViewType.Manager);
+            channelListViewModel = new ChannelListViewModel(CLViewType.MainLayoutChannel);
             buttonManager = new ButtonManager(channelListViewModel);
 
             Logger.Fatal("------->");

@@ -36,7 +36,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         // Event.ChannelManagerRemoveFavoriteButtonClicked
         private void RemoveFavoritesButtonClicked(object eventData, object userData)
         {
-            ChannelManagerApp.PopupManager.CreatePopup(PopupManager.PopupType.YES_NO,
+            ChannelManagerApp.PopupManager.CreatePopup(PopupManager.PopupType.GenericPopup,
                 FavoritesPopupsData.GetDataForPopup(FavoritesPopupKind.MessageDoYouWantToRemove, null));
             ChannelManagerApp.PopupManager.Show();
         }

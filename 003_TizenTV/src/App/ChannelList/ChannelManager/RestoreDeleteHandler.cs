@@ -159,7 +159,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                 if (IsInvalidAstraDelete())
                 {
                     Logger.Debug("");
-                    ChannelManagerApp.PopupManager.CreatePopup(PopupManager.PopupType.TWO_BUTTONS, RestoreDeletePopupData.GetDataForPopup(RestoreDeletePopupKind.MessageCanNotDelete));
+                    ChannelManagerApp.PopupManager.CreatePopup(PopupManager.PopupType.GenericPopup, RestoreDeletePopupData.GetDataForPopup(RestoreDeletePopupKind.MessageCanNotDelete));
                     ChannelManagerApp.PopupManager.Show();
                     return;
                 }
@@ -189,20 +189,20 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                     if (hasLockedChannel)
                     {
                         Logger.Debug("show delete lock virtual channel message box for dvb/isdb");
-                        ChannelManagerApp.PopupManager.CreatePopup(PopupManager.PopupType.TWO_BUTTONS, RestoreDeletePopupData.GetDataForPopup(RestoreDeletePopupKind.MessageDeleteVirtualLockedChannelDVB));
+                        ChannelManagerApp.PopupManager.CreatePopup(PopupManager.PopupType.GenericPopup, RestoreDeletePopupData.GetDataForPopup(RestoreDeletePopupKind.MessageDeleteVirtualLockedChannelDVB));
                         ChannelManagerApp.PopupManager.Show();
                     }
                     else
                     {
                         Logger.Debug("show delete virtual channel message box for dvb/isdb");
-                        ChannelManagerApp.PopupManager.CreatePopup(PopupManager.PopupType.TWO_BUTTONS, RestoreDeletePopupData.GetDataForPopup(RestoreDeletePopupKind.MessageDeleteVirtualChannelDVB));
+                        ChannelManagerApp.PopupManager.CreatePopup(PopupManager.PopupType.GenericPopup, RestoreDeletePopupData.GetDataForPopup(RestoreDeletePopupKind.MessageDeleteVirtualChannelDVB));
                         ChannelManagerApp.PopupManager.Show();
                     }
                 }
                 else if (hasLockedChannel)
                 {
                     Logger.Debug("show delete channel locked message box");
-                    ChannelManagerApp.PopupManager.CreatePopup(PopupManager.PopupType.TWO_BUTTONS, RestoreDeletePopupData.GetDataForPopup(RestoreDeletePopupKind.MessageDeleteLockedChannel));
+                    ChannelManagerApp.PopupManager.CreatePopup(PopupManager.PopupType.GenericPopup, RestoreDeletePopupData.GetDataForPopup(RestoreDeletePopupKind.MessageDeleteLockedChannel));
                     ChannelManagerApp.PopupManager.Show();
                 }
                 else
@@ -212,7 +212,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                     if (checkedCount >= 1)
                     {
                         Logger.Debug("show delete channel message box");
-                        ChannelManagerApp.PopupManager.CreatePopup(PopupManager.PopupType.TWO_BUTTONS, RestoreDeletePopupData.GetDataForPopup(RestoreDeletePopupKind.MessageDeleteChannel));
+                        ChannelManagerApp.PopupManager.CreatePopup(PopupManager.PopupType.GenericPopup, RestoreDeletePopupData.GetDataForPopup(RestoreDeletePopupKind.MessageDeleteChannel));
                         ChannelManagerApp.PopupManager.Show();
                     }
                     else
@@ -268,7 +268,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             else
             {
                 Logger.Error("//TODO: to be implemented");
-                ChannelManagerApp.PopupManager.CreatePopup(PopupManager.PopupType.TWO_BUTTONS,
+                ChannelManagerApp.PopupManager.CreatePopup(PopupManager.PopupType.GenericPopup,
                             RestoreDeletePopupData.GetDataForPopup(RestoreDeletePopupKind.MessageCanNotDelete));
                 ChannelManagerApp.PopupManager.Show();
             }
@@ -635,7 +635,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                     }
                     else
                     {
-                        ChannelManagerApp.PopupManager.CreatePopup(PopupManager.PopupType.TWO_BUTTONS,
+                        ChannelManagerApp.PopupManager.CreatePopup(PopupManager.PopupType.GenericPopup,
                             RestoreDeletePopupData.GetDataForPopup(RestoreDeletePopupKind.MessageNoChannel));
                         ChannelManagerApp.PopupManager.Show();
                     }

@@ -72,7 +72,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         /// </summary>
         void RestoreTVPlusButtonClicked(object eventData, object userData)
         {
-            ChannelManagerApp.PopupManager.CreatePopup(PopupManager.PopupType.PopupType1_CONFIRM_DELETE, TVPlusPopupData.GetDataForPopup());
+            ChannelManagerApp.PopupManager.CreatePopup(PopupManager.PopupType.GenericPopup, TVPlusPopupData.GetDataForPopup());
             ChannelManagerApp.PopupManager.Show();
         }
     }

@@ -8,7 +8,7 @@ using Tizen.TV.App.ChannelList.ChannelManagerTextResources;
 using Tizen.TV.App.ChannelList.Common;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.Prism.CH_Manager;
-using static Tizen.TV.Broadcast.TVService.Types;
+using LockedMode = Tizen.TV.Broadcast.TVService.Types.LockedMode;
 using static Tizen.TV.FLUX.Component.ListOption;
 
 namespace Tizen.TV.App.ChannelList.ChannelManager
@@ -378,7 +378,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         /// Only key-down is handled. Return and Back both keep the picked time; neither discards
         /// it. Returning true consumes the key.
         /// </summary>
-        private bool HandleTimePickerKeyEvent(object source, View.KeyEventArgs e)
+        private bool HandleTimePickerKeyEvent(object source, Tizen.NUI.BaseComponents.View.KeyEventArgs e)
         {
             if (e.Key.State is Key.StateType.Down)
             {

@@ -2,14 +2,9 @@ using nuitron = Tizen.NUI;
 using System.ComponentModel;
 using Flux = Tizen.TV.FLUX;
 using bc = Tizen.NUI.BaseComponents;
-using TextStyle = Tizen.TV.App.ChannelList.Common.TextStyle;
-using ThemeLocal = Tizen.TV.App.ChannelList.Common.ThemeLocal;
-using TextLocal = Tizen.TV.App.ChannelList.Common.TextLocal;
 using Tizen.TV.FLUX;
-using static Tizen.TV.App.ChannelList.ChannelManager.ViewModel.UpdateEvent;
 using Tizen.NUI.BaseComponents;
 using static System.Net.Mime.MediaTypeNames;
-using Button = Tizen.TV.FLUX.Component.Button;
 
 namespace Tizen.TV.App.ChannelList.ChannelManager.ViewModel
 {
