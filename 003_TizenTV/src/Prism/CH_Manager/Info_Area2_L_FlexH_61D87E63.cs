@@ -399,7 +399,7 @@ namespace Tizen.TV.Prism.CH_Manager
                 FileName = "i_icon_info_dynamicadd.svg",
                 IsAppResource = false,
             }).ProvideValue(_componentC_ImageBox_01_1BE1B6BCProvider);
-            _componentC_ImageBox_01_1BE1B6BCArg2.ScaleType = global::Tizen.TV.FLUX.Component.ImageBox.ScaleTypes.Stretch;
+            _componentC_ImageBox_01_1BE1B6BCArg2.ScaleType = global::Tizen.TV.FLUX.Component.ImageBox.ScaleTypes.Fill;
             _componentC_ImageBox_01_1BE1B6BCArg2.CropToMask = true;
             _componentC_ImageBox_01_1BE1B6BCArg2.LayoutParam = new global::Tizen.TV.FLUX.Component.LayoutItemParam
             {
@@ -439,7 +439,7 @@ namespace Tizen.TV.Prism.CH_Manager
                 FileName = "i_icon_info_169.svg",
                 IsAppResource = false,
             }).ProvideValue(_componentC_ImageBox_01_2A4C461DProvider);
-            _componentC_ImageBox_01_2A4C461DArg2.ScaleType = global::Tizen.TV.FLUX.Component.ImageBox.ScaleTypes.Stretch;
+            _componentC_ImageBox_01_2A4C461DArg2.ScaleType = global::Tizen.TV.FLUX.Component.ImageBox.ScaleTypes.Fill;
             _componentC_ImageBox_01_2A4C461DArg2.CropToMask = true;
             _componentC_ImageBox_01_2A4C461DArg2.LayoutParam = new global::Tizen.TV.FLUX.Component.LayoutItemParam
             {
@@ -479,7 +479,7 @@ namespace Tizen.TV.Prism.CH_Manager
                 FileName = "i_icon_info_1080p.svg",
                 IsAppResource = false,
             }).ProvideValue(_componentC_ImageBox_01_46CB547CProvider);
-            _componentC_ImageBox_01_46CB547CArg2.ScaleType = global::Tizen.TV.FLUX.Component.ImageBox.ScaleTypes.Stretch;
+            _componentC_ImageBox_01_46CB547CArg2.ScaleType = global::Tizen.TV.FLUX.Component.ImageBox.ScaleTypes.Fill;
             _componentC_ImageBox_01_46CB547CArg2.CropToMask = true;
             _componentC_ImageBox_01_46CB547CArg2.LayoutParam = new global::Tizen.TV.FLUX.Component.LayoutItemParam
             {
@@ -519,7 +519,7 @@ namespace Tizen.TV.Prism.CH_Manager
                 FileName = "i_icon_info_hd.svg",
                 IsAppResource = false,
             }).ProvideValue(_componentC_ImageBox_01_B008CC83Provider);
-            _componentC_ImageBox_01_B008CC83Arg2.ScaleType = global::Tizen.TV.FLUX.Component.ImageBox.ScaleTypes.Stretch;
+            _componentC_ImageBox_01_B008CC83Arg2.ScaleType = global::Tizen.TV.FLUX.Component.ImageBox.ScaleTypes.Fill;
             _componentC_ImageBox_01_B008CC83Arg2.CropToMask = true;
             _componentC_ImageBox_01_B008CC83Arg2.LayoutParam = new global::Tizen.TV.FLUX.Component.LayoutItemParam
             {
@@ -559,7 +559,7 @@ namespace Tizen.TV.Prism.CH_Manager
                 FileName = "i_icon_info_1080p.svg",
                 IsAppResource = false,
             }).ProvideValue(_componentC_ImageBox_01_6C2BDA88Provider);
-            _componentC_ImageBox_01_6C2BDA88Arg2.ScaleType = global::Tizen.TV.FLUX.Component.ImageBox.ScaleTypes.Stretch;
+            _componentC_ImageBox_01_6C2BDA88Arg2.ScaleType = global::Tizen.TV.FLUX.Component.ImageBox.ScaleTypes.Fill;
             _componentC_ImageBox_01_6C2BDA88Arg2.CropToMask = true;
             _componentC_ImageBox_01_6C2BDA88Arg2.LayoutParam = new global::Tizen.TV.FLUX.Component.LayoutItemParam
             {
@@ -599,7 +599,7 @@ namespace Tizen.TV.Prism.CH_Manager
                 FileName = "i_icon_info_hd.svg",
                 IsAppResource = false,
             }).ProvideValue(_componentC_ImageBox_01_749F8850Provider);
-            _componentC_ImageBox_01_749F8850Arg2.ScaleType = global::Tizen.TV.FLUX.Component.ImageBox.ScaleTypes.Stretch;
+            _componentC_ImageBox_01_749F8850Arg2.ScaleType = global::Tizen.TV.FLUX.Component.ImageBox.ScaleTypes.Fill;
             _componentC_ImageBox_01_749F8850Arg2.CropToMask = true;
             _componentC_ImageBox_01_749F8850Arg2.LayoutParam = new global::Tizen.TV.FLUX.Component.LayoutItemParam
             {

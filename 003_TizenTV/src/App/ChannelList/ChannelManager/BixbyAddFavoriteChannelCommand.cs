@@ -76,13 +76,13 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             if (Common.TVSUtil.UpdateFavorites(true, services, 1))
             {
                 Logger.Debug("bixby: response: SUCCESS");
-                Common.EventManager.Instance.SendEvent(Common.Event.BixbySendResponse, new Common.BixbyResponse(actionHandlerKey, Common.BixbyResponseStatus.SUCCESS, ""));
+                Common.EventManager.Instance.SendEvent(Common.Event.BixbySendResponse, new Common.BixbyResponse(actionHandlerKey, Common.BixbyResponseStatus.Success, ""));
                 return true;
             }
             else
             {
                 Logger.Debug("bixby: response: FAILURE");
-                Common.EventManager.Instance.SendEvent(Common.Event.BixbySendResponse, new Common.BixbyResponse(actionHandlerKey, Common.BixbyResponseStatus.FAILURE, ""));
+                Common.EventManager.Instance.SendEvent(Common.Event.BixbySendResponse, new Common.BixbyResponse(actionHandlerKey, Common.BixbyResponseStatus.Failure, ""));
                 return false;
             }
         }

@@ -35,7 +35,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             if (serviceId == BixbyHelper.InvalidServiceId)
             {
                 Logger.Error("bixby: invalid ServiceId");
-                EventManager.Instance.SendEvent(Event.BixbySendResponse, new BixbyResponse(e.ActionHandlerKey, BixbyResponseStatus.FAILURE));
+                EventManager.Instance.SendEvent(Event.BixbySendResponse, new BixbyResponse(e.ActionHandlerKey, BixbyResponseStatus.Failure));
                 return;
             }
 
@@ -44,7 +44,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             if (addedToTheList)
             {
                 Logger.Debug("bixby: Already in favorites");
-                EventManager.Instance.SendEvent(Event.BixbySendResponse, new BixbyResponse(e.ActionHandlerKey, BixbyResponseStatus.SUCCESS));
+                EventManager.Instance.SendEvent(Event.BixbySendResponse, new BixbyResponse(e.ActionHandlerKey, BixbyResponseStatus.Success));
             }
             else
             {

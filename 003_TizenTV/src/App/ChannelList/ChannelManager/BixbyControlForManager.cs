@@ -40,7 +40,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                 Logger.Debug($"bixby: response status: {response.status} ");
                 // A success reply always carries result_code SUCCESS. The description field is
                 // added only when it is non-empty.
-                if (response.status == BixbyResponseStatus.SUCCESS)
+                if (response.status == BixbyResponseStatus.Success)
                 {
                     var resultJson = new JsonObject();
                     resultJson.Add("result_code", "SUCCESS");

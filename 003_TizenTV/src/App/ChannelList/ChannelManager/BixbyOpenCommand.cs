@@ -24,7 +24,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             if (string.IsNullOrEmpty(paramStateStr) || string.IsNullOrEmpty(actionName))
             {
                 Logger.Fatal("bixby: Try to execute command without expected parameters");
-                EventManager.Instance.SendEvent(Event.BixbySendResponse, new BixbyResponse(e.ActionHandlerKey, BixbyResponseStatus.FAILURE));
+                EventManager.Instance.SendEvent(Event.BixbySendResponse, new BixbyResponse(e.ActionHandlerKey, BixbyResponseStatus.Failure));
             }
             else
             {
@@ -49,7 +49,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                                 break;
                             default:
                                 Logger.Error("bixby: Invalid state = " + paramStateStr);
-                                EventManager.Instance.SendEvent(Event.BixbySendResponse, new BixbyResponse(e.ActionHandlerKey, BixbyResponseStatus.FAILURE));
+                                EventManager.Instance.SendEvent(Event.BixbySendResponse, new BixbyResponse(e.ActionHandlerKey, BixbyResponseStatus.Failure));
                                 return;
                         }
                         // Opening is allowed only while idle or recording. Any other recording
@@ -68,11 +68,11 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                         EventManager.Instance.SendEvent(Event.AppEventBixbyChannellistRestart, restartOption);
                         // Set so that the app is kept open after the Bixby request completes.
                         BixbyControl.AvoidCloseAppOnBixby = true;
-                        EventManager.Instance.SendEvent(Event.BixbySendResponse, new BixbyResponse(e.ActionHandlerKey, BixbyResponseStatus.SUCCESS));
+                        EventManager.Instance.SendEvent(Event.BixbySendResponse, new BixbyResponse(e.ActionHandlerKey, BixbyResponseStatus.Success));
                     }else
                     {
                         Logger.Error("bixby: Can not find state param.");
-                        EventManager.Instance.SendEvent(Event.BixbySendResponse, new BixbyResponse(e.ActionHandlerKey, BixbyResponseStatus.FAILURE));
+                        EventManager.Instance.SendEvent(Event.BixbySendResponse, new BixbyResponse(e.ActionHandlerKey, BixbyResponseStatus.Failure));
                     }
                 }
                 else if (actionName == BIXBY_ACTION_CLOSE)
@@ -81,12 +81,12 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                     // Clearing the flag lets the app close once this request completes. The close
                     // itself is not triggered here.
                     BixbyControl.AvoidCloseAppOnBixby = false;
-                    EventManager.Instance.SendEvent(Event.BixbySendResponse, new BixbyResponse(e.ActionHandlerKey, BixbyResponseStatus.SUCCESS));
+                    EventManager.Instance.SendEvent(Event.BixbySendResponse, new BixbyResponse(e.ActionHandlerKey, BixbyResponseStatus.Success));
                 }
                 else
                 {
                     // Unhandled actionName
-                    EventManager.Instance.SendEvent(Event.BixbySendResponse, new BixbyResponse(e.ActionHandlerKey, BixbyResponseStatus.FAILURE));
+                    EventManager.Instance.SendEvent(Event.BixbySendResponse, new BixbyResponse(e.ActionHandlerKey, BixbyResponseStatus.Failure));
                 }
             }
         }

@@ -2,12 +2,16 @@ using Tizen.TV.App.ChannelList.Common;
 
 namespace Tizen.TV.App.ChannelList.ChannelManager
 {
-    /// <summary>What the button handlers reach through their controller: the view models and the handler events.</summary>
-    internal interface IButtonHandlerController
+    /// <summary>The button handlers' controller: the view models and the handler events they reach through it, its activation.</summary>
+    internal interface IButtonHandlerController : global::System.IDisposable
     {
+        event global::System.Action<HandlerAction, object> OnHandlerActionEvent;
         ChannelListViewModel ChannelListViewModel { get; }
         CategoryViewModel CategoryViewModel { get; }
         void SendHandlerEvent(HandlerAction action, object data);
+        void ResetController(ChannelListViewModel channelListViewModel, CategoryViewModel categoryViewModel);
+        void Activate();
+        void Deactivate();
     }
 
     /// <summary>A button handler, told when its controller becomes active or inactive.</summary>

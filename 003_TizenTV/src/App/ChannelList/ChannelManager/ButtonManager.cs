@@ -3,7 +3,7 @@ using System.Diagnostics;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.App.ChannelList.Common;
-using Tizen.TV.App.ChannelList.ChannelManagerTextResources;
+using TextResources = Tizen.TV.App.ChannelList.ChannelManagerTextResources.TextResources;
 using Tizen.TV.FLUX.Component;
 using static Tizen.TV.App.ChannelList.Common.EventManager;
 using Tizen.TV.App.ChannelList.ChannelListTextResources;

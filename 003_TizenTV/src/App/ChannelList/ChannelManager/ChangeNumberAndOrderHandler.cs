@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Tizen.TV.App.ChannelList.Common;
 using Tizen.TV.Broadcast.TVService.Types;
-using Tizen.TV.App.ChannelList.ChannelManagerTextResources;
+using TextResources = Tizen.TV.App.ChannelList.ChannelManagerTextResources.TextResources;
 
 namespace Tizen.TV.App.ChannelList.ChannelManager
 {

@@ -11,7 +11,7 @@ using Tizen.NUI.Components;
 using Tizen.Applications;
 
 using Tizen.TV.App.ChannelList.Common;
-using Tizen.TV.App.ChannelList.ChannelManagerTextResources;
+using TextResources = Tizen.TV.App.ChannelList.ChannelManagerTextResources.TextResources;
 using Tizen.TV.FLUX.Component;
 
 using Tizen.TV.Application.Utility;

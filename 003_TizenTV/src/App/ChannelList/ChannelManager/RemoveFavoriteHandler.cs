@@ -125,7 +125,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                 // Builds one spoken string: the toast text, then either the empty-list hint or the
                 // newly focused channel.
                 string title = string.Empty;
-                string toastMessage = ChannelManagerTextResources.Resources.COM_REMOVED_SUCCESSFULLY;
+                string toastMessage = ChannelManagerTextResources.TextResources.Resources.COM_REMOVED_SUCCESSFULLY;
                 if (toastMessage != null)
                 {
                     ToastUtil.BakeToast(toastMessage, 3000);
@@ -137,9 +137,9 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                     // With no channels left, the button status is switched to the add-favourite
                     // action.
                     EventManager.Instance.SendEvent(Event.UpdateViewButtonStatus, ButtonType.AddFavorite);
-                    title += ". " + ChannelManagerTextResources.Resources.TV_SID_NO_CHANNELS +
-                        ", " + ChannelManagerTextResources.Resources.TV_SID_CH_ADD_CHANNELS +
-                        ", " + ChannelManagerTextResources.Resources.TV_SID_BUTTON;
+                    title += ". " + ChannelManagerTextResources.TextResources.Resources.TV_SID_NO_CHANNELS +
+                        ", " + ChannelManagerTextResources.TextResources.Resources.TV_SID_CH_ADD_CHANNELS +
+                        ", " + ChannelManagerTextResources.TextResources.Resources.TV_SID_BUTTON;
                     title += ". " + ChannelManagerApp.LayoutManager.MainLayout.NoChannelTextBox.Text;
                 }
                 else

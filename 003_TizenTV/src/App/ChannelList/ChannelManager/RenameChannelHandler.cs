@@ -43,7 +43,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             imeLayout.Accepted += AcceptedEvent;
             imeLayout.Canceled += CanceledEvent;
             imeLayout.SetInputText(channel.ChannelName);
-            imeLayout.SetLabelText(string.Format(ChannelManagerTextResources.Resources.TV_SID_MIX_ENTER_NEW_NAME_CH_MAX_MSG, channel.ChannelNumber, maxInputLength));
+            imeLayout.SetLabelText(string.Format(ChannelManagerTextResources.TextResources.Resources.TV_SID_MIX_ENTER_NEW_NAME_CH_MAX_MSG, channel.ChannelNumber, maxInputLength));
             imeLayout.ShowLayout();
         }
 

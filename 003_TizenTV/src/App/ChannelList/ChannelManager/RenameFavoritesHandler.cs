@@ -43,7 +43,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             imeLayout.Accepted += AcceptedEvent;
             imeLayout.Canceled += CanceledEvent;
             imeLayout.SetInputText(category.categoryName);
-            imeLayout.SetLabelText(string.Format(ChannelManagerTextResources.Resources.COM_MIX_ENTER_NEW_NAME_MAX_LEN_MSG, category.categoryName, maxInputLength));
+            imeLayout.SetLabelText(string.Format(ChannelManagerTextResources.TextResources.Resources.COM_MIX_ENTER_NEW_NAME_MAX_LEN_MSG, category.categoryName, maxInputLength));
             imeLayout.ShowLayout();
         }
 
@@ -85,7 +85,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                 // to update ChannelManagerApp.PreviewExCategory
                 category.categoryName = message.Trim();
                 EventManager.Instance.SendEvent(Event.CategoryNameChanged, category);
-                TTSManager.Instance.Speak(string.Format(ChannelManagerTextResources.Resources.TV_SID_MIX_CHANGED_TO, category.categoryName));
+                TTSManager.Instance.Speak(string.Format(ChannelManagerTextResources.TextResources.Resources.TV_SID_MIX_CHANGED_TO, category.categoryName));
             }
             // The field closes whether or not the rename succeeded.
             Hide();

@@ -1,6 +1,6 @@
 using Tizen.TV.Broadcast.TVService.Types;
 using Tizen.TV.App.ChannelList.Common;
-using Tizen.TV.App.ChannelList.ChannelManagerTextResources;
+using TextResources = Tizen.TV.App.ChannelList.ChannelManagerTextResources.TextResources;
 using Tizen.TV.Broadcast.TVService.API.Interface;
 using Tizen.TV.Broadcast.TVService;
 using Tizen.TV.FLUX.Component;

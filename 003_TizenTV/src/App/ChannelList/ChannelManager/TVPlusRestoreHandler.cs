@@ -1,4 +1,4 @@
-using Tizen.TV.App.ChannelList.ChannelManagerTextResources;
+using TextResources = Tizen.TV.App.ChannelList.ChannelManagerTextResources.TextResources;
 using Tizen.TV.App.ChannelList.Common;
 using Tizen.TV.FLUX.Component;
 

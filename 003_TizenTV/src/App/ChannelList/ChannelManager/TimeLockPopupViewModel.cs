@@ -4,7 +4,7 @@ using System.Collections.ObjectModel;
 using System.Diagnostics;
 using Tizen.NUI;
 using Tizen.NUI.Binding;
-using Tizen.TV.App.ChannelList.ChannelManagerTextResources;
+using TextResources = Tizen.TV.App.ChannelList.ChannelManagerTextResources.TextResources;
 using Tizen.TV.App.ChannelList.Common;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.Prism.CH_Manager;
