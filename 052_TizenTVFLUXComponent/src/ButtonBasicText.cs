@@ -367,5 +367,8 @@ namespace Tizen.TV.FLUX.Component
                 FluxLogger.InfoP("--- 1 ---, message.UnitSizeWidth = %d1 realTextWidth =%d2", buttonBasicPreset.Label.UnitSizeWidth, realTextWidth);
             }
         }
+    
+        /// <summary>The button's background property map (kept).</summary>
+        public Dictionary<string, object> BackgroundPropertyMap { get; set; }
     }
 }

@@ -68,5 +68,12 @@ namespace Tizen.TV.FLUX.Component
             }
             ItemsSource = texts;
         }
+    
+        /// <summary>The option list's plate colour chip and its tiles' and info tray's property maps (kept).</summary>
+        public string ThemeBackgroundPlaneColorChip { get; set; }
+
+        public Dictionary<string, object> TextTilePropertyMap { get; set; }
+
+        public Dictionary<string, object> InfoTrayPropertyMap { get; set; }
     }
 }

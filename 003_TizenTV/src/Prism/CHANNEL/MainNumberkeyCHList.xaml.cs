@@ -246,7 +246,7 @@ namespace Tizen.TV.Prism.CHANNEL {
             __XamlServiceProvider_1.Add (typeof(global::Tizen.NUI.Xaml.IXmlLineInfoProvider), new global::Tizen.NUI.Xaml.XmlLineInfoProvider (new global::Tizen.NUI.Xaml.XmlLineInfo (45, 169)));
             string __Resource0 = ((global::Tizen.NUI.Xaml.IMarkupExtension<string>)__XamlResourceUtility_0).ProvideValue (__XamlServiceProvider_1);
             _componentC_ImageBox_01_CD05C6C4.ResourceUrl = __Resource0;
-            _componentC_ImageBox_01_CD05C6C4.ScaleType = global::Tizen.TV.FLUX.Component.ImageBox.ScaleTypes.FILL;
+            _componentC_ImageBox_01_CD05C6C4.ScaleType = global::Tizen.TV.FLUX.Component.ImageBox.ScaleTypes.Fill;
             var _componentC_ImageBox_01_CD05C6C4_LayoutParam = new global::Tizen.TV.FLUX.Component.LayoutItemParam ();
             _componentC_ImageBox_01_CD05C6C4_LayoutParam.WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Wrap;
             _componentC_ImageBox_01_CD05C6C4_LayoutParam.HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Wrap;

@@ -129,7 +129,7 @@ namespace Tizen.TV.Prism.CH_Manager
             __serviceProvider.Add(typeof(global::Tizen.NUI.Xaml.IXmlLineInfoProvider), new global::Tizen.NUI.Xaml.XmlLineInfoProvider((global::System.Xml.IXmlLineInfo)new global::Tizen.NUI.Xaml.XmlLineInfo(16,161)));
             var resourceUrl = ((global::Tizen.NUI.Xaml.IMarkupExtension<string>)__Value__).ProvideValue(__serviceProvider);
             _componentC_ImageBox_01_66A15145.ResourceUrl = resourceUrl;
-            _componentC_ImageBox_01_66A15145.ScaleType = global::Tizen.TV.FLUX.Component.ImageBox.ScaleTypes.CenterInside;
+            _componentC_ImageBox_01_66A15145.ScaleType = global::Tizen.TV.FLUX.Component.ImageBox.ScaleTypes.Fit;
             _componentC_ImageBox_01_66A15145.CropToMask = true;
             var _componentC_ImageBox_01_66A15145_LayoutParam_LayoutItemParam_2 = new global::Tizen.TV.FLUX.Component.LayoutItemParam();
             _componentC_ImageBox_01_66A15145_LayoutParam_LayoutItemParam_2.WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed;

@@ -171,7 +171,7 @@ namespace Tizen.TV.Prism.CH_Manager
             __XamlServiceProvider1.Add(typeof(global::Tizen.NUI.Xaml.IXmlLineInfoProvider), new global::Tizen.NUI.Xaml.XmlLineInfoProvider(new global::Tizen.NUI.Xaml.XmlLineInfo(16, 161)));
             global::System.String __markupExtensionTemp = ((global::Tizen.NUI.Xaml.IMarkupExtension<global::System.String>)__XamlResourceUtility2).ProvideValue(__XamlServiceProvider1);
             _componentC_ImageBox_01_2606954B.ResourceUrl = (global::System.String)(__markupExtensionTemp);
-            _componentC_ImageBox_01_2606954B.ScaleType = global::Tizen.TV.FLUX.Component.ImageBox.ScaleTypes.KeepAspect;
+            _componentC_ImageBox_01_2606954B.ScaleType = global::Tizen.TV.FLUX.Component.ImageBox.ScaleTypes.Fit;
             _componentC_ImageBox_01_2606954B.CropToMask = 
                              
         true;

@@ -120,7 +120,7 @@ namespace Tizen.TV.Prism.CH_Manager{
             serviceProvider.Add(typeof (global::Tizen.NUI.Xaml.IXamlTypeResolver), new Tizen.NUI.Xaml.XamlTypeResolver(namespaceResolver, typeof (global::Tizen.TV.Prism.CH_Manager.Component_L_Frame_925E396E).GetTypeInfo().Assembly));
             serviceProvider.Add(typeof (global::Tizen.NUI.Xaml.IXmlLineInfoProvider), new Tizen.NUI.Xaml.XmlLineInfoProvider(new global::Tizen.NUI.Xaml.XmlLineInfo(30, 163)));
             ImageBox_IntanceValue.ResourceUrl = ((global::Tizen.NUI.Xaml.IMarkupExtension<string>)iB_Icon_001_check__PathValue).ProvideValue(serviceProvider);
-            ImageBox_IntanceValue.ScaleType = global::Tizen.TV.FLUX.Component.ImageBox.ScaleTypes.FitScale;
+            ImageBox_IntanceValue.ScaleType = global::Tizen.TV.FLUX.Component.ImageBox.ScaleTypes.Fit;
             ImageBox_IntanceValue.CropToMask = true;
             ImageBox_IntanceValue.LayoutParam = new global::Tizen.TV.FLUX.Component.LayoutItemParam{WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Reserved, HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Reserved};
             l_Frame_IntanceValue.Add(ImageBox_IntanceValue);

@@ -250,7 +250,7 @@ namespace Tizen.TV.Prism.CH_Manager
                 FileName = "epg_lbs_logo_tvplus.webp",
                 IsAppResource = true,
             }).ProvideValue(_componentC_ImageBox_01_F73C3C4AProvider);
-            _componentC_ImageBox_01_F73C3C4AArg2.ScaleType = global::Tizen.TV.FLUX.Component.ImageBox.ScaleTypes.AspectFit;
+            _componentC_ImageBox_01_F73C3C4AArg2.ScaleType = global::Tizen.TV.FLUX.Component.ImageBox.ScaleTypes.Fit;
             _componentC_ImageBox_01_F73C3C4AArg2.CropToMask = true;
             _componentC_ImageBox_01_F73C3C4AArg2.LayoutParam = new global::Tizen.TV.FLUX.Component.LayoutItemParam
             {

@@ -128,7 +128,7 @@ namespace Tizen.TV.Prism.CH_Manager
 
             SetNameAndUnitSizes(logoImage, "_componentC_ImageBox_01_7DBAF164", "15, 4", "0, 0", "0, 0");
             logoImage.ResourceUrl = ProvideResourceUrl("epg_logo_title_nextgentv.png", true, new object[] { logoImage, this }, 16, 162);
-            logoImage.ScaleType = ImageBox.ScaleTypes.None;
+            logoImage.ScaleType = ImageBox.ScaleTypes.Fill;
             logoImage.CropToMask = true;
             var logoParam = new LayoutItemParam();
             logoParam.WidthResizePolicy = ResizePolicyTypes.Wrap;

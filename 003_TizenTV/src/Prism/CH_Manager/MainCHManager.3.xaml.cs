@@ -98,7 +98,7 @@ namespace Tizen.TV.Prism.CH_Manager
                 imageBox.MinimumUnitSize = new UnitSize(0, 0);
                 imageBox.MaximumUnitSize = new UnitSize(0, 0);
                 imageBox.SetBinding(ImageBox.ResourceUrlProperty, new Binding("ResourceUrl1"));
-                imageBox.ScaleType = ImageBox.ScaleTypes.FitKeepAspectRatio;
+                imageBox.ScaleType = ImageBox.ScaleTypes.Fit;
                 imageBox.CropToMask = true;
                 imageBox.LayoutParam = new LayoutItemParam
                 {

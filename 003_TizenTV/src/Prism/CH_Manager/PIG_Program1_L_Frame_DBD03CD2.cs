@@ -206,7 +206,7 @@ namespace Tizen.TV.Prism.CH_Manager
 			__service_provider__itemComp__ImageBox_01_57D51D78_ResourceUrl.Add (typeof (IXmlLineInfoProvider), new XmlLineInfoProvider (new XmlLineInfo (38, 159)));
 			String __value_of_itemComp__ImageBox_01_57D51D78_ResourceUrl = xamlResourceUtility__ResourceUrl_ProvideValue( __service_provider__itemComp__ImageBox_01_57D51D78_ResourceUrl );
 			__ctorArgOf__itemComp__ImageBox_01_57D51D78.ResourceUrl = __value_of_itemComp__ImageBox_01_57D51D78_ResourceUrl;
-			__ctorArgOf__itemComp__ImageBox_01_57D51D78.ScaleType = global::Tizen.TV.FLUX.Component.ImageBox.ScaleTypes.ScaleToFillWithOverflow;
+			__ctorArgOf__itemComp__ImageBox_01_57D51D78.ScaleType = global::Tizen.TV.FLUX.Component.ImageBox.ScaleTypes.Crop;
 			__ctorArgOf__itemComp__ImageBox_01_57D51D78.CropToMask = true;
 			__setterArgOf__LayoutParam__itemComp__ImageBox_01_57D51D78.WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed;
 			__setterArgOf__LayoutParam__itemComp__ImageBox_01_57D51D78.HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed;

@@ -187,7 +187,7 @@ namespace Tizen.TV.Prism.CH_Manager
                 string resourceUrl = ((IMarkupExtension<string>)resourceHost).ProvideValue(serviceProvider);
                 _itemC_ImageBox_01_2479B485.ResourceUrl = resourceUrl;
             }
-            _itemC_ImageBox_01_2479B485.ScaleType = Tizen.TV.FLUX.Component.ImageBox.ScaleTypes.FillCrop;
+            _itemC_ImageBox_01_2479B485.ScaleType = Tizen.TV.FLUX.Component.ImageBox.ScaleTypes.Crop;
             _itemC_ImageBox_01_2479B485.CropToMask = true;
             var layoutItemParam4 = new Tizen.TV.FLUX.Component.LayoutItemParam();
             layoutItemParam4.WidthResizePolicy = Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed;

@@ -86,7 +86,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             switch(variant)
             {
                 // landscape
-                case ListOptionVariant.ListOption2:
+                case ListOptionVariant.Genre:
                     // Each call builds a new floating frame, so every menu opened gets a fresh
                     // option instance.
                     floating1_L_Frame_E07B0BBC l1 = new floating1_L_Frame_E07B0BBC();
@@ -94,7 +94,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                     break;
 
                 // portrait
-                case ListOptionVariant.ListOption3:
+                case ListOptionVariant.ChannelType:
                     floating2_L_Frame_4FA6F09C l2 = new floating2_L_Frame_4FA6F09C();
                     option = l2._componentP_ListOption_02_A92F2278;
                     break;

@@ -126,13 +126,13 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             switch (variant)
             {
                 // landscape
-                case ListOptionVariant.ListOption2:
+                case ListOptionVariant.Genre:
                     floating1_L_Frame_7F443B9F l1 = new floating1_L_Frame_7F443B9F();
                     option = l1._componentP_ListOption_02_8C1FD811;
                     break;
 
                 // portrait
-                case ListOptionVariant.ListOption3:
+                case ListOptionVariant.ChannelType:
                     floating2_L_Frame_5EDE9BF5 l2 = new floating2_L_Frame_5EDE9BF5();
                     option = l2._componentP_ListOption_02_B8777A76;
                     break;

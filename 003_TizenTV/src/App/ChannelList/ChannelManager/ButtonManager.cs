@@ -183,7 +183,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
 				buttons[visibleButtonIndex].Show();
 				visibleButtonIndex++;
 
-				if (TVSUtil.IsSupport(Feature.RENAME_FAVORITE_LIST, category))
+				if (TVSUtil.IsSupport(Feature.RenameFavoriteList, category))
 				{
 					Logger.Debug($"show RenameFavoriteList, button {visibleButtonIndex}");
 					buttonsMap[ButtonType.RenameFavoriteList] = buttons[visibleButtonIndex];
@@ -194,49 +194,49 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
 				}
 
 			} else {
-				if (TVSUtil.IsSupport(Feature.CHANGE_NUMBER, category)) {
+				if (TVSUtil.IsSupport(Feature.ChangeNumber, category)) {
 					Logger.Debug( $"show ChangeNumber, button {visibleButtonIndex}" );
 					buttonsMap[ButtonType.ChangeNumber] = buttons[visibleButtonIndex];
 					buttons[visibleButtonIndex].Text = labels[ButtonType.ChangeNumber];
 
-					ButtonState bs = TVSUtil.GetButtonState(Feature.CHANGE_NUMBER, ChannelManagerApp.AppStateArguments);
+					ButtonState bs = TVSUtil.GetButtonState(Feature.ChangeNumber, ChannelManagerApp.AppStateArguments);
 					Logger.Debug($"Disabled: {bs.Disabled}");
 					buttons[visibleButtonIndex].Disabled = bs.Disabled;
 					buttons[visibleButtonIndex].Show();
 					visibleButtonIndex++;
 				}
 
-                if (TVSUtil.IsSupport(Feature.DELETE, category)) {
+                if (TVSUtil.IsSupport(Feature.Delete, category)) {
                     Logger.Debug($"show Delete, button {visibleButtonIndex}");
 
                     // Both Delete and Restore labels share the RestoreDelete key, so one handler
                     // serves both modes.
                     buttonsMap[ButtonType.RestoreDelete] = buttons[visibleButtonIndex];
 
-                    ButtonState bs = TVSUtil.GetButtonState(Feature.DELETE, ChannelManagerApp.AppStateArguments);
+                    ButtonState bs = TVSUtil.GetButtonState(Feature.Delete, ChannelManagerApp.AppStateArguments);
                     Logger.Debug($"GetButtonState: {bs.Disabled}, {bs.ButtonMode}");
 
                     buttons[visibleButtonIndex].Disabled = bs.Disabled;
-                    buttons[visibleButtonIndex].Text = (bs.ButtonMode == ButtonMode.RESTORE) ? labels[ButtonType.RestoreDelete] : labels[ButtonType.Delete];
+                    buttons[visibleButtonIndex].Text = (bs.ButtonMode == ButtonMode.Primary) ? labels[ButtonType.RestoreDelete] : labels[ButtonType.Delete];
                     buttons[visibleButtonIndex].Disabled = bs.Disabled;
 
                     buttons[visibleButtonIndex].Show();
 					visibleButtonIndex++;
 				}
 
-				if (TVSUtil.IsSupport(Feature.LOCK, category)) {
+				if (TVSUtil.IsSupport(Feature.Lock, category)) {
 					Logger.Debug( $"show Lock, button {visibleButtonIndex}" );
 					buttonsMap[ButtonType.LockUnlock] = buttons[visibleButtonIndex];
 
-					ButtonState bs = TVSUtil.GetButtonState(Feature.LOCK, ChannelManagerApp.AppStateArguments);
+					ButtonState bs = TVSUtil.GetButtonState(Feature.Lock, ChannelManagerApp.AppStateArguments);
 					switch ( bs.ButtonMode) {
-						case ButtonMode.LOCK:
+						case ButtonMode.Primary:
 							buttons[visibleButtonIndex].Text = labels[ButtonType.LockUnlock];
 							break;
-						case ButtonMode.UNLOCK:
+						case ButtonMode.Secondary:
 							buttons[visibleButtonIndex].Text = labels[ButtonType.Unlock];
 							break;
-						case ButtonMode.LOCK_UNLOCK:
+						case ButtonMode.TimeLock:
 							buttons[visibleButtonIndex].Text = labels[ButtonType.LockUnlockTime];
 							break;
 						default:
@@ -251,25 +251,25 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
 					visibleButtonIndex++;
 				}
 
-				if (TVSUtil.IsSupport(Feature.COPY, category)) {
+				if (TVSUtil.IsSupport(Feature.CopyChannel, category)) {
 					Logger.Debug( $"show CopyChannel, button {visibleButtonIndex}" );
 					buttonsMap[ButtonType.Copy] = buttons[visibleButtonIndex];
 					buttons[visibleButtonIndex].Text = labels[ButtonType.Copy];
-					ButtonState bs = TVSUtil.GetButtonState(Feature.COPY, ChannelManagerApp.AppStateArguments);
+					ButtonState bs = TVSUtil.GetButtonState(Feature.CopyChannel, ChannelManagerApp.AppStateArguments);
 					buttons[visibleButtonIndex].Disabled = bs.Disabled;
 					buttons[visibleButtonIndex].Show();
 					visibleButtonIndex++;
-				}else if ( TVSUtil.IsSupport(Feature.RENAME, category)) {
+				}else if ( TVSUtil.IsSupport(Feature.RenameChannel, category)) {
 					Logger.Debug( $"show RenameChannel, button {visibleButtonIndex}" );
 					buttonsMap[ButtonType.Rename] = buttons[visibleButtonIndex];
-					ButtonState bs = TVSUtil.GetButtonState(Feature.RENAME, ChannelManagerApp.AppStateArguments);
+					ButtonState bs = TVSUtil.GetButtonState(Feature.RenameChannel, ChannelManagerApp.AppStateArguments);
 					buttons[visibleButtonIndex].Text = labels[ButtonType.Rename];
 					buttons[visibleButtonIndex].Disabled = bs.Disabled;
 					buttons[visibleButtonIndex].Show();
 					visibleButtonIndex++;
 				}
 
-				if (TVSUtil.IsSupport( Feature.SEARCH, category)) {
+				if (TVSUtil.IsSupport( Feature.Search, category)) {
 					Logger.Debug( $"show Search, button {visibleButtonIndex}" );
 					buttonsMap[ButtonType.ChannelSearch] = buttons[visibleButtonIndex];
 					buttons[visibleButtonIndex].Text = labels[ButtonType.ChannelSearch];
@@ -278,7 +278,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
 					visibleButtonIndex++;
 				}
 
-				if (TVSUtil.IsSupport(Feature.RESTORE_TVPLUS, category)) {
+				if (TVSUtil.IsSupport(Feature.RestoreTVPlusChannel, category)) {
 					Logger.Debug( $"show RestoreTVPlus, button {visibleButtonIndex}" );
 					buttonsMap[ButtonType.RestoreTVPlus] = buttons[visibleButtonIndex];
 					buttons[visibleButtonIndex].Text = labels[ButtonType.RestoreTVPlus];

@@ -305,20 +305,20 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             Logger.Debug($"ChangeMode: {ChangeMode}");
             if (ChangeMode == ChangeMode.ChangeNumber)
             {
-                var action = TVSUtil.GetAction(AppActionFeature.ChannelChange,
+                var action = TVSUtil.GetAction(AppActionFeature.OnChangeNumberButtonClicked,
                                                 ChannelManagerApp.AppStateArguments);
                 switch (action)
                 {
-                    case AppAction.AppActionChAstra:
+                    case AppAction.ChangeNumberAstra:
                         Logger.Debug("ChangeChannelMode.Astra");
                         return MoveMode.ModeDigitalAstra;
-                    case AppAction.AppActionChSwap:
+                    case AppAction.ChangeNumberSwap:
                         Logger.Debug("ChangeChannelMode.Swap");
                         return MoveMode.ModeSwap;
-                    case AppAction.AppActionChDigital:
+                    case AppAction.ChangeNumberDigital:
                         Logger.Debug("ChangeChannelMode.Digital");
                         return MoveMode.ModeDigital;
-                    case AppAction.AppActionChAnalog:
+                    case AppAction.ChangeNumberAnalog:
                         Logger.Debug("ChangeChannelMode.Analog");
                         return MoveMode.ModeAnalog;
                     default:

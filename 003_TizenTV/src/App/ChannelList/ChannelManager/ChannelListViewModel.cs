@@ -465,7 +465,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             (channelListView as ListV).AutoEditModeEnabled = false;
             (channelListView as ListV).EditModeEnabled = false;
 
-            moveMode = MoveMode.CLE_MOVE_MODE_NONE;
+            moveMode = MoveMode.ModeNone;
         }
 
         public void MoveData(int fromIndex, int toIndex)

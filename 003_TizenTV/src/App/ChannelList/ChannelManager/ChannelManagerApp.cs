@@ -605,7 +605,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                 var categoryServicesCount = CategoryCache.GetServices(e.category).Count;
                 Logger.Debug($"event {e.category}, GetServices().Count={categoryServicesCount}");
 
-                if (e.category.id == Category.ID.FAVORITES)
+                if (e.category.id == Category.ID.Favorite)
                 {
                     if (categoryServicesCount == 0)
                     {
@@ -1062,7 +1062,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                 Logger.Debug("No channels view");
                 // PreviewCategory is static and is set in LoadData and
                 // PreviewCategoryChangedEvent. If neither has run, it is null here.
-                if (PreviewCategory.id == Category.ID.FAVORITES)
+                if (PreviewCategory.id == Category.ID.Favorite)
                 {
                     EventManager.Instance.SendEvent(Event.ShowNoChannels, null);
                 }
@@ -1124,9 +1124,9 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         {
             switch (listOption)
             {
-                case ListOptionVariant.GENRES_LIST:
+                case ListOptionVariant.Genre:
                     return "Genre selection";
-                case ListOptionVariant.CHANNEL_TYPES:
+                case ListOptionVariant.ChannelType:
                     return "Channel type selection";
                 default:
                     break;

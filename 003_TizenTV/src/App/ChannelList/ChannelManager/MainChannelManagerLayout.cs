@@ -201,7 +201,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             FLUXComponent.ListOption listOption = null;
             switch (variant)
             {
-                case ListOptionVariant.LeftBottom:
+                case ListOptionVariant.Genre:
                     var floating1 = new CHM.floating1_L_Frame_A0CB0EA5();
                     // Only the LeftBottom frame is laid out before its list is taken out. The Sort
                     // frame is used without this step.
@@ -212,7 +212,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                     var floating2 = new CHM.floating2_L_Frame_5E939BB1();
                     listOption = floating2._componentP_ListOption_02_DF81BEDD;
                     break;
-                case ListOptionVariant.Channel:
+                case ListOptionVariant.ChannelType:
                     listOption = new CHM.Component_P_ListOption_02_DD1388CD()
                     {
                         UnitPosition = new FLUX.UnitPosition(50, 0)

@@ -72,7 +72,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                 // Locked variant.
                 if(UpdatePigInfoVariant() != LayoutManager.PIGInfoVariant.Normal)
                 {
-                    var lockImage = this.channelItemData.IsLocked ? CLResourceUtility.Resources.Lock : CLResourceUtility.Resources.BlankLock;
+                    var lockImage = this.channelItemData.IsLocked ? CLResourceUtility.Resources.IconLock : CLResourceUtility.Resources.BlankLock;
                     Logger.Debug($"lockImage={lockImage}");
                     PIGInfoLayout.LockIcon.ResourceUrl = CLResourceUtility.GetCommonIcons(lockImage);
                 }
@@ -82,7 +82,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
 
         /// <summary>
         /// Reads the lock variant of the current channel and sends the matching event; callers must
-        /// ensure channelItemData is not null. Any value other than LockVariant.Normal maps to
+        /// ensure channelItemData is not null. Any value other than LockVariant.Unlocked maps to
         /// Locked.
         /// </summary>
         private LayoutManager.PIGInfoVariant UpdatePigInfoVariant()
@@ -90,7 +90,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             LockVariant lockVariant = channelItemData.GetLockVariant();
             Logger.Debug($"lockVariant={lockVariant}");
 
-            if (lockVariant == LockVariant.Normal)
+            if (lockVariant == LockVariant.Unlocked)
             {
                 Logger.Debug("set variant Normal");
                 EventManager.Instance.SendEvent(global::Tizen.TV.App.ChannelList.Common.Event.PIGInfoVariantChanged, LayoutManager.PIGInfoVariant.Normal);

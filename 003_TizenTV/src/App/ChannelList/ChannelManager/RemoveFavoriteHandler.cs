@@ -63,7 +63,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             Category currentCategory = ChannelManagerApp.PreviewCategory;
             // Removal only applies while the preview category is a favourites list; its subID
             // selects which list is updated.
-            if (currentCategory.id != Category.ID.FAVORITE_ALL)
+            if (currentCategory.id != Category.ID.Favorite)
             {
                 Logger.Error("It is not favorite category - fail to remove selected favorites");
                 return;

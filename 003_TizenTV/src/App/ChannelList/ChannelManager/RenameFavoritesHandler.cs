@@ -34,7 +34,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             // The category is kept in a field because AcceptedEvent needs it after the input
             // closes.
             category = ChannelManagerApp.PreviewCategory;
-            if (category.id != Category.ID.FAVORITE_ALL)
+            if (category.id != Category.ID.Favorite)
             {
                 Logger.Error("Can be shown only when favorite category is set. Current category is " + category.categoryName);
                 return;

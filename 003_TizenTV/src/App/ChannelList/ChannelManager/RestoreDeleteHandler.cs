@@ -74,7 +74,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         {
             Logger.Debug("");
 
-            AppAction action = TVSUtil.GetAction(AppActionFeature.RESTORE_DELETE, ChannelManagerApp.AppStateArguments);
+            AppAction action = TVSUtil.GetAction(AppActionFeature.OnRestoreDeleteButtonClicked, ChannelManagerApp.AppStateArguments);
 
             // Captured before any popup opens, because the confirm and PIN steps arrive later as
             // separate events.
@@ -83,13 +83,13 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
 
             switch (action)
             {
-                case AppAction.RESTORE_REMOTE:
+                case AppAction.CallOnRestoreRemoteClicked:
                     OnRestoreRemoteClicked();
                     break;
-                case AppAction.ADD:
+                case AppAction.CallOnAddClicked:
                     OnAddClicked();
                     break;
-                case AppAction.DELETE:
+                case AppAction.CallOnDeleteClicked:
                     OnDeleteClicked();
                     break;
             }
@@ -139,19 +139,19 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         /// </summary>
         private void OnDeleteClicked()
         {
-            AppAction action = TVSUtil.GetAction(AppActionFeature.DELETE, ChannelManagerApp.AppStateArguments);
+            AppAction action = TVSUtil.GetAction(AppActionFeature.OnDeleteClicked, ChannelManagerApp.AppStateArguments);
             Logger.Debug($"{TVSUtil.IsRemoteChannelMode()}");
-            if (action == AppAction.UNDO_ADD)
+            if (action == AppAction.CallDeleteRemoteChannel)
             {
                 Logger.Debug("");
                 DeleteRemoteChannel();
             }
-            else if (action == AppAction.DELETE_CHANNELS)
+            else if (action == AppAction.CallOnConfirmDelete)
             {
                 Logger.Debug("");
                 OnConfirmDelete();
             }
-            else if (action == AppAction.DELETE_UNSUPPORTED_CHANNELS)
+            else if (action == AppAction.SpecificationDVB)
             {
                 Logger.Debug("");
                 // On Astra cable, a non-virtual channel whose major number is not a valid Astra
@@ -167,7 +167,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                 bool hasLockedChannel = false;
                 // The locked check only applies where the PIN feature is supported for the preview
                 // category. Otherwise locked channels are deleted like any other.
-                if (TVSUtil.IsSupport(Feature.FEATURE_PIN, ChannelListViewModel.PreviewCategory))
+                if (TVSUtil.IsSupport(Feature.Lock, ChannelListViewModel.PreviewCategory))
                 {
                     Logger.Debug("");
                     foreach (int idx in ChannelListViewModel.CheckedItems)
@@ -423,7 +423,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                 return;
             }
 
-            if (TVSUtil.IsSupport(Feature.FEATURE_PIN, ChannelListViewModel.PreviewCategory))
+            if (TVSUtil.IsSupport(Feature.Lock, ChannelListViewModel.PreviewCategory))
             {
                 foreach (int index in ChannelListViewModel.CheckedItems)
                 {
@@ -675,12 +675,12 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
 
             TVSUtil.DeleteChannels(serviceIdsToDelete, startMajor);
             Logger.Error("//TODO: check this");
-            AppAction action = TVSUtil.GetAction(AppActionFeature.POST_DELETE, ChannelManagerApp.AppStateArguments);
+            AppAction action = TVSUtil.GetAction(AppActionFeature.DeleteChannelsToast, ChannelManagerApp.AppStateArguments);
 
             Logger.Debug($"{action}");
             // The deletion toast is shown only when the post-delete action is RESTORE. The speech
             // for the same event comes from OnChannelDelete.
-            if (action == AppAction.RESTORE)
+            if (action == AppAction.ShowToast)
             {
                 string message = TextResources.Resources.TV_SID_DELETED_SUCCESSFULLY_KR_ED;
                 if (message != null)

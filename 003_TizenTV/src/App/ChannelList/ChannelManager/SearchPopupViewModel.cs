@@ -237,7 +237,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
 
                 Logger.Debug($"X: {part.UnitPositionX} , Y: {part.UnitPositionX}");
                 // A new option list is created on every click. It is anchored to the clicked tile.
-                listOption = new OptionListView(listOptionHandler(ListOptionVariant.ThreeColumnTicker, e.ItemView),
+                listOption = new OptionListView(listOptionHandler(ListOptionVariant.Sort, e.ItemView),
                                                             e.ItemView, true);
                 List<ListOption.ItemData> listOptionItemData = new List<ListOption.ItemData>();
 

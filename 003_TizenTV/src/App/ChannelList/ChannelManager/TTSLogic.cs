@@ -113,7 +113,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             lastFocusedChannelServiceId = item.ServiceId;
 
             string text = "";
-            if (item.Recording != RecordingMode.No)
+            if (item.Recording != RecordingMode.Idle)
             {
                 text += ListTextResources.Resources.SID_RECORDING + ", ";
             }

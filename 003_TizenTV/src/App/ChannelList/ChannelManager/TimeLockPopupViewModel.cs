@@ -296,7 +296,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                     Logger.Debug($"currentOptionList={currentOptionList} selectedCriteria[{(int)Criteria.Status}]={selectedCriteria[(int)Criteria.Status]}");
                     // A new option list is built on each open; its Selected handler is removed
                     // again in OnStatusOptionSelected.
-                    optionListView = new OptionListView(listOptionHandler(ListOptionVariant.CHANNELMANAGER_TIMELOCK_POPUP, itemView), (Component)itemView, true);
+                    optionListView = new OptionListView(listOptionHandler(ListOptionVariant.Sort, itemView), (Component)itemView, true);
                     BuildAndSetOptionListData(currentOptionList);
                     // The current choice is both marked and focused when the list opens.
                     var indexOfCurrent = selectedCriteria[currentOptionList];
