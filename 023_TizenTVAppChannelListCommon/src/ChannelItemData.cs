@@ -486,6 +486,14 @@ namespace Tizen.TV.App.ChannelList.Common {
 			}
 		}
 
+		/// <summary>The channel's lock as the manager's PIG info shows it: insecure, locked or unlocked.</summary>
+		public LockVariant GetLockVariant() {
+			if (IsInsecure) {
+				return LockVariant.Insecure;
+			}
+			return IsLocked ? LockVariant.Locked : LockVariant.Unlocked;
+		}
+
 		public bool IsLocked {
 			get {
 				return data != null && data.GetLockedMode() != LockedMode.Normal;

@@ -29,6 +29,19 @@ namespace Tizen.TV.App.ChannelList.Common
             OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
         }
 
+        /// <summary>Exchanges two items, telling each move.</summary>
+        public void Swap(int index1, int index2)
+        {
+            if (index1 == index2)
+            {
+                return;
+            }
+            int first = global::System.Math.Min(index1, index2);
+            int second = global::System.Math.Max(index1, index2);
+            Move(second, first);
+            Move(first + 1, second);
+        }
+
         public void NotifyItemChanged(int index)
         {
             OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Replace, this[index], this[index], index));

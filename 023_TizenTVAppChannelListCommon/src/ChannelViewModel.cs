@@ -214,7 +214,7 @@ public class ChannelViewModel
     /// </summary>
     /// <param name="notifyCollectionChanged">send notification - update view</param>
     /// <returns>channels count</returns>
-    public int LoadChannels(bool notifyCollectionChanged)
+    public int LoadChannels(bool notifyCollectionChanged = true)
     {
         Logger.Performance("[BEGIN] LoadChannels");
         Logger.Debug($"------------- start, notify: {notifyCollectionChanged}");

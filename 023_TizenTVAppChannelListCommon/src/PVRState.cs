@@ -23,6 +23,15 @@ namespace Tizen.TV.App.ChannelList.Common
             }
         }
 
+        /// <summary>Whether any channel is being recorded.</summary>
+        public RecordingMode GetRecordingMode()
+        {
+            lock (recording)
+            {
+                return recording.Count > 0 ? RecordingMode.Recording : RecordingMode.Idle;
+            }
+        }
+
         public bool StartRecording(ulong serviceId)
         {
             lock (recording)

@@ -8,5 +8,10 @@ namespace Tizen.TV.FLUX.Component
         public Pin1Line(string presetName, uint pinBoxCountPerRow) : base(presetName, 1, pinBoxCountPerRow)
         {
         }
+
+        /// <summary>The gap between the boxes and the padding around them, in units (kept).</summary>
+        public int PinFieldItemGap { get; set; }
+
+        public Padding PinFieldPadding { get; set; }
     }
 }

@@ -15,5 +15,16 @@ namespace Tizen.TV.FLUX.Component
             Window window = Window.Instance;
             return window != null && window.GetCurrentOrientation() == Window.WindowOrientation.Portrait;
         }
+
+        public static Window.WindowOrientation GetWindowOrientation()
+        {
+            Window window = Window.Instance;
+            return window != null ? window.GetCurrentOrientation() : Window.WindowOrientation.Landscape;
+        }
+
+        public static bool IsPortrait(Window.WindowOrientation orientation)
+        {
+            return orientation == Window.WindowOrientation.Portrait || orientation == Window.WindowOrientation.PortraitInverse;
+        }
     }
 }

@@ -16,7 +16,11 @@ namespace Tizen.TV.FLUX.Component
             /// <summary>The focus left the list.</summary>
             ItemFocusCleared,
             /// <summary>The focus moved from one item of the list to another.</summary>
-            ItemFocused
+            ItemFocused,
+            /// <summary>The list's edit mode ended (param[3]: the item).</summary>
+            EditModeEnded,
+            /// <summary>An item was moved in edit mode (param[2]: 0 up, 1 down; param[3]: the item).</summary>
+            ItemMoved
         }
 
         public class ListEventArgs : EventArgs

@@ -51,7 +51,7 @@ namespace Tizen.TV.Prism.CH_Manager
         /// Order matters: the component tree must exist before InitializeAppLogic runs, and layout
         /// is computed only after both.
         /// </summary>
-        public CMInputFieldLayout(Tizen.NUI.Layer parent, LayoutTypes types, bool enableDefaultBackground) : base(parent, types, enableDefaultBackground)
+        public CMInputFieldLayout(Tizen.NUI.Layer parent, LayoutTypes types = LayoutTypes.Frame, bool enableDefaultBackground = false) : base(parent, types, enableDefaultBackground)
         {
             InitializeComponent();
 

@@ -107,7 +107,7 @@ namespace Tizen.TV.Prism.CH_Manager
         IsCreateByXaml = true,
     };
             global::Tizen.TV.FLUX.Component.TextBox _componentC_TextBoxSingleLine_01_ABDC2642Arg2 =
-    new global::Tizen.TV.FLUX.Component.TextBox(name: "C_TextBoxSingleLine_01")
+    new global::Tizen.TV.FLUX.Component.TextBox(preset: "C_TextBoxSingleLine_01")
     {
         IsCreateByXaml = true,
     };
@@ -117,12 +117,12 @@ namespace Tizen.TV.Prism.CH_Manager
         IsCreateByXaml = true,
     };
             global::Tizen.TV.FLUX.Component.ProgressBarWide _componentC_ProgressBarWide_02_4339AEF3Arg2 =
-    new global::Tizen.TV.FLUX.Component.ProgressBarWide(name: "C_ProgressBarWide_02")
+    new global::Tizen.TV.FLUX.Component.ProgressBarWide(preset: "C_ProgressBarWide_02")
     {
         IsCreateByXaml = true,
     };
             global::Tizen.TV.FLUX.Component.TextBox _componentC_TextBoxSingleLine_01_1878E83AArg2 =
-    new global::Tizen.TV.FLUX.Component.TextBox(name: "C_TextBoxSingleLine_01")
+    new global::Tizen.TV.FLUX.Component.TextBox(preset: "C_TextBoxSingleLine_01")
     {
         IsCreateByXaml = true,
     };
@@ -263,7 +263,7 @@ namespace Tizen.TV.Prism.CH_Manager
             _componentC_TextBoxSingleLine_01_ABDC2642Arg2.MinimumUnitSize = (global::Tizen.TV.FLUX.UnitSize)new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("0, 0");
             _componentC_TextBoxSingleLine_01_ABDC2642Arg2.MaximumUnitSize = (global::Tizen.TV.FLUX.UnitSize)new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("108, 0");
             _componentC_TextBoxSingleLine_01_ABDC2642Arg2.Text = "Program Info Area | Program Info Area | Program Info Area | ";
-            _componentC_TextBoxSingleLine_01_ABDC2642Arg2.PointSize = 24f;
+            _componentC_TextBoxSingleLine_01_ABDC2642Arg2.PointSize = 24;
             _componentC_TextBoxSingleLine_01_ABDC2642Arg2.ThemeTextColorChip = "CC_Basic160";
             _componentC_TextBoxSingleLine_01_ABDC2642Arg2.TextWeight = "QuavilorOneUI_400";
             _componentC_TextBoxSingleLine_01_ABDC2642Arg2.HorizontalAlign = global::Tizen.NUI.HorizontalAlignment.Begin;
@@ -331,7 +331,7 @@ namespace Tizen.TV.Prism.CH_Manager
             _componentC_TextBoxSingleLine_01_1878E83AArg2.MinimumUnitSize = (global::Tizen.TV.FLUX.UnitSize)new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("0, 0");
             _componentC_TextBoxSingleLine_01_1878E83AArg2.MaximumUnitSize = (global::Tizen.TV.FLUX.UnitSize)new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("0, 0");
             _componentC_TextBoxSingleLine_01_1878E83AArg2.Text = " | ";
-            _componentC_TextBoxSingleLine_01_1878E83AArg2.PointSize = 24f;
+            _componentC_TextBoxSingleLine_01_1878E83AArg2.PointSize = 24;
             _componentC_TextBoxSingleLine_01_1878E83AArg2.ThemeTextColorChip = "CC_Basic160";
             _componentC_TextBoxSingleLine_01_1878E83AArg2.TextWeight = "QuavilorOneUI_400";
             _componentC_TextBoxSingleLine_01_1878E83AArg2.HorizontalAlign = global::Tizen.NUI.HorizontalAlignment.Begin;

@@ -206,7 +206,7 @@ namespace Tizen.TV.Prism.CH_Manager
             LayoutParam layoutParam = rootLayoutParam;
             // The same RootLayoutParam object is set through two views of its type, one for the
             // container rules and one for how this strip sits as an item in its parent.
-            LayoutItemParam itemParam = rootLayoutParam;
+            LayoutParam itemParam = rootLayoutParam;
             layoutParam.Align = Aligns.Center;
             layoutParam.ItemGap = 1;
             itemParam.WidthResizePolicy = ResizePolicyTypes.Shared;
@@ -306,7 +306,7 @@ namespace Tizen.TV.Prism.CH_Manager
             serviceProvider.Add(typeof(Tizen.NUI.Xaml.IXamlTypeResolver), (object)new Tizen.NUI.Xaml.XamlTypeResolver((global::System.Xml.IXmlNamespaceResolver)namespaceResolver, typeof(Info_Area2_P_L_FlexH_D722B7FA).GetTypeInfo().Assembly));
             serviceProvider.Add(typeof(Tizen.NUI.Xaml.IXmlLineInfoProvider), (object)new Tizen.NUI.Xaml.XmlLineInfoProvider((global::System.Xml.IXmlLineInfo)new Tizen.NUI.Xaml.XmlLineInfo(lineNumber, linePosition)));
 
-            return ((Tizen.NUI.Xaml.IMarkupExtension<string>)resource).ProvideValue((IServiceProvider)serviceProvider);
+            return ((Tizen.NUI.Xaml.IMarkupExtension<string>)resource).ProvideValue((global::System.IServiceProvider)serviceProvider);
         }
 
         [global::System.CodeDom.Compiler.GeneratedCode("Tizen.NUI.Xaml.Build.Tasks.XamlG", "4.0.0.0")]

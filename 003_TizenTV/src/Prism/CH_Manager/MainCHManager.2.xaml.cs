@@ -703,7 +703,7 @@ namespace Tizen.TV.Prism.CH_Manager
         /// </summary>
         private static TextTileDoubleLine CreateDoubleLineTextTile(string name, Tizen.NUI.Binding.ResourceDictionary resources)
         {
-            var textTile = new TextTileDoubleLine(true, "C_TextTileDoubleLine_04", default(TextTileBase.SelectionTypes), true);
+            var textTile = new TextTileDoubleLine("C_TextTileDoubleLine_04", default(TextTileBase.SelectionTypes), true);
             textTile.Name = name;
             textTile.XamlResources = resources;
             SetUnitSizes(textTile, "136, 34", "0, -99999", "0, -99999");
@@ -721,7 +721,7 @@ namespace Tizen.TV.Prism.CH_Manager
                 { "MinimumUnitSize", new UnitSize(0, 0) },
                 { "MaximumUnitSize", new UnitSize(0, 0) },
             };
-            textTile.SubTextPropertyMap = new Dictionary<string, object>
+            textTile.SubText1PropertyMap = new Dictionary<string, object>
             {
                 { "PointSize", 16 },
                 { "ThemeTextColorPreset", "CP_Info120" },

@@ -4,6 +4,8 @@ namespace Tizen.TV.Prism.CH_Manager
 {
     public partial class MainCHManager
     {
+        private global::System.Object eXamlData;
+        private ___Type___For___RemoveEvent___ ___Info_Of_RemoveEvent___;
         public global::Tizen.TV.FLUX.Component.RootLayout mMainCHManager;
         public global::Tizen.TV.FLUX.Component.Layout _layout11L_FlexV_6EA4B71D;
         public global::Tizen.TV.FLUX.Component.Header _componentC_Header_01_BF9AC778;

@@ -75,7 +75,7 @@ namespace Tizen.TV.Prism.CH_Manager
         {
             // "RootLayout" is looked up by name inside the list component. A missing element or
             // one that is not a Layout yields null, which the check below skips.
-            Layout rootLayout = ((Component)_patternsListP_ListV_01_EF3C411B).GetElement("RootLayout") as Layout;
+            Layout rootLayout = ((Tizen.TV.FLUX.Component.Component)_patternsListP_ListV_01_EF3C411B).GetElement("RootLayout") as Layout;
             if (rootLayout != null)
             {
                 // This replaces the alignment and rearrange rule on the list's inner layout after

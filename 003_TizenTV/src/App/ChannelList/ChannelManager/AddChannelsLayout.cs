@@ -22,7 +22,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         private ButtonBasicText button3;
         private TextBox selectedTextBox;
         private TextTileSingleLine selectAllCheckBox;
-        private PopupBottom popupBottom = new PopupBottom(FLUX.Component.LayoutTypes.Frame);
+        private PopupBottom popupBottom = new PopupBottom("P_PopupBasicBottom_01");
 
         public AddChannelsLayout(global::Tizen.NUI.Layer parent, LayoutTypes type, bool enableDefaultBackground) : base(parent, type, enableDefaultBackground)
         {

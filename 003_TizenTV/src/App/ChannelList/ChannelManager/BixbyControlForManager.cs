@@ -51,7 +51,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                     Logger.Debug("bixby: response: SUCCESS ");
                     bixby.CompleteExecutionRequestHandler(response.responseKey, resultJson.ToString());
                 }
-                else if(response.status == BixbyResponseStatus.EXCEPTION_NOT_EXISTS)
+                else if(response.status == BixbyResponseStatus.NotExistsFavChList)
                 {
                     // This status has its own result code, separate from the generic failure JSON.
                     var resultJson = new JsonObject();

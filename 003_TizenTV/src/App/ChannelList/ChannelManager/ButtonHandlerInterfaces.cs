@@ -8,7 +8,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         event global::System.Action<HandlerAction, object> OnHandlerActionEvent;
         ChannelListViewModel ChannelListViewModel { get; }
         CategoryViewModel CategoryViewModel { get; }
-        void SendHandlerEvent(HandlerAction action, object data);
+        void SendHandlerEvent(HandlerAction action, object data = null);
         void ResetController(ChannelListViewModel channelListViewModel, CategoryViewModel categoryViewModel);
         void Activate();
         void Deactivate();

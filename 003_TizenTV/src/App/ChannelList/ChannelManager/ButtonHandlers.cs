@@ -48,7 +48,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         /// Events reach subscribers only while someone is attached; with no subscriber the call
         /// does nothing.
         /// </summary>
-        public void SendHandlerEvent(HandlerAction action, object data)
+        public void SendHandlerEvent(HandlerAction action, object data = null)
         {
             OnHandlerActionEvent?.Invoke(action, data);
         }

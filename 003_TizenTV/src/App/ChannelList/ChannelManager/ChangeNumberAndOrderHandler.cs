@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Tizen.TV.App.ChannelList.Common;
+using Tizen.TV.Broadcast.TVService;
 using Tizen.TV.Broadcast.TVService.Types;
 using TextResources = Tizen.TV.App.ChannelList.ChannelManagerTextResources.TextResources;
 

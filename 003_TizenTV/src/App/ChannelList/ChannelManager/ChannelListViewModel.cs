@@ -338,7 +338,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                 Logger.Debug($"Update icon: {channelItems[index].ChannelNumber}");
             }
 
-            Bridge bridge = channelListView.GetBridge();
+            BindableBridge bridge = channelListView.GetBridge();
             if (bridge != null)
             {
                 if (bridge is ChannelItemBridge channelItemBridge)

@@ -314,7 +314,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             Logger.Debug("start");
             if (_categoryViewModel is CategoryViewModel model)
             {
-                _ = model.StartLoadingCategories();
+                model.StartLoadingCategories();
             }
             if (_channelListViewModel is ChannelListViewModel viewModel)
             {

@@ -33,7 +33,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         private PopupRight popup = null;
         private ListBase list = null;
 
-        public CopyPopupLayout(global::Tizen.NUI.Layer parent, LayoutTypes type, bool enableDefaultBackground) : base(parent, type, enableDefaultBackground)
+        public CopyPopupLayout(global::Tizen.NUI.Layer parent, LayoutTypes type, bool enableDefaultBackground = false, bool isDoubleLine = false) : base(parent, type, enableDefaultBackground)
         {
             Logger.Debug("");
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Tizen.TV.App.ChannelList.ChannelManager;
 using Tizen.TV.App.ChannelList.Common;
+using Tizen.TV.Broadcast.TVService;
 using Tizen.TV.Broadcast.TVService.API.Interface;
 using Tizen.TV.Broadcast.TVService.Types;
 

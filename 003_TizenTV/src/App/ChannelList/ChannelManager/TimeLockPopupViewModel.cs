@@ -327,7 +327,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                     {
                         Focusable = true,
                         Type = TimePicker.Types.AMPM,
-                        UnitPosition = new UnitPosition(-4, 0),
+                        UnitPosition = new Tizen.TV.FLUX.UnitPosition(-4, 0),
                     };
 
                     popupLayout!.MainLayout.Add(timePicker);
