@@ -92,7 +92,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             else
                 FocusManager.Instance.SetCurrentFocusView(popupLayout.ButtonCancel);
 
-            return popupLayout;
+            return popupLayout as Layout;
         }
 
         private void SubscribeEvents()
@@ -322,7 +322,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         /// </summary>
         private void LoadData()
         {
-            channelViewModel.BindLayout(popupLayout, enableItemClick: true);
+            channelViewModel.BindLayout(popupLayout);
 
             // The preview always starts at the All category when the popup opens.
             channelViewModel.SetPreviewCategory(Category.CategoryAll, true);

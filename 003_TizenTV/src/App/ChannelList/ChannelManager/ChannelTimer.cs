@@ -57,7 +57,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
     }
 
     /// <summary>Runs its action once, DurationStartToEnd ms after Start (on the timer's thread).</summary>
-    internal class OneShotTimer
+    internal class OneShotTimer : IDisposable
     {
         private readonly Timer timer;
 
@@ -76,6 +76,11 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         public void Stop()
         {
             timer.Stop();
+        }
+
+        public void Dispose()
+        {
+            timer.Dispose();
         }
     }
 }

@@ -62,8 +62,8 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         void UpdateProgramInfoArea(IChannelManagerLayout layout, uint variant);
     }
 
-    /// <summary>The add-channels popup's layout.</summary>
-    internal interface IPopupAddChannelsLayout
+    /// <summary>The add-channels popup's layout (its channel list bound by the channel list view model).</summary>
+    internal interface IPopupAddChannelsLayout : IChannelListViewModelBinding
     {
         Layout MainLayout { get; }
         ListBase List { get; }

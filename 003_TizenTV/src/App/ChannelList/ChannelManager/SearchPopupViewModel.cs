@@ -348,7 +348,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             criteriaList[(int)Criteria.Provider].IsDisabled = disabled;
             criteriaList[(int)Criteria.Transponder].IsDisabled = disabled;
 
-            popupLayout.List.SetBridge(new SearchItemBridge());
+            popupLayout.List.SetBridge(new ViewModel.SearchItemBridge());
             popupLayout.List.ItemsSource = criteriaList;
         }
 
