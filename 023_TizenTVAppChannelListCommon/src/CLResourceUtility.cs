@@ -75,13 +75,21 @@ namespace Tizen.TV.App.ChannelList.Common
             icon_plus_small,
         }
 
+        /// <summary>
+        /// The app's resource folder: the running app's, else (before the app object exists, as in Main) res/ beside
+        /// the program's bin/ folder, where the package keeps it.
+        /// </summary>
+        private static string ResourceFolder =>
+            Tizen.Applications.Application.Current?.DirectoryInfo.Resource
+            ?? global::System.IO.Path.GetFullPath(global::System.IO.Path.Combine(global::System.AppContext.BaseDirectory, "..", "res")) + "/";
+
         public static string GetResourcePath(Resources resource)
         {
             if (resource == Resources.None)
             {
                 return null;
             }
-            return Tizen.Applications.Application.Current.DirectoryInfo.Resource + "images/" + resource + ".png";
+            return ResourceFolder + "images/" + resource + ".png";
         }
 
         /// <summary>
@@ -93,7 +101,7 @@ namespace Tizen.TV.App.ChannelList.Common
             {
                 return null;
             }
-            return Tizen.Applications.Application.Current.DirectoryInfo.Resource + "images/common/" + resource + ".png";
+            return ResourceFolder + "images/common/" + resource + ".png";
         }
     }
 }

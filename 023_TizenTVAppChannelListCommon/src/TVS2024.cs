@@ -334,7 +334,8 @@ namespace Tizen.TV.App.ChannelList.Common
 
         public virtual ProgramInfo GetCurrentProgramInfo(string json)
         {
-            return global::System.Text.Json.JsonSerializer.Deserialize<ProgramInfo>(json, new global::System.Text.Json.JsonSerializerOptions { IncludeFields = true });
+            // A channel without programme data (null) has an empty programme: no name, no icons.
+            return json == null ? new ProgramInfo() : global::System.Text.Json.JsonSerializer.Deserialize<ProgramInfo>(json, new global::System.Text.Json.JsonSerializerOptions { IncludeFields = true });
         }
 
         public virtual void DeleteReminderItemsForChannels(List<UInt64> channelsToDelete, Category category)

@@ -1,6 +1,7 @@
 // Stand-in for the OS UI toolkit (Tizen.NUI): margins or paddings, start, end, top and bottom.
 namespace Tizen.NUI
 {
+    [global::System.ComponentModel.TypeConverter(typeof(ExtentsTypeConverter))]
     public class Extents
     {
         public Extents() { }

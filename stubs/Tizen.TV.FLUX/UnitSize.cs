@@ -2,6 +2,7 @@
 namespace Tizen.TV.FLUX
 {
     /// <summary>A width and a height in layout units; two sizes are equal when both numbers are.</summary>
+    [global::System.ComponentModel.TypeConverter(typeof(UnitSizeTypeConverter))]
     public class UnitSize
     {
         public UnitSize()

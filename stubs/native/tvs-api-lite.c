@@ -11,7 +11,10 @@
 #include "tvs-buffer.h"
 
 /* Types.ServiceDataTag, Types.SignalType, EIPCMessageType in declaration order. */
-enum { TAG_CHANNEL_TYPE = 0, TAG_CHANNEL_NUMBER = 1, TAG_SERVICE_ID = 7, TAG_MAJOR = 8, TAG_MINOR = 9, TAG_SERVICE_NAME = 11 };
+enum { TAG_CHANNEL_TYPE = 0, TAG_CHANNEL_NUMBER = 1, TAG_SERVICE_ID = 7, TAG_MAJOR = 8, TAG_MINOR = 9, TAG_SERVICE_NAME = 11,
+       TAG_LOCKED_MODE = 13 };
+/* Types.LockedMode in declaration order: a channel of the list is not locked (Normal). */
+enum { LOCKED_MODE_NORMAL = 4 };
 enum { SIGNAL_SOURCE_CHANGED = 7, SIGNAL_CURRENT_SERVICE_CHANGED = 25 };
 enum { IPC_MESSAGE_SIGNAL = 0, IPC_MESSAGE_MAX = 14 };
 /* The node types of the tree. */
@@ -145,9 +148,9 @@ static void put_service(TCMessageBuffer *b, const Channel *c)
     map = begin_length(b);
     if (c) {
         int fixed[][2] = { { TAG_MAJOR, c->major }, { TAG_MINOR, c->minor }, { TAG_CHANNEL_NUMBER, c->major },
-                           { TAG_CHANNEL_TYPE, c->type } };
+                           { TAG_CHANNEL_TYPE, c->type }, { TAG_LOCKED_MODE, LOCKED_MODE_NORMAL } };
         unsigned int name;
-        for (int i = 0; i < 4; i++) {
+        for (int i = 0; i < 5; i++) {
             put_header(b, LEAF_FIXED, fixed[i][0]);
             tvs_buffer_write(b, b->size, &fixed[i][1], 4);
         }

@@ -156,6 +156,12 @@ namespace Tizen.NUI.Xaml
                 : typeArguments.Split(',').Select(t => ResolveType(t.Trim(), context)).ToArray();
             if (arguments.Length > 0) name += "`" + arguments.Length;
             Type type = XamlTypes.Find(element.NamespaceURI, name, context.Assembly);
+            int dot = name.IndexOf('.');
+            if (type == null && dot > 0)
+            {
+                // A nested type written Outer.Inner (as a list's ListBase.ClippingArea).
+                type = XamlTypes.Find(element.NamespaceURI, name.Substring(0, dot), context.Assembly)?.GetNestedType(name.Substring(dot + 1));
+            }
             if (type == null) throw new XamlParseException($"Type {element.Name} not found");
             return arguments.Length > 0 ? type.MakeGenericType(arguments) : type;
         }
@@ -217,7 +223,8 @@ namespace Tizen.NUI.Xaml
             {
                 object value = Create(children[0], context, parents);
                 object current = ReadMember(instance, property);
-                if (current != null && !(value is IEnumerable) && (current is IList || current is IDictionary || current is ResourceDictionary))
+                if (current != null && !(value is IEnumerable) && (current is IList || current is IDictionary || current is ResourceDictionary
+                    || (current is IEnumerable && !current.GetType().IsInstanceOfType(value))))
                     AddChild(current, value, children[0].GetAttribute("Key", XamlTypes.LanguageNamespace));
                 else SetValue(instance, property, value);
                 return;
