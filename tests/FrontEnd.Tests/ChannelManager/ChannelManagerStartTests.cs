@@ -1,0 +1,108 @@
+using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Xunit;
+
+namespace FrontEnd.Tests.ChannelManager
+{
+    /// <summary>The channel manager (003) started as a program (its Main) on the headless loop: remote keys and
+    /// `tree` on its standard input, its log and tree read back. Its channels come from the broadcast service
+    /// stand-in's list (stubs/native/tvs-channels.txt).</summary>
+    public class ChannelManagerStartTests
+    {
+        private static string ProgramPath()
+        {
+            string output = AppContext.BaseDirectory.TrimEnd('/');
+            string framework = Path.GetFileName(output);
+            string configuration = Path.GetFileName(Path.GetDirectoryName(output));
+            string root = output;
+            while (!File.Exists(Path.Combine(root, "FrontEnd.sln")))
+            {
+                root = Path.GetDirectoryName(root);
+            }
+            return Path.Combine(root, "003_TizenTV", "bin", configuration, framework, "Tizen.TV.App.ChannelList.ChannelManager.dll");
+        }
+
+        /// <summary>Runs the manager with the input lines; true when it ended (by itself or by the input's `exit`).</summary>
+        private static (bool ended, string[] lines) Run(params string[] input)
+        {
+            var start = new ProcessStartInfo("dotnet")
+            {
+                RedirectStandardInput = true,
+                RedirectStandardError = true,
+                RedirectStandardOutput = true,
+                UseShellExecute = false,
+            };
+            start.ArgumentList.Add("exec");
+            start.ArgumentList.Add(ProgramPath());
+            var log = new ConcurrentQueue<string>();
+            var terminated = new ManualResetEventSlim();
+            bool ended;
+            using (Process program = Process.Start(start))
+            {
+                DataReceivedEventHandler read = (s, e) =>
+                {
+                    if (e.Data == null)
+                    {
+                        return;
+                    }
+                    log.Enqueue(e.Data);
+                    if (e.Data.Contains("> Terminated Tizen.TV.App.ChannelList.ChannelManager"))
+                    {
+                        terminated.Set();
+                    }
+                };
+                program.OutputDataReceived += read;
+                program.ErrorDataReceived += read;
+                program.BeginOutputReadLine();
+                program.BeginErrorReadLine();
+                foreach (string line in input)
+                {
+                    program.StandardInput.WriteLine(line);
+                }
+                ended = terminated.Wait(60000);
+                program.StandardInput.Close();
+                if (!program.WaitForExit(3000))
+                {
+                    program.Kill();
+                }
+                program.WaitForExit();
+            }
+            return (ended, log.ToArray());
+        }
+
+        [Fact]
+        public void StartShowsTheMainScreenAndDownMovesAlongTheButtons()
+        {
+            var (ended, lines) = Run("wait 1500", "tree", "Down", "wait 200", "tree", "exit");
+
+            Assert.True(ended);
+            Assert.DoesNotContain(lines, l => l.Contains("Unhandled exception"));
+            // The main screen: the category and favourite headers, the All category, the edit buttons.
+            Assert.Contains(lines, l => l.Trim() == "TextBox _componentC_TextBoxSingleLine_01_E3A989EA \"Ch channels\"");
+            Assert.Contains(lines, l => l.Trim() == "TextBox MainText \"All\"");
+            Assert.Contains(lines, l => l.Contains("ButtonBasicText _componentC_ButtonBasicText_01_510834BD \"Search\""));
+            // The focus starts on the first button and Down moves it to the next one.
+            Assert.Contains(lines, l => l.Trim() == "ButtonBasicText _componentC_ButtonBasicText_01_CD4863F8 \"Com change number abbr 13\" *");
+            Assert.Contains(lines, l => l.Trim() == "ButtonBasicText _componentC_ButtonBasicText_01_CF5254BA \"Restore kr channel\" *");
+            // Its menu items are disabled for the settings app while it runs.
+            Assert.Contains(lines, l => l.Contains("DisableMenuItem"));
+        }
+
+        [Fact]
+        public void BackPausesTheManagerWhichEndsByItself()
+        {
+            var (ended, lines) = Run("wait 1500", "XF86Back", "wait 10000", "exit");
+
+            Assert.True(ended);
+            int pause = Array.FindIndex(lines, l => l.Contains("OnPause"));
+            int exit = Array.FindIndex(lines, l => l.Contains("Application.cs: Exit"));
+            Assert.True(pause >= 0 && exit > pause);
+            // Leaving gives the settings app its menu items back.
+            Assert.Contains(lines, l => l.Contains("RemoveDisabledItemsByAppname"));
+        }
+    }
+}
