@@ -64,7 +64,11 @@ namespace Tizen.NUI
 
         protected override void OnResume()
         {
-            GetDefaultWindow().Show();
+            Window window = GetDefaultWindow();
+            bool shown = window.IsVisible();
+            window.Show();
+            // A resumed app's window is raised and gets the focus, also when it was shown already (at launch).
+            if (shown) window.TellFocusGained();
             base.OnResume();
         }
 

@@ -151,7 +151,17 @@ namespace Tizen.NUI
             if (visible) return;
             visible = true;
             VisibilityChanged?.Invoke(this, new VisibilityChangedEventArgs { Visibility = true });
-            if (acceptFocus) FocusChanged?.Invoke(this, new FocusChangedEventArgs { FocusGained = true });
+            TellFocusGained();
+        }
+
+        /// <summary>The window system's focus-gained event after a show or a raise: on the loop's next turn (the app's
+        /// resume handler has run to its end by then); without a loop at once.</summary>
+        internal void TellFocusGained()
+        {
+            if (!acceptFocus) return;
+            var loop = global::System.Threading.SynchronizationContext.Current;
+            if (loop != null) loop.Post(_ => { if (visible) FocusChanged?.Invoke(this, new FocusChangedEventArgs { FocusGained = true }); }, null);
+            else FocusChanged?.Invoke(this, new FocusChangedEventArgs { FocusGained = true });
         }
 
         public void Hide()

@@ -12,8 +12,10 @@
 
 /* Types.ServiceDataTag, Types.SignalType, EIPCMessageType in declaration order. */
 enum { TAG_CHANNEL_TYPE = 0, TAG_CHANNEL_NUMBER = 1, TAG_SERVICE_ID = 7, TAG_MAJOR = 8, TAG_MINOR = 9, TAG_SERVICE_NAME = 11,
-       TAG_LOCKED_MODE = 13 };
-/* Types.LockedMode in declaration order: a channel of the list is not locked (Normal). */
+       TAG_LOCKED_MODE = 13, TAG_TIME_LOCKED_START = 21, TAG_TIME_LOCKED_DURATION = 22, TAG_STVS_ATSC3 = 25,
+       TAG_FAV_CHANNEL = 29, TAG_DYNAMIC_STATUS = 30, TAG_CAS = 31, TAG_USER_DEFINED_FLAG02 = 32, TAG_VISIBLE = 33 };
+/* Types.LockedMode in declaration order: a channel of the list is not locked (Normal); it is visible (1), in no
+ * favourite list, not time-locked, not scrambled, not ATSC 3.0, of the normal dynamic status (0, the first). */
 enum { LOCKED_MODE_NORMAL = 4 };
 enum { SIGNAL_SOURCE_CHANGED = 7, SIGNAL_CURRENT_SERVICE_CHANGED = 25 };
 enum { IPC_MESSAGE_SIGNAL = 0, IPC_MESSAGE_MAX = 14 };
@@ -148,9 +150,12 @@ static void put_service(TCMessageBuffer *b, const Channel *c)
     map = begin_length(b);
     if (c) {
         int fixed[][2] = { { TAG_MAJOR, c->major }, { TAG_MINOR, c->minor }, { TAG_CHANNEL_NUMBER, c->major },
-                           { TAG_CHANNEL_TYPE, c->type }, { TAG_LOCKED_MODE, LOCKED_MODE_NORMAL } };
+                           { TAG_CHANNEL_TYPE, c->type }, { TAG_LOCKED_MODE, LOCKED_MODE_NORMAL },
+                           { TAG_TIME_LOCKED_START, 0 }, { TAG_TIME_LOCKED_DURATION, 0 }, { TAG_STVS_ATSC3, 0 },
+                           { TAG_FAV_CHANNEL, 0 }, { TAG_DYNAMIC_STATUS, 0 }, { TAG_CAS, 0 }, { TAG_USER_DEFINED_FLAG02, 0 },
+                           { TAG_VISIBLE, 1 } };
         unsigned int name;
-        for (int i = 0; i < 5; i++) {
+        for (int i = 0; i < (int)(sizeof fixed / sizeof fixed[0]); i++) {
             put_header(b, LEAF_FIXED, fixed[i][0]);
             tvs_buffer_write(b, b->size, &fixed[i][1], 4);
         }

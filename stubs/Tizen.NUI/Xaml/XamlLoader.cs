@@ -179,9 +179,10 @@ namespace Tizen.NUI.Xaml
             foreach (ConstructorInfo constructor in type.GetConstructors())
             {
                 ParameterInfo[] parameters = constructor.GetParameters();
-                if (parameters.Length != arguments.Length) continue;
-                if (parameters.Where((p, i) => arguments[i] == null ? p.ParameterType.IsValueType : !p.ParameterType.IsInstanceOfType(arguments[i])).Any()) continue;
-                return constructor.Invoke(arguments);
+                // Parameters past the arguments given take their defaults (as a compiled constructor call does).
+                if (parameters.Length < arguments.Length || parameters.Skip(arguments.Length).Any(p => !p.IsOptional)) continue;
+                if (parameters.Take(arguments.Length).Where((p, i) => arguments[i] == null ? p.ParameterType.IsValueType : !p.ParameterType.IsInstanceOfType(arguments[i])).Any()) continue;
+                return constructor.Invoke(arguments.Concat(parameters.Skip(arguments.Length).Select(p => p.DefaultValue)).ToArray());
             }
             throw new XamlParseException($"No constructor of {type} takes the x:Arguments given");
         }

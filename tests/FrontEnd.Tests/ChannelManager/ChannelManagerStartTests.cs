@@ -75,21 +75,37 @@ namespace FrontEnd.Tests.ChannelManager
         }
 
         [Fact]
-        public void StartShowsTheMainScreenAndDownMovesAlongTheButtons()
+        public void StartShowsTheChannelsWithTheCurrentOneFocusedAndRightGoesToTheButtons()
         {
-            var (ended, lines) = Run("wait 1500", "tree", "Down", "wait 200", "tree", "exit");
+            var (ended, lines) = Run("wait 2000", "tree", "Right", "wait 300", "tree", "exit");
 
             Assert.True(ended);
             Assert.DoesNotContain(lines, l => l.Contains("Unhandled exception"));
-            // The main screen: the category and favourite headers, the All category, the edit buttons.
+            // The main screen: the category header and the All category, the edit buttons.
             Assert.Contains(lines, l => l.Trim() == "TextBox _componentC_TextBoxSingleLine_01_E3A989EA \"Ch channels\"");
             Assert.Contains(lines, l => l.Trim() == "TextBox MainText \"All\"");
             Assert.Contains(lines, l => l.Contains("ButtonBasicText _componentC_ButtonBasicText_01_510834BD \"Search\""));
-            // The focus starts on the first button and Down moves it to the next one.
+            // The channels of the All category are loaded once the window has the focus; the current one (7) is focused.
+            Assert.Contains(lines, l => l.Contains("LoadChannels - loadeded 3 channels"));
+            Assert.Contains(lines, l => l.Trim() == "TextBox MainText \"7\"");
+            Assert.Contains(lines, l => l.Trim() == "TextTileSingleLine _componentC_TextTileSingleLine_02_79F2E89E *");
+            // Right leaves the list for the first button.
             Assert.Contains(lines, l => l.Trim() == "ButtonBasicText _componentC_ButtonBasicText_01_CD4863F8 \"Com change number abbr 13\" *");
-            Assert.Contains(lines, l => l.Trim() == "ButtonBasicText _componentC_ButtonBasicText_01_CF5254BA \"Restore kr channel\" *");
             // Its menu items are disabled for the settings app while it runs.
             Assert.Contains(lines, l => l.Contains("DisableMenuItem"));
+        }
+
+        [Fact]
+        public void ADigitShowsTheNumberEntryAndTunesItsChannelAfterTheTimeOut()
+        {
+            var (ended, lines) = Run("wait 1500", "1", "wait 100", "tree", "wait 4000", "exit");
+
+            Assert.True(ended);
+            // The number overlay shows the digit while the entry waits (3 s) for more.
+            Assert.Contains(lines, l => l.Trim() == "TextBox _componentC_TextBoxSingleLine_01_EFD52173 \"1\"");
+            // Then the number is entered and the manager tunes the channel it picks.
+            Assert.Contains(lines, l => l.Contains("NumberEntered") && l.Contains("Entered 1"));
+            Assert.Contains(lines, l => l.Contains("TuneChannel") && l.Contains("serviceId=1001"));
         }
 
         [Fact]
