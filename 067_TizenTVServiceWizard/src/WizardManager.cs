@@ -97,7 +97,7 @@ namespace Tizen.TV.Service.Wizard
                     FSLogger.Error("LocalSet is NONE, need to exit wizard!");
                     WizardAppUtil.InitializeVconfForNeedSetupWizard();
                     WizardAppUtil.InitializeVconfForNeedStartWizard();
-                    Singleton<ServiceManager>.GetInstance().InvokeService("terminate_wizard");
+                    Singleton<ServiceManager>.GetInstance().InvokeService("terminate_wizard", null);
                     return;
                 }
 
@@ -349,7 +349,7 @@ namespace Tizen.TV.Service.Wizard
                 {
                     // The Exit key closes the wizard for every type except the default wizard, and
                     // only on key down.
-                    if (Singleton<WizardContext>.GetInstance().WizardType != WizardType.DEFAULT_WIZARD)
+                    if (Singleton<WizardContext>.GetInstance().WizardType != SetupTypes.OOBE)
                     {
                         Singleton<WizardAppManager>.GetInstance().ExitApp();
                     }

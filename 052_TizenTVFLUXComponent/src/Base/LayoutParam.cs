@@ -54,5 +54,10 @@ namespace Tizen.TV.FLUX.Component
         public LayoutTypes? type { get; set; }
 
         private Aligns? itemAlign;
+
+        /// <summary>The space kept free outside the edges, in units (made when first asked).</summary>
+        internal NativeMargin Margin => margin ??= new NativeMargin();
+
+        private NativeMargin margin;
     }
 }

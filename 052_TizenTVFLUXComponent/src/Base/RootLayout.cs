@@ -37,6 +37,7 @@ namespace Tizen.TV.FLUX.Component
             {
                 FitToWindow();
                 UpdateLayout();
+                (FeatureManager.IsPortrait() ? PortraitHandler : LandscapeHandler)?.Invoke(this, EventArgs.Empty);
             };
             layer?.Add(this);
         }
@@ -47,5 +48,24 @@ namespace Tizen.TV.FLUX.Component
             UnitSizeWidth = DisplayMetrics.Instance.PixelToUnit(size.Width);
             UnitSizeHeight = DisplayMetrics.Instance.PixelToUnit(size.Height);
         }
+
+        /// <summary>Raised when the window, resized, stands in portrait.</summary>
+        public event EventHandler PortraitHandler;
+
+        /// <summary>Raised when the window, resized, stands in landscape.</summary>
+        public event EventHandler LandscapeHandler;
+
+        /// <summary>Whether the root shows the opaque default background (black, as made with one).</summary>
+        public bool BackgroundEnabled
+        {
+            get => backgroundEnabled;
+            set
+            {
+                backgroundEnabled = value;
+                BackgroundColor = value ? Color.Black : Color.Transparent;
+            }
+        }
+
+        private bool backgroundEnabled;
     }
 }

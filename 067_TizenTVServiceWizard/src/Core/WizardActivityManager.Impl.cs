@@ -11,9 +11,7 @@ using Tizen.System;
 using Tizen.TV.Application;
 
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.Wizard.Activity;
 using Tizen.TV.Service.Wizard.Core;
-using Tizen.TV.System.Extensions;
 
 namespace Tizen.TV.Service.Wizard.Core
 {

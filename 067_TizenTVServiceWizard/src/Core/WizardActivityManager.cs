@@ -6,11 +6,9 @@ using Tizen.System;
 
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.Applications.Messages;
-using Tizen.TV.Service.Wizard.Activity;
 using Tizen.TV.Application;
 using Tizen.TV.Application.Window;
 using Tizen.TV.System;
-using Tizen.TV.System.Extensions;
 using System.Linq;
 using System.Diagnostics;
 

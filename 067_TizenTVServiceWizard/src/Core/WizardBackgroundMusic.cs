@@ -50,6 +50,19 @@ namespace Tizen.TV.Service.Wizard.Core
         }
 
         /// <summary>
+        /// Destroy BGM: stops the music and releases the player, so a later Create starts it again.
+        /// </summary>
+        public void Destroy()
+        {
+            FSLogger.Info($"IsRunning:{IsRunning}");
+            StopPlayer();
+            UnpreparePlayer();
+            DestroyPlayer();
+            m_player = IntPtr.Zero;
+            IsRunning = false;
+        }
+
+        /// <summary>
         /// Player Create
         /// </summary>
         private bool CreatePlayer()

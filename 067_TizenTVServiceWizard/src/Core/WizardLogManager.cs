@@ -150,7 +150,7 @@ namespace Tizen.TV.Service.Wizard.Core
         public bool SendKPILog(KpiData kpiData)
         {
             // The product type is read on every call rather than cached.
-            int product_type = Config.system_info.GetCustomInt("com.quavilor/featureconf/product.product_type");
+            int product_type = Tizen.TV.System.Config.system_info.GetCustomInt("com.quavilor/featureconf/product.product_type");
             if (product_type == (int)ProductTypes.PRODUCT_TYPE_TV)
             {
                 FSLogger.Info("LogManager add event log");

@@ -154,7 +154,7 @@ namespace Tizen.TV.Service.Wizard.Core
                 if (iotStatus == IOT_THING_STATUS_READY)
                 {
                     Singleton<MobileConnectionManager>.GetInstance().RegisterMobileConnectionHandler(this,
-                        MobileConnectionType.TYPE_STOMP, CHANNEL);
+                        MobileConnectionType.OCF, CHANNEL);
                 }
                 else
                 {
@@ -209,7 +209,7 @@ namespace Tizen.TV.Service.Wizard.Core
             try
             {
                 Singleton<MobileConnectionManager>.GetInstance().UnregisterMobileConnectionHandler(this,
-                    MobileConnectionType.TYPE_STOMP, CHANNEL);
+                    MobileConnectionType.OCF, CHANNEL);
                 if (pagelist != null)
                 {
                     pagelist.Clear();
@@ -277,7 +277,7 @@ namespace Tizen.TV.Service.Wizard.Core
 
                     var value = JsonConvert.SerializeObject(exitRequestData);
                     FSLogger.Info("exitRequestData:" + value);
-                    Singleton<MobileConnectionManager>.GetInstance().Send(MobileConnectionType.TYPE_STOMP, value, CHANNEL);
+                    Singleton<MobileConnectionManager>.GetInstance().Send(MobileConnectionType.OCF, value, CHANNEL);
                 }
                 Status = MobileConnectionStatuses.Unconnected;
                 Vconf.SetInt(WIZARD_SETTING_BY_MOBILE, (int)MobileConnectionStatuses.Unconnected);
@@ -312,7 +312,7 @@ namespace Tizen.TV.Service.Wizard.Core
                 if (iotStatus == IOT_THING_STATUS_READY)
                 {
                     Singleton<MobileConnectionManager>.GetInstance().RegisterMobileConnectionHandler(this,
-                        MobileConnectionType.TYPE_STOMP, CHANNEL);
+                        MobileConnectionType.OCF, CHANNEL);
                     Vconf.IgnoreKeyChanged(IOT_THING_STATUS, IOTStatusChangedHandler);
                 }
             }
@@ -815,7 +815,7 @@ namespace Tizen.TV.Service.Wizard.Core
             initializeResponseData.response.data.firmcode = WizardConfigUtil.GetFirmCode();
             initializeResponseData.response.data.duid = WizardConfigUtil.GetDUID();
             initializeResponseData.response.data.mvpdAutoDetection = WizardFeatureUtil.IsSupportAutoDetection() ? "on" : "off";
-            initializeResponseData.response.data.isSupportOC = WizardFeatureUtil.GetTVModelType() != WizardFeatureUtil.TVModelType.InterARC ? "yes" : "no";
+            initializeResponseData.response.data.isSupportOC = WizardFeatureUtil.GetTVModelType() != (int)WizardFeatureUtil.TVModelType.InterARC ? "yes" : "no";
             // ISDB is reported as "4". Every other standard is sent as its enum's integer value.
             initializeResponseData.response.data.dtvStandardType = WizardAntennaUtil.GetDTVStandard() == WizardAntennaUtil.TVStandardType.ISDB ? "4" : ((int)WizardAntennaUtil.GetDTVStandard()).ToString();
             initializeResponseData.response.data.smartHubCountry = WizardConfigUtil.GetCountryCode();
@@ -826,7 +826,7 @@ namespace Tizen.TV.Service.Wizard.Core
             initializeResponseData.response.data.wizardVersion = GetWizardVersion();
             var value = JsonConvert.SerializeObject(initializeResponseData);
             FSLogger.Info("ResponseData:" + value);
-            Singleton<MobileConnectionManager>.GetInstance().Send(MobileConnectionType.TYPE_STOMP, value, CHANNEL);
+            Singleton<MobileConnectionManager>.GetInstance().Send(MobileConnectionType.OCF, value, CHANNEL);
         }
 
         /// <summary>
@@ -964,7 +964,7 @@ namespace Tizen.TV.Service.Wizard.Core
 
             var value = JsonConvert.SerializeObject(checkToSkipResponseData);
             FSLogger.Info("ResponseData:" + value);
-            Singleton<MobileConnectionManager>.GetInstance().Send(MobileConnectionType.TYPE_STOMP, value, CHANNEL);
+            Singleton<MobileConnectionManager>.GetInstance().Send(MobileConnectionType.OCF, value, CHANNEL);
         }
 
         /// <summary>
@@ -1000,7 +1000,7 @@ namespace Tizen.TV.Service.Wizard.Core
             notifyPageChangedResponseData.response.statusDiscription = "";
             var value = JsonConvert.SerializeObject(notifyPageChangedResponseData);
             FSLogger.Info("ResponseData:" + value);
-            Singleton<MobileConnectionManager>.GetInstance().Send(MobileConnectionType.TYPE_STOMP, value, CHANNEL);
+            Singleton<MobileConnectionManager>.GetInstance().Send(MobileConnectionType.OCF, value, CHANNEL);
         }
 
         /// <summary>
@@ -1022,7 +1022,7 @@ namespace Tizen.TV.Service.Wizard.Core
             yourTvNamePageResponseData.response.statusDescription = "";
             var value = JsonConvert.SerializeObject(yourTvNamePageResponseData);
             FSLogger.Info("ResponseData:" + value);
-            Singleton<MobileConnectionManager>.GetInstance().Send(MobileConnectionType.TYPE_STOMP, value, CHANNEL);
+            Singleton<MobileConnectionManager>.GetInstance().Send(MobileConnectionType.OCF, value, CHANNEL);
         }
 
         /// <summary>
@@ -1070,7 +1070,7 @@ namespace Tizen.TV.Service.Wizard.Core
 
                 var sendValue = JsonConvert.SerializeObject(sendMessageResponseData);
                 FSLogger.Info("ResponseData:" + sendValue);
-                Singleton<MobileConnectionManager>.GetInstance().Send(MobileConnectionType.TYPE_STOMP, sendValue, CHANNEL);
+                Singleton<MobileConnectionManager>.GetInstance().Send(MobileConnectionType.OCF, sendValue, CHANNEL);
             }
         }
 
@@ -1124,7 +1124,7 @@ namespace Tizen.TV.Service.Wizard.Core
 
                 var sendValue = JsonConvert.SerializeObject(conditionResponseData);
                 FSLogger.Info("ResponseData:" + sendValue);
-                Singleton<MobileConnectionManager>.GetInstance().Send(MobileConnectionType.TYPE_STOMP, sendValue, CHANNEL);
+                Singleton<MobileConnectionManager>.GetInstance().Send(MobileConnectionType.OCF, sendValue, CHANNEL);
             } else if(conditionRequestData.request.data.target == "wizard-portland-complete")
             {
                 if(conditionRequestData.request.data.checkItem != "isSupoport")
@@ -1140,7 +1140,7 @@ namespace Tizen.TV.Service.Wizard.Core
 
                 var sendValue = JsonConvert.SerializeObject(conditionResponseData);
                 FSLogger.Info("ResponseData:" + sendValue);
-                Singleton<MobileConnectionManager>.GetInstance().Send(MobileConnectionType.TYPE_STOMP, sendValue, CHANNEL);
+                Singleton<MobileConnectionManager>.GetInstance().Send(MobileConnectionType.OCF, sendValue, CHANNEL);
             } else
             {
                 if (conditionRequestData.step != "condition")
@@ -1172,7 +1172,7 @@ namespace Tizen.TV.Service.Wizard.Core
                     conditionResponseData.response.status = "FAIL";
                     var sendValue = JsonConvert.SerializeObject(conditionResponseData);
                     FSLogger.Info("ResponseData:" + sendValue);
-                    Singleton<MobileConnectionManager>.GetInstance().Send(MobileConnectionType.TYPE_STOMP, sendValue, CHANNEL);
+                    Singleton<MobileConnectionManager>.GetInstance().Send(MobileConnectionType.OCF, sendValue, CHANNEL);
                 }
             }
         }
@@ -1221,7 +1221,7 @@ namespace Tizen.TV.Service.Wizard.Core
                 exitResponseData.response.statusDescription = "";
                 var value = JsonConvert.SerializeObject(exitResponseData);
                 FSLogger.Info("ResponseData:" + value);
-                Singleton<MobileConnectionManager>.GetInstance().Send(MobileConnectionType.TYPE_STOMP, value, CHANNEL);
+                Singleton<MobileConnectionManager>.GetInstance().Send(MobileConnectionType.OCF, value, CHANNEL);
             } catch(Exception e)
             {
                 FSLogger.Error("e:" + e.Message);
@@ -1304,7 +1304,7 @@ namespace Tizen.TV.Service.Wizard.Core
         public void SendMessageToMobile(string data)
         {
             FSLogger.Info("data:" + data);
-            Singleton<MobileConnectionManager>.GetInstance().Send(MobileConnectionType.TYPE_STOMP, data, CHANNEL);
+            Singleton<MobileConnectionManager>.GetInstance().Send(MobileConnectionType.OCF, data, CHANNEL);
         }
     }
 }

@@ -247,13 +247,13 @@ namespace Tizen.TV.Service.Wizard.Core
         private void CreateContentToplayout()
         {
             FSLogger.Info("Create Top Layout", "CreateContentToplayout");
-            ContentToplayout = new Layout(LayoutTypes.VerticalLayout)
+            ContentToplayout = new Layout(LayoutTypes.FlexV)
             {
                 LayoutParam =
                 {
                     HeightResizePolicy = ResizePolicyTypes.FillToParent,
                     WidthResizePolicy = ResizePolicyTypes.FillToParent,
-                    Align = Aligns.HorizontalCenter,
+                    Align = Aligns.TopCenter,
                     ItemGap = 0,
                 },
                 Name = "ContentTopLayout",
@@ -268,7 +268,7 @@ namespace Tizen.TV.Service.Wizard.Core
         private void CreateFulllayout()
         {
             FSLogger.Info("CreateFullLayout", "CreateFulllayout");
-            Fulllayout = new Layout(LayoutTypes.FlexLayout)
+            Fulllayout = new Layout(LayoutTypes.FlexH)
             {
                 LayoutParam =
                 {
@@ -293,7 +293,7 @@ namespace Tizen.TV.Service.Wizard.Core
             FSLogger.Info("CreateRootlayout", "CreateRootlayout");
             // The root layout sits on the default layer, below the content and effect layers added
             // later.
-            Rootlayout = new RootLayout(Window.Instance.GetDefaultLayer(), LayoutTypes.VerticalLayout, true)
+            Rootlayout = new RootLayout(Window.Instance.GetDefaultLayer(), LayoutTypes.FlexV, true)
             {
                 MinimumUnitSize = new UnitSize(135, 135),
                 MaximumUnitSize = new UnitSize(240, 240),
@@ -643,7 +643,7 @@ namespace Tizen.TV.Service.Wizard.Core
 
             if (devInfoLayout == null)
             {
-                devInfoLayout = new Layout(LayoutTypes.VerticalLayout)
+                devInfoLayout = new Layout(LayoutTypes.FlexV)
                 {
                     Name = "devInfoLayout",
                     LayoutParam =
@@ -663,8 +663,8 @@ namespace Tizen.TV.Service.Wizard.Core
                 {
                     LayoutParam =
                     {
-                        HeightResizePolicy = ResizePolicyTypes.FitToChildren,
-                        WidthResizePolicy = ResizePolicyTypes.FitToChildren,
+                        HeightResizePolicy = ResizePolicyTypes.Wrap,
+                        WidthResizePolicy = ResizePolicyTypes.Wrap,
                     },
                     PointSize = Constant.T20,
                     OverflowOption = 2,
@@ -705,7 +705,7 @@ namespace Tizen.TV.Service.Wizard.Core
             if (WizardFeatureUtil.IsProjectorSupported() && bgLineLayout == null)
             {
                 FSLogger.Info("create line layout", "CreateBackground");
-                bgLineLayout = new Layout(LayoutTypes.VerticalLayout)
+                bgLineLayout = new Layout(LayoutTypes.FlexV)
                 {
                     Name = "LineLayout",
                     LayoutParam =
@@ -759,7 +759,7 @@ namespace Tizen.TV.Service.Wizard.Core
             FSLogger.Info("CreateStepIndicator", "CreateStepIndicator");
             try
             {
-                stepIndicatorLayout = new Layout(LayoutTypes.VerticalLayout)
+                stepIndicatorLayout = new Layout(LayoutTypes.FlexV)
                 {
                     Name = "WizardIndicatorLayout",
                     LayoutParam =
@@ -846,7 +846,7 @@ namespace Tizen.TV.Service.Wizard.Core
                         Align = Aligns.Center,
                         Padding = { Left = 5, Right = 5, Top = 13 },
                         ItemGap = 0,
-                        HeightResizePolicy = ResizePolicyTypes.HeightForWidth,
+                        HeightResizePolicy = ResizePolicyTypes.Wrap,
                         WidthResizePolicy = ResizePolicyTypes.FillToParent,
                     },
                     UnitSizeHeight = 240,
@@ -866,7 +866,7 @@ namespace Tizen.TV.Service.Wizard.Core
                     Focusable = false,
                 };
                 divider.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
-                divider.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FitToChildren;
+                divider.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Wrap;
 
                 dividerLayout?.Add(divider);
                 // The divider starts hidden, and nothing in this class shows it again.
@@ -907,7 +907,7 @@ namespace Tizen.TV.Service.Wizard.Core
             FSLogger.Info("elm_flux_bg supported", "RestoreHighContrast");
         }
 
-        private void AddStepIndicatorEvent(List<Component> components, EventHandler<Component.ExecuteEventArgs> eventHandler)
+        private void AddStepIndicatorEvent(List<Component> components, EventHandler<ExecuteEventArgs> eventHandler)
         {
             components?.ForEach(c =>
             {
@@ -919,7 +919,7 @@ namespace Tizen.TV.Service.Wizard.Core
             });
         }
 
-        private void DeleteStepIndicatorEvent(List<Component> components, EventHandler<Component.ExecuteEventArgs> eventHandler)
+        private void DeleteStepIndicatorEvent(List<Component> components, EventHandler<ExecuteEventArgs> eventHandler)
         {
             // Null-conditional, because DisposeStepIndicator may already have cleared the lists.
             components?.ForEach(c => { c.Execute -= eventHandler; });
@@ -937,7 +937,7 @@ namespace Tizen.TV.Service.Wizard.Core
             DeleteStepIndicatorEvent(stepIndicatorLeft, StepIndicatorLeftEventHandler);
         }
 
-        private void StepIndicatorRightEventHandler(object sender, Component.ExecuteEventArgs e)
+        private void StepIndicatorRightEventHandler(object sender, ExecuteEventArgs e)
         {
             FSLogger.Info($"StepIndicatorRightEventHandler:{e}", "StepIndicatorRightEventHandler");
             // The tap is routed to the page whose key matches WizardContext.CurrentPageName; First
@@ -958,7 +958,7 @@ namespace Tizen.TV.Service.Wizard.Core
             }
         }
 
-        private void StepIndicatorLeftEventHandler(object sender, Component.ExecuteEventArgs e)
+        private void StepIndicatorLeftEventHandler(object sender, ExecuteEventArgs e)
         {
             FSLogger.Info($"StepIndicatorLeftEventHandler:{e}", "StepIndicatorLeftEventHandler");
             var pageInstance = Singleton<WizardPageManager>.GetInstance().GetPageList()

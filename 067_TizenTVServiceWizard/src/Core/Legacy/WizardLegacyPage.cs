@@ -75,7 +75,7 @@ namespace Tizen.TV.Service.Wizard.Core.Legacy
                 FSLogger.Info($@"content view = {contentLayer}");
                 // The root layout has no layout type, no item gap and no background, so it shows
                 // nothing of its own on the content layer.
-                root = new RootLayout(contentLayer, LayoutTypes.LAYOUT_NONE, false);
+                root = new RootLayout(contentLayer, LayoutTypes.Absolute, false);
                 root.LayoutParam.ItemGap = 0;
                 root.BackgroundEnabled = false;
                 root.Name = "LegacyPage";

@@ -673,5 +673,14 @@ namespace Tizen.TV.Service.Wizard.Core.Utils
             FSLogger.Info("localsetNone : " + ret, MethodBase.GetCurrentMethod().Name);
             return ret;
         }
+
+        /// <summary>
+        /// The TV model types GetTVModelType reads: 0 is built-in; no file gives InterARC's number.
+        /// </summary>
+        public enum TVModelType
+        {
+            BuiltIn = 0,
+            InterARC,
+        }
     }
 }
