@@ -1,4 +1,8 @@
+using System;
 using System.Collections.Generic;
+using System.Threading;
+using Tizen.Applications;
+using Tizen.Applications.Messages;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.Wizard;
@@ -8,9 +12,9 @@ using Xunit;
 
 namespace FrontEnd.Tests.Wizard
 {
-    /// <summary>The rules the wizard's jobs rest on: which activity registration wins, how a page's command is read, and
-    /// when a phone's messages reach the pages. They share the wizard's process-wide parts with the start test, so they
-    /// run in its collection.</summary>
+    /// <summary>The rules the wizard's jobs rest on: which activity registration wins, how a page's command is read, when
+    /// a phone's messages reach the pages, the native wizard's exit over the wizard's port. They use process-wide parts
+    /// (service commands, vconf, the loop's timers) that the main-loop tests use too, so they run in that collection.</summary>
     [Collection("MainLoop")]
     public class WizardRuleTests
     {
@@ -46,6 +50,63 @@ namespace FrontEnd.Tests.Wizard
             public bool WhetherActivityForMobile() => true;
             public bool WhetherSkipForMobile(PageMovingDirections direction) => false;
             public void OnMessageFromMobile(string message) => Events.Add("message " + message);
+        }
+
+        class Terminator : IHandleService
+        {
+            public int Count;
+
+            public void OnCommand(string command, Dictionary<string, string> values, ServiceManager.ReplyCallback callback) => Count++;
+        }
+
+        [Fact]
+        public void NativeWizardsExitOverItsPortAsksToEndTheWizard()
+        {
+            var terminator = new Terminator();
+            object registration = ServiceManager.GetInstance().RegisterCommand("terminate_wizard", "test", terminator);
+            // This process's app, whose port the wizard opens (once the bus is ready, on a worker thread).
+            string appId = Application.Current?.ApplicationInfo.ApplicationId ?? global::System.Reflection.Assembly.GetEntryAssembly()?.GetName().Name;
+            var stub = new WizardMessageConnectionStub();
+            using (var native = new MessagePort("NativeWizard", false))
+            {
+                Bundle Message(string cmd)
+                {
+                    var bundle = new Bundle();
+                    if (cmd != null)
+                    {
+                        bundle.AddItem("cmd", cmd);
+                    }
+                    return bundle;
+                }
+
+                try
+                {
+                    DateTime until = DateTime.Now.AddSeconds(10);
+                    while (true)
+                    {
+                        try
+                        {
+                            // A message without its command is dropped.
+                            native.Send(Message(null), appId, "WizardPort");
+                            break;
+                        }
+                        catch (InvalidOperationException) when (DateTime.Now < until)
+                        {
+                            Thread.Sleep(50);
+                        }
+                    }
+                    native.Send(Message("exitApp"), appId, "WizardPort");
+                    // Delivered at once, or on a main loop that runs meanwhile.
+                    SpinWait.SpinUntil(() => terminator.Count > 0, 5000);
+                    Thread.Sleep(100);
+                    Assert.Equal(1, terminator.Count);
+                }
+                finally
+                {
+                    stub.Unregister();
+                    ServiceManager.GetInstance().UnregisterCommand(registration);
+                }
+            }
         }
 
         [Fact]
