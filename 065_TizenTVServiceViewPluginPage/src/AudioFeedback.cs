@@ -86,12 +86,12 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             try
             {
                 FSLogger.DebugC("pattern : %s1", FSLogger.GetEnumName(pattern));
-                // Until the worker thread has created powerManager, the state counts as PowerOff,
-                // so nothing plays. Only Active plays; every other state or a nonzero result
+                // Until the worker thread has created powerManager, the state counts as Off,
+                // so nothing plays. Only On plays; every other state or a nonzero result
                 // returns false.
-                var powerState = powerManager?.PowerState() ?? FSPowerManager.State.PowerOff;
+                var powerState = powerManager?.PowerState() ?? FSPowerManager.State.Off;
                 FSLogger.DebugC("powerState : %s1", FSLogger.GetEnumName(powerState));
-                if (powerState == FSPowerManager.State.Active)
+                if (powerState == FSPowerManager.State.On)
                 {
                     // Pattern values are cast straight to the platform FeedbackPattern, so each
                     // number here must stay equal to the platform's id for that sound.

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using Tile = Tizen.TV.Service.CoBA.Common.Tile;
+using Tile = Tizen.TV.Service.ViewPlugin.Page.Tile;
 using FSLoggerAPI = Tizen.TV.Service.CoBA.Common.FSLogger;
 using Tizen.TV.Service.CoBA.Common;
 

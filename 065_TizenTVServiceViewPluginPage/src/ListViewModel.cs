@@ -366,7 +366,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             base.OnNotify(args);
             switch (args.Type)
             {
-                case PageEventArgs.PageEventType.OnAdded:
+                case PageEventArgs.PageEventType.ModelDataChanged:
                     {
                         // Only adds that can change this list trigger a refresh: adds under the
                         // root, under a shown group, or under a hidden group.

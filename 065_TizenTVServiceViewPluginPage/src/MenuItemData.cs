@@ -2,6 +2,8 @@ using System;
 using System.Text.Json;
 using System.Text.Json.Serialization;
 using Tizen.TV.Service.CoBA.Common;
+using Tizen.TV.Service.CoBA.BPI;
+using Tizen.TV.Service.ViewPlugin.Common;
 
 namespace Tizen.TV.Service.ViewPlugin.Page
 {
@@ -54,5 +56,27 @@ namespace Tizen.TV.Service.ViewPlugin.Page
     public DelegateMenuNoParam Selected;
     public DelegateMenuNoParam Show;
     public DelegateMenuNoParam Hide;
+
+    /// <summary>
+    /// A menu item of an entity in this process: selecting it selects the item.
+    /// </summary>
+    public MenuItemData(MenuItem item)
+    {
+      Title = item.Title;
+      TitleImage = item.TitleImage;
+      Enable = item.Enable;
+      Visible = item.Visible;
+      SelectLoadingTime = item.SelectLoadingTime;
+      Selected = item.OnSelected;
+    }
+
+    /// <summary>
+    /// A menu item of an entity of a business process (its UID and BPID): selecting it sends the component's menu
+    /// index to that process.
+    /// </summary>
+    public MenuItemData(MenuItem item, string componentID, string UID, string BPID, int itemTag) : this(item)
+    {
+      Selected = () => Singleton<IPCManager>.GetInstance().SendOnMenuSelected(UID, BPID, componentID, itemTag.ToString());
+    }
   }
 }

@@ -602,6 +602,15 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
         public bool FailtoDownImage { get; set; } = false;
 
+        /// <summary>
+        /// An element of no entity element (a placeholder's): no menu, the first of one.
+        /// </summary>
+        public TileElement()
+        {
+            this.MenuData = new List<MenuItemData>();
+            IndexInAllElements = Tuple.Create(1, 1);
+        }
+
         public TileElement(Element element, IReadOnlyList<Element> entityElements)
         {
             this.CurrentElement = element;
@@ -853,7 +862,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         /// note: when UnbindData, plugin must unsubscribe any signal registed here for recveive event.
         /// </summary>
         /// <param name="bridge">the channel to reveive event</param>
-        public virtual void AttachToBridge(Bridge bridge)
+        public virtual void AttachToBridge(BindableBridge bridge)
         {
             //Default do nothing
         }
@@ -1073,7 +1082,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             {
                 if (debugging == null)
                 {
-                    if (System.IO.File.Exists("/home/owner/share/filelog"))
+                    if (global::System.IO.File.Exists("/home/owner/share/filelog"))
                     {
                         debugging = true;
                     }

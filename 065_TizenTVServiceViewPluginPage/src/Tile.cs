@@ -15,7 +15,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         public string InstanceID { get; set; }
 
         /// <summary>
-        /// Starts at 0; nothing in this class changes it.
+        /// Starts at 0; each fill from an entity raises it.
         /// </summary>
         public long Version { get; set; } = 0;
 
@@ -55,6 +55,49 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         public Tile(Action<Tile> imageExistErrorHandler)
         {
             OnImageExistError = imageExistErrorHandler;
+        }
+
+        /// <summary>
+        /// A tile without an image error handler (a placeholder).
+        /// </summary>
+        public Tile() : this(null)
+        {
+        }
+
+        /// <summary>
+        /// Fills the tile from the entity: its ids, visibility and parent, a new element from the entity's current
+        /// element (with the entity's UID and BPID when it is a CompCSFS), its expiry, the handler that hears the
+        /// element's unloaded image addresses, and the entity's event handlers.
+        /// </summary>
+        public static void FillTile(Tile tile, Entity entity, Action<Entity, List<string>> registerUnloadedUrl)
+        {
+            if (tile.CurrentElement != null)
+            {
+                tile.CurrentElement.NotifyUnloadedURL -= tile.NotifyUnLoadedURL;
+            }
+
+            tile.ID = entity.ID;
+            tile.ClassID = entity.ClassID;
+            tile.InstanceID = entity.InstanceID;
+            tile.Visible = entity.Visible;
+            tile.Parent = entity.Parent;
+            tile.ViewPluginEntity = entity;
+            tile.Version++;
+
+            TileElement element = null;
+            if (entity.CurrentElement != null)
+            {
+                CompCSFS csfs = entity as CompCSFS;
+                element = (csfs != null)
+                    ? new TileElement(entity.CurrentElement, entity.Elements, csfs.UID, csfs.BPID)
+                    : new TileElement(entity.CurrentElement, entity.Elements);
+                element.NotifyUnloadedURL += tile.NotifyUnLoadedURL;
+                tile.Expired = element.HidesExpiredItem && IsExpiredItem(element.ExpireTime);
+            }
+            tile.CurrentElement = element;
+            tile.RegisterUnloadedUrl = registerUnloadedUrl;
+
+            tile.FillTile(entity, element, FSLogger.CurrentUTC());
         }
         
         /// <summary>

@@ -1,10 +1,6 @@
 using System;
-using static Tizen.TV.Service.CoBA.Common.Utils;
-using static Tizen.TV.Service.CoBA.Common.UsedApi;
-using static Tizen.TV.Service.ViewPlugin.Page.Utils;
 using Tizen.Uix.Tts;
 using Tizen.Applications;
-using PageController = Tizen.TV.Service.ViewPlugin.Page.Controller;
 using Tizen.NUI;
 using static Tizen.TV.Service.ViewPlugin.Page.TtsWrapper;
 using FSLoggerAPI = Tizen.TV.Service.CoBA.Common.FSLogger;

@@ -98,7 +98,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             // This is to fix that problem.
             pm = new FSPowerManager();
             // While still on first focus in standby, the text is kept and replayed from
-            // OnPowerChange once power becomes Active; each call overwrites the kept text.
+            // OnPowerChange once power becomes On; each call overwrites the kept text.
             if (CurrentState.FirstFocus && pm.PowerState() == FSPowerManager.State.Standby)
             {
                 standbyTtsString = contents;
@@ -234,7 +234,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         {
             // Uses the stored pm from the Play call that began waiting, not the callback
             // arguments.
-            if (CurrentState.FirstFocus && pm.PowerState() == FSPowerManager.State.Active)
+            if (CurrentState.FirstFocus && pm.PowerState() == FSPowerManager.State.On)
             {
                 TtsPlayer.Play(standbyTtsString);
                 pm.RemoveListener(this);

@@ -1,5 +1,6 @@
 using Tizen.TV.Application.Window;
 using Tizen.TV.NUI;
+using Tizen.TV.FLUX;
 
 namespace Tizen.TV.Service.ViewPlugin.Page
 {

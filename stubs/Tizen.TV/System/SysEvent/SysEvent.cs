@@ -17,5 +17,7 @@ namespace Tizen.TV.System.SysEvent
         }
 
         public static int WaitDbusReady(BusType busType, int timeoutMs) => 1;
+
+        public static int WaitDbusReady(BusType busType) => 1;
     }
 }

@@ -1,0 +1,20 @@
+namespace Tizen.TV.Service.ViewPlugin.Page
+{
+    /// <summary>
+    /// Which part of the home holds the focus (<see cref="FocusState.Type"/>); a menu returns to its page
+    /// (<see cref="MenuState"/>).
+    /// </summary>
+    public enum FocusType
+    {
+        None,
+        Page,
+        SystemPage,
+        PartialPage,
+        ExternalPage,
+        SideBar,
+        LauncherMenu,
+        SystemMenu,
+        PartialMenu,
+        Popup,
+    }
+}

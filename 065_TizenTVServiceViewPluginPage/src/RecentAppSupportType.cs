@@ -1,0 +1,10 @@
+namespace Tizen.TV.Service.ViewPlugin.Page
+{
+    /// <summary>
+    /// Whether the home is shown with the recent app (<see cref="CurrentState.ShownWithRecentApp"/>).
+    /// </summary>
+    public enum RecentAppSupportType
+    {
+        None,
+    }
+}

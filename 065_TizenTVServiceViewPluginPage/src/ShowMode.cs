@@ -1,0 +1,16 @@
+namespace Tizen.TV.Service.ViewPlugin.Page
+{
+    /// <summary>
+    /// How the home is shown (<see cref="CurrentState.CurrentMode"/>); <see cref="CurrentState.GetShowModeState"/>
+    /// sorts the modes into partial and full.
+    /// </summary>
+    public enum ShowMode
+    {
+        None,
+        Home,
+        System,
+        SystemLauncher,
+        PartialUI,
+        PartialUIWithHome,
+    }
+}
