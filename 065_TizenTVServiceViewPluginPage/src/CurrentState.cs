@@ -5,7 +5,6 @@ using Tizen.TV.System.Config;
 using Tizen.NUI;
 using Tizen.TV.Application;
 using Tizen.TV.Service.CoBA.Common;
-//using Tizen.TV.Service.CoBA.Common.AppManager;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.FLUX.Component.ScrollView;
 using Tizen.TV.FLUX;

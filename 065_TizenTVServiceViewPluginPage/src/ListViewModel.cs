@@ -368,7 +368,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             {
                 case PageEventArgs.PageEventType.ModelDataChanged:
                     {
-                        // Only adds that can change this list trigger a refresh: adds under the
+                        // Only changes that can change this list trigger a refresh: changes under the
                         // root, under a shown group, or under a hidden group.
                         if (root == args.Parent || FindGroupIndex(args.Parent) != -1 || hiddenGroups.Contains(args.Parent))
                         {

@@ -1,0 +1,55 @@
+using Tizen.NUI.BaseComponents;
+using Tizen.TV.FLUX;
+
+namespace Tizen.TV.Service.ViewPlugin.Page
+{
+    /// <summary>The test package's view plug-in pages: one page, "SamplePage", version 1.</summary>
+    public sealed class Factory : IViewPluginFactory
+    {
+        public bool GetViewPlugin(ref ViewPluginPageVersionManager vvm)
+        {
+            return vvm.Add(SamplePage.CLASS_ID, new ViewPluginAgent(SamplePage.Alloc, 1), "a page named after its root tile");
+        }
+    }
+
+    /// <summary>A page whose main view puts a view named after its root tile on the view it is created on.</summary>
+    public sealed class SamplePage : ViewPluginPageBase
+    {
+        public const string CLASS_ID = "SamplePage";
+
+        private SamplePage(string instanceId) : base(CLASS_ID, instanceId)
+        {
+        }
+
+        public static ViewPluginPageBase Alloc(string instanceId) => new SamplePage(instanceId);
+
+        public override void Create(FluxView myView, Tile root)
+        {
+            base.Create(myView, root);
+            CreateView(myView);
+        }
+
+        public override void CreateView(FluxView myView)
+        {
+            MainView = new SampleView(myView, RootTile.ID);
+        }
+    }
+
+    /// <summary>The sample page's view: shown and hidden with the page, focused on a default focus request.</summary>
+    public sealed class SampleView : PageViewBase
+    {
+        private readonly View view;
+
+        public SampleView(View parent, string name)
+        {
+            view = new View { Name = name };
+            parent.Add(view);
+        }
+
+        public override void OnShow(bool withAni) => view.Show();
+
+        public override void OnHide() => view.Hide();
+
+        public override bool SetFocus(bool defaultFocus, Tile curr, bool withAni) => defaultFocus;
+    }
+}
