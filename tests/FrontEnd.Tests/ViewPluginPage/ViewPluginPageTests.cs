@@ -128,6 +128,22 @@ namespace FrontEnd.Tests.ViewPluginPageHost
         }
 
         [Fact]
+        public void RefilledTileIsReportedAsUpdated()
+        {
+            var (model, vm, view, row) = RowPage();
+            model.EnableUiUpdate();
+            var entity = new PageEntity("t/one", "{\"type\":\"card\"}", row);
+            Tile tile = model.AddItem(row, entity);
+            view.Events.Clear();
+
+            entity.CurrentElement.UIJson = "{\"type\":\"wide_card\"}";
+            Assert.Same(tile, model.UpdateItem(entity));
+
+            Assert.Equal(new[] { PageEventArgs.PageEventType.ViewModelUpdateItem, PageEventArgs.PageEventType.ViewModelDiffFinished }, view.Events);
+            Assert.Equal("wide_card", vm.GetDataList()[0][0].CurrentElement.Type);
+        }
+
+        [Fact]
         public void ClickedItemSelectsItsEntityOnlyWhenVisible()
         {
             var (model, vm, view, row) = RowPage();
@@ -230,6 +246,18 @@ namespace FrontEnd.Tests.ViewPluginPageHost
 
             Assert.Equal(7, wind.ParentBelow);
             Assert.False(wind.Visible);
+        }
+
+        [Fact]
+        public void AudioFeedbackPlaysOnceItsWorkerKnowsThePower()
+        {
+            AudioFeedback feedback = AudioFeedback.GetInstance();
+            bool played = false;
+            for (int i = 0; i < 100 && !(played = feedback.Play(AudioFeedback.Pattern.Select)); i++)
+            {
+                Thread.Sleep(20);
+            }
+            Assert.True(played);
         }
 
         [Fact]
