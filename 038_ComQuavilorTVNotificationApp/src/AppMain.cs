@@ -5,7 +5,6 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading;
-using Com.Quavilor.TV.NotificationApp.Common;
 using Com.Quavilor.TV.NotificationApp.Voice;
 using Tizen.Applications;
 using Tizen.Applications.NotificationEventListener;
@@ -501,20 +500,20 @@ namespace Com.Quavilor.TV.NotificationApp
             boostGenericInfo = new BoostGenericInfo();
 
             // Boost length 0 and low scheduling level; a failure is only logged.
-            boostGenericInfo.parent.frameworkType = BoostTypeFramework.Native; //BOOST_NATIVE
+            boostGenericInfo.parent.frameworkType = BoostTypeFramework.BOOST_GENERIC; //BOOST_NATIVE
 
             if (start)
             {
-                boostGenericInfo.genericEvent = BoostGenericEvent.AppLaunch;
-                boostGenericInfo.group = BoostCgorup.App;
+                boostGenericInfo.genericEvent = BoostGenericEvent.BOOST_GENERIC_EVENT_START;
+                boostGenericInfo.group = BoostCgorup.BOOST_CGROUP_RUNNING;
             }
             else
             {
-                boostGenericInfo.genericEvent = BoostGenericEvent.AppResume;
-                boostGenericInfo.group = BoostCgorup.Num;
+                boostGenericInfo.genericEvent = BoostGenericEvent.BOOST_GENERIC_EVENT_START;
+                boostGenericInfo.group = BoostCgorup.BOOST_CGROUP_END;
             }
 
-            boostGenericInfo.sched = BoostSchedLevel.Low; //BOOST_SCHED_LVL_LOW
+            boostGenericInfo.sched = BoostSchedLevel.BOOST_API_SCHED_OTHER; //BOOST_SCHED_LVL_LOW
 
             boostGenericInfo.boostingTimeMs = 0;
 

@@ -5,12 +5,9 @@ using Tizen.NUI;
 using Tizen.Applications;
 using Tizen.TV.UIControl;
 using static Com.Quavilor.TV.NotificationApp.AppStatus.StatusValue;
-using Com.Quavilor.TV.NotificationApp.Views.Toast;
 using Com.Quavilor.TV.NotificationApp.Views;
 using Tizen.TV.Application;
-using Com.Quavilor.TV.NotificationApp.Views.Popup;
 using Tizen.TV.UIFW;
-using Com.Quavilor.TV.NotificationApp.Controls;
 using Tizen.NUI.Xaml;
 using Tizen.NUI.BaseComponents;
 

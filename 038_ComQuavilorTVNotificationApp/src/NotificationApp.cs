@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Com.Quavilor.TV.NotificationApp.Common;
-using Com.Quavilor.TV.NotificationApp.KPI;
 using Com.Quavilor.TV.NotificationApp.Models;
-using Com.Quavilor.TV.NotificationApp.Services;
 using Com.Quavilor.TV.NotificationApp.Views;
 using Tizen.Applications;
 using Tizen.Applications.NotificationEventListener;
@@ -99,7 +96,7 @@ namespace Com.Quavilor.TV.NotificationApp
 
             // The root layout fills the default layer with a transparent background. Its touch
             // handler treats a press on empty area as a return key.
-            this.RootView = new RootLayout(NUIApplication.GetDefaultWindow().GetDefaultLayer(), LayoutTypes.Horizontal)
+            this.RootView = new RootLayout(NUIApplication.GetDefaultWindow().GetDefaultLayer(), LayoutTypes.Linear)
             {
                 Name = "rootLayout",
                 BackgroundColor = Color.Transparent

@@ -9,7 +9,6 @@ using Tizen.TV.System;
 using Tizen.TV.System.Information;
 using Tizen.TV.Service.Sso;
 using NUIUtil = Tizen.NUI.Utility;
-using Tizen.TV.Service.IoTPlayer;
 using Tizen.NUI;
 
 namespace Com.Quavilor.TV.NotificationApp
@@ -295,7 +294,7 @@ namespace Com.Quavilor.TV.NotificationApp
             if (NotificationVerifier.VerifyNotification(e, out NotificationInfo.VdDetails details) == NotificationVerifier.VerificationResult.Denied)
             {
                 NotificationInfo notiInfo = new NotificationInfo(e) { Details = details };
-                NotificationDataController.Instance.SendEvent(notiInfo, UserEventType.CLOSE);
+                NotificationDataController.Instance.SendEvent(notiInfo, UserEventType.Closed);
                 NotificationListenerManager.Delete(e.AppID, e.UniqueNumber);
                 return;
             }
@@ -388,7 +387,7 @@ namespace Com.Quavilor.TV.NotificationApp
             if (NotificationVerifier.VerifyNotification(e, out NotificationInfo.VdDetails details) == NotificationVerifier.VerificationResult.Denied)
             {
                 NotificationInfo notiInfo = new NotificationInfo(e) { Details = details };
-                NotificationDataController.Instance.SendEvent(notiInfo, UserEventType.CLOSE);
+                NotificationDataController.Instance.SendEvent(notiInfo, UserEventType.Closed);
                 NotificationListenerManager.Delete(e.AppID, e.UniqueNumber);
                 return;
             }
@@ -437,7 +436,7 @@ namespace Com.Quavilor.TV.NotificationApp
 
                 // remove view and object in message list
                 NotificationInfo notiInfo = new NotificationInfo(deleteNoti);
-                NotificationDataController.Instance.SendEvent(notiInfo, UserEventType.CLOSE);
+                NotificationDataController.Instance.SendEvent(notiInfo, UserEventType.Closed);
                 NotificationListenerManager.Delete(deleteNoti.AppID, deleteNoti.UniqueNumber);
 
                 notificationList.RemoveAt(99);

@@ -5,6 +5,7 @@ using Tizen.Applications;
 using Tizen.TV.System;
 using Tizen.TV.System.Information;
 using Tizen.TV.System.Manager;
+using Config = Tizen.TV.System.Config;
 
 namespace Com.Quavilor.TV.NotificationApp
 {
@@ -106,7 +107,7 @@ namespace Com.Quavilor.TV.NotificationApp
                 var jsonObject = JsonMapper.ToObject(multiviewData);
                 if (jsonObject?.ContainsKey("mode") == true)
                 {
-                    var mode = jsonObject.GetValue("mode");
+                    var mode = jsonObject["mode"];
                     // The match is exact and case-sensitive: "on" enables MultiView, while "ON" or
                     // any other value does not.
                     if (mode?.ToString()?.Equals("on") == true)
@@ -212,7 +213,7 @@ namespace Com.Quavilor.TV.NotificationApp
             get
             {
                 bool ttsOn;
-                SystemSettings.GetValueBool(SystemSettingsKey.ScreenReader, out ttsOn);
+                SystemSettings.GetValueBool(SystemSettingsKey.Accessibility_ScreenReader, out ttsOn);
                 return ttsOn;
             }
         }

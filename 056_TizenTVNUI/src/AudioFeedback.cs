@@ -20,5 +20,8 @@ namespace Tizen.TV.NUI
         {
             TNLog.I("audio feedback " + pattern);
         }
+
+        /// <summary>Whether the app wants the feedback sounds (kept: the sounds are only logged here).</summary>
+        public bool StateAudioFeedbackEnable { get; set; } = true;
     }
 }

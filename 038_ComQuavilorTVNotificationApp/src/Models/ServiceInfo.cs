@@ -1,5 +1,5 @@
 using System;
-using Log = Com.Quavilor.TV.NotificationApp.Models.NotiLogger;
+using Log = Com.Quavilor.TV.NotificationApp.NotiLogger;
 
 namespace Com.Quavilor.TV.NotificationApp.Models
 {

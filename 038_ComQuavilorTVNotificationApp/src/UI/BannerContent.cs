@@ -210,7 +210,7 @@ namespace Com.Quavilor.TV.NotificationApp.UI
                     Name = "Title",
                     UnitSize = new Tizen.TV.FLUX.UnitSize(38, 5),
                     PointSize = TConstant.T24,
-                    OverflowOption = TFComponent.OverflowOption.Clip,
+                    OverflowOption = TFComponent.TextBox.OverFlowOption3,
                     ThemeTextColorPreset = "CP_Info1100",
                     TextWeight = "QuavilorOneUI_600",
                     VerticalAlign = VerticalAlignment.Top
@@ -258,7 +258,7 @@ namespace Com.Quavilor.TV.NotificationApp.UI
                     Name = "Description",
                     UnitSize = new Tizen.TV.FLUX.UnitSize(38, 4),
                     PointSize = TConstant.T20,
-                    OverflowOption = TFComponent.OverflowOption.Clip,
+                    OverflowOption = TFComponent.TextBox.OverFlowOption3,
                     TextWeight = "QuavilorOneUI_400",
                     VerticalAlign = VerticalAlignment.Top
                 };
@@ -322,7 +322,7 @@ namespace Com.Quavilor.TV.NotificationApp.UI
                         Name = "extraText",
                         UnitSize = new Tizen.TV.FLUX.UnitSize(38, 7),
                         PointSize = TConstant.T32,
-                        OverflowOption = TFComponent.OverflowOption.Clip,
+                        OverflowOption = TFComponent.TextBox.OverFlowOption3,
                         ThemeTextColorPreset = "CP_Point3100",
                         TextWeight = "QuavilorOneUI_700",
                         HorizontalAlign = HorizontalAlignment.Begin,
@@ -336,7 +336,7 @@ namespace Com.Quavilor.TV.NotificationApp.UI
                         Name = "extraText",
                         UnitSize = new Tizen.TV.FLUX.UnitSize(38, 4),
                         PointSize = TConstant.T20,
-                        OverflowOption = TFComponent.OverflowOption.Clip,
+                        OverflowOption = TFComponent.TextBox.OverFlowOption3,
                         ThemeTextColorPreset = "CP_Point3100",
                         TextWeight = "QuavilorOneUI_400",
                         HorizontalAlign = HorizontalAlignment.Begin,
@@ -367,7 +367,7 @@ namespace Com.Quavilor.TV.NotificationApp.UI
                     Name = "Timestamp",
                     UnitSize = new Tizen.TV.FLUX.UnitSize(38, 5),
                     PointSize = TConstant.T24,
-                    OverflowOption = TFComponent.OverflowOption.Clip,
+                    OverflowOption = TFComponent.TextBox.OverFlowOption3,
                     ThemeTextColorPreset = "CP_Point3100",
                     TextWeight = "QuavilorOneUI_600",
                 };
@@ -504,13 +504,13 @@ namespace Com.Quavilor.TV.NotificationApp.UI
         // for text
         private void CreateTextLayout()
         {
-            textLayout = new TFComponent.Layout(TFComponent.LayoutTypes.VerticalBox)
+            textLayout = new TFComponent.Layout(TFComponent.LayoutTypes.FlexV)
             {
                 Name = "textLayout"
             };
 
             textLayout.LayoutParam.WidthResizePolicy = TFComponent.ResizePolicyTypes.FillToParent;
-            textLayout.LayoutParam.HeightResizePolicy = TFComponent.ResizePolicyTypes.UseNaturalSize;
+            textLayout.LayoutParam.HeightResizePolicy = TFComponent.ResizePolicyTypes.Wrap;
             textLayout.LayoutParam.Padding.Bottom = 0;
             textLayout.LayoutParam.ItemGap = 0;
 
@@ -524,9 +524,9 @@ namespace Com.Quavilor.TV.NotificationApp.UI
 
         private void CreateProgressLayout()
         {
-            progressLayout = new TFComponent.Layout(TFComponent.LayoutTypes.VerticalBox);
+            progressLayout = new TFComponent.Layout(TFComponent.LayoutTypes.FlexV);
             progressLayout.LayoutParam.WidthResizePolicy = TFComponent.ResizePolicyTypes.FillToParent;
-            progressLayout.LayoutParam.HeightResizePolicy = TFComponent.ResizePolicyTypes.UseNaturalSize;
+            progressLayout.LayoutParam.HeightResizePolicy = TFComponent.ResizePolicyTypes.Wrap;
             progressLayout.LayoutParam.Padding.Bottom = 1;
             progressLayout.LayoutParam.ItemGap = 1;
         }

@@ -59,9 +59,9 @@ namespace Com.Quavilor.TV.NotificationApp.UI
         private void CreateIconAndContent(Models.NotificationInfo notification)
         {
             // left area : image
-            iconAreaLayout = new TFComponent.Layout(TFComponent.LayoutTypes.VerticalBox) { UnitSizeWidth = 6, UnitSizeHeight = 5 };
-            iconAreaLayout.LayoutParam.HeightResizePolicy = TFComponent.ResizePolicyTypes.FitToChildren;
-            iconAreaLayout.LayoutParam.Align = TFComponent.Aligns.HorizontalCenter;
+            iconAreaLayout = new TFComponent.Layout(TFComponent.LayoutTypes.FlexV) { UnitSizeWidth = 6, UnitSizeHeight = 5 };
+            iconAreaLayout.LayoutParam.HeightResizePolicy = TFComponent.ResizePolicyTypes.Wrap;
+            iconAreaLayout.LayoutParam.Align = TFComponent.Aligns.TopCenter;
             // basicLayout must exist before this runs, because the icon area and content area are
             // added to it.
             basicLayout.Add(iconAreaLayout);
@@ -80,9 +80,9 @@ namespace Com.Quavilor.TV.NotificationApp.UI
                 icon.ResourceUrl = notification.IconPath;
             }
 
-            contentAreaLayout = new TFComponent.Layout(TFComponent.LayoutTypes.VerticalBox) { UnitSizeWidth = 38 };
-            contentAreaLayout.LayoutParam.HeightResizePolicy = TFComponent.ResizePolicyTypes.UseNaturalSize;
-            contentAreaLayout.LayoutParam.Align = TFComponent.Aligns.VerticalCenter;
+            contentAreaLayout = new TFComponent.Layout(TFComponent.LayoutTypes.FlexV) { UnitSizeWidth = 38 };
+            contentAreaLayout.LayoutParam.HeightResizePolicy = TFComponent.ResizePolicyTypes.Wrap;
+            contentAreaLayout.LayoutParam.Align = TFComponent.Aligns.LeftCenter;
             contentAreaLayout.LayoutParam.Padding.Bottom = 0;
 
             // BannerContent takes ownership of contentAreaLayout and disposes it along with its
@@ -99,7 +99,7 @@ namespace Com.Quavilor.TV.NotificationApp.UI
         private TFComponent.Layout basicLayout = null;      // icon & contents & additional
 
         // for rich
-        public BannerGUI(Models.NotificationInfo notification) : base(TFComponent.LayoutTypes.VerticalBox)
+        public BannerGUI(Models.NotificationInfo notification) : base(TFComponent.LayoutTypes.FlexV)
         {
             // uses layout padding
             LayoutParam.Padding.Top = 3;
@@ -108,8 +108,8 @@ namespace Com.Quavilor.TV.NotificationApp.UI
             LayoutParam.Padding.Right = 3;
             LayoutParam.ItemGap = 0;
             LayoutParam.Align = TFComponent.Aligns.Center;
-            LayoutParam.WidthResizePolicy = TFComponent.ResizePolicyTypes.UseNaturalSize;
-            LayoutParam.HeightResizePolicy = TFComponent.ResizePolicyTypes.UseNaturalSize;
+            LayoutParam.WidthResizePolicy = TFComponent.ResizePolicyTypes.Wrap;
+            LayoutParam.HeightResizePolicy = TFComponent.ResizePolicyTypes.Wrap;
 
             // Pair type 3 gets the icon and text row even for Rich or ImageOnly banners, so it can
             // show both sections. Every other type shows either the row or the rich view.
@@ -117,10 +117,10 @@ namespace Com.Quavilor.TV.NotificationApp.UI
                 (notification.BannerType != Models.BannerViewType.Rich && notification.BannerType != Models.BannerViewType.ImageOnly))
             {
                 NotiLogger.Info("title icon and title/description");
-                basicLayout = new TFComponent.Layout(TFComponent.LayoutTypes.HorizontalBox);
+                basicLayout = new TFComponent.Layout(TFComponent.LayoutTypes.Linear);
                 basicLayout.LayoutParam.ItemGap = 0;
-                basicLayout.LayoutParam.WidthResizePolicy = TFComponent.ResizePolicyTypes.UseNaturalSize;
-                basicLayout.LayoutParam.HeightResizePolicy = TFComponent.ResizePolicyTypes.UseNaturalSize;
+                basicLayout.LayoutParam.WidthResizePolicy = TFComponent.ResizePolicyTypes.Wrap;
+                basicLayout.LayoutParam.HeightResizePolicy = TFComponent.ResizePolicyTypes.Wrap;
                 Add(basicLayout);
                 CreateIconAndContent(notification);
             }
@@ -130,10 +130,10 @@ namespace Com.Quavilor.TV.NotificationApp.UI
             if (notification.BannerType == Models.BannerViewType.Rich || notification.BannerType == Models.BannerViewType.ImageOnly)
             {
                 NotiLogger.Info("rich content");
-                richLayout = new TFComponent.Layout(TFComponent.LayoutTypes.VerticalBox);
+                richLayout = new TFComponent.Layout(TFComponent.LayoutTypes.FlexV);
                 richLayout.LayoutParam.ItemGap = 0;
-                richLayout.LayoutParam.WidthResizePolicy = TFComponent.ResizePolicyTypes.UseNaturalSize;
-                richLayout.LayoutParam.HeightResizePolicy = TFComponent.ResizePolicyTypes.UseNaturalSize;
+                richLayout.LayoutParam.WidthResizePolicy = TFComponent.ResizePolicyTypes.Wrap;
+                richLayout.LayoutParam.HeightResizePolicy = TFComponent.ResizePolicyTypes.Wrap;
                 Add(richLayout);
 
                 richContent = new RichView(richLayout);
@@ -146,11 +146,11 @@ namespace Com.Quavilor.TV.NotificationApp.UI
             if (notification.IsPair && notification.HasAdditionInfo)
             {
                 NotiLogger.Info(notification.AdditionMessage ?? "");
-                additionLayout = new TFComponent.Layout(TFComponent.LayoutTypes.VerticalBox);
+                additionLayout = new TFComponent.Layout(TFComponent.LayoutTypes.FlexV);
                 additionLayout.LayoutParam.ItemGap = 0;
 
-                additionLayout.LayoutParam.WidthResizePolicy = TFComponent.ResizePolicyTypes.FitToChildren;
-                additionLayout.LayoutParam.HeightResizePolicy = TFComponent.ResizePolicyTypes.UseNaturalSize;
+                additionLayout.LayoutParam.WidthResizePolicy = TFComponent.ResizePolicyTypes.Wrap;
+                additionLayout.LayoutParam.HeightResizePolicy = TFComponent.ResizePolicyTypes.Wrap;
                 additionLayout.UnitSizeWidth = 44;
                 Add(additionLayout);
 
@@ -168,10 +168,10 @@ namespace Com.Quavilor.TV.NotificationApp.UI
 
         private void CreateButtonContent(Models.NotificationInfo notification)
         {
-            btnLayout = new TFComponent.Layout(TFComponent.LayoutTypes.VerticalBox) { UnitSizeWidth = 44 };
-            btnLayout.LayoutParam.WidthResizePolicy = TFComponent.ResizePolicyTypes.UseNaturalSize;
-            btnLayout.LayoutParam.HeightResizePolicy = TFComponent.ResizePolicyTypes.UseNaturalSize;
-            btnLayout.LayoutParam.Align = TFComponent.Aligns.End;
+            btnLayout = new TFComponent.Layout(TFComponent.LayoutTypes.FlexV) { UnitSizeWidth = 44 };
+            btnLayout.LayoutParam.WidthResizePolicy = TFComponent.ResizePolicyTypes.Wrap;
+            btnLayout.LayoutParam.HeightResizePolicy = TFComponent.ResizePolicyTypes.Wrap;
+            btnLayout.LayoutParam.Align = TFComponent.Aligns.RightCenter;
 
             btnContent = new ButtonContent(btnLayout);
             btnContent.Create(notification);

@@ -20,7 +20,7 @@ namespace Com.Quavilor.TV.NotificationApp.UI
         /// <summary>
         /// Constructor BannerIcon
         /// </summary>
-        public BannerIcon() : base(LayoutTypes.Flex_V)
+        public BannerIcon() : base(LayoutTypes.FlexV)
         {
             // The icon occupies a 4 by 4 unit cell, the same size as the loading circle drawn over
             // it.
@@ -117,8 +117,8 @@ namespace Com.Quavilor.TV.NotificationApp.UI
             {
                 if (loadingLayout == null)
                 {
-                    loadingLayout = new Layout(LayoutTypes.Normal);
-                    loadingLayout.LayoutParam.Align = Aligns.CenterLeft;
+                    loadingLayout = new Layout(LayoutTypes.Frame);
+                    loadingLayout.LayoutParam.Align = Aligns.LeftCenter;
                     this.Add(loadingLayout);
                     // Raised so the spinner draws above the icon and its background.
                     loadingLayout.RaiseToTop();
@@ -153,10 +153,10 @@ namespace Com.Quavilor.TV.NotificationApp.UI
             }
             switch (icon.LoadingStatus)
             {
-                case ImageBox.LoadingStatusTypes.LOADING:
+                case ImageBox.LoadingStatusTypes.Preparing:
                     OnImagePreparing();
                     break;
-                case ImageBox.LoadingStatusTypes.READY:
+                case ImageBox.LoadingStatusTypes.Ready:
                     OnImageReady();
                     break;
                 default:

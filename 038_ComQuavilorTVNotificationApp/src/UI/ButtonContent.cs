@@ -113,13 +113,13 @@ namespace Com.Quavilor.TV.NotificationApp.UI
 
         private void CreateCheckBoxLayout()
         {
-            checkboxLayout = new Layout(LayoutTypes.Normal)
+            checkboxLayout = new Layout(LayoutTypes.Frame)
             {
                 Name = "checkboxLayout"
             };
             checkboxLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
-            checkboxLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParentMinusPadding;
-            checkboxLayout.LayoutParam.Align = Aligns.CenterLeft;
+            checkboxLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
+            checkboxLayout.LayoutParam.Align = Aligns.LeftCenter;
             checkboxLayout.LayoutParam.ItemGap = 0;
         }
 
@@ -236,7 +236,7 @@ namespace Com.Quavilor.TV.NotificationApp.UI
         {
             if (buttonLayout != null)
             {
-                return (buttonLayout.LayoutParam.type == LayoutTypes.Flex_H);
+                return (buttonLayout.LayoutParam.type == LayoutTypes.FlexH);
             }
             else
                 return false;
@@ -348,18 +348,18 @@ namespace Com.Quavilor.TV.NotificationApp.UI
 
             if (useShortButton)
             {
-                buttonLayout = new Layout(LayoutTypes.Flex_H);
+                buttonLayout = new Layout(LayoutTypes.FlexH);
                 // Flex_H lets the two short buttons sit side by side within the remaining width.
-                buttonLayout.LayoutParam.Rearrange = RearrangeRules.Remain;
+                buttonLayout.LayoutParam.Rearrange = RearrangeRules.Off;
             }
             else
             {
-                buttonLayout = new Layout(LayoutTypes.Normal);
+                buttonLayout = new Layout(LayoutTypes.Frame);
             }
             buttonLayout.Name = "buttonLayout";
-            buttonLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParentMinusPadding;
-            buttonLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParentMinusPadding;
-            buttonLayout.LayoutParam.Align = Aligns.CenterLeft;
+            buttonLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+            buttonLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
+            buttonLayout.LayoutParam.Align = Aligns.LeftCenter;
             buttonLayout.LayoutParam.ItemGap = 1;
 
         }
@@ -450,7 +450,7 @@ namespace Com.Quavilor.TV.NotificationApp.UI
             return false;
         }
 
-        private void OnComponentExecute(object source, Component.ExecuteEventArgs e)
+        private void OnComponentExecute(object source, ExecuteEventArgs e)
         {
             NotiLogger.Error("OnButtonExecute!");
             if (ButtonClick != null && source is ButtonBasicText button)

@@ -142,7 +142,7 @@ namespace Com.Quavilor.TV.NotificationApp.UI
             Add(bannerViewLayout);
 
             // content layout ( Icon, BG, BannerGUI )
-            contentLayout = new Layout(LayoutTypes.Grid);
+            contentLayout = new Layout(LayoutTypes.Frame);
             contentLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             contentLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             contentLayout.LayoutParam.Padding.Bottom = 0;
@@ -160,6 +160,13 @@ namespace Com.Quavilor.TV.NotificationApp.UI
             notificationBannerGUI.btnContent.ButtonClick += OnBannerButtonClicked;
             notificationBannerGUI.btnContent.ComponentFocused += OnBannerComponentFocused;
             contentLayout.Add(notificationBannerGUI);
+
+            // As in ReCreateGUI: buttonless notifications still get a default button, so that
+            // focus has somewhere to land.
+            if (notification.IsButtonless)
+            {
+                notificationBannerGUI.btnContent.CreateDefaultButton();
+            }
 
             RotateManager.Current.ScreenRotate += OnWindowRotated;
             InputEnabler["Touch"] = true;
@@ -220,10 +227,10 @@ namespace Com.Quavilor.TV.NotificationApp.UI
                     Name = "ViewAllButtonArea",
                     UnitSizeHeight = 16
                 };
-                viewAllAreaLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToChild;
+                viewAllAreaLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Wrap;
                 viewAllAreaLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
                 viewAllAreaLayout.LayoutParam.ItemGap = 0;
-                viewAllAreaLayout.LayoutParam.Align = Aligns.VCenterHCenter;
+                viewAllAreaLayout.LayoutParam.Align = Aligns.Center;
                 viewAllAreaLayout.LayoutParam.Padding.Top = 1;
                 viewAllAreaLayout.LayoutParam.Padding.Bottom = 1;
                 bannerViewLayout.Add(viewAllAreaLayout);
@@ -238,7 +245,7 @@ namespace Com.Quavilor.TV.NotificationApp.UI
                 };
                 viewAllButtonLyt.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
                 viewAllButtonLyt.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
-                viewAllButtonLyt.LayoutParam.Align = Aligns.VCenterHCenter;
+                viewAllButtonLyt.LayoutParam.Align = Aligns.Center;
             }
 
             if (viewAllButton == null)
@@ -793,7 +800,7 @@ namespace Com.Quavilor.TV.NotificationApp.UI
             return false;
         }
 
-        void OnViewAllButtonExecute(object source, Component.ExecuteEventArgs e)
+        void OnViewAllButtonExecute(object source, ExecuteEventArgs e)
         {
             NotiLogger.Error("OnViewAllButtonExecute!");
             if ((ViewAllButtonClick != null) && (source is ButtonBasicText ViewAllButton))

@@ -64,7 +64,7 @@ namespace Com.Quavilor.TV.NotificationApp.UI
 		public event Action OnReturnButtonClick;
 
 		public NotificationCenterView()
-			: base(LayoutTypes.ItemSpacing)
+			: base(LayoutTypes.FlexV)
 		{
 
 			UnitSize = new UnitSize(baseLayoutUnitWidth, 125);
@@ -75,7 +75,7 @@ namespace Com.Quavilor.TV.NotificationApp.UI
 			mainLayout.LayoutParam.Padding.Right = 0;
 			mainLayout.LayoutParam.Padding.Left = 0;
 			mainLayout.LayoutParam.ItemGap = 2;
-			mainLayout.LayoutParam.Align = Aligns.Left;
+			mainLayout.LayoutParam.Align = Aligns.LeftCenter;
 			Add(mainLayout);
 
 
@@ -96,12 +96,12 @@ namespace Com.Quavilor.TV.NotificationApp.UI
 
 			// The body height is measured before any list is attached, so the panel opens at its
 			// final size.
-			bodyLayout = new Layout(LayoutTypes.ItemSpacing)
+			bodyLayout = new Layout(LayoutTypes.FlexV)
 			{
 				UnitSizeHeight = CalculateListHeight(NotificationDataController.Instance.GetNotificationList()),
 			};
 			bodyLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fixed;
-			bodyLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Manual;
+			bodyLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fixed;
 			mainLayout.Add(bodyLayout);
 
 			bgImage = new ImageBox()
@@ -698,7 +698,7 @@ namespace Com.Quavilor.TV.NotificationApp.UI
 				PointSize = Constant.T24,
 				ThemeTextColorPreset = "CP_Info1100",
 				TextWeight = "QuavilorOneUI_400",
-				OverflowOption = TextBox.OverflowOptionTypes.Ellipsis,
+				OverflowOption = TextBox.OverFlowOption1,
 			};
 
 			noNotificationText.VerticalAlign = VerticalAlignment.Center;
@@ -710,9 +710,9 @@ namespace Com.Quavilor.TV.NotificationApp.UI
 			{
 				UnitSize = new UnitSize(baseLayoutUnitWidth, 7),
 			};
-			closeButtonLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Manual;
-			closeButtonLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Manual;
-			closeButtonLayout.LayoutParam.Align = Aligns.Right;
+			closeButtonLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fixed;
+			closeButtonLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fixed;
+			closeButtonLayout.LayoutParam.Align = Aligns.RightCenter;
 			closeButtonLayout.LayoutParam.ItemGap = 0;
 			// The close button sits in its own row below the body, not inside it.
 			mainLayout.Add(closeButtonLayout);
@@ -854,7 +854,7 @@ namespace Com.Quavilor.TV.NotificationApp.UI
 			return false;
 		}
 
-		private void OnReturnButtonExecute(object source, Component.ExecuteEventArgs e)
+		private void OnReturnButtonExecute(object source, ExecuteEventArgs e)
 		{
 			NotiLogger.Error("OnReturnButtonExecute!");
 			if (OnReturnButtonClick != null && source is ButtonBasicText)
@@ -868,7 +868,7 @@ namespace Com.Quavilor.TV.NotificationApp.UI
 		/// Holds one group at index 0, which all edit methods use. Index 0 is reserved for the pair
 		/// notice when one exists.
 		/// </summary>
-		public class NotificationListBridge : Bridge
+		public class NotificationListBridge : BindableBridge
 		{
 			public event Action OnListViewFocusLost;
 			private List<List<NotificationInfo>> mDatas;
@@ -884,7 +884,7 @@ namespace Com.Quavilor.TV.NotificationApp.UI
 				mDatas = new List<List<NotificationInfo>> { datas };
 			}
 
-			public override bool IsNeedItemDivider(int groupIndex, int itemIndex)
+			public bool IsNeedItemDivider(int groupIndex, int itemIndex)
 			{
 				return false;
 			}

@@ -1,5 +1,4 @@
 using System;
-using Com.Quavilor.TV.NotificationApp.Logic;
 using Com.Quavilor.TV.NotificationApp.Models;
 using Com.Quavilor.TV.NotificationApp.UI.Components;
 using Tizen.NUI.BaseComponents;
@@ -82,10 +81,10 @@ namespace Com.Quavilor.TV.NotificationApp.UI
         {
             // Builds a linear root layout that fills its parent, with no gap and no bottom
             // padding. It is used when ClearAll has dropped the previous one.
-            RootLayout = new Layout(LayoutTypes.LinearLayout);
+            RootLayout = new Layout(LayoutTypes.Linear);
             RootLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             RootLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
-            RootLayout.LayoutParam.Align = Aligns.Middle;
+            RootLayout.LayoutParam.Align = Aligns.Center;
             RootLayout.LayoutParam.Padding.Bottom = 0;
             RootLayout.LayoutParam.ItemGap = 0;
         }
@@ -117,7 +116,7 @@ namespace Com.Quavilor.TV.NotificationApp.UI
                     Name = "thumbnail",
                     UnitSize = new UnitSize(44, notification.IsPair ? 23 : 25),
                     ResourceUrl = notification.ThumbnailPath,
-                    ScaleType = ImageBox.ScaleTypes.ScaleToFill
+                    ScaleType = ImageBox.ScaleTypes.Fill
                 };
                 RootLayout.Add(Thumbnail);
             }
@@ -163,7 +162,7 @@ namespace Com.Quavilor.TV.NotificationApp.UI
                         Name = "thumbnail",
                         ImageArray = fullpaths,
                         UnitSize = new UnitSize(44, 18),
-                        ScaleType = FrameImageBox.ScaleTypes.ScaleToFill,
+                        ScaleType = FrameImageBox.ScaleTypes.Fill,
                         LiteAnimationOff = false
                     };
                 }
@@ -175,7 +174,7 @@ namespace Com.Quavilor.TV.NotificationApp.UI
                         Name = "thumbnail",
                         JsonFilePath = imageOnlyInfo.JsonUrl,
                         UnitSize = new UnitSize(44, 18),
-                        ScaleType = FrameImageBox.ScaleTypes.ScaleToFill,
+                        ScaleType = FrameImageBox.ScaleTypes.Fill,
                         LiteAnimationOff = false
                     };
                 }
@@ -192,7 +191,7 @@ namespace Com.Quavilor.TV.NotificationApp.UI
                     Name = "thumbnail",
                     UnitSize = new UnitSize(44, 18),
                     ResourceUrl = imageOnlyInfo.Url,
-                    ScaleType = ImageBox.ScaleTypes.ScaleToFill
+                    ScaleType = ImageBox.ScaleTypes.Fill
                 };
                 RootLayout.Add(Thumbnail);
             }
@@ -250,7 +249,7 @@ namespace Com.Quavilor.TV.NotificationApp.UI
                     Name = "Title",
                     UnitSize = new UnitSize(38, 5),
                     PointSize = Constant.T24,
-                    OverflowOption = OverflowOptionType.MarqueeEllipsis,
+                    OverflowOption = TextBox.OverFlowOption4,
                     ThemeTextColorPreset = "CP_Info1100",
                     TextWeight = "QuavilorOneUI_600", //T24 need to treat as Bold
                     VerticalAlign = Tizen.NUI.VerticalAlignment.Center,
@@ -278,7 +277,7 @@ namespace Com.Quavilor.TV.NotificationApp.UI
                     Name = "Description",
                     UnitSize = new UnitSize(38, 4),
                     PointSize = Constant.T20,
-                    OverflowOption = OverflowOptionType.MarqueeEllipsis,
+                    OverflowOption = TextBox.OverFlowOption4,
                     ThemeTextColorPreset = "CP_Info1100",
                     TextWeight = "QuavilorOneUI_500",
                     VerticalAlign = Tizen.NUI.VerticalAlignment.Top

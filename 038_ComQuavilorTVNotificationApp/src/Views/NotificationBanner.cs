@@ -52,7 +52,7 @@ namespace Com.Quavilor.TV.NotificationApp.Views
         /// is copied into info and cleared in PopupHiddenFinished.
         /// </summary>
         NotificationInfo newInfo;
-        Layout topRightLayout = new Layout(LayoutTypes.LayoutTypeAbsolute);
+        Layout topRightLayout = new Layout(LayoutTypes.Absolute);
 
         /// <summary>
         /// Read by OnBannerViewHideReady and the PopupHiddenFinished handler. While it is
@@ -287,7 +287,7 @@ namespace Com.Quavilor.TV.NotificationApp.Views
         
         protected override void OnCreate()
         {
-            AppStatus.CurrentStatus = AppStatus.STATUS_BANNER;
+            AppStatus.CurrentStatus = AppStatus.StatusValue.Banner;
             // Keeps the earliest shown time. -1 means no notification has been shown yet.
             if (AppStatus.firstShownNotificationTime == -1)
                 AppStatus.firstShownNotificationTime = pair_info != null ? pair_info.CreateTime : info.CreateTime;
@@ -296,7 +296,7 @@ namespace Com.Quavilor.TV.NotificationApp.Views
 
             topRightLayout.Name = "topRightLayout";
 
-            topRightLayout.LayoutParam.Align = Aligns.Right | Aligns.Top;
+            topRightLayout.LayoutParam.Align = Aligns.TopRight;
             // RTL is off and the alignment is top-right, so the banner keeps its corner under
             // right-to-left locales.
             topRightLayout.LayoutParam.EnableRTL = false;
@@ -347,7 +347,7 @@ namespace Com.Quavilor.TV.NotificationApp.Views
             NotiLogger.Info("SetUsbSwitch(1)");
             // Sets the USB switch back to 1; OnFocusGained sets it to 0 while a banner has focus.
             UsbSwitchAPI.SetUsbSwitch(1);
-            AppStatus.CurrentStatus = AppStatus.STATUS_NONE;
+            AppStatus.CurrentStatus = AppStatus.StatusValue.None;
             AppStatus.IsNewNotification = false;
 
             if (bannerView != null)
@@ -410,7 +410,7 @@ namespace Com.Quavilor.TV.NotificationApp.Views
                     && bannerView.btnContents.Buttons.Length == 0)
                 {
                     NotiLogger.Debug($"toast has no button, ActiveStyleArgs.DefaultButton -> {defaultBtn}");
-                    AppStatus.CurrentStatus = AppStatus.STATUS_BANNER;
+                    AppStatus.CurrentStatus = AppStatus.StatusValue.Banner;
                     return;
                 }
 
@@ -434,7 +434,7 @@ namespace Com.Quavilor.TV.NotificationApp.Views
             NotiLogger.Info("SetUsbSwitch(0)");
             UsbSwitchAPI.SetUsbSwitch(0);
 
-            AppStatus.CurrentStatus = AppStatus.STATUS_BANNER;
+            AppStatus.CurrentStatus = AppStatus.StatusValue.Banner;
         }
 
         protected override void OnPause()

@@ -114,8 +114,8 @@ namespace Com.Quavilor.TV.NotificationApp.Views
             // start first.
             SetDelayTimer();
 
-            centerRightLayout = new TV_FLUX.Component.Layout(TV_FLUX.Component.LayoutTypes.FIT);
-            centerRightLayout.LayoutParam.Align = TV_FLUX.Component.Aligns.RIGHT;
+            centerRightLayout = new TV_FLUX.Component.Layout(TV_FLUX.Component.LayoutTypes.Frame);
+            centerRightLayout.LayoutParam.Align = TV_FLUX.Component.Aligns.RightCenter;
             centerRightLayout.LayoutParam.Padding = new TV_FLUX.Component.Padding { Top = 5, Right = 5 };
             centerRightLayout.LayoutParam.EnableRTL = false;
             centerRightLayout.LayoutParam.ExpandWidthToUIArea = true;

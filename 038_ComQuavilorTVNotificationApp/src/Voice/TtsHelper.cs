@@ -6,9 +6,8 @@ using NotificationAppTextResources;
 using Com.Quavilor.TV.NotificationApp.Models;
 using Com.Quavilor.TV.NotificationApp.UI;
 using Tizen.Uix.Tts;
-using Com.Quavilor.TV.NotificationApp.Common;
 using Tizen.TV.Logger;
-using Com.Quavilor.TV.NotificationApp.UI.BannerContent;
+using static Com.Quavilor.TV.NotificationApp.UI.BannerContent;
 
 namespace Com.Quavilor.TV.NotificationApp.Voice
 {

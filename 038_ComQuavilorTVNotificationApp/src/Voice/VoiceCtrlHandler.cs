@@ -1,9 +1,6 @@
 using Tizen.Applications;
 using Tizen.NUI;
 using Tizen.NUI.Builder;
-using Tizen.TV.NUI.Components;
-using Com.Quavilor.TV.NotificationApp.Common;
-using Com.Quavilor.TV.NotificationApp.Commands;
 using Tizen.TV.Service.VoiceInteraction;
 using NotificationAppTextResources;
 using Tizen.TV.Logger;

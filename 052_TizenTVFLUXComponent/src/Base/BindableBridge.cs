@@ -95,5 +95,23 @@ namespace Tizen.TV.FLUX.Component
         {
             Owner?.NotifyItemRangeChanged(groupIndex, itemIndex, itemCount);
         }
+
+        /// <summary>Tells the list that items were inserted in a group.</summary>
+        public void NotifyDataInserted(int groupIndex, int itemIndex, int itemCount)
+        {
+            Owner?.NotifyItemRangeInserted(groupIndex, itemIndex, itemCount);
+        }
+
+        /// <summary>Tells the list that items were removed from a group.</summary>
+        public void NotifyDataRemoved(int groupIndex, int itemIndex, int itemCount)
+        {
+            Owner?.NotifyItemRangeRemoved(groupIndex, itemIndex, itemCount);
+        }
+
+        /// <summary>Tells the list that all its data changed: it lays its items out again from the start.</summary>
+        public void NotifyDataReset()
+        {
+            Owner?.SetBridge(this);
+        }
     }
 }

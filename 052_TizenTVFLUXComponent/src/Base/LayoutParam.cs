@@ -54,5 +54,8 @@ namespace Tizen.TV.FLUX.Component
         public LayoutTypes? type { get; set; }
 
         private Aligns? itemAlign;
+
+        /// <summary>The item's priority among its siblings (kept: no layout here ranks items by it).</summary>
+        public int Priority { get; set; }
     }
 }

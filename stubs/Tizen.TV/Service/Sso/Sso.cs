@@ -25,5 +25,17 @@ namespace Tizen.TV.Service.Sso
             callback?.Invoke(userData, -1, "");
             return 0;
         }
+
+        /// <summary>The signed-in account: its id is the login uid (none here).</summary>
+        public class LoginInfo
+        {
+            public string LoginId { get; set; }
+        }
+
+        public static int GetLoginInfo(out LoginInfo loginInfo)
+        {
+            loginInfo = new LoginInfo { LoginId = GetLoginUid() };
+            return 0;
+        }
     }
 }

@@ -1,0 +1,51 @@
+using Tizen.Applications;
+using Tizen.Applications.Notifications;
+
+namespace Com.Quavilor.TV.NotificationApp.Tests
+{
+    /// <summary>The app's test requests (app controls <c>testtest</c>, <c>tomato</c>, <c>view=banner</c>): they post notifications.</summary>
+    internal class Test
+    {
+        private static Test instance;
+
+        public static Test Instance => instance ??= new Test();
+
+        private int count;
+
+        private void Post(string tag, string title, string content)
+        {
+            count++;
+            NotificationManager.Post(new Notification
+            {
+                Tag = tag + count,
+                Title = title,
+                Content = content,
+            });
+        }
+
+        public void SendDummyNotification()
+        {
+            Post("dummy", "Test notification " + (count + 1), "This is a test notification.");
+        }
+
+        public void TestVideoNotification()
+        {
+            Post("video", "Video notification " + (count + 1), "This notification carries no video here.");
+        }
+
+        public void TomatoTest()
+        {
+            Post("tomato", "Tomato", "Tomato test notification.");
+        }
+
+        /// <summary>Posts a notification with the request's "title" and "message" (defaults when absent).</summary>
+        public void SendBannerViewTestNotification(ReceivedAppControl appControl)
+        {
+            string title = null;
+            string message = null;
+            appControl?.ExtraData?.TryGet("title", out title);
+            appControl?.ExtraData?.TryGet("message", out message);
+            Post("banner", title ?? "Banner test", message ?? "Banner view type check.");
+        }
+    }
+}
