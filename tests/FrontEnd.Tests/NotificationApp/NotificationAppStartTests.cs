@@ -1,0 +1,161 @@
+using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Xunit;
+
+namespace FrontEnd.Tests.NotificationApp
+{
+    /// <summary>The notification app started as a program (its Main) with its launch request's extra data as arguments,
+    /// app controls, keys and `tree` on its standard input (its own test request `testtest=send` posts a notification),
+    /// its log and tree read back. Each run keeps its shared folder (TZ_USER_SHARE) to itself.</summary>
+    public class NotificationAppStartTests
+    {
+        private const string AppId = "Com.Quavilor.TV.NotificationApp";
+
+        private static string ProgramPath()
+        {
+            string output = AppContext.BaseDirectory.TrimEnd('/');
+            string framework = Path.GetFileName(output);
+            string configuration = Path.GetFileName(Path.GetDirectoryName(output));
+            string root = output;
+            while (!File.Exists(Path.Combine(root, "FrontEnd.sln")))
+            {
+                root = Path.GetDirectoryName(root);
+            }
+            return Path.Combine(root, "038_ComQuavilorTVNotificationApp", "bin", configuration, framework, AppId + ".dll");
+        }
+
+        private static string[] Run(string[] input, params string[] args)
+        {
+            string share = Path.Combine(Path.GetTempPath(), "notification-app-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(share);
+            var start = new ProcessStartInfo("dotnet")
+            {
+                RedirectStandardInput = true,
+                RedirectStandardError = true,
+                RedirectStandardOutput = true,
+                UseShellExecute = false,
+            };
+            start.Environment["TZ_USER_SHARE"] = share;
+            start.ArgumentList.Add("exec");
+            start.ArgumentList.Add(ProgramPath());
+            foreach (string arg in args)
+            {
+                start.ArgumentList.Add(arg);
+            }
+            var log = new ConcurrentQueue<string>();
+            var terminated = new ManualResetEventSlim();
+            try
+            {
+                using (Process program = Process.Start(start))
+                {
+                    DataReceivedEventHandler read = (s, e) =>
+                    {
+                        if (e.Data == null)
+                        {
+                            return;
+                        }
+                        log.Enqueue(e.Data);
+                        if (e.Data.Contains("> Terminated " + AppId))
+                        {
+                            terminated.Set();
+                        }
+                    };
+                    program.OutputDataReceived += read;
+                    program.ErrorDataReceived += read;
+                    program.BeginOutputReadLine();
+                    program.BeginErrorReadLine();
+                    foreach (string line in input)
+                    {
+                        program.StandardInput.WriteLine(line);
+                    }
+                    program.StandardInput.Close();
+                    Assert.True(terminated.Wait(60000));
+                    if (!program.WaitForExit(3000))
+                    {
+                        program.Kill();
+                    }
+                    program.WaitForExit();
+                }
+            }
+            finally
+            {
+                Directory.Delete(share, true);
+            }
+            return log.ToArray();
+        }
+
+        [Fact]
+        public void APostedNotificationShowsItsBannerWithACloseButton()
+        {
+            string[] lines = Run(new[] { "wait 300", "appcontrol testtest=send", "wait 300", "tree", "exit" });
+
+            Assert.Contains(lines, l => l.Trim() == "TextBox Title \"Test notification 1\"");
+            Assert.Contains(lines, l => l.Trim() == "TextBox Description \"This is a test notification.\"");
+            Assert.Contains(lines, l => l.Trim() == "ButtonBasicText \"Close\" *");
+        }
+
+        [Fact]
+        public void TheCenterListsTheStoredNotificationAndBackClosesIt()
+        {
+            string[] lines = Run(new[] { "wait 300", "appcontrol testtest=send", "wait 300", "appcontrol view=center", "wait 1200",
+                "tree", "XF86Back", "wait 300", "exit" });
+
+            int center = Array.FindIndex(lines, l => l.Trim() == "NotificationCenterView");
+            Assert.True(center > 0);
+            Assert.DoesNotContain(lines.Skip(center), l => l.Trim() == "NotificationBannerView");
+            Assert.Contains(lines.Skip(center), l => l.Trim() == "TextBox Title \"Test notification 1\"");
+            Assert.Contains(lines, l => l.Trim() == "TextBox HeaderTitle \"Notification (1)\"");
+            Assert.Contains(lines, l => l.Contains("> [KPI] NOTI_CENTER: ") && l.Contains("ct=Return"));
+        }
+
+        [Fact]
+        public void TheSettingPopupOpensOverTheCenterAtItsServiceAndBackGoesBackToTheCenter()
+        {
+            string[] lines = Run(new[] { "wait 300", "appcontrol view=center", "wait 1200", "appcontrol view=setting focus_to=Weather",
+                "wait 300", "tree", "XF86Back", "wait 300", "tree", "exit" });
+
+            Assert.Contains(lines, l => l.Trim() == "TextBox SettingService \"Weather\"");
+            int closed = Array.FindIndex(lines, l => l.EndsWith("> Destroy SettingPopup"));
+            Assert.True(closed > 0);
+            Assert.DoesNotContain(lines.Take(closed), l => l.EndsWith("> Destroy NotiCenterHome"));
+            Assert.Contains(lines.Skip(closed), l => l.Trim() == "TextBox \"There are no notifications.\"");
+        }
+
+        [Fact]
+        public void AnExpiredAlarmDeletesTheNotificationOfItsAppAndUid()
+        {
+            string[] lines = Run(new[] { "wait 300", "appcontrol testtest=send", "wait 300",
+                "appcontrol expired_notification=1," + AppId, "wait 300", "appcontrol view=center", "wait 1200", "tree", "exit" });
+
+            Assert.Contains(lines, l => l.EndsWith("> event DeleteNotification on 1 of " + AppId));
+            Assert.Contains(lines, l => l.Trim() == "TextBox HeaderTitle \"Notification (0)\"");
+            Assert.Contains(lines, l => l.Trim() == "TextBox \"There are no notifications.\"");
+        }
+
+        [Fact]
+        public void APrivateIdAddsOnlyAKnownNotificationAndOnlyBeforeTheListenerDeliversOne()
+        {
+            string[] lines = Run(new[] { "wait 300", "appcontrol NOTIFICATION_PRIVATE_ID=-1", "appcontrol NOTIFICATION_PRIVATE_ID=7",
+                "appcontrol testtest=send", "wait 300", "appcontrol NOTIFICATION_PRIVATE_ID=1", "exit" });
+
+            Assert.Contains(lines, l => l.EndsWith("> notification has been deleted"));
+            Assert.Contains(lines, l => l.EndsWith("> notification 7 not found."));
+            Assert.Contains(lines, l => l.Contains("OnNotificationEventReceived") && l.EndsWith("> ignored"));
+            Assert.Single(lines, l => l.EndsWith("> Create Banner") && l.Contains("NotificationView.cs"));
+        }
+
+        [Fact]
+        public void AnIdleLaunchEndsOnItsOwnAfterTheClampedPreloadDelay()
+        {
+            string[] lines = Run(new[] { "wait 6500" }, "preload=1");
+
+            Assert.Contains(lines, l => l.EndsWith("> 3s timer start"));
+            Assert.Contains(lines, l => l.EndsWith("> time's up"));
+            Assert.Contains(lines, l => l.EndsWith("> Exit") && l.Contains("AppStatus.cs"));
+        }
+    }
+}
