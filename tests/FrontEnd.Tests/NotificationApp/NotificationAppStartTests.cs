@@ -28,10 +28,14 @@ namespace FrontEnd.Tests.NotificationApp
             return Path.Combine(root, "038_ComQuavilorTVNotificationApp", "bin", configuration, framework, AppId + ".dll");
         }
 
-        private static string[] Run(string[] input, params string[] args)
+        private static string[] Run(string[] input, params string[] args) => Run(null, input, args);
+
+        /// <summary>Runs the program; <paramref name="prepare"/> gets its shared folder before it starts.</summary>
+        private static string[] Run(Action<string> prepare, string[] input, params string[] args)
         {
             string share = Path.Combine(Path.GetTempPath(), "notification-app-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(share);
+            prepare?.Invoke(share);
             var start = new ProcessStartInfo("dotnet")
             {
                 RedirectStandardInput = true,
@@ -146,6 +150,28 @@ namespace FrontEnd.Tests.NotificationApp
             Assert.Contains(lines, l => l.EndsWith("> notification 7 not found."));
             Assert.Contains(lines, l => l.Contains("OnNotificationEventReceived") && l.EndsWith("> ignored"));
             Assert.Single(lines, l => l.EndsWith("> Create Banner") && l.Contains("NotificationView.cs"));
+        }
+
+        [Fact]
+        public void OkOnTheBannersCloseButtonReportsItsButtonAndClosesTheBanner()
+        {
+            string[] lines = Run(new[] { "wait 300", "appcontrol testtest=send", "wait 300", "Return", "wait 600", "exit" });
+
+            Assert.Contains(lines, l => l.EndsWith("> event Button1 on 1 of " + AppId));
+            Assert.Contains(lines, l => l.Contains("> [KPI] BTN_SEL: "));
+            Assert.Contains(lines, l => l.EndsWith("> action Close closetype ClickButton"));
+            Assert.Contains(lines, l => l.EndsWith("> Destroy Banner"));
+        }
+
+        [Fact]
+        public void TheBoxIsResetOnlyOnceEvenOnALaterFirstBootRequest()
+        {
+            string old = null;
+            string[] lines = Run(share => File.WriteAllText(old = Path.Combine(share, "old.png"), "x"),
+                new[] { "wait 300", "appcontrol firstboot=1", "exit" });
+
+            Assert.Single(lines, l => l.EndsWith("> reset notification"));
+            Assert.Contains(lines, l => l.EndsWith("> delete:" + old));
         }
 
         [Fact]
