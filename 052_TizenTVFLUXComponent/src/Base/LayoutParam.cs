@@ -59,5 +59,8 @@ namespace Tizen.TV.FLUX.Component
         internal NativeMargin Margin => margin ??= new NativeMargin();
 
         private NativeMargin margin;
+
+        /// <summary>The item's priority among its siblings (kept: no layout here ranks items by it).</summary>
+        public int Priority { get; set; }
     }
 }
