@@ -5,7 +5,7 @@ namespace Tizen.TV.App.ChannelList.ChannelList
   /// <summary>
   /// Carries the new TV mode when the antenna changes.
   /// </summary>
-  public class AntennaChangedArgs : System.EventArgs
+  public class AntennaChangedArgs : global::System.EventArgs
   {
     public AntennaChangedArgs(Broadcast.TVService.Types.TvMode _tvmode)
     {

@@ -33,9 +33,9 @@ namespace Tizen.TV.App.ChannelList.ChannelList
       {
         Logger.Debug($"bixby: response status: {response.status} ");
 
-        if (response.status == BixbyResponseStatus.CompleteSuccess)
+        if (response.status == BixbyResponseStatus.Success)
         {
-          var resp = new System.Text.Json.Nodes.JsonObject {
+          var resp = new global::System.Text.Json.Nodes.JsonObject {
             { "result_code", "SUCCESS" }
           };
 
@@ -53,7 +53,7 @@ namespace Tizen.TV.App.ChannelList.ChannelList
         {
           Logger.Debug("bixby: BixbyResponseStatus.NotExistsFavChList");
 
-          var resp = new System.Text.Json.Nodes.JsonObject {
+          var resp = new global::System.Text.Json.Nodes.JsonObject {
             { "result_code", "NOT_EXISTS_FAV_CH_LIST" }
           };
           

@@ -19,8 +19,8 @@ namespace Tizen.TV.App.ChannelList.ChannelList
 
         // Every path ends the request through OpenFinished or through a handler that takes the
         // key, so the assistant always gets an answer for it.
-        EventManager.Instance.SendEvent(Event.OpenFinished,
-          new BixbyResponse(e.ActionHandlerKey, BixbyResponseStatus.Failed, ""));
+        EventManager.Instance.SendEvent(Event.BixbySendResponse,
+          new BixbyResponse(e.ActionHandlerKey, BixbyResponseStatus.Failure, ""));
 
         return;
       }
@@ -33,8 +33,8 @@ namespace Tizen.TV.App.ChannelList.ChannelList
       {
         Logger.Debug("bixby: it is not TVS source");
 
-        EventManager.Instance.SendEvent(Event.OpenFinished,
-          new BixbyResponse(e.ActionHandlerKey, BixbyResponseStatus.Failed, ""));
+        EventManager.Instance.SendEvent(Event.BixbySendResponse,
+          new BixbyResponse(e.ActionHandlerKey, BixbyResponseStatus.Failure, ""));
         return;
       }
 
@@ -52,10 +52,10 @@ namespace Tizen.TV.App.ChannelList.ChannelList
         if (isVisible == false)
         {
           Logger.Debug("bixby: SendEvent: AppEventBixbyChannellistRestart, myChList");
-          EventManager.Instance.SendEvent(Event.BixbyRestart, "myChList");
+          EventManager.Instance.SendEvent(Event.AppEventBixbyChannellistRestart, "myChList");
 
-          EventManager.Instance.SendEvent(Event.OpenFinished,
-            new BixbyResponse(e.ActionHandlerKey, BixbyResponseStatus.CompleteSuccess, ""));
+          EventManager.Instance.SendEvent(Event.BixbySendResponse,
+            new BixbyResponse(e.ActionHandlerKey, BixbyResponseStatus.Success, ""));
         }
         else
         {
@@ -65,15 +65,15 @@ namespace Tizen.TV.App.ChannelList.ChannelList
           {
             Logger.Debug("bixby: app is going to resume - set launch parameters");
 
-            EventManager.Instance.SendEvent(Event.OpenFinished,
-              new BixbyResponse(e.ActionHandlerKey, BixbyResponseStatus.CompleteSuccess, ""));
+            EventManager.Instance.SendEvent(Event.BixbySendResponse,
+              new BixbyResponse(e.ActionHandlerKey, BixbyResponseStatus.Success, ""));
           }
           else
           {
             Logger.Debug("bixby: SendEvent: AppEventBixbySelectedChannellist");
             // When the app is visible and running, the key goes to the view switch, which must
             // complete the request itself.
-            EventManager.Instance.SendEvent(Event.BixbySelected, e.ActionHandlerKey);
+            EventManager.Instance.SendEvent(Event.AppEventBixbySelectedChannellist, e.ActionHandlerKey);
           }
         }
       }
@@ -91,7 +91,7 @@ namespace Tizen.TV.App.ChannelList.ChannelList
           if (serviceList.Count == 0)
           {
             Logger.Debug("bixby: no favorites list - exit app");
-            EventManager.Instance.SendEvent(Event.OpenFinished,
+            EventManager.Instance.SendEvent(Event.BixbySendResponse,
               new BixbyResponse(e.ActionHandlerKey, BixbyResponseStatus.NotExistsFavChList, ""));
 
             // The assistant gets the "no favourites" result before the app is told to exit.
@@ -100,10 +100,10 @@ namespace Tizen.TV.App.ChannelList.ChannelList
           else
           {
             Logger.Debug("bixby: SendEvent: AppEventBixbyChannellistRestart, favoriteChList");
-            EventManager.Instance.SendEvent(Event.BixbyRestart, "favoriteChList");
+            EventManager.Instance.SendEvent(Event.AppEventBixbyChannellistRestart, "favoriteChList");
 
-            EventManager.Instance.SendEvent(Event.OpenFinished,
-                new BixbyResponse(e.ActionHandlerKey, BixbyResponseStatus.CompleteSuccess, ""));
+            EventManager.Instance.SendEvent(Event.BixbySendResponse,
+                new BixbyResponse(e.ActionHandlerKey, BixbyResponseStatus.Success, ""));
           }
         }
         else
@@ -113,7 +113,7 @@ namespace Tizen.TV.App.ChannelList.ChannelList
             if (serviceList.Count == 0)
             {
               Logger.Debug("bixby: no favorites list - exit app");
-              EventManager.Instance.SendEvent(Event.OpenFinished,
+              EventManager.Instance.SendEvent(Event.BixbySendResponse,
                 new BixbyResponse(e.ActionHandlerKey, BixbyResponseStatus.NotExistsFavChList, ""));
 
               EventManager.Instance.SendEvent(Event.AppExit, null);
@@ -131,7 +131,7 @@ namespace Tizen.TV.App.ChannelList.ChannelList
           else
           {
             Logger.Debug("bixby: SendEvent: AppEventBixbyFavorite");
-            EventManager.Instance.SendEvent(Event.BixbyFavorite, e.ActionHandlerKey);
+            EventManager.Instance.SendEvent(Event.AppEventBixbyFavorite, e.ActionHandlerKey);
           }
         }
       }
@@ -144,21 +144,21 @@ namespace Tizen.TV.App.ChannelList.ChannelList
         if (false == isVisible)
         {
           Logger.Debug("bixby: SendEvent: AppEventBixbyChannellistRestart, settings");
-          EventManager.Instance.SendEvent(Event.BixbyRestart, "settings");
+          EventManager.Instance.SendEvent(Event.AppEventBixbyChannellistRestart, "settings");
 
-          EventManager.Instance.SendEvent(Event.OpenFinished,
-            new BixbyResponse(e.ActionHandlerKey, BixbyResponseStatus.CompleteSuccess, ""));
+          EventManager.Instance.SendEvent(Event.BixbySendResponse,
+            new BixbyResponse(e.ActionHandlerKey, BixbyResponseStatus.Success, ""));
         }
         else
         {
           Logger.Debug("bixby: SendEvent: AppEventBixbyOption");
-          EventManager.Instance.SendEvent(Event.BixbyOption, e.ActionHandlerKey);
+          EventManager.Instance.SendEvent(Event.AppEventBixbyOption, e.ActionHandlerKey);
         }
       }
       else
       {
-        EventManager.Instance.SendEvent(Event.OpenFinished,
-          new BixbyResponse(e.ActionHandlerKey, BixbyResponseStatus.Failed, ""));
+        EventManager.Instance.SendEvent(Event.BixbySendResponse,
+          new BixbyResponse(e.ActionHandlerKey, BixbyResponseStatus.Failure, ""));
       }
     }
   }

@@ -11,7 +11,7 @@ using Tizen.TV.App.ChannelList.Common;
 using Tizen.TV.Prism.CHANNEL;
 namespace Tizen.TV.App.ChannelList.ChannelList
 {
-    using Logger = Common.Logger;
+    using Logger = Tizen.TV.App.ChannelList.Logger;
 
     /// <summary>
     /// Landscape channel-list screen built on the generated MainCHList markup; it exposes the
@@ -376,7 +376,7 @@ namespace Tizen.TV.App.ChannelList.ChannelList
             Layout layout = null;
             switch (clViewType)
             {
-                case CLViewType.Favorites:
+                case CLViewType.MainLayoutCategory:
                     layout = new Component_L_FlexV_F7CD76B1()
                     {
                         PivotPoint = Tizen.NUI.PivotPoint.CenterLeft,
@@ -386,7 +386,7 @@ namespace Tizen.TV.App.ChannelList.ChannelList
                     };
                     break;
 
-                case CLViewType.Channels:
+                case CLViewType.MainLayoutChannel:
                 default:
                     break;
             }
@@ -429,7 +429,7 @@ namespace Tizen.TV.App.ChannelList.ChannelList
 
             switch (clViewType)
             {
-                case CLViewType.Favorites:
+                case CLViewType.MainLayoutCategory:
                     layout = new Component_L_Frame_172C4C8C()
                     {
                         PivotPoint = Tizen.NUI.PivotPoint.Center,
@@ -439,7 +439,7 @@ namespace Tizen.TV.App.ChannelList.ChannelList
                     };
                     break;
 
-                case CLViewType.Channels:
+                case CLViewType.MainLayoutChannel:
                     layout = new Component_L_Frame_1530DD42()
                     {
                         PivotPoint = Tizen.NUI.PivotPoint.Center,
@@ -482,7 +482,7 @@ namespace Tizen.TV.App.ChannelList.ChannelList
 
             switch (clViewType)
             {
-                case CLViewType.Favorites:
+                case CLViewType.MainLayoutCategory:
                     if (!circle)
                     {
                         layout = new Component_L_FlexV_5DB8B83AEx()
@@ -505,7 +505,7 @@ namespace Tizen.TV.App.ChannelList.ChannelList
                     }
                     break;
 
-                case CLViewType.Channels:
+                case CLViewType.MainLayoutChannel:
                 default:
                     break;
             }

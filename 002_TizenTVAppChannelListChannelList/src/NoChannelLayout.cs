@@ -32,13 +32,13 @@ namespace Tizen.TV.App.ChannelList.ChannelList
         private bool ScanButtonClicked(object sender, View.KeyEventArgs e)
         {
             Logger.Debug("");
-            return EventManager.Instance.SendEventOnButtonClicked(sender, e, Common.Event.ScanButtonClicked);
+            return EventManager.Instance.SendEventOnButtonClicked(sender, e, Common.Event.NoChannelsLayoutScanButtonClicked);
         }
 
         private bool CancelButtonClicked(object sender, View.KeyEventArgs e)
         {
             Logger.Debug("");
-            return EventManager.Instance.SendEventOnButtonClicked(sender, e, Common.Event.CancelButtonClicked);
+            return EventManager.Instance.SendEventOnButtonClicked(sender, e, Common.Event.NoChannelsLayoutCancelButtonClicked);
         }
 
         public void AddCallbacks()

@@ -1,5 +1,5 @@
 using Tizen.NUI.BaseComponents;
-using Tizen.TV.App.ChannelList.ChannelListTextResources;
+using TextResources = Tizen.TV.App.ChannelList.ChannelListTextResources.TextResources;
 
 using Tizen.TV.App.ChannelList.Common;
 using System.Diagnostics;
@@ -17,17 +17,17 @@ namespace Tizen.TV.App.ChannelList.ChannelList
         {
             Logger.Debug();
 
-            // An incoming app control rebuilds the whole view through Show, so the texts and focus
+            // A change of the app's orientation rebuilds the whole view through Show, so the texts and focus
             // are set again each time.
             EventManager.Instance.RegisterEvent(
-                            Common.Event.AppControlReceived, AppOrientationChanged, null);
+                            Common.Event.AppOrientationChanged, AppOrientationChanged, null);
 
             EventManager.Instance.RegisterEvent(
-                                        Common.Event.ScanButtonClicked,
+                                        Common.Event.NoChannelsLayoutScanButtonClicked,
                                         ScanButtonClicked, null);
 
             EventManager.Instance.RegisterEvent(
-                                        Common.Event.CancelButtonClicked,
+                                        Common.Event.NoChannelsLayoutCancelButtonClicked,
                                         CancelButtonClicked, null);
         }
 
@@ -39,15 +39,15 @@ namespace Tizen.TV.App.ChannelList.ChannelList
         {
             Logger.Debug();
             EventManager.Instance.UnregisterEvent(
-                                       Common.Event.AppControlReceived,
+                                       Common.Event.AppOrientationChanged,
                                        AppOrientationChanged, null);
 
             EventManager.Instance.UnregisterEvent(
-                                        Common.Event.ScanButtonClicked,
+                                        Common.Event.NoChannelsLayoutScanButtonClicked,
                                         ScanButtonClicked, null);
 
             EventManager.Instance.UnregisterEvent(
-                                        Common.Event.CancelButtonClicked,
+                                        Common.Event.NoChannelsLayoutCancelButtonClicked,
                                         CancelButtonClicked, null);
         }
 
@@ -86,7 +86,7 @@ namespace Tizen.TV.App.ChannelList.ChannelList
         private void CancelButtonClicked(object eventData, object userData)
         {
             Logger.Debug("Minimalize");
-            EventManager.Instance.SendEvent(Common.Event.MinimalizeRequest, null);
+            EventManager.Instance.SendEvent(Common.Event.AppMinimalize, null);
         }
 
         private void ScanButtonClicked(object eventData, object userData)
@@ -95,7 +95,7 @@ namespace Tizen.TV.App.ChannelList.ChannelList
             // The list is minimised right after the launch request so the search app can take the
             // screen.
             AppLauncher.LaunchApp("org.tizen.channel-search", null, "");
-            EventManager.Instance.SendEvent(Common.Event.MinimalizeRequest, null);
+            EventManager.Instance.SendEvent(Common.Event.AppMinimalize, null);
         }
     }
 }

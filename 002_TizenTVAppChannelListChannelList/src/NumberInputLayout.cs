@@ -14,7 +14,7 @@ namespace Tizen.TV.App.ChannelList.ChannelList
         private RootLayout RootLayout { get; }
 
         public NumberInputLayout(Layer layer) :
-        base(layer, LayoutTypes.NonThemedLayout, false)
+        base(layer, LayoutTypes.Frame, false)
         {
             RootLayout = mMainNumberkeyCHList;
             TextBox = _componentC_TextBoxSingleLine_01_EFD52173;

@@ -30,7 +30,7 @@ namespace Tizen.TV.App.ChannelList.ChannelList
         private VideoCanvasView videoCanvasView = null;
         private AntennaLayoutVariant currentAntennaLayoutVariant = AntennaLayoutVariant.AntennaAndSort;
         private IPIGInfoLayout pigLayout = null;
-        private LockVariant currentVariant = LockVariant.None;
+        private LockVariant currentVariant = LockVariant.Unlocked;
         private ChannelItemData channelData = null;
         private LayoutManager layoutManager = null;
         private Dictionary<CLViewType, string> floatingTextBoxClassName = new Dictionary<CLViewType, string>();
@@ -227,15 +227,13 @@ namespace Tizen.TV.App.ChannelList.ChannelList
             ListOption listOption = null;
             switch (variant)
             {
-                case ListOptionVariant.AntennaButton:
-                case ListOptionVariant.CategoryAntennaButton:
+                case ListOptionVariant.Antenna:
                     listOption = new Component_P_ListOption_02_D89ADECE();
                     // Antenna option lists are placed at unit position (2, 0); sort option lists
                     // keep their default position.
                     listOption.UnitPosition = new UnitPosition(2, 0);
                     break;
-               case ListOptionVariant.CLSortButton:
-               case ListOptionVariant.CategorySortButton:
+               case ListOptionVariant.Sort:
                     listOption = new Component_P_ListOption_02_2CB4FB58();
                     break;
                 default:
@@ -306,7 +304,7 @@ namespace Tizen.TV.App.ChannelList.ChannelList
         private void SetPIGVariant(LockVariant variant, string title)
         {
             // Rebuilding is skipped only when the lock variant is unchanged and a layout already
-            // exists, so the first call always builds one even for LockVariant.None.
+            // exists, so the first call always builds one even for LockVariant.Unlocked.
             if (currentVariant == variant && pigLayout != null)
                 return;
 
@@ -320,12 +318,12 @@ namespace Tizen.TV.App.ChannelList.ChannelList
             Logger.Debug($"create PIG, pigLayout={pigLayout}");
             switch (variant)
             {
-                case LockVariant.None:
+                case LockVariant.Unlocked:
                 default:
                     pigLayout = new PIGInfoPortraitProgramLayout();
                     break;
-                case LockVariant.LockedChannel:
-                case LockVariant.LockedContent:
+                case LockVariant.Locked:
+                case LockVariant.Insecure:
                     pigLayout = new PIGInfoPortraitLockedLayout();
                     break;
             }
@@ -337,13 +335,13 @@ namespace Tizen.TV.App.ChannelList.ChannelList
             {
                 switch (variant)
                 {
-                    case LockVariant.LockedChannel:
-                        pigLayout.LockIcon.ResourceUrl = CLResourceUtility.GetCommonIcons(CLResourceUtility.Resources.IcChannellock);
+                    case LockVariant.Locked:
+                        pigLayout.LockIcon.ResourceUrl = CLResourceUtility.GetCommonIcons(CLResourceUtility.Resources.IconLock);
                         break;
-                    case LockVariant.LockedContent:
-                        pigLayout.LockIcon.ResourceUrl = CLResourceUtility.GetCommonIcons(CLResourceUtility.Resources.IcContentlock);
+                    case LockVariant.Insecure:
+                        pigLayout.LockIcon.ResourceUrl = CLResourceUtility.GetCommonIcons(CLResourceUtility.Resources.IconInsecureChannel);
                         break;
-                    case LockVariant.None:
+                    case LockVariant.Unlocked:
                         break;
                 }
             }
@@ -390,20 +388,20 @@ namespace Tizen.TV.App.ChannelList.ChannelList
             EventManager.Instance.SendEvent(Event.EnableMouseDataSpy, false);
         }
 
-        private void CreateDefaultIcon(Component tile, string channelNumber)
+        private void CreateDefaultIcon(Tizen.TV.FLUX.Component.Component tile, string channelNumber)
         {
             Logger.Debug($"Adding floatingTextArea {channelNumber}");
             // Favorite is passed on purpose so the default channel number icon uses the Favorites
             // floating-number settings.
-            layoutManager.SetFloatingChannelNumber(CLViewType.Favorite /* Reuse setting of Favorites */, tile, true, channelNumber);
+            layoutManager.SetFloatingChannelNumber(CLViewType.MainLayoutCategory /* Reuse setting of Favorites */, tile, true, channelNumber);
         }
 
-        private void HideDefaultIcon(Component tile)
+        private void HideDefaultIcon(Tizen.TV.FLUX.Component.Component tile)
         {
             Logger.Debug("");
             // Passing false with a null number removes the floating number added by
             // CreateDefaultIcon.
-            layoutManager.SetFloatingChannelNumber(CLViewType.Favorite /* Reuse setting of Favorites */, tile, false, null);
+            layoutManager.SetFloatingChannelNumber(CLViewType.MainLayoutCategory /* Reuse setting of Favorites */, tile, false, null);
         }
 
         public void HidePIG()
@@ -457,7 +455,7 @@ namespace Tizen.TV.App.ChannelList.ChannelList
             Layout item = null;
             switch (clViewType)
             {
-                case CLViewType.Channel:
+                case CLViewType.MainLayoutChannel:
                     item = new Component_L_FlexV_F7CD76B1()
                     {
                         PivotPoint = PivotPoint.CenterLeft,
@@ -510,7 +508,7 @@ namespace Tizen.TV.App.ChannelList.ChannelList
 
             switch (clViewType)
             {
-                case CLViewType.Program:
+                case CLViewType.PIGLayout:
                 {
                     item = new Component_L_Frame_8A55F4C3()
                     {
@@ -521,7 +519,7 @@ namespace Tizen.TV.App.ChannelList.ChannelList
                     };
                     break;
                 }
-                case CLViewType.Channel:
+                case CLViewType.MainLayoutChannel:
                 {
                     item = new Component_L_Frame_9089F112()
                     {
@@ -569,7 +567,7 @@ namespace Tizen.TV.App.ChannelList.ChannelList
             Layout item = null;
             switch (clViewType)
             {
-            case CLViewType.Channel:
+            case CLViewType.MainLayoutChannel:
                 {
                     if (!circle)
                     {

@@ -1,7 +1,8 @@
 using System;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.App.ChannelList.Common;
-using Tizen.TV.App.ChannelList.ChannelListTextResources;
+using SortMode = Tizen.TV.Broadcast.BroadcastAppUtil.SortMode;
+using TextResources = Tizen.TV.App.ChannelList.ChannelListTextResources.TextResources;
 
 namespace Tizen.TV.App.ChannelList.ChannelList
 {
@@ -53,7 +54,7 @@ namespace Tizen.TV.App.ChannelList.ChannelList
             }
 
             String channelItemTTS = "";
-            if (pChannelItem.Recording != RecordingMode.No)
+            if (pChannelItem.Recording != RecordingMode.Idle)
             {
                 channelItemTTS += TextResources.Resources.SID_RECORDING;
             }
@@ -144,13 +145,11 @@ namespace Tizen.TV.App.ChannelList.ChannelList
             Message += ",";
             Message += pCategoryItem.CategoryName;
 
-            // Only these four categories have their subcategory name appended.
+            // Only these categories have their subcategory name appended.
             switch (pCategoryItem.Category.id)
             {
-                case Category.ID.CHANNEL_TYPE:
-                case Category.ID.RADIO_RDS_BROADCASTER:
-                case Category.ID.RADIO_RDS_GENRE:
-                case Category.ID.TV_GENRE:
+                case Category.ID.ChannelType:
+                case Category.ID.Genre:
                     Message += ",";
                     Message += pCategoryItem.SubcategoryName;
                     break;
@@ -208,7 +207,7 @@ namespace Tizen.TV.App.ChannelList.ChannelList
             Logger.Debug($"sortMode={sortMode}");
 
             // Any sort mode other than NAME is read as number order.
-            string sortModeText = (sortMode == SortMode.NAME) ? TextResources.Resources.TV_NAME_M_CH : TextResources.Resources.TV_NUMBER;
+            string sortModeText = (sortMode == SortMode.name) ? TextResources.Resources.TV_NAME_M_CH : TextResources.Resources.TV_NUMBER;
             string ttsText = TextResources.Resources.SID_SORT + "," + TextResources.Resources.TV_SID_BUTTON + "," + sortModeText;
 
             // One-shot like the antenna case: the guide text is read once after a sort change.
@@ -226,14 +225,14 @@ namespace Tizen.TV.App.ChannelList.ChannelList
         {
             switch (listOption)
             {
-                case ListOptionVariant.GENRE:
+                case ListOptionVariant.Genre:
                     // Fixed English text, not taken from TextResources, unlike the other entries.
                     return "Genre selection";
-                case ListOptionVariant.TYPE:
+                case ListOptionVariant.ChannelType:
                     return "Channel type selection";
-                case ListOptionVariant.ANTENNA:
+                case ListOptionVariant.Antenna:
                     return TextResources.Resources.SID_ANTENNA_KR_AN + "," + TextResources.Resources.TV_SID_BUTTON;
-                case ListOptionVariant.SORT:
+                case ListOptionVariant.Sort:
                     return TextResources.Resources.SID_SORT + "," + TextResources.Resources.TV_SID_BUTTON;
                 default:
                     Logger.Error($"Invalid listOptionVariant={listOption}");

@@ -8,7 +8,6 @@ using Tizen.TV.FLUX;
 using Tizen.Bixby;
 using Tizen.TV.Application.Utility;
 using System.Text.Json;
-using UIOrientation = Tizen.TV.App.ChannelList.Common.Orientation;
 using WindowOrientation = Tizen.NUI.Window.WindowOrientation;
 using System.Globalization;
 using System.Linq;
@@ -16,13 +15,12 @@ using Tizen.TV.App.ChannelList.Common;
 using Tizen.TV.System;
 using Tizen.TV.UIFW;
 using Tizen.NUI.Components;
-using Tizen.TV.App.ChannelList.ChannelListTextResources;
+using TextResources = Tizen.TV.App.ChannelList.ChannelListTextResources.TextResources;
 using System.Threading.Tasks;
 using System.Threading;
 using Tizen.TV.NUI.VideoWindowControl;
 using static Tizen.TV.App.ChannelList.Common.EventManager;
 using Tizen.NUI.Binding;
-using ProjectConstants = Tizen.TV.App.ChannelList.Common.Constants;
 
 namespace Tizen.TV.App.ChannelList.ChannelList
 {
@@ -42,7 +40,7 @@ namespace Tizen.TV.App.ChannelList.ChannelList
         /// Created with the object, so it exists before OnCreate and is handed to ChannelListApp
         /// there. It is disposed only in OnTerminate.
         /// </summary>
-        private ChannelViewModel channelViewModel = new ChannelViewModel(CLViewType.TV);
+        private ChannelViewModel channelViewModel = new ChannelViewModel(CLViewType.MainLayoutChannel);
 
         /// <summary>
         /// The transparent window mode goes with the transparent background colour set in OnCreate.
@@ -100,7 +98,7 @@ namespace Tizen.TV.App.ChannelList.ChannelList
             {
                 if(e.Locale == null)
                 {
-                    throw new System.ArgumentNullException(e.Locale);
+                    throw new global::System.ArgumentNullException(e.Locale);
                 }
 
                 // Converts the Tizen form (for example "en_US") to the .NET culture name before
@@ -176,11 +174,11 @@ namespace Tizen.TV.App.ChannelList.ChannelList
                 EventManager.Instance.App = this;
                 // The callbacks are registered once per process. They stay valid until
                 // termination, since the Program instance lives that long.
-                EventManager.Instance.RegisterEvent(Event.APP_EXIT, AppExitCallback, null);
-                EventManager.Instance.RegisterEvent(Event.APP_MINIMALIZE, AppMinimalizeCallback, null);
-                EventManager.Instance.RegisterEvent(Event.BIXBY_APP_RESTART, BixbyAppRestartCallback, null);
-                EventManager.Instance.RegisterEvent(Event.APP_BIXBY_SELECTED_CHANNELLIST, AppEventBixbySelectedChannellist, null);
-                EventManager.Instance.RegisterEvent(Event.MUTE_VIDEO, MuteVideoAsync, null);
+                EventManager.Instance.RegisterEvent(Event.AppExit, AppExitCallback, null);
+                EventManager.Instance.RegisterEvent(Event.AppMinimalize, AppMinimalizeCallback, null);
+                EventManager.Instance.RegisterEvent(Event.AppEventBixbyChannellistRestart, BixbyAppRestartCallback, null);
+                EventManager.Instance.RegisterEvent(Event.AppEventBixbySelectedChannellist, AppEventBixbySelectedChannellist, null);
+                EventManager.Instance.RegisterEvent(Event.MuteVideoAsync, MuteVideoAsync, null);
 
                 // window setup
                 Window.Instance.Title = "ChannelList";
@@ -231,13 +229,13 @@ namespace Tizen.TV.App.ChannelList.ChannelList
             // Only the change to visible sends APP_STOPKEY; becoming hidden sends nothing.
             if(e.Visibility)
             {
-                EventManager.Instance.SendEvent(Event.APP_STOPKEY);
+                EventManager.Instance.SendEvent(Event.AppIsVisible);
             }
         }
 
         private void OnFocusChanged(object sender, FocusManager.FocusChangedEventArgs e)
         {
-            Logger.Debug($"Focus changed e={e}, e.Current={e?.Current}, e.Current.Name={e?.Current?.Name}");
+            Logger.Debug($"Focus changed e={e}, e.Current={e?.CurrentView}, e.Current.Name={e?.CurrentView?.Name}");
         }
 
         private void Instance_FocusChanged(object sender, Window.FocusChangedEventArgs e)
@@ -522,7 +520,7 @@ namespace Tizen.TV.App.ChannelList.ChannelList
             if(value != null)
             {
                 Logger.Debug("bixby: Restart channel list with param: " + value);
-                var adic = new System.Collections.Generic.Dictionary<string, string>();
+                var adic = new global::System.Collections.Generic.Dictionary<string, string>();
                 adic.Add("bixby_open", value);
                 AppLauncher.LaunchApp("com.quavilor.tv.channel-list", adic);
             }

@@ -24,6 +24,7 @@ namespace Tizen.TV.App.ChannelList.Common
             IconRecording,
             IconScrambled,
             IconTimeShift,
+            NDALIA_THEME_STYLE,
         }
 
         public static string GetResourcePath(Resources resource)
@@ -32,7 +33,7 @@ namespace Tizen.TV.App.ChannelList.Common
             {
                 return null;
             }
-            return Tizen.Applications.Application.Current.DirectoryInfo.Resource + "images/" + resource + ".png";
+            return Tizen.Applications.Application.Current?.DirectoryInfo.Resource + "images/" + resource + ".png";
         }
 
         /// <summary>

@@ -32,7 +32,7 @@ namespace Tizen.TV.App.ChannelList.Common
             this.categoryIcon = categoryIcon;
         }
 
-        public static Category CategoryAll = new Category(ID.All);
+        public static Category CategoryAll = new Category(ID.All, 0, "SID_ALL");
 
         /// <summary>
         /// The favourites list of the given number

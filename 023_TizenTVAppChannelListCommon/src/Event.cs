@@ -197,5 +197,10 @@ namespace Tizen.TV.App.ChannelList.Common
         /// ServiceListChanged should be handled by ChannelList
         /// </summary>
         SignalServiceListChanged,
+
+        /// <summary>
+        /// Switches the mouse data spy on or off (#param bool)
+        /// </summary>
+        EnableMouseDataSpy,
     }
 }

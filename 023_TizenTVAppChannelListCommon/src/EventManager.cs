@@ -65,5 +65,19 @@ namespace Tizen.TV.App.ChannelList.Common
                 h.callback(eventData, h.userData);
             }
         }
+
+        /// <summary>
+        /// A button's key handler: sends the event (with the button as data) when the OK key (Return) is released
+        /// on it; true when it was sent, so the key is consumed
+        /// </summary>
+        public bool SendEventOnButtonClicked(object sender, Tizen.NUI.BaseComponents.View.KeyEventArgs e, Event ev)
+        {
+            if (e?.Key != null && e.Key.State == Tizen.NUI.Key.StateType.Up && e.Key.KeyPressedName == "Return")
+            {
+                SendEvent(ev, sender);
+                return true;
+            }
+            return false;
+        }
     }
 }

@@ -13,5 +13,6 @@ namespace Tizen.TV.App.ChannelList.Common
         Favorite,
         EditFavorites,
         EditChannels,
+        Antenna,
     }
 }

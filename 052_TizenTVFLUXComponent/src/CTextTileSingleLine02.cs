@@ -29,6 +29,9 @@ namespace Tizen.TV.FLUX.Component
 
             // Sub text
             AddToElementTree("1-2-3-1-2", null, "SubText1");
+
+            // Progress bar (the channel list resets it on each of its channel tiles)
+            AddToElementTree("1-2-3-2", null, PROGRESSBAR);
         }
 
         /// <summary>

@@ -30,5 +30,10 @@ namespace Tizen.TV.FLUX.Component
         public static void AnnotateChannelEnd(uint channel, string text = null)
         {
         }
+
+        /// <summary>Prepares the process's annotations (nothing records them here).</summary>
+        public static void AnnotateSetup()
+        {
+        }
     }
 }

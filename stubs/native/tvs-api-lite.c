@@ -12,6 +12,10 @@
 
 /* Types.ServiceDataTag, Types.SignalType, EIPCMessageType in declaration order. */
 enum { TAG_CHANNEL_TYPE = 0, TAG_CHANNEL_NUMBER = 1, TAG_SERVICE_ID = 7, TAG_MAJOR = 8, TAG_MINOR = 9, TAG_SERVICE_NAME = 11 };
+/* The flags the channel lists read of a service (lock, time lock, denotifiable, ATSC3, favourite, dynamic status, CAS, user
+   flag 02, visible): each a plain default, none set, the service visible (it is in the list). */
+enum { TAG_TIME_LOCKED_START = 21, TAG_TIME_LOCKED_DURATION = 22, TAG_DENOTIFIABLE = 23, TAG_STVS_ATSC3 = 25, TAG_FAV_CHANNEL = 29,
+       TAG_DYNAMIC_STATUS = 30, TAG_CAS = 31, TAG_USER_DEFINED_FLAG02 = 32, TAG_VISIBLE = 33, TAG_LOCKED_MODE = 13 };
 enum { SIGNAL_SOURCE_CHANGED = 7, SIGNAL_CURRENT_SERVICE_CHANGED = 25 };
 enum { IPC_MESSAGE_SIGNAL = 0, IPC_MESSAGE_MAX = 14 };
 /* The node types of the tree. */
@@ -145,9 +149,11 @@ static void put_service(TCMessageBuffer *b, const Channel *c)
     map = begin_length(b);
     if (c) {
         int fixed[][2] = { { TAG_MAJOR, c->major }, { TAG_MINOR, c->minor }, { TAG_CHANNEL_NUMBER, c->major },
-                           { TAG_CHANNEL_TYPE, c->type } };
+                           { TAG_CHANNEL_TYPE, c->type }, { TAG_TIME_LOCKED_START, 0 }, { TAG_TIME_LOCKED_DURATION, 0 },
+                           { TAG_DENOTIFIABLE, 0 }, { TAG_STVS_ATSC3, 0 }, { TAG_FAV_CHANNEL, 0 }, { TAG_DYNAMIC_STATUS, 0 },
+                           { TAG_CAS, 0 }, { TAG_USER_DEFINED_FLAG02, 0 }, { TAG_VISIBLE, 1 }, { TAG_LOCKED_MODE, 0 } };
         unsigned int name;
-        for (int i = 0; i < 4; i++) {
+        for (int i = 0; i < (int)(sizeof(fixed) / sizeof(fixed[0])); i++) {
             put_header(b, LEAF_FIXED, fixed[i][0]);
             tvs_buffer_write(b, b->size, &fixed[i][1], 4);
         }

@@ -1,6 +1,5 @@
 using System.Text.Json;
 using Tizen.Applications;
-using Common;
 using Tizen.NUI.Binding;
 using Tizen.TV.System;
 

@@ -1,0 +1,19 @@
+using Tizen.NUI;
+using Tizen.NUI.Binding;
+using Tizen.TV.FLUX;
+using Tizen.TV.FLUX.Component;
+
+namespace Tizen.TV.Prism.CHANNEL
+{
+    /// <summary>
+    /// The floating shadow of a square tile's main icon. Its markup is in no file: an empty column.
+    /// </summary>
+    public class Component_L_FlexV_5DB8B83AEx : Layout
+    {
+        public Component_L_FlexV_5DB8B83AEx() : base(LayoutTypes.FlexV)
+        {
+            Name = "Component_L_FlexV_5DB8B83A";
+            UpdateLayout();
+        }
+    }
+}
