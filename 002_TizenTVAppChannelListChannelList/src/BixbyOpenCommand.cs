@@ -17,7 +17,7 @@ namespace Tizen.TV.App.ChannelList.ChannelList
       {
         Logger.Fatal("bixby: Try to execute command without expected parameters");
 
-        // Every path ends the request through OpenFinished or through a handler that takes the
+        // Every path ends the request through BixbySendResponse or through a handler that takes the
         // key, so the assistant always gets an answer for it.
         EventManager.Instance.SendEvent(Event.BixbySendResponse,
           new BixbyResponse(e.ActionHandlerKey, BixbyResponseStatus.Failure, ""));
@@ -123,7 +123,7 @@ namespace Tizen.TV.App.ChannelList.ChannelList
               Logger.Debug("bixby: app is going to resume - set launch parameters");
 
               // These values are stored for the resume path to open favourites and complete the
-              // request with this key. No OpenFinished is sent here.
+              // request with this key. No BixbySendResponse is sent here.
               ChannelListApp.LaunchFavorites = true;
               ChannelListApp.ActionHandlerKey = e.ActionHandlerKey;
             }

@@ -226,7 +226,7 @@ namespace Tizen.TV.App.ChannelList.ChannelList
         private void VisibilityChange(object sender, Window.VisibilityChangedEventArgs e)
         {
             Logger.Performance($"e.Visibility={e.Visibility}");
-            // Only the change to visible sends APP_STOPKEY; becoming hidden sends nothing.
+            // Only the change to visible sends AppIsVisible; becoming hidden sends nothing.
             if(e.Visibility)
             {
                 EventManager.Instance.SendEvent(Event.AppIsVisible);

@@ -47,6 +47,27 @@ namespace FrontEnd.Tests.ChannelList
         }
 
         [Fact]
+        public void ACloseRequestIsAnsweredBeforeTheAppExits()
+        {
+            var events = new List<string>();
+            EventManager.EventCallback response = (data, user) => events.Add(((BixbyResponse)data).status + " " + ((BixbyResponse)data).responseKey);
+            EventManager.EventCallback exit = (data, user) => events.Add("exit");
+            EventManager.Instance.RegisterEvent(Event.BixbySendResponse, response);
+            EventManager.Instance.RegisterEvent(Event.AppExit, exit);
+            try
+            {
+                new BixbyCloseCommand().Execute(Request(43, new Dictionary<string, string>()));
+            }
+            finally
+            {
+                EventManager.Instance.UnregisterEvent(Event.BixbySendResponse, response);
+                EventManager.Instance.UnregisterEvent(Event.AppExit, exit);
+            }
+
+            Assert.Equal(new[] { "Success 43", "exit" }, events);
+        }
+
+        [Fact]
         public void OnlyTheFirstChannelReadAfterLaunchNamesTheListAndItsCount()
         {
             CategoryCache.Invalidate();

@@ -89,6 +89,15 @@ namespace FrontEnd.Tests.ChannelList
         }
 
         [Fact]
+        public void BackHidesTheList()
+        {
+            string[] lines = Run(null, "XF86Back", "wait 100", "exit");
+
+            Assert.Contains(lines, l => l.Contains("AppMinimalizeCallback") && l.EndsWith("> Hide from main thread begin"));
+            Assert.Contains(lines, l => l.Contains("AppMinimalizeCallback") && l.EndsWith("> Hide from main thread end"));
+        }
+
+        [Fact]
         public void WithoutChannelsTheListGivesWayToTheScanOffer()
         {
             string channels = Path.Combine(Path.GetTempPath(), "channel-list-none-" + Guid.NewGuid().ToString("N") + ".txt");
