@@ -79,7 +79,7 @@ namespace FrontEnd.Tests.ChannelList
             string next = TTSLogic.ChannelItemTTSCallback(tile, null);
 
             Assert.StartsWith("7Dash tts1, ", next);
-            Assert.Equal("Channel list, SID_ALL, 3 Items, " + next, first);
+            Assert.Equal("Channel list, All, 3 Items, " + next, first);
         }
     }
 }

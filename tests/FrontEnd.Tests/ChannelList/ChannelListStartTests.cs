@@ -83,7 +83,7 @@ namespace FrontEnd.Tests.ChannelList
             Assert.Contains(lines, l => l.Contains("ChannelList is supported on this device"));
             Assert.Contains(lines, l => l.EndsWith("> channels=3"));
             Assert.Contains(lines, l => l == "MainChannelListLayout MainCHList");
-            Assert.Contains(lines, l => l.Trim() == "TextBox MainText \"SID_ALL\"");
+            Assert.Contains(lines, l => l.Trim() == "TextBox MainText \"All\"");
             Assert.Contains(lines, l => l.Trim() == "TextBox MainText \"7\"");
             Assert.Contains(lines, l => l.Trim() == "Component_L_Frame_1530DD42 Component_L_Frame_1530DD42");
         }
