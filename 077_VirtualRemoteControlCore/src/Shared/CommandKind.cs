@@ -9,5 +9,11 @@ namespace VirtualRemoteControl.Core.Shared
         Show,
         Hide,
         RequestOptionToEPG,
+
+        /// <summary>
+        /// Read by 078 under these names; no member above means the same.
+        /// </summary>
+        Terminate,
+        OnWindow
     }
 }

@@ -28,5 +28,18 @@ namespace VirtualRemoteControl.Core.Shared
         KeySkipForward,
         KeyVirtualOption,
         KeyHome,
+
+        /// <summary>
+        /// Read by 078 under these names; no member above means the same.
+        /// </summary>
+        TVExit,
+        TTVExit,
+        Info,
+        IgnoreExit,
+        Next,
+        Previous,
+        NextChapter,
+        MENU,
+        TVinfo
     }
 }

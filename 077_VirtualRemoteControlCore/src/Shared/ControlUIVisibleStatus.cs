@@ -10,6 +10,16 @@ namespace VirtualRemoteControl.Core.Shared
 		BottomUIPause,
 		RightUIShow,
 		RightUIHide,
-		BottomUIZipReturnHide
+		BottomUIZipReturnHide,
+
+		/// <summary>
+		/// Read by 078 under these names; no member above means the same.
+		/// </summary>
+		SecureAreaShow,
+		SecureAreaHide,
+		Exit,
+		ExitNormally,
+		ShowingATDisableInputField,
+		ShowingRemoteControllerUI
 	};
 }

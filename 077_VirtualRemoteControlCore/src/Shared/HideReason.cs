@@ -12,6 +12,11 @@ namespace VirtualRemoteControl.Core.Shared
         Option_Button,
         Color_Button,
         Setting_Button,
-        ETC
+        ETC,
+
+        /// <summary>
+        /// Read by 078 under these names; no member above means the same.
+        /// </summary>
+        SWDS
     };
 }

@@ -8,5 +8,12 @@ namespace VirtualRemoteControl.Core.Shared
         None,
         SettingDigitOption,
         SettingDigitColor,
+
+        /// <summary>
+        /// Read by 078 under these names; no member above means the same.
+        /// </summary>
+        HORIZONTAL,
+        NORMAL,
+        VERTICAL
     };
 }

@@ -6,6 +6,12 @@ namespace VirtualRemoteControl.Core.Shared
     public enum RemoteControlType
     {
         IR,
-        Bluetooth
+        Bluetooth,
+
+        /// <summary>
+        /// Read by 078 under these names; no member above means the same.
+        /// </summary>
+        LITE,
+        SAPPHIRE
     };
 }

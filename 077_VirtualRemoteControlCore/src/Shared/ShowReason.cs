@@ -14,5 +14,10 @@ namespace VirtualRemoteControl.Core.Shared
         SecureInputButton,
         SwitchingPadByUpDownButton,
         CallByApp,
+
+        /// <summary>
+        /// Read by 078 under these names; no member above means the same.
+        /// </summary>
+        REASON_INVALID
     }
 }

@@ -76,7 +76,7 @@ class ColorPadSoloContentPage : IContentPage
         // progress.
         _view.StopDurationTimer();
         _view.UnGrabKeys();
-        _sysMgr.NotifyControlUIVisiableStatus(ControlUIVisibleStatus.HideFinished);
+        _sysMgr.NotifyControlUIVisiableStatus(ControlUIVisibleStatus.RightUIHide);
         _kpi.SendEV002Hide();
         _tts.Stop();
     }
@@ -88,7 +88,7 @@ class ColorPadSoloContentPage : IContentPage
         // Keys are grabbed only once the window is showing, and the timer starts last so its
         // countdown begins after the show is reported.
         _view.GrabKeys();
-        _sysMgr.NotifyControlUIVisiableStatus(ControlUIVisibleStatus.ShowFinished);
+        _sysMgr.NotifyControlUIVisiableStatus(ControlUIVisibleStatus.RightUIShow);
         _kpi.SendEV001Show();
         _view.StartDurationTimer();
     }

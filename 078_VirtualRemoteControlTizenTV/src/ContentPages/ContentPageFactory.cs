@@ -36,16 +36,16 @@ public class ContentPageFactory
 			_pageCache.Add(ContentPageKind.MainPads, page);
 		}
 
-		if (!_pageCache.ContainsKey(ContentPageKind.NumericPad))
+		if (!_pageCache.ContainsKey(ContentPageKind.NumericPadSolo))
 		{
-			IContentPage page = CreateContentPage(ContentPageKind.NumericPad);
-			_pageCache.Add(ContentPageKind.NumericPad, page);
+			IContentPage page = CreateContentPage(ContentPageKind.NumericPadSolo);
+			_pageCache.Add(ContentPageKind.NumericPadSolo, page);
 		}
 
-		if (!_pageCache.ContainsKey(ContentPageKind.ColorPad))
+		if (!_pageCache.ContainsKey(ContentPageKind.ColorPadSolo))
 		{
-			IContentPage page = CreateContentPage(ContentPageKind.ColorPad);
-			_pageCache.Add(ContentPageKind.ColorPad, page);
+			IContentPage page = CreateContentPage(ContentPageKind.ColorPadSolo);
+			_pageCache.Add(ContentPageKind.ColorPadSolo, page);
 		}
 
 		if (!_pageCache.ContainsKey(ContentPageKind.PlaybackPad))
@@ -66,7 +66,7 @@ public class ContentPageFactory
 
 		ContentPageKind pageKind = GetContentPageKind(category);
 
-		// An unknown category maps to ContentPageKind.Unknown, which gets a MainPads page cached
+		// An unknown category maps to ContentPageKind.None, which gets a MainPads page cached
 		// under the Unknown key, separate from the real MainPads entry.
 		if (!_pageCache.ContainsKey(pageKind))
 		{
@@ -102,11 +102,11 @@ public class ContentPageFactory
 				page = new MainPadsContentPage(_svcMgr);
 				break;
 
-			case ContentPageKind.NumericPad:
+			case ContentPageKind.NumericPadSolo:
 				page = new NumericPadSoloContentPage(_svcMgr);
 				break;
 
-			case ContentPageKind.ColorPad:
+			case ContentPageKind.ColorPadSolo:
 				page = new ColorPadSoloContentPage(_svcMgr);
 				break;
 
@@ -133,23 +133,23 @@ public class ContentPageFactory
 	{
 		switch (category)
 		{
-			case CategoryKind.Standard:
-			case CategoryKind.Motion:
-			case CategoryKind.ZoomPan:
+			case CategoryKind.NumericPad:
+			case CategoryKind.OptionPadWithColor:
+			case CategoryKind.OptionPadWithoutColor:
 				return ContentPageKind.MainPads;
 			
-			case CategoryKind.Color:
-				return ContentPageKind.ColorPad;
+			case CategoryKind.ColorPadSolo:
+				return ContentPageKind.ColorPadSolo;
 
-			case CategoryKind.Playback:
+			case CategoryKind.PlaybackPad:
 				return ContentPageKind.PlaybackPad;
 
-			case CategoryKind.Number:
-				return ContentPageKind.NumericPad;
+			case CategoryKind.NumericPadSolo:
+				return ContentPageKind.NumericPadSolo;
 			
 			default:
 				_logger.Error($"unknown {category}");
-				return ContentPageKind.Unknown;
+				return ContentPageKind.None;
 		}
 	}
 }

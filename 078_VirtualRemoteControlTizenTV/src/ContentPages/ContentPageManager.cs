@@ -5,7 +5,7 @@ using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using VirtualRemoteControl.Core.Infrastructures;
 using VirtualRemoteControl.Core.Shared;
-using VirtualRemoteControl.Core.Utils;
+//using VirtualRemoteControl.Core.Utils;
 using VirtualRemoteControl.TizenTV.Views;
 using VirtualRemoteControl.TizenTV.Utils;
 

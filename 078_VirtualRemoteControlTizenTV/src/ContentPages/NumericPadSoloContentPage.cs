@@ -2,12 +2,12 @@ using Tizen.NUI;
 
 using Tizen.TV.Broadcast.TVService;
 using Tizen.TV.FLUX;
-using Tizen.TV.NUI.Component;
+//using Tizen.TV.NUI.Component;
 using Tizen.TV.UIFW.UIConfig;
 
 using VirtualRemoteControl.Core.Infrastructures;
 using VirtualRemoteControl.Core.Shared;
-using VirtualRemoteControl.Core.Utils;
+//using VirtualRemoteControl.Core.Utils;
 using VirtualRemoteControl.Core.ViewModels;
 using VirtualRemoteControl.TextResources;
 using VirtualRemoteControl.TizenTV.Infrastructures;
@@ -101,7 +101,7 @@ namespace VirtualRemoteControl.TizenTV.ContentPages
         {
             using var _ = new LogFunctionScope(_logger);
             _view.ShowNumericPadSoloView();
-            _blurViewWrapper.UpdateBlurViewPosition(CategoryKind.Direct);
+            _blurViewWrapper.UpdateBlurViewPosition(CategoryKind.NumericPadSolo);
             _blurViewWrapper.UpdateBlurViewWidth(115);
             _blurViewWrapper.UpdateLayout();
 
@@ -148,13 +148,13 @@ namespace VirtualRemoteControl.TizenTV.ContentPages
 
                 // Only an Nlist layout closed through its return path leaves the mini remote
                 // visible; every other close hides all control UI.
-                if ((_currentLayoutKind is LayoutKind.Nlist) && (_view.IsReturnHide))
+                if ((_currentLayoutKind is LayoutKind.NumPadSolo_ZIP) && (_view.IsReturnHide))
                 {
-                    _sysMgr.NotifyControlUIVisiableStatus(ControlUIVisibleStatus.ShowOnlyMiniRCU);
+                    _sysMgr.NotifyControlUIVisiableStatus(ControlUIVisibleStatus.BottomUIZipReturnHide);
                 }
                 else
                 {
-                    _sysMgr.NotifyControlUIVisiableStatus(ControlUIVisibleStatus.HideAll);
+                    _sysMgr.NotifyControlUIVisiableStatus(ControlUIVisibleStatus.BottomUIHide);
                 }
                 // Focus is parked on a fake target before the numeric view is hidden, so no real
                 // item keeps focus while the pad is off screen.
@@ -170,7 +170,7 @@ namespace VirtualRemoteControl.TizenTV.ContentPages
             using var _ = new LogFunctionScope(_logger);
 
             _view.SetFocusNumericPadSoloView();
-            _sysMgr.NotifyControlUIVisiableStatus(ControlUIVisibleStatus.ShowAll);
+            _sysMgr.NotifyControlUIVisiableStatus(ControlUIVisibleStatus.BottomUIShow);
         }
 
         public object GetFluxLayout()
@@ -239,7 +239,7 @@ namespace VirtualRemoteControl.TizenTV.ContentPages
 
             _svcMgr.TtsService.Read(_viewModel.SecureToMainTTSText);
 
-            _sysMgr.NotifyControlUIVisiableStatus(ControlUIVisibleStatus.ShowAll);
+            _sysMgr.NotifyControlUIVisiableStatus(ControlUIVisibleStatus.BottomUIShow);
             _inputTimer?.ReStart(DurationInSeconds);
             _blurViewWrapper.Show();
         }
@@ -256,7 +256,7 @@ namespace VirtualRemoteControl.TizenTV.ContentPages
 
             // Other control UI is hidden while the secure pad is in use and is shown again by
             // ShowAll when switching back.
-            _sysMgr.NotifyControlUIVisiableStatus(ControlUIVisibleStatus.HideAll);
+            _sysMgr.NotifyControlUIVisiableStatus(ControlUIVisibleStatus.BottomUIHide);
             _inputTimer?.ReStart(DurationInSeconds);
             _blurViewWrapper.Hide();
         }

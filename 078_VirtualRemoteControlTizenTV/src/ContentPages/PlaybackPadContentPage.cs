@@ -140,7 +140,7 @@ namespace VirtualRemoteControl.TizenTV.ContentPages
             // Keys are released before the system is told the UI is hidden, reversing the order
             // used in OnWindowDidShow.
             _view.UnGrabKeys();
-            _sysMgr.NotifyControlUIVisiableStatus(ControlUIVisibleStatus.Hide);
+            _sysMgr.NotifyControlUIVisiableStatus(ControlUIVisibleStatus.BottomUIHide);
             _kpi.SendEV002Hide();
             _tts.Stop();
         }
@@ -155,7 +155,7 @@ namespace VirtualRemoteControl.TizenTV.ContentPages
             _view.SetFakeFocus();
             _tts.Read(_viewModel.AppearTTSText);
             _view.GrabKeys();
-            _sysMgr.NotifyControlUIVisiableStatus(ControlUIVisibleStatus.Show);
+            _sysMgr.NotifyControlUIVisiableStatus(ControlUIVisibleStatus.BottomUIShow);
             _kpi.SendEV001Show();
             _durationTimer.Start();
         }
@@ -169,16 +169,16 @@ namespace VirtualRemoteControl.TizenTV.ContentPages
 
             switch (_viewModel.GetLayout())
             {
-                case LayoutKind.Playback_ExternalDevice_Common:
+                case LayoutKind.PlaybackPad_ExternalDevice_Common:
                     OnControlUIKeyPressedForPlayback_ExternalDevice_Common(keyId);
                     break;
-                case LayoutKind.Playback_ExternalDevice_STBUSKR:
+                case LayoutKind.PlaybackPad_ExternalDevice_STBUSKR:
                     OnControlUIKeyPressedForPlayback_ExternalDevice_STBUSKR(keyId);
                     break;
-                case LayoutKind.Playback_DataService_Common:
+                case LayoutKind.PlaybackPad_DataService_Common:
                     OnControlUIKeyPressedForPlayback_DataService_Common(keyId);
                     break;
-                case LayoutKind.Playback_DataService_Valsalin:
+                case LayoutKind.PlaybackPad_DataService_Valsalin:
                     OnControlUIKeyPressedForPlayback_DataService_Valsalin(keyId);
                     break;
             }
@@ -190,16 +190,16 @@ namespace VirtualRemoteControl.TizenTV.ContentPages
 
             switch (_viewModel.GetLayout())
             {
-                case LayoutKind.Playback_ExternalDevice_Common:
+                case LayoutKind.PlaybackPad_ExternalDevice_Common:
                     OnControlUIKeyReleasedForPlayback_ExternalDevice_Common(keyId);
                     break;
-                case LayoutKind.Playback_ExternalDevice_STBUSKR:
+                case LayoutKind.PlaybackPad_ExternalDevice_STBUSKR:
                     OnControlUIKeyReleasedForPlayback_ExternalDevice_STBUSKR(keyId);
                     break;
-                case LayoutKind.Playback_DataService_Common:
+                case LayoutKind.PlaybackPad_DataService_Common:
                     OnControlUIKeyReleasedForPlayback_DataService_Common(keyId);
                     break;
-                case LayoutKind.Playback_DataService_Valsalin:
+                case LayoutKind.PlaybackPad_DataService_Valsalin:
                     OnControlUIKeyReleasedForPlayback_DataService_Valsalin(keyId);
                     break;
             }
@@ -213,53 +213,53 @@ namespace VirtualRemoteControl.TizenTV.ContentPages
         {
             switch (keyId)
             {
-                case ControlUIKeyId.Inform:
-                    _tts.Read(_viewModel.GetItemText(MenuItemId.Inform));
-                    _viewModel.OnCommand(MenuItemId.Inform);
+                case ControlUIKeyId.Info:
+                    _tts.Read(_viewModel.GetItemText(MenuItemId.Playback_PlayPause));
+                    _viewModel.OnCommand(MenuItemId.Playback_PlayPause);
 
                     // Inform is not guarded like the arrows, so each repeated press event reads
                     // the text aloud and sends the command again.
                     _view.UpdatePressedIndicatorVisible(InformIndicator, false);
                     break;
 
-                case ControlUIKeyId.Up:
+                case ControlUIKeyId.KeyUp:
                     if (_view.IsPressedIndicatorVisible(UpIndicator) == false)
                     {
-                        _tts.Read(_viewModel.GetItemText(MenuItemId.Up));
-                        _viewModel.OnCommand(MenuItemId.Up);
+                        _tts.Read(_viewModel.GetItemText(MenuItemId.Playback_SkipForward));
+                        _viewModel.OnCommand(MenuItemId.Playback_SkipForward);
 
                         _view.UpdatePressedIndicatorVisible(InformIndicator, false);
                         _view.UpdatePressedIndicatorVisible(UpIndicator, true);
                     }
                     break;
 
-                case ControlUIKeyId.Left:
+                case ControlUIKeyId.KeyLeft:
                     if (_view.IsPressedIndicatorVisible(LeftIndicator) == false)
                     {
-                        _tts.Read(_viewModel.GetItemText(MenuItemId.Left));
-                        _viewModel.OnCommand(MenuItemId.Left);
+                        _tts.Read(_viewModel.GetItemText(MenuItemId.Playback_Rewind));
+                        _viewModel.OnCommand(MenuItemId.Playback_Rewind);
 
                         _view.UpdatePressedIndicatorVisible(InformIndicator, false);
                         _view.UpdatePressedIndicatorVisible(LeftIndicator, true);
                     }
                     break;
 
-                case ControlUIKeyId.Right:
+                case ControlUIKeyId.KeyRight:
                     if (_view.IsPressedIndicatorVisible(RightIndicator) == false)
                     {
-                        _tts.Read(_viewModel.GetItemText(MenuItemId.Right));
-                        _viewModel.OnCommand(MenuItemId.Right);
+                        _tts.Read(_viewModel.GetItemText(MenuItemId.Playback_FastForward));
+                        _viewModel.OnCommand(MenuItemId.Playback_FastForward);
 
                         _view.UpdatePressedIndicatorVisible(InformIndicator, false);
                         _view.UpdatePressedIndicatorVisible(RightIndicator, true);
                     }
                     break;
 
-                case ControlUIKeyId.Down:
+                case ControlUIKeyId.KeyDown:
                     if (_view.IsPressedIndicatorVisible(DownIndicator) == false)
                     {
-                        _tts.Read(_viewModel.GetItemText(MenuItemId.Down));
-                        _viewModel.OnCommand(MenuItemId.Down);
+                        _tts.Read(_viewModel.GetItemText(MenuItemId.Playback_SkipBack));
+                        _viewModel.OnCommand(MenuItemId.Playback_SkipBack);
 
                         _view.UpdatePressedIndicatorVisible(InformIndicator, false);
                         _view.UpdatePressedIndicatorVisible(DownIndicator, true);
@@ -275,11 +275,11 @@ namespace VirtualRemoteControl.TizenTV.ContentPages
         {
             switch (keyId)
             {
-                case ControlUIKeyId.Inform:
+                case ControlUIKeyId.Info:
                     _view.UpdatePressedIndicatorVisible(InformIndicator, true);
                     break;
 
-                case ControlUIKeyId.Up:
+                case ControlUIKeyId.KeyUp:
                     if (_view.IsPressedIndicatorVisible(UpIndicator))
                     {
                         _view.UpdatePressedIndicatorVisible(UpIndicator, false);
@@ -287,7 +287,7 @@ namespace VirtualRemoteControl.TizenTV.ContentPages
                     }
                     break;
 
-                case ControlUIKeyId.Left:
+                case ControlUIKeyId.KeyLeft:
                     if (_view.IsPressedIndicatorVisible(LeftIndicator))
                     {
                         _view.UpdatePressedIndicatorVisible(LeftIndicator, false);
@@ -295,7 +295,7 @@ namespace VirtualRemoteControl.TizenTV.ContentPages
                     }
                     break;
 
-                case ControlUIKeyId.Right:
+                case ControlUIKeyId.KeyRight:
                     if (_view.IsPressedIndicatorVisible(RightIndicator))
                     {
                         _view.UpdatePressedIndicatorVisible(RightIndicator, false);
@@ -303,7 +303,7 @@ namespace VirtualRemoteControl.TizenTV.ContentPages
                     }
                     break;
 
-                case ControlUIKeyId.Down:
+                case ControlUIKeyId.KeyDown:
                     if (_view.IsPressedIndicatorVisible(DownIndicator))
                     {
                         _view.UpdatePressedIndicatorVisible(DownIndicator, false);
@@ -313,24 +313,24 @@ namespace VirtualRemoteControl.TizenTV.ContentPages
             }
         }
 
-        // LayoutKind.Playback_ExternalDevice_Common
+        // LayoutKind.PlaybackPad_ExternalDevice_Common
         private void OnControlUIKeyPressedForPlayback_ExternalDevice_Common(ControlUIKeyId keyId)
         {
             switch (keyId)
             {
                 // In external device layouts OK acts as Inform: it sends the Inform command and
                 // reads the Inform item text.
-                case ControlUIKeyId.OK:
-                    _tts.Read(_viewModel.GetItemText(MenuItemId.Inform));
-                    _viewModel.OnCommand(MenuItemId.Inform);
+                case ControlUIKeyId.KeyOK:
+                    _tts.Read(_viewModel.GetItemText(MenuItemId.Playback_PlayPause));
+                    _viewModel.OnCommand(MenuItemId.Playback_PlayPause);
 
                     _view.UpdatePressedIndicatorVisible(InformIndicator, false);
                     break;
 
                 // Back hides on press, so its release below must do nothing or the pad would
                 // handle the same key twice.
-                case ControlUIKeyId.Back:
-                    _kpi.HideReason = HideReason.LocalKey;
+                case ControlUIKeyId.KeyBack:
+                    _kpi.HideReason = HideReason.KEY_RETURN;
                     _sysMgr.RequestHide();
                     break;
 
@@ -344,16 +344,16 @@ namespace VirtualRemoteControl.TizenTV.ContentPages
         {
             switch (keyId)
             {
-                case ControlUIKeyId.OK:
+                case ControlUIKeyId.KeyOK:
                     _view.UpdatePressedIndicatorVisible(InformIndicator, true);
                     break;
 
-                case ControlUIKeyId.Exit:
+                case ControlUIKeyId.KeyExit:
                 case ControlUIKeyId.TVExit:
                 case ControlUIKeyId.TTVExit:
                     // Exit keys close on release and are marked as passed through, unlike Back,
                     // which is recorded as a local key.
-                    _kpi.HideReason = HideReason.LocalKeyPassThrough;
+                    _kpi.HideReason = HideReason.KEY_EXIT;
                     _sysMgr.RequestHide();
                     break;
 
@@ -364,11 +364,11 @@ namespace VirtualRemoteControl.TizenTV.ContentPages
                     {
                         break;
                     }
-                    _kpi.HideReason = HideReason.LocalKeyPassThrough;
+                    _kpi.HideReason = HideReason.KEY_EXIT;
                     _sysMgr.RequestHide();
                     break;
 
-                case ControlUIKeyId.Back:
+                case ControlUIKeyId.KeyBack:
                     break;
 
                 default:
@@ -377,20 +377,20 @@ namespace VirtualRemoteControl.TizenTV.ContentPages
             }
         }
 
-        // LayoutKind.Playback_ExternalDevice_STBUSKR
+        // LayoutKind.PlaybackPad_ExternalDevice_STBUSKR
         private void OnControlUIKeyPressedForPlayback_ExternalDevice_STBUSKR(ControlUIKeyId keyId)
         {
             switch (keyId)
             {
-                case ControlUIKeyId.OK:
-                    _tts.Read(_viewModel.GetItemText(MenuItemId.Inform));
-                    _viewModel.OnCommand(MenuItemId.Inform);
+                case ControlUIKeyId.KeyOK:
+                    _tts.Read(_viewModel.GetItemText(MenuItemId.Playback_PlayPause));
+                    _viewModel.OnCommand(MenuItemId.Playback_PlayPause);
 
                     _view.UpdatePressedIndicatorVisible(InformIndicator, false);
                     break;
 
-                case ControlUIKeyId.Back:
-                    _kpi.HideReason = HideReason.LocalKey;
+                case ControlUIKeyId.KeyBack:
+                    _kpi.HideReason = HideReason.KEY_RETURN;
                     _sysMgr.RequestHide();
                     break;
 
@@ -404,14 +404,14 @@ namespace VirtualRemoteControl.TizenTV.ContentPages
         {
             switch (keyId)
             {
-                case ControlUIKeyId.OK:
+                case ControlUIKeyId.KeyOK:
                     _view.UpdatePressedIndicatorVisible(InformIndicator, true);
                     break;
 
-                case ControlUIKeyId.Exit:
+                case ControlUIKeyId.KeyExit:
                 case ControlUIKeyId.TVExit:
                 case ControlUIKeyId.TTVExit:
-                    _kpi.HideReason = HideReason.LocalKeyPassThrough;
+                    _kpi.HideReason = HideReason.KEY_EXIT;
                     _sysMgr.RequestHide();
                     break;
 
@@ -422,11 +422,11 @@ namespace VirtualRemoteControl.TizenTV.ContentPages
                     {
                         break;
                     }
-                    _kpi.HideReason = HideReason.LocalKeyPassThrough;
+                    _kpi.HideReason = HideReason.KEY_EXIT;
                     _sysMgr.RequestHide();
                     break;
 
-                case ControlUIKeyId.Back:
+                case ControlUIKeyId.KeyBack:
                     break;
 
                 default:
@@ -435,13 +435,13 @@ namespace VirtualRemoteControl.TizenTV.ContentPages
             }
         }
 
-        // LayoutKind.Playback_DataService_Common
+        // LayoutKind.PlaybackPad_DataService_Common
         private void OnControlUIKeyPressedForPlayback_DataService_Common(ControlUIKeyId keyId)
         {
             switch (keyId)
             {
-                case ControlUIKeyId.Back:
-                    _kpi.HideReason = HideReason.LocalKey;
+                case ControlUIKeyId.KeyBack:
+                    _kpi.HideReason = HideReason.KEY_RETURN;
                     _sysMgr.RequestHide();
                     break;
 
@@ -455,17 +455,17 @@ namespace VirtualRemoteControl.TizenTV.ContentPages
         {
             switch (keyId)
             {
-                case ControlUIKeyId.OK:
+                case ControlUIKeyId.KeyOK:
                     // In data service layouts OK closes the pad on release and records SWDS as the
                     // reason, instead of sending Inform as external device layouts do.
                     _kpi.HideReason = HideReason.SWDS;
                     _sysMgr.RequestHide();
                     break;
 
-                case ControlUIKeyId.Exit:
+                case ControlUIKeyId.KeyExit:
                 case ControlUIKeyId.TVExit:
                 case ControlUIKeyId.TTVExit:
-                    _kpi.HideReason = HideReason.LocalKeyPassThrough;
+                    _kpi.HideReason = HideReason.KEY_EXIT;
                     _sysMgr.RequestHide();
                     break;
 
@@ -476,11 +476,11 @@ namespace VirtualRemoteControl.TizenTV.ContentPages
                     {
                         break;
                     }
-                    _kpi.HideReason = HideReason.LocalKeyPassThrough;
+                    _kpi.HideReason = HideReason.KEY_EXIT;
                     _sysMgr.RequestHide();
                     break;
 
-                case ControlUIKeyId.Back:
+                case ControlUIKeyId.KeyBack:
                     break;
 
                 default:
@@ -489,13 +489,13 @@ namespace VirtualRemoteControl.TizenTV.ContentPages
             }
         }
 
-        // LayoutKind.Playback_DataService_Valsalin
+        // LayoutKind.PlaybackPad_DataService_Valsalin
         private void OnControlUIKeyPressedForPlayback_DataService_Valsalin(ControlUIKeyId keyId)
         {
             switch (keyId)
             {
-                case ControlUIKeyId.Back:
-                    _kpi.HideReason = HideReason.LocalKey;
+                case ControlUIKeyId.KeyBack:
+                    _kpi.HideReason = HideReason.KEY_RETURN;
                     _sysMgr.RequestHide();
                     break;
 
@@ -508,15 +508,15 @@ namespace VirtualRemoteControl.TizenTV.ContentPages
         {
             switch (keyId)
             {
-                case ControlUIKeyId.OK:
+                case ControlUIKeyId.KeyOK:
                     _kpi.HideReason = HideReason.SWDS;
                     _sysMgr.RequestHide();
                     break;
 
-                case ControlUIKeyId.Exit:
+                case ControlUIKeyId.KeyExit:
                 case ControlUIKeyId.TVExit:
                 case ControlUIKeyId.TTVExit:
-                    _kpi.HideReason = HideReason.LocalKeyPassThrough;
+                    _kpi.HideReason = HideReason.KEY_EXIT;
 
                     //Send VK to ignore next Exit key release event
                     _vkMgr.SendVKForControlUIKey(ControlUIKeyId.IgnoreExit, false);
@@ -531,11 +531,11 @@ namespace VirtualRemoteControl.TizenTV.ContentPages
                     {
                         break;
                     }
-                    _kpi.HideReason = HideReason.LocalKeyPassThrough;
+                    _kpi.HideReason = HideReason.KEY_EXIT;
                     _sysMgr.RequestHide();
                     break;
 
-                case ControlUIKeyId.Back:
+                case ControlUIKeyId.KeyBack:
                     // Drop release event for Back key. Because it has been processed in key down event.
                     break;
 
@@ -559,7 +559,7 @@ namespace VirtualRemoteControl.TizenTV.ContentPages
         /// </summary>
         private void OnDurationTimeOut()
         {
-            _kpi.HideReason = HideReason.TimeoutExpired;
+            _kpi.HideReason = HideReason.Timeout;
             _sysMgr.RequestHide();
         }
     }

@@ -1,5 +1,5 @@
 using VirtualRemoteControl.Core.Infrastructures;
-using VirtualRemoteControl.Core.View;
+//using VirtualRemoteControl.Core.View;
 
 namespace VirtualRemoteControl.TizenTV.Infrastructures;
 /// <summary>

@@ -109,13 +109,13 @@ public class TizenTVKpiLogger : IKPILogger
 
         // Everything starts as Null, so a SHOW sent before any value is set reports "Call by App"
         // as its show type.
-        _lastCategory = CategoryKind.Null;
-        _lastLayout = LayoutKind.Null;
-        _lastShowReason = ShowReason.Null;
+        _lastCategory = CategoryKind.None;
+        _lastLayout = LayoutKind.None;
+        _lastShowReason = ShowReason.CallByApp;
 
-        _currCategory = CategoryKind.Null;
-        _currLayout = LayoutKind.Null;
-        _currShowReason = ShowReason.Null;
+        _currCategory = CategoryKind.None;
+        _currLayout = LayoutKind.None;
+        _currShowReason = ShowReason.CallByApp;
     }
 
 
@@ -185,16 +185,16 @@ public class TizenTVKpiLogger : IKPILogger
         // Any value not listed, including Null, is logged as an error and reported as "ETC".
         switch (kind)
         {
-            case CategoryKind.CommonPlayback: return "Numeric Pad";
-            case CategoryKind.Numeric123Yellow: return "Option Pad with Color";
-            case CategoryKind.Numeric123: return "Option Pad without Color";
+            case CategoryKind.NumericPad: return "Numeric Pad";
+            case CategoryKind.OptionPadWithColor: return "Option Pad with Color";
+            case CategoryKind.OptionPadWithoutColor: return "Option Pad without Color";
             // Both color setting kinds map to the same "Color Pad" text, so they cannot be told
             // apart in the log.
-            case CategoryKind.ColorNumsettingDefault: return "Color Pad";
-            case CategoryKind.ColorNumsetting: return "Color Pad";
-            case CategoryKind.PlayerPause: return "Playback Pad";
-            case CategoryKind.SecureNumber: return "Secure Number Pad";
-            case CategoryKind.ColorNumsettingArrowKeyEU: return "Numeric Pad_Solo";
+            case CategoryKind.ColorPad: return "Color Pad";
+            case CategoryKind.ColorPadSolo: return "Color Pad";
+            case CategoryKind.PlaybackPad: return "Playback Pad";
+            case CategoryKind.SecureNumberPad: return "Secure Number Pad";
+            case CategoryKind.NumericPadSolo: return "Numeric Pad_Solo";
             default:
                 _logger.Error($"unknown {kind}");
                 return "ETC";
@@ -205,27 +205,27 @@ public class TizenTVKpiLogger : IKPILogger
     {
         switch (kind)
         {
-            case SourceKind.RFParsing: return "RF";
+            case SourceKind.RF: return "RF";
             case SourceKind.TVPlus: return "TVPlus";
-            case SourceKind.CECSTB: return "STB";
-            case SourceKind.WebSocket: return "TVKey";
+            case SourceKind.STB: return "STB";
+            case SourceKind.TVKey: return "TVKey";
             case SourceKind.RVU: return "RVU";
             case SourceKind.BD: return "BD";
-            case SourceKind.HTSCEC: return "HTS";
-            case SourceKind.HTSCECSTB: return "HTS-STB";
-            case SourceKind.HTSCECBD: return "HTS-BD";
-            case SourceKind.HTSCECOTT: return "HTS-OTT";
-            case SourceKind.CECOTT: return "OTT";
-            case SourceKind.CEC: return "HDMI-CEC";
+            case SourceKind.HTS: return "HTS";
+            case SourceKind.HTS_STB: return "HTS-STB";
+            case SourceKind.HTS_BD: return "HTS-BD";
+            case SourceKind.HTS_OTT: return "HTS-OTT";
+            case SourceKind.OTT: return "OTT";
+            case SourceKind.HDMI_CEC: return "HDMI-CEC";
             case SourceKind.Webapp: return "Webapp";
-            case SourceKind.MENUHOME: return "Home";
-            case SourceKind.MENUMULTIVIEW: return "MultiView";
-            case SourceKind.MENUPCEXT: return "PC";
+            case SourceKind.Home: return "Home";
+            case SourceKind.MultiView: return "MultiView";
+            case SourceKind.PC: return "PC";
             // This source reports "ETC" without an error, unlike the default branch.
-            case SourceKind.MENUPCMSR: return "ETC";
-            case SourceKind.MENUPVRPLAYER: return "PvrPlayer";
-            case SourceKind.MENUEPG: return "Epg";
-            case SourceKind.MENUCHLIST: return "ChannelManager";
+            case SourceKind.ETC: return "ETC";
+            case SourceKind.PvrPlayer: return "PvrPlayer";
+            case SourceKind.Epg: return "Epg";
+            case SourceKind.ChannelManager: return "ChannelManager";
             default:
                 _logger.Error($"unknown {kind}");
                 return "ETC";
@@ -236,11 +236,11 @@ public class TizenTVKpiLogger : IKPILogger
     {
         // The two option pad categories fix the layout text whatever layout is set, so the layout
         // is ignored for them.
-        if (category == CategoryKind.Numeric123Yellow)
+        if (category == CategoryKind.OptionPadWithColor)
         {
             return "OptionPad_with_Color";
         }
-        else if (category == CategoryKind.Numeric123)
+        else if (category == CategoryKind.OptionPadWithoutColor)
         {
             return "OptionPad_without_Color";
         }
@@ -249,39 +249,39 @@ public class TizenTVKpiLogger : IKPILogger
         {
             case LayoutKind.SettingPad: return "SettingPad";
             // EU and non-EU variants share one text, so the log does not record the region.
-            case LayoutKind.NumericPadLiveDefault:
-            case LayoutKind.NumericPadLiveDefaultEU: return "NumPad_LIVE";
-            case LayoutKind.NumericPadTTXSupport:
-            case LayoutKind.NumericPadTTXSupportEU: return "NumPad_TTXSupport";
-            case LayoutKind.NumericPadExtendedInput:
-            case LayoutKind.NumericPadExtendedInputEU: return "NumPad_Ext";
-            case LayoutKind.NumericPadDefault:
-            case LayoutKind.NumericPadDefaultEU: return "NumPad_Default";
-            case LayoutKind.NumericPadDefaultLocalEU:
-            case LayoutKind.NumericPadDefaultLocalNotEU: return "NumPad_Default_EU";
-            case LayoutKind.NumericPadIPSETUPEU:
-            case LayoutKind.NumericPadIPSETUPNotEU: return "NumPad_IP";
-            case LayoutKind.NumericPadZipCodeInputEU:
-            case LayoutKind.NumericPadZipCodeInputNotEU: return "NumPad_ZIP";
-            case LayoutKind.NumericPadPINInputEU:
-            case LayoutKind.NumericPadPINInputNotEU: return "NumPad_PIN";
-            case LayoutKind.NumericPadDateTimeInput:
-            case LayoutKind.NumericPadHourMinuteInput: return "NumPad_Date_Time";
-            case LayoutKind.NumericPadSimpleInput:
-            case LayoutKind.NumericPadAutoTuningPinInput: return "NumPad_SpinCtrl";
-            case LayoutKind.NumericPadSoftUpdateInput:
-            case LayoutKind.NumericPadTvLaunchInput: return "NumPad_BasicPicker";
-            case LayoutKind.NumericPadWebAppInputEU:
-            case LayoutKind.NumericPadWebAppInputNotEU: return "NumPad_WebApp";
-            case LayoutKind.ColorPadColorPadEUDefault: return "ColorPad_EU_Default";
-            case LayoutKind.ColorPadColorPadEUSolo: return "ColorPad_EU_Solo";
-            case LayoutKind.ColorPadColorPadNotEUSolo: return "ColorPad_NotEU_Solo";
-            case LayoutKind.PlaybackPadDefault: return "PlaybackPad_Default";
-            case LayoutKind.PlaybackPadOTTStreaming: return "PlaybackPad_STB";
+            case LayoutKind.NumPad_LIVE:
+            case LayoutKind.NumPad_LIVE_RTL: return "NumPad_LIVE";
+            case LayoutKind.NumPad_TTXSupport:
+            case LayoutKind.NumPad_TTXSupport_RTL: return "NumPad_TTXSupport";
+            case LayoutKind.NumPad_Ext:
+            case LayoutKind.NumPad_Ext_RTL: return "NumPad_Ext";
+            case LayoutKind.NumPad_Default:
+            case LayoutKind.NumPad_Default_RTL: return "NumPad_Default";
+            case LayoutKind.NumPad_Default_EU:
+            case LayoutKind.NumPad_Default_EU_RTL: return "NumPad_Default_EU";
+            case LayoutKind.NumPadSolo_IP:
+            case LayoutKind.NumPadSolo_IP_RTL: return "NumPad_IP";
+            case LayoutKind.NumPadSolo_ZIP:
+            case LayoutKind.NumPadSolo_ZIP_RTL: return "NumPad_ZIP";
+            case LayoutKind.NumPadSolo_PIN:
+            case LayoutKind.NumPadSolo_PIN_RTL: return "NumPad_PIN";
+            case LayoutKind.NumPadSolo_Date_Time:
+            case LayoutKind.NumPadSolo_Date_Time_RTL: return "NumPad_Date_Time";
+            case LayoutKind.NumPadSolo_SpinCtrl:
+            case LayoutKind.NumPadSolo_SpinCtrl_RTL: return "NumPad_SpinCtrl";
+            case LayoutKind.NumPadSolo_BasicPicker:
+            case LayoutKind.NumPadSolo_BasicPicker_RTL: return "NumPad_BasicPicker";
+            case LayoutKind.NumPad_WebApp:
+            case LayoutKind.NumPad_WebApp_RTL: return "NumPad_WebApp";
+            case LayoutKind.ColorPad_EU_Default: return "ColorPad_EU_Default";
+            case LayoutKind.ColorPad_EU_Solo: return "ColorPad_EU_Solo";
+            case LayoutKind.ColorPad_NotEU_Solo: return "ColorPad_NotEU_Solo";
+            case LayoutKind.PlaybackPad_ExternalDevice_Common: return "PlaybackPad_Default";
+            case LayoutKind.PlaybackPad_ExternalDevice_STBUSKR: return "PlaybackPad_STB";
             // Shares its text with PlaybackPadDefault, so the two cannot be told apart in the log.
-            case LayoutKind.PlaybackPadFollowsCEC: return "PlaybackPad_Default";
-            case LayoutKind.PlaybackPadForValsalin: return "PlaybackPad_Valsalin";
-            case LayoutKind.PlaybackSecureNumberPad: return "SecureNumPad";
+            case LayoutKind.PlaybackPad_DataService_Common: return "PlaybackPad_Default";
+            case LayoutKind.PlaybackPad_DataService_Valsalin: return "PlaybackPad_Valsalin";
+            case LayoutKind.SecureNumPad: return "SecureNumPad";
             default:
                 _logger.Error($"unknown {kind}");
                 return "ETC";
@@ -292,16 +292,16 @@ public class TizenTVKpiLogger : IKPILogger
     {
         switch (reason)
         {
-            case ShowReason.ColorNumInitial: return "123/Color button_initial";
-            case ShowReason.ColorNumToggling: return "123/Color button_toggling";
-            case ShowReason.NumInitial: return "123 button_initial";
-            case ShowReason.NumToggling: return "123 button_toggling";
-            case ShowReason.Color: return "Color button";
-            case ShowReason.PlayPause: return "Play/Pause button";
+            case ShowReason.DigitColorButtonInitial: return "123/Color button_initial";
+            case ShowReason.DigitColorButtonToggling: return "123/Color button_toggling";
+            case ShowReason.DigitButtonInitial: return "123 button_initial";
+            case ShowReason.DigitButtonToggling: return "123 button_toggling";
+            case ShowReason.ColorButton: return "Color button";
+            case ShowReason.PlayPauseButton: return "Play/Pause button";
             case ShowReason.SecureInputButton: return "Secure Input button (GUI)";
-            case ShowReason.LiveTileAppListPad: return "Switching Pad_byUpDownButton";
+            case ShowReason.SwitchingPadByUpDownButton: return "Switching Pad_byUpDownButton";
             // Null means no show reason was set, which is reported as a show requested by an app.
-            case ShowReason.Null: return "Call by App";
+            case ShowReason.CallByApp: return "Call by App";
             default:
                 _logger.Error($"unknown {reason}");
                 return "ETC";
@@ -315,11 +315,11 @@ public class TizenTVKpiLogger : IKPILogger
             // HideReason.ETC maps to "ETC" here without an error; only unlisted values log one.
             case HideReason.KEY_RETURN: return "KEY_RETURN";
             case HideReason.KEY_EXIT: return "KEY_EXIT";
-            case HideReason.DONE: return "Done_Button";
-            case HideReason.TIME_OUT: return "Timeout";
-            case HideReason.Color: return "Color_Button";
-            case HideReason.Option: return "Option_Button";
-            case HideReason.Setting: return "Setting_Button";
+            case HideReason.Done_Button: return "Done_Button";
+            case HideReason.Timeout: return "Timeout";
+            case HideReason.Color_Button: return "Color_Button";
+            case HideReason.Option_Button: return "Option_Button";
+            case HideReason.Setting_Button: return "Setting_Button";
             case HideReason.ETC: return "ETC";
             default:
                 _logger.Error($"unknown {reason}");
@@ -333,11 +333,11 @@ public class TizenTVKpiLogger : IKPILogger
         string ret;    
         // Seconds are reported only for a timeout and Number key input only for Done; any other
         // reason gives "Null".
-        if (reason == HideReason.TIME_OUT)
+        if (reason == HideReason.Timeout)
         {
             ret = string.Format("{0}sec", seconds);
         }
-        else if (reason == HideReason.DONE)
+        else if (reason == HideReason.Done_Button)
         {
             if (numberKeyInputted)
             {
@@ -361,7 +361,7 @@ public class TizenTVKpiLogger : IKPILogger
     /// </summary>
     private String GetInRefText(MoreKeyKind colorKeyKind)
     {
-        if (colorKeyKind == MoreKeyKind.Color)
+        if (colorKeyKind == MoreKeyKind.SettingDigitColor)
         {
             return "Setting/123/Color";
         }

@@ -125,7 +125,7 @@ namespace VirtualRemoteControl.TizenTV.Infrastructures
 		public string GetTvViewerOptionLayout(SourceKind sourceKind)
 		{
 			_logger.Info($"Tv Mode: {sourceKind}!");
-			if (SourceKind.Antenna == sourceKind)
+			if (SourceKind.TVPlus == sourceKind)
 			{
 				var name = "TV_Plus_Watching";
 				return name;

@@ -30,8 +30,8 @@ namespace VirtualRemoteControl.TizenTV.Infrastructures
 				// An unknown or blank key gets a new default layout with no category.
 				return new MainPadLayout
 				{
-					category = CategoryKind.none,
-					layoutKind = LayoutKind.DEFAULT
+					category = CategoryKind.None,
+					layoutKind = LayoutKind.None
 				};
 			}
 		}

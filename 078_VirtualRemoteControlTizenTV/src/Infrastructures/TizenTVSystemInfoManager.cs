@@ -8,7 +8,7 @@ namespace VirtualRemoteControl.TizenTV.Infrastructures
     using Tizen.TV.Application;
     using Tizen.TV.Broadcast.TVService;
     using Tizen.TV.Broadcast.TVService.Types;
-    using Tizen.TV.Device.Terms;
+    //using Tizen.TV.Device.Terms;
     using Tizen.TV.Security.CA;
     using Tizen.TV.Service.Settings;
     using Tizen.TV.Service.Sso;
@@ -74,7 +74,7 @@ namespace VirtualRemoteControl.TizenTV.Infrastructures
         public TizenTVSystemInfoManager(ILogger logger)
         {
             _logger = logger;
-            _currentSource = SourceKind.EndOfSourceKind; // initial value is nothing.
+            _currentSource = SourceKind.ETC; // initial value is nothing.
         }
 
         /// <summary>
@@ -595,7 +595,7 @@ namespace VirtualRemoteControl.TizenTV.Infrastructures
         /// </summary>
         public void DetermineCurrentSource()
         {
-            SourceKind sourceKind = SourceKind.EndOfSourceKind;
+            SourceKind sourceKind = SourceKind.ETC;
             if (TryGetSourceKindByFullScreenApp(ref sourceKind))
             {
                 _logger.Info("");
@@ -630,17 +630,17 @@ namespace VirtualRemoteControl.TizenTV.Infrastructures
 
             if (FullScreenAppIsHome(fullScreenAppId))
             {
-                sourceKind = SourceKind.SourceHome;
+                sourceKind = SourceKind.Home;
                 isMatched = true;
             }
             else if (FullScreenAppIsWeb(fullScreenAppId))
             {
-                sourceKind = SourceKind.SourceWeb;
+                sourceKind = SourceKind.Webapp;
                 isMatched = true;
             }
             else if (FullScreenAppIsEPG(fullScreenAppId))
             {
-                sourceKind = SourceKind.EPG;
+                sourceKind = SourceKind.Epg;
                 isMatched = true;
             }
             else if (FullScreenAppIsChannelManager(fullScreenAppId))
@@ -754,11 +754,11 @@ namespace VirtualRemoteControl.TizenTV.Infrastructures
                     }
                     else if (IsTVKeyAppSupport())
                     {
-                        sourceKind = SourceKind.TVKeyViewer;
+                        sourceKind = SourceKind.TVKey;
                     }
                     else
                     {
-                        sourceKind = SourceKind.TV;
+                        sourceKind = SourceKind.RF;
                     }
                     break;
 
@@ -785,7 +785,7 @@ namespace VirtualRemoteControl.TizenTV.Infrastructures
             bool isMatched = false;
             if (IsCecHasActiveSource())
             {
-                sourceKind = SourceKind.SourceCECARC;
+                sourceKind = SourceKind.HDMI_CEC;
                 isMatched = true;
             }
             _logger.Info($"{isMatched}, {sourceKind}");
@@ -1326,11 +1326,11 @@ namespace VirtualRemoteControl.TizenTV.Infrastructures
             string virtualRemoteKey = "memory/function-osd/virtual_remote_show";
             switch (status)
             {
-                case ControlUIVisibleStatus.ShowNumberPad:
+                case ControlUIVisibleStatus.BottomUIShow:
                     Vconf.SetInt(numberPadKey, 1);
                     _logger.Info(numberPadKey + "=1");
                     break;
-                case ControlUIVisibleStatus.Hide:
+                case ControlUIVisibleStatus.BottomUIHide:
                     Vconf.SetInt(numberPadKey, 0);
                     _logger.Info(numberPadKey + "=0");
                     break;
@@ -1338,11 +1338,11 @@ namespace VirtualRemoteControl.TizenTV.Infrastructures
                     Vconf.SetInt(numberPadKey, 2);
                     _logger.Info(numberPadKey + "=2");
                     break;
-                case ControlUIVisibleStatus.ShowVirtualRemote:
+                case ControlUIVisibleStatus.RightUIShow:
                     Vconf.SetInt(virtualRemoteKey, 1);
                     _logger.Info(virtualRemoteKey + "=1");
                     break;
-                case ControlUIVisibleStatus.HideVirtualRemote:
+                case ControlUIVisibleStatus.RightUIHide:
                     Vconf.SetInt(virtualRemoteKey, 0);
                     _logger.Info(virtualRemoteKey + "=0");
                     break;
@@ -1369,21 +1369,21 @@ namespace VirtualRemoteControl.TizenTV.Infrastructures
             string value = "none";
             switch (category)
             {
-                case CategoryKind.Channel:
+                case CategoryKind.NumericPad:
                     value = "number";
                     break;
-                case CategoryKind.DTVOption:
-                case CategoryKind.AVOption:
+                case CategoryKind.OptionPadWithColor:
+                case CategoryKind.OptionPadWithoutColor:
                     value = "option";
                     break;
-                case CategoryKind.SourceColor:
-                case CategoryKind.ClosedCaption:
+                case CategoryKind.ColorPad:
+                case CategoryKind.ColorPadSolo:
                     value = "color";
                     break;
-                case CategoryKind.Secure:
+                case CategoryKind.SecureNumberPad:
                     value = "secure";
                     break;
-                case CategoryKind.NumericSolo:
+                case CategoryKind.NumericPadSolo:
                     value = "numericsolo";
                     break;
                 default:
@@ -1688,14 +1688,14 @@ namespace VirtualRemoteControl.TizenTV.Infrastructures
             {
                 isSupport = false;
             }
-            else if (_currentSource != SourceKind.SourceWeb
+            else if (_currentSource != SourceKind.Webapp
                 && _currentSource != SourceKind.MBR_IP
                 && _currentSource != SourceKind.MBR_INTERNET
                 && _currentSource != SourceKind.MBR_TVKEY
                 && _currentSource != SourceKind.MBR_ARIPLAY
                 && _currentSource != SourceKind.MBR_CHROMECAST
                 && _currentSource != SourceKind.RVU
-                && _currentSource != SourceKind.SourceCECARC)
+                && _currentSource != SourceKind.HDMI_CEC)
             {
                 isSupport = false;
             }
@@ -1715,7 +1715,7 @@ namespace VirtualRemoteControl.TizenTV.Infrastructures
                 || _currentSource == SourceKind.MBR_ARIPLAY
                 || _currentSource == SourceKind.MBR_IP
                 || _currentSource == SourceKind.RVU
-                || _currentSource == SourceKind.SourceCECARC
+                || _currentSource == SourceKind.HDMI_CEC
                 || _currentSource == SourceKind.USB)
             {
                 return true;

@@ -130,23 +130,23 @@ namespace VirtualRemoteControl.TizenTV.Infrastructures
         /// </summary>
         private void InitializeNumericPadKeyCodeMap()
         {
-            _menuItemIdToKeyCodeMap.Add(MenuItemId.TeleText, KeyTTXMIX);
-            _menuItemIdToKeyCodeMap.Add(MenuItemId.Zero, Key0);
-            _menuItemIdToKeyCodeMap.Add(MenuItemId.One, Key1);
-            _menuItemIdToKeyCodeMap.Add(MenuItemId.Two, Key2);
-            _menuItemIdToKeyCodeMap.Add(MenuItemId.Three, Key3);
-            _menuItemIdToKeyCodeMap.Add(MenuItemId.Four, Key4);
-            _menuItemIdToKeyCodeMap.Add(MenuItemId.Five, Key5);
-            _menuItemIdToKeyCodeMap.Add(MenuItemId.Six, Key6);
-            _menuItemIdToKeyCodeMap.Add(MenuItemId.Seven, Key7);
-            _menuItemIdToKeyCodeMap.Add(MenuItemId.Eigth, Key8);
-            _menuItemIdToKeyCodeMap.Add(MenuItemId.Nine, Key9);
-            _menuItemIdToKeyCodeMap.Add(MenuItemId.DeleteOneChar, KeyBackSpace);
-            _menuItemIdToKeyCodeMap.Add(MenuItemId.Left, KeyLeft);
-            _menuItemIdToKeyCodeMap.Add(MenuItemId.Right, KeyRight);
+            _menuItemIdToKeyCodeMap.Add(MenuItemId.Numeric_TTX, KeyTTXMIX);
+            _menuItemIdToKeyCodeMap.Add(MenuItemId.Numeric_0, Key0);
+            _menuItemIdToKeyCodeMap.Add(MenuItemId.Numeric_1, Key1);
+            _menuItemIdToKeyCodeMap.Add(MenuItemId.Numeric_2, Key2);
+            _menuItemIdToKeyCodeMap.Add(MenuItemId.Numeric_3, Key3);
+            _menuItemIdToKeyCodeMap.Add(MenuItemId.Numeric_4, Key4);
+            _menuItemIdToKeyCodeMap.Add(MenuItemId.Numeric_5, Key5);
+            _menuItemIdToKeyCodeMap.Add(MenuItemId.Numeric_6, Key6);
+            _menuItemIdToKeyCodeMap.Add(MenuItemId.Numeric_7, Key7);
+            _menuItemIdToKeyCodeMap.Add(MenuItemId.Numeric_8, Key8);
+            _menuItemIdToKeyCodeMap.Add(MenuItemId.Numeric_9, Key9);
+            _menuItemIdToKeyCodeMap.Add(MenuItemId.Numeric_Delete, KeyBackSpace);
+            _menuItemIdToKeyCodeMap.Add(MenuItemId.Numeric_Left, KeyLeft);
+            _menuItemIdToKeyCodeMap.Add(MenuItemId.Numeric_Right, KeyRight);
             // Arrow is sent as the minus key.
-            _menuItemIdToKeyCodeMap.Add(MenuItemId.Arrow, KeyMinus);
-            _menuItemIdToKeyCodeMap.Add(MenuItemId.Enter, KeyOK);
+            _menuItemIdToKeyCodeMap.Add(MenuItemId.Numeric_Dash, KeyMinus);
+            _menuItemIdToKeyCodeMap.Add(MenuItemId.Option_Enter, KeyOK);
         }
 
         private void InitializeOptionPadKeyCodeMap()
@@ -161,35 +161,35 @@ namespace VirtualRemoteControl.TizenTV.Infrastructures
             _menuItemIdToKeyCodeMap.Add(MenuItemId.ExitGreen, KeyGreen);
             _menuItemIdToKeyCodeMap.Add(MenuItemId.ExitYellow, KeyYellow);
             _menuItemIdToKeyCodeMap.Add(MenuItemId.ExitBlue, KeyBlue);
-            _menuItemIdToKeyCodeMap.Add(MenuItemId.Info, KeyInfo);
+            _menuItemIdToKeyCodeMap.Add(MenuItemId.Option_Info, KeyInfo);
             _menuItemIdToKeyCodeMap.Add(MenuItemId.Ambient, KeyApps);
-            _menuItemIdToKeyCodeMap.Add(MenuItemId.RecordOn, KeyRecord);
-            _menuItemIdToKeyCodeMap.Add(MenuItemId.Play, KeyPlayBack);
-            _menuItemIdToKeyCodeMap.Add(MenuItemId.Stop, KeyStop);
+            _menuItemIdToKeyCodeMap.Add(MenuItemId.Option_Record, KeyRecord);
+            _menuItemIdToKeyCodeMap.Add(MenuItemId.Option_Playback, KeyPlayBack);
+            _menuItemIdToKeyCodeMap.Add(MenuItemId.Option_Stop, KeyStop);
         }
 
         private void InitializeColorPadKeyCodeMap()
         {
-            _menuItemIdToKeyCodeMap.Add(MenuItemId.MarkRed, KeyRed);
-            _menuItemIdToKeyCodeMap.Add(MenuItemId.MarkGreen, KeyGreen);
-            _menuItemIdToKeyCodeMap.Add(MenuItemId.MarkYellow, KeyYellow);
-            _menuItemIdToKeyCodeMap.Add(MenuItemId.MarkBlue, KeyBlue);
+            _menuItemIdToKeyCodeMap.Add(MenuItemId.Color_Red, KeyRed);
+            _menuItemIdToKeyCodeMap.Add(MenuItemId.Color_Green, KeyGreen);
+            _menuItemIdToKeyCodeMap.Add(MenuItemId.Color_Yellow, KeyYellow);
+            _menuItemIdToKeyCodeMap.Add(MenuItemId.Color_Blue, KeyBlue);
         }
 
         private void InitializeKeyIdToCodeMap()
         {
-            _keyIdToKeyCodeMap.Add(ControlUIKeyId.Play, KeyAudioPlay);
-            _keyIdToKeyCodeMap.Add(ControlUIKeyId.Pause, KeyAudioPause);
-            _keyIdToKeyCodeMap.Add(ControlUIKeyId.Stop, KeyStop);
+            _keyIdToKeyCodeMap.Add(ControlUIKeyId.KeyPlay, KeyAudioPlay);
+            _keyIdToKeyCodeMap.Add(ControlUIKeyId.KeyPause, KeyAudioPause);
+            _keyIdToKeyCodeMap.Add(ControlUIKeyId.KeyStop, KeyStop);
             _keyIdToKeyCodeMap.Add(ControlUIKeyId.Next, KeyAudioNext);
-            _keyIdToKeyCodeMap.Add(ControlUIKeyId.Rewind, KeyRewind);
+            _keyIdToKeyCodeMap.Add(ControlUIKeyId.KeyRewind, KeyRewind);
             _keyIdToKeyCodeMap.Add(ControlUIKeyId.Previous, KeyPreviousChapter);
             _keyIdToKeyCodeMap.Add(ControlUIKeyId.NextChapter, KeyNextChapter);
-            _keyIdToKeyCodeMap.Add(ControlUIKeyId.Exit, KeyExit);
+            _keyIdToKeyCodeMap.Add(ControlUIKeyId.KeyExit, KeyExit);
             // VirtualOption uses the local constant 0x243 instead of a KeyCode member.
-            _keyIdToKeyCodeMap.Add(ControlUIKeyId.VirtualOption, KeyVirtualOption);
-            _keyIdToKeyCodeMap.Add(ControlUIKeyId.More, KeyMore);
-            _keyIdToKeyCodeMap.Add(ControlUIKeyId.Ok, KeyOK);   
+            _keyIdToKeyCodeMap.Add(ControlUIKeyId.KeyVirtualOption, KeyVirtualOption);
+            _keyIdToKeyCodeMap.Add(ControlUIKeyId.KeyMore, KeyMore);
+            _keyIdToKeyCodeMap.Add(ControlUIKeyId.KeyOK, KeyOK);   
         }
     }
 }

@@ -23,17 +23,17 @@ namespace VirtualRemoteControl.TizenTV.Utils
         private const uint KeyAndroidMenu = 595;  // Dpad Menu
         private static readonly Dictionary<uint, ControlUIKeyId> ControlUIKeyCodeToIdDictionary = new Dictionary<uint, ControlUIKeyId>()
         {
-            { KeyCode.KeyDown, ControlUIKeyId.DOWN},
-            { KeyCode.KeyUp, ControlUIKeyId.UP},
-            { KeyCode.KeyLeft, ControlUIKeyId.LEFT},
-            { KeyCode.KeyRight, ControlUIKeyId.RIGHT},
-            { KeyCode.KeyOK, ControlUIKeyId.OK},
-            { KeyCode.KeyReturn, ControlUIKeyId.RETURN},
-            { KeyCode.KeyExit, ControlUIKeyId.EXIT},
-            { KeyCode.KeyPlayBack, ControlUIKeyId.PLAYBACK},
+            { KeyCode.KeyDown, ControlUIKeyId.KeyDown},
+            { KeyCode.KeyUp, ControlUIKeyId.KeyUp},
+            { KeyCode.KeyLeft, ControlUIKeyId.KeyLeft},
+            { KeyCode.KeyRight, ControlUIKeyId.KeyRight},
+            { KeyCode.KeyOK, ControlUIKeyId.KeyOK},
+            { KeyCode.KeyReturn, ControlUIKeyId.KeyBack},
+            { KeyCode.KeyExit, ControlUIKeyId.KeyExit},
+            { KeyCode.KeyPlayBack, ControlUIKeyId.KeyPlayBack},
             { KeyAndroidMenu, ControlUIKeyId.MENU},
-            { KeyCode.KeyMore, ControlUIKeyId.INFO},
-            { KeyCode.KeyHome, ControlUIKeyId.HOME},
+            { KeyCode.KeyMore, ControlUIKeyId.Info},
+            { KeyCode.KeyHome, ControlUIKeyId.KeyHome},
         };
     }
 }

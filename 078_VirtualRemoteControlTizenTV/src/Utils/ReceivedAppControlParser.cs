@@ -64,19 +64,19 @@ namespace VirtualRemoteControl.TizenTV.Utils
                     numberLayout = _svcMgr.LaunchRequestLayoutManager.GetMbrNumberLayout();
                     optionLayout = _svcMgr.LaunchRequestLayoutManager.GetMbrOptionLayout();
                     break;
-                case SourceKind.CEC:
+                case SourceKind.HDMI_CEC:
                     numberLayout = _svcMgr.LaunchRequestLayoutManager.GetCecNumberLayout();
                     optionLayout = _svcMgr.LaunchRequestLayoutManager.GetCecOptionLayout();
                     break;
-                case SourceKind.ChannelMgr:
+                case SourceKind.ChannelManager:
                     numberLayout = _svcMgr.LaunchRequestLayoutManager.GetChannelMgrNumberLayout();
                     optionLayout = _svcMgr.LaunchRequestLayoutManager.GetChannelMgrOptionLayout();
                     break;
-                case SourceKind.EPG:
+                case SourceKind.Epg:
                     numberLayout = _svcMgr.LaunchRequestLayoutManager.GetEpgNumberLayout();
                     optionLayout = _svcMgr.LaunchRequestLayoutManager.GetEpgOptionLayout();
                     break;
-                case SourceKind.PVRMediaPlayer:
+                case SourceKind.PvrPlayer:
                     numberLayout = _svcMgr.LaunchRequestLayoutManager.GetPVRPlayerNumberLayout();
                     optionLayout = _svcMgr.LaunchRequestLayoutManager.GetPVRPlayerOptionLayout();
                     break;
@@ -88,7 +88,7 @@ namespace VirtualRemoteControl.TizenTV.Utils
                     numberLayout = _svcMgr.LaunchRequestLayoutManager.GetTvViewerNumberLayout();
                     optionLayout = _svcMgr.LaunchRequestLayoutManager.GetTvViewerOptionLayout(source);
                     break;
-                case SourceKind.InstalledApps:
+                case SourceKind.Webapp:
                     numberLayout = _svcMgr.LaunchRequestLayoutManager.GetInstalledAppNumberLayout(true);
                     optionLayout = _svcMgr.LaunchRequestLayoutManager.GetInstalledAppOptionLayout();
                     break;
@@ -106,7 +106,7 @@ namespace VirtualRemoteControl.TizenTV.Utils
 
             // Set to show first. ParseCategoryAndLayout switches it to hide if a layout name is
             // not known.
-            cmd.kind = CommandKind.CMD_SHOW;
+            cmd.kind = CommandKind.Show;
             // The option layout is parsed before the number layout. Each call overwrites
             // cmd.category, cmd.layout and cmd.caller, so the returned command ends up with the
             // number result. The option result stays only in SwitchViewManger.
@@ -131,12 +131,12 @@ namespace VirtualRemoteControl.TizenTV.Utils
             _sysMgr.CheckAovMode();
             ControlUICommand cmd = new ControlUICommand()
             {
-                kind = CommandKind.CMD_INVALID,
-                showReason = ShowReason.REASON_NONE,
-                caller = CallerKind.CALLER_EXT_COMMON,
-                category = CategoryKind.CATEGORY_INVALID,
-                layout = LayoutKind.INVALID,
-                menuItemId = MenuItemId.INVALID
+                kind = CommandKind.None,
+                showReason = ShowReason.CallByApp,
+                caller = CallerKind.App,
+                category = CategoryKind.None,
+                layout = LayoutKind.None,
+                menuItemId = MenuItemId.None
             };
 
 
@@ -165,7 +165,7 @@ namespace VirtualRemoteControl.TizenTV.Utils
                         }
                         else
                         {
-                            cmd.kind = CommandKind.CMD_SHOW;
+                            cmd.kind = CommandKind.Show;
                             ParseCategoryAndLayout(typeText, ref cmd);
                         }
                     }
@@ -222,11 +222,11 @@ namespace VirtualRemoteControl.TizenTV.Utils
             switch (text)
             {
                 case "show":
-                    return CommandKind.CMD_SHOW; 
+                    return CommandKind.Show; 
                 case "hide":
-                    return CommandKind.CMD_HIDE;
+                    return CommandKind.Hide;
                 default:
-                    return CommandKind.CMD_HIDE;
+                    return CommandKind.Hide;
             }
         }
 
@@ -243,113 +243,113 @@ namespace VirtualRemoteControl.TizenTV.Utils
             // Quick panel pads set only category and layout. The caller stays as it was.
             if (ParseLayoutForCategoryNumericPadSolo(text, ref cmd.layout))
             {
-                cmd.category = CategoryKind.CATEGORY_NUMBER_QUICKPANEL;
+                cmd.category = CategoryKind.NumericPadSolo;
             }
             else if(ParseLayoutForCategoryColorPadSolo(text, ref cmd.layout))
             {
-                cmd.category = CategoryKind.CATEGORY_COLOR_QUICKPANEL;
+                cmd.category = CategoryKind.ColorPadSolo;
             }
             else if (ParseLayoutForCategoryPlaybackPad(text, ref cmd.layout))
             {
-                cmd.category = CategoryKind.CATEGORY_PLAYBACK_QUICKPANEL;
+                cmd.category = CategoryKind.PlaybackPad;
             }
             else if(ParseNumericLayoutForEPG(text, ref cmd.layout))
             {
-                cmd.category = CategoryKind.CATEGORY_NUMBER_PRIORITY;
-                cmd.caller = CallerKind.CALLER_EPG;
+                cmd.category = CategoryKind.NumericPad;
+                cmd.caller = CallerKind.CTX_EPG;
             }
             else if(ParseOptionLayoutForEPG(text, ref cmd.layout))
             {
                 cmd.category = GetCategoryForOption();
-                cmd.caller = CallerKind.CALLER_EPG;
+                cmd.caller = CallerKind.CTX_EPG;
             }
             else if(ParseNumericLayoutForPVR(text, ref cmd.layout))
             {
-                cmd.category = CategoryKind.CATEGORY_NUMBER_PRIORITY;
-                cmd.caller = CallerKind.CALLER_PVR;
+                cmd.category = CategoryKind.NumericPad;
+                cmd.caller = CallerKind.CTX_PVR;
             }
             else if(ParseOptionLayoutForPVR(text, ref cmd.layout))
             {
                 cmd.category = GetCategoryForOption();
-                cmd.caller = CallerKind.CALLER_PVR;
+                cmd.caller = CallerKind.CTX_PVR;
             }
             else if(ParseOptionLayoutForTVKey(text, ref cmd.layout))
             {
                 cmd.category = GetCategoryForOption();
-                cmd.caller = CallerKind.CALLER_TV;
+                cmd.caller = CallerKind.TVVIEWER;
             }
             else if(ParseNumericLayoutForCTXCH(text, ref cmd.layout))
             {
-                cmd.category = CategoryKind.CATEGORY_NUMBER_PRIORITY;
-                cmd.caller = CallerKind.CALLER_CTX_CH;
+                cmd.category = CategoryKind.NumericPad;
+                cmd.caller = CallerKind.CTX_CH;
             }
             else if(ParseOptionLayoutForCTXCH(text, ref cmd.layout))
             {
                 cmd.category = GetCategoryForOption();
-                cmd.caller = CallerKind.CALLER_CTX_CH;
+                cmd.caller = CallerKind.CTX_CH;
             }
             else if (ParseNumericLayoutForCTXWEB(text, ref cmd.layout))
             {
-                cmd.category = CategoryKind.CATEGORY_NUMBER_PRIORITY;
-                cmd.caller = CallerKind.CALLER_CTX_APP;
+                cmd.category = CategoryKind.NumericPad;
+                cmd.caller = CallerKind.CTX_WEB;
             }
             else if (ParseOptionLayoutForCTXWEB(text, ref cmd.layout))
             {
                 cmd.category = GetCategoryForOption();
-                cmd.caller = CallerKind.CALLER_CTX_APP;
+                cmd.caller = CallerKind.CTX_WEB;
             }
             else if(ParseNumericLayoutForCTXFULL(text, ref cmd.layout))
             {
-                cmd.category = CategoryKind.CATEGORY_NUMBER_PRIORITY;
-                cmd.caller = CallerKind.CALLER_CTX_FULL;
+                cmd.category = CategoryKind.NumericPad;
+                cmd.caller = CallerKind.CTX_FULL;
             }
             else if(ParseOptionLayoutForCTXFULL(text, ref cmd.layout))
             {
                 cmd.category = GetCategoryForOption();
-                cmd.caller = CallerKind.CALLER_CTX_FULL;
+                cmd.caller = CallerKind.CTX_FULL;
             }
             else if(ParseNumericLayoutForTVViewer(text, ref cmd.layout))
             {
-                cmd.category = CategoryKind.CATEGORY_NUMBER_PRIORITY;
-                cmd.caller = CallerKind.CALLER_TV;
+                cmd.category = CategoryKind.NumericPad;
+                cmd.caller = CallerKind.TVVIEWER;
             }
             else if(ParseOptionLayoutForTVViewer(text, ref cmd.layout))
             {
                 cmd.category = GetCategoryForOption();
-                cmd.caller = CallerKind.CALLER_TV;
+                cmd.caller = CallerKind.TVVIEWER;
             }
             else if(ParseNumericLayoutForMBR(text, ref cmd.layout))
             {
-                cmd.category = CategoryKind.CATEGORY_NUMBER_PRIORITY;
-                cmd.caller = CallerKind.CALLER_MBR;
+                cmd.category = CategoryKind.NumericPad;
+                cmd.caller = CallerKind.MBR;
             }
             else if(ParseOptionLayoutForMBR(text, ref cmd.layout))
             {
                 cmd.category = GetCategoryForOption();
-                cmd.caller = CallerKind.CALLER_MBR;
+                cmd.caller = CallerKind.MBR;
             }
             else if (ParseOptionLayoutForCEC(text, ref cmd.layout))
             {
                 cmd.category = GetCategoryForOption();
-                cmd.caller = CallerKind.CALLER_CEC;
+                cmd.caller = CallerKind.HDMI_CEC;
             }
             else
             {
                 _logger.Error("unknow " + text);
-                cmd.kind = CommandKind.CMD_HIDE;
+                cmd.kind = CommandKind.Hide;
             }
             // Only number priority and option pads are recorded for view switching. Quick panel
             // pads (number, colour, playback) are not. On the unknown branch, a category left from
             // an earlier call is recorded again.
             switch (cmd.category)
             {
-                case CategoryKind.CATEGORY_NUMBER_PRIORITY:
+                case CategoryKind.NumericPad:
                     // Re-registering "number" on the second pass of ParseBySource may replace the
                     // first entry, depending on AddLayoutKind.
                     _svcMgr.SwitchViewManger.AddLayoutKind("number", new MainPadLayout { category = cmd.category, layoutKind = cmd.layout});
                     break;
-                case CategoryKind.CATEGORY_OPTION_FULL:
-                case CategoryKind.CATEGORY_OPTION_HALF:
+                case CategoryKind.OptionPadWithColor:
+                case CategoryKind.OptionPadWithoutColor:
                     _svcMgr.SwitchViewManger.AddLayoutKind("option", new MainPadLayout { category = cmd.category, layoutKind = cmd.layout });
                     break;
                 default:
@@ -376,24 +376,24 @@ namespace VirtualRemoteControl.TizenTV.Utils
                     {
                         if (_sysMgr.IsRegionKRUS())
                         {
-                            layout = LayoutKind.QUICK_PLAYBACK_NumPad;
+                            layout = LayoutKind.PlaybackPad_ExternalDevice_STBUSKR;
                         }
                         else
                         {
-                            layout = LayoutKind.QUICK_PLAYBACK_Solo;
+                            layout = LayoutKind.PlaybackPad_ExternalDevice_Common;
                         }
                         // A playback pad shown here clears the first-launch status.
                         _sysMgr.InitializeFirstLaunchStatus(false);
                     }
-                    else if (_kpi.Source == SourceKind.InstalledApps || _kpi.Source == SourceKind.HDMI2 || _kpi.Source == SourceKind.HDMI3 || _kpi.Source == SourceKind.HDMI1_PC || _kpi.Source == SourceKind.HDMI2_PC || _kpi.Source == SourceKind.HDMI3_PC || _kpi.Source == SourceKind.HDMI1 || _sysMgr.IsMhegRunning())
+                    else if (_kpi.Source == SourceKind.Webapp || _kpi.Source == SourceKind.HDMI2 || _kpi.Source == SourceKind.HDMI3 || _kpi.Source == SourceKind.HDMI1_PC || _kpi.Source == SourceKind.HDMI2_PC || _kpi.Source == SourceKind.HDMI3_PC || _kpi.Source == SourceKind.HDMI1 || _sysMgr.IsMhegRunning())
                     {
                         if (_sysMgr.IsRegionKRUS())
                         {
-                            layout = LayoutKind.QUICK_PLAYBACK_NumPad;
+                            layout = LayoutKind.PlaybackPad_ExternalDevice_STBUSKR;
                         }
                         else
                         {
-                            layout = LayoutKind.QUICK_PLAYBACK_Solo;
+                            layout = LayoutKind.PlaybackPad_ExternalDevice_Common;
                         }
                         _sysMgr.InitializeFirstLaunchStatus(false);
                     }
@@ -408,11 +408,11 @@ namespace VirtualRemoteControl.TizenTV.Utils
                     // variant.
                     if (_sysMgr.IsValsalin())
                     {
-                        layout = LayoutKind.QUICK_PLAYBACK_DATA_SERVICE_SOLO;
+                        layout = LayoutKind.PlaybackPad_DataService_Valsalin;
                     }
                     else
                     {
-                        layout = LayoutKind.QUICK_PLAYBACK_DATA_SERVICE_NUMPAD;
+                        layout = LayoutKind.PlaybackPad_DataService_Common;
                     }
                     break;
                 default:
@@ -437,11 +437,11 @@ namespace VirtualRemoteControl.TizenTV.Utils
             {
                 if (_sysMgr.IsRegionEU())
                 {
-                    layout = LayoutKind.QUICK_COLOR_PRIO_NO_3D;
+                    layout = LayoutKind.ColorPad_EU_Solo;
                 }
                 else
                 {
-                    layout = LayoutKind.QUICK_COLOR_PRIO;
+                    layout = LayoutKind.ColorPad_NotEU_Solo;
                 }
                 // Like playback, showing the colour pad clears the first-launch status.
                 _sysMgr.InitializeFirstLaunchStatus(false);
@@ -459,7 +459,7 @@ namespace VirtualRemoteControl.TizenTV.Utils
             bool result = true;
             if (text == "SETTING")
             {
-                layout = LayoutKind.QUICK_SETTING_ASPECT_RATIO;
+                layout = LayoutKind.SettingPad;
             }
             else
             {
@@ -475,32 +475,32 @@ namespace VirtualRemoteControl.TizenTV.Utils
             switch (text)
             {
                 case "NUM_LIVE":
-                    layout = LayoutKind.MAIN_NUM_LIVE_US;
+                    layout = LayoutKind.NumPad_LIVE;
                     break;
                 case "NUM_LIVE_TTX":
-                    layout = LayoutKind.MAIN_NUM_LIVE_TTX_US;
+                    layout = LayoutKind.NumPad_TTXSupport;
                     break;
                 case "NUM_EXT":
-                    layout = LayoutKind.MAIN_NUM_EXT;
+                    layout = LayoutKind.NumPad_Ext;
                     break;
                 case "NUM_DEFAULT":
                     if (_sysMgr.IsTTXSupport())
                     {
-                        layout = LayoutKind.MAIN_NUM_LIVE_TTX_US;
+                        layout = LayoutKind.NumPad_TTXSupport;
                     }
                     else
                     {
-                        layout = LayoutKind.MAIN_NUM_LIVE_US;
+                        layout = LayoutKind.NumPad_LIVE;
                     }
                     break;
                 case "NUM_DEFAULT_EU":
-                    layout = LayoutKind.MAIN_NUM_VALSALIN_EU;
+                    layout = LayoutKind.NumPad_Default_EU;
                     break;
                 case "NUM_WEBAPP":
-                    layout = LayoutKind.MAIN_NUM_WEBAPP;
+                    layout = LayoutKind.NumPad_WebApp;
                     break;
                 case "MBR_NUM_DEFAULT":
-                    layout = LayoutKind.MAIN_NUM_EXT;
+                    layout = LayoutKind.NumPad_Ext;
                     break;
                 default:
                     result = false;
@@ -526,20 +526,20 @@ namespace VirtualRemoteControl.TizenTV.Utils
                     _logger.Info("RTL");
                     if( _sysMgr.IsTTXSupport() )
                     {
-                        layout = LayoutKind.MAIN_NUM_LIVE_TTX_RTL_US;
+                        layout = LayoutKind.NumPad_TTXSupport_RTL;
                     }
                     else
                     {
-                        layout = LayoutKind.MAIN_NUM_RTL_US;
+                        layout = LayoutKind.NumPad_LIVE_RTL;
                     }
                 }
                 else if (_sysMgr.IsTTXSupport())
                 {
-                    layout = LayoutKind.MAIN_NUM_LIVE_TTX_US;
+                    layout = LayoutKind.NumPad_TTXSupport;
                 }
                 else
                 {
-                    layout = LayoutKind.MAIN_NUM_LIVE_US;
+                    layout = LayoutKind.NumPad_LIVE;
                 }            
                 result = true;
 
@@ -561,11 +561,11 @@ namespace VirtualRemoteControl.TizenTV.Utils
             {
                 if( IsRTL() ) {
                     _logger.Info("RTL");
-                    layout = LayoutKind.MAIN_MBR_NUM_RTL;
+                    layout = LayoutKind.NumPad_Ext_RTL;
                 }
                 else {
                     // launch number priority
-                    layout = LayoutKind.MAIN_NUM_EXT;
+                    layout = LayoutKind.NumPad_Ext;
                 }
                 result = true;
 
@@ -597,26 +597,26 @@ namespace VirtualRemoteControl.TizenTV.Utils
             {   
                 case "NUM_IP":
                 case "NumPad_IP":
-                    layout = LayoutKind.NUM_IP;
+                    layout = LayoutKind.NumPadSolo_IP;
                     break;
                 case "NUM_PIN":
                 case "NumPad_PIN":
-                    layout = LayoutKind.NUM_PIN;
+                    layout = LayoutKind.NumPadSolo_PIN;
                     break;
                 case "number_zip":
                 case "NUM_ZIP":
                 case "NumPad_ZIP":
-                    layout = LayoutKind.NUM_ZIP;
+                    layout = LayoutKind.NumPadSolo_ZIP;
                     break;
                 case "NUM_SPIN":
                 case "NumPad_SpinCtrl":
-                    layout = LayoutKind.NUM_SPIN;
+                    layout = LayoutKind.NumPadSolo_SpinCtrl;
                     break;
                 case "NumPad_Date_Time":
-                    layout = LayoutKind.NUM_DATE_TIME;
+                    layout = LayoutKind.NumPadSolo_Date_Time;
                     break;
                 case "NumPad_BasicPicker":
-                    layout = LayoutKind.NUM_BASIC_PIKCER;
+                    layout = LayoutKind.NumPadSolo_BasicPicker;
                     break;
                 default:
                     result = false;
@@ -631,7 +631,7 @@ namespace VirtualRemoteControl.TizenTV.Utils
             bool result = false;
             if (text == "secure")
             {
-                layout = LayoutKind.SECURE;
+                layout = LayoutKind.SecureNumPad;
                 result = true;
             }
             _logger.Info($"{result}");
@@ -648,70 +648,70 @@ namespace VirtualRemoteControl.TizenTV.Utils
             switch (text)
             {
                 case "MBR_OPT_DEFAULT_US":
-                    layout = LayoutKind.OPT_US_STB_NA;
+                    layout = LayoutKind.MBR_OPT_DEFAULT_US;
                     break;
                 case "MBR_OPT_DEFAULT_KR":
-                    layout = LayoutKind.OPT_KR_STB_NA;
+                    layout = LayoutKind.MBR_OPT_DEFAULT_KR;
                     break;
                 case "MBR_OPT_DEFAULT_EU":
-                    layout = LayoutKind.OPT_EU_STB_EU;
+                    layout = LayoutKind.MBR_OPT_DEFAULT_EU;
                     break;
                 case "MBR_OPT_DEFAULT":
-                    layout = LayoutKind.OPT_US_SETTOP_BOX_TYPE9;
+                    layout = LayoutKind.MBR_OPT_DEFAULT;
                     break;
                 case "DirecTV_Content":
-                    layout = LayoutKind.OPT_US_SETTOP_BOX_TYPE10;
+                    layout = LayoutKind.DirecTV_Content;
                     break;
                 case "DirecTV_UI":
-                    layout = LayoutKind.OPT_US_SETTOP_BOX_TYPE11;
+                    layout = LayoutKind.DirecTV_UI;
                     break;
                 case "S3377_EPG":
-                    layout = LayoutKind.OPT_US_SETTOP_BOX_TYPE12;
+                    layout = LayoutKind.S3377_EPG;
                     break;
                 case "Dish":
-                    layout = LayoutKind.OPT_US_SETTOP_BOX_TYPE13;
+                    layout = LayoutKind.Dish;
                     break;
                 case "ATT":
-                    layout = LayoutKind.OPT_US_SETTOP_BOX_TYPE14;
+                    layout = LayoutKind.ATT;
                     break;
                 case "Verizon":
-                    layout = LayoutKind.OPT_US_SETTOP_BOX_TYPE15;
+                    layout = LayoutKind.Verizon;
                     break;
                 case "OllehTV_C5248":
-                    layout = LayoutKind.OPT_US_SETTOP_BOX_TYPE16;
+                    layout = LayoutKind.OllehTV_C5248;
                     break;
                 case "C5248_Content":
-                    layout = LayoutKind.OPT_US_SETTOP_BOX_TYPE17;
+                    layout = LayoutKind.C5248_Content;
                     break;
                 case "C5248_UI_Color":
-                    layout = LayoutKind.OPT_US_SETTOP_BOX_TYPE18;
+                    layout = LayoutKind.C5248_UI_Color;
                     break;
                 case "C5248_UI_No_Color":
-                    layout = LayoutKind.OPT_US_SETTOP_BOX_TYPE19;
+                    layout = LayoutKind.C5248_UI_No_Color;
                     break;
                 case "OllehTV_C3478":
-                    layout = LayoutKind.OPT_US_SETTOP_BOX_TYPE20;
+                    layout = LayoutKind.OllehTV_C3478;
                     break;
                 case "C3478_Content":
-                    layout = LayoutKind.OPT_US_SETTOP_BOX_TYPE21;
+                    layout = LayoutKind.C3478_Content;
                     break;
                 case "C3478_UI":
-                    layout = LayoutKind.OPT_US_SETTOP_BOX_TYPE22;
+                    layout = LayoutKind.C3478_UI;
                     break;
                 case "MBR_OPT_BD_DEFAULT":
-                    layout = LayoutKind.OPT_US_SETTOP_BOX_TYPE23;
+                    layout = LayoutKind.MBR_OPT_BD_DEFAULT;
                     break;
                 case "MBR_OPT_UHD_BD_DEFAULT":
-                    layout = LayoutKind.OPT_US_SETTOP_BOX_TYPE24;
+                    layout = LayoutKind.MBR_OPT_UHD_BD_DEFAULT;
                     break;
                 case "MBR_OPT_HTS_DEFAULT":
-                    layout = LayoutKind.OPT_US_SETTOP_BOX_TYPE25;
+                    layout = LayoutKind.MBR_OPT_HTS_DEFAULT;
                     break;
                 case "MBR_OPT_XBOX":
-                    layout = LayoutKind.OPT_US_SETTOP_BOX_TYPE26;
+                    layout = LayoutKind.MBR_OPT_XBOX;
                     break;
                 case "MBR_OPT_OTHERS":
-                    layout = LayoutKind.OPT_US_SETTOP_BOX_TYPE27;
+                    layout = LayoutKind.MBR_OPT_OTHERS;
                     break;
                 default:
                     result = false;
@@ -731,17 +731,17 @@ namespace VirtualRemoteControl.TizenTV.Utils
             switch (runMode)
             {
                 case RunModeKind.LIVE:
-                    return CategoryKind.CATEGORY_OPTION_FULL;
+                    return CategoryKind.OptionPadWithColor;
                 case RunModeKind.RETAIL:
-                    return CategoryKind.CATEGORY_OPTION_HALF;
+                    return CategoryKind.OptionPadWithoutColor;
                 case RunModeKind.B2B:
-                    return CategoryKind.CATEGORY_OPTION_FULL;
+                    return CategoryKind.OptionPadWithColor;
                 case RunModeKind.PREMIUM_RETAIL:
-                    return CategoryKind.CATEGORY_OPTION_HALF;
+                    return CategoryKind.OptionPadWithoutColor;
             }
 
             _logger.Error($"{runMode}");
-            return CategoryKind.CATEGORY_OPTION_HALF;
+            return CategoryKind.OptionPadWithoutColor;
         }
 
         /// <summary>
@@ -761,19 +761,19 @@ namespace VirtualRemoteControl.TizenTV.Utils
                         {
                             if (_sysMgr.IsValsalin())
                             {   // HHP Valsalin
-                                layout = LayoutKind.OPT_HHP_VALSALIN_B2B;
+                                layout = LayoutKind.TV_NO_PVR_Watching_EU_VALSALIN_B2B_Retail;
                             }
                             else
                             {   // EU
-                                layout = LayoutKind.OPT_EU_B2B;
+                                layout = LayoutKind.TV_NO_PVR_Watching_EU_B2B_Retail;
                             }
                         }
                         else if (_sysMgr.IsRegionBrazil())
                         {   // Brazil
-                            layout = LayoutKind.OPT_BRAZIL_B2B;
+                            layout = LayoutKind.TV_NO_PVR_Watching_Brazil_B2B_Retail;
                         }
                         else { // US
-                            layout = LayoutKind.OPT_US_B2B;
+                            layout = LayoutKind.TV_NO_PVR_Watching_B2B_Retail;
                         }
                     }
                     else
@@ -782,20 +782,20 @@ namespace VirtualRemoteControl.TizenTV.Utils
                         {
                             if (_sysMgr.IsValsalin())
                             {   // HHP Valsalin
-                                layout = LayoutKind.OPT_HHP_VALSALIN;
+                                layout = LayoutKind.TV_NO_PVR_Watching_EU_VALSALIN;
                             }
                             else
                             {   // EU
-                                layout = LayoutKind.OPT_EU;
+                                layout = LayoutKind.TV_NO_PVR_Watching_EU;
                             }
                         }
                         else if (_sysMgr.IsRegionBrazil())
                         {   // Brazil
-                            layout = LayoutKind.OPT_BRAZIL;
+                            layout = LayoutKind.TV_NO_PVR_Watching_Brazil;
                         }
                         else
                         {   // US
-                            layout = LayoutKind.OPT_US;
+                            layout = LayoutKind.TV_NO_PVR_Watching;
                         }
                     }
                     break;
@@ -806,15 +806,15 @@ namespace VirtualRemoteControl.TizenTV.Utils
                     {
                         if (_sysMgr.IsValsalin())
                         {   // HHP Valsalin
-                            layout = LayoutKind.OPT_HHP_VALSALIN_REPLAYTV;
+                            layout = LayoutKind.TV_TV_Plus_Watching_EU_VALSALIN;
                         }
                         else
                         {   // EU
-                            layout = LayoutKind.OPT_EU_REPLAYTV;
+                            layout = LayoutKind.TV_TV_Plus_Watching_EU;
                         }
                     }
                     else { // US
-                        layout = LayoutKind.OPT_US_REPLAYTV;
+                        layout = LayoutKind.TV_TV_Plus_Watching;
                     }
                     break;
                 default:
@@ -845,16 +845,16 @@ namespace VirtualRemoteControl.TizenTV.Utils
                         {
                             if (_sysMgr.IsValsalin())
                             {   // HHP Valsalin
-                                layout = LayoutKind.OPT_CEC_HHP_VALSALIN_PLAYBACK;
+                                layout = LayoutKind.HDMI_CEC_EU_VALSALIN_PlayBack;
                             }
                             else
                             {   // EU
-                                layout = LayoutKind.OPT_CEC_EU_EU_PLAYBACK;
+                                layout = LayoutKind.HDMI_CEC_EU_PlayBack;
                             }
                         }
                         else
                         {   // US
-                            layout = LayoutKind.OPT_CEC_US_NA;
+                            layout = LayoutKind.HDMI_CEC_PlayBack;
                         }
                     }
                     else
@@ -863,24 +863,24 @@ namespace VirtualRemoteControl.TizenTV.Utils
                         {
                             if (_sysMgr.IsValsalin())
                             {   // HHP Valsalin  
-                                layout = LayoutKind.OPT_CEC_HHP_VALSALIN;
+                                layout = LayoutKind.HDMI_CEC_EU_VALSALIN;
                             }
                             else
                             {   // EU
-                                layout = LayoutKind.OPT_CEC_EU_EU;
+                                layout = LayoutKind.HDMI_CEC_EU;
                             }
                         }
                         else
                         {   // US
-                            layout = LayoutKind.OPT_CEC_NO_PLAYBACK;
+                            layout = LayoutKind.HDMI_CEC;
                         }
                     }
                     break;
                 case "HDMI_CEC_EU":
-                    layout = LayoutKind.OPT_CEC_EU_EU;
+                    layout = LayoutKind.HDMI_CEC_EU;
                     break;
                 case "HDMI_CEC_EU_VALSALIN":
-                    layout = LayoutKind.OPT_CEC_HHP_VALSALIN;
+                    layout = LayoutKind.HDMI_CEC_EU_VALSALIN;
                     break;
 
                 default:
@@ -899,101 +899,101 @@ namespace VirtualRemoteControl.TizenTV.Utils
             switch (text)
             {
                 case "TV_NO_PVR_Watching":
-                    layout = LayoutKind.OPT_US;
+                    layout = LayoutKind.TV_NO_PVR_Watching;
                     break;
                 case "TV_PVR_Watching":
-                    layout = LayoutKind.OPT_US_PVR_WATCHING;
+                    layout = LayoutKind.TV_PVR_Watching;
                     break;
                 case "TV_PVR_Watching_Brazil":
-                    layout = LayoutKind.OPT_BRAZIL_PVR_WATCHING;
+                    layout = LayoutKind.TV_PVR_Watching_Brazil;
                     break;
                 case "TV_PVR_Watching_EU":
-                    layout = LayoutKind.OPT_EU_PVR_WATCHING;
+                    layout = LayoutKind.TV_PVR_Watching_EU;
                     break;
                 case "TV_PVR_Recording":
-                    layout = LayoutKind.OPT_US_PVR_RECORDING;
+                    layout = LayoutKind.TV_PVR_Recording;
                     break;
                 case "TV_PVR_Recording_Brazil":
-                    layout = LayoutKind.OPT_BRAZIL_PVR_RECORDING;
+                    layout = LayoutKind.TV_PVR_Recording_Brazil;
                     break;
                 case "TV_PVR_Recording_EU":
-                    layout = LayoutKind.OPT_EU_PVR_RECORDING;
+                    layout = LayoutKind.TV_PVR_Recording_EU;
                     break;
                 case "TV_PVR_Timeshifting":
-                    layout = LayoutKind.OPT_US_PVR_TIMESHIFTING;
+                    layout = LayoutKind.TV_PVR_Timeshifting;
                     break;
                 case "TV_PVR_Timeshifting_Brazil":
-                    layout = LayoutKind.OPT_BRAZIL_PVR_TIMESHIFTING;
+                    layout = LayoutKind.TV_PVR_Timeshifting_Brazil;
                     break;
                 case "TV_PVR_Timeshifting_EU":
-                    layout = LayoutKind.OPT_EU_PVR_TIMESHIFTING;
+                    layout = LayoutKind.TV_PVR_Timeshifting_EU;
                     break;
                 case "TV_Plus_Watching":
                     if (_sysMgr.IsRegionEU())
                     {
-                        layout = LayoutKind.OPT_EU_REPLAYTV;
+                        layout = LayoutKind.TV_TV_Plus_Watching_EU;
                     }
                     else { // US
-                        layout = LayoutKind.OPT_US_REPLAYTV; 
+                        layout = LayoutKind.TV_TV_Plus_Watching; 
                     }
                     break;
                 case "TV_TV_Plus_Watching":
-                    layout = LayoutKind.OPT_US_REPLAYTV; 
+                    layout = LayoutKind.TV_TV_Plus_Watching; 
                     break;
                 case "TV_TV_Plus_Watching_EU":
-                    layout = LayoutKind.OPT_EU_REPLAYTV; 
+                    layout = LayoutKind.TV_TV_Plus_Watching_EU; 
                     break;
                 case "EPG_OPT_DEFAULT_1ANTENNA":
-                    layout = LayoutKind.OPT_US_EPG_1ANTENNA;
+                    layout = LayoutKind.EPG_OPT_DEFAULT_1ANTENNA;
                     break;
                 case "EPG_OPT_EU_1ANTENNA":
-                    layout = LayoutKind.OPT_EU_EPG_1ANTENNA; 
+                    layout = LayoutKind.EPG_OPT_EU_1ANTENNA; 
                     break;
                 case "EPG_OPT_EU_1ANTENNA_VALSALIN":
-                    layout = LayoutKind.OPT_HHP_VALSALIN_EPG_1ANTENNA; 
+                    layout = LayoutKind.EPG_OPT_EU_1ANTENNA_VALSALIN; 
                     break;
                 case "EPG_OPT_DEFAULT_2ANTENNA":
-                    layout = LayoutKind.OPT_US_EPG_2ANTENNA;
+                    layout = LayoutKind.EPG_OPT_DEFAULT_2ANTENNA;
                     break;
                 case "EPG_OPT_EU_2ANTENNA":
-                    layout = LayoutKind.OPT_EU_EPG_2ANTENNA; 
+                    layout = LayoutKind.EPG_OPT_EU_2ANTENNA; 
                     break;
                 case "EPG_OPT_EU_2ANTENNA_VALSALIN":
-                    layout = LayoutKind.OPT_HHP_VALSALIN_EPG_2ANTENNA; 
+                    layout = LayoutKind.EPG_OPT_EU_2ANTENNA_VALSALIN; 
                     break;
                 case "HDMI_CEC":
                     if (_sysMgr.IsRegionEU())
                     {
                         if (_sysMgr.IsValsalin())
                         {   // HHP Valsalin
-                            layout = LayoutKind.OPT_CEC_HHP_VALSALIN;
+                            layout = LayoutKind.HDMI_CEC_EU_VALSALIN;
                         }
                         else
                         {   // EU
-                            layout = LayoutKind.OPT_CEC_EU_EU;
+                            layout = LayoutKind.HDMI_CEC_EU;
                         }
                     }
                     else
                     {   // US
-                        layout = LayoutKind.OPT_CEC_NO_PLAYBACK;
+                        layout = LayoutKind.HDMI_CEC;
                     }
                     break;
                 case "HDMI_CEC_EU":
-                    layout = LayoutKind.OPT_CEC_EU_EU;
+                    layout = LayoutKind.HDMI_CEC_EU;
                     break;
                 case "HDMI_CEC_EU_VALSALIN":
-                    layout = LayoutKind.OPT_CEC_HHP_VALSALIN;
+                    layout = LayoutKind.HDMI_CEC_EU_VALSALIN;
                     break;
 
                 case "OPT_DEFAULT":
-                    layout = LayoutKind.OPT_CEC_US_STB;
+                    layout = LayoutKind.OPT_DEFAULT;
                     break;
                 case "OPT_DEFAULT_EU":
-                    layout = LayoutKind.OPT_CEC_EU_STB;
+                    layout = LayoutKind.OPT_DEFAULT_EU;
                     break;
 
                 case "OPT_DEFAULT_EU_VALSALIN":
-                    layout = LayoutKind.OPT_CEC_HHP_VALSALIN_STB;
+                    layout = LayoutKind.OPT_DEFAULT_EU_VALSALIN;
                     break;
                 default:
                     result = false;
@@ -1022,16 +1022,16 @@ namespace VirtualRemoteControl.TizenTV.Utils
                         {
                             if (_sysMgr.IsValsalin())
                             {   // HHP Valsalin
-                                layout = LayoutKind.OPT_HHP_VALSALIN_EPG_1ANTENNA_B2B;
+                                layout = LayoutKind.EPG_OPT_EU_1ANTENNA_VALSALIN_B2B_Retail;
                             }
                             else
                             {   // EU
-                                layout = LayoutKind.OPT_EU_EPG_1ANTENNA_B2B;
+                                layout = LayoutKind.EPG_OPT_EU_1ANTENNA_B2B_Retail;
                             }
                         }
                         else
                         {   // US
-                            layout = LayoutKind.OPT_US_EPG_1ANTENNA_B2B;
+                            layout = LayoutKind.EPG_OPT_DEFAULT_1ANTENNA_B2B_Retail;
                         }
                     }
                     else
@@ -1040,16 +1040,16 @@ namespace VirtualRemoteControl.TizenTV.Utils
                         {
                             if (_sysMgr.IsValsalin())
                             {   // HHP Valsalin
-                                layout = LayoutKind.OPT_HHP_VALSALIN_EPG_1ANTENNA;
+                                layout = LayoutKind.EPG_OPT_EU_1ANTENNA_VALSALIN;
                             }
                             else
                             {   // EU
-                                layout = LayoutKind.OPT_EU_EPG_1ANTENNA;
+                                layout = LayoutKind.EPG_OPT_EU_1ANTENNA;
                             }
                         }
                         else
                         {   // US
-                            layout = LayoutKind.OPT_US_EPG_1ANTENNA;
+                            layout = LayoutKind.EPG_OPT_DEFAULT_1ANTENNA;
                         }
                     }
                     break;
@@ -1060,16 +1060,16 @@ namespace VirtualRemoteControl.TizenTV.Utils
                         {
                             if (_sysMgr.IsValsalin())
                             {   // HHP Valsalin
-                                layout = LayoutKind.OPT_HHP_VALSALIN_EPG_2ANTENNA_B2B;
+                                layout = LayoutKind.EPG_OPT_EU_2ANTENNA_VALSALIN_B2B_Retail;
                             }
                             else
                             {   // EU
-                                layout = LayoutKind.OPT_EU_EPG_2ANTENNA_B2B;
+                                layout = LayoutKind.EPG_OPT_EU_2ANTENNA_B2B_Retail;
                             }
                         }
                         else
                         {   // US
-                            layout = LayoutKind.OPT_US_EPG_2ANTENNA_B2B;
+                            layout = LayoutKind.EPG_OPT_DEFAULT_2ANTENNA_B2B_Retail;
                         }
                     }
                     else
@@ -1078,16 +1078,16 @@ namespace VirtualRemoteControl.TizenTV.Utils
                         {
                             if (_sysMgr.IsValsalin())
                             {   // HHP Valsalin
-                                layout = LayoutKind.OPT_HHP_VALSALIN_EPG_2ANTENNA;
+                                layout = LayoutKind.EPG_OPT_EU_2ANTENNA_VALSALIN;
                             }
                             else
                             {   // EU
-                                layout = LayoutKind.OPT_EU_EPG_2ANTENNA;
+                                layout = LayoutKind.EPG_OPT_EU_2ANTENNA;
                             }
                         }
                         else
                         {   // US
-                            layout = LayoutKind.OPT_US_EPG_2ANTENNA;
+                            layout = LayoutKind.EPG_OPT_DEFAULT_2ANTENNA;
                         }
                     }
                     break;
@@ -1113,11 +1113,11 @@ namespace VirtualRemoteControl.TizenTV.Utils
                 if (IsRTL())
                 {
                     _logger.Info("RTL");
-                    layout = LayoutKind.MAIN_NUM_RTL_US;
+                    layout = LayoutKind.NumPad_LIVE_RTL;
                 }
                 else
                 {
-                    layout = LayoutKind.MAIN_NUM_LIVE_US;
+                    layout = LayoutKind.NumPad_LIVE;
                 }
                 result = true;
             }
@@ -1135,11 +1135,11 @@ namespace VirtualRemoteControl.TizenTV.Utils
                 if (IsRTL())
                 {
                     _logger.Info("RTL");
-                    layout = LayoutKind.MAIN_NUM_RTL_US;
+                    layout = LayoutKind.NumPad_LIVE_RTL;
                 }
                 else
                 {
-                    layout = LayoutKind.MAIN_NUM_LIVE_US;
+                    layout = LayoutKind.NumPad_LIVE;
                 }
                 result = true;
             }
@@ -1165,19 +1165,19 @@ namespace VirtualRemoteControl.TizenTV.Utils
                         {
                             if (_sysMgr.IsValsalin())
                             {   // HHP Valsalin
-                                layout = LayoutKind.OPT_HHP_VALSALIN_PVR_WATCHING_B2B;
+                                layout = LayoutKind.TV_PVR_Watching_EU_VALSALIN_B2B_Retail;
                             }
                             else
                             {   // EU
-                                layout = LayoutKind.OPT_EU_PVR_WATCHING_B2B;
+                                layout = LayoutKind.TV_PVR_Watching_EU_B2B_Retail;
                             }
                         }
                         else if(_sysMgr.IsRegionBrazil())
                         {   // Brazil
-                            layout = LayoutKind.OPT_BRAZIL_PVR_WATCHING_B2B;
+                            layout = LayoutKind.TV_PVR_Watching_Brazil_B2B_Retail;
                         }
                         else { // US
-                            layout = LayoutKind.OPT_US_PVR_WATCHING_B2B;
+                            layout = LayoutKind.TV_PVR_Watching_B2B_Retail;
                         }
                     }
                     else
@@ -1186,19 +1186,19 @@ namespace VirtualRemoteControl.TizenTV.Utils
                         {
                             if (_sysMgr.IsValsalin())
                             {   // HHP Valsalin
-                                layout = LayoutKind.OPT_HHP_VALSALIN_PVR_WATCHING;
+                                layout = LayoutKind.TV_PVR_Watching_EU_VALSALIN;
                             }
                             else
                             {   // EU
-                                layout = LayoutKind.OPT_EU_PVR_WATCHING;
+                                layout = LayoutKind.TV_PVR_Watching_EU;
                             }
                         }
                         else if (_sysMgr.IsRegionBrazil())
                         {   // Brazil
-                            layout = LayoutKind.OPT_BRAZIL_PVR_WATCHING;
+                            layout = LayoutKind.TV_PVR_Watching_Brazil;
                         }
                         else { // US
-                            layout = LayoutKind.OPT_US_PVR_WATCHING;
+                            layout = LayoutKind.TV_PVR_Watching;
                         }
                     }
                     break;
@@ -1209,19 +1209,19 @@ namespace VirtualRemoteControl.TizenTV.Utils
                         {
                             if (_sysMgr.IsValsalin())
                             {   // HHP Valsalin
-                                layout = LayoutKind.OPT_HHP_VALSALIN_PVR_RECORDING_B2B;
+                                layout = LayoutKind.TV_PVR_Recording_EU_VALSALIN_B2B_Retail;
                             }
                             else
                             {   // EU
-                                layout = LayoutKind.OPT_EU_PVR_RECORDING_B2B;
+                                layout = LayoutKind.TV_PVR_Recording_EU_B2B_Retail;
                             }
                         }
                         else if (_sysMgr.IsRegionBrazil())
                         {   // Brazil
-                            layout = LayoutKind.OPT_BRAZIL_PVR_RECORDING_B2B;
+                            layout = LayoutKind.TV_PVR_Recording_Brazil_B2B_Retail;
                         }
                         else { // US
-                            layout = LayoutKind.OPT_US_PVR_RECORDING_B2B;
+                            layout = LayoutKind.TV_PVR_Recording_B2B_Retail;
                         }
                     }
                     else
@@ -1230,19 +1230,19 @@ namespace VirtualRemoteControl.TizenTV.Utils
                         {
                             if (_sysMgr.IsValsalin())
                             {   //HHP Valsalin
-                                layout = LayoutKind.OPT_HHP_VALSALIN_PVR_RECORDING;
+                                layout = LayoutKind.TV_PVR_Recording_EU_VALSALIN;
                             }
                             else
                             {   //EU
-                                layout = LayoutKind.OPT_EU_PVR_RECORDING;
+                                layout = LayoutKind.TV_PVR_Recording_EU;
                             }
                         }
                         else if (_sysMgr.IsRegionBrazil())
                         {   //Brazil
-                            layout = LayoutKind.OPT_BRAZIL_PVR_RECORDING;
+                            layout = LayoutKind.TV_PVR_Recording_Brazil;
                         }
                         else { //US
-                            layout = LayoutKind.OPT_US_PVR_RECORDING;
+                            layout = LayoutKind.TV_PVR_Recording;
                         }
                     }
                     break;
@@ -1253,19 +1253,19 @@ namespace VirtualRemoteControl.TizenTV.Utils
                         {
                             if (_sysMgr.IsValsalin())
                             {   //HHP Valsalin
-                                layout = LayoutKind.OPT_HHP_VALSALIN_PVR_TIMESHIFTING_B2B;
+                                layout = LayoutKind.TV_PVR_Timeshifting_EU_VALSALIN_B2B_Retail;
                             }
                             else
                             {   //EU
-                                layout = LayoutKind.OPT_EU_PVR_TIMESHIFTING_B2B;
+                                layout = LayoutKind.TV_PVR_Timeshifting_EU_B2B_Retail;
                             }
                         }
                         else if (_sysMgr.IsRegionBrazil())
                         {   //Brazil
-                            layout = LayoutKind.OPT_BRAZIL_PVR_TIMESHIFTING_B2B;
+                            layout = LayoutKind.TV_PVR_Timeshifting_Brazil_B2B_Retail;
                         }
                         else { //US
-                            layout = LayoutKind.OPT_US_PVR_TIMESHIFTING_B2B;
+                            layout = LayoutKind.TV_PVR_Timeshifting_B2B_Retail;
                         }
                     }
                     else
@@ -1274,19 +1274,19 @@ namespace VirtualRemoteControl.TizenTV.Utils
                         {
                             if (_sysMgr.IsValsalin())
                             {   //HHP Valsalin
-                                layout = LayoutKind.OPT_HHP_VALSALIN_PVR_TIMESHIFTING;
+                                layout = LayoutKind.TV_PVR_Timeshifting_EU_VALSALIN;
                             }
                             else
                             {   //EU
-                                layout = LayoutKind.OPT_EU_PVR_TIMESHIFTING;
+                                layout = LayoutKind.TV_PVR_Timeshifting_EU;
                             }
                         }
                         else if (_sysMgr.IsRegionBrazil())
                         {   //Brazil
-                            layout = LayoutKind.OPT_BRAZIL_PVR_TIMESHIFTING;
+                            layout = LayoutKind.TV_PVR_Timeshifting_Brazil;
                         }
                         else { //US
-                            layout = LayoutKind.OPT_US_PVR_TIMESHIFTING;
+                            layout = LayoutKind.TV_PVR_Timeshifting;
                         }
                     }
                     break;
@@ -1316,19 +1316,19 @@ namespace VirtualRemoteControl.TizenTV.Utils
                         {
                             if (_sysMgr.IsValsalin())
                             {   // HHP Valsalin
-                                layout = LayoutKind.OPT_HHP_VALSALIN_TV_WATCHING_B2B;
+                                layout = LayoutKind.TV_TVKey_NO_PVR_Watching_EU_VALSALIN_B2B_Retail;
                             }
                             else
                             {   // EU
-                                layout = LayoutKind.OPT_EU_TV_WATCHING_B2B;
+                                layout = LayoutKind.TV_TVKey_NO_PVR_Watching_EU_B2B_Retail;
                             }
                         }
                         else if(_sysMgr.IsRegionBrazil())
                         {   //Brazil
-                            layout = LayoutKind.OPT_BRAZIL_TV_WATCHING_B2B;
+                            layout = LayoutKind.TV_TVKey_NO_PVR_Watching_Brazil_B2B_Retail;
                         }
                         else { //US
-                            layout = LayoutKind.OPT_US_TV_WATCHING_B2B;
+                            layout = LayoutKind.TV_TVKey_NO_PVR_Watching_B2B_Retail;
                         }
                     }
                     else
@@ -1337,19 +1337,19 @@ namespace VirtualRemoteControl.TizenTV.Utils
                         {
                             if (_sysMgr.IsValsalin())
                             {   // HHP Valsalin
-                                layout = LayoutKind.OPT_HHP_VALSALIN_TV_WATCHING;
+                                layout = LayoutKind.TV_TVKey_NO_PVR_Watching_EU_VALSALIN;
                             }
                             else
                             {   // EU
-                                layout = LayoutKind.OPT_EU_TV_WATCHING;
+                                layout = LayoutKind.TV_TVKey_NO_PVR_Watching_EU;
                             }
                         }
                         else if(_sysMgr.IsRegionBrazil())
                         {   //Brazil
-                            layout = LayoutKind.OPT_BRAZIL_TV_WATCHING;
+                            layout = LayoutKind.TV_TVKey_NO_PVR_Watching_Brazil;
                         }
                         else { //US
-                            layout = LayoutKind.OPT_US_TV_WATCHING;
+                            layout = LayoutKind.TV_TVKey_NO_PVR_Watching;
                         }
                     }
                     break;
@@ -1360,19 +1360,19 @@ namespace VirtualRemoteControl.TizenTV.Utils
                         {
                             if (_sysMgr.IsValsalin())
                             {   // HHP Valsalin
-                                layout = LayoutKind.OPT_HHP_VALSALIN_TV_PVR_WATCHING_B2B;
+                                layout = LayoutKind.TV_TVKey_PVR_Watching_EU_VALSALIN_B2B_Retail;
                             }
                             else
                             {   // EU
-                                layout = LayoutKind.OPT_EU_TV_PVR_WATCHING_B2B;
+                                layout = LayoutKind.TV_TVKey_PVR_Watching_EU_B2B_Retail;
                             }
                         }
                         else if(_sysMgr.IsRegionBrazil())
                         {   // Brazil
-                            layout = LayoutKind.OPT_BRAZIL_TV_PVR_WATCHING_B2B;
+                            layout = LayoutKind.TV_TVKey_PVR_Watching_Brazil_B2B_Retail;
                         }
                         else { // US
-                            layout = LayoutKind.OPT_US_TV_PVR_WATCHING_B2B;
+                            layout = LayoutKind.TV_TVKey_PVR_Watching_B2B_Retail;
                         }
                     }
                     else
@@ -1381,19 +1381,19 @@ namespace VirtualRemoteControl.TizenTV.Utils
                         {
                             if (_sysMgr.IsValsalin())
                             {   // HHP Valsalin
-                                layout = LayoutKind.OPT_HHP_VALSALIN_TV_PVR_WATCHING;
+                                layout = LayoutKind.TV_TVKey_PVR_Watching_EU_VALSALIN;
                             }
                             else
                             {   // EU
-                                layout = LayoutKind.OPT_EU_TV_PVR_WATCHING;
+                                layout = LayoutKind.TV_TVKey_PVR_Watching_EU;
                             }
                         }
                         else if(_sysMgr.IsRegionBrazil())
                         {   // Brazil
-                            layout = LayoutKind.OPT_BRAZIL_TV_PVR_WATCHING;
+                            layout = LayoutKind.TV_TVKey_PVR_Watching_Brazil;
                         }
                         else { // US
-                            layout = LayoutKind.OPT_US_TV_PVR_WATCHING;
+                            layout = LayoutKind.TV_TVKey_PVR_Watching;
                         }
                     }
                     break;
@@ -1404,19 +1404,19 @@ namespace VirtualRemoteControl.TizenTV.Utils
                         {
                             if (_sysMgr.IsValsalin())
                             {   // HHP Valsalin
-                                layout = LayoutKind.OPT_HHP_VALSALIN_TV_PVR_RECORDING_B2B;
+                                layout = LayoutKind.TV_TVKey_PVR_Recording_EU_VALSALIN_B2B_Retail;
                             }
                             else
                             {   // EU
-                                layout = LayoutKind.OPT_EU_TV_PVR_RECORDING_B2B;
+                                layout = LayoutKind.TV_TVKey_PVR_Recording_EU_B2B_Retail;
                             }
                         }
                         else if(_sysMgr.IsRegionBrazil())
                         {   // Brazil
-                            layout = LayoutKind.OPT_BRAZIL_TV_PVR_RECORDING_B2B;
+                            layout = LayoutKind.TV_TVKey_PVR_Recording_Brazil_B2B_Retail;
                         }
                         else { // US
-                            layout = LayoutKind.OPT_US_TV_PVR_RECORDING_B2B;
+                            layout = LayoutKind.TV_TVKey_PVR_Recording_B2B_Retail;
                         }
                     }
                     else
@@ -1425,19 +1425,19 @@ namespace VirtualRemoteControl.TizenTV.Utils
                         {
                             if (_sysMgr.IsValsalin())
                             {   // HHP Valsalin
-                                layout = LayoutKind.OPT_HHP_VALSALIN_TV_PVR_RECORDING;
+                                layout = LayoutKind.TV_TVKey_PVR_Recording_EU_VALSALIN;
                             }
                             else
                             {   // EU
-                                layout = LayoutKind.OPT_EU_TV_PVR_RECORDING;
+                                layout = LayoutKind.TV_TVKey_PVR_Recording_EU;
                             }
                         }
                         else if(_sysMgr.IsRegionBrazil())
                         {   // Brazil
-                            layout = LayoutKind.OPT_BRAZIL_TV_PVR_RECORDING;
+                            layout = LayoutKind.TV_TVKey_PVR_Recording_Brazil;
                         }
                         else { // US
-                            layout = LayoutKind.OPT_US_TV_PVR_RECORDING;
+                            layout = LayoutKind.TV_TVKey_PVR_Recording;
                         }
                     }
                     break;
@@ -1448,19 +1448,19 @@ namespace VirtualRemoteControl.TizenTV.Utils
                         {
                             if (_sysMgr.IsValsalin())
                             {   // HHP Valsalin
-                                layout = LayoutKind.OPT_HHP_VALSALIN_TV_PVR_TIMESHIFTING_B2B;
+                                layout = LayoutKind.TV_TVKey_PVR_Timeshifting_EU_VALSALIN_B2B_Retail;
                             }
                             else
                             {   // EU
-                                layout = LayoutKind.OPT_EU_TV_PVR_TIMESHIFTING_B2B;
+                                layout = LayoutKind.TV_TVKey_PVR_Timeshifting_EU_B2B_Retail;
                             }
                         }
                         else if(_sysMgr.IsRegionBrazil())
                         {   // Brazil
-                            layout = LayoutKind.OPT_BRAZIL_TV_PVR_TIMESHIFTING_B2B;
+                            layout = LayoutKind.TV_TVKey_PVR_Timeshifting_Brazil_B2B_Retail;
                         }
                         else { // US
-                            layout = LayoutKind.OPT_US_TV_PVR_TIMESHIFTING_B2B;
+                            layout = LayoutKind.TV_TVKey_PVR_Timeshifting_B2B_Retail;
                         }
                     }
                     else
@@ -1469,19 +1469,19 @@ namespace VirtualRemoteControl.TizenTV.Utils
                         {
                             if (_sysMgr.IsValsalin())
                             {   // HHP Valsalin
-                                layout = LayoutKind.OPT_HHP_VALSALIN_TV_PVR_TIMESHIFTING;
+                                layout = LayoutKind.TV_TVKey_PVR_Timeshifting_EU_VALSALIN;
                             }
                             else
                             {   // EU
-                                layout = LayoutKind.OPT_EU_TV_PVR_TIMESHIFTING;
+                                layout = LayoutKind.TV_TVKey_PVR_Timeshifting_EU;
                             }
                         }
                         else if(_sysMgr.IsRegionBrazil())
                         {   // Brazil
-                            layout = LayoutKind.OPT_BRAZIL_TV_PVR_TIMESHIFTING;
+                            layout = LayoutKind.TV_TVKey_PVR_Timeshifting_Brazil;
                         }
                         else { // US
-                            layout = LayoutKind.OPT_US_TV_PVR_TIMESHIFTING;
+                            layout = LayoutKind.TV_TVKey_PVR_Timeshifting;
                         }
                     }
                     break;
@@ -1508,16 +1508,16 @@ namespace VirtualRemoteControl.TizenTV.Utils
                 {
                     if (_sysMgr.IsValsalin())
                     {
-                        layout = LayoutKind.OPT_CEC_HHP_VALSALIN_STB;
+                        layout = LayoutKind.OPT_DEFAULT_EU_VALSALIN;
                     }
                     else
                     {
-                        layout = LayoutKind.OPT_CEC_EU_STB;
+                        layout = LayoutKind.OPT_DEFAULT_EU;
                     }
                 }
                 else
                 {
-                    layout = LayoutKind.OPT_CEC_US_STB;
+                    layout = LayoutKind.OPT_DEFAULT;
                 }
                 result = true;
             }
@@ -1541,17 +1541,17 @@ namespace VirtualRemoteControl.TizenTV.Utils
                 {
                     _logger.Info("RTL");
                     if (_sysMgr.IsRegionEU())
-                        layout = LayoutKind.MAIN_NUM_VALSALIN_EU_RTL;
+                        layout = LayoutKind.NumPad_Default_EU_RTL;
                     else
-                        layout = LayoutKind.MAIN_NUM_RTL;
+                        layout = LayoutKind.NumPad_Default_RTL;
                 }
                 else if (_sysMgr.IsRegionEU())
                 {
-                    layout = LayoutKind.MAIN_NUM_VALSALIN_EU;
+                    layout = LayoutKind.NumPad_Default_EU;
                 }
                 else
                 { // US
-                    layout = LayoutKind.MAIN_NUM;
+                    layout = LayoutKind.NumPad_Default;
                 }
                 result = true;
             }
@@ -1569,11 +1569,11 @@ namespace VirtualRemoteControl.TizenTV.Utils
                 if (IsRTL())
                 {
                     _logger.Info("RTL");
-                    layout = LayoutKind.MAIN_NUM_RTL_US;
+                    layout = LayoutKind.NumPad_LIVE_RTL;
                 }
                 else
                 {
-                    layout = LayoutKind.MAIN_NUM_LIVE_US;
+                    layout = LayoutKind.NumPad_LIVE;
                 }
                 result = true;
             }
@@ -1592,16 +1592,16 @@ namespace VirtualRemoteControl.TizenTV.Utils
                 {
                     if (_sysMgr.IsValsalin())
                     {
-                        layout = LayoutKind.OPT_CEC_HHP_VALSALIN_STB;
+                        layout = LayoutKind.OPT_DEFAULT_EU_VALSALIN;
                     }
                     else
                     {
-                        layout = LayoutKind.OPT_CEC_EU_STB;
+                        layout = LayoutKind.OPT_DEFAULT_EU;
                     }
                 }
                 else
                 {
-                    layout = LayoutKind.OPT_CEC_US_STB;
+                    layout = LayoutKind.OPT_DEFAULT;
                 }
                 result = true;
             }
@@ -1620,16 +1620,16 @@ namespace VirtualRemoteControl.TizenTV.Utils
         {
             bool result = false;
 
-            if (text == "CTX_FULL_NUM" && (_kpi.Source == SourceKind.InstalledApps))
+            if (text == "CTX_FULL_NUM" && (_kpi.Source == SourceKind.Webapp))
             {
                 if (IsRTL())
                 {
                     _logger.Info("RTL");
-                    layout = LayoutKind.MAIN_NUM_WEBAPP_RTL;
+                    layout = LayoutKind.NumPad_WebApp_RTL;
                 }
                 else
                 {
-                    layout = LayoutKind.MAIN_NUM_WEBAPP;
+                    layout = LayoutKind.NumPad_WebApp;
                 }
                 result = true;
             }
@@ -1646,22 +1646,22 @@ namespace VirtualRemoteControl.TizenTV.Utils
         private bool ParseOptionLayoutForCTXWEB(string text, ref LayoutKind layout)
         {
             bool result = false;
-            if (text == "CTX_FULL_OPT" && _kpi.Source == SourceKind.InstalledApps)
+            if (text == "CTX_FULL_OPT" && _kpi.Source == SourceKind.Webapp)
             {
                 if (_sysMgr.IsRegionEU())
                 {
                     if (_sysMgr.IsValsalin())
                     {
-                        layout = LayoutKind.OPT_CEC_HHP_VALSALIN_STB;
+                        layout = LayoutKind.OPT_DEFAULT_EU_VALSALIN;
                     }
                     else
                     {
-                        layout = LayoutKind.OPT_CEC_EU_STB;
+                        layout = LayoutKind.OPT_DEFAULT_EU;
                     }
                 }
                 else
                 {
-                    layout = LayoutKind.OPT_CEC_US_STB;
+                    layout = LayoutKind.OPT_DEFAULT;
                 }
                 result = true;
             }
@@ -1685,7 +1685,7 @@ namespace VirtualRemoteControl.TizenTV.Utils
                 case "color_key":
                     if (_sysMgr.GetRunModeKind() == RunModeKind.LIVE)
                     {
-                         reason = ShowReason.REASON_KEY_MORE_KEY;
+                         reason = ShowReason.DigitColorButtonInitial;
                     }
                     else
                     {
@@ -1693,13 +1693,13 @@ namespace VirtualRemoteControl.TizenTV.Utils
                     }
                     break;
                 case "mycolor_key":
-                    reason = ShowReason.REASON_KEY_MYCOLOR_KEY;
+                    reason = ShowReason.ColorButton;
                     break;
                 case "playback_key":
-                    reason = ShowReason.REASON_KEY_PLAYBACK_KEY;
+                    reason = ShowReason.PlayPauseButton;
                     break;
                 default:
-                    reason = ShowReason.REASON_NONE;
+                    reason = ShowReason.CallByApp;
                     break;
             }
 
@@ -1710,7 +1710,7 @@ namespace VirtualRemoteControl.TizenTV.Utils
 
         private bool IsCecSource(SourceKind source)
         {
-            bool result = (source == SourceKind.CEC);
+            bool result = (source == SourceKind.HDMI_CEC);
             return result; 
         }
 

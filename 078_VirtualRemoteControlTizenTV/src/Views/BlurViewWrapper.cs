@@ -3,7 +3,7 @@ using Tizen.NUI.BaseComponents;
 using Tizen.NUI.Binding;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
-using Tizen.TV.NUI.Component;
+//using Tizen.TV.NUI.Component;
 using Tizen.TV.UIFW.UIConfig;
 using Tizen.TV.UIFW.UIConfig.Keys;
 using VirtualRemoteControl.Core.Infrastructures;
@@ -111,7 +111,7 @@ namespace VirtualRemoteControl.TizenTV.Views
         /// </summary>
         public void UpdateBlurViewPosition(CategoryKind categoryKind)
         {
-            if (categoryKind == CategoryKind.System || categoryKind == CategoryKind.Tools || categoryKind == CategoryKind.Art
+            if (categoryKind == CategoryKind.NumericPad || categoryKind == CategoryKind.OptionPadWithColor || categoryKind == CategoryKind.OptionPadWithoutColor
                 )
             {
                 _blurViewParent!.LayoutParam.Padding.Top = 16;
@@ -119,7 +119,7 @@ namespace VirtualRemoteControl.TizenTV.Views
 
                 _blurViewParent.LayoutParam.Align = Aligns.MiddleLeft;
             }
-            else if (categoryKind == CategoryKind.ExternalInputs)
+            else if (categoryKind == CategoryKind.NumericPadSolo)
             {
                 _blurViewParent!.LayoutParam.Padding.Top = 27;
                 _blurViewParent.LayoutParam.Padding.Left = 0;

@@ -3,7 +3,7 @@ using Tizen.NUI.BaseComponents;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using VirtualRemoteControl.TizenTV.Infrastructures;
-using VirtualRemoteControl.TizenTV.Managers;
+//using VirtualRemoteControl.TizenTV.Managers;
 using VirtualRemoteControl.TizenTV.Utils;
 using VirtualRemoteControl.Core.Infrastructures;
 using VirtualRemoteControl.Core.Shared;
@@ -58,10 +58,10 @@ namespace VirtualRemoteControl.TizenTV.Views
         /// </summary>
         private MenuItemId[] _menuItems =
         {
-            MenuItemId.REDBUTTON,       // UpIndex
-            MenuItemId.GREENBUTTON,     // LeftIndex
-            MenuItemId.YELLOWBUTTON,    // RightIndex
-            MenuItemId.BLUEBUTTON       // DownIndex
+            MenuItemId.Red,       // UpIndex
+            MenuItemId.Green,     // LeftIndex
+            MenuItemId.Yellow,    // RightIndex
+            MenuItemId.Blue       // DownIndex
         };
 
         // Indicator
@@ -140,7 +140,7 @@ namespace VirtualRemoteControl.TizenTV.Views
             {
                 if (e.Touch.GetState(0) == PointStateType.Up)
                 {
-                    RequestHideHandler?.Invoke(HideReason.ByUser);
+                    RequestHideHandler?.Invoke(HideReason.ETC);
                 }
             }
 
@@ -299,7 +299,7 @@ namespace VirtualRemoteControl.TizenTV.Views
                         _audioMgr.PlaySoundForSelect();
                         // Exit hides on key down, unlike Back, BTVoice and ChannelGuide, which
                         // hide on key up.
-                        RequestHideHandler?.Invoke(HideReason.ByXF86Exit);
+                        RequestHideHandler?.Invoke(HideReason.KEY_EXIT);
                         break;
                     default:
                         break;
@@ -329,7 +329,7 @@ namespace VirtualRemoteControl.TizenTV.Views
                     case "XF86Back":
                     case "XF86BTVoice":
                     case "XF86ChannelGuide":
-                        RequestHideHandler?.Invoke(HideReason.ByUser);
+                        RequestHideHandler?.Invoke(HideReason.ETC);
                         break;
                     case "XF86RaiseChannel":
                     case "XF86LowerChannel":
@@ -337,7 +337,7 @@ namespace VirtualRemoteControl.TizenTV.Views
                         // otherwise they play the sound and nothing else.
                         if (_sysMgr.GetFullScreenAppId() == "org.tizen.tv-viewer")
                         {
-                            RequestHideHandler?.Invoke(HideReason.ByUser);
+                            RequestHideHandler?.Invoke(HideReason.ETC);
                         }
                         break;
                     default:
@@ -619,7 +619,7 @@ namespace VirtualRemoteControl.TizenTV.Views
 
         private void OnDurationTimeOut()
         {
-            RequestHideHandler?.Invoke(HideReason.ByTimer);
+            RequestHideHandler?.Invoke(HideReason.Timeout);
         }
 
         public void StartDurationTimer()

@@ -167,24 +167,24 @@ namespace VirtualRemoteControl.TizenTV.Views
             var item = GetItem(groupIndex, itemIndex);
             switch (item)
             {
-                case MenuItemId.NUMERIC_010_BTN_0:
-                case MenuItemId.NUMERIC_020_BTN_1:
-                case MenuItemId.NUMERIC_030_BTN_2:
-                case MenuItemId.NUMERIC_040_BTN_3:
-                case MenuItemId.NUMERIC_050_BTN_4:
-                case MenuItemId.NUMERIC_060_BTN_5:
-                case MenuItemId.NUMERIC_070_BTN_6:
-                case MenuItemId.NUMERIC_080_BTN_7:
-                case MenuItemId.NUMERIC_090_BTN_8:
-                case MenuItemId.NUMERIC_100_BTN_9:
-                case MenuItemId.NUMERIC_110_BTN_DASH:
+                case MenuItemId.Numeric_0:
+                case MenuItemId.Numeric_1:
+                case MenuItemId.Numeric_2:
+                case MenuItemId.Numeric_3:
+                case MenuItemId.Numeric_4:
+                case MenuItemId.Numeric_5:
+                case MenuItemId.Numeric_6:
+                case MenuItemId.Numeric_7:
+                case MenuItemId.Numeric_8:
+                case MenuItemId.Numeric_9:
+                case MenuItemId.Numeric_Dash:
                     return TileStyleRoundedCard;
-                case MenuItemId.NUMERIC_BTN_TELETEXT:
-                case MenuItemId.NUMERIC_BTN_SECURE:
+                case MenuItemId.Numeric_TTX:
+                case MenuItemId.Numeric_SecureInput:
                     return TileStyleButtonBasicIcon01;
-                case MenuItemId.NUMERIC_BTN_BACKSPACE:
-                case MenuItemId.ALPHABETICAL_010_BTN_LEFT:
-                case MenuItemId.ALPHABETICAL_020_BTN_RIGHT:
+                case MenuItemId.Numeric_Delete:
+                case MenuItemId.Numeric_Left:
+                case MenuItemId.Numeric_Right:
                     return TileStyleButtonBasicIcon01;
                 default:
                     return TileStyleRoundedCard;
@@ -252,7 +252,7 @@ namespace VirtualRemoteControl.TizenTV.Views
         {
             if (IsValidItemIndex(groupIndex, itemIndex) == false)
             {
-                return MenuItemId.NUMERIC_UNDEFINED;
+                return MenuItemId.None;
             }
 
             return _groups[groupIndex][itemIndex];
@@ -298,52 +298,52 @@ namespace VirtualRemoteControl.TizenTV.Views
             string filepath;
             switch (menuItemId)
             {
-                case MenuItemId.NUMERIC_BTN_TELETEXT:
+                case MenuItemId.Numeric_TTX:
                     filepath = "number_buttons/control_icon_ttxmix.svg";
                     break;
-                case MenuItemId.NUMERIC_BTN_SECURE:
+                case MenuItemId.Numeric_SecureInput:
                     filepath = "option_color_buttons/control_icon_security.svg";
                     break;
-                case MenuItemId.NUMERIC_010_BTN_0:
+                case MenuItemId.Numeric_0:
                     filepath = "number_buttons/control_icon_0.svg";
                     break;
-                case MenuItemId.NUMERIC_020_BTN_1:
+                case MenuItemId.Numeric_1:
                     filepath = "number_buttons/control_icon_1.svg";
                     break;
-                case MenuItemId.NUMERIC_030_BTN_2:
+                case MenuItemId.Numeric_2:
                     filepath = "number_buttons/control_icon_2.svg";
                     break;
-                case MenuItemId.NUMERIC_040_BTN_3:
+                case MenuItemId.Numeric_3:
                     filepath = "number_buttons/control_icon_3.svg";
                     break;
-                case MenuItemId.NUMERIC_050_BTN_4:
+                case MenuItemId.Numeric_4:
                     filepath = "number_buttons/control_icon_4.svg";
                     break;
-                case MenuItemId.NUMERIC_060_BTN_5:
+                case MenuItemId.Numeric_5:
                     filepath = "number_buttons/control_icon_5.svg";
                     break;
-                case MenuItemId.NUMERIC_070_BTN_6:
+                case MenuItemId.Numeric_6:
                     filepath = "number_buttons/control_icon_6.svg";
                     break;
-                case MenuItemId.NUMERIC_080_BTN_7:
+                case MenuItemId.Numeric_7:
                     filepath = "number_buttons/control_icon_7.svg";
                     break;
-                case MenuItemId.NUMERIC_090_BTN_8:
+                case MenuItemId.Numeric_8:
                     filepath = "number_buttons/control_icon_8.svg";
                     break;
-                case MenuItemId.NUMERIC_100_BTN_9:
+                case MenuItemId.Numeric_9:
                     filepath = "number_buttons/control_icon_9.svg";
                     break;
-                case MenuItemId.NUMERIC_110_BTN_DASH:
+                case MenuItemId.Numeric_Dash:
                     filepath = "number_buttons/control_icon_dash.svg";
                     break;
-                case MenuItemId.ALPHABETICAL_010_BTN_LEFT:
+                case MenuItemId.Numeric_Left:
                     filepath = "number_buttons/control_icon_left.svg";
                     break;
-                case MenuItemId.ALPHABETICAL_020_BTN_RIGHT:
+                case MenuItemId.Numeric_Right:
                     filepath = "number_buttons/control_icon_right.svg";
                     break;
-                case MenuItemId.NUMERIC_BTN_BACKSPACE:
+                case MenuItemId.Numeric_Delete:
                     filepath = "number_buttons/control_icon_backspace.svg";
                     break;
                 default:
@@ -363,11 +363,11 @@ namespace VirtualRemoteControl.TizenTV.Views
             bool isValidText;
             switch (menuItemId)
             {
-                case MenuItemId.NUMERIC_BTN_TELETEXT:
+                case MenuItemId.Numeric_TTX:
                     text = Resources.COM_SID_VG_TELETEXT;
                     isValidText = true;
                     break;
-                case MenuItemId.NUMERIC_BTN_SECURE:
+                case MenuItemId.Numeric_SecureInput:
                     text = Resources.TV_SID_SECURE_INPUT;
                     isValidText = true;
                     break;

@@ -10,7 +10,7 @@ using VirtualRemoteControl.Core.Shared;
 using VirtualRemoteControl.TextResources;
 using VirtualRemoteControl.TizenTV.Commons.Views;
 using VirtualRemoteControl.TizenTV.Utils;
-using static VirtualRemoteControl.TizenTV.Utils.ColorUtils;
+//using static VirtualRemoteControl.TizenTV.Utils.ColorUtils;
 
 namespace VirtualRemoteControl.TizenTV.Views
 {
@@ -516,7 +516,7 @@ namespace VirtualRemoteControl.TizenTV.Views
                     case DALI_KEY_STRING_RETURN:
                         // Return on key-up reports Done exactly as a click does. The button's
                         // Execute event raises the same id through OnDoneButtonClicked.
-                        ButtonClickedHandler?.Invoke(MenuItemId.MenuItemIdDone);
+                        ButtonClickedHandler?.Invoke(MenuItemId.Numeric_Done);
                         handled = true;
                         break;
                     case DALI_KEY_STRING_DOWN:
@@ -549,9 +549,9 @@ namespace VirtualRemoteControl.TizenTV.Views
         /// </summary>
         /// <param name="sender">The source of the event.</param>
         /// <param name="e">The event data.</param>
-        private void OnDoneButtonClicked(object sender, Component.ExecuteEventArgs e)
+        private void OnDoneButtonClicked(object sender, ExecuteEventArgs e)
         {
-            ButtonClickedHandler?.Invoke(MenuItemId.MenuItemIdDone);
+            ButtonClickedHandler?.Invoke(MenuItemId.Numeric_Done);
         }
 
         /// <summary>
@@ -781,39 +781,39 @@ namespace VirtualRemoteControl.TizenTV.Views
             var item = _nlist.GetItem(groupIndex, itemIndex);
             switch (item)
             {
-                case MenuItemId.MenuItemIdText:
+                case MenuItemId.Numeric_TTX:
                     return Resources.COM_SID_VG_TELETEXT;
-                case MenuItemId.MenuItemIdSecureEntry:
+                case MenuItemId.Numeric_SecureInput:
                     return Resources.TV_SID_SECURE_INPUT;
-                case MenuItemId.MenuItemIdZero:
+                case MenuItemId.Numeric_0:
                     return Resources.TV_SID_TTS_ZERO;
-                case MenuItemId.MenuItemIdOne:
+                case MenuItemId.Numeric_1:
                     return Resources.TV_SID_POPUP_INDEX_ONE;
-                case MenuItemId.MenuItemIdTwo:
+                case MenuItemId.Numeric_2:
                     return Resources.TV_SID_POPUP_INDEX_TWO;
-                case MenuItemId.MenuItemIdThree:
+                case MenuItemId.Numeric_3:
                     return Resources.TV_SID_POPUP_INDEX_THREE;
-                case MenuItemId.MenuItemIdFour:
+                case MenuItemId.Numeric_4:
                     return Resources.TV_SID_POPUP_INDEX_FOUR;
-                case MenuItemId.MenuItemIdFive:
+                case MenuItemId.Numeric_5:
                     return Resources.TV_SID_POPUP_INDEX_FIVE;
-                case MenuItemId.MenuItemIdSix:
+                case MenuItemId.Numeric_6:
                     return Resources.COM_MAPP_SID_REMOTE_SIX;
-                case MenuItemId.MenuItemIdSeven:
+                case MenuItemId.Numeric_7:
                     return Resources.COM_MAPP_SID_REMOTE_SEVEN;
-                case MenuItemId.MenuItemIdEight:
+                case MenuItemId.Numeric_8:
                     return Resources.COM_MAPP_SID_REMOTE_EIGHT;
-                case MenuItemId.MenuItemIdNine:
+                case MenuItemId.Numeric_9:
                     return Resources.COM_MAPP_SID_REMOTE_NINE;
-                case MenuItemId.MenuItemIdDash:
+                case MenuItemId.Numeric_Dash:
                     return Resources.TV_SID_DASH;
-                case MenuItemId.MenuItemIdDelete:
+                case MenuItemId.Numeric_Delete:
                     return Resources.COM_SID_DELETE;
-                case MenuItemId.MenuItemIdMoveFocusLeft:
+                case MenuItemId.Numeric_Left:
                     return Resources.TV_SID_MOVE_FOCUS_LEFT;
-                case MenuItemId.MenuItemIdMoveFocusRight:
+                case MenuItemId.Numeric_Right:
                     return Resources.TV_SID_MOVE_FOCUS_RIGHT;
-                case MenuItemId.MenuItemIdDone:
+                case MenuItemId.Numeric_Done:
                     return Resources.COM_SID_DONE;
                 default:
                     _logger.Error($"{item}");

@@ -45,12 +45,12 @@ namespace VirtualRemoteControl.TizenTV.Views
         /// </summary>
         private ControlUIKeyId[] _keyIdArray =
         {
-            ControlUIKeyId.UpArrowKey,
-            ControlUIKeyId.LeftArrowKey,
-            ControlUIKeyId.RightArrowKey,
-            ControlUIKeyId.DownArrowKey,
-            ControlUIKeyId.EnterKey,
-            ControlUIKeyId.BackKey
+            ControlUIKeyId.KeyUp,
+            ControlUIKeyId.KeyLeft,
+            ControlUIKeyId.KeyRight,
+            ControlUIKeyId.KeyDown,
+            ControlUIKeyId.KeyOK,
+            ControlUIKeyId.KeyBack
         };
 
         /// <summary>
@@ -307,47 +307,47 @@ namespace VirtualRemoteControl.TizenTV.Views
                 switch (key)
                 {
                     case "Up":
-                        ControlUIKeyPressedHandler?.Invoke(ControlUIKeyId.UpArrowKey);
+                        ControlUIKeyPressedHandler?.Invoke(ControlUIKeyId.KeyUp);
                         _audioMgr.PlaySoundForSelect();
                         break;
                     case "Down":
-                        ControlUIKeyPressedHandler?.Invoke(ControlUIKeyId.DownArrowKey);
+                        ControlUIKeyPressedHandler?.Invoke(ControlUIKeyId.KeyDown);
                         _audioMgr.PlaySoundForSelect();
                         break;
                     case "Left":
-                        ControlUIKeyPressedHandler?.Invoke(ControlUIKeyId.LeftArrowKey);
+                        ControlUIKeyPressedHandler?.Invoke(ControlUIKeyId.KeyLeft);
                         _audioMgr.PlaySoundForSelect();
                         break;
                     case "Right":
-                        ControlUIKeyPressedHandler?.Invoke(ControlUIKeyId.RightArrowKey);
+                        ControlUIKeyPressedHandler?.Invoke(ControlUIKeyId.KeyRight);
                         _audioMgr.PlaySoundForSelect();
                         break;
                     case "Return":
-                        ControlUIKeyPressedHandler?.Invoke(ControlUIKeyId.EnterKey);
+                        ControlUIKeyPressedHandler?.Invoke(ControlUIKeyId.KeyOK);
                         _audioMgr.PlaySoundForSelect();
                         break;
                     case "XF86Back":
-                        ControlUIKeyPressedHandler?.Invoke(ControlUIKeyId.BackKey);
+                        ControlUIKeyPressedHandler?.Invoke(ControlUIKeyId.KeyBack);
                         _audioMgr.PlaySoundForSelect();
                         break;
                     case "XF86Exit":
-                        ControlUIKeyPressedHandler?.Invoke(ControlUIKeyId.ExitKey);
+                        ControlUIKeyPressedHandler?.Invoke(ControlUIKeyId.KeyExit);
                         _audioMgr.PlaySoundForSelect();
                         break;
                     case "XF86RaiseChannel":
-                        ControlUIKeyPressedHandler?.Invoke(ControlUIKeyId.RaiseChannelKey);
+                        ControlUIKeyPressedHandler?.Invoke(ControlUIKeyId.KeyRaiseChannel);
                         _audioMgr.PlaySoundForSelect();
                         break;
                     case "XF86LowerChannel":
-                        ControlUIKeyPressedHandler?.Invoke(ControlUIKeyId.LowerChannelKey);
+                        ControlUIKeyPressedHandler?.Invoke(ControlUIKeyId.KeyLowerChannel);
                         _audioMgr.PlaySoundForSelect();
                         break;
                     case "XF86BTVoice":
-                        ControlUIKeyPressedHandler?.Invoke(ControlUIKeyId.BtvoiceKey);
+                        ControlUIKeyPressedHandler?.Invoke(ControlUIKeyId.KeyBTVoice);
                         _audioMgr.PlaySoundForSelect();
                         break;
                     case "XF86ChannelGuide":
-                        ControlUIKeyPressedHandler?.Invoke(ControlUIKeyId.ChannelGuideKey);
+                        ControlUIKeyPressedHandler?.Invoke(ControlUIKeyId.KeyChannelGuide);
                         _audioMgr.PlaySoundForSelect();
                         break;
                 }
@@ -357,37 +357,37 @@ namespace VirtualRemoteControl.TizenTV.Views
                 switch (key)
                 {
                     case "Up":
-                        ControlUIKeyReleasedHandler?.Invoke(ControlUIKeyId.UpArrowKey);
+                        ControlUIKeyReleasedHandler?.Invoke(ControlUIKeyId.KeyUp);
                         break;
                     case "Down":
-                        ControlUIKeyReleasedHandler?.Invoke(ControlUIKeyId.DownArrowKey);
+                        ControlUIKeyReleasedHandler?.Invoke(ControlUIKeyId.KeyDown);
                         break;
                     case "Left":
-                        ControlUIKeyReleasedHandler?.Invoke(ControlUIKeyId.LeftArrowKey);
+                        ControlUIKeyReleasedHandler?.Invoke(ControlUIKeyId.KeyLeft);
                         break;
                     case "Right":
-                        ControlUIKeyReleasedHandler?.Invoke(ControlUIKeyId.RightArrowKey);
+                        ControlUIKeyReleasedHandler?.Invoke(ControlUIKeyId.KeyRight);
                         break;
                     case "Return":
-                        ControlUIKeyReleasedHandler?.Invoke(ControlUIKeyId.EnterKey);
+                        ControlUIKeyReleasedHandler?.Invoke(ControlUIKeyId.KeyOK);
                         break;
                     case "XF86Back":
-                        ControlUIKeyReleasedHandler?.Invoke(ControlUIKeyId.BackKey);
+                        ControlUIKeyReleasedHandler?.Invoke(ControlUIKeyId.KeyBack);
                         break;
                     case "XF86Exit":
-                        ControlUIKeyReleasedHandler?.Invoke(ControlUIKeyId.ExitKey);
+                        ControlUIKeyReleasedHandler?.Invoke(ControlUIKeyId.KeyExit);
                         break;
                     case "XF86RaiseChannel":
-                        ControlUIKeyReleasedHandler?.Invoke(ControlUIKeyId.RaiseChannelKey);
+                        ControlUIKeyReleasedHandler?.Invoke(ControlUIKeyId.KeyRaiseChannel);
                         break;
                     case "XF86LowerChannel":
-                        ControlUIKeyReleasedHandler?.Invoke(ControlUIKeyId.LowerChannelKey);
+                        ControlUIKeyReleasedHandler?.Invoke(ControlUIKeyId.KeyLowerChannel);
                         break;
                     case "XF86BTVoice":
-                        ControlUIKeyReleasedHandler?.Invoke(ControlUIKeyId.BtvoiceKey);
+                        ControlUIKeyReleasedHandler?.Invoke(ControlUIKeyId.KeyBTVoice);
                         break;
                     case "XF86ChannelGuide":
-                        ControlUIKeyReleasedHandler?.Invoke(ControlUIKeyId.ChannelGuideKey);
+                        ControlUIKeyReleasedHandler?.Invoke(ControlUIKeyId.KeyChannelGuide);
                         break;
                 }
             }
@@ -733,7 +733,7 @@ namespace VirtualRemoteControl.TizenTV.Views
             if (index < 0 && index >= PressedIndicatorCount)
             {
                 _logger.Error($"{index} is out of range!");
-                return ControlUIKeyId.EnterKey;
+                return ControlUIKeyId.KeyOK;
             }
             return _keyIdArray[index];
         }

@@ -609,30 +609,30 @@ class SecurePadView : Layout
 
 	private void ExecuteItem(int index)
 	{
-		MenuItemId menuItem = MenuItemId.ItemInvalid;
+		MenuItemId menuItem = MenuItemId.None;
 		switch (index)
 		{
 			case UpPressedIndicatorIndex:
 				// Page 1 maps up, left, down, right and centre to 1, 2, 3, 4, 5. Page 2 maps the
 				// same keys to 6, 7, 8, 9, 0. The digit sent depends on _visiblePageIndex at the
 				// moment of the press.
-				menuItem = _visiblePageIndex == Page1BackgroundIndex ? MenuItemId.ItemOne : MenuItemId.ItemSix;
+				menuItem = _visiblePageIndex == Page1BackgroundIndex ? MenuItemId.Numeric_1 : MenuItemId.Numeric_6;
 				_vkMgr.SendVKForMenuItemId(menuItem, false);
 				break;
 			case LeftPressedIndicatorIndex:
-				menuItem = _visiblePageIndex == Page1BackgroundIndex ? MenuItemId.ItemTwo : MenuItemId.ItemSeven;
+				menuItem = _visiblePageIndex == Page1BackgroundIndex ? MenuItemId.Numeric_2 : MenuItemId.Numeric_7;
 				_vkMgr.SendVKForMenuItemId(menuItem, false);
 				break;
 			case DownPressedIndicatorIndex:
-				menuItem = _visiblePageIndex == Page1BackgroundIndex ? MenuItemId.ItemThree : MenuItemId.ItemEight;
+				menuItem = _visiblePageIndex == Page1BackgroundIndex ? MenuItemId.Numeric_3 : MenuItemId.Numeric_8;
 				_vkMgr.SendVKForMenuItemId(menuItem, false);
 				break;
 			case RightPressedIndicatorIndex:
-				menuItem = _visiblePageIndex == Page1BackgroundIndex ? MenuItemId.ItemFour : MenuItemId.ItemNine;
+				menuItem = _visiblePageIndex == Page1BackgroundIndex ? MenuItemId.Numeric_4 : MenuItemId.Numeric_9;
 				_vkMgr.SendVKForMenuItemId(menuItem, false);
 				break;
 			case CenterPressedIndicatorIndex:
-				menuItem = _visiblePageIndex == Page1BackgroundIndex ? MenuItemId.ItemFive : MenuItemId.ItemZero;
+				menuItem = _visiblePageIndex == Page1BackgroundIndex ? MenuItemId.Numeric_5 : MenuItemId.Numeric_0;
 				_vkMgr.SendVKForMenuItemId(menuItem, false);
 				break;
 			case SwitchPagePressedIndicatorIndex:
@@ -653,7 +653,7 @@ class SecurePadView : Layout
 		_exitTimer?.ReStart(ExitAppTimeInMS);
 		// Only digits are spoken here. A page switch leaves menuItem as ItemInvalid and speaks the
 		// page prompt inside ReadCurrentPage instead.
-		if (menuItem != MenuItemId.ItemInvalid)
+		if (menuItem != MenuItemId.None)
 		{
 			_tts.Read(GetItemText(menuItem));
 		}
@@ -664,25 +664,25 @@ class SecurePadView : Layout
 		_logger.Info($"{menuItemId}");
 		switch (menuItemId)
 		{
-			case MenuItemId.ItemZero:
+			case MenuItemId.Numeric_0:
 				return Resources.TV_SID_TTS_ZERO;
-			case MenuItemId.ItemOne:
+			case MenuItemId.Numeric_1:
 				return Resources.TV_SID_POPUP_INDEX_ONE;
-			case MenuItemId.ItemTwo:
+			case MenuItemId.Numeric_2:
 				return Resources.TV_SID_POPUP_INDEX_TWO;
-			case MenuItemId.ItemThree:
+			case MenuItemId.Numeric_3:
 				return Resources.TV_SID_POPUP_INDEX_THREE;
-			case MenuItemId.ItemFour:
+			case MenuItemId.Numeric_4:
 				return Resources.TV_SID_POPUP_INDEX_FOUR;
-			case MenuItemId.ItemFive:
+			case MenuItemId.Numeric_5:
 				return Resources.TV_SID_POPUP_INDEX_FIVE;
-			case MenuItemId.ItemSix:
+			case MenuItemId.Numeric_6:
 				return Resources.COM_MAPP_SID_REMOTE_SIX;
-			case MenuItemId.ItemSeven:
+			case MenuItemId.Numeric_7:
 				return Resources.COM_MAPP_SID_REMOTE_SEVEN;
-			case MenuItemId.ItemEight:
+			case MenuItemId.Numeric_8:
 				return Resources.COM_MAPP_SID_REMOTE_EIGHT;
-			case MenuItemId.ItemNine:
+			case MenuItemId.Numeric_9:
 				return Resources.COM_MAPP_SID_REMOTE_NINE;
 			default:
 				_logger.Error($"{menuItemId}");

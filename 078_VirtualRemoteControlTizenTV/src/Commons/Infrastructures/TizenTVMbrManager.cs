@@ -214,7 +214,7 @@ namespace VirtualRemoteControl.TizenTV.Commons.Infrastructures
             if (_sysMgr.IsPlayBackBtnSupport())
             {
                 var FooterGroup = new List<MenuItemId>();
-                FooterGroup.Add(MenuItemId.PlayBack);
+                FooterGroup.Add(MenuItemId.Option_Playback);
                 _groupList.Add(FooterGroup);
             }
 
@@ -301,41 +301,41 @@ namespace VirtualRemoteControl.TizenTV.Commons.Infrastructures
             switch (name)
             {
                 case "Home":
-                    result = MenuItemId.Home;
+                    result = MenuItemId.Option_Home;
                     break;
                 case "DVR (Cable Box)":
-                    result = MenuItemId.Recordings;
+                    result = MenuItemId.Option_Recordings;
                     break;
                 case "Power":
                 case "Cable Box Power":
-                    result = MenuItemId.Power;
+                    result = MenuItemId.Option_Power;
                     break;
                 case "Stop":
-                    result = MenuItemId.Stop;
+                    result = MenuItemId.Option_Stop;
                     break;
                 case "Record":
-                    result = MenuItemId.Record;
+                    result = MenuItemId.Option_Record;
                     break;
                 case "Info":
-                    result = MenuItemId.Info;
+                    result = MenuItemId.Option_Info;
                     break;
                 case "Last":
                     result = MenuItemId.PreviousTrack;
                     break;
                 case "Enter":
-                    result = MenuItemId.Enter;
+                    result = MenuItemId.Option_Enter;
                     break;
                 case "-12 Hours":
-                    result = MenuItemId.Rew;
+                    result = MenuItemId.Option_Rewind;
                     break;
                 case "+12 Hours":
-                    result = MenuItemId.FF;
+                    result = MenuItemId.Option_Fastforward;
                     break;
                 case "Recall":
                     result = MenuItemId.Replay;
                     break;
                 case "Options":
-                    result = MenuItemId.Options;
+                    result = MenuItemId.Option_Options;
                     break;
                 case "Related Menus":
                     result = MenuItemId.MediaItems;
@@ -346,44 +346,44 @@ namespace VirtualRemoteControl.TizenTV.Commons.Infrastructures
                     result = MenuItemId.PrevChannel;
                     break;
                 case "Next":
-                    result = MenuItemId.Next;
+                    result = MenuItemId.Option_Next;
                     break;
                 case "Teletext":
-                    result = MenuItemId.Teletext;
+                    result = MenuItemId.Option_Teletext;
                     break;
                 case "Recordings":
-                    result = MenuItemId.Recordings;
+                    result = MenuItemId.Option_Recordings;
                     break;
                 case "Blu-ray Player Power":
                     result = MenuItemId.DevicePower;
                     break;
                 case "Open/Close Disk Tray":
                 case "Disk Tray":
-                    result = MenuItemId.Eject;
+                    result = MenuItemId.Option_DiskTray;
                     break;
                 case "Tools":
-                    result = MenuItemId.ToolsMenu;
+                    result = MenuItemId.Option_Tools;
                     break;
                 case "Select Device":
                     result = MenuItemId.PlaybackSettings;
                     break;
                 case "Disc Menu":
-                    result = MenuItemId.DiscMenu;
+                    result = MenuItemId.Option_DiscMenu;
                     break;
                 case "Title Menu":
-                    result = MenuItemId.TitleMenu;
+                    result = MenuItemId.Option_TitleMenu;
                     break;
                 case "Blu-ray Player Settings":
                     result = MenuItemId.DeviceSettings;
                     break;
                 case "Play Disc":
-                    result = MenuItemId.PlayDisc;
+                    result = MenuItemId.Option_PlayDisc;
                     break;
                 case "Home Theater Power":
-                    result = MenuItemId.HomeTheaterPower;
+                    result = MenuItemId.Option_HTSPower;
                     break;
                 case "Home Theater Source":
-                    result = MenuItemId.HomeTheaterSource;
+                    result = MenuItemId.Option_HTSSource;
                     break;
                 case "Red & A":
                     result = MenuItemId.RedA;
@@ -422,7 +422,7 @@ namespace VirtualRemoteControl.TizenTV.Commons.Infrastructures
                     result = MenuItemId.BlueD;
                     break;
                 case "Option":
-                    result = MenuItemId.Options;
+                    result = MenuItemId.Option_Options;
                     break;
                 case "Sound mode":
                     result = MenuItemId.Sap;
@@ -441,7 +441,7 @@ namespace VirtualRemoteControl.TizenTV.Commons.Infrastructures
                     break;
                 default:
                     _logger.Error(name??"");
-                    result = MenuItemId.Info;
+                    result = MenuItemId.Option_Info;
                     break;
             }
             return result;

@@ -1,6 +1,7 @@
 using VirtualRemoteControl.Core.Infrastructures;
 using VirtualRemoteControl.Core.Shared;
 using Tizen.TV.Broadcast.TVService;
+using Types = Tizen.TV.Broadcast.TVService.Types;
 
 namespace VirtualRemoteControl.TizenTV.Commons.Infrastructures
 {
@@ -18,7 +19,7 @@ namespace VirtualRemoteControl.TizenTV.Commons.Infrastructures
         {
             _logger = logger;
 
-            _currentSource = SourceKind.ATV;
+            _currentSource = SourceKind.RF;
         }
 
         public SourceKind GetCurrentSourceKind()

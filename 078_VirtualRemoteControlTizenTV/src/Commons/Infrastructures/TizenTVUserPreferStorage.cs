@@ -32,7 +32,7 @@ namespace VirtualRemoteControl.TizenTV.Commons.Infrastructures
             // state never outlives a reset and the guide count starts again from zero.
             if (_resetChecker.IsTVReset())
             {
-                SaveCallerCategoryLayoutMenuItem(CallerKind.BlueK, CategoryKind.Navigation, LayoutKind.MainPad, MenuItemId.Unknown);
+                SaveCallerCategoryLayoutMenuItem(CallerKind.None, CategoryKind.None, LayoutKind.None, MenuItemId.None);
                 SaveGuideShowTimes(0);
             }
         }

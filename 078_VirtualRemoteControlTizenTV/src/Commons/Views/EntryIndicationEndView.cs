@@ -261,12 +261,12 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
             string path;
             switch (category)
             {
-                case CategoryKind.RemoteControl:
+                case CategoryKind.NumericPad:
                     path = "indicator/control_icon_indicator_number.svg";
                     break;
                 // Color and VoiceAssistance share one icon.
-                case CategoryKind.Color:
-                case CategoryKind.VoiceAssistance:
+                case CategoryKind.ColorPadSolo:
+                case CategoryKind.OptionPadWithoutColor:
                     path = "indicator/control_icon_indicator_color.svg";
                     break;
                 // Unknown categories are logged and fall back to the number icon rather than

@@ -1,4 +1,4 @@
-using VirtualRemoteControl.Core.Infrastructures.Multimedias;
+//using VirtualRemoteControl.Core.Infrastructures.Multimedias;
 using VirtualRemoteControl.Core.ViewModels;
 using VirtualRemoteControl.Core.Shared;
 using VirtualRemoteControl.TizenTV.Infrastructures;
@@ -119,7 +119,7 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
             _blurViewWrapper.UpdateBlurViewPosition(_mainpadsVM.CurrentCategory);
             switch (_mainpadsVM.CurrentCategory)
             {
-                case CategoryKind.Channel:
+                case CategoryKind.NumericPad:
                     listWidth = _view.MainPadsView.NumericView.UpdateItems(_mainpadsVM.GetItems(), _mainpadsVM.GetFocusedMenuItemId());
                     // The pad width comes from the list width, then is pushed back into the list
                     // view and blur, so these three steps stay in this order.
@@ -128,8 +128,8 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
                     _view.MainPadsView.NumericView.UpdateNumericViewWidth(mainPadWidth);
                     _blurViewWrapper.UpdateBlurViewWidth(mainPadWidth);
                     break;
-                case CategoryKind.Input:
-                case CategoryKind.InApp:
+                case CategoryKind.OptionPadWithColor:
+                case CategoryKind.OptionPadWithoutColor:
                     listWidth = _view.MainPadsView.OptionView.UpdateItems(_mainpadsVM.GetItems(), _mainpadsVM.GetFocusedMenuItemId());
                     mainPadWidth = _view.MainPadsView.UpdateMainPadWidth(listWidth);
                     _view.MainPadsView.OptionView.UpdateOptionViewWidth(mainPadWidth);
@@ -192,7 +192,7 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
             _logger.Error($"[SDH_TEST]: DeActiveBlurView");
             _blurViewWrapper.DeactiveBlurView();
             _blurViewWrapper.Hide();
-            if (_mainpadsVM.CurrentCategory == CategoryKind.Channel)
+            if (_mainpadsVM.CurrentCategory == CategoryKind.NumericPad)
             {
                 _view.MainPadsView.NumericView.Hide();
             }
@@ -206,7 +206,7 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
             _view.MainPadsView.NumericView.ResetNlistData();
             _view.MainPadsView.OptionView.ResetNlistData();
 
-            _sysMgr.NotifyControlUIVisiableStatus(ControlUIVisibleStatus.Invisible);
+            _sysMgr.NotifyControlUIVisiableStatus(ControlUIVisibleStatus.RightUIHide);
 
             // State is saved on hide, so whatever category is current at this point is what
             // ResetLastStatus restores next time.
@@ -225,7 +225,7 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
         {
             _view.SetFocusToMainPadsView(_mainpadsVM.CurrentCategory);
             _tts.Read(_mainpadsVM.AppearTTSText);
-            _sysMgr.NotifyControlUIVisiableStatus(ControlUIVisibleStatus.Visible);
+            _sysMgr.NotifyControlUIVisiableStatus(ControlUIVisibleStatus.RightUIShow);
         }
 
         public object GetFluxLayout()
@@ -244,14 +244,14 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
             // items.
             switch (_mainpadsVM.CurrentCategory)
             {
-                case CategoryKind.Channel:
+                case CategoryKind.NumericPad:
                     listWidth = _view.MainPadsView.NumericView.GetListWidth();
                     mainPadWidth = _view.MainPadsView.UpdateMainPadWidth(listWidth);
                     _view.MainPadsView.NumericView.UpdateNumericViewWidth(mainPadWidth);
                     _blurViewWrapper.UpdateBlurViewWidth(mainPadWidth);
                     break;
-                case CategoryKind.Input:
-                case CategoryKind.InApp:
+                case CategoryKind.OptionPadWithColor:
+                case CategoryKind.OptionPadWithoutColor:
                     listWidth = _view.MainPadsView.OptionView.GetListWidth();
                     mainPadWidth = _view.MainPadsView.UpdateMainPadWidth(listWidth);
                     _view.MainPadsView.OptionView.UpdateOptionViewWidth(mainPadWidth);
@@ -265,7 +265,7 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
             _mainpadsVM.OnUIDirectionChanged();
             // Only the numeric list is reloaded for the new direction, while its list data is
             // reset in every category.
-            if (_mainpadsVM.CurrentCategory == CategoryKind.Channel)
+            if (_mainpadsVM.CurrentCategory == CategoryKind.NumericPad)
                 _view.MainPadsView.NumericView.UpdateItems(_mainpadsVM.GetItems(), _mainpadsVM.GetFocusedMenuItemId());
             _view.MainPadsView.NumericView.ResetNlistData();
         }
@@ -307,14 +307,14 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
             int mainPadWidth = 0;
             switch (_mainpadsVM.CurrentCategory)
             {
-                case CategoryKind.Channel:
+                case CategoryKind.NumericPad:
                     listWidth = _view.MainPadsView.NumericView.UpdateItems(_mainpadsVM.GetItems(), _mainpadsVM.GetFocusedMenuItemId());
                     mainPadWidth = _view.MainPadsView.UpdateMainPadWidth(listWidth);
                     _view.MainPadsView.NumericView.UpdateNumericViewWidth(mainPadWidth);
                     _blurViewWrapper.UpdateBlurViewWidth(mainPadWidth);
                     break;
-                case CategoryKind.Input:
-                case CategoryKind.InApp:
+                case CategoryKind.OptionPadWithColor:
+                case CategoryKind.OptionPadWithoutColor:
                     listWidth = _view.MainPadsView.OptionView.UpdateItems(_mainpadsVM.GetItems(), _mainpadsVM.GetFocusedMenuItemId());
                     mainPadWidth = _view.MainPadsView.UpdateMainPadWidth(listWidth);
                     _view.MainPadsView.OptionView.UpdateOptionViewWidth(mainPadWidth);
@@ -345,7 +345,7 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
                 _blurViewWrapper.Hide();
                 // The system is told the control UI is invisible while the secure pad is up, and
                 // OnWindowDidShow tells it visible again on the way back.
-                _sysMgr.NotifyControlUIVisiableStatus(ControlUIVisibleStatus.Invisible);
+                _sysMgr.NotifyControlUIVisiableStatus(ControlUIVisibleStatus.RightUIHide);
 
                 // The secure view is created on each switch and its back handler set before it is
                 // shown.
@@ -433,10 +433,10 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
             _logger.TraceBegin();
             switch (keyId)
             {
-                case ControlUIKeyId.Back:
+                case ControlUIKeyId.KeyBack:
                     OnControlUIKeyBackReleased();
                     break;
-                case ControlUIKeyId.More:
+                case ControlUIKeyId.KeyMore:
                     _mainpadsVM.OnKeyMoreReleased();
                     break;
             }

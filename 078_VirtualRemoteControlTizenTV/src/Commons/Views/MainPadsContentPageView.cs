@@ -6,12 +6,13 @@ using VirtualRemoteControl.Core.Shared;
 using VirtualRemoteControl.TizenTV.Utils;
 using VirtualRemoteControl.TizenTV.Views;
 using NUIKey = Tizen.NUI.Key;
+using View = Tizen.NUI.BaseComponents.View;
 
 namespace VirtualRemoteControl.TizenTV.Commons.Views
 {
     /// <summary>
     /// Page-level container that owns the main pads and, once created, the secure pad, and turns
-    /// exit-type remote keys into ControlUIKeyId.Exit for ControlUIKeyHandler.
+    /// exit-type remote keys into ControlUIKeyId.KeyExit for ControlUIKeyHandler.
     /// </summary>
     class MainPadsContentPageView : Layout
     {
@@ -89,7 +90,7 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
                         {
                             case "XF86Home":
                             case Key.KeyCode.XF86Exit:
-                                ControlUIKeyHandler?.Invoke(ControlUIKeyId.Exit);
+                                ControlUIKeyHandler?.Invoke(ControlUIKeyId.KeyExit);
                                 break;
                             default:
                                 break;
@@ -103,7 +104,7 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
                             case Key.KeyCode.XF86Back:
                             case Key.KeyCode.XF86BTVoice:
                             case Key.KeyCode.XF86ChannelGuide:
-                                ControlUIKeyHandler?.Invoke(ControlUIKeyId.Exit);
+                                ControlUIKeyHandler?.Invoke(ControlUIKeyId.KeyExit);
                                 break;
                             // Channel up and down close the panel only while the live TV viewer is
                             // the full-screen app; over any other app these keys are swallowed
@@ -114,7 +115,7 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
                                     //only TV APP(org.tizen.tv-viewer) co-exist with VRCAPP
                                     if (_sysMgr.GetFullScreenAppId() == "org.tizen.tv-viewer")
                                     {
-                                        ControlUIKeyHandler?.Invoke(ControlUIKeyId.Exit);
+                                        ControlUIKeyHandler?.Invoke(ControlUIKeyId.KeyExit);
                                     }
                                 }
                                 break;
@@ -177,11 +178,11 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
         {
             switch (category)
             {
-                case CategoryKind.Number:
+                case CategoryKind.NumericPadSolo:
                     _mainPadsView.NumericView.SetFakeFocus();
                     break;
-                case CategoryKind.Option:
-                case CategoryKind.VirtualRemote:
+                case CategoryKind.OptionPadWithColor:
+                case CategoryKind.OptionPadWithoutColor:
                     _mainPadsView.OptionView.SetFakeFocus();
                     break;
             }

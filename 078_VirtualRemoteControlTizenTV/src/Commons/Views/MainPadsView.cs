@@ -3,10 +3,11 @@ using Tizen.NUI;
 using Tizen.TV.FLUX.Component;
 using VirtualRemoteControl.Core.Infrastructures;
 using VirtualRemoteControl.Core.Shared;
-using VirtualRemoteControl.TizenTV.Constants;
+//using VirtualRemoteControl.TizenTV.Constants;
 using VirtualRemoteControl.TizenTV.Utils;
 using VirtualRemoteControl.TizenTV.Views;
 using NUIKey = Tizen.NUI.Key;
+using View = Tizen.NUI.BaseComponents.View;
 
 namespace VirtualRemoteControl.TizenTV.Commons.Views
 {
@@ -313,13 +314,13 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
         {
             switch (category)
             {
-                case CategoryKind.Number:
+                case CategoryKind.NumericPadSolo:
                     OptionView.Hide();
                     NumericView.HideDoneButton();
                     NumericView.Show();
                     break;
-                case CategoryKind.Option:
-                case CategoryKind.VirtualRemote:
+                case CategoryKind.OptionPadWithColor:
+                case CategoryKind.OptionPadWithoutColor:
                     NumericView.Hide();
                     OptionView.Show();
                     break;

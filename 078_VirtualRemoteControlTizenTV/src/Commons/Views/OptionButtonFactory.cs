@@ -105,7 +105,7 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
             {
                 // Antenna and Tvantenna share the same icon and presets. Changing one case without
                 // the other makes the two keys look different.
-                case MenuItemId.Antenna:
+                case MenuItemId.Option_Antenna:
                     button.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     button.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_antenna.svg"));
                     button.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_antenna.svg"));
@@ -115,7 +115,7 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
                 // For most cases the pattern is the same. The plate preset is set first, then the
                 // image for each state, then the overlay preset. Keep Focused and Hovered on the
                 // same file so that pointer hover and remote focus look identical.
-                case MenuItemId.Bdpower:
+                case MenuItemId.Option_BDPower:
                     button.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     button.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_bd_power.svg"));
                     button.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_bd_power.svg"));
@@ -125,7 +125,7 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
                 // This is one of the cases with four states. The Selected state gets its own _s
                 // icon, while Focused and Hovered share the _f icon. A key without a Selected
                 // entry keeps whatever image the tile style gives by default for that state.
-                case MenuItemId.OpsBdSetting:
+                case MenuItemId.Option_BDSettings:
                     // The plate uses CP_Plane110 instead of CP_Control_Option, and line 73 sets
                     // the overlay to the same preset. Both must stay in step for this group of
                     // keys.
@@ -164,42 +164,42 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
                     button.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_blue_x.svg"));
                     button.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.BscsFourK:
+                case MenuItemId.Option_BSCS4K:
                     button.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     button.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_bscs4k.svg"));
                     button.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_bscs4k.svg"));
                     button.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_bscs4k.svg"));
                     button.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.CableboxPower:
+                case MenuItemId.Option_CableBoxPower:
                     button.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     button.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_cablebox_power.svg"));
                     button.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_cablebox_power.svg"));
                     button.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_cablebox_power.svg"));
                     button.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.Cableboxmenu:
+                case MenuItemId.Option_CableBoxMenu:
                     button.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     button.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_cableboxmenu.svg"));
                     button.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_cableboxmenu.svg"));
                     button.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_cableboxmenu.svg"));
                     button.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.Cf:
+                case MenuItemId.Option_ChannelFilter:
                     button.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     button.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_cf.svg"));
                     button.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_cf.svg"));
                     button.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_cf.svg"));
                     button.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.Cimenu:
+                case MenuItemId.Option_CIMenu:
                     button.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     button.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_CI_menu.svg"));
                     button.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_CI_menu.svg"));
                     button.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_CI_menu.svg"));
                     button.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.Cs:
+                case MenuItemId.Option_CS:
                     button.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     button.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_cs.svg"));
                     button.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_cs.svg"));
@@ -213,14 +213,14 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
                     button.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_d.svg"));
                     button.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.Dash:
+                case MenuItemId.Option_Dash:
                     button.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     button.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_dash.svg"));
                     button.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_dash.svg"));
                     button.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_dash.svg"));
                     button.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.Data:
+                case MenuItemId.Option_Data:
                     button.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     button.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_data.svg"));
                     button.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_data.svg"));
@@ -230,14 +230,14 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
                 // In this group the overlay preset is set before the plate and the images, and it
                 // is CP_Info1100, not the plate preset. The assignments are independent of each
                 // other, so their order within the case does not change the result.
-                case MenuItemId.Discmenu:
+                case MenuItemId.Option_DiscMenu:
                     button.MainImageThemeOverlayColorPreset = "CP_Info1100";
                     button.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Plane110";
                     button.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_discmenu.svg"));
                     button.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_discmenu.svg"));
                     button.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_discmenu.svg"));
                     break;
-                case MenuItemId.Disktray:
+                case MenuItemId.Option_DiskTray:
                     button.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     button.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_disktray.svg"));
                     button.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_disktray.svg"));
@@ -254,14 +254,14 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
                     button.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_livetv_recordings_f.svg"));
                     button.MainImageThemeOverlayColorPreset = "CP_Plane110";
                     break;
-                case MenuItemId.Enter:
+                case MenuItemId.Option_Enter:
                     button.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     button.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_enter.svg"));
                     button.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_enter.svg"));
                     button.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_enter.svg"));
                     button.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.Ff:
+                case MenuItemId.Option_Fastforward:
                     button.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     button.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_ff.svg"));
                     button.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_ff.svg"));
@@ -296,28 +296,28 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
                     button.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_green_d.svg"));
                     button.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.Homemenu:
+                case MenuItemId.Option_Home:
                     button.MainImageThemeOverlayColorPreset = "CP_Info1100";
                     button.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Plane110";
                     button.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_stbhome.svg"));
                     button.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_stbhome.svg"));
                     button.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_stbhome.svg"));
                     break;
-                case MenuItemId.HomTheaterSystemPower:
+                case MenuItemId.Option_HTSPower:
                     button.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     button.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_hts_power.svg"));
                     button.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_hts_power.svg"));
                     button.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_hts_power.svg"));
                     button.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.HomTheaterSystemSource:
+                case MenuItemId.Option_HTSSource:
                     button.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     button.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_hts_source.svg"));
                     button.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_hts_source.svg"));
                     button.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_hts_source.svg"));
                     button.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.Info:
+                case MenuItemId.Option_Info:
                     button.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     button.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_info.svg"));
                     button.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_info.svg"));
@@ -373,14 +373,14 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
                     break;
                 // Power keeps the common CP_Control_Option look, the same as the Bdpower,
                 // CableboxPower and HomTheaterSystemPower cases.
-                case MenuItemId.Power:
+                case MenuItemId.Option_Power:
                     button.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     button.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_power.svg"));
                     button.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_power.svg"));
                     button.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_power.svg"));
                     button.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.Prev:
+                case MenuItemId.Option_Previous:
                     button.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     button.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_prev.svg"));
                     button.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_prev.svg"));
@@ -394,14 +394,14 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
                     button.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_cableboxmenu.svg"));
                     button.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_cableboxmenu.svg"));
                     break;
-                case MenuItemId.Recall:
+                case MenuItemId.Option_Recall:
                     button.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     button.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_recall.svg"));
                     button.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_recall.svg"));
                     button.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_recall.svg"));
                     button.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.Record:
+                case MenuItemId.Option_Record:
                     button.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     button.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_record.svg"));
                     button.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_record.svg"));
@@ -416,91 +416,91 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
                     button.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_livetv_recordings_f.svg"));
                     button.MainImageThemeOverlayColorPreset = "CP_Plane110";
                     break;
-                case MenuItemId.Relatedmenu:
+                case MenuItemId.Option_RelatedMenus:
                     button.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     button.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_relatedmenu.svg"));
                     button.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_relatedmenu.svg"));
                     button.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_relatedmenu.svg"));
                     button.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.Rew:
+                case MenuItemId.Option_Rewind:
                     button.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     button.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_rew.svg"));
                     button.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_rew.svg"));
                     button.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_rew.svg"));
                     button.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.SchedulemMnger:
+                case MenuItemId.Option_ScheduleManager:
                     button.MainImageThemeOverlayColorPreset = "CP_Info1100";
                     button.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Plane110";
                     button.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_schedulemanager.svg"));
                     button.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_schedulemanager.svg"));
                     button.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_schedulemanager.svg"));
                     break;
-                case MenuItemId.Selectdevice:
+                case MenuItemId.Option_SelectDevice:
                     button.MainImageThemeOverlayColorPreset = "CP_Info1100";
                     button.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Plane110";
                     button.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_selectdevice.svg"));
                     button.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_selectdevice.svg"));
                     button.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_selectdevice.svg"));
                     break;
-                case MenuItemId.SignalInfo:
+                case MenuItemId.Option_SignalInfo:
                     button.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     button.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_signalInfo.svg"));
                     button.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_signalInfo.svg"));
                     button.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_signalInfo.svg"));
                     button.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.Soundmode:
+                case MenuItemId.Option_SoundMode:
                     button.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     button.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_soundmode.svg"));
                     button.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_soundmode.svg"));
                     button.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_soundmode.svg"));
                     button.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.Stop:
+                case MenuItemId.Option_Stop:
                     button.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     button.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_stop.svg"));
                     button.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_stop.svg"));
                     button.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_stop.svg"));
                     button.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.Teletext:
+                case MenuItemId.Option_Teletext:
                     button.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     button.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_teletext.svg"));
                     button.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_teletext.svg"));
                     button.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_teletext.svg"));
                     button.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.Telestrial:
+                case MenuItemId.Option_Terrestrial:
                     button.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     button.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_telestrial.svg"));
                     button.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_telestrial.svg"));
                     button.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_telestrial.svg"));
                     button.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.TimeShift:
+                case MenuItemId.Option_TimeShift:
                     button.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     button.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_timeshift.svg"));
                     button.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_timeshift.svg"));
                     button.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_timeshift.svg"));
                     button.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.Titlemenu:
+                case MenuItemId.Option_TitleMenu:
                     button.MainImageThemeOverlayColorPreset = "CP_Info1100";
                     button.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Plane110";
                     button.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_titlemenu.svg"));
                     button.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_titlemenu.svg"));
                     button.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_titlemenu.svg"));
                     break;
-                case MenuItemId.Tools:
+                case MenuItemId.Option_Tools:
                     button.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     button.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_tools.svg"));
                     button.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_tools.svg"));
                     button.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_tools.svg"));
                     button.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.Tvantenna:
+                case MenuItemId.Option_TVKey_Antenna_Type:
                     button.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     button.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_antenna.svg"));
                     button.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_antenna.svg"));
@@ -522,7 +522,7 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
                     button.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
                 // The key is named YelloC as it stands, and its case uses the yellow_c icon file.
-                case MenuItemId.YelloC:
+                case MenuItemId.YellowC:
                     button.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     button.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_yellow_c.svg"));
                     button.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_yellow_c.svg"));

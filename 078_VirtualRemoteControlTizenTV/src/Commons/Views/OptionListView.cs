@@ -319,7 +319,7 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
         }
 
         /* Event Handler */
-        private void OnButtonExecute(object sender, Component.ExecuteEventArgs e)
+        private void OnButtonExecute(object sender, ExecuteEventArgs e)
         {
             foreach (var pair in _idToBtnMap)
             {
@@ -472,69 +472,69 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
         {
             switch (id)
             {
-            case MenuItemId.ANTENNA:            return TextRes.TV_SID_ANTENNA_TYPE_KR_TYPE;
-            case MenuItemId.BD:                 return TextRes.COM_SID_VG_BLU_RAY_PLAYER_POWER_ABBR_W20;
-            case MenuItemId.BD_SETTINGS:        return TextRes.SID_SETTINGS;
-            case MenuItemId.BSCS4K:             return "BSCS4K";
-            case MenuItemId.CABLE:              return TextRes.COM_SID_VG_CABLE_BOX_POWER_ABBR_W20;
-            case MenuItemId.CABLE_MENU:         return TextRes.TV_SID_CONTROL_CBDEC_CABLE_BOX_MENU;
-            case MenuItemId.CH_FILTER:          return TextRes.TV_SID_TTS_CHANNEL_FILTER;
-            case MenuItemId.CI_PLUS_MENU:       return TextRes.SID_CI_MENU;
-            case MenuItemId.CS:                 return "CS";
-            case MenuItemId.D:                  return "D";
-            case MenuItemId.DASH:               return TextRes.TV_SID_DASH;
-            case MenuItemId.DATA:               return TextRes.TV_SID_DEVICE_DATA;
-            case MenuItemId.DISC_MENU:          return TextRes.COM_STR_DISC_MENU;
-            case MenuItemId.DISC_TRAY:          return TextRes.COM_SID_VG_DISC_TRAY;
+            case MenuItemId.Option_Antenna:            return TextRes.TV_SID_ANTENNA_TYPE_KR_TYPE;
+            case MenuItemId.Option_BDPower:                 return TextRes.COM_SID_VG_BLU_RAY_PLAYER_POWER_ABBR_W20;
+            case MenuItemId.Option_BDSettings:        return TextRes.SID_SETTINGS;
+            case MenuItemId.Option_BSCS4K:             return "BSCS4K";
+            case MenuItemId.Option_CableBoxPower:              return TextRes.COM_SID_VG_CABLE_BOX_POWER_ABBR_W20;
+            case MenuItemId.Option_CableBoxMenu:         return TextRes.TV_SID_CONTROL_CBDEC_CABLE_BOX_MENU;
+            case MenuItemId.Option_ChannelFilter:          return TextRes.TV_SID_TTS_CHANNEL_FILTER;
+            case MenuItemId.Option_CIMenu:       return TextRes.SID_CI_MENU;
+            case MenuItemId.Option_CS:                 return "CS";
+            case MenuItemId.Option_D:                  return "D";
+            case MenuItemId.Option_Dash:               return TextRes.TV_SID_DASH;
+            case MenuItemId.Option_Data:               return TextRes.TV_SID_DEVICE_DATA;
+            case MenuItemId.Option_DiscMenu:          return TextRes.COM_STR_DISC_MENU;
+            case MenuItemId.Option_DiskTray:          return TextRes.COM_SID_VG_DISC_TRAY;
             case MenuItemId.DMR_LIST:           return TextRes.COM_TV_SID_RECORDINGS;
-            case MenuItemId.ENTER:              return TextRes.COM_SID_VG_ENTER;
-            case MenuItemId.FF:                 return TextRes.COM_TV_SID_FAST_FORWARD_KR_BLANK;
-            case MenuItemId.HOME:               return TextRes.COM_HOME;
-            case MenuItemId.HTS:                return TextRes.COM_SID_VG_HOME_THEATER_POWER_ABBR_W20;
-            case MenuItemId.HTS_SOURCE:         return TextRes.OM_TV_SID_ONSCREEN_REMOTE_HOME_THEATER_SOURCE_ABBR_W20;
-            case MenuItemId.INFO:               return TextRes.SID_INFO_CASE;
-            case MenuItemId.LAST:               return TextRes.COM_SID_VG_LAST;
-            case MenuItemId.MINUS_12_HOURS:     return TextRes.TV_SID_ONSCREEN_REMOTE_MINUS_12_HOURS;
-            case MenuItemId.NEXT:               return TextRes.COM_SID_NEXT;
-            case MenuItemId.OPTIONS:            return TextRes.COM_SID_OPTIONS;
-            case MenuItemId.PLAYBACK:           return TextRes.COM_BDP_SID_HOME_PLAY_DISC_TEXT;
-            case MenuItemId.PLUS_12_HOURS:      return TextRes.TV_SID_ONSCREEN_REMOTE_PLUS_12_HOURS;
-            case MenuItemId.POWER:              return TextRes.SID_POWER;
-            case MenuItemId.PREVIOUS:           return TextRes.COM_SID_PREVIOUS;
-            case MenuItemId.RECALL:             return TextRes.COM_SID_VG_RECALL;
-            case MenuItemId.RECORD:             return TextRes.SID_RECORD_KR_REC;
-            case MenuItemId.RECORDINGS:         return TextRes.COM_TV_SID_RECORDINGS;
-            case MenuItemId.RELATED_MENU:       return TextRes.COM_SID_VG_RELATED_MENUS;
-            case MenuItemId.REWIND:             return TextRes.TV_SID_REWIND_KR_PLAYER;
-            case MenuItemId.SCHEDULE_MANAGER:   return TextRes.TV_SID_SCHEDULE_MANAGER;
-            case MenuItemId.SELECT:             return TextRes.SID_SELECT_DEVICE;
-            case MenuItemId.SIGNAL_INFO:        return TextRes.TV_SID_ONSCREEN_REMOTE_SIGNAL_INFO;
-            case MenuItemId.SOUND_MODE:         return TextRes.SID_SOUND_MODE;
-            case MenuItemId.STOP:               return TextRes.SID_STOP;
-            case MenuItemId.TELETEXT:           return TextRes.COM_SID_VG_TELETEXT;
+            case MenuItemId.Option_Enter:              return TextRes.COM_SID_VG_ENTER;
+            case MenuItemId.Option_Fastforward:                 return TextRes.COM_TV_SID_FAST_FORWARD_KR_BLANK;
+            case MenuItemId.Option_Home:               return TextRes.COM_HOME;
+            case MenuItemId.Option_HTSPower:                return TextRes.COM_SID_VG_HOME_THEATER_POWER_ABBR_W20;
+            case MenuItemId.Option_HTSSource:         return TextRes.OM_TV_SID_ONSCREEN_REMOTE_HOME_THEATER_SOURCE_ABBR_W20;
+            case MenuItemId.Option_Info:               return TextRes.SID_INFO_CASE;
+            case MenuItemId.Option_Last:               return TextRes.COM_SID_VG_LAST;
+            case MenuItemId.Option_Minus12Hours:     return TextRes.TV_SID_ONSCREEN_REMOTE_MINUS_12_HOURS;
+            case MenuItemId.Option_Next:               return TextRes.COM_SID_NEXT;
+            case MenuItemId.Option_Options:            return TextRes.COM_SID_OPTIONS;
+            case MenuItemId.Option_PlayDisc:           return TextRes.COM_BDP_SID_HOME_PLAY_DISC_TEXT;
+            case MenuItemId.Option_Plus12Hours:      return TextRes.TV_SID_ONSCREEN_REMOTE_PLUS_12_HOURS;
+            case MenuItemId.Option_Power:              return TextRes.SID_POWER;
+            case MenuItemId.Option_Previous:           return TextRes.COM_SID_PREVIOUS;
+            case MenuItemId.Option_Recall:             return TextRes.COM_SID_VG_RECALL;
+            case MenuItemId.Option_Record:             return TextRes.SID_RECORD_KR_REC;
+            case MenuItemId.Option_Recordings:         return TextRes.COM_TV_SID_RECORDINGS;
+            case MenuItemId.Option_RelatedMenus:       return TextRes.COM_SID_VG_RELATED_MENUS;
+            case MenuItemId.Option_Rewind:             return TextRes.TV_SID_REWIND_KR_PLAYER;
+            case MenuItemId.Option_ScheduleManager:   return TextRes.TV_SID_SCHEDULE_MANAGER;
+            case MenuItemId.Option_SelectDevice:             return TextRes.SID_SELECT_DEVICE;
+            case MenuItemId.Option_SignalInfo:        return TextRes.TV_SID_ONSCREEN_REMOTE_SIGNAL_INFO;
+            case MenuItemId.Option_SoundMode:         return TextRes.SID_SOUND_MODE;
+            case MenuItemId.Option_Stop:               return TextRes.SID_STOP;
+            case MenuItemId.Option_Teletext:           return TextRes.COM_SID_VG_TELETEXT;
             case MenuItemId.Text:               return "";
-            case MenuItemId.TIMESHIFT:          return TextRes.TV_SID_TIMESHIFT;
-            case MenuItemId.TITLE_MENU:         return TextRes.SID_TITLE_MENU;
-            case MenuItemId.TOOLS:              return TextRes.COM_SID_TOOLS;
-            case MenuItemId.COLOR_RED_A:        return TextRes.COM_SID_VG_RED_A;
-            case MenuItemId.COLOR_GREEN_B:      return TextRes.COM_SID_VG_GREEN_B;
+            case MenuItemId.Option_TimeShift:          return TextRes.TV_SID_TIMESHIFT;
+            case MenuItemId.Option_TitleMenu:         return TextRes.SID_TITLE_MENU;
+            case MenuItemId.Option_Tools:              return TextRes.COM_SID_TOOLS;
+            case MenuItemId.RedA:        return TextRes.COM_SID_VG_RED_A;
+            case MenuItemId.GreenB:      return TextRes.COM_SID_VG_GREEN_B;
             case MenuItemId.COLOR_YELLOW_D:     return TextRes.COM_SID_VG_YELLOW_D;
-            case MenuItemId.COLOR_BLUE_D:       return TextRes.COM_SID_VG_BLUE_D;
-            case MenuItemId.RED:                return TextRes.SID_RED;
-            case MenuItemId.GREEN:              return TextRes.SID_GREEN;
-            case MenuItemId.YELLOW:             return TextRes.SID_YELLOW;
-            case MenuItemId.BLUE:               return TextRes.SID_BLUE;
-            case MenuItemId.COLOR_RED_B:        return TextRes.TV_SID_ONSCREEN_REMOTE_RED_B;
-            case MenuItemId.COLOR_GREEN_A:      return TextRes.TV_SID_ONSCREEN_REMOTE_GREEN_A;
-            case MenuItemId.COLOR_YELLOW_Y:     return TextRes.TV_SID_ONSCREEN_REMOTE_YELLOW_Y;
-            case MenuItemId.COLOR_BLUE_X:       return TextRes.TV_SID_ONSCREEN_REMOTE_BLUE_X;
-            case MenuItemId.COLOR_RED_C:        return TextRes.COM_SID_VG_RED_C;
-            case MenuItemId.COLOR_GREEN_D2:     return TextRes.COM_SID_VG_GREEN_D;
-            case MenuItemId.COLOR_YELLOW_A:     return TextRes.COM_SID_VG_YELLOW_A;
-            case MenuItemId.COLOR_BLUE_B:       return TextRes.COM_SID_VG_BLUE_B;
-            case MenuItemId.PROVIDER_MENU:      return TextRes.TV_SID_CONTROL_CBDEC_PROVIDER_MENU;
-            case MenuItemId.TYPE:               return TextRes.TV_SID_ANTENNA_TYPE_KR_TYPE;
-            case MenuItemId.VIDEO_PLAYBACK:     return TextRes.COM_TV_SID_PLAYBACK;
+            case MenuItemId.BlueD:       return TextRes.COM_SID_VG_BLUE_D;
+            case MenuItemId.Red:                return TextRes.SID_RED;
+            case MenuItemId.Green:              return TextRes.SID_GREEN;
+            case MenuItemId.Yellow:             return TextRes.SID_YELLOW;
+            case MenuItemId.Blue:               return TextRes.SID_BLUE;
+            case MenuItemId.RedB:        return TextRes.TV_SID_ONSCREEN_REMOTE_RED_B;
+            case MenuItemId.GreenA:      return TextRes.TV_SID_ONSCREEN_REMOTE_GREEN_A;
+            case MenuItemId.YellowY:     return TextRes.TV_SID_ONSCREEN_REMOTE_YELLOW_Y;
+            case MenuItemId.BlueX:       return TextRes.TV_SID_ONSCREEN_REMOTE_BLUE_X;
+            case MenuItemId.RedC:        return TextRes.COM_SID_VG_RED_C;
+            case MenuItemId.GreenD:     return TextRes.COM_SID_VG_GREEN_D;
+            case MenuItemId.YellowA:     return TextRes.COM_SID_VG_YELLOW_A;
+            case MenuItemId.BlueB:       return TextRes.COM_SID_VG_BLUE_B;
+            case MenuItemId.Option_Provider_menu:      return TextRes.TV_SID_CONTROL_CBDEC_PROVIDER_MENU;
+            case MenuItemId.Option_TVKey_Antenna_Type:               return TextRes.TV_SID_ANTENNA_TYPE_KR_TYPE;
+            case MenuItemId.Option_Playback:     return TextRes.COM_TV_SID_PLAYBACK;
             default:
                 _logger.Error($"{id}");
                 return "";

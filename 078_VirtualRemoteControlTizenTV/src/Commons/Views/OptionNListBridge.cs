@@ -500,7 +500,7 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
             tile.MainImageThemeOverlayColorPreset = null;
             switch (menuItemId)
             {
-                case MenuItemId.Antenna:
+                case MenuItemId.Option_Antenna:
                     tile.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     // The Normal, Focused and Hovered states are each set explicitly. The tile
                     // picks its image per state, so a state left unset would keep a recycled
@@ -510,7 +510,7 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
                     tile.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_antenna.svg"));
                     tile.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.BDPower:
+                case MenuItemId.Option_BDPower:
                     tile.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     tile.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_bd_power.svg"));
                     tile.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_bd_power.svg"));
@@ -526,98 +526,98 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
                     tile.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_bdplayersettings_f.svg"));
                     tile.MainImageThemeOverlayColorPreset = "CP_Control_Resource_Change_Option";
                     break;
-                case MenuItemId.Bl:
+                case MenuItemId.Blue:
                     tile.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     tile.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_blue.svg"));
                     tile.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_blue.svg"));
                     tile.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_blue.svg"));
                     tile.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.BlB:
+                case MenuItemId.BlueB:
                     tile.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     tile.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_blue_b.svg"));
                     tile.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_blue_b.svg"));
                     tile.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_blue_b.svg"));
                     tile.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.BlD:
+                case MenuItemId.BlueD:
                     tile.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     tile.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_blue_d.svg"));
                     tile.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_blue_d.svg"));
                     tile.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_blue_d.svg"));
                     tile.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.BlX:
+                case MenuItemId.BlueX:
                     tile.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     tile.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_blue_x.svg"));
                     tile.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_blue_x.svg"));
                     tile.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_blue_x.svg"));
                     tile.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.Bscs4k:
+                case MenuItemId.Option_BSCS4K:
                     tile.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     tile.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_bscs4k.svg"));
                     tile.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_bscs4k.svg"));
                     tile.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_bscs4k.svg"));
                     tile.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.CableBoxPower:
+                case MenuItemId.Option_CableBoxPower:
                     tile.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     tile.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_cablebox_power.svg"));
                     tile.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_cablebox_power.svg"));
                     tile.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_cablebox_power.svg"));
                     tile.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.CableBoxMenu:
+                case MenuItemId.Option_CableBoxMenu:
                     tile.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     tile.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_cableboxmenu.svg"));
                     tile.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_cableboxmenu.svg"));
                     tile.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_cableboxmenu.svg"));
                     tile.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.ChannelFilter:
+                case MenuItemId.Option_ChannelFilter:
                     tile.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     tile.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_cf.svg"));
                     tile.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_cf.svg"));
                     tile.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_cf.svg"));
                     tile.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.CIMenu:
+                case MenuItemId.Option_CIMenu:
                     tile.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     tile.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_CI_menu.svg"));
                     tile.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_CI_menu.svg"));
                     tile.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_CI_menu.svg"));
                     tile.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.CS:
+                case MenuItemId.Option_CS:
                     tile.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     tile.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_cs.svg"));
                     tile.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_cs.svg"));
                     tile.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_cs.svg"));
                     tile.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.D:
+                case MenuItemId.Option_D:
                     tile.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     tile.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_d.svg"));
                     tile.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_d.svg"));
                     tile.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_d.svg"));
                     tile.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.Dash:
+                case MenuItemId.Option_Dash:
                     tile.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     tile.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_dash.svg"));
                     tile.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_dash.svg"));
                     tile.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_dash.svg"));
                     tile.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.Data:
+                case MenuItemId.Option_Data:
                     tile.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     tile.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_data.svg"));
                     tile.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_data.svg"));
                     tile.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_data.svg"));
                     tile.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.DiscMenu:
+                case MenuItemId.Option_DiscMenu:
                     // Here the overlay is set before the plane colour. Both are assigned before
                     // the image, so order does not matter within the case.
                     tile.MainImageThemeOverlayColorPreset = "CP_Info1100";
@@ -626,7 +626,7 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
                     tile.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_discmenu.svg"));
                     tile.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_discmenu.svg"));
                     break;
-                case MenuItemId.DiscTray:
+                case MenuItemId.Option_DiskTray:
                     tile.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     tile.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_disktray.svg"));
                     tile.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_disktray.svg"));
@@ -640,91 +640,91 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
                     tile.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_livetv_recordings_f.svg"));
                     tile.MainImageThemeOverlayColorPreset = "CP_Control_Resource_Change_Option";
                     break;
-                case MenuItemId.Enter:
+                case MenuItemId.Option_Enter:
                     tile.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     tile.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_enter.svg"));
                     tile.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_enter.svg"));
                     tile.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_enter.svg"));
                     tile.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.FF:
+                case MenuItemId.Option_Fastforward:
                     tile.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     tile.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_ff.svg"));
                     tile.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_ff.svg"));
                     tile.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_ff.svg"));
                     tile.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.G:
+                case MenuItemId.Green:
                     tile.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     tile.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_green.svg"));
                     tile.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_green.svg"));
                     tile.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_green.svg"));
                     tile.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.GA:
+                case MenuItemId.GreenA:
                     tile.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     tile.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_green_a.svg"));
                     tile.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_green_a.svg"));
                     tile.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_green_a.svg"));
                     tile.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.GB:
+                case MenuItemId.GreenB:
                     tile.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     tile.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_green_b.svg"));
                     tile.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_green_b.svg"));
                     tile.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_green_b.svg"));
                     tile.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.GD:
+                case MenuItemId.GreenD:
                     tile.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     tile.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_green_d.svg"));
                     tile.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_green_d.svg"));
                     tile.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_green_d.svg"));
                     tile.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.Home:
+                case MenuItemId.Option_Home:
                     tile.MainImageThemeOverlayColorPreset = "CP_Info1100";
                     tile.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Plane110";
                     tile.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_stbhome.svg"));
                     tile.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_stbhome.svg"));
                     tile.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_stbhome.svg"));
                     break;
-                case MenuItemId.HTSPower:
+                case MenuItemId.Option_HTSPower:
                     tile.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     tile.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_hts_power.svg"));
                     tile.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_hts_power.svg"));
                     tile.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_hts_power.svg"));
                     tile.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.HTSSource:
+                case MenuItemId.Option_HTSSource:
                     tile.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     tile.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_hts_source.svg"));
                     tile.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_hts_source.svg"));
                     tile.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_hts_source.svg"));
                     tile.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.Info:
+                case MenuItemId.Option_Info:
                     tile.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     tile.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_info.svg"));
                     tile.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_info.svg"));
                     tile.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_info.svg"));
                     tile.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.Last:
+                case MenuItemId.Option_Last:
                     tile.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     tile.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_prev.svg"));
                     tile.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_prev.svg"));
                     tile.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_prev.svg"));
                     tile.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.Minus12Hours:
+                case MenuItemId.Option_Minus12Hours:
                     tile.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     tile.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_rew.svg"));
                     tile.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_rew.svg"));
                     tile.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_rew.svg"));
                     tile.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.Next:
+                case MenuItemId.Option_Next:
                     tile.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     tile.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_next.svg"));
                     tile.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_next.svg"));
@@ -738,42 +738,42 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
                     tile.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_option.svg"));
                     tile.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.PlayDisc:
+                case MenuItemId.Option_PlayDisc:
                     tile.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     tile.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_playdisc.svg"));
                     tile.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_playdisc.svg"));
                     tile.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_playdisc.svg"));
                     tile.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.Plus12Hours:
+                case MenuItemId.Option_Plus12Hours:
                     tile.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     tile.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_ff.svg"));
                     tile.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_ff.svg"));
                     tile.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_ff.svg"));
                     tile.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.Power:
+                case MenuItemId.Option_Power:
                     tile.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     tile.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_power.svg"));
                     tile.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_power.svg"));
                     tile.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_power.svg"));
                     tile.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.Previous:
+                case MenuItemId.Option_Previous:
                     tile.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     tile.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_prev.svg"));
                     tile.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_prev.svg"));
                     tile.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_prev.svg"));
                     tile.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.Recall:
+                case MenuItemId.Option_Recall:
                     tile.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     tile.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_recall.svg"));
                     tile.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_recall.svg"));
                     tile.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_recall.svg"));
                     tile.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.Record:
+                case MenuItemId.Option_Record:
                     tile.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     tile.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_record.svg"));
                     tile.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_record.svg"));
@@ -787,126 +787,126 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
                     tile.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_livetv_recordings_f.svg"));
                     tile.MainImageThemeOverlayColorPreset = "CP_Control_Resource_Change_Option";
                     break;
-                case MenuItemId.Relatedmenu:
+                case MenuItemId.Option_RelatedMenus:
                     tile.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     tile.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_relatedmenu.svg"));
                     tile.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_relatedmenu.svg"));
                     tile.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_relatedmenu.svg"));
                     tile.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.Rew:
+                case MenuItemId.Option_Rewind:
                     tile.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     tile.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_rew.svg"));
                     tile.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_rew.svg"));
                     tile.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_rew.svg"));
                     tile.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.ScheduleManager:
+                case MenuItemId.Option_ScheduleManager:
                     tile.MainImageThemeOverlayColorPreset = "CP_Info1100";
                     tile.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Plane110";
                     tile.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_schedulemanager.svg"));
                     tile.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_schedulemanager.svg"));
                     tile.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_schedulemanager.svg"));
                     break;
-                case MenuItemId.SelectDevice:
+                case MenuItemId.Option_SelectDevice:
                     tile.MainImageThemeOverlayColorPreset = "CP_Info1100";
                     tile.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Plane110";
                     tile.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_selectdevice.svg"));
                     tile.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_selectdevice.svg"));
                     tile.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_selectdevice.svg"));
                     break;
-                case MenuItemId.SignalInfo:
+                case MenuItemId.Option_SignalInfo:
                     tile.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     tile.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_signalInfo.svg"));
                     tile.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_signalInfo.svg"));
                     tile.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_signalInfo.svg"));
                     tile.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.SoundMode:
+                case MenuItemId.Option_SoundMode:
                     tile.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     tile.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_soundmode.svg"));
                     tile.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_soundmode.svg"));
                     tile.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_soundmode.svg"));
                     tile.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.Stop:
+                case MenuItemId.Option_Stop:
                     tile.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     tile.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_stop.svg"));
                     tile.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_stop.svg"));
                     tile.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_stop.svg"));
                     tile.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.Teletext:
+                case MenuItemId.Option_Teletext:
                     tile.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     tile.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_teletext.svg"));
                     tile.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_teletext.svg"));
                     tile.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_teletext.svg"));
                     tile.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.Telestrial:
+                case MenuItemId.Option_Terrestrial:
                     tile.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     tile.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_telestrial.svg"));
                     tile.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_telestrial.svg"));
                     tile.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_telestrial.svg"));
                     tile.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.Timeshift:
+                case MenuItemId.Option_TimeShift:
                     tile.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     tile.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_timeshift.svg"));
                     tile.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_timeshift.svg"));
                     tile.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_timeshift.svg"));
                     tile.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.TitleMenu:
+                case MenuItemId.Option_TitleMenu:
                     tile.MainImageThemeOverlayColorPreset = "CP_Info1100";
                     tile.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Plane110";
                     tile.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_titlemenu.svg"));
                     tile.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_titlemenu.svg"));
                     tile.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_titlemenu.svg"));
                     break;
-                case MenuItemId.Tools:
+                case MenuItemId.Option_Tools:
                     tile.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     tile.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_tools.svg"));
                     tile.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_tools.svg"));
                     tile.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_tools.svg"));
                     tile.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.VirtualRed:
+                case MenuItemId.Red:
                     tile.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     tile.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_red_a.svg"));
                     tile.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_red_a.svg"));
                     tile.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_red_a.svg"));
                     tile.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.VirtualYellow:
+                case MenuItemId.Yellow:
                     tile.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     tile.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_yellow_c.svg"));
                     tile.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_yellow_c.svg"));
                     tile.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_yellow_c.svg"));
                     tile.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.VirtualRedC:
+                case MenuItemId.RedC:
                     tile.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     tile.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_red.svg"));
                     tile.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_red.svg"));
                     tile.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_red.svg"));
                     tile.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.VirtualYellowY:
+                case MenuItemId.YellowY:
                     tile.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     tile.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_yellow.svg"));
                     tile.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_yellow.svg"));
                     tile.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_yellow.svg"));
                     tile.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.VirtualRedB:
+                case MenuItemId.RedB:
                     tile.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     tile.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_red_c.svg"));
                     tile.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_red_c.svg"));
                     tile.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_red_c.svg"));
                     tile.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.VirtualYellowA:
+                case MenuItemId.YellowA:
                     tile.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     tile.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_yellow_a.svg"));
                     tile.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_yellow_a.svg"));
@@ -934,7 +934,7 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
                     tile.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_cableboxmenu.svg"));
                     tile.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_cableboxmenu.svg"));
                     break;
-                case MenuItemId.VirtualAnttenaType:
+                case MenuItemId.Option_TVKey_Antenna_Type:
                     tile.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     tile.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_antenna.svg"));
                     tile.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_antenna.svg"));
@@ -981,190 +981,190 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
             string label;
             switch (id)
             {
-                case MenuItemId.Antenna:
+                case MenuItemId.Option_Antenna:
                     label = Resources.TV_SID_ANTENNA_TYPE_KR_TYPE;
                     break;
-                case MenuItemId.BDPower:
+                case MenuItemId.Option_BDPower:
                     label = Resources.COM_SID_VG_BLU_RAY_PLAYER_POWER_ABBR_W20;
                     break;
                 case MenuItemId.BlackBoxSettings:
                     label = Resources.SID_SETTINGS;
                     break;
-                case MenuItemId.Bscs4k:
+                case MenuItemId.Option_BSCS4K:
                     label = "BSCS4K";
                     break;
-                case MenuItemId.CableBoxPower:
+                case MenuItemId.Option_CableBoxPower:
                     label = Resources.COM_SID_VG_CABLE_BOX_POWER_ABBR_W20;
                     break;
-                case MenuItemId.CableBoxMenu:
+                case MenuItemId.Option_CableBoxMenu:
                     label = Resources.TV_SID_CONTROL_CBDEC_CABLE_BOX_MENU;
                     break;
-                case MenuItemId.ChannelFilter:
+                case MenuItemId.Option_ChannelFilter:
                     label = Resources.TV_SID_TTS_CHANNEL_FILTER;
                     break;
-                case MenuItemId.CIMenu:
+                case MenuItemId.Option_CIMenu:
                     label = Resources.SID_CI_MENU;
                     break;
-                case MenuItemId.CS:
+                case MenuItemId.Option_CS:
                     label = "CS";
                     break;
-                case MenuItemId.D:
+                case MenuItemId.Option_D:
                     label = "D";
                     break;
-                case MenuItemId.Dash:
+                case MenuItemId.Option_Dash:
                     label = Resources.TV_SID_DASH;
                     break;
-                case MenuItemId.Data:
+                case MenuItemId.Option_Data:
                     label = Resources.TV_SID_DEVICE_DATA;
                     break;
-                case MenuItemId.DiscMenu:
+                case MenuItemId.Option_DiscMenu:
                     label = Resources.COM_STR_DISC_MENU;
                     break;
-                case MenuItemId.DiscTray:
+                case MenuItemId.Option_DiskTray:
                     label = Resources.COM_SID_VG_DISC_TRAY;
                     break;
                 case MenuItemId.DriverRecordings:
                     label = Resources.COM_TV_SID_RECORDINGS;
                     break;
-                case MenuItemId.Enter:
+                case MenuItemId.Option_Enter:
                     label = Resources.COM_SID_VG_ENTER;
                     break;
-                case MenuItemId.FF:
+                case MenuItemId.Option_Fastforward:
                     label = Resources.COM_TV_SID_FAST_FORWARD_KR_BLANK;
                     break;
-                case MenuItemId.Home:
+                case MenuItemId.Option_Home:
                     label = Resources.COM_HOME;
                     break;
-                case MenuItemId.HTSPower:
+                case MenuItemId.Option_HTSPower:
                     label = Resources.COM_SID_VG_HOME_THEATER_POWER_ABBR_W20;
                     break;
-                case MenuItemId.HTSSource:
+                case MenuItemId.Option_HTSSource:
                     label = Resources.OM_TV_SID_ONSCREEN_REMOTE_HOME_THEATER_SOURCE_ABBR_W20;
                     break;
-                case MenuItemId.Info:
+                case MenuItemId.Option_Info:
                     label = Resources.SID_INFO_CASE;
                     break;
-                case MenuItemId.Last:
+                case MenuItemId.Option_Last:
                     label = Resources.COM_SID_VG_LAST;
                     break;
-                case MenuItemId.Minus12Hours:
+                case MenuItemId.Option_Minus12Hours:
                     label = Resources.TV_SID_ONSCREEN_REMOTE_MINUS_12_HOURS;
                     break;
-                case MenuItemId.Next:
+                case MenuItemId.Option_Next:
                     label = Resources.COM_SID_NEXT;
                     break;
                 case MenuItemId.Option:
                     label = Resources.COM_SID_OPTIONS;
                     break;
-                case MenuItemId.PlayDisc:
+                case MenuItemId.Option_PlayDisc:
                     label = Resources.COM_BDP_SID_HOME_PLAY_DISC_TEXT;
                     break;
-                case MenuItemId.Plus12Hours:
+                case MenuItemId.Option_Plus12Hours:
                     label = Resources.TV_SID_ONSCREEN_REMOTE_PLUS_12_HOURS;
                     break;
-                case MenuItemId.Power:
+                case MenuItemId.Option_Power:
                     label = Resources.SID_POWER;
                     break;
-                case MenuItemId.Previous:
+                case MenuItemId.Option_Previous:
                     label = Resources.COM_SID_PREVIOUS;
                     break;
-                case MenuItemId.Recall:
+                case MenuItemId.Option_Recall:
                     label = Resources.COM_SID_VG_RECALL;
                     break;
-                case MenuItemId.Record:
+                case MenuItemId.Option_Record:
                     label = Resources.SID_RECORD_KR_REC;
                     break;
                 case MenuItemId.RoadyRecordings:
                     label = Resources.COM_TV_SID_RECORDINGS;
                     break;
-                case MenuItemId.Relatedmenu:
+                case MenuItemId.Option_RelatedMenus:
                     label = Resources.COM_SID_VG_RELATED_MENUS;
                     break;
-                case MenuItemId.Rew:
+                case MenuItemId.Option_Rewind:
                     label = Resources.TV_SID_REWIND_KR_PLAYER;
                     break;
-                case MenuItemId.ScheduleManager:
+                case MenuItemId.Option_ScheduleManager:
                     label = Resources.TV_SID_SCHEDULE_MANAGER;
                     break;
-                case MenuItemId.SelectDevice:
+                case MenuItemId.Option_SelectDevice:
                     label = Resources.SID_SELECT_DEVICE;
                     break;
-                case MenuItemId.SignalInfo:
+                case MenuItemId.Option_SignalInfo:
                     label = Resources.TV_SID_ONSCREEN_REMOTE_SIGNAL_INFO;
                     break;
-                case MenuItemId.SoundMode:
+                case MenuItemId.Option_SoundMode:
                     label = Resources.SID_SOUND_MODE;
                     break;
-                case MenuItemId.Stop:
+                case MenuItemId.Option_Stop:
                     label = Resources.SID_STOP;
                     break;
-                case MenuItemId.Teletext:
+                case MenuItemId.Option_Teletext:
                     label = Resources.COM_SID_VG_TELETEXT;
                     break;
-                case MenuItemId.Telestrial:
+                case MenuItemId.Option_Terrestrial:
                     label = "";
                     break;
-                case MenuItemId.Timeshift:
+                case MenuItemId.Option_TimeShift:
                     label = Resources.TV_SID_TIMESHIFT;
                     break;
-                case MenuItemId.TitleMenu:
+                case MenuItemId.Option_TitleMenu:
                     label = Resources.SID_TITLE_MENU;
                     break;
-                case MenuItemId.Tools:
+                case MenuItemId.Option_Tools:
                     label = Resources.COM_SID_TOOLS;
                     break;
-                case MenuItemId.VirtualRed:
+                case MenuItemId.Red:
                     label = Resources.COM_SID_VG_RED_A;
                     break;
-                case MenuItemId.GB:
+                case MenuItemId.GreenB:
                     label = Resources.COM_SID_VG_GREEN_B;
                     break;
-                case MenuItemId.VirtualYellow:
+                case MenuItemId.Yellow:
                     label = Resources.COM_SID_VG_YELLOW_D;
                     break;
-                case MenuItemId.BlD:
+                case MenuItemId.BlueD:
                     label = Resources.COM_SID_VG_BLUE_D;
                     break;
-                case MenuItemId.VirtualRedC:
+                case MenuItemId.RedC:
                     label = Resources.SID_RED;
                     break;
-                case MenuItemId.G:
+                case MenuItemId.Green:
                     label = Resources.SID_GREEN;
                     break;
-                case MenuItemId.VirtualYellowY:
+                case MenuItemId.YellowY:
                     label = Resources.SID_YELLOW;
                     break;
-                case MenuItemId.Bl:
+                case MenuItemId.Blue:
                     label = Resources.SID_BLUE;
                     break;
                 case MenuItemId.VirtualRedD:
                     label = Resources.TV_SID_ONSCREEN_REMOTE_RED_B;
                     break;
-                case MenuItemId.GA:
+                case MenuItemId.GreenA:
                     label = Resources.TV_SID_ONSCREEN_REMOTE_GREEN_A;
                     break;
                 case MenuItemId.VirtualYellowZ:
                     label = Resources.TV_SID_ONSCREEN_REMOTE_YELLOW_Y;
                     break;
-                case MenuItemId.BlX:
+                case MenuItemId.BlueX:
                     label = Resources.TV_SID_ONSCREEN_REMOTE_BLUE_X;
                     break;
-                case MenuItemId.VirtualRedB:
+                case MenuItemId.RedB:
                     label = Resources.COM_SID_VG_RED_C;
                     break;
-                case MenuItemId.GD:
+                case MenuItemId.GreenD:
                     label = Resources.COM_SID_VG_GREEN_D;
                     break;
-                case MenuItemId.VirtualYellowA:
+                case MenuItemId.YellowA:
                     label = Resources.COM_SID_VG_YELLOW_A;
                     break;
-                case MenuItemId.BlB:
+                case MenuItemId.BlueB:
                     label = Resources.COM_SID_VG_BLUE_B;
                     break;
                 case MenuItemId.VirtualTVMenu:
                     label = Resources.TV_SID_CONTROL_CBDEC_PROVIDER_MENU;
                     break;
-                case MenuItemId.VirtualAnttenaType:
+                case MenuItemId.Option_TVKey_Antenna_Type:
                     label = Resources.TV_SID_ANTENNA_TYPE_KR_TYPE;
                     break;
                 case MenuItemId.VirtualPlaybackMenu:

@@ -7,7 +7,7 @@ using Tizen.TV.FLUX.Component;
 using Tizen.TV.FLUX.Component.Extension;
 using VirtualRemoteControl.Core.Infrastructures;
 using VirtualRemoteControl.Core.Shared;
-using VirtualRemoteControl.TizenTV.Resources;
+using VirtualRemoteControl.TextResources;
 using VirtualRemoteControl.TizenTV.Utils;
 
 namespace VirtualRemoteControl.TizenTV.Commons.Views
@@ -128,7 +128,7 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
             _layoutList!.Add(_nlist);
             _nlist.ListEvent += OnNListEvent;
         }
-        private void OnNListEvent(object? sender, ListEventArgs e)
+        private void OnNListEvent(object? sender, NList.ListEventArgs e)
         {
             int groupIndex = e.param[0];
             int itemIndex = e.param[1];
