@@ -28,10 +28,10 @@ namespace VirtualRemoteControl.TizenTV.Views
         {
             Name = this.GetType().Name;
 
-            LayoutParam.Align = Aligns.MiddleRight;
+            LayoutParam.Align = Aligns.RightCenter;
             LayoutParam.ItemGap = 0;
-            LayoutParam.HeightResizePolicy = ResizePolicyTypes.FitToChildren;
-            LayoutParam.WidthResizePolicy = ResizePolicyTypes.FitToChildren;
+            LayoutParam.HeightResizePolicy = ResizePolicyTypes.Wrap;
+            LayoutParam.WidthResizePolicy = ResizePolicyTypes.Wrap;
             LayoutParam.ExpandWidthToUIArea = true;
 
             // Blur effect
@@ -72,17 +72,17 @@ namespace VirtualRemoteControl.TizenTV.Views
             {
                 UnitSizeHeight = 44
             };
-            _blurViewParent.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FitToChildren;
+            _blurViewParent.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Wrap;
             _blurViewParent.LayoutParam.ItemGap = 0;
             // These padding and alignment values match the System, Tools and Art case in
             // UpdateBlurViewPosition, which is the starting position.
             _blurViewParent.LayoutParam.Padding.Top = 16;
             _blurViewParent.LayoutParam.Padding.Left = 4;
-            _blurViewParent.LayoutParam.Align = Aligns.MiddleLeft;
+            _blurViewParent.LayoutParam.Align = Aligns.LeftCenter;
             Add(_blurViewParent);
 
             // BlurViewArea
-            _blurViewArea = new Layout(LayoutTypes.Relative)
+            _blurViewArea = new Layout(LayoutTypes.Frame)
             {
                 UnitSizeHeight = 11,
                 UnitSizeWidth = 107
@@ -117,7 +117,7 @@ namespace VirtualRemoteControl.TizenTV.Views
                 _blurViewParent!.LayoutParam.Padding.Top = 16;
                 _blurViewParent.LayoutParam.Padding.Left = 4;
 
-                _blurViewParent.LayoutParam.Align = Aligns.MiddleLeft;
+                _blurViewParent.LayoutParam.Align = Aligns.LeftCenter;
             }
             else if (categoryKind == CategoryKind.NumericPadSolo)
             {

@@ -83,7 +83,7 @@ namespace VirtualRemoteControl.TizenTV.Views
             _audioMgr = _svcMgr.AudioFeedbackManager;
 
             Name = "_1L_FlexV";
-            LayoutParam.Align = Aligns.VCenterHCenter;
+            LayoutParam.Align = Aligns.Center;
             LayoutParam.Padding.Bottom = 4;
             LayoutParam.Padding.Left = 7;
             LayoutParam.ExpandWidthToUIArea = true;

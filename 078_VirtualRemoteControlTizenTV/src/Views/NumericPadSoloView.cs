@@ -30,7 +30,7 @@ namespace VirtualRemoteControl.TizenTV.Views
 
         public bool IsReturnHide => _isReturnHide;
 
-        public NumericPadSoloView(IServiceManager svcMgr, ISystemInfoManager sysMgr, ITimer inputTimer) : base(LayoutTypes.LinearVertical)
+        public NumericPadSoloView(IServiceManager svcMgr, ISystemInfoManager sysMgr, ITimer inputTimer) : base(LayoutTypes.FlexV)
         {
             _svcMgr = svcMgr;
             _logger = _svcMgr.Logger;
@@ -39,7 +39,7 @@ namespace VirtualRemoteControl.TizenTV.Views
             Name = "_1L_Frame";
             // The view fills its parent and aligns its content to the bottom, so the keypad sits
             // along the lower edge.
-            LayoutParam.Align = Aligns.Bottom;
+            LayoutParam.Align = Aligns.BottomCenter;
             LayoutParam.ItemGap = 0;
             LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
@@ -96,7 +96,7 @@ namespace VirtualRemoteControl.TizenTV.Views
 
         private void CreateNumericPadLayout()
         {
-            _numericPadLayout = new Layout(LayoutTypes.LinearHorizontal);
+            _numericPadLayout = new Layout(LayoutTypes.Linear);
             _numericPadLayout.LayoutParam.Align = Aligns.Center;
             _numericPadLayout.LayoutParam.ItemGap = 0;
             _numericPadLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
@@ -112,7 +112,7 @@ namespace VirtualRemoteControl.TizenTV.Views
 
         private void CreatePadsContainer()
         {
-            _padContainer = new Layout(LayoutTypes.LinearVertical)
+            _padContainer = new Layout(LayoutTypes.FlexV)
             {
                 Name = "PadsContainer",
                 UnitSizeHeight = 33,
@@ -133,7 +133,7 @@ namespace VirtualRemoteControl.TizenTV.Views
         private void CreateNumericView()
         {
             // The input field is hidden straight after creation, so only the keys are visible.
-            _numericView = new NumericView(_sysMgr, _svcMgr, null, _inputTimer, 111, Aligns.Bottom, Aligns.Center, 16, 11, 6, true);
+            _numericView = new NumericView(_sysMgr, _svcMgr, null, _inputTimer, 111, Aligns.BottomCenter, Aligns.Center, 16, 11, 6, true);
             _numericView.InputFieldView.Hide();
             _padContainer.Add(_numericView);
         }

@@ -10,7 +10,7 @@ using VirtualRemoteControl.Core.Shared;
 using VirtualRemoteControl.TextResources;
 using VirtualRemoteControl.TizenTV.Commons.Views;
 using VirtualRemoteControl.TizenTV.Utils;
-//using static VirtualRemoteControl.TizenTV.Utils.ColorUtils;
+using VirtualRemoteControl.TizenTV.Shared;
 
 namespace VirtualRemoteControl.TizenTV.Views
 {
@@ -44,12 +44,12 @@ namespace VirtualRemoteControl.TizenTV.Views
         /// <summary>
         /// The Aligns of inputview.
         /// </summary>
-        private Aligns _inputAligns = Aligns.HorizCenter; //BackKeyInfo : 2531582
+        private Aligns _inputAligns = Aligns.TopCenter; //BackKeyInfo : 2531582
 
         /// <summary>
         /// The Aligns of doneview.
         /// </summary>
-        private Aligns _doneAligns = Aligns.Right|Aligns.VertCenter; //BackKeyInfo : 2531582
+        private Aligns _doneAligns = Aligns.RightCenter; //BackKeyInfo : 2531582
 
         private const uint DtvChannelTuneStartTimeInMS = 3000;
         private const uint ExternalDevicesChannelTuneStartTimeInMS = 2000;
@@ -161,7 +161,7 @@ namespace VirtualRemoteControl.TizenTV.Views
             _kpi = _svcMgr.KPILogger;
             _mainPadsWidth = mainPadsWidth;
             Name = "_1L_FlexV";
-            LayoutParam.Align = Aligns.VertCenter|Aligns.HorizCenter;
+            LayoutParam.Align = Aligns.Center;
             LayoutParam.ItemGap = 0;
             LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
@@ -303,7 +303,7 @@ namespace VirtualRemoteControl.TizenTV.Views
             };
             _layoutTop.LayoutParam.ItemGap = 0;
             _layoutTop.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
-            _layoutTop.LayoutParam.Rearrange = RearrangeRules.LTRB;
+            _layoutTop.LayoutParam.Rearrange = RearrangeRules.Off;
             this.Add(_layoutTop);
 
             _layoutInput = new Layout(LayoutTypes.FlexV)
@@ -331,11 +331,11 @@ namespace VirtualRemoteControl.TizenTV.Views
                 Name = "_12LayoutCenter",
                 UnitSizeHeight = centerHeight
             };
-            _layoutCenter.LayoutParam.Align = Aligns.HorizCenter; //BackKeyInfo : 1265029
+            _layoutCenter.LayoutParam.Align = Aligns.TopCenter; //BackKeyInfo : 1265029
             _layoutCenter.LayoutParam.Padding.Left = 4; //BackKeyInfo : 1754702
             _layoutCenter.LayoutParam.ItemGap = 0;
             _layoutCenter.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
-            _layoutCenter.LayoutParam.Rearrange = RearrangeRules.LTRB;
+            _layoutCenter.LayoutParam.Rearrange = RearrangeRules.Off;
             this.Add(_layoutCenter);
 
             _layoutCenterFrame = new Layout(LayoutTypes.FlexH)
@@ -357,11 +357,11 @@ namespace VirtualRemoteControl.TizenTV.Views
                     Name = "_13LayoutDown",
                     UnitSizeHeight = bottomHeight
                 };
-                _layoutBottom.LayoutParam.Align = Aligns.HorizCenter|Aligns.VertCenter; //BackKeyInfo : 1265029
+                _layoutBottom.LayoutParam.Align = Aligns.Center; //BackKeyInfo : 1265029
                 _layoutBottom.LayoutParam.ItemGap = 0;
                 _layoutBottom.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
-                _layoutBottom.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Undefined;
-                _layoutBottom.LayoutParam.Rearrange = RearrangeRules.LTRB;
+                _layoutBottom.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Reserved;
+                _layoutBottom.LayoutParam.Rearrange = RearrangeRules.Off;
                 this.Add(_layoutBottom);
             }
         }
@@ -496,15 +496,15 @@ namespace VirtualRemoteControl.TizenTV.Views
             {
                 switch (keyName)
                 {
-                    case DALI_KEY_STRING_RETURN:
+                    case TizenTVConstants.KeyOk:
                         handled = true;
                         break;
-                    case DALI_KEY_STRING_DOWN:
+                    case TizenTVConstants.KeyDown:
                         handled = true;
                         break;
-                    case DALI_KEY_STRING_UP:
-                    case DALI_KEY_STRING_LEFT:
-                    case DALI_KEY_STRING_RIGHT:
+                    case TizenTVConstants.KeyUp:
+                    case TizenTVConstants.KeyLeft:
+                    case TizenTVConstants.KeyRight:
                         handled = true;
                         break;
                 }
@@ -513,13 +513,13 @@ namespace VirtualRemoteControl.TizenTV.Views
             {
                 switch (keyName)
                 {
-                    case DALI_KEY_STRING_RETURN:
+                    case TizenTVConstants.KeyOk:
                         // Return on key-up reports Done exactly as a click does. The button's
                         // Execute event raises the same id through OnDoneButtonClicked.
                         ButtonClickedHandler?.Invoke(MenuItemId.Numeric_Done);
                         handled = true;
                         break;
-                    case DALI_KEY_STRING_DOWN:
+                    case TizenTVConstants.KeyDown:
                         // Down returns focus to the pad, reads the focused item aloud, and
                         // restarts both timers so that the move counts as user activity.
                         FocusManager.Instance.SetCurrentFocusView(_nlist);
@@ -530,9 +530,9 @@ namespace VirtualRemoteControl.TizenTV.Views
                         _channeltuneTimer?.ReStart(ChannelTuneStartTimeInMS); //Reset timer for timer issue
                         handled = true;
                         break;
-                    case DALI_KEY_STRING_UP:
-                    case DALI_KEY_STRING_LEFT:
-                    case DALI_KEY_STRING_RIGHT:
+                    case TizenTVConstants.KeyUp:
+                    case TizenTVConstants.KeyLeft:
+                    case TizenTVConstants.KeyRight:
                         // Up, Left and Right keep focus on Done. They only restart the timers so
                         // the app does not time out while the user is pressing keys.
                         _exitTimer?.ReStart(ExitAppTimeInMS); //BackKeyInfo : 791629
@@ -563,11 +563,11 @@ namespace VirtualRemoteControl.TizenTV.Views
             {
                 Name = "_12LayoutNlist"
             };
-            _layoutNlist.LayoutParam.Align = Aligns.VertCenter|Aligns.HorizCenter; //BackKeyInfo : 1265029
+            _layoutNlist.LayoutParam.Align = Aligns.Center; //BackKeyInfo : 1265029
             _layoutNlist.LayoutParam.ItemGap = 0;
             _layoutNlist.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             _layoutNlist.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
-            _layoutNlist.LayoutParam.Rearrange = RearrangeRules.LTRB;
+            _layoutNlist.LayoutParam.Rearrange = RearrangeRules.Off;
             _layoutCenterFrame.Add(_layoutNlist);
 
             _nlist = new NumericNListView(_logger, _sysMgr);
@@ -667,7 +667,7 @@ namespace VirtualRemoteControl.TizenTV.Views
             {
                 switch (keyName)
                 {
-                    case DALI_KEY_STRING_UP:
+                    case TizenTVConstants.KeyUp:
                         // Up and Down are consumed only when Done is visible. Otherwise they pass
                         // through to the NList for its own navigation, and the navigation sound
                         // still plays.
@@ -677,19 +677,19 @@ namespace VirtualRemoteControl.TizenTV.Views
                         }
                         _audioMgr.PlaySoundForNavigation();
                         break;
-                    case DALI_KEY_STRING_DOWN:
+                    case TizenTVConstants.KeyDown:
                         if (_doneBtn.Visibility == true)
                         {
                             handled = true;
                         }
                         _audioMgr.PlaySoundForNavigation();
                         break;
-                    case DALI_KEY_STRING_RETURN:
+                    case TizenTVConstants.KeyOk:
                         handled = true;
                         _audioMgr.PlaySoundForSelect();
                         break;
-                    case DALI_KEY_STRING_LEFT:
-                    case DALI_KEY_STRING_RIGHT:
+                    case TizenTVConstants.KeyLeft:
+                    case TizenTVConstants.KeyRight:
                         _audioMgr.PlaySoundForNavigation();
                         handled = true;
                         break;
@@ -699,7 +699,7 @@ namespace VirtualRemoteControl.TizenTV.Views
             {
                 switch (keyName)
                 {
-                    case DALI_KEY_STRING_UP:
+                    case TizenTVConstants.KeyUp:
                         // With Done visible, Up moves focus to it. With Done hidden, Up instead
                         // stops the channel-tune timer. The exit timer is restarted in both cases.
                         if (_doneBtn.Visibility == true)
@@ -718,7 +718,7 @@ namespace VirtualRemoteControl.TizenTV.Views
                         }
                         _exitTimer?.ReStart(ExitAppTimeInMS);
                         break;
-                    case DALI_KEY_STRING_DOWN:
+                    case TizenTVConstants.KeyDown:
                         if (_doneBtn.Visibility == true)
                         {
                             handled = true;
@@ -734,14 +734,14 @@ namespace VirtualRemoteControl.TizenTV.Views
                         readString = string.Format(Resources.COM_SID_CONTROLUI_MIX_CCOCT_BUTTON, GetItemText(groupIndex, itemIndex));
                         _tts.Read(readString);
                         break;
-                    case DALI_KEY_STRING_RETURN:
+                    case TizenTVConstants.KeyOk:
                         // Return on key-up runs the focused item. The item's handler then raises
                         // ButtonClickedHandler through OnItemClicked.
                         _nlist.ExecuteItem(groupIndex, itemIndex);
                         handled = true;
                         break;
-                    case DALI_KEY_STRING_LEFT:
-                    case DALI_KEY_STRING_RIGHT:
+                    case TizenTVConstants.KeyLeft:
+                    case TizenTVConstants.KeyRight:
                         _exitTimer?.ReStart(ExitAppTimeInMS);
                         if (_doneBtn.Visibility == true)
                         {

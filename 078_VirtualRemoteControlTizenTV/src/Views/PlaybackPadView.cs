@@ -97,7 +97,7 @@ namespace VirtualRemoteControl.TizenTV.Views
             set { _guideTextBox.Text = value; }
         }
 
-        public PlaybackPadView(IServiceManager svcMgr) : base(LayoutTypes.LayoutLinear)
+        public PlaybackPadView(IServiceManager svcMgr) : base(LayoutTypes.Linear)
         {
             _svcMgr = svcMgr;
             _logger = _svcMgr.Logger;
@@ -107,7 +107,7 @@ namespace VirtualRemoteControl.TizenTV.Views
             // Layout parameters for the root column: it fills the parent, and its children stack
             // from the top with no gap.
             Name = "_1L_FlexV";
-            LayoutParam.Align = Aligns.Top | Aligns.CenterHorizontal;
+            LayoutParam.Align = Aligns.TopCenter;
             LayoutParam.ItemGap = 0;
             LayoutParam.ExpandWidthToUIArea = true;
             LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
@@ -176,13 +176,13 @@ namespace VirtualRemoteControl.TizenTV.Views
 
         private void CreateLayout11()
         {
-            _layout11 = new Layout(LayoutTypes.LayoutLinear);
+            _layout11 = new Layout(LayoutTypes.Linear);
             // The row is 47 units high and holds the pad area and the guide hint side by side.
             _layout11.UnitSizeHeight = 47;
-            _layout11.LayoutParam.Align = Aligns.Top | Aligns.Left;
+            _layout11.LayoutParam.Align = Aligns.TopLeft;
             _layout11.LayoutParam.Padding.Right = 8;
             _layout11.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
-            _layout11.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FitToChildren;
+            _layout11.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Wrap;
             Add(_layout11);
         }
 
@@ -193,12 +193,12 @@ namespace VirtualRemoteControl.TizenTV.Views
 
         private void CreateOsdLayout()
         {
-            _osdLayout = new Layout(LayoutTypes.LayoutLinear);
+            _osdLayout = new Layout(LayoutTypes.Linear);
             _osdLayout.UnitSizeWidth = 43;
             _osdLayout.UnitSizeHeight = 34;
-            _osdLayout.LayoutParam.Align = Aligns.Top;
-            _osdLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FitToChildren;
-            _osdLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FitToChildren;
+            _osdLayout.LayoutParam.Align = Aligns.TopCenter;
+            _osdLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Wrap;
+            _osdLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Wrap;
             _layout11.Add(_osdLayout);
         }
 
@@ -209,13 +209,13 @@ namespace VirtualRemoteControl.TizenTV.Views
 
         private void CreateGuideLayout()
         {
-            _guideLayout = new Layout(LayoutTypes.LayoutFrame);
+            _guideLayout = new Layout(LayoutTypes.Frame);
             _guideLayout.UnitSizeWidth = 43;
             _guideLayout.UnitSizeHeight = 13;
-            _guideLayout.LayoutParam.Align = Aligns.Bottom | Aligns.CenterHorizontal;
+            _guideLayout.LayoutParam.Align = Aligns.BottomCenter;
             _guideLayout.LayoutParam.ItemGap = 0;
-            _guideLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FitToChildren;
-            _guideLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FitToChildren;
+            _guideLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Wrap;
+            _guideLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Wrap;
             _guideLayout.BackgroundImage = ImagePathUtility.GetFilePath("control_remote_guide_bg.9.png");
             _layout11.Add(_guideLayout);
         }
@@ -248,13 +248,13 @@ namespace VirtualRemoteControl.TizenTV.Views
 
         private void CreateOsdFrameLayout()
         {
-            _osdFrameLayout = new Layout(LayoutTypes.LayoutFrameFixed);
+            _osdFrameLayout = new Layout(LayoutTypes.Frame);
             // The frame, the touch container and the image overlays share this 32x32 unit size, so
             // the touch button positions line up with the image.
             _osdFrameLayout.UnitSize = _componentSize;
-            _osdFrameLayout.LayoutParam.Align = Aligns.Bottom | Aligns.CenterHorizontal;
-            _osdFrameLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FitToChildren;
-            _osdFrameLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FitToChildren;
+            _osdFrameLayout.LayoutParam.Align = Aligns.BottomCenter;
+            _osdFrameLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Wrap;
+            _osdFrameLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Wrap;
             _osdFrameLayout.LayoutParam.ExpandWidthToUIArea = true;
             _osdLayout.Add(_osdFrameLayout);
         }

@@ -116,13 +116,13 @@ class SecurePadView : Layout
 		ExitAppTimeInMS = isFromNumSolo ? SoloExitAppTimeInMS : ComplexExitAppTimeInMS;
 
 		Name = "_1L_FlexV";
-		LayoutParam.Align = Aligns.Bottom;
+		LayoutParam.Align = Aligns.BottomCenter;
 		LayoutParam.ItemGap = 0;
 		LayoutParam.Padding.Left = 7;
 		LayoutParam.Padding.Bottom = 4;
 		LayoutParam.ExpandWidthToUIArea = true;
-		LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToTargetComponent;
-		LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToTargetComponent;
+		LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+		LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
 		// Order matters. The layout must exist before the backgrounds and indicators are added to
 		// it. UpdatePageVisible then hides every page except page 1.
 		CreateLayout();
@@ -239,10 +239,10 @@ class SecurePadView : Layout
 
 	private void CreateLayout()
 	{
-		_layout = new Layout(LayoutTypes.ColumnFlex);
+		_layout = new Layout(LayoutTypes.FlexV);
 		_layout.UnitSize = _componentSize;
-		_layout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.UseSourceSize;
-		_layout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.UseSourceSize;
+		_layout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Reserved;
+		_layout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Reserved;
 		_layout.LayoutParam.Align = Aligns.Center;
 		_layout.LayoutParam.Padding.All = 0;
 		_layout.Focusable = true;

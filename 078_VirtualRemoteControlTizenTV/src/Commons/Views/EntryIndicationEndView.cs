@@ -32,17 +32,17 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
         public IndicatorView DownIndicator => _downIndicator;
 
 
-        public EntryIndicationEndView(ILogger logger, ISystemInfoManager sysMgr) : base(LayoutTypes.LinearLayout)
+        public EntryIndicationEndView(ILogger logger, ISystemInfoManager sysMgr) : base(LayoutTypes.Linear)
         {
             this._logger = logger;
             this._sysMgr = sysMgr;
 
             this.Name = "_1L_FlexV";
             LayoutParam.Padding.Top = 7;
-            LayoutParam.Align = Aligns.Top;
+            LayoutParam.Align = Aligns.TopCenter;
             LayoutParam.ItemGap = 0;
-            LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fill;
-            LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fill;
+            LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+            LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
 
             // Layouts must exist before indicators, because CreateIndicators adds each indicator
             // into _upLayout or _downLayout.
@@ -154,7 +154,7 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
         private void CreateLayouts()
         {
             // Up Layout
-            _upLayout = new Layout(LayoutTypes.AbsoluteLayout)
+            _upLayout = new Layout(LayoutTypes.Absolute)
             {
                 Name = "_11LayoutUp",
                 UnitSizeHeight = 9,
@@ -167,27 +167,27 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
             this.Add(_upLayout);
 
             // Center Layout
-            _centerLayout = new Layout(LayoutTypes.AbsoluteLayout)
+            _centerLayout = new Layout(LayoutTypes.Absolute)
             {
                 Name = "_12LayoutCenter",
                 UnitSizeHeight = 11
             };
             _centerLayout.LayoutParam.Align = Aligns.Center;
             _centerLayout.LayoutParam.ItemGap = 0;
-            _centerLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fill;
+            _centerLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             // The centre takes a fixed unit height of 11 between the two 9-unit indicator areas.
-            _centerLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.UnitSize;
+            _centerLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fixed;
 
             this.Add(_centerLayout);
 
             // Down Layout
-            _downLayout = new Layout(LayoutTypes.AbsoluteLayout)
+            _downLayout = new Layout(LayoutTypes.Absolute)
             {
                 Name = "_13LayoutDown",
                 UnitSizeHeight = 9,
                 UnitSizeWidth = 26
             };
-            _downLayout.LayoutParam.Align = Aligns.Bottom;
+            _downLayout.LayoutParam.Align = Aligns.BottomCenter;
             _downLayout.TouchEvent += OnUpDownlayoutTouchEvent;
             this.Add(_downLayout);
         }

@@ -42,12 +42,12 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
         /// </summary>
         public System.Action ClickedHandler;
 
-        public IndicatorView() : base(LayoutTypes.AbsoluteLayout)
+        public IndicatorView() : base(LayoutTypes.Absolute)
         {
             UnitSizeHeight = 8;
             LayoutParam.Align = Aligns.Center;
             LayoutParam.ItemGap = 1;
-            LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fill;
+            LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
 
             this.CreateIcons();
 

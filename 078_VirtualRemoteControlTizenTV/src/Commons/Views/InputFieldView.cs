@@ -22,7 +22,7 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
             set => _textField.Text = value;
         }
 
-        public InputFieldView(bool isHighContrast, Aligns inputAligns, HorizontalAlignment align = HorizontalAlignment.Begin) : base(LayoutTypes.AbsoluteLayout)
+        public InputFieldView(bool isHighContrast, Aligns inputAligns, HorizontalAlignment align = HorizontalAlignment.Begin) : base(LayoutTypes.Absolute)
         {
             this.Name = "_111L_FlexH";
             this.UnitSizeHeight = 16;
@@ -39,7 +39,7 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
                 this.BackgroundImage = isHighContrast ? ImagePathUtility.GetFilePath("control_input_number_left_hc.png") : ImagePathUtility.GetFilePath("control_input_number_left.png");
             }
             this.LayoutParam.ItemGap = 0;
-            this.LayoutParam.Rearrange = RearrangeRules.Anchor;
+            this.LayoutParam.Rearrange = RearrangeRules.Off;
 
             // Text alignment is separate from inputAligns: inputAligns picks the frame and align
             // places the text inside it.
@@ -76,15 +76,15 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
 
         private void CreateComponents(HorizontalAlignment align)
         {
-            _container = new Layout(LayoutTypes.GridLayout)
+            _container = new Layout(LayoutTypes.FlexH)
             {
                 Name = "_11L_Frame",
             };
             _container.LayoutParam.Align = Aligns.Center;
             _container.LayoutParam.ItemGap = 0;
-            _container.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fill;
-            _container.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fill;
-            _container.LayoutParam.Rearrange = RearrangeRules.Anchor;
+            _container.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
+            _container.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+            _container.LayoutParam.Rearrange = RearrangeRules.Off;
             this.Add(_container);
 
             // The stretched image fills the grid cell behind the text; no image is set on it here.
@@ -101,9 +101,9 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
             {
                 Name = "_112C_TextLayout"
             };
-            _textLayout.LayoutParam.Align = Aligns.Left;
-            _textLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fill;
-            _textLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fill;
+            _textLayout.LayoutParam.Align = Aligns.LeftCenter;
+            _textLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
+            _textLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             _container.Add(_textLayout);
 
             _textField = new TextBox("C_TextBoxSingleLine_01")

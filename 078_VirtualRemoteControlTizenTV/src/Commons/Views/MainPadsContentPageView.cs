@@ -5,6 +5,7 @@ using VirtualRemoteControl.Core.Infrastructures;
 using VirtualRemoteControl.Core.Shared;
 using VirtualRemoteControl.TizenTV.Utils;
 using VirtualRemoteControl.TizenTV.Views;
+using VirtualRemoteControl.TizenTV.Shared;
 using NUIKey = Tizen.NUI.Key;
 using View = Tizen.NUI.BaseComponents.View;
 
@@ -89,7 +90,7 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
                         switch (name)
                         {
                             case "XF86Home":
-                            case Key.KeyCode.XF86Exit:
+                            case TizenTVConstants.KeyExit:
                                 ControlUIKeyHandler?.Invoke(ControlUIKeyId.KeyExit);
                                 break;
                             default:
@@ -101,16 +102,16 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
                     {
                         switch (name)
                         {
-                            case Key.KeyCode.XF86Back:
-                            case Key.KeyCode.XF86BTVoice:
-                            case Key.KeyCode.XF86ChannelGuide:
+                            case TizenTVConstants.KeyBack:
+                            case TizenTVConstants.KeyBTVoice:
+                            case TizenTVConstants.KeyChannelGuide:
                                 ControlUIKeyHandler?.Invoke(ControlUIKeyId.KeyExit);
                                 break;
                             // Channel up and down close the panel only while the live TV viewer is
                             // the full-screen app; over any other app these keys are swallowed
                             // without closing.
-                            case Key.KeyCode.XF86RaiseChannel:
-                            case Key.KeyCode.XF86LowerChannel:
+                            case TizenTVConstants.KeyRaiseChannel:
+                            case TizenTVConstants.KeyLowerChannel:
                                 {
                                     //only TV APP(org.tizen.tv-viewer) co-exist with VRCAPP
                                     if (_sysMgr.GetFullScreenAppId() == "org.tizen.tv-viewer")

@@ -1,9 +1,10 @@
 using System;
 using Tizen.NUI;
+using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using VirtualRemoteControl.Core.Infrastructures;
 using VirtualRemoteControl.Core.Shared;
-//using VirtualRemoteControl.TizenTV.Constants;
+using VirtualRemoteControl.TizenTV.Shared;
 using VirtualRemoteControl.TizenTV.Utils;
 using VirtualRemoteControl.TizenTV.Views;
 using NUIKey = Tizen.NUI.Key;
@@ -99,14 +100,14 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
 
         private void CreatePadsContainer()
         {
-            _padsContainer = new Layout(LayoutTypes.FlexHFixedSize)
+            _padsContainer = new Layout(LayoutTypes.FlexH)
             {
                 Name = "PadsContainer",
                 UnitSizeHeight = 44,
                 UnitSizeWidth = _mainPadsWidth + 4,
             };
             _padsContainer.LayoutParam.ItemGap = 0;
-            _padsContainer.LayoutParam.HeightResizePolicy = ResizePolicyTypes.KeepUnitSize;
+            _padsContainer.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fixed;
             _padsContainer.KeyEvent += OnPadContainerKeyEvent;
             Add(_padsContainer);
 
@@ -137,20 +138,20 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
         /// </summary>
         public void GrabKeys()
         {
-            TVWindow.GrabKey(Window.Instance, Key.KeyCode.XF86Back, TVKeyGrabModes.Exclusive);
-            TVWindow.GrabKey(Window.Instance, Key.KeyCode.XF86Exit, TVKeyGrabModes.TopmostPositionGrab);
+            TVWindow.GrabKey(Window.Instance, TizenTVConstants.KeyBack, TVKeyGrabModes.Exclusive);
+            TVWindow.GrabKey(Window.Instance, TizenTVConstants.KeyExit, TVKeyGrabModes.TopmostPositionGrab);
 
-            TVWindow.GrabKey(Window.Instance, Key.KeyCode.XF86Home, TVKeyGrabModes.TopmostPositionGrab);
+            TVWindow.GrabKey(Window.Instance, TizenTVConstants.KeyHome, TVKeyGrabModes.TopmostPositionGrab);
 
-            TVWindow.GrabKey(Window.Instance, Key.KeyCode.XF86Netflix, TVKeyGrabModes.TopmostPositionGrab);
-            TVWindow.GrabKey(Window.Instance, Key.KeyCode.XF86Amazon, TVKeyGrabModes.TopmostPositionGrab);
-            TVWindow.GrabKey(Window.Instance, Key.KeyCode.XF86WWW, TVKeyGrabModes.TopmostPositionGrab);
-            TVWindow.GrabKey(Window.Instance, Key.KeyCode.XF86KeyTVPlus, TVKeyGrabModes.TopmostPositionGrab);
+            TVWindow.GrabKey(Window.Instance, TizenTVConstants.KeyNetFlix, TVKeyGrabModes.TopmostPositionGrab);
+            TVWindow.GrabKey(Window.Instance, TizenTVConstants.KeyAmazon, TVKeyGrabModes.TopmostPositionGrab);
+            TVWindow.GrabKey(Window.Instance, TizenTVConstants.KeyWWW, TVKeyGrabModes.TopmostPositionGrab);
+            TVWindow.GrabKey(Window.Instance, TizenTVConstants.KeyTVPlus, TVKeyGrabModes.TopmostPositionGrab);
 
-            TVWindow.GrabKey(Window.Instance, Key.KeyCode.XF86LowerChannel, TVKeyGrabModes.TopmostPositionGrab);
-            TVWindow.GrabKey(Window.Instance, Key.KeyCode.XF86RaiseChannel, TVKeyGrabModes.TopmostPositionGrab);
-            TVWindow.GrabKey(Window.Instance, Key.KeyCode.XF86BTVoice, TVKeyGrabModes.TopmostPositionGrab);
-            TVWindow.GrabKey(Window.Instance, Key.KeyCode.XF86ChannelGuide, TVKeyGrabModes.TopmostPositionGrab);
+            TVWindow.GrabKey(Window.Instance, TizenTVConstants.KeyLowerChannel, TVKeyGrabModes.TopmostPositionGrab);
+            TVWindow.GrabKey(Window.Instance, TizenTVConstants.KeyRaiseChannel, TVKeyGrabModes.TopmostPositionGrab);
+            TVWindow.GrabKey(Window.Instance, TizenTVConstants.KeyBTVoice, TVKeyGrabModes.TopmostPositionGrab);
+            TVWindow.GrabKey(Window.Instance, TizenTVConstants.KeyChannelGuide, TVKeyGrabModes.TopmostPositionGrab);
         }
 
         /// <summary>
@@ -158,20 +159,20 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
         /// </summary>
         public void UnGrabKeys()
         {
-            TVWindow.UnGrabKey(Window.Instance, Key.KeyCode.XF86Back, TVKeyGrabModes.Exclusive);
-            TVWindow.UnGrabKey(Window.Instance, Key.KeyCode.XF86Exit, TVKeyGrabModes.TopmostPositionGrab);
+            TVWindow.UnGrabKey(Window.Instance, TizenTVConstants.KeyBack, TVKeyGrabModes.Exclusive);
+            TVWindow.UnGrabKey(Window.Instance, TizenTVConstants.KeyExit, TVKeyGrabModes.TopmostPositionGrab);
 
-            TVWindow.UnGrabKey(Window.Instance, Key.KeyCode.XF86Home, TVKeyGrabModes.TopmostPositionGrab);
+            TVWindow.UnGrabKey(Window.Instance, TizenTVConstants.KeyHome, TVKeyGrabModes.TopmostPositionGrab);
 
-            TVWindow.UnGrabKey(Window.Instance, Key.KeyCode.XF86Netflix, TVKeyGrabModes.TopmostPositionGrab);
-            TVWindow.UnGrabKey(Window.Instance, Key.KeyCode.XF86Amazon, TVKeyGrabModes.TopmostPositionGrab);
-            TVWindow.UnGrabKey(Window.Instance, Key.KeyCode.XF86WWW, TVKeyGrabModes.TopmostPositionGrab);
-            TVWindow.UnGrabKey(Window.Instance, Key.KeyCode.XF86KeyTVPlus, TVKeyGrabModes.TopmostPositionGrab);
+            TVWindow.UnGrabKey(Window.Instance, TizenTVConstants.KeyNetFlix, TVKeyGrabModes.TopmostPositionGrab);
+            TVWindow.UnGrabKey(Window.Instance, TizenTVConstants.KeyAmazon, TVKeyGrabModes.TopmostPositionGrab);
+            TVWindow.UnGrabKey(Window.Instance, TizenTVConstants.KeyWWW, TVKeyGrabModes.TopmostPositionGrab);
+            TVWindow.UnGrabKey(Window.Instance, TizenTVConstants.KeyTVPlus, TVKeyGrabModes.TopmostPositionGrab);
 
-            TVWindow.UnGrabKey(Window.Instance, Key.KeyCode.XF86LowerChannel, TVKeyGrabModes.TopmostPositionGrab);
-            TVWindow.UnGrabKey(Window.Instance, Key.KeyCode.XF86RaiseChannel, TVKeyGrabModes.TopmostPositionGrab);
-            TVWindow.UnGrabKey(Window.Instance, Key.KeyCode.XF86BTVoice, TVKeyGrabModes.TopmostPositionGrab);
-            TVWindow.UnGrabKey(Window.Instance, Key.KeyCode.XF86ChannelGuide, TVKeyGrabModes.TopmostPositionGrab);
+            TVWindow.UnGrabKey(Window.Instance, TizenTVConstants.KeyLowerChannel, TVKeyGrabModes.TopmostPositionGrab);
+            TVWindow.UnGrabKey(Window.Instance, TizenTVConstants.KeyRaiseChannel, TVKeyGrabModes.TopmostPositionGrab);
+            TVWindow.UnGrabKey(Window.Instance, TizenTVConstants.KeyBTVoice, TVKeyGrabModes.TopmostPositionGrab);
+            TVWindow.UnGrabKey(Window.Instance, TizenTVConstants.KeyChannelGuide, TVKeyGrabModes.TopmostPositionGrab);
         }
 
         private bool OnPadContainerKeyEvent(object source, View.KeyEventArgs e)

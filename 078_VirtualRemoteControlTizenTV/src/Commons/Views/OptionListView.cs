@@ -56,7 +56,7 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
         /* Public APIs */
 
         public OptionListView(OptionButtonFactory factory, ILogger logger) :
-            base(LayoutTypes.Grid)
+            base(LayoutTypes.FlexH)
         {
             _btnFactory = factory;
             _logger = logger;
@@ -70,11 +70,11 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
 
             /* Design Targets */
             Name = "_1GroupContainer";
-            LayoutParam.Align = Aligns.VerticalCenter;
+            LayoutParam.Align = Aligns.LeftCenter;
             LayoutParam.ItemGap = _groupGap;
             LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
-            LayoutParam.Rearrange = RearrangeRules.BestFit;
+            LayoutParam.Rearrange = RearrangeRules.ShownOnly;
             LayoutParam.EnableRTL = false;
 
             // The groups must exist before any UpdateItems call. The text box is created here but
@@ -236,12 +236,12 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
         {
             for (int i = 0; i < _layouts.Length; ++i)
             {
-                _layouts[i] = new Layout(LayoutTypes.Grid);
-                _layouts[i].LayoutParam.Align = Aligns.VerticalCenter;
+                _layouts[i] = new Layout(LayoutTypes.FlexH);
+                _layouts[i].LayoutParam.Align = Aligns.LeftCenter;
                 _layouts[i].LayoutParam.ItemGap = _itemGap;
                 _layouts[i].LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
                 _layouts[i].LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
-                _layouts[i].LayoutParam.Rearrange = RearrangeRules.BestFit;
+                _layouts[i].LayoutParam.Rearrange = RearrangeRules.ShownOnly;
                 _layouts[i].LayoutParam.EnableRTL = false;
                 this.Add(_layouts[i]);
 

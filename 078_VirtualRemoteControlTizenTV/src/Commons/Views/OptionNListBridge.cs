@@ -169,15 +169,15 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
         /// </summary>
         public void CreateTextBox(bool isHighContrast)
         {
-            _textBoxLayout = new Layout(LayoutTypes.LinearVertical)
+            _textBoxLayout = new Layout(LayoutTypes.FlexV)
             {
                 Name = "ToolTip",
                 UnitSize = _textBoxLayoutSize,
                 UnitPositionX = 0,
                 PositionY = (DisplayMetrics.Instance.UnitToPixel(17) / 4),
             };
-            _textBoxLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.SizeRelativeToParent;
-            _textBoxLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.SizeRelativeToParent;
+            _textBoxLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+            _textBoxLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             _textBoxLayout.LayoutParam.Padding.Top = 2;
             _textBoxLayout.LayoutParam.Align = Aligns.TopCenter;
 
@@ -260,7 +260,7 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
             {
                 _textBox.HorizontalAlign = HorizontalAlignment.Begin;
                 _textBoxLayout.LayoutParam.Padding.Left = 2;
-                _textBoxLayout.LayoutParam.Align = Aligns.CenterLeft;
+                _textBoxLayout.LayoutParam.Align = Aligns.LeftCenter;
                 // In RTL the first tile sits at the right edge. For that reason the shift is
                 // negative and the "rightmost" artwork is used.
                 if (SystemProperty.Instance.UIDirection == UIDirection.RTL)

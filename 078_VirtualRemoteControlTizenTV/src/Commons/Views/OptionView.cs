@@ -43,7 +43,7 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
             IServiceManager svcMgr,
             ITimer exitTimer,
             int mainPadsWidth)
-            : base(LayoutTypes.FlexHorizontal)
+            : base(LayoutTypes.FlexH)
         {
             _svcMgr = svcMgr;
             _logger = _svcMgr.Logger;
@@ -177,7 +177,7 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
 
         private void CreateLayoutFrame()
         {
-            _layoutFrame = new Layout(LayoutTypes.Flex);
+            _layoutFrame = new Layout(LayoutTypes.FlexH);
             _layoutFrame.Name = "_11LayoutFrame";
             _layoutFrame.UnitSizeWidth = _mainPadsWidth;
             _layoutFrame.UnitSizeHeight = 11;
@@ -187,7 +187,7 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
 
         private void CreateLayoutList()
         {
-            _layoutList = new Layout(LayoutTypes.FlexHorizontal);
+            _layoutList = new Layout(LayoutTypes.FlexH);
             _layoutList.LayoutParam.ItemGap = 0;
             _layoutList.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             _layoutList.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
