@@ -16,9 +16,13 @@ namespace Tizen.TV.NUI
 
         public static AudioFeedback Instance => instance;
 
-        public void Play(Pattern pattern)
+        public int Play(Pattern pattern)
         {
             TNLog.I("audio feedback " + pattern);
+            return 0;
         }
+
+        /// <summary>Whether the sound feedback is on (kept; a pattern is logged either way).</summary>
+        public bool StateAudioFeedbackEnable { get; set; }
     }
 }

@@ -71,5 +71,9 @@ namespace Tizen.TV.FLUX
             IsTerminated = true;
             base.OnTerminate();
         }
+    
+        /// <summary>The same with the timeout given as an unsigned number of milliseconds.</summary>
+        public static void AddResourceTaskCompletedCallback(Action<uint> callback, uint timeoutMilliSeconds, ResourceTaskType type)
+            => AddResourceTaskCompletedCallback(callback, (int)timeoutMilliSeconds, type);
     }
 }

@@ -85,5 +85,11 @@ namespace Tizen.TV.FLUX
         /// <summary>Whether a newer key event is waiting behind the current one: never here, the values are left as they are.</summary>
         public static bool CheckNotArrivedKeyEvent(Window window, ref uint currentKeyTimeStamp, ref int currentKeyCode, ref uint newKeyTimeStamp, ref int newKeyCode)
             => false;
+    
+        /// <summary>A grab without a mode (no file gives the mode such a grab takes: Exclusive here, to this window
+        /// only, the mode other pads grab these keys with).</summary>
+        public static bool GrabKey(Window window, string keyName) => GrabKey(window, keyName, TVKeyGrabModes.Exclusive);
+
+        public static bool UnGrabKey(Window window, string keyName) => UnGrabKey(window, keyName, TVKeyGrabModes.Exclusive);
     }
 }

@@ -24,5 +24,38 @@ namespace Tizen.TV.FLUX.Component
                 }
             }
         }
+    
+        /// <summary>Whether the icon takes the theme's overlay colour in place of its own colours.</summary>
+        public bool UseOverlayColor { get; set; }
+
+        /// <summary>The size of the button's icon, in units.</summary>
+        public UnitSize IconSize
+        {
+            get => buttonBasicPreset?.Icon != null ? new UnitSize(buttonBasicPreset.Icon.UnitSizeWidth, buttonBasicPreset.Icon.UnitSizeHeight) : null;
+            set
+            {
+                if (buttonBasicPreset?.Icon != null && value != null)
+                {
+                    buttonBasicPreset.Icon.UnitSizeWidth = value.Width;
+                    buttonBasicPreset.Icon.UnitSizeHeight = value.Height;
+                }
+            }
+        }
+
+        /// <summary>Shows a tooltip on the button, its arrow at the given place.</summary>
+        public void AttachTooltip(Tooltip tooltip, Tooltip.ArrowImagePosition position)
+        {
+            tooltip.ArrowPosition = position;
+            Add(tooltip);
+        }
+
+        /// <summary>Takes a tooltip off the button.</summary>
+        public void DettachTooltip(Tooltip tooltip)
+        {
+            if (tooltip.GetParent() == this)
+            {
+                Remove(tooltip);
+            }
+        }
     }
 }

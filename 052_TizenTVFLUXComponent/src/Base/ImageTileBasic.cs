@@ -15,7 +15,7 @@ namespace Tizen.TV.FLUX.Component
         }
 
         /// <summary>The shape of the tile's background plate ("Rect", "Round", "RoundRect"), or null without one.</summary>
-        public string BackgroundPlateType => (GetElement("Background") as UIPlate)?.PlateType;
+        public string BackgroundPlateType { get => (GetElement("Background") as UIPlate)?.PlateType; set { if (GetElement("Background") is UIPlate plate) plate.PlateType = value; } }
 
         /// <summary>The colour preset of the main image's overlay colour.</summary>
         public string MainImageThemeOverlayColorPreset
@@ -29,5 +29,8 @@ namespace Tizen.TV.FLUX.Component
                 }
             }
         }
+    
+        /// <summary>Whether the main image takes the overlay colour of MainImageThemeOverlayColorPreset in place of its own colours.</summary>
+        public bool MainImageUseOverlayColor { get; set; }
     }
 }

@@ -26,5 +26,17 @@ namespace Tizen.TV.FLUX.Component
         public int Top { get; set; }
 
         public int Bottom { get; set; }
+    
+        /// <summary>Sets all four sides at once.</summary>
+        public int All
+        {
+            set
+            {
+                Left = value;
+                Right = value;
+                Top = value;
+                Bottom = value;
+            }
+        }
     }
 }

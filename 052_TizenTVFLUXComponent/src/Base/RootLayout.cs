@@ -47,5 +47,43 @@ namespace Tizen.TV.FLUX.Component
             UnitSizeWidth = DisplayMetrics.Instance.PixelToUnit(size.Width);
             UnitSizeHeight = DisplayMetrics.Instance.PixelToUnit(size.Height);
         }
+    
+        private EventHandler<Window.ResizedEventArgs> landscapeHandler;
+        private EventHandler<Window.ResizedEventArgs> portraitHandler;
+        private bool orientationHooked;
+
+        /// <summary>Raised when the window is resized to a landscape size (at least as wide as high).</summary>
+        public event EventHandler<Window.ResizedEventArgs> LandscapeHandler
+        {
+            add { HookOrientation(); landscapeHandler += value; }
+            remove { landscapeHandler -= value; }
+        }
+
+        /// <summary>Raised when the window is resized to a portrait size (higher than wide).</summary>
+        public event EventHandler<Window.ResizedEventArgs> PortraitHandler
+        {
+            add { HookOrientation(); portraitHandler += value; }
+            remove { portraitHandler -= value; }
+        }
+
+        private void HookOrientation()
+        {
+            if (orientationHooked)
+            {
+                return;
+            }
+            orientationHooked = true;
+            Window.Instance.Resized += (sender, e) =>
+            {
+                if (e.WindowSize.Width >= e.WindowSize.Height)
+                {
+                    landscapeHandler?.Invoke(sender, e);
+                }
+                else
+                {
+                    portraitHandler?.Invoke(sender, e);
+                }
+            };
+        }
     }
 }

@@ -5,7 +5,7 @@ using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using VirtualRemoteControl.Core.Infrastructures;
 using VirtualRemoteControl.Core.Shared;
-//using VirtualRemoteControl.Core.Utils;
+using VirtualRemoteControl.Core.Utils;
 using VirtualRemoteControl.TizenTV.Views;
 using VirtualRemoteControl.TizenTV.Utils;
 
@@ -92,7 +92,7 @@ public class ContentPageManager
 				ShowReason showReason = cmd.showReason;
 				CategoryKind category = cmd.category;
 				LayoutKind layout = cmd.layout;
-				MenuItemID menuItemId = cmd.menuItemId;
+				MenuItemId menuItemId = cmd.menuItemId;
 				CallerKind caller = cmd.caller;
 
 				// content page 선택

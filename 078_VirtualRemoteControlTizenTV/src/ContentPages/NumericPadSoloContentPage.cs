@@ -7,7 +7,7 @@ using Tizen.TV.UIFW.UIConfig;
 
 using VirtualRemoteControl.Core.Infrastructures;
 using VirtualRemoteControl.Core.Shared;
-//using VirtualRemoteControl.Core.Utils;
+using VirtualRemoteControl.Core.Utils;
 using VirtualRemoteControl.Core.ViewModels;
 using VirtualRemoteControl.TextResources;
 using VirtualRemoteControl.TizenTV.Infrastructures;

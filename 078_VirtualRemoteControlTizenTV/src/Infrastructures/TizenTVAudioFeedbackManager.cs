@@ -20,7 +20,7 @@ public class TizenTVAudioFeedbackManager : IAudioFeedbackManager
         // Feedback is switched on before every play, so a sound is attempted even if the setting
         // was off.
         Tizen.TV.NUI.AudioFeedback.Instance.StateAudioFeedbackEnable = true;
-        Tizen.TV.NUI.AudioFeedback.Instance.Play(Tizen.TV.NUI.AudioFeedback.Pattern.GenericUIPatternNavigation);
+        Tizen.TV.NUI.AudioFeedback.Instance.Play(Tizen.TV.NUI.AudioFeedback.Pattern.MoveNavigation);
         _logger.TraceEnd();
     }
 
@@ -28,7 +28,7 @@ public class TizenTVAudioFeedbackManager : IAudioFeedbackManager
     {
         _logger.TraceBegin();
         Tizen.TV.NUI.AudioFeedback.Instance.StateAudioFeedbackEnable = true;
-        var returnValue = Tizen.TV.NUI.AudioFeedback.Instance.Play(Tizen.TV.NUI.AudioFeedback.Pattern.GenericUIPatternSelect);
+        var returnValue = Tizen.TV.NUI.AudioFeedback.Instance.Play(Tizen.TV.NUI.AudioFeedback.Pattern.Select);
 
         // A non-zero result is logged as an error and not thrown, so a failed sound never
         // interrupts selection.

@@ -8,8 +8,9 @@ namespace VirtualRemoteControl.TizenTV.Infrastructures
     using Tizen.TV.Application;
     using Tizen.TV.Broadcast.TVService;
     using Tizen.TV.Broadcast.TVService.Types;
-    //using Tizen.TV.Device.Terms;
+    using Tizen.TV.Device.Terms;
     using Tizen.TV.Security.CA;
+    using OperatorApplications = Tizen.TV.Security.CA.OperatorApplications;
     using Tizen.TV.Service.Settings;
     using Tizen.TV.Service.Sso;
     using Tizen.TV.System;
@@ -280,7 +281,7 @@ namespace VirtualRemoteControl.TizenTV.Infrastructures
                     return;
                 }
 
-                using var pServiceNavigation = TVServiceAPI.Instance().CreateServiceNavigation(Profile.Current, 0);
+                using var pServiceNavigation = TVServiceAPI.Instance().CreateServiceNavigation(Profile.Main, 0);
                 BroadCaster currentBroadcaster = BroadCaster.Error;
 
                 if (pServiceNavigation == null)
@@ -669,7 +670,7 @@ namespace VirtualRemoteControl.TizenTV.Infrastructures
             }
             try
             {
-                using var pServiceNavigation = TVServiceAPI.Instance().CreateServiceNavigation(Profile.Current, 0);
+                using var pServiceNavigation = TVServiceAPI.Instance().CreateServiceNavigation(Profile.Main, 0);
                 if (pServiceNavigation == null)
                 {
                     _logger.Error($"Service Navigation Return Error!!");
@@ -731,10 +732,10 @@ namespace VirtualRemoteControl.TizenTV.Infrastructures
                 return false;
             }
             _logger.Error($"Get source!");
-            Source changedSource = Source.None;
+            Source changedSource = Source.Undefined;
             // The screenId here is never -1. The main viewer maps to 0, and -1 already returned
             // above, so the cast to ushort cannot wrap.
-            using (var sourceControl = TVServiceAPI.Instance().CreateSourceControl(Profile.Current, (ushort)screenId))
+            using (var sourceControl = TVServiceAPI.Instance().CreateSourceControl(Profile.Main, (ushort)screenId))
             {
                 sourceControl.GetCurrentSourceInfo(ref changedSource);
             }
@@ -762,8 +763,8 @@ namespace VirtualRemoteControl.TizenTV.Infrastructures
                     }
                     break;
 
-                case Source.Component1:
-                case Source.Component2:
+                case Source.COMPONENT1:
+                case Source.COMPONENT2:
                 case Source.Multimedia:
                     sourceKind = SourceKind.USB;
                     break;
@@ -973,7 +974,7 @@ namespace VirtualRemoteControl.TizenTV.Infrastructures
         {
             bool ret;
             SystemInfoCountryE countryId = GetCountryId();
-            if (countryId == SystemInfoCountryE.KR || countryId == SystemInfoCountryE.US)
+            if (countryId == SystemInfoCountryE.KR || countryId == SystemInfoCountryE.USA)
             {
                 ret = true;
             }
@@ -1556,7 +1557,7 @@ namespace VirtualRemoteControl.TizenTV.Infrastructures
                             // If navigation cannot be created, profileTvMode stays a default
                             // TvMode, and the comparison below runs against that default.
                             using (
-                                var pServiceNavigation = TVServiceAPI.Instance().CreateServiceNavigation(Profile.Current, 0)
+                                var pServiceNavigation = TVServiceAPI.Instance().CreateServiceNavigation(Profile.Main, 0)
                             )
                             {
                                 if (pServiceNavigation != null)
@@ -1565,7 +1566,7 @@ namespace VirtualRemoteControl.TizenTV.Infrastructures
                                 }
                             }
                             _logger.Error($" {item.profileType} {item.tvMode}");
-                            if (item.tvMode == profileTvMode)
+                            if (new TvMode(item.tvMode) == profileTvMode)
                             {
                                 _logger.Error($"This TVkey profile is currently active.");
                                 var operatorAppType = API.GetOperatorApplications();

@@ -1,3 +1,4 @@
+using System.Threading;
 using Tizen.TV.Application.Window;
 using Tizen.TV.FLUX;
 using VirtualRemoteControl.Core.Infrastructures;

@@ -13,7 +13,7 @@ namespace VirtualRemoteControl.TizenTV.Views
             _imageBox = GetElement("1-2") as ImageBox;
 
             ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Plane200";
-            RoundCornerStrokeEnabled = false;
+            StrokeEnabled = false;
             UnitRadius = 3;
         }
 

@@ -9,7 +9,7 @@ namespace VirtualRemoteControl.TizenTV.Views
             //New Element.
             ImageBox imageBoxElement = new ImageBox
             {
-                ScaleType = ImageBox.ScaleTypes.AspectFit,
+                ScaleType = ImageBox.ScaleTypes.Fit,
                 UseOverlayColor = true,
             };
             imageBoxElement.ThemeColor["OverlayColor"].ColorPreset = "CP_Info1100";

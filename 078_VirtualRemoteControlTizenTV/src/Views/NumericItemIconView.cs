@@ -37,7 +37,7 @@ namespace VirtualRemoteControl.TizenTV.Views
             if (_tooltip != null)
             {
                 _tooltip.Label = text;
-                AttachTooltip(_tooltip, Tooltip.ArrowImagePosition.Bottom);
+                AttachTooltip(_tooltip, Tooltip.ArrowImagePosition.BottomCenter);
             }
         }
 

@@ -39,7 +39,7 @@ namespace VirtualRemoteControl.TizenTV.Views
             _itemSize.Width = _itemSize.Height;
             _dividerSize.Height = _itemSize.Height;
             
-            if (orientation == ContentPageOrientation.Horizontal)
+            if (orientation == ContentPageOrientation.Landscape)
             {
                 _itemGap = 0;
             }

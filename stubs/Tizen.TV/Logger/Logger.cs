@@ -12,5 +12,10 @@ namespace Tizen.TV.Logger
         {
             AddEventLogSync(serviceName, eventName, category, desc);
         }
+
+        public static void AddEventLogAsync(string serviceName, string eventName, string category, string desc)
+        {
+            AddEventLogSync(serviceName, eventName, category, desc);
+        }
     }
 }

@@ -34,7 +34,7 @@ namespace VirtualRemoteControl.TizenTV.Commons.Infrastructures
         /// </summary>
         private void GetCurrentSource(ref Types.Source source)
         {
-            using (var sourceControl = TVServiceAPI.Instance().CreateSourceControl(Types.Profile.MODE_TV, 0))
+            using (var sourceControl = TVServiceAPI.Instance().CreateSourceControl(Types.Profile.Main, 0))
             {
                 sourceControl.GetCurrentSourceInfo(ref source);
                 _logger.Info($"{source}");

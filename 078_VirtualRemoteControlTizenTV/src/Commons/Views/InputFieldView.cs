@@ -91,7 +91,7 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
             _background = new ImageBox
             {
                 Name = "_111C_ImageBox",
-                ScaleType = ImageBox.ScaleTypes.Stretch,
+                ScaleType = ImageBox.ScaleTypes.Fill,
                 WidthResizePolicy = Tizen.NUI.ResizePolicyType.FillToParent,
                 HeightResizePolicy = Tizen.NUI.ResizePolicyType.FillToParent
             };

@@ -162,7 +162,7 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
             _logger.Info($"{e.EventType} from [{groupIndex},{itemIndex}] to [{newGroupIndex},{newItemIndex}], focusEffectEnabled : {InputDeviceManager.Instance.FocusEffectEnabled}");
             switch (e.EventType)
             {
-                case ListEventType.FocusMoveChanged:
+                case ListEventType.FocusChange:
                     // An index of -1 means focus did not land on an item, so the text box is not
                     // moved.
                     if ((newGroupIndex != -1) && (newItemIndex != -1) && InputDeviceManager.Instance.FocusEffectEnabled)

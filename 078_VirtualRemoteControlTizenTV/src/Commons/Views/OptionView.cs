@@ -135,7 +135,7 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
             int newGroupIndex = e.param[2];
             int newItemIndex = e.param[3];
             _logger.Info($"[SDH_TEST] " + $"{_sysMgr.IsFirstLaunch()} {e.EventType} from [{groupIndex},{itemIndex}] to [{newGroupIndex},{newItemIndex}]");
-            if (e.EventType == ListEventType.FocusMoveIn)
+            if (e.EventType == NList.ListEventType.FocusMoveIn)
             {
                 _logger.Info($"[SDH_TEST]  FocusMoveIn {_sysMgr.IsFirstLaunch()}");
                 // Runs only once: the handler is cleared and the first-launch flag reset, so later
