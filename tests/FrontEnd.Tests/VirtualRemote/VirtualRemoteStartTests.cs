@@ -1,0 +1,129 @@
+using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using Xunit;
+
+namespace FrontEnd.Tests.VirtualRemote
+{
+    /// <summary>The virtual remote started as a program (its Main) with its launch request's `type` and `cmd` as
+    /// arguments, keys and `tree` on its standard input, its log and tree read back. Its colour chip table
+    /// (res/images/custom_colochip/CC_Control_Custom_Option_BG.json) is in no file: the app gets an empty table.</summary>
+    public class VirtualRemoteStartTests
+    {
+        private const string AppId = "VirtualRemoteControl.TizenTV";
+
+        private static string ProgramPath()
+        {
+            string output = AppContext.BaseDirectory.TrimEnd('/');
+            string framework = Path.GetFileName(output);
+            string configuration = Path.GetFileName(Path.GetDirectoryName(output));
+            string root = output;
+            while (!File.Exists(Path.Combine(root, "FrontEnd.sln")))
+            {
+                root = Path.GetDirectoryName(root);
+            }
+            return Path.Combine(root, "078_VirtualRemoteControlTizenTV", "bin", configuration, framework, AppId + ".dll");
+        }
+
+        private static void WriteColorChipTable()
+        {
+            string packages = Environment.GetEnvironmentVariable("TV_PACKAGES_DIR");
+            string folder = Path.Combine(packages, AppId, "res", "images", "custom_colochip");
+            Directory.CreateDirectory(folder);
+            string table = Path.Combine(folder, "CC_Control_Custom_Option_BG.json");
+            if (!File.Exists(table))
+            {
+                File.WriteAllText(table, "{}");
+            }
+        }
+
+        private static string[] Run(string[] input, params string[] args)
+        {
+            WriteColorChipTable();
+            var start = new ProcessStartInfo("dotnet")
+            {
+                RedirectStandardInput = true,
+                RedirectStandardError = true,
+                RedirectStandardOutput = true,
+                UseShellExecute = false,
+            };
+            start.ArgumentList.Add("exec");
+            start.ArgumentList.Add(ProgramPath());
+            foreach (string arg in args)
+            {
+                start.ArgumentList.Add(arg);
+            }
+            var log = new ConcurrentQueue<string>();
+            var terminated = new ManualResetEventSlim();
+            using (Process program = Process.Start(start))
+            {
+                DataReceivedEventHandler read = (s, e) =>
+                {
+                    if (e.Data == null)
+                    {
+                        return;
+                    }
+                    log.Enqueue(e.Data);
+                    if (e.Data.Contains("> Terminated " + AppId))
+                    {
+                        terminated.Set();
+                    }
+                };
+                program.OutputDataReceived += read;
+                program.ErrorDataReceived += read;
+                program.BeginOutputReadLine();
+                program.BeginErrorReadLine();
+                foreach (string line in input)
+                {
+                    program.StandardInput.WriteLine(line);
+                }
+                program.StandardInput.Close();
+                Assert.True(terminated.Wait(60000));
+                if (!program.WaitForExit(3000))
+                {
+                    program.Kill();
+                }
+                program.WaitForExit();
+            }
+            return log.ToArray();
+        }
+
+        [Fact]
+        public void TheDefaultNumberTypeShowsTheNumberPadInTheMainPads()
+        {
+            string[] lines = Run(new[] { "wait 500", "tree", "exit" }, "type=NUM_DEFAULT", "cmd=show");
+
+            Assert.Contains(lines, l => l.Contains("kind=Show") && l.Contains("category=NumericPad, layout=NumPad_Default"));
+            Assert.Contains(lines, l => l.Contains("NumericModelFactory.cs") && l.EndsWith("layout=NumPad_Default"));
+            Assert.Contains(lines, l => l.Trim().StartsWith("MainPadsContentPageView"));
+            Assert.Contains(lines, l => l.Trim().StartsWith("NumericView"));
+            Assert.Contains(lines, l => l.EndsWith("memory/function-osd/virtual_remote_show=1"));
+        }
+
+        [Fact]
+        public void APinFieldGetsTheNumberPadOnItsOwn()
+        {
+            string[] lines = Run(new[] { "wait 500", "tree", "exit" }, "type=NumPad_PIN", "cmd=show");
+
+            Assert.Contains(lines, l => l.Contains("category=NumericPadSolo, layout=NumPadSolo_PIN"));
+            Assert.Contains(lines, l => l.Trim().StartsWith("NumericPadSoloView"));
+            Assert.DoesNotContain(lines, l => l.Trim().StartsWith("MainPadsContentPageView"));
+            Assert.Contains(lines, l => l.EndsWith("memory/function-osd/number_pad_show=1"));
+        }
+
+        [Fact]
+        public void TheColorKeyShowsTheColorPadOutsideEuropeAndBackHidesIt()
+        {
+            string[] lines = Run(new[] { "wait 500", "tree", "XF86Back", "wait 300", "exit" }, "type=color", "cmd=show");
+
+            Assert.Contains(lines, l => l.Contains("category=ColorPadSolo, layout=ColorPad_NotEU_Solo"));
+            Assert.Contains(lines, l => l.Trim().StartsWith("ColorPadSoloView"));
+            Assert.Contains(lines, l => l.Contains("22_virtual_remote SHOW EV001 {category=Color Pad;source_type=ETC;layout_type=ColorPad_NotEU_Solo;show_type=Call by App}"));
+            Assert.Contains(lines, l => l.EndsWith("app request hide"));
+            Assert.Contains(lines, l => l.Contains("22_virtual_remote HIDE EV002 {category=Color Pad;source_type=ETC;layout_type=ColorPad_NotEU_Solo;hide_type=ETC"));
+            Assert.Contains(lines, l => l.EndsWith("memory/function-osd/virtual_remote_show=0"));
+        }
+    }
+}
