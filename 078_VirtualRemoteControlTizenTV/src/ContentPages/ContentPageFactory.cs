@@ -127,7 +127,7 @@ public class ContentPageFactory
 	}
 
 	/// <summary>
-	/// Standard, Motion and ZoomPan all share the main pads page.
+	/// NumericPad, OptionPadWithColor and OptionPadWithoutColor all share the main pads page.
 	/// </summary>
 	private ContentPageKind GetContentPageKind(CategoryKind category)
 	{

@@ -175,7 +175,7 @@ public class ContentPageManager
 	{
 		_logger.TraceBegin();
 		
-		// The same page is reused across categories (for example Standard and Motion), so it only
+		// The same page is reused across categories (for example NumericPad and OptionPadWithColor), so it only
 		// re-processes the request instead of being removed and re-added.
 		if (page == _currContentPage)
 		{

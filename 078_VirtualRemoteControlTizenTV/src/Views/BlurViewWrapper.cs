@@ -106,7 +106,7 @@ namespace VirtualRemoteControl.TizenTV.Views
         }
 
         /// <summary>
-        /// Categories other than System, Tools, Art and ExternalInputs leave the current position
+        /// Categories other than the main pads' three and NumericPadSolo leave the current position
         /// unchanged.
         /// </summary>
         public void UpdateBlurViewPosition(CategoryKind categoryKind)

@@ -264,7 +264,7 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
                 case CategoryKind.NumericPad:
                     path = "indicator/control_icon_indicator_number.svg";
                     break;
-                // Color and VoiceAssistance share one icon.
+                // OptionPadWithColor and OptionPadWithoutColor share one icon.
                 case CategoryKind.ColorPadSolo:
                 case CategoryKind.OptionPadWithoutColor:
                     path = "indicator/control_icon_indicator_color.svg";
