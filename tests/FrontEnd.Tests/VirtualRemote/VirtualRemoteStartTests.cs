@@ -39,7 +39,10 @@ namespace FrontEnd.Tests.VirtualRemote
             }
         }
 
-        private static string[] Run(string[] input, params string[] args)
+        private static string[] Run(string[] input, params string[] args) => RunWith(null, input, args);
+
+        /// <summary>Runs it with the system information file given (null: the default one beside the program).</summary>
+        private static string[] RunWith(string systemInfoIni, string[] input, params string[] args)
         {
             WriteColorChipTable();
             var start = new ProcessStartInfo("dotnet")
@@ -49,6 +52,10 @@ namespace FrontEnd.Tests.VirtualRemote
                 RedirectStandardOutput = true,
                 UseShellExecute = false,
             };
+            if (systemInfoIni != null)
+            {
+                start.Environment["SYSTEM_INFO_INI"] = systemInfoIni;
+            }
             start.ArgumentList.Add("exec");
             start.ArgumentList.Add(ProgramPath());
             foreach (string arg in args)
@@ -124,6 +131,21 @@ namespace FrontEnd.Tests.VirtualRemote
             Assert.Contains(lines, l => l.EndsWith("app request hide"));
             Assert.Contains(lines, l => l.Contains("22_virtual_remote HIDE EV002 {category=Color Pad;source_type=ETC;layout_type=ColorPad_NotEU_Solo;hide_type=ETC"));
             Assert.Contains(lines, l => l.EndsWith("memory/function-osd/virtual_remote_show=0"));
+        }
+
+        [Fact]
+        public void TheColorKeyOnADvbSetGetsTheEuropeanColorPad()
+        {
+            string dir = Directory.CreateTempSubdirectory("vrc-").FullName;
+            string ini = Path.Combine(dir, "system-info.ini");
+            string defaults = File.ReadAllText(Path.Combine(Path.GetDirectoryName(ProgramPath()), "system-info.ini"));
+            int dvb = (int)Tizen.TV.System.Config.SystemInfoKeye.BROADCAST_FEATURE_DVB_SUPPORT;
+            File.WriteAllText(ini, defaults + "\nsystem_info." + dvb + "=1\n");
+
+            string[] lines = RunWith(ini, new[] { "wait 500", "exit" }, "type=color", "cmd=show");
+
+            Assert.Contains(lines, l => l.Contains("category=ColorPadSolo, layout=ColorPad_EU_Solo"));
+            Assert.Contains(lines, l => l.Contains("SHOW EV001 {category=Color Pad;source_type=ETC;layout_type=ColorPad_EU_Solo;"));
         }
     }
 }
