@@ -45,12 +45,12 @@ namespace VirtualRemoteControl.TizenTV.Views
         /// </summary>
         private ControlUIKeyId[] _keyIdArray =
         {
-            ControlUIKeyId.UpArrowKey,
-            ControlUIKeyId.LeftArrowKey,
-            ControlUIKeyId.RightArrowKey,
-            ControlUIKeyId.DownArrowKey,
-            ControlUIKeyId.EnterKey,
-            ControlUIKeyId.BackKey
+            ControlUIKeyId.KeyUp,
+            ControlUIKeyId.KeyLeft,
+            ControlUIKeyId.KeyRight,
+            ControlUIKeyId.KeyDown,
+            ControlUIKeyId.KeyOK,
+            ControlUIKeyId.KeyBack
         };
 
         /// <summary>
@@ -97,7 +97,7 @@ namespace VirtualRemoteControl.TizenTV.Views
             set { _guideTextBox.Text = value; }
         }
 
-        public PlaybackPadView(IServiceManager svcMgr) : base(LayoutTypes.LayoutLinear)
+        public PlaybackPadView(IServiceManager svcMgr) : base(LayoutTypes.Linear)
         {
             _svcMgr = svcMgr;
             _logger = _svcMgr.Logger;
@@ -107,7 +107,7 @@ namespace VirtualRemoteControl.TizenTV.Views
             // Layout parameters for the root column: it fills the parent, and its children stack
             // from the top with no gap.
             Name = "_1L_FlexV";
-            LayoutParam.Align = Aligns.Top | Aligns.CenterHorizontal;
+            LayoutParam.Align = Aligns.TopCenter;
             LayoutParam.ItemGap = 0;
             LayoutParam.ExpandWidthToUIArea = true;
             LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
@@ -176,13 +176,13 @@ namespace VirtualRemoteControl.TizenTV.Views
 
         private void CreateLayout11()
         {
-            _layout11 = new Layout(LayoutTypes.LayoutLinear);
+            _layout11 = new Layout(LayoutTypes.Linear);
             // The row is 47 units high and holds the pad area and the guide hint side by side.
             _layout11.UnitSizeHeight = 47;
-            _layout11.LayoutParam.Align = Aligns.Top | Aligns.Left;
+            _layout11.LayoutParam.Align = Aligns.TopLeft;
             _layout11.LayoutParam.Padding.Right = 8;
             _layout11.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
-            _layout11.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FitToChildren;
+            _layout11.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Wrap;
             Add(_layout11);
         }
 
@@ -193,12 +193,12 @@ namespace VirtualRemoteControl.TizenTV.Views
 
         private void CreateOsdLayout()
         {
-            _osdLayout = new Layout(LayoutTypes.LayoutLinear);
+            _osdLayout = new Layout(LayoutTypes.Linear);
             _osdLayout.UnitSizeWidth = 43;
             _osdLayout.UnitSizeHeight = 34;
-            _osdLayout.LayoutParam.Align = Aligns.Top;
-            _osdLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FitToChildren;
-            _osdLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FitToChildren;
+            _osdLayout.LayoutParam.Align = Aligns.TopCenter;
+            _osdLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Wrap;
+            _osdLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Wrap;
             _layout11.Add(_osdLayout);
         }
 
@@ -209,13 +209,13 @@ namespace VirtualRemoteControl.TizenTV.Views
 
         private void CreateGuideLayout()
         {
-            _guideLayout = new Layout(LayoutTypes.LayoutFrame);
+            _guideLayout = new Layout(LayoutTypes.Frame);
             _guideLayout.UnitSizeWidth = 43;
             _guideLayout.UnitSizeHeight = 13;
-            _guideLayout.LayoutParam.Align = Aligns.Bottom | Aligns.CenterHorizontal;
+            _guideLayout.LayoutParam.Align = Aligns.BottomCenter;
             _guideLayout.LayoutParam.ItemGap = 0;
-            _guideLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FitToChildren;
-            _guideLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FitToChildren;
+            _guideLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Wrap;
+            _guideLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Wrap;
             _guideLayout.BackgroundImage = ImagePathUtility.GetFilePath("control_remote_guide_bg.9.png");
             _layout11.Add(_guideLayout);
         }
@@ -248,13 +248,13 @@ namespace VirtualRemoteControl.TizenTV.Views
 
         private void CreateOsdFrameLayout()
         {
-            _osdFrameLayout = new Layout(LayoutTypes.LayoutFrameFixed);
+            _osdFrameLayout = new Layout(LayoutTypes.Frame);
             // The frame, the touch container and the image overlays share this 32x32 unit size, so
             // the touch button positions line up with the image.
             _osdFrameLayout.UnitSize = _componentSize;
-            _osdFrameLayout.LayoutParam.Align = Aligns.Bottom | Aligns.CenterHorizontal;
-            _osdFrameLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FitToChildren;
-            _osdFrameLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FitToChildren;
+            _osdFrameLayout.LayoutParam.Align = Aligns.BottomCenter;
+            _osdFrameLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Wrap;
+            _osdFrameLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Wrap;
             _osdFrameLayout.LayoutParam.ExpandWidthToUIArea = true;
             _osdLayout.Add(_osdFrameLayout);
         }
@@ -307,47 +307,47 @@ namespace VirtualRemoteControl.TizenTV.Views
                 switch (key)
                 {
                     case "Up":
-                        ControlUIKeyPressedHandler?.Invoke(ControlUIKeyId.UpArrowKey);
+                        ControlUIKeyPressedHandler?.Invoke(ControlUIKeyId.KeyUp);
                         _audioMgr.PlaySoundForSelect();
                         break;
                     case "Down":
-                        ControlUIKeyPressedHandler?.Invoke(ControlUIKeyId.DownArrowKey);
+                        ControlUIKeyPressedHandler?.Invoke(ControlUIKeyId.KeyDown);
                         _audioMgr.PlaySoundForSelect();
                         break;
                     case "Left":
-                        ControlUIKeyPressedHandler?.Invoke(ControlUIKeyId.LeftArrowKey);
+                        ControlUIKeyPressedHandler?.Invoke(ControlUIKeyId.KeyLeft);
                         _audioMgr.PlaySoundForSelect();
                         break;
                     case "Right":
-                        ControlUIKeyPressedHandler?.Invoke(ControlUIKeyId.RightArrowKey);
+                        ControlUIKeyPressedHandler?.Invoke(ControlUIKeyId.KeyRight);
                         _audioMgr.PlaySoundForSelect();
                         break;
                     case "Return":
-                        ControlUIKeyPressedHandler?.Invoke(ControlUIKeyId.EnterKey);
+                        ControlUIKeyPressedHandler?.Invoke(ControlUIKeyId.KeyOK);
                         _audioMgr.PlaySoundForSelect();
                         break;
                     case "XF86Back":
-                        ControlUIKeyPressedHandler?.Invoke(ControlUIKeyId.BackKey);
+                        ControlUIKeyPressedHandler?.Invoke(ControlUIKeyId.KeyBack);
                         _audioMgr.PlaySoundForSelect();
                         break;
                     case "XF86Exit":
-                        ControlUIKeyPressedHandler?.Invoke(ControlUIKeyId.ExitKey);
+                        ControlUIKeyPressedHandler?.Invoke(ControlUIKeyId.KeyExit);
                         _audioMgr.PlaySoundForSelect();
                         break;
                     case "XF86RaiseChannel":
-                        ControlUIKeyPressedHandler?.Invoke(ControlUIKeyId.RaiseChannelKey);
+                        ControlUIKeyPressedHandler?.Invoke(ControlUIKeyId.KeyRaiseChannel);
                         _audioMgr.PlaySoundForSelect();
                         break;
                     case "XF86LowerChannel":
-                        ControlUIKeyPressedHandler?.Invoke(ControlUIKeyId.LowerChannelKey);
+                        ControlUIKeyPressedHandler?.Invoke(ControlUIKeyId.KeyLowerChannel);
                         _audioMgr.PlaySoundForSelect();
                         break;
                     case "XF86BTVoice":
-                        ControlUIKeyPressedHandler?.Invoke(ControlUIKeyId.BtvoiceKey);
+                        ControlUIKeyPressedHandler?.Invoke(ControlUIKeyId.KeyBTVoice);
                         _audioMgr.PlaySoundForSelect();
                         break;
                     case "XF86ChannelGuide":
-                        ControlUIKeyPressedHandler?.Invoke(ControlUIKeyId.ChannelGuideKey);
+                        ControlUIKeyPressedHandler?.Invoke(ControlUIKeyId.KeyChannelGuide);
                         _audioMgr.PlaySoundForSelect();
                         break;
                 }
@@ -357,37 +357,37 @@ namespace VirtualRemoteControl.TizenTV.Views
                 switch (key)
                 {
                     case "Up":
-                        ControlUIKeyReleasedHandler?.Invoke(ControlUIKeyId.UpArrowKey);
+                        ControlUIKeyReleasedHandler?.Invoke(ControlUIKeyId.KeyUp);
                         break;
                     case "Down":
-                        ControlUIKeyReleasedHandler?.Invoke(ControlUIKeyId.DownArrowKey);
+                        ControlUIKeyReleasedHandler?.Invoke(ControlUIKeyId.KeyDown);
                         break;
                     case "Left":
-                        ControlUIKeyReleasedHandler?.Invoke(ControlUIKeyId.LeftArrowKey);
+                        ControlUIKeyReleasedHandler?.Invoke(ControlUIKeyId.KeyLeft);
                         break;
                     case "Right":
-                        ControlUIKeyReleasedHandler?.Invoke(ControlUIKeyId.RightArrowKey);
+                        ControlUIKeyReleasedHandler?.Invoke(ControlUIKeyId.KeyRight);
                         break;
                     case "Return":
-                        ControlUIKeyReleasedHandler?.Invoke(ControlUIKeyId.EnterKey);
+                        ControlUIKeyReleasedHandler?.Invoke(ControlUIKeyId.KeyOK);
                         break;
                     case "XF86Back":
-                        ControlUIKeyReleasedHandler?.Invoke(ControlUIKeyId.BackKey);
+                        ControlUIKeyReleasedHandler?.Invoke(ControlUIKeyId.KeyBack);
                         break;
                     case "XF86Exit":
-                        ControlUIKeyReleasedHandler?.Invoke(ControlUIKeyId.ExitKey);
+                        ControlUIKeyReleasedHandler?.Invoke(ControlUIKeyId.KeyExit);
                         break;
                     case "XF86RaiseChannel":
-                        ControlUIKeyReleasedHandler?.Invoke(ControlUIKeyId.RaiseChannelKey);
+                        ControlUIKeyReleasedHandler?.Invoke(ControlUIKeyId.KeyRaiseChannel);
                         break;
                     case "XF86LowerChannel":
-                        ControlUIKeyReleasedHandler?.Invoke(ControlUIKeyId.LowerChannelKey);
+                        ControlUIKeyReleasedHandler?.Invoke(ControlUIKeyId.KeyLowerChannel);
                         break;
                     case "XF86BTVoice":
-                        ControlUIKeyReleasedHandler?.Invoke(ControlUIKeyId.BtvoiceKey);
+                        ControlUIKeyReleasedHandler?.Invoke(ControlUIKeyId.KeyBTVoice);
                         break;
                     case "XF86ChannelGuide":
-                        ControlUIKeyReleasedHandler?.Invoke(ControlUIKeyId.ChannelGuideKey);
+                        ControlUIKeyReleasedHandler?.Invoke(ControlUIKeyId.KeyChannelGuide);
                         break;
                 }
             }
@@ -733,7 +733,7 @@ namespace VirtualRemoteControl.TizenTV.Views
             if (index < 0 && index >= PressedIndicatorCount)
             {
                 _logger.Error($"{index} is out of range!");
-                return ControlUIKeyId.EnterKey;
+                return ControlUIKeyId.KeyOK;
             }
             return _keyIdArray[index];
         }

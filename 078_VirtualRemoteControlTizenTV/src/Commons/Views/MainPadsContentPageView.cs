@@ -5,13 +5,15 @@ using VirtualRemoteControl.Core.Infrastructures;
 using VirtualRemoteControl.Core.Shared;
 using VirtualRemoteControl.TizenTV.Utils;
 using VirtualRemoteControl.TizenTV.Views;
+using VirtualRemoteControl.TizenTV.Shared;
 using NUIKey = Tizen.NUI.Key;
+using View = Tizen.NUI.BaseComponents.View;
 
 namespace VirtualRemoteControl.TizenTV.Commons.Views
 {
     /// <summary>
     /// Page-level container that owns the main pads and, once created, the secure pad, and turns
-    /// exit-type remote keys into ControlUIKeyId.Exit for ControlUIKeyHandler.
+    /// exit-type remote keys into ControlUIKeyId.KeyExit for ControlUIKeyHandler.
     /// </summary>
     class MainPadsContentPageView : Layout
     {
@@ -88,8 +90,8 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
                         switch (name)
                         {
                             case "XF86Home":
-                            case Key.KeyCode.XF86Exit:
-                                ControlUIKeyHandler?.Invoke(ControlUIKeyId.Exit);
+                            case TizenTVConstants.KeyExit:
+                                ControlUIKeyHandler?.Invoke(ControlUIKeyId.KeyExit);
                                 break;
                             default:
                                 break;
@@ -100,21 +102,21 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
                     {
                         switch (name)
                         {
-                            case Key.KeyCode.XF86Back:
-                            case Key.KeyCode.XF86BTVoice:
-                            case Key.KeyCode.XF86ChannelGuide:
-                                ControlUIKeyHandler?.Invoke(ControlUIKeyId.Exit);
+                            case TizenTVConstants.KeyBack:
+                            case TizenTVConstants.KeyBTVoice:
+                            case TizenTVConstants.KeyChannelGuide:
+                                ControlUIKeyHandler?.Invoke(ControlUIKeyId.KeyExit);
                                 break;
                             // Channel up and down close the panel only while the live TV viewer is
                             // the full-screen app; over any other app these keys are swallowed
                             // without closing.
-                            case Key.KeyCode.XF86RaiseChannel:
-                            case Key.KeyCode.XF86LowerChannel:
+                            case TizenTVConstants.KeyRaiseChannel:
+                            case TizenTVConstants.KeyLowerChannel:
                                 {
                                     //only TV APP(org.tizen.tv-viewer) co-exist with VRCAPP
                                     if (_sysMgr.GetFullScreenAppId() == "org.tizen.tv-viewer")
                                     {
-                                        ControlUIKeyHandler?.Invoke(ControlUIKeyId.Exit);
+                                        ControlUIKeyHandler?.Invoke(ControlUIKeyId.KeyExit);
                                     }
                                 }
                                 break;
@@ -177,11 +179,11 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
         {
             switch (category)
             {
-                case CategoryKind.Number:
+                case CategoryKind.NumericPadSolo:
                     _mainPadsView.NumericView.SetFakeFocus();
                     break;
-                case CategoryKind.Option:
-                case CategoryKind.VirtualRemote:
+                case CategoryKind.OptionPadWithColor:
+                case CategoryKind.OptionPadWithoutColor:
                     _mainPadsView.OptionView.SetFakeFocus();
                     break;
             }
