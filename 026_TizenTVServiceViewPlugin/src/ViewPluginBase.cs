@@ -11,7 +11,7 @@ namespace Tizen.TV.Service.ViewPlugin
     /// view from an entity, then updated, shown, hidden, focused and destroyed by <see cref="ViewPluginManager"/>.
     /// The view it was created on and the entity are kept; focus marks the plug-in and its parent's focused child.
     /// </summary>
-    public abstract class ViewPluginBase
+    public abstract partial class ViewPluginBase
     {
         protected ViewPluginBase(ViewPluginBase parent, string classId, string instanceId)
         {

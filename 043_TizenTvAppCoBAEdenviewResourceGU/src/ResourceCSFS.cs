@@ -66,6 +66,9 @@ namespace Tizen.Tv.App.CoBA.Edenview.ResourceGUI
             IMDbRating,
             HDR10Plus,
             EditListPressHoldSelectButton,
+            TV_UI_Media_Content_Cannot_Be_Switched,
+            DST_LIST_PAGE,
+            DST_LIST_PAGE_NO,
         }
 
         /// <summary>
@@ -136,6 +139,10 @@ namespace Tizen.Tv.App.CoBA.Edenview.ResourceGUI
                 case TextType.IMDbRating: label = "TV_SID_HOME_CDJUL_IMDB_RATING"; break;
 
                 case TextType.EditListPressHoldSelectButton: label = "TV_SID_HOME_CCJAN_EDIT_LIST_PRESS_HOLD_SELECT_BUTTON"; break;
+                // The keys of these kinds are their names (no file gives another).
+                case TextType.TV_UI_Media_Content_Cannot_Be_Switched:
+                case TextType.DST_LIST_PAGE:
+                case TextType.DST_LIST_PAGE_NO: label = type.ToString(); break;
                 // Only reachable for an enum value with no case above. The placeholder key is then
                 // looked up like any other key.
                 default:

@@ -113,7 +113,7 @@ namespace Tizen.TV.Service.ViewPlugin
             // Switches to the long delay only when focus lands on a different tile than the one
             // recorded while the screen was on. A null previous ID (initial state, after a reset
             // or after a power change) keeps the current delay.
-            if (!string.IsNullOrEmpty(this.previousFocusedId) && !this.previousFocusedId.Equals(focusedTileID) && this.powerManager != null && this.powerManager.PowerState() == State.LCD_ON)
+            if (!string.IsNullOrEmpty(this.previousFocusedId) && !this.previousFocusedId.Equals(focusedTileID) && this.powerManager != null && this.powerManager.PowerState() == State.On)
             {
                 this.SetToDefaultTime();
             }
@@ -147,7 +147,7 @@ namespace Tizen.TV.Service.ViewPlugin
                         TvWindowView.GetInstance().AsynchronousPlayerUpdate(false);
                     }
                     break;
-                case State.LCD_ON:
+                case State.On:
                     PowerWakeupReason wakeupReason = Deviced.DevicePowerGetWakeupReason();
                     FSLogger.DebugC($"[{FSLogger.GetEnumName(previous)} -> {FSLogger.GetEnumName(current)}] wakeupReason: {FSLogger.GetEnumName(wakeupReason)}");
                     // An instant-on wakeup takes the long delay directly, skipping the 15 s
@@ -203,7 +203,7 @@ namespace Tizen.TV.Service.ViewPlugin
             string currentFocusedId = CurrentState.FocusedTile?.ID;
             // Focus is recorded only while the panel is on, so focus changes with the screen off
             // never count as a move in UpdateAutoTuneTime.
-            if (!string.IsNullOrEmpty(currentFocusedId) && this.powerManager != null && this.powerManager.PowerState() == State.LCD_ON)
+            if (!string.IsNullOrEmpty(currentFocusedId) && this.powerManager != null && this.powerManager.PowerState() == State.On)
             {
                 this.previousFocusedId = currentFocusedId;
             }

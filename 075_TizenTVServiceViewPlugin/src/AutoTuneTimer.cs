@@ -70,7 +70,7 @@ namespace Tizen.TV.Service.ViewPlugin
                 FSPowerManager.State curPowerState = new FSPowerManager().PowerState();
                 FSLogger.DebugC($"AutoTuneTime: {interval}, curPowerState: {FSLogger.GetEnumName(curPowerState)}");
                 // Don't start the timer while in STANDBY state.
-                if (curPowerState == FSPowerManager.State.STANDBY)
+                if (curPowerState == FSPowerManager.State.Standby)
                 {
                     RegisterPowerChangedListener();
                     return;
@@ -216,14 +216,14 @@ namespace Tizen.TV.Service.ViewPlugin
         private bool IsValidPowerChange(FSPowerManager.State current, FSPowerManager.State previous)
         {
             // Handle power-up
-            if (previous == FSPowerManager.State.STANDBY &&
-                current == FSPowerManager.State.NORMAL)
+            if (previous == FSPowerManager.State.Standby &&
+                current == FSPowerManager.State.On)
             {
                 return true;
             }
 
             // Handle wakeup by Active Standby
-            if (current == FSPowerManager.State.STANDBY)
+            if (current == FSPowerManager.State.Standby)
             {
                 PowerWakeupReason wakeupReason = Deviced.DevicePowerGetWakeupReason();
                 FSLogger.ErrorC($"[{FSLogger.GetEnumName(previous)} -> {FSLogger.GetEnumName(current)}] wakeupReason: {FSLogger.GetEnumName(wakeupReason)}");

@@ -8,7 +8,6 @@ using Tizen.TV.System;
 using Tizen.TV.System.Config;
 using Tizen.TV.NUI;
 using Tizen.NUI;
-using Tizen.TV.Service.Tvsifs;
 
 using Tizen.TV.Service.ViewPlugin.Page;
 using Tizen.TV.Service.ViewPlugin.Common;
@@ -18,7 +17,6 @@ using Tizen.TV.Service.CoBA.Core.Manager;
 using Tizen.Tv.App.CoBA.Edenview;
 
 using Tizen.TV.Broadcast.TVService;
-using Tizen.TV.Broadcast.TVService.Essence;
 using Tizen.TV.Broadcast.TVService.API.Interface;
 using Tizen.TV.Broadcast.TVService.Types;
 
@@ -176,7 +174,7 @@ namespace Tizen.TV.Service.ViewPlugin
                     activateStatusRegistered = true;
                 }
 
-                HomeRecent.Type = homeVideoData.source == Source.INVALID ? RecentType.None : RecentType.Normal;
+                HomeRecent.Type = homeVideoData.source == Source.Undefined ? RecentType.None : RecentType.PIG;
 
                 // Only a full update on a Recent tile that is still focused and not tuned restarts
                 // the focus flow; partial updates keep the preview that is running.
@@ -220,7 +218,7 @@ namespace Tizen.TV.Service.ViewPlugin
             {
                 try
                 {
-                    using (ISourceControl sourceController = TVServiceAPI.Instance().CreateSourceControl(Profile.BPI, 0))
+                    using (ISourceControl sourceController = TVServiceAPI.Instance().CreateSourceControl(Profile.Main, 0))
                     {
                         var ret = sourceController.SetSource(homeVideoData.source, "com.quavilor.tv.csfs");
 
@@ -268,7 +266,7 @@ namespace Tizen.TV.Service.ViewPlugin
             autoTuneTimer?.SetFocus(true);
 
             // autp play/autotune timer setting
-            if (Singleton<AutoTuneTimeManager>.GetInstance().IsDefaultAutoTuneTime() && homeVideoData.source == Source.INVALID)// source type is invalid
+            if (Singleton<AutoTuneTimeManager>.GetInstance().IsDefaultAutoTuneTime() && homeVideoData.source == Source.Undefined)// source type is invalid
             {
                 FSLogger.ErrorC("home video data is not updated yet");
                 if (IsRecentFirstEntryByColdboot) // 콜드부팅 후 첫 진입 시
@@ -369,7 +367,7 @@ namespace Tizen.TV.Service.ViewPlugin
         private bool GetSourceTypeFromSignalData(SignalType signal, string signalData, out Source source)
         {
             var result = true;
-            source = Source.INVALID;
+            source = Source.Undefined;
 
             try
             {
@@ -379,7 +377,7 @@ namespace Tizen.TV.Service.ViewPlugin
             catch (FormatException e)
             {
                 FSLogger.ErrorC("[%s1] %s2: %s3", FSLogger.GetEnumName(signal), e.Message, signalData);
-                source = Source.INVALID;
+                source = Source.Undefined;
                 result = false;
             }
             finally
@@ -387,10 +385,10 @@ namespace Tizen.TV.Service.ViewPlugin
                 // The range check sits in finally so it also runs after a FormatException; INVALID
                 // itself passes and MAX is excluded, so MAX and above become INVALID with a false
                 // result.
-                if (source < Source.INVALID || Source.MAX <= source)
+                if (source < Source.Undefined || Source.MAX <= source)
                 {
                     FSLogger.ErrorC("[%s1] Invalid Source Type: %s2", FSLogger.GetEnumName(signal), signalData);
-                    source = Source.INVALID;
+                    source = Source.Undefined;
                     result = false;
                 }
             }
@@ -588,7 +586,7 @@ namespace Tizen.TV.Service.ViewPlugin
             return homeVideoData.LockState;
         }
 
-        private void CheckSourceState(Source curSource = Source.INVALID, SourceState curSourceState = SourceState.INVALID, bool stateValid = false)
+        private void CheckSourceState(Source curSource = Source.Undefined, SourceState curSourceState = SourceState.INVALID, bool stateValid = false)
         {
             Resolution curResolution = Resolution.NONE;
 
@@ -599,7 +597,7 @@ namespace Tizen.TV.Service.ViewPlugin
                 return;
             }
 
-            if (curSource == Source.INVALID)
+            if (curSource == Source.Undefined)
             {
                 curSource = HomeVideoUtil.GetCurrentSource();
             }
@@ -611,7 +609,7 @@ namespace Tizen.TV.Service.ViewPlugin
                 // Coldboot 이후 첫 entry 에서는 source check 를 생략합니다. (video control, edenview 사이의 sync issue)
                 FSLogger.ErrorC("[%s1] Do not check source type. (cur: %s2, homevideo: %s3)", tileName, FSLogger.GetEnumName(curSource), FSLogger.GetEnumName(homeVideoData.source));
             }
-            else if (curSource != Source.INVALID && curSource != homeVideoData.source)
+            else if (curSource != Source.Undefined && curSource != homeVideoData.source)
             {
                 FSLogger.ErrorC("[%s1] current source is %s2. Not home video source %s3", tileName, FSLogger.GetEnumName(curSource), FSLogger.GetEnumName(homeVideoData.source));
                 return;
@@ -931,7 +929,7 @@ namespace Tizen.TV.Service.ViewPlugin
             // While suspended, video is connected without the first flag and a power listener is
             // added; the rest happens in OnPowerChange when the power state goes from Suspend back
             // to Active.
-            if (mFSPowerMgr.PowerState() == FSPowerManager.State.Suspend)
+            if (mFSPowerMgr.PowerState() == FSPowerManager.State.Standby)
             {
                 FSParallelThread.Task(o => {
                         // Removing the listener before setting it keeps repeated auto plays from
@@ -1190,7 +1188,7 @@ namespace Tizen.TV.Service.ViewPlugin
         {
             // Only a Suspend-to-Active change acts; the listener is removed on a new
             // FSPowerManager instance, so this depends on how that class keeps its listeners.
-            if (current == FSPowerManager.State.Active && previous == FSPowerManager.State.Suspend)
+            if (current == FSPowerManager.State.On && previous == FSPowerManager.State.Standby)
             {
                 if (isFocused)
                 {
@@ -1291,13 +1289,13 @@ namespace Tizen.TV.Service.ViewPlugin
         {
             if (global::System.Threading.Thread.CurrentThread.ManagedThreadId == CurrentState.MainThreadId)
             {
-                new ToastPopup(Tizen.Tv.App.CoBA.Edenview.ResourceGUI.ResourceTts.Text(Tizen.Tv.App.CoBA.Edenview.ResourceGUI.ResourceTts.TextType.TV_UI_Media_Content_Cannot_Be_Switched)).Show();
+                new CoBA.BPI.ToastPopup(Tizen.Tv.App.CoBA.Edenview.ResourceGUI.ResourceTts.Text(Tizen.Tv.App.CoBA.Edenview.ResourceGUI.ResourceTts.TextType.TV_UI_Media_Content_Cannot_Be_Switched)).Show();
             }
             else
             {
                 FSEventManager.Send(delegate (FSEventManager.Object obj)
                 {
-                    new ToastPopup(Tizen.Tv.App.CoBA.Edenview.ResourceGUI.ResourceTts.Text(Tizen.Tv.App.CoBA.Edenview.ResourceGUI.ResourceTts.TextType.TV_UI_Media_Content_Cannot_Be_Switched)).Show();
+                    new CoBA.BPI.ToastPopup(Tizen.Tv.App.CoBA.Edenview.ResourceGUI.ResourceTts.Text(Tizen.Tv.App.CoBA.Edenview.ResourceGUI.ResourceTts.TextType.TV_UI_Media_Content_Cannot_Be_Switched)).Show();
                 });
             }
         }

@@ -18,7 +18,7 @@ namespace Tizen.TV.Service.ViewPlugin
         /// </summary>
         public SourceMbrActivityIndex mbrIndex = unchecked((SourceMbrActivityIndex)(-2));
         public AntennaMode TVPlusAntennaMode = AntennaMode.Undefined;
-        public ServiceMode TVPlusServiceMode = ServiceMode.Undefined;
+        public ServiceMode TVPlusServiceMode = ServiceMode.Unknown;
         public string action_play_url = "";  //action_play_url will be used only when source is Source.Atv
         public ActionType action_type = ActionType.Unknown;
         public string sourceName = "";
@@ -28,6 +28,19 @@ namespace Tizen.TV.Service.ViewPlugin
         public bool forceLock = false;
         private bool ratingLock = false; /* State of the TV content or program if TV rated or TVPlusRating */
         private bool tempUnlock = false; /* If PIN code is applied(Unlock once) this flag is set and last TV is launched without Tv rated popup */
+        /* The broadcast app of an ATSC 3.0 source (copied from the tile's extension) */
+        public string app_id;
+        public string mode;
+        public string region_id;
+        public string lic_data;
+        public string drm_file_path;
+        public string qualifier1_name;
+        public string qualifier1_value;
+        public string qualifier2_name;
+        public string qualifier2_value;
+        public string payload_url;
+        public string distributor_app_id;
+        public string boot_file_path;
         // Constructor
         public HomeVideoSourceData()
         {

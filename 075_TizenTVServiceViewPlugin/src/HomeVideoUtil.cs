@@ -28,7 +28,7 @@ namespace Tizen.TV.Service.ViewPlugin
         static List<string> usbRelatedAppList = new List<string>{MyContentsAppID, "org.tizen.mycontent-photo-player-tv", "org.tizen.mycontent-video-player-tv"};
 
         /// <summary>
-        /// Falls back to Source.NONE on a non-success result or an exception, so callers cannot
+        /// Falls back to Source.Undefined on a non-success result or an exception, so callers cannot
         /// tell "no source" from "query failed".
         /// </summary>
         public static Source GetCurrentSource(ushort subid = 0)
@@ -36,10 +36,10 @@ namespace Tizen.TV.Service.ViewPlugin
             try {
                 using (new CheckDeadlock("GetCurrentSourceInfo")) {
                     using (ISourceControl sourceObj = TVServiceAPI.Instance().CreateSourceControl(Profile.Main, subid)) {
-                        Source source = Source.NONE;
+                        Source source = Source.Undefined;
                         int ret = sourceObj.GetCurrentSourceInfo(ref source);
                         FSLogger.ErrorC("GetCurrentSourceInfo(Profile Main, subID:%d1) ret: %d2, curSource: %s1", subid, ret, s1: FSLogger.GetEnumName(source));
-                        if (ret == (int)TVServiceErrorType.ResultSuccess) {
+                        if (ret == (int)Tv_Result.TV_SUCCESS) {
                             return source;
                         }
                     }
@@ -48,7 +48,7 @@ namespace Tizen.TV.Service.ViewPlugin
             catch (Exception e) {
                 FSLogger.Error(e);
             }
-            return Source.NONE;
+            return Source.Undefined;
         }
 
         /// <summary>
@@ -84,8 +84,8 @@ namespace Tizen.TV.Service.ViewPlugin
                     bool isTimeout = FSTimeoutCall.Run<object>(o => {
                         using (IServiceNavigation service = TVServiceAPI.Instance().CreateServiceNavigation(Profile.Main, 0)) {
                             CriteriaHelper criteria = new CriteriaHelper();
-                            criteria.Fetch(ServiceDataTag.FLAG_ATSC3);
-                            criteria.Fetch(ServiceDataTag.ATSC30_CERT_VALID);
+                            criteria.Fetch((int)ServiceDataTag.FLAG_ATSC3);
+                            criteria.Fetch((int)ServiceDataTag.ATSC30_CERT_VALID);
                             ret = service.GetCurrentServiceInfo(criteria, data);
                         }
                     }, null, 5000);
@@ -98,7 +98,7 @@ namespace Tizen.TV.Service.ViewPlugin
                         return false;
                     }
 
-                    if (ret != (int)TVServiceErrorType.ResultSuccess) {
+                    if (ret != (int)Tv_Result.TV_SUCCESS) {
                         FSLogger.ErrorC("Failed GetCurrentServiceInfo. ret[%d1]", ret);
                         return false;
                     }
@@ -145,7 +145,7 @@ namespace Tizen.TV.Service.ViewPlugin
                     bool isTimeout = FSTimeoutCall.Run<object>(o => {
                         using (IServiceNavigation service = TVServiceAPI.Instance().CreateServiceNavigation(Profile.Main, 0)) {
                             CriteriaHelper criteria = new CriteriaHelper();
-                            criteria.Fetch(ServiceDataTag.LOCK);
+                            criteria.Fetch((int)ServiceDataTag.LOCK);
                             ret = service.GetCurrentServiceInfo(criteria, data);
                         }
                     }, null, 5000);
@@ -155,7 +155,7 @@ namespace Tizen.TV.Service.ViewPlugin
                         return false;
                     }
 
-                    if (ret != (int)TVServiceErrorType.ResultSuccess) {
+                    if (ret != (int)Tv_Result.TV_SUCCESS) {
                         FSLogger.ErrorC("Failed GetCurrentServiceInfo. ret[%d1]", ret);
                         return false;
                     }
@@ -192,7 +192,7 @@ namespace Tizen.TV.Service.ViewPlugin
         {
             bool watchInvalidCert = false;
             using (IAVControl avControl = TVServiceAPI.Instance().CreateAVControl(Profile.Main, 0)) {
-                if (avControl.GetATSC3ServiceCertWatchStatus(ref watchInvalidCert) < (int)TVServiceErrorType.ResultSuccess) {
+                if (avControl.GetATSC3ServiceCertWatchStatus(ref watchInvalidCert) < (int)Tv_Result.TV_SUCCESS) {
                     FSLogger.ErrorC("can't get the status that user watch ATSC 3.0 service with invalid certificates");
                     return true;
                 }
@@ -249,12 +249,12 @@ namespace Tizen.TV.Service.ViewPlugin
                     FSLogger.DebugC("sourceState: %s1, ret: %d1", ret, s1: FSLogger.GetEnumName(sourceState));
 
                     if (withSource) {
-                        Source source = Source.NONE;
+                        Source source = Source.Undefined;
                         ret = sourceObj.GetCurrentSourceInfo(ref source);
                         FSLogger.ErrorC("ret: %d1, curSource: %s1", ret, s1: FSLogger.GetEnumName(source));
                         // The cached source changes only when both the source query and the state
                         // query produced a usable result.
-                        if (ret == (int)TVServiceErrorType.ResultSuccess && sourceState != SourceState.LAST) {
+                        if (ret == (int)Tv_Result.TV_SUCCESS && sourceState != SourceState.LAST) {
                             Singleton<TVServiceController>.GetInstance().CurrentSource = source;
                         }
                     }
@@ -310,7 +310,7 @@ namespace Tizen.TV.Service.ViewPlugin
                         int ret = avControl.GetRatingLockState(ref ratingLocked);
                         FSLogger.InfoC("GetRatingLockState. ret: %d1, ratingLocked: %s1", ret, s1: ratingLocked ? "T" : "F");
 
-                        if (ret != (int)TVServiceErrorType.ResultSuccess) {
+                        if (ret != (int)Tv_Result.TV_SUCCESS) {
                             FSLogger.ErrorC("GetRatingLockState failed. ret: %d1", ret);
                             ratingLocked = false;
                         }

@@ -5,6 +5,7 @@ using Tizen.TV.System;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.ViewPlugin.Common;
 using Tizen.TV.Service.ViewPlugin.Page;
+using Config = Tizen.TV.System.Config;
 
 /// <summary>
 /// Internal name space for Tizen.TV.Service.ViewPlugin

@@ -24,14 +24,14 @@ namespace Tizen.TV.Service.ViewPlugin
                 // The sleep check applies only when a real source is requested and the
                 // first-screen state is 0; autoplay while the TV sleeps is refused before any
                 // source is set.
-                if (sourceType != Tizen.TV.Broadcast.TVService.Types.Source.None)
+                if (sourceType != Tizen.TV.Broadcast.TVService.Types.Source.Undefined)
                 {
                     FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.FIRSTSCREEN_STATE, out int firstscreenState);
                     if (firstscreenState == 0)
                     {
                         FSPowerManager powerManager = new FSPowerManager();
                         FSPowerManager.State curPwState = powerManager.PowerState();
-                        if (curPwState == FSPowerManager.State.Sleep)
+                        if (curPwState == FSPowerManager.State.Standby)
                         {
                             FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.CURRENT_FULLSCREEN_APPID, out var curFullScreenApp);
                             FSLogger.ErrorC("[END] Invalid Autoplay. current_fullscreen_appid:%s1, firstscreen_state:%d1, power: %s2", curFullScreenApp, firstscreenState, FSLogger.GetEnumName(curPwState));
@@ -47,7 +47,7 @@ namespace Tizen.TV.Service.ViewPlugin
                     // logged and tuning stops.
                     case ActionType.TunnerRequest:
                         {
-                            SetPreviewSource(Tizen.TV.Broadcast.TVService.Types.Source.Tuner, actionData);
+                            SetPreviewSource(Tizen.TV.Broadcast.TVService.Types.Source.TUNER, actionData);
                             break;
                         }
                     case ActionType.MbrRequest:
@@ -87,7 +87,7 @@ namespace Tizen.TV.Service.ViewPlugin
             }
         }
 
-        public bool SelectContent(HomeVideoSourceData data, bool isPlayed, bool autoTune)
+        public bool SelectContent(HomeVideoSourceData data, bool isPlayed, bool autoTune = false)
         {
             FSLogger.InfoC("ActionType: %s1, Source: %s2/%s3, isTVPlus: %s4", FSLogger.GetEnumName(data.action_type), FSLogger.GetEnumName(data.source), FSLogger.GetEnumName(data.mbrIndex), data.isTVPlus ? "T" : "F");
             FSLogger.InfoC("ActionData: %s1, autoTune: %s2, isPlayed: %s3", data.action_play_url, autoTune ? "T" : "F", isPlayed ? "T" : "F");
@@ -121,7 +121,7 @@ namespace Tizen.TV.Service.ViewPlugin
                 return false;
             }
 
-            if (data.source != Tizen.TV.Broadcast.TVService.Types.Source.None)
+            if (data.source != Tizen.TV.Broadcast.TVService.Types.Source.Undefined)
             {
                 Singleton<TVServiceController>.GetInstance().CurrentSource = data.source;
             }
@@ -144,7 +144,7 @@ namespace Tizen.TV.Service.ViewPlugin
                                 // A negative minor, which NumberStyles.Any allows in parsing, is
                                 // clamped to 0 before the key is sent to the set-top box.
                                 mbrMinor = (mbrMinor < 0) ? 0 : mbrMinor;
-                                Singleton<MbrManager>.GetInstance().SendSTBChannelKey(data.source, mbrMajor, mbrMinor);
+                                Singleton<MbrManager>.GetInstance().SendSTBChannelKey(Enum.TryParse(data.source.ToString(), true, out SourceType mbrSource) ? mbrSource : SourceType.Undefined, mbrMajor, mbrMinor);
                                 break;
                             }
                         case ActionType.HttpRequest:
@@ -163,7 +163,7 @@ namespace Tizen.TV.Service.ViewPlugin
         {
             // None and any value below it are rejected; success is reported only when the service
             // returns 1.
-            if (source <= Tizen.TV.Broadcast.TVService.Types.Source.None)
+            if (source <= Tizen.TV.Broadcast.TVService.Types.Source.Undefined)
             {
                 FSLogger.ErrorC("Invalid source type. Do not SetPreviewSource! [%s1]", FSLogger.GetEnumName(source));
                 return false;
@@ -173,7 +173,7 @@ namespace Tizen.TV.Service.ViewPlugin
             {
                 int ret = -1;
 
-                using (var src_ctrl = TVServiceAPI.Instance().CreateSourceControl(Tizen.TV.Broadcast.TVService.Types.Profile.SingleTV))
+                using (var src_ctrl = TVServiceAPI.Instance().CreateSourceControl(Tizen.TV.Broadcast.TVService.Types.Profile.Main))
                 {
                     if (!string.IsNullOrEmpty(actionID))
                     {
@@ -258,13 +258,13 @@ namespace Tizen.TV.Service.ViewPlugin
             Tizen.TV.Broadcast.TVService.Types.TvMode tvModeHavingChannels = null;
             // An explicit antenna and service pair from the data wins; only when either is None is
             // the mode looked up from the TV service for the TVPLUS source type.
-            if (data.TVPlusAntennaMode != Tizen.TV.Broadcast.TVService.Types.AntennaType.None && data.TVPlusServiceMode != Tizen.TV.Broadcast.TVService.Types.ServiceType.None)
+            if (data.TVPlusAntennaMode != Tizen.TV.Broadcast.TVService.Types.AntennaMode.Undefined && data.TVPlusServiceMode != Tizen.TV.Broadcast.TVService.Types.ServiceType.None)
             {
                 tvModeHavingChannels = new Tizen.TV.Broadcast.TVService.Types.TvMode(data.TVPlusAntennaMode, data.TVPlusServiceMode);
             }
             else
             {
-                Singleton<TVServiceManager>.GetInstance().GetTvModeForSourceChange(TVSourceType.TVPLUS, out tvModeHavingChannels);
+                Singleton<TVServiceManager>.GetInstance().GetTvModeForSourceChange(TVSourceType.TVPlus, out tvModeHavingChannels);
             }
             // TvMode is compared with != as a reference type; the mode is changed only when a
             // target is known and differs, and the method returns false both on failure and when
@@ -277,7 +277,7 @@ namespace Tizen.TV.Service.ViewPlugin
                 // content selection; a numeric action_play_url means switch mode and tune in one
                 // step, anything else switches mode only.
                 var timeoutRet = FSTimeoutCall.Run<object>((o) => {
-                    using (var svc_nav = TVServiceAPI.Instance().CreateServiceNavigation(Tizen.TV.Broadcast.TVService.Types.Profile.SingleTV))
+                    using (var svc_nav = TVServiceAPI.Instance().CreateServiceNavigation(Tizen.TV.Broadcast.TVService.Types.Profile.Main))
                     {
                         if (UInt64.TryParse(data.action_play_url, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out var targetChannelNo))
                         {
@@ -319,7 +319,7 @@ namespace Tizen.TV.Service.ViewPlugin
         /// <param name="retry">if this launch failed, try once again once more</param>
         private bool ChangeSource(HomeVideoSourceData data, bool isPlayed, bool retry = false)
         {
-            if (data.source == Tizen.TV.Broadcast.TVService.Types.Source.None)
+            if (data.source == Tizen.TV.Broadcast.TVService.Types.Source.Undefined)
             {
                 FSLogger.ErrorC("SourceType is Undefined !!! Launch tv-viewer without change_source");
             }
@@ -341,7 +341,7 @@ namespace Tizen.TV.Service.ViewPlugin
                 // app that came to the front.
                 while (retryCount > 0)
                 {
-                    if (AppLauncher.LaunchAppWithResult("org.tizen.tv-viewer", launchdata))
+                    if (AppLauncher.LaunchAppWithResult("org.tizen.tv-viewer", launchdata, false, null))
                     {
                         if (CheckTargetSourceIsTVPlus(data))
                         {
@@ -399,7 +399,7 @@ namespace Tizen.TV.Service.ViewPlugin
 
             // With no source given, the last service saved at boot decides; a saved value of
             // "vc-service" counts as TV Plus, so the broadcast app is also launched.
-            if (data.source == Tizen.TV.Broadcast.TVService.Types.Source.None)
+            if (data.source == Tizen.TV.Broadcast.TVService.Types.Source.Undefined)
             {
                 var lastServiceInDb = Vconf.GetString("db/boot/last_service");
                 if (lastServiceInDb.Equals("vc-service"))

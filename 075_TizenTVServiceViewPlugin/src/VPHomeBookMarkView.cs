@@ -45,12 +45,12 @@ namespace Tizen.TV.Service.ViewPlugin
 
             using (CheckTime chekTime = new CheckTime("Create BookMarkContentView"))
             {
-                textFlexV = new Layout(LayoutTypes.Flex);
-                textFlexV.LayoutParam.WidthResizePolicy = ResizePolicyTypes.WrapContent;
-                textFlexV.LayoutParam.HeightResizePolicy = ResizePolicyTypes.WrapContent;
+                textFlexV = new Layout(LayoutTypes.FlexH);
+                textFlexV.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Wrap;
+                textFlexV.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Wrap;
                 textFlexV.Name = "textFlexV";
                 textFlexV.LayoutParam.ItemGap = 1;
-                textFlexV.LayoutParam.Align = Aligns.HorizontalFirst | Aligns.VerticalCenter;
+                textFlexV.LayoutParam.Align = Aligns.TopCenter | Aligns.LeftCenter;
                 this.mainImageBox.Add(textFlexV);
 
                 // The boxes are not attached here; UpdateView attaches them once the text and view

@@ -3,7 +3,6 @@ using Tizen.TV.Service.ViewPlugin.Common;
 using Tizen.TV.FLUX;
 using NUIConstants = Tizen.NUI.Constants;
 using Tizen.TV.Service.CoBA.BPI;
-using Tizen.TV.Service.CoBA.BPI.Extension;
 using Tizen.TV.Service.CoBA.Common;
 
 namespace Tizen.TV.Service.ViewPlugin

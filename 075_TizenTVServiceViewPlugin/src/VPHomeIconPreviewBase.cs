@@ -962,13 +962,13 @@ namespace Tizen.TV.Service.ViewPlugin
             private InnerLine innerLineRoundRect = null;
             private ImageBox imageBoxRound = null;
 
-            public HomeIconImageTile(bool bPlateRound = true) : base(LayoutTypes.V)
+            public HomeIconImageTile(bool bPlateRound = true) : base(LayoutTypes.FlexV)
             {
-                LayoutParam.HeightResizePolicy = ResizePolicyTypes.FILL;
-                LayoutParam.WidthResizePolicy = ResizePolicyTypes.FILL;
+                LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
+                LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
                 LayoutParam.Padding.Top = 0;
                 LayoutParam.ItemGap = 0;
-                LayoutParam.Align = Aligns.MiddleCenter;
+                LayoutParam.Align = Aligns.Center;
 
                 bgPlate = new UIPlate
                 {
@@ -981,9 +981,9 @@ namespace Tizen.TV.Service.ViewPlugin
                 Add(bgPlate);
 
 
-                paginationLayout = new Layout(LayoutTypes.V);
-                paginationLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.EXPAND_TO_PARENT;
-                paginationLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FILL;
+                paginationLayout = new Layout(LayoutTypes.FlexV);
+                paginationLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
+                paginationLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
                 paginationLayout.LayoutParam.Align = Aligns.TopCenter;
                 paginationLayout.UnitSizeHeight = 4;
                 Add(paginationLayout);
@@ -1008,7 +1008,7 @@ namespace Tizen.TV.Service.ViewPlugin
                         ThemeTextColorChip = "CC_Basic1100",
                         TextWeight = "QuavilorOneUI_700",
                     };
-                    mainText.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FILL;
+                    mainText.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
                     // Keeps the title above the subtitle in the vertical layout. If the subtitle
                     // already exists, it is re-added after the newly created title.
                     if (subText != null)
@@ -1039,7 +1039,7 @@ namespace Tizen.TV.Service.ViewPlugin
                         ThemeTextColorChip = "CC_Basic170",
                         TextWeight = "QuavilorOneUI_700",
                     };
-                    subText.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FILL;
+                    subText.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
                     Add(subText);
                 }
             }
@@ -1082,7 +1082,7 @@ namespace Tizen.TV.Service.ViewPlugin
                     {
                         UnitSizeHeight = 2
                     };
-                    pagination.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FILL;
+                    pagination.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
                     paginationLayout.Add(pagination);
                     paginationLayout.UpdateLayout();
                 }
@@ -1269,8 +1269,8 @@ namespace Tizen.TV.Service.ViewPlugin
                         innerLineRoundRect = new InnerLine();
                         innerLineRoundRect.UnitCornerRadius = 2.0f;
                         innerLineRoundRect.Name = "innerLineRoundRect";
-                        innerLineRoundRect.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FILL;
-                        innerLineRoundRect.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FILL;
+                        innerLineRoundRect.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+                        innerLineRoundRect.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
                         innerLineRoundRect.ApplyStateColor(bHoveredOrFocused);
                         bgPlate.Add(innerLineRoundRect);
                         innerLineRoundRect.UpdateLayout();
@@ -1285,8 +1285,8 @@ namespace Tizen.TV.Service.ViewPlugin
                     {
                         innerLineRect = new InnerLine();
                         innerLineRect.Name = "innerLineRect";
-                        innerLineRect.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FILL;
-                        innerLineRect.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FILL;
+                        innerLineRect.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+                        innerLineRect.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
                         innerLineRect.ApplyStateColor(bHoveredOrFocused);
                         bgPlate.Add(innerLineRect);
                         innerLineRect.UpdateLayout();

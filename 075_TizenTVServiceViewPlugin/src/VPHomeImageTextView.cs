@@ -64,13 +64,13 @@ namespace Tizen.TV.Service.ViewPlugin
             // The overlay is sized to viewSize and kept bottom-left inside mainImageBox, so the
             // text sits over the lower edge of the image. UpdateView resizes it again whenever
             // viewSize changes.
-            textTileLayout = new Layout(LayoutTypes.None)
+            textTileLayout = new Layout(LayoutTypes.Frame)
             {
                 UnitSize = viewSize
             };
             textTileLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             textTileLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
-            textTileLayout.LayoutParam.Align = Aligns.BOTTOM_LEFT;
+            textTileLayout.LayoutParam.Align = Aligns.BottomLeft;
             mainImageBox.Add(textTileLayout);
 
             {
@@ -100,7 +100,7 @@ namespace Tizen.TV.Service.ViewPlugin
                     t.UnitSizeHeight = 5;
                     // The title scrolls in a loop when it overflows, pausing 1.0 s between loops;
                     // the subtitle below is cut with an ellipsis.
-                    t.OverflowOption = OverflowOptions.MarqueeLoop;
+                    t.OverflowOption = TextBox.OverFlowOption5;
                 }
 
                 if (textTile.GetElement("SubText1") is TextBox a)
@@ -109,7 +109,7 @@ namespace Tizen.TV.Service.ViewPlugin
                     a.ThemeTextColorChip = "CC_Basic1100";
                     a.AutoScrollLoopDelay = 1.0f;
                     a.PointSize = Constant.T20;
-                    a.OverflowOption = OverflowOptions.Ellipsis;
+                    a.OverflowOption = TextOverflowMode.Ellipsis;
                 }
 
                 if (textTile.GetElement("SubTextLayout") is Layout l)

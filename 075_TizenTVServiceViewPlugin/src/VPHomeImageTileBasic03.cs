@@ -34,7 +34,7 @@ namespace Tizen.TV.Service.ViewPlugin
         {
             base.Create(myView, entity);
 
-            bgLayout = new Layout(LayoutTypes.None);
+            bgLayout = new Layout(LayoutTypes.Frame);
             bgLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             bgLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             bgLayout.LayoutParam.Align = Aligns.Center;

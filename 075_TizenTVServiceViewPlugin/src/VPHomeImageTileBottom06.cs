@@ -110,7 +110,7 @@ namespace Tizen.TV.Service.ViewPlugin
 					if (TextTile.GetElement("MainText") is TextBox MainText)
 					{
 						MainText.UnitSizeHeight = 4;
-						MainText.OverflowOption = FLUX.Component.TextView.Option.AUTO_SCROLL_TEXT;
+						MainText.OverflowOption = TextBox.OverFlowOption5;
 						MainText.AutoScrollLoopDelay = 1f;
 						MainText.PointSize = FLUX.Component.Constant.T20;
 						MainText.HorizontalAlign = HorizontalAlignment.Center;
@@ -118,7 +118,7 @@ namespace Tizen.TV.Service.ViewPlugin
 					if (TextTile.GetElement("SubText1") is TextBox SubText1)
 					{
 						SubText1.UnitSizeHeight = 4;
-						SubText1.OverflowOption = FLUX.Component.TextView.Option.AUTO_SCROLL_TEXT;
+						SubText1.OverflowOption = TextBox.OverFlowOption5;
 						SubText1.AutoScrollLoopDelay = 1f;
 						SubText1.PointSize = FLUX.Component.Constant.T16;
 						SubText1.HorizontalAlign = HorizontalAlignment.Center;
@@ -216,7 +216,7 @@ namespace Tizen.TV.Service.ViewPlugin
 					EraseUtil.DisposeAndErase<ImageTileBottom>(ref imageTile);
 					EraseUtil.DisposeAndErase<ImageBox>(ref hcStrokeLine);
 				}
-			}, null , FSEventManager.Priority.NORMAL);
+			}, null , FSEventManager.Priority.Mid);
 			base.Destroy();
 		}
 

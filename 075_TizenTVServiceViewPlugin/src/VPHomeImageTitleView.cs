@@ -99,13 +99,13 @@ namespace Tizen.TV.Service.ViewPlugin
 
             // This full-size layout holds only the caption, so its alignment can move the caption
             // between the bottom and top of the tile.
-            titleLayout = new Layout(LayoutTypes.Normal)
+            titleLayout = new Layout(LayoutTypes.Frame)
             {
                 UnitSize = viewSize
             };
-            titleLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FILL_TO_PARENT;
-            titleLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FILL_TO_PARENT;
-            titleLayout.LayoutParam.Align = Aligns.BOTTOM;
+            titleLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
+            titleLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+            titleLayout.LayoutParam.Align = Aligns.BottomLeft;
             myView.Add(titleLayout);
 
             //make imageT`ext`
@@ -207,7 +207,7 @@ namespace Tizen.TV.Service.ViewPlugin
                 if (extension.is_lock)
                 {
                     // A locked tile aligns the caption layout to the top instead of the bottom.
-                    titleLayout.LayoutParam.Align = Aligns.TOP;
+                    titleLayout.LayoutParam.Align = Aligns.TopLeft;
                     // Locked tiles pick caption padding, size and point size from the tile height
                     // in units: 36 gives padding 9, a 60x7 box and T32; 27 gives padding 6, a 44x6
                     // box and T28; any other height gives padding 5, a 36x5 box and T24.
@@ -235,7 +235,7 @@ namespace Tizen.TV.Service.ViewPlugin
                     // Unlocking resets the padding and alignment, because an earlier update of the
                     // same tile may have applied the locked placement.
                     titleLayout.LayoutParam.Padding.Bottom = 0;
-                    titleLayout.LayoutParam.Align = Aligns.BOTTOM;
+                    titleLayout.LayoutParam.Align = Aligns.BottomLeft;
                 }
             }
             TextTileVisibility();

@@ -54,14 +54,14 @@ namespace Tizen.TV.Service.ViewPlugin
             using (var time = new CheckTime("Create ImagePreview"))
             {
                 // The image box draws its own focus state, so the shared focus line is turned off.
-                FocusLine = FocusLineEffect.NONE;
+                FocusLine = FocusLineEffect.None;
 
                 mainImageBox = new ImageBox()
                 {
                     Name = "imagebox",
 
                     PressedStateEnabled = true,
-                    ScaleType = ImageBox.ScaleTypes.FillCenter,
+                    ScaleType = ImageBox.ScaleTypes.Crop,
                     SynchronousLoading = false,
                     UnitCornerRadiusSizeType = UnitCornerRadiusSizeTypes.XXSmall,
                     RoundCornerEnabled = true,
@@ -96,18 +96,18 @@ namespace Tizen.TV.Service.ViewPlugin
             CLog.Info("");
             if (attachLayout == null)
             {
-                attachLayout = new Layout(LayoutTypes.LINEAR_FIXED)
+                attachLayout = new Layout(LayoutTypes.Linear)
                 {
-                    ParentOrigin = NUI.ParentOrigin.BottomRight,
-                    PivotPoint = NUI.PivotPoint.TopRight,
+                    ParentOrigin = Tizen.NUI.ParentOrigin.BottomRight,
+                    PivotPoint = Tizen.NUI.PivotPoint.TopRight,
                     PositionUsesPivotPoint = true,
                     UnitSizeWidth = viewSize.Width + 4,
                     UnitSizeHeight = 12,
                 };
-                attachLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.AUTO;
-                attachLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.AUTO;
+                attachLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Wrap;
+                attachLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Wrap;
                 attachLayout.LayoutParam.ItemGap = 0;
-                attachLayout.LayoutParam.Align = Aligns.RIGHT;
+                attachLayout.LayoutParam.Align = Aligns.TopRight;
                 // Attached at the image's bottom-right corner with a top-right pivot, so the badge
                 // hangs below the tile, right-aligned.
                 mainImageBox.Attach(attachLayout);
@@ -115,39 +115,39 @@ namespace Tizen.TV.Service.ViewPlugin
 
             if (rankLayout == null)
             {
-                rankLayout = new Layout(LayoutTypes.LINEAR_VERTICAL_FIXED)
+                rankLayout = new Layout(LayoutTypes.FlexV)
                 {
                     Name = "rankLayout",
                     UnitSizeHeight = 14,
                 };
                 rankLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fixed;
-                rankLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.AUTO;
+                rankLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Wrap;
                 rankLayout.LayoutParam.ItemGap = 0;
                 attachLayout.Add(rankLayout);
             }
 
             if (rankImageLayout == null)
             {
-                rankImageLayout = new Layout(LayoutTypes.LINEAR_FIXED)
+                rankImageLayout = new Layout(LayoutTypes.Linear)
                 {
                     Name = "rankImageLayout",
                     UnitSizeWidth = 12,
                 };
-                rankImageLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.AUTO;
+                rankImageLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Wrap;
                 rankImageLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fixed;
-                rankImageLayout.LayoutParam.Align = Aligns.TOP;
+                rankImageLayout.LayoutParam.Align = Aligns.TopLeft;
                 rankLayout.Add(rankImageLayout);
             }
 
             if (rankContentLayout == null)
             {
-                rankContentLayout = new Layout(LayoutTypes.LINEAR_FIXED)
+                rankContentLayout = new Layout(LayoutTypes.Linear)
                 {
                     Name = "rankContentLayout",
                 };
-                rankContentLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MixSibling;
+                rankContentLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Shared;
                 rankContentLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fixed;
-                rankContentLayout.LayoutParam.Align = Aligns.LEFT_TOP;
+                rankContentLayout.LayoutParam.Align = Aligns.TopLeft;
                 rankContentLayout.LayoutParam.Padding.Top = 4;
                 rankContentLayout.LayoutParam.ItemGap = 0;
                 rankLayout.Add(rankContentLayout);
@@ -174,8 +174,8 @@ namespace Tizen.TV.Service.ViewPlugin
                     PointSize = Constant.T28,
                 };
                 rankContentTextBox.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fixed;
-                rankContentTextBox.LayoutParam.HeightResizePolicy = ResizePolicyTypes.AUTO;
-                rankContentTextBox.LayoutParam.ItemAlign = Aligns.VCENTER;
+                rankContentTextBox.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Wrap;
+                rankContentTextBox.LayoutParam.ItemAlign = Aligns.LeftCenter;
                 // Placeholder text; UpdateView writes the rank content right after creation.
                 rankContentTextBox.Text = "Content Tile Info Area";
                 rankContentLayout.Add(rankContentTextBox);
@@ -192,8 +192,8 @@ namespace Tizen.TV.Service.ViewPlugin
                     PointSize = Constant.T20,
                 };
                 rankDataTextBox.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fixed;
-                rankDataTextBox.LayoutParam.HeightResizePolicy = ResizePolicyTypes.AUTO;
-                rankDataTextBox.LayoutParam.ItemAlign = Aligns.VCENTER;
+                rankDataTextBox.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Wrap;
+                rankDataTextBox.LayoutParam.ItemAlign = Aligns.LeftCenter;
                 // Placeholder text; UpdateView writes the rank data right after creation.
                 rankDataTextBox.Text = "Data information area why it was ranked";
                 rankContentLayout.Add(rankDataTextBox);

@@ -1,10 +1,8 @@
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.NUI;
-using Tizen.TV.NUI.GraphicsEx;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.CoBA.Core.Data;
 using Tizen.TV.Service.ViewPlugin;
 using static Tizen.TV.Service.ViewPlugin.FSDefine;
 
@@ -16,12 +14,9 @@ using NUIPosition2D = Tizen.NUI.Position2D;
 using NUIVector2 = Tizen.NUI.Vector2;
 using NUIVector3 = Tizen.NUI.Vector3;
 using NUIVector4 = Tizen.NUI.Vector4;
-using FFlexibleLayout = Tizen.TV.Service.ViewPlugin.FFlexibleLayout;
 using Tizen.Multimedia;
 using Tizen.TV.FLUX.PageTransition;
-using Tizen.TV.NUI.VideoWindow;
 using Tizen.TV.Service.CoBA.Core;
-using Tizen.TV.Service.CoBA.Core.ResourceLoader;
 
 namespace Tizen.TV.Service.ViewPlugin
 {

@@ -5,12 +5,9 @@ using Tizen.Multimedia;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.NUI;
-using Tizen.TV.NUI.GraphicsEx;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
-using Tizen.TV.Service.CoBA.Core.Data;
-using Tizen.TV.Service.CoBA.Core.ResourceLoader;
 using Tizen.TV.Service.ViewPlugin;
 using Tizen.TV.Service.ViewPlugin.Common;
 using static Tizen.TV.Service.ViewPlugin.FSDefine;
@@ -52,11 +49,11 @@ namespace Tizen.TV.Service.ViewPlugin
         public override void Create(FluxView myView, Entity entity)
         {
             base.Create(myView, entity);
-            FocusLine = FocusLineEffect.NONE;
+            FocusLine = FocusLineEffect.None;
 
             mainImageBox = new ImageBox();
-            mainImageBox.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent;
-            mainImageBox.LayoutParam.HeightResizePolicy = ResizePolicyTypes.MatchParent;
+            mainImageBox.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+            mainImageBox.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             mainImageBox.InputEnabler["Touch"] = false;
             mainImageBox.InputEnabler["Tap"] = false;
             mainImageBox.UnitCornerRadiusSizeType = UnitCornerRadiusSizeTypes.Middle;

@@ -5,6 +5,7 @@ using Tizen.TV.FLUX;
 using Tizen.TV.Service.ViewPlugin;
 using Tizen.TV.Service.ViewPlugin.Common;
 using Tizen.TV.FLUX.Component;
+using Tizen.NUI;
 
 namespace Tizen.TV.Service.ViewPlugin
 {
@@ -95,11 +96,11 @@ namespace Tizen.TV.Service.ViewPlugin
 
             // Icon and title sit side by side across the full card, right-aligned with no gap and
             // nudged down by 2 units.
-            iconTextLayout = new Layout(LayoutTypes.LAYOUT_HORIZONTAL)
+            iconTextLayout = new Layout(LayoutTypes.Linear)
             {
                 UnitSize = cardSize,
             };
-            iconTextLayout.LayoutParam.Align = Aligns.RIGHT_H;
+            iconTextLayout.LayoutParam.Align = Aligns.TopRight;
             iconTextLayout.LayoutParam.ItemGap = 0;
             iconTextLayout.LayoutParam.Padding.Top = 2;
             mainImageBox.Add(iconTextLayout);
@@ -119,7 +120,7 @@ namespace Tizen.TV.Service.ViewPlugin
                 ThemeTextColorPreset = "CP_Info1100",
                 TextWeight = "QuavilorOneUI_600",
                 PointSize = Constant.T24,
-                OverflowOption = TextBox.Overflow.ELLIPSIS_END,
+                OverflowOption = TextOverflowMode.Ellipsis,
                 HorizontalAlign = HorizontalAlignment.Center,
                 VerticalAlign = VerticalAlignment.Center,
             };

@@ -8,15 +8,12 @@ using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.CoBA.Core.Common;
 using Tizen.TV.Service.CoBA.Core.Manager;
 using Tizen.TV.Service.ViewPlugin.Common;
 using Tizen.TV.Service.ViewPlugin.Page;
 using Tizen.TV.UIFW.UIConfig;
 
 using NUI = Tizen.NUI;
-using Util = Tizen.TV.Service.ViewPlugin.Common.SharedUtil;
-using adata = Tizen.TV.Service.CoBA.Core.Context.ApplicationSensingData;
 
 namespace Tizen.TV.Service.ViewPlugin
 {
@@ -50,21 +47,21 @@ namespace Tizen.TV.Service.ViewPlugin
         /// progress bar. CreateInfoLayout builds them once, and each focused tile re-adds the
         /// shared overlay to its own media.
         /// </summary>
-        private static Component.Layout infoBaseLayout = null;
-        private static Component.Layout infoLayout = null;
+        private static FLUX.Component.Layout infoBaseLayout = null;
+        private static FLUX.Component.Layout infoLayout = null;
 
-        private static Component.Layout leftTimeLayout = null;
-        private static Component.TextBox leftTimeTextBox = null;
+        private static FLUX.Component.Layout leftTimeLayout = null;
+        private static FLUX.Component.TextBox leftTimeTextBox = null;
 
-        private static Component.Layout progressLayout = null;
+        private static FLUX.Component.Layout progressLayout = null;
         #endregion
 
-        private Component.Layout        badgeLayout = null;
-        private Component.Layout        badgeBGLayout = null;
-        private Component.TextBox       badge = null;
+        private FLUX.Component.Layout        badgeLayout = null;
+        private FLUX.Component.Layout        badgeBGLayout = null;
+        private FLUX.Component.TextBox       badge = null;
 
         private HomeVideoSourceState    sourceState = HomeVideoSourceState.None;
-        private NUI.Timer               showMorphingTimer = null;
+        private Tizen.NUI.Timer               showMorphingTimer = null;
         private bool                    applyMorphing = false;
 
         private HomeVideoController videoController = null;
@@ -184,11 +181,11 @@ namespace Tizen.TV.Service.ViewPlugin
                         // The handler must be detached before the timer is disposed, so a tick
                         // already queued cannot reach a destroyed view. Both steps run on the
                         // event thread at Priority1.
-                        showMorphingTimer.Tick -= new NUI.EventHandlerWithReturnType<object, NUI.Timer.TickEventArgs, bool>(ShowMorphingTimerTick);
+                        showMorphingTimer.Tick -= new Tizen.NUI.EventHandlerWithReturnType<object, Tizen.NUI.Timer.TickEventArgs, bool>(ShowMorphingTimerTick);
                     }
                     EraseUtil.DisposeAndEraseTimer(ref showMorphingTimer);
                 }
-            }, null, FSEventManager.Priority.Priority1);
+            }, null, FSEventManager.Priority.Mid);
 
             EraseUtil.DisposeAndEraseLayout(ref badgeLayout);
             EraseUtil.DisposeAndEraseLayout(ref badgeBGLayout);
@@ -412,14 +409,14 @@ namespace Tizen.TV.Service.ViewPlugin
             // delay when focus returns during a morph, so only one tick follows the latest morph.
             if (showMorphingTimer == null)
             {
-                showMorphingTimer = new NUI.Timer(300);
-                showMorphingTimer.Tick += new NUI.EventHandlerWithReturnType<object, NUI.Timer.TickEventArgs, bool>(ShowMorphingTimerTick);
+                showMorphingTimer = new Tizen.NUI.Timer(300);
+                showMorphingTimer.Tick += new Tizen.NUI.EventHandlerWithReturnType<object, Tizen.NUI.Timer.TickEventArgs, bool>(ShowMorphingTimerTick);
             }
             showMorphingTimer.Stop();
             showMorphingTimer.Start();
         }
 
-        private bool ShowMorphingTimerTick(object source, NUI.Timer.TickEventArgs e)
+        private bool ShowMorphingTimerTick(object source, Tizen.NUI.Timer.TickEventArgs e)
         {
             FSLogger.DebugC($"[{label}]");
             // Focus may be lost within the 300 ms delay; in that case the overlay is hidden rather
@@ -467,16 +464,16 @@ namespace Tizen.TV.Service.ViewPlugin
             videoControlCallback = new VideoControlCallback(SetMediaControl);
         }
 
-        public override void OnHovered(object source, NUI.BaseComponents.View.HoverEventArgs e)
+        public override void OnHovered(object source, Tizen.NUI.BaseComponents.View.HoverEventArgs e)
         {
             FSLogger.DebugC($"OnHovered {ClassID} - {InstanceID}");
 
-            NUI.PointStateType stateType = e.Hover.GetState(0);
+            Tizen.NUI.PointStateType stateType = e.Hover.GetState(0);
             FSLogger.InfoC($"stateType : {stateType.ToString()}");
             switch (stateType)
             {
-                case NUI.PointStateType.Down:
-                case NUI.PointStateType.Motion:
+                case Tizen.NUI.PointStateType.Down:
+                case Tizen.NUI.PointStateType.Motion:
                     // Pointer down or motion over the tile resets the controller's tune flag;
                     // other hover states are ignored.
                     videoController?.ResetTuneFlag();
@@ -527,7 +524,7 @@ namespace Tizen.TV.Service.ViewPlugin
                     {
                         Update(MyEntity);
                     }
-                }, new FSEventManager.Object(null), FSEventManager.Priority.Priority0);
+                }, new FSEventManager.Object(null), FSEventManager.Priority.High);
             }
         }
 
@@ -636,7 +633,7 @@ namespace Tizen.TV.Service.ViewPlugin
 
                 // These fields are copied only for the Atsc_DigitalThird source type. For other
                 // source types they stay unset.
-                if (extension.source_type == (int)Broadcast.TVService.Types.Source.Atsc_DigitalThird)
+                if (extension.source_type == (int)Broadcast.TVService.Types.Source.DTV)
                 {
                     sourceData.app_id = extension.app_id;
                     sourceData.mode = extension.mode;
@@ -743,7 +740,7 @@ namespace Tizen.TV.Service.ViewPlugin
         {
             if (badgeLayout == null)
             {
-                badgeLayout = new Component.Layout(LayoutTypes.Relative);
+                badgeLayout = new FLUX.Component.Layout(LayoutTypes.Absolute);
                 badgeLayout.UnitSize = viewSize;
                 badgeLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fixed;
                 badgeLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
@@ -753,21 +750,21 @@ namespace Tizen.TV.Service.ViewPlugin
                 badgeLayout.LayoutParam.ItemGap = 0;
                 media?.Add(badgeLayout);
 
-                badgeBGLayout = new Component.Layout(LayoutTypes.Relative);
-                badgeBGLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FitToChildren;
-                badgeBGLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FitToChildren;
+                badgeBGLayout = new FLUX.Component.Layout(LayoutTypes.Absolute);
+                badgeBGLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Wrap;
+                badgeBGLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Wrap;
                 badgeBGLayout.LayoutParam.Padding.Left = 2;
                 badgeBGLayout.LayoutParam.Padding.Right = 2;
-                badgeBGLayout.LayoutParam.Align = Aligns.Right;
+                badgeBGLayout.LayoutParam.Align = Aligns.TopRight;
                 badgeBGLayout.LayoutParam.ItemGap = 0;
                 badgeLayout.Add(badgeBGLayout);
 
-                badge = new Component.TextBox("C_TextBoxSingleLine_01") { ThemeTextColorChip = "CC_Basic1100", PointSize = Constant.T16, TextWeight = "QuavilorOneUI_700" };
+                badge = new FLUX.Component.TextBox("C_TextBoxSingleLine_01") { ThemeTextColorChip = "CC_Basic1100", PointSize = Constant.T16, TextWeight = "QuavilorOneUI_700" };
                 // The badge is at least 5 units wide and 4 units high. Its background pads 2 units
                 // on each side and sits 1 unit from the tile's top-right corner.
                 badge.UnitSize = new UnitSize(5, 4);
-                badge.HorizontalAlign = NUI.HorizontalAlignment.Center;
-                badge.VerticalAlign = NUI.VerticalAlignment.Center;
+                badge.HorizontalAlign = Tizen.NUI.HorizontalAlignment.Center;
+                badge.VerticalAlign = Tizen.NUI.VerticalAlignment.Center;
                 badge.OverflowOption = 3;
                 badge.MinimumUnitSize.Width = 5;
                 badgeBGLayout.Add(badge);
@@ -778,19 +775,19 @@ namespace Tizen.TV.Service.ViewPlugin
         {
             if (infoBaseLayout == null)
             {
-                infoBaseLayout = new Component.Layout(LayoutTypes.Relative)
+                infoBaseLayout = new FLUX.Component.Layout(LayoutTypes.Absolute)
                 {
                     UnitSize = new UnitSize(infoLayoutWidth, viewSize.Height),
                     Name = "VideoInfoBaseLayout"
                 };
                 infoBaseLayout.LayoutParam.Align = Aligns.BottomLeft;
 
-                infoLayout = new Component.Layout(LayoutTypes.Relative)
+                infoLayout = new FLUX.Component.Layout(LayoutTypes.Absolute)
                 {
                     Name = "VideoInfoLayout"
                 };
                 infoLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
-                infoLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Resizing;
+                infoLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fixed;
                 infoLayout.LayoutParam.ItemGap = 0;
                 infoLayout.LayoutParam.Align = Aligns.BottomCenter;
                 infoLayout.LayoutParam.Padding.Top = 3;
@@ -799,21 +796,21 @@ namespace Tizen.TV.Service.ViewPlugin
                 infoBaseLayout.Add(infoLayout);
 
                 // Left Time Layout
-                leftTimeLayout = new Layout(LayoutTypes.Relative);
+                leftTimeLayout = new Layout(LayoutTypes.Absolute);
                 leftTimeLayout.UnitSizeHeight = 4;
                 leftTimeLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
-                leftTimeLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Resizing;
-                leftTimeLayout.LayoutParam.Align = Aligns.LeftBottom;
+                leftTimeLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fixed;
+                leftTimeLayout.LayoutParam.Align = Aligns.BottomLeft;
                 leftTimeLayout.LayoutParam.Padding.Right = 1;
                 infoLayout?.Add(leftTimeLayout);
                 
                 // Left Time TextBox
-                leftTimeTextBox = new Component.TextBox("C_TextBoxSingleLine_01")
+                leftTimeTextBox = new FLUX.Component.TextBox("C_TextBoxSingleLine_01")
                 {
                     ThemeTextColorChip = "CC_Basic1100",
                     PointSize = Constant.T16,
                     TextWeight = "QuavilorOneUI_600",
-                    HorizontalAlign = NUI.HorizontalAlignment.End,
+                    HorizontalAlign = Tizen.NUI.HorizontalAlignment.End,
                 };
                 leftTimeTextBox.UnitSizeHeight = 4;
                 leftTimeTextBox.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
@@ -823,7 +820,7 @@ namespace Tizen.TV.Service.ViewPlugin
                 leftTimeLayout?.Add(leftTimeTextBox);
 
                 // Progress Layout
-                progressLayout = new Component.Layout(LayoutTypes.Linear)
+                progressLayout = new FLUX.Component.Layout(LayoutTypes.Linear)
                 {
                     Name = "VideoProgressLayout"
                 };
@@ -833,7 +830,7 @@ namespace Tizen.TV.Service.ViewPlugin
                 infoLayout?.Add(progressLayout);
 
                 // Progress Bar
-                progressBar = new Component.ProgressBarStack("C_ProgressBarStack_01");
+                progressBar = new FLUX.Component.ProgressBarStack("C_ProgressBarStack_01");
                 progressBar.UnitSizeHeight = 1;
                 progressBar.MinValue = 0;
                 progressBar.MaxValue = 100;

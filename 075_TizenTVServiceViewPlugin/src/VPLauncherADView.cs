@@ -3,6 +3,7 @@ using Tizen.TV.FLUX.Component;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.ViewPlugin.Common;
+using Tizen.NUI;
 
 
 namespace Tizen.TV.Service.ViewPlugin
@@ -29,14 +30,14 @@ namespace Tizen.TV.Service.ViewPlugin
         {
             base.Create(myView, entity);
 
-            titleLayout = new Layout(LayoutTypes.Flex)
+            titleLayout = new Layout(LayoutTypes.FlexH)
             {
                 PivotPoint = PivotPoint.TopCenter,
                 ParentOrigin = ParentOrigin.BottomCenter,
                 PositionUsesPivotPoint = true
             };
-            titleLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.MatchResource;
-            titleLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchResource;
+            titleLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Reserved;
+            titleLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Reserved;
             titleLayout.LayoutParam.Align = Aligns.BottomLeft;
             // The layout hangs below the image box, pivoted at top centre onto its bottom centre,
             // with the caption aligned to the bottom left.

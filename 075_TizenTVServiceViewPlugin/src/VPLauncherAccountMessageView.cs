@@ -4,6 +4,7 @@ using Tizen.TV.FLUX.Component;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.ViewPlugin.Common;
+using Tizen.NUI;
 
 namespace Tizen.TV.Service.ViewPlugin
 {
@@ -73,8 +74,8 @@ namespace Tizen.TV.Service.ViewPlugin
             {
                 LayoutParam =
                 {
-                    WidthResizePolicy = ResizePolicyTypes.MatchUnitSize,
-                    HeightResizePolicy = ResizePolicyTypes.MatchUnitSize
+                    WidthResizePolicy = ResizePolicyTypes.Fixed,
+                    HeightResizePolicy = ResizePolicyTypes.Fixed
                 },
                 UnitCornerRadius = new Vector4(2.0f),
                 InputEnabler =
@@ -89,16 +90,16 @@ namespace Tizen.TV.Service.ViewPlugin
             imageBox.UIDirectionChangedEvent += UIDirectionChangedEvent;
             myView.Add(imageBox);
 
-            bgLayout = new Layout(LayoutTypes.Relative)
+            bgLayout = new Layout(LayoutTypes.Absolute)
             {
                 UnitSize = unfocusedSize,
                 LayoutParam = {
                     Padding = {
                         Left = leftPadding
                     },
-                    WidthResizePolicy = ResizePolicyTypes.MatchUnitSize,
-                    HeightResizePolicy = ResizePolicyTypes.MatchUnitSize,
-                    Align = Aligns.MiddleLeft
+                    WidthResizePolicy = ResizePolicyTypes.Fixed,
+                    HeightResizePolicy = ResizePolicyTypes.Fixed,
+                    Align = Aligns.LeftCenter
                 }
             };
             imageBox.Add(bgLayout);
@@ -119,14 +120,14 @@ namespace Tizen.TV.Service.ViewPlugin
             // Attached to the image box rather than added to it, and pivoted at top centre onto
             // the bottom centre, so the caption hangs just below the tile instead of being laid
             // out inside it.
-            displayTextLayout = new Layout(LayoutTypes.Flex)
+            displayTextLayout = new Layout(LayoutTypes.FlexH)
             {
                 PivotPoint = PivotPoint.TopCenter,
                 ParentOrigin = ParentOrigin.BottomCenter,
                 PositionUsesPivotPoint = true
             };
-            displayTextLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.MatchResource;
-            displayTextLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchResource;
+            displayTextLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Reserved;
+            displayTextLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Reserved;
             displayTextLayout.LayoutParam.Align = Aligns.BottomCenter;
             displayTextLayout.LayoutParam.Padding.Top = 1;
             displayTextLayout.UpdateLayout();

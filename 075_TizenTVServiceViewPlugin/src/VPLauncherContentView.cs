@@ -1,5 +1,6 @@
 using Tizen.TV.FLUX;
 using Tizen.TV.Service.CoBA.Common;
+using Tizen.TV.Service.CoBA.BPI;
 
 namespace Tizen.TV.Service.ViewPlugin
 {

@@ -155,7 +155,7 @@ namespace Tizen.TV.Service.ViewPlugin
         {
             if (tooltipLayout == null)
             {
-                tooltipLayout = new Layout(LayoutTypes.LinearLayout)
+                tooltipLayout = new Layout(LayoutTypes.Linear)
                 {
                     PivotPoint = Tizen.NUI.PivotPoint.TopCenter,
                     ParentOrigin = Tizen.NUI.ParentOrigin.BottomCenter,
@@ -182,7 +182,7 @@ namespace Tizen.TV.Service.ViewPlugin
                 // call.
                 tooltip = new Tooltip("C_TooltipMultiLine_02", currentTooltipText)
                 {
-                    ArrowPosition = Tooltip.ArrowImagePosition.Top,
+                    ArrowPosition = Tooltip.ArrowImagePosition.TopCenter,
                 };
 
                 tooltip.InputEnabler["Touch"] = false;

@@ -14,7 +14,6 @@ using Tizen.TV.Service.ViewPlugin.Common;
 using Tizen.TV.UIFW.UIConfig;
 
 
-using Colors = Tizen.TV.FLUX.Component.Constant.Colors;
 using BPIEntity = Tizen.TV.Service.CoBA.BPI.Entity;
 
 namespace Tizen.TV.Service.ViewPlugin
@@ -138,7 +137,7 @@ namespace Tizen.TV.Service.ViewPlugin
             this.smallIcon = viewSize.Height < 10;
 
             //1. Icon & subtitle
-            this.iconSubtitleLayout = new Layout(LayoutTypes.LinearLayout)
+            this.iconSubtitleLayout = new Layout(LayoutTypes.Linear)
             {
                 UnitSize = viewSize,
                 PositionUsesPivotPoint = true,
@@ -148,8 +147,8 @@ namespace Tizen.TV.Service.ViewPlugin
             this.iconSubtitleLayout.LayoutParam.Align = Aligns.Center;
             this.iconSubtitleLayout.LayoutParam.ItemGap = 1;
             this.iconSubtitleLayout.LayoutParam.Padding.Top = this.smallIcon ? 0 : 1;
-            this.iconSubtitleLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.WrapContent;
-            this.iconSubtitleLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.WrapContent;
+            this.iconSubtitleLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Wrap;
+            this.iconSubtitleLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Wrap;
             // Both layouts are children of mainImageBox, centred on the same full-size box, so
             // icon and title overlap the image rather than stacking in one column.
             mainImageBox.Add(this.iconSubtitleLayout);
@@ -182,16 +181,16 @@ namespace Tizen.TV.Service.ViewPlugin
             this.iconSubtitleLayout.Add(this.subtitle);
 
             ///2. Title
-            this.titleLayout = new Layout(LayoutTypes.LinearLayout)
+            this.titleLayout = new Layout(LayoutTypes.Linear)
             {
                 UnitSize = viewSize,
                 PositionUsesPivotPoint = true,
                 ParentOrigin = ParentOrigin.Center,
                 PivotPoint = PivotPoint.Center
             };
-            this.titleLayout.LayoutParam.Align = Aligns.Top;
-            this.titleLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.WrapContent;
-            this.titleLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.WrapContent;
+            this.titleLayout.LayoutParam.Align = Aligns.TopLeft;
+            this.titleLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Wrap;
+            this.titleLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Wrap;
             this.titleLayout.LayoutParam.Padding.Bottom = this.smallIcon ? 0 : 1;
             mainImageBox.Add(this.titleLayout);
 

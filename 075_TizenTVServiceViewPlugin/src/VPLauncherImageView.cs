@@ -147,7 +147,7 @@ namespace Tizen.TV.Service.ViewPlugin
 			if (this.infoTrayLayout == null)
 			{
 				FSLogger.DebugC("Create");
-				this.infoTrayLayout = new Layout(LayoutTypes.LayoutHF)
+				this.infoTrayLayout = new Layout(LayoutTypes.Linear)
 				{
 					UnitSize = this.viewSize
 				};
@@ -263,8 +263,8 @@ namespace Tizen.TV.Service.ViewPlugin
 							}
 							int pid = p.Id; // get my app pid
 							var info = new BoostCsfsInfo();
-							info.parent.frameworkType = BoostTypeFramework.BoostTypeFramework_Csfs;
-							info.csfsEvent = BoostCsfsEvent.BoostCsfsOnSelect;
+							info.parent.frameworkType = BoostTypeFramework.BOOST_CSFS;
+							info.csfsEvent = BoostCsfsEvent.BOOST_CSFS_EVENT_USER_REQUEST_START;
 							info.boostingTimeMs = 0;
 							FSLogger.InfoC("Boost Down : com.quavilor.tv.home.media");
 							boost.BoostRequestByAppId("com.quavilor.tv.home.media", pid, out info);

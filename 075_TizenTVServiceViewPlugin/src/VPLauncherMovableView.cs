@@ -48,7 +48,7 @@ namespace Tizen.TV.Service.ViewPlugin
 			// bgLayout. The icon is attached to the tile, not to the layout.
 			using var check = new CheckTime("Create LauncherMovableView");
 			Focusable = true;
-			bgLayout = new Layout(LayoutTypes.LayoutHF)
+			bgLayout = new Layout(LayoutTypes.Linear)
 			{
 				Name = "textFlexV",
 				UnitSize = PortraitMode ? new UnitSize(15, 13) : new UnitSize(22, 19),
@@ -57,7 +57,7 @@ namespace Tizen.TV.Service.ViewPlugin
 				PositionUsesPivotPoint = true
 			};
 			bgLayout.LayoutParam.ItemGap = 1;
-			bgLayout.LayoutParam.Align = Aligns.CenterHorizontal;
+			bgLayout.LayoutParam.Align = Aligns.TopCenter;
 			myView.Add(this.bgLayout);
 
 			this.imageTile = new ImageTileBasic("C_ImageTileBasic_03")
@@ -91,7 +91,7 @@ namespace Tizen.TV.Service.ViewPlugin
 				TextWeight = "QuavilorOneUI_600",
 				HorizontalAlign = HorizontalAlignment.Center,
 				VerticalAlign = VerticalAlignment.Center,
-				OverflowOption = (int)TextOverFlowOptionTypes.Ellipsis
+				OverflowOption = (int)TextOverflowMode.Ellipsis
 			};
 
 			title.InputEnabler["Touch"] = false;

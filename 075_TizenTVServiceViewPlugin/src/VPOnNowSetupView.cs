@@ -88,11 +88,11 @@ namespace Tizen.TV.Service.ViewPlugin
 
             // The order matters: dummyBgLayout goes into the view first, then bgLayout inside it,
             // and both are laid out before the child parts are added.
-            dummyBgLayout = new Layout(LayoutTypes.BASE) { UnitSize = myViewSize };
-            dummyBgLayout.LayoutParam.Align = Aligns.BASE;
+            dummyBgLayout = new Layout(LayoutTypes.Frame) { UnitSize = myViewSize };
+            dummyBgLayout.LayoutParam.Align = Aligns.TopLeft;
             myView.Add(dummyBgLayout);
 
-            bgLayout = new Layout(LayoutTypes.BASE) { UnitSize = totalSize };
+            bgLayout = new Layout(LayoutTypes.Frame) { UnitSize = totalSize };
             bgLayout.LayoutParam.Padding.Left = 10;
             bgLayout.LayoutParam.Padding.Top = 5;
             bgLayout.LayoutParam.ItemGap = 3;

@@ -3,6 +3,7 @@ using Tizen.TV.FLUX.Component;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.ViewPlugin.Common;
+using Tizen.NUI;
 
 namespace Tizen.TV.Service.ViewPlugin
 {
@@ -64,7 +65,7 @@ namespace Tizen.TV.Service.ViewPlugin
 
             base.Create(myView, entity);
 
-            bgLayout = new Layout(LayoutTypes.Custom) { UnitSize = totalSize };
+            bgLayout = new Layout(LayoutTypes.Absolute) { UnitSize = totalSize };
 
             // Padding and gap place the description 5 units from the left and 6 from the top, with
             // 3 units between the description and the button.
@@ -88,7 +89,7 @@ namespace Tizen.TV.Service.ViewPlugin
         /// </summary>
         private void CreateParts()
         {
-            description = new TextBox("C_TextBoxMultiLine_01") { UnitSize = titleSize, ThemeTextColorChip = "CC_Basic1100", TextWeight = "QuavilorOneUI_500", PointSize = Constant.T32, OverflowOption = OverflowOption.Wrap, HorizontalAlign = HorizontalAlignment.Begin };
+            description = new TextBox("C_TextBoxMultiLine_01") { UnitSize = titleSize, ThemeTextColorChip = "CC_Basic1100", TextWeight = "QuavilorOneUI_500", PointSize = Constant.T32, OverflowOption = TextBox.OverFlowOption3, HorizontalAlign = HorizontalAlignment.Begin };
             // Touch and tap are disabled on the description and button, so only focus navigation
             // reaches the tile.
             description.InputEnabler["Touch"] = false;
@@ -102,7 +103,7 @@ namespace Tizen.TV.Service.ViewPlugin
             button.InputEnabler["Tap"] = false;
             if (button.GetElement("Label") is TextBox btn)
             {
-                btn.OverflowOption = OverflowOption.Truncate;
+                btn.OverflowOption = TextOverflowOptions.Truncate;
             }
             bgLayout.Add(button);
         }

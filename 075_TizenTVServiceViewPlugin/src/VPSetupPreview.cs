@@ -86,12 +86,12 @@ namespace Tizen.TV.Service.ViewPlugin
             dummyBgLayout.UnitPositionX = (SystemProperty.Instance.UIDirection == UIDirection.RTL ? -3 : 3);
             dummyBgLayout.UnitPositionY = -8;
             MyFluxView.UnitSize = (CurrentState.IsWideWindow ? myViewSize_Wide : myViewSize);
-            dummyBgLayout.LayoutParam.Align = Aligns.Bottom;
+            dummyBgLayout.LayoutParam.Align = Aligns.BottomLeft;
             myView.Add(dummyBgLayout);
 
             bgLayout = new Layout();
             bgLayout.UnitSize = (CurrentState.IsWideWindow ? totalSize_Wide : totalSize);
-            bgLayout.LayoutParam.Align = Aligns.RightBottom;
+            bgLayout.LayoutParam.Align = Aligns.BottomRight;
             bgLayout.LayoutParam.ItemGap = 0;
             bgLayout.UnitCornerRadius = 2f;
             // The background layout goes inside the dummy layout, so the tile's corner radius and
@@ -114,7 +114,7 @@ namespace Tizen.TV.Service.ViewPlugin
             title.ThemeTextColorChip = "CC_Basic1100";
             title.TextWeight = "QuavilorOneUI_700";
             title.PointSize = Constant.T40;
-            title.OverflowOption = OverflowOptions.CharacterWrap;
+            title.OverflowOption = TextBox.OverFlowOption3;
             title.HorizontalAlign = HorizontalAlignment.Begin;
             // Touch and tap are disabled on the texts and the button, so only the tile itself
             // reacts to pointer input.
@@ -127,7 +127,7 @@ namespace Tizen.TV.Service.ViewPlugin
             subtitle.ThemeTextColorChip = "CC_Basic180";
             subtitle.TextWeight = "QuavilorOneUI_600";
             subtitle.PointSize = Constant.T20;
-            subtitle.OverflowOption = OverflowOptions.CharacterWrap;
+            subtitle.OverflowOption = TextBox.OverFlowOption3;
             subtitle.HorizontalAlign = HorizontalAlignment.Begin;
             subtitle.VerticalAlign = VerticalAlignment.Top;
             subtitle.InputEnabler["Touch"] = false;

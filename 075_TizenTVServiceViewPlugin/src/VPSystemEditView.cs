@@ -6,7 +6,6 @@ using Tizen.TV.FLUX.Component;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
-using Tizen.TV.Service.CoBA.Types;
 using Tizen.TV.Service.ViewPlugin.Common;
 using Tizen.TV.Service.ViewPlugin.Page;
 using Tizen.TV.System;
@@ -48,7 +47,7 @@ namespace Tizen.TV.Service.ViewPlugin
                 mainImage.ThemeOverlayColorPreset = "CP_Info1100";
                 mainImage.UnitSize = new UnitSize(8, 8);
             }
-            bgLayout.LayoutParam.Align = Aligns.Bottom;
+            bgLayout.LayoutParam.Align = Aligns.BottomLeft;
             bgLayout.LayoutParam.Padding.Top = 2;
             imageTile.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Plane110";
             // Touch, tap and hover are turned off on the inner tile; hover is handled by this
@@ -153,15 +152,15 @@ namespace Tizen.TV.Service.ViewPlugin
                 {
                     // Pivot at top center placed at the tile's bottom center hangs the tooltip
                     // just below the tile, scaled to 0.833 of its size.
-                    tooltipLayout = new Layout(LayoutTypes.LAYOUT_HORIZONTAL)
+                    tooltipLayout = new Layout(LayoutTypes.Linear)
                     {
                         PivotPoint = PivotPoint.TopCenter,
                         ParentOrigin = ParentOrigin.BottomCenter,
                         PositionUsesPivotPoint = true,
                         Scale = new Vector3(0.833f, 0.833f, 1.0f)
                     };
-                    tooltipLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FitToChildren;
-                    tooltipLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FitToChildren;
+                    tooltipLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Wrap;
+                    tooltipLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Wrap;
                     tooltipLayout.LayoutParam.Padding.Top = 2;
                     imageTile.Attach(tooltipLayout);
                 }
@@ -170,7 +169,7 @@ namespace Tizen.TV.Service.ViewPlugin
                 if (null == tooltip)
                 {
                     tooltip = new Tooltip("C_TooltipMultiLine_02", tooltipText){
-                        ArrowPosition = Tooltip.ArrowImagePosition.Top
+                        ArrowPosition = Tooltip.ArrowImagePosition.TopCenter
                     };
                     tooltip.InputEnabler["Touch"] = false;
                     tooltip.InputEnabler["Tap"] = false;

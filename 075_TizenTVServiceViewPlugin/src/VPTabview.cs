@@ -91,17 +91,17 @@ namespace Tizen.TV.Service.ViewPlugin
             NoScale = true;
 
             // bg layout
-            bgLayout = new Layout(LayoutTypes.ColumnHorizontal) { UnitSize = unfocusedSize };
-            bgLayout.LayoutParam.Align = Aligns.MidCenter;
+            bgLayout = new Layout(LayoutTypes.Linear) { UnitSize = unfocusedSize };
+            bgLayout.LayoutParam.Align = Aligns.Center;
             myView.Add(bgLayout);
 
             // bg Frame Layout
-            bgFrame = new Layout(LayoutTypes.FloatingLayout) { UnitSize = unfocusedTabSize };
-            bgFrame.LayoutParam.Align = Aligns.MidCenter;
+            bgFrame = new Layout(LayoutTypes.Absolute) { UnitSize = unfocusedTabSize };
+            bgFrame.LayoutParam.Align = Aligns.Center;
             bgLayout.Add(bgFrame);
 
             // bg Layout
-            roundedBGLayout = new(LayoutTypes.ColumnHorizontal)
+            roundedBGLayout = new(LayoutTypes.Linear)
             {
                 UnitSize = unfocusedTabSize,
                 UnitCornerRadius = 4,
@@ -113,8 +113,8 @@ namespace Tizen.TV.Service.ViewPlugin
             roundedBGLayout.Hide();
 
             // title layout
-            titleLayout = new Layout(LayoutTypes.RowLayout) { UnitSize = unfocusedTabSize };
-            titleLayout.LayoutParam.Align = Aligns.MidLeft;
+            titleLayout = new Layout(LayoutTypes.Linear) { UnitSize = unfocusedTabSize };
+            titleLayout.LayoutParam.Align = Aligns.LeftCenter;
             titleLayout.LayoutParam.ItemGap = 1;
             bgFrame.Add(titleLayout);
 

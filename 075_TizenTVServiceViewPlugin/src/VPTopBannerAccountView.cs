@@ -116,17 +116,17 @@ namespace Tizen.TV.Service.ViewPlugin
             // through UpdateView.
             myView.UnitSize = Page.CurrentState.IsWideWindow ? totalWideSize : totalSize;
 
-            bgFrame = new Layout(LayoutTypes.Layout_Free) { UnitSize = Page.CurrentState.IsWideWindow ? totalWideSize : totalSize, PositionUsesPivotPoint = true };
-            bgFrame.LayoutParam.WidthResizePolicy = ResizePolicyTypes.UseParent;
-            bgFrame.LayoutParam.HeightResizePolicy = ResizePolicyTypes.UseParent;
-            bgFrame.LayoutParam.Align = Aligns.AlignHFillVFill;
+            bgFrame = new Layout(LayoutTypes.Absolute) { UnitSize = Page.CurrentState.IsWideWindow ? totalWideSize : totalSize, PositionUsesPivotPoint = true };
+            bgFrame.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+            bgFrame.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
+            bgFrame.LayoutParam.Align = Aligns.Center;
             // Unsubscribed in Destroy before bgFrame is disposed.
             bgFrame.UIDirectionChangedEvent += UIDirectionChangedEvent;
             myView.Add(bgFrame);
 
-            bgImageLayout = new Layout(LayoutTypes.Layout_Linear) { Name = "bgImageLayout" };
-            bgImageLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.UseParent;
-            bgImageLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.UseParent;
+            bgImageLayout = new Layout(LayoutTypes.Linear) { Name = "bgImageLayout" };
+            bgImageLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+            bgImageLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             bgFrame.Add(bgImageLayout);
             
             bgImage = new ImageBox()
@@ -134,29 +134,29 @@ namespace Tizen.TV.Service.ViewPlugin
                 Name = "bgImage",
                 UnitSize = bgSize,
             };
-            bgImage.LayoutParam.WidthResizePolicy = ResizePolicyTypes.UseParent;
+            bgImage.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             bgImageLayout.Add(bgImage);
             
-            bgLayout = new Layout(LayoutTypes.Layout_Linear) { UnitSize = Page.CurrentState.IsWideWindow ? totalWideSize : totalSize };
-            bgLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.UseParent;
-            bgLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.UseParent;
-            bgLayout.LayoutParam.Align = Aligns.AlignHFillVFill;
+            bgLayout = new Layout(LayoutTypes.Linear) { UnitSize = Page.CurrentState.IsWideWindow ? totalWideSize : totalSize };
+            bgLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+            bgLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
+            bgLayout.LayoutParam.Align = Aligns.Center;
             bgFrame.Add(bgLayout);
 
-            contentBGFrame = new Layout(LayoutTypes.Layout_Free) { UnitSize = totalSize };
-            contentBGFrame.LayoutParam.Rearrange = RearrangeRules.RearrangeEnabled;
-            contentBGFrame.LayoutParam.HeightResizePolicy = ResizePolicyTypes.UseParent;
+            contentBGFrame = new Layout(LayoutTypes.Absolute) { UnitSize = totalSize };
+            contentBGFrame.LayoutParam.Rearrange = RearrangeRules.ShownOnly;
+            contentBGFrame.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             bgLayout.Add(contentBGFrame);
 
-            contentBGLayout = new Layout(LayoutTypes.Layout_Linear) { UnitSize = totalSize };
+            contentBGLayout = new Layout(LayoutTypes.Linear) { UnitSize = totalSize };
             contentBGLayout.LayoutParam.ItemGap = 0;
-            contentBGLayout.LayoutParam.Rearrange = RearrangeRules.RearrangeEnabled;
-            contentBGLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.UseParent;
-            contentBGLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.UseParent;
+            contentBGLayout.LayoutParam.Rearrange = RearrangeRules.ShownOnly;
+            contentBGLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+            contentBGLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             contentBGFrame.Add(contentBGLayout);
 
-            textLayout = new Layout(LayoutTypes.Layout_Linear) { Name = "textLayout", UnitSize = textLayoutSize };
-            textLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.UseParent;
+            textLayout = new Layout(LayoutTypes.Linear) { Name = "textLayout", UnitSize = textLayoutSize };
+            textLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             textLayout.LayoutParam.Padding.Top = textLayoutTopPadding;
             textLayout.LayoutParam.Padding.Left = leftPadding;
             textLayout.LayoutParam.ItemGap = textLayoutItemGap;
@@ -166,23 +166,23 @@ namespace Tizen.TV.Service.ViewPlugin
             // contentBGLayout after CreateParts fills it.
             textLayout.UpdateLayout();
 
-            bottomContentLayout = new Layout(LayoutTypes.Layout_HBox) { Name = "bottomContentLayout", UnitSize = bottomLayoutSize };
+            bottomContentLayout = new Layout(LayoutTypes.Linear) { Name = "bottomContentLayout", UnitSize = bottomLayoutSize };
             bottomContentLayout.LayoutParam.Padding.Top = 1;
-            bottomContentLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.UseParent;
+            bottomContentLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             bottomContentLayout.LayoutParam.ItemGap = 0;
             contentBGLayout.Add(bottomContentLayout);
 
-            buttonLayout = new Layout(LayoutTypes.Layout_Linear) { Name = "buttonLayout", UnitSize = buttonLayoutSize };
-            buttonLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.UseParent;
+            buttonLayout = new Layout(LayoutTypes.Linear) { Name = "buttonLayout", UnitSize = buttonLayoutSize };
+            buttonLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             buttonLayout.LayoutParam.Padding.Left = leftPadding;
             buttonLayout.LayoutParam.Padding.Top = buttonTopPadding;
-            buttonLayout.LayoutParam.Align = Aligns.AlignHLeftVFill;
+            buttonLayout.LayoutParam.Align = Aligns.LeftCenter;
             bottomContentLayout.Add(buttonLayout);
             
-            guideLayout = new Layout(LayoutTypes.Layout_Linear) { Name = "guideLayout", UnitSize = guideLayoutSize };
-            guideLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.UseParent;
+            guideLayout = new Layout(LayoutTypes.Linear) { Name = "guideLayout", UnitSize = guideLayoutSize };
+            guideLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             guideLayout.LayoutParam.Padding.Top = guideTopPadding;
-            guideLayout.LayoutParam.Align = Aligns.AlignHREndVFill;
+            guideLayout.LayoutParam.Align = Aligns.RightCenter;
             bottomContentLayout.Add(guideLayout);
 
             CreateParts();

@@ -1,11 +1,11 @@
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
-using Tizen.TV.FLUX.Component.CommonComponent;
 using Tizen.TV.Service.ViewPlugin;
 using Tizen.TV.Service.ViewPlugin.Common;
 using Tizen.TV.Service.ViewPlugin.Page;
 using FSLog = Tizen.TV.Service.CoBA.Common.FSLogger;
+using Tizen.NUI;
 
 namespace Tizen.TV.Service.ViewPlugin
 {
@@ -68,28 +68,28 @@ namespace Tizen.TV.Service.ViewPlugin
       this.UpdateByRotation = true;
 
       // create item background
-      bgFrame = new Layout(LayoutTypes.FreeLayout)
+      bgFrame = new Layout(LayoutTypes.Absolute)
       {
         UnitSize = TotalSize,
         PositionUsesPivotPoint = true
       };
-      bgFrame.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FitToParent;
-      bgFrame.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FitToParent;
+      bgFrame.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+      bgFrame.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
       myView.Add(bgFrame);
 
       // create text layout
-      this.textLayout = new Layout(LayoutTypes.FreeLayout)
+      this.textLayout = new Layout(LayoutTypes.Absolute)
       {
         Name = "bottomGradientLayout",
         UnitSize = TotalSize
       };
       // The title and subtitle stack from the top, below the top padding, with no gap between
       // them, and are centred horizontally.
-      this.textLayout.LayoutParam.Align = Aligns.HorizontalCenter;
+      this.textLayout.LayoutParam.Align = Aligns.TopCenter;
       this.textLayout.LayoutParam.Padding.Top = textTopPadding;
       this.textLayout.LayoutParam.ItemGap = 0;
-      this.textLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FitToParent;
-      this.textLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FitToParent;
+      this.textLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
+      this.textLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
       bgFrame.Add(this.textLayout);
 
       // create title textbox
@@ -126,14 +126,14 @@ namespace Tizen.TV.Service.ViewPlugin
 
 
       // create bottom gradient layout for rotate transition
-      this.bottomGradientLayout = new Layout(LayoutTypes.FreeLayout)
+      this.bottomGradientLayout = new Layout(LayoutTypes.Absolute)
       {
         Name = "bottomGradientLayout",
         UnitSize = TotalSize
       };
       this.bottomGradientLayout.LayoutParam.Align = Aligns.BottomLeft;
-      this.bottomGradientLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FitToParent;
-      this.bottomGradientLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FitToParent;
+      this.bottomGradientLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+      this.bottomGradientLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
       bgFrame.Add(this.bottomGradientLayout);
 
       // create bottom gradient
@@ -146,7 +146,7 @@ namespace Tizen.TV.Service.ViewPlugin
       this.bottomGradient.InputEnabler["Tap"] = false;
       // The gradient stretches to the full width of its layout, and its height comes from
       // bottomGradientSize.
-      this.bottomGradient.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FitToParent;
+      this.bottomGradient.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
 
 
       this.bottomGradientLayout.Add(this.bottomGradient);

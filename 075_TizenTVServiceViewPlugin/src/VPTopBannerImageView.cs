@@ -88,7 +88,7 @@ namespace Tizen.TV.Service.ViewPlugin
             // use the ratio-adjusted 240 by 43 size.
             myView.UnitSize = CurrentState.IsWideWindow ? totalWideSize : totalSize;
 
-            bgFrame = new Layout(LayoutTypes.Flex) { UnitSize = CurrentState.IsWideWindow ? totalWideSize : totalSize, PositionUsesPivotPoint = true };
+            bgFrame = new Layout(LayoutTypes.FlexH) { UnitSize = CurrentState.IsWideWindow ? totalWideSize : totalSize, PositionUsesPivotPoint = true };
             bgFrame.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             bgFrame.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             bgFrame.LayoutParam.Align = Aligns.Center;
@@ -109,11 +109,11 @@ namespace Tizen.TV.Service.ViewPlugin
             bgLayout.LayoutParam.Align = Aligns.Center;
             bgFrame.Add(bgLayout);
 
-            contentBGFrame = new Layout(LayoutTypes.Flex) { Name = "contentBGFrame", UnitSize = totalSize };
+            contentBGFrame = new Layout(LayoutTypes.FlexH) { Name = "contentBGFrame", UnitSize = totalSize };
             bgLayout.Add(contentBGFrame);
 
             textLayout = new Layout(LayoutTypes.Linear) { Name = "bottomGradientLayout", UnitSize = totalSize };
-            textLayout.LayoutParam.Align = Aligns.HorizontalCenter;
+            textLayout.LayoutParam.Align = Aligns.TopCenter;
             textLayout.LayoutParam.Padding.Top = textTopPadding; // Applied design spec: Padding of the above
             textLayout.LayoutParam.ItemGap = 0;
             textLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
@@ -130,21 +130,21 @@ namespace Tizen.TV.Service.ViewPlugin
             // Touch and tap are disabled on the gradient and text so they never take input meant
             // for the tile.
             bottomGradient = new ImageBox() { UnitSize = CurrentState.IsWideWindow ? bottomGradientWideSize : bottomGradientSize };
-            bottomGradient.InputEnabler[InputType.Touch] = false;
-            bottomGradient.InputEnabler[InputType.Tap] = false;
+            bottomGradient.InputEnabler[ReservedInputTypes.Touch] = false;
+            bottomGradient.InputEnabler[ReservedInputTypes.Tap] = false;
             bottomGradient.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             bottomGradientLayout.Add(bottomGradient);
             // The layout is forced here so the gradient height is computed before the text and
             // button layers are added.
             bottomGradientLayout.UpdateLayout(); // for calc bottomgradient height
             title = new TextBox("C_TextBoxMultiLine_01") { UnitSize = titleSize, ThemeTextColorChip = "CC_Basic1100", TextWeight = "QuavilorOneUI_200", PointSize = Constant.T60, HorizontalAlign = Tizen.NUI.HorizontalAlignment.Center, VerticalAlign = Tizen.NUI.VerticalAlignment.Bottom };
-            title.InputEnabler[InputType.Touch] = false;
-            title.InputEnabler[InputType.Tap] = false;
+            title.InputEnabler[ReservedInputTypes.Touch] = false;
+            title.InputEnabler[ReservedInputTypes.Tap] = false;
             textLayout.Add(title);
 
             subtitle = new TextBox("C_TextBoxMultiLine_01") { UnitSize = subtitleSize, ThemeTextColorChip = "CC_Basic1100", TextWeight = "QuavilorOneUI_400", PointSize = Constant.T28, HorizontalAlign = Tizen.NUI.HorizontalAlignment.Center };
-            subtitle.InputEnabler[InputType.Touch] = false;
-            subtitle.InputEnabler[InputType.Tap] = false;
+            subtitle.InputEnabler[ReservedInputTypes.Touch] = false;
+            subtitle.InputEnabler[ReservedInputTypes.Tap] = false;
             textLayout.Add(subtitle);
 
             buttonLayout = new Layout(LayoutTypes.Linear) { Name = "buttonLayout", UnitSize = totalSize };
@@ -156,12 +156,12 @@ namespace Tizen.TV.Service.ViewPlugin
             contentBGFrame.Add(buttonLayout);
 
             button = new ButtonBasicText("C_ButtonBasicText_01") { Name = "button", UnitSize = buttonSize, MinimumUnitSize = buttonSize, MaximumUnitSize = buttonSize };
-            button.InputEnabler[InputType.Touch] = false;
-            button.InputEnabler[InputType.Tap] = false;
+            button.InputEnabler[ReservedInputTypes.Touch] = false;
+            button.InputEnabler[ReservedInputTypes.Tap] = false;
             // The button fits its children, but its minimum and maximum sizes are both buttonSize,
             // so it keeps a fixed size while its label can wrap.
-            button.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FitToChildren; // for multi line
-            button.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FitToChildren; // for multi line
+            button.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Wrap; // for multi line
+            button.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Wrap; // for multi line
             // The label is only adjusted when the template actually provides a TextBox named
             // "Label"; otherwise the overflow option is left at its default.
             if (button.GetElement("Label") is TextBox tempText)

@@ -105,24 +105,24 @@ namespace Tizen.TV.Service.ViewPlugin
             // beyond this size.
             myView.UnitSize = totalSize;
 
-            bgFrame = new Layout(LayoutTypes.VBox) { Name = "bgFrame", PositionUsesPivotPoint = true };
-            bgFrame.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent;
-            bgFrame.LayoutParam.HeightResizePolicy = ResizePolicyTypes.MatchParent;
-            bgFrame.LayoutParam.Align = Aligns.HCenter | Aligns.VCenter;
+            bgFrame = new Layout(LayoutTypes.FlexV) { Name = "bgFrame", PositionUsesPivotPoint = true };
+            bgFrame.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+            bgFrame.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
+            bgFrame.LayoutParam.Align = Aligns.TopCenter | Aligns.LeftCenter;
             myView.Add(bgFrame);
 
-            bgLayout = new Layout(LayoutTypes.VBox) { Name = "bgLayout", UnitSize = windowSize };
+            bgLayout = new Layout(LayoutTypes.FlexV) { Name = "bgLayout", UnitSize = windowSize };
             bgLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fixed;
             bgLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fixed;
             bgFrame.Add(bgLayout);
 
             mediaComponent = new MediaComponent("C_Media_01") { Name = "mediaComponent" };
             mediaComponent.TouchEvent += OnTouchEvent;
-            mediaComponent.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent;
-            mediaComponent.LayoutParam.HeightResizePolicy = ResizePolicyTypes.MatchParent;
+            mediaComponent.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+            mediaComponent.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             bgLayout.Add(mediaComponent);
 
-            leftGradientLayout = new Layout(LayoutTypes.Normal) { Name = "leftGradientLayout", UnitSize = windowSize };
+            leftGradientLayout = new Layout(LayoutTypes.Frame) { Name = "leftGradientLayout", UnitSize = windowSize };
             bgLayout.Add(leftGradientLayout);
 
             leftGradient = new ImageBox() { Name = "leftGradientImage", UnitSize = leftGradientSize, ResourceUrl = VPGUIDef.TOPBANNER_LEFT_GRADIENT };
@@ -130,13 +130,13 @@ namespace Tizen.TV.Service.ViewPlugin
             leftGradient.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fixed;
             leftGradientLayout.Add(leftGradient);
 
-            bottomGradientLayout = new Layout(LayoutTypes.Normal) { Name = "bottomGradientLayout", UnitSize = windowSize };
+            bottomGradientLayout = new Layout(LayoutTypes.Frame) { Name = "bottomGradientLayout", UnitSize = windowSize };
             bgLayout.Add(bottomGradientLayout);
 
             bottomGradient = new ImageBox() { UnitSize = bottomGradientSize, UnitPositionY = bottomGradientSpreadY };
             bottomGradient.InputEnabler["Touch"] = false;
             bottomGradient.InputEnabler["Tap"] = false;
-            bottomGradient.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent;
+            bottomGradient.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             bottomGradientLayout.Add(bottomGradient);
             // The gradient layout is laid out once here, because its child has a MatchParent
             // width.
@@ -144,7 +144,7 @@ namespace Tizen.TV.Service.ViewPlugin
 
             // The home-specific dim color chip is used only if the theme defines it. Otherwise a
             // general chip is used.
-            dimLayout = new Layout(LayoutTypes.Normal) { Name = "dimLayout", UnitSize = windowSize, UnitPositionY = dimLayoutPositionY,
+            dimLayout = new Layout(LayoutTypes.Frame) { Name = "dimLayout", UnitSize = windowSize, UnitPositionY = dimLayoutPositionY,
                 ThemeBackgroundColorChip = UIFW.UIConfig.ColorChipTable.Instance.ExistColorChip("CC_Home_BG_Dim_Home") ? "CC_Home_BG_Dim_Home" : "CC_BG1298" };
             dimLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fixed;
             dimLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fixed;
@@ -203,9 +203,9 @@ namespace Tizen.TV.Service.ViewPlugin
 
         private void CreateButton()
         {
-            buttonLayout = new Layout(LayoutTypes.Normal) { Name = "buttonLayout", UnitPositionY = buttonUnfocusedPosY };
-            buttonLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.MatchParent;
-            buttonLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent;
+            buttonLayout = new Layout(LayoutTypes.Frame) { Name = "buttonLayout", UnitPositionY = buttonUnfocusedPosY };
+            buttonLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
+            buttonLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             buttonLayout.LayoutParam.Padding.Right = buttonRightPadding;
             buttonLayout.LayoutParam.Align = Aligns.BottomRight;
             bgLayout.Add(buttonLayout);
@@ -216,9 +216,9 @@ namespace Tizen.TV.Service.ViewPlugin
             button.TouchEvent += OnButtonTouchEvent;
             buttonLayout.Add(button);
 
-            indicatorLayout = new Layout(LayoutTypes.Normal) { Name = "indicatorLayout", Opacity = 0.0f };
-            indicatorLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.MatchParent;
-            indicatorLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent;
+            indicatorLayout = new Layout(LayoutTypes.Frame) { Name = "indicatorLayout", Opacity = 0.0f };
+            indicatorLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
+            indicatorLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             indicatorLayout.LayoutParam.Padding.Bottom = 3;
             indicatorLayout.LayoutParam.Align = Aligns.BottomCenter;
             bgLayout.Add(indicatorLayout);
@@ -603,7 +603,7 @@ namespace Tizen.TV.Service.ViewPlugin
             finally
             {
                 button.ThemeColor["PlaneColorInternal"].ColorPreset = buttonBackgroundColor;
-                button.ThemeTextColorPreset = buttonTextColor;
+                button.ThemeColor[TextBox.TextThemeColor].ColorPreset = buttonTextColor;
             }
             FSLogger.ErrorC("buttonBackgroundColor : %s1, buttonTextColor : %s2", buttonBackgroundColor, buttonTextColor);
         }
@@ -689,7 +689,7 @@ namespace Tizen.TV.Service.ViewPlugin
                 jsonMapPair.Add("VideoState", "Completed");
                 NotifyViewPluginEvent(jsonMapPair.ToJsonString());
                 jsonMapPair.Dispose();
-            }, null, FSEventManager.Priority.Slightly);
+            }, null, FSEventManager.Priority.Low);
         }
 
         public override string Doxygen()

@@ -103,7 +103,7 @@ namespace Tizen.TV.Service.ViewPlugin
 
             //Background
             myView.UnitSize = Page.CurrentState.IsWideWindow ? totalWideSize : totalSize;
-            bgFrame = new MyLayout(LayoutTypes.Grid)
+            bgFrame = new MyLayout(LayoutTypes.FlexH)
             {
                 UnitSize = Page.CurrentState.IsWideWindow ? totalWideSize : totalSize,
                 PositionUsesPivotPoint = true
@@ -114,7 +114,7 @@ namespace Tizen.TV.Service.ViewPlugin
             bgFrame.LayoutParam.Align = Aligns.Center;
             myView.Add(bgFrame);
 
-            bgImageLayout = new MyLayout(LayoutTypes.Dynamic)
+            bgImageLayout = new MyLayout(LayoutTypes.Absolute)
             {
                 Name = "bgImageLayout"
             };
@@ -130,7 +130,7 @@ namespace Tizen.TV.Service.ViewPlugin
             bgImage.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             bgImageLayout.Add(bgImage);
 
-            bgLayout = new MyLayout(LayoutTypes.Dynamic)
+            bgLayout = new MyLayout(LayoutTypes.Absolute)
             {
                 UnitSize = Page.CurrentState.IsWideWindow ? totalWideSize : totalSize,
             };
@@ -139,27 +139,27 @@ namespace Tizen.TV.Service.ViewPlugin
             bgLayout.LayoutParam.Align = Aligns.Center;
             bgFrame.Add(bgLayout);
 
-            contentBGFrame = new MyLayout(LayoutTypes.Grid)
+            contentBGFrame = new MyLayout(LayoutTypes.FlexH)
             {
                 UnitSize = totalSize
             };
-            contentBGFrame.LayoutParam.Rearrange = RearrangeRules.FitContent;
+            contentBGFrame.LayoutParam.Rearrange = RearrangeRules.ShownOnly;
             contentBGFrame.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             bgLayout.Add(contentBGFrame);
 
-            contentBGLayout = new MyLayout(LayoutTypes.Dynamic)
+            contentBGLayout = new MyLayout(LayoutTypes.Absolute)
             {
                 UnitSize = totalSize
             };
             // This sets contentBGFrame again, not contentBGLayout; contentBGLayout only receives
             // the fill-to-parent policies.
-            contentBGFrame.LayoutParam.Rearrange = RearrangeRules.FitContent;
+            contentBGFrame.LayoutParam.Rearrange = RearrangeRules.ShownOnly;
             contentBGLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             contentBGLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             contentBGFrame.Add(contentBGLayout);
 
             //Subtitle
-            textLayout = new MyLayout(LayoutTypes.Dynamic)
+            textLayout = new MyLayout(LayoutTypes.Absolute)
             {
                 UnitSize = textLayoutSize
             };
@@ -172,7 +172,7 @@ namespace Tizen.TV.Service.ViewPlugin
             contentBGLayout.Add(textLayout);
             textLayout.UpdateLayout();
 
-            subtextLayout = new MyLayout(LayoutTypes.Dynamic)
+            subtextLayout = new MyLayout(LayoutTypes.Absolute)
             {
                 UnitSize = subtextLayoutSize
             };
@@ -183,21 +183,21 @@ namespace Tizen.TV.Service.ViewPlugin
             subtextLayout.UpdateLayout();
 
             //Button
-            buttonLayout = new MyLayout(LayoutTypes.Dynamic)
+            buttonLayout = new MyLayout(LayoutTypes.Absolute)
             {
                 UnitSize = buttonLayoutSize
             };
             buttonLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             buttonLayout.LayoutParam.Padding.Right = buttonRightPadding;
             buttonLayout.LayoutParam.Padding.Top = 1;
-            buttonLayout.LayoutParam.Align = Aligns.CenterRight;
+            buttonLayout.LayoutParam.Align = Aligns.RightCenter;
             contentBGLayout.Add(buttonLayout);
 
             // CreateParts needs textLayout, subtextLayout and buttonLayout to exist already,
             // because it adds the text boxes and the button into them.
             CreateParts();
 
-            bottomGradientLayout = new MyLayout(LayoutTypes.Dynamic)
+            bottomGradientLayout = new MyLayout(LayoutTypes.Absolute)
             {
                 Name = "bottomGradientLayout",
                 UnitSize = Page.CurrentState.IsWideWindow ? totalWideSize : totalSize
@@ -303,11 +303,11 @@ namespace Tizen.TV.Service.ViewPlugin
         {
             // DisposeAndErase takes the field by ref, so each field is left null after it is
             // disposed.
-            button.DisposeAndErase(ref button);
-            subtitle.DisposeAndErase(ref subtitle);
-            title.DisposeAndErase(ref title);
-            guide.DisposeAndErase(ref guide);
-            description.DisposeAndErase(ref description);
+            EraseUtil.DisposeAndErase(ref button);
+            EraseUtil.DisposeAndErase(ref subtitle);
+            EraseUtil.DisposeAndErase(ref title);
+            EraseUtil.DisposeAndErase(ref guide);
+            EraseUtil.DisposeAndErase(ref description);
         }
 
         public override void Destroy()
@@ -317,17 +317,17 @@ namespace Tizen.TV.Service.ViewPlugin
             // outermost, last, before the base class tears down the view.
             DestroyParts();
 
-            textLayout.DisposeAndErase(ref textLayout);
-            subtextLayout.DisposeAndErase(ref subtextLayout);
-            buttonLayout.DisposeAndErase(ref buttonLayout);
-            bottomGradient.DisposeAndErase(ref bottomGradient);
-            bottomGradientLayout.DisposeAndErase(ref bottomGradientLayout);
-            contentBGLayout.DisposeAndErase(ref contentBGLayout);
-            contentBGFrame.DisposeAndErase(ref contentBGFrame);
-            bgImage.DisposeAndErase(ref bgImage);
-            bgImageLayout.DisposeAndErase(ref bgImageLayout);
-            bgLayout.DisposeAndErase(ref bgLayout);
-            bgFrame.DisposeAndErase(ref bgFrame);
+            EraseUtil.DisposeAndErase(ref textLayout);
+            EraseUtil.DisposeAndErase(ref subtextLayout);
+            EraseUtil.DisposeAndErase(ref buttonLayout);
+            EraseUtil.DisposeAndErase(ref bottomGradient);
+            EraseUtil.DisposeAndErase(ref bottomGradientLayout);
+            EraseUtil.DisposeAndErase(ref contentBGLayout);
+            EraseUtil.DisposeAndErase(ref contentBGFrame);
+            EraseUtil.DisposeAndErase(ref bgImage);
+            EraseUtil.DisposeAndErase(ref bgImageLayout);
+            EraseUtil.DisposeAndErase(ref bgLayout);
+            EraseUtil.DisposeAndErase(ref bgFrame);
             base.Destroy();
         }
 

@@ -77,41 +77,41 @@ namespace Tizen.TV.Service.ViewPlugin
 			UpdateByRotation = true;
 
 			// Background
-			bgLayout = new Layout(LayoutTypes.Layout_Horizontal);
+			bgLayout = new Layout(LayoutTypes.Linear);
 			bgLayout.Name = "TopBannerLayout";
 			bgLayout.LayoutParam.ItemGap = 0;
-			bgLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.ChildMaxClamp;
-			bgLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.ChildMaxClamp;
+			bgLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Wrap;
+			bgLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Wrap;
 			myView.Add(bgLayout);
 
 			// left layout
-			leftLayout = new Layout(LayoutTypes.Layout_HorizontalCenter);
+			leftLayout = new Layout(LayoutTypes.Linear);
 			leftLayout.Name = "leftLayout";
-			leftLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.ChildMaxClamp;
+			leftLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Wrap;
 			leftLayout.LayoutParam.Align = Aligns.Center;
 			leftLayout.LayoutParam.ItemGap = 0;
 
 			bgLayout.Add(leftLayout);
 			// media comes from the base class and is reparented into the left column. It keeps its
 			// child-clamp policies so that UnitSize alone decides its extent.
-			media.LayoutParam.HeightResizePolicy = ResizePolicyTypes.ChildMaxClamp;
-			media.LayoutParam.WidthResizePolicy = ResizePolicyTypes.ChildMaxClamp;
+			media.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Wrap;
+			media.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Wrap;
 			leftLayout.Add(media);
 
 			// right layout
-			rightLayout = new Layout(LayoutTypes.Layout_Vertical);
+			rightLayout = new Layout(LayoutTypes.FlexV);
 			rightLayout.Name = "rightLayout";
-			rightLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.ChildMaxClamp;
+			rightLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Wrap;
 			rightLayout.LayoutParam.Align = Aligns.Center;
 			rightLayout.LayoutParam.ItemGap = 0;
 
 			bgLayout.Add(rightLayout);
-			topInfoLayout = new Layout(LayoutTypes.Layout_Vertical);
-			topInfoLayout.LayoutParam.Align = Aligns.Left;
+			topInfoLayout = new Layout(LayoutTypes.FlexV);
+			topInfoLayout.LayoutParam.Align = Aligns.TopLeft;
 			rightLayout.Add(topInfoLayout);
 
-			bottomInfoLayout = new Layout(LayoutTypes.Layout_Vertical);
-			bottomInfoLayout.LayoutParam.Align = Aligns.Left;
+			bottomInfoLayout = new Layout(LayoutTypes.FlexV);
+			bottomInfoLayout.LayoutParam.Align = Aligns.TopLeft;
 			rightLayout.Add(bottomInfoLayout);
 
 			logo = new ImageBox();
@@ -131,7 +131,7 @@ namespace Tizen.TV.Service.ViewPlugin
 			title.InputEnabler["Tap"] = false;
 			topInfoLayout.Add(title);
 
-			subLayout = new Layout(LayoutTypes.Layout_Horizontal);
+			subLayout = new Layout(LayoutTypes.Linear);
 			subLayout.LayoutParam.ItemGap = 2;
 			topInfoLayout.Add(subLayout);
 
@@ -157,7 +157,7 @@ namespace Tizen.TV.Service.ViewPlugin
 			subtitle2.InputEnabler["Tap"] = false;
 			subLayout.Add(subtitle2);
 
-			progressBarlayout = new Layout(LayoutTypes.Layout_Vertical);
+			progressBarlayout = new Layout(LayoutTypes.FlexV);
 			progressBarlayout.LayoutParam.Align = Aligns.Center;
 			bottomInfoLayout.Add(progressBarlayout);
 
@@ -181,11 +181,11 @@ namespace Tizen.TV.Service.ViewPlugin
 			bottomInfoLayout.Add(button);
 
 			// for bottom gradient
-			bottomGradientLayout = new Layout(LayoutTypes.Layout_Vertical);
+			bottomGradientLayout = new Layout(LayoutTypes.FlexV);
 			bottomGradientLayout.Name = "bottomGradientLayout";
 			bottomGradientLayout.LayoutParam.Align = Aligns.BottomCenter;
-			bottomGradientLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.ChildMaxClamp;
-			bottomGradientLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.ChildMaxClamp;
+			bottomGradientLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Wrap;
+			bottomGradientLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Wrap;
 
 			// Both gradients are added to leftLayout after media, so they are drawn over the
 			// video.
@@ -196,16 +196,16 @@ namespace Tizen.TV.Service.ViewPlugin
 			};
 			bottomGradient.InputEnabler["Touch"] = false;
 			bottomGradient.InputEnabler["Tap"] = false;
-			bottomGradient.LayoutParam.HeightResizePolicy = ResizePolicyTypes.UnitInPixels;
-			bottomGradient.LayoutParam.WidthResizePolicy = ResizePolicyTypes.ChildMaxClamp;
+			bottomGradient.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fixed;
+			bottomGradient.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Wrap;
 			bottomGradientLayout.Add(bottomGradient);
 			bottomGradientLayout.UpdateLayout();
 
 			// for right gradient
-			rightGradientLayout = new Layout(LayoutTypes.Layout_Vertical);
+			rightGradientLayout = new Layout(LayoutTypes.FlexV);
 			rightGradientLayout.Name = "rightGradientLayout";
-			rightGradientLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.ChildMaxClamp;
-			rightGradientLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.ChildMaxClamp;
+			rightGradientLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Wrap;
+			rightGradientLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Wrap;
 			// keep rtl off in right gradient layout
 			rightGradientLayout.LayoutParam.Align = Aligns.TopRight;
 			// The right gradient is anchored top-right with RTL disabled, so it stays at the edge
@@ -219,8 +219,8 @@ namespace Tizen.TV.Service.ViewPlugin
 			};
 			rightGradient.InputEnabler["Touch"] = false;
 			rightGradient.InputEnabler["Tap"] = false;
-			rightGradient.LayoutParam.HeightResizePolicy = ResizePolicyTypes.ChildMaxClamp;
-			rightGradient.LayoutParam.WidthResizePolicy = ResizePolicyTypes.UnitInPixels;
+			rightGradient.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Wrap;
+			rightGradient.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fixed;
 			rightGradientLayout.Add(rightGradient);
 			rightGradientLayout.UpdateLayout();
 

@@ -12,9 +12,7 @@ using Tizen.TV.Service.CoBA.BPI;
 using BPI = Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.ViewPlugin.Common;
 using Tizen.TV.Service.CoBA.Core;
-using Tizen.TV.Service.CoBA.EngineInterface;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.CoBA.Two;
 
 using Tizen.TV.UIFW.UIConfig;
 using Tizen.TV.Service.ViewPlugin.Page;
@@ -210,7 +208,7 @@ namespace Tizen.TV.Service.ViewPlugin
             // An always-on title covers the tile while focused, so audio is muted on focus.
             if (titleShowAttribute == "AlwaysOn")
             {
-                Singleton<VP.Common.TVServiceController>.GetInstance().MuteAudio(1);
+                Singleton<Common.TVServiceController>.GetInstance().MuteAudio(1);
             }
         }
 
@@ -276,7 +274,7 @@ namespace Tizen.TV.Service.ViewPlugin
             // deactivation.
             if ((isAtsc30 || isPC144) && CurrentState.WindowFocused)
             {
-                Singleton<VP.Common.TVServiceController>.GetInstance().DeactivateSource();
+                Singleton<Common.TVServiceController>.GetInstance().DeactivateSource();
                 if (isAtsc30)
                 {
                     HomeVideoController.deactivateATSC3_0 = true;
@@ -314,18 +312,18 @@ namespace Tizen.TV.Service.ViewPlugin
                     // mode is left.
                     if (audioOnly)
                     {
-                        Singleton<VP.Common.TVServiceController>.GetInstance().MuteAudio(1);
+                        Singleton<Common.TVServiceController>.GetInstance().MuteAudio(1);
                         audioOnly = false;
                     }
                     else if (IsFocused && CurrentState.Shown)
                     {
                         if (isSetMedia)
                         {
-                            Singleton<VP.Common.TVServiceController>.GetInstance().MuteAV(1);
+                            Singleton<Common.TVServiceController>.GetInstance().MuteAV(1);
                         }
                         else if (isRecent)
                         {
-                            Singleton<VP.Common.TVServiceController>.GetInstance().MuteAudio(1);
+                            Singleton<Common.TVServiceController>.GetInstance().MuteAudio(1);
                         }
                     }
                     break;
@@ -361,18 +359,18 @@ namespace Tizen.TV.Service.ViewPlugin
                     {
                         media.HideMainContent();
                         media.MainContentView = null;
-                        Singleton<VP.Common.TVServiceController>.GetInstance().MuteAV(1);
+                        Singleton<Common.TVServiceController>.GetInstance().MuteAV(1);
                     }
 
                     if (audioOnly)
                     {
-                        Singleton<VP.Common.TVServiceController>.GetInstance().MuteAudio(1);
+                        Singleton<Common.TVServiceController>.GetInstance().MuteAudio(1);
                         audioOnly = false;
                     }
 
                     if (titleShowAttribute == "AlwaysOn")
                     {
-                        Singleton<VP.Common.TVServiceController>.GetInstance().MuteAudio(1);
+                        Singleton<Common.TVServiceController>.GetInstance().MuteAudio(1);
                     }
 
                     break;
@@ -388,7 +386,7 @@ namespace Tizen.TV.Service.ViewPlugin
                         // sending a video mute.
                         if (!byChannelKey)
                         {
-                            Singleton<VP.Common.TVServiceController>.GetInstance().MuteVideo(1);
+                            Singleton<Common.TVServiceController>.GetInstance().MuteVideo(1);
                         }
                         media.HideMainContent();
                         media.MainContentView = null;
@@ -450,7 +448,7 @@ namespace Tizen.TV.Service.ViewPlugin
                     if (!HomeVideoUtil.IsMuteAutoPlaySound())
                     {
                         Log.Debug("Unmute only audio");
-                        Singleton<VP.Common.TVServiceController>.GetInstance().MuteAudio(0);
+                        Singleton<Common.TVServiceController>.GetInstance().MuteAudio(0);
                     }
                     else
                     {
@@ -524,12 +522,12 @@ namespace Tizen.TV.Service.ViewPlugin
                 if (!HomeVideoUtil.IsMuteAutoPlaySound())
                 {
                     Log.Debug("ShowMedia 2 - UnmuteAV");
-                    Singleton<VP.Common.TVServiceController>.GetInstance().MuteAV(0);
+                    Singleton<Common.TVServiceController>.GetInstance().MuteAV(0);
                 }
                 else
                 {
                     Log.Debug("ShowMedia 2 - UnmuteVideo&MuteAudio");
-                    Singleton<VP.Common.TVServiceController>.GetInstance().MuteVideo(0);
+                    Singleton<Common.TVServiceController>.GetInstance().MuteVideo(0);
                 }
 
                 Log.Debug("ShowMedia End");
@@ -799,8 +797,8 @@ namespace Tizen.TV.Service.ViewPlugin
             if (textLayout == null)
             {
                 textLayout = new Layout();
-                textLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FILL_TO_PARENT;
-                textLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FILL_TO_PARENT;
+                textLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
+                textLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
                 textLayout.LayoutParam.ItemGap = 0;
                 textLayout.UnitSize = viewSize;
                 // The text layout is a child of the media component, so it needs media to exist.
@@ -810,17 +808,17 @@ namespace Tizen.TV.Service.ViewPlugin
             if (isLock)
             {
                 textLayout.LayoutParam.Padding.Bottom = 5;
-                textLayout.LayoutParam.Align = Aligns.Left_Bottom;
+                textLayout.LayoutParam.Align = Aligns.BottomLeft;
             }
             else if (isRecent)
             {
                 textLayout.UnitSize = viewSize;
                 textLayout.LayoutParam.Padding.Bottom = 1;
-                textLayout.LayoutParam.Align = errorMsg == null ? Aligns.Left_Bottom : Aligns.LC;
+                textLayout.LayoutParam.Align = errorMsg == null ? Aligns.BottomLeft : Aligns.LeftCenter;
             }
             else
             {
-                textLayout.LayoutParam.Align = Aligns.LC;
+                textLayout.LayoutParam.Align = Aligns.LeftCenter;
                 textLayout.LayoutParam.Padding.Bottom = 0;
             }
             // The layout is always created hidden. TextTileVisibility decides whether it appears.
@@ -843,7 +841,7 @@ namespace Tizen.TV.Service.ViewPlugin
                 titleTextBox.PointSize = Constant.T24;
                 titleTextBox.HorizontalAlign = HorizontalAlignment.Center;
                 titleTextBox.VerticalAlign = VerticalAlignment.Center;
-                titleTextBox.OverflowOption = Component.TextBox.OverflowType.MarqueeSwitch;
+                titleTextBox.OverflowOption = TextBox.OverFlowOption4;
                 
                 titleTextBox.InputEnabler["Touch"] = false;
                 titleTextBox.InputEnabler["Tap"] = false;
@@ -894,11 +892,11 @@ namespace Tizen.TV.Service.ViewPlugin
         {
             if (channelLockSubtitleLayout == null)
             {
-                channelLockSubtitleLayout = new Layout(LayoutTypes.Horizontal) { UnitSizeHeight = 5, UnitSizeWidth = viewSize.Width - GetTextPadding() };
-                channelLockSubtitleLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FIT_TO_CHILDREN;
-                channelLockSubtitleLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FIT_TO_CHILDREN;
+                channelLockSubtitleLayout = new Layout(LayoutTypes.Linear) { UnitSizeHeight = 5, UnitSizeWidth = viewSize.Width - GetTextPadding() };
+                channelLockSubtitleLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Wrap;
+                channelLockSubtitleLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Wrap;
                 channelLockSubtitleLayout.LayoutParam.ItemGap = 2;
-                channelLockSubtitleLayout.LayoutParam.Align = Aligns.LC;
+                channelLockSubtitleLayout.LayoutParam.Align = Aligns.LeftCenter;
                 textLayout.Add(channelLockSubtitleLayout);
             }
 
@@ -907,7 +905,7 @@ namespace Tizen.TV.Service.ViewPlugin
                 channelNumberTextBox = new TextBox("C_TextBoxSingleLine_01") { ThemeTextColorChip = "CC_Basic180", TextWeight = "QuavilorOneUI_600", PointSize = Constant.T24 };
                 channelNumberTextBox.UnitSizeHeight = 5;
                 channelNumberTextBox.HorizontalAlign = HorizontalAlignment.End;
-                channelNumberTextBox.OverflowOption = Component.TextBox.OverflowType.Clip;
+                channelNumberTextBox.OverflowOption = TextOverflowOptions.Truncate;
                 channelLockSubtitleLayout.Add(channelNumberTextBox);
             }
             channelNumberTextBox.Text = channelNumber;
@@ -918,7 +916,7 @@ namespace Tizen.TV.Service.ViewPlugin
                 channelNameTextBox = new TextBox("C_TextBoxSingleLine_01") { ThemeTextColorChip = "CC_Basic1100", TextWeight = "QuavilorOneUI_700", PointSize = Constant.T24 };
                 channelNameTextBox.UnitSizeHeight = 5;
                 channelNameTextBox.HorizontalAlign = HorizontalAlignment.Begin;
-                channelNameTextBox.OverflowOption = Component.TextBox.OverflowType.MarqueeSwitch;
+                channelNameTextBox.OverflowOption = TextBox.OverFlowOption4;
                 channelLockSubtitleLayout.Add(channelNameTextBox);
             }
             channelNameTextBox.Text = channelName;
@@ -934,7 +932,7 @@ namespace Tizen.TV.Service.ViewPlugin
                 subTitle2TextBox.UnitSizeHeight = 7;
                 subTitle2TextBox.HorizontalAlign = HorizontalAlignment.Center;
                 subTitle2TextBox.VerticalAlign = VerticalAlignment.Center;
-                subTitle2TextBox.OverflowOption = Component.TextBox.OverflowType.MarqueeSwitch;
+                subTitle2TextBox.OverflowOption = TextBox.OverFlowOption4;
                 subTitle2TextBox.InputEnabler["Touch"] = false;
                 subTitle2TextBox.InputEnabler["Tap"] = false;
                 textLayout.Add(subTitle2TextBox);
@@ -945,7 +943,7 @@ namespace Tizen.TV.Service.ViewPlugin
             if (subtitle1Layout == null)
             {
                 subtitle1Layout = new Layout() { UnitSizeHeight = 5 };
-                subtitle1Layout.LayoutParam.Align = Aligns.Left_Bottom;
+                subtitle1Layout.LayoutParam.Align = Aligns.BottomLeft;
                 textLayout.Add(subtitle1Layout);
             }
             subtitle1Layout.UnitSizeWidth = viewSize.Width;
@@ -955,7 +953,7 @@ namespace Tizen.TV.Service.ViewPlugin
                 subTitle1TextBox.UnitSizeHeight = 6;
                 subTitle1TextBox.HorizontalAlign = HorizontalAlignment.Center;
                 subTitle1TextBox.VerticalAlign = VerticalAlignment.Center;
-                subTitle1TextBox.OverflowOption = Component.TextBox.OverflowType.Clip;
+                subTitle1TextBox.OverflowOption = TextOverflowOptions.Truncate;
                 subTitle1TextBox.InputEnabler["Touch"] = false;
                 subTitle1TextBox.InputEnabler["Tap"] = false;
                 subtitle1Layout.Add(subTitle1TextBox);
@@ -974,7 +972,7 @@ namespace Tizen.TV.Service.ViewPlugin
             // capped at 24 units; for example, a measured 30 becomes 24. Empty text gives 0.
             if (!string.IsNullOrEmpty(text))
             {
-                TextBox titleText = new TextBox("C_TextBoxSingleLine_01") { PointSize = Constant.T24, VerticalAlign = VerticalAlignment.Center, UnitSize = new UnitSize(2, 5), TextWeight = "QuavilorOneUI_700", ThemeTextColorChip = "CC_Basic1100", OverflowOption = Component.TextBox.OverflowType.End, Text = text };
+                TextBox titleText = new TextBox("C_TextBoxSingleLine_01") { PointSize = Constant.T24, VerticalAlign = VerticalAlignment.Center, UnitSize = new UnitSize(2, 5), TextWeight = "QuavilorOneUI_700", ThemeTextColorChip = "CC_Basic1100", OverflowOption = TextOverflowMode.Ellipsis, Text = text };
                 titleText.UpdateLayout();
                 int value = titleText.UnitSizeWidth;
                 EraseUtil.DisposeAndErase<TextBox>(ref titleText);
@@ -1262,6 +1260,18 @@ namespace Tizen.TV.Service.ViewPlugin
 
             public string left_time_info { get; set; }
             public string left_hour_min_info { get; set; }
+            public string app_id { get; set; }
+            public string mode { get; set; }
+            public string region_id { get; set; }
+            public string lic_data { get; set; }
+            public string drm_file_path { get; set; }
+            public string qualifier1_name { get; set; }
+            public string qualifier1_value { get; set; }
+            public string qualifier2_name { get; set; }
+            public string qualifier2_value { get; set; }
+            public string payload_url { get; set; }
+            public string distributor_app_id { get; set; }
+            public string boot_file_path { get; set; }
         }
         protected int GetFocusedWidth()
         {

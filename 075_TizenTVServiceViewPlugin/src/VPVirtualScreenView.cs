@@ -162,18 +162,18 @@ namespace Tizen.TV.Service.ViewPlugin
 
                 myView.Add(wrapperComponent);
 
-                thumbnailLayout = new Layout(LayoutTypes.LinearLayout_Horizontal)
+                thumbnailLayout = new Layout(LayoutTypes.Linear)
                 {
                     LayoutParam =
                     {
-                        HeightResizePolicy = ResizePolicyTypes.ResizeToParent,
-                        WidthResizePolicy = ResizePolicyTypes.ResizeToParent,
+                        HeightResizePolicy = ResizePolicyTypes.FillToParent,
+                        WidthResizePolicy = ResizePolicyTypes.FillToParent,
                         Padding =
                         {
                             Right = 2,
                             Bottom = 1
                         },
-                        Align = Aligns.LinearLayout_RightBottom
+                        Align = Aligns.BottomRight
                     }
                 };
                 if (VPGUIDef.ROUND_CORNER_SUPPORT)
@@ -195,8 +195,8 @@ namespace Tizen.TV.Service.ViewPlugin
                 };
                 textBox.InputEnabler["Touch"] = false;
                 textBox.InputEnabler["Tap"] = false;
-                textBox.LayoutParam.HeightResizePolicy = ResizePolicyTypes.ResizeToParent;
-                textBox.LayoutParam.WidthResizePolicy = ResizePolicyTypes.ResizeToParent;
+                textBox.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
+                textBox.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
                 thumbnailLayout.Add(textBox);
 
                 CreateVSC();
@@ -394,8 +394,8 @@ namespace Tizen.TV.Service.ViewPlugin
                 Name = "EdenVSComponent",
                 LayoutParam =
                 {
-                    WidthResizePolicy = ResizePolicyTypes.ResizeToParent,
-                    HeightResizePolicy = ResizePolicyTypes.ResizeToParent
+                    WidthResizePolicy = ResizePolicyTypes.FillToParent,
+                    HeightResizePolicy = ResizePolicyTypes.FillToParent
                 }
             };
             virtualScreenComponent.InputEnabler["Touch"] = false;

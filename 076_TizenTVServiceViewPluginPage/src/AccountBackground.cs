@@ -34,16 +34,16 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             // assignment after it relies on the layouts created here.
             if (bgFrame == null)
             {
-                bgFrame = new Layout(LayoutTypes.Vertical) { Name = "accountLayerbgFrame" };
+                bgFrame = new Layout(LayoutTypes.FlexV) { Name = "accountLayerbgFrame" };
                 bgFrame.UnitSize = VPGUIConfig.WINDOW_SIZE;
-                bgFrame.LayoutParam.Rearrange = RearrangeRules.FromLeft;
+                bgFrame.LayoutParam.Rearrange = RearrangeRules.ShownOnly;
                 bgFrame.LayoutParam.ItemGap = 0;
                 bgFrame.DispatchTouchEvents = false;
                 bgFrame.DispatchGestureEvents = false;
                 rootLayout.Add(bgFrame);
 
 
-                bgLayout = new Layout(LayoutTypes.Horizontal) { Name = "accountBgLayout" };
+                bgLayout = new Layout(LayoutTypes.Linear) { Name = "accountBgLayout" };
                 bgLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fixed;
                 bgLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fixed;
                 bgLayout.LayoutParam.ItemGap = 0;
@@ -55,7 +55,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 bgLayout.LayoutParam.EnableRTL = true;
                 bgFrame.Add(bgLayout);
 
-                contentLayout = new Layout(LayoutTypes.Vertical) { Name = "accountContentFlevVLayout" };
+                contentLayout = new Layout(LayoutTypes.FlexV) { Name = "accountContentFlevVLayout" };
                 contentLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fixed;
                 contentLayout.LayoutParam.ItemGap = 0;
                 contentLayout.LayoutParam.EnableRTL = true;
@@ -63,18 +63,18 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 contentLayout.LayoutParam.Padding.Top = 13;
                 bgLayout.Add(contentLayout);
 
-                accountBGLayout = new Layout(LayoutTypes.Horizontal) { Name = "accountBGLayout", UnitSizeHeight = 34 };
+                accountBGLayout = new Layout(LayoutTypes.Linear) { Name = "accountBGLayout", UnitSizeHeight = 34 };
                 accountBGLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fixed;
                 accountBGLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
                 accountBGLayout.LayoutParam.ItemGap = 0;
                 contentLayout.Add(accountBGLayout);
 
-                indicatorLayout = new Layout(LayoutTypes.Vertical) { Name = "indicatorLayout", UnitSizeWidth = 6 };
+                indicatorLayout = new Layout(LayoutTypes.FlexV) { Name = "indicatorLayout", UnitSizeWidth = 6 };
                 indicatorLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fixed;
                 indicatorLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
                 indicatorLayout.LayoutParam.Padding.Top = 8;
                 indicatorLayout.LayoutParam.ItemGap = 0;
-                indicatorLayout.LayoutParam.Align = Aligns.VCenter;
+                indicatorLayout.LayoutParam.Align = Aligns.LeftCenter;
                 // The arrow is rotated again whenever the UI direction changes, so a language
                 // switch at runtime flips it without rebuilding the page.
                 indicatorLayout.UIDirectionChangedEvent += UIDirectionChangedEvent;
@@ -90,9 +90,9 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 IndicatorDirection();
                 indicatorLayout.Add(indicator);
 
-                layerLayout = new Layout(LayoutTypes.Horizontal) { Name = "accountLayout" };
+                layerLayout = new Layout(LayoutTypes.Linear) { Name = "accountLayout" };
                 layerLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fixed;
-                layerLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToSibling;
+                layerLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Shared;
                 layerLayout.LayoutParam.ItemGap = 0;
                 accountBGLayout.Add(layerLayout);
                 bgFrame.UpdateLayout();

@@ -67,7 +67,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         public void CreateEditIcon()
         {
             FSLogger.Debug();
-            this.iconLayout = new Layout(LayoutTypes.Row)
+            this.iconLayout = new Layout(LayoutTypes.Linear)
             { UnitSize = new UnitSize(6, 1), ParentOrigin = ParentOrigin.BottomCenter, PivotPoint = PivotPoint.TopCenter, PositionUsesPivotPoint = true };
 
             iconLayout.LayoutParam.ItemGap = 0;

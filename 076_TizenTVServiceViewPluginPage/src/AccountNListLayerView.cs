@@ -43,24 +43,24 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         {
             base.CreateViews(parent);
 
-            layerBg = new Layout(Tizen.TV.FLUX.Component.LayoutTypes.Grid)
+            layerBg = new Layout(Tizen.TV.FLUX.Component.LayoutTypes.FlexH)
             {
                 Name = "layerBg",
             };
-            layerBg.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fill;
-            layerBg.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fill;
-            layerBg.LayoutParam.Rearrange = RearrangeRules.Vertical;
+            layerBg.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+            layerBg.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
+            layerBg.LayoutParam.Rearrange = RearrangeRules.ShownOnly;
             layerBg.LayoutParam.ItemGap = 0;
             parentLayout.Add(layerBg);
 
-            baseAccountListLayout = new Layout(Tizen.TV.FLUX.Component.LayoutTypes.Table)
+            baseAccountListLayout = new Layout(Tizen.TV.FLUX.Component.LayoutTypes.FlexH)
             {
                 Name = "baseAccountListLayout",
             };
-            baseAccountListLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fill;
-            baseAccountListLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fill;
+            baseAccountListLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+            baseAccountListLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             baseAccountListLayout.LayoutParam.ItemGap = 0;
-            baseAccountListLayout.LayoutParam.Align = Aligns.CenterVertical;
+            baseAccountListLayout.LayoutParam.Align = Aligns.LeftCenter;
             layerBg.Add(baseAccountListLayout);
 
             baseList = new FSNList(bridge)
@@ -73,7 +73,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 UnitPadding = new Tizen.NUI.Extents((ushort)StyleData.ListLeftPadding, (ushort)StyleData.ListLeftPadding, 0, 0),
             };
             baseList.ItemFocusScaleValue = StyleData.FocusedScale;
-            baseList.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fill;
+            baseList.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             baseList.ExpandingClippingArea = new Tizen.TV.FLUX.Component.Extension.ClippingArea()
             {
                 ExpandingType = "Fixed",

@@ -125,12 +125,12 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             {
                 for (int position = layerBackgroundList.Count; position < layerList.Count; position++)
                 {
-                    Layout bgFrame = new Layout(LayoutTypes.Vertical)
+                    Layout bgFrame = new Layout(LayoutTypes.FlexV)
                     {
                         Name = "contentLayerBackgroundFrame"
                     };
                     bgFrame.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fixed;
-                    bgFrame.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToSibling;
+                    bgFrame.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Shared;
                     bgFrame.ThemeBackgroundColorChip = "CC_BG200";
                     bgFrame.UnitSizeHeight = VPGUIConfig.DEFAULT_LAYER_HEIGHT;
                     bgFrame.UpdateLayout();

@@ -24,16 +24,16 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
             // Holds page content inside the scroll view; its height follows its children, so 24
             // units is only the initial value.
-            bgLayout = new Layout(LayoutTypes.VerticalLayout)
+            bgLayout = new Layout(LayoutTypes.FlexV)
             {
                 Name = "scrollBgLayout",
                 UnitSizeHeight = 24,
             };
             bgLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
-            bgLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.DependOnChildren;
+            bgLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Wrap;
             bgLayout.LayoutParam.ItemGap = 0;
             bgLayout.LayoutParam.Padding.Left = 0;
-            bgLayout.LayoutParam.Align = Aligns.CenterLeft;
+            bgLayout.LayoutParam.Align = Aligns.LeftCenter;
             bgLayout.UpdateLayout();
             scrollView.Add(bgLayout);
         }

@@ -65,9 +65,9 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             };
             // Takes the parent's unit size up front and fills the parent with aspect fill-out, so
             // the backdrop covers the whole screen even when the aspect ratio differs.
-            fullFrameLayout.LayoutParam.Rearrange = RearrangeRules.KeepAspectFillOut;
-            fullFrameLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Parent;
-            fullFrameLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Parent;
+            fullFrameLayout.LayoutParam.Rearrange = RearrangeRules.ShownOnly;
+            fullFrameLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+            fullFrameLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             fullFrameLayout.LayoutParam.ItemGap = 0;
             parentLayout.Add(fullFrameLayout);
             addOnRootLayout = true;
@@ -90,8 +90,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             {
                 Name = "PageBgFrame",
             };
-            bgFrame.LayoutParam.WidthResizePolicy = ResizePolicyTypes.ParentWidth;
-            bgFrame.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Parent;
+            bgFrame.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+            bgFrame.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             bgFrame.LayoutParam.ItemGap = 0;
             fullFrameLayout.Add(bgFrame);
 
@@ -99,8 +99,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             {
                 Name = "PageBgLayout"
             };
-            bgLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Parent;
-            bgLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Parent;
+            bgLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+            bgLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             bgLayout.LayoutParam.ItemGap = 0;
             bgLayout.LayoutParam.Padding.All = 0;
             bgLayout.LayoutParam.ItemGap = 0;
@@ -113,8 +113,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             {
                 Name = "PageBgDimLayout"
             };
-            dimLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Parent;
-            dimLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Parent;
+            dimLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+            dimLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             dimLayout.LayoutParam.ItemGap = 0;
             dimLayout.LayoutParam.Padding.All = 0;
             dimLayout.LayoutParam.ItemGap = 0;
@@ -131,12 +131,12 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
         private void CreateGradient(BackgroundExtension extension)
         {
-            gradientLayout = new Layout(LayoutTypes.Vertical)
+            gradientLayout = new Layout(LayoutTypes.FlexV)
             {
                 Name = "gradientLayout"
             };
-            gradientLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Parent;
-            gradientLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Parent;
+            gradientLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
+            gradientLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             gradientLayout.LayoutParam.ItemGap = 0;
             // Starting top padding; UpdateSize overwrites it with 0 or 46 whenever it sees a
             // change in orientation.
@@ -149,7 +149,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             };
             bottomGradient.UnitSizeHeight = 14;
             bottomGradient.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
-            bottomGradient.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Parent;
+            bottomGradient.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             gradientLayout.Add(bottomGradient);
 
             bottomBgLayout = new Layout
@@ -158,8 +158,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             };
             // ParentWidth height makes the bottom band's height follow the width of its container
             // rather than its height.
-            bottomBgLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.ParentWidth;
-            bottomBgLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Parent;
+            bottomBgLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
+            bottomBgLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             gradientLayout.Add(bottomBgLayout);
 
             UpdateBackgroundColor(extension);

@@ -23,7 +23,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             // The fields are always null when this runs, so the guards never skip creation.
             if (bgLayout == null)
             {
-                bgLayout = new Layout(LayoutTypes.Vertical)
+                bgLayout = new Layout(LayoutTypes.FlexV)
                 {
                     Name = "bgLayout",
                     UnitSize = new UnitSize(VPGUIConfig.CONTENT_WIDTH, VPGUIConfig.WINDOW_UNIT_HEIGHT)

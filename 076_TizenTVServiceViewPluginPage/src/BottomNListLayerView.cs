@@ -36,14 +36,14 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         {
             base.CreateViews(parent);
 
-            layerBg = new Layout(Tizen.TV.FLUX.Component.LayoutTypes.Anchor)
+            layerBg = new Layout(Tizen.TV.FLUX.Component.LayoutTypes.Absolute)
             {
                 Name = "layerBg",
             };
-            layerBg.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fill;
+            layerBg.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             layerBg.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fixed;
             layerBg.UnitSizeHeight = StyleData.LayerHeight;
-            layerBg.LayoutParam.Align = Aligns.Bottom;
+            layerBg.LayoutParam.Align = Aligns.BottomLeft;
 
             layerBg.LayoutParam.Padding.Left = 10;
 

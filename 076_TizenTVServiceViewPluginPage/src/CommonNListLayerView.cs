@@ -206,12 +206,12 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             {
                 base.CreateLayerView();
 
-                layerBg = new Layout(LayoutTypes.LINEAR_VERTICAL)
+                layerBg = new Layout(LayoutTypes.FlexV)
                 {
                     Name = "LayerBg",
                 };
-                layerBg.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FILL_TO_PARENT;
-                layerBg.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FIT_TO_VISIBLE_CHILDREN;
+                layerBg.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+                layerBg.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Wrap;
                 // With full content, the row starts at the screen edge; otherwise the start is
                 // indented by the width of the folded sidebar.
                 layerBg.LayoutParam.Padding.Left = StyleData.FullContent ? 0 : VPGUIConfig.SIDEBAR_FOLDED_WIDTH;
@@ -223,13 +223,13 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 UpdateContentBGLayout();
                 CheckListStatus();
 
-                descriptionLayout = new Layout(LayoutTypes.LINEAR_VERTICAL)
+                descriptionLayout = new Layout(LayoutTypes.FlexV)
                 {
                     UnitSizeHeight = GetDescriptionSize(),
                     Name = "DescriptionArea",
                 };
-                descriptionLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FILL_TO_PARENT;
-                descriptionLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FIT_TO_CHILDREN;
+                descriptionLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+                descriptionLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Wrap;
                 descriptionLayout.LayoutParam.Padding.Top = 0;
                 descriptionLayout.LayoutParam.Padding.Bottom = 0;
                 descriptionLayout.LayoutParam.Padding.Left = StyleData.ListLeftPadding;
@@ -266,14 +266,14 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         {
             if (flexHLayout == null)
             {
-                flexHLayout = new Layout(LayoutTypes.LINEAR_HORIZONTAL)
+                flexHLayout = new Layout(LayoutTypes.Linear)
                 {
                     Name = "flexHLayout"
                 };
                 // WHOLE_ITEMS is the rearrange rule, so items in this row are arranged as whole
                 // items.
-                flexHLayout.LayoutParam.Rearrange = RearrangeRules.WHOLE_ITEMS;
-                flexHLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FILL_TO_PARENT;
+                flexHLayout.LayoutParam.Rearrange = RearrangeRules.ShownOnly;
+                flexHLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
                 flexHLayout.UnitSizeHeight = StyleData.LayerHeight;
                 flexHLayout.LayoutParam.Padding.Left = 0;
                 flexHLayout.LayoutParam.Padding.Right = 0;
@@ -289,12 +289,12 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             {
                 if (fixedAreaBGLayout == null)
                 {
-                    fixedAreaBGLayout = new Layout(LayoutTypes.LINEAR_VERTICAL)
+                    fixedAreaBGLayout = new Layout(LayoutTypes.FlexV)
                     {
                         Name = "fixedAreaBGLayout"
                     };
-                    fixedAreaBGLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FIT_TO_CHILDREN;
-                    fixedAreaBGLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FILL_TO_PARENT;
+                    fixedAreaBGLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Wrap;
+                    fixedAreaBGLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
                     fixedAreaBGLayout.UnitSizeHeight = StyleData.LayerHeight;
 
                     fixedAreaBGLayout.LayoutParam.Padding.Left = 0;
@@ -307,14 +307,14 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
                 if (layerListBackground == null)
                 {
-                    layerListBackground = new Layout(LayoutTypes.LINEAR_VERTICAL)
+                    layerListBackground = new Layout(LayoutTypes.FlexV)
                     {
                         Name = "LayerListBackground"
                     };
                     // The list area keeps its natural width next to the fixed area, which fits its
                     // children.
-                    layerListBackground.LayoutParam.WidthResizePolicy = ResizePolicyTypes.USE_NATURAL_SIZE;
-                    layerListBackground.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FILL_TO_PARENT;
+                    layerListBackground.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Reserved;
+                    layerListBackground.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
                     layerListBackground.UnitSizeHeight = StyleData.LayerHeight;
 
                     layerListBackground.LayoutParam.Padding.Left = 0;
@@ -962,14 +962,14 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
             if (layerTitleLayout == null)
             {
-                layerTitleLayout = new Layout(LayoutTypes.LINEAR_HORIZONTAL)
+                layerTitleLayout = new Layout(LayoutTypes.Linear)
                 {
                     UnitSize = new UnitSize(defaultWidth, layerTitleHeight),
                     PositionUsesPivotPoint = true,
                     ParentOrigin = ParentOrigin.TopLeft,
                     PivotPoint = PivotPoint.TopLeft,
                 };
-                layerTitleLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FILL_TO_PARENT;
+                layerTitleLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
                 layerTitleLayout.UpdateLayout();
 
                 if (flexHLayout != null)
@@ -1007,7 +1007,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                     HorizontalAlign = HorizontalAlignment.Begin,
                     VerticalAlign = VerticalAlignment.Center,
                 };
-                layerTitle.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FILL_TO_PARENT;
+                layerTitle.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
 
                 layerTitleLayout.Add(layerTitle);
                 layerTitleLayout.UpdateLayout();
@@ -1230,7 +1230,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             // background layout just below.
             UpdateListPadding(Focused, true);
             baseList.LayoutParam.ExpandWidthToUIArea = true;
-            baseList.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FILL_TO_PARENT;
+            baseList.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             baseList.ItemClickEvent += OnItemClickEvent;
             baseList.ListEvent += OnListEvent;
             baseList.KeyEvent += OnKeyEvent;

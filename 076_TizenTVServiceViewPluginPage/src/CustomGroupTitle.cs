@@ -32,11 +32,11 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             this.titleShowAttribute = titleShowAttribute;
             this.getLayerFocus = getLayerFocus;
 
-            rootLayout = new Layout(LayoutTypes.LinearLayout);
+            rootLayout = new Layout(LayoutTypes.Linear);
             rootLayout.LayoutParam.ItemGap = 0;
-            rootLayout.LayoutParam.Align = Aligns.MiddleLeft;
-            rootLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.AspectKeepingFitToChild;
-            rootLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.AspectKeepingFitToChild;
+            rootLayout.LayoutParam.Align = Aligns.LeftCenter;
+            rootLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Wrap;
+            rootLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Wrap;
 
             Add(rootLayout);
 
@@ -50,7 +50,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 TextWeight = "QuavilorOneUI_500",
                 OverflowOption = 3 // word based
             };
-            mainText.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fill;
+            mainText.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             rootLayout.Add(mainText);
 
             if (usingSubText == true)
@@ -65,7 +65,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                     TextWeight = "QuavilorOneUI_400",
                     OverflowOption = 3 // word based
                 };
-                subText.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fill;
+                subText.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
                 rootLayout.Add(subText);
             }
 

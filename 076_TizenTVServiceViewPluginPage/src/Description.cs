@@ -89,7 +89,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         {
             if (rootLayout == null)
             {
-                rootLayout = new Layout(LayoutTypes.LayoutFrame);
+                rootLayout = new Layout(LayoutTypes.Frame);
             }
             // The root fills its parent. The title and info rows are stacked inside it by the
             // frame layout with no gap.
@@ -186,15 +186,15 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             FSLogger.InfoC("CreatePart");
             if (titleLayout == null)
             {
-                titleLayout = new Layout(LayoutTypes.LayoutTable) { Name = "titleLayout" };
+                titleLayout = new Layout(LayoutTypes.FlexH) { Name = "titleLayout" };
             }
             titleLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
-            titleLayout.LayoutParam.Align = Aligns.VerticalCenter;
+            titleLayout.LayoutParam.Align = Aligns.LeftCenter;
             titleLayout.UnitSizeHeight = detail.TitleLayoutHeight;
             rootLayout.Add(titleLayout);
             if (titleLogoLayout == null)
             {
-                titleLogoLayout = new Layout(LayoutTypes.LayoutTable) { Name = "titleLogoLayout" };
+                titleLogoLayout = new Layout(LayoutTypes.FlexH) { Name = "titleLogoLayout" };
             }
             titleLogoLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             // The layout is refreshed before the padding is set and before the row is hidden.
@@ -211,11 +211,11 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             {
                 if (titlePriceLayout == null)
                 {
-                    titlePriceLayout = new Layout(LayoutTypes.LayoutTable) { Name = "titlePriceLayout" };
+                    titlePriceLayout = new Layout(LayoutTypes.FlexH) { Name = "titlePriceLayout" };
                 }
                 titlePriceLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
-                titlePriceLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToChild;
-                titlePriceLayout.LayoutParam.Align = Aligns.VerticalCenter;
+                titlePriceLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Wrap;
+                titlePriceLayout.LayoutParam.Align = Aligns.LeftCenter;
                 titlePriceLayout.LayoutParam.ItemGap = 0;
                 titlePriceLayout.UpdateLayout();
                 titlePriceLayout.Hide();
@@ -223,7 +223,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             }
             if (infoLayout == null)
             {
-                infoLayout = new Layout(LayoutTypes.LayoutTable) { Name = "infoLayout" };
+                infoLayout = new Layout(LayoutTypes.FlexH) { Name = "infoLayout" };
             }
             infoLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             infoLayout.LayoutParam.Align = Aligns.Center;
@@ -232,12 +232,12 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             rootLayout.Add(infoLayout);
             if (infoLogoLayout == null)
             {
-                infoLogoLayout = new Layout(LayoutTypes.LayoutTable) { Name = "infoLogoLayout" };
+                infoLogoLayout = new Layout(LayoutTypes.FlexH) { Name = "infoLogoLayout" };
             }
             // The width of 10 is only a starting value. UpdateLogo replaces it with the summed
             // width of the visible logos.
             infoLogoLayout.UnitSize = new UnitSize(10, detail.InfoLogoLayoutHeight);
-            infoLogoLayout.LayoutParam.Align = Aligns.VerticalCenter;
+            infoLogoLayout.LayoutParam.Align = Aligns.LeftCenter;
             infoLogoLayout.UpdateLayout();
             infoLayout.Add(infoLogoLayout);
             CreateLogoInfo();
@@ -253,10 +253,10 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         {
             if (logoLayout == null)
             {
-                logoLayout = new Layout(LayoutTypes.LayoutTable) { Name = "logoLayout" };
+                logoLayout = new Layout(LayoutTypes.FlexH) { Name = "logoLayout" };
             }
             logoLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
-            logoLayout.LayoutParam.Align = Aligns.VerticalCenter;
+            logoLayout.LayoutParam.Align = Aligns.LeftCenter;
             logoLayout.LayoutParam.ItemGap = 1;
             infoLogoLayout.Add(logoLayout);
             for (int i = 0; i < maxLogoImageCount; i++)
@@ -304,12 +304,12 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         {
             if (descriptionTextLayout == null)
             {
-                descriptionTextLayout = new Layout(LayoutTypes.LayoutTable) { Name = "descriptionTextLayout" };
+                descriptionTextLayout = new Layout(LayoutTypes.FlexH) { Name = "descriptionTextLayout" };
             }
             // This fixed height of 8 units holds the multi-line description. The width is set
             // later in UpdateLayoutSize.
             descriptionTextLayout.UnitSizeHeight = 8;
-            descriptionTextLayout.LayoutParam.Align = Aligns.VerticalCenter;
+            descriptionTextLayout.LayoutParam.Align = Aligns.LeftCenter;
             descriptionTextLayout.LayoutParam.ItemGap = 0;
             descriptionTextLayout.UpdateLayout();
             if (descriptionText == null)
@@ -341,7 +341,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             title.HorizontalAlign = HorizontalAlignment.Begin;
             title.VerticalAlign = VerticalAlignment.Center;
             title.UnitSizeHeight = detail.TitleHeight;
-            title.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToChild;
+            title.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Wrap;
             titleLayout.Add(title);
             titleLayout.UpdateLayout();
         }
@@ -379,7 +379,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         {
             if (contentLayout == null)
             {
-                contentLayout = new Layout(LayoutTypes.LayoutFrame) { Name = "contentLayout" };
+                contentLayout = new Layout(LayoutTypes.Frame) { Name = "contentLayout" };
             }
             contentLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             contentLayout.LayoutParam.Align = Aligns.Center;
@@ -388,24 +388,24 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             infoLayout.Add(contentLayout);
             if (contentFirstLayer == null)
             {
-                contentFirstLayer = new Layout(LayoutTypes.LayoutTable) { Name = "contentFirstLayer" };
+                contentFirstLayer = new Layout(LayoutTypes.FlexH) { Name = "contentFirstLayer" };
             }
             contentFirstLayer.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             contentFirstLayer.UnitSizeHeight = detail.ContentFirstLayerHeight;
-            contentFirstLayer.LayoutParam.Align = Aligns.VerticalCenter;
+            contentFirstLayer.LayoutParam.Align = Aligns.LeftCenter;
             contentFirstLayer.LayoutParam.Padding.Right = 5;
             contentFirstLayer.LayoutParam.ItemGap = 0;
             contentFirstLayer.UpdateLayout();
             contentLayout.Add(contentFirstLayer);
             if (contentSecondLayer == null)
             {
-                contentSecondLayer = new Layout(LayoutTypes.LayoutTable) { Name = "contentSecondLayer" };
+                contentSecondLayer = new Layout(LayoutTypes.FlexH) { Name = "contentSecondLayer" };
             }
             contentSecondLayer.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             // The second layer is used only when the IMDb block overflows in portrait (see
             // SetIMDBPosition). Its height is 4 units in portrait and 5 in landscape.
             contentSecondLayer.UnitSizeHeight = currentPortraitMode ? 4 : 5;
-            contentSecondLayer.LayoutParam.Align = Aligns.VerticalCenter;
+            contentSecondLayer.LayoutParam.Align = Aligns.LeftCenter;
             contentSecondLayer.LayoutParam.Padding.Right = 5;
             contentSecondLayer.LayoutParam.ItemGap = 0;
             contentSecondLayer.UpdateLayout();
@@ -477,13 +477,13 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         {
             if (imdbLayout == null)
             {
-                imdbLayout = new Layout(LayoutTypes.LayoutTable) { Name = "imdbLayout" };
+                imdbLayout = new Layout(LayoutTypes.FlexH) { Name = "imdbLayout" };
             }
             // The IMDb block is sized from the variant's width and the content height, and it
             // grows to fit its children. It is attached only by SetIMDBPosition.
             imdbLayout.UnitSize = new UnitSize(detail.IMDbLayoutWidth, detail.ContentHeight);
-            imdbLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FitToChildren;
-            imdbLayout.LayoutParam.Align = Aligns.VerticalCenter;
+            imdbLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Wrap;
+            imdbLayout.LayoutParam.Align = Aligns.LeftCenter;
             imdbLayout.LayoutParam.ItemGap = 0;
             if (imdbImage == null)
             {

@@ -60,12 +60,12 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 currentPortraitMode = CurrentState.PortraitMode;
                 this.GetBGImageWidth(out var bgImageLayoutWidth, out var gradientLayoutWidth);
 
-                dynamicBGFrame = new Layout(LayoutTypes.FrameLayout)
+                dynamicBGFrame = new Layout(LayoutTypes.Frame)
                 {
                     LayoutParam =
                     {
-                        WidthResizePolicy = ResizePolicyTypes.Fill,
-                        HeightResizePolicy = ResizePolicyTypes.Fill,
+                        WidthResizePolicy = ResizePolicyTypes.FillToParent,
+                        HeightResizePolicy = ResizePolicyTypes.FillToParent,
                         Padding = { Left = 0, Right = 0, Top = 0, Bottom = 0 },
                         ItemGap = 0,
                     }
@@ -74,14 +74,14 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 // Hidden until focus or always-on calls ShowTitle.
                 dynamicBGFrame.Hide();
 
-                bgImageLayout = new Layout(LayoutTypes.LinearLayout)
+                bgImageLayout = new Layout(LayoutTypes.Linear)
                 {
                     LayoutParam =
                     {
-                        WidthResizePolicy = ResizePolicyTypes.Fill,
+                        WidthResizePolicy = ResizePolicyTypes.FillToParent,
                         HeightResizePolicy = ResizePolicyTypes.FillToParent,
                         Padding = { Left = !StyleData.FullContent ? VPGUIConfig.SIDEBAR_FOLDED_WIDTH : 0 },
-                        Align = Aligns.Right
+                        Align = Aligns.TopRight
                     },
                     UnitSizeWidth = bgImageLayoutWidth
                 };
@@ -91,7 +91,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 {
                     LayoutParam =
                     {
-                        WidthResizePolicy = ResizePolicyTypes.Fill,
+                        WidthResizePolicy = ResizePolicyTypes.FillToParent,
                         HeightResizePolicy = ResizePolicyTypes.FillToParent
                     },
                     UnitSizeWidth = bgImageLayoutWidth
@@ -99,14 +99,14 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 bgImageLayout.Add(bgImagebox);
                 bgImageLayout.UpdateLayout();
 
-                gradientLayout = new Layout(LayoutTypes.LinearLayout)
+                gradientLayout = new Layout(LayoutTypes.Linear)
                 {
                     LayoutParam =
                     {
-                        WidthResizePolicy = ResizePolicyTypes.Fill,
+                        WidthResizePolicy = ResizePolicyTypes.FillToParent,
                         HeightResizePolicy = ResizePolicyTypes.FillToParent,
                         Padding = { Left = !StyleData.FullContent ? VPGUIConfig.SIDEBAR_FOLDED_WIDTH : 0 },
-                        Align = Aligns.Right
+                        Align = Aligns.TopRight
                     },
                     UnitSizeWidth = gradientLayoutWidth
                 };
@@ -116,7 +116,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 {
                     LayoutParam =
                     {
-                        WidthResizePolicy = ResizePolicyTypes.Fill,
+                        WidthResizePolicy = ResizePolicyTypes.FillToParent,
                         HeightResizePolicy = ResizePolicyTypes.FillToParent
                     },
                     UnitSizeWidth = gradientLayoutWidth
@@ -125,7 +125,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
                 // Full-size wrapper that holds the title block, so the block can fade in as one
                 // unit.
-                dynamicTitleDummyLayout = new Layout(LayoutTypes.LinearLayout)
+                dynamicTitleDummyLayout = new Layout(LayoutTypes.Linear)
                 {
                     LayoutParam =
                     {
@@ -136,7 +136,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 };
                 dynamicBGFrame.Add(dynamicTitleDummyLayout);
 
-                dynamicTitleLayout = new Layout(LayoutTypes.LinearLayout)
+                dynamicTitleLayout = new Layout(LayoutTypes.Linear)
                 {
                     LayoutParam =
                     {

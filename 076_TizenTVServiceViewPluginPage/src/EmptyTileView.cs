@@ -25,8 +25,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
             bgLayout = new Layout(LayoutTypes.FlexH);
             bgLayout.ThemeBackgroundColorChip = backgroundColorchip;
-            bgLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParentWH;
-            bgLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParentWH;
+            bgLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+            bgLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
 
             // The background is added before BindData so it can be resized there.
             Add(bgLayout);

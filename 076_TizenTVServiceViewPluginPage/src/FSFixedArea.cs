@@ -38,8 +38,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             this.tileViewAttribute.FocusedScale = (float)(config.GetValueDbl(config.GetNode("focused_Scale")) ?? 1.2f);
             this.tileViewAttribute.SelectedScale = tileViewAttribute.FocusedScale;
             int dividerheight;
-            paddingLayout = new Layout(LayoutTypes.LayoutFrame) { Name = "ItemLayout" };
-            paddingLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.UseOwnSize;
+            paddingLayout = new Layout(LayoutTypes.Frame) { Name = "ItemLayout" };
+            paddingLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fixed;
             paddingLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             paddingLayout.LayoutParam.Padding.Left = config.GetValueInt(config.GetNode("padding_left")) ?? 10;
             paddingLayout.LayoutParam.Padding.Top = 3;
@@ -56,14 +56,14 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 PointSize = Constant.T28,
             };
             fixAreaTitle.ThemeColor["TextColor"].ColorChip = "CC_Basic180";
-            fixAreaTitle.LayoutParam.HeightResizePolicy = ResizePolicyTypes.UseOwnSize;
+            fixAreaTitle.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fixed;
             fixAreaTitle.UnitSizeHeight = 6;
             paddingLayout.Add(fixAreaTitle);
 
-            itemLayout = new Layout(LayoutTypes.LayoutLinear) { Name = "ItemLayout" };
+            itemLayout = new Layout(LayoutTypes.Linear) { Name = "ItemLayout" };
             itemLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
-            itemLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.UseOwnSize;
-            itemLayout.LayoutParam.Align = Aligns.HorizontalCenter;
+            itemLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fixed;
+            itemLayout.LayoutParam.Align = Aligns.TopCenter;
             itemLayout.LayoutParam.Padding.Left = config.GetValueInt(config.GetNode("padding_left")) ?? 10;
             itemLayout.LayoutParam.Padding.Right = 0;
             // The config key "padding_right" feeds the item gap here, as it does in Relayout.

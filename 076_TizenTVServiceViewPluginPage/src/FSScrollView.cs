@@ -74,7 +74,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         public FSScrollView(Layout bgLayout, bool usingTab = false) : base("C_NScrollViewV_01")
         {
             Name = "NScrollView";
-            LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fill;
+            LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             ScrollBarEnabled = true;
             UseVisibilityChange = true;

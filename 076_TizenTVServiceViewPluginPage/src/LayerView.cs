@@ -379,7 +379,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                     // The dim overlay is created once and only when a parent exists. It uses
                     // layerBg's size with LayerGap added to the height, and repeated calls with
                     // isDim true reuse it.
-                    dimLayout = new Layout(LayoutTypes.LayoutBox)
+                    dimLayout = new Layout(LayoutTypes.Linear)
                     {
                         Name = "Layer_dimLayout",
                         ThemeBackgroundColorChip = "CC_Dim50",
@@ -392,7 +392,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                     // The overlay does not pass touches or gestures on to the views below it.
                     dimLayout.DispatchTouchEvents = false;
                     dimLayout.DispatchGestureEvents = false;
-                    dimLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.SizeFixedOffsetFromParent;
+                    dimLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
                     dimLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
                     parentLayout.Add(dimLayout);
                     // The overlay is raised to the top after being added so it covers sibling

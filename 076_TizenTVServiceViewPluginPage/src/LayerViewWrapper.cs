@@ -67,18 +67,18 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         /// <summary>
         ///  Layer View Wrapper Constructor
         /// </summary>
-        public LayerViewWrapper() : base(LayoutTypes.Table)
+        public LayerViewWrapper() : base(LayoutTypes.FlexH)
         {
             // Fills its parent, while the unit size below drives the table row height.
-            this.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fill;
-            this.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fill;
+            this.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+            this.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             this.Name = "LayerViewWrapper";
 
             // Its height follows what it holds and its width scales with that height, so it can
             // slide and fade as one block.
-            bgLayout = new Layout(LayoutTypes.Grid);
-            bgLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.ScaleHeight;
-            bgLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.ResizeByLayout;
+            bgLayout = new Layout(LayoutTypes.FlexH);
+            bgLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+            bgLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Wrap;
             bgLayout.UnitSizeHeight = VPGUIConfig.DEFAULT_LAYER_HEIGHT;
             // Starts at the default layer height until a view is bound and UpdateUnitSize sets the
             // real height.

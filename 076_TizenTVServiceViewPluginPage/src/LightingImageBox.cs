@@ -19,7 +19,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             ThemeBackgroundColorChip = "CC_BG200";
             UnitSizeWidth = 1;
             LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
-            LayoutParam.HeightResizePolicy = ResizePolicyTypes.Parent;
+            LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             UIDirectionChangedEvent += UIDirectionChanged;
         }
 

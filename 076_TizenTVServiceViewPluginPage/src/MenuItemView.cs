@@ -55,19 +55,19 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 };
                 // The device icon takes its width from the parent but a fixed seven-unit height;
                 // BindData sets the width to 0 to hide it.
-                deviceImageBox.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FitToParent;
-                deviceImageBox.LayoutParam.HeightResizePolicy = ResizePolicyTypes.UseUnitSize;
+                deviceImageBox.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+                deviceImageBox.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fixed;
                 tileLayout.Add(deviceImageBox);
 
-                rightLayout = new Layout(LayoutTypes.HorizontalLayout)
+                rightLayout = new Layout(LayoutTypes.Linear)
                 {
                     UnitSizeHeight = 7,
                     MinimumUnitSize = new UnitSize(31, 7),
                     MaximumUnitSize = new UnitSize(38, 7)
                 };
-                rightLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.DependOnParent;
-                rightLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.UseUnitSize;
-                rightLayout.LayoutParam.Align = Aligns.Left;
+                rightLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+                rightLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fixed;
+                rightLayout.LayoutParam.Align = Aligns.TopLeft;
                 rightLayout.LayoutParam.Padding.Left = 1;
                 rightLayout.LayoutParam.Padding.Right = 1;
                 rightLayout.LayoutParam.ItemGap = 1;
@@ -86,8 +86,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                     PointSize = Tizen.TV.FLUX.Component.Constant.T24,
                     OverflowOption = 4
                 };
-                deviceTextBox.LayoutParam.WidthResizePolicy = ResizePolicyTypes.DependOnParent;
-                deviceTextBox.LayoutParam.HeightResizePolicy = ResizePolicyTypes.UseUnitSize;
+                deviceTextBox.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+                deviceTextBox.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fixed;
                 // Text is drawn heavier while focused and back to normal weight in the basic
                 // state.
                 deviceTextBox.UpdateStateProperty(StateUtility.Focused, "TextWeight", "QuavilorOneUI_700");
@@ -98,8 +98,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 {
                     UnitSize = new UnitSize(4, 4)
                 };
-                stateImageBox.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FitToParent;
-                stateImageBox.LayoutParam.HeightResizePolicy = ResizePolicyTypes.UseUnitSize;
+                stateImageBox.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+                stateImageBox.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fixed;
                 rightLayout.Add(stateImageBox);
             }
 
@@ -204,8 +204,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                         PivotPoint = PivotPointView.Center,
                         PositionUsesPivotPoint = true
                     };
-                    loading.LayoutParam.WidthResizePolicy = ResizePolicyTypes.UseUnitSize;
-                    loading.LayoutParam.HeightResizePolicy = ResizePolicyTypes.UseUnitSize;
+                    loading.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fixed;
+                    loading.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fixed;
                     stateImageBox.Add(loading);
                 }
             }
@@ -276,7 +276,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         public int index { get; set; } = -1;
 
         public MenuLayout()
-            : base(LayoutTypes.HorizontalLayout)
+            : base(LayoutTypes.Linear)
         {
         }
     }

@@ -70,7 +70,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 UnitSize = backgroundSize, ParentOrigin = ParentOrigin.Center, PivotPoint = PivotPoint.Center, PositionUsesPivotPoint = true };
             bgLayout.LayoutParam.ItemGap = 1;
             bgLayout.LayoutParam.Align = Aligns.Center;
-            bgLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParentWH;
+            bgLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
 
             this.Add(bgLayout);
 
@@ -133,7 +133,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 OverflowOption = 2
             };
 
-            title.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParentWH;
+            title.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             title.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
 
             bgLayout.Add(title);

@@ -138,12 +138,12 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 // resize it and reorder it.
                 if (dimLayout == null)
                 {
-                    dimLayout = new Layout(LayoutTypes.FrameLayout)
+                    dimLayout = new Layout(LayoutTypes.Frame)
                     {
                         ThemeBackgroundColorChip = "CC_Dim50",
                     };
-                    dimLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent;
-                    dimLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Resizable;
+                    dimLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+                    dimLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fixed;
 
                     bgScrollView.GetScrollView().Add(dimLayout);
                 }
@@ -311,10 +311,10 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             /// <summary>
             /// Initializes a new instance of the <see cref="ContentLayerBackgroundLayout"/> class.
             /// </summary>
-            public ContentLayerBackgroundLayout() : base(LayoutTypes.GifLayout)
+            public ContentLayerBackgroundLayout() : base(LayoutTypes.Frame)
             {
-                LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent;
-                LayoutParam.HeightResizePolicy = ResizePolicyTypes.SizeRelativeToParent;
+                LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+                LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
                 // A new layer starts as an offset layer with a 32-unit offset and the default
                 // layer height, until UpdateBackgroundScrollType sets its own values.
                 ScrollType = ScrollTypes.Offset;

@@ -21,8 +21,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         public OffsetScrollView(Layout rootLayout) : base(rootLayout)
         {
             scrollView = new Tizen.TV.FLUX.Component.ScrollView("C_ScrollViewV_02") { Name = "ScrollView" };
-            scrollView.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParentWH;
-            scrollView.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParentWH;
+            scrollView.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+            scrollView.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
 
             ///Scroll Speed Proceduere
             scrollView.FastScrollEnabled = true;

@@ -56,7 +56,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         {
             CurrentState.FocusChanged += CurrentStateFocusChanged;
             this.rootLayout = rootLayout;
-            bgFrame = new Layout(LayoutTypes.Absolute2D)
+            bgFrame = new Layout(LayoutTypes.Absolute)
             {
                 Name = "systemMenubgFrame",
                 UnitSize = VPGUIConfig.WINDOW_SIZE,
@@ -64,13 +64,13 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
             // The frame is arranged again on every layout pass, so changes in child sizes after
             // rotation are picked up.
-            bgFrame.LayoutParam.Rearrange = RearrangeRules.Redo;
+            bgFrame.LayoutParam.Rearrange = RearrangeRules.ShownOnly;
             bgFrame.LayoutParam.ItemGap = 0;
             (bgFrame as View).DispatchTouchEvents = false;
             (bgFrame as View).DispatchGestureEvents = false;
             rootLayout.Add(bgFrame as View);
 
-            contentFlexVLayout = new Layout(LayoutTypes.LinearVertical)
+            contentFlexVLayout = new Layout(LayoutTypes.FlexV)
             {
                 Name = "systemMenucontentFlexVLayout",
                 ParentOrigin = ParentOrigin.CenterLeft,
@@ -92,8 +92,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 UnitSizeWidth = VPGUIConfig.WINDOW_WIDTH,
                 LayoutParam =
                 {
-                    WidthResizePolicy = ResizePolicyTypes.Fill,
-                    HeightResizePolicy = ResizePolicyTypes.Flex,
+                    WidthResizePolicy = ResizePolicyTypes.FillToParent,
+                    HeightResizePolicy = ResizePolicyTypes.Shared,
                 },
             };
 
@@ -106,7 +106,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
             contentFlexVLayout.Add(paddingComponent as View);
 
-            topMenuLayout = new Layout(LayoutTypes.Absolute2D)
+            topMenuLayout = new Layout(LayoutTypes.Absolute)
             {
                 Name = "topMenuLayout",
                 UnitSizeHeight = 7,
@@ -120,7 +120,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             systemMenuBanner = new SystemMenuBanner();
             topMenuLayout.Add(systemMenuBanner);
 
-            topmenuTouchBGLayout = new Layout(LayoutTypes.LinearVertical)
+            topmenuTouchBGLayout = new Layout(LayoutTypes.FlexV)
             {
                 Name = "topmenuTouchBGLayout",
             };
@@ -129,46 +129,46 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             // layouts carry a handler.
             topmenuTouchBGLayout.DispatchTouchEvents = false;
             topmenuTouchBGLayout.DispatchGestureEvents = false;
-            topmenuTouchBGLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fill;
-            topmenuTouchBGLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fill;
+            topmenuTouchBGLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+            topmenuTouchBGLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             topmenuTouchBGLayout.LayoutParam.Align = Aligns.Center;
             topmenuTouchBGLayout.UpdateLayout();
             topMenuLayout.Add(topmenuTouchBGLayout);
 
-            topmenuTouchLayout = new Layout(LayoutTypes.LinearVertical)
+            topmenuTouchLayout = new Layout(LayoutTypes.FlexV)
             {
                 Name = "topmenuTouchLayout",
             };
             topmenuTouchLayout.LayoutParam.ItemGap = 0;
-            topmenuTouchLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fill;
-            topmenuTouchLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fill;
+            topmenuTouchLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+            topmenuTouchLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             topmenuTouchLayout.LayoutParam.Align = Aligns.Center;
             (topmenuTouchLayout as View).TouchEvent += ContentLayoutTouchEvent;
             topmenuTouchLayout.UpdateLayout();
             (topmenuTouchBGLayout).Add(topmenuTouchLayout);
 
-            previewBGLayout = new Layout(LayoutTypes.Absolute2D)
+            previewBGLayout = new Layout(LayoutTypes.Absolute)
             {
                 Name = "previewBGLayout",
                 UnitSizeHeight = PREVIEW_BG_HEIGHT,
                 UnitSizeWidth = VPGUIConfig.WINDOW_WIDTH,
             };
             previewBGLayout.LayoutParam.ItemGap = 0;
-            previewBGLayout.LayoutParam.Align = Aligns.VCenter;
+            previewBGLayout.LayoutParam.Align = Aligns.LeftCenter;
 
             contentFlexVLayout.Add(previewBGLayout as View);
 
-            previewFlexH = new Layout(LayoutTypes.LinearHorizontal)
+            previewFlexH = new Layout(LayoutTypes.Linear)
             {
                 Name = "previewBGLayout",
                 UnitSizeHeight = PREVIEW_BG_HEIGHT,
                 UnitSizeWidth = VPGUIConfig.WINDOW_WIDTH,
                 LayoutParam =
                 {
-                    HeightResizePolicy = ResizePolicyTypes.Fill,
-                    WidthResizePolicy = ResizePolicyTypes.Fill,
+                    HeightResizePolicy = ResizePolicyTypes.FillToParent,
+                    WidthResizePolicy = ResizePolicyTypes.FillToParent,
                     ItemGap = 0,
-                    Align = Aligns.HCenter,
+                    Align = Aligns.TopCenter,
                     Padding =
                     {
                         Top = 2,
@@ -179,16 +179,16 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
             previewBGLayout.Add(previewFlexH as View);
 
-            indicatorLayout = new Layout(LayoutTypes.LinearHorizontal)
+            indicatorLayout = new Layout(LayoutTypes.Linear)
             {
                 Name = "indicatorLayout",
                 UnitSizeHeight = PREVIEW_HEIGHT,
                 UnitSizeWidth = 10,
             };
             indicatorLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fixed;
-            indicatorLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Flex;
+            indicatorLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Shared;
             indicatorLayout.LayoutParam.ItemGap = 0;
-            indicatorLayout.LayoutParam.Align = Aligns.Left;
+            indicatorLayout.LayoutParam.Align = Aligns.TopLeft;
 
             indicatorLayout.UIDirectionChangedEvent += UIDirectionChangedEvent;
 
@@ -210,28 +210,28 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
             indicatorLayout.Add(indicator);
 
-            blurLayout = new Layout(LayoutTypes.Absolute2D)
+            blurLayout = new Layout(LayoutTypes.Absolute)
             {
                 Name = "blurLayout",
                 UnitSizeHeight = PREVIEW_HEIGHT,
                 UnitSizeWidth = VPGUIConfig.WINDOW_WIDTH - 20,
             };
-            blurLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Flex;
-            blurLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Flex;
+            blurLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Shared;
+            blurLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Shared;
             blurLayout.LayoutParam.ItemGap = 0;
-            blurLayout.LayoutParam.Align = Aligns.Left;
+            blurLayout.LayoutParam.Align = Aligns.TopLeft;
 
             previewFlexH.Add(blurLayout as View);
 
-            previewLayout = new Layout(LayoutTypes.Absolute2D)
+            previewLayout = new Layout(LayoutTypes.Absolute)
             {
                 Name = "previewLayout",
                 LayoutParam =
                 {
-                    HeightResizePolicy = ResizePolicyTypes.Fill,
-                    WidthResizePolicy = ResizePolicyTypes.Flex,
+                    HeightResizePolicy = ResizePolicyTypes.FillToParent,
+                    WidthResizePolicy = ResizePolicyTypes.Shared,
                     ItemGap = 0,
-                    Align = Aligns.Left,
+                    Align = Aligns.TopLeft,
                 },
                 UnitCornerRadius = VPGUIConfig.ROUND_CORNER_SUPPORT ? 4 : 0,
             };
@@ -240,26 +240,26 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
             previewBGLayout.UpdateLayout();
 
-            previewTouchBGLayout = new Layout(LayoutTypes.LinearVertical)
+            previewTouchBGLayout = new Layout(LayoutTypes.FlexV)
             {
                 Name = "previewTouchBGLayout",
             };
             previewTouchBGLayout.LayoutParam.ItemGap = 0;
             previewTouchBGLayout.DispatchTouchEvents = false;
             previewTouchBGLayout.DispatchGestureEvents = false;
-            previewTouchBGLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fill;
-            previewTouchBGLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fill;
+            previewTouchBGLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+            previewTouchBGLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             previewTouchBGLayout.LayoutParam.Align = Aligns.Center;
             previewTouchBGLayout.UpdateLayout();
             previewBGLayout.Add(previewTouchBGLayout);
 
-            previewTouchLayout = new Layout(LayoutTypes.LinearVertical)
+            previewTouchLayout = new Layout(LayoutTypes.FlexV)
             {
                 Name = "priviewTouchLayout",
             };
             previewTouchLayout.LayoutParam.ItemGap = 0;
-            previewTouchLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fill;
-            previewTouchLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fill;
+            previewTouchLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+            previewTouchLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             previewTouchLayout.LayoutParam.Align = Aligns.Center;
             (previewTouchLayout as View).TouchEvent += ContentLayoutTouchEvent;
             previewTouchLayout.UpdateLayout();

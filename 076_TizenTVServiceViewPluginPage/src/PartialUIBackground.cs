@@ -74,13 +74,13 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 DefaultAlphaFunction = new Tizen.NUI.AlphaFunction(Constant.CURVE_BASIC_V1, Constant.CURVE_BASIC_V2),
                 EndAction = Tizen.NUI.Animation.EndActions.Cancel
             };
-            bgFrame = new Layout(LayoutTypes.FrameLayout)
+            bgFrame = new Layout(LayoutTypes.Frame)
             {
                 Name = "PartialUIFrame",
                 UnitSize = VPGUIConfig.WINDOW_SIZE,
                 LayoutParam =
                 {
-                    Rearrange = RearrangeRules.VERTICAL_CENTERED,
+                    Rearrange = RearrangeRules.ShownOnly,
                     ItemGap = 0
                 },
                 DispatchTouchEvents = false,
@@ -91,7 +91,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
             rootLayout.Add(bgFrame);
 
-            contentFlexVLayout = new Layout(LayoutTypes.FlexVLayout)
+            contentFlexVLayout = new Layout(LayoutTypes.FlexV)
             {
                 Name = "systemMenucontentFlexVLayout",
                 ParentOrigin = Tizen.NUI.ParentOrigin.CenterLeft,
@@ -113,13 +113,13 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 UnitSizeWidth = VPGUIConfig.WINDOW_WIDTH,
                 LayoutParam =
                 {
-                    WidthResizePolicy = ResizePolicyTypes.FILL_TO_PARENT,
-                    HeightResizePolicy = ResizePolicyTypes.UNIFORM
+                    WidthResizePolicy = ResizePolicyTypes.FillToParent,
+                    HeightResizePolicy = ResizePolicyTypes.Fixed
                 }
             };
             contentFlexVLayout.Add(paddingComponent);
 
-            previewBGLayout = new Layout(LayoutTypes.FrameLayout)
+            previewBGLayout = new Layout(LayoutTypes.Frame)
             {
                 Name = "previewBGLayout",
                 UnitSizeHeight = 41,
@@ -127,48 +127,48 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 LayoutParam =
                 {
                     ItemGap = 0,
-                    Align = Aligns.CENTER
+                    Align = Aligns.Center
                 }
             };
             contentFlexVLayout.Add(previewBGLayout);
 
-            previewFlexH = new Layout(LayoutTypes.FlexHLayout)
+            previewFlexH = new Layout(LayoutTypes.FlexH)
             {
                 Name = "previewBGLayout",
                 LayoutParam =
                 {
-                    HeightResizePolicy = ResizePolicyTypes.FILL_TO_PARENT,
-                    WidthResizePolicy = ResizePolicyTypes.FILL_TO_PARENT,
+                    HeightResizePolicy = ResizePolicyTypes.FillToParent,
+                    WidthResizePolicy = ResizePolicyTypes.FillToParent,
                     ItemGap = 0,
-                    Align = Aligns.CENTER,
+                    Align = Aligns.Center,
                 }
             };
             previewFlexH.LayoutParam.ItemGap = 0;
             previewBGLayout.Add(previewFlexH);
 
-            blurLayout = new Layout(LayoutTypes.FrameLayout)
+            blurLayout = new Layout(LayoutTypes.Frame)
             {
                 Name = "blurLayout",
                 UnitSizeHeight = 29,
                 UnitSizeWidth = VPGUIConfig.WINDOW_WIDTH - 20,
                 LayoutParam =
                 {
-                HeightResizePolicy= ResizePolicyTypes.UNIFORM,
+                HeightResizePolicy= ResizePolicyTypes.Fixed,
                         ItemGap = 0,
 
                 }
             };
             previewFlexH.Add(blurLayout);
 
-            previewLayout = new Layout(LayoutTypes.FrameLayout)
+            previewLayout = new Layout(LayoutTypes.Frame)
             {
                 Name = "previewLayout",
                 LayoutParam =
                 {
-                    WidthResizePolicy = ResizePolicyTypes.FILL_TO_PARENT,
-                    HeightResizePolicy= ResizePolicyTypes.UNIFORM,
+                    WidthResizePolicy = ResizePolicyTypes.FillToParent,
+                    HeightResizePolicy= ResizePolicyTypes.Fixed,
                     ItemGap = 0,
-                    Align = Aligns.TOP_CENTER
+                    Align = Aligns.TopCenter
                 },
                 UnitCornerRadius = VPGUIConfig.ROUND_CORNER_SUPPORT ? 4 : 0
             };

@@ -24,11 +24,11 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         /// HideBanner.
         /// </summary>
         public SystemMenuBanner()
-            : base(LayoutTypes.FrameLayout)
+            : base(LayoutTypes.Frame)
         {
 
-            LayoutParam.HeightResizePolicy = ResizePolicyTypes.FILL_TO_PARENT;
-            LayoutParam.WidthResizePolicy = ResizePolicyTypes.FILL_TO_PARENT;
+            LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
+            LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
         }
 
         /// <summary>
@@ -57,14 +57,14 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             // existing views and just update text and image.
             if (imageboxLayout == null)
             {
-                imageboxLayout = new Layout(LayoutTypes.FlexVLayout)
+                imageboxLayout = new Layout(LayoutTypes.FlexV)
                 {
                     Name = "imageboxLayout",
                     LayoutParam =
                     {
-                        Align = Aligns.VERTICAL_CENTER,
-                        WidthResizePolicy = ResizePolicyTypes.FILL_TO_PARENT,
-                        HeightResizePolicy = ResizePolicyTypes.FILL_TO_PARENT,
+                        Align = Aligns.LeftCenter,
+                        WidthResizePolicy = ResizePolicyTypes.FillToParent,
+                        HeightResizePolicy = ResizePolicyTypes.FillToParent,
                         ItemGap = 0
                     }
                 };
@@ -77,8 +77,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 {
                     UnitSizeWidth = 67
                 };
-                infoImageBox.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FIXED;
-                infoImageBox.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FILL_TO_PARENT;
+                infoImageBox.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fixed;
+                infoImageBox.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
                 // The image box relies on imageboxLayout existing; the order of the checks above
                 // guarantees it is created first.
                 imageboxLayout.Add(infoImageBox);
@@ -86,14 +86,14 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
             if (textLayout == null)
             {
-                textLayout = new Layout(LayoutTypes.FlexVLayout)
+                textLayout = new Layout(LayoutTypes.FlexV)
                 {
                     Name = "TextLayout",
                     LayoutParam =
                     {
-                        Align = Aligns.VERTICAL_CENTER,
-                        WidthResizePolicy = ResizePolicyTypes.FILL_TO_PARENT,
-                        HeightResizePolicy = ResizePolicyTypes.FILL_TO_PARENT,
+                        Align = Aligns.LeftCenter,
+                        WidthResizePolicy = ResizePolicyTypes.FillToParent,
+                        HeightResizePolicy = ResizePolicyTypes.FillToParent,
                         ItemGap = 0
                     }
                 };

@@ -41,16 +41,16 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         public override void CreateViews(object parent)
         {
             base.CreateViews(parent);
-            layerBg = new Layout(LayoutTypes.Relative)
+            layerBg = new Layout(LayoutTypes.Absolute)
             {
                 Name = "layerBg",
                 UnitSizeHeight = StyleData.LayerHeight,
             };
             layerBg.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
-            layerBg.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FitToChildren;
+            layerBg.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Wrap;
             parentLayout.Add(layerBg);
 
-            baseLayout = new Layout(LayoutTypes.Relative)
+            baseLayout = new Layout(LayoutTypes.Absolute)
             {
                 Name = "baseLayout",
             };
@@ -80,7 +80,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             bgLayout.TouchEvent += OnTouchEvent;
             bgLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             bgLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fixed;
-            bgLayout.LayoutParam.Align = Aligns.VCenter;
+            bgLayout.LayoutParam.Align = Aligns.LeftCenter;
             // 배경에 포커스가 가지않기 위한 처리샹은 임시 방편으로 코드를 막음
             bgLayout.DispatchGestureEvents = false;
             baseBgLayout.Add(bgLayout);
@@ -114,7 +114,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             };
             tabListLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             tabListLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
-            tabListLayout.LayoutParam.Align = Aligns.VCenter;
+            tabListLayout.LayoutParam.Align = Aligns.LeftCenter;
             baseTabListLayout.Add(tabListLayout);
 
             baseList = new FSNList(bridge, LoopMode.Fix)

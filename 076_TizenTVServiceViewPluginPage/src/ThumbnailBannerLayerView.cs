@@ -79,7 +79,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 if (layerBg == null)
                 {
                     layerBg = new Layout(LayoutTypes.Absolute) { Name = "layerBg" };
-                    layerBg.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent;
+                    layerBg.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
                     layerBg.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fixed;
                     // Leaves room for the folded sidebar unless the layer is drawn full width.
                     layerBg.LayoutParam.Padding.Left = StyleData.FullContent ? 0 : VPGUIConfig.SIDEBAR_FOLDED_WIDTH;
@@ -93,7 +93,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 // The root, not a tile, takes key focus: arrow keys and Enter come through
                 // OnBannerKeyEvent and tiles only get simulated focus calls.
                 bannerRootLayout = new Layout(LayoutTypes.Absolute) { Name = "BannerComponent", Focusable = true };
-                bannerRootLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent;
+                bannerRootLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
                 bannerRootLayout.LayoutParam.ItemGap = 0;
                 bannerRootLayout.LayoutParam.Padding.Top = 5;
                 bannerRootLayout.LayoutParam.Padding.Left = 11;
@@ -102,22 +102,22 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 bannerNameText = new TextBox("C_TextBoxSingleLine_01") { Name = "bannerNameText", UnitSize = new UnitSize(102, 6), HorizontalAlign = HorizontalAlignment.Begin, VerticalAlign = VerticalAlignment.Center, TextWeight = "QuavilorOneUI_500", PointSize = Constant.T28, OverflowOption = 3 };
                 bannerRootLayout.Add(bannerNameText);
                 
-                layout1_1_1 = new Layout(LayoutTypes.Horizontal){ Name = "layout1_1_1" }; 
-                layout1_1_1.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent;
-                layout1_1_1.LayoutParam.HeightResizePolicy = ResizePolicyTypes.UseContentSize;
+                layout1_1_1 = new Layout(LayoutTypes.Linear){ Name = "layout1_1_1" }; 
+                layout1_1_1.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+                layout1_1_1.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Wrap;
                 layout1_1_1.LayoutParam.ItemGap = 4;
                 layout1_1_1.LayoutParam.Padding.Top = 3;
                 bannerRootLayout.Add(layout1_1_1);
 
                 // Each grid is 102x104 units in 51 columns and 52 rows, so one cell is 2x2 units.
                 // This matches the 2 * span sizing in CreateBannerTile.
-                leftLayout = new Layout(LayoutTypes.Table) { Name = "leftLayout", UnitSize = new UnitSize(102, 104) };
+                leftLayout = new Layout(LayoutTypes.FlexH) { Name = "leftLayout", UnitSize = new UnitSize(102, 104) };
                 leftLayout.LayoutParam.ItemGap = 0;
                 layout1_1_1.Add(leftLayout);
                 leftLayout.LayoutParam.TableLayoutInfo.RowCount = 52;
                 leftLayout.LayoutParam.TableLayoutInfo.ColumnCount = 51;
 
-                rightLayout = new Layout(LayoutTypes.Table) { Name = "rightLayout", UnitSize = new UnitSize(102, 104) };
+                rightLayout = new Layout(LayoutTypes.FlexH) { Name = "rightLayout", UnitSize = new UnitSize(102, 104) };
                 rightLayout.LayoutParam.ItemGap = 0;
                 layout1_1_1.Add(rightLayout);
                 rightLayout.LayoutParam.TableLayoutInfo.RowCount = 52;

@@ -135,13 +135,13 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             {
                 base.CreateLayerView();
 
-                layerBg = new Layout(LayoutTypes.AbsoluteLayout)
+                layerBg = new Layout(LayoutTypes.Absolute)
                 {
                     Name = "layerBg"
                 };
 
-                layerBg.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fill;
-                layerBg.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FitToChildren;
+                layerBg.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+                layerBg.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Wrap;
                 layerBg.LayoutParam.Padding.Right = 0;
                 layerBg.LayoutParam.Padding.Top = 0;
                 layerBg.LayoutParam.Padding.Bottom = 0;
@@ -158,7 +158,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                     Name = "BannerComponent",
                     Focusable = true
                 };
-                banner.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fill;
+                banner.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
                 layerBg.Add(banner);
                 banner.KeyEvent += OnKeyEvent;
                 banner.FocusChangedEvent += OnBannerFocusChangedEvent;
@@ -576,8 +576,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 VerticalAlign = VerticalAlignment.Bottom,
                 Padding = new Extents(0, 30, 0, 0)
             };
-            moniker.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FitTo;
-            moniker.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fill;
+            moniker.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
+            moniker.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             layerBg.Add(moniker);
         }
 

@@ -98,9 +98,9 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             {
                 base.CreateLayerView();
 
-                this.layerBg = new Layout(LayoutTypes.FRAME) { Name = "layerBg" };
-                this.layerBg.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MATCH_PARENT;
-                this.layerBg.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FIT_TO_CHILDREN;
+                this.layerBg = new Layout(LayoutTypes.Frame) { Name = "layerBg" };
+                this.layerBg.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+                this.layerBg.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Wrap;
                 this.layerBg.LayoutParam.Padding.Right = 0;
                 this.layerBg.LayoutParam.Padding.Top = 0;
                 this.layerBg.LayoutParam.Padding.Bottom = 0;
@@ -112,9 +112,9 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
                 // This layout takes key and focus events for the whole carousel. CreateBannerView
                 // resets its Focusable flag for each banner.
-                this.baseTileViewLayout = new Layout(LayoutTypes.FRAME) { Name = "baseTileViewLayout", UnitSizeHeight = StyleData.ContentHeight, Focusable = true };
-                this.baseTileViewLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.USE_PARENT;
-                this.baseTileViewLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.USE_PARENT;
+                this.baseTileViewLayout = new Layout(LayoutTypes.Frame) { Name = "baseTileViewLayout", UnitSizeHeight = StyleData.ContentHeight, Focusable = true };
+                this.baseTileViewLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+                this.baseTileViewLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
                 this.baseTileViewLayout.KeyEvent += OnKeyEvent;
                 this.baseTileViewLayout.FocusGained += this.OnFocusGained;
                 this.baseTileViewLayout.FocusLost += this.OnFocusLost;
@@ -204,16 +204,16 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             FSLogger.DebugC("");
 
             // Create baseLayout ---------------------------------------------------------
-            this.baseLayout = new Layout(LayoutTypes.NORMAL) { Name = "baseFrameLayout" };
-            this.baseLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MATCH_PARENT;
-            this.baseLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.MATCH_PARENT;
+            this.baseLayout = new Layout(LayoutTypes.Frame) { Name = "baseFrameLayout" };
+            this.baseLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+            this.baseLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             this.layerBg.Add(this.baseLayout);
 
             // Create basePaginationLayout ---------------------------------------------------
-            this.basePaginationLayout = new Layout(LayoutTypes.NORMAL) { Name = "basePaginationLayout" };
+            this.basePaginationLayout = new Layout(LayoutTypes.Frame) { Name = "basePaginationLayout" };
             this.basePaginationLayout.LayoutParam.Padding.Top = this.paginationUnfocusedPosY;
             this.basePaginationLayout.LayoutParam.Padding.Right = this.pagenationRightPadding;
-            this.basePaginationLayout.LayoutParam.Align = Aligns.TOP_RIGHT;
+            this.basePaginationLayout.LayoutParam.Align = Aligns.TopRight;
             // Wheel and pan input go to the full-window pagination layer, not to the banner views.
             basePaginationLayout.WheelEvent += OnWheelEvent;
             this.baseLayout.Add(this.basePaginationLayout);
@@ -224,8 +224,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             panGestureDetector.Detected += OnPanGestureDetected;
 
             // Create paginationLayout ---------------------------------------------------
-            this.paginationLayout = new Layout(LayoutTypes.NORMAL) { Name = "paginationLayout", UnitSize = paginationSize };
-            this.paginationLayout.LayoutParam.Align = Aligns.RIGHT_BOTTOM;
+            this.paginationLayout = new Layout(LayoutTypes.Frame) { Name = "paginationLayout", UnitSize = paginationSize };
+            this.paginationLayout.LayoutParam.Align = Aligns.BottomRight;
             this.basePaginationLayout.Add(this.paginationLayout);
 
             // Create Pagination ---------------------------------------------------

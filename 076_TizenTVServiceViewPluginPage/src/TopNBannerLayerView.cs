@@ -45,12 +45,12 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             {
                 base.CreateLayerView();
 
-                layerBg = new Layout(LayoutTypes.LinearLayout)
+                layerBg = new Layout(LayoutTypes.Linear)
                 {
                     Name = "layerBg"
                 };
-                layerBg.LayoutParam.WidthResizePolicy = ResizePolicyTypes.AspectKeepingFitToParent;
-                layerBg.LayoutParam.HeightResizePolicy = ResizePolicyTypes.AspectKeepingFitToChild;
+                layerBg.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+                layerBg.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Wrap;
 
                 // Full-content styles span the whole screen width; otherwise the content starts
                 // after the folded sidebar.
@@ -86,7 +86,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 baseList.EnableMouseArrow = false;
                 baseList.Padding = new Extents(0, 0, 0, 0);
 
-                baseList.LayoutParam.WidthResizePolicy = ResizePolicyTypes.AspectKeepingFitToParent;
+                baseList.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
                 baseList.UpdateLayout();
 
                 layerBg.Add(baseList);

@@ -139,17 +139,17 @@ namespace Tizen.TV.Service.ViewPlugin.Page{
         public FloatingDescription() : base() {
             rootLayout.UnitSizeWidth = 90;
             rootLayout.UnitSizeHeight = 19;
-            rootLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FIXED;
-            rootLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.USEASPECTRATIO;
+            rootLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fixed;
+            rootLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fixed;
             rootLayout.LayoutParam.Padding.Top = 1;
             rootLayout.LayoutParam.Padding.Bottom = 2;
             rootLayout.LayoutParam.Padding.Left = 6;
             rootLayout.LayoutParam.Padding.Right = 6;
             rootLayout.UnitCornerRadius = 2.0f;
 
-            backgroundLayout = new Layout(LayoutTypes.LAYOUT_FRAME);
-            backgroundLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.USEASPECTRATIO;
-            backgroundLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.USEASPECTRATIO;
+            backgroundLayout = new Layout(LayoutTypes.Frame);
+            backgroundLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fixed;
+            backgroundLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fixed;
             backgroundLayout.UnitCornerRadius = 2.0f;
 
             backgroundPlate = new UIPlate() {
@@ -165,13 +165,13 @@ namespace Tizen.TV.Service.ViewPlugin.Page{
             base.CreatePart();
 
             titleLayout.UnitSizeHeight = 8;
-            titleLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.USEASPECTRATIO;
+            titleLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fixed;
 
             infoLayout.UnitSizeHeight = 7;
-            infoLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.USEASPECTRATIO;
+            infoLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fixed;
 
             infoLogoLayout.UnitSize = new UnitSize(27, 7);
-            infoLogoLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.USEASPECTRATIO;
+            infoLogoLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fixed;
 
             // Plate sizes repeat the rootLayout defaults of 90 by 19. UpdateLayoutSize later
             // narrows both together to 52 or widens them to 90.
@@ -195,10 +195,10 @@ namespace Tizen.TV.Service.ViewPlugin.Page{
         protected override void CreateContentInfo() {
             base.CreateContentInfo();
 
-            contentLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.USEASPECTRATIO;
-            contentFirstLayer.LayoutParam.WidthResizePolicy = ResizePolicyTypes.USEASPECTRATIO;
+            contentLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fixed;
+            contentFirstLayer.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fixed;
             contentFirstLayer.LayoutParam.Padding.Right = 0;
-            contentSecondLayer.LayoutParam.WidthResizePolicy = ResizePolicyTypes.USEASPECTRATIO;
+            contentSecondLayer.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fixed;
             contentSecondLayer.LayoutParam.Padding.Right = 0;
             contentLayout.UpdateLayout();
         }

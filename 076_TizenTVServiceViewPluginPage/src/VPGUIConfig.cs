@@ -143,7 +143,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             {
                 if (window_size == null)
                 {
-                    window_size = TVWindow.GetWindowUnitSize(NUI.Window.Instance);
+                    window_size = TVWindow.GetWindowUnitSize(Tizen.NUI.Window.Instance);
                 }
                 return window_size.Width;
             }
@@ -154,7 +154,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             {
                 if (window_size == null)
                 {
-                    window_size = TVWindow.GetWindowUnitSize(NUI.Window.Instance);
+                    window_size = TVWindow.GetWindowUnitSize(Tizen.NUI.Window.Instance);
                 }
                 return window_size.Height;
             }
@@ -165,7 +165,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         /// </summary>
         public static void ResetWindowSize()
         {
-            window_size = TVWindow.GetWindowUnitSize(NUI.Window.Instance);
+            window_size = TVWindow.GetWindowUnitSize(Tizen.NUI.Window.Instance);
         }
 
         /// <summary>
@@ -777,36 +777,36 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         /// animation overshoot before settling; this one peaks at 1.796 for a strong elastic
         /// bounce.
         /// </summary>
-        public static readonly AlphaFunction ALPHAFUNCTION_ELASTIC = new AlphaFunction(new NUI.Vector2(0.348f, 1.796f), new NUI.Vector2(0.013f, 1.0f));
-        public static readonly AlphaFunction ALPHAFUNCTION_BASIC = new AlphaFunction(new NUI.Vector2(0.3f, 0f), new NUI.Vector2(0f, 1f));
-        public static readonly AlphaFunction ALPHAFUNCTION_ELASTIC_PRINCIPLE = new AlphaFunction(new NUI.Vector2(0.21f, 2f), new NUI.Vector2(0.54f, 1f));
+        public static readonly AlphaFunction ALPHAFUNCTION_ELASTIC = new AlphaFunction(new Tizen.NUI.Vector2(0.348f, 1.796f), new Tizen.NUI.Vector2(0.013f, 1.0f));
+        public static readonly AlphaFunction ALPHAFUNCTION_BASIC = new AlphaFunction(new Tizen.NUI.Vector2(0.3f, 0f), new Tizen.NUI.Vector2(0f, 1f));
+        public static readonly AlphaFunction ALPHAFUNCTION_ELASTIC_PRINCIPLE = new AlphaFunction(new Tizen.NUI.Vector2(0.21f, 2f), new Tizen.NUI.Vector2(0.54f, 1f));
         /// <summary>
         /// The second control point's y is 1.15, so this curve overshoots slightly near the end.
         /// </summary>
-        public static readonly AlphaFunction ALPHAFUNCTION_FOCUS_OUT = new AlphaFunction(new NUI.Vector2(0.26f, 0.6f), new NUI.Vector2(0f, 1.15f));
-        public static readonly AlphaFunction ALPHAFUNCTION_IN_OUT = new AlphaFunction(new NUI.Vector2(0.21f, 1.61f), new NUI.Vector2(0.55f, 1.17f));
-        public static readonly AlphaFunction ALPHAFUNCTION_BREATH_IN = new AlphaFunction(new NUI.Vector2(0.5f, 0f), new NUI.Vector2(0.7f, 1f));
-        public static readonly AlphaFunction ALPHAFUNCTION_FLUX_BREATH_IN = new AlphaFunction(new NUI.Vector2(0.3f, 0), new NUI.Vector2(0.7f, 1f));
-        public static readonly AlphaFunction ALPHAFUNCTION_OUT = new AlphaFunction(new NUI.Vector2(0.19f, 1f), new NUI.Vector2(0.22f, 1f));
-        public static readonly AlphaFunction ALPHAFUNCTION_FLUX_BASIC = new AlphaFunction(new NUI.Vector2(0.3f, 0), new NUI.Vector2(0.15f, 1f));
-        public static readonly AlphaFunction ALPHAFUNCTION_FLUX_OUT = new AlphaFunction(new NUI.Vector2(0.15f, 1f), new NUI.Vector2(0.35f, 1f));
-        public static readonly AlphaFunction ALPHAFUNCTION_FLUX_ELASTIC = new AlphaFunction(new NUI.Vector2(0.21f, 1.5f), new NUI.Vector2(0.54f, 1f));
-        public static readonly AlphaFunction ALPHAFUNCTION_FLUX_SCROLL_1 = new AlphaFunction(new NUI.Vector2(0.5f, 1f), new NUI.Vector2(0.3f, 1f));
-        public static readonly AlphaFunction ALPHAFUNCTION_FLUX_BEZIER = new AlphaFunction(new NUI.Vector2(0.14f, 1.0f), new NUI.Vector2(0.34f, 1f));
+        public static readonly AlphaFunction ALPHAFUNCTION_FOCUS_OUT = new AlphaFunction(new Tizen.NUI.Vector2(0.26f, 0.6f), new Tizen.NUI.Vector2(0f, 1.15f));
+        public static readonly AlphaFunction ALPHAFUNCTION_IN_OUT = new AlphaFunction(new Tizen.NUI.Vector2(0.21f, 1.61f), new Tizen.NUI.Vector2(0.55f, 1.17f));
+        public static readonly AlphaFunction ALPHAFUNCTION_BREATH_IN = new AlphaFunction(new Tizen.NUI.Vector2(0.5f, 0f), new Tizen.NUI.Vector2(0.7f, 1f));
+        public static readonly AlphaFunction ALPHAFUNCTION_FLUX_BREATH_IN = new AlphaFunction(new Tizen.NUI.Vector2(0.3f, 0), new Tizen.NUI.Vector2(0.7f, 1f));
+        public static readonly AlphaFunction ALPHAFUNCTION_OUT = new AlphaFunction(new Tizen.NUI.Vector2(0.19f, 1f), new Tizen.NUI.Vector2(0.22f, 1f));
+        public static readonly AlphaFunction ALPHAFUNCTION_FLUX_BASIC = new AlphaFunction(new Tizen.NUI.Vector2(0.3f, 0), new Tizen.NUI.Vector2(0.15f, 1f));
+        public static readonly AlphaFunction ALPHAFUNCTION_FLUX_OUT = new AlphaFunction(new Tizen.NUI.Vector2(0.15f, 1f), new Tizen.NUI.Vector2(0.35f, 1f));
+        public static readonly AlphaFunction ALPHAFUNCTION_FLUX_ELASTIC = new AlphaFunction(new Tizen.NUI.Vector2(0.21f, 1.5f), new Tizen.NUI.Vector2(0.54f, 1f));
+        public static readonly AlphaFunction ALPHAFUNCTION_FLUX_SCROLL_1 = new AlphaFunction(new Tizen.NUI.Vector2(0.5f, 1f), new Tizen.NUI.Vector2(0.3f, 1f));
+        public static readonly AlphaFunction ALPHAFUNCTION_FLUX_BEZIER = new AlphaFunction(new Tizen.NUI.Vector2(0.14f, 1.0f), new Tizen.NUI.Vector2(0.34f, 1f));
 
 
-        public static readonly NUI.Vector3 SCALE_NORMAL = new NUI.Vector3(1f, 1f, 1f);
+        public static readonly Tizen.NUI.Vector3 SCALE_NORMAL = new Tizen.NUI.Vector3(1f, 1f, 1f);
         /// <summary>
         /// Shrinks only x and y, to 95%, and leaves depth unchanged.
         /// </summary>
-        public static readonly NUI.Vector3 SCALE_DISAPPEAR = new NUI.Vector3(0.95f, 0.95f, 1f);
+        public static readonly Tizen.NUI.Vector3 SCALE_DISAPPEAR = new Tizen.NUI.Vector3(0.95f, 0.95f, 1f);
 
 
         /// <summary>
         /// Shared by every page. The timer is created lazily on the first set and then reused.
         /// </summary>
         static bool bIsScrolled = false;
-        static NUI.Timer FloatingDescriptionHideTimer = null;
+        static Tizen.NUI.Timer FloatingDescriptionHideTimer = null;
 
         /// <summary>
         /// A single delegate field: assigning it replaces any earlier subscriber instead of adding
@@ -836,8 +836,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 if (FloatingDescriptionHideTimer == null)
                 {
                     // Once 1300 ms pass with no further set, the state returns to not scrolled.
-                    FloatingDescriptionHideTimer = new NUI.Timer(1300);
-                    FloatingDescriptionHideTimer.Tick += (object source, NUI.Timer.TickEventArgs e) =>
+                    FloatingDescriptionHideTimer = new Tizen.NUI.Timer(1300);
+                    FloatingDescriptionHideTimer.Tick += (object source, Tizen.NUI.Timer.TickEventArgs e) =>
                     {
                         // The timer writes the field directly, skipping the change check, so
                         // listeners get false even if the state was already false.

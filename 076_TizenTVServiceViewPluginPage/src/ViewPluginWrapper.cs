@@ -355,7 +355,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
         private void UpdateBGColor(bool showBG)
         {
-            BackgroundColor = NUI.Color.Transparent;
+            BackgroundColor = Tizen.NUI.Color.Transparent;
         }
 
         private void ShowBG(TileViewModel tile)

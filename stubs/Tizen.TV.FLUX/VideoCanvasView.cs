@@ -32,5 +32,13 @@ namespace Tizen.TV.FLUX
         public void SetPlayer(Tizen.TV.NUI.VideoWindowControl.IVideoWindowControl player) => this.player = player;
 
         private Tizen.TV.NUI.VideoWindowControl.IVideoWindowControl player;
+
+        /// <summary>Sends the view's window position to the player again: there is no video here, so nothing moves.</summary>
+        public void ForceUpdateWindowInformation()
+        {
+        }
+
+        /// <summary>Whether the video's geometry stops following the view; kept.</summary>
+        public bool DisableAutoUpdateVideoGeometry { get; set; }
     }
 }

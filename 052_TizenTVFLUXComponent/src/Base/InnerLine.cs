@@ -9,7 +9,7 @@ namespace Tizen.TV.FLUX.Component
     /// A line drawn inside a component's edge (the high-contrast or focus border of a tile): its width in pixels and
     /// colour (theme colour "BorderlineColor"), following its component's corner radius and state.
     /// </summary>
-    internal class InnerLine : Component
+    internal partial class InnerLine : Component
     {
         private const string BorderlineThemeColor = ReservedThemeColorNames.BorderlineColor;
         private int lineWidthPixel = 1;

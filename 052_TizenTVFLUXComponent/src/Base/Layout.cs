@@ -13,7 +13,7 @@ namespace Tizen.TV.FLUX.Component
     /// area (FillToParent), its own content (Wrap), as it is (Reserved) or a weighted share of what the fixed
     /// items leave along the row or column (Shared). Sizes are in units (<see cref="DisplayMetrics"/>).
     /// </summary>
-    public class Layout : ComponentBase
+    public partial class Layout : ComponentBase
     {
         public Layout() : this(LayoutTypes.Frame)
         {
