@@ -20,7 +20,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             /// <summary>
             /// Normal is pinned to 0. The rest follow in declaration order.
             /// </summary>
-            Normal = 0, FromLayer, FromBottom, FromSidebar, Resume
+            Normal = 0, FromLayer, FromBottom, FromSidebar, Resume,
+            Quick, Default
         }
 
         public static void ShowFinishedInvoke()

@@ -1,5 +1,6 @@
 using System;
 using Tizen.TV.Service.CoBA.Common;
+using Tizen.TV.Service.ViewPlugin.Common;
 using static Tizen.TV.Service.CoBA.Common.FSPowerManager;
 using Tizen.TV.Service.ViewPlugin.Page;
 using Tizen.TV.System.Manager;

@@ -379,11 +379,11 @@ namespace Tizen.TV.Service.ViewPlugin
         public static UInt32 GetAutoPlayTimerForTV()
         {
             switch (CurrentState.AutoPlayTimeForTV) {
-                case CurrentState.AutoPlayType.QUICK:
+                case CurrentState.AutoPlayType.Quick:
                     return (UInt32)(VPGUIDef.LOW_PERF_MODEL || VPGUIDef.MID_PERF_MODEL ? 500 : 300);
-                case CurrentState.AutoPlayType.DEFAULT:
+                case CurrentState.AutoPlayType.Default:
                     return (UInt32)(VPGUIDef.LOW_PERF_MODEL || VPGUIDef.MID_PERF_MODEL ? 1500 : 1200);
-                case CurrentState.AutoPlayType.NORMAL:
+                case CurrentState.AutoPlayType.Normal:
                 default:
                     return (UInt32)(VPGUIDef.LOW_PERF_MODEL || VPGUIDef.MID_PERF_MODEL ? 1200 : 1000);
             }

@@ -34,6 +34,17 @@ namespace Tizen.TV.Service.ViewPlugin
             current = Math.Max(current, DateTimeOffset.UtcNow.ToUnixTimeSeconds());
         }
 
+        /// <summary>The whole minutes left of the programme (null while no progress is shown).</summary>
+        public string GetLeftTime()
+        {
+            if (!ShowProgress)
+            {
+                return null;
+            }
+            long left = Math.Max(0, until - Math.Max(current, from));
+            return (left / 60).ToString(CultureInfo.InvariantCulture);
+        }
+
         /// <summary>The share of the programme gone by, 0 to 100.</summary>
         public int GetProgress()
         {

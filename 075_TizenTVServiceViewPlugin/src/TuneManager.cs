@@ -177,7 +177,7 @@ namespace Tizen.TV.Service.ViewPlugin
                 {
                     if (!string.IsNullOrEmpty(actionID))
                     {
-                        ret = src_ctrl.SetPreviewSource(source, UInt64.Parse(actionID, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture), "com.quavilor.tv.csfs");
+                        ret = src_ctrl.SetPreviewSource(source, UInt64.Parse(actionID, global::System.Globalization.NumberStyles.Any, global::System.Globalization.CultureInfo.InvariantCulture), "com.quavilor.tv.csfs");
                     }
                     else
                     {
@@ -200,17 +200,17 @@ namespace Tizen.TV.Service.ViewPlugin
                 // is ignored and the whole string is parsed, which fails and yields 0/0.
                 if (last > 0)
                 {
-                    major = int.Parse(chNumber.Substring(0, last), System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture);
-                    minor = int.Parse(chNumber.Substring(last + 1), System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture);
+                    major = int.Parse(chNumber.Substring(0, last), global::System.Globalization.NumberStyles.Any, global::System.Globalization.CultureInfo.InvariantCulture);
+                    minor = int.Parse(chNumber.Substring(last + 1), global::System.Globalization.NumberStyles.Any, global::System.Globalization.CultureInfo.InvariantCulture);
                 }
                 else if (dot > 0)
                 {
-                    major = int.Parse(chNumber.Substring(0, dot), System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture);
-                    minor = int.Parse(chNumber.Substring(dot + 1), System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture);
+                    major = int.Parse(chNumber.Substring(0, dot), global::System.Globalization.NumberStyles.Any, global::System.Globalization.CultureInfo.InvariantCulture);
+                    minor = int.Parse(chNumber.Substring(dot + 1), global::System.Globalization.NumberStyles.Any, global::System.Globalization.CultureInfo.InvariantCulture);
                 }
                 else
                 {
-                    major = int.Parse(chNumber, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture);
+                    major = int.Parse(chNumber, global::System.Globalization.NumberStyles.Any, global::System.Globalization.CultureInfo.InvariantCulture);
                     minor = 0;
                 }
             }
@@ -234,8 +234,8 @@ namespace Tizen.TV.Service.ViewPlugin
             FSLogger.ErrorC("[HTTP RequestAsync] %s1", url);
             try
             {
-                using (var httpClient = new System.Net.Http.HttpClient(){Timeout = TimeSpan.FromMilliseconds(HTTP_REQUEST_TIMEOUT_MS)})
-                using (var request = new System.Net.Http.HttpRequestMessage(System.Net.Http.HttpMethod.Get, url))
+                using (var httpClient = new global::System.Net.Http.HttpClient(){Timeout = TimeSpan.FromMilliseconds(HTTP_REQUEST_TIMEOUT_MS)})
+                using (var request = new global::System.Net.Http.HttpRequestMessage(global::System.Net.Http.HttpMethod.Get, url))
                 {
                     var response = await httpClient.SendAsync(request);
                     FSLogger.ErrorC("[HTTP RESPONSE] StatusCode: %s1", FSLogger.GetEnumName(response.StatusCode));
@@ -258,7 +258,7 @@ namespace Tizen.TV.Service.ViewPlugin
             Tizen.TV.Broadcast.TVService.Types.TvMode tvModeHavingChannels = null;
             // An explicit antenna and service pair from the data wins; only when either is None is
             // the mode looked up from the TV service for the TVPLUS source type.
-            if (data.TVPlusAntennaMode != Tizen.TV.Broadcast.TVService.Types.AntennaMode.Undefined && data.TVPlusServiceMode != Tizen.TV.Broadcast.TVService.Types.ServiceType.None)
+            if (data.TVPlusAntennaMode != Tizen.TV.Broadcast.TVService.Types.AntennaMode.Undefined && data.TVPlusServiceMode != Tizen.TV.Broadcast.TVService.Types.ServiceMode.Unknown)
             {
                 tvModeHavingChannels = new Tizen.TV.Broadcast.TVService.Types.TvMode(data.TVPlusAntennaMode, data.TVPlusServiceMode);
             }
@@ -279,7 +279,7 @@ namespace Tizen.TV.Service.ViewPlugin
                 var timeoutRet = FSTimeoutCall.Run<object>((o) => {
                     using (var svc_nav = TVServiceAPI.Instance().CreateServiceNavigation(Tizen.TV.Broadcast.TVService.Types.Profile.Main))
                     {
-                        if (UInt64.TryParse(data.action_play_url, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out var targetChannelNo))
+                        if (UInt64.TryParse(data.action_play_url, global::System.Globalization.NumberStyles.Any, global::System.Globalization.CultureInfo.InvariantCulture, out var targetChannelNo))
                         {
                             FSLogger.ErrorC("SetTvMode %s1, %s2 and tune to %s3", FSLogger.GetEnumName(tvModeHavingChannels.antennaMode), FSLogger.GetEnumName(tvModeHavingChannels.serviceMode), targetChannelNo.ToString());
                             successRet = svc_nav.SetTvMode(tvModeHavingChannels, targetChannelNo, Tizen.TV.Service.CoBA.Common.DB.PACKAGE_NAME);

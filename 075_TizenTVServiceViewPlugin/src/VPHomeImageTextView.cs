@@ -370,12 +370,12 @@ namespace Tizen.TV.Service.ViewPlugin
                 try
                 {
                     // Parse needs to receive number in en-US numeric format regardless of system language setting
-                    displayFrom = uint.Parse(extension.display_from, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture);
-                    displayUntil = uint.Parse(extension.display_until, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture);
+                    displayFrom = uint.Parse(extension.display_from, global::System.Globalization.NumberStyles.Any, global::System.Globalization.CultureInfo.InvariantCulture);
+                    displayUntil = uint.Parse(extension.display_until, global::System.Globalization.NumberStyles.Any, global::System.Globalization.CultureInfo.InvariantCulture);
 
                     if (!string.IsNullOrEmpty(extension?.display_current))
                     {
-                        displayCurrent = uint.Parse(extension.display_current, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture);
+                        displayCurrent = uint.Parse(extension.display_current, global::System.Globalization.NumberStyles.Any, global::System.Globalization.CultureInfo.InvariantCulture);
                     }
                 }
                 catch (Exception e)

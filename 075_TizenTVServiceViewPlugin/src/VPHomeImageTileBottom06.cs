@@ -796,7 +796,7 @@ namespace Tizen.TV.Service.ViewPlugin
 				// thrown.
 				if (!string.IsNullOrWhiteSpace(uiData?.extension?.ToString()))
 				{
-					result = System.Text.Json.JsonSerializer.Deserialize<VPImageTileBottomExtension>(uiData.extension.ToString());
+					result = global::System.Text.Json.JsonSerializer.Deserialize<VPImageTileBottomExtension>(uiData.extension.ToString());
 				}
 			}
 			catch

@@ -56,7 +56,7 @@ namespace Tizen.TV.Service.ViewPlugin
         }
 
         public override void OnHovered(
-            System.Object source,
+            global::System.Object source,
             Tizen.NUI.BaseComponents.View. HoverEventArgs e)
         {
             FSLogger.DebugC("OnHovered %s1 - %s2", ClassID, InstanceID);

@@ -952,9 +952,9 @@ namespace Tizen.TV.Service.ViewPlugin
             {
                 string recentAppId = HomeVideoUtil.GetRecentAppID();
                 FSLogger.InfoC($"recent app is {recentAppId} and ShownWithRecentApp [{FSLogger.GetEnumName(CurrentState.ShownWithRecentApp)}] , isRecent[{(isRecent ? "T" : "F")}]");
-                if (isRecent && HomeVideoUtil.IsUSBRelatedApp(recentAppId) && CurrentState.ShownWithRecentApp != RecentAppSupportType.NONE)
+                if (isRecent && HomeVideoUtil.IsUSBRelatedApp(recentAppId) && CurrentState.ShownWithRecentApp != RecentAppSupportType.None)
                 {
-                    CurrentState.ShownWithRecentApp = RecentAppSupportType.NONE;
+                    CurrentState.ShownWithRecentApp = RecentAppSupportType.None;
                 }
                 return null;
             }, null, false, 5000);

@@ -157,7 +157,7 @@ namespace Tizen.TV.Service.ViewPlugin
             {
                 // A long label is cut with a tail ellipsis instead of wrapping inside the
                 // fixed-size button.
-                label.OverflowOption = OverflowOptions.Tail;
+                label.OverflowOption = TextOverflowMode.Ellipsis;
             }
 
             buttonLayout.Add(button);

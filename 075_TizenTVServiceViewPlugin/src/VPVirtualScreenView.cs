@@ -303,7 +303,7 @@ namespace Tizen.TV.Service.ViewPlugin
 
             thumbnailTimer.Start();
 
-            CurrentState.AutoPlayTimeForTV = CurrentState.AutoPlayType.Instant;
+            CurrentState.AutoPlayTimeForTV = CurrentState.AutoPlayType.Quick;
             Singleton<AutoTuneTimeManager>.GetInstance().UpdateAutoTuneTime(MyEntity?.ID);
 
             screenController.SetAppData(MyEntity?.ID, (MyEntity as CompCSFS)?.BPID, topmostAppStoreID, isAppLocked, appLaunchParams);
@@ -581,7 +581,7 @@ namespace Tizen.TV.Service.ViewPlugin
             // rotation case always goes the other way. Otherwise the existing PID is checked and
             // re-bound if another slot has taken it.
             if (!(recentPID == -1 && CurrentState.ShownWithRecentApp == RecentAppSupportType.PortraitEnabled
-                && CurrentState.GetShowModeState(CurrentState.CurrentMode) != ShowModeState.FullHome
+                && CurrentState.GetShowModeState(CurrentState.CurrentMode) != ShowModeState.Full
                 && !IsOtherTileFocused())
                 || screenController.IsUpdateByRotation())
             {
@@ -695,11 +695,11 @@ namespace Tizen.TV.Service.ViewPlugin
         {
             string pageId = CurrentStateManager.SelectedPageTile?.ID ?? "";
             FSLogger.InfoC("Shown: %s1 FocusToPage: %s2 PageId: %s3",
-                    FSLogger.GetEnumName(CurrentState.CurrentMode), CurrentState.IsFocused(FocusType.VideoPlayer) ? "T" : "F", pageId);
+                    FSLogger.GetEnumName(CurrentState.CurrentMode), CurrentState.IsFocused(FocusType.Page) ? "T" : "F", pageId);
 
             // True only when shown, the video player has focus and the selected page is the media
             // category page.
-            return CurrentState.Shown && CurrentState.IsFocused(FocusType.VideoPlayer) && pageId == "d/media.category";
+            return CurrentState.Shown && CurrentState.IsFocused(FocusType.Page) && pageId == "d/media.category";
         }
 
         int GetAppPid(string appId)

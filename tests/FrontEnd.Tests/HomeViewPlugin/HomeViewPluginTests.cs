@@ -1,0 +1,88 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Tizen.Applications;
+using Tizen.NUI.BaseComponents;
+using Tizen.TV.FLUX;
+using Tizen.TV.FLUX.Component;
+using Tizen.TV.Service.CoBA.BPI;
+using Tizen.TV.Service.CoBA.Common;
+using Tizen.TV.Service.ViewPlugin;
+using FrontEnd.Tests.HomeComponents;
+using Xunit;
+
+namespace FrontEnd.Tests.HomeViewPlugin
+{
+    public class HomeViewPluginTests
+    {
+        private const string Package = "com.quavilor.tv.csfs";
+
+        /// <summary>The plug-in table of the home's ViewPlugin*.dll, loaded from its package's shared/res/ as the host does.</summary>
+        private static ViewPluginVersionManager Load()
+        {
+            ComponentPackages.Install(Package);
+            DB.Initialize("org.test.coba-db", new ServiceApplication().DirectoryInfo);
+            FSEventManager.Initialize();
+            string path = PackageManager.GetPackage(Package).RootPath + "/shared/res/";
+            string[] files = Directory.GetFiles(path, "ViewPlugin*.dll");
+            Assert.Single(files);
+            return (ViewPluginVersionManager)Tizen.TV.Dotnet.ReflectionEliminator.ViewPluginLoader.Invoke(files[0]);
+        }
+
+        private static Entity EntityWith(string classId, string uiJson)
+        {
+            var entity = new Entity { ClassID = classId, InstanceID = "tile1" };
+            entity.CurrentElement = new Element(entity) { UIJson = uiJson };
+            return entity;
+        }
+
+        private static IEnumerable<View> Tree(View view)
+        {
+            yield return view;
+            for (uint i = 0; i < view.ChildCount; i++)
+            {
+                foreach (View child in Tree(view.GetChildAt(i)))
+                {
+                    yield return child;
+                }
+            }
+        }
+
+        [Fact]
+        public void FactoryRegistersTheHomeTilesAtVersion100()
+        {
+            ViewPluginVersionManager vvm = Load();
+
+            Assert.Equal(33, vvm.hashs.Count);
+            Assert.Contains("ImageTitlePreview", vvm.hashs.Keys);
+            Assert.Contains("TopBannerImmersiveView", vvm.hashs.Keys);
+            Assert.DoesNotContain("HomeMenuView", vvm.hashs.Keys);
+        }
+
+        [Fact]
+        public void ImageTitleTileShowsItsTitleOnTheHostView()
+        {
+            ViewPluginBase tile = Load().Data("ImageTitlePreview")(null, "tile1");
+            var view = new FluxView { UnitSize = new UnitSize(38, 22) };
+
+            tile.Create(view, EntityWith("ImageTitlePreview", "{\"title\":\"Movies\"}"));
+
+            Assert.Contains(Tree(view).OfType<TextBox>(), t => t.Text == "Movies");
+            tile.Destroy();
+        }
+
+        [Fact]
+        public void LockedImageTitleTileMovesItsTitleToTheTop()
+        {
+            ViewPluginBase tile = Load().Data("ImageTitlePreview")(null, "tile1");
+            var view = new FluxView { UnitSize = new UnitSize(38, 22) };
+
+            tile.Create(view, EntityWith("ImageTitlePreview", "{\"title\":\"Kids\",\"extension\":{\"is_lock\":true}}"));
+
+            TextBox title = Tree(view).OfType<TextBox>().Single(t => t.Text == "Kids" && t.GetParent() is Layout);
+            var titleLayout = (Layout)title.GetParent();
+            Assert.Equal(Aligns.TopLeft, titleLayout.LayoutParam.Align);
+            tile.Destroy();
+        }
+    }
+}
