@@ -8,11 +8,9 @@ using Tizen.TV.System;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.Service.CoBA;
-using Tizen.TV.Service.CoBA.Bpi;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.UIFW.UIConfig;
-using ResourceCSFS;
 
 namespace Tizen.TV.Service.ViewPlugin.Page
 {

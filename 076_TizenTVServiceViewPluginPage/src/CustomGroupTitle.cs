@@ -5,9 +5,7 @@ using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.ViewPlugin.Common;
-using Tile = Tizen.TV.Service.ViewPlugin.Data.Tile;
 
-using DataUtil = Tizen.TV.Service.ViewPlugin.Common.DataUtil;
 
 namespace Tizen.TV.Service.ViewPlugin.Page
 {

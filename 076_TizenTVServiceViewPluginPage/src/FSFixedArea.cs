@@ -7,7 +7,6 @@ using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.FLUX.Extension;
 using Tizen.TV.Service.ViewPlugin.Page;
-using ResourceCSFS;
 
 namespace Tizen.TV.Service.ViewPlugin.Page
 {

@@ -6,9 +6,7 @@ using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.ViewPlugin.Common;
 using Tizen.TV.Service.ViewPlugin.Page;
 using Tizen.TV.Service.ViewPlugin;
-using Tizen.TV.Service.ViewPlugin.EventHandlers;
 using Tizen.TV.UIFW.UIConfig;
-using static  Tizen.TV.ResourceCSFS.ResourceCSFS;
 using Tizen.TV.Broadcast.TVService;
 
 using Tizen.TV.FLUX;

@@ -2,7 +2,6 @@ using System;
 using Tizen.TV.FLUX;
 using Tizen.NUI;
 using Tizen.TV.FLUX.Component;
-using static Tizen.TV.Service.ViewPlugin.VPConstant;
 using Tizen.TV.UIFW.UIConfig;
 using Tizen.TV.FLUX.Data;
 using Tizen.TV.FLUX.Base;

@@ -18,7 +18,6 @@ using Tizen.TV.UIFW.UIConfig;
 using static Tizen.NUI.BaseComponents.View;
 using static Tizen.TV.FLUX.Component.Extension.NList;
 using static Tizen.TV.Service.CoBA.Common.FSEventManager;
-using static Tizen.TV.Service.ViewPlugin.Common.FSSoundManager;
 
 namespace Tizen.TV.Service.ViewPlugin.Page
 {

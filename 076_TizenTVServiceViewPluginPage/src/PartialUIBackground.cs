@@ -2,11 +2,9 @@ using System;
 using System.Text.Json.Serialization;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
-using Tizen.TV.Service.CoBA.Bpi.Services;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.ViewPlugin.Common;
-using Tizen.TV.Service.ViewPlugin.View;
 using Tizen.TV.UIFW.UIConfig;
 
 namespace Tizen.TV.Service.ViewPlugin.Page

@@ -6,7 +6,6 @@ using Tizen.TV.FLUX.Component;
 using Tizen.TV.FLUX.Data;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.ViewPlugin.Common;
-using Tizen.TV.System.UI;
 using Tizen.TV.Broadcast.TVService.Types;
 
 namespace Tizen.TV.Service.ViewPlugin.Page

@@ -5,7 +5,6 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 {
     using Tizen.TV.Service.CoBA.Common;
 
-    using static Tizen.TV.Service.ViewPlugin.Page.TileDataProvider;
 
     /// <summary>
     /// View mediator of top menu.

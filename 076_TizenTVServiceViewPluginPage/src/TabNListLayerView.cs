@@ -4,7 +4,7 @@ using Tizen.NUI;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.FLUX.Component.Extension;
-using Tizen.TV.FLUX.Component.Extension.NList;
+using static Tizen.TV.FLUX.Component.Extension.NList;
 using Tizen.TV.FLUX.UIConfig;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;

@@ -15,9 +15,6 @@ using Tizen.NUI.Binding;
 using Tizen.TV.Service.CoBA.Utils;
 using Tizen.TV.Application.Window;
 using static Tizen.TV.Application.Window.CursorMgrUtilExtension;
-using Tizen.TV.Service.CoBA.Core.Plugin;
-using Tizen.TV.Service.CoBA.Common.Data.Bixby;
-using TextLabel = Tizen.TV.FLUX.Component.TextLabel;
 
 namespace Tizen.TV.Service.ViewPlugin.Page
 {

@@ -3,10 +3,6 @@ using Tizen.TV.FLUX.Component;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.FLUX.Component.Extension;
 using Tizen.TV.Service.CoBA.Common;
-using CList = Tizen.TV.Service.CoBA.Common.List;
-using NType = Tizen.TV.Service.ViewPlugin.Common.NType;
-using DataUtil = Tizen.TV.Service.ViewPlugin.Common.DataUtil;
-using StyleUtil = Tizen.TV.Service.ViewPlugin.Utility.StyleUtil;
 using Newtonsoft.Json.Linq;
 
 namespace Tizen.TV.Service.ViewPlugin.Page

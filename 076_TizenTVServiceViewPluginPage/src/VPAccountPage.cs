@@ -3,8 +3,6 @@ using Tizen.TV.FLUX.Component.Extension;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.ViewPlugin.Common;
 
-using LDTizen = Tizen.TV.Service.CoBA.LaunchDefinition.Tizen.LD;
-using DefinedValue = Tizen.TV.Service.CoBA.LaunchDefinition.Tizen.DefinedValue;
 using Tizen.TV.Service.CoBA.Core;
 
 namespace Tizen.TV.Service.ViewPlugin.Page

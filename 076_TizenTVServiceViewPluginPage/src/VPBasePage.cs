@@ -28,7 +28,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         /// or removing it when absent.
         /// </summary>
         private bool addVM = false;
-        public override void Create(FluxView myView, Tizen.TV.FLUX.Component.Tile root)
+        public override void Create(FluxView myView, Tile root)
         {
             FSLogger.DebugC("Create %s1 - %s2", ClassID, InstanceID);
             base.Create(myView, root);
@@ -121,7 +121,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         /// Subclasses assign ViewModel first and then call this; with no view model set, nothing is
         /// registered and addVM stays false.
         /// </summary>
-        public override void CreateViewModel(Tizen.TV.FLUX.Component.Tile tile)
+        public override void CreateViewModel(Tile tile)
         {
             if (this.ViewModel != null)
             {

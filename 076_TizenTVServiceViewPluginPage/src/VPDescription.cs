@@ -13,8 +13,6 @@ using Task = System.Threading.Tasks.Task;
 using Tizen.TV.UIFW.UIConfig;
 using Platform = Tizen.TV.FLUX.Platform;
 
-using static Tizen.TV.Service.ViewPlugin.Utils.MyUtils;
-using static Tizen.TV.Service.ViewPlugin.Utils.MyConstants;
 
 namespace Tizen.TV.Service.ViewPlugin.Page{
     /// <summary>

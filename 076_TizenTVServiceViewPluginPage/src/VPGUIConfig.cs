@@ -11,6 +11,7 @@ using Tizen.TV.UIFW;
 using Tizen.TV.Service.ViewPlugin;
 
 using Config = Tizen.TV.System.Config;
+using AlphaFunction = Tizen.NUI.AlphaFunction;
 
 using Tizen.TV.UIFW.UIConfig;
 

@@ -26,7 +26,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         /// <summary>
         /// ViewModel must be assigned before the base call, which registers it and sets its root.
         /// </summary>
-        public override void CreateViewModel(Tizen.TV.FLUX.Component.Tile tile)
+        public override void CreateViewModel(Tile tile)
         {
             ViewModel = new MultiViewModel(NewPageModel.GetInstance(), false);
             base.CreateViewModel(tile);

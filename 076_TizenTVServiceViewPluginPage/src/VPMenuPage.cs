@@ -22,7 +22,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             return new VPMenuPage(CLASS_ID, instanceId);
         }
 
-        public override void Update(Tizen.TV.FLUX.Component.Tile tile)
+        public override void Update(Tile tile)
         {
             // Root is reset after the base update so the view model follows the tile passed to
             // this update.
@@ -33,7 +33,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             }
         }
 
-        public override void CreateViewModel(Tizen.TV.FLUX.Component.Tile tile)
+        public override void CreateViewModel(Tile tile)
         {
             // Assigned before the base call so that call registers this view model with
             // NewPageModel.

@@ -24,7 +24,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             return new VPSettingPage(CLASS_ID, instanceId);
         }
 
-        public override void Update(Tizen.TV.FLUX.Component.Tile tile)
+        public override void Update(Tile tile)
         {
             FSLogger.DebugC("Update %s1 - %s2", ClassID, InstanceID);
             // Root is reset after the base update so the view model follows the updated tile.
@@ -35,7 +35,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             }
         }
 
-        public override void CreateViewModel(Tizen.TV.FLUX.Component.Tile tile)
+        public override void CreateViewModel(Tile tile)
         {
             // Assigned before the base call, which registers it and sets its root as a
             // ListViewModel when it is one.

@@ -23,7 +23,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             return new VPTabMediaPage(CLASS_ID, instanceId);
         }
 
-        public override void CreateViewModel(Tizen.TV.FLUX.Component.Tile tile)
+        public override void CreateViewModel(Tile tile)
         {
             // Only the true flag differs from the media page's view model.
             ViewModel = new MultiViewModel(NewPageModel.GetInstance(), true);

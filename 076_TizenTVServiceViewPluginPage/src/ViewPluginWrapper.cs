@@ -14,9 +14,7 @@ using Tizen.TV.Service.ViewPlugin.Common;
 using Tizen.TV.Service.ViewPlugin.Page;
 using NUI = Tizen.NUI;
 using Tizen.TV.FLUX.Component.Extension;
-using static Tizen.TV.FLUX.Component.CoreManager;
 using static Tizen.TV.FLUX.Component.StateUtility;
-using OELEntity;
 
 
 namespace Tizen.TV.Service.ViewPlugin.Page
