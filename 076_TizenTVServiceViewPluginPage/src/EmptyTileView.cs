@@ -83,7 +83,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         /// <summary>
         /// There is no button, so callers must handle null.
         /// </summary>
-        public ButtonBase GetButton()
+        public View GetButton()
         {
             return null;
         }

@@ -1,6 +1,7 @@
 using System;
 using Tizen.NUI.BaseComponents;
 using Tizen.NUI;
+using static Tizen.NUI.BaseComponents.View;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.ViewPlugin.Common;
 using Tizen.TV.FLUX;

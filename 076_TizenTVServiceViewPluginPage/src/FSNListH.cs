@@ -13,7 +13,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
     public class FSNList : NList
     {
 
-        public FSNList(FSNListBridge bridge = null, LoopMode loopMode = LoopMode.NONE) : base(loopMode, "P_NListH_01")
+        public FSNList(FSNListBridge bridge = null, LoopMode loopMode = LoopMode.OFF) : base(loopMode, "P_NListH_01")
         {
             this.bridge = bridge;
         }

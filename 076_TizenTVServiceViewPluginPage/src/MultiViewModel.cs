@@ -483,7 +483,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         /// Generating models one level lower than row
         /// </summary>
         /// <returns>A tuple consisting of group and item tile models used when onFocus is out, enter, and move changes.</returns>
-        protected override (List<TileViewModel> groups, List<List<TileViewModel>> items) GenerateGroupsAndItems()
+        protected override (List<TileViewModel>, List<List<TileViewModel>>) GenerateGroupsAndItems()
         {
             // Without tabs, all visible fixed rows are collected into one group until the DPI
             // range is reached; with tabs, only fixed position rows go there, and tab rows follow

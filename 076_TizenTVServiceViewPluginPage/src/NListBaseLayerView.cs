@@ -564,7 +564,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         /// Subclass must override, if subclass overrides, it should return true to avoid key event flux
         /// </summary>
         ///
-        protected virtual bool ProcessKeyEvent(Object source, KeyEventArgs e) { return false; }
+        protected virtual bool ProcessKeyEvent(object source, KeyEventArgs e) { return false; }
 
         /// <summary>
         /// KeyEvent callback

@@ -44,7 +44,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         private BlurView blurView = null;
         private Layout contentFlexVLayout = null;
 
-        private Component paddingComponent = null;
+        private FLUX.Component.Component paddingComponent = null;
 
         private Layout previewLayout = null;
 

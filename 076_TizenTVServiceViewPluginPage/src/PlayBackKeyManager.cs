@@ -25,7 +25,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             return instance;
         }
 
-        private readonly System.Collections.Generic.List<string> playbackKeyNameList = new System.Collections.Generic.List<string>
+        private readonly global::System.Collections.Generic.List<string> playbackKeyNameList = new global::System.Collections.Generic.List<string>
         {
             "XF86PlayBack", "XF86AudioPlay",
             "XF86AudioPause", "XF86AudioStop",
@@ -35,14 +35,14 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         /// <summary>
         /// Built lazily once, with every key grabbed in TOP mode.
         /// </summary>
-        private System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, GrabModes>> playbackKeys = null;
+        private global::System.Collections.Generic.List<global::System.Collections.Generic.KeyValuePair<string, TVKeyGrabModes>> playbackKeys = null;
 
-        private System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, GrabModes>> GetPlaybackKeyList()
+        private global::System.Collections.Generic.List<global::System.Collections.Generic.KeyValuePair<string, TVKeyGrabModes>> GetPlaybackKeyList()
         {
             if (playbackKeys == null)
             {
-                playbackKeys = new System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, GrabModes>>();
-                playbackKeyNameList.ForEach(key => playbackKeys.Add(new System.Collections.Generic.KeyValuePair<string, GrabModes>(key, GrabModes.TOP)));
+                playbackKeys = new System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, TVKeyGrabModes>>();
+                playbackKeyNameList.ForEach(key => playbackKeys.Add(new System.Collections.Generic.KeyValuePair<string, TVKeyGrabModes>(key, TVKeyGrabModes.TopmostPositionGrab)));
             }
             return playbackKeys;
         }

@@ -54,7 +54,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         }
 
         /// <see cref="MultiLayerViewModel.GenerateGroupsAndItems"/>
-        protected override (List<TileViewModel> groups, List<List<TileViewModel>> items) GenerateGroupsAndItems()
+        protected override (List<TileViewModel>, List<List<TileViewModel>>) GenerateGroupsAndItems()
         {
             IReadOnlyList<TileViewModel> visibleTop = GetVisibleChildren(this.root, true);
             var newItems = new List<List<TileViewModel>>();

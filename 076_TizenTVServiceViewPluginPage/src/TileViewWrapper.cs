@@ -511,7 +511,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             // receives it.
             return true;
         }
-        void IndicatorExecute(object sender, Component.ExecuteEventArgs e)
+        void IndicatorExecute(object sender, FLUX.Component.ExecuteEventArgs e)
         {
             ShowMenuByExcute?.Invoke();
         }

@@ -581,7 +581,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             layerBg.Add(moniker);
         }
 
-        private void ButtonExecute(object sender, Component.ExecuteEventArgs e)
+        private void ButtonExecute(object sender, FLUX.Component.ExecuteEventArgs e)
         {
             int index = (int)banner.FocusedItemIndex;
 

@@ -498,7 +498,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             }
         }
 
-        public ButtonBase GetButton()
+        public View GetButton()
         {
             if (!string.IsNullOrWhiteSpace(btnText))
             {
