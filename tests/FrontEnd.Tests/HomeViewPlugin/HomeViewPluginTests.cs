@@ -84,5 +84,20 @@ namespace FrontEnd.Tests.HomeViewPlugin
             Assert.Equal(Aligns.TopLeft, titleLayout.LayoutParam.Align);
             tile.Destroy();
         }
+
+        [Theory]
+        [InlineData("{\"title\":\"Sale\",\"extension\":{\"btn_text\":\"Open\"}}", true)]
+        [InlineData("{\"title\":\"Sale\"}", false)]
+        public void TopBannerTakesTheFocusOnlyWithAButton(string uiJson, bool focusable)
+        {
+            ViewPluginBase tile = Load().Data("TopBannerImageView")(null, "banner1");
+            var view = new FluxView { UnitSize = new UnitSize(240, 43) };
+
+            tile.Create(view, EntityWith("TopBannerImageView", uiJson));
+
+            Assert.Equal(focusable, tile.Focusable);
+            Assert.Contains(Tree(view).OfType<TextBox>(), t => t.Text == "Sale");
+            tile.Destroy();
+        }
     }
 }
