@@ -331,7 +331,7 @@ namespace Tizen.TV.Service.ViewPlugin
     {
       // Full HD screens use the plain file; every other resolution gets the "_2k" variant, so both
       // files must ship.
-      get => ResourceUtility.GetResourcePath("com.quavilor.tv.csfs", "home_i_bg_banner_gradient_left" + (FSSystemProperty.Resolution == FSSystemProperty.ImageResolution.Image2K ? ".webp" : "_2k.webp") );
+      get => ResourceUtility.GetResourcePath("com.quavilor.tv.csfs", "home_i_bg_banner_gradient_left" + (FSSystemProperty.Resolution == FSSystemProperty.ImageResolution.Image4K ? ".webp" : "_2k.webp") );
     }
 
     /// <summary>
@@ -339,7 +339,7 @@ namespace Tizen.TV.Service.ViewPlugin
     /// </summary>
     public static string TOPBANNER_BOTTOM_GRADIENT
     {
-      get => ResourceUtility.GetResourcePath("com.quavilor.tv.csfs", "home_i_bg_banner_gradient_bottom" + (FSSystemProperty.Resolution == FSSystemProperty.ImageResolution.Image2K ? ".webp" : "_2k.webp"));
+      get => ResourceUtility.GetResourcePath("com.quavilor.tv.csfs", "home_i_bg_banner_gradient_bottom" + (FSSystemProperty.Resolution == FSSystemProperty.ImageResolution.Image4K ? ".webp" : "_2k.webp"));
     }
 
     /// <summary>

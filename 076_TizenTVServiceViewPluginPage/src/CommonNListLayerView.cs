@@ -835,7 +835,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             {
                 DestroyFixedArea();
                 EraseUtil.DisposeAndEraseLayout(ref descriptionLayout);
-            }, null, FSEventManager.Priority.Urgent);
+            }, null, FSEventManager.Priority.High);
 
             FSEventManager.Send(delegate (FSEventManager.Object o)
             {
@@ -844,14 +844,14 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                     layerListBackground.KeyEvent -= LayerListBackgroundKeyEvent;
                 }
                 EraseUtil.DisposeAndEraseLayout(ref layerListBackground);
-            }, null, FSEventManager.Priority.Urgent);
+            }, null, FSEventManager.Priority.High);
 
             FSEventManager.Send(delegate (FSEventManager.Object o)
             {
                 EraseUtil.DisposeAndEraseLayout(ref fixedAreaBGLayout);
                 EraseUtil.DisposeAndEraseLayout(ref flexHLayout);
                 EraseUtil.DisposeAndEraseTimer(ref onShowTimer);
-            }, null, FSEventManager.Priority.Urgent);
+            }, null, FSEventManager.Priority.High);
         }
 
         private void DerstroyBaseList()

@@ -370,7 +370,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         }
         private int GetFocusedWidth()
         {
-            return CurrentState.PortraitMode ? VPGUIConfig.DEFAULT_ONNOW_TILE_WIDTH_PORTRAIT : VPGUIConfig.DEFAULT_ONNOW_TILE_WIDTH;
+            return Tizen.TV.Service.ViewPlugin.Page.CurrentState.PortraitMode ? VPGUIConfig.DEFAULT_ONNOW_TILE_WIDTH_PORTRAIT : VPGUIConfig.DEFAULT_ONNOW_TILE_WIDTH;
         }
     }
 

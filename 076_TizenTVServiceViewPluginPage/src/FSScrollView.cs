@@ -495,7 +495,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             if (lv != null)
             {
                 bool isKnoxWindow = true;
-                if ((CurrentState.PortraitMode == false && itemCount <= 2) || (CurrentState.PortraitMode == true && itemCount <= 6))
+                if ((Tizen.TV.Service.ViewPlugin.Page.CurrentState.PortraitMode == false && itemCount <= 2) || (Tizen.TV.Service.ViewPlugin.Page.CurrentState.PortraitMode == true && itemCount <= 6))
                 {
                     isKnoxWindow = false;
                 }
@@ -559,7 +559,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                     case "Right":
                         if (e.Key.IsWheelEvent())
                         {
-                            CurrentState.SetWindowHintLimitFPS(false);
+                            Tizen.TV.Service.ViewPlugin.Page.CurrentState.SetWindowHintLimitFPS(false);
                             SetFocusType setFocusType;
                             string keyEvent;
                             // In LTR, wheel Left moves focus to the last item, and in RTL wheel
@@ -690,7 +690,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         {
             // While the page is moving, the request is reduced to an automatic focus on the last
             // position.
-            if (CurrentState.MovingState == true)
+            if (Tizen.TV.Service.ViewPlugin.Page.CurrentState.MovingState == true)
             {
                 focusData.LastFocus = true;
                 focusData.FocusedTile = null;
@@ -861,7 +861,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         public bool ItemFocusGained(LayerViewWrapper layerView, int groupIndex, int itemIndex)
         {
             skipShowDescription = false;
-            CurrentState.SetWindowHintLimitFPS(false);
+            Tizen.TV.Service.ViewPlugin.Page.CurrentState.SetWindowHintLimitFPS(false);
             FSLogger.InfoC("[" + itemIndex + "][" + FSLogger.GetEnumName(CurrentFocusData.FocusType) + "][" + CurrentFocusData.FocusedTile?.ID + "]");
             bool ret;
             if (CurrentFocusData.GroupIndex == groupIndex && CurrentFocusData.ItemIndex == itemIndex)
@@ -912,7 +912,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
             if (Singleton<FSInputDeviceManager>.GetInstance().CheckInputDeviceRemoteKey() == true)
             {
-                if (CurrentState.LongPressed == false)
+                if (Tizen.TV.Service.ViewPlugin.Page.CurrentState.LongPressed == false)
                 {
                     PlayFocusedItemMorphing(layerView);
                 }
@@ -1000,13 +1000,13 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 case FLUX.Component.RepeatKeyManager.EventType.Start:
                     // LongPressed is shared state. Releasing a repeat clears it and replays any
                     // deferred morphing.
-                    CurrentState.LongPressed = true;
+                    Tizen.TV.Service.ViewPlugin.Page.CurrentState.LongPressed = true;
                     break;
 
                 case FLUX.Component.RepeatKeyManager.EventType.Up:
-                    if (CurrentState.LongPressed == true)
+                    if (Tizen.TV.Service.ViewPlugin.Page.CurrentState.LongPressed == true)
                     {
-                        CurrentState.LongPressed = false;
+                        Tizen.TV.Service.ViewPlugin.Page.CurrentState.LongPressed = false;
                         LongPressEnd();
                     }
                     break;

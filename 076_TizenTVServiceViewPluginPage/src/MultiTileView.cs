@@ -21,17 +21,17 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         /// <summary>
         /// description of background size (width * height) : UX design including 8pixel Blank in the left / right of content.
         /// </summary>
-        UnitSize backgroundSize = CurrentState.PortraitMode ? new UnitSize(24, 13) : new UnitSize(38, 19);
+        UnitSize backgroundSize = Tizen.TV.Service.ViewPlugin.Page.CurrentState.PortraitMode ? new UnitSize(24, 13) : new UnitSize(38, 19);
         /// <summary>
         /// description of image area size (width * height) : this image area include tile image
         /// </summary>
-        UnitSize imageAreaSize = CurrentState.PortraitMode ? new UnitSize(18, 8) : new UnitSize(29, 13);
+        UnitSize imageAreaSize = Tizen.TV.Service.ViewPlugin.Page.CurrentState.PortraitMode ? new UnitSize(18, 8) : new UnitSize(29, 13);
         /// <summary>
         /// Each icon is square and fills the full height of the image area: 8 in portrait, 13
         /// otherwise.
         /// </summary>
-        UnitSize imageTileSize = CurrentState.PortraitMode ? new UnitSize(8, 8) : new UnitSize(13, 13);
-        UnitSize textSize = CurrentState.PortraitMode ? new UnitSize(24, 4) : new UnitSize(38, 5);
+        UnitSize imageTileSize = Tizen.TV.Service.ViewPlugin.Page.CurrentState.PortraitMode ? new UnitSize(8, 8) : new UnitSize(13, 13);
+        UnitSize textSize = Tizen.TV.Service.ViewPlugin.Page.CurrentState.PortraitMode ? new UnitSize(24, 4) : new UnitSize(38, 5);
 
         readonly List<ImageTileBasic> imageTiles = new List<ImageTileBasic>();
         Component imageArea = null;
@@ -46,11 +46,11 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         /// <summary>
         /// Horizontal step between overlapping icons, in units.
         /// </summary>
-        readonly int overlapImageSize = CurrentState.PortraitMode ? 5 : 8;
+        readonly int overlapImageSize = Tizen.TV.Service.ViewPlugin.Page.CurrentState.PortraitMode ? 5 : 8;
         /// <summary>
         /// Extra width added after the icons when the view width is computed.
         /// </summary>
-        readonly int arrowGap = CurrentState.PortraitMode ? 7 : 9;
+        readonly int arrowGap = Tizen.TV.Service.ViewPlugin.Page.CurrentState.PortraitMode ? 7 : 9;
 
         UnitSize viewSize = null;
 
@@ -126,7 +126,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
             title = new TextBox("C_TextBoxSingleLine_01") { Name = "title", UnitSize = textSize,
                 ThemeTextColorChip = "CC_Basic190",
-                PointSize = CurrentState.PortraitMode ? Constant.T16: Constant.T24,
+                PointSize = Tizen.TV.Service.ViewPlugin.Page.CurrentState.PortraitMode ? Constant.T16: Constant.T24,
                 TextWeight = Constant.QuavilorOneUI_600,
                 HorizontalAlign = HorizontalAlignment.Center,
                 VerticalAlign = VerticalAlignment.Center,

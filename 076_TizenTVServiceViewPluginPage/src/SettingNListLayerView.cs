@@ -297,9 +297,9 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         protected override void ItemClick(int groupIndex, int itemIndex)
         {
             base.ItemClick(groupIndex, itemIndex);
-            if (TVServiceController.GetInstance().CurrentSource != Source.UNKNWON)
+            if (Singleton<TVServiceController>.GetInstance().CurrentSource != Source.Undefined)
             {
-                string curSourceInfo = TVServiceController.GetInstance().CurrentSource.ToString();
+                string curSourceInfo = Singleton<TVServiceController>.GetInstance().CurrentSource.ToString();
                 bool bResetSourceInfo = true;
                 TileViewModel vm = GetTileViewModel(groupIndex, itemIndex);
                 if (vm != null && vm.Tile != null)
@@ -315,7 +315,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                     else if (vm.Tile.ClassID == "s/source.layer.usb_c" && curSourceInfo.Equals("USB_C")) { bResetSourceInfo = false; }
                     else if (vm.Tile.ClassID == "s/source.layer.displayport" && curSourceInfo.Equals("DisplayPort")) { bResetSourceInfo = false; }
                 }
-                if (bResetSourceInfo) { TVServiceController.GetInstance().CurrentSource = Source.UNKNWON; }
+                if (bResetSourceInfo) { Singleton<TVServiceController>.GetInstance().CurrentSource = Source.Undefined; }
                 else { FSLogger.InfoC("Keep source info for reapply resolution"); }
             }
         }

@@ -7,6 +7,8 @@ using Tizen.TV.NUI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.ViewPlugin.Common;
 using ParentOriginView = Tizen.NUI.ParentOrigin;
+using SystemProperty = Tizen.TV.FLUX.SystemProperty;
+using UIDirection = Tizen.TV.FLUX.UIDirection;
 
 namespace Tizen.TV.Service.ViewPlugin.Page
 {

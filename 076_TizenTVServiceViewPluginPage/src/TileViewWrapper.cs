@@ -356,7 +356,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             {
                 // With non-touch input the arrow needs focus, a system menu, no open menu and no
                 // movement. Otherwise it is hidden without animation.
-                if (Focused && systemMenuExist && !CurrentState.MenuDisplayed && !CurrentState.MovingState)
+                if (Focused && systemMenuExist && !Tizen.TV.Service.ViewPlugin.Page.CurrentState.MenuDisplayed && !Tizen.TV.Service.ViewPlugin.Page.CurrentState.MovingState)
                 {
                     ShowIndicator(true);
                     return;
@@ -380,7 +380,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             // The arrow is created only when a system menu exists. With touch input that is
             // enough. Otherwise the tile must also not be showing its menu or moving.
             // bIsIndicatorShown is still set true when this check fails.
-            if ((bIsCurrInputTouch && systemMenuExist) || (!bIsCurrInputTouch && systemMenuExist && !CurrentState.MenuDisplayed && !CurrentState.MovingState))
+            if ((bIsCurrInputTouch && systemMenuExist) || (!bIsCurrInputTouch && systemMenuExist && !Tizen.TV.Service.ViewPlugin.Page.CurrentState.MenuDisplayed && !Tizen.TV.Service.ViewPlugin.Page.CurrentState.MovingState))
             {
                 // While the arrow is shown, the tile's touch area is enlarged by 100 on one side
                 // so touches on the arrow reach it. HideIndicator resets the offset to zero.

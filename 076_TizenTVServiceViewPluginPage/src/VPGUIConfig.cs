@@ -513,8 +513,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         /// HD resolution loads the plain file; every other resolution loads the file with the _2k
         /// suffix. For example, HD resolves to home_i_dynamic_dim.webp.
         /// </summary>
-        public static string DYNAMIC_DIM_IMAGE { get => ResourceUtility.GetResourcePath("com.quavilor.tv.csfs", "home_i_dynamic_dim" + (FSSystemProperty.Resolution == FSSystemProperty.ImageResolution.HD ? ".webp" : "_2k.webp")); }
-        public static string TOPBANNER_BOTTOM_GRADIENT { get => ResourceUtility.GetResourcePath("com.quavilor.tv.csfs", "home_i_bg_banner_gradient_bottom" + (FSSystemProperty.Resolution == FSSystemProperty.ImageResolution.HD ? ".webp" : "_2k.webp")); }
+        public static string DYNAMIC_DIM_IMAGE { get => ResourceUtility.GetResourcePath("com.quavilor.tv.csfs", "home_i_dynamic_dim" + (FSSystemProperty.Resolution == FSSystemProperty.ImageResolution.Image4K ? ".webp" : "_2k.webp")); }
+        public static string TOPBANNER_BOTTOM_GRADIENT { get => ResourceUtility.GetResourcePath("com.quavilor.tv.csfs", "home_i_bg_banner_gradient_bottom" + (FSSystemProperty.Resolution == FSSystemProperty.ImageResolution.Image4K ? ".webp" : "_2k.webp")); }
         public static string LIGHTING_MEDIA { get => ResourceUtility.GetResourcePath("com.quavilor.tv.csfs", "home_i_modelighting_media.svg"); }
         public static string LIGHTING_MEDIA_VERTICAL { get => ResourceUtility.GetResourcePath("com.quavilor.tv.csfs", "home_i_modelighting_media_vertical.svg"); }
 
@@ -529,7 +529,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         /// The .9 part of the name marks an N-patch image, so the background stretches without
         /// distorting its borders. The suffix must stay directly before .webp in both branches.
         /// </summary>
-        public static string PAGINATION_BG { get => ResourceUtility.GetResourcePath("com.quavilor.tv.csfs", "home_i_bg_paginiation_banner" + (FSSystemProperty.Resolution == FSSystemProperty.ImageResolution.HD ? ".9.webp" : "_2k.9.webp")); }
+        public static string PAGINATION_BG { get => ResourceUtility.GetResourcePath("com.quavilor.tv.csfs", "home_i_bg_paginiation_banner" + (FSSystemProperty.Resolution == FSSystemProperty.ImageResolution.Image4K ? ".9.webp" : "_2k.9.webp")); }
 
         /// <summary>
         /// A plain settable switch with no caching; callers read its current value each time.

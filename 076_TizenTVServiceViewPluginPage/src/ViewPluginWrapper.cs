@@ -80,7 +80,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                             // Runs later through FSEventManager, so the plugin may already be
                             // gone; the null check keeps the count from dropping twice for one
                             // plugin.
-                            CurrentState.ViewPluginTileCount--;                           
+                            Tizen.TV.Service.ViewPlugin.Page.CurrentState.ViewPluginTileCount--;                           
                             vpManager.Destroy(rootViewPlugin);
                             rootViewPlugin = null;
                         }
@@ -88,7 +88,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 }
                 else
                 {
-                    CurrentState.ViewPluginTileCount--;                   
+                    Tizen.TV.Service.ViewPlugin.Page.CurrentState.ViewPluginTileCount--;                   
                     vpManager.Destroy(rootViewPlugin);
                     rootViewPlugin = null;
                 }
@@ -164,7 +164,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             // size while the plugin is created.
             UpdateUnitSize(0, 0);
 
-            rootViewPlugin = vpManager.Create(null, tile.Tile.ViewPluginEntity, this, Attribute.ViewHeight, CurrentState.PortraitMode);
+            rootViewPlugin = vpManager.Create(null, tile.Tile.ViewPluginEntity, this, Attribute.ViewHeight, Tizen.TV.Service.ViewPlugin.Page.CurrentState.PortraitMode);
             if (rootViewPlugin != null)
             {
                 
@@ -172,7 +172,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 rootViewPlugin.DoActionEvent += DoAction;
                 rootViewPlugin.OnViewPluginEvent += ViewPluginEvent;
 
-                CurrentState.ViewPluginTileCount++;
+                Tizen.TV.Service.ViewPlugin.Page.CurrentState.ViewPluginTileCount++;
             }
             else
             {
@@ -190,7 +190,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             // width or height from the plugin leaves the unit size as it is.
             if (rootViewPlugin != null && rootViewPlugin.UpdateByRotation && tile?.Tile?.ViewPluginEntity != null)
             {
-                vpManager.Update(rootViewPlugin, rootViewPlugin, tile.Tile.ViewPluginEntity, CurrentState.PortraitMode);
+                vpManager.Update(rootViewPlugin, rootViewPlugin, tile.Tile.ViewPluginEntity, Tizen.TV.Service.ViewPlugin.Page.CurrentState.PortraitMode);
 
                 UnitSize newUnitSize = rootViewPlugin.UnfocusedUnitSize();
                 if (newUnitSize != null && newUnitSize.Width != 0 && newUnitSize.Height != 0)
@@ -235,11 +235,11 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 {
                     FSLogger.InfoC("ViewHeight = %d1, ParentHeight = %d2", UnitSize.Height, Attribute.ViewHeight);
                     rootViewPlugin.ParentHeight = Attribute.ViewHeight;
-                    vpManager.Update(rootViewPlugin, rootViewPlugin, tile.Tile.ViewPluginEntity, CurrentState.PortraitMode);
+                    vpManager.Update(rootViewPlugin, rootViewPlugin, tile.Tile.ViewPluginEntity, Tizen.TV.Service.ViewPlugin.Page.CurrentState.PortraitMode);
                 }
                 else
                 {
-                    vpManager.Update(rootViewPlugin, rootViewPlugin, tile.Tile.ViewPluginEntity, CurrentState.PortraitMode);
+                    vpManager.Update(rootViewPlugin, rootViewPlugin, tile.Tile.ViewPluginEntity, Tizen.TV.Service.ViewPlugin.Page.CurrentState.PortraitMode);
                 }
             }
 
