@@ -18,7 +18,6 @@ using Tizen.TV.UIFW.UIConfig;
 using static Tizen.NUI.BaseComponents.View;
 using static Tizen.TV.FLUX.Component.Extension.NList;
 using static Tizen.TV.Service.CoBA.Common.FSEventManager;
-using static Tizen.TV.Service.ViewPlugin.Common.FSSoundManager;
 
 namespace Tizen.TV.Service.ViewPlugin.Page
 {
@@ -565,7 +564,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         /// Subclass must override, if subclass overrides, it should return true to avoid key event flux
         /// </summary>
         ///
-        protected virtual bool ProcessKeyEvent(Object source, KeyEventArgs e) { return false; }
+        protected virtual bool ProcessKeyEvent(object source, KeyEventArgs e) { return false; }
 
         /// <summary>
         /// KeyEvent callback

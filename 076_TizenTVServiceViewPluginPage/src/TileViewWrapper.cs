@@ -15,9 +15,6 @@ using Tizen.NUI.Binding;
 using Tizen.TV.Service.CoBA.Utils;
 using Tizen.TV.Application.Window;
 using static Tizen.TV.Application.Window.CursorMgrUtilExtension;
-using Tizen.TV.Service.CoBA.Core.Plugin;
-using Tizen.TV.Service.CoBA.Common.Data.Bixby;
-using TextLabel = Tizen.TV.FLUX.Component.TextLabel;
 
 namespace Tizen.TV.Service.ViewPlugin.Page
 {
@@ -359,7 +356,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             {
                 // With non-touch input the arrow needs focus, a system menu, no open menu and no
                 // movement. Otherwise it is hidden without animation.
-                if (Focused && systemMenuExist && !CurrentState.MenuDisplayed && !CurrentState.MovingState)
+                if (Focused && systemMenuExist && !Tizen.TV.Service.ViewPlugin.Page.CurrentState.MenuDisplayed && !Tizen.TV.Service.ViewPlugin.Page.CurrentState.MovingState)
                 {
                     ShowIndicator(true);
                     return;
@@ -383,7 +380,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             // The arrow is created only when a system menu exists. With touch input that is
             // enough. Otherwise the tile must also not be showing its menu or moving.
             // bIsIndicatorShown is still set true when this check fails.
-            if ((bIsCurrInputTouch && systemMenuExist) || (!bIsCurrInputTouch && systemMenuExist && !CurrentState.MenuDisplayed && !CurrentState.MovingState))
+            if ((bIsCurrInputTouch && systemMenuExist) || (!bIsCurrInputTouch && systemMenuExist && !Tizen.TV.Service.ViewPlugin.Page.CurrentState.MenuDisplayed && !Tizen.TV.Service.ViewPlugin.Page.CurrentState.MovingState))
             {
                 // While the arrow is shown, the tile's touch area is enlarged by 100 on one side
                 // so touches on the arrow reach it. HideIndicator resets the offset to zero.
@@ -514,7 +511,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             // receives it.
             return true;
         }
-        void IndicatorExecute(object sender, Component.ExecuteEventArgs e)
+        void IndicatorExecute(object sender, FLUX.Component.ExecuteEventArgs e)
         {
             ShowMenuByExcute?.Invoke();
         }
