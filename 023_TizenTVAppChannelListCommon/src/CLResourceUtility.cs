@@ -73,6 +73,7 @@ namespace Tizen.TV.App.ChannelList.Common
             ic_arrow_down,
             ic_arrow_up,
             icon_plus_small,
+            NDALIA_THEME_STYLE,
         }
 
         /// <summary>

@@ -213,5 +213,9 @@ namespace Tizen.TV.App.ChannelList.Common
         UpdateViewButtonStatus,
         UpdateTitle,
         WindowResized,
+        /// <summary>
+        /// Switches the mouse data spy on or off (#param bool)
+        /// </summary>
+        EnableMouseDataSpy,
     }
 }

@@ -16,9 +16,13 @@ namespace Tizen.TV.NUI
 
         public static AudioFeedback Instance => instance;
 
-        public void Play(Pattern pattern)
+        public int Play(Pattern pattern)
         {
             TNLog.I("audio feedback " + pattern);
+            return 0;
         }
+
+        /// <summary>Whether the app wants the feedback sounds (kept: the sounds are only logged here).</summary>
+        public bool StateAudioFeedbackEnable { get; set; } = true;
     }
 }

@@ -5,7 +5,6 @@ using Tizen.TV.System.Config;
 using Tizen.NUI;
 using Tizen.TV.Application;
 using Tizen.TV.Service.CoBA.Common;
-using Tizen.TV.Service.CoBA.Common.AppManager;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.FLUX.Component.ScrollView;
 using Tizen.TV.FLUX;
@@ -20,7 +19,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             /// <summary>
             /// Normal is pinned to 0. The rest follow in declaration order.
             /// </summary>
-            Normal = 0, FromLayer, FromBottom, FromSidebar, Resume
+            Normal = 0, FromLayer, FromBottom, FromSidebar, Resume,
+            Quick, Default
         }
 
         public static void ShowFinishedInvoke()

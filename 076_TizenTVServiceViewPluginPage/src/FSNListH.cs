@@ -13,7 +13,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
     public class FSNList : NList
     {
 
-        public FSNList(FSNListBridge bridge = null, LoopMode loopMode = LoopMode.NONE) : base(loopMode, "P_NListH_01")
+        public FSNList(FSNListBridge bridge = null, LoopMode loopMode = LoopMode.OFF) : base(loopMode, "P_NListH_01")
         {
             this.bridge = bridge;
         }
@@ -370,7 +370,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         }
         private int GetFocusedWidth()
         {
-            return CurrentState.PortraitMode ? VPGUIConfig.DEFAULT_ONNOW_TILE_WIDTH_PORTRAIT : VPGUIConfig.DEFAULT_ONNOW_TILE_WIDTH;
+            return Tizen.TV.Service.ViewPlugin.Page.CurrentState.PortraitMode ? VPGUIConfig.DEFAULT_ONNOW_TILE_WIDTH_PORTRAIT : VPGUIConfig.DEFAULT_ONNOW_TILE_WIDTH;
         }
     }
 

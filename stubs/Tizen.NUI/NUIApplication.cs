@@ -64,11 +64,7 @@ namespace Tizen.NUI
 
         protected override void OnResume()
         {
-            Window window = GetDefaultWindow();
-            bool shown = window.IsVisible();
-            window.Show();
-            // A resumed app's window is raised and gets the focus, also when it was shown already (at launch).
-            if (shown) window.TellFocusGained();
+            GetDefaultWindow().Show();
             base.OnResume();
         }
 

@@ -60,5 +60,12 @@ namespace Tizen.TV.FLUX.Component
 
         /// <summary>How what does not fit is omitted (kept).</summary>
         public OmissionRules Omission { get; set; } = OmissionRules.None;
+        /// <summary>The space kept free outside the edges, in units (made when first asked).</summary>
+        internal NativeMargin Margin => margin ??= new NativeMargin();
+
+        private NativeMargin margin;
+
+        /// <summary>The item's priority among its siblings (kept: no layout here ranks items by it).</summary>
+        public int Priority { get; set; }
     }
 }

@@ -37,6 +37,7 @@ namespace Tizen.TV.FLUX.Component
             {
                 FitToWindow();
                 UpdateLayout();
+                (e.WindowSize.Width >= e.WindowSize.Height ? LandscapeHandler : PortraitHandler)?.Invoke(this, e);
             };
             layer?.Add(this);
         }
@@ -47,5 +48,24 @@ namespace Tizen.TV.FLUX.Component
             UnitSizeWidth = DisplayMetrics.Instance.PixelToUnit(size.Width);
             UnitSizeHeight = DisplayMetrics.Instance.PixelToUnit(size.Height);
         }
+
+        /// <summary>Raised when the window is resized to a portrait size (higher than wide).</summary>
+        public event EventHandler<Window.ResizedEventArgs> PortraitHandler;
+
+        /// <summary>Raised when the window is resized to a landscape size (at least as wide as high).</summary>
+        public event EventHandler<Window.ResizedEventArgs> LandscapeHandler;
+
+        /// <summary>Whether the root shows the opaque default background (black, as made with one).</summary>
+        public bool BackgroundEnabled
+        {
+            get => backgroundEnabled;
+            set
+            {
+                backgroundEnabled = value;
+                BackgroundColor = value ? Color.Black : Color.Transparent;
+            }
+        }
+
+        private bool backgroundEnabled;
     }
 }

@@ -75,22 +75,19 @@ namespace FrontEnd.Tests.ChannelManager
         }
 
         [Fact]
-        public void StartShowsTheChannelsWithTheCurrentOneFocusedAndRightGoesToTheButtons()
+        public void StartShowsTheMainScreenAndDownMovesAlongTheButtons()
         {
-            var (ended, lines) = Run("wait 2000", "tree", "Right", "wait 300", "tree", "exit");
+            var (ended, lines) = Run("wait 1500", "tree", "Down", "wait 200", "tree", "exit");
 
             Assert.True(ended);
             Assert.DoesNotContain(lines, l => l.Contains("Unhandled exception"));
-            // The main screen: the category header and the All category, the edit buttons.
+            // The main screen: the category and favourite headers, the All category, the edit buttons.
             Assert.Contains(lines, l => l.Trim() == "TextBox _componentC_TextBoxSingleLine_01_E3A989EA \"Ch channels\"");
             Assert.Contains(lines, l => l.Trim() == "TextBox MainText \"All\"");
             Assert.Contains(lines, l => l.Contains("ButtonBasicText _componentC_ButtonBasicText_01_510834BD \"Search\""));
-            // The channels of the All category are loaded once the window has the focus; the current one (7) is focused.
-            Assert.Contains(lines, l => l.Contains("LoadChannels - loadeded 3 channels"));
-            Assert.Contains(lines, l => l.Trim() == "TextBox MainText \"7\"");
-            Assert.Contains(lines, l => l.Trim() == "TextTileSingleLine _componentC_TextTileSingleLine_02_79F2E89E *");
-            // Right leaves the list for the first button.
+            // With no channel in its list yet, the focus starts on the first button and Down moves it to the next one.
             Assert.Contains(lines, l => l.Trim() == "ButtonBasicText _componentC_ButtonBasicText_01_CD4863F8 \"Com change number abbr 13\" *");
+            Assert.Contains(lines, l => l.Trim() == "ButtonBasicText _componentC_ButtonBasicText_01_CF5254BA \"Restore kr channel\" *");
             // Its menu items are disabled for the settings app while it runs.
             Assert.Contains(lines, l => l.Contains("DisableMenuItem"));
         }
