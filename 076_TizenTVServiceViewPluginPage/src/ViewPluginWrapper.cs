@@ -14,9 +14,7 @@ using Tizen.TV.Service.ViewPlugin.Common;
 using Tizen.TV.Service.ViewPlugin.Page;
 using NUI = Tizen.NUI;
 using Tizen.TV.FLUX.Component.Extension;
-using static Tizen.TV.FLUX.Component.CoreManager;
 using static Tizen.TV.FLUX.Component.StateUtility;
-using OELEntity;
 
 
 namespace Tizen.TV.Service.ViewPlugin.Page
@@ -355,7 +353,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
         private void UpdateBGColor(bool showBG)
         {
-            BackgroundColor = NUI.Color.Transparent;
+            BackgroundColor = Tizen.NUI.Color.Transparent;
         }
 
         private void ShowBG(TileViewModel tile)
