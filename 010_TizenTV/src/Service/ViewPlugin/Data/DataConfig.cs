@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
-using Tizen.TV.Service.ViewPlugin.Common.Data;
 using Tizen.TV.System.Config;
 using Tizen.TV.UIFW.UIConfig;
 
@@ -120,6 +119,22 @@ namespace Tizen.TV.Service.ViewPlugin.Data
             this.param4 = param4;
         }
     }
+    /// <summary>
+    /// The presentation data's events to its listeners.
+    /// </summary>
+    public enum DataEvent
+    {
+        SetRoot,
+        RequestMove,
+        RequestMenu,
+        SetFocus,
+    }
+
+    public interface IDataListener
+    {
+        bool OnDataEvent(DataEvent e, DataEventArgs param);
+    }
+
     public class DataEventHandler
     {
         /// <summary>

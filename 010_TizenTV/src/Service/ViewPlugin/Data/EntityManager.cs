@@ -9,11 +9,8 @@ using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CNMedia;
 using Tizen.TV.Service.ViewPlugin.Common;
-using Tizen.TV.Service.ViewPlugin.Extension;
 using Tizen.TV.Service.ViewPlugin.Page;
 using Tizen.NUI;
-using Tizen.TV.Service.ViewPlugin.Converter;
-using Tizen.TV.Service.ViewPlugin.BusinessData;
 
 namespace Tizen.TV.Service.ViewPlugin.Data
 {

@@ -15,7 +15,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.Library
     /// </summary>
     public class CSTimerImpl : CSTimer
     {
-        private NUI.Timer timer;
+        private Tizen.NUI.Timer timer;
         private uint ms;
         private string memberName;
         private string sourceFilePath;
@@ -45,7 +45,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.Library
                 this.sourceLineNumber = sourceLineNumber;
                 FSLogger.Error(e);
             }
-            this.timer = new NUI.Timer(ms);
+            this.timer = new Tizen.NUI.Timer(ms);
             FSLogger.DebugC("Constructor : %d1 %s1", ms, 9999999L, 9999999L, 9999999L, 9999999L, Caller());
             this.timer.Tick += OnHandler;
         }
@@ -59,7 +59,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.Library
         /// The value returned to NUI decides whether the timer repeats; with no listener it returns
         /// false, so the timer stops after one tick.
         /// </summary>
-        protected bool OnHandler(object o, NUI.Timer.TickEventArgs args)
+        protected bool OnHandler(object o, Tizen.NUI.Timer.TickEventArgs args)
         {
             using (new CheckTime("OnHandler : " + Caller()))
             using (new CheckDeadlock("OnHandler : " + Caller()))
@@ -96,7 +96,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.Library
         private static void CbStart(FSEventManager.Object o)
         {
             FSLogger.DebugC("CSTimer:CbStart");
-            NUI.Timer timer = (NUI.Timer)o.userdata;
+            Tizen.NUI.Timer timer = (Tizen.NUI.Timer)o.userdata;
             timer.Start();
         }
 
@@ -118,7 +118,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.Library
         private static void CbStop(FSEventManager.Object o)
         {
             FSLogger.DebugC("CSTimer:CbStop");
-            NUI.Timer timer = (NUI.Timer)o.userdata;
+            Tizen.NUI.Timer timer = (Tizen.NUI.Timer)o.userdata;
             timer.Stop();
         }
 

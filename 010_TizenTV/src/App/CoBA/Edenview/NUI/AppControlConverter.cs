@@ -6,6 +6,7 @@ using Tizen.Applications;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.ViewPlugin.Page;
+using Page = Tizen.TV.Service.ViewPlugin.Page;
 using Tizen.TV.Service.ViewPlugin.Common;
 
 using Tizen.TV.System;

@@ -12,8 +12,6 @@ using Tizen.TV.Service.ViewPlugin.Data;
 using Tizen.Tv.App.CoBA.Edenview.NUI;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
-using Tizen.Tv.App.CoBA.NUI.Widgets;
-using Tizen.Tv.App.CoBA.NUI;
 using Layout = Tizen.TV.FLUX.Component.Layout;
 using Timer = Tizen.NUI.Timer;
 namespace Tizen.Tv.App.CoBA.Edenview.NUI
@@ -95,25 +93,25 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 return;
             }
 
-            pageBGFlexH = new Layout(LayoutTypes.FlexHLayout)
+            pageBGFlexH = new Layout(LayoutTypes.FlexH)
             {
                 Name = "pagebgFlexH",
             };
             pageBGFlexH.LayoutParam.Rearrange = RearrangeRules.Horizontal;
-            pageBGFlexH.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fill;
-            pageBGFlexH.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fill;
+            pageBGFlexH.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+            pageBGFlexH.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             pageBGFlexH.LayoutParam.ItemGap = 0;
 
             bgLayout.Add(pageBGFlexH);
 
-            pageLayout = new Layout(LayoutTypes.CanvasLayout)
+            pageLayout = new Layout(LayoutTypes.Absolute)
             {
                 Name = "contentLayout",
                 UnitSize = new UnitSize(GUIDef.WINDOW_UNIT_WIDTH, GUIDef.WINDOW_UNIT_HEIGHT),
             };
             pageLayout.LayoutParam.ItemGap = 0;
-            pageLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fill;
-            pageLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fill;
+            pageLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+            pageLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             pageLayout.LayoutParam.Align = Aligns.TopCenter;
             pageLayout.DispatchTouchEvents = false;
             pageLayout.DispatchGestureEvents = false;
@@ -128,7 +126,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
             CurrentState.FocusChanged += FocusChanged;
 
-            touchBgLayout = new Layout(LayoutTypes.FlexVLayout)
+            touchBgLayout = new Layout(LayoutTypes.FlexV)
             {
                 Name = "touchBgLayout",
                 UnitSize = GUIDef.DEFAULT_CONTENT_VIEW_UNITSIZE
@@ -136,20 +134,20 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             touchBgLayout.LayoutParam.ItemGap = 0;
             touchBgLayout.DispatchTouchEvents = false;
             touchBgLayout.DispatchGestureEvents = false;
-            touchBgLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fill;
-            touchBgLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fill;
+            touchBgLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+            touchBgLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             touchBgLayout.LayoutParam.Align = Aligns.TopCenter;
             touchBgLayout.UpdateLayout();
             pageLayout.Add(touchBgLayout);
 
-            touchLayout = new Layout(LayoutTypes.FlexVLayout)
+            touchLayout = new Layout(LayoutTypes.FlexV)
             {
                 Name = "touchLayout",
                 UnitSize = GUIDef.DEFAULT_CONTENT_VIEW_UNITSIZE
             };
             touchLayout.LayoutParam.ItemGap = 0;
-            touchLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fill;
-            touchLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fill;
+            touchLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+            touchLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             touchLayout.LayoutParam.Align = Aligns.TopCenter;
             touchLayout.TouchEvent += TouchLayoutTouchEvent;
             touchLayout.UpdateLayout();
@@ -513,14 +511,14 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         {
             if (categoryBGDimLayout == null)
             {
-                categoryBGDimLayout = new Layout(LayoutTypes.FlexHLayout)
+                categoryBGDimLayout = new Layout(LayoutTypes.FlexH)
                 {
                     Name = "categoryBGDimLayout"
                 };
 
                 categoryBGDimLayout.LayoutParam.Rearrange = RearrangeRules.Horizontal;
-                categoryBGDimLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fill;
-                categoryBGDimLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fill;
+                categoryBGDimLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+                categoryBGDimLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
                 categoryBGDimLayout.LayoutParam.ExpandWidthToUIArea = true;
                 // Leaves the folded sidebar width undimmed on the left.
                 categoryBGDimLayout.LayoutParam.Padding.Left = GUIDef.SIDEBAR_FOLDED_WIDTH;
@@ -528,7 +526,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 pageLayout.Add(categoryBGDimLayout);
                 categoryBGDimLayout.Opacity = 0.0f;
 
-                categoryDimLayout = new Layout(LayoutTypes.FlexHLayout)
+                categoryDimLayout = new Layout(LayoutTypes.FlexH)
                 {
                     Name = "categoryDimLayout",
                     UnitSize = new UnitSize(GUIDef.WINDOW_UNIT_WIDTH, GUIDef.WINDOW_UNIT_HEIGHT),
@@ -536,7 +534,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 };
 
                 categoryDimLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
-                categoryDimLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fill;
+                categoryDimLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
                 categoryBGDimLayout.Add(categoryDimLayout);
             }
         }

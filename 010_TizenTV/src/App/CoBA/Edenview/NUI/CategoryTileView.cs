@@ -7,10 +7,8 @@ using Tizen.NUI.Binding;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.ViewPlugin.Common;
-using Tizen.TV.Service.ViewPlugin.Common.Model;
 using Tizen.TV.Service.ViewPlugin.Page;
 using Tizen.Tv.App.CoBA.Edenview.ResourceGUI;
-using static Tizen.TV.Service.ViewPlugin.Page.DiffProcessor;
 
 namespace Tizen.Tv.App.CoBA.Edenview.NUI
 {

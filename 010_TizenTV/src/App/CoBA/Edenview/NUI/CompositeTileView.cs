@@ -32,7 +32,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
             this.image.UnitSize = new UnitSize(0, 12);
 
-            this.compositeIconLayout = new Layout(LayoutTypes.FILL)
+            this.compositeIconLayout = new Layout(LayoutTypes.Frame)
             {
                 Name = "compositeIconLayout",
                 PivotPoint = PivotPoint.TopCenter,
@@ -41,7 +41,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             };
             this.compositeIconLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             this.compositeIconLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
-            this.compositeIconLayout.LayoutParam.Align = Aligns.CENTER;
+            this.compositeIconLayout.LayoutParam.Align = Aligns.Center;
             this.Add(compositeIconLayout);
 
             /* Sub Tile Background Color(BG200) */
@@ -50,7 +50,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 Name = "IconBGLayout",
                 UnitSize = new UnitSize(GUIDef.SIDEBAR_FOLDED_WIDTH, 9)
             };
-            this.IconBGLayout.LayoutParam.Align = Aligns.VCENTER_HCENTER;            
+            this.IconBGLayout.LayoutParam.Align = Aligns.Center;            
             this.IconBGLayout.ThemeBackgroundColorChip = "CC_BG200";
             (this.IconBGLayout as View).LeaveRequired = true;
             (this.IconBGLayout as View).HoverEvent += OnHoverEvent;           

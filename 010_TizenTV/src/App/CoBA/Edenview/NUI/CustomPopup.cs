@@ -6,6 +6,7 @@ using Tizen.TV.FLUX.Component;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.ViewPlugin;
+using Page = Tizen.TV.Service.ViewPlugin.Page;
 using Tizen.TV.Service.ViewPlugin.Common;
 using Tizen.TV.UIFW.UIConfig;
 using static Tizen.TV.FLUX.Component.Constant;
@@ -148,7 +149,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI {
             // fields.
             if (bgFlexV == null)
             {
-                bgFlexV = new Layout(LayoutTypes.VerticalBox)
+                bgFlexV = new Layout(LayoutTypes.FlexV)
                 {
                     Name = nameof(bgFlexV),
                     ParentOrigin = ParentOrigin.TopCenter,
@@ -158,27 +159,27 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI {
                     PositionUsesPivotPoint = true
                 };
 
-                bgFlexV.LayoutParam.WidthResizePolicy = ResizePolicyTypes.WRAP_CONTENT;
-                bgFlexV.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FIXED;
+                bgFlexV.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Wrap;
+                bgFlexV.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fixed;
                 bgFlexV.LayoutParam.ItemGap = 0;
                 bgFlexV.LayoutParam.Padding.All = 0;
-                bgFlexV.LayoutParam.Align = Aligns.HorizontalCenter;
+                bgFlexV.LayoutParam.Align = Aligns.TopCenter;
             }
 
             if (titleFlexV == null)
             {
-                titleFlexV = new Layout(LayoutTypes.VerticalBox)
+                titleFlexV = new Layout(LayoutTypes.FlexV)
                 {
                     Name = nameof(bgFlexV),
                     UnitSizeWidth = Page.CurrentState.PortraitMode ? 109 : 149,
                     UnitSizeHeight = Page.CurrentState.PortraitMode ? 37 : 25,
                 };
-                titleFlexV.LayoutParam.WidthResizePolicy = ResizePolicyTypes.WRAP_CONTENT;
-                titleFlexV.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FIXED;
+                titleFlexV.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Wrap;
+                titleFlexV.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fixed;
                 titleFlexV.LayoutParam.ItemGap = 1;
                 titleFlexV.LayoutParam.Padding.Left = Page.CurrentState.PortraitMode ? 0 : 1;
                 titleFlexV.LayoutParam.Padding.Right = Page.CurrentState.PortraitMode ? 0 : 1;
-                titleFlexV.LayoutParam.Align = Aligns.HorizontalCenter;
+                titleFlexV.LayoutParam.Align = Aligns.TopCenter;
 
                 bgFlexV.Add(titleFlexV);
             }
@@ -196,8 +197,8 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI {
                     TextWeight = "QuavilorOneUI_700",
                     Text = msgBox.Title()
                 };
-                customTitle.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FIXED;
-                customTitle.LayoutParam.WidthResizePolicy = ResizePolicyTypes.WRAP_CONTENT;
+                customTitle.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fixed;
+                customTitle.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Wrap;
 
                 titleFlexV.Add(customTitle);
             }
@@ -215,8 +216,8 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI {
                     TextWeight = "QuavilorOneUI_600",
                     Text = extraContents[1]
                 };
-                customSubtitle.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FIXED;
-                customSubtitle.LayoutParam.WidthResizePolicy = ResizePolicyTypes.WRAP_CONTENT;
+                customSubtitle.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fixed;
+                customSubtitle.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Wrap;
 
                 titleFlexV.Add(customSubtitle);
             }
@@ -226,16 +227,16 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI {
 
             if (middleFlexH == null)
             {
-                middleFlexH = new Layout(LayoutTypes.HorizontalBox)
+                middleFlexH = new Layout(LayoutTypes.Linear)
                 {
                     Name = nameof(middleFlexH),
                     UnitSizeHeight = 47,
                 };
-                middleFlexH.LayoutParam.WidthResizePolicy = ResizePolicyTypes.WRAP_CONTENT;
-                middleFlexH.LayoutParam.HeightResizePolicy = ResizePolicyTypes.MATCH_PARENT;
+                middleFlexH.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Wrap;
+                middleFlexH.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
                 middleFlexH.LayoutParam.ItemGap = 1;
                 middleFlexH.LayoutParam.Padding.All = 0;
-                middleFlexH.LayoutParam.Align = Aligns.HorizontalCenter;
+                middleFlexH.LayoutParam.Align = Aligns.TopCenter;
 
                 bgFlexV.Add(middleFlexH);
                 middleFlexH.UpdateLayout();
@@ -243,17 +244,17 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI {
 
             if (customContentsLayout == null)
             {
-                customContentsLayout = new Layout(LayoutTypes.HorizontalBox)
+                customContentsLayout = new Layout(LayoutTypes.Linear)
                 {
                     Name = nameof(customContentsLayout),
                     UnitSizeWidth = 88,
                     UnitSizeHeight = 47
                 };
-                customContentsLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MATCH_PARENT;
-                customContentsLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.MATCH_PARENT;
+                customContentsLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+                customContentsLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
                 customContentsLayout.LayoutParam.Padding.Left = 1;
                 customContentsLayout.LayoutParam.Padding.Top = 1;
-                customContentsLayout.LayoutParam.Align = Aligns.HorizontalCenter;
+                customContentsLayout.LayoutParam.Align = Aligns.TopCenter;
 
                 middleFlexH.Add(customContentsLayout);
                 // The body text is hidden in portrait because the narrower 109-unit width leaves
@@ -282,8 +283,8 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI {
                     TextWeight = "QuavilorOneUI_400",
                     Text = msgBox.Contents()
                 };
-                customContents.LayoutParam.HeightResizePolicy = ResizePolicyTypes.WRAP_CONTENT;
-                customContents.LayoutParam.WidthResizePolicy = ResizePolicyTypes.WRAP_CONTENT;
+                customContents.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Wrap;
+                customContents.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Wrap;
 
                 customContentsLayout.Add(customContents);
             }
@@ -291,14 +292,14 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI {
 
             if (imageLayout == null)
             {
-                imageLayout = new Layout(LayoutTypes.VerticalBox)
+                imageLayout = new Layout(LayoutTypes.FlexV)
                 {
                     UnitSizeWidth = 60,
                     UnitSizeHeight = 47,
                     BackgroundImage = nudgeImageUrl,
                 };
-                imageLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.MATCH_PARENT;
-                imageLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MATCH_PARENT;
+                imageLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
+                imageLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
                 imageLayout.LayoutParam.Align = Aligns.Center;
 
                 middleFlexH.Add(imageLayout);
@@ -318,8 +319,8 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI {
                     TextWeight = "QuavilorOneUI_400",
                     Text = extraContents[0]
                 };
-                imageText.LayoutParam.HeightResizePolicy = ResizePolicyTypes.MATCH_PARENT;
-                imageText.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MATCH_PARENT;
+                imageText.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
+                imageText.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
 
                 imageLayout.Add(imageText);
             }

@@ -17,7 +17,6 @@ using Tizen.TV.Service.ViewPlugin.Common;
 using Tizen.TV.Service.ViewPlugin.Page;
 
 using Tile = Tizen.TV.Service.ViewPlugin.Page.Tile;
-using TileManager = Tizen.TV.Service.ViewPlugin.Page.TileManager;
 
 namespace Tizen.Tv.App.CoBA.Edenview.NUI
 {

@@ -5,7 +5,6 @@ using Tizen.NUI.BaseComponents;
 using Tizen.NUI.Components;
 using Tizen.NUI;
 using Tizen.TV.Application;
-using Tizen.TV.Common;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core.Util;
@@ -687,7 +686,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             dummyRootLayout.Add(dummyComponent);
             dummyRootLayout.UpdateLayout();
 
-            categoryPageLayout = new Tizen.TV.FLUX.Component.Layout(LayoutTypes.GridVertical)
+            categoryPageLayout = new Tizen.TV.FLUX.Component.Layout(LayoutTypes.FlexV)
             {
                 Name = "categoryPageLayout",
             };
@@ -699,7 +698,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
             categoryRootLayout.Add(categoryPageLayout);
 
-            sidebarRootLayout = new FSRootLayout(Window.Instance.GetDefaultLayer(), LayoutTypes.GridVertical)
+            sidebarRootLayout = new FSRootLayout(Window.Instance.GetDefaultLayer(), LayoutTypes.FlexV)
             {
                 Name = "sidebarRootLayout",
                 ClippingMode = Tizen.NUI.ClippingModeType.ClipToBoundingBox,
@@ -709,7 +708,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             // so end up above it.
             sidebarRootLayout.RaiseToTop();
 
-            sidebarPageLayout = new Tizen.TV.FLUX.Component.Layout(LayoutTypes.Grid)
+            sidebarPageLayout = new Tizen.TV.FLUX.Component.Layout(LayoutTypes.Frame)
             {
                 Name = "sidebarPageLayout",
             };
@@ -719,7 +718,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             sidebarPageLayout.LayoutParam.ExpandWidthToUIArea = true;
             sidebarRootLayout.Add(sidebarPageLayout);
 
-            sidebarBGGaradientLayout = new Tizen.TV.FLUX.Component.Layout(LayoutTypes.Grid)
+            sidebarBGGaradientLayout = new Tizen.TV.FLUX.Component.Layout(LayoutTypes.Frame)
             {
                 Name = "sidebarBGTopLayout",
             };
@@ -732,16 +731,16 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             // under the sidebar items.
             sidebarBGGaradientLayout.LowerToBottom();
 
-            sidebarGradientLayout = new Tizen.TV.FLUX.Component.Layout(LayoutTypes.Grid)
+            sidebarGradientLayout = new Tizen.TV.FLUX.Component.Layout(LayoutTypes.Frame)
             {
                 Name = "sidebarPageSubLayout",
                 UnitSize = new UnitSize(GUIDef.SIDEBAR_FOLDED_WIDTH, GUIDef.WINDOW_UNIT_HEIGHT)
             };
-            sidebarGradientLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FixToContainer;
+            sidebarGradientLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             sidebarGradientLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             sidebarBGGaradientLayout.Add(sidebarGradientLayout);
 
-            sidebarBGTopLayout = new Tizen.TV.FLUX.Component.Layout(LayoutTypes.Grid)
+            sidebarBGTopLayout = new Tizen.TV.FLUX.Component.Layout(LayoutTypes.Frame)
             {
                 Name = "sidebarBGTopLayout",
             };
@@ -754,37 +753,37 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             // the gradient.
             sidebarBGTopLayout.LowerToBottom();
 
-            sidebarBGFixedPositionLayout = new Tizen.TV.FLUX.Component.Layout(LayoutTypes.Grid)
+            sidebarBGFixedPositionLayout = new Tizen.TV.FLUX.Component.Layout(LayoutTypes.Frame)
             {
                 Name = "sidebarBGFixedPositionLayout",
                 UnitSize = new UnitSize(GUIDef.SIDEBAR_FOLDED_WIDTH + 1, GUIDef.WINDOW_UNIT_HEIGHT)
             };
-            sidebarBGFixedPositionLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FixToContainer;
+            sidebarBGFixedPositionLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             sidebarBGFixedPositionLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             sidebarBGTopLayout.Add(sidebarBGFixedPositionLayout);
 
-            sidebarBGFlexHLayout = new Tizen.TV.FLUX.Component.Layout(LayoutTypes.Grid)
+            sidebarBGFlexHLayout = new Tizen.TV.FLUX.Component.Layout(LayoutTypes.Frame)
             {
                 Name = "sidebarBGFlexHLayout",
                 UnitSize = new UnitSize(GUIDef.SIDEBAR_EXTENDED_WIDTH + 1, GUIDef.WINDOW_UNIT_HEIGHT)
             };
-            sidebarBGFlexHLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FixToContainer;
+            sidebarBGFlexHLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             sidebarBGFlexHLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             sidebarBGFlexHLayout.LayoutParam.ItemGap = 0;
-            sidebarBGFlexHLayout.LayoutParam.Align = Aligns.MiddleLeft;
+            sidebarBGFlexHLayout.LayoutParam.Align = Aligns.LeftCenter;
             // Pivot and origin depend on UI direction and must be set before the layout is
             // attached. UIDirectionChangedEvent applies them again on a direction change.
             SidebarAnimationLayoutAlign();
 
             sidebarBGFixedPositionLayout.Add(sidebarBGFlexHLayout);
 
-            sidebarBGExtendedLayout = new Tizen.TV.FLUX.Component.Layout(LayoutTypes.Grid)
+            sidebarBGExtendedLayout = new Tizen.TV.FLUX.Component.Layout(LayoutTypes.Frame)
             {
                 Name = "sidebarBGFoldedLayout",
                 UnitSize = new UnitSize(GUIDef.SIDEBAR_EXTENDED_WIDTH, GUIDef.WINDOW_UNIT_HEIGHT),
                 Opacity = 0.0f
             };
-            sidebarBGExtendedLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FixToContainer;
+            sidebarBGExtendedLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             sidebarBGExtendedLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             // Left padding equal to its own width, set together with starting opacity 0, the
             // folded state that ShowSideBar fades in.
@@ -796,7 +795,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 Name = "lightingImageBox",
                 UnitSize = new UnitSize(1, GUIDef.WINDOW_UNIT_HEIGHT)
             };
-            lightingImageBox.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FixToContainer;
+            lightingImageBox.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             lightingImageBox.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             // The light starts at half height, the folded value. ShowSideBar scales it to 1 and
             // HideSideBar back to 0.5.
@@ -816,7 +815,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             systemRootLayout.UpdateLayout();
             systemRootLayout.RaiseToTop();
 
-            systemPageLayout = new Tizen.TV.FLUX.Component.Layout(LayoutTypes.Grid)
+            systemPageLayout = new Tizen.TV.FLUX.Component.Layout(LayoutTypes.Frame)
             {
                 Name = "systemPageLayout",
                 ClippingMode = Tizen.NUI.ClippingModeType.ClipToBoundingBox
@@ -825,7 +824,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             systemPageLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             systemPageLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             systemPageLayout.LayoutParam.ExpandWidthToUIArea = true;
-            systemPageLayout.LayoutParam.Align = Aligns.MiddleLeft;
+            systemPageLayout.LayoutParam.Align = Aligns.LeftCenter;
             systemPageLayout.LayoutParam.EnableRTL = false;
             systemPageLayout.LayoutParam.ItemGap = 0;
 
@@ -871,7 +870,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             partialUIRootLayout.UpdateLayoutEventHandler += UpdateRootLayout;
             partialUIRootLayout.RaiseToTop();
 
-            partialUILayout = new Tizen.TV.FLUX.Component.Layout(LayoutTypes.Grid)
+            partialUILayout = new Tizen.TV.FLUX.Component.Layout(LayoutTypes.Frame)
             {
                 Name = "partialUILayout",
                 ClippingMode = Tizen.NUI.ClippingModeType.ClipToBoundingBox
@@ -880,7 +879,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             partialUILayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             partialUILayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             partialUILayout.LayoutParam.ExpandWidthToUIArea = true;
-            partialUILayout.LayoutParam.Align = Aligns.MiddleLeft;
+            partialUILayout.LayoutParam.Align = Aligns.LeftCenter;
             partialUILayout.LayoutParam.EnableRTL = false;
             partialUILayout.LayoutParam.ItemGap = 0;
 
@@ -1426,7 +1425,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             homeController.ShowLauncherToastPopup(popup);
         }
 
-        public void SetFocusToPage(TPage.SetFocusToPageType focustype, string focusTileID = null, bool withAni = true, bool toRow = false)
+        public void SetFocusToPage(TPage.SetFocusToPageType focustype = TPage.SetFocusToPageType.Default, string focusTileID = null, bool withAni = true, bool toRow = false)
         {
             FSLogger.InfoC("FocusType[%s1] focusTileID[%s2]", FSLogger.GetEnumName(focustype), focusTileID);
             // In maintenance mode, focus always goes to the media row and the source tile is

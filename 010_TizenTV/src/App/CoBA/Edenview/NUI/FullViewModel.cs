@@ -1,6 +1,6 @@
 namespace Tizen.Tv.App.CoBA.Edenview.NUI
 {
-    using System;
+    using global::System;
     using global::System.Collections.Generic;
     using Tizen.TV.Service.CoBA.Common;
     using Tizen.TV.Service.ViewPlugin.Page;

@@ -17,7 +17,7 @@ using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Application;
-using static SideBarUtil;
+using static Tizen.Tv.App.CoBA.Edenview.NUI.SideBarUtil;
 using Tizen.TV.Service.ViewPlugin;
 
 namespace Tizen.Tv.App.CoBA.Edenview.NUI
@@ -73,46 +73,46 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 return;
             }
 
-            sideBarLayout = new Layout(LayoutTypes.LayoutLinear)
+            sideBarLayout = new Layout(LayoutTypes.Linear)
             {
                 Name = "sideBarLayout",
                 UnitSize = new UnitSize(GUIDef.SIDEBAR_FOLDED_WIDTH, GUIDef.WINDOW_HEIGHT),
             };
             sideBarLayout.LayoutParam.ItemGap = 0;
-            sideBarLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.ResizePolicyFixed;
-            sideBarLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.ResizePolicyFillToParent;
+            sideBarLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fixed;
+            sideBarLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             sideBarLayout.TouchEvent += TouchDummyLayoutTouchEvent;
             sideBarLayout.LeaveRequired = true;
             sidebarBGLayout.Add(sideBarLayout);
             sideBarLayout.RaiseToTop();
 
-            sidebarBGFrame = new Layout(LayoutTypes.LayoutFrame)
+            sidebarBGFrame = new Layout(LayoutTypes.Frame)
             {
                 Name = "sidebarBGFrame",
                 UnitSize = new UnitSize(GUIDef.SIDEBAR_EXTENDED_WIDTH, GUIDef.WINDOW_UNIT_HEIGHT),
             };
 
 
-            sidebarBGFrame.LayoutParam.HeightResizePolicy = ResizePolicyTypes.ResizePolicyFillToParent;
-            sidebarBGFrame.LayoutParam.WidthResizePolicy = ResizePolicyTypes.ResizePolicyFixed;
+            sidebarBGFrame.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
+            sidebarBGFrame.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fixed;
             sidebarBGFrame.LayoutParam.ItemGap = 0;
             sideBarLayout.Add(sidebarBGFrame);
 
-            this.tizenLogoLayout = new Layout(LayoutTypes.LayoutFrame)
+            this.tizenLogoLayout = new Layout(LayoutTypes.Frame)
             {
                 UnitSize = new UnitSize(GUIDef.SIDEBAR_EXTENDED_WIDTH, 19),
                 Focusable = false,
             };
-            tizenLogoLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.ResizePolicyFixed;
-            tizenLogoLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.ResizePolicyFillToParentMinus;
+            tizenLogoLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fixed;
+            tizenLogoLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             sidebarBGFrame.Add(tizenLogoLayout);
 
-            categoryLayout = new Layout(LayoutTypes.LayoutLinear)
+            categoryLayout = new Layout(LayoutTypes.Linear)
             {
                 UnitSize = new UnitSize(GUIDef.SIDEBAR_EXTENDED_WIDTH, GUIDef.WINDOW_UNIT_HEIGHT),
             };
-            categoryLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.ResizePolicyFillToParent;
-            categoryLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.ResizePolicyFixed;
+            categoryLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
+            categoryLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fixed;
             categoryLayout.LayoutParam.ItemGap = 0;
             sidebarBGFrame.Add(categoryLayout);
 
@@ -122,8 +122,8 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             baseList.UnitPositionX = 4;// This is changed when expanded.
             UpdateListMargin();
 
-            baseList.LayoutParam.HeightResizePolicy = ResizePolicyTypes.ResizePolicyFillToSibling;
-            baseList.LayoutParam.WidthResizePolicy = ResizePolicyTypes.ResizePolicyFillToSibling;
+            baseList.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Shared;
+            baseList.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Shared;
             baseList.DispatchGestureEvents = false;
 
             baseList.ItemClickEvent += OnItemClickEvent;
@@ -148,8 +148,8 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 UnitSize = new UnitSize(GUIDef.SIDEBAR_FOLDED_WIDTH, GUIDef.SIDEBAR_FOLDED_WIDTH),
                 Focusable = false,
             };
-            vendorImageLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.ResizePolicyFixed;
-            vendorImageLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.ResizePolicyFixed;
+            vendorImageLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fixed;
+            vendorImageLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fixed;
             categoryLayout.Add(vendorImageLayout);
 
             categoryController = new CategoryController();
@@ -397,7 +397,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             {
                 if (dimLayout == null && sideBarLayout != null)
                 {
-                    dimLayout = new Layout(LayoutTypes.LayoutFrame)
+                    dimLayout = new Layout(LayoutTypes.Frame)
                     {
                         Name = "HC_dimLayout",
                         ThemeBackgroundColorChip = "CC_Dim50",
@@ -407,8 +407,8 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                         PivotPoint = PivotPoint.Center
                     };
 
-                    dimLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.ResizePolicyFillToParent;
-                    dimLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.ResizePolicyFillToParent;
+                    dimLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+                    dimLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
                     sideBarLayout.Add(dimLayout);
                     dimLayout?.RaiseToTop();
                     dimLayout.UpdateLayout();
@@ -1083,7 +1083,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             categoryController.OnEnlargeChanged();
         }
 
-        internal TileViewModel GetTileViewModelByComponent(Component component)
+        internal TileViewModel GetTileViewModelByComponent(Tizen.TV.FLUX.Component.Component component)
         {
             int groupIndex = 0;
             int itemIndex = 0;
@@ -1102,7 +1102,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         /// index matches only the non-composite items; an unknown component yields the count of all
         /// such items.
         /// </summary>
-        internal int GetFocusedItemIndex(Component component)
+        internal int GetFocusedItemIndex(Tizen.TV.FLUX.Component.Component component)
         {
             int index = 0;
             foreach (ListBase.Item loadedItem in baseList.GetLoadedItems())

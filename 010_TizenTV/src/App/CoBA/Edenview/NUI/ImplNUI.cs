@@ -3,7 +3,6 @@ using Tizen.Applications;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.BPI.Library;
 using Tizen.TV.Service.CoBA.BusinessData;
-using Tizen.TV.Service.CoBA.BusinessData.Extension;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.ViewPlugin.Page;
 using View = Tizen.NUI.BaseComponents.View;

@@ -15,7 +15,6 @@ using Tizen.TV.Service.ViewPlugin.Page;
 using Tizen.TV.FLUX.Component;
 
 using Tizen.TV.UIFW.UIConfig;
-using Tizen.TV.FLUX.Component.NUIComponent;
 
 namespace Tizen.Tv.App.CoBA.Edenview.NUI
 {

@@ -56,8 +56,8 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     UnitSize = new UnitSize(GUIDef.WINDOW_UNIT_WIDTH, GUIDef.WINDOW_UNIT_HEIGHT)
                 };
                 loadingLayout.LayoutParam.ItemGap = 0;
-                loadingLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fill;
-                loadingLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fill;
+                loadingLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+                loadingLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
                 loadingLayout.LayoutParam.Align = Aligns.Center;
                 // Touch and gesture events stay on the overlay; the handlers below return true to
                 // swallow them so tiles underneath get no input while loading.
@@ -75,8 +75,8 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             if (loadingFlexV == null)
             {
                 loadingFlexV = new Layout();
-                loadingFlexV.LayoutParam.WidthResizePolicy = ResizePolicyTypes.SizeFillToParent;
-                loadingFlexV.LayoutParam.HeightResizePolicy = ResizePolicyTypes.SizeFillToParent;
+                loadingFlexV.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+                loadingFlexV.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
                 loadingFlexV.LayoutParam.Align = Aligns.Center;
                 loadingFlexV.LayoutParam.ItemGap = CurrentState.PortraitMode ? 2 : 3;
                 loadingLayout.Add(loadingFlexV);

@@ -56,15 +56,15 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         {
             if( loadingLayout == null )
             {
-                loadingLayout = new Layout(LayoutTypes.LINEAR_HORIZONTAL);
+                loadingLayout = new Layout(LayoutTypes.Linear);
                 loadingLayout.Name = "loadingLayout";
                 loadingLayout.UnitSize = GUIDef.DEFAULT_CONTENT_VIEW_UNITSIZE;
                 loadingLayout.ThemeBackgroundColorChip = "CC_Dim50";
 
                 loadingLayout.LayoutParam.ItemGap = 0;
-                loadingLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FILL;
-                loadingLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FILL;
-                loadingLayout.LayoutParam.Align = Aligns.CENTER;
+                loadingLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+                loadingLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
+                loadingLayout.LayoutParam.Align = Aligns.Center;
 
                 bgLayout.Add(loadingLayout);
             }
@@ -79,8 +79,8 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     loadingImageBox.UnitSize = new UnitSize(15, 15);
                     loadingImageBox.LiteAnimationOff = false;
                     loadingImageBox.SynchronousLoading = false;
-                    loadingImageBox.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FIT_WITH_ASPECT_RATIO;
-                    loadingImageBox.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FIT_WITH_ASPECT_RATIO;
+                    loadingImageBox.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Reserved;
+                    loadingImageBox.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Reserved;
                     loadingLayout.Add(loadingImageBox);
                 }
 

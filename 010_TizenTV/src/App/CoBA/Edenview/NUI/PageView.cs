@@ -78,12 +78,12 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             this.bgLayout = bgLayout;
             this.parentTile = parentTile;
 
-            pageLayout = new Layout(LayoutTypes.LINEAR_VERTICAL);
+            pageLayout = new Layout(LayoutTypes.FlexV);
             pageLayout.Name = "bgFrame_" + parentTile.ID;
             pageLayout.LayoutParam.ItemGap = 0;
-            pageLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FILL;
-            pageLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FILL;
-            pageLayout.LayoutParam.Align = Aligns.CENTER;
+            pageLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+            pageLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
+            pageLayout.LayoutParam.Align = Aligns.Center;
 
             bgLayout.Add(pageLayout);
             bgLayout.UpdateLayout();

@@ -4,6 +4,7 @@ using Tizen.Applications;
 using Tizen.TV.Application;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
+using Tizen.NUI.BaseComponents;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.ViewPlugin.Common;
@@ -56,14 +57,14 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 return;
             }
 
-            this.partialUILayout = new Layout(LayoutTypes.LinearHorizontal)
+            this.partialUILayout = new Layout(LayoutTypes.Linear)
             {
                 Name = "partialUILayout",
                 UnitSize = new UnitSize(GUIDef.WINDOW_UNIT_WIDTH, GUIDef.WINDOW_UNIT_HEIGHT),
             };
             partialUILayout.LayoutParam.ItemGap = 0;
-            partialUILayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fill;
-            partialUILayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fill;
+            partialUILayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
+            partialUILayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             partialUILayout.LayoutParam.EnableRTL = true;
             partialUILayout.KeyEvent += OnKeyEvent;
 

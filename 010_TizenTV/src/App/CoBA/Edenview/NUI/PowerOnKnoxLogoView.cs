@@ -35,11 +35,11 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         {
             if (loadingLayout == null)
             {
-                loadingLayout = new TV.FLUX.Component.Layout(LayoutTypes.LayoutFixed) { Name = "loadingLayout" , UnitSize = new UnitSize(GUIDef.WINDOW_UNIT_WIDTH, GUIDef.WINDOW_UNIT_HEIGHT) };
+                loadingLayout = new TV.FLUX.Component.Layout(LayoutTypes.Absolute) { Name = "loadingLayout" , UnitSize = new UnitSize(GUIDef.WINDOW_UNIT_WIDTH, GUIDef.WINDOW_UNIT_HEIGHT) };
                 loadingLayout.LayoutParam.ItemGap = 0;
-                loadingLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.EqualToParent;
-                loadingLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.EqualToParent;
-                loadingLayout.LayoutParam.Align = Aligns.CenterTopMiddle;
+                loadingLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+                loadingLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
+                loadingLayout.LayoutParam.Align = Aligns.TopCenter;
                 bgLayer.Add(loadingLayout);
             }
 

@@ -4,18 +4,11 @@ using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.Application;
 using Tizen.TV.FLUX;
-using Tizen.TV.Service.CNMedia.VoiceInteraction;
 using Tizen.TV.Service.CoBA.BusinessData;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.System;
 using Tizen.TV.Service.ViewPlugin.Common;
-using Tizen.TV.Service.ViewPlugin.Components;
-using Tizen.TV.Service.ViewPlugin.Core;
-using Tizen.TV.Service.ViewPlugin.Core.Interface;
-using Tizen.TV.Service.ViewPlugin.Widget;
-using Tizen.TV.Service.ViewPlugin.Plugin.Interface;
-using Tizen.TV.Service.ViewPlugin.Setting;
 using Tizen.Tv.App.CoBA.Edenview.ResourceGUI;
 
 namespace Tizen.Tv.App.CoBA.Edenview.NUI

@@ -295,6 +295,21 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         public static readonly string SHARED_LIB_PATH = BASE_PATH + "/shared/res/";
         public static readonly string RESOURCE_LOGIC_DLL = "ResourceCSFS.dll";
         public static readonly string TEXT_RESOURCE_DLL = "TextResourceCSFS.dll";
+
+        // The launch request's extra data keys. entry_point, livetv_enable and __NO_RAISE_WINDOW are the keys
+        // other callers send; no file gives the others, which are this build's names.
+        public const string APP_CONTROL_ENTRY_POINT = "entry_point";
+        public const string APP_CONTROL_NO_RAISE_WINDOW = "__NO_RAISE_WINDOW";
+        public const string APP_CONTROL_LIVETV_ENABLE = "livetv_enable";
+        public const string APP_CONTROL_BG_LAUNCH = "bg_launch";
+        public const string APP_CONTROL_PAUSE = "pause";
+        public const string APP_CONTROL_RESUME = "resume";
+        public const string APP_CONTROL_RESET_CACHE = "reset_cache";
+        public const string APP_CONTROL_CONNECTING_REQ = "connecting_req";
+        public const string APP_CONTROL_ICON_UPDATED = "icon_updated";
+        public const string APP_CONTROL_COMP_DISABLE = "comp_disable";
+        public const string APP_CONTROL_COMP_ENABLE = "comp_enable";
+        public const string APP_CONTROL_NO_SHOW = "no_show";
     }
 }
 #endregion

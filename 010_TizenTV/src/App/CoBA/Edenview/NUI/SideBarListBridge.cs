@@ -90,7 +90,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             {
                 // Tiles fill the list width and take their height from their content.
                 tileView.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
-                tileView.LayoutParam.HeightResizePolicy = ResizePolicyTypes.ContentSize;
+                tileView.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Wrap;
             }
             return tileView;
         }

@@ -1,8 +1,6 @@
 using Tizen.Tv.App.CoBA.Edenview.ResourceGUI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.BPI;
-using static Tizen.TV.Service.ViewPlugin.Page.DiffProcessor;
-using Tizen.TV.Service.ViewPlugin.Common.Model;
 using Tizen.TV.Service.ViewPlugin.Page;
 
 namespace Tizen.Tv.App.CoBA.Edenview.NUI

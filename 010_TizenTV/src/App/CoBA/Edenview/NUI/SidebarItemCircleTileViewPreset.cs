@@ -22,8 +22,8 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 plate.Shadow1Enable = false;
             }
 
-            image.LayoutParam.HeightResizePolicy = ResizePolicyTypes.HeightResizeBaseOnWidthWithRatio;
-            image.LayoutParam.HeightResizePolicy = ResizePolicyTypes.HeightResizeBaseOnWidthWithRatio;
+            image.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Reserved;
+            image.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Reserved;
 
             // The element is registered as "image" because the tile view looks it up by that name
             // with GetElement.

@@ -56,13 +56,13 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 return;
             }
 
-            menuLayout = new Layout(LayoutTypes.VERTICAL)
+            menuLayout = new Layout(LayoutTypes.FlexV)
             {
                 Name = "systemLayout",
                 UnitSize = GUIDef.MENU_UNIT_SIZE,
             };
             menuLayout.LayoutParam.ItemGap = 0;
-            menuLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FILL_TO_PARENT;
+            menuLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             menuLayout.LayoutParam.EnableRTL = true;
 
             //on background view instance

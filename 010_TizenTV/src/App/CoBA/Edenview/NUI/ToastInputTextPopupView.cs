@@ -4,8 +4,8 @@ using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
+using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
-using Tizen.TV.FLUX.Component.InputBox;
 using Tizen.TV.Service.ViewPlugin.Page;
 
 namespace Tizen.Tv.App.CoBA.Edenview.NUI

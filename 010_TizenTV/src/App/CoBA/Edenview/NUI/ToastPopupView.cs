@@ -398,7 +398,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             /// </summary>
             private readonly UnitSize defaultSize = new UnitSize(71, 24); // 2 + 21 + 2 + 43 + 3
 
-            public ImageToastPopup(string text, string urlIcon, string urlBG, ToastPopup.Position position) : base(LayoutTypes.Flow)
+            public ImageToastPopup(string text, string urlIcon, string urlBG, ToastPopup.Position position) : base(LayoutTypes.FlexH)
             {
                 // The badge starts out transparent. ShowImageToast fades it in once the icon has
                 // loaded.
@@ -416,7 +416,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     LayoutParam.Padding.Top = 6; // 12-6 GUI
                     LayoutParam.Padding.Left = 6; // 12-6 GUI
                     LayoutParam.Padding.Right = 6; // 12-6 GUI
-                    LayoutParam.Align = Aligns.Right;
+                    LayoutParam.Align = Aligns.RightCenter;
                 }
                 // for bgicon : notibar
                 else if (position == ToastPopup.Position.BGIMAGE)
@@ -425,7 +425,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     UnitPosition = GetUnitPosition();
                 }
 
-                layoutBG = new Layout(LayoutTypes.Box)
+                layoutBG = new Layout(LayoutTypes.Frame)
                 {
                     UnitSize = defaultSize,
                     BackgroundImage = urlBG

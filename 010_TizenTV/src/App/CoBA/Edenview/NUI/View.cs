@@ -20,15 +20,15 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             // lookup finds this layout.
             ElementName["RootLayout"] = "1";
 
-            Layout layout = CreateLayout("1", LayoutTypes.LayoutLinear);
+            Layout layout = CreateLayout("1", LayoutTypes.Linear);
             layout.UnitSize = new UnitSize(44, 19);
-            layout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.UnitWidth;
-            layout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.UnitHeight;
+            layout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fixed;
+            layout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fixed;
             layout.LayoutParam.Padding.Left = 4;
             // Top padding depends on CurrentState.PortraitMode as read when the constructor runs,
             // so a preset built before an orientation change keeps the old value.
             layout.LayoutParam.Padding.Top = CurrentState.PortraitMode ? 24 : 3;
-            layout.LayoutParam.Align = Aligns.MiddleRight;
+            layout.LayoutParam.Align = Aligns.RightCenter;
         }
 
         private Layout CreateLayout(string name, LayoutTypes type)
@@ -49,11 +49,11 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         {
             ElementName["RootLayout"] = "1";
 
-            Layout layout = CreateLayout("1", LayoutTypes.LayoutLinear);
-            layout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.UnitWidth;
+            Layout layout = CreateLayout("1", LayoutTypes.Linear);
+            layout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fixed;
             // Height also uses UnitWidth, and both unit dimensions are the folded sidebar width,
             // which keeps the tile square.
-            layout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.UnitWidth;
+            layout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fixed;
             layout.UnitSize = new UnitSize(GUIDef.SIDEBAR_FOLDED_WIDTH, GUIDef.SIDEBAR_FOLDED_WIDTH);
         }
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Threading;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.BusinessData;
-using Tizen.TV.Service.CoBA.BusinessData.Extension;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.ViewPlugin;
 using Tizen.TV.Service.ViewPlugin.Common;

@@ -6,10 +6,9 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
     using Tizen.TV.Service.CoBA.Common;
     using Tizen.TV.Service.CoBA.Core;
     using Tizen.TV.Service.ViewPlugin.Common;
-    using Tizen.TV.Service.ViewPlugin.Framework;
     using Tizen.TV.Service.ViewPlugin.Page;
     using Tizen.TV.System;
-    using System;
+    using global::System;
     using global::System.Collections.Generic;
     using global::System.Globalization;
     using global::System.IO;
