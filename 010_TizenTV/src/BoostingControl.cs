@@ -57,8 +57,8 @@ public class BoostingControl
                 int pid = currentProcess.Id;
 
                 Tizen.TV.System.Boost.BoostCsfsInfo boostCsfsInfo = new Tizen.TV.System.Boost.BoostCsfsInfo();
-                boostCsfsInfo.parent.frameworkType = Tizen.TV.System.Boost.BoostTypeFramework.BOOST_FRAMEWORK_CSFS;
-                boostCsfsInfo.csfsEvent = Tizen.TV.System.Boost.BoostCsfsEvent.BOOST_CSFS_EVENT_LAUNCH_HIGH;
+                boostCsfsInfo.parent.frameworkType = Tizen.TV.System.Boost.BoostTypeFramework.BOOST_CSFS;
+                boostCsfsInfo.csfsEvent = Tizen.TV.System.Boost.BoostCsfsEvent.BOOST_CSFS_EVENT_USER_REQUEST_START;
 
                 // Android TV devices or callers asking for a long boost get 10000 ms, everyone
                 // else 5000 ms.
@@ -107,8 +107,8 @@ public class BoostingControl
                 FSLogger.InfoC($"Request boosting for Pid({pid})");
 
                 Tizen.TV.System.Boost.BoostCsfsInfo boostCsfsInfo = new Tizen.TV.System.Boost.BoostCsfsInfo();
-                boostCsfsInfo.parent.frameworkType = Tizen.TV.System.Boost.BoostTypeFramework.BOOST_FRAMEWORK_CSFS;
-                boostCsfsInfo.csfsEvent = Tizen.TV.System.Boost.BoostCsfsEvent.BOOST_CSFS_EVENT_LAUNCH_ON_TOUCH;
+                boostCsfsInfo.parent.frameworkType = Tizen.TV.System.Boost.BoostTypeFramework.BOOST_CSFS;
+                boostCsfsInfo.csfsEvent = Tizen.TV.System.Boost.BoostCsfsEvent.BOOST_CSFS_EVENT_USER_REQUEST_START;
 
                 // The value logged here is the millisecond count, so 10000 prints as "Boost 10000
                 // seconds".

@@ -71,5 +71,54 @@ namespace Tizen.TV.Service.ViewPlugin.Common
                 sourceControl.DeactivateSource();
             }
         }
+    
+
+        /// <summary>The one instance (the same as <c>Singleton&lt;TVServiceController&gt;.GetInstance()</c>).</summary>
+        public static TVServiceController GetInstance()
+        {
+            return Singleton<TVServiceController>.GetInstance();
+        }
+
+        /// <summary>Whether the home holds the TV service's AV session for itself.</summary>
+        public bool ExclusiveAVSession { get; private set; }
+
+        public void TvsExclusiveAVSession(bool exclusive)
+        {
+            FSLogger.InfoC("TvsExclusiveAVSession %s1", exclusive);
+            ExclusiveAVSession = exclusive;
+        }
+
+        /// <summary>
+        /// Mutes (mute: true) or unmutes the panel's video. isLocalRegister: whether the caller must raise its own panel
+        /// mute (never here: the mute is set at once). Returns whether the resolution must be applied again, which it
+        /// must after the video was muted.
+        /// </summary>
+        public bool TrySetPanelMute(out bool isLocalRegister, bool mute)
+        {
+            isLocalRegister = false;
+            MuteVideo(mute ? 1 : 0);
+            return mute;
+        }
+
+        /// <summary>The panel mute of a resume: the panel is muted until the home's video is set again.</summary>
+        public bool TrySetPanelMuteOnResume()
+        {
+            return TrySetPanelMute(out _, true);
+        }
+
+        public void ReapplyResolution()
+        {
+            using (IAVControl avControl = TVServiceAPI.Instance().CreateAVControl(Profile.Main))
+            {
+                avControl.ReapplyResolution();
+            }
+        }
+
+        /// <summary>Stops the preview: the video is muted and no source is kept for it.</summary>
+        public void StopPreviewSource()
+        {
+            MuteAV(1);
+            CurrentSource = Source.Undefined;
+        }
     }
 }

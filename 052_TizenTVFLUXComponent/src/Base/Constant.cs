@@ -87,5 +87,9 @@ namespace Tizen.TV.FLUX.Component
         /// <summary>The gesture timings, in milliseconds.</summary>
         public const int DOUBLETAP_TIMEOUT = 300;
         public const int MINIMUM_LONGPRESS_HOLDTIME = 500;
+
+        /// <summary>The easing of the elastic motion (the home's animations; no file gives its control points: linear).</summary>
+        public static readonly Vector2 CURVE_ELASTIC_V1 = new Vector2(0.0f, 0.0f);
+        public static readonly Vector2 CURVE_ELASTIC_V2 = new Vector2(1.0f, 1.0f);
     }
 }

@@ -57,5 +57,9 @@ namespace Tizen.TV.FLUX.Component
 
         /// <summary>The item's priority among its siblings (kept: no layout here ranks items by it).</summary>
         public int Priority { get; set; }
+    
+
+        /// <summary>The space, in units, kept free outside the item's edges.</summary>
+        public LayoutMargin Margin { get; } = new LayoutMargin();
     }
 }

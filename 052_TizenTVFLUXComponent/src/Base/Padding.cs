@@ -26,5 +26,13 @@ namespace Tizen.TV.FLUX.Component
         public int Top { get; set; }
 
         public int Bottom { get; set; }
+    
+
+        /// <summary>Sets the four sides at once (reads the left side).</summary>
+        public int All
+        {
+            get => Left;
+            set { Left = value; Right = value; Top = value; Bottom = value; }
+        }
     }
 }

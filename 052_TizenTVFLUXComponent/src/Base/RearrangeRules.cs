@@ -8,6 +8,8 @@ namespace Tizen.TV.FLUX.Component
     {
         Off,
         ShownOnly,
-        Horizontal
+        Horizontal,
+        /// <summary>The children are gathered at the layout's centre (the home's page layouts); no file shows how: laid out as Off.</summary>
+        Center
     }
 }

@@ -47,5 +47,45 @@ namespace Tizen.TV.FLUX.Component
             UnitSizeWidth = DisplayMetrics.Instance.PixelToUnit(size.Width);
             UnitSizeHeight = DisplayMetrics.Instance.PixelToUnit(size.Height);
         }
+    
+
+        /// <summary>Raised when the window is resized to a portrait size (taller than wide).</summary>
+        public event EventHandler<Window.ResizedEventArgs> PortraitHandler
+        {
+            add { AddOrientationHandler(value, true); }
+            remove { RemoveOrientationHandler(value, true); }
+        }
+
+        /// <summary>Raised when the window is resized to a landscape size (not taller than wide).</summary>
+        public event EventHandler<Window.ResizedEventArgs> LandscapeHandler
+        {
+            add { AddOrientationHandler(value, false); }
+            remove { RemoveOrientationHandler(value, false); }
+        }
+
+        private readonly System.Collections.Generic.Dictionary<(EventHandler<Window.ResizedEventArgs>, bool), EventHandler<Window.ResizedEventArgs>> orientationHandlers =
+            new System.Collections.Generic.Dictionary<(EventHandler<Window.ResizedEventArgs>, bool), EventHandler<Window.ResizedEventArgs>>();
+
+        private void AddOrientationHandler(EventHandler<Window.ResizedEventArgs> handler, bool portrait)
+        {
+            EventHandler<Window.ResizedEventArgs> filter = (sender, e) =>
+            {
+                if ((e.WindowSize.Height > e.WindowSize.Width) == portrait)
+                {
+                    handler(sender, e);
+                }
+            };
+            orientationHandlers[(handler, portrait)] = filter;
+            Window.Instance.Resized += filter;
+        }
+
+        private void RemoveOrientationHandler(EventHandler<Window.ResizedEventArgs> handler, bool portrait)
+        {
+            if (handler != null && orientationHandlers.TryGetValue((handler, portrait), out var filter))
+            {
+                Window.Instance.Resized -= filter;
+                orientationHandlers.Remove((handler, portrait));
+            }
+        }
     }
 }

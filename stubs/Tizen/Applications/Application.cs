@@ -3,7 +3,7 @@ using System;
 
 namespace Tizen.Applications
 {
-    public abstract class Application
+    public abstract class Application : IDisposable
     {
         /// <summary>The application that runs in this process: the last one made, null before any.</summary>
         public static Application Current { get; private set; }

@@ -1,4 +1,4 @@
-// Stand-in for the TV window library's key grab helper (Tizen.TV.Application.Window.KeyGrabUtilVd): the grabs of each window are kept.
+// Stand-in for the TV window library's key grab helper (Tizen.TV.Application.Window.KeyGrabUtilVd): the grabs of each window (by its handle) are kept.
 using System.Collections.Generic;
 using System.Threading.Tasks;
 
@@ -8,10 +8,10 @@ namespace Tizen.TV.Application.Window
     {
         public static KeyGrabUtilVd Instance { get; } = new KeyGrabUtilVd();
 
-        private readonly Dictionary<Tizen.NUI.Window, Dictionary<string, GrabModes>> grabs = new Dictionary<Tizen.NUI.Window, Dictionary<string, GrabModes>>();
+        private readonly Dictionary<global::System.IntPtr, Dictionary<string, GrabModes>> grabs = new Dictionary<global::System.IntPtr, Dictionary<string, GrabModes>>();
 
         /// <summary>The keys the window holds now and their modes.</summary>
-        public IReadOnlyDictionary<string, GrabModes> GetGrabbedKeys(Tizen.NUI.Window window)
+        public IReadOnlyDictionary<string, GrabModes> GetGrabbedKeys(global::System.IntPtr window)
         {
             lock (grabs)
             {
@@ -19,7 +19,7 @@ namespace Tizen.TV.Application.Window
             }
         }
 
-        public Task<bool> SetGrabKeyListAsync(Tizen.NUI.Window window, List<KeyValuePair<string, GrabModes>> keys)
+        public Task<bool> SetGrabKeyListAsync(global::System.IntPtr window, List<KeyValuePair<string, GrabModes>> keys)
         {
             lock (grabs)
             {
@@ -35,7 +35,7 @@ namespace Tizen.TV.Application.Window
             return Task.FromResult(true);
         }
 
-        public Task<bool> UnSetGrabKeyListAsync(Tizen.NUI.Window window, List<KeyValuePair<string, GrabModes>> keys)
+        public Task<bool> UnSetGrabKeyListAsync(global::System.IntPtr window, List<KeyValuePair<string, GrabModes>> keys)
         {
             lock (grabs)
             {

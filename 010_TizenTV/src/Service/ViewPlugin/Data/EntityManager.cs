@@ -339,7 +339,7 @@ namespace Tizen.TV.Service.ViewPlugin.Data
                 foreach (var childUID in CSFSChildList)
                 {
                     int uid = 0;
-                    if (!Int32.TryParse(childUID, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out uid))
+                    if (!Int32.TryParse(childUID, global::System.Globalization.NumberStyles.Any, global::System.Globalization.CultureInfo.InvariantCulture, out uid))
                     {
                         FSLogger.ErrorC("[CreateAllEntity Exception] int.TryParse Error:ParentUID(%d1)-childUID(%s1)-childList(%s2)", parentUID, 9999999, 9999999, 9999999, 9999999, childUID, childList);
                         continue;

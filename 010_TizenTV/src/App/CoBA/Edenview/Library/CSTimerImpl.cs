@@ -111,7 +111,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.Library
             }
             else
             {
-                FSEventManager.Send<FSEventManager.Object>(CbStart, new FSEventManager.Object(timer, Array.Empty<object>()), FSEventManager.Priority.NORMAL, memberName + "/CSTimer.Start", sourceFilePath, sourceLineNumber);
+                FSEventManager.Send<FSEventManager.Object>(CbStart, new FSEventManager.Object(timer, Array.Empty<object>()), FSEventManager.Priority.Mid, memberName + "/CSTimer.Start", sourceFilePath, sourceLineNumber);
             }
         }
 
@@ -135,7 +135,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.Library
             }
             else
             {
-                FSEventManager.Send<FSEventManager.Object>(CbStop, new FSEventManager.Object(timer, Array.Empty<object>()), FSEventManager.Priority.NORMAL);
+                FSEventManager.Send<FSEventManager.Object>(CbStop, new FSEventManager.Object(timer, Array.Empty<object>()), FSEventManager.Priority.Mid);
             }
         }
     }

@@ -395,8 +395,8 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     int mypid = process.Id;
                     FSLogger.InfoC("Request boosting for Pid(%d1)",mypid);
                     BoostCsfsInfo csfsInfo = new BoostCsfsInfo();
-                    csfsInfo.parent.frameworkType = BoostTypeFramework.BOOST_TYPE_FRAMEWORK_EDEN;
-                    csfsInfo.csfsEvent = BoostCsfsEvent.BOOST_CSFS_EVENT_ONITEMCLICK;
+                    csfsInfo.parent.frameworkType = BoostTypeFramework.BOOST_CSFS;
+                    csfsInfo.csfsEvent = BoostCsfsEvent.BOOST_CSFS_EVENT_USER_REQUEST_START;
                     csfsInfo.boostingTimeMs = 0;
                     boost.BoostRequestByPid(mypid,out csfsInfo);
                 }

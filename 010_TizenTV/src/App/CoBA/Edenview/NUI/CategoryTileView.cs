@@ -118,7 +118,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         protected override bool OnHoverEvent(object source, View.HoverEventArgs e)
         {
             // While in maintenance mode or loading, hover only applies the fake colours.
-            if (GUIDef.MAINTENANCE_MODE || CurrentState.ShowLoading)
+            if (GUIDef.MAINTENANCE_MODE || Tizen.TV.Service.ViewPlugin.Page.CurrentState.ShowLoading)
             {
                 base.SetFakeColorChip();
                 return false;

@@ -19,6 +19,8 @@ using Tizen.TV.Service.CoBA.Core.Util;
 using Tizen.NUI;
 using static Tizen.Tracer;
 
+using Config = Tizen.TV.System.Config;
+
 namespace Tizen.Tv.App.CoBA.Edenview.NUI
 {
     public class CsfsShowController
@@ -57,11 +59,11 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         {
             switch (curState)
             {
-                case FSPowerManager.State.STANDBY:
+                case FSPowerManager.State.Standby:
                     FSLogger.ErrorC("CurState: %s1", FSLogger.GetEnumName(curState));
                     isStanbyMode = true;
                     break;
-                case FSPowerManager.State.ACTIVE:
+                case FSPowerManager.State.On:
                     int isInstantOn = 0;
                     FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.CSFS_AUTOSTART_ENABLE, out isInstantOn);
                     // Only a value of 1 sets instant-on. A value of 0 leaves
@@ -105,7 +107,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             }
 
             PowerState powerState = Deviced.DevicePowerGetState();
-            if (powerState == PowerState.On)
+            if (powerState == PowerState.Normal)
             {
                 FSLogger.InfoC("Power is already %s1 -> Skip ForceToShow", FSLogger.GetEnumName(powerState));
                 return;

@@ -43,7 +43,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI {
             {
                 // UHD screens load the picture from the "4k/" folder; other resolutions use the
                 // base folder.
-                string assetPath = (FSSystemProperty.Resolution == FSSystemProperty.ImageResolution.Uhd)? "4k/" : "";
+                string assetPath = (FSSystemProperty.Resolution == FSSystemProperty.ImageResolution.Image4K)? "4k/" : "";
                 // There are four logo pictures, chosen by region and by the high-contrast setting.
                 if (FSSystemProperty.IsChinaTV)
                 {

@@ -43,7 +43,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 try {
                     if(m_currentSource == null)
                     {
-                        using (ISourceControl sControl = TVServiceAPI.Instance().CreateSourceControl(Profile.Profile1, 0))
+                        using (ISourceControl sControl = TVServiceAPI.Instance().CreateSourceControl(Profile.Main, 0))
                         {
                             Source source = Source.Internal;
                             // Only a return of 1 counts as success; on any other result the cache
@@ -203,7 +203,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 pm = new FSPowerManager();
             }
 
-            if(pm.PowerState() == FSPowerManager.State.MODE_SCREEN_OFF)
+            if(pm.PowerState() == FSPowerManager.State.Standby)
             {
                 // IsNoSignalShow
                 int isNoSignalShow;

@@ -8,6 +8,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
     using global::System.Linq;
     using Tizen.TV.Service.CoBA.BusinessData;
     using Tizen.TV.Service.ViewPlugin.Common;
+    using JsonMap = Tizen.TV.Service.ViewPlugin.Common.JsonMap;
 
     /// <summary>
     /// Sorts the visible tiles under the root into at most two groups, a category group and a

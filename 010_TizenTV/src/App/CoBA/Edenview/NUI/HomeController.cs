@@ -17,6 +17,7 @@ using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Application;
+using Tizen.TV.System;
 using static Tizen.Tv.App.CoBA.Edenview.NUI.SideBarUtil;
 using Tizen.TV.Service.ViewPlugin;
 
@@ -116,7 +117,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             categoryLayout.LayoutParam.ItemGap = 0;
             sidebarBGFrame.Add(categoryLayout);
 
-            baseList = new SideBarListV(stylePreset: "Category");
+            baseList = new SideBarListV(name: "Category");
             baseList.UnitSize = new UnitSize(GUIDef.SIDEBAR_FOLDED_WIDTH, GUIDef.WINDOW_UNIT_HEIGHT);
             // Narrow inset used while folded; ShowTitles changes it to 14.
             baseList.UnitPositionX = 4;// This is changed when expanded.
@@ -207,7 +208,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 {
                     // System tiles also add the list's divider gap, while ordinary side bar items
                     // add only their own height.
-                    groupHeight += systemTileView.UnitSizeHeight + baseList.ItemDividerGap;
+                    groupHeight += systemTileView.UnitSizeHeight + baseList.RowGap;
                 }
                 else
                 {
@@ -637,13 +638,13 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
         private void ShowPasswordVerificationWidget()
         {
-            if (Singleton<ServiceManager>.GetInstance().IsServiceReady("CNShowPasswordVerificationWidget"))
+            if (Singleton<Tizen.TV.Service.CoBA.Core.ServiceManager>.GetInstance().IsServiceReady("CNShowPasswordVerificationWidget"))
             {
                 // The hide_toast key is set before the password widget starts; the widget's result
                 // is handled in OnCallback.
                 Singleton<Vdb>.GetInstance().SetCustomKey("hide_toast", true);
 
-                Singleton<ServiceManager>.GetInstance().InvokeService("CNShowPasswordVerificationWidget",
+                Singleton<Tizen.TV.Service.CoBA.Core.ServiceManager>.GetInstance().InvokeService("CNShowPasswordVerificationWidget",
                         new Dictionary<string, string>(){{"callbackId", "FocusToSystem"}}, OnCallback);
             }
             else
@@ -736,7 +737,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 FSLogger.InfoC("RecentApp: %s1 isRunning: %s2", recentAppId, isRunning? "T" : "F");
 
                 var recentAppInfoStatus = RecentAppManager.GetInstance().GetPolicy();
-                if (recentAppInfoStatus != RecentAppManager.Policy.NotSupport)
+                if (recentAppInfoStatus != RecentAppManager.Policy.Na)
                 {
                     FSLogger.InfoC("Not supported model. Policy: {%s1}", FSLogger.GetEnumName(recentAppInfoStatus));
                 }
@@ -1205,7 +1206,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             FSLogger.DebugC("OnLinearEvent EventType = %s1", FSLogger.GetEnumName(e.EventType));
             // e.data is expected to be an object array whose second element is the item component;
             // other shapes throw here.
-            Component component = ((object[])e.data)[1] as Component;
+            Tizen.TV.FLUX.Component.Component component = ((object[])e.data)[1] as Tizen.TV.FLUX.Component.Component;
             int fromGroup = e.param[0];
             int fromItem = e.param[1];
             int toGroup = e.param[2];
@@ -1219,7 +1220,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             }
             else switch (e.EventType)
                 {
-                    case ListBase.ListEventType.FocusChanged:
+                    case ListBase.ListEventType.ItemFocused:
                         FSLogger.DebugC("from: %d1, %d2 -> to: %d3, %d4", fromGroup, fromItem, toGroup, toItem);
                         // A focus change to index -1 or with no component is treated as focus
                         // leaving the list.
@@ -1235,13 +1236,13 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                             }
                         }
                         break;
-                    case ListBase.ListEventType.FocusLost:
+                    case ListBase.ListEventType.ItemFocusCleared:
                         if (focused)
                         {
                             ListFocusLost();
                         }
                         break;
-                    case ListBase.ListEventType.FocusGained:
+                    case ListBase.ListEventType.ItemFocusGained:
                         if (!focused)
                         {
                             ListFocusGained();
@@ -1355,7 +1356,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             categoryController.HideLoading();
         }
 
-        internal void InitState(bool withTab)
+        internal void InitState(bool withTab = true)
         {
             categoryController.InitState(withTab);
         }

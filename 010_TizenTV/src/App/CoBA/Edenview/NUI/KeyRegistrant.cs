@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using Tizen.NUI;
 using Tizen.TV.Application.Window;
+using Tizen.TV.Application;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.System;

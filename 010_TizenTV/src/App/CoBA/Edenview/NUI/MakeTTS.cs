@@ -14,7 +14,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             FSPowerManager powerManager = new FSPowerManager();
             // Returns null when speech is off, the power state is not active, or the sidebar is
             // moving, so nothing is spoken then.
-            if (!TtsPlayer.FlagEnable() || powerManager.PowerState() != FSPowerManager.PowerStateType.Active)
+            if (!TtsPlayer.FlagEnable() || powerManager.PowerState() != FSPowerManager.State.On)
             {
                 return null;
             }

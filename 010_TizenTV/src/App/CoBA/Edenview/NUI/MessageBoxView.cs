@@ -148,7 +148,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 			{
 				if (msgBox.Type() == MessageBox.MsgType.Nudge)
 				{
-					string resPath = FSSystemProperty.Resolution == FSSystemProperty.ImageResolution.UHD4K ? "4k/" : "";
+					string resPath = FSSystemProperty.Resolution == FSSystemProperty.ImageResolution.Image4K ? "4k/" : "";
 					popup = new PopupBottom("P_PopupLargeBottom_02")
 					{
 						UnitSize = CurrentState.PortraitMode ? new UnitSize(121, 109) : new UnitSize(161, 97),
@@ -293,7 +293,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 			{
 				// Hide runs before the handler so a handler that calls Show builds a new popup
 				// instead of reusing the one being pressed.
-				case PopupBase.EventTypes.PressEvent:
+				case PopupBase.EventTypes.ButtonClicked:
 					Hide();
 					int index = e.ButtonIndex;
 					// A pressed index past the registered handlers is ignored and
@@ -305,7 +305,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 					}
 					VisibleChangeHandler?.Invoke(false, DimType.DIM_LEVEL_2);
 					break;
-				case PopupBase.EventTypes.ButtonFocusChangedEvent:
+				case PopupBase.EventTypes.ButtonFocusChanged:
 					// An index of -1 means no button has focus, so nothing is spoken.
 					if (e.ButtonIndex != -1)
 					{

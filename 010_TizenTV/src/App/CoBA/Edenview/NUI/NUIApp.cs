@@ -619,7 +619,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 // When a pause comes from a power-off rather than a self hide, the home remembers
                 // it was shown, so the next Show restores focus instead of starting over. The
                 // multiview-key partial UI is the exception and goes back to full.
-                if (!hideBySelf && pm != null && pm.PowerState() == FSPowerManager.State.OFF)
+                if (!hideBySelf && pm != null && pm.PowerState() == FSPowerManager.State.Off)
                 {
                     if ((CurrentState.CurrentMode == ShowMode.SourceBar || CurrentState.CurrentMode == ShowMode.Multiview) &&
                        CurrentState.PARTIAL_UI_TYPE == "multiview_key")
@@ -715,7 +715,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 {
                     // Without window focus, or with power not confirmed ON, a dummy focus is used
                     // so no real view takes key focus too early.
-                    if (pm == null || pm.PowerState() != FSPowerManager.State.ON)
+                    if (pm == null || pm.PowerState() != FSPowerManager.State.On)
                     {
                         GUIDef.DUMMY_FOCUS = true;
                     }
@@ -734,7 +734,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 }
                 else
                 {
-                    if (pm != null && pm.PowerState() == FSPowerManager.State.ON)
+                    if (pm != null && pm.PowerState() == FSPowerManager.State.On)
                     {
                         // Only called when booting ends or power key is pressed
                         Singleton.Resolve<ViewController>()?.PageInitState();
@@ -903,7 +903,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         private bool PreCheckCategoryPriority(BPI.AppControlEventArgs arg)
         {
             string entryPoint = arg.control.GetOrDefault("entry_point", null);
-            bool isPowerOn = pm != null && pm.PowerState() == FSPowerManager.State.ON;
+            bool isPowerOn = pm != null && pm.PowerState() == FSPowerManager.State.On;
             if (entryPoint != "cold_booting" && isPowerOn)
             {
                 Singleton<ViewPluginDataController>.GetInstance().UpdateRoot();
@@ -955,7 +955,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
                 GUIDef.SetAutoHide(!keepVisible);
 
-                if (keepVisible && pm != null && pm.PowerState() == FSPowerManager.State.ON)
+                if (keepVisible && pm != null && pm.PowerState() == FSPowerManager.State.On)
                 {
                     CurrentState.PausedWithShow = false;
                     windowHider.SetBufferFlushHint("0");
@@ -998,7 +998,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
         public void OnPowerChange(FSPowerManager.State current, FSPowerManager.State previous)
         {
-            if (current == FSPowerManager.State.OFF && previous == FSPowerManager.State.ON)
+            if (current == FSPowerManager.State.Off && previous == FSPowerManager.State.On)
             {
                 int useNeedResumeOn;
                 FSConfigAdapter.GetInstance()
@@ -1079,7 +1079,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     }
                 }
             }
-            else if (current == FSPowerManager.State.ON && previous == FSPowerManager.State.OFF)
+            else if (current == FSPowerManager.State.On && previous == FSPowerManager.State.Off)
             {
                 // Resuming from power-off must play the opening sound again and check AVOC again,
                 // so both flags are cleared here.

@@ -8,6 +8,8 @@ using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.ViewPlugin.Page;
 using Tizen.TV.Service.ViewPlugin.Common;
 
+using Config = Tizen.TV.System.Config;
+
 namespace Tizen.Tv.App.CoBA.Edenview.NUI
 {
     class OnSelectLoadingView

@@ -174,7 +174,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                             FSEventManager.Send<FSEventManager.Object>(q => {
                                 FSLogger.InfoC("TrySetFocus to Page");
                                 ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.TrySetFocus, true);
-                            }, priority: FSEventManager.Priority.Normal);
+                            }, priority: FSEventManager.Priority.Mid);
                         }
                     }
                 }
@@ -206,7 +206,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     currentPage = null;
                     currentViewPluginType = null;
                 }
-            }, priority: FSEventManager.Priority.Normal);
+            }, priority: FSEventManager.Priority.Mid);
         }
 
         internal void Start()

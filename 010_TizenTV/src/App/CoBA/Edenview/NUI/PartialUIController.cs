@@ -4,6 +4,7 @@ using Tizen.Applications;
 using Tizen.TV.Application;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
+using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
@@ -45,7 +46,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         /// returns before creating the layout or registering listeners, so partialUILayout stays
         /// null and OnAngleChanged would fail on it.
         /// </summary>
-        internal override void CreateController(ListViewModel vm, object parent, object secendParent)
+        internal override void CreateController(ListViewModel vm, object parent, object secendParent = null)
         {
             parentVM = vm as FullViewModel;
 	
@@ -331,7 +332,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     FSLogger.Info($"AppStateChanged {(int)e.State}");
                     // The quick launcher coming back to the foreground means the user left the
                     // panel, so it is hidden with focus handling.
-                    if ((AppStateExtension)e.State == AppStateExtension.Foreground)
+                    if ((AppState)e.State == AppState.Foreground)
                         HidePartialUI(true);
                 }
             }
@@ -398,7 +399,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 FSEventManager.Send<FSEventManager.Object>((FSEventManager.Object o) =>
                 {
                     AppManagerExtension.appStateChanged -= OnAppStateChanged;
-                }, null, FSEventManager.Priority.Normal);
+                }, null, FSEventManager.Priority.Mid);
             }
         }
 

@@ -3,6 +3,7 @@ using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
+using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.ViewPlugin.Common;
 using Tizen.TV.Service.ViewPlugin.Page;
 using Tizen.TV.UIFW;
@@ -53,7 +54,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             // the plain .webp while other resolutions get the "_2k.webp" asset.
             string imagePath = Tizen.TV.FLUX.SystemProperty.Instance.UIDirection == UIDirection.RTL ? "i_logo_knox_poweron_rtl" : "i_logo_knox_poweron";
 
-            imagePath = imagePath + (FSSystemProperty.Resolution == FSSystemProperty.ImageResolution.UHD ? ".webp" : "_2k.webp");
+            imagePath = imagePath + (FSSystemProperty.Resolution == FSSystemProperty.ImageResolution.Image4K ? ".webp" : "_2k.webp");
             image.ResourceUrl = ResourceUtility.GetResourcePath(Globals.PACKAGE_ID, imagePath);
 
             loadingLayout.Add(image);

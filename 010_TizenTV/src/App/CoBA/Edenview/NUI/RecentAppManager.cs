@@ -5,6 +5,8 @@ using Tizen.TV.DownloadableApplications;
 using Tizen.TV.Service.ViewPlugin.Common;
 using Tizen.TV.Service.ViewPlugin.Page;
 
+using Config = Tizen.TV.System.Config;
+
 namespace Tizen.Tv.App.CoBA.Edenview.NUI
 {
     /// <summary>
@@ -17,7 +19,9 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         {
             Allow = 0,
             Deny = 1,
-            Na = 2
+            Na = 2,
+            // The recent-app show the home offers on its own (NUIApp); no file gives its number.
+            Partial = 3
         }
 
         private static RecentAppManager instance;
@@ -68,7 +72,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             {
                 FSPowerManager powerManager = new FSPowerManager();
                 
-                if (powerManager.PowerState() == FSPowerManager.State.ON)
+                if (powerManager.PowerState() == FSPowerManager.State.On)
                 {
                     SetRecentAppID(appId);
                     return RecentAppSupportType.Support;

@@ -32,7 +32,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             FSEventManager.Initialize();
             FSLogger.Initialize(PACKAGE_ID, LOG_TAG, LOG_FILEPATH, "");
             FSDebug.Initialize();
-            DB.Initialize(PACKAGE_ID);
+            DB.Initialize(PACKAGE_ID, null);
             // The parallel worker pool gets 8 threads; later steps in Initialize and Start queue
             // work onto these workers.
             FSParallelThread.Initialize(8);
@@ -62,7 +62,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
                     // UHD raises the total to 100MB and the Lifestyle category to 70MB, keeping
                     // the 1MB per-file limit.
-                    if (FSSystemProperty.Resolution == FSSystemProperty.ImageResolution.UHD)
+                    if (FSSystemProperty.Resolution == FSSystemProperty.ImageResolution.Image4K)
                     {
                         init.MaxFileSize = 1024 * 1024; //1MB
                         init.MaxSize = 100 * 1024 * 1024; //100MB

@@ -41,7 +41,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             RoundCornerEnabled = false;
 
             title = GetElement("title") as TextBox;
-            image = GetElement("image");
+            image = GetElement("image") as Component;
             rootLayout = GetElement("RootLayout") as Layout;
             titleLayout = GetElement("titleLayout") as Layout;
 

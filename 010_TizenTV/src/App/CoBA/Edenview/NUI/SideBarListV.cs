@@ -19,7 +19,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             AutoFocusEnabled = false;
             LongPressMotionEnabled = false;
             Padding = (ushort)0;
-            ItemDividerGap = 2;
+            RowGap = 2;
             GroupGap = 7;
             GetElement("ScrollBar")?.Hide();
             ScrollShadowEnabled = false;

@@ -1,3 +1,4 @@
+using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 
 namespace Tizen.Tv.App.CoBA.Edenview.NUI

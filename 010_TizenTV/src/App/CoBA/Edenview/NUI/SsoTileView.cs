@@ -74,7 +74,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI {
         protected override bool OnHoverEvent(object source, HoverEventArgs e) {
             // In maintenance mode or while loading, hover only dims the tile and never highlights
             // it.
-            if (GUIDef.MAINTENANCE_MODE || CurrentState.ShowLoading) {
+            if (GUIDef.MAINTENANCE_MODE || Tizen.TV.Service.ViewPlugin.Page.CurrentState.ShowLoading) {
                 base.SetFakeColorChip();
                 return false;
             }

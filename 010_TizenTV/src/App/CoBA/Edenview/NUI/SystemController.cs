@@ -44,7 +44,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         internal override void CreateController(
          ListViewModel vm,
          object parent,
-         object secendParent)
+         object secendParent = null)
         {
             parentVM = vm as FullViewModel;
             bgLayout = parent as Layout;
@@ -503,7 +503,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
     internal abstract class PageControllerBase
     {
-        internal abstract void CreateController(ListViewModel vm, object parent, object secendParent);
+        internal abstract void CreateController(ListViewModel vm, object parent, object secendParent = null);
         internal abstract bool AutoFocus(Tile focusTile = null, bool withAni = true);
         internal abstract void OnFocusTransition(FocusState oldFocus, FocusState newFocus, bool animate);
         internal abstract void OnShow(bool withAni = true, bool init = false);

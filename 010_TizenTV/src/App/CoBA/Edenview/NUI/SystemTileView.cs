@@ -70,7 +70,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI {
             // In maintenance mode only types starting with "Global" are dimmed. While loading,
             // every type is dimmed.
             if ((GUIDef.MAINTENANCE_MODE && !string.IsNullOrEmpty(strSystemTileType) && strSystemTileType.StartsWith("Global"))
-                    || CurrentState.ShowLoading) {
+                    || Tizen.TV.Service.ViewPlugin.Page.CurrentState.ShowLoading) {
                 base.SetFakeColorChip();
                 return false;
             }

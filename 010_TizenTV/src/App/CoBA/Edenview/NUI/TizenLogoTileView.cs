@@ -88,7 +88,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI {
         public void UpdateTopPadding() {
             // Portrait mode uses a top padding of 24 and landscape uses 3. The padding changes
             // only when this method is called, so call it again after an orientation change.
-            rootLayout.LayoutParam.Padding.Top = CurrentState.PortraitMode ? 24 : 3;
+            rootLayout.LayoutParam.Padding.Top = Tizen.TV.Service.ViewPlugin.Page.CurrentState.PortraitMode ? 24 : 3;
             rootLayout.UpdateLayout();
         }
     }

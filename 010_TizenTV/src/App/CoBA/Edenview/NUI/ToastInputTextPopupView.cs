@@ -233,7 +233,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     // Raised for Cancel and OK alike, after the popup has already been destroyed.
                     VisibleChangeHandler?.Invoke(false, DimType.None);
                     break;
-                case PopupBase.EventTypes.ButtonFocusedIndexChanged:
+                case PopupBase.EventTypes.ButtonFocusChanged:
                 default:
                     break;
             }

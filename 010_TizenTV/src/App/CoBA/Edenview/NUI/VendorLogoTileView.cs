@@ -51,7 +51,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI {
                                                     data.Tile.ViewPluginEntity,
                                                     rootLayout,
                                                     Attribute.ViewHeight,
-                                                    CurrentState.PortraitMode);
+                                                    Tizen.TV.Service.ViewPlugin.Page.CurrentState.PortraitMode);
                 }
             }
 
@@ -64,7 +64,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI {
                 vpManager.Update(rootViewPlugin,
                                 rootViewPlugin,
                                 data.Tile.ViewPluginEntity,
-                                CurrentState.PortraitMode);
+                                Tizen.TV.Service.ViewPlugin.Page.CurrentState.PortraitMode);
 
                 data.ViewPlugObj = rootViewPlugin;
             }

@@ -196,7 +196,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 FSPowerManager powerManager = new FSPowerManager();
                 // With the display off nothing is visible yet, so there is no reason to hold the
                 // screen in partial mode.
-                if (powerManager.PowerState() == FSPowerManager.State.State_Display_Off)
+                if (powerManager.PowerState() == FSPowerManager.State.Standby)
                 {                    
                     return;
                 }
@@ -449,7 +449,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                         FSEventManager.Send(new FSEventManager.FunctionCallback<FSEventManager.Object>((o) => {
                             WindowFocusChanged(sender, focusChangedEventArgs);
                         }),
-                        null, FSEventManager.Priority.PRIORITY_HIGH);
+                        null, FSEventManager.Priority.High);
                     }
                     else
                     {
@@ -534,7 +534,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                             GUIDef.DUMMY_FOCUS = false;
 
                             FSPowerManager pm = new FSPowerManager();
-                            if (pm.PowerState() == FSPowerManager.State.State_Display_Off)
+                            if (pm.PowerState() == FSPowerManager.State.Standby)
                             {
                                 // KEYCODE_MEDIA_APPS case, comes from dpi_06_ready_sleep
                                 fullView.SetFocusToPage();
@@ -1258,7 +1258,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     if(CurrentState.GetShowModeState(CurrentState.CurrentMode) == ShowModeState.STATE_SHOWN && CurrentState.Shown)
                     {
                         focusTileAOT = focusTile;
-                        if (Singleton<ServiceManager>.GetInstance().IsServiceReady("CNShowPasswordVerificationWidget"))
+                        if (Singleton<Tizen.TV.Service.CoBA.Core.ServiceManager>.GetInstance().IsServiceReady("CNShowPasswordVerificationWidget"))
                         {
                             switch (key)
                             {
@@ -1267,14 +1267,14 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                                     {
                                         { "callbackId", "FocusToSource" }
                                     };
-                                    Singleton<ServiceManager>.GetInstance().InvokeService("CNShowPasswordVerificationWidget", sourceArgs, OnSourceCallback);
+                                    Singleton<Tizen.TV.Service.CoBA.Core.ServiceManager>.GetInstance().InvokeService("CNShowPasswordVerificationWidget", sourceArgs, OnSourceCallback);
                                     return true;
                                 case "settings":
                                     Dictionary<string, string> settingArgs = new Dictionary<string, string>
                                     {
                                         { "callbackId", "FocusToSetting" }
                                     };
-                                    Singleton<ServiceManager>.GetInstance().InvokeService("CNShowPasswordVerificationWidget", settingArgs, OnSettingCallback);
+                                    Singleton<Tizen.TV.Service.CoBA.Core.ServiceManager>.GetInstance().InvokeService("CNShowPasswordVerificationWidget", settingArgs, OnSettingCallback);
                                     return true;
                             }
                         }
@@ -1402,7 +1402,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             }
         }
 
-        public void HandlePartialKey(string entryPoint, ShowMode mode)
+        public void HandlePartialKey(string entryPoint, ShowMode mode = ShowMode.PartialUI)
         {
             fullView.HandlePartialKey(entryPoint, mode);
         }
