@@ -36,9 +36,6 @@ namespace Tizen.TV.FLUX.Component
         /// <summary>The space kept around the list, in units (start, end, top, bottom).</summary>
         public Extents UnitMargin { get; set; } = new Extents(0, 0, 0, 0);
 
-        /// <summary>The space, in units, before the first and after the last item.</summary>
-        public new ushort Padding { get; set; }
-
         /// <summary>Whether a long-pressed item plays its long-press motion.</summary>
         public bool LongPressMotionEnabled { get; set; } = true;
 

@@ -63,8 +63,8 @@ namespace Tizen.TV.FLUX.Component
             remove { RemoveOrientationHandler(value, false); }
         }
 
-        private readonly System.Collections.Generic.Dictionary<(EventHandler<Window.ResizedEventArgs>, bool), EventHandler<Window.ResizedEventArgs>> orientationHandlers =
-            new System.Collections.Generic.Dictionary<(EventHandler<Window.ResizedEventArgs>, bool), EventHandler<Window.ResizedEventArgs>>();
+        private readonly global::System.Collections.Generic.Dictionary<(EventHandler<Window.ResizedEventArgs>, bool), EventHandler<Window.ResizedEventArgs>> orientationHandlers =
+            new global::System.Collections.Generic.Dictionary<(EventHandler<Window.ResizedEventArgs>, bool), EventHandler<Window.ResizedEventArgs>>();
 
         private void AddOrientationHandler(EventHandler<Window.ResizedEventArgs> handler, bool portrait)
         {

@@ -18,7 +18,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             PushedBackEnabled = false;
             AutoFocusEnabled = false;
             LongPressMotionEnabled = false;
-            Padding = (ushort)0;
+            Padding = new Extents(0, 0, 0, 0);
             RowGap = 2;
             GroupGap = 7;
             GetElement("ScrollBar")?.Hide();
