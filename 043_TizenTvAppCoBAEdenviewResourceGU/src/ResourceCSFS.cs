@@ -69,6 +69,13 @@ namespace Tizen.Tv.App.CoBA.Edenview.ResourceGUI
             TV_UI_Media_Content_Cannot_Be_Switched,
             DST_LIST_PAGE,
             DST_LIST_PAGE_NO,
+            TXT_UD_01_MENU,
+            TXT_CATEGORIES_D,
+            TXT_UD_090,
+            TXT_POSITION_D_D,
+            SETTINGS_REMOTE_KEY_GUIDE_SC,
+            GUIDE_POPUP_MSG_CSFS_ASK_AND_ANSWER,
+            APPS_SIDE_VIEW_TITLE,
         }
 
         /// <summary>
@@ -142,7 +149,14 @@ namespace Tizen.Tv.App.CoBA.Edenview.ResourceGUI
                 // The keys of these kinds are their names (no file gives another).
                 case TextType.TV_UI_Media_Content_Cannot_Be_Switched:
                 case TextType.DST_LIST_PAGE:
-                case TextType.DST_LIST_PAGE_NO: label = type.ToString(); break;
+                case TextType.DST_LIST_PAGE_NO:
+                case TextType.TXT_UD_01_MENU:
+                case TextType.TXT_CATEGORIES_D:
+                case TextType.TXT_UD_090:
+                case TextType.TXT_POSITION_D_D:
+                case TextType.SETTINGS_REMOTE_KEY_GUIDE_SC:
+                case TextType.GUIDE_POPUP_MSG_CSFS_ASK_AND_ANSWER:
+                case TextType.APPS_SIDE_VIEW_TITLE: label = type.ToString(); break;
                 // Only reachable for an enum value with no case above. The placeholder key is then
                 // looked up like any other key.
                 default:
