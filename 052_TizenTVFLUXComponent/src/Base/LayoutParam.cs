@@ -55,11 +55,12 @@ namespace Tizen.TV.FLUX.Component
 
         private Aligns? itemAlign;
 
+        /// <summary>The space kept free outside the edges, in units (made when first asked).</summary>
+        internal NativeMargin Margin => margin ??= new NativeMargin();
+
+        private NativeMargin margin;
+
         /// <summary>The item's priority among its siblings (kept: no layout here ranks items by it).</summary>
         public int Priority { get; set; }
-    
-
-        /// <summary>The space, in units, kept free outside the item's edges.</summary>
-        public LayoutMargin Margin { get; } = new LayoutMargin();
     }
 }

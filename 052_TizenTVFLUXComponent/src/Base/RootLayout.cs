@@ -37,6 +37,7 @@ namespace Tizen.TV.FLUX.Component
             {
                 FitToWindow();
                 UpdateLayout();
+                (FeatureManager.IsPortrait() ? PortraitHandler : LandscapeHandler)?.Invoke(this, EventArgs.Empty);
             };
             layer?.Add(this);
         }
@@ -47,45 +48,24 @@ namespace Tizen.TV.FLUX.Component
             UnitSizeWidth = DisplayMetrics.Instance.PixelToUnit(size.Width);
             UnitSizeHeight = DisplayMetrics.Instance.PixelToUnit(size.Height);
         }
-    
 
-        /// <summary>Raised when the window is resized to a portrait size (taller than wide).</summary>
-        public event EventHandler<Window.ResizedEventArgs> PortraitHandler
+        /// <summary>Raised when the window, resized, stands in portrait.</summary>
+        public event EventHandler PortraitHandler;
+
+        /// <summary>Raised when the window, resized, stands in landscape.</summary>
+        public event EventHandler LandscapeHandler;
+
+        /// <summary>Whether the root shows the opaque default background (black, as made with one).</summary>
+        public bool BackgroundEnabled
         {
-            add { AddOrientationHandler(value, true); }
-            remove { RemoveOrientationHandler(value, true); }
-        }
-
-        /// <summary>Raised when the window is resized to a landscape size (not taller than wide).</summary>
-        public event EventHandler<Window.ResizedEventArgs> LandscapeHandler
-        {
-            add { AddOrientationHandler(value, false); }
-            remove { RemoveOrientationHandler(value, false); }
-        }
-
-        private readonly global::System.Collections.Generic.Dictionary<(EventHandler<Window.ResizedEventArgs>, bool), EventHandler<Window.ResizedEventArgs>> orientationHandlers =
-            new global::System.Collections.Generic.Dictionary<(EventHandler<Window.ResizedEventArgs>, bool), EventHandler<Window.ResizedEventArgs>>();
-
-        private void AddOrientationHandler(EventHandler<Window.ResizedEventArgs> handler, bool portrait)
-        {
-            EventHandler<Window.ResizedEventArgs> filter = (sender, e) =>
+            get => backgroundEnabled;
+            set
             {
-                if ((e.WindowSize.Height > e.WindowSize.Width) == portrait)
-                {
-                    handler(sender, e);
-                }
-            };
-            orientationHandlers[(handler, portrait)] = filter;
-            Window.Instance.Resized += filter;
-        }
-
-        private void RemoveOrientationHandler(EventHandler<Window.ResizedEventArgs> handler, bool portrait)
-        {
-            if (handler != null && orientationHandlers.TryGetValue((handler, portrait), out var filter))
-            {
-                Window.Instance.Resized -= filter;
-                orientationHandlers.Remove((handler, portrait));
+                backgroundEnabled = value;
+                BackgroundColor = value ? Color.Black : Color.Transparent;
             }
         }
+
+        private bool backgroundEnabled;
     }
 }

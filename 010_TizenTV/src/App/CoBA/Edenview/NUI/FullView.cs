@@ -950,7 +950,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             ChangeMode(Type.Home, true, false);
         }
 
-        private void OnAngleChanged(object sender, Window.ResizedEventArgs e)
+        private void OnAngleChanged(object sender, EventArgs e)
         {
             TPage.CurrentState.DisableAutoUpdateVideoGeometry = false;
             GUIDef.ResetWindowSize();

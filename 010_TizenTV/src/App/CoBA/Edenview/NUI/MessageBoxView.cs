@@ -252,7 +252,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 			return false;
 		}
 
-		private void OnAngleChanged(object sender, Window.ResizedEventArgs e)
+		private void OnAngleChanged(object sender, EventArgs e)
 		{
 			FSLogger.InfoC($"PortraitMode  = %s1, WINDOW WIDTH = %d1 WINDOW HEIGHT = %d2",
 				GUIDef.WINDOW_UNIT_WIDTH, GUIDef.WINDOW_UNIT_HEIGHT, s1: CurrentState.PortraitMode ? "T" : "F");
