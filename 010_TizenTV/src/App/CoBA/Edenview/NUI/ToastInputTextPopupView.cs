@@ -6,6 +6,7 @@ using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
+using Tizen.TV.FLUX.Component.InputBox;
 using Tizen.TV.Service.ViewPlugin.Page;
 
 namespace Tizen.Tv.App.CoBA.Edenview.NUI
