@@ -35,7 +35,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             titleLayout.LayoutParam.Align = Aligns.LeftCenter;
             AddToElementTree("1-2", titleLayout, "titleLayout");
 
-            TextBox title = new TextBox("C_TextBox_01") { Name = "title" };
+            TextBox title = new TextBox("C_TextBoxSingleLine_01") { Name = "title" };
             title.UnitSize = new UnitSize(GUIDef.SIDEBAR_SPREAD_WIDTH - 5, 4);
             AddToElementTree("1-2-1", title, "title");
         }
