@@ -979,7 +979,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             if (isDim)
             {
                 // In partial mode the dim appears without animation.
-                withAni = (CurrentState.CurrentMode == ShowMode.Partial) ? false : withAni;
+                withAni = (CurrentState.CurrentMode == ShowMode.PartialUI) ? false : withAni;
                 shownDim = true;
                 categoryBGDimLayout.RaiseToTop();
                 // The dim is raised above the pages, then the floating page is raised again so it

@@ -73,7 +73,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
                 // Runs when the full-screen app becomes this package while the full menu shows, or
                 // whenever an unmute is still pending from registration.
-                if ((CurrentState.GetShowModeState(CurrentState.CurrentMode) ==  ShowModeState.FullMenuMode && changedValue == Globals.PACKAGE_ID) || needUnmute == true)
+                if ((CurrentState.GetShowModeState(CurrentState.CurrentMode) ==  ShowModeState.Full && changedValue == Globals.PACKAGE_ID) || needUnmute == true)
                 {
                     // Unregister first so this listener fires only once per registration.
                     UnresigterEventForAvoc();
@@ -154,7 +154,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 if (onoff == 1)
                 {
                     bool customCheck = false;
-                    if (CurrentState.GetShowModeState(CurrentState.CurrentMode) == ShowModeState.FullMenuMode || 
+                    if (CurrentState.GetShowModeState(CurrentState.CurrentMode) == ShowModeState.Full || 
                             force == true)
                     {
                         customCheck = true;
@@ -182,7 +182,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     UnresigterEventForAvoc();
                     // Without force, the mode stays on while the full menu shows or while
                     // IgnoreAvocNewHomeOff holds.
-                    if( force == true || (IgnoreAvocNewHomeOff() == false && CurrentState.GetShowModeState(CurrentState.CurrentMode) != ShowModeState.FullMenuMode ) ){
+                    if( force == true || (IgnoreAvocNewHomeOff() == false && CurrentState.GetShowModeState(CurrentState.CurrentMode) != ShowModeState.Full ) ){
 
                         avocState = false;
                         FSLogger.InfoC("call AvocSetNewHome(0)");

@@ -204,12 +204,12 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
             // SYSTEM focus deliberately does not return early. After the page focus it falls
             // through to SET_SIDEBAR_FOCUS(false) below.
-            if (CurrentState.IsFocused(FocusType.SYSTEM))
+            if (CurrentState.IsFocused(FocusType.SystemPage))
             {
                 FSLogger.InfoC("switch to system page");
                 ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.SET_PAGE_FOCUS, CurrentStateManager.SelectedPageTile?.ID);
             }
-            else if (CurrentState.IsFocused(FocusType.SIDE_BAR))
+            else if (CurrentState.IsFocused(FocusType.SideBar))
             {
                 FSLogger.InfoC("switch to sidebar");
                 ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.MOVE_FOCUS_TO_SIDEBAR, null);

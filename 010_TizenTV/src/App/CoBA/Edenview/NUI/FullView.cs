@@ -203,7 +203,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
             // Sent before the viewCreated check, so the sidebar default focus is requested even
             // when the view does not exist yet.
-            if (mode == TPage.ShowMode.PARTIAL_MENU &&
+            if (mode == TPage.ShowMode.PartialUI &&
                     TPage.CurrentStateManager.SelectedPageTile == null)
             {
                 TPage.ViewEventHandler.GetInstance().SendViewEvent(TPage.ViewEvent.ChangeRow,
@@ -423,8 +423,8 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                         // Because currentMode is the old value, the two checks below choose
                         // exactly one path: a fresh InitState when coming from full, or a partial
                         // refresh when already partial.
-                        ShowModeStateChange(TPage.ShowMode.PARTIAL_MENU, currentMode);
-                        TPage.CurrentState.CurrentMode = TPage.ShowMode.PARTIAL_MENU;
+                        ShowModeStateChange(TPage.ShowMode.PartialUI, currentMode);
+                        TPage.CurrentState.CurrentMode = TPage.ShowMode.PartialUI;
                         if (TPage.CurrentState.GetShowModeState(currentMode) == TPage.ShowModeState.Full)
                         {
                             systemController.InitState();
@@ -471,7 +471,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                         TPage.CurrentState.FirstFocus = true;
 
                         KeyRegistrant.GetInstance().RegisterExitKey();
-                        TPage.CurrentState.CurrentMode = TPage.ShowMode.PARTIAL_MENU_WITH_HOME;
+                        TPage.CurrentState.CurrentMode = TPage.ShowMode.PartialUIWithHome;
 
                         partialUIRootLayout.Show();
                         partialUIController.OnShow(true, false);
@@ -490,7 +490,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             // mode is the current one.
             partialUIRootLayout.Hide();
             if ((TPage.CurrentState.CurrentMode == TPage.ShowMode.PARTIAL_MENU_LAUNCH_FULLSCREEN_MENU) ||
-                (TPage.CurrentState.CurrentMode == TPage.ShowMode.PARTIAL_MENU_WITH_HOME))
+                (TPage.CurrentState.CurrentMode == TPage.ShowMode.PartialUIWithHome))
             {
                 partialUIController.OnHide();
             }
@@ -535,7 +535,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
                 // Leaving the partial menu that runs with home while a floating page holds focus
                 // also commits the new mode and turns auto-hide off.
-                if (currentMode == TPage.ShowMode.PARTIAL_MENU_WITH_HOME &&
+                if (currentMode == TPage.ShowMode.PartialUIWithHome &&
                     TPage.CurrentState.FocusedViewType() == TPage.FocusType.FloatingPage)
                 {
                     // change mode by osd_status command(ex. key up)
@@ -1062,7 +1062,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             FSLogger.InfoC("OnShow - CurrentState.CurrentMode -> %s1", FSLogger.GetEnumName(TPage.CurrentState.CurrentMode));
             switch (TPage.CurrentState.CurrentMode)
             {
-                case TPage.ShowMode.PARTIAL_MENU:
+                case TPage.ShowMode.PartialUI:
                 case TPage.ShowMode.PARTIAL_MENU_LAUNCH_SYSTEM_MENU:
                     systemRootLayout.Show();
                     // force is true here so the home layers are hidden even though the old mode
@@ -1073,7 +1073,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     partialUILayout.Show();
                     ChangeMode(Type.PartialUI, true, true);
                     break;
-                case TPage.ShowMode.PARTIAL_MENU_WITH_HOME:
+                case TPage.ShowMode.PartialUIWithHome:
                     partialUILayout.Show();
                     ChangeMode(Type.PartialUIWithHome, true, true);
                     break;
@@ -1235,7 +1235,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 FSLogger.InfoC("Fail SetFocusToPartialUI [ReturnFocus:%s1]", FSLogger.GetEnumName(currentFocus));
                 switch (currentFocus)
                 {
-                    case TPage.FocusType.PartialUI:
+                    case TPage.FocusType.PartialPage:
                     case TPage.FocusType.Fullscreen:
                         TPage.ViewEventHandler.GetInstance().SendViewEvent(TPage.ViewEvent.OnReadyFirstFocus, false);
                         break;
@@ -1259,7 +1259,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 // Coming from the full home view keeps home underneath the partial UI. Any other
                 // mode uses the partial UI alone.
                 if ((TPage.CurrentState.CurrentMode == TPage.ShowMode.FULLSCREEN_MENU) ||
-                    (TPage.CurrentState.CurrentMode == TPage.ShowMode.PARTIAL_MENU_WITH_HOME))
+                    (TPage.CurrentState.CurrentMode == TPage.ShowMode.PartialUIWithHome))
                 {
                     ChangeMode(Type.PartialUIWithHome, withAni, false);
                 }
@@ -1307,12 +1307,12 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     case TPage.ShowMode.PARTIAL_MENU_LAUNCH_FULLSCREEN_MENU:
                         partialUIRootLayout.Show();
                         break;
-                    case TPage.ShowMode.PARTIAL_MENU_WITH_HOME:
+                    case TPage.ShowMode.PartialUIWithHome:
                         partialUIRootLayout.Show();
                         ChangeSidebarOpacity(true, false);
                         ChangeCategoryOpacity(true, false);
                         break;
-                    case TPage.ShowMode.PARTIAL_MENU:
+                    case TPage.ShowMode.PartialUI:
                     case TPage.ShowMode.PARTIAL_MENU_LAUNCH_SYSTEM_MENU:
                         systemRootLayout.Show();
                         break;
@@ -1646,7 +1646,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             FSLogger.DebugC("ID = %s1", tile?.ID);
             // Each mode sends the menu request to the controller that owns the visible layer.
             // Unknown modes return false.
-            if ((TPage.CurrentState.CurrentMode == TPage.ShowMode.PARTIAL_MENU) ||
+            if ((TPage.CurrentState.CurrentMode == TPage.ShowMode.PartialUI) ||
                 (TPage.CurrentState.CurrentMode == TPage.ShowMode.PARTIAL_MENU_LAUNCH_SYSTEM_MENU))
             {
                 return systemController.RequestMenu(tile);
@@ -1656,7 +1656,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 return homeController.RequestMenu(tile);
             }
             else if ((TPage.CurrentState.CurrentMode == TPage.ShowMode.PARTIAL_MENU_LAUNCH_FULLSCREEN_MENU) ||
-                     (TPage.CurrentState.CurrentMode == TPage.ShowMode.PARTIAL_MENU_WITH_HOME))
+                     (TPage.CurrentState.CurrentMode == TPage.ShowMode.PartialUIWithHome))
             {
                 return partialUIController.RequestMenu(tile);
             }

@@ -119,7 +119,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     case "XF86Exit":
                         // Home and Exit act only while the panel is shown and focus is on the
                         // panel or its menu; otherwise the key falls through unhandled.
-                        if (CurrentState.Shown && (CurrentState.IsFocused(FocusType.Partial) || CurrentState.IsFocused(FocusType.PartialMenu)))
+                        if (CurrentState.Shown && (CurrentState.IsFocused(FocusType.PartialPage) || CurrentState.IsFocused(FocusType.PartialMenu)))
                         {
                             // In multiview, Home commits the currently selected page tile as the
                             // multiview choice before hiding the panel, instead of discarding it.
@@ -134,9 +134,9 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                         }
                         break;
                     case "XF86Back":
-                        if (CurrentState.Shown && CurrentState.IsFocused(FocusType.Partial))
+                        if (CurrentState.Shown && CurrentState.IsFocused(FocusType.PartialPage))
                         {
-                            if (CurrentState.CurrentMode == ShowMode.Partial)
+                            if (CurrentState.CurrentMode == ShowMode.PartialUI)
                             {
                                 // Close QS component menu
                                 if (CurrentState.IsQuickLauncherMode && CurrentState.PARTIAL_UI_TYPE == "multiview_key")
@@ -502,7 +502,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         /// </summary>
         private bool HidePartialUI(bool SetFocus = true)
         {
-            if (isShown && CurrentState.CurrentMode == ShowMode.Partial && CurrentState.Shown)
+            if (isShown && CurrentState.CurrentMode == ShowMode.PartialUI && CurrentState.Shown)
             {
                 if (SetFocus)
                 {

@@ -53,7 +53,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             if (hrPolicy == Policy.Na)
             {
                 SetRecentAppID("");
-                return RecentAppSupportType.NotSupport;
+                return RecentAppSupportType.NotSupported;
             }
 
             // A mapped app skips the database checks and depends only on whether it is installed.
@@ -64,7 +64,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             {
                 bool isInstalled = CommonApp.IsInstalled(tempId);
                 SetRecentAppID(isInstalled ? tempId : "");
-                return isInstalled ? RecentAppSupportType.Support : RecentAppSupportType.NotSupport;
+                return isInstalled ? RecentAppSupportType.Supported : RecentAppSupportType.NotSupported;
             }
 
             // When power is not ON, USB apps fall through to the normal database checks.
@@ -75,7 +75,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 if (powerManager.PowerState() == FSPowerManager.State.On)
                 {
                     SetRecentAppID(appId);
-                    return RecentAppSupportType.Support;
+                    return RecentAppSupportType.Supported;
                 }
             }
 
@@ -122,11 +122,11 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                             {
                                 return RecentAppSupportType.Dim;
                             }
-                            return RecentAppSupportType.Support;
+                            return RecentAppSupportType.Supported;
                         }
                         else if (value_Policy == "deny")
                         {
-                            return RecentAppSupportType.Support;
+                            return RecentAppSupportType.Supported;
                         }
                         else
                         {
@@ -136,7 +136,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     else
                     {
                         FSLogger.Error($"{appId} is hidden. is_hidden: {value_isHidden ?? "null"}");
-                        return RecentAppSupportType.NotSupport;
+                        return RecentAppSupportType.NotSupported;
                     }
                 }
                 else
@@ -150,7 +150,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             }
 
             SetRecentAppID("");
-            return RecentAppSupportType.NotSupport;
+            return RecentAppSupportType.NotSupported;
         }
 
         /// <summary>

@@ -89,7 +89,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         {
             // Only acts while shown and focused on the system or plugin area; otherwise returns
             // false so Home is passed on.
-            if (CurrentState.Shown && (CurrentState.IsFocused(FocusType.SYSTEM) || CurrentState.IsFocused(FocusType.PLUGIN)))
+            if (CurrentState.Shown && (CurrentState.IsFocused(FocusType.SystemPage) || CurrentState.IsFocused(FocusType.PLUGIN)))
             {
                 Singleton.Resolve<WidgetManager>().HideImageToastPopup();
                 FocusManager.Instance.ClearFocus();
@@ -140,12 +140,12 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
                 case "Right":
                 case "Left":
-                    FSLogger.InfoC("[%s1] : FocusType.SystemPage[%s2] FocusedTile[%s3]", e.Key.KeyPressedName, CurrentState.IsFocused(FocusType.SYSTEM) ? "true" : "false", FocusedTile?.ID);
+                    FSLogger.InfoC("[%s1] : FocusType.SystemPage[%s2] FocusedTile[%s3]", e.Key.KeyPressedName, CurrentState.IsFocused(FocusType.SystemPage) ? "true" : "false", FocusedTile?.ID);
                     // Left and Right are consumed whenever the system page holds focus and a page
                     // tile is selected or maintenance mode is on; only the key pointing away from
                     // the page in reading direction (Right for LATIN, Left for ARABIC) moves focus
                     // to the plugin, and the other is swallowed.
-                    if (CurrentState.IsFocused(FocusType.SYSTEM) && (CurrentStateManager.SelectedPageTile != null || GUIDef.MAINTENANCE_MODE))
+                    if (CurrentState.IsFocused(FocusType.SystemPage) && (CurrentStateManager.SelectedPageTile != null || GUIDef.MAINTENANCE_MODE))
                     {
                         if ((SystemProperty.Instance.UIDirection == UIDirection.LTR && e.Key.KeyPressedName == "Right")
                             || (SystemProperty.Instance.UIDirection == UIDirection.RTL && e.Key.KeyPressedName == "Left"))

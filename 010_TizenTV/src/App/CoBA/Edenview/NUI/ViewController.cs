@@ -330,7 +330,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
                 // After the refresh, the state is set to "partial" only when a recent app is
                 // supported and this is not Android TV.
-                CurrentState.CurrentShowState = GUIDef.ANDROID_TV_FLAG || CurrentState.ShownWithRecentApp != RecentAppSupportType.RECENT_APP_SUPPORTED
+                CurrentState.CurrentShowState = GUIDef.ANDROID_TV_FLAG || CurrentState.ShownWithRecentApp != RecentAppSupportType.Supported
                                               ? "full" : "partial";
                 // Stop then Start restarts the 300 ms delay. Window focus changes that were held
                 // back while waiting for DPI06 are replayed only after that delay.
@@ -363,7 +363,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
         public void ShowSystemPage()
         {
-            if( CurrentState.CurrentMode == ShowMode.MODE_SYSTEM )
+            if( CurrentState.CurrentMode == ShowMode.System )
             {
                 fullView.ShowSystemPage();
             }
@@ -488,7 +488,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
                         // The first real focus after boot replaces the placeholder focus. A popup
                         // keeps focus if it already holds it.
-                        if (GUIDef.DUMMY_FOCUS && CurrentState.FocusedViewType() != FocusType.POPUP)
+                        if (GUIDef.DUMMY_FOCUS && CurrentState.FocusedViewType() != FocusType.Popup)
                         {
                             GUIDef.DUMMY_FOCUS = false;
 
@@ -525,7 +525,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                                 fullView.SetFocusToPage();
                             }
                         }
-                        else if (CurrentState.FocusedViewType() == FocusType.PARTIALUI)
+                        else if (CurrentState.FocusedViewType() == FocusType.PartialPage)
                         {
                             fullView.SetFocusToPartialUI(false);
                         }
@@ -573,7 +573,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     // A popup focus is popped only if no external widget window holds it. That
                     // widget is another launcher window, and while it exists the popup keeps focus
                     // even though this window is hidden.
-                    if (CurrentState.IsFocused(FocusType.POPUP))
+                    if (CurrentState.IsFocused(FocusType.Popup))
                     {
                         bool externalMangoWidgetIsExist = Singleton.Resolve<WidgetManager>().IsExternalMangoWidgetExist();
                         FSLogger.DebugC("external mango widget %s1", externalMangoWidgetIsExist ? "T" : "F");
@@ -585,7 +585,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                             PopFocus();
                         }
                     }
-                    else if( CurrentState.CurrentMode != ShowMode.MODE_PARTIALKEY)
+                    else if( CurrentState.CurrentMode != ShowMode.PartialUI)
                     {
                         // MODE_IMMERSIVEBANNER could finish its life cycle while send messages to platform
                         // during MODE_PARTIALKEY situation, when PartialView is destroyed in advance.
@@ -682,7 +682,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     if (FSCommonUtil.IsOnNowLayer(currentLayerTile))
                     {
                         // Skips if RECENT_APP is current
-                        if (CurrentState.ShownWithRecentApp != RecentAppSupportType.RECENT_APP_NOT_SUPPORTED)
+                        if (CurrentState.ShownWithRecentApp != RecentAppSupportType.NotSupported)
                         {
                             CurrentState.WindowHintTvsState = "0";
                         }
@@ -794,7 +794,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
         public void HideMenu()
         {
-            if (CurrentState.IsFocused(FocusType.POPUP) || CurrentState.IsFocused(FocusType.TOOLMENU) ||CurrentState.IsFocused(FocusType.MENU_VIEW) || CurrentState.IsFocused(FocusType.EASY_TUNE))
+            if (CurrentState.IsFocused(FocusType.Popup) || CurrentState.IsFocused(FocusType.TOOLMENU) ||CurrentState.IsFocused(FocusType.MENU_VIEW) || CurrentState.IsFocused(FocusType.EASY_TUNE))
             {
                 // No Action if not shown yet
                 PopFocus();
@@ -872,11 +872,11 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
                 switch (focusType)
                 {
-                    case FocusType.SIDEBAR_VIEW:
+                    case FocusType.SideBar:
                     case FocusType.TOOLTIP :
                         fullView.SetFocusToSideBar();
                         break;
-                    case FocusType.PAGE:
+                    case FocusType.Page:
                     case FocusType.TOOLMENU:
                     case FocusType.TOASTPOPUP:
                         // defaultFocus moves focus with a D-pad style placement rather than to the
@@ -892,15 +892,15 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                             fullView.SetFocusToPage(SetFocusToPageType.SFP_TILEID);
                         }
                         break;
-                    case FocusType.SYSTEM:
+                    case FocusType.SystemPage:
                     case FocusType.MENU_VIEW:
                         fullView.SetFocusToSystem(defaultFocus);
                         break;
-                    case FocusType.PARTIALUI:
+                    case FocusType.PartialPage:
                     case FocusType.EASY_TUNE:
                         // The partial UI is focused only in the modes that show it. Otherwise
                         // focus falls back to the page.
-                        if (CurrentState.CurrentMode == ShowMode.MODE_PARTIALKEY ||
+                        if (CurrentState.CurrentMode == ShowMode.PartialUI ||
                             CurrentState.CurrentMode == ShowMode.MODE_IMMERSIVEBANNER)
                         {
                             fullView.SetFocusToPartialUI(defaultFocus);
@@ -911,7 +911,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                             fullView.SetFocusToPage(); 
                         }
                         break;
-                    case FocusType.POPUP:
+                    case FocusType.Popup:
                         FocusToVisiblePopup();
                         break;
                     default:
@@ -927,7 +927,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             {
                 MessageBoxView.Instance.FocusToSelf();
             }
-            else if (!CurrentState.IsFocused(FocusType.POPUP))
+            else if (!CurrentState.IsFocused(FocusType.Popup))
             {
                 FSLogger.ErrorC("Tried to focus to popup, but no visible popup found");
                 fullView.SetFocusToPage(SetFocusToPageType.SFP_TILEID);
@@ -1038,7 +1038,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         {
             // When leaving a popup, widgets are hidden and the translucent effect is turned off.
             // Entering a popup turns the translucent effect on and sets opacity from the dim type.
-            if (oldFocus.Type == FocusType.POPUP && newFocus.Type != FocusType.POPUP)
+            if (oldFocus.Type == FocusType.Popup && newFocus.Type != FocusType.Popup)
             {
                 Singleton.Resolve<WidgetManager>().HideAll();
 
@@ -1050,7 +1050,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 }
             }
 
-            if (oldFocus.Type != FocusType.POPUP && newFocus.Type == FocusType.POPUP)
+            if (oldFocus.Type != FocusType.Popup && newFocus.Type == FocusType.Popup)
             {
                 GUIDef.SendBpiEvent(BPIEvent.EVENT_TRANSLUCENT_ON);
                 PopupState popupState = newFocus as PopupState;
@@ -1496,7 +1496,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     }
                     break;
                 }
-                case ViewEvent.EVENT_POP_FOCUS:
+                case ViewEvent.PopFocus:
                 {
                     PopFocus();
                     break;
@@ -1620,7 +1620,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                         {
                             bool default_focus = (bool)(initFocusViewEventArgs.param1 ?? false);
                             FSLogger.DebugC("boot popup case default:%s1", default_focus ? "T" : "F");
-                            DoFocusTransition(new PopupState(FocusType.PAGE, (DimType)args.param2, default_focus));
+                            DoFocusTransition(new PopupState(FocusType.Page, (DimType)args.param2, default_focus));
                         }
                         else
                         {
