@@ -26,17 +26,12 @@ namespace Tizen.TV.FLUX.Component
         public int Top { get; set; }
 
         public int Bottom { get; set; }
-    
-        /// <summary>Sets all four sides at once.</summary>
+
+        /// <summary>Sets the four sides at once (reads the left side).</summary>
         public int All
         {
-            set
-            {
-                Left = value;
-                Right = value;
-                Top = value;
-                Bottom = value;
-            }
+            get => Left;
+            set { Left = value; Right = value; Top = value; Bottom = value; }
         }
     }
 }

@@ -9,11 +9,8 @@ using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CNMedia;
 using Tizen.TV.Service.ViewPlugin.Common;
-using Tizen.TV.Service.ViewPlugin.Extension;
 using Tizen.TV.Service.ViewPlugin.Page;
 using Tizen.NUI;
-using Tizen.TV.Service.ViewPlugin.Converter;
-using Tizen.TV.Service.ViewPlugin.BusinessData;
 
 namespace Tizen.TV.Service.ViewPlugin.Data
 {
@@ -342,7 +339,7 @@ namespace Tizen.TV.Service.ViewPlugin.Data
                 foreach (var childUID in CSFSChildList)
                 {
                     int uid = 0;
-                    if (!Int32.TryParse(childUID, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out uid))
+                    if (!Int32.TryParse(childUID, global::System.Globalization.NumberStyles.Any, global::System.Globalization.CultureInfo.InvariantCulture, out uid))
                     {
                         FSLogger.ErrorC("[CreateAllEntity Exception] int.TryParse Error:ParentUID(%d1)-childUID(%s1)-childList(%s2)", parentUID, 9999999, 9999999, 9999999, 9999999, childUID, childList);
                         continue;

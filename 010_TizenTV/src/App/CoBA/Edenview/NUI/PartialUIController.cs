@@ -4,6 +4,8 @@ using Tizen.Applications;
 using Tizen.TV.Application;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
+using Tizen.NUI;
+using Tizen.NUI.BaseComponents;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.ViewPlugin.Common;
@@ -44,7 +46,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         /// returns before creating the layout or registering listeners, so partialUILayout stays
         /// null and OnAngleChanged would fail on it.
         /// </summary>
-        internal override void CreateController(ListViewModel vm, object parent, object secendParent)
+        internal override void CreateController(ListViewModel vm, object parent, object secendParent = null)
         {
             parentVM = vm as FullViewModel;
 	
@@ -56,14 +58,14 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 return;
             }
 
-            this.partialUILayout = new Layout(LayoutTypes.LinearHorizontal)
+            this.partialUILayout = new Layout(LayoutTypes.Linear)
             {
                 Name = "partialUILayout",
                 UnitSize = new UnitSize(GUIDef.WINDOW_UNIT_WIDTH, GUIDef.WINDOW_UNIT_HEIGHT),
             };
             partialUILayout.LayoutParam.ItemGap = 0;
-            partialUILayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fill;
-            partialUILayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fill;
+            partialUILayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
+            partialUILayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             partialUILayout.LayoutParam.EnableRTL = true;
             partialUILayout.KeyEvent += OnKeyEvent;
 
@@ -117,7 +119,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     case "XF86Exit":
                         // Home and Exit act only while the panel is shown and focus is on the
                         // panel or its menu; otherwise the key falls through unhandled.
-                        if (CurrentState.Shown && (CurrentState.IsFocused(FocusType.Partial) || CurrentState.IsFocused(FocusType.PartialMenu)))
+                        if (CurrentState.Shown && (CurrentState.IsFocused(FocusType.PartialPage) || CurrentState.IsFocused(FocusType.PartialMenu)))
                         {
                             // In multiview, Home commits the currently selected page tile as the
                             // multiview choice before hiding the panel, instead of discarding it.
@@ -132,9 +134,9 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                         }
                         break;
                     case "XF86Back":
-                        if (CurrentState.Shown && CurrentState.IsFocused(FocusType.Partial))
+                        if (CurrentState.Shown && CurrentState.IsFocused(FocusType.PartialPage))
                         {
-                            if (CurrentState.CurrentMode == ShowMode.Partial)
+                            if (CurrentState.CurrentMode == ShowMode.PartialUI)
                             {
                                 // Close QS component menu
                                 if (CurrentState.IsQuickLauncherMode && CurrentState.PARTIAL_UI_TYPE == "multiview_key")
@@ -330,7 +332,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     FSLogger.Info($"AppStateChanged {(int)e.State}");
                     // The quick launcher coming back to the foreground means the user left the
                     // panel, so it is hidden with focus handling.
-                    if ((AppStateExtension)e.State == AppStateExtension.Foreground)
+                    if ((AppState)e.State == AppState.Foreground)
                         HidePartialUI(true);
                 }
             }
@@ -397,7 +399,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 FSEventManager.Send<FSEventManager.Object>((FSEventManager.Object o) =>
                 {
                     AppManagerExtension.appStateChanged -= OnAppStateChanged;
-                }, null, FSEventManager.Priority.Normal);
+                }, null, FSEventManager.Priority.Mid);
             }
         }
 
@@ -500,7 +502,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         /// </summary>
         private bool HidePartialUI(bool SetFocus = true)
         {
-            if (isShown && CurrentState.CurrentMode == ShowMode.Partial && CurrentState.Shown)
+            if (isShown && CurrentState.CurrentMode == ShowMode.PartialUI && CurrentState.Shown)
             {
                 if (SetFocus)
                 {

@@ -5,6 +5,8 @@ using Tizen.TV.DownloadableApplications;
 using Tizen.TV.Service.ViewPlugin.Common;
 using Tizen.TV.Service.ViewPlugin.Page;
 
+using Config = Tizen.TV.System.Config;
+
 namespace Tizen.Tv.App.CoBA.Edenview.NUI
 {
     /// <summary>
@@ -17,7 +19,9 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         {
             Allow = 0,
             Deny = 1,
-            Na = 2
+            Na = 2,
+            // The recent-app show the home offers on its own (NUIApp); no file gives its number.
+            Partial = 3
         }
 
         private static RecentAppManager instance;
@@ -49,7 +53,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             if (hrPolicy == Policy.Na)
             {
                 SetRecentAppID("");
-                return RecentAppSupportType.NotSupport;
+                return RecentAppSupportType.NotSupported;
             }
 
             // A mapped app skips the database checks and depends only on whether it is installed.
@@ -60,7 +64,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             {
                 bool isInstalled = CommonApp.IsInstalled(tempId);
                 SetRecentAppID(isInstalled ? tempId : "");
-                return isInstalled ? RecentAppSupportType.Support : RecentAppSupportType.NotSupport;
+                return isInstalled ? RecentAppSupportType.Supported : RecentAppSupportType.NotSupported;
             }
 
             // When power is not ON, USB apps fall through to the normal database checks.
@@ -68,10 +72,10 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             {
                 FSPowerManager powerManager = new FSPowerManager();
                 
-                if (powerManager.PowerState() == FSPowerManager.State.ON)
+                if (powerManager.PowerState() == FSPowerManager.State.On)
                 {
                     SetRecentAppID(appId);
-                    return RecentAppSupportType.Support;
+                    return RecentAppSupportType.Supported;
                 }
             }
 
@@ -118,11 +122,11 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                             {
                                 return RecentAppSupportType.Dim;
                             }
-                            return RecentAppSupportType.Support;
+                            return RecentAppSupportType.Supported;
                         }
                         else if (value_Policy == "deny")
                         {
-                            return RecentAppSupportType.Support;
+                            return RecentAppSupportType.Supported;
                         }
                         else
                         {
@@ -132,7 +136,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     else
                     {
                         FSLogger.Error($"{appId} is hidden. is_hidden: {value_isHidden ?? "null"}");
-                        return RecentAppSupportType.NotSupport;
+                        return RecentAppSupportType.NotSupported;
                     }
                 }
                 else
@@ -146,7 +150,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             }
 
             SetRecentAppID("");
-            return RecentAppSupportType.NotSupport;
+            return RecentAppSupportType.NotSupported;
         }
 
         /// <summary>

@@ -1,3 +1,4 @@
+using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 
 namespace Tizen.Tv.App.CoBA.Edenview.NUI
@@ -22,8 +23,8 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 plate.Shadow1Enable = false;
             }
 
-            image.LayoutParam.HeightResizePolicy = ResizePolicyTypes.HeightResizeBaseOnWidthWithRatio;
-            image.LayoutParam.HeightResizePolicy = ResizePolicyTypes.HeightResizeBaseOnWidthWithRatio;
+            image.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Reserved;
+            image.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Reserved;
 
             // The element is registered as "image" because the tile view looks it up by that name
             // with GetElement.

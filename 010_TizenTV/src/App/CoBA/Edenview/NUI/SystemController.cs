@@ -44,7 +44,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         internal override void CreateController(
          ListViewModel vm,
          object parent,
-         object secendParent)
+         object secendParent = null)
         {
             parentVM = vm as FullViewModel;
             bgLayout = parent as Layout;
@@ -56,13 +56,13 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 return;
             }
 
-            menuLayout = new Layout(LayoutTypes.VERTICAL)
+            menuLayout = new Layout(LayoutTypes.FlexV)
             {
                 Name = "systemLayout",
                 UnitSize = GUIDef.MENU_UNIT_SIZE,
             };
             menuLayout.LayoutParam.ItemGap = 0;
-            menuLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FILL_TO_PARENT;
+            menuLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             menuLayout.LayoutParam.EnableRTL = true;
 
             //on background view instance
@@ -89,7 +89,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         {
             // Only acts while shown and focused on the system or plugin area; otherwise returns
             // false so Home is passed on.
-            if (CurrentState.Shown && (CurrentState.IsFocused(FocusType.SYSTEM) || CurrentState.IsFocused(FocusType.PLUGIN)))
+            if (CurrentState.Shown && (CurrentState.IsFocused(FocusType.SystemPage) || CurrentState.IsFocused(FocusType.PLUGIN)))
             {
                 Singleton.Resolve<WidgetManager>().HideImageToastPopup();
                 FocusManager.Instance.ClearFocus();
@@ -140,12 +140,12 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
                 case "Right":
                 case "Left":
-                    FSLogger.InfoC("[%s1] : FocusType.SystemPage[%s2] FocusedTile[%s3]", e.Key.KeyPressedName, CurrentState.IsFocused(FocusType.SYSTEM) ? "true" : "false", FocusedTile?.ID);
+                    FSLogger.InfoC("[%s1] : FocusType.SystemPage[%s2] FocusedTile[%s3]", e.Key.KeyPressedName, CurrentState.IsFocused(FocusType.SystemPage) ? "true" : "false", FocusedTile?.ID);
                     // Left and Right are consumed whenever the system page holds focus and a page
                     // tile is selected or maintenance mode is on; only the key pointing away from
                     // the page in reading direction (Right for LATIN, Left for ARABIC) moves focus
                     // to the plugin, and the other is swallowed.
-                    if (CurrentState.IsFocused(FocusType.SYSTEM) && (CurrentStateManager.SelectedPageTile != null || GUIDef.MAINTENANCE_MODE))
+                    if (CurrentState.IsFocused(FocusType.SystemPage) && (CurrentStateManager.SelectedPageTile != null || GUIDef.MAINTENANCE_MODE))
                     {
                         if ((SystemProperty.Instance.UIDirection == UIDirection.LTR && e.Key.KeyPressedName == "Right")
                             || (SystemProperty.Instance.UIDirection == UIDirection.RTL && e.Key.KeyPressedName == "Left"))
@@ -503,7 +503,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
     internal abstract class PageControllerBase
     {
-        internal abstract void CreateController(ListViewModel vm, object parent, object secendParent);
+        internal abstract void CreateController(ListViewModel vm, object parent, object secendParent = null);
         internal abstract bool AutoFocus(Tile focusTile = null, bool withAni = true);
         internal abstract void OnFocusTransition(FocusState oldFocus, FocusState newFocus, bool animate);
         internal abstract void OnShow(bool withAni = true, bool init = false);
