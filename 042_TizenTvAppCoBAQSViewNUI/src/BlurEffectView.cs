@@ -24,7 +24,7 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
         {
             this.Name = "_BlurEffectView_FlexH";
 
-            this.LayoutParam.Align = Aligns.CenterVertical;
+            this.LayoutParam.Align = Aligns.LeftCenter;
             this.LayoutParam.ItemGap = 0;
             this.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             this.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
@@ -36,7 +36,7 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
                 UnitCornerRadius = new Vector4(2, 2, 2, 2)
             };
 
-            blurLayout.LayoutParam.Align = Aligns.Middle;
+            blurLayout.LayoutParam.Align = Aligns.Center;
             blurLayout.LayoutParam.ItemGap = 0;
             blurLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
 
@@ -49,7 +49,7 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
                 blurView = new BlurView(BlurView.BlurViewType.DetailBlur, BlurView.BlurViewStyle.Outer)
                 {
                     Name = "BlurView",
-                    UnitCornerRadius = new Vector4(2, 2, 2, 2),
+                    UnitCornerRadius = 2,
                     UnitSizeHeight = ResourceDef.SettingListUnitSize.Height
                 };
                 CommLogger.Error("---------------------------Remove blurview.BackgroundImage------------------------------");

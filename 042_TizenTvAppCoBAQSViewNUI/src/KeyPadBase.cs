@@ -1,5 +1,6 @@
 using System;
 using Tizen.NUI;
+using View = Tizen.NUI.BaseComponents.View;
 using Tizen.TV.Common;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
@@ -105,10 +106,10 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
             if (fakeView == null)
             {
                 CommLogger.Error($"[TOGGLELAYOUT]: Create FakeView");
-                fakeView = CreateLayout(parent, LayoutTypes.LayoutLinear);
+                fakeView = CreateLayout(parent, LayoutTypes.Linear);
             }
 
-            fakeView.LayoutParam.Align = Aligns.Left;
+            fakeView.LayoutParam.Align = Aligns.LeftCenter;
             fakeView.LayoutParam.ItemGap = 0;
             if (displayDone)
             {
@@ -334,7 +335,7 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
             // size.
             if (blurViewParent == null)
             {
-                blurViewParent = new Layout(LayoutTypes.LayoutFrame) { Name = "blurViewParent" };
+                blurViewParent = new Layout(LayoutTypes.Frame) { Name = "blurViewParent" };
             }
 
             if (parent == null)
@@ -364,11 +365,11 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
             // Any earlier main board is destroyed first so repeated calls do not stack boards in
             // the blur parent.
             DestroyUtility.DestroyView(ref mainBoard);
-            mainBoard = new Layout(LayoutTypes.LayoutLinear);
-            mainBoard.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent;
-            mainBoard.LayoutParam.HeightResizePolicy = ResizePolicyTypes.MatchParent;
+            mainBoard = new Layout(LayoutTypes.Linear);
+            mainBoard.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+            mainBoard.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
 
-            mainBoard.LayoutParam.Align = Aligns.Bottom;
+            mainBoard.LayoutParam.Align = Aligns.BottomCenter;
             mainBoard.LayoutParam.ItemGap = 0;
             // Call OnCreateViewLayout before this, or blurViewParent is null.
             blurViewParent.Add(mainBoard);
@@ -378,9 +379,9 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
         protected Layout OnCreateSettingLayout()
         {
             // mainBoard must already exist; call OnCreateMainBoard first.
-            settingLayoutParent = CreateLayout(mainBoard, LayoutTypes.LayoutLinear);
+            settingLayoutParent = CreateLayout(mainBoard, LayoutTypes.Linear);
             settingLayoutParent.LayoutParam.Align = Aligns.Center;
-            settingLayout = CreateLayout(settingLayoutParent, LayoutTypes.LayoutLinear);
+            settingLayout = CreateLayout(settingLayoutParent, LayoutTypes.Linear);
             settingLayout.LayoutParam.Align = Aligns.Center;
             if (TVProductCheck.IsLite())
             {
@@ -400,7 +401,7 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
         /// </summary>
         private static void CreateBG()
         {
-            RootLayout root = new RootLayout(Window.Instance.GetDefaultLayer(), LayoutTypes.LayoutLinear)
+            RootLayout root = new RootLayout(Window.Instance.GetDefaultLayer(), LayoutTypes.Linear)
             {
                 WidthResizePolicy = ResizePolicyType.FillToParent
             };
@@ -470,12 +471,12 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
                 baseLayout.Dispose();
             }
 
-            baseLayout = new Layout(LayoutTypes.LayoutLinear) { Name = "baseLayout" };
+            baseLayout = new Layout(LayoutTypes.Linear) { Name = "baseLayout" };
             baseLayout.LayoutParam.ExpandWidthToUIArea = true;
-            baseLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent;
-            baseLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.MatchParent;
+            baseLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+            baseLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             baseLayout.LayoutParam.ItemGap = 0;
-            baseLayout.LayoutParam.Align = Aligns.Left;
+            baseLayout.LayoutParam.Align = Aligns.LeftCenter;
             rootLayout.Add(baseLayout);
             rootLayout.UpdateLayout();
         }
@@ -500,7 +501,7 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
             // Every layout made here starts at the list unit height and parent width; callers
             // change the height when they need something else.
             layout.UnitSizeHeight = ResourceDef.SettingListUnitSize.Height;
-            layout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.MatchParent;
+            layout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             parent.Add(layout);
             return layout;
         }

@@ -16,12 +16,9 @@ using Vconf = Tizen.TV.System.Vconf;
 
 namespace Tizen.Tv.App.CoBA.QSView.NUI
 {
-    class CobaExten
+    public partial class CobaExten
     {
-        public static bool IsLangPopupVisible { get; set; } = false;
-
         public static RemoteType remoteType = RemoteType.Pointer;
-        public static ExternalWidget ExWidget { get; set; } = null;
 
         public CobaExten()
         {
@@ -46,6 +43,7 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
         public NUIApp() : base(NUIApplication.WindowMode.Transparent)
         {
             apps = new List<BPIMain>();
+            Instance = this;
         }
 
         public void TriggerBpiEvent(BPIEvent e)
@@ -493,6 +491,25 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
             CommLogger.Info("OnFullScreenChanged");
             // Full screen changed hide quicksetting
             EventMgr.Instance.OnExitEvent(true, false);
+        }
+
+        /// <summary>The app made last (the one running).</summary>
+        internal static NUIApp Instance { get; private set; }
+
+        private readonly List<Tizen.NUI.BaseComponents.View> keyDetachListeners = new List<Tizen.NUI.BaseComponents.View>();
+
+        /// <summary>A view that hears the key presses completed (KeyDetachedEvent) while it is registered.</summary>
+        internal void RegisterKeyDetachListener(Tizen.NUI.BaseComponents.View view)
+        {
+            if (view != null && !keyDetachListeners.Contains(view))
+            {
+                keyDetachListeners.Add(view);
+            }
+        }
+
+        internal void UnregisterKeyDetachListener(Tizen.NUI.BaseComponents.View view)
+        {
+            keyDetachListeners.Remove(view);
         }
     }
 }

@@ -28,7 +28,7 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
             if (CurBlurView != null && parent != null)
             {
                 CommLogger.Info("[BlurView] Add Blur view");
-                CurBlurView.Update(Aligns.CenterVertical);
+                CurBlurView.Update(Aligns.LeftCenter);
 
                 parent.Add(CurBlurView);
 

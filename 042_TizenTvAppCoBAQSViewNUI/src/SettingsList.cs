@@ -279,8 +279,8 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
             // Count-1).
             settingList.SetEditableRange(ResourceDef.EditableGroup, 0, list[ResourceDef.EditableGroup].Count - 1);
 
-            settingList.LayoutParam.WidthResizePolicy = ResizePolicyTypes.SizeFixedOffsetFromParent;
-            settingList.LayoutParam.HeightResizePolicy = ResizePolicyTypes.SizeFixedOffsetFromParent;
+            settingList.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+            settingList.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             parent.Add((View)settingList);
 
             // DataList points at the editable group's list, so its Count reflects items added or
@@ -1268,7 +1268,7 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
                 CommLogger.Error($"------ {SubMenuUtil.Instance.IsMenuFocused}, {SubMenuUtil.Instance.IsShow}, {e.EventType}");
                 switch (e.EventType)
                 {
-                    case ListBase.ListEventType.FocusedItemChanged:
+                    case ListBase.ListEventType.ItemFocused:
                         {
                             int groupIndex = e.param[2];
                             int itemIndex = e.param[3];

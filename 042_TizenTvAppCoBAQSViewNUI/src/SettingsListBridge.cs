@@ -8,7 +8,7 @@ using Tizen.NUI;
 
 namespace Tizen.Tv.App.CoBA.QSView.NUI
 {
-    internal class SettingsListBridge : Bridge
+    internal class SettingsListBridge : BindableBridge
     {
         internal bool GroupDividerEnabled { get; set; } = true;
         private List<List<EntityData>> mDatas;
@@ -346,7 +346,7 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
                 tile.ItemIndex = itemIndex;
                 tile.GroupIndex = groupIndex;
                 tile.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fixed;
-                tile.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fill;
+                tile.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
 
                 // The dictionary entry is created once per entity id with its first group. Later
                 // binds refresh the item index, tile and group, because recycled views move
@@ -557,6 +557,17 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
             {
                 NotifyDataReset();
             }
+        }
+
+        /// <summary>The count of the tiles of all groups.</summary>
+        public int GetTotalCount()
+        {
+            int count = 0;
+            for (int i = 0; i < GetGroupCount(); i++)
+            {
+                count += GetItemCount(i);
+            }
+            return count;
         }
     }
 }

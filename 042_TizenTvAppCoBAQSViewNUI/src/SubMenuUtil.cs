@@ -278,7 +278,7 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
          * @param sender Send the object
          * @param e the event value
          */
-        private void OnSubMenuLayerExecute(object sender, Component.ExecuteEventArgs e)
+        private void OnSubMenuLayerExecute(object sender, ExecuteEventArgs e)
         {
             HideSubMenu();
         }

@@ -113,7 +113,7 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
             layout.UnitSize = new UnitSize(width, height);
             layout.UnitPosition = new UnitPosition(x, y);
             layout.LayoutParam.ItemGap = 0;
-            layout.LayoutParam.Align = Aligns.Middle;
+            layout.LayoutParam.Align = Aligns.Center;
             parent.Add(layout);
             return layout;
         }

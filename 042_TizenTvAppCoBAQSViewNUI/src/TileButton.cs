@@ -47,11 +47,11 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
         {
             UnitSizeWidth = ResourceDef.SettingTileViewSize.Width;
 
-            rootLayout = new Layout(LayoutTypes.LinearVertical)
+            rootLayout = new Layout(LayoutTypes.FlexV)
             {
                 LayoutParam =
                 {
-                    Align = Aligns.Middle,
+                    Align = Aligns.Center,
                 },
             };
             Attach(rootLayout, true);
@@ -82,7 +82,7 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
             var area = Button.GetElement("AdditionalArea") as Layout;
             if (area != null)
             {
-                area.LayoutParam.Align = Aligns.Middle;
+                area.LayoutParam.Align = Aligns.Center;
                 area.LayoutParam.Padding.Top = 0;
                 area.LayoutParam.ItemGap = 1;
             }
@@ -531,7 +531,7 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
                     ParentOrigin = Tizen.NUI.ParentOrigin.BottomCenter,
                     UnitPositionY = 2,
                     PivotPoint = Tizen.NUI.PivotPoint.TopCenter,
-                    ArrowPosition = Tooltip.ArrowImagePosition.Top,
+                    ArrowPosition = Tooltip.ArrowImagePosition.TopCenter,
                     PositionUsesPivotPoint = true,
                     MultiLineMaxWidth = 32,
                 };

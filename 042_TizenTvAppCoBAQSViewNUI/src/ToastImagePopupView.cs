@@ -134,7 +134,7 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
             toast_image_bg.Add(toast_divider_h);
             if (!CommonDef.IsPortrait())
             {
-                toast_divider_h.Visibility = false;
+                toast_divider_h.Hide();
             }
 
             toast_chnumber_text = new TextLabel

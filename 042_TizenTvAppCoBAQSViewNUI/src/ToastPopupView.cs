@@ -128,7 +128,7 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
             // The horizontal divider is only used in the portrait layout.
             if (!CommonDef.IsPortrait())
             {
-                toast_divider_h.Visibility = false;
+                toast_divider_h.Hide();
             }
 
             toast_title_text = new TextLabel
@@ -315,5 +315,8 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
         {
             RootView.Hide();
         }
+
+        /// <summary>Whether the toast is shown.</summary>
+        public bool IsShow => RootView.IsVisible();
     }
 }

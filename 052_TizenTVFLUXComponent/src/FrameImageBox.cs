@@ -245,6 +245,10 @@ namespace Tizen.TV.FLUX.Component
             /// Immediately snaps the animation to the final frame. OnFinished is called.
             /// </summary>
             StopFinal,
+            /// <summary>
+            /// Stops the animation, which is hidden (no file shows more of it).
+            /// </summary>
+            Hide,
         };
 
         /// <summary>

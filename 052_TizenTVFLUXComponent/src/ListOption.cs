@@ -68,5 +68,32 @@ namespace Tizen.TV.FLUX.Component
             }
             ItemsSource = texts;
         }
+
+        /// <summary>Replaces the option row at an index (an index out of the rows is ignored).</summary>
+        public void UpdateData(int index, ItemData item)
+        {
+            if (index < 0 || index >= dataList.Count || item == null)
+            {
+                return;
+            }
+            List<ItemData> items = dataList;
+            items[index] = item;
+            DataList = items;
+        }
+
+        /// <summary>Dims an option row (it cannot be picked) or makes it pickable again.</summary>
+        public void DisableItem(int index, bool disable)
+        {
+            if (disable)
+            {
+                disabledItems.Add(index);
+            }
+            else
+            {
+                disabledItems.Remove(index);
+            }
+        }
+
+        private readonly HashSet<int> disabledItems = new HashSet<int>();
     }
 }

@@ -919,7 +919,8 @@ namespace  Tizen.TV.FLUX.Component
             get
             {
                 int? retValue = MaximumUnitSize?.Width;
-                return (int)retValue;
+                // No maximum size: no width limit (0), as the setter leaves it.
+                return retValue ?? 0;
             }
             set
             {

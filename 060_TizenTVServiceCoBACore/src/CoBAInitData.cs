@@ -19,6 +19,8 @@ namespace Tizen.TV.Service.CoBA.Core
 		public string initialFocusID;
 		public bool audioFeedback = true;
 		public int numParallelThread = 4;
-		public int loadDepth = 0;
+		// No file gives the default: -1, as a component's own LoadDepth (no limit), so a host that names no depth (029)
+		// loads its whole screen tree; 0 would load no child of the root.
+		public int loadDepth = -1;
 	}
 }

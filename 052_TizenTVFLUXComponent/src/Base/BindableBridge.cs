@@ -95,5 +95,51 @@ namespace Tizen.TV.FLUX.Component
         {
             Owner?.NotifyItemRangeChanged(groupIndex, itemIndex, itemCount);
         }
+
+        /// <summary>The size of an item's view in a state, in units (null: the view's own).</summary>
+        public virtual UnitSize GetItemSize(int groupIndex, int itemIndex, string state)
+        {
+            return null;
+        }
+
+        /// <summary>Told when the edit mode moved an item of a group.</summary>
+        public virtual void OnItemMoved(int groupIndex, int fromIndex, int toIndex)
+        {
+        }
+
+        /// <summary>Whether a divider is drawn after a group (none by default).</summary>
+        public virtual bool IsNeedGroupDivider(int groupIndex)
+        {
+            return false;
+        }
+
+        /// <summary>Fills the properties of a group's divider ("UnitSizeHeight", colour chips).</summary>
+        public virtual void GetGroupDividerProperty(int groupIndex, Dictionary<string, object> propertyMap)
+        {
+        }
+
+        /// <summary>Tells the list that items were added at a group's end.</summary>
+        public void NotifyDataAdded(int groupIndex, int itemCount)
+        {
+            Owner?.NotifyItemRangeInserted(groupIndex, GetItemCount(groupIndex) - itemCount, itemCount);
+        }
+
+        /// <summary>Tells the list that an item was inserted (the flag, whose meaning no file gives, is kept).</summary>
+        public void NotifyDataInserted(int groupIndex, int itemIndex, bool flag)
+        {
+            Owner?.NotifyItemRangeInserted(groupIndex, itemIndex, 1);
+        }
+
+        /// <summary>Tells the list that items were removed (the flag, whose meaning no file gives, is kept).</summary>
+        public void NotifyDataRemoved(int groupIndex, int itemIndex, int itemCount, bool flag)
+        {
+            Owner?.NotifyItemRangeRemoved(groupIndex, itemIndex, itemCount);
+        }
+
+        /// <summary>Tells the list that all its data changed: it is laid out again.</summary>
+        public void NotifyDataReset()
+        {
+            Owner?.UpdateLayout();
+        }
     }
 }

@@ -29,5 +29,18 @@ namespace Tizen.TV.FLUX.Component
                 }
             }
         }
-    }
+
+        /// <summary>The colour preset of the tile's background plate.</summary>
+        public string ThemeBackgroundColorPreset
+        {
+            get => preset?.ThemeBackgroundColorPreset;
+            set
+            {
+                if (preset != null)
+                {
+                    preset.ThemeBackgroundColorPreset = value;
+                }
+            }
+        }
+}
 }

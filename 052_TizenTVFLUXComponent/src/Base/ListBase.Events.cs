@@ -16,7 +16,15 @@ namespace Tizen.TV.FLUX.Component
             /// <summary>The focus left the list.</summary>
             ItemFocusCleared,
             /// <summary>The focus moved from one item of the list to another.</summary>
-            ItemFocused
+            ItemFocused,
+            /// <summary>The focus left the list at its end.</summary>
+            FocusMoveOut,
+            /// <summary>The list moved by itself (not by a key or a touch).</summary>
+            NotControlledByUserInput,
+            /// <summary>A key or a touch reached the list.</summary>
+            OnUserInputv2,
+            /// <summary>An item moved in the edit mode and the list was laid out again.</summary>
+            AutoEditMoveAndUpdated
         }
 
         public class ListEventArgs : EventArgs

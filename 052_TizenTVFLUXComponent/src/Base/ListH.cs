@@ -12,5 +12,10 @@ namespace Tizen.TV.FLUX.Component
         {
             listBasePreset.List?.SetLayoutManager(new LinearLayoutManager(LinearLayoutManager.HORIZONTAL));
         }
+
+        /// <summary>A horizontal list of a preset, made with a flag whose meaning no file gives (kept).</summary>
+        public ListH(bool flag, string preset) : this(preset)
+        {
+        }
     }
 }

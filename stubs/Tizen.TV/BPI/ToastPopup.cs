@@ -7,6 +7,7 @@ namespace Tizen.TV.Service.CoBA.BPI
         {
             TOAST_1LINE,
             NoFocus,
+            IMAGE_ICON,
         }
 
         public enum Position

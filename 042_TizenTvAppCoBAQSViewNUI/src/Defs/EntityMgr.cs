@@ -1,0 +1,212 @@
+using System.Collections.Generic;
+using Tizen.TV.Service.CoBA.BPI;
+
+namespace Tizen.Tv.App.CoBA.QSView.NUI
+{
+    /// <summary>
+    /// The setting tiles the core gives the presentation: each setting layer entity added (<see cref="OnStart"/>),
+    /// updated and moved, kept in the order it came (the original list) and in the list's groups (the editable
+    /// tiles, then the edit tile), which the settings list shows once the tile has an element to show. While the
+    /// quick settings are shown, the layers holding the tiles are told so (their tiles make their elements on that
+    /// show, as 006's cached tiles do). While a list shows the groups
+    /// (<see cref="ListBound"/>), a tile shown, hidden or moved goes to it through EventMgr (its bridge changes the
+    /// groups); otherwise the groups are changed here. The list's focus, selection and moves go back to the entities.
+    /// </summary>
+    internal class EntityMgr
+    {
+        private static readonly EntityMgr instance = new EntityMgr();
+        public static EntityMgr Instance => instance;
+
+        private readonly List<EntityData> originalList = new List<EntityData>();
+        private readonly Dictionary<string, Entity> dictionary = new Dictionary<string, Entity>();
+        /// <summary>The parent (the node the core added it under) of every entity, by its id.</summary>
+        private readonly Dictionary<string, Entity> parents = new Dictionary<string, Entity>();
+        private readonly List<Entity> shownLayers = new List<Entity>();
+        private bool uiShown = false;
+
+        /// <summary>The list's groups: the editable tiles (<see cref="ResourceDef.EditableGroup"/>) and the edit tile.</summary>
+        public List<List<EntityData>> DataGroups { get; } = new List<List<EntityData>> { new List<EntityData>(), new List<EntityData>() };
+
+        /// <summary>A settings list shows the groups.</summary>
+        public bool ListBound { get; set; }
+
+        /// <summary>The entity whose tile has the focus.</summary>
+        public Entity FocusedEntityId { get; private set; }
+
+        private EntityMgr()
+        {
+            EventMgr.Instance.EntityFocusedEvent += OnEntityFocused;
+            EventMgr.Instance.EntityUnFocusedEvent += entity => entity?.OnUnfocused(entity.CurrentElement);
+            EventMgr.Instance.EntitySelectedEvent += entity => entity?.OnSelected(entity.CurrentElement);
+            EventMgr.Instance.EntityMoveEvent += (entity, from, to) => entity?.OnMove(from, to);
+            EventMgr.Instance.UIShowEvent += OnUIShow;
+            EventMgr.Instance.UIHideEvent += OnUIHide;
+        }
+
+        /// <summary>Every entity the core adds, by its id, with its parent (a tile's layer is shown while the UI is).</summary>
+        public void OnCreateDictionary(Entity entity, object parent)
+        {
+            if (entity?.ID != null)
+            {
+                dictionary[entity.ID] = entity;
+                parents[entity.ID] = parent as Entity;
+                if (uiShown && Find(entity.ID) != null)
+                {
+                    ShowLayer(parent as Entity);
+                }
+            }
+        }
+
+        /// <summary>A setting tile added: shown in its group if visible.</summary>
+        public void OnStart(Entity entity)
+        {
+            if (entity == null || Find(entity.ID) != null)
+            {
+                return;
+            }
+            EntityData data = new EntityData(entity);
+            originalList.Add(data);
+            if (IsShowable(data))
+            {
+                Show(data);
+            }
+        }
+
+        public void OnUpdate(Entity entity)
+        {
+            EntityData data = Find(entity?.ID);
+            if (data == null)
+            {
+                return;
+            }
+            data.entity = entity;
+            data.Refresh();
+            bool shown = DataGroups[GroupOf(data)].Contains(data);
+            if (shown && !IsShowable(data))
+            {
+                Hide(data);
+            }
+            else if (!shown && IsShowable(data))
+            {
+                Show(data);
+            }
+            EventMgr.Instance.OnEntityUpdateHandlerEvent(data);
+        }
+
+        /// <summary>The core moved a tile after another (to the front when <paramref name="previous"/> is null).</summary>
+        public void OnMoveItem(Entity parent, Entity current, Entity previous)
+        {
+            if (ListBound)
+            {
+                EventMgr.Instance.OnMoveEntityEvent(current, previous);
+                return;
+            }
+            EntityData data = Find(current?.ID);
+            if (data == null)
+            {
+                return;
+            }
+            List<EntityData> group = DataGroups[GroupOf(data)];
+            if (!group.Remove(data))
+            {
+                return;
+            }
+            int index = previous == null ? 0 : group.FindIndex(d => d.entity?.ID == previous.ID) + 1;
+            group.Insert(index, data);
+        }
+
+        /// <summary>Where a tile goes among the shown editable tiles: after those before it in the original order; -1 for an entity not added.</summary>
+        public int GetIndexFromOriginalList(Entity entity)
+        {
+            int index = 0;
+            foreach (EntityData data in originalList)
+            {
+                if (data.entity?.ID == entity?.ID)
+                {
+                    return index;
+                }
+                if (DataGroups[ResourceDef.EditableGroup].Contains(data))
+                {
+                    index++;
+                }
+            }
+            return -1;
+        }
+
+        /// <summary>The quick settings are shown: so are the layers holding the tiles.</summary>
+        private void OnUIShow()
+        {
+            uiShown = true;
+            foreach (EntityData data in originalList)
+            {
+                if (data.entity?.ID != null && parents.TryGetValue(data.entity.ID, out Entity layer))
+                {
+                    ShowLayer(layer);
+                }
+            }
+        }
+
+        private void OnUIHide()
+        {
+            uiShown = false;
+            foreach (Entity layer in shownLayers)
+            {
+                layer.OnHide();
+            }
+            shownLayers.Clear();
+        }
+
+        private void ShowLayer(Entity layer)
+        {
+            if (layer != null && !shownLayers.Contains(layer))
+            {
+                shownLayers.Add(layer);
+                layer.OnShow();
+            }
+        }
+
+        /// <summary>A tile is shown while its entity is visible and has an element (its UI JSON) to show.</summary>
+        private static bool IsShowable(EntityData data)
+        {
+            return data.entity != null && data.entity.Visible && data.currentData != null;
+        }
+
+        private void OnEntityFocused(Entity entity)
+        {
+            FocusedEntityId = entity;
+            entity?.OnFocused(entity.CurrentElement);
+        }
+
+        private void Show(EntityData data)
+        {
+            if (ListBound && GroupOf(data) == ResourceDef.EditableGroup)
+            {
+                EventMgr.Instance.OnEntityUpdateVisibleHandlerEvent(data, false);
+                return;
+            }
+            List<EntityData> group = DataGroups[GroupOf(data)];
+            int index = GroupOf(data) == ResourceDef.EditableGroup ? GetIndexFromOriginalList(data.entity) : group.Count;
+            group.Insert(index, data);
+        }
+
+        private void Hide(EntityData data)
+        {
+            if (ListBound && GroupOf(data) == ResourceDef.EditableGroup)
+            {
+                EventMgr.Instance.OnEntityUpdateVisibleHandlerEvent(data, true);
+                return;
+            }
+            DataGroups[GroupOf(data)].Remove(data);
+        }
+
+        private static int GroupOf(EntityData data)
+        {
+            return data.entity?.ID == ResourceDef.ListEditEntityId ? ResourceDef.ListEditGroup : ResourceDef.EditableGroup;
+        }
+
+        private EntityData Find(string id)
+        {
+            return id == null ? null : originalList.Find(d => d.entity?.ID == id);
+        }
+    }
+}

@@ -1,0 +1,96 @@
+using System.Collections.Generic;
+
+namespace Tizen.TV.FLUX.Component
+{
+    /// <summary>The list's edit mode (moving its focused item), its loaded item views and bridge, and the settings that
+    /// 042's quick settings list gives it (kept: this list draws no bounce, push-back, scroll bar or reminder).</summary>
+    public partial class ListBase
+    {
+        private int columnGap;
+
+        /// <summary>Whether the items bounce back at the list's ends.</summary>
+        public bool BounceBackEnabled { get; set; } = true;
+
+        /// <summary>Whether the items beside the focused one are pushed back.</summary>
+        public bool PushedBackEnabled { get; set; } = true;
+
+        /// <summary>Whether the list shows a scroll bar.</summary>
+        public bool ScrollBarEnable { get; set; } = true;
+
+        /// <summary>Whether the focused item shows its reminder.</summary>
+        public bool RemindEnabled { get; set; }
+
+        /// <summary>Whether a long press on an item plays its motion.</summary>
+        public bool LongPressMotionEnabled { get; set; } = true;
+
+        /// <summary>The gap between the items of a group's layout, in units.</summary>
+        public int GroupLayoutGap { get; set; }
+
+        /// <summary>The gap between two columns (the items of a horizontal list), in units.</summary>
+        public int ColumnGap
+        {
+            get => columnGap;
+            set
+            {
+                columnGap = value;
+                RowGap = value;
+            }
+        }
+
+        /// <summary>Whether the focused item is being moved (the edit mode).</summary>
+        public bool AutoEditModeEnabled
+        {
+            get => listBasePreset?.List?.EditModeEnabled ?? false;
+            set
+            {
+                if (listBasePreset?.List != null)
+                {
+                    listBasePreset.List.EditModeEnabled = value;
+                }
+            }
+        }
+
+        /// <summary>Sets the range of a group's items that can be moved.</summary>
+        public void SetEditableRange(int groupIndex, int itemIndex1, int itemIndex2)
+        {
+            listBasePreset?.List?.SetEditableRange(groupIndex, itemIndex1, itemIndex2);
+        }
+
+        /// <summary>Ends the edit mode (submitted or not).</summary>
+        public void EditModeExit(bool submit)
+        {
+            listBasePreset?.List?.EditModeExit(submit);
+        }
+
+        /// <summary>The loaded view of an item, or null when it is not loaded.</summary>
+        public Component GetLoadedItemView(int groupIndex, int itemIndex)
+        {
+            foreach (Item item in GetLoadedItems())
+            {
+                if (item.GroupIndex == groupIndex && item.ItemIndex == itemIndex)
+                {
+                    return item.ItemView;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>The centre of an item's loaded view on the screen, in pixels; null when the item is not loaded.</summary>
+        public Tizen.NUI.Vector2 GetItemScreenPosition2D(int groupIndex, int itemIndex)
+        {
+            Component view = GetLoadedItemView(groupIndex, itemIndex);
+            if (view == null)
+            {
+                return null;
+            }
+            Tizen.NUI.Vector2 position = view.ScreenPosition;
+            return new Tizen.NUI.Vector2(position.X + view.SizeWidth / 2, position.Y + view.SizeHeight / 2);
+        }
+
+        /// <summary>The bridge that gives the list its data.</summary>
+        public BindableBridge GetBridge()
+        {
+            return listBasePreset?.List?.GetBridge();
+        }
+    }
+}

@@ -1,0 +1,98 @@
+using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Xunit;
+
+namespace FrontEnd.Tests.QSView
+{
+    /// <summary>The quick settings started as a program (029's Main: CoBA.Initialize, CoBA.Start), its presentation
+    /// QSView.dll (042) loaded by BPIFactory from the packages folder the build fills (TV_PACKAGES_DIR of the test run),
+    /// with 006's setting tiles from their package there. Its first screen is read with the loop's <c>tree</c> command.</summary>
+    public class QuickSettingStartTests
+    {
+        private static (string tree, string log) Run(params string[] commands)
+        {
+            string data = Directory.CreateTempSubdirectory("qsview-").FullName;
+            var start = new ProcessStartInfo("dotnet")
+            {
+                RedirectStandardInput = true,
+                RedirectStandardError = true,
+                RedirectStandardOutput = true,
+                UseShellExecute = false,
+            };
+            start.ArgumentList.Add("exec");
+            start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Com.Quavilor.TV.QuickSetting.dll"));
+            start.Environment["TV_APP_DATA_DIR"] = data;
+            var log = new ConcurrentQueue<string>();
+            var tree = new ConcurrentQueue<string>();
+            var terminated = new ManualResetEventSlim();
+            using (Process program = Process.Start(start))
+            {
+                program.OutputDataReceived += (s, e) => { if (e.Data != null) tree.Enqueue(e.Data); };
+                program.ErrorDataReceived += (s, e) =>
+                {
+                    if (e.Data == null)
+                    {
+                        return;
+                    }
+                    log.Enqueue(e.Data);
+                    if (e.Data.Contains("> Terminated Com.Quavilor.TV.QuickSetting"))
+                    {
+                        terminated.Set();
+                    }
+                };
+                program.BeginOutputReadLine();
+                program.BeginErrorReadLine();
+                foreach (string command in commands)
+                {
+                    program.StandardInput.WriteLine(command);
+                }
+                program.StandardInput.WriteLine("exit");
+                program.StandardInput.Close();
+                bool ended = terminated.Wait(90000);
+                // Its main loop has ended; the core's worker threads that still wait keep the process: it is ended here.
+                if (!program.WaitForExit(3000))
+                {
+                    program.Kill();
+                }
+                program.WaitForExit();
+                Assert.True(ended, string.Join("\n", log.Where(l => l.StartsWith("E/") || l.Contains("Exception")).Take(40)));
+            }
+            return (string.Join("\n", tree), string.Join("\n", log));
+        }
+
+        [Fact]
+        public void FirstScreenShowsTheSettingsListOfTheSettingTilesWithTheFocusOnItsFirstTile()
+        {
+            (string tree, string log) = Run("wait 2000", "tree");
+
+            // The core gave the presentation the setting layer's tiles (006), and the presentation told it the UI is shown.
+            Assert.Contains("Add Item: s/setting.layer.", log);
+            Assert.Contains("InvokeBPIEvent START GuiShowFinished", log);
+            // The pad at the bottom holds the settings list, its tiles those that have an element to show; the first has the focus.
+            Assert.Contains("ListH ListH[SingleGroup]", tree);
+            string[] tiles = tree.Split('\n').Where(l => l.Trim().StartsWith("TileButton")).ToArray();
+            Assert.True(tiles.Length >= 2, tree);
+            Assert.EndsWith("*", tiles[0].Trim());
+            Assert.DoesNotContain("Unhandled exception", log);
+        }
+
+        [Fact]
+        public void HideCommandHidesTheQuickSettingsAndRightMovesTheFocus()
+        {
+            (string tree, string log) = Run("wait 2000", "Right", "tree", "appcontrol cmd=hide", "wait 200");
+
+            string[] tiles = tree.Split('\n').Where(l => l.Trim().StartsWith("TileButton")).ToArray();
+            Assert.True(tiles.Length >= 2, tree);
+            Assert.False(tiles[0].Trim().EndsWith("*"), tree);
+            Assert.EndsWith("*", tiles[1].Trim());
+            // A launch with cmd=hide hides the app itself (the window) and tells the core the UI is gone.
+            Assert.Contains("hide self", log);
+            Assert.Contains("InvokeBPIEvent START CloseAnimationFinished", log);
+            Assert.DoesNotContain("Unhandled exception", log);
+        }
+    }
+}
