@@ -458,7 +458,7 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
             }
 
             mDatas[groupIndex].Insert(index, data);
-            NotifyDataInserted(groupIndex, index, false);
+            NotifyDataInserted(groupIndex, index, 1);
 
         }
 
@@ -475,7 +475,7 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
             // index is not range-checked here. Callers must pass a valid position, as
             // OnEntityVisibleUpdate does by skipping -1.
             mDatas[groupIndex].RemoveAt(index);
-            NotifyDataRemoved(groupIndex, index, 1, false);
+            NotifyDataRemoved(groupIndex, index, 1);
         }
 
         public void ChangeAllSettingData(int groupIndex, int itemIndex, EntityData data)

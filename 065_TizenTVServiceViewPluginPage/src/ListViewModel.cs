@@ -366,9 +366,9 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             base.OnNotify(args);
             switch (args.Type)
             {
-                case PageEventArgs.PageEventType.OnAdded:
+                case PageEventArgs.PageEventType.ModelDataChanged:
                     {
-                        // Only adds that can change this list trigger a refresh: adds under the
+                        // Only changes that can change this list trigger a refresh: changes under the
                         // root, under a shown group, or under a hidden group.
                         if (root == args.Parent || FindGroupIndex(args.Parent) != -1 || hiddenGroups.Contains(args.Parent))
                         {

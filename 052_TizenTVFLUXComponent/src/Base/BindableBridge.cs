@@ -124,22 +124,22 @@ namespace Tizen.TV.FLUX.Component
             Owner?.NotifyItemRangeInserted(groupIndex, GetItemCount(groupIndex) - itemCount, itemCount);
         }
 
-        /// <summary>Tells the list that an item was inserted (the flag, whose meaning no file gives, is kept).</summary>
-        public void NotifyDataInserted(int groupIndex, int itemIndex, bool flag)
+        /// <summary>Tells the list that items were inserted in a group.</summary>
+        public void NotifyDataInserted(int groupIndex, int itemIndex, int itemCount)
         {
-            Owner?.NotifyItemRangeInserted(groupIndex, itemIndex, 1);
+            Owner?.NotifyItemRangeInserted(groupIndex, itemIndex, itemCount);
         }
 
-        /// <summary>Tells the list that items were removed (the flag, whose meaning no file gives, is kept).</summary>
-        public void NotifyDataRemoved(int groupIndex, int itemIndex, int itemCount, bool flag)
+        /// <summary>Tells the list that items were removed from a group.</summary>
+        public void NotifyDataRemoved(int groupIndex, int itemIndex, int itemCount)
         {
             Owner?.NotifyItemRangeRemoved(groupIndex, itemIndex, itemCount);
         }
 
-        /// <summary>Tells the list that all its data changed: it is laid out again.</summary>
+        /// <summary>Tells the list that all its data changed: it lays its items out again from the start.</summary>
         public void NotifyDataReset()
         {
-            Owner?.UpdateLayout();
+            Owner?.SetBridge(this);
         }
     }
 }

@@ -42,5 +42,5 @@ namespace Tizen.TV.FLUX.Component
                 }
             }
         }
-}
+    }
 }

@@ -54,5 +54,13 @@ namespace Tizen.TV.FLUX.Component
         public LayoutTypes? type { get; set; }
 
         private Aligns? itemAlign;
+
+        /// <summary>The space kept free outside the edges, in units (made when first asked).</summary>
+        internal NativeMargin Margin => margin ??= new NativeMargin();
+
+        private NativeMargin margin;
+
+        /// <summary>The item's priority among its siblings (kept: no layout here ranks items by it).</summary>
+        public int Priority { get; set; }
     }
 }

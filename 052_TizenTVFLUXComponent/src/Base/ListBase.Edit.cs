@@ -2,40 +2,18 @@ using System.Collections.Generic;
 
 namespace Tizen.TV.FLUX.Component
 {
-    /// <summary>The list's edit mode (moving its focused item), its loaded item views and bridge, and the settings that
-    /// 042's quick settings list gives it (kept: this list draws no bounce, push-back, scroll bar or reminder).</summary>
+    /// <summary>The list's edit mode (moving its focused item), its loaded item views, and the settings that 042's quick
+    /// settings list gives it (kept: this list draws no scroll bar or long-press motion).</summary>
     public partial class ListBase
     {
-        private int columnGap;
-
-        /// <summary>Whether the items bounce back at the list's ends.</summary>
-        public bool BounceBackEnabled { get; set; } = true;
-
-        /// <summary>Whether the items beside the focused one are pushed back.</summary>
-        public bool PushedBackEnabled { get; set; } = true;
-
         /// <summary>Whether the list shows a scroll bar.</summary>
         public bool ScrollBarEnable { get; set; } = true;
-
-        /// <summary>Whether the focused item shows its reminder.</summary>
-        public bool RemindEnabled { get; set; }
 
         /// <summary>Whether a long press on an item plays its motion.</summary>
         public bool LongPressMotionEnabled { get; set; } = true;
 
         /// <summary>The gap between the items of a group's layout, in units.</summary>
         public int GroupLayoutGap { get; set; }
-
-        /// <summary>The gap between two columns (the items of a horizontal list), in units.</summary>
-        public int ColumnGap
-        {
-            get => columnGap;
-            set
-            {
-                columnGap = value;
-                RowGap = value;
-            }
-        }
 
         /// <summary>Whether the focused item is being moved (the edit mode).</summary>
         public bool AutoEditModeEnabled
@@ -85,12 +63,6 @@ namespace Tizen.TV.FLUX.Component
             }
             Tizen.NUI.Vector2 position = view.ScreenPosition;
             return new Tizen.NUI.Vector2(position.X + view.SizeWidth / 2, position.Y + view.SizeHeight / 2);
-        }
-
-        /// <summary>The bridge that gives the list its data.</summary>
-        public BindableBridge GetBridge()
-        {
-            return listBasePreset?.List?.GetBridge();
         }
     }
 }
