@@ -37,7 +37,7 @@ namespace Tizen.TV.FLUX.Component
             {
                 FitToWindow();
                 UpdateLayout();
-                (FeatureManager.IsPortrait() ? PortraitHandler : LandscapeHandler)?.Invoke(this, EventArgs.Empty);
+                (e.WindowSize.Width >= e.WindowSize.Height ? LandscapeHandler : PortraitHandler)?.Invoke(this, e);
             };
             layer?.Add(this);
         }
@@ -49,11 +49,11 @@ namespace Tizen.TV.FLUX.Component
             UnitSizeHeight = DisplayMetrics.Instance.PixelToUnit(size.Height);
         }
 
-        /// <summary>Raised when the window, resized, stands in portrait.</summary>
-        public event EventHandler PortraitHandler;
+        /// <summary>Raised when the window is resized to a portrait size (higher than wide).</summary>
+        public event EventHandler<Window.ResizedEventArgs> PortraitHandler;
 
-        /// <summary>Raised when the window, resized, stands in landscape.</summary>
-        public event EventHandler LandscapeHandler;
+        /// <summary>Raised when the window is resized to a landscape size (at least as wide as high).</summary>
+        public event EventHandler<Window.ResizedEventArgs> LandscapeHandler;
 
         /// <summary>Whether the root shows the opaque default background (black, as made with one).</summary>
         public bool BackgroundEnabled

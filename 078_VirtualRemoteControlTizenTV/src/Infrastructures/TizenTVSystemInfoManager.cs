@@ -10,6 +10,7 @@ namespace VirtualRemoteControl.TizenTV.Infrastructures
     using Tizen.TV.Broadcast.TVService.Types;
     using Tizen.TV.Device.Terms;
     using Tizen.TV.Security.CA;
+    using OperatorApplications = Tizen.TV.Security.CA.OperatorApplications;
     using Tizen.TV.Service.Settings;
     using Tizen.TV.Service.Sso;
     using Tizen.TV.System;
@@ -74,7 +75,7 @@ namespace VirtualRemoteControl.TizenTV.Infrastructures
         public TizenTVSystemInfoManager(ILogger logger)
         {
             _logger = logger;
-            _currentSource = SourceKind.EndOfSourceKind; // initial value is nothing.
+            _currentSource = SourceKind.ETC; // initial value is nothing.
         }
 
         /// <summary>
@@ -280,7 +281,7 @@ namespace VirtualRemoteControl.TizenTV.Infrastructures
                     return;
                 }
 
-                using var pServiceNavigation = TVServiceAPI.Instance().CreateServiceNavigation(Profile.Current, 0);
+                using var pServiceNavigation = TVServiceAPI.Instance().CreateServiceNavigation(Profile.Main, 0);
                 BroadCaster currentBroadcaster = BroadCaster.Error;
 
                 if (pServiceNavigation == null)
@@ -595,7 +596,7 @@ namespace VirtualRemoteControl.TizenTV.Infrastructures
         /// </summary>
         public void DetermineCurrentSource()
         {
-            SourceKind sourceKind = SourceKind.EndOfSourceKind;
+            SourceKind sourceKind = SourceKind.ETC;
             if (TryGetSourceKindByFullScreenApp(ref sourceKind))
             {
                 _logger.Info("");
@@ -630,17 +631,17 @@ namespace VirtualRemoteControl.TizenTV.Infrastructures
 
             if (FullScreenAppIsHome(fullScreenAppId))
             {
-                sourceKind = SourceKind.SourceHome;
+                sourceKind = SourceKind.Home;
                 isMatched = true;
             }
             else if (FullScreenAppIsWeb(fullScreenAppId))
             {
-                sourceKind = SourceKind.SourceWeb;
+                sourceKind = SourceKind.Webapp;
                 isMatched = true;
             }
             else if (FullScreenAppIsEPG(fullScreenAppId))
             {
-                sourceKind = SourceKind.EPG;
+                sourceKind = SourceKind.Epg;
                 isMatched = true;
             }
             else if (FullScreenAppIsChannelManager(fullScreenAppId))
@@ -669,7 +670,7 @@ namespace VirtualRemoteControl.TizenTV.Infrastructures
             }
             try
             {
-                using var pServiceNavigation = TVServiceAPI.Instance().CreateServiceNavigation(Profile.Current, 0);
+                using var pServiceNavigation = TVServiceAPI.Instance().CreateServiceNavigation(Profile.Main, 0);
                 if (pServiceNavigation == null)
                 {
                     _logger.Error($"Service Navigation Return Error!!");
@@ -731,10 +732,10 @@ namespace VirtualRemoteControl.TizenTV.Infrastructures
                 return false;
             }
             _logger.Error($"Get source!");
-            Source changedSource = Source.None;
+            Source changedSource = Source.Undefined;
             // The screenId here is never -1. The main viewer maps to 0, and -1 already returned
             // above, so the cast to ushort cannot wrap.
-            using (var sourceControl = TVServiceAPI.Instance().CreateSourceControl(Profile.Current, (ushort)screenId))
+            using (var sourceControl = TVServiceAPI.Instance().CreateSourceControl(Profile.Main, (ushort)screenId))
             {
                 sourceControl.GetCurrentSourceInfo(ref changedSource);
             }
@@ -754,16 +755,16 @@ namespace VirtualRemoteControl.TizenTV.Infrastructures
                     }
                     else if (IsTVKeyAppSupport())
                     {
-                        sourceKind = SourceKind.TVKeyViewer;
+                        sourceKind = SourceKind.TVKey;
                     }
                     else
                     {
-                        sourceKind = SourceKind.TV;
+                        sourceKind = SourceKind.RF;
                     }
                     break;
 
-                case Source.Component1:
-                case Source.Component2:
+                case Source.COMPONENT1:
+                case Source.COMPONENT2:
                 case Source.Multimedia:
                     sourceKind = SourceKind.USB;
                     break;
@@ -785,7 +786,7 @@ namespace VirtualRemoteControl.TizenTV.Infrastructures
             bool isMatched = false;
             if (IsCecHasActiveSource())
             {
-                sourceKind = SourceKind.SourceCECARC;
+                sourceKind = SourceKind.HDMI_CEC;
                 isMatched = true;
             }
             _logger.Info($"{isMatched}, {sourceKind}");
@@ -973,7 +974,7 @@ namespace VirtualRemoteControl.TizenTV.Infrastructures
         {
             bool ret;
             SystemInfoCountryE countryId = GetCountryId();
-            if (countryId == SystemInfoCountryE.KR || countryId == SystemInfoCountryE.US)
+            if (countryId == SystemInfoCountryE.KR || countryId == SystemInfoCountryE.USA)
             {
                 ret = true;
             }
@@ -1326,11 +1327,11 @@ namespace VirtualRemoteControl.TizenTV.Infrastructures
             string virtualRemoteKey = "memory/function-osd/virtual_remote_show";
             switch (status)
             {
-                case ControlUIVisibleStatus.ShowNumberPad:
+                case ControlUIVisibleStatus.BottomUIShow:
                     Vconf.SetInt(numberPadKey, 1);
                     _logger.Info(numberPadKey + "=1");
                     break;
-                case ControlUIVisibleStatus.Hide:
+                case ControlUIVisibleStatus.BottomUIHide:
                     Vconf.SetInt(numberPadKey, 0);
                     _logger.Info(numberPadKey + "=0");
                     break;
@@ -1338,11 +1339,11 @@ namespace VirtualRemoteControl.TizenTV.Infrastructures
                     Vconf.SetInt(numberPadKey, 2);
                     _logger.Info(numberPadKey + "=2");
                     break;
-                case ControlUIVisibleStatus.ShowVirtualRemote:
+                case ControlUIVisibleStatus.RightUIShow:
                     Vconf.SetInt(virtualRemoteKey, 1);
                     _logger.Info(virtualRemoteKey + "=1");
                     break;
-                case ControlUIVisibleStatus.HideVirtualRemote:
+                case ControlUIVisibleStatus.RightUIHide:
                     Vconf.SetInt(virtualRemoteKey, 0);
                     _logger.Info(virtualRemoteKey + "=0");
                     break;
@@ -1369,21 +1370,21 @@ namespace VirtualRemoteControl.TizenTV.Infrastructures
             string value = "none";
             switch (category)
             {
-                case CategoryKind.Channel:
+                case CategoryKind.NumericPad:
                     value = "number";
                     break;
-                case CategoryKind.DTVOption:
-                case CategoryKind.AVOption:
+                case CategoryKind.OptionPadWithColor:
+                case CategoryKind.OptionPadWithoutColor:
                     value = "option";
                     break;
-                case CategoryKind.SourceColor:
-                case CategoryKind.ClosedCaption:
+                case CategoryKind.ColorPad:
+                case CategoryKind.ColorPadSolo:
                     value = "color";
                     break;
-                case CategoryKind.Secure:
+                case CategoryKind.SecureNumberPad:
                     value = "secure";
                     break;
-                case CategoryKind.NumericSolo:
+                case CategoryKind.NumericPadSolo:
                     value = "numericsolo";
                     break;
                 default:
@@ -1556,7 +1557,7 @@ namespace VirtualRemoteControl.TizenTV.Infrastructures
                             // If navigation cannot be created, profileTvMode stays a default
                             // TvMode, and the comparison below runs against that default.
                             using (
-                                var pServiceNavigation = TVServiceAPI.Instance().CreateServiceNavigation(Profile.Current, 0)
+                                var pServiceNavigation = TVServiceAPI.Instance().CreateServiceNavigation(Profile.Main, 0)
                             )
                             {
                                 if (pServiceNavigation != null)
@@ -1565,7 +1566,7 @@ namespace VirtualRemoteControl.TizenTV.Infrastructures
                                 }
                             }
                             _logger.Error($" {item.profileType} {item.tvMode}");
-                            if (item.tvMode == profileTvMode)
+                            if (new TvMode(item.tvMode) == profileTvMode)
                             {
                                 _logger.Error($"This TVkey profile is currently active.");
                                 var operatorAppType = API.GetOperatorApplications();
@@ -1688,14 +1689,14 @@ namespace VirtualRemoteControl.TizenTV.Infrastructures
             {
                 isSupport = false;
             }
-            else if (_currentSource != SourceKind.SourceWeb
+            else if (_currentSource != SourceKind.Webapp
                 && _currentSource != SourceKind.MBR_IP
                 && _currentSource != SourceKind.MBR_INTERNET
                 && _currentSource != SourceKind.MBR_TVKEY
                 && _currentSource != SourceKind.MBR_ARIPLAY
                 && _currentSource != SourceKind.MBR_CHROMECAST
                 && _currentSource != SourceKind.RVU
-                && _currentSource != SourceKind.SourceCECARC)
+                && _currentSource != SourceKind.HDMI_CEC)
             {
                 isSupport = false;
             }
@@ -1715,7 +1716,7 @@ namespace VirtualRemoteControl.TizenTV.Infrastructures
                 || _currentSource == SourceKind.MBR_ARIPLAY
                 || _currentSource == SourceKind.MBR_IP
                 || _currentSource == SourceKind.RVU
-                || _currentSource == SourceKind.SourceCECARC
+                || _currentSource == SourceKind.HDMI_CEC
                 || _currentSource == SourceKind.USB)
             {
                 return true;

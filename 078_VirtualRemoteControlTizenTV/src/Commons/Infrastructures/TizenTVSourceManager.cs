@@ -1,6 +1,7 @@
 using VirtualRemoteControl.Core.Infrastructures;
 using VirtualRemoteControl.Core.Shared;
 using Tizen.TV.Broadcast.TVService;
+using Types = Tizen.TV.Broadcast.TVService.Types;
 
 namespace VirtualRemoteControl.TizenTV.Commons.Infrastructures
 {
@@ -18,7 +19,7 @@ namespace VirtualRemoteControl.TizenTV.Commons.Infrastructures
         {
             _logger = logger;
 
-            _currentSource = SourceKind.ATV;
+            _currentSource = SourceKind.RF;
         }
 
         public SourceKind GetCurrentSourceKind()
@@ -33,7 +34,7 @@ namespace VirtualRemoteControl.TizenTV.Commons.Infrastructures
         /// </summary>
         private void GetCurrentSource(ref Types.Source source)
         {
-            using (var sourceControl = TVServiceAPI.Instance().CreateSourceControl(Types.Profile.MODE_TV, 0))
+            using (var sourceControl = TVServiceAPI.Instance().CreateSourceControl(Types.Profile.Main, 0))
             {
                 sourceControl.GetCurrentSourceInfo(ref source);
                 _logger.Info($"{source}");

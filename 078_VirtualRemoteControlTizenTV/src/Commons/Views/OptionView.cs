@@ -7,7 +7,7 @@ using Tizen.TV.FLUX.Component;
 using Tizen.TV.FLUX.Component.Extension;
 using VirtualRemoteControl.Core.Infrastructures;
 using VirtualRemoteControl.Core.Shared;
-using VirtualRemoteControl.TizenTV.Resources;
+using VirtualRemoteControl.TextResources;
 using VirtualRemoteControl.TizenTV.Utils;
 
 namespace VirtualRemoteControl.TizenTV.Commons.Views
@@ -43,7 +43,7 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
             IServiceManager svcMgr,
             ITimer exitTimer,
             int mainPadsWidth)
-            : base(LayoutTypes.FlexHorizontal)
+            : base(LayoutTypes.FlexH)
         {
             _svcMgr = svcMgr;
             _logger = _svcMgr.Logger;
@@ -128,14 +128,14 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
             _layoutList!.Add(_nlist);
             _nlist.ListEvent += OnNListEvent;
         }
-        private void OnNListEvent(object? sender, ListEventArgs e)
+        private void OnNListEvent(object? sender, NList.ListEventArgs e)
         {
             int groupIndex = e.param[0];
             int itemIndex = e.param[1];
             int newGroupIndex = e.param[2];
             int newItemIndex = e.param[3];
             _logger.Info($"[SDH_TEST] " + $"{_sysMgr.IsFirstLaunch()} {e.EventType} from [{groupIndex},{itemIndex}] to [{newGroupIndex},{newItemIndex}]");
-            if (e.EventType == ListEventType.FocusMoveIn)
+            if (e.EventType == NList.ListEventType.FocusMoveIn)
             {
                 _logger.Info($"[SDH_TEST]  FocusMoveIn {_sysMgr.IsFirstLaunch()}");
                 // Runs only once: the handler is cleared and the first-launch flag reset, so later
@@ -177,7 +177,7 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
 
         private void CreateLayoutFrame()
         {
-            _layoutFrame = new Layout(LayoutTypes.Flex);
+            _layoutFrame = new Layout(LayoutTypes.FlexH);
             _layoutFrame.Name = "_11LayoutFrame";
             _layoutFrame.UnitSizeWidth = _mainPadsWidth;
             _layoutFrame.UnitSizeHeight = 11;
@@ -187,7 +187,7 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
 
         private void CreateLayoutList()
         {
-            _layoutList = new Layout(LayoutTypes.FlexHorizontal);
+            _layoutList = new Layout(LayoutTypes.FlexH);
             _layoutList.LayoutParam.ItemGap = 0;
             _layoutList.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             _layoutList.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
