@@ -65,9 +65,9 @@ namespace FrontEnd.Tests.QSView
         }
 
         [Fact]
-        public void FirstScreenShowsTheSettingsListOfTheSettingTilesWithTheFocusOnItsFirstTile()
+        public void FirstScreenShowsTheSettingsListOfTheSettingTilesWithTheFocusOnItsFirstTileAndOkSelectsATile()
         {
-            (string tree, string log) = Run("wait 2000", "tree");
+            (string tree, string log) = Run("wait 2000", "tree", "Right", "Return", "wait 300");
 
             // The core gave the presentation the setting layer's tiles (006), and the presentation told it the UI is shown.
             Assert.Contains("Add Item: s/setting.layer.", log);
@@ -77,6 +77,9 @@ namespace FrontEnd.Tests.QSView
             string[] tiles = tree.Split('\n').Where(l => l.Trim().StartsWith("TileButton")).ToArray();
             Assert.True(tiles.Length >= 2, tree);
             Assert.EndsWith("*", tiles[0].Trim());
+            // OK on the focused tile selects its entity (the core's OnSelected of that setting tile).
+            Assert.Contains("[CLICK]: Type: Execute", log);
+            Assert.Contains("OnSelected ID:s/setting.layer.", log);
             Assert.DoesNotContain("Unhandled exception", log);
         }
 
