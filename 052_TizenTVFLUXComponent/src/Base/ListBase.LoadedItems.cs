@@ -4,19 +4,6 @@ namespace Tizen.TV.FLUX.Component
 {
     public partial class ListBase
     {
-        /// <summary>The view of an item when it is loaded, else null.</summary>
-        public Component GetLoadedItemView(int groupIndex, int itemIndex)
-        {
-            foreach (Item item in GetLoadedItems())
-            {
-                if (item.GroupIndex == groupIndex && item.ItemIndex == itemIndex)
-                {
-                    return item.ItemView;
-                }
-            }
-            return null;
-        }
-
         /// <summary>The group and item index of a loaded item view (-1 and -1 when it is not one).</summary>
         public void GetChildIndex(Component itemView, out int groupIndex, out int itemIndex)
         {
@@ -35,9 +22,6 @@ namespace Tizen.TV.FLUX.Component
 
         /// <summary>The space kept around the list, in units (start, end, top, bottom).</summary>
         public Extents UnitMargin { get; set; } = new Extents(0, 0, 0, 0);
-
-        /// <summary>Whether a long-pressed item plays its long-press motion.</summary>
-        public bool LongPressMotionEnabled { get; set; } = true;
 
         /// <summary>Whether the list shows a shadow at an edge it can scroll past.</summary>
         public bool ScrollShadowEnabled { get; set; } = true;
