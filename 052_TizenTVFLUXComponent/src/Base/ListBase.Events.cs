@@ -20,7 +20,15 @@ namespace Tizen.TV.FLUX.Component
             /// <summary>The list's edit mode ended (param[3]: the item).</summary>
             EditModeEnded,
             /// <summary>An item was moved in edit mode (param[2]: 0 up, 1 down; param[3]: the item).</summary>
-            ItemMoved
+            ItemMoved,
+            /// <summary>The focus left the list at its end.</summary>
+            FocusMoveOut,
+            /// <summary>The list moved by itself (not by a key or a touch).</summary>
+            NotControlledByUserInput,
+            /// <summary>A key or a touch reached the list.</summary>
+            OnUserInputv2,
+            /// <summary>An item moved in the edit mode and the list was laid out again.</summary>
+            AutoEditMoveAndUpdated
         }
 
         public class ListEventArgs : EventArgs

@@ -7,10 +7,8 @@ using Tizen.NUI.Binding;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.ViewPlugin.Common;
-using Tizen.TV.Service.ViewPlugin.Common.Model;
 using Tizen.TV.Service.ViewPlugin.Page;
 using Tizen.Tv.App.CoBA.Edenview.ResourceGUI;
-using static Tizen.TV.Service.ViewPlugin.Page.DiffProcessor;
 
 namespace Tizen.Tv.App.CoBA.Edenview.NUI
 {
@@ -120,7 +118,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         protected override bool OnHoverEvent(object source, View.HoverEventArgs e)
         {
             // While in maintenance mode or loading, hover only applies the fake colours.
-            if (GUIDef.MAINTENANCE_MODE || CurrentState.ShowLoading)
+            if (GUIDef.MAINTENANCE_MODE || Tizen.TV.Service.ViewPlugin.Page.CurrentState.ShowLoading)
             {
                 base.SetFakeColorChip();
                 return false;

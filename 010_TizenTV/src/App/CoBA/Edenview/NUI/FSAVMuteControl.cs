@@ -17,7 +17,6 @@ using Tizen.TV.Service.ViewPlugin.Common;
 using Tizen.TV.Service.ViewPlugin.Page;
 
 using Tile = Tizen.TV.Service.ViewPlugin.Page.Tile;
-using TileManager = Tizen.TV.Service.ViewPlugin.Page.TileManager;
 
 namespace Tizen.Tv.App.CoBA.Edenview.NUI
 {
@@ -44,7 +43,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 try {
                     if(m_currentSource == null)
                     {
-                        using (ISourceControl sControl = TVServiceAPI.Instance().CreateSourceControl(Profile.Profile1, 0))
+                        using (ISourceControl sControl = TVServiceAPI.Instance().CreateSourceControl(Profile.Main, 0))
                         {
                             Source source = Source.Internal;
                             // Only a return of 1 counts as success; on any other result the cache
@@ -74,7 +73,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
                 // Runs when the full-screen app becomes this package while the full menu shows, or
                 // whenever an unmute is still pending from registration.
-                if ((CurrentState.GetShowModeState(CurrentState.CurrentMode) ==  ShowModeState.FullMenuMode && changedValue == Globals.PACKAGE_ID) || needUnmute == true)
+                if ((CurrentState.GetShowModeState(CurrentState.CurrentMode) ==  ShowModeState.Full && changedValue == Globals.PACKAGE_ID) || needUnmute == true)
                 {
                     // Unregister first so this listener fires only once per registration.
                     UnresigterEventForAvoc();
@@ -155,7 +154,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 if (onoff == 1)
                 {
                     bool customCheck = false;
-                    if (CurrentState.GetShowModeState(CurrentState.CurrentMode) == ShowModeState.FullMenuMode || 
+                    if (CurrentState.GetShowModeState(CurrentState.CurrentMode) == ShowModeState.Full || 
                             force == true)
                     {
                         customCheck = true;
@@ -183,7 +182,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     UnresigterEventForAvoc();
                     // Without force, the mode stays on while the full menu shows or while
                     // IgnoreAvocNewHomeOff holds.
-                    if( force == true || (IgnoreAvocNewHomeOff() == false && CurrentState.GetShowModeState(CurrentState.CurrentMode) != ShowModeState.FullMenuMode ) ){
+                    if( force == true || (IgnoreAvocNewHomeOff() == false && CurrentState.GetShowModeState(CurrentState.CurrentMode) != ShowModeState.Full ) ){
 
                         avocState = false;
                         FSLogger.InfoC("call AvocSetNewHome(0)");
@@ -204,7 +203,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 pm = new FSPowerManager();
             }
 
-            if(pm.PowerState() == FSPowerManager.State.MODE_SCREEN_OFF)
+            if(pm.PowerState() == FSPowerManager.State.Standby)
             {
                 // IsNoSignalShow
                 int isNoSignalShow;

@@ -5,7 +5,6 @@ using Tizen.NUI.BaseComponents;
 using Tizen.NUI.Components;
 using Tizen.NUI;
 using Tizen.TV.Application;
-using Tizen.TV.Common;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core.Util;
@@ -204,7 +203,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
             // Sent before the viewCreated check, so the sidebar default focus is requested even
             // when the view does not exist yet.
-            if (mode == TPage.ShowMode.PARTIAL_MENU &&
+            if (mode == TPage.ShowMode.PartialUI &&
                     TPage.CurrentStateManager.SelectedPageTile == null)
             {
                 TPage.ViewEventHandler.GetInstance().SendViewEvent(TPage.ViewEvent.ChangeRow,
@@ -424,8 +423,8 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                         // Because currentMode is the old value, the two checks below choose
                         // exactly one path: a fresh InitState when coming from full, or a partial
                         // refresh when already partial.
-                        ShowModeStateChange(TPage.ShowMode.PARTIAL_MENU, currentMode);
-                        TPage.CurrentState.CurrentMode = TPage.ShowMode.PARTIAL_MENU;
+                        ShowModeStateChange(TPage.ShowMode.PartialUI, currentMode);
+                        TPage.CurrentState.CurrentMode = TPage.ShowMode.PartialUI;
                         if (TPage.CurrentState.GetShowModeState(currentMode) == TPage.ShowModeState.Full)
                         {
                             systemController.InitState();
@@ -472,7 +471,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                         TPage.CurrentState.FirstFocus = true;
 
                         KeyRegistrant.GetInstance().RegisterExitKey();
-                        TPage.CurrentState.CurrentMode = TPage.ShowMode.PARTIAL_MENU_WITH_HOME;
+                        TPage.CurrentState.CurrentMode = TPage.ShowMode.PartialUIWithHome;
 
                         partialUIRootLayout.Show();
                         partialUIController.OnShow(true, false);
@@ -491,7 +490,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             // mode is the current one.
             partialUIRootLayout.Hide();
             if ((TPage.CurrentState.CurrentMode == TPage.ShowMode.PARTIAL_MENU_LAUNCH_FULLSCREEN_MENU) ||
-                (TPage.CurrentState.CurrentMode == TPage.ShowMode.PARTIAL_MENU_WITH_HOME))
+                (TPage.CurrentState.CurrentMode == TPage.ShowMode.PartialUIWithHome))
             {
                 partialUIController.OnHide();
             }
@@ -536,7 +535,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
                 // Leaving the partial menu that runs with home while a floating page holds focus
                 // also commits the new mode and turns auto-hide off.
-                if (currentMode == TPage.ShowMode.PARTIAL_MENU_WITH_HOME &&
+                if (currentMode == TPage.ShowMode.PartialUIWithHome &&
                     TPage.CurrentState.FocusedViewType() == TPage.FocusType.FloatingPage)
                 {
                     // change mode by osd_status command(ex. key up)
@@ -687,7 +686,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             dummyRootLayout.Add(dummyComponent);
             dummyRootLayout.UpdateLayout();
 
-            categoryPageLayout = new Tizen.TV.FLUX.Component.Layout(LayoutTypes.GridVertical)
+            categoryPageLayout = new Tizen.TV.FLUX.Component.Layout(LayoutTypes.FlexV)
             {
                 Name = "categoryPageLayout",
             };
@@ -699,7 +698,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
             categoryRootLayout.Add(categoryPageLayout);
 
-            sidebarRootLayout = new FSRootLayout(Window.Instance.GetDefaultLayer(), LayoutTypes.GridVertical)
+            sidebarRootLayout = new FSRootLayout(Window.Instance.GetDefaultLayer(), LayoutTypes.FlexV)
             {
                 Name = "sidebarRootLayout",
                 ClippingMode = Tizen.NUI.ClippingModeType.ClipToBoundingBox,
@@ -709,7 +708,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             // so end up above it.
             sidebarRootLayout.RaiseToTop();
 
-            sidebarPageLayout = new Tizen.TV.FLUX.Component.Layout(LayoutTypes.Grid)
+            sidebarPageLayout = new Tizen.TV.FLUX.Component.Layout(LayoutTypes.Frame)
             {
                 Name = "sidebarPageLayout",
             };
@@ -719,7 +718,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             sidebarPageLayout.LayoutParam.ExpandWidthToUIArea = true;
             sidebarRootLayout.Add(sidebarPageLayout);
 
-            sidebarBGGaradientLayout = new Tizen.TV.FLUX.Component.Layout(LayoutTypes.Grid)
+            sidebarBGGaradientLayout = new Tizen.TV.FLUX.Component.Layout(LayoutTypes.Frame)
             {
                 Name = "sidebarBGTopLayout",
             };
@@ -732,16 +731,16 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             // under the sidebar items.
             sidebarBGGaradientLayout.LowerToBottom();
 
-            sidebarGradientLayout = new Tizen.TV.FLUX.Component.Layout(LayoutTypes.Grid)
+            sidebarGradientLayout = new Tizen.TV.FLUX.Component.Layout(LayoutTypes.Frame)
             {
                 Name = "sidebarPageSubLayout",
                 UnitSize = new UnitSize(GUIDef.SIDEBAR_FOLDED_WIDTH, GUIDef.WINDOW_UNIT_HEIGHT)
             };
-            sidebarGradientLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FixToContainer;
+            sidebarGradientLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             sidebarGradientLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             sidebarBGGaradientLayout.Add(sidebarGradientLayout);
 
-            sidebarBGTopLayout = new Tizen.TV.FLUX.Component.Layout(LayoutTypes.Grid)
+            sidebarBGTopLayout = new Tizen.TV.FLUX.Component.Layout(LayoutTypes.Frame)
             {
                 Name = "sidebarBGTopLayout",
             };
@@ -754,37 +753,37 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             // the gradient.
             sidebarBGTopLayout.LowerToBottom();
 
-            sidebarBGFixedPositionLayout = new Tizen.TV.FLUX.Component.Layout(LayoutTypes.Grid)
+            sidebarBGFixedPositionLayout = new Tizen.TV.FLUX.Component.Layout(LayoutTypes.Frame)
             {
                 Name = "sidebarBGFixedPositionLayout",
                 UnitSize = new UnitSize(GUIDef.SIDEBAR_FOLDED_WIDTH + 1, GUIDef.WINDOW_UNIT_HEIGHT)
             };
-            sidebarBGFixedPositionLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FixToContainer;
+            sidebarBGFixedPositionLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             sidebarBGFixedPositionLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             sidebarBGTopLayout.Add(sidebarBGFixedPositionLayout);
 
-            sidebarBGFlexHLayout = new Tizen.TV.FLUX.Component.Layout(LayoutTypes.Grid)
+            sidebarBGFlexHLayout = new Tizen.TV.FLUX.Component.Layout(LayoutTypes.Frame)
             {
                 Name = "sidebarBGFlexHLayout",
                 UnitSize = new UnitSize(GUIDef.SIDEBAR_EXTENDED_WIDTH + 1, GUIDef.WINDOW_UNIT_HEIGHT)
             };
-            sidebarBGFlexHLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FixToContainer;
+            sidebarBGFlexHLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             sidebarBGFlexHLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             sidebarBGFlexHLayout.LayoutParam.ItemGap = 0;
-            sidebarBGFlexHLayout.LayoutParam.Align = Aligns.MiddleLeft;
+            sidebarBGFlexHLayout.LayoutParam.Align = Aligns.LeftCenter;
             // Pivot and origin depend on UI direction and must be set before the layout is
             // attached. UIDirectionChangedEvent applies them again on a direction change.
             SidebarAnimationLayoutAlign();
 
             sidebarBGFixedPositionLayout.Add(sidebarBGFlexHLayout);
 
-            sidebarBGExtendedLayout = new Tizen.TV.FLUX.Component.Layout(LayoutTypes.Grid)
+            sidebarBGExtendedLayout = new Tizen.TV.FLUX.Component.Layout(LayoutTypes.Frame)
             {
                 Name = "sidebarBGFoldedLayout",
                 UnitSize = new UnitSize(GUIDef.SIDEBAR_EXTENDED_WIDTH, GUIDef.WINDOW_UNIT_HEIGHT),
                 Opacity = 0.0f
             };
-            sidebarBGExtendedLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FixToContainer;
+            sidebarBGExtendedLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             sidebarBGExtendedLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             // Left padding equal to its own width, set together with starting opacity 0, the
             // folded state that ShowSideBar fades in.
@@ -796,7 +795,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 Name = "lightingImageBox",
                 UnitSize = new UnitSize(1, GUIDef.WINDOW_UNIT_HEIGHT)
             };
-            lightingImageBox.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FixToContainer;
+            lightingImageBox.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             lightingImageBox.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             // The light starts at half height, the folded value. ShowSideBar scales it to 1 and
             // HideSideBar back to 0.5.
@@ -816,7 +815,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             systemRootLayout.UpdateLayout();
             systemRootLayout.RaiseToTop();
 
-            systemPageLayout = new Tizen.TV.FLUX.Component.Layout(LayoutTypes.Grid)
+            systemPageLayout = new Tizen.TV.FLUX.Component.Layout(LayoutTypes.Frame)
             {
                 Name = "systemPageLayout",
                 ClippingMode = Tizen.NUI.ClippingModeType.ClipToBoundingBox
@@ -825,7 +824,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             systemPageLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             systemPageLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             systemPageLayout.LayoutParam.ExpandWidthToUIArea = true;
-            systemPageLayout.LayoutParam.Align = Aligns.MiddleLeft;
+            systemPageLayout.LayoutParam.Align = Aligns.LeftCenter;
             systemPageLayout.LayoutParam.EnableRTL = false;
             systemPageLayout.LayoutParam.ItemGap = 0;
 
@@ -871,7 +870,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             partialUIRootLayout.UpdateLayoutEventHandler += UpdateRootLayout;
             partialUIRootLayout.RaiseToTop();
 
-            partialUILayout = new Tizen.TV.FLUX.Component.Layout(LayoutTypes.Grid)
+            partialUILayout = new Tizen.TV.FLUX.Component.Layout(LayoutTypes.Frame)
             {
                 Name = "partialUILayout",
                 ClippingMode = Tizen.NUI.ClippingModeType.ClipToBoundingBox
@@ -880,7 +879,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             partialUILayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             partialUILayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             partialUILayout.LayoutParam.ExpandWidthToUIArea = true;
-            partialUILayout.LayoutParam.Align = Aligns.MiddleLeft;
+            partialUILayout.LayoutParam.Align = Aligns.LeftCenter;
             partialUILayout.LayoutParam.EnableRTL = false;
             partialUILayout.LayoutParam.ItemGap = 0;
 
@@ -951,7 +950,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             ChangeMode(Type.Home, true, false);
         }
 
-        private void OnAngleChanged(object sender, Window.ResizedEventArgs e)
+        private void OnAngleChanged(object sender, EventArgs e)
         {
             TPage.CurrentState.DisableAutoUpdateVideoGeometry = false;
             GUIDef.ResetWindowSize();
@@ -1063,7 +1062,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             FSLogger.InfoC("OnShow - CurrentState.CurrentMode -> %s1", FSLogger.GetEnumName(TPage.CurrentState.CurrentMode));
             switch (TPage.CurrentState.CurrentMode)
             {
-                case TPage.ShowMode.PARTIAL_MENU:
+                case TPage.ShowMode.PartialUI:
                 case TPage.ShowMode.PARTIAL_MENU_LAUNCH_SYSTEM_MENU:
                     systemRootLayout.Show();
                     // force is true here so the home layers are hidden even though the old mode
@@ -1074,7 +1073,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     partialUILayout.Show();
                     ChangeMode(Type.PartialUI, true, true);
                     break;
-                case TPage.ShowMode.PARTIAL_MENU_WITH_HOME:
+                case TPage.ShowMode.PartialUIWithHome:
                     partialUILayout.Show();
                     ChangeMode(Type.PartialUIWithHome, true, true);
                     break;
@@ -1236,7 +1235,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 FSLogger.InfoC("Fail SetFocusToPartialUI [ReturnFocus:%s1]", FSLogger.GetEnumName(currentFocus));
                 switch (currentFocus)
                 {
-                    case TPage.FocusType.PartialUI:
+                    case TPage.FocusType.PartialPage:
                     case TPage.FocusType.Fullscreen:
                         TPage.ViewEventHandler.GetInstance().SendViewEvent(TPage.ViewEvent.OnReadyFirstFocus, false);
                         break;
@@ -1260,7 +1259,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 // Coming from the full home view keeps home underneath the partial UI. Any other
                 // mode uses the partial UI alone.
                 if ((TPage.CurrentState.CurrentMode == TPage.ShowMode.FULLSCREEN_MENU) ||
-                    (TPage.CurrentState.CurrentMode == TPage.ShowMode.PARTIAL_MENU_WITH_HOME))
+                    (TPage.CurrentState.CurrentMode == TPage.ShowMode.PartialUIWithHome))
                 {
                     ChangeMode(Type.PartialUIWithHome, withAni, false);
                 }
@@ -1308,12 +1307,12 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     case TPage.ShowMode.PARTIAL_MENU_LAUNCH_FULLSCREEN_MENU:
                         partialUIRootLayout.Show();
                         break;
-                    case TPage.ShowMode.PARTIAL_MENU_WITH_HOME:
+                    case TPage.ShowMode.PartialUIWithHome:
                         partialUIRootLayout.Show();
                         ChangeSidebarOpacity(true, false);
                         ChangeCategoryOpacity(true, false);
                         break;
-                    case TPage.ShowMode.PARTIAL_MENU:
+                    case TPage.ShowMode.PartialUI:
                     case TPage.ShowMode.PARTIAL_MENU_LAUNCH_SYSTEM_MENU:
                         systemRootLayout.Show();
                         break;
@@ -1426,7 +1425,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             homeController.ShowLauncherToastPopup(popup);
         }
 
-        public void SetFocusToPage(TPage.SetFocusToPageType focustype, string focusTileID = null, bool withAni = true, bool toRow = false)
+        public void SetFocusToPage(TPage.SetFocusToPageType focustype = TPage.SetFocusToPageType.Default, string focusTileID = null, bool withAni = true, bool toRow = false)
         {
             FSLogger.InfoC("FocusType[%s1] focusTileID[%s2]", FSLogger.GetEnumName(focustype), focusTileID);
             // In maintenance mode, focus always goes to the media row and the source tile is
@@ -1647,7 +1646,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             FSLogger.DebugC("ID = %s1", tile?.ID);
             // Each mode sends the menu request to the controller that owns the visible layer.
             // Unknown modes return false.
-            if ((TPage.CurrentState.CurrentMode == TPage.ShowMode.PARTIAL_MENU) ||
+            if ((TPage.CurrentState.CurrentMode == TPage.ShowMode.PartialUI) ||
                 (TPage.CurrentState.CurrentMode == TPage.ShowMode.PARTIAL_MENU_LAUNCH_SYSTEM_MENU))
             {
                 return systemController.RequestMenu(tile);
@@ -1657,7 +1656,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 return homeController.RequestMenu(tile);
             }
             else if ((TPage.CurrentState.CurrentMode == TPage.ShowMode.PARTIAL_MENU_LAUNCH_FULLSCREEN_MENU) ||
-                     (TPage.CurrentState.CurrentMode == TPage.ShowMode.PARTIAL_MENU_WITH_HOME))
+                     (TPage.CurrentState.CurrentMode == TPage.ShowMode.PartialUIWithHome))
             {
                 return partialUIController.RequestMenu(tile);
             }

@@ -17,7 +17,8 @@ using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Application;
-using static SideBarUtil;
+using Tizen.TV.System;
+using static Tizen.Tv.App.CoBA.Edenview.NUI.SideBarUtil;
 using Tizen.TV.Service.ViewPlugin;
 
 namespace Tizen.Tv.App.CoBA.Edenview.NUI
@@ -73,57 +74,57 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 return;
             }
 
-            sideBarLayout = new Layout(LayoutTypes.LayoutLinear)
+            sideBarLayout = new Layout(LayoutTypes.Linear)
             {
                 Name = "sideBarLayout",
                 UnitSize = new UnitSize(GUIDef.SIDEBAR_FOLDED_WIDTH, GUIDef.WINDOW_HEIGHT),
             };
             sideBarLayout.LayoutParam.ItemGap = 0;
-            sideBarLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.ResizePolicyFixed;
-            sideBarLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.ResizePolicyFillToParent;
+            sideBarLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fixed;
+            sideBarLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             sideBarLayout.TouchEvent += TouchDummyLayoutTouchEvent;
             sideBarLayout.LeaveRequired = true;
             sidebarBGLayout.Add(sideBarLayout);
             sideBarLayout.RaiseToTop();
 
-            sidebarBGFrame = new Layout(LayoutTypes.LayoutFrame)
+            sidebarBGFrame = new Layout(LayoutTypes.Frame)
             {
                 Name = "sidebarBGFrame",
                 UnitSize = new UnitSize(GUIDef.SIDEBAR_EXTENDED_WIDTH, GUIDef.WINDOW_UNIT_HEIGHT),
             };
 
 
-            sidebarBGFrame.LayoutParam.HeightResizePolicy = ResizePolicyTypes.ResizePolicyFillToParent;
-            sidebarBGFrame.LayoutParam.WidthResizePolicy = ResizePolicyTypes.ResizePolicyFixed;
+            sidebarBGFrame.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
+            sidebarBGFrame.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fixed;
             sidebarBGFrame.LayoutParam.ItemGap = 0;
             sideBarLayout.Add(sidebarBGFrame);
 
-            this.tizenLogoLayout = new Layout(LayoutTypes.LayoutFrame)
+            this.tizenLogoLayout = new Layout(LayoutTypes.Frame)
             {
                 UnitSize = new UnitSize(GUIDef.SIDEBAR_EXTENDED_WIDTH, 19),
                 Focusable = false,
             };
-            tizenLogoLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.ResizePolicyFixed;
-            tizenLogoLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.ResizePolicyFillToParentMinus;
+            tizenLogoLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fixed;
+            tizenLogoLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             sidebarBGFrame.Add(tizenLogoLayout);
 
-            categoryLayout = new Layout(LayoutTypes.LayoutLinear)
+            categoryLayout = new Layout(LayoutTypes.Linear)
             {
                 UnitSize = new UnitSize(GUIDef.SIDEBAR_EXTENDED_WIDTH, GUIDef.WINDOW_UNIT_HEIGHT),
             };
-            categoryLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.ResizePolicyFillToParent;
-            categoryLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.ResizePolicyFixed;
+            categoryLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
+            categoryLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fixed;
             categoryLayout.LayoutParam.ItemGap = 0;
             sidebarBGFrame.Add(categoryLayout);
 
-            baseList = new SideBarListV(stylePreset: "Category");
+            baseList = new SideBarListV(name: "Category");
             baseList.UnitSize = new UnitSize(GUIDef.SIDEBAR_FOLDED_WIDTH, GUIDef.WINDOW_UNIT_HEIGHT);
             // Narrow inset used while folded; ShowTitles changes it to 14.
             baseList.UnitPositionX = 4;// This is changed when expanded.
             UpdateListMargin();
 
-            baseList.LayoutParam.HeightResizePolicy = ResizePolicyTypes.ResizePolicyFillToSibling;
-            baseList.LayoutParam.WidthResizePolicy = ResizePolicyTypes.ResizePolicyFillToSibling;
+            baseList.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Shared;
+            baseList.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Shared;
             baseList.DispatchGestureEvents = false;
 
             baseList.ItemClickEvent += OnItemClickEvent;
@@ -148,8 +149,8 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 UnitSize = new UnitSize(GUIDef.SIDEBAR_FOLDED_WIDTH, GUIDef.SIDEBAR_FOLDED_WIDTH),
                 Focusable = false,
             };
-            vendorImageLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.ResizePolicyFixed;
-            vendorImageLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.ResizePolicyFixed;
+            vendorImageLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fixed;
+            vendorImageLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fixed;
             categoryLayout.Add(vendorImageLayout);
 
             categoryController = new CategoryController();
@@ -207,7 +208,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 {
                     // System tiles also add the list's divider gap, while ordinary side bar items
                     // add only their own height.
-                    groupHeight += systemTileView.UnitSizeHeight + baseList.ItemDividerGap;
+                    groupHeight += systemTileView.UnitSizeHeight + baseList.RowGap;
                 }
                 else
                 {
@@ -397,7 +398,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             {
                 if (dimLayout == null && sideBarLayout != null)
                 {
-                    dimLayout = new Layout(LayoutTypes.LayoutFrame)
+                    dimLayout = new Layout(LayoutTypes.Frame)
                     {
                         Name = "HC_dimLayout",
                         ThemeBackgroundColorChip = "CC_Dim50",
@@ -407,8 +408,8 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                         PivotPoint = PivotPoint.Center
                     };
 
-                    dimLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.ResizePolicyFillToParent;
-                    dimLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.ResizePolicyFillToParent;
+                    dimLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+                    dimLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
                     sideBarLayout.Add(dimLayout);
                     dimLayout?.RaiseToTop();
                     dimLayout.UpdateLayout();
@@ -637,13 +638,13 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
         private void ShowPasswordVerificationWidget()
         {
-            if (Singleton<ServiceManager>.GetInstance().IsServiceReady("CNShowPasswordVerificationWidget"))
+            if (Singleton<Tizen.TV.Service.CoBA.Core.ServiceManager>.GetInstance().IsServiceReady("CNShowPasswordVerificationWidget"))
             {
                 // The hide_toast key is set before the password widget starts; the widget's result
                 // is handled in OnCallback.
                 Singleton<Vdb>.GetInstance().SetCustomKey("hide_toast", true);
 
-                Singleton<ServiceManager>.GetInstance().InvokeService("CNShowPasswordVerificationWidget",
+                Singleton<Tizen.TV.Service.CoBA.Core.ServiceManager>.GetInstance().InvokeService("CNShowPasswordVerificationWidget",
                         new Dictionary<string, string>(){{"callbackId", "FocusToSystem"}}, OnCallback);
             }
             else
@@ -736,7 +737,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 FSLogger.InfoC("RecentApp: %s1 isRunning: %s2", recentAppId, isRunning? "T" : "F");
 
                 var recentAppInfoStatus = RecentAppManager.GetInstance().GetPolicy();
-                if (recentAppInfoStatus != RecentAppManager.Policy.NotSupport)
+                if (recentAppInfoStatus != RecentAppManager.Policy.Na)
                 {
                     FSLogger.InfoC("Not supported model. Policy: {%s1}", FSLogger.GetEnumName(recentAppInfoStatus));
                 }
@@ -1083,7 +1084,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             categoryController.OnEnlargeChanged();
         }
 
-        internal TileViewModel GetTileViewModelByComponent(Component component)
+        internal TileViewModel GetTileViewModelByComponent(Tizen.TV.FLUX.Component.Component component)
         {
             int groupIndex = 0;
             int itemIndex = 0;
@@ -1102,7 +1103,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         /// index matches only the non-composite items; an unknown component yields the count of all
         /// such items.
         /// </summary>
-        internal int GetFocusedItemIndex(Component component)
+        internal int GetFocusedItemIndex(Tizen.TV.FLUX.Component.Component component)
         {
             int index = 0;
             foreach (ListBase.Item loadedItem in baseList.GetLoadedItems())
@@ -1205,7 +1206,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             FSLogger.DebugC("OnLinearEvent EventType = %s1", FSLogger.GetEnumName(e.EventType));
             // e.data is expected to be an object array whose second element is the item component;
             // other shapes throw here.
-            Component component = ((object[])e.data)[1] as Component;
+            Tizen.TV.FLUX.Component.Component component = ((object[])e.data)[1] as Tizen.TV.FLUX.Component.Component;
             int fromGroup = e.param[0];
             int fromItem = e.param[1];
             int toGroup = e.param[2];
@@ -1219,7 +1220,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             }
             else switch (e.EventType)
                 {
-                    case ListBase.ListEventType.FocusChanged:
+                    case ListBase.ListEventType.ItemFocused:
                         FSLogger.DebugC("from: %d1, %d2 -> to: %d3, %d4", fromGroup, fromItem, toGroup, toItem);
                         // A focus change to index -1 or with no component is treated as focus
                         // leaving the list.
@@ -1235,13 +1236,13 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                             }
                         }
                         break;
-                    case ListBase.ListEventType.FocusLost:
+                    case ListBase.ListEventType.ItemFocusCleared:
                         if (focused)
                         {
                             ListFocusLost();
                         }
                         break;
-                    case ListBase.ListEventType.FocusGained:
+                    case ListBase.ListEventType.ItemFocusGained:
                         if (!focused)
                         {
                             ListFocusGained();
@@ -1355,7 +1356,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             categoryController.HideLoading();
         }
 
-        internal void InitState(bool withTab)
+        internal void InitState(bool withTab = true)
         {
             categoryController.InitState(withTab);
         }

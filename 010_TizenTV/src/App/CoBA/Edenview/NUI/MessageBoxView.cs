@@ -15,7 +15,6 @@ using Tizen.TV.Service.ViewPlugin.Page;
 using Tizen.TV.FLUX.Component;
 
 using Tizen.TV.UIFW.UIConfig;
-using Tizen.TV.FLUX.Component.NUIComponent;
 
 namespace Tizen.Tv.App.CoBA.Edenview.NUI
 {
@@ -149,7 +148,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 			{
 				if (msgBox.Type() == MessageBox.MsgType.Nudge)
 				{
-					string resPath = FSSystemProperty.Resolution == FSSystemProperty.ImageResolution.UHD4K ? "4k/" : "";
+					string resPath = FSSystemProperty.Resolution == FSSystemProperty.ImageResolution.Image4K ? "4k/" : "";
 					popup = new PopupBottom("P_PopupLargeBottom_02")
 					{
 						UnitSize = CurrentState.PortraitMode ? new UnitSize(121, 109) : new UnitSize(161, 97),
@@ -253,7 +252,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 			return false;
 		}
 
-		private void OnAngleChanged(object sender, Window.ResizedEventArgs e)
+		private void OnAngleChanged(object sender, EventArgs e)
 		{
 			FSLogger.InfoC($"PortraitMode  = %s1, WINDOW WIDTH = %d1 WINDOW HEIGHT = %d2",
 				GUIDef.WINDOW_UNIT_WIDTH, GUIDef.WINDOW_UNIT_HEIGHT, s1: CurrentState.PortraitMode ? "T" : "F");
@@ -294,7 +293,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 			{
 				// Hide runs before the handler so a handler that calls Show builds a new popup
 				// instead of reusing the one being pressed.
-				case PopupBase.EventTypes.PressEvent:
+				case PopupBase.EventTypes.ButtonClicked:
 					Hide();
 					int index = e.ButtonIndex;
 					// A pressed index past the registered handlers is ignored and
@@ -306,7 +305,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 					}
 					VisibleChangeHandler?.Invoke(false, DimType.DIM_LEVEL_2);
 					break;
-				case PopupBase.EventTypes.ButtonFocusChangedEvent:
+				case PopupBase.EventTypes.ButtonFocusChanged:
 					// An index of -1 means no button has focus, so nothing is spoken.
 					if (e.ButtonIndex != -1)
 					{

@@ -4,6 +4,7 @@ using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
+using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.FLUX.Component.InputBox;
 using Tizen.TV.Service.ViewPlugin.Page;
@@ -233,7 +234,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     // Raised for Cancel and OK alike, after the popup has already been destroyed.
                     VisibleChangeHandler?.Invoke(false, DimType.None);
                     break;
-                case PopupBase.EventTypes.ButtonFocusedIndexChanged:
+                case PopupBase.EventTypes.ButtonFocusChanged:
                 default:
                     break;
             }
