@@ -6,7 +6,7 @@ using Tizen.NUI;
 using Tizen.TV.Application;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
-using Tizen.TV.FLUX.Component.ScrollView;
+using static Tizen.TV.FLUX.Component.ScrollView;
 using Tizen.TV.FLUX;
 using Tizen.TV.Service.CoBA.BPI;
 

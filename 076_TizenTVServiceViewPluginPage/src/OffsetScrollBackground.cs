@@ -5,7 +5,7 @@ using Tizen.NUI.BaseComponents;
 using Tizen.NUI.Binding;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
-using Tizen.TV.FLUX.Component.ScrollView;
+using static Tizen.TV.FLUX.Component.ScrollView;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.ViewPlugin.Common;
 using Tizen.TV.UIFW.UIConfig;
