@@ -69,6 +69,9 @@ namespace Tizen.Tv.App.CoBA.Edenview.ResourceGUI
             TV_UI_Media_Content_Cannot_Be_Switched,
             DST_LIST_PAGE,
             DST_LIST_PAGE_NO,
+            INCLUDED,
+            FOCUS,
+            LIST,
         }
 
         /// <summary>
@@ -142,6 +145,9 @@ namespace Tizen.Tv.App.CoBA.Edenview.ResourceGUI
                 // The keys of these kinds are their names (no file gives another).
                 case TextType.TV_UI_Media_Content_Cannot_Be_Switched:
                 case TextType.DST_LIST_PAGE:
+                case TextType.INCLUDED:
+                case TextType.FOCUS:
+                case TextType.LIST:
                 case TextType.DST_LIST_PAGE_NO: label = type.ToString(); break;
                 // Only reachable for an enum value with no case above. The placeholder key is then
                 // looked up like any other key.

@@ -250,7 +250,11 @@ namespace Tizen.TV.FLUX.Component.Extension
             SuppressRaiseViewOnFocus = (1 << 2),
             PreloadItemView = (1 << 3),
             ConsiderVisibleWhenFullyVisible = (1 << 4),
-            ConsiderVisibilityBasedOnAnimationCompletion = (1 << 5)
+            ConsiderVisibilityBasedOnAnimationCompletion = (1 << 5),
+            IsHeader = (1 << 6),
+            IsInTimingRange = (1 << 7),
+            IsVisible = (1 << 8),
+            IsEnabled = (1 << 9)
         }
 
         /// <summary>

@@ -19,6 +19,22 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             ViewModelRemoveGroup,
             ViewModelUpdateItem,
             ViewModelUpdateGroup,
+            CancelRequestMove,
+            EnteredContent,
+            SetReturnFocusToRemovedItem,
+            DataInitialized,
+            DataAllForceRefresh,
+            CtxEvent_UpdateList,
+            ViewEvent_ListClosed,
+            ViewEvent_PageReady,
+            MoveCancel,
+            Rebuild,
+            ClearSystemMenu,
+            Update,
+            Refresh,
+            NotifyChanged,
+            OnScrollStack,
+            VisibleTimerChanged,
         }
 
         public PageEventType Type { get; }

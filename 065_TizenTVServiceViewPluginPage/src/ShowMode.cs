@@ -12,5 +12,14 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         SystemLauncher,
         PartialUI,
         PartialUIWithHome,
+        Dim,
+        ShowMenuMode,
+        ShowLauncherMode,
+        RevisitToPreviewMode,
+        FullMode,
+        TransitToPreviewMode,
+        INTERACTIVE,
+        LITE,
+        AllUnitMode,
     }
 }

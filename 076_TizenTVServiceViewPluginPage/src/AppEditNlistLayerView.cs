@@ -134,12 +134,12 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                                 // The second argument is true when Right moves forward in the
                                 // layout direction, meaning left-to-right; Left gets the reverse,
                                 // so arrow keys follow screen direction in right-to-left locales.
-                                AppsKeyProcessing(type, SystemProperty.Instance.UIDirection != UIDirection.RTOL);
+                                AppsKeyProcessing(type, SystemProperty.Instance.UIDirection != UIDirection.RTL);
                             }
                             else if (type == "Left")
                             {
                                 TrySetFocus(SetFocusType.AutoFocus);
-                                AppsKeyProcessing(type, SystemProperty.Instance.UIDirection == UIDirection.RTOL);
+                                AppsKeyProcessing(type, SystemProperty.Instance.UIDirection == UIDirection.RTL);
                             }
                             else
                             {

@@ -268,7 +268,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
         protected virtual FocusType GetPageFocusType()
         {
-            return FocusType.PAGE;
+            return FocusType.Page;
         }
 
         protected virtual FocusType GetPopUpFocusType()
@@ -555,12 +555,12 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             // Finishing a move announces the origin-position text, and cancelling announces the
             // current location. In both cases the tile title is appended, and a missing title
             // leaves just a trailing space.
-            string text = (moveMode == MoveMode.Finish) ? Resource.ResourceTts.Text(Resource.ResourceTts.TextType.ORIGIN_POSITION) : Resource.ResourceTts.Text(Resource.ResourceTts.TextType.TELL_CURRENT_LOCATION);
+            string text = (moveMode == MoveMode.Finish) ? Resource.ResourceTts.Text(Resource.ResourceTts.TextType.MoveCanceled) : Resource.ResourceTts.Text(Resource.ResourceTts.TextType.MoveState);
 
             // because current focused view has been difference
             TileViewModel tileViewModel = vm.GetTileViewModel(pos.Group, pos.Item);
             text = text + " " + tileViewModel?.Tile?.CurrentElement?.Title;
-            TtsPlayer.Play(text, TtsPlayer.ContentPosition.MODE);
+            TtsPlayer.Play(text, TtsPlayer.ContentPosition.Total);
 
             UpdateIndicator();
         }
@@ -1290,9 +1290,9 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                     FSLogger.DebugC("Next item is fixed, don't move");
                     string text = string.Format(
                         Resource.ResourceTts.Text(
-                            direction == "Left" ? Resource.ResourceTts.TextType.CANT_MOVE_LEFT : Resource.ResourceTts.TextType.CANT_MOVE_RIGHT),
+                            direction == "Left" ? Resource.ResourceTts.TextType.MoveStateHead : Resource.ResourceTts.TextType.MoveStateEnd),
                             title);
-                    TtsPlayer.Play(text, TtsPlayer.ContentPosition.MODE);
+                    TtsPlayer.Play(text, TtsPlayer.ContentPosition.Total);
                     return;
                 }
 
@@ -1304,17 +1304,17 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 if (nextIndex < 0)
                 {
                     string text = string.Format(
-                        Resource.ResourceTts.Text(Resource.ResourceTts.TextType.CANT_MOVE_LEFT),
+                        Resource.ResourceTts.Text(Resource.ResourceTts.TextType.MoveStateHead),
                             title);
-                    TtsPlayer.Play(text, TtsPlayer.ContentPosition.MODE);
+                    TtsPlayer.Play(text, TtsPlayer.ContentPosition.Total);
                 }
 
                 if (nextIndex >= bridge.GetItemCount(pos.Group))
                 {
                     string text = string.Format(
-                        Resource.ResourceTts.Text(Resource.ResourceTts.TextType.CANT_MOVE_RIGHT),
+                        Resource.ResourceTts.Text(Resource.ResourceTts.TextType.MoveStateEnd),
                             title);
-                    TtsPlayer.Play(text, TtsPlayer.ContentPosition.MODE);
+                    TtsPlayer.Play(text, TtsPlayer.ContentPosition.Total);
                 }
 
                 if (nextIndex >= 0 && nextIndex < bridge.GetItemCount(pos.Group))
@@ -1330,9 +1330,9 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                     {
                         string text = string.Format(
                             Resource.ResourceTts.Text(
-                                direction == "Left" ? Resource.ResourceTts.TextType.CANT_MOVE_LEFT : Resource.ResourceTts.TextType.CANT_MOVE_RIGHT),
+                                direction == "Left" ? Resource.ResourceTts.TextType.MoveStateHead : Resource.ResourceTts.TextType.MoveStateEnd),
                                 title);
-                        TtsPlayer.Play(text, TtsPlayer.ContentPosition.MODE);
+                        TtsPlayer.Play(text, TtsPlayer.ContentPosition.Total);
                     }
                     else
                     {
@@ -1341,9 +1341,9 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                         Tile tmpRight = vm.GetNextTile(pos.Group, nextIndex, out tmpG, out tmpI, "Right");
                         string rightTitle = GetTtsTitle(tmpRight);
                         string text = string.Format(
-                            Resource.ResourceTts.Text(Resource.ResourceTts.TextType.TELL_CURRENT_NEIGHBORING_POSITION),
+                            Resource.ResourceTts.Text(Resource.ResourceTts.TextType.MoveState),
                                 title, leftTitle, rightTitle);
-                        TtsPlayer.Play(text, TtsPlayer.ContentPosition.MODE);
+                        TtsPlayer.Play(text, TtsPlayer.ContentPosition.Total);
                     }
                 }
 
@@ -1590,19 +1590,19 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
             string text;
             // The LAUNCHER_E format takes the title twice, and the other format takes it once.
-            if (GetTtsModeFromType(type) == TtsPlayer.Mode.LAUNCHER_E)
+            if (GetTtsModeFromType(type) == TtsPlayer.Mode.Launcher)
             {
                 text = string.Format(
-                    Resource.ResourceTts.Text(Resource.ResourceTts.TextType.EDIT_MOVE_MODE_EMPTY),
+                    Resource.ResourceTts.Text(Resource.ResourceTts.TextType.EnterMoveModeByMove),
                         title, title);
             }
             else
             {
                 text = string.Format(
-                    Resource.ResourceTts.Text(Resource.ResourceTts.TextType.EDIT_MOVE_MODE_WITH_COUNT),
+                    Resource.ResourceTts.Text(Resource.ResourceTts.TextType.EnterMoveModeByAddToHome),
                         title);
             }
-            TtsPlayer.Play(text, TtsPlayer.ContentPosition.MODE);
+            TtsPlayer.Play(text, TtsPlayer.ContentPosition.Total);
         }
 
         private string GetTtsTitle(Tile tile)
@@ -1617,7 +1617,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         private TtsPlayer.Mode GetTtsModeFromType(string type)
         {
             return type == "SourceLauncherMovable"
-                ? TtsPlayer.Mode.LAUNCHER_E
+                ? TtsPlayer.Mode.Launcher
                 : TtsPlayer.Mode.SOURCE_E;
         }
 

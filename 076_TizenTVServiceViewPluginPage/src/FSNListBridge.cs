@@ -277,7 +277,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 FSLogger.Info("Current Window is not focused , UnGrab the PlayBack keys");
                 PlayBackKeyManager.GetInstance().UnGrabPlaybackKeyList();
             }
-            else if (IsRecentAppTileFocused(lastFocusedTile) || isSystemLayer || (CurrentState.ShownWithRecentApp != RecentAppSupportType.Undefined && IsAutoPlayTabFocused(lastFocusedTile)))
+            else if (IsRecentAppTileFocused(lastFocusedTile) || isSystemLayer || (CurrentState.ShownWithRecentApp != RecentAppSupportType.None && IsAutoPlayTabFocused(lastFocusedTile)))
             {
                 PlayBackKeyManager.GetInstance().GrabPlaybackKeyList();
             }
@@ -312,9 +312,9 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
                             // The broadcast is connected only while power is off, or in standby
                             // with the window focused.
-                            if (fsPowerManager.PowerState() == FSPowerManager.State.fPowerOff
+                            if (fsPowerManager.PowerState() == FSPowerManager.State.Off
                                 ||
-                                (fsPowerManager.PowerState() == FSPowerManager.State.fPowerStandby && CurrentState.WindowFocused)
+                                (fsPowerManager.PowerState() == FSPowerManager.State.Standby && CurrentState.WindowFocused)
                                 )
                             {
                                 Singleton<TVServiceController>.GetInstance().ConnectToVideo(true, true);
@@ -382,7 +382,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         private bool IsRecentAppTileFocused(TileViewModel tile)
         {
             // Only true while shown with recent app. A null tile model throws here.
-            return CurrentState.ShownWithRecentApp != RecentAppSupportType.Undefined && tile.Tile?.ID == "s/livetv.recent_pig@Recent";
+            return CurrentState.ShownWithRecentApp != RecentAppSupportType.None && tile.Tile?.ID == "s/livetv.recent_pig@Recent";
         }
 
         private bool IsAutoPlayTabFocused(TileViewModel tile)
@@ -416,12 +416,12 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 case "TopBannerSetupView":
                 case "TopBannerVideoView":
                 case "AdTopBannerView":
-                    mode = TtsPlayer.Mode.Banner;
+                    mode = TtsPlayer.Mode.TopBanner;
                     break;
                 case "HomeVideoPreview":
                 case "HomeVideoRecentPreview":
                 case "VirtualScreenView":
-                    mode = tile.Tile?.ID == "s/livetv.recent_pig@Recent" ? TtsPlayer.Mode.RecentApp : GetDefaultTtsMode(groupCount);
+                    mode = tile.Tile?.ID == "s/livetv.recent_pig@Recent" ? TtsPlayer.Mode.Recent : GetDefaultTtsMode(groupCount);
                     break;
                 case "ButtonPreview":
                     mode = TtsPlayer.Mode.Button;

@@ -193,25 +193,25 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             FSLogger.DebugC("{0}.OnNotify {1}", tag, args);
             switch (args.Type)
             {
-                case PageViewModelEventArgs.PageEventType.UpdateItem:
+                case PageViewModelEventArgs.PageEventType.ViewModelUpdateItem:
                     OnUpdateItem(args.GroupIndex, args.ItemIndex, args.Tile);
                     break;
-                case PageViewModelEventArgs.PageEventType.RemoveItem:
+                case PageViewModelEventArgs.PageEventType.ViewModelRemoveItem:
                     OnRemoveItem(args.GroupIndex, args.ItemIndex);
                     break;
-                case PageViewModelEventArgs.PageEventType.InsertTile:
+                case PageViewModelEventArgs.PageEventType.ViewModelInsertItem:
                     OnInsertTile(args.GroupIndex, args.ItemIndex, args.Tile);
                     break;
-                case PageViewModelEventArgs.PageEventType.InsertGroup:
+                case PageViewModelEventArgs.PageEventType.ViewModelInsertGroup:
                     OnInsertGroup(args.GroupIndex, args.Tile);
                     break;
-                case PageViewModelEventArgs.PageEventType.RemoveGroup:
+                case PageViewModelEventArgs.PageEventType.ViewModelRemoveGroup:
                     OnRemoveGroup(args.GroupIndex);
                     break;
-                case PageViewModelEventArgs.PageEventType.UpdateGroup:
+                case PageViewModelEventArgs.PageEventType.ViewModelUpdateGroup:
                     OnUpdateGroup(args.GroupIndex, args.Tile);
                     break;
-                case PageViewModelEventArgs.PageEventType.Reset:
+                case PageViewModelEventArgs.PageEventType.ViewModelReset:
                     ResetViews();
                     break;
                 case PageViewModelEventArgs.PageEventType.CancelRequestMove:

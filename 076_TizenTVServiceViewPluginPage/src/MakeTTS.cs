@@ -33,7 +33,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 // state is not yet RUN_ON.
                 Tizen.TV.Service.CoBA.Common.FSPowerManager PowerManager = new Tizen.TV.Service.CoBA.Common.FSPowerManager();
                 // tts off
-                if (!TtsPlayer.FlagEnable() || (PowerManager.PowerState() != Tizen.TV.Service.CoBA.Common.FSPowerManager.State.RUN_ON && !CurrentState.FirstFocus))
+                if (!TtsPlayer.FlagEnable() || (PowerManager.PowerState() != Tizen.TV.Service.CoBA.Common.FSPowerManager.State.On && !CurrentState.FirstFocus))
                 {
                     //Tts off or not first focus.
                     return null;
@@ -75,7 +75,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                     && ttsData.Mode != TtsPlayer.Mode.FocusHoldingButton 
                     && ttsData.Mode != TtsPlayer.Mode.AfterFocus)
                 {
-                    tts = tts + ", " + ResourceTts.Text(ResourceTts.TextType.OPTION_MENU);
+                    tts = tts + ", " + ResourceTts.Text(ResourceTts.TextType.MoreOption);
                 }
 
                 // remove \0 charactor
@@ -121,7 +121,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
            
             // The layer title is spoken on the app's first focus or when the caller asks for
             // FirstFocus mode.
-            if (CurrentState.FirstFocus || mode == TtsPlayer.Mode.FirstFocus )
+            if (CurrentState.FirstFocus || mode == TtsPlayer.Mode.FirstPlay )
             {
                 if (!string.IsNullOrEmpty(layerTitle)) tts = tts + ", " + layerTitle;
             }
@@ -139,7 +139,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             if (!(item.isGroup && item.totalCount >= 1 && item.groupIndex == 0 && item.itemIndex == 0) || (item.totalCount ==  item.itemCountInGroup)) return tts;
 
             if ((CurrentState.FirstFocus
-                || (mode == TtsPlayer.Mode.FirstFocus || (mode == TtsPlayer.Mode.AfterFocus)) || (mode == TtsPlayer.Mode.FocusOnItem)))
+                || (mode == TtsPlayer.Mode.FirstPlay || (mode == TtsPlayer.Mode.AfterFocus)) || (mode == TtsPlayer.Mode.FocusOnItem)))
             {
                 tts = tts + ", " + string.Format(ResourceTts.Text(ResourceTts.TextType.MixItems), item.totalCount.ToString());
             }
@@ -152,7 +152,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             string tts = "";
 
             if (CurrentState.FirstFocus
-                || (mode == TtsPlayer.Mode.FirstFocus
+                || (mode == TtsPlayer.Mode.FirstPlay
                 || mode == TtsPlayer.Mode.AfterFocus
                 || mode == TtsPlayer.Mode.ExitFocus)
                 || mode == TtsPlayer.Mode.FocusOnItem)
@@ -324,7 +324,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             tts = tts + ", " + ResourceTts.Text(ResourceTts.TextType.FOCUS) ;
             // The index is zero-based and spoken one-based, e.g. index 2 of 10 is spoken as "3" of
             // "10".
-            tts = tts + " " + string.Format(ResourceTts.Text(ResourceTts.TextType.N_M_ITEMS_OF_LIST), (itemIndexInGroup + 1).ToString(), itemCountInGroup.ToString());
+            tts = tts + " " + string.Format(ResourceTts.Text(ResourceTts.TextType.MixOf), (itemIndexInGroup + 1).ToString(), itemCountInGroup.ToString());
 
             return tts;
         }
@@ -357,7 +357,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                     tts = tts + ", " + ResourceTts.Text(ResourceTts.TextType.LIST);
                     tts = tts + ", " + ResourceTts.Text(ResourceTts.TextType.FOCUS);
                     int indexInList = tile.CurrentElement.IndexInAllElements.Item1 + 1;
-                    tts = tts + " " + string.Format(ResourceTts.Text(ResourceTts.TextType.N_M_ITEMS_OF_LIST), indexInList.ToString(), itemCountInList.ToString());
+                    tts = tts + " " + string.Format(ResourceTts.Text(ResourceTts.TextType.MixOf), indexInList.ToString(), itemCountInList.ToString());
                 }
             }
 

@@ -137,13 +137,13 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
             switch (args.Type)
             {
-                case PageEventArgs.PageEventType.UpdateTile:
+                case PageEventArgs.PageEventType.ViewModelUpdateItem:
                     OnUpdateItem(args.GroupIndex, args.ItemIndex, args.Tile);
                     break;
-                case PageEventArgs.PageEventType.InsertTile:
+                case PageEventArgs.PageEventType.ViewModelInsertItem:
                     OnInsertItem(args.GroupIndex, args.ItemIndex, args.Tile);
                     break;
-                case PageEventArgs.PageEventType.RemoveTile:
+                case PageEventArgs.PageEventType.ViewModelRemoveItem:
                     OnRemoveItem(args.GroupIndex, args.ItemIndex, args.Tile);
                     FSLogger.InfoC("scrollView focused [%s1] ,current focus group index[%d1] , item index[%d2]",
                         scrollView.Focused ? "T" : "F",
@@ -175,7 +175,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                     break;
                 case PageEventArgs.PageEventType.SetReturnFocusToRemovedItem:
                     break;
-                case PageEventArgs.PageEventType.DataInit:
+                case PageEventArgs.PageEventType.DataInitialized:
                     //currently no need call
                     break;
                 case PageEventArgs.PageEventType.DataAllForceRefresh:
@@ -467,7 +467,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         {
             // When curr is null, focus goes to the scroll view's own choice. A negative item index
             // from the lookup means the tile was not found, so false is returned.
-            SetFocusType focusType = (defaultFocus) ? SetFocusType.DefaultFoucs : SetFocusType.AutoFocus;
+            SetFocusType focusType = (defaultFocus) ? SetFocusType.InitFocus : SetFocusType.AutoFocus;
             if (curr == null)
             {
                 scrollView.TrySetFocus(new FocusData(true, focusType));

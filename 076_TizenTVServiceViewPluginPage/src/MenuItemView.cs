@@ -21,7 +21,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         private TextBox deviceTextBox = null;
         private ImageBox stateImageBox = null;
         private Loading loading = null;
-        public MenuItemData.MenuItemState connectionState = MenuItemData.MenuItemState.none;
+        public MenuItemData.MenuItemState connectionState = MenuItemData.MenuItemState.None;
 
         public enum MenuItemComponent
         {
@@ -131,7 +131,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
             // The state icon is collapsed to zero width for none and disconnected; connecting and
             // connected reserve four units.
-            if (connectionState == MenuItemData.MenuItemState.none || connectionState == MenuItemData.MenuItemState.disconnected)
+            if (connectionState == MenuItemData.MenuItemState.None || connectionState == MenuItemData.MenuItemState.Disconnected)
             {
                 FSLogger.InfoC("State none or disconnected");
                 stateImageBox.UnitSizeWidth = 0;
@@ -187,7 +187,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
             // While connecting the check icon is cleared and a spinner is shown inside the state
             // box; the spinner is created once and reused.
-            if (state == MenuItemData.MenuItemState.connecting)
+            if (state == MenuItemData.MenuItemState.Connecting)
             {
                 if (stateImageBox.ResourceUrl != null)
                 {
@@ -224,7 +224,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         {
             switch (state)
             {
-                case MenuItemData.MenuItemState.connected:
+                case MenuItemData.MenuItemState.Connected:
                     return ResourceUtility.GetCommonResourcePath("i_icon_info_check", ResourceUtility.ResourceSizes.FHD);
                 default:
                     return null;

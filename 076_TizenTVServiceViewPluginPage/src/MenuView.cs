@@ -519,7 +519,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         private bool TrySetFocus(SystemLayerType layerType, bool defaultFocus, Tile tile = null)
         {
             var isFocused = false;
-            var type = defaultFocus ? SetFocusType.Default : SetFocusType.Restore;
+            var type = defaultFocus ? SetFocusType.InitFocus : SetFocusType.AutoFocus;
 
             switch (layerType) {
                 case SystemLayerType.preview:

@@ -154,7 +154,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 List<Tile> tiles = tileViewModel.Tiles;
 
                 // The title is the default title string formatted with the tile count.
-                string tileText = string.Format(ResourceTts.Text(ResourceTts.TextType.DefaultTitle), tiles.Count);
+                string tileText = string.Format(ResourceTts.Text(ResourceTts.TextType.MixItems), tiles.Count);
                 title.Text = tileText;
                                
                 // Landscape example with three tiles: 13 + 8*2 = 29 for the icons, plus 9 gives a

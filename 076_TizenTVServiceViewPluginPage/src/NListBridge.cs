@@ -28,6 +28,13 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         internal bool GroupDividerEnabled { get; set; } = true;
         internal bool ItemDividerEnabled { get; set; } = false;
 
+        /// <summary>The name of the method that reads it, for the logs.</summary>
+        private static string TRACE_METHOD
+        {
+            [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+            get => new global::System.Diagnostics.StackFrame(1).GetMethod()?.Name;
+        }
+
         public NListBridge(IReadOnlyList<IReadOnlyList<D>> objects, IReadOnlyList<D> groups = null)
         {
             Reset(objects, groups);

@@ -576,7 +576,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             // Blur activation is deferred until the device returns from the Mem power state to On;
             // other transitions are ignored and the listener stays registered until that one
             // arrives.
-            if (current == State.On && previous == State.Mem)
+            if (current == State.On && previous == State.Standby)
             {
                 blurView!.Activate(CurrentState.CurrentMode == ShowMode.INTERACTIVE ? true : false);
                 UnregisterPowerCallback();
@@ -604,7 +604,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             // While the device is in Mem the blur view is not activated at once; the power
             // listener finishes the job on wake. The flag prevents registering twice when OnShow
             // is called repeatedly.
-            if (fSPowerManager.PowerState() == State.Mem)
+            if (fSPowerManager.PowerState() == State.Standby)
             {
                 if (registerPowerCallback == false)
                 {

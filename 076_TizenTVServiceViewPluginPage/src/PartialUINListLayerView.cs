@@ -15,8 +15,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
     internal class PartialUINListLayerView : SettingNListLayerView
     {
         public new static readonly string TYPE = "partialuilist";
-        protected override FocusState FocusState => new FocusState(FocusType.MAIN_PARTIALUI);
-        protected override FocusState MenuFocusState => new FocusState(FocusType.MENU_PARTIALUI);
+        protected override FocusState FocusState => new FocusState(FocusType.PartialPage);
+        protected override FocusState MenuFocusState => new FocusState(FocusType.PartialMenu);
 
         public PartialUINListLayerView(MultiLayerViewModel vm) : base(vm)
         {

@@ -13,8 +13,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
     internal class PartialUISystemNListLayerView : SystemEditNListLayerView
     {
         public new static readonly string TYPE = "partialsystemuilist";
-        protected override FocusState FocusState => new FocusState(FocusType.MAIN_PARTIALUI);
-        protected override FocusState MenuFocusState => new FocusState(FocusType.MENU_PARTIALUI);
+        protected override FocusState FocusState => new FocusState(FocusType.PartialPage);
+        protected override FocusState MenuFocusState => new FocusState(FocusType.PartialMenu);
 
         public PartialUISystemNListLayerView(MultiLayerViewModel vm) : base(vm)
         {

@@ -18,8 +18,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
     {
         public new static readonly string TYPE = "systemlist";
 
-        protected override FocusState FocusState => new FocusState(FocusType.MAIN_SYSTEM);
-        protected override FocusState MenuFocusState => new FocusState(FocusType.MENU_SYSTEM);
+        protected override FocusState FocusState => new FocusState(FocusType.SystemPage);
+        protected override FocusState MenuFocusState => new FocusState(FocusType.SystemMenu);
 
         protected override bool UpdateItemsByRotation
         {
@@ -238,11 +238,11 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         {
             if (CurrentState.IsFocused(MenuFocusState.Type) && DisplayedOnScreen)
             {
-                if (MenuFocusState.Type == FocusType.MENU_SYSTEM)
+                if (MenuFocusState.Type == FocusType.SystemMenu)
                 {
                     ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.MENU_SYSTEM_DESTROY, null);
                 }
-                else if (MenuFocusState.Type == FocusType.MENU_PARTIALUI)
+                else if (MenuFocusState.Type == FocusType.PartialMenu)
                 {
                     ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.MENU_PARTIALUI_DESTROY, null);
                 }

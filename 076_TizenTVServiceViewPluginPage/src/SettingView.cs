@@ -401,7 +401,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         private bool TrySetFocus(SystemLayerType layerType, bool defaultFocus, Tile tile = null)
         {
             bool ret = false;
-            SetFocusType focusType = defaultFocus ? SetFocusType.Default : SetFocusType.LastFocus;
+            SetFocusType focusType = defaultFocus ? SetFocusType.InitFocus : SetFocusType.AutoFocus;
             switch (layerType)
             {
                 case SystemLayerType.preview:
