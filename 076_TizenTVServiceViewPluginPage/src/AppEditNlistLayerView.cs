@@ -89,7 +89,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
             // The base call runs before this check, so its effects stay in place even when the
             // tile has no menu and false is returned.
-            if (HasMenu(tile, out System.Collections.Generic.List<MenuItemData> menuData_lst, true) == false)
+            if (HasMenu(tile, out global::System.Collections.Generic.List<MenuItemData> menuData_lst, true) == false)
             {
                 return false;
             }

@@ -9,6 +9,7 @@ using static Tizen.TV.FLUX.Component.Extension.NList;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.ViewPlugin.Common;
 using static Tizen.TV.FLUX.Component.ScrollView.ScrollItemLayout;
+using ScrollTypes = Tizen.TV.FLUX.Component.ScrollView.ScrollItemLayout.ScrollTypes;
 using Key = Tizen.NUI.Key;
 using Touch = Tizen.NUI.Touch;
 

@@ -1057,7 +1057,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             // The source is deactivated only within the first 120 seconds of system uptime. Once
             // uptime is past that, IsNeedStopVideo stays false and the file is never read again. A
             // read or parse failure skips deactivation for this click only.
-            using (System.IO.StreamReader reader = new System.IO.StreamReader("/proc/uptime"))
+            using (global::System.IO.StreamReader reader = new global::System.IO.StreamReader("/proc/uptime"))
             {
                 try
                 {
@@ -1065,7 +1065,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                     string[] uptimeSubs = uptimeStr.Split(' ');
                     // The first field of /proc/uptime is parsed with the invariant culture, so a
                     // comma decimal locale cannot break the parse.
-                    float uptime = float.Parse(uptimeSubs[0], System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture);
+                    float uptime = float.Parse(uptimeSubs[0], global::System.Globalization.NumberStyles.Any, global::System.Globalization.CultureInfo.InvariantCulture);
                     FSLogger.InfoC("current uptime = %f1", f1: uptime);
                     if (uptime > 120)
                     {

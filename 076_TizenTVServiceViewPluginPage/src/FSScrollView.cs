@@ -17,6 +17,7 @@ using Window = Tizen.NUI.Window;
 using Color = Tizen.NUI.Color;
 using View = Tizen.NUI.BaseComponents.View;
 using Layout = Tizen.TV.FLUX.Component.Layout;
+using ScrollableBase = Tizen.TV.FLUX.Component.Extension.ScrollableBase;
 
 namespace Tizen.TV.Service.ViewPlugin.Page
 {

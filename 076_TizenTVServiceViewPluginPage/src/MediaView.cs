@@ -189,7 +189,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
         private void ResetView()
         {
-            System.Collections.Generic.IReadOnlyList<System.Collections.Generic.IReadOnlyList<TileViewModel>> data = vm.GetDataList();
+            global::System.Collections.Generic.IReadOnlyList<global::System.Collections.Generic.IReadOnlyList<TileViewModel>> data = vm.GetDataList();
             if (scrollView.Focused)
             {
                 // Read the focus position before the reset, because Reset replaces the data the

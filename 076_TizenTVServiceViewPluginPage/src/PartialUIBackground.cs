@@ -6,6 +6,7 @@ using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
 using Tizen.TV.Service.ViewPlugin.Common;
 using Tizen.TV.UIFW.UIConfig;
+using Component = Tizen.TV.FLUX.Component.Component;
 
 namespace Tizen.TV.Service.ViewPlugin.Page
 {

@@ -41,8 +41,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         {
             if (playbackKeys == null)
             {
-                playbackKeys = new System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, TVKeyGrabModes>>();
-                playbackKeyNameList.ForEach(key => playbackKeys.Add(new System.Collections.Generic.KeyValuePair<string, TVKeyGrabModes>(key, TVKeyGrabModes.TopmostPositionGrab)));
+                playbackKeys = new global::System.Collections.Generic.List<global::System.Collections.Generic.KeyValuePair<string, TVKeyGrabModes>>();
+                playbackKeyNameList.ForEach(key => playbackKeys.Add(new global::System.Collections.Generic.KeyValuePair<string, TVKeyGrabModes>(key, TVKeyGrabModes.TopmostPositionGrab)));
             }
             return playbackKeys;
         }

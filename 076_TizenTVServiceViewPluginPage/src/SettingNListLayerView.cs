@@ -7,6 +7,7 @@ using Tizen.TV.FLUX.Data;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.ViewPlugin.Common;
 using Tizen.TV.Broadcast.TVService.Types;
+using Component = Tizen.TV.FLUX.Component.Component;
 
 namespace Tizen.TV.Service.ViewPlugin.Page
 {

@@ -69,7 +69,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                     this.edenModel.AddObserver(preloadedViewModel);
                     layerDic.Add(parentTile, preloadedViewModel);
                 }
-                catch (System.InvalidOperationException e)
+                catch (global::System.InvalidOperationException e)
                 {
                     FSLogger.Exception(e);
                 }

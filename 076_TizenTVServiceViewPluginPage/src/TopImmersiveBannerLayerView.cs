@@ -1118,7 +1118,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                     JsonMap jsonMap = new JsonMap();
                     if (jsonMap.Parse(tile.CurrentElement.UiExtensionObject))
                     {
-                        newInterval = uint.Parse(jsonMap.GetValueStr(jsonMap.GetNode("scroll_interval")), System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture);
+                        newInterval = uint.Parse(jsonMap.GetValueStr(jsonMap.GetNode("scroll_interval")), global::System.Globalization.NumberStyles.Any, global::System.Globalization.CultureInfo.InvariantCulture);
                     }
                     jsonMap.Dispose();
                 }
