@@ -56,7 +56,9 @@ namespace Tizen.TV.FLUX.Component.Extension
         public enum LoopMode
         {
             OFF,
-            AUTO
+            AUTO,
+            FIXED_FOCUS,
+            Bounce
         }
 
         /// <summary>
@@ -81,6 +83,9 @@ namespace Tizen.TV.FLUX.Component.Extension
             ItemDragStarted,
             ItemDragFinished,
             EditModeExited,
+            ItemFocusLostForCall,
+            ItemVisibilityChanged,
+            ModeChangedByMouseTouch,
         }
     }
 }

@@ -2,6 +2,7 @@ using Tizen.NUI.BaseComponents;
 using Tizen.TV.FLUX;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.FLUX.Component;
+using Tizen.TV.Service.ViewPlugin.Common;
 using ParentOriginView = Tizen.NUI.ParentOrigin;
 
 namespace Tizen.TV.Service.ViewPlugin.Page

@@ -1209,7 +1209,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
         private void CreateList()
         {
-            baseList = new FSNList(bridge, StyleData.FixedFocus ? LoopMode.FIXED_FOCUS : LoopMode.NONE)
+            baseList = new FSNList(bridge, StyleData.FixedFocus ? LoopMode.FIXED_FOCUS : LoopMode.OFF)
             {
                 Name = LogTag + ".list",
                 UnitSizeHeight = StyleData.LayerHeight,

@@ -656,7 +656,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 FSEventManager.Send(new FSEventManager.FunctionCallback<FSEventManager.Object>(o =>
                 {
                     baseList?.NotifyDataChanged(true);
-                }), null, FSEventManager.Priority.HIGH);
+                }), null, FSEventManager.Priority.High);
             }
         }
 

@@ -200,7 +200,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                         // for tiles leaving it while the list has focus.
                         if (Focused || tileVisible)
                         {
-                            wrapper.UpdateDummyResource();
+                            wrapper.UpdateDummyResource(false);
                         }
                     } 
                 }
@@ -251,7 +251,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                         {
                             if (GetLoadedItemView(g, i) is TileViewWrapper item)
                             {
-                                item.UpdateDummyResource();
+                                item.UpdateDummyResource(false);
                             }
                         }
                     }
@@ -265,7 +265,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                             {
                                 if (item is TileViewWrapper wrapper)
                                 {
-                                    wrapper.UpdateDummyResource(useNulledResource: true);
+                                    wrapper.UpdateDummyResource(dummyResource: true);
                                 }
                             }
                         }

@@ -431,21 +431,21 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                         }
                     }
                     break;
-                case  NList.ListEventType.FocusMovedOut:
+                case  NList.ListEventType.FocusMoveOut:
                     {
                         FocusMoveOut();
                     }
                     break;
-                case  NList.ListEventType.FocusMovedIn:
+                case  NList.ListEventType.FocusMoveIn:
                     {
                         FocusMoveIn();
                         ControlAllLayer(Command.CheckVisibility, new CommandArgs(onShow), -1, -1);
                     }
                     break;
-                case NList.ListEventType.ScrollStarted:
+                case NList.ListEventType.TouchScrollStarted:
                         ControlAllLayer(Command.ScrollStarted);
                         break;
-                case NList.ListEventType.ScrollFinished:
+                case NList.ListEventType.TouchScrollFinished:
                         break;
                 case NList.ListEventType.ItemFocusLostForCall:
                         break;

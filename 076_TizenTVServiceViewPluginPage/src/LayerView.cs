@@ -686,7 +686,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 EraseUtil.DisposeAndErase(ref dimLayout);
                 EraseUtil.DisposeAndEraseTimer(ref keyTimer);
                 EraseUtil.DisposeAndEraseLayout(ref layerBg);
-            }, null, FSEventManager.Priority.Fifo);
+            }, null, FSEventManager.Priority.Low);
         }
         protected void SetLastFocusIndex(int groupIndex, int itemIndex, int offset)
         {

@@ -730,7 +730,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 {
                     // Deferred to the event queue. The lambda reads the field when it runs, so a
                     // view created in the meantime would be the one released.
-                    FSEventManager.Send<FSEventManager.Object>(o => { --CurrentState.ViewPluginLayerCount; layerView?.OnDestroy(); layerView = null; OnLastItemBindRequested = null; }, null, FSEventManager.Priority.Normal);
+                    FSEventManager.Send<FSEventManager.Object>(o => { --CurrentState.ViewPluginLayerCount; layerView?.OnDestroy(); layerView = null; OnLastItemBindRequested = null; }, null, FSEventManager.Priority.Mid);
                 }
 
                 // Cleared at once, so the next bind cannot match the old type or data.

@@ -89,7 +89,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             JsonMap jmap = new JsonMap();
             if (vm.GetRoot()?.CurrentElement?.UiExtensionObject != null && jmap.Parse(vm.GetRoot().CurrentElement.UiExtensionObject))
             {
-                if (jmap.CheckValueBool(jmap.GetNode("show_knox_logo")) == true)
+                if (jmap.CheckValueBool(jmap.GetNode("show_knox_logo"), true) == true)
                 {
                     if (bottomKnoxLogoView == null)
                     {
@@ -635,7 +635,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
             switch (status)
             {
-                case ScrollTypes.Normal:
+                case ScrollTypes.None:
                     backgroundView.SetBGOpacity(1f);
                     break;
                 default:

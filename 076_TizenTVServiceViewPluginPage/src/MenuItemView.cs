@@ -199,7 +199,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                     {
                         Name = "loading",
                         UnitSize = new UnitSize(7, 7),
-                        IndicatorSize = Loading.IndicatorSizeType.SMALL,
+                        IndicatorSize = Loading.IndicatorSizeType.Small,
                         ParentOrigin = ParentOriginView.Center,
                         PivotPoint = PivotPointView.Center,
                         PositionUsesPivotPoint = true

@@ -180,7 +180,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             int toItemIndex = e.param[3];
             switch (e.EventType)
             {
-                case ListEventType.FocusedItemChanged: //Changed
+                case ListEventType.FocusChange: //Changed
                     // A -1 group or item means the list has nothing to focus, for example when it
                     // has no data. That case is handled as focus loss in the else branch.
                     if (toGroupIndex != -1 && toItemIndex != -1)
@@ -215,7 +215,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                             ListFocusLost(); // Case of no data, focus lost
                     }
                     break;
-                case ListEventType.BlurredFocus: //Lost
+                case ListEventType.ItemFocusLost: //Lost
                     if (this.Focused == true)
                     {
                         ListFocusLost();
@@ -229,7 +229,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                     break;
                 // GainedFocus arrives before FocusedItemChanged, so Focused must already be true
                 // when that event checks this.Focused.
-                case ListEventType.GainedFocus://GainedFocus, happens before FocusedItemChanged
+                case ListEventType.ItemFocusGained://GainedFocus, happens before FocusedItemChanged
                     // Any real focus gain clears the dummy marker, so a later blur is not mistaken
                     // for a dummy-focus return.
                     dummyFocus = false;

@@ -115,7 +115,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             topMenuLayout.UnitSizeWidth = VPGUIConfig.WINDOW_WIDTH;
             contentFlexVLayout.Add(topMenuLayout as View);
 
-            (bgFrame as Component).UpdateLayout();
+            (bgFrame as ComponentBase).UpdateLayout();
 
             systemMenuBanner = new SystemMenuBanner();
             topMenuLayout.Add(systemMenuBanner);

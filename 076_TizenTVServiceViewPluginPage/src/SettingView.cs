@@ -407,7 +407,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 case SystemLayerType.preview:
                     if (tile != null)
                     {
-                        ret = currentPreviewListView?.SetFocus(false, tile) ?? false;
+                        ret = currentPreviewListView?.SetFocus(false, tile, false) ?? false;
                     }
                     else
                     {

@@ -7,7 +7,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 {
     internal class SystemCommonNListLayerView : CommonNListLayerView
     {
-        public SystemCommonNListLayerView(MultiLayerViewModel vm) : base(vm)
+        public SystemCommonNListLayerView(MultiLayerViewModel vm) : base(vm, null)
         {
         }
         protected override FocusState FocusState

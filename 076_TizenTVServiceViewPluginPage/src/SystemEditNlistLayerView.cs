@@ -224,7 +224,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             if (CurrentState.FocusedViewType() == MenuFocusState.Type
                 || CurrentState.FocusedViewType() == FocusState.Type)
             {
-                CancelMenuMode();
+                CancelMenuMode(true);
                 baseList.GetFocusedItemIndex(out int groupIndex, out int itemIndex);
                 var tileVM = vm.GetTileViewModel(groupIndex, itemIndex);
                 RequestMove(tileVM?.Tile, false);
@@ -317,7 +317,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 // menu mode is cancelled instead of leaving it half open.
                 if (itemView == null)
                 {
-                    CancelMenuMode();
+                    CancelMenuMode(true);
                     return false;
                 }
 
@@ -355,7 +355,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                                             itemView.Selected = false;
                                         }
 
-                                        TrySetFocus();
+                                        TrySetFocus(SetFocusType.AutoFocus);
                                     }
                                 }
                                 else
@@ -365,7 +365,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
                                 break;
                             default:
-                                CancelMenuMode();
+                                CancelMenuMode(true);
                                 break;
                         }
                     }
@@ -543,7 +543,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                     case "XF86Back":
                     case "XF86KeyQuickSetting":
                         {
-                            if (CancelMenuMode() ||
+                            if (CancelMenuMode(true) ||
                                 CancelMoveMode())
                             {
                                 return true;

@@ -117,7 +117,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             tabListLayout.LayoutParam.Align = Aligns.LeftCenter;
             baseTabListLayout.Add(tabListLayout);
 
-            baseList = new FSNList(bridge, LoopMode.Fix)
+            baseList = new FSNList(bridge, LoopMode.FIXED_FOCUS)
             {
                 Name = LogTag + ".tablist",
                 UnitSize = new UnitSize(itemSize.Width, itemSize.Height),
