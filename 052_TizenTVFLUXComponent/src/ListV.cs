@@ -581,5 +581,8 @@ namespace Tizen.TV.FLUX.Component
                 listBasePreset.List.SetLayoutManager(lLManager);
             }
          }
+    
+        /// <summary>The gap between the list and its scroll bar, in units (kept).</summary>
+        public int ScrollbarGap { get; set; }
     }
 }

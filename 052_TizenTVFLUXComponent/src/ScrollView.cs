@@ -36,6 +36,9 @@ namespace Tizen.TV.FLUX.Component
             }
 
             public ScrollTypes ScrollType { get; set; } = ScrollTypes.CLICK;
+
+            /// <summary>Where the layout is kept in the scroll view (in units) when it scrolls at an offset.</summary>
+            public Tizen.NUI.Vector2 UnitOffset { get; set; } = null;
         }
     }
 }

@@ -51,6 +51,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             POSITION_WITH_TILE_COUNT,
             PAPER_BANNER,
             SOURCE_E,
+            Full,
+            Simple,
         }
         /// <summary>
         /// Shared by all calls: only one timer exists, and only the latest text and position are

@@ -132,6 +132,17 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             return false;
         }
 
+        /// <summary>
+        /// Hides the menu when the focus moves to another type than the menu's (<see cref="CurrentType"/>).
+        /// </summary>
+        public virtual void OnFocusTransition(FocusState oldFocus, FocusState newFocus, bool animate)
+        {
+            if (newFocus?.Type != CurrentType)
+            {
+                HideMenu(animate);
+            }
+        }
+
         public void ShowMenu(bool withAni = true)
         {
             if (buttonListOption == null)

@@ -1,6 +1,7 @@
 using System;
 using System.Text.Json;
 using Tizen.NUI;
+using ServiceManager = Tizen.TV.Service.CoBA.Core.ServiceManager;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;

@@ -710,7 +710,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             {
                 TileViewModel data = bridge.GetDataItem(group, i);
                 FSLogger.DebugC("Tile = %s1, FixedPosition  = %s2", s1: data?.Tile?.ID, s2: data?.CurrentElement?.FixedPosition == true ? "T" : "F");
-                if (data?.Type == TileType.MultiTile || data?.CurrentElement?.FixedPosition == true)
+                if (data?.Type == MultiTileViewModel.MultiTileType || data?.CurrentElement?.FixedPosition == true)
                 {
                     endIndex = i - 1;
                 }
@@ -1198,7 +1198,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 // Launching these tile types resets the controller's current source to Null.
                 if ((string)tv.TileType == "SourceLauncherIcon" || (string)tv.TileType == "IconTitleLauncher")
                 {
-                    Singleton<TVServiceController>.GetInstance().CurrentSource = TVService.Types.Source.Null;
+                    Singleton<TVServiceController>.GetInstance().CurrentSource = TVService.Types.Source.Undefined;
                 }
             }
         }

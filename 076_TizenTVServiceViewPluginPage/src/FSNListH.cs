@@ -12,6 +12,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 {
     public class FSNList : NList
     {
+        /// <summary>Whether the list lays itself out again on changes (kept; the layer view sets it).</summary>
+        public bool NeedUpdateLayout { get; set; } = true;
 
         public FSNList(FSNListBridge bridge = null, LoopMode loopMode = LoopMode.OFF) : base(loopMode, "P_NListH_01")
         {

@@ -244,7 +244,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             mDatas[groupIndex].Insert(itemIndex, data);
             // Exactly one item is reported as inserted. isPrecreation is passed through to the
             // list view unchanged.
-            NotifyDataInserted(groupIndex, itemIndex, itemCount: 1, isPrecreation: isPrecreation);
+            NotifyDataInserted(groupIndex, itemIndex, count: 1, isPrecreation: isPrecreation);
         }
 
         public void Remove(int groupIndex, int itemIndex, bool notify = true, bool motionEnable = false)
@@ -266,7 +266,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             // it in step.
             if (notify)
             {
-                NotifyDataRemoved(groupIndex, itemIndex, itemCount: 1, motionEnable: motionEnable);
+                NotifyDataRemoved(groupIndex, itemIndex, count: 1, motionEnabled: motionEnable);
             }
         }
 

@@ -1154,13 +1154,13 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                     int count = vm.GetTotalCount();
 
                     var pos = new TTSItemPosition(false, count, 0, 0, 0);
-                    ttsData.SetTTSData(global::Tizen.TV.Util.TtsPlayer.Mode.Full, pos, bannerNameText?.Text, null, null, null);
+                    ttsData.SetTTSData(TtsPlayer.Mode.Full, pos, bannerNameText?.Text, null, null, null);
                     data.TileView.OnFocused(tileViewModel, MakeTTS.MakeTtsString(tileViewModel, ttsData, false));
                     isFirst = false;
                 }
                 else
                 {
-                    ttsData.SetTTSData(global::Tizen.TV.Util.TtsPlayer.Mode.Simple, null, null, null, null, null);
+                    ttsData.SetTTSData(TtsPlayer.Mode.Simple, null, null, null, null, null);
                     data.TileView.OnFocused(tileViewModel, MakeTTS.MakeTtsString(tileViewModel, ttsData, false));
                 }
 

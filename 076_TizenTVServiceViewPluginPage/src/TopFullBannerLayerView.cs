@@ -527,7 +527,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         private void CreateBannerTile(int groupIndex, int itemIndex, TileViewModel tile)
         {
             TileView bannerView = null;
-            if (Singleton<ViewPlugin.ViewPluginManager>.GetInstance().Verification(tile.Type))
+            if (Singleton<Tizen.TV.Service.ViewPlugin.ViewPluginManager>.GetInstance().Verification(tile.Type))
             {
                 FSLogger.DebugC("Create View");
                 bannerView = new ViewPluginWrapper(tileViewAttribute);

@@ -776,7 +776,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                     return false;
                 }
 
-                ScrollViewEvent scrollEvent = isNeedTabFocus ? ScrollViewEvent.SetToTabFocus : ScrollViewEvent.ReleaseFocus;
+                ScrollViewEvent scrollEvent = isNeedTabFocus ? ScrollViewEvent.SetToTabFocus : ScrollViewEvent.ReturnFocus;
                 ScrollViewEventHandler.GetInstance().SendDataEvent(scrollEvent, null);
                 Tile_FocusLost(tileViewList[LastFocusItemIndex]);
                 UpdatePagination();

@@ -186,7 +186,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page{
             base.CreateTitleInfo();
 
             title.TextWeight = "QuavilorOneUI_700";
-            title.OverflowOption = OverflowType.TRUNCATE_TO_SINGLE_LINE;
+            title.OverflowOption = TextOverflowOptions.Truncate;
             titleLayout.UpdateLayout();
         }
 
@@ -213,7 +213,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page{
 
             // These fixed title sizes override the preset values from the base update, so the
             // floating card always uses a one-line 28-size title.
-            title.OverflowOption = OverflowType.TRUNCATE_TO_SINGLE_LINE;
+            title.OverflowOption = TextOverflowOptions.Truncate;
             title.PointSize = Constant.T28;
             title.UnitSizeHeight = 6;
             titleLayout.UnitSizeWidth = 78;
@@ -309,7 +309,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page{
                 // With exactly 3 items and a year, only the year is truncated to the width left
                 // after the logo and one gap.
                 if (infoCount == 3 && !string.IsNullOrWhiteSpace(contentDetail.year)) {
-                    year.OverflowOption = OverflowType.TRUNCATE_TO_SINGLE_LINE;
+                    year.OverflowOption = TextOverflowOptions.Truncate;
                     year.UnitSizeWidth = boardWidth - logoLayout.UnitSizeWidth - infoLayout.LayoutParam.ItemGap;
                     infoLayout.UpdateLayout();
                 } else {

@@ -69,5 +69,10 @@ namespace Tizen.TV.FLUX
         }
 
         private bool activated;
+
+        /// <summary>Pauses the blur until <see cref="Resume"/>: it stays as activated.</summary>
+        public void Pause()
+        {
+        }
     }
 }

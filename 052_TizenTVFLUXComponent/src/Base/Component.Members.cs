@@ -245,7 +245,7 @@ namespace Tizen.TV.FLUX.Component
         }
 
         /// <summary>Takes the component's background colour off.</summary>
-        internal void ClearBackground()
+        public void ClearBackground()
         {
             BackgroundColor = new Color(0, 0, 0, 0);
         }

@@ -26,6 +26,7 @@ namespace Tizen.TV.FLUX.Component
         public const int T32 = 32;
         public const int T36 = 36;
         public const int T40 = 40;
+        public const int T42 = 42;
         public const int T44 = 44;
         public const int T48 = 48;
         public const int T52 = 52;
@@ -36,6 +37,8 @@ namespace Tizen.TV.FLUX.Component
         public const int T72 = 72;
         public const int T120 = 120;
         public const int T144 = 144;
+
+        public const string QuavilorOneUI_600 = "QuavilorOneUI_600";
 
         public const float SCALE_ORIGINAL = 1.0f;
         public const float SCALE_FOCUS_IN = 1.1f;

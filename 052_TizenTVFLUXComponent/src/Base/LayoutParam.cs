@@ -62,5 +62,11 @@ namespace Tizen.TV.FLUX.Component
 
         /// <summary>The item's priority among its siblings (kept: no layout here ranks items by it).</summary>
         public int Priority { get; set; }
+
+        /// <summary>The rows and columns of a table layout (kept).</summary>
+        public TableLayoutInfo TableLayoutInfo { get; } = new TableLayoutInfo();
+
+        /// <summary>The item's cell in a table layout (kept).</summary>
+        public TableLayoutItemInfo TableLayoutItemInfo { get; } = new TableLayoutItemInfo();
     }
 }
