@@ -141,7 +141,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 {
                     if (Singleton<ServiceManager>.GetInstance().IsServiceReady("VideoPositionChange"))
                     {
-                        Singleton<ServiceManager>.GetInstance().InvokeService("VideoPositionChange");
+                        Singleton<ServiceManager>.GetInstance().InvokeService("VideoPositionChange", null);
 
                         // The same Up/Down press is fed again with Time = 0 after the service
                         // call, posted through the event manager rather than fed inline. The

@@ -35,14 +35,14 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         /// <summary>
         /// Built lazily once, with every key grabbed in TOP mode.
         /// </summary>
-        private global::System.Collections.Generic.List<global::System.Collections.Generic.KeyValuePair<string, TVKeyGrabModes>> playbackKeys = null;
+        private global::System.Collections.Generic.List<global::System.Collections.Generic.KeyValuePair<string, GrabModes>> playbackKeys = null;
 
-        private global::System.Collections.Generic.List<global::System.Collections.Generic.KeyValuePair<string, TVKeyGrabModes>> GetPlaybackKeyList()
+        private global::System.Collections.Generic.List<global::System.Collections.Generic.KeyValuePair<string, GrabModes>> GetPlaybackKeyList()
         {
             if (playbackKeys == null)
             {
-                playbackKeys = new global::System.Collections.Generic.List<global::System.Collections.Generic.KeyValuePair<string, TVKeyGrabModes>>();
-                playbackKeyNameList.ForEach(key => playbackKeys.Add(new global::System.Collections.Generic.KeyValuePair<string, TVKeyGrabModes>(key, TVKeyGrabModes.TopmostPositionGrab)));
+                playbackKeys = new global::System.Collections.Generic.List<global::System.Collections.Generic.KeyValuePair<string, GrabModes>>();
+                playbackKeyNameList.ForEach(key => playbackKeys.Add(new global::System.Collections.Generic.KeyValuePair<string, GrabModes>(key, GrabModes.TopmostPositionGrab)));
             }
             return playbackKeys;
         }

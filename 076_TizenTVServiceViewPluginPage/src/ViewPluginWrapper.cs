@@ -66,7 +66,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             if (rootViewPlugin != null)
             {
                 
-                rootViewPlugin.SizeChangedEvent -= SizeChanged;
+                rootViewPlugin.SizeChanged -= OnRootViewPluginSizeChanged;
                 rootViewPlugin.DoActionEvent -= DoAction;
 
                 // Unsubscribing happens at once even when destruction is deferred, so a dying
@@ -168,9 +168,9 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             if (rootViewPlugin != null)
             {
                 
-                rootViewPlugin.SizeChangedEvent += SizeChanged;
+                rootViewPlugin.SizeChanged += OnRootViewPluginSizeChanged;
                 rootViewPlugin.DoActionEvent += DoAction;
-                rootViewPlugin.OnViewPluginEvent += ViewPluginEvent;
+                rootViewPlugin.ViewPluginEvent += OnRootViewPluginEvent;
 
                 Tizen.TV.Service.ViewPlugin.Page.CurrentState.ViewPluginTileCount++;
             }
@@ -208,6 +208,16 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         {
             rootViewPlugin.UpdateAttribute(attribute);
         }
+        private void OnRootViewPluginSizeChanged(object sender, EventArgs e)
+        {
+            SizeChanged();
+        }
+
+        private void OnRootViewPluginEvent(ViewPluginBase viewPlugin, string sendData)
+        {
+            ViewPluginEvent(sendData);
+        }
+
         public void UpdateViewPlugin(JObject obj)
         {
             rootViewPlugin.Update(obj);
