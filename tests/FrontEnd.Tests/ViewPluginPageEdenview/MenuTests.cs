@@ -1,0 +1,58 @@
+using System.Collections.Generic;
+using Tizen.Applications;
+using Tizen.NUI.BaseComponents;
+using Tizen.TV.Service.CoBA.BPI;
+using Tizen.TV.Service.CoBA.Common;
+using Tizen.TV.Service.ViewPlugin.Page;
+using Xunit;
+
+namespace FrontEnd.Tests.ViewPluginPageEdenview
+{
+    public class MenuTests
+    {
+        private static List<MenuItemData> Items(params string[] titles)
+        {
+            var items = new List<MenuItemData>();
+            foreach (string title in titles)
+            {
+                items.Add(new MenuItemData(new MenuItem { Title = title }));
+            }
+            return items;
+        }
+
+        [Fact]
+        public void TileMenuIsRebuiltOnlyForAnotherTileWidthOrItems()
+        {
+            DB.Initialize("org.test.coba-db", new ServiceApplication().DirectoryInfo);
+            var tile = new View();
+            List<MenuItemData> items = Items("Move", "Remove");
+            var menu = new SystemMenu(items, tile, 20, 30);
+
+            Assert.False(menu.NeedUpdateMenu(items, tile, 20, 30));
+            Assert.False(menu.NeedUpdateMenu(Items("Move", "Remove"), tile, 25, 30));
+            Assert.True(menu.NeedUpdateMenu(items, new View(), 20, 30));
+            Assert.True(menu.NeedUpdateMenu(null, tile, 20, 30));
+            Assert.True(menu.NeedUpdateMenu(items, tile, 45, 30));
+            Assert.True(menu.NeedUpdateMenu(Items("Move", "Add"), tile, 20, 30));
+        }
+
+        [Fact]
+        public void MenuShowsAndHidesWithItsItemsAndEndsWithDestroyed()
+        {
+            DB.Initialize("org.test.coba-db", new ServiceApplication().DirectoryInfo);
+            int shown = 0, hidden = 0, destroyed = 0;
+            List<MenuItemData> items = Items("Move");
+            items[0].Show = () => shown++;
+            items[0].Hide = () => hidden++;
+            var menu = new SystemMenu(items, new View(), 20, 30) { Destroyed = () => destroyed++ };
+
+            menu.ShowMenu(false);
+            Assert.True(menu.FlagShow);
+            menu.HideMenu(false);
+            Assert.False(menu.FlagShow);
+            menu.Dispose();
+
+            Assert.Equal((1, 1, 1), (shown, hidden, destroyed));
+        }
+    }
+}
