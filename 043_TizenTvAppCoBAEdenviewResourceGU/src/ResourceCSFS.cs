@@ -76,6 +76,9 @@ namespace Tizen.Tv.App.CoBA.Edenview.ResourceGUI
             SETTINGS_REMOTE_KEY_GUIDE_SC,
             GUIDE_POPUP_MSG_CSFS_ASK_AND_ANSWER,
             APPS_SIDE_VIEW_TITLE,
+            INCLUDED,
+            FOCUS,
+            LIST,
         }
 
         /// <summary>
@@ -156,7 +159,10 @@ namespace Tizen.Tv.App.CoBA.Edenview.ResourceGUI
                 case TextType.TXT_POSITION_D_D:
                 case TextType.SETTINGS_REMOTE_KEY_GUIDE_SC:
                 case TextType.GUIDE_POPUP_MSG_CSFS_ASK_AND_ANSWER:
-                case TextType.APPS_SIDE_VIEW_TITLE: label = type.ToString(); break;
+                case TextType.APPS_SIDE_VIEW_TITLE:
+                case TextType.INCLUDED:
+                case TextType.FOCUS:
+                case TextType.LIST: label = type.ToString(); break;
                 // Only reachable for an enum value with no case above. The placeholder key is then
                 // looked up like any other key.
                 default:

@@ -1,6 +1,7 @@
 using System;
 using System.Text.Json;
 using Tizen.NUI;
+using ServiceManager = Tizen.TV.Service.CoBA.Core.ServiceManager;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
@@ -9,6 +10,7 @@ using static Tizen.TV.FLUX.Component.Extension.NList;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.ViewPlugin.Common;
 using static Tizen.TV.FLUX.Component.ScrollView.ScrollItemLayout;
+using ScrollTypes = Tizen.TV.FLUX.Component.ScrollView.ScrollItemLayout.ScrollTypes;
 using Key = Tizen.NUI.Key;
 using Touch = Tizen.NUI.Touch;
 
@@ -139,7 +141,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 {
                     if (Singleton<ServiceManager>.GetInstance().IsServiceReady("VideoPositionChange"))
                     {
-                        Singleton<ServiceManager>.GetInstance().InvokeService("VideoPositionChange");
+                        Singleton<ServiceManager>.GetInstance().InvokeService("VideoPositionChange", null);
 
                         // The same Up/Down press is fed again with Time = 0 after the service
                         // call, posted through the event manager rather than fed inline. The
@@ -1208,7 +1210,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
         private void CreateList()
         {
-            baseList = new FSNList(bridge, StyleData.FixedFocus ? LoopMode.FIXED_FOCUS : LoopMode.NONE)
+            baseList = new FSNList(bridge, StyleData.FixedFocus ? LoopMode.FIXED_FOCUS : LoopMode.OFF)
             {
                 Name = LogTag + ".list",
                 UnitSizeHeight = StyleData.LayerHeight,

@@ -12,6 +12,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 {
     public class FSNList : NList
     {
+        /// <summary>Whether the list lays itself out again on changes (kept; the layer view sets it).</summary>
+        public bool NeedUpdateLayout { get; set; } = true;
 
         public FSNList(FSNListBridge bridge = null, LoopMode loopMode = LoopMode.OFF) : base(loopMode, "P_NListH_01")
         {
@@ -200,7 +202,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                         // for tiles leaving it while the list has focus.
                         if (Focused || tileVisible)
                         {
-                            wrapper.UpdateDummyResource();
+                            wrapper.UpdateDummyResource(false);
                         }
                     } 
                 }
@@ -251,7 +253,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                         {
                             if (GetLoadedItemView(g, i) is TileViewWrapper item)
                             {
-                                item.UpdateDummyResource();
+                                item.UpdateDummyResource(false);
                             }
                         }
                     }
@@ -265,7 +267,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                             {
                                 if (item is TileViewWrapper wrapper)
                                 {
-                                    wrapper.UpdateDummyResource(useNulledResource: true);
+                                    wrapper.UpdateDummyResource(dummyResource: true);
                                 }
                             }
                         }

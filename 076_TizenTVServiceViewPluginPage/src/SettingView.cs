@@ -401,13 +401,13 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         private bool TrySetFocus(SystemLayerType layerType, bool defaultFocus, Tile tile = null)
         {
             bool ret = false;
-            SetFocusType focusType = defaultFocus ? SetFocusType.Default : SetFocusType.LastFocus;
+            SetFocusType focusType = defaultFocus ? SetFocusType.InitFocus : SetFocusType.AutoFocus;
             switch (layerType)
             {
                 case SystemLayerType.preview:
                     if (tile != null)
                     {
-                        ret = currentPreviewListView?.SetFocus(false, tile) ?? false;
+                        ret = currentPreviewListView?.SetFocus(false, tile, false) ?? false;
                     }
                     else
                     {

@@ -776,7 +776,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                     return false;
                 }
 
-                ScrollViewEvent scrollEvent = isNeedTabFocus ? ScrollViewEvent.SetToTabFocus : ScrollViewEvent.ReleaseFocus;
+                ScrollViewEvent scrollEvent = isNeedTabFocus ? ScrollViewEvent.SetToTabFocus : ScrollViewEvent.ReturnFocus;
                 ScrollViewEventHandler.GetInstance().SendDataEvent(scrollEvent, null);
                 Tile_FocusLost(tileViewList[LastFocusItemIndex]);
                 UpdatePagination();
@@ -1118,7 +1118,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                     JsonMap jsonMap = new JsonMap();
                     if (jsonMap.Parse(tile.CurrentElement.UiExtensionObject))
                     {
-                        newInterval = uint.Parse(jsonMap.GetValueStr(jsonMap.GetNode("scroll_interval")), System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture);
+                        newInterval = uint.Parse(jsonMap.GetValueStr(jsonMap.GetNode("scroll_interval")), global::System.Globalization.NumberStyles.Any, global::System.Globalization.CultureInfo.InvariantCulture);
                     }
                     jsonMap.Dispose();
                 }

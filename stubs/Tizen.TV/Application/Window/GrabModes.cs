@@ -5,5 +5,6 @@ namespace Tizen.TV.Application.Window
     {
         Shared,
         Exclusive,
+        TopmostPositionGrab,
     }
 }
