@@ -10,7 +10,7 @@
 //              parents, the tap detectors)
 //   tree       the window's shown views, one a line, indented by depth: type, Name, "text" where the view has one,
 //              and * on the focused view
-// Pause hides the window and resume shows it again.
+// Pause hides the window and resume shows it again; the window gets the focus from the loop after the resume.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -66,6 +66,8 @@ namespace Tizen.NUI
         {
             GetDefaultWindow().Show();
             base.OnResume();
+            // The window manager focuses the shown window after the app's resume has returned.
+            Post(GetDefaultWindow().ReportFocus);
         }
 
         protected override void OnWait(int milliseconds)

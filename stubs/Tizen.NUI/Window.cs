@@ -73,7 +73,7 @@ namespace Tizen.NUI
         public event EventHandler<KeyEventArgs> KeyEvent;
         public event EventHandler<ResizedEventArgs> Resized;
 
-        /// <summary>Raised when the window takes the focus (shown while it accepts it) or loses it (hidden).</summary>
+        /// <summary>Raised when the window takes the focus (from the main loop once shown or resumed, while it accepts it) or loses it (hidden).</summary>
         public event EventHandler<FocusChangedEventArgs> FocusChanged;
 
         public string Title { get; set; } = "";
@@ -151,7 +151,7 @@ namespace Tizen.NUI
             if (visible) return;
             visible = true;
             VisibilityChanged?.Invoke(this, new VisibilityChangedEventArgs { Visibility = true });
-            if (acceptFocus) FocusChanged?.Invoke(this, new FocusChangedEventArgs { FocusGained = true });
+            Tizen.Applications.CoreApplication.Post(ReportFocus);
         }
 
         public void Hide()
@@ -159,6 +159,7 @@ namespace Tizen.NUI
             if (!visible) return;
             visible = false;
             VisibilityChanged?.Invoke(this, new VisibilityChangedEventArgs { Visibility = false });
+            focused = false;
             FocusChanged?.Invoke(this, new FocusChangedEventArgs { FocusGained = false });
         }
 
@@ -339,6 +340,16 @@ namespace Tizen.NUI
             if (consumed) return;
             KeyEvent?.Invoke(this, new KeyEventArgs { Key = key });
             if (key.State == Key.StateType.Down) FocusManager.Instance.MoveFocus(key.KeyPressedName);
+        }
+
+        private bool focused;
+
+        /// <summary>The window manager gives the focus to the shown window that accepts it and has it not yet.</summary>
+        internal void ReportFocus()
+        {
+            if (!visible || !acceptFocus || focused) return;
+            focused = true;
+            FocusChanged?.Invoke(this, new FocusChangedEventArgs { FocusGained = true });
         }
     }
 }

@@ -195,7 +195,8 @@ void CMemoryFree(void *memory)
 
 #define P ((program *)handle)
 
-char *HCProgramTitle(void *handle) { return handle ? copy(P->title) : NULL; }
+/* No programme (a failed look-up hands out no handle) has an empty title: its callers read a title as a string. */
+char *HCProgramTitle(void *handle) { return copy(handle ? P->title : ""); }
 char *HCProgramDetail(void *handle) { return handle ? copy(P->detail) : NULL; }
 char *HCProgramGetGuidance(void *handle) { return handle ? copy(P->guidance) : NULL; }
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using Xunit;
 
@@ -89,6 +90,18 @@ namespace FrontEnd.Tests.ChannelList
         }
 
         [Fact]
+        public void OnceTheWindowHasTheFocusTheCurrentChannelIsFocused()
+        {
+            string[] lines = Run(null, "wait 300", "tree", "exit");
+
+            Assert.Contains(lines, l => l.Contains("AfterOnResume") && l.EndsWith("> End"));
+            // The focused view is the tile of the current channel (7).
+            int focused = Array.FindIndex(lines, l => l.Trim().StartsWith("TextTileSingleLine") && l.EndsWith(" *"));
+            Assert.True(focused >= 0);
+            Assert.Contains(lines.Skip(focused).Take(12), l => l.Trim() == "TextBox MainText \"7\"");
+        }
+
+        [Fact]
         public void BackHidesTheList()
         {
             string[] lines = Run(null, "XF86Back", "wait 100", "exit");
@@ -108,7 +121,7 @@ namespace FrontEnd.Tests.ChannelList
 
                 Assert.Contains(lines, l => l.EndsWith("> channels=0"));
                 Assert.Contains(lines, l => l.Trim() == "Component_L_FlexV_7714C5F6 Component_L_FlexV_7714C5F6");
-                Assert.Contains(lines, l => l.Trim() == "ButtonBasicText _componentC_ButtonBasicText_01_C51E46B4 \"Scan now\"");
+                Assert.Contains(lines, l => l.Trim() == "ButtonBasicText _componentC_ButtonBasicText_01_C51E46B4 \"Scan now\" *");
                 Assert.Contains(lines, l => l.Trim() == "ButtonBasicText _componentC_ButtonBasicText_01_5574D3C7 \"Cancel\"");
                 Assert.DoesNotContain(lines, l => l.Contains("_componentP_ListV_01_11C5F317"));
             }

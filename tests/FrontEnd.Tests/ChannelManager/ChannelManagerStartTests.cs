@@ -75,9 +75,9 @@ namespace FrontEnd.Tests.ChannelManager
         }
 
         [Fact]
-        public void StartShowsTheMainScreenAndDownMovesAlongTheButtons()
+        public void StartShowsTheMainScreenWithTheCurrentChannelFocused()
         {
-            var (ended, lines) = Run("wait 1500", "tree", "Down", "wait 200", "tree", "exit");
+            var (ended, lines) = Run("wait 1500", "tree", "exit");
 
             Assert.True(ended);
             Assert.DoesNotContain(lines, l => l.Contains("Unhandled exception"));
@@ -85,9 +85,12 @@ namespace FrontEnd.Tests.ChannelManager
             Assert.Contains(lines, l => l.Trim() == "TextBox _componentC_TextBoxSingleLine_01_E3A989EA \"Ch channels\"");
             Assert.Contains(lines, l => l.Trim() == "TextBox MainText \"All\"");
             Assert.Contains(lines, l => l.Contains("ButtonBasicText _componentC_ButtonBasicText_01_510834BD \"Search\""));
-            // With no channel in its list yet, the focus starts on the first button and Down moves it to the next one.
-            Assert.Contains(lines, l => l.Trim() == "ButtonBasicText _componentC_ButtonBasicText_01_CD4863F8 \"Com change number abbr 13\" *");
-            Assert.Contains(lines, l => l.Trim() == "ButtonBasicText _componentC_ButtonBasicText_01_CF5254BA \"Restore kr channel\" *");
+            // Once the window has the focus the list holds the three channels, none selected, with the current one
+            // (7) focused.
+            Assert.Contains(lines, l => l.Trim() == "TextBox _componentC_TextBoxSingleLine_01_783B55DF \"Com selected colon 0/3\"");
+            int focused = Array.FindIndex(lines, l => l.Trim().StartsWith("TextTileSingleLine") && l.EndsWith(" *"));
+            Assert.True(focused >= 0);
+            Assert.Contains(lines.Skip(focused).Take(12), l => l.Trim() == "TextBox MainText \"7\"");
             // Its menu items are disabled for the settings app while it runs.
             Assert.Contains(lines, l => l.Contains("DisableMenuItem"));
         }
