@@ -1,5 +1,5 @@
 // Stand-in for the OS UI toolkit (Tizen.NUI): a callback for each frame drawn, which reads and sets the views' place,
-// size, scale and colour by their ID. No frame is drawn here, so OnUpdate is never called; the reads and sets work on
+// size, scale and colour by their ID. OnUpdate is called on the main loop's frames (Window); the reads and sets work on
 // the views of the windows.
 using Tizen.NUI.BaseComponents;
 

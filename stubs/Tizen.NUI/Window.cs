@@ -5,7 +5,7 @@ using Tizen.NUI.BaseComponents;
 
 namespace Tizen.NUI
 {
-    public class Window : BaseHandle
+    public partial class Window : BaseHandle
     {
         private static Window instance;
         private readonly List<Layer> layers = new List<Layer>();
@@ -205,7 +205,7 @@ namespace Tizen.NUI
 
         internal Rectangle InputRegion { get; private set; }
 
-        public RenderingBehaviorType RenderingBehavior { get; set; } = RenderingBehaviorType.IfRequired;
+        public RenderingBehaviorType RenderingBehavior { get => renderingBehavior; set => RenderContinuously(renderingBehavior = value); }
 
         /// <summary>Asks for frames to be drawn for the seconds given; nothing is drawn here.</summary>
         public void KeepRendering(float durationSeconds) { }
@@ -243,10 +243,11 @@ namespace Tizen.NUI
         /// <summary>Kept until the next frame is drawn; no frame is drawn here.</summary>
         public void AddFrameRenderedCallback(FrameCallbackType callback, int frameId) => renderedCallbacks.Add(new KeyValuePair<FrameCallbackType, int>(callback, frameId));
 
-        /// <summary>Called for each frame drawn (with the views below the one given, or all); no frame is drawn here.</summary>
+        /// <summary>Called for each frame drawn (with the views below the one given, or all); asks for a frame.</summary>
         public void AddFrameUpdateCallback(FrameUpdateCallbackInterface frameUpdateCallback, View rootView = null)
         {
             if (frameUpdateCallback != null && !updateCallbacks.Contains(frameUpdateCallback)) updateCallbacks.Add(frameUpdateCallback);
+            RequestFrame();
         }
 
         public void RemoveFrameUpdateCallback(FrameUpdateCallbackInterface frameUpdateCallback) => updateCallbacks.Remove(frameUpdateCallback);

@@ -110,14 +110,17 @@ namespace FrontEnd.Tests.VirtualRemote
         }
 
         [Fact]
-        public void APinFieldGetsTheNumberPadOnItsOwn()
+        public void APinFieldGetsTheNumberPadOnItsOwnAndRightFocusesTheNextNumber()
         {
-            string[] lines = Run(new[] { "wait 500", "tree", "exit" }, "type=NumPad_PIN", "cmd=show");
+            string[] lines = Run(new[] { "wait 500", "tree", "Right", "wait 300", "exit" }, "type=NumPad_PIN", "cmd=show");
 
             Assert.Contains(lines, l => l.Contains("category=NumericPadSolo, layout=NumPadSolo_PIN"));
             Assert.Contains(lines, l => l.Trim().StartsWith("NumericPadSoloView"));
             Assert.DoesNotContain(lines, l => l.Trim().StartsWith("MainPadsContentPageView"));
             Assert.Contains(lines, l => l.EndsWith("memory/function-osd/number_pad_show=1"));
+            Assert.Contains(lines, l => l.Trim().StartsWith("NumericItemIconView"));
+            int moved = Array.FindIndex(lines, l => l.EndsWith("FocusChange from [0,5] to [0,6]"));
+            Assert.True(moved >= 0 && Array.FindLastIndex(lines, l => l.Contains("[SETFOCUS] SetFocus is called")) > moved);
         }
 
         [Fact]
