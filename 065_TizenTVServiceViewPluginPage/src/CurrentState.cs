@@ -20,7 +20,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             /// Normal is pinned to 0. The rest follow in declaration order.
             /// </summary>
             Normal = 0, FromLayer, FromBottom, FromSidebar, Resume,
-            Quick, Default
+            Quick, Default,
+            AP_SCREEN_SAVER_AUTO, AutoplayLayer4, ListFocus
         }
 
         public static void ShowFinishedInvoke()

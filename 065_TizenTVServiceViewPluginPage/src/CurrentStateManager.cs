@@ -4,5 +4,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
     public static class CurrentStateManager
     {
         public static Tile SelectedPageTile { get; set; }
+
+        /// <summary>The page tile focused last (null before any).</summary>
+        public static Tile FocusedPageTile { get; set; }
     }
 }

@@ -9,5 +9,12 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         Supported,
         NotSupported,
         PortraitEnabled,
+        Dim,
+        FOCUSED,
+        Full,
+        NonRecentApp,
+        NotRunning,
+        Partial,
+        SHOWN_WITH_RECENTAPP,
     }
 }

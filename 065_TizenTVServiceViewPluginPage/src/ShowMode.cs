@@ -12,5 +12,14 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         SystemLauncher,
         PartialUI,
         PartialUIWithHome,
+        FULLSCREEN_MENU,
+        Hidden,
+        MODE_APP,
+        MODE_IMMERSIVEBANNER,
+        MULTI_SCREEN,
+        Multiview,
+        PARTIAL_MENU_LAUNCH_FULLSCREEN_MENU,
+        PARTIAL_MENU_LAUNCH_SYSTEM_MENU,
+        SourceBar,
     }
 }

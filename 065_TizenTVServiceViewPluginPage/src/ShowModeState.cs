@@ -8,5 +8,10 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         None,
         Partial,
         Full,
+        DIM,
+        Primary,
+        STATE_SHOWN,
+        SubPrimary,
+        eHide,
     }
 }

@@ -6,5 +6,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
     public enum SidebarState
     {
         None,
+        Expand,
+        Hiding,
+        Shown,
     }
 }

@@ -9,10 +9,13 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         public object param1;   // determined by type
         public object param2;   // determined by type
 
-        public ViewEventArgs(object param1, object param2 = null)
+        public bool IsAboveComponent;   // the focus comes from above the component (a recent-app move)
+
+        public ViewEventArgs(object param1, object param2 = null, bool IsAboveComponent = false)
         {
             this.param1 = param1;
             this.param2 = param2;
+            this.IsAboveComponent = IsAboveComponent;
         }
     }
 

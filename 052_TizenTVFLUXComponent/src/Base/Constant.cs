@@ -26,6 +26,7 @@ namespace Tizen.TV.FLUX.Component
         public const int T32 = 32;
         public const int T36 = 36;
         public const int T40 = 40;
+        public const int T42 = 42;
         public const int T44 = 44;
         public const int T48 = 48;
         public const int T52 = 52;

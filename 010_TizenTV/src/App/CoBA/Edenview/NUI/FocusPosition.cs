@@ -215,7 +215,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.MOVE_FOCUS_TO_SIDEBAR, null);
                 return true;
             }
-            else if (CurrentState.ShownWithRecentApp == RecentAppSupportType.PARTIAL)
+            else if (CurrentState.ShownWithRecentApp == RecentAppSupportType.Partial)
             {
                 // When shown with partial recent apps, the show state is promoted from "partial"
                 // to "full" unless focus was last on the recent PIG tile. That tile keeps the

@@ -258,7 +258,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             FSLogger.DebugC("OnNotify %s1", args.ToString());
             switch (args.Type)
             {
-                case PageEventArgs.PageEventType.UpdateItem:
+                case PageEventArgs.PageEventType.ViewModelUpdateItem:
                     {
                         homeController.OnUpdateItem(args.GroupIndex, args.ItemIndex, args.Tile);
 
@@ -291,15 +291,15 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     }
                     break;
 
-                case PageEventArgs.PageEventType.RemoveItem:
+                case PageEventArgs.PageEventType.ViewModelRemoveItem:
                     homeController.OnRemoveItem(args.GroupIndex, args.ItemIndex);
                     break;
 
-                case PageEventArgs.PageEventType.InsertTile:
+                case PageEventArgs.PageEventType.ViewModelInsertItem:
                     homeController.OnInsertTile(args.GroupIndex, args.ItemIndex, args.Tile);
                     break;
 
-                case PageEventArgs.PageEventType.DataUpdateAll:
+                case PageEventArgs.PageEventType.ViewModelReset:
                     homeController.ResetViews();
                     break;
 
@@ -1236,7 +1236,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 switch (currentFocus)
                 {
                     case TPage.FocusType.PartialPage:
-                    case TPage.FocusType.Fullscreen:
+                    case TPage.FocusType.FullScreen:
                         TPage.ViewEventHandler.GetInstance().SendViewEvent(TPage.ViewEvent.OnReadyFirstFocus, false);
                         break;
                     default:

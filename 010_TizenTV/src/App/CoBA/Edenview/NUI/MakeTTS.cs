@@ -25,7 +25,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             }
 
             string tts_string = "";
-            if (mode == TtsPlayer.Mode.INIT)
+            if (mode == TtsPlayer.Mode.FirstPlay)
             {
                 // INIT mode opens with the menu name, followed by the category count when that
                 // count is above zero.

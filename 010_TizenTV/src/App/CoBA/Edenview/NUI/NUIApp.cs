@@ -1316,7 +1316,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 }
                 if (IsProjectorReady && IsFinishSplashAni && IsAvocReady)
                 {
-                    if (Singleton<AudioFeedback>.GetInstance().Play(AudioFeedback.Pattern.HOMEOPEN))
+                    if (Singleton<AudioFeedback>.GetInstance().Play(AudioFeedback.Pattern.Home_Open))
                     {
                         FSLogger.Info("Success ===> Play!!!");
                         IsPulseAudioReady = true;
@@ -1347,7 +1347,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 }
                 if (IsFinishSplashAni && IsAvocReady)
                 {
-                    if (Singleton<AudioFeedback>.GetInstance().Play(AudioFeedback.Pattern.HOMEOPEN))
+                    if (Singleton<AudioFeedback>.GetInstance().Play(AudioFeedback.Pattern.Home_Open))
                     {
                         FSLogger.Info("Success ===> Play!!!");
                         IsPulseAudioReady = true;
@@ -1433,7 +1433,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 // between ends the attempt, so the sound never plays late over another app.
                 while (CurrentState.Shown)
                 {
-                    if (Singleton<AudioFeedback>.GetInstance().Play(AudioFeedback.Pattern.HOMEOPEN))
+                    if (Singleton<AudioFeedback>.GetInstance().Play(AudioFeedback.Pattern.Home_Open))
                     {
                         FSLogger.Info("Success ===> Play!!!");
                         IsPulseAudioReady = true;

@@ -149,7 +149,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 Singleton<IPCManager>.GetInstance().FocusedItemIndex(focusedItemIndex);
                 // Must run before FirstFocus is cleared, since that flag picks INIT or FOCUS mode
                 // for the speech.
-                tileView.OnFocused(viewData, MakeTTS.MakeTtsString(viewData, FirstFocus ? TtsPlayer.Mode.INIT : TtsPlayer.Mode.FOCUS, totalItemCount, focusedItemIndex));
+                tileView.OnFocused(viewData, MakeTTS.MakeTtsString(viewData, FirstFocus ? TtsPlayer.Mode.FirstPlay : TtsPlayer.Mode.ContentInfo, totalItemCount, focusedItemIndex));
                 FirstFocus = false;
                 viewData.Tile?.InvokeFocused();
             }

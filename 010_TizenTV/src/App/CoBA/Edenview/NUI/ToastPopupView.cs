@@ -70,7 +70,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 // Play TTS
                 // IMAGE, ALERT popup일때는 ttsPlay 지시한 자리에서 wait(global 요청이면 안함)
                 TtsPlayer.Play(toastPopup.Message(),
-                    MessageBoxView.Instance.IsWaitToastPopup ? TtsPlayer.ContentPosition.TOP : TtsPlayer.ContentPosition.BELOW);
+                    MessageBoxView.Instance.IsWaitToastPopup ? TtsPlayer.ContentPosition.Front : TtsPlayer.ContentPosition.Back);
             }
             else
             {
@@ -135,7 +135,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 // Play TTS
                 // ALERT popup일때는 ttsPlay 지시한 자리에서 wait(global 요청이면 안함)
                 TtsPlayer.Play(toastPopup.Message(),
-                    MessageBoxView.Instance.IsWaitToastPopup ? TtsPlayer.ContentPosition.TOP : TtsPlayer.ContentPosition.BELOW);
+                    MessageBoxView.Instance.IsWaitToastPopup ? TtsPlayer.ContentPosition.Front : TtsPlayer.ContentPosition.Back);
 
                 // Run Timer
                 timer.Interval = GetInterval(toastPopup.ToastPosition(), toastPopup.Timeout());

@@ -1385,8 +1385,8 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             FSLogger.DebugC("%s1", FSLogger.GetEnumName(moveMode));
             switch (moveMode)
             {
-                case MoveMode.MODE_MOVE_CANCELED:
-                case MoveMode.MODE_MOVE:
+                case MoveMode.Cancel:
+                case MoveMode.Finish:
                     {
                         CurrentState.CurrentFocusDirection = FocusMoveDirection.FORWARD;
                         CurrentState.MovingState = false;
