@@ -1,8 +1,8 @@
 namespace Tizen.TV.Service.ViewPlugin.Page
 {
     /// <summary>
-    /// How the focus goes to the page (the home's <c>SetFocusToPage</c>, <see cref="ViewEvent.SET_FOCUS_TO"/>,
-    /// <see cref="ViewEvent.SetFocus"/>): its default place, its main tile, a tile by id, by a direction key, ...
+    /// Where the focus goes when it is set on the page: the default or main list, a tile by its ID, the direction
+    /// key's neighbour, the screen savers page, the accelerator or the page's controllable list.
     /// </summary>
     public enum SetFocusToPageType
     {
@@ -10,8 +10,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         Main,
         SFP_TILEID,
         SFP_DPADKEY,
+        PAGE_SCREENSAVERS,
         Accelerator,
         ControllableList,
-        PAGE_SCREENSAVERS,
     }
 }
