@@ -36,7 +36,8 @@ namespace Tizen.TV.FLUX.Component
         public override void Add(View child)
         {
             base.Add(child);
-            UpdateLayout();
+            // The layout's own placing; a subclass's update (and its update events) runs when it is asked for.
+            LayoutChildren();
         }
 
         /// <summary>Adds the child at the place among the children (0 the first).</summary>
@@ -51,6 +52,11 @@ namespace Tizen.TV.FLUX.Component
         public void AddToFirst(View child) => Insert(0, child);
 
         public override void UpdateLayout()
+        {
+            LayoutChildren();
+        }
+
+        private void LayoutChildren()
         {
             List<ComponentBase> items = new List<ComponentBase>(ChildComponents);
             if (LayoutParam.Rearrange == RearrangeRules.ShownOnly)

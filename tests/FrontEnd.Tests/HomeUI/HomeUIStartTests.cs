@@ -7,8 +7,9 @@ using Xunit;
 namespace FrontEnd.Tests.HomeUI
 {
     /// <summary>The home UI started as a program (its Main on the headless loop) with the boot launch request: it takes
-    /// the request (a cold boot) and asks its presentation data for the first screen (s/firstscreen). It gets two seconds
-    /// of its loop, then is told to exit; a process still running after that is ended here.</summary>
+    /// the request (a cold boot), builds its full view (the sidebar with its category list, the category and system
+    /// layouts) and asks its presentation data for the first screen (s/firstscreen). It gets two seconds of its loop, then
+    /// is told to exit; its worker threads keep the process, which is ended here once the loop's end is logged.</summary>
     public class HomeUIStartTests
     {
         private static string ProgramPath()
@@ -41,23 +42,42 @@ namespace FrontEnd.Tests.HomeUI
             start.ArgumentList.Add("entry_point=booting");
             start.ArgumentList.Add("__TVCONTEXT_PREV_APP__=com.quavilor.tv.home.sidebar");
             var log = new System.Collections.Concurrent.ConcurrentQueue<string>();
+            var terminated = new System.Threading.ManualResetEventSlim();
             using (Process program = Process.Start(start))
             {
                 program.OutputDataReceived += (s, e) => { if (e.Data != null) log.Enqueue(e.Data); };
-                program.ErrorDataReceived += (s, e) => { if (e.Data != null) log.Enqueue(e.Data); };
+                program.ErrorDataReceived += (s, e) =>
+                {
+                    if (e.Data == null)
+                    {
+                        return;
+                    }
+                    log.Enqueue(e.Data);
+                    if (e.Data.Contains("> Terminated Tizen.Tv.App.CoBA.Edenview.NUI"))
+                    {
+                        terminated.Set();
+                    }
+                };
                 program.BeginOutputReadLine();
                 program.BeginErrorReadLine();
                 program.StandardInput.WriteLine("wait 2000");
+                program.StandardInput.WriteLine("tree");
                 program.StandardInput.WriteLine("exit");
                 program.StandardInput.Close();
-                if (!program.WaitForExit(90000))
+                bool ended = terminated.Wait(90000);
+                if (!program.WaitForExit(3000))
                 {
                     program.Kill();
                 }
                 program.WaitForExit();
+                Assert.True(ended, string.Join("\n", log.Where(l => l.StartsWith("E/") || l.Contains("Exception")).Take(40)));
             }
 
             string all = string.Join("\n", log);
+            Assert.DoesNotContain("Exception !!!", all);
+            Assert.Contains("FSRootLayout sidebarRootLayout", all);
+            Assert.Contains("SideBarListV Category", all);
+            Assert.Contains("FSRootLayout systemRootLayout", all);
             Assert.Contains(" => entry_point, booting", all);
             Assert.Contains("DBLoading = s/firstscreen", all);
         }
