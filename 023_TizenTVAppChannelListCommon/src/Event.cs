@@ -198,6 +198,21 @@ namespace Tizen.TV.App.ChannelList.Common
         /// </summary>
         SignalServiceListChanged,
 
+        // The channel manager's (003) events that no name above means:
+        AddChannelsPopupClosed,
+        ChannelLockChangeRequested,
+        ChannelRenamed,
+        ChannelsCopied,
+        CurrentChannelInfoUpdated,
+        EditFinished,
+        StartServiceUpdate,
+        EndServiceUpdate,
+        RefreshChannelsAfterSourceScan,
+        HidePopup,
+        BixbyShowInfoPopup,
+        UpdateViewButtonStatus,
+        UpdateTitle,
+        WindowResized,
         /// <summary>
         /// Switches the mouse data spy on or off (#param bool)
         /// </summary>

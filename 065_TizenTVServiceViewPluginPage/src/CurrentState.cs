@@ -6,7 +6,7 @@ using Tizen.NUI;
 using Tizen.TV.Application;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
-using Tizen.TV.FLUX.Component.ScrollView;
+using static Tizen.TV.FLUX.Component.ScrollView;
 using Tizen.TV.FLUX;
 using Tizen.TV.Service.CoBA.BPI;
 
@@ -20,7 +20,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             /// Normal is pinned to 0. The rest follow in declaration order.
             /// </summary>
             Normal = 0, FromLayer, FromBottom, FromSidebar, Resume,
-            Quick, Default,
+            Quick, Default, AfterShow,
             AP_SCREEN_SAVER_AUTO, AutoplayLayer4, ListFocus
         }
 

@@ -17,6 +17,7 @@ using Window = Tizen.NUI.Window;
 using Color = Tizen.NUI.Color;
 using View = Tizen.NUI.BaseComponents.View;
 using Layout = Tizen.TV.FLUX.Component.Layout;
+using ScrollableBase = Tizen.TV.FLUX.Component.Extension.ScrollableBase;
 
 namespace Tizen.TV.Service.ViewPlugin.Page
 {
@@ -430,21 +431,21 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                         }
                     }
                     break;
-                case  NList.ListEventType.FocusMovedOut:
+                case  NList.ListEventType.FocusMoveOut:
                     {
                         FocusMoveOut();
                     }
                     break;
-                case  NList.ListEventType.FocusMovedIn:
+                case  NList.ListEventType.FocusMoveIn:
                     {
                         FocusMoveIn();
                         ControlAllLayer(Command.CheckVisibility, new CommandArgs(onShow), -1, -1);
                     }
                     break;
-                case NList.ListEventType.ScrollStarted:
+                case NList.ListEventType.TouchScrollStarted:
                         ControlAllLayer(Command.ScrollStarted);
                         break;
-                case NList.ListEventType.ScrollFinished:
+                case NList.ListEventType.TouchScrollFinished:
                         break;
                 case NList.ListEventType.ItemFocusLostForCall:
                         break;

@@ -38,6 +38,8 @@ namespace Tizen.TV.FLUX.Component
         public const int T120 = 120;
         public const int T144 = 144;
 
+        public const string QuavilorOneUI_600 = "QuavilorOneUI_600";
+
         public const float SCALE_ORIGINAL = 1.0f;
         public const float SCALE_FOCUS_IN = 1.1f;
         public const float SCALE_IMAGE_FOCUS_IN = 1.1f;

@@ -32,5 +32,18 @@ namespace Tizen.TV.FLUX.Component
     
         /// <summary>Whether the main image takes the overlay colour of MainImageThemeOverlayColorPreset in place of its own colours.</summary>
         public bool MainImageUseOverlayColor { get; set; }
+
+        /// <summary>The colour preset of the tile's background plate.</summary>
+        public string ThemeBackgroundColorPreset
+        {
+            get => preset?.ThemeBackgroundColorPreset;
+            set
+            {
+                if (preset != null)
+                {
+                    preset.ThemeBackgroundColorPreset = value;
+                }
+            }
+        }
     }
 }

@@ -55,6 +55,11 @@ namespace Tizen.TV.FLUX.Component
 
         private Aligns? itemAlign;
 
+        /// <summary>How the margin area is sized (kept).</summary>
+        public MarginAreaPolicy MarginAreaPolicy { get; set; } = MarginAreaPolicy.None;
+
+        /// <summary>How what does not fit is omitted (kept).</summary>
+        public OmissionRules Omission { get; set; } = OmissionRules.None;
         /// <summary>The space kept free outside the edges, in units (made when first asked).</summary>
         internal NativeMargin Margin => margin ??= new NativeMargin();
 
@@ -62,5 +67,11 @@ namespace Tizen.TV.FLUX.Component
 
         /// <summary>The item's priority among its siblings (kept: no layout here ranks items by it).</summary>
         public int Priority { get; set; }
+
+        /// <summary>The rows and columns of a table layout (kept).</summary>
+        public TableLayoutInfo TableLayoutInfo { get; } = new TableLayoutInfo();
+
+        /// <summary>The item's cell in a table layout (kept).</summary>
+        public TableLayoutItemInfo TableLayoutItemInfo { get; } = new TableLayoutItemInfo();
     }
 }

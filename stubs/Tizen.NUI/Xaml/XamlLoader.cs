@@ -156,6 +156,12 @@ namespace Tizen.NUI.Xaml
                 : typeArguments.Split(',').Select(t => ResolveType(t.Trim(), context)).ToArray();
             if (arguments.Length > 0) name += "`" + arguments.Length;
             Type type = XamlTypes.Find(element.NamespaceURI, name, context.Assembly);
+            int dot = name.IndexOf('.');
+            if (type == null && dot > 0)
+            {
+                // A nested type written Outer.Inner (as a list's ListBase.ClippingArea).
+                type = XamlTypes.Find(element.NamespaceURI, name.Substring(0, dot), context.Assembly)?.GetNestedType(name.Substring(dot + 1));
+            }
             if (type == null) throw new XamlParseException($"Type {element.Name} not found");
             return arguments.Length > 0 ? type.MakeGenericType(arguments) : type;
         }
@@ -173,9 +179,10 @@ namespace Tizen.NUI.Xaml
             foreach (ConstructorInfo constructor in type.GetConstructors())
             {
                 ParameterInfo[] parameters = constructor.GetParameters();
-                if (parameters.Length != arguments.Length) continue;
-                if (parameters.Where((p, i) => arguments[i] == null ? p.ParameterType.IsValueType : !p.ParameterType.IsInstanceOfType(arguments[i])).Any()) continue;
-                return constructor.Invoke(arguments);
+                // Parameters past the arguments given take their defaults (as a compiled constructor call does).
+                if (parameters.Length < arguments.Length || parameters.Skip(arguments.Length).Any(p => !p.IsOptional)) continue;
+                if (parameters.Take(arguments.Length).Where((p, i) => arguments[i] == null ? p.ParameterType.IsValueType : !p.ParameterType.IsInstanceOfType(arguments[i])).Any()) continue;
+                return constructor.Invoke(arguments.Concat(parameters.Skip(arguments.Length).Select(p => p.DefaultValue)).ToArray());
             }
             throw new XamlParseException($"No constructor of {type} takes the x:Arguments given");
         }
@@ -217,7 +224,8 @@ namespace Tizen.NUI.Xaml
             {
                 object value = Create(children[0], context, parents);
                 object current = ReadMember(instance, property);
-                if (current != null && !(value is IEnumerable) && (current is IList || current is IDictionary || current is ResourceDictionary))
+                if (current != null && !(value is IEnumerable) && (current is IList || current is IDictionary || current is ResourceDictionary
+                    || (current is IEnumerable && !current.GetType().IsInstanceOfType(value))))
                     AddChild(current, value, children[0].GetAttribute("Key", XamlTypes.LanguageNamespace));
                 else SetValue(instance, property, value);
                 return;

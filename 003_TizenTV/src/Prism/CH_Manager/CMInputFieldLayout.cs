@@ -51,7 +51,7 @@ namespace Tizen.TV.Prism.CH_Manager
         /// Order matters: the component tree must exist before InitializeAppLogic runs, and layout
         /// is computed only after both.
         /// </summary>
-        public CMInputFieldLayout(Tizen.NUI.Layer parent, LayoutTypes types, bool enableDefaultBackground) : base(parent, types, enableDefaultBackground)
+        public CMInputFieldLayout(Tizen.NUI.Layer parent, LayoutTypes types = LayoutTypes.Frame, bool enableDefaultBackground = false) : base(parent, types, enableDefaultBackground)
         {
             InitializeComponent();
 
@@ -138,21 +138,21 @@ namespace Tizen.TV.Prism.CH_Manager
             this.Layout_1_1_3 = Layout_1_1_3;
             this.CounterTextBox = CounterTextBox;
             (mCMInputFieldLayout as global::Tizen.TV.FLUX.Component.RootLayout).Name = "CMInputFieldLayout";
-            var rootLayoutParam = new global::Tizen.TV.FLUX.Component.RootLayoutParam(global::Tizen.TV.FLUX.Component.LayoutTypes.Horizontal);
+            var rootLayoutParam = new global::Tizen.TV.FLUX.Component.RootLayoutParam(global::Tizen.TV.FLUX.Component.LayoutTypes.Linear);
             rootLayoutParam.Align = global::Tizen.TV.FLUX.Component.Aligns.Center;
             rootLayoutParam.ItemGap = (((int)1));
             (mCMInputFieldLayout as global::Tizen.TV.FLUX.Component.RootLayout).LayoutParam = rootLayoutParam;
             (Layout_1_1 as global::Tizen.TV.FLUX.Component.Layout).Name = "Layout_1_1";
             (Layout_1_1 as global::Tizen.TV.FLUX.Component.Layout).UnitSize = ((UnitSize)new Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("181, 17"));
             (Layout_1_1 as global::Tizen.TV.FLUX.Component.Layout).MaximumUnitSize = ((UnitSize)new Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("181, 17"));
-            var layout_1_1Param = new global::Tizen.TV.FLUX.Component.FluxLayoutParam();
+            var layout_1_1Param = new global::Tizen.TV.FLUX.Component.LayoutParam();
             layout_1_1Param.Align = global::Tizen.TV.FLUX.Component.Aligns.Center;
             layout_1_1Param.Padding = (global::Tizen.TV.FLUX.Component.Padding)new global::Tizen.TV.FLUX.Component.PaddingTypeConverter().ConvertFromInvariantString("0, 0, 2, 0");
             (Layout_1_1 as global::Tizen.TV.FLUX.Component.Layout).LayoutParam = layout_1_1Param;
             (Layout_1_1_2 as global::Tizen.TV.FLUX.Component.Layout).Name = "Layout_1_1_2";
             (Layout_1_1_2 as global::Tizen.TV.FLUX.Component.Layout).UnitSize = ((UnitSize)new Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("148, 17"));
-            var layout_1_1_2Param = new global::Tizen.TV.FLUX.Component.FluxLayoutParam(global::Tizen.TV.FLUX.Component.LayoutTypes.Vertical);
-            layout_1_1_2Param.Align = global::Tizen.TV.FLUX.Component.Aligns.Start;
+            var layout_1_1_2Param = new global::Tizen.TV.FLUX.Component.RootLayoutParam(global::Tizen.TV.FLUX.Component.LayoutTypes.FlexV);
+            layout_1_1_2Param.Align = global::Tizen.TV.FLUX.Component.Aligns.TopLeft;
             (Layout_1_1_2 as global::Tizen.TV.FLUX.Component.Layout).LayoutParam = layout_1_1_2Param;
             (DescriptionTextBox as global::Tizen.TV.FLUX.Component.TextBox).Name = "DescriptionTextBox";
             (DescriptionTextBox as global::Tizen.TV.FLUX.Component.TextBox).UnitSize = ((UnitSize)new Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("115, 5"));
@@ -172,14 +172,14 @@ namespace Tizen.TV.Prism.CH_Manager
             (InputField as global::Tizen.TV.FLUX.Component.InputFieldStack).Name = "InputField";
             (InputField as global::Tizen.TV.FLUX.Component.InputFieldStack).UnitSize = ((UnitSize)new Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("115, 9"));
             (InputField as global::Tizen.TV.FLUX.Component.InputFieldStack).HintText = ("Enter the key you want to search...");
-            (InputField as global::Tizen.TV.FLUX.Component.InputFieldStack).LabelPropertyMap = new System.Collections.Generic.Dictionary<string, object> { { "UnitSizeWidth", (((int)24)) }, {"UnitPadding", new Tizen.NUI.Extents(((ushort)0), ((ushort)0), ((ushort)0), ((ushort)1))} };
-            (InputField as global::Tizen.TV.FLUX.Component.InputFieldStack).AdditionalInfoPropertyMap = new System.Collections.Generic.Dictionary<string, object> { { "ThemeTextColorPreset", ("CP_Info190") } };
+            (InputField as global::Tizen.TV.FLUX.Component.InputFieldStack).LabelPropertyMap = new global::System.Collections.Generic.Dictionary<string, object> { { "UnitSizeWidth", (((int)24)) }, {"UnitPadding", new Tizen.NUI.Extents(((ushort)0), ((ushort)0), ((ushort)0), ((ushort)1))} };
+            (InputField as global::Tizen.TV.FLUX.Component.InputFieldStack).AdditionalInfoPropertyMap = new global::System.Collections.Generic.Dictionary<string, object> { { "ThemeTextColorPreset", ("CP_Info190") } };
             (Layout_1_1_2 as global::Tizen.TV.FLUX.Component.Layout).Add(InputField as global::Tizen.TV.FLUX.Component.InputFieldStack);
             (Layout_1_1 as global::Tizen.TV.FLUX.Component.Layout).Add(Layout_1_1_2 as global::Tizen.TV.FLUX.Component.Layout);
             (Layout_1_1_3 as global::Tizen.TV.FLUX.Component.Layout).Name = "Layout_1_1_3";
             (Layout_1_1_3 as global::Tizen.TV.FLUX.Component.Layout).UnitSize = ((UnitSize)new Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("32, 17"));
-            var layout_1_1_3Param = new global::Tizen.TV.FLUX.Component.FluxLayoutParam(global::Tizen.TV.FLUX.Component.LayoutTypes.Vertical);
-            layout_1_1_3Param.Align = global::Tizen.TV.FLUX.Component.Aligns.End;
+            var layout_1_1_3Param = new global::Tizen.TV.FLUX.Component.RootLayoutParam(global::Tizen.TV.FLUX.Component.LayoutTypes.FlexV);
+            layout_1_1_3Param.Align = global::Tizen.TV.FLUX.Component.Aligns.RightCenter;
             layout_1_1_3Param.Padding = (global::Tizen.TV.FLUX.Component.Padding)new global::Tizen.TV.FLUX.Component.PaddingTypeConverter().ConvertFromInvariantString("1, 0, 0, 0");
             (Layout_1_1_3 as global::Tizen.TV.FLUX.Component.Layout).LayoutParam = layout_1_1_3Param;
             (CounterTextBox as global::Tizen.TV.FLUX.Component.TextBox).Name = "CounterTextBox";

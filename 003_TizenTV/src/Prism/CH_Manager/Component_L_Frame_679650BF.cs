@@ -8,7 +8,7 @@ using Tizen.TV;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.UIFW.UIConfig;
-using ChannelManagerTextResources;
+using Tizen.TV.App.ChannelList.ChannelManagerTextResources;
 using Tizen.TV.NUI.VideoWindowControl;
 using View = Tizen.NUI.BaseComponents.View;
 
@@ -34,7 +34,7 @@ namespace Tizen.TV.Prism.CH_Manager
         /// Runs the build-time UI construction first, so the named parts exist before properties,
         /// app logic and the layout pass use them.
         /// </summary>
-        public Component_L_Frame_679650BF() : base(LayoutTypes.AbsoluteLayout)
+        public Component_L_Frame_679650BF() : base(LayoutTypes.Absolute)
         {
             InitializeComponent();
             SetProperties();

@@ -52,7 +52,7 @@ namespace Tizen.TV.Prism.CH_Manager
         /// InitializeAppLogic may then touch the child fields, and UpdateLayout runs last so it
         /// measures the finished tree.
         /// </summary>
-        public Info_Area2_L_FlexH_61D87E63() : base(global::Tizen.TV.FLUX.Component.LayoutTypes.FlexRow)
+        public Info_Area2_L_FlexH_61D87E63() : base(global::Tizen.TV.FLUX.Component.LayoutTypes.FlexH)
         {
             InitializeComponent();
             SetProperties();
@@ -107,27 +107,27 @@ namespace Tizen.TV.Prism.CH_Manager
         IsCreateByXaml = true,
     };
             global::Tizen.TV.FLUX.Component.TextBox _componentC_TextBoxSingleLine_01_ABDC2642Arg2 =
-    new global::Tizen.TV.FLUX.Component.TextBox(name: "C_TextBoxSingleLine_01")
+    new global::Tizen.TV.FLUX.Component.TextBox(preset: "C_TextBoxSingleLine_01")
     {
         IsCreateByXaml = true,
     };
             global::Tizen.TV.FLUX.Component.Layout _componentL_FlexH_F1AC0318Arg2 =
-    new global::Tizen.TV.FLUX.Component.Layout(global::Tizen.TV.FLUX.Component.LayoutTypes.FlexRow)
+    new global::Tizen.TV.FLUX.Component.Layout(global::Tizen.TV.FLUX.Component.LayoutTypes.FlexH)
     {
         IsCreateByXaml = true,
     };
             global::Tizen.TV.FLUX.Component.ProgressBarWide _componentC_ProgressBarWide_02_4339AEF3Arg2 =
-    new global::Tizen.TV.FLUX.Component.ProgressBarWide(name: "C_ProgressBarWide_02")
+    new global::Tizen.TV.FLUX.Component.ProgressBarWide(preset: "C_ProgressBarWide_02")
     {
         IsCreateByXaml = true,
     };
             global::Tizen.TV.FLUX.Component.TextBox _componentC_TextBoxSingleLine_01_1878E83AArg2 =
-    new global::Tizen.TV.FLUX.Component.TextBox(name: "C_TextBoxSingleLine_01")
+    new global::Tizen.TV.FLUX.Component.TextBox(preset: "C_TextBoxSingleLine_01")
     {
         IsCreateByXaml = true,
     };
             global::Tizen.TV.FLUX.Component.Layout _componentL_FlexH_5B7F7189Arg2 =
-    new global::Tizen.TV.FLUX.Component.Layout(global::Tizen.TV.FLUX.Component.LayoutTypes.FlexRow)
+    new global::Tizen.TV.FLUX.Component.Layout(global::Tizen.TV.FLUX.Component.LayoutTypes.FlexH)
     {
         IsCreateByXaml = true,
     };
@@ -206,15 +206,15 @@ namespace Tizen.TV.Prism.CH_Manager
             this.UnitSize = (global::Tizen.TV.FLUX.UnitSize)new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("182, 5");
             this.MinimumUnitSize = (global::Tizen.TV.FLUX.UnitSize)new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("182, -99999");
             this.MaximumUnitSize = (global::Tizen.TV.FLUX.UnitSize)new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("182, -99999");
-            this.LayoutParam = new global::Tizen.TV.FLUX.Component.RootLayoutParam(global::Tizen.TV.FLUX.Component.LayoutTypes.FlexRow)
+            this.LayoutParam = new global::Tizen.TV.FLUX.Component.RootLayoutParam(global::Tizen.TV.FLUX.Component.LayoutTypes.FlexH)
             {
-                Align = global::Tizen.TV.FLUX.Component.Aligns.HCenter,
+                Align = global::Tizen.TV.FLUX.Component.Aligns.Center,
                 ItemGap = (int)1,
-                WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Exact,
-                HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Aspect,
+                WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed,
+                HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed,
                 ExpandWidthToUIArea = false,
-                MarginAreaPolicy = global::Tizen.TV.FLUX.Component.MarginAreaPolicy.ExpandMargin,
-                Rearrange = global::Tizen.TV.FLUX.Component.RearrangeRules.HideAtGap,
+                MarginAreaPolicy = global::Tizen.TV.FLUX.Component.MarginAreaPolicy.NoLimited,
+                Rearrange = global::Tizen.TV.FLUX.Component.RearrangeRules.ShownOnly,
                 Omission = global::Tizen.TV.FLUX.Component.OmissionRules.None,
                 Padding = new global::Tizen.TV.FLUX.Component.Padding
                 {
@@ -250,12 +250,12 @@ namespace Tizen.TV.Prism.CH_Manager
                 FileName = "epg_lbs_logo_tvplus.webp",
                 IsAppResource = true,
             }).ProvideValue(_componentC_ImageBox_01_F73C3C4AProvider);
-            _componentC_ImageBox_01_F73C3C4AArg2.ScaleType = global::Tizen.TV.FLUX.Component.ImageBox.ScaleTypes.AspectFit;
+            _componentC_ImageBox_01_F73C3C4AArg2.ScaleType = global::Tizen.TV.FLUX.Component.ImageBox.ScaleTypes.Fit;
             _componentC_ImageBox_01_F73C3C4AArg2.CropToMask = true;
             _componentC_ImageBox_01_F73C3C4AArg2.LayoutParam = new global::Tizen.TV.FLUX.Component.LayoutItemParam
             {
-                WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Aspect,
-                HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Aspect,
+                WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed,
+                HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed,
             };
             this.Add(_componentC_ImageBox_01_F73C3C4AArg2);
             _componentC_TextBoxSingleLine_01_ABDC2642Arg2.Name = "_componentC_TextBoxSingleLine_01_ABDC2642";
@@ -263,7 +263,7 @@ namespace Tizen.TV.Prism.CH_Manager
             _componentC_TextBoxSingleLine_01_ABDC2642Arg2.MinimumUnitSize = (global::Tizen.TV.FLUX.UnitSize)new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("0, 0");
             _componentC_TextBoxSingleLine_01_ABDC2642Arg2.MaximumUnitSize = (global::Tizen.TV.FLUX.UnitSize)new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("108, 0");
             _componentC_TextBoxSingleLine_01_ABDC2642Arg2.Text = "Program Info Area | Program Info Area | Program Info Area | ";
-            _componentC_TextBoxSingleLine_01_ABDC2642Arg2.PointSize = 24f;
+            _componentC_TextBoxSingleLine_01_ABDC2642Arg2.PointSize = 24;
             _componentC_TextBoxSingleLine_01_ABDC2642Arg2.ThemeTextColorChip = "CC_Basic160";
             _componentC_TextBoxSingleLine_01_ABDC2642Arg2.TextWeight = "QuavilorOneUI_400";
             _componentC_TextBoxSingleLine_01_ABDC2642Arg2.HorizontalAlign = global::Tizen.NUI.HorizontalAlignment.Begin;
@@ -271,8 +271,8 @@ namespace Tizen.TV.Prism.CH_Manager
             _componentC_TextBoxSingleLine_01_ABDC2642Arg2.OverflowOption = 3;
             _componentC_TextBoxSingleLine_01_ABDC2642Arg2.LayoutParam = new global::Tizen.TV.FLUX.Component.LayoutItemParam
             {
-                WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Exact,
-                HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Aspect,
+                WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed,
+                HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed,
                 Omission = global::Tizen.TV.FLUX.Component.OmissionRules.None,
             };
             _componentC_TextBoxSingleLine_01_ABDC2642Arg2.UnitPadding = new global::Tizen.NUI.Extents
@@ -287,15 +287,15 @@ namespace Tizen.TV.Prism.CH_Manager
             _componentL_FlexH_F1AC0318Arg2.UnitSize = (global::Tizen.TV.FLUX.UnitSize)new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("18, 5");
             _componentL_FlexH_F1AC0318Arg2.MinimumUnitSize = (global::Tizen.TV.FLUX.UnitSize)new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("-99999, -99999");
             _componentL_FlexH_F1AC0318Arg2.MaximumUnitSize = (global::Tizen.TV.FLUX.UnitSize)new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("-99999, -99999");
-            _componentL_FlexH_F1AC0318Arg2.LayoutParam = new global::Tizen.TV.FLUX.Component.RootLayoutParam(global::Tizen.TV.FLUX.Component.LayoutTypes.FlexRow)
+            _componentL_FlexH_F1AC0318Arg2.LayoutParam = new global::Tizen.TV.FLUX.Component.RootLayoutParam(global::Tizen.TV.FLUX.Component.LayoutTypes.FlexH)
             {
-                Align = global::Tizen.TV.FLUX.Component.Aligns.HCenter,
+                Align = global::Tizen.TV.FLUX.Component.Aligns.Center,
                 ItemGap = (int)1,
-                WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.FitToChildren,
-                HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Aspect,
+                WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Wrap,
+                HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed,
                 ExpandWidthToUIArea = false,
-                MarginAreaPolicy = global::Tizen.TV.FLUX.Component.MarginAreaPolicy.ExpandMargin,
-                Rearrange = global::Tizen.TV.FLUX.Component.RearrangeRules.HideAtGap,
+                MarginAreaPolicy = global::Tizen.TV.FLUX.Component.MarginAreaPolicy.NoLimited,
+                Rearrange = global::Tizen.TV.FLUX.Component.RearrangeRules.ShownOnly,
                 Omission = global::Tizen.TV.FLUX.Component.OmissionRules.None,
                 Padding = new global::Tizen.TV.FLUX.Component.Padding
                 {
@@ -305,7 +305,7 @@ namespace Tizen.TV.Prism.CH_Manager
                     Left = default(int),
                 },
             };
-            _componentC_ProgressBarWide_02_4339AEF3Arg2.RootLayoutAlignment = global::Tizen.TV.FLUX.Component.Aligns.Bottom;
+            _componentC_ProgressBarWide_02_4339AEF3Arg2.RootLayoutAlignment = global::Tizen.TV.FLUX.Component.Aligns.BottomCenter;
             _componentC_ProgressBarWide_02_4339AEF3Arg2.RootLayoutItemGap = (int)2;
             _componentC_ProgressBarWide_02_4339AEF3Arg2.RootLayoutPadding = new global::Tizen.TV.FLUX.Component.Padding
             {
@@ -320,8 +320,8 @@ namespace Tizen.TV.Prism.CH_Manager
             _componentC_ProgressBarWide_02_4339AEF3Arg2.MaximumUnitSize = (global::Tizen.TV.FLUX.UnitSize)new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("18, 0");
             _componentC_ProgressBarWide_02_4339AEF3Arg2.LayoutParam = new global::Tizen.TV.FLUX.Component.LayoutItemParam
             {
-                WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Aspect,
-                HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Aspect,
+                WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed,
+                HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed,
                 ExpandWidthToUIArea = false,
             };
             _componentL_FlexH_F1AC0318Arg2.Add(_componentC_ProgressBarWide_02_4339AEF3Arg2);
@@ -331,7 +331,7 @@ namespace Tizen.TV.Prism.CH_Manager
             _componentC_TextBoxSingleLine_01_1878E83AArg2.MinimumUnitSize = (global::Tizen.TV.FLUX.UnitSize)new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("0, 0");
             _componentC_TextBoxSingleLine_01_1878E83AArg2.MaximumUnitSize = (global::Tizen.TV.FLUX.UnitSize)new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("0, 0");
             _componentC_TextBoxSingleLine_01_1878E83AArg2.Text = " | ";
-            _componentC_TextBoxSingleLine_01_1878E83AArg2.PointSize = 24f;
+            _componentC_TextBoxSingleLine_01_1878E83AArg2.PointSize = 24;
             _componentC_TextBoxSingleLine_01_1878E83AArg2.ThemeTextColorChip = "CC_Basic160";
             _componentC_TextBoxSingleLine_01_1878E83AArg2.TextWeight = "QuavilorOneUI_400";
             _componentC_TextBoxSingleLine_01_1878E83AArg2.HorizontalAlign = global::Tizen.NUI.HorizontalAlignment.Begin;
@@ -339,8 +339,8 @@ namespace Tizen.TV.Prism.CH_Manager
             _componentC_TextBoxSingleLine_01_1878E83AArg2.OverflowOption = 1;
             _componentC_TextBoxSingleLine_01_1878E83AArg2.LayoutParam = new global::Tizen.TV.FLUX.Component.LayoutItemParam
             {
-                WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Exact,
-                HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Aspect,
+                WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed,
+                HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed,
                 Omission = global::Tizen.TV.FLUX.Component.OmissionRules.None,
             };
             _componentC_TextBoxSingleLine_01_1878E83AArg2.UnitPadding = new global::Tizen.NUI.Extents
@@ -355,15 +355,15 @@ namespace Tizen.TV.Prism.CH_Manager
             _componentL_FlexH_5B7F7189Arg2.UnitSize = (global::Tizen.TV.FLUX.UnitSize)new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("35, 5");
             _componentL_FlexH_5B7F7189Arg2.MinimumUnitSize = (global::Tizen.TV.FLUX.UnitSize)new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("35, -99999");
             _componentL_FlexH_5B7F7189Arg2.MaximumUnitSize = (global::Tizen.TV.FLUX.UnitSize)new global::Tizen.TV.FLUX.UnitSizeTypeConverter().ConvertFromInvariantString("35, -99999");
-            _componentL_FlexH_5B7F7189Arg2.LayoutParam = new global::Tizen.TV.FLUX.Component.RootLayoutParam(global::Tizen.TV.FLUX.Component.LayoutTypes.FlexRow)
+            _componentL_FlexH_5B7F7189Arg2.LayoutParam = new global::Tizen.TV.FLUX.Component.RootLayoutParam(global::Tizen.TV.FLUX.Component.LayoutTypes.FlexH)
             {
-                Align = global::Tizen.TV.FLUX.Component.Aligns.HCenter,
+                Align = global::Tizen.TV.FLUX.Component.Aligns.Center,
                 ItemGap = (int)1,
-                WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Exact,
-                HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Aspect,
+                WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed,
+                HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed,
                 ExpandWidthToUIArea = false,
-                MarginAreaPolicy = global::Tizen.TV.FLUX.Component.MarginAreaPolicy.ExpandMargin,
-                Rearrange = global::Tizen.TV.FLUX.Component.RearrangeRules.HideAtGap,
+                MarginAreaPolicy = global::Tizen.TV.FLUX.Component.MarginAreaPolicy.NoLimited,
+                Rearrange = global::Tizen.TV.FLUX.Component.RearrangeRules.ShownOnly,
                 Omission = global::Tizen.TV.FLUX.Component.OmissionRules.None,
                 Padding = new global::Tizen.TV.FLUX.Component.Padding
                 {
@@ -399,17 +399,17 @@ namespace Tizen.TV.Prism.CH_Manager
                 FileName = "i_icon_info_dynamicadd.svg",
                 IsAppResource = false,
             }).ProvideValue(_componentC_ImageBox_01_1BE1B6BCProvider);
-            _componentC_ImageBox_01_1BE1B6BCArg2.ScaleType = global::Tizen.TV.FLUX.Component.ImageBox.ScaleTypes.Stretch;
+            _componentC_ImageBox_01_1BE1B6BCArg2.ScaleType = global::Tizen.TV.FLUX.Component.ImageBox.ScaleTypes.Fill;
             _componentC_ImageBox_01_1BE1B6BCArg2.CropToMask = true;
             _componentC_ImageBox_01_1BE1B6BCArg2.LayoutParam = new global::Tizen.TV.FLUX.Component.LayoutItemParam
             {
-                WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Exact,
-                HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Aspect,
+                WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed,
+                HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed,
             };
             ((global::Tizen.TV.FLUX.Component.ThemeColor)_componentC_ImageBox_01_1BE1B6BCArg2.GetValue(global::Tizen.TV.FLUX.Component.Component.ThemeColorProperty)).Add(new global::Tizen.TV.FLUX.Component.KeyValueOfThemeColor
             {
                 PropertyName = "OverlayColor",
-                ColorType = global::Tizen.TV.FLUX.Component.ThemeColorType.ChipCode,
+                ColorType = global::Tizen.TV.FLUX.Component.ThemeColorType.Chip,
                 ColorValue = "CC_Basic160",
             });
             _componentL_FlexH_5B7F7189Arg2.Add(_componentC_ImageBox_01_1BE1B6BCArg2);
@@ -439,17 +439,17 @@ namespace Tizen.TV.Prism.CH_Manager
                 FileName = "i_icon_info_169.svg",
                 IsAppResource = false,
             }).ProvideValue(_componentC_ImageBox_01_2A4C461DProvider);
-            _componentC_ImageBox_01_2A4C461DArg2.ScaleType = global::Tizen.TV.FLUX.Component.ImageBox.ScaleTypes.Stretch;
+            _componentC_ImageBox_01_2A4C461DArg2.ScaleType = global::Tizen.TV.FLUX.Component.ImageBox.ScaleTypes.Fill;
             _componentC_ImageBox_01_2A4C461DArg2.CropToMask = true;
             _componentC_ImageBox_01_2A4C461DArg2.LayoutParam = new global::Tizen.TV.FLUX.Component.LayoutItemParam
             {
-                WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Exact,
-                HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Aspect,
+                WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed,
+                HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed,
             };
             ((global::Tizen.TV.FLUX.Component.ThemeColor)_componentC_ImageBox_01_2A4C461DArg2.GetValue(global::Tizen.TV.FLUX.Component.Component.ThemeColorProperty)).Add(new global::Tizen.TV.FLUX.Component.KeyValueOfThemeColor
             {
                 PropertyName = "OverlayColor",
-                ColorType = global::Tizen.TV.FLUX.Component.ThemeColorType.ChipCode,
+                ColorType = global::Tizen.TV.FLUX.Component.ThemeColorType.Chip,
                 ColorValue = "CC_Basic160",
             });
             _componentL_FlexH_5B7F7189Arg2.Add(_componentC_ImageBox_01_2A4C461DArg2);
@@ -479,17 +479,17 @@ namespace Tizen.TV.Prism.CH_Manager
                 FileName = "i_icon_info_1080p.svg",
                 IsAppResource = false,
             }).ProvideValue(_componentC_ImageBox_01_46CB547CProvider);
-            _componentC_ImageBox_01_46CB547CArg2.ScaleType = global::Tizen.TV.FLUX.Component.ImageBox.ScaleTypes.Stretch;
+            _componentC_ImageBox_01_46CB547CArg2.ScaleType = global::Tizen.TV.FLUX.Component.ImageBox.ScaleTypes.Fill;
             _componentC_ImageBox_01_46CB547CArg2.CropToMask = true;
             _componentC_ImageBox_01_46CB547CArg2.LayoutParam = new global::Tizen.TV.FLUX.Component.LayoutItemParam
             {
-                WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Exact,
-                HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Aspect,
+                WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed,
+                HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed,
             };
             ((global::Tizen.TV.FLUX.Component.ThemeColor)_componentC_ImageBox_01_46CB547CArg2.GetValue(global::Tizen.TV.FLUX.Component.Component.ThemeColorProperty)).Add(new global::Tizen.TV.FLUX.Component.KeyValueOfThemeColor
             {
                 PropertyName = "OverlayColor",
-                ColorType = global::Tizen.TV.FLUX.Component.ThemeColorType.ChipCode,
+                ColorType = global::Tizen.TV.FLUX.Component.ThemeColorType.Chip,
                 ColorValue = "CC_Basic160",
             });
             _componentL_FlexH_5B7F7189Arg2.Add(_componentC_ImageBox_01_46CB547CArg2);
@@ -519,17 +519,17 @@ namespace Tizen.TV.Prism.CH_Manager
                 FileName = "i_icon_info_hd.svg",
                 IsAppResource = false,
             }).ProvideValue(_componentC_ImageBox_01_B008CC83Provider);
-            _componentC_ImageBox_01_B008CC83Arg2.ScaleType = global::Tizen.TV.FLUX.Component.ImageBox.ScaleTypes.Stretch;
+            _componentC_ImageBox_01_B008CC83Arg2.ScaleType = global::Tizen.TV.FLUX.Component.ImageBox.ScaleTypes.Fill;
             _componentC_ImageBox_01_B008CC83Arg2.CropToMask = true;
             _componentC_ImageBox_01_B008CC83Arg2.LayoutParam = new global::Tizen.TV.FLUX.Component.LayoutItemParam
             {
-                WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Exact,
-                HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Aspect,
+                WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed,
+                HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed,
             };
             ((global::Tizen.TV.FLUX.Component.ThemeColor)_componentC_ImageBox_01_B008CC83Arg2.GetValue(global::Tizen.TV.FLUX.Component.Component.ThemeColorProperty)).Add(new global::Tizen.TV.FLUX.Component.KeyValueOfThemeColor
             {
                 PropertyName = "OverlayColor",
-                ColorType = global::Tizen.TV.FLUX.Component.ThemeColorType.ChipCode,
+                ColorType = global::Tizen.TV.FLUX.Component.ThemeColorType.Chip,
                 ColorValue = "CC_Basic160",
             });
             _componentL_FlexH_5B7F7189Arg2.Add(_componentC_ImageBox_01_B008CC83Arg2);
@@ -559,17 +559,17 @@ namespace Tizen.TV.Prism.CH_Manager
                 FileName = "i_icon_info_1080p.svg",
                 IsAppResource = false,
             }).ProvideValue(_componentC_ImageBox_01_6C2BDA88Provider);
-            _componentC_ImageBox_01_6C2BDA88Arg2.ScaleType = global::Tizen.TV.FLUX.Component.ImageBox.ScaleTypes.Stretch;
+            _componentC_ImageBox_01_6C2BDA88Arg2.ScaleType = global::Tizen.TV.FLUX.Component.ImageBox.ScaleTypes.Fill;
             _componentC_ImageBox_01_6C2BDA88Arg2.CropToMask = true;
             _componentC_ImageBox_01_6C2BDA88Arg2.LayoutParam = new global::Tizen.TV.FLUX.Component.LayoutItemParam
             {
-                WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Exact,
-                HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Aspect,
+                WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed,
+                HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed,
             };
             ((global::Tizen.TV.FLUX.Component.ThemeColor)_componentC_ImageBox_01_6C2BDA88Arg2.GetValue(global::Tizen.TV.FLUX.Component.Component.ThemeColorProperty)).Add(new global::Tizen.TV.FLUX.Component.KeyValueOfThemeColor
             {
                 PropertyName = "OverlayColor",
-                ColorType = global::Tizen.TV.FLUX.Component.ThemeColorType.ChipCode,
+                ColorType = global::Tizen.TV.FLUX.Component.ThemeColorType.Chip,
                 ColorValue = "CC_Basic160",
             });
             _componentL_FlexH_5B7F7189Arg2.Add(_componentC_ImageBox_01_6C2BDA88Arg2);
@@ -599,17 +599,17 @@ namespace Tizen.TV.Prism.CH_Manager
                 FileName = "i_icon_info_hd.svg",
                 IsAppResource = false,
             }).ProvideValue(_componentC_ImageBox_01_749F8850Provider);
-            _componentC_ImageBox_01_749F8850Arg2.ScaleType = global::Tizen.TV.FLUX.Component.ImageBox.ScaleTypes.Stretch;
+            _componentC_ImageBox_01_749F8850Arg2.ScaleType = global::Tizen.TV.FLUX.Component.ImageBox.ScaleTypes.Fill;
             _componentC_ImageBox_01_749F8850Arg2.CropToMask = true;
             _componentC_ImageBox_01_749F8850Arg2.LayoutParam = new global::Tizen.TV.FLUX.Component.LayoutItemParam
             {
-                WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Exact,
-                HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Aspect,
+                WidthResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed,
+                HeightResizePolicy = global::Tizen.TV.FLUX.Component.ResizePolicyTypes.Fixed,
             };
             ((global::Tizen.TV.FLUX.Component.ThemeColor)_componentC_ImageBox_01_749F8850Arg2.GetValue(global::Tizen.TV.FLUX.Component.Component.ThemeColorProperty)).Add(new global::Tizen.TV.FLUX.Component.KeyValueOfThemeColor
             {
                 PropertyName = "OverlayColor",
-                ColorType = global::Tizen.TV.FLUX.Component.ThemeColorType.ChipCode,
+                ColorType = global::Tizen.TV.FLUX.Component.ThemeColorType.Chip,
                 ColorValue = "CC_Basic160",
             });
             _componentL_FlexH_5B7F7189Arg2.Add(_componentC_ImageBox_01_749F8850Arg2);

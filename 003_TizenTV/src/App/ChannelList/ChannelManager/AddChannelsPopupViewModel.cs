@@ -5,8 +5,7 @@ using Tizen.TV.FLUX.Component;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.NUI.Components;
-using Tizen.TV.App.ChannelList.ChannelManagerTextResources;
-using Tizen.TV.App.ChannelList.ChannelListAdapter;
+using TextResources = Tizen.TV.App.ChannelList.ChannelManagerTextResources.TextResources;
 
 
 namespace Tizen.TV.App.ChannelList.ChannelManager
@@ -53,11 +52,11 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
 
             if (Config.IsPortrait())
             {
-                this.popupLayout = new AddChannelsPortraitLayout(Window.Instance.GetDefaultLayer(), LayoutTypes.Standard, false);
+                this.popupLayout = new AddChannelsPortraitLayout(Window.Instance.GetDefaultLayer(), LayoutTypes.Frame, false);
             }
             else
             {
-                this.popupLayout = new AddChannelsLayout(Window.Instance.GetDefaultLayer(), LayoutTypes.Standard, false);
+                this.popupLayout = new AddChannelsLayout(Window.Instance.GetDefaultLayer(), LayoutTypes.Frame, false);
             }
 
             // This gives SetFocusOnButtons a target before either button has gained focus.
@@ -93,30 +92,30 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             else
                 FocusManager.Instance.SetCurrentFocusView(popupLayout.ButtonCancel);
 
-            return popupLayout;
+            return popupLayout as Layout;
         }
 
         private void SubscribeEvents()
         {
-            EventManager.Instance.RegisterEvent(Event.PreviewCategoryChangedEvent, PreviewCategoryChangedEvent);
+            EventManager.Instance.RegisterEvent(Event.PreviewCategoryChanged, PreviewCategoryChangedEvent);
             EventManager.Instance.RegisterEvent(Event.AppOrientationChanged, AppOrientationChanged);
             EventManager.Instance.RegisterEvent(Event.ChannelListSelectionChanged, ChannelListSelectionChanged);
-            EventManager.Instance.RegisterEvent(Event.CategoryChangedEvent, CategoryChangedEvent);
-            EventManager.Instance.RegisterEvent(Event.FocusCategory, FocusCategory);
-            EventManager.Instance.RegisterEvent(Event.SetFocusOnChannelListFromButtons, SetFocusFromButton);
+            EventManager.Instance.RegisterEvent(Event.CategoryChanged, CategoryChangedEvent);
+            EventManager.Instance.RegisterEvent(Event.SetFocusOnCategory, FocusCategory);
+            EventManager.Instance.RegisterEvent(Event.SetFocusFromButton, SetFocusFromButton);
             EventManager.Instance.RegisterEvent(Event.SetFocusOnButtons, SetFocusOnButtons);
         }
 
         private void UnsubscribeEvents()
         {
-            EventManager.Instance.UnregisterEvent(Event.CategoryChangedEvent, CategoryChangedEvent);
+            EventManager.Instance.UnregisterEvent(Event.CategoryChanged, CategoryChangedEvent);
 
             EventManager.Instance.UnregisterEvent(Event.ChannelListSelectionChanged, ChannelListSelectionChanged);
             EventManager.Instance.UnregisterEvent(Event.AppOrientationChanged, AppOrientationChanged);
-            EventManager.Instance.UnregisterEvent(Event.PreviewCategoryChangedEvent, PreviewCategoryChangedEvent);
+            EventManager.Instance.UnregisterEvent(Event.PreviewCategoryChanged, PreviewCategoryChangedEvent);
 
-            EventManager.Instance.UnregisterEvent(Event.FocusCategory, FocusCategory);
-            EventManager.Instance.UnregisterEvent(Event.SetFocusOnChannelListFromButtons, SetFocusFromButton);
+            EventManager.Instance.UnregisterEvent(Event.SetFocusOnCategory, FocusCategory);
+            EventManager.Instance.UnregisterEvent(Event.SetFocusFromButton, SetFocusFromButton);
             EventManager.Instance.UnregisterEvent(Event.SetFocusOnButtons, SetFocusOnButtons);
         }
 
@@ -228,7 +227,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         /// </summary>
         /// <param name="sender">Component executed</param>
         /// <param name="e">EventArgs.Empty</param>
-        private void AddButtonClicked(object sender, Component.ExecuteEventArgs e)
+        private void AddButtonClicked(object sender, ExecuteEventArgs e)
         {
             Logger.Debug("");
             EventManager.Instance.SendEvent(Event.AddChannelsPopupClosed, AddChannelsButtons.Add);
@@ -239,7 +238,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         /// </summary>
         /// <param name="sender">Component executed</param>
         /// <param name="e">EventArgs.Empty</param>
-        private void CancelButtonClicked(object sender, Component.ExecuteEventArgs e)
+        private void CancelButtonClicked(object sender, ExecuteEventArgs e)
         {
             Logger.Debug("");
             EventManager.Instance.SendEvent(Event.AddChannelsPopupClosed, AddChannelsButtons.Cancel);
@@ -277,7 +276,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                         // right-to-left layouts it is passed on unconsumed.
                         if (Config.IsRTL() == false)
                         {
-                            EventManager.Instance.SendEvent(Event.SetFocusOnChannelListFromButtons, null);
+                            EventManager.Instance.SendEvent(Event.SetFocusFromButton, null);
                             return true;
                         }
                         break;
@@ -287,7 +286,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                         // right-to-left layouts.
                         if (Config.IsRTL() == true)
                         {
-                            EventManager.Instance.SendEvent(Event.SetFocusOnChannelListFromButtons, null);
+                            EventManager.Instance.SendEvent(Event.SetFocusFromButton, null);
                             return true;
                         }
                         break;
@@ -323,7 +322,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         /// </summary>
         private void LoadData()
         {
-            channelViewModel.BindLayout(popupLayout, enableItemClick: true);
+            channelViewModel.BindLayout(popupLayout);
 
             // The preview always starts at the All category when the popup opens.
             channelViewModel.SetPreviewCategory(Category.CategoryAll, true);
@@ -389,7 +388,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             //was empty channel list
             if (channelViewModel.ItemCount()==0)
             {
-                EventManager.Instance.SendEvent(Event.FocusCategory, null);
+                EventManager.Instance.SendEvent(Event.SetFocusOnCategory, null);
             }
             else
             {

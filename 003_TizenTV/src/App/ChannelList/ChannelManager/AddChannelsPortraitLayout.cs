@@ -22,7 +22,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         private TextTileSingleLine selectedCheckBox;
         private TextBox selectedLabel;
 
-        public AddChannelsPortraitLayout(NUI.Layer parent, LayoutTypes type, bool enableDefaultBackground) : base(parent, type, enableDefaultBackground)
+        public AddChannelsPortraitLayout(global::Tizen.NUI.Layer parent, LayoutTypes type, bool enableDefaultBackground) : base(parent, type, enableDefaultBackground)
         {
             Logger.Debug("");
 
@@ -51,16 +51,16 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
 
             CategoryList.ItemTemplate = new CategoryDataTemplateSelector()
             {
-                SingleLineDataTemplate = XamlResources["DataTemplate_componentC_TextTileSingleLine_02_7EE302BB"] as NUI.Binding.DataTemplate,
-                DoubleLineDataTemplate = XamlResources["DataTemplate_componentC_TextTileDoubleLine_04_C2AB25FF"] as NUI.Binding.DataTemplate
+                SingleLineDataTemplate = XamlResources["DataTemplate_componentC_TextTileSingleLine_02_7EE302BB"] as global::Tizen.NUI.Binding.DataTemplate,
+                DoubleLineDataTemplate = XamlResources["DataTemplate_componentC_TextTileDoubleLine_04_C2AB25FF"] as global::Tizen.NUI.Binding.DataTemplate
             };
               // The single-line and double-line channel templates use the same tile, so every
               // channel row looks the same. Only the info tray row differs.
               List.ItemTemplate = new ChannelItemDataTemplateSelector()
             {
-                SingleLineDataTemplate = XamlResources["DataTemplate_componentC_TextTileSingleLine_02_1D020518"] as NUI.Binding.DataTemplate,
-                DoubleLineDataTemplate = XamlResources["DataTemplate_componentC_TextTileSingleLine_02_1D020518"] as NUI.Binding.DataTemplate,
-                InfoTrayDataTemplate = XamlResources["DataTemplate_componentC_InfoTray_01_601790F4"] as NUI.Binding.DataTemplate
+                SingleLineDataTemplate = XamlResources["DataTemplate_componentC_TextTileSingleLine_02_1D020518"] as global::Tizen.NUI.Binding.DataTemplate,
+                DoubleLineDataTemplate = XamlResources["DataTemplate_componentC_TextTileSingleLine_02_1D020518"] as global::Tizen.NUI.Binding.DataTemplate,
+                InfoTrayDataTemplate = XamlResources["DataTemplate_componentC_InfoTray_01_601790F4"] as global::Tizen.NUI.Binding.DataTemplate
             };
 
             // Each string key must match a data template name above, or TTS does not fire for
@@ -126,13 +126,13 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             switch (variant)
             {
                 // landscape
-                case ListOptionVariant.ListOption2:
+                case ListOptionVariant.Genre:
                     floating1_L_Frame_7F443B9F l1 = new floating1_L_Frame_7F443B9F();
                     option = l1._componentP_ListOption_02_8C1FD811;
                     break;
 
                 // portrait
-                case ListOptionVariant.ListOption3:
+                case ListOptionVariant.ChannelType:
                     floating2_L_Frame_5EDE9BF5 l2 = new floating2_L_Frame_5EDE9BF5();
                     option = l2._componentP_ListOption_02_B8777A76;
                     break;

@@ -1,4 +1,4 @@
-using Common;
+using Tizen.TV.App.ChannelList.Common;
 using System;
 using System.Text.Json.Nodes;
 using Tizen.TV.App.ChannelList.Common;
@@ -40,7 +40,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                 Logger.Debug($"bixby: response status: {response.status} ");
                 // A success reply always carries result_code SUCCESS. The description field is
                 // added only when it is non-empty.
-                if (response.status == BixbyResponseStatus.SUCCESS)
+                if (response.status == BixbyResponseStatus.Success)
                 {
                     var resultJson = new JsonObject();
                     resultJson.Add("result_code", "SUCCESS");
@@ -51,7 +51,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                     Logger.Debug("bixby: response: SUCCESS ");
                     bixby.CompleteExecutionRequestHandler(response.responseKey, resultJson.ToString());
                 }
-                else if(response.status == BixbyResponseStatus.EXCEPTION_NOT_EXISTS)
+                else if(response.status == BixbyResponseStatus.NotExistsFavChList)
                 {
                     // This status has its own result code, separate from the generic failure JSON.
                     var resultJson = new JsonObject();

@@ -3,14 +3,11 @@ using System.Diagnostics;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.App.ChannelList.Common;
-using Tizen.TV.App.ChannelList.ChannelManagerTextResources;
-using UifwWrapper;
+using TextResources = Tizen.TV.App.ChannelList.ChannelManagerTextResources.TextResources;
 using Tizen.TV.FLUX.Component;
 using static Tizen.TV.App.ChannelList.Common.EventManager;
-using MultiTextRes;
-using ChannelListTextResources;
+using Tizen.TV.App.ChannelList.ChannelListTextResources;
 using sc = System.Collections;
-using static Tizen.TV.App.ChannelList.LogKPIConstants;
 
 namespace Tizen.TV.App.ChannelList.ChannelManager
 {
@@ -78,13 +75,13 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
 					button.Execute += OnButtonClicked;
 					button.FocusGained += OnFocusGained;
 				}
-				EventManager.Instance.RegisterEvent((Event)Event.CALLBACK_CHANNELLIST_RELOADED, OnChannelListReloaded);
-				EventManager.Instance.RegisterEvent((Event)Event.SET_FOCUS_TO_BUTTON, OnSetFocusToButton);
+				EventManager.Instance.RegisterEvent((Event)Event.ChannelListReloaded, OnChannelListReloaded);
+				EventManager.Instance.RegisterEvent((Event)Event.SetFocusToButton, OnSetFocusToButton);
 				areEventsRegistered = true;
 			}
 		}
 
-		void OnFocusGained( object sender, System.EventArgs e ){
+		void OnFocusGained( object sender, global::System.EventArgs e ){
 			// Remembered so SetFocusOnButtons can return focus to the same slot.
 			currentPosition = buttons.IndexOf( (ButtonBasicText)sender);
 			channelListViewModel.RemoveFocusedSelectAll();
@@ -94,7 +91,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
 		private void UnregisterEvents(){
 			if (areEventsRegistered) {
 				Logger.Info( "" );
-				EventManager.Instance.UnregisterEvent((Event)Event.CALLBACK_CHANNELLIST_RELOADED, OnChannelListReloaded);
+				EventManager.Instance.UnregisterEvent((Event)Event.ChannelListReloaded, OnChannelListReloaded);
 				foreach ( ButtonBasicText button in buttons) {
 					button.KeyEvent -= OnButtonKeyHandler;
 					button.Execute -= OnButtonClicked;
@@ -186,7 +183,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
 				buttons[visibleButtonIndex].Show();
 				visibleButtonIndex++;
 
-				if (TVSUtil.IsSupport(Feature.RENAME_FAVORITE_LIST, category))
+				if (TVSUtil.IsSupport(Feature.RenameFavoriteList, category))
 				{
 					Logger.Debug($"show RenameFavoriteList, button {visibleButtonIndex}");
 					buttonsMap[ButtonType.RenameFavoriteList] = buttons[visibleButtonIndex];
@@ -197,49 +194,49 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
 				}
 
 			} else {
-				if (TVSUtil.IsSupport(Feature.CHANGE_NUMBER, category)) {
+				if (TVSUtil.IsSupport(Feature.ChangeNumber, category)) {
 					Logger.Debug( $"show ChangeNumber, button {visibleButtonIndex}" );
 					buttonsMap[ButtonType.ChangeNumber] = buttons[visibleButtonIndex];
 					buttons[visibleButtonIndex].Text = labels[ButtonType.ChangeNumber];
 
-					ButtonState bs = TVSUtil.GetButtonState(Feature.CHANGE_NUMBER, ChannelManagerApp.AppStateArguments);
+					ButtonState bs = TVSUtil.GetButtonState(Feature.ChangeNumber, ChannelManagerApp.AppStateArguments);
 					Logger.Debug($"Disabled: {bs.Disabled}");
 					buttons[visibleButtonIndex].Disabled = bs.Disabled;
 					buttons[visibleButtonIndex].Show();
 					visibleButtonIndex++;
 				}
 
-                if (TVSUtil.IsSupport(Feature.DELETE, category)) {
+                if (TVSUtil.IsSupport(Feature.Delete, category)) {
                     Logger.Debug($"show Delete, button {visibleButtonIndex}");
 
                     // Both Delete and Restore labels share the RestoreDelete key, so one handler
                     // serves both modes.
                     buttonsMap[ButtonType.RestoreDelete] = buttons[visibleButtonIndex];
 
-                    ButtonState bs = TVSUtil.GetButtonState(Feature.DELETE, ChannelManagerApp.AppStateArguments);
+                    ButtonState bs = TVSUtil.GetButtonState(Feature.Delete, ChannelManagerApp.AppStateArguments);
                     Logger.Debug($"GetButtonState: {bs.Disabled}, {bs.ButtonMode}");
 
                     buttons[visibleButtonIndex].Disabled = bs.Disabled;
-                    buttons[visibleButtonIndex].Text = (bs.ButtonMode == ButtonMode.RESTORE) ? labels[ButtonType.RestoreDelete] : labels[ButtonType.Delete];
+                    buttons[visibleButtonIndex].Text = (bs.ButtonMode == ButtonMode.Primary) ? labels[ButtonType.RestoreDelete] : labels[ButtonType.Delete];
                     buttons[visibleButtonIndex].Disabled = bs.Disabled;
 
                     buttons[visibleButtonIndex].Show();
 					visibleButtonIndex++;
 				}
 
-				if (TVSUtil.IsSupport(Feature.LOCK, category)) {
+				if (TVSUtil.IsSupport(Feature.Lock, category)) {
 					Logger.Debug( $"show Lock, button {visibleButtonIndex}" );
 					buttonsMap[ButtonType.LockUnlock] = buttons[visibleButtonIndex];
 
-					ButtonState bs = TVSUtil.GetButtonState(Feature.LOCK, ChannelManagerApp.AppStateArguments);
+					ButtonState bs = TVSUtil.GetButtonState(Feature.Lock, ChannelManagerApp.AppStateArguments);
 					switch ( bs.ButtonMode) {
-						case ButtonMode.LOCK:
+						case ButtonMode.Primary:
 							buttons[visibleButtonIndex].Text = labels[ButtonType.LockUnlock];
 							break;
-						case ButtonMode.UNLOCK:
+						case ButtonMode.Secondary:
 							buttons[visibleButtonIndex].Text = labels[ButtonType.Unlock];
 							break;
-						case ButtonMode.LOCK_UNLOCK:
+						case ButtonMode.TimeLock:
 							buttons[visibleButtonIndex].Text = labels[ButtonType.LockUnlockTime];
 							break;
 						default:
@@ -254,25 +251,25 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
 					visibleButtonIndex++;
 				}
 
-				if (TVSUtil.IsSupport(Feature.COPY, category)) {
+				if (TVSUtil.IsSupport(Feature.CopyChannel, category)) {
 					Logger.Debug( $"show CopyChannel, button {visibleButtonIndex}" );
 					buttonsMap[ButtonType.Copy] = buttons[visibleButtonIndex];
 					buttons[visibleButtonIndex].Text = labels[ButtonType.Copy];
-					ButtonState bs = TVSUtil.GetButtonState(Feature.COPY, ChannelManagerApp.AppStateArguments);
+					ButtonState bs = TVSUtil.GetButtonState(Feature.CopyChannel, ChannelManagerApp.AppStateArguments);
 					buttons[visibleButtonIndex].Disabled = bs.Disabled;
 					buttons[visibleButtonIndex].Show();
 					visibleButtonIndex++;
-				}else if ( TVSUtil.IsSupport(Feature.RENAME, category)) {
+				}else if ( TVSUtil.IsSupport(Feature.RenameChannel, category)) {
 					Logger.Debug( $"show RenameChannel, button {visibleButtonIndex}" );
 					buttonsMap[ButtonType.Rename] = buttons[visibleButtonIndex];
-					ButtonState bs = TVSUtil.GetButtonState(Feature.RENAME, ChannelManagerApp.AppStateArguments);
+					ButtonState bs = TVSUtil.GetButtonState(Feature.RenameChannel, ChannelManagerApp.AppStateArguments);
 					buttons[visibleButtonIndex].Text = labels[ButtonType.Rename];
 					buttons[visibleButtonIndex].Disabled = bs.Disabled;
 					buttons[visibleButtonIndex].Show();
 					visibleButtonIndex++;
 				}
 
-				if (TVSUtil.IsSupport( Feature.SEARCH, category)) {
+				if (TVSUtil.IsSupport( Feature.Search, category)) {
 					Logger.Debug( $"show Search, button {visibleButtonIndex}" );
 					buttonsMap[ButtonType.ChannelSearch] = buttons[visibleButtonIndex];
 					buttons[visibleButtonIndex].Text = labels[ButtonType.ChannelSearch];
@@ -281,7 +278,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
 					visibleButtonIndex++;
 				}
 
-				if (TVSUtil.IsSupport(Feature.RESTORE_TVPLUS, category)) {
+				if (TVSUtil.IsSupport(Feature.RestoreTVPlusChannel, category)) {
 					Logger.Debug( $"show RestoreTVPlus, button {visibleButtonIndex}" );
 					buttonsMap[ButtonType.RestoreTVPlus] = buttons[visibleButtonIndex];
 					buttons[visibleButtonIndex].Text = labels[ButtonType.RestoreTVPlus];
@@ -320,7 +317,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
 		/// marker and the added count. Later focus uses the default text.
 		/// </summary>
 		string OnFocusedAddFavorite( Component component, object data ){
-			if ( TTSLogic.Instance.lastButtonClickedEvent == (Event)Event.ADD_FAVORITE) {
+			if ( TTSLogic.Instance.lastButtonClickedEvent == (Event)Event.ChannelManagerAddFavoritesButtonClicked) {
 				// When the count is 0, only the focused channel text is spoken.
 				string message = (channelListViewModel.AddedChannelsCount > 0) ? string.Format( TextResources.Resources.TV_SID_BROADCAST_MIX_CH_BEEN_ADDED, channelListViewModel.AddedChannelsCount) : string.Empty;
 
@@ -329,7 +326,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
 				if (-1 != index) {
 					message += TTSLogic.ChannelItemText(channelListViewModel.ChannelItems[index], true);
 				}
-				TTSLogic.Instance.lastButtonClickedEvent = (Event)Event.NONE;
+				TTSLogic.Instance.lastButtonClickedEvent = (Event)Event.NotDefined;
 				channelListViewModel.AddedChannelsCount = 0;
 
 				return message;
@@ -355,18 +352,18 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
 				// The key toward the channel list depends on layout direction: Left in
 				// left-to-right, Right in right-to-left.
 				if ( !Config.IsRTL() && e.Key.KeyPressedName == "Left") {
-					EventManager.Instance.SendEvent( (Event)Event.REQ_SETFOCUS_CHANNELLIST);
+					EventManager.Instance.SendEvent( (Event)Event.SetFocusFromButton);
 					return true;
 				}
 				if (Config.IsRTL() && e.Key.KeyPressedName == "Right") {
-					EventManager.Instance.SendEvent((Event)Event.REQ_SETFOCUS_CHANNELLIST);
+					EventManager.Instance.SendEvent((Event)Event.SetFocusFromButton);
 					return true;
 				}
 			}
 			return false;
 		}
 
-		void OnButtonClicked(object sender, Component.ExecuteEventArgs e)
+		void OnButtonClicked(object sender, ExecuteEventArgs e)
 		{
 			OnButtonPressed(sender as ButtonBasicText);
 		}
@@ -448,29 +445,29 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
 
 		bool ChangeNuberButtonClicked(){
 			Logger.Debug("Change number button clicked");
-			EventManager.Instance.SendEvent( (Event)Event.CHANGE_CHANNEL_NUMBER, ChangeMode.ChangeNumber);
+			EventManager.Instance.SendEvent( (Event)Event.ChannelManagerChangeNumberOrderButtonClicked, ChangeMode.ChangeNumber);
 			return true;
 		}
 
 		bool ChangeOrderButtonClicked() {
 			Logger.Debug("Change number button clicked");
-			EventManager.Instance.SendEvent((Event)Event.CHANGE_CHANNEL_NUMBER, ChangeMode.ChangeOrder);
+			EventManager.Instance.SendEvent((Event)Event.ChannelManagerChangeNumberOrderButtonClicked, ChangeMode.ChangeOrder);
 			return true;
 		}
 
 		bool RemoveFavoriteClocked() {
 			Logger.Debug("Remove favorite button clicked");
-            EventManager.Instance.SendEvent((Event)Event.REMOVE_FAVORITE);
+            EventManager.Instance.SendEvent((Event)Event.ChannelManagerRemoveFavoriteButtonClicked);
 			return true;
 		}
 
 		bool AddFavoriteClicked() {
-			EventManager.Instance.SendEvent((Event)Event.ADD_FAVORITE);
+			EventManager.Instance.SendEvent((Event)Event.ChannelManagerAddFavoritesButtonClicked);
 			return true;
 		}
 
 		bool RestoreTVPlusClicked() {
-			EventManager.Instance.SendEvent((Event)Event.RESTORE_TV_PLUS);
+			EventManager.Instance.SendEvent((Event)Event.ChannelManagerRestoreTVPlusButtonClicked);
 			return true;
 		}
 
@@ -485,37 +482,37 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
 
 		bool RestoreDeleteButtonClicked() {
 			Logger.Debug("Delete button clicked");
-			EventManager.Instance.SendEvent( (Event)Event.DELETE);
+			EventManager.Instance.SendEvent( (Event)Event.ChannelManagerRestoreDeleteButtonClicked);
 			return true;
 		}
 
 		bool SearchButtonClicked() {
 			Logger.Debug("Search button clicked");
-			EventManager.Instance.SendEvent((Event)Event.SEARCH);
+			EventManager.Instance.SendEvent((Event)Event.ChannelManagerSearchButtonClicked);
 			return true;
 		}//bool SearchButtonClicked()
 
 		bool CopyButtonClicked() {
 			Logger.Debug("Copy button clicked");
-			EventManager.Instance.SendEvent((Event)Event.COPY);
+			EventManager.Instance.SendEvent((Event)Event.ChannelManagerCopyButtonClicked);
 			return true;
 		}
 
 		bool RenameButtonClicked() {
 			Logger.Debug("Copy button clicked");
-			EventManager.Instance.SendEvent((Event)Event.RENAME);
+			EventManager.Instance.SendEvent((Event)Event.ChannelManagerRenameButtonClicked);
 			return true;
 		}
         
 		bool LockButtonClicked() {
-			EventManager.Instance.SendEvent( (Event)Event.LOCK);
+			EventManager.Instance.SendEvent( (Event)Event.ChannelManagerLockUnlockButtonClicked);
 			return true;
 		}
 
 		bool RenameFavoriteListButtonClicked()
 		{
 			Logger.Debug("Copy button clicked");
-			EventManager.Instance.SendEvent((Event)Event.RENAME_FAVORITE_LIST);
+			EventManager.Instance.SendEvent((Event)Event.ChannelManagerRenameFavoritesButtonClicked);
 			return true;
 		}
 
@@ -545,7 +542,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
 
 		private bool ExitButtonClicked() {
 			Logger.Debug("");
-			EventManager.Instance.SendEvent( (Event) Event.EXIT_APP);
+			EventManager.Instance.SendEvent( (Event) Event.AppExit);
 			return true;
 		}
 

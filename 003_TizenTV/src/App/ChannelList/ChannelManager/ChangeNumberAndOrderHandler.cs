@@ -2,8 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Tizen.TV.App.ChannelList.Common;
+using Tizen.TV.Broadcast.TVService;
 using Tizen.TV.Broadcast.TVService.Types;
-using Tizen.TV.App.ChannelList.ChannelManagerTextResources;
+using TextResources = Tizen.TV.App.ChannelList.ChannelManagerTextResources.TextResources;
 
 namespace Tizen.TV.App.ChannelList.ChannelManager
 {
@@ -25,10 +26,10 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         public ChangeNumberAndOrderHandler(IButtonHandlerController controller) : base(controller)
         {
             Logger.Debug();
-            EventManager.Instance.RegisterEvent(Event.OnChangeNumberOrderClicked, OnChangeNumberOrderClicked);
-            EventManager.Instance.RegisterEvent(Event.OnChangeNumberCancel, OnChangeNumberCancel);
-            EventManager.Instance.RegisterEvent(Event.OnMoveConfirmed, OnMoveConfirmed);
-            EventManager.Instance.RegisterEvent(Event.OnChangeOrderClicked, OnChangeOrderClicked);
+            EventManager.Instance.RegisterEvent(Event.ChannelManagerChangeNumberOrderButtonClicked, OnChangeNumberOrderClicked);
+            EventManager.Instance.RegisterEvent(Event.ChannelManagerOnMoveCancel, OnChangeNumberCancel);
+            EventManager.Instance.RegisterEvent(Event.ChannelManagerOnMoveConfirmed, OnMoveConfirmed);
+            EventManager.Instance.RegisterEvent(Event.ChannelManagerOnMove, OnChangeOrderClicked);
         }
 
         /// <summary>
@@ -38,10 +39,10 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         public override void Dispose()
         {
             Logger.Debug();
-            EventManager.Instance.UnregisterEvent(Event.OnChangeOrderClicked, OnChangeOrderClicked);
-            EventManager.Instance.UnregisterEvent(Event.OnMoveConfirmed, OnMoveConfirmed);
-            EventManager.Instance.UnregisterEvent(Event.OnChangeNumberCancel, OnChangeNumberCancel);
-            EventManager.Instance.UnregisterEvent(Event.OnChangeNumberOrderClicked, OnChangeNumberOrderClicked);
+            EventManager.Instance.UnregisterEvent(Event.ChannelManagerOnMove, OnChangeOrderClicked);
+            EventManager.Instance.UnregisterEvent(Event.ChannelManagerOnMoveConfirmed, OnMoveConfirmed);
+            EventManager.Instance.UnregisterEvent(Event.ChannelManagerOnMoveCancel, OnChangeNumberCancel);
+            EventManager.Instance.UnregisterEvent(Event.ChannelManagerChangeNumberOrderButtonClicked, OnChangeNumberOrderClicked);
             if (isHandlerActive)
             {
                 ChannelListViewModel.DisableEditMode();
@@ -53,14 +54,14 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         {
             Logger.Debug($"{param}");
             isHandlerActive = true;
-            EventManager.Instance.SendEvent(Event.OnEditModeActivated, param);
+            EventManager.Instance.SendEvent(Event.SetEditModeOn, param);
         }
 
         private void Deactivate()
         {
             Logger.Debug();
             isHandlerActive = false;
-            EventManager.Instance.SendEvent(Event.OnEditModeDeactivated);
+            EventManager.Instance.SendEvent(Event.SetEditModeOff);
         }
 		
         private void OnChangeNumberCancel(object eventData, object userData)
@@ -305,20 +306,20 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             Logger.Debug($"ChangeMode: {ChangeMode}");
             if (ChangeMode == ChangeMode.ChangeNumber)
             {
-                var action = TVSUtil.GetAction(AppActionFeature.ChannelChange,
+                var action = TVSUtil.GetAction(AppActionFeature.OnChangeNumberButtonClicked,
                                                 ChannelManagerApp.AppStateArguments);
                 switch (action)
                 {
-                    case AppAction.AppActionChAstra:
+                    case AppAction.ChangeNumberAstra:
                         Logger.Debug("ChangeChannelMode.Astra");
                         return MoveMode.ModeDigitalAstra;
-                    case AppAction.AppActionChSwap:
+                    case AppAction.ChangeNumberSwap:
                         Logger.Debug("ChangeChannelMode.Swap");
                         return MoveMode.ModeSwap;
-                    case AppAction.AppActionChDigital:
+                    case AppAction.ChangeNumberDigital:
                         Logger.Debug("ChangeChannelMode.Digital");
                         return MoveMode.ModeDigital;
-                    case AppAction.AppActionChAnalog:
+                    case AppAction.ChangeNumberAnalog:
                         Logger.Debug("ChangeChannelMode.Analog");
                         return MoveMode.ModeAnalog;
                     default:

@@ -4,11 +4,11 @@ using System.Collections.ObjectModel;
 using System.Diagnostics;
 using Tizen.NUI;
 using Tizen.NUI.Binding;
-using Tizen.TV.App.ChannelList.ChannelManagerTextResources;
+using TextResources = Tizen.TV.App.ChannelList.ChannelManagerTextResources.TextResources;
 using Tizen.TV.App.ChannelList.Common;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.Prism.CH_Manager;
-using static Tizen.TV.Broadcast.TVService.Types;
+using LockedMode = Tizen.TV.Broadcast.TVService.Types.LockedMode;
 using static Tizen.TV.FLUX.Component.ListOption;
 
 namespace Tizen.TV.App.ChannelList.ChannelManager
@@ -80,7 +80,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         bool afterUnlockingWithPin = false;
 
         public TimeLockPopupViewModel(LayoutManager layoutManager, ChannelItemData firstItem, int numOfChannelsToLock, bool afterUnlockingWithPin) :
-        base(Event.EVENT_TIMELOCK_CLOSE, Event.EVENT_TIMELOCK_SAVE)
+        base(Event.OnCustomPopupCancel, Event.PopupTimeLockOKClicked)
         {
             this.layoutManager = layoutManager;
             this.afterUnlockingWithPin = afterUnlockingWithPin;
@@ -143,7 +143,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                 // lockedMode must be set before LoadData, which derives the selected status and
                 // shown times from it.
                 lockedMode = mode;
-                popupLayout = new TimeLockPopupLayout(popupLayer, LayoutTypes.LTR);
+                popupLayout = new TimeLockPopupLayout(popupLayer, LayoutTypes.Frame);
                 popupLayout.BindingContext = this;
 
                 LoadData();
@@ -296,7 +296,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                     Logger.Debug($"currentOptionList={currentOptionList} selectedCriteria[{(int)Criteria.Status}]={selectedCriteria[(int)Criteria.Status]}");
                     // A new option list is built on each open; its Selected handler is removed
                     // again in OnStatusOptionSelected.
-                    optionListView = new OptionListView(listOptionHandler(ListOptionVariant.CHANNELMANAGER_TIMELOCK_POPUP, itemView), (Component)itemView, true);
+                    optionListView = new OptionListView(listOptionHandler(ListOptionVariant.Sort, itemView), (Component)itemView, true);
                     BuildAndSetOptionListData(currentOptionList);
                     // The current choice is both marked and focused when the list opens.
                     var indexOfCurrent = selectedCriteria[currentOptionList];
@@ -327,7 +327,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                     {
                         Focusable = true,
                         Type = TimePicker.Types.AMPM,
-                        UnitPosition = new UnitPosition(-4, 0),
+                        UnitPosition = new Tizen.TV.FLUX.UnitPosition(-4, 0),
                     };
 
                     popupLayout!.MainLayout.Add(timePicker);
@@ -378,7 +378,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         /// Only key-down is handled. Return and Back both keep the picked time; neither discards
         /// it. Returning true consumes the key.
         /// </summary>
-        private bool HandleTimePickerKeyEvent(object source, View.KeyEventArgs e)
+        private bool HandleTimePickerKeyEvent(object source, Tizen.NUI.BaseComponents.View.KeyEventArgs e)
         {
             if (e.Key.State is Key.StateType.Down)
             {
@@ -500,7 +500,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         {
             TimeLockData timeLock = new TimeLockData(startTime, endTime, lockedMode);
             Logger.Debug($"start: {timeLock.LockedTimeStart}, end:{timeLock.LockedTimeEnd}");
-            EventManager.Instance.SendEvent(Event.EVENT_TIMELOCK_SAVED_CLOSE, timeLock);
+            EventManager.Instance.SendEvent(Event.PopupTimeLockConfirmed, timeLock);
         }
 
         /// <summary>

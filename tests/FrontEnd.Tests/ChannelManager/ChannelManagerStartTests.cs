@@ -1,0 +1,124 @@
+using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Xunit;
+
+namespace FrontEnd.Tests.ChannelManager
+{
+    /// <summary>The channel manager (003) started as a program (its Main) on the headless loop: remote keys and
+    /// `tree` on its standard input, its log and tree read back. Its channels come from the broadcast service
+    /// stand-in's list (stubs/native/tvs-channels.txt).</summary>
+    public class ChannelManagerStartTests
+    {
+        private static string ProgramPath()
+        {
+            string output = AppContext.BaseDirectory.TrimEnd('/');
+            string framework = Path.GetFileName(output);
+            string configuration = Path.GetFileName(Path.GetDirectoryName(output));
+            string root = output;
+            while (!File.Exists(Path.Combine(root, "FrontEnd.sln")))
+            {
+                root = Path.GetDirectoryName(root);
+            }
+            return Path.Combine(root, "003_TizenTV", "bin", configuration, framework, "Tizen.TV.App.ChannelList.ChannelManager.dll");
+        }
+
+        /// <summary>Runs the manager with the input lines; true when it ended (by itself or by the input's `exit`).</summary>
+        private static (bool ended, string[] lines) Run(params string[] input)
+        {
+            var start = new ProcessStartInfo("dotnet")
+            {
+                RedirectStandardInput = true,
+                RedirectStandardError = true,
+                RedirectStandardOutput = true,
+                UseShellExecute = false,
+            };
+            start.ArgumentList.Add("exec");
+            start.ArgumentList.Add(ProgramPath());
+            var log = new ConcurrentQueue<string>();
+            var terminated = new ManualResetEventSlim();
+            bool ended;
+            using (Process program = Process.Start(start))
+            {
+                DataReceivedEventHandler read = (s, e) =>
+                {
+                    if (e.Data == null)
+                    {
+                        return;
+                    }
+                    log.Enqueue(e.Data);
+                    if (e.Data.Contains("> Terminated Tizen.TV.App.ChannelList.ChannelManager"))
+                    {
+                        terminated.Set();
+                    }
+                };
+                program.OutputDataReceived += read;
+                program.ErrorDataReceived += read;
+                program.BeginOutputReadLine();
+                program.BeginErrorReadLine();
+                foreach (string line in input)
+                {
+                    program.StandardInput.WriteLine(line);
+                }
+                ended = terminated.Wait(60000);
+                program.StandardInput.Close();
+                if (!program.WaitForExit(3000))
+                {
+                    program.Kill();
+                }
+                program.WaitForExit();
+            }
+            return (ended, log.ToArray());
+        }
+
+        [Fact]
+        public void StartShowsTheMainScreenWithTheCurrentChannelFocused()
+        {
+            var (ended, lines) = Run("wait 1500", "tree", "exit");
+
+            Assert.True(ended);
+            Assert.DoesNotContain(lines, l => l.Contains("Unhandled exception"));
+            // The main screen: the category and favourite headers, the All category, the edit buttons.
+            Assert.Contains(lines, l => l.Trim() == "TextBox _componentC_TextBoxSingleLine_01_E3A989EA \"Ch channels\"");
+            Assert.Contains(lines, l => l.Trim() == "TextBox MainText \"All\"");
+            Assert.Contains(lines, l => l.Contains("ButtonBasicText _componentC_ButtonBasicText_01_510834BD \"Search\""));
+            // Once the window has the focus the list holds the three channels, none selected, with the current one
+            // (7) focused.
+            Assert.Contains(lines, l => l.Trim() == "TextBox _componentC_TextBoxSingleLine_01_783B55DF \"Com selected colon 0/3\"");
+            int focused = Array.FindIndex(lines, l => l.Trim().StartsWith("TextTileSingleLine") && l.EndsWith(" *"));
+            Assert.True(focused >= 0);
+            Assert.Contains(lines.Skip(focused).Take(12), l => l.Trim() == "TextBox MainText \"7\"");
+            // Its menu items are disabled for the settings app while it runs.
+            Assert.Contains(lines, l => l.Contains("DisableMenuItem"));
+        }
+
+        [Fact]
+        public void ADigitShowsTheNumberEntryAndTunesItsChannelAfterTheTimeOut()
+        {
+            var (ended, lines) = Run("wait 1500", "1", "wait 100", "tree", "wait 4000", "exit");
+
+            Assert.True(ended);
+            // The number overlay shows the digit while the entry waits (3 s) for more.
+            Assert.Contains(lines, l => l.Trim() == "TextBox _componentC_TextBoxSingleLine_01_EFD52173 \"1\"");
+            // Then the number is entered and the manager tunes the channel it picks.
+            Assert.Contains(lines, l => l.Contains("NumberEntered") && l.Contains("Entered 1"));
+            Assert.Contains(lines, l => l.Contains("TuneChannel") && l.Contains("serviceId=1001"));
+        }
+
+        [Fact]
+        public void BackPausesTheManagerWhichEndsByItself()
+        {
+            var (ended, lines) = Run("wait 1500", "XF86Back", "wait 10000", "exit");
+
+            Assert.True(ended);
+            int pause = Array.FindIndex(lines, l => l.Contains("OnPause"));
+            int exit = Array.FindIndex(lines, l => l.Contains("Application.cs: Exit"));
+            Assert.True(pause >= 0 && exit > pause);
+            // Leaving gives the settings app its menu items back.
+            Assert.Contains(lines, l => l.Contains("RemoveDisabledItemsByAppname"));
+        }
+    }
+}
