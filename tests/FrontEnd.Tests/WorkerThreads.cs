@@ -6,7 +6,7 @@ namespace FrontEnd.Tests
     /// <summary>059's worker threads, made once for the test process (FSParallelThread.Initialize throws when called twice).</summary>
     public static class WorkerThreads
     {
-        public const int Count = 4;
+        public const int Count = 8;
 
         private static readonly Lazy<bool> started = new Lazy<bool>(() =>
         {

@@ -24,6 +24,8 @@ namespace FrontEnd.Tests.ViewPluginCommon
         [Fact]
         public void CallOnTheDGPPortReachesTheStubsListeners()
         {
+            // The OS's mark that its app manager is ready, which 059's Stub waits for before it listens.
+            System.IO.File.WriteAllText("/run/.amd_ready", "");
             WorkerThreads.Start();
             IPC_Stub.GetInstance().Initialize();
             for (int i = 0; i < 100 && (IPC_Stub.stub == null || !IPC_Stub.stub.IsListening()); i++)
