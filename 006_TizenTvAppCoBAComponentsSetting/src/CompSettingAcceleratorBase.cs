@@ -48,10 +48,13 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             }
         }
 
-        /// <summary>Called one tile after another when the setting layer shows: the enable state is asked again.</summary>
+        /// <summary>Called one tile after another when the setting layer shows: the enable state is asked again and the
+        /// tile's elements (with their dim state) go to the view.</summary>
         public virtual void UpdateByOnShow()
         {
             UpdateEnable();
+            UpdateElements();
+            UpdateItem();
         }
 
         /// <summary>Reads the enable state of the tile's settings menu item.</summary>

@@ -1,6 +1,7 @@
 /* Stand-in for the connectivity data manager (libcapi-vd-connectivity-data-mgr-tv): typed keys kept in memory. */
 /* A set stores the value and calls the callbacks registered for that key with the changed node; a get answers what
- * was stored, and fails for a key never set or set with another type. */
+ * was stored, and fails for a key never set or set with another type. The library's own keys (".../vd-connectivity-
+ * data-mgr/...") are there from the start: never set, they read 0 (false) or "". */
 #include <pthread.h>
 #include "stub.h"
 
@@ -48,6 +49,11 @@ static entry *find(const char *key)
         if (strcmp(e->key, key) == 0)
             return e;
     return NULL;
+}
+
+static int own_key(const char *key)
+{
+    return strstr(key, "/vd-connectivity-data-mgr/") != NULL;
 }
 
 static void store(const char *key, int type, int number, const char *text)
@@ -128,6 +134,9 @@ static int get_number(const char *key, int type, int *out)
     if (e && e->type == type) {
         *out = e->number;
         ret = 0;
+    } else if (!e && own_key(key)) {
+        *out = 0;
+        ret = 0;
     }
     pthread_mutex_unlock(&lock);
     return ret;
@@ -154,6 +163,8 @@ char *conn_data_mgr_get_str(const char *key)
     e = find(key);
     if (e && e->type == TYPE_STRING)
         ret = strdup(e->text);
+    else if (!e && own_key(key))
+        ret = strdup("");
     pthread_mutex_unlock(&lock);
     return ret;
 }

@@ -90,7 +90,11 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
             {
                 Show(data);
             }
-            EventMgr.Instance.OnEntityUpdateHandlerEvent(data);
+            // A tile without an element to show yet (its elements are still being made) has nothing for the list.
+            if (data.currentData != null)
+            {
+                EventMgr.Instance.OnEntityUpdateHandlerEvent(data);
+            }
         }
 
         /// <summary>The core moved a tile after another (to the front when <paramref name="previous"/> is null).</summary>

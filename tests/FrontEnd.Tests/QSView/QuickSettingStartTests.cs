@@ -76,6 +76,8 @@ namespace FrontEnd.Tests.QSView
             Assert.Contains("ListH ListH[SingleGroup]", tree);
             string[] tiles = tree.Split('\n').Where(l => l.Trim().StartsWith("TileButton")).ToArray();
             Assert.True(tiles.Length >= 2, tree);
+            // Beside the three fixed tiles (More, the edit layer, Edit), the setting tiles that made their elements on the show.
+            Assert.True(tiles.Length > 3, tree);
             Assert.EndsWith("*", tiles[0].Trim());
             // OK on the focused tile selects its entity (the core's OnSelected of that setting tile).
             Assert.Contains("[CLICK]: Type: Execute", log);
