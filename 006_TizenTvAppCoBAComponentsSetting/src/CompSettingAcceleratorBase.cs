@@ -30,7 +30,8 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             useCache = cacheList != null && cacheList.Contains(ComponentID(classId, instanceId));
         }
 
-        /// <summary>Keeps the enable state and hands it to the elements and their menus.</summary>
+        /// <summary>Keeps the enable state and hands it to the elements and their menus; the elements (rebuilt or with
+        /// the new state) then go to the view.</summary>
         public virtual void SetEnableStatus(bool enable)
         {
             settingEnable = enable;
@@ -46,15 +47,14 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     accelerator.UpdateMenu(enable);
                 }
             }
+            UpdateElements();
+            UpdateItem();
         }
 
-        /// <summary>Called one tile after another when the setting layer shows: the enable state is asked again and the
-        /// tile's elements (with their dim state) go to the view.</summary>
+        /// <summary>Called one tile after another when the setting layer shows: the enable state is asked again.</summary>
         public virtual void UpdateByOnShow()
         {
             UpdateEnable();
-            UpdateElements();
-            UpdateItem();
         }
 
         /// <summary>Reads the enable state of the tile's settings menu item.</summary>

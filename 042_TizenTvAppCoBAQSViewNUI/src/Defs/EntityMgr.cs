@@ -90,11 +90,7 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
             {
                 Show(data);
             }
-            // A tile without an element to show yet (its elements are still being made) has nothing for the list.
-            if (data.currentData != null)
-            {
-                EventMgr.Instance.OnEntityUpdateHandlerEvent(data);
-            }
+            EventMgr.Instance.OnEntityUpdateHandlerEvent(data);
         }
 
         /// <summary>The core moved a tile after another (to the front when <paramref name="previous"/> is null).</summary>
