@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.CompilerServices;
 using Tizen.TV.Service.CoBA.Common;
 
 namespace FrontEnd.Tests
@@ -15,5 +16,10 @@ namespace FrontEnd.Tests
         });
 
         public static void Start() => _ = started.Value;
+
+        /// <summary>Started as the test assembly loads, as each program starts it before anything else: a job queued
+        /// before the pool exists gets no wake-up of its own, and every later job would wait one behind it.</summary>
+        [ModuleInitializer]
+        internal static void StartFirst() => Start();
     }
 }

@@ -98,7 +98,8 @@ namespace FrontEnd.Tests.ChannelList
             // The focused view is the tile of the current channel (7).
             int focused = Array.FindIndex(lines, l => l.Trim().StartsWith("TextTileSingleLine") && l.EndsWith(" *"));
             Assert.True(focused >= 0);
-            Assert.Contains(lines.Skip(focused).Take(12), l => l.Trim() == "TextBox MainText \"7\"");
+            // Log lines (standard error) can come between the tree's lines.
+            Assert.Contains(lines.Skip(focused).Where(l => l.Length < 2 || l[1] != '/').Take(12), l => l.Trim() == "TextBox MainText \"7\"");
         }
 
         [Fact]

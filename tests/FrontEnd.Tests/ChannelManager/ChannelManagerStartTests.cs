@@ -90,7 +90,8 @@ namespace FrontEnd.Tests.ChannelManager
             Assert.Contains(lines, l => l.Trim() == "TextBox _componentC_TextBoxSingleLine_01_783B55DF \"Com selected colon 0/3\"");
             int focused = Array.FindIndex(lines, l => l.Trim().StartsWith("TextTileSingleLine") && l.EndsWith(" *"));
             Assert.True(focused >= 0);
-            Assert.Contains(lines.Skip(focused).Take(12), l => l.Trim() == "TextBox MainText \"7\"");
+            // Log lines (standard error) can come between the tree's lines.
+            Assert.Contains(lines.Skip(focused).Where(l => l.Length < 2 || l[1] != '/').Take(12), l => l.Trim() == "TextBox MainText \"7\"");
             // Its menu items are disabled for the settings app while it runs.
             Assert.Contains(lines, l => l.Contains("DisableMenuItem"));
         }
