@@ -9,10 +9,12 @@ namespace FrontEnd.Tests.HomeUI
     /// <summary>The home UI started as a program (its Main on the headless loop) with the boot launch request: it takes
     /// the request (a cold boot), builds its full view (the sidebar with its category list, the category and system
     /// layouts) and asks its presentation data for the first screen (s/firstscreen). It gets two seconds of its loop, then
-    /// is told to exit; its worker threads keep the process, which is ended here once the loop's end is logged.</summary>
+    /// is told to exit; its worker threads keep the process, which is ended here once the loop's end is logged. The first
+    /// screen tree it reads is written first by the sidebar home (035, with the home components' package), as on a boot.</summary>
+    [Collection("ViewDB")]
     public class HomeUIStartTests
     {
-        private static string ProgramPath()
+        private static string ProgramPath(string folder = "010_TizenTV", string dll = "Tizen.Tv.App.CoBA.Edenview.NUI.dll")
         {
             string output = AppContext.BaseDirectory.TrimEnd('/');
             string framework = Path.GetFileName(output);
@@ -22,7 +24,32 @@ namespace FrontEnd.Tests.HomeUI
             {
                 root = Path.GetDirectoryName(root);
             }
-            return Path.Combine(root, "010_TizenTV", "bin", configuration, framework, "Tizen.Tv.App.CoBA.Edenview.NUI.dll");
+            return Path.Combine(root, folder, "bin", configuration, framework, dll);
+        }
+
+        // The sidebar home run for two seconds of its loop: it writes the first screen tree into its sqlite.db.
+        private static void RunSidebar()
+        {
+            var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardError = true, RedirectStandardOutput = true, UseShellExecute = false };
+            start.ArgumentList.Add("exec");
+            start.ArgumentList.Add(ProgramPath("035_ComQuavilorTVHomeSidebar", "Com.Quavilor.TV.Home.Sidebar.dll"));
+            var terminated = new System.Threading.ManualResetEventSlim();
+            using (Process program = Process.Start(start))
+            {
+                program.OutputDataReceived += (s, e) => { };
+                program.ErrorDataReceived += (s, e) => { if (e.Data != null && e.Data.Contains("> Terminated Com.Quavilor.TV.Home.Sidebar")) terminated.Set(); };
+                program.BeginOutputReadLine();
+                program.BeginErrorReadLine();
+                program.StandardInput.WriteLine("wait 2000");
+                program.StandardInput.WriteLine("exit");
+                program.StandardInput.Close();
+                terminated.Wait(90000);
+                if (!program.WaitForExit(3000))
+                {
+                    program.Kill();
+                }
+                program.WaitForExit();
+            }
         }
 
         [Fact]
@@ -30,6 +57,7 @@ namespace FrontEnd.Tests.HomeUI
         {
             // The program waits for the window manager's ready marker before it runs.
             File.WriteAllText("/run/.wm_ready", "");
+            RunSidebar();
             var start = new ProcessStartInfo("dotnet")
             {
                 RedirectStandardInput = true,
@@ -42,10 +70,11 @@ namespace FrontEnd.Tests.HomeUI
             start.ArgumentList.Add("entry_point=booting");
             start.ArgumentList.Add("__TVCONTEXT_PREV_APP__=com.quavilor.tv.home.sidebar");
             var log = new System.Collections.Concurrent.ConcurrentQueue<string>();
+            var tree = new System.Collections.Concurrent.ConcurrentQueue<string>();
             var terminated = new System.Threading.ManualResetEventSlim();
             using (Process program = Process.Start(start))
             {
-                program.OutputDataReceived += (s, e) => { if (e.Data != null) log.Enqueue(e.Data); };
+                program.OutputDataReceived += (s, e) => { if (e.Data != null) { log.Enqueue(e.Data); tree.Enqueue(e.Data); } };
                 program.ErrorDataReceived += (s, e) =>
                 {
                     if (e.Data == null)
@@ -80,6 +109,8 @@ namespace FrontEnd.Tests.HomeUI
             Assert.Contains("FSRootLayout systemRootLayout", all);
             Assert.Contains(" => entry_point, booting", all);
             Assert.Contains("DBLoading = s/firstscreen", all);
+            // The sidebar's category list holds the visible tiles of the first screen.
+            Assert.Contains("ScrollableBase List\n                CategoryTileView", string.Join("\n", tree));
         }
     }
 }
