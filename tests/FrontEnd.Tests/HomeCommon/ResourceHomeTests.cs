@@ -23,7 +23,11 @@ namespace FrontEnd.Tests.HomeCommonPart
                         string folder = string.IsNullOrEmpty(dir) ? Path.Combine(Path.GetTempPath(), "tv-packages") : dir;
                         root = Path.Combine(folder, ResourceHelper.PACKAGE_ID);
                         Directory.CreateDirectory(Path.Combine(root, "shared", "res"));
-                        File.WriteAllText(Path.Combine(root, "package.ini"), "type=tpk\nlabel=newhome\n");
+                        // The build's package.ini (with the component metadata the core looks for) is kept.
+                        if (!File.Exists(Path.Combine(root, "package.ini")))
+                        {
+                            File.WriteAllText(Path.Combine(root, "package.ini"), "type=tpk\nlabel=newhome\n");
+                        }
                     }
                     return root;
                 }

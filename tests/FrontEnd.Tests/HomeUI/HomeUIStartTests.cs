@@ -110,7 +110,7 @@ namespace FrontEnd.Tests.HomeUI
             Assert.Contains(" => entry_point, booting", all);
             Assert.Contains("DBLoading = s/firstscreen", all);
             // The sidebar's category list holds the visible tiles of the first screen.
-            Assert.Contains("ScrollableBase List\n                CategoryTileView", string.Join("\n", tree));
+            Assert.True(string.Join("\n", tree).Contains("ScrollableBase List\n                CategoryTileView"), string.Join("\n", log.Where(l => l.Contains("visible") || l.Contains("DBLoading"))));
         }
     }
 }
