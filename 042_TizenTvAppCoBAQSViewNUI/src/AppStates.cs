@@ -1,7 +1,5 @@
 using Tizen.NUI.BaseComponents;
-using Tizen.TV.NUI.Components.Focus;
 using Tizen.TV.System;
-using Tizen.TV.System.Input;
 using Log = Tizen.TV.Logger.Log;
 
 namespace Tizen.Tv.App.CoBA.QSView.NUI

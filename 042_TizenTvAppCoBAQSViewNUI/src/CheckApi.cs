@@ -1,9 +1,7 @@
 using System;
 using System.IO;
 using System.Globalization;
-using Tizen.TV.NUI.Components.Focus;
 using Tizen.TV.System;
-using Tizen.TV.System.Input;
 using Tizen.TV.System.Manager;
 using Log = Tizen.TV.Logger.Log;
 

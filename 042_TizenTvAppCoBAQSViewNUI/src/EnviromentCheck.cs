@@ -1,10 +1,8 @@
 using System;
 using System.Diagnostics;
-using Tizen.TV.NUI.Components.Focus;
 using Tizen.TV.System;
 using Tizen.TV.System.Config;
 using Tizen.TV.System.Information;
-using Tizen.TV.System.Input;
 using Log = Tizen.TV.Logger.Log;
  
 namespace Tizen.Tv.App.CoBA.QSView.NUI

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Tizen.NUI.Components;
-using Tizen.TV.NUI.Components;
 
 namespace Tizen.Tv.App.CoBA.QSView.NUI
 {

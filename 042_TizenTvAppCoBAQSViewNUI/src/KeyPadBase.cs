@@ -1,7 +1,6 @@
 using System;
 using Tizen.NUI;
 using View = Tizen.NUI.BaseComponents.View;
-using Tizen.TV.Common;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.Logger;

@@ -1,4 +1,3 @@
-using Tizen.TV.Common;
 using Tizen.TV.Logger;
 
 namespace Tizen.Tv.App.CoBA.QSView.NUI

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
-using Tizen.TV.NUI.Component;
 using Tizen.TV.UIFW.UIConfig;
 using View = Tizen.NUI.BaseComponents.View;
 

@@ -6,9 +6,7 @@ using Tizen.NUI.Binding;
 
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
-using Tizen.Tv.CoBA.App.Plugins;
 using Tizen.TV.Service.CoBA.BPI;
-using Tizen.TV.Service.CoBA.CDP;
 using Tizen.TV.UIFW.UIConfig;
 using TextResources;
 using Tizen.Uix.Tts;

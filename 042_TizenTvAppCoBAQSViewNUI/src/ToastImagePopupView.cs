@@ -1,5 +1,4 @@
 using System;
-using Tizen.TV.NUI.Components;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.Service.CoBA.BPI;

@@ -5,7 +5,6 @@ using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.FLUX.Component.Extension;
 using static Tizen.TV.FLUX.Component.Extension.NList;
-using Tizen.TV.FLUX.UIConfig;
 using Tizen.TV.Service.CoBA.BPI;
 using Tizen.TV.Service.CoBA.Common;
 using Tizen.TV.Service.CoBA.Core;
