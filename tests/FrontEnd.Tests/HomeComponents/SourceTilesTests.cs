@@ -24,10 +24,20 @@ namespace FrontEnd.Tests.HomeComponents
         private const string Package = "com.quavilor.tv.coba.newhome";
         private const string Hdmi1Tile = "s/source.layer.hdmi@HDMI1/0";
 
-        public SourceTilesTests()
+        /// <summary>
+        /// The OS marks the source service ready before any app starts. Marked as the test assembly loads: other test
+        /// classes load components that make 060's SourceManager, whose one list read at its start finds no source
+        /// service before this mark and is not repeated.
+        /// </summary>
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void MarkSourceServiceReady()
         {
             Directory.CreateDirectory("/run/user/5001");
             File.WriteAllText("/run/user/5001/source_service_ready", "");
+        }
+
+        public SourceTilesTests()
+        {
             DB.Initialize("org.test.coba-db", new ServiceApplication().DirectoryInfo);
             FSEventManager.Initialize();
             WorkerThreads.Start();
