@@ -245,8 +245,8 @@ namespace Tizen.TV.Service.Bnr
         /// <feature>http://tizen.org/feature/tv.convergence_service</feature>
         public static ErrorCode Initialize(string cid, string appname)
         {
-            // Check always throws PlatformNotSupportedException in this build. This method and
-            // every public method below therefore stop here and never reach the native library.
+            // Check throws MethodAccessException when the caller lacks the platform privilege, so
+            // this method and every public method below stop here before the native library.
             Inspector.Check(PrivilegePlatform);
             Log.Info(Tag, "Initialize is invoked!");
 
@@ -290,8 +290,8 @@ namespace Tizen.TV.Service.Bnr
         /// <feature>http://tizen.org/feature/tv.convergence_service</feature>
         public static ErrorCode Backup(string cid, string jsonschema, string filepath)
         {
-            // The privilege check runs before the null test, so a null schema still yields
-            // PlatformNotSupportedException rather than ArgumentException.
+            // The privilege check runs before the null test, so a caller without the privilege
+            // gets MethodAccessException even for a null schema.
             Inspector.Check(PrivilegePlatform);
             Log.Info(Tag, "Backup is invoked!");
 
@@ -478,7 +478,7 @@ namespace Tizen.TV.Service.Bnr
 
         private const string Tag = "BNR_CS";
         /// <summary>
-        /// This privilege string is passed to Check, which does not read its argument.
+        /// This privilege string is passed to Check, which asks Cynara for it.
         /// </summary>
         private const string PrivilegePlatform = "http://tizen.org/privilege/internal/default/platform";
 
@@ -533,9 +533,11 @@ namespace Tizen.TV.Service.Bnr
 
             public void Check(string privilegeUrl)
             {
-                // Always throws, regardless of privilegeUrl or initialization state. None of the
-                // inspector fields are consulted.
-                throw new PlatformNotSupportedException("NOT supported on emulator");
+                // Cynara is asked whether this process (its label and uid) holds the privilege.
+                if (Cynara.CynaraCheck(smackLabel, clientSession, uid, privilegeUrl) != (int)CynaraResult.CYNARA_API_ACCESS_ALLOWED)
+                {
+                    throw new MethodAccessException(privilegeUrl);
+                }
             }
         }
     }

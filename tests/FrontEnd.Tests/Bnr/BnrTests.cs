@@ -1,35 +1,29 @@
 using System;
+using System.Collections.Generic;
 using Tizen.TV.Service.Bnr;
 using Xunit;
+using Service = Tizen.TV.Service.Bnr.Bnr;
 
 namespace FrontEnd.Tests.Bnr
 {
     public class BnrTests
     {
-        // This build of the backup-and-restore wrapper is the emulator one: its privilege inspector refuses
-        // every call as not supported, before anything reaches the service.
+        // The privilege inspector asks Cynara for the platform privilege, which the test host holds (cynara.policy),
+        // so a backup reaches the service: the subscribed trigger and response callbacks hear it with its path.
         [Fact]
-        public void EveryCallIsReportedNotSupported()
+        public void BackupOfAPrivilegedCallerReachesTheService()
         {
-            int handler = 0;
-            var calls = new Action[]
-            {
-                () => Tizen.TV.Service.Bnr.Bnr.Initialize("cid", "app"),
-                () => Tizen.TV.Service.Bnr.Bnr.Finalize("cid"),
-                () => Tizen.TV.Service.Bnr.Bnr.Backup("cid", null, "/tmp/backup"),
-                () => Tizen.TV.Service.Bnr.Bnr.Restore("cid", "/tmp/backup"),
-                () => Tizen.TV.Service.Bnr.Bnr.ReportSuccess("cid"),
-                () => Tizen.TV.Service.Bnr.Bnr.ReportFailure("cid"),
-                () => Tizen.TV.Service.Bnr.Bnr.SubscribeResponse("cid", (Tizen.TV.Service.Bnr.Bnr.ResponseCode r, ref Tizen.TV.Service.Bnr.Bnr.ResponseData d, IntPtr u) => { }, IntPtr.Zero, ref handler),
-                () => Tizen.TV.Service.Bnr.Bnr.UnsubscribeResponse(handler),
-                () => Tizen.TV.Service.Bnr.Bnr.SubscribeTrigger("cid", t => { }, IntPtr.Zero, ref handler),
-                () => Tizen.TV.Service.Bnr.Bnr.UnsubscribeTrigger(handler),
-            };
-            foreach (Action call in calls)
-            {
-                var e = Assert.Throws<PlatformNotSupportedException>(call);
-                Assert.Equal("NOT supported on emulator", e.Message);
-            }
+            var heard = new List<string>();
+            int responseHandler = 0, triggerHandler = 0;
+            Assert.Equal(Service.ErrorCode.BNR_ERROR_SUCCESS, Service.Initialize("cid", "app"));
+            Service.SubscribeResponse("cid", (Service.ResponseCode r, ref Service.ResponseData d, IntPtr u) => heard.Add(r + " " + d.filepath), IntPtr.Zero, ref responseHandler);
+            Service.SubscribeTrigger("cid", t => heard.Add(t.ToString()), IntPtr.Zero, ref triggerHandler);
+
+            Assert.Equal(Service.ErrorCode.BNR_ERROR_SUCCESS, Service.Backup("cid", "{}", "/tmp/tv-bnr-backup"));
+            Service.UnsubscribeResponse(responseHandler);
+            Service.UnsubscribeTrigger(triggerHandler);
+
+            Assert.Equal(new List<string> { "BNR_TRG_BACKUP", "BNR_RSP_DONE_BACKUP /tmp/tv-bnr-backup" }, heard);
         }
     }
 }
