@@ -33,7 +33,7 @@ namespace Tizen.TV.Service.CoBA.Common
         public string Path(string packageId, out bool privileged)
         {
             privileged = false;
-            var package = string.IsNullOrEmpty(packageId) ? null : Tizen.Applications.PackageManager.GetPackage(packageId);
+            var package = string.IsNullOrEmpty(packageId) ? null : Find(packageId);
             if (package != null)
             {
                 foreach (string privilege in package.Privileges)
@@ -45,6 +45,19 @@ namespace Tizen.TV.Service.CoBA.Common
                 }
             }
             return Path(packageId);
+        }
+
+        /// <summary>The installed package, or null: the package manager throws for one that isn't installed.</summary>
+        private static Tizen.Applications.Package Find(string packageId)
+        {
+            try
+            {
+                return Tizen.Applications.PackageManager.GetPackage(packageId);
+            }
+            catch (global::System.ArgumentException)
+            {
+                return null;
+            }
         }
 
         public string Path(string packageId)
@@ -59,7 +72,7 @@ namespace Tizen.TV.Service.CoBA.Common
                 {
                     return known;
                 }
-                string root = Tizen.Applications.PackageManager.GetPackage(packageId)?.RootPath;
+                string root = Find(packageId)?.RootPath;
                 if (root == null)
                 {
                     FSLogger.ErrorC("No package: %s1", s1: packageId);

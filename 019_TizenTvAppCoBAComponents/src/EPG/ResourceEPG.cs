@@ -42,7 +42,14 @@ namespace Tizen.Tv.App.CoBA.Components.EPG
 
         public static string GetAppVersion()
         {
-            return PackageManager.GetPackage(PACKAGE_ID)?.Version ?? "";
+            try
+            {
+                return PackageManager.GetPackage(PACKAGE_ID).Version;
+            }
+            catch (global::System.ArgumentException)
+            {
+                return "";
+            }
         }
 
         public static void SetLanguage()

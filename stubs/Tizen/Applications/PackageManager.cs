@@ -17,11 +17,15 @@ namespace Tizen.Applications
         /// <summary>Raised when an install replaces a package that was here.</summary>
         public static event EventHandler<PackageManagerEventArgs> UpdateProgressChanged;
 
-        /// <summary>A package here; null when it isn't here.</summary>
+        /// <summary>A package here; as the OS does, ArgumentException (no such package) when it isn't here.</summary>
         public static Package GetPackage(string packageId)
         {
             var info = PackageStore.Read(packageId);
-            return info == null ? null : new Package(packageId, info);
+            if (info == null)
+            {
+                throw new ArgumentException("No such package: " + packageId);
+            }
+            return new Package(packageId, info);
         }
 
         public static IEnumerable<Package> GetPackages()
@@ -82,11 +86,12 @@ namespace Tizen.Applications
         /// <summary>Removes a package here; false when it isn't here.</summary>
         public static bool Uninstall(string packageId, RequestEventCallback eventCallback)
         {
-            Package package = GetPackage(packageId);
-            if (package == null)
+            var info = PackageStore.Read(packageId);
+            if (info == null)
             {
                 return false;
             }
+            Package package = new Package(packageId, info);
             string type = package.PackageType.ToString().ToLowerInvariant();
             eventCallback?.Invoke(type, packageId, PackageEventType.Uninstall, PackageEventState.Started, 0);
             UninstallProgressChanged?.Invoke(null, new PackageManagerEventArgs(packageId, package.PackageType, PackageEventType.Uninstall, PackageEventState.Started, 0));

@@ -18,6 +18,15 @@ namespace FrontEnd.Tests.SAF
         }
 
         [Fact]
+        public void ModuleOfAnAppNotInstalledIsNotLoaded()
+        {
+            // A loadable library (this assembly) whose app is not installed: the package check refuses it.
+            string info = "{\"appID\":\"org.none.installed\",\"libPath\":\"" + typeof(PlugInFactoryTests).Assembly.Location +
+                "\",\"className\":\"" + typeof(PlugInFactoryTests).FullName + "\"}";
+            Assert.Null(UtilityPlugInFactory.Instance.CreateUtilityPlugIn("M", info));
+        }
+
+        [Fact]
         public void ModuleInfoThatDoesNotParseOrNamesNoFileGivesNone()
         {
             Assert.Null(UtilityPlugInFactory.Instance.CreateUtilityPlugIn("M", "{not json"));

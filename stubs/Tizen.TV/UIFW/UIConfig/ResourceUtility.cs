@@ -29,8 +29,15 @@ namespace Tizen.TV.UIFW.UIConfig
         /// <summary>A file of a package's shared/res folder (packages folder of the package-manager stand-in).</summary>
         public static string GetResourcePath(string packageId, string fileName)
         {
-            string root = PackageManager.GetPackage(packageId)?.RootPath;
-            return (root ?? "") + "/shared/res/" + fileName;
+            string root = "";
+            try
+            {
+                root = PackageManager.GetPackage(packageId).RootPath;
+            }
+            catch (global::System.ArgumentException)
+            {
+            }
+            return root + "/shared/res/" + fileName;
         }
 
         /// <summary>
