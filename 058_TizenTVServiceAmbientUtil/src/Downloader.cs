@@ -136,9 +136,9 @@ namespace Tizen.TV.Service.Ambient.Util
                     // streamed in 64 KB blocks instead of buffered in memory.
                     using (HttpResponseMessage response = await httpClient.GetAsync(url, HttpCompletionOption.ResponseHeadersRead, cts.Token).ConfigureAwait(false))
                     {
-                        // The cast throws when the server sends no Content-Length, so a response
-                        // without a length fails the download here.
-                        long? contentLength = (long)response.Content.Headers.ContentLength;
+                        // Null when the server sends no Content-Length (a chunked body): the
+                        // body is then read to its end, with no progress and no size check.
+                        long? contentLength = response.Content.Headers.ContentLength;
                         cts.Token.ThrowIfCancellationRequested();
                         Log.Error(DEFINE.COMMON.LOG_TAG, string.Format("contentLength : {0}", contentLength));
                         using (Stream streamWrite = File.Open(tempPath, FileMode.Create))
@@ -168,7 +168,7 @@ namespace Tizen.TV.Service.Ambient.Util
                                         lastTake = takes;
                                         // Percentage of bytes received against Content-Length,
                                         // e.g. 5,000,000 of 20,000,000 gives 25.
-                                        currProg = (int)(totalBytesRead * 100 / contentLength);
+                                        currProg = (int)(totalBytesRead * 100 / contentLength ?? 0);
                                         Log.Error(DEFINE.COMMON.LOG_TAG, flagBackground.ToString()+" "+currProg.ToString() + "% ev/"+tempPath);
                                         if (flagBackground) //for background downloading
                                         {
@@ -188,9 +188,9 @@ namespace Tizen.TV.Service.Ambient.Util
                                 streamWrite.Flush();
                             }
 
-                            // A size mismatch means a truncated body; the temp file is discarded
+                            // A size mismatch with the sent length means a truncated body; the temp file is discarded
                             // and the target is never created.
-                            if (!CheckFileCompletion(tempPath, contentLength.Value))
+                            if (contentLength.HasValue && !CheckFileCompletion(tempPath, contentLength.Value))
                             {
                                 throw new Exception("not comp h" + tempPath);
                             }

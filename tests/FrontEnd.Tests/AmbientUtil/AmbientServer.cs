@@ -42,7 +42,10 @@ namespace FrontEnd.Tests.AmbientUtil
                     Requests.Enqueue(ctx.Request.Url.PathAndQuery);
                     string body = await handler(ctx.Request, ctx.Response);
                     byte[] data = Encoding.UTF8.GetBytes(body ?? "");
-                    ctx.Response.ContentLength64 = data.Length;
+                    if (!ctx.Response.SendChunked)
+                    {
+                        ctx.Response.ContentLength64 = data.Length;
+                    }
                     try { ctx.Response.OutputStream.Write(data, 0, data.Length); ctx.Response.Close(); }
                     catch (Exception) { }
                 });

@@ -79,6 +79,17 @@ namespace FrontEnd.Tests.AmbientUtil
         }
 
         [Fact]
+        public async Task ABodySentWithoutItsLengthIsDownloaded()
+        {
+            using var server = new AmbientServer((req, resp) => { resp.SendChunked = true; return Task.FromResult("chunked bytes"); });
+            string target = Path.Combine(dir, "c.jpg");
+
+            await Downloader.Instance.DownloadFileAsync(server.Uri + "/c.jpg", target);
+
+            Assert.Equal("chunked bytes", File.ReadAllText(target));
+        }
+
+        [Fact]
         public async Task ExistingTargetIsNotFetchedAndASecondDownloadOfOneTargetIsRefused()
         {
             var release = new TaskCompletionSource<bool>();
