@@ -37,9 +37,7 @@ namespace AppInfoViewer
                     // Writes one line per package in the form "id | type | root path | version".
                     log += package.Id + " | " + package.PackageType.ToString() + " | " + package.RootPath + " | " + package.Version + Environment.NewLine;
                 }
-                // The returned task is not awaited, so the write can still be running when the
-                // success message is returned.
-                File.WriteAllTextAsync(usb + "/package-list.log", log);
+                File.WriteAllText(usb + "/package-list.log", log);
 
                 Log.Info(ComDef.LOGTAG, "created: package-list.log");
 
@@ -107,9 +105,7 @@ namespace AppInfoViewer
         {
             string data = File.ReadAllText(src);
 
-            // The write is not awaited, so a copy failure never reaches the caller's exception
-            // handler.
-            File.WriteAllTextAsync(dest, data);
+            File.WriteAllText(dest, data);
 
             Log.Info(ComDef.LOGTAG, "copied: " + src + " to " + dest);
         }

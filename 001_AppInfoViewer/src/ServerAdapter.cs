@@ -263,9 +263,8 @@ namespace AppInfoViewer
                     else
                     {
                         string etag = null;
-                        // GetValues throws if the ETag header is absent; only the first value is
-                        // kept.
-                        foreach (var entry in response.Headers.GetValues(ComDef.ETagKey))
+                        // Only the first ETag value is kept; a reply without one has none.
+                        foreach (var entry in response.Headers.TryGetValues(ComDef.ETagKey, out var etags) ? etags : new string[0])
                         {
                             etag = entry;
                             break;
@@ -281,7 +280,14 @@ namespace AppInfoViewer
                             ParseAppList(result);
 
                             Preference.Set(ComDef.AppListResponseKey, result);
-                            Preference.Set(ComDef.ETagKey, etag);
+                            if (etag != null)
+                            {
+                                Preference.Set(ComDef.ETagKey, etag);
+                            }
+                            else if (Preference.Contains(ComDef.ETagKey))
+                            {
+                                Preference.Remove(ComDef.ETagKey);
+                            }
                         }
                         etag = null;
                     }

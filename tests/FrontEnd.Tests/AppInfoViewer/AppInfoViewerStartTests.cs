@@ -13,7 +13,7 @@ namespace FrontEnd.Tests.AppInfoViewerStart
     {
         private const string AppId = "org.test.appinfoviewer.sample";
 
-        private static string ProgramPath()
+        internal static string ProgramPath()
         {
             string output = AppContext.BaseDirectory.TrimEnd('/');
             string framework = Path.GetFileName(output);
