@@ -48,9 +48,8 @@ namespace Tizen.TV.Graphics.Avatar
         /// </summary>
         public void Deinitialize()
         {
-            // Players are disposed but the waiting list and its MotionLoaded subscriptions are
-            // kept, so a motion that loads later still reaches SetIdleMotion on a cleared
-            // dictionary and throws.
+            // Players are disposed but the MotionLoaded subscriptions are kept: a motion that loads
+            // later finds no player in OnMotionLoaded and is not set.
             foreach (var player in playerManager.Values)
             {
                 player?.Dispose();
@@ -186,6 +185,11 @@ namespace Tizen.TV.Graphics.Avatar
             // A sender that is not an AvatarMotion gives null, and SetIdleMotion then throws
             // reading motion.Type.
             var idleMotion = sender as AvatarMotion;
+            if (playerManager.Count == 0)
+            {
+                Log.I($"Avatar [{id}] - closed, idle motion {idleMotion?.FileName} not set");
+                return;
+            }
             Log.E($"Avatar [{id}] - set idle motion {idleMotion?.FileName}");
             SetIdleMotion(idleMotion);
         }

@@ -75,6 +75,26 @@ namespace FrontEnd.Tests.Avatar
         }
 
         [Fact]
+        public void IdleMotionLoadedAfterTheAvatarClosedIsNotSet()
+        {
+            bool motionLoaded = false;
+            RunOnLoop(() =>
+            {
+                // The avatar's model loads, then it is closed, then its idle motion loads.
+                var avatar = new AvatarModel(TempFile("avatar.glb"));
+                Tizen.Applications.CoreApplication.Post(() => avatar.Dispose());
+                var motion = new AvatarMotion(TempFile("idle.BVH"));
+                // The stand-in decodes nothing: the motion's data is given one motion, so its load succeeds.
+                ((Tizen.NUI.Scene3D.MotionData)typeof(AvatarMotion).GetField("MotionData", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .GetValue(motion)).Add(new Tizen.NUI.Scene3D.MotionValue());
+                motion.MotionLoaded += (s, e) => motionLoaded = true;
+                avatar.SetIdleMotion(motion);
+            });
+
+            Assert.True(motionLoaded);
+        }
+
+        [Fact]
         public void ModelBeforeLoadingRefusesToPlayAndCountMotions()
         {
             var avatar = new AvatarModel(TempFile("avatar.glb"));
