@@ -1,4 +1,4 @@
-// Stand-in for the TV platform's settings store (vconf): values kept in memory, seeded from vconf.ini.
+// Stand-in for the TV platform's settings store (vconf): the native store of the process (stubs/native/vconf.c), seeded from vconf.ini.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -17,61 +17,82 @@ namespace Tizen.TV.System
     }
 
     /// <summary>
-    /// The settings store. Values are kept in memory, seeded at first use from the key=value file that VCONF_INI
-    /// names, else vconf.ini beside this library. A key never set reads as 0, false or ""; a bool is kept as 1 or 0. Every set calls the
-    /// callbacks registered for that key with a <see cref="VconfKeyNode"/>. Results are 0 (success).
+    /// The settings store: the native store of the process (stubs/native/vconf.c, /usr/lib/libvconf.so.0), which the
+    /// device-library stand-ins read and write too. It is seeded at first use from the key=value file that VCONF_INI
+    /// names, else vconf.ini beside this library. A key never set reads as 0, false or ""; a bool is kept as 1 or 0.
+    /// Every set (here or by a device library) calls the callbacks registered for that key with a
+    /// <see cref="VconfKeyNode"/>. Results are 0 (success).
     /// </summary>
     public static class Vconf
     {
         public delegate void VconfCallBack(IntPtr node, IntPtr userData);
 
+        private const string Library = "/usr/lib/libvconf.so.0";
+
+        [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
+        private delegate void ChangedHook(string key, string value);
+
+        [DllImport(Library, CallingConvention = CallingConvention.Cdecl)]
+        private static extern void vconf_stub_seed(string path);
+
+        [DllImport(Library, CallingConvention = CallingConvention.Cdecl)]
+        private static extern void vconf_stub_set_hook(ChangedHook hook);
+
+        [DllImport(Library, CallingConvention = CallingConvention.Cdecl)]
+        private static extern IntPtr vconf_get_str(string key);
+
+        [DllImport(Library, CallingConvention = CallingConvention.Cdecl)]
+        private static extern int vconf_set_str(string key, string value);
+
+        [DllImport(Library, CallingConvention = CallingConvention.Cdecl)]
+        private static extern void vconf_stub_free(IntPtr value);
+
         private static readonly object Lock = new object();
-        private static readonly Dictionary<string, string> Values = Load();
         private static readonly Dictionary<string, List<KeyValuePair<VconfCallBack, IntPtr>>> Callbacks =
             new Dictionary<string, List<KeyValuePair<VconfCallBack, IntPtr>>>();
+        // Kept here so the native store's pointer to it stays valid.
+        private static readonly ChangedHook Hook = Changed;
 
-        private static Dictionary<string, string> Load()
+        static Vconf()
         {
-            var values = new Dictionary<string, string>();
             string path = Environment.GetEnvironmentVariable("VCONF_INI");
             if (string.IsNullOrEmpty(path))
             {
                 path = Path.Combine(AppContext.BaseDirectory, "vconf.ini");
             }
-            if (File.Exists(path))
-            {
-                foreach (string line in File.ReadAllLines(path))
-                {
-                    int eq = line.IndexOf('=');
-                    if (line.StartsWith("#") || eq <= 0)
-                    {
-                        continue;
-                    }
-                    values[line.Substring(0, eq).Trim()] = line.Substring(eq + 1);
-                }
-            }
-            return values;
+            vconf_stub_seed(path);
+            vconf_stub_set_hook(Hook);
         }
 
         private static string Get(string key)
         {
-            lock (Lock)
+            IntPtr value = vconf_get_str(key);
+            if (value == IntPtr.Zero)
             {
-                return Values.TryGetValue(key, out string value) ? value : null;
+                return null;
+            }
+            try
+            {
+                return Marshal.PtrToStringUTF8(value);
+            }
+            finally
+            {
+                vconf_stub_free(value);
             }
         }
 
-        private static int Set(string key, string value)
+        private static int Set(string key, string value) => vconf_set_str(key, value);
+
+        private static void Changed(string key, string value)
         {
             KeyValuePair<VconfCallBack, IntPtr>[] callbacks;
             lock (Lock)
             {
-                Values[key] = value;
                 callbacks = Callbacks.TryGetValue(key, out var list) ? list.ToArray() : new KeyValuePair<VconfCallBack, IntPtr>[0];
             }
             if (callbacks.Length == 0)
             {
-                return 0;
+                return;
             }
             int.TryParse(value, out int intValue);
             var node = new VconfKeyNode
@@ -96,7 +117,6 @@ namespace Tizen.TV.System
                 Marshal.FreeHGlobal(node.keyname);
                 Marshal.FreeHGlobal(node.strValue);
             }
-            return 0;
         }
 
         public static int GetInt(string key, out int value)

@@ -1,9 +1,6 @@
 /* Stand-in for the AI picture/sound utility library (libaitechapputil): the switches are kept and read back,
- * the vconf readers answer from the key=value file that VCONF_INI names, else vconf.ini beside this library. */
-#define _GNU_SOURCE
-#include <dlfcn.h>
-#include <libgen.h>
-#include "stub.h"
+ * the vconf readers answer from the settings store of the process, the one the managed Vconf writes (vconf-store.h). */
+#include "vconf-store.h"
 
 static int intelligent, brightness, brightness_comfort, sound, volume, voice_ampl, comfort_custom;
 static char *comfort_level, *comfort_start, *comfort_end;
@@ -57,40 +54,9 @@ int AvocCheckComfortModeSunriseSunsetCustom(void) { return 0; }
 int AvocCheckAiIllumination(void) { return 0; }
 int AvocCheckAiAudioSceneBased(void) { return 0; }
 
-/* The value of key in the vconf file, malloc'd, or NULL when the key is not there. */
-static char *vconf_value(const char *key)
-{
-    char path[4096], line[4096];
-    const char *env = getenv("VCONF_INI");
-    Dl_info info;
-    FILE *file;
-    char *value = NULL;
-    size_t len = key ? strlen(key) : 0;
-    if (env && *env) {
-        snprintf(path, sizeof path, "%s", env);
-    } else if (dladdr((void *)vconf_value, &info) && info.dli_fname) {
-        char lib[4096];
-        snprintf(lib, sizeof lib, "%s", info.dli_fname);
-        snprintf(path, sizeof path, "%s/vconf.ini", dirname(lib));
-    } else {
-        snprintf(path, sizeof path, "vconf.ini");
-    }
-    if (!key || !(file = fopen(path, "r")))
-        return NULL;
-    while (fgets(line, sizeof line, file)) {
-        line[strcspn(line, "\r\n")] = 0;
-        if (line[0] != '#' && strncmp(line, key, len) == 0 && line[len] == '=') {
-            value = strdup(line + len + 1);
-            break;
-        }
-    }
-    fclose(file);
-    return value;
-}
-
 int GetVconfInt(const char *key, int *ret)
 {
-    char *value = vconf_value(key);
+    char *value = vconf_get(key);
     *ret = value ? atoi(value) : 0;
     free(value);
     return 0;
@@ -104,5 +70,5 @@ int GetVconfBool(const char *key, int *ret)
 /* Freed by the caller through free_native_data. */
 char *GetVconfStr(const char *key)
 {
-    return vconf_value(key);
+    return vconf_get(key);
 }

@@ -1,10 +1,12 @@
 /* Stand-in for the TV's native source list (libsourcelist.so): the input sources and their names and device types.
  * The list is the JSON array in the file that SOURCELIST_FILE names, else sourcelist.json beside this library.
- * Names and device types that are set are kept per source and read back; a change raises the registered callbacks. */
+ * Names and device types that are set are kept per source and read back; a change raises the registered callbacks.
+ * The list given out carries the names set: a source's edit name and detected name are the ones set for its source
+ * type and MBR index, else for its type with no index (-2), percent-encoded as in the file; an empty name is none. */
 #define _GNU_SOURCE
 #include <dlfcn.h>
 #include <libgen.h>
-#include "stub.h"
+#include "flatjson.h"
 
 /* No file gives the native kinds of change; the callers only name Pendding (0). A change made here is reported as 1. */
 #define SOURCE_LIST_CHANGED 1
@@ -81,11 +83,76 @@ static char *copy(const char *text)
     return strdup(text ? text : "");
 }
 
+/* The number of member key of the object at obj, else fallback. */
+static int member_int(const char *obj, const char *key, int fallback)
+{
+    const char *start, *end;
+    return json_find(obj, key, &start, &end) ? atoi(start) : fallback;
+}
+
+/* text percent-encoded (all but letters, digits and -._~), as a JSON string, malloc'd. */
+static char *encoded(const char *text)
+{
+    char *out = malloc(strlen(text) * 3 + 3), *o = out;
+    *o++ = '"';
+    for (; *text; text++) {
+        unsigned char c = (unsigned char)*text;
+        if ((c >= 'a' && c <= 'z') || (c >= 'A' && c <= 'Z') || (c >= '0' && c <= '9') || strchr("-._~", c))
+            *o++ = (char)c;
+        else
+            o += sprintf(o, "%%%02X", c);
+    }
+    *o++ = '"';
+    *o = 0;
+    return out;
+}
+
+/* The object text with member key set to the name kept, when one is kept; else a copy. */
+static char *with_name(char *object, const char *key, const char *name)
+{
+    char *raw, *now;
+    if (!name || !*name)
+        return object;
+    raw = encoded(name);
+    now = json_set(object, (int)strlen(object), key, raw);
+    free(raw);
+    free(object);
+    return now;
+}
+
 char *get_source_list(void)
 {
-    char path[4096];
+    char path[4096], *text, *out;
+    const char *p;
+    size_t size, used = 0;
     data_path(path, sizeof path);
-    return read_file(path);
+    if (!(text = read_file(path)))
+        return NULL;
+    size = strlen(text) + 1;
+    out = malloc(size);
+    for (p = text; *p;) {
+        const char *end = *p == '{' ? json_skip(p) : p + 1;
+        char *piece = strndup(p, end - p);
+        if (*p == '{') {
+            int type = member_int(piece, "sourceType", 0), index = member_int(piece, "mbrActivityIndex", -2);
+            int i = entry(type, index, 0), any = entry(type, -2, 0);
+            piece = with_name(piece, "editName", i >= 0 && entries[i].edit_name && *entries[i].edit_name ?
+                              entries[i].edit_name : any >= 0 ? entries[any].edit_name : NULL);
+            piece = with_name(piece, "detectedName", i >= 0 && entries[i].detected_name && *entries[i].detected_name ?
+                              entries[i].detected_name : any >= 0 ? entries[any].detected_name : NULL);
+        }
+        if (used + strlen(piece) + 1 > size) {
+            size = (used + strlen(piece) + 1) * 2;
+            out = realloc(out, size);
+        }
+        memcpy(out + used, piece, strlen(piece));
+        used += strlen(piece);
+        free(piece);
+        p = end;
+    }
+    out[used] = 0;
+    free(text);
+    return out;
 }
 
 char *get_usb_data(const char *unique_key)

@@ -1,7 +1,9 @@
 /* Stand-in for the TV sensor library (libcapi-tvsensor-tv): each sensor's active state is kept and read back, and
- * setting it calls the activation callbacks; the ambient settings are kept, and setting one calls the ambient info
- * callbacks. Results are 1 (true, done); an unknown sensor or callback gives 0. */
-#include "stub.h"
+ * setting it calls the activation callbacks; an ambient setting is written as a member of the JSON object in vconf
+ * db/ambient_info/setting (the settings store the managed Vconf reads, vconf-store.h), then the ambient info
+ * callbacks are called. Results are 1 (true, done); an unknown sensor or callback gives 0. */
+#include "vconf-store.h"
+#include "flatjson.h"
 
 #define SENSOR_COUNT 3 /* LightSensor, SoundSensor, CameraSensor */
 #define MAX_CB 16
@@ -11,8 +13,6 @@ typedef struct { sensor_cb fn; void *user; } entry;
 
 static int active[SENSOR_COUNT];
 static entry activation[MAX_CB], ambient[MAX_CB];
-static int sensitivity, display_time, slide_time;
-static char *message, *background, *widget_order;
 
 static int add(entry *list, sensor_cb fn, void *user)
 {
@@ -61,16 +61,36 @@ int tv_sensor_unregister_activation_callback(sensor_cb fn) { return drop(activat
 int tv_ambient_info_register_callback(sensor_cb fn, void *user) { return fn ? add(ambient, fn, user) : 0; }
 int tv_ambient_info_unregister_callback(sensor_cb fn) { return drop(ambient, fn); }
 
-static void keep(char **slot, const char *value)
+/* Sets member key of the ambient settings to the JSON text raw. */
+static int set_setting(const char *key, const char *raw)
 {
-    free(*slot);
-    *slot = value ? strdup(value) : NULL;
+    char *old = vconf_get("db/ambient_info/setting");
+    char *now = json_set(old, old ? (int)strlen(old) : 0, key, raw);
+    vconf_set("db/ambient_info/setting", now);
+    free(old);
+    free(now);
+    return raise_all(ambient);
 }
 
-int tv_ambient_info_set_setting(const char *type, int on) { return raise_all(ambient); }
-int tv_ambient_info_set_sensitivity_level(int level) { sensitivity = level; return raise_all(ambient); }
-int tv_ambient_info_set_display_time(int sec) { display_time = sec; return raise_all(ambient); }
-int tv_ambient_info_set_message(const char *msg) { keep(&message, msg); return raise_all(ambient); }
-int tv_ambient_info_set_background_content(const char *name) { keep(&background, name); return raise_all(ambient); }
-int tv_ambient_info_set_slide_time(int sec) { slide_time = sec; return raise_all(ambient); }
-int tv_ambient_info_set_widget_order(const char *order) { keep(&widget_order, order); return raise_all(ambient); }
+static int set_number(const char *key, int value)
+{
+    char raw[16];
+    snprintf(raw, sizeof raw, "%d", value);
+    return set_setting(key, raw);
+}
+
+static int set_text(const char *key, const char *value)
+{
+    char *raw = json_quote(value);
+    int result = set_setting(key, raw);
+    free(raw);
+    return result;
+}
+
+int tv_ambient_info_set_setting(const char *type, int on) { return type && *type ? set_text(type, on ? "on" : "off") : 0; }
+int tv_ambient_info_set_sensitivity_level(int level) { return set_number("sensitivity", level); }
+int tv_ambient_info_set_display_time(int sec) { return set_number("display_time", sec); }
+int tv_ambient_info_set_message(const char *msg) { return set_text("last_message", msg); }
+int tv_ambient_info_set_background_content(const char *name) { return set_text("bg_content_name", name); }
+int tv_ambient_info_set_slide_time(int sec) { return set_number("slide_time", sec); }
+int tv_ambient_info_set_widget_order(const char *order) { return set_text("widget_order", order); }

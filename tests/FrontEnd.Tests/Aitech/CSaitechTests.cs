@@ -1,5 +1,6 @@
 using System;
 using Tizen.TV.Broadcast.Aitech;
+using Tizen.TV.System;
 using Xunit;
 
 namespace FrontEnd.Tests.Aitech
@@ -52,11 +53,16 @@ namespace FrontEnd.Tests.Aitech
         }
 
         [Fact]
-        public void VconfStringComesBackAsResultAndThroughRetVal()
+        public void VconfReadersAnswerWhatVconfSet()
         {
+            Vconf.SetInt("db/drv/aitech", 9);
+            Vconf.SetString("db/drv/aitech_level", "high");
+            int number = 0;
             string retVal = null;
-            string result = CSaitech.GetVconfStr("db/ambient_info/setting", ref retVal);
-            Assert.Equal("{}", result);
+            CSaitech.GetVconfInt("db/drv/aitech", ref number);
+            string result = CSaitech.GetVconfStr("db/drv/aitech_level", ref retVal);
+            Assert.Equal(9, number);
+            Assert.Equal("high", result);
             Assert.Equal(result, retVal);
         }
 

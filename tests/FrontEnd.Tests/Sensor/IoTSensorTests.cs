@@ -55,6 +55,20 @@ namespace FrontEnd.Tests.Sensor
         }
 
         [Fact]
+        public void AmbientSettingsSetAreReadBack()
+        {
+            Vconf.SetString(SettingKey, "{\"sensitivity\":5,\"bg_content_name\":\"clock\",\"motion\":\"off\"}");
+
+            Assert.True(IoTSensor.SetAmbientInfoSensitivityLevel(1));
+            Assert.True(IoTSensor.SetAmbientInfoBackgroundContent("weather"));
+            Assert.True(IoTSensor.SetAmbientInfoSettingValue("motion", true));
+
+            Assert.Equal(1, IoTSensor.GetAmbientInfoSensitivityLevel());
+            Assert.Equal("weather", IoTSensor.GetAmbientInfoBackgroundContent());
+            Assert.True(IoTSensor.GetAmbientInfoSettingValue("motion"));
+        }
+
+        [Fact]
         public void MissingSettingIsWrittenBackAsUnset()
         {
             AmbientInfoCallback onAmbient = userData => calls++;

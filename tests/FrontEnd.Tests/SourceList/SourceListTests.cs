@@ -42,6 +42,15 @@ namespace FrontEnd.Tests.SourceList
         }
 
         [Fact]
+        public void NameSetIsInTheList()
+        {
+            Sources.SetSourceEditName(14, "Play Box");
+            Sources.GetSourceList(out List<SourceItem> list);
+
+            Assert.Equal("Play Box", list.Find(s => s.uniqueKey == "HDMI2").editName);
+        }
+
+        [Fact]
         public void InvalidArgumentsAndMissingDataAreRefused()
         {
             Assert.Throws<ArgumentException>(() => Sources.ChangeSource(-1));
