@@ -6,6 +6,9 @@ using Xunit;
 
 namespace FrontEnd.Tests.VirtualRemoteControlCore
 {
+    /// <summary>Run alone (the MainLoop collection): one test turns the shared UI direction to RTL, which swaps the
+    /// arrow keys of every list tested beside it.</summary>
+    [Xunit.Collection("MainLoop")]
     public class MainPadsViewModelTests
     {
         private static (MainPadsViewModel, Host) Pads(RunModeKind runMode)
