@@ -120,6 +120,8 @@ namespace Com.Quavilor.TV.NotificationServiceApp
                 ComUtil.LOGE($"wait smack ready {i}...");
                 Thread.Sleep(1000);
             }
+
+            InitPushManager();
         }
 
         /// <summary>
