@@ -1,4 +1,5 @@
 using System;
+using Tizen.Applications;
 using NotiNotification = Tizen.Applications.Notifications.Notification;
 
 namespace Com.Quavilor.TV.NotificationServiceApp
@@ -21,7 +22,18 @@ namespace Com.Quavilor.TV.NotificationServiceApp
                 Icon = data.Icon,
                 SubIcon = data.Thumbnail,
             };
+            if (ServiceId != null)
+            {
+                // The TV's details of a service's notification: the notification app shows it only while the
+                // service is on.
+                var details = new Bundle();
+                details.AddItem("service_id", ServiceId);
+                Notification.SetExtraData(TvDetailsKey, details);
+            }
         }
+
+        /// <summary>The extra data key of the TV's details (a name no file gives).</summary>
+        const string TvDetailsKey = "tv_details";
 
         public string Tag => Notification?.Tag;
 

@@ -10,7 +10,7 @@ namespace FrontEnd.Tests.NotificationApp
 {
     /// <summary>The notification app started as a program (its Main) with its launch request's extra data as arguments,
     /// app controls, keys and `tree` on its standard input (its own test request `testtest=send` posts a notification),
-    /// its log and tree read back. Each run keeps its shared folder (TZ_USER_SHARE) to itself.</summary>
+    /// its log and tree read back. Each run keeps its shared folder (TZ_USER_SHARE) and run folder (TV_RUN_DIR) to itself.</summary>
     public class NotificationAppStartTests
     {
         private const string AppId = "Com.Quavilor.TV.NotificationApp";
@@ -44,6 +44,8 @@ namespace FrontEnd.Tests.NotificationApp
                 UseShellExecute = false,
             };
             start.Environment["TZ_USER_SHARE"] = share;
+            // The notification list and the system settings (the reset flags) start empty for each run.
+            start.Environment["TV_RUN_DIR"] = share + "-run";
             start.ArgumentList.Add("exec");
             start.ArgumentList.Add(ProgramPath());
             foreach (string arg in args)
@@ -88,6 +90,10 @@ namespace FrontEnd.Tests.NotificationApp
             finally
             {
                 Directory.Delete(share, true);
+                if (Directory.Exists(share + "-run"))
+                {
+                    Directory.Delete(share + "-run", true);
+                }
             }
             return log.ToArray();
         }

@@ -1,13 +1,21 @@
 // Stand-in for the OS notification listener's notification (Tizen.Applications.NotificationEventListener.NotificationEventArgs).
 using System;
+using System.Collections.Generic;
 using Tizen.Applications.Notifications;
 
 namespace Tizen.Applications.NotificationEventListener
 {
     public partial class NotificationEventArgs : EventArgs
     {
-        internal NotificationEventArgs(Notification n)
+        /// <summary>The extra data key the TV's details are set under (a name no file gives).</summary>
+        public const string VDDetailsKey = "tv_details";
+
+        private readonly Dictionary<string, Bundle> extraData;
+
+        internal NotificationEventArgs(NotificationManager.Stored stored)
         {
+            Notification n = NotificationManager.ToNotification(stored);
+            extraData = n.ExtraData;
             UniqueNumber = n.UniqueNumber;
             AppID = n.AppID;
             Tag = n.Tag;
@@ -45,25 +53,24 @@ namespace Tizen.Applications.NotificationEventListener
 
         public bool HasEventFlag { get; }
 
-        /// <summary>No notification posted here carries extra data: false.</summary>
+        /// <summary>The extra data its poster set under the key (Notification.SetExtraData); false when none.</summary>
         public bool TryGetExtraData(string key, out Bundle value)
         {
             value = null;
-            return false;
+            return key != null && extraData.TryGetValue(key, out value);
         }
 
-        /// <summary>The extra data under the key; none is carried here: null.</summary>
+        /// <summary>The extra data under the key; null when none.</summary>
         public Bundle GetExtraData(string key)
         {
             TryGetExtraData(key, out Bundle value);
             return value;
         }
 
-        /// <summary>The TV's details bundle of the notification; none is carried here: false.</summary>
+        /// <summary>The TV's details bundle of the notification: the extra data under <see cref="VDDetailsKey"/>.</summary>
         public bool TryGetVDDetails(out Bundle value)
         {
-            value = null;
-            return false;
+            return TryGetExtraData(VDDetailsKey, out value);
         }
 
         /// <summary>The style of type T the notification carries; a notification posted here carries none: null.</summary>
