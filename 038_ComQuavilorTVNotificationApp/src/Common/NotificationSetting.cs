@@ -15,12 +15,14 @@ namespace Com.Quavilor.TV.NotificationApp
         public static void RegisterService(string serviceId)
         {
             NotiLogger.Info($"register {serviceId}: {ServiceManager.SetServiceOnOff(serviceId, true)}");
+            ViewManager.Instance.SettingPopup?.Update();
         }
 
         /// <summary>A service's notifications are no longer shown: its on/off option is switched off.</summary>
         public static void UnregisterService(string serviceId)
         {
             NotiLogger.Info($"unregister {serviceId}: {ServiceManager.SetServiceOnOff(serviceId, false)}");
+            ViewManager.Instance.SettingPopup?.Update();
         }
     }
 }

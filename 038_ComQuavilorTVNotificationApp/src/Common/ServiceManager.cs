@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using Com.Quavilor.TV.NotificationApp.Models;
 using Mono.Data.Sqlite;
@@ -28,22 +29,7 @@ namespace Com.Quavilor.TV.NotificationApp
                     cmd.Parameters.AddWithValue("@id", serviceId);
                     using (var reader = cmd.ExecuteReader())
                     {
-                        if (!reader.Read())
-                        {
-                            return null;
-                        }
-                        var service = new ServiceInfo
-                        {
-                            service_id = Text(reader[0]),
-                            service_name = Text(reader[1]),
-                            service_name_sid = Text(reader[2]),
-                            service_icon = Text(reader[3]),
-                            service_default_option = Flag(reader[4]),
-                            service_show_popup = Flag(reader[6]),
-                            service_popup_name = Text(reader[7]),
-                        };
-                        service.service_onoff_option = Flag(reader[5]);
-                        return service;
+                        return reader.Read() ? Read(reader) : null;
                     }
                 }
             }
@@ -52,6 +38,49 @@ namespace Com.Quavilor.TV.NotificationApp
                 NotiLogger.Error("Failed to read the service " + serviceId + ": " + e.Message);
                 return null;
             }
+        }
+
+        /// <summary>The registered services in the order the service registered them; empty when none can be read.</summary>
+        public static List<ServiceInfo> GetServices()
+        {
+            var services = new List<ServiceInfo>();
+            if (!File.Exists(DbPath))
+            {
+                return services;
+            }
+            try
+            {
+                using (var connection = Open())
+                using (var cmd = new SqliteCommand("select service_id, service_name, service_name_sid, service_icon, service_default_option, service_onoff_option, service_show_popup, service_popup_name from service_info order by rowid;", connection))
+                using (var reader = cmd.ExecuteReader())
+                {
+                    while (reader.Read())
+                    {
+                        services.Add(Read(reader));
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                NotiLogger.Error("Failed to read the services: " + e.Message);
+            }
+            return services;
+        }
+
+        private static ServiceInfo Read(SqliteDataReader reader)
+        {
+            var service = new ServiceInfo
+            {
+                service_id = Text(reader[0]),
+                service_name = Text(reader[1]),
+                service_name_sid = Text(reader[2]),
+                service_icon = Text(reader[3]),
+                service_default_option = Flag(reader[4]),
+                service_show_popup = Flag(reader[6]),
+                service_popup_name = Text(reader[7]),
+            };
+            service.service_onoff_option = Flag(reader[5]);
+            return service;
         }
 
         /// <summary>Switches a registered service's notifications on or off; false when it is not registered.</summary>

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Com.Quavilor.TV.NotificationApp.Models;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
@@ -7,13 +8,16 @@ using Tizen.TV.FLUX.Component;
 namespace Com.Quavilor.TV.NotificationApp.Views
 {
     /// <summary>
-    /// The notification settings popup: its title and the service to focus first (a service's name); Back, Exit and
-    /// its close button close it.
+    /// The notification settings popup: its title, a row per service of the notification service's database with its
+    /// on/off switch (selecting the row switches it), the focus first on the row of the service named to focus; Back,
+    /// Exit and its close button close it.
     /// </summary>
     internal class NotificationSettingPopup : NotificationView
     {
         private Layout popupLayout;
-        private TextBox serviceText;
+        private Layout serviceRows;
+        private readonly List<ButtonBasicText> rows = new List<ButtonBasicText>();
+        private readonly List<ServiceInfo> services = new List<ServiceInfo>();
         private ButtonBasicText closeButton;
         private string serviceNameToFocus;
 
@@ -28,9 +32,9 @@ namespace Com.Quavilor.TV.NotificationApp.Views
             set
             {
                 serviceNameToFocus = value;
-                if (serviceText != null)
+                if (serviceRows != null)
                 {
-                    serviceText.Text = value ?? string.Empty;
+                    OnFocusGained();
                 }
             }
         }
@@ -56,8 +60,9 @@ namespace Com.Quavilor.TV.NotificationApp.Views
             AppStatus.CurrentStatus = AppStatus.StatusValue.Setting;
             popupLayout = new Layout(LayoutTypes.FlexV) { Name = "SettingPopup" };
             popupLayout.Add(new TextBox("C_TextBoxSingleLine_01") { Name = "SettingTitle", Text = NotificationAppTextResources.Resources.COM_SID_VOICE_NOTIFICATION, UnitSize = new UnitSize(52, 6) });
-            serviceText = new TextBox("C_TextBoxSingleLine_01") { Name = "SettingService", Text = serviceNameToFocus ?? string.Empty, UnitSize = new UnitSize(52, 6) };
-            popupLayout.Add(serviceText);
+            serviceRows = new Layout(LayoutTypes.FlexV) { Name = "SettingServices" };
+            popupLayout.Add(serviceRows);
+            AddServiceRows();
             closeButton = new ButtonBasicText("C_ButtonBasicText_01") { Name = "SettingClose", Text = NotificationAppTextResources.Resources.COM_SID_CLOSE, UnitSize = new UnitSize(20, 7) };
             closeButton.Execute += (s, e) => Destroy();
             popupLayout.Add(closeButton);
@@ -70,7 +75,9 @@ namespace Com.Quavilor.TV.NotificationApp.Views
         {
             popupLayout?.UnparentAndDispose();
             popupLayout = null;
-            serviceText = null;
+            serviceRows = null;
+            rows.Clear();
+            services.Clear();
             closeButton = null;
             // With no view left under it the app goes back to waiting for its exit.
             if (ViewManager.Instance.ViewCount <= 1)
@@ -81,15 +88,56 @@ namespace Com.Quavilor.TV.NotificationApp.Views
             }
         }
 
-        protected override void OnUpdate() { }
+        /// <summary>The services were registered or switched elsewhere: the rows are made again.</summary>
+        protected override void OnUpdate()
+        {
+            foreach (var row in rows)
+            {
+                row.UnparentAndDispose();
+            }
+            rows.Clear();
+            services.Clear();
+            AddServiceRows();
+            NotificationApp.Instance.RootView.UpdateLayout();
+            OnFocusGained();
+        }
 
         protected override void OnFocusGained()
         {
             AppStatus.CurrentStatus = AppStatus.StatusValue.Setting;
-            if (closeButton != null)
+            int index = services.FindIndex(service => service.service_name == serviceNameToFocus);
+            View focus = rows.Count > 0 ? rows[index < 0 ? 0 : index] : closeButton;
+            if (focus != null)
             {
-                FocusManager.Instance.SetCurrentFocusView(closeButton);
+                FocusManager.Instance.SetCurrentFocusView(focus);
             }
+        }
+
+        private void AddServiceRows()
+        {
+            foreach (ServiceInfo service in ServiceManager.GetServices())
+            {
+                var row = new ButtonBasicText("C_ButtonBasicText_01") { Name = "SettingService", UnitSize = new UnitSize(52, 7) };
+                ShowSwitch(row, service);
+                row.Execute += (s, e) =>
+                {
+                    bool on = !service.service_onoff_option;
+                    if (ServiceManager.SetServiceOnOff(service.service_id, on))
+                    {
+                        service.service_onoff_option = on;
+                        ShowSwitch(row, service);
+                    }
+                };
+                rows.Add(row);
+                services.Add(service);
+                serviceRows.Add(row);
+            }
+        }
+
+        /// <summary>The row's text: the service's name and its switch (checked: on).</summary>
+        private static void ShowSwitch(ButtonBasicText row, ServiceInfo service)
+        {
+            row.Text = service.service_name + ": " + (service.service_onoff_option ? NotificationAppTextResources.Resources.COM_TV_SID_CHECKED : NotificationAppTextResources.Resources.COM_TV_SID_UNCHECKED_KR_UN);
         }
     }
 }
