@@ -128,7 +128,7 @@ namespace FrontEnd.Tests.NotificationApp
             string[] lines = Run(new[] { "wait 300", "appcontrol view=center", "wait 1200", "appcontrol view=setting focus_to=Weather",
                 "wait 300", "tree", "XF86Back", "wait 300", "tree", "exit" });
 
-            Assert.Contains(lines, l => l.Trim() == "TextBox SettingService \"Weather\"");
+            Assert.Contains(lines, l => l.Trim() == "ButtonBasicText SettingClose \"Close\" *");
             int closed = Array.FindIndex(lines, l => l.EndsWith("> Destroy SettingPopup"));
             Assert.True(closed > 0);
             Assert.DoesNotContain(lines.Take(closed), l => l.EndsWith("> Destroy NotiCenterHome"));
