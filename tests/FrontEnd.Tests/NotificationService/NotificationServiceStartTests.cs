@@ -129,7 +129,8 @@ namespace FrontEnd.Tests.NotificationService
         public void APushMessageFromOutsideShowsAsTheRunningAppsBanner()
         {
             Push("m1", "{\"tag\":\"news-1\",\"service_id\":\"org.test.news\",\"title\":\"Hello TV\",\"message\":\"From the push\"}");
-            using (Program app = StartApp())
+            // Preloaded, as the OS starts it ahead: it waits 10 s (not 5) for a notification before it exits.
+            using (Program app = StartApp("preload=10"))
             {
                 Assert.True(app.Logged("> register NotificationListenerManager events ...", 20000));
                 string[] service;
