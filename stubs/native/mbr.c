@@ -7,7 +7,7 @@
 
 #define MAX_ACTIVITY 8          /* the wrapper's ActivityInfo holds 8 units */
 #define KEY_MAP 80              /* the wrapper reads 80 key map entries */
-#define INDEX_NONE (-1)         /* no active device (060: "BPI_ML_IDX_RESET(-1)") */
+#define INDEX_NONE (-2)         /* no active device: 072's MbrActivityIndex.InvalidActivityIndex, which callers check */
 #define EVENT_ACTIVITY_CHANGED 0 /* MbrEventMessage.MBR_EVENT_ACTIVITY_CHANGED */
 #define MODIFY_ADD 0             /* ActivityModifyType.MODIFY_ADD */
 #define MODIFY_DELETE 1          /* ActivityModifyType.MODIFY_DELETE */

@@ -36,9 +36,6 @@ namespace VirtualRemoteControl.Core.Shared
         TTVExit,
         Info,
         IgnoreExit,
-        Next,
-        Previous,
-        NextChapter,
         MENU,
         TVinfo
     }

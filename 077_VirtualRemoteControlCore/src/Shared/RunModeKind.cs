@@ -10,17 +10,5 @@ namespace VirtualRemoteControl.Core.Shared
         CombinedColorMode,
         CombinedColorModeInEUAUNZNL,
         NoneColorMode,
-
-        /// <summary>
-        /// Read by 078 under these names; no member above means the same.
-        /// </summary>
-        FreeStyle,
-        KPart,
-        IRBLASTER,
-        NoKpart,
-        RETAIL,
-        LIVE,
-        B2B,
-        PREMIUM_RETAIL
     }
 }

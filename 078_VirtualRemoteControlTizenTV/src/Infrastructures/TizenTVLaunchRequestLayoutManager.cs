@@ -322,12 +322,10 @@ namespace VirtualRemoteControl.TizenTV.Infrastructures
 
 		public string GetMultiViewNumberLayout(string app)
 		{
-			// A blank app id returns the option default CTX_FULL_OPT even though this is the
-			// number-layout query.
 			if (string.IsNullOrWhiteSpace(app))
 			{
 				_logger.Error("Under multiview mode, app is null!");
-				var name = "CTX_FULL_OPT";
+				var name = "CTX_FULL_NUM";
 				return name;
 			}
 			else

@@ -1077,9 +1077,9 @@ namespace VirtualRemoteControl.TizenTV.Infrastructures
         }
 
         /// <summary>
-        /// FreeStyle or smart monitor wins over everything else. Otherwise a VERTICAL more key
-        /// gives KPart. Otherwise, EU, AU and NZ give IRBLASTER, and all other regions give
-        /// NoKpart.
+        /// FreeStyle or smart monitor (SperatedColorMode) wins over everything else. Otherwise a
+        /// VERTICAL more key gives CombinedColorMode. Otherwise, EU, AU and NZ give
+        /// CombinedColorModeInEUAUNZNL, and all other regions give NoneColorMode.
         /// </summary>
         private RunModeKind BuildRunModeKind(MoreKeyKind moreKeyKind, bool isEUNLAUNZ, bool isSmartMonitor, bool isFreeStyle)
         {
@@ -1087,23 +1087,23 @@ namespace VirtualRemoteControl.TizenTV.Infrastructures
 
             if (_isFreeStyle || _isSmartMonitor)
             {
-                runModeKind = RunModeKind.FreeStyle;
+                runModeKind = RunModeKind.SperatedColorMode;
             }
             else
             {
                 if (moreKeyKind == MoreKeyKind.VERTICAL)
                 {
-                    runModeKind = RunModeKind.KPart;
+                    runModeKind = RunModeKind.CombinedColorMode;
                 }
                 else
                 {
                     if (isEUNLAUNZ)
                     {
-                        runModeKind = RunModeKind.IRBLASTER;
+                        runModeKind = RunModeKind.CombinedColorModeInEUAUNZNL;
                     }
                     else
                     {
-                        runModeKind = RunModeKind.NoKpart;
+                        runModeKind = RunModeKind.NoneColorMode;
                     }
                 }
             }

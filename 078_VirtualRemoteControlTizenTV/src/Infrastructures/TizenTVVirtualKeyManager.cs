@@ -182,10 +182,10 @@ namespace VirtualRemoteControl.TizenTV.Infrastructures
             _keyIdToKeyCodeMap.Add(ControlUIKeyId.KeyPlay, KeyAudioPlay);
             _keyIdToKeyCodeMap.Add(ControlUIKeyId.KeyPause, KeyAudioPause);
             _keyIdToKeyCodeMap.Add(ControlUIKeyId.KeyStop, KeyStop);
-            _keyIdToKeyCodeMap.Add(ControlUIKeyId.Next, KeyAudioNext);
+            _keyIdToKeyCodeMap.Add(ControlUIKeyId.KeyFastForward, KeyAudioNext);
             _keyIdToKeyCodeMap.Add(ControlUIKeyId.KeyRewind, KeyRewind);
-            _keyIdToKeyCodeMap.Add(ControlUIKeyId.Previous, KeyPreviousChapter);
-            _keyIdToKeyCodeMap.Add(ControlUIKeyId.NextChapter, KeyNextChapter);
+            _keyIdToKeyCodeMap.Add(ControlUIKeyId.KeySkipBack, KeyPreviousChapter);
+            _keyIdToKeyCodeMap.Add(ControlUIKeyId.KeySkipForward, KeyNextChapter);
             _keyIdToKeyCodeMap.Add(ControlUIKeyId.KeyExit, KeyExit);
             // VirtualOption uses the local constant 0x243 instead of a KeyCode member.
             _keyIdToKeyCodeMap.Add(ControlUIKeyId.KeyVirtualOption, KeyVirtualOption);

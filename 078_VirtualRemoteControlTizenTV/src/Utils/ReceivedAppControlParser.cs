@@ -578,7 +578,7 @@ namespace VirtualRemoteControl.TizenTV.Utils
         private bool ParseLayoutForSettingPadSolo(string text, ref LayoutKind layout)
         {
             bool result = false;
-            if (_svcMgr.SystemInfoManager.GetRunModeKind() == RunModeKind.RETAIL && _svcMgr.SystemInfoManager.IsTVAccessOn())
+            if (_svcMgr.SystemInfoManager.GetRunModeKind() == RunModeKind.SperatedColorMode && _svcMgr.SystemInfoManager.IsTVAccessOn())
             {
                 result = true;
             }
@@ -722,7 +722,7 @@ namespace VirtualRemoteControl.TizenTV.Utils
         }
 
         /// <summary>
-        /// LIVE and B2B get the full option pad. RETAIL and PREMIUM_RETAIL get the half pad. Any
+        /// Combined and None colour modes get the full option pad, the other two the half pad. Any
         /// other run mode is logged and falls back to half.
         /// </summary>
         private CategoryKind GetCategoryForOption()
@@ -730,13 +730,13 @@ namespace VirtualRemoteControl.TizenTV.Utils
             RunModeKind runMode = _sysMgr.GetRunModeKind();
             switch (runMode)
             {
-                case RunModeKind.LIVE:
+                case RunModeKind.CombinedColorMode:
                     return CategoryKind.OptionPadWithColor;
-                case RunModeKind.RETAIL:
+                case RunModeKind.SperatedColorMode:
                     return CategoryKind.OptionPadWithoutColor;
-                case RunModeKind.B2B:
+                case RunModeKind.NoneColorMode:
                     return CategoryKind.OptionPadWithColor;
-                case RunModeKind.PREMIUM_RETAIL:
+                case RunModeKind.CombinedColorModeInEUAUNZNL:
                     return CategoryKind.OptionPadWithoutColor;
             }
 
@@ -1672,7 +1672,7 @@ namespace VirtualRemoteControl.TizenTV.Utils
         }
 
         /// <summary>
-        /// The more, display-number and colour keys only give a key reason in LIVE run mode. In any
+        /// The more, display-number and colour keys only give a key reason in CombinedColorMode. In any
         /// other mode they give REASON_INVALID. Unknown text gives REASON_NONE.
         /// </summary>
         private ShowReason ParseLaunchMode(string text)
@@ -1683,7 +1683,7 @@ namespace VirtualRemoteControl.TizenTV.Utils
                 case "display_number-more_key":
                 case "more_key":
                 case "color_key":
-                    if (_sysMgr.GetRunModeKind() == RunModeKind.LIVE)
+                    if (_sysMgr.GetRunModeKind() == RunModeKind.CombinedColorMode)
                     {
                          reason = ShowReason.DigitColorButtonInitial;
                     }

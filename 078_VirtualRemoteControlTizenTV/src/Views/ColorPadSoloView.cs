@@ -58,10 +58,10 @@ namespace VirtualRemoteControl.TizenTV.Views
         /// </summary>
         private MenuItemId[] _menuItems =
         {
-            MenuItemId.Red,       // UpIndex
-            MenuItemId.Green,     // LeftIndex
-            MenuItemId.Yellow,    // RightIndex
-            MenuItemId.Blue       // DownIndex
+            MenuItemId.Color_Red,      // UpIndex
+            MenuItemId.Color_Green,    // LeftIndex
+            MenuItemId.Color_Yellow,   // RightIndex
+            MenuItemId.Color_Blue      // DownIndex
         };
 
         // Indicator

@@ -131,7 +131,7 @@ namespace VirtualRemoteControl.TizenTV.Views
         public override void OnBindItemView(Component itemView, int groupIndex, int itemIndex)
         {
             var item = GetItem(groupIndex, itemIndex);
-            if (itemView is NumericItemIconView view)
+            if (GetItemViewType(groupIndex, itemIndex) == TileStyleRoundedCard && itemView is NumericItemIconView view)
             {
                 view.IconResourceURL = GetImageFilePath(item);
                 if (view.GetElement("Background") is UIPlate background)
@@ -141,8 +141,6 @@ namespace VirtualRemoteControl.TizenTV.Views
             }
             else
             {
-                // Reached only when itemView is not a NumericItemIconView, so this test is never
-                // true.
                 if (itemView is NumericItemIconView icon)
                 {
                     icon.IconResourceURL = GetImageFilePath(item);

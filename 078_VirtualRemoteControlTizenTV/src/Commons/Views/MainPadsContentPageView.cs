@@ -179,7 +179,7 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
         {
             switch (category)
             {
-                case CategoryKind.NumericPadSolo:
+                case CategoryKind.NumericPad:
                     _mainPadsView.NumericView.SetFakeFocus();
                     break;
                 case CategoryKind.OptionPadWithColor:

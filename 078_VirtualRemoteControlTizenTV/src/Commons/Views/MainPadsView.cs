@@ -315,7 +315,7 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
         {
             switch (category)
             {
-                case CategoryKind.NumericPadSolo:
+                case CategoryKind.NumericPad:
                     OptionView.Hide();
                     NumericView.HideDoneButton();
                     NumericView.Show();
