@@ -1507,8 +1507,8 @@ namespace Tizen.TV.FLUX.Component
 
         internal override void InitializeComponent(PresetBase preset)
         {
-            // The component's elements (GetElement) are its preset's.
-            this.preset = preset;
+            // The component's elements (GetElement) are its preset's; its root layout is its child.
+            base.InitializeComponent(preset);
             imageTilePreset = preset as ImageTilePreset;
 
             if (imageTilePreset == null)

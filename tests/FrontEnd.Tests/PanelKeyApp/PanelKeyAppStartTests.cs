@@ -25,7 +25,10 @@ namespace FrontEnd.Tests.PanelKeyApp
             return Path.Combine(root, "041_PanelKeyApp", "bin", configuration, framework, "PanelKeyApp.TizenTV.dll");
         }
 
-        private static string[] Run(string[] input, params string[] args)
+        private static string[] Run(string[] input, params string[] args) => RunWith(null, input, args);
+
+        /// <summary>Runs it with these environment variables (the stand-ins' data files) set.</summary>
+        private static string[] RunWith(System.Collections.Generic.Dictionary<string, string> environment, string[] input, params string[] args)
         {
             var start = new ProcessStartInfo("dotnet")
             {
@@ -34,6 +37,10 @@ namespace FrontEnd.Tests.PanelKeyApp
                 RedirectStandardOutput = true,
                 UseShellExecute = false,
             };
+            foreach (var variable in environment ?? new System.Collections.Generic.Dictionary<string, string>())
+            {
+                start.Environment[variable.Key] = variable.Value;
+            }
             start.ArgumentList.Add("exec");
             start.ArgumentList.Add(ProgramPath());
             foreach (string arg in args)
@@ -82,6 +89,8 @@ namespace FrontEnd.Tests.PanelKeyApp
 
             Assert.Contains(lines, l => l.Contains("SwitchTo OneWayLockContentPage"));
             Assert.Contains(lines, l => l == "ControlMenuLockEx OneWayLockContentPage");
+            Assert.Contains(lines, l => l.Trim() == "TextBox \"Panelkey panel button locked\"");
+            Assert.Contains(lines, l => l.Trim() == "TextBox \"Panelkey to unlock go to selelct off\"");
         }
 
         [Fact]
@@ -91,6 +100,71 @@ namespace FrontEnd.Tests.PanelKeyApp
 
             Assert.DoesNotContain(lines, l => l.Contains("SwitchTo "));
             Assert.Contains(lines, l => l.Contains("I/AppFW") && l.EndsWith("> Exit"));
+        }
+
+        private static string Source(int type, string name) =>
+            "{\"sourceType\": " + type + ", \"editName\": \"" + name + "\", \"detectedName\": \"\", \"iconPath\": \"\", \"uniqueKey\": \"" + name
+            + "\", \"connectionState\": true, \"powerState\": 1, \"mbrActivityIndex\": -2, \"settingMethod\": 0, \"launcherFocusedIconPath\": \"\","
+            + " \"launcherUnfocusedIconPath\": \"\", \"editState\": 0}";
+
+        private static string DataFile(string name, string text)
+        {
+            string path = Path.Combine(Directory.CreateTempSubdirectory("panelkey-").FullName, name);
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllText(path, text);
+            return path;
+        }
+
+        [Fact]
+        public void TheOneWayMenuShowsItsItemsThePanelKeyMovesAndOkSendsTheChannelKey()
+        {
+            string[] lines = Run(new[] { "wait 300", "tree", "XF86PanelEnter", "wait 100", "Return", "wait 100", "exit" }, "cmd=XF86PanelEnter");
+
+            Assert.Contains(lines, l => l.Contains("SwitchTo OneWayMenuContentPage"));
+            Assert.Contains(lines, l => l.Trim() == "TextBox \"Cmd power off\"");
+            Assert.Contains(lines, l => l.Trim() == "TextBox \"1way pannelkey VOL up\"");
+            Assert.Contains(lines, l => l.Trim() == "TextBox \"Press colon move\"");
+            Assert.Contains(lines, l => l.EndsWith("ChannelUp clicked"));
+            Assert.Contains(lines, l => l.EndsWith("send key " + Tizen.TV.Application.Window.KeyCode.KeyChannelUp));
+        }
+
+        [Fact]
+        public void TheSourceItemSwitchesToTheNextSource()
+        {
+            var environment = new System.Collections.Generic.Dictionary<string, string>
+            {
+                ["TVS_CHANNELS"] = DataFile("tvs-channels.txt", "source 6\ncurrent 1001\nchannel 1001 7 1 2 Seven\n"),
+                ["SOURCELIST_FILE"] = DataFile("sourcelist.json",
+                    "[" + Source(6, "HDMI1") + ", " + Source(7, "HDMI2") + "]"),
+                // The TV viewer that the switch launches is installed.
+                ["TV_PACKAGES_DIR"] = Path.GetDirectoryName(Path.GetDirectoryName(DataFile("org.tizen.tv-viewer/package.ini", "type=tpk\n"))),
+            };
+            var input = new System.Collections.Generic.List<string> { "wait 300" };
+            input.AddRange(new[] { "XF86PanelEnter", "XF86PanelEnter", "XF86PanelEnter", "XF86PanelEnter", "XF86PanelEnter", "Return", "wait 300", "exit" });
+
+            string[] lines = RunWith(environment, input.ToArray(), "cmd=XF86PanelEnter");
+
+            Assert.Contains(lines, l => l.EndsWith("Source clicked"));
+            Assert.Contains(lines, l => l.EndsWith("power sync, switch to 7"));
+            Assert.Contains(lines, l => l.Contains("launch request: app org.tizen.tv-viewer") && l.Contains("change_source=7"));
+        }
+
+        [Fact]
+        public void AFiveWaySetShowsItsGuideAndItsPanelKeysMoveOnTheShownOsd()
+        {
+            string program = Path.GetDirectoryName(ProgramPath());
+            var environment = new System.Collections.Generic.Dictionary<string, string>
+            {
+                ["SYSTEM_INFO_INI"] = DataFile("system-info.ini",
+                    File.ReadAllText(Path.Combine(program, "system-info.ini")) + "\ncom.quavilor/featureconf/panel_key_type=5\n"),
+            };
+
+            string[] lines = RunWith(environment, new[] { "wait 300", "tree", "appcontrol cmd=XF86PanelUp", "wait 300", "exit" }, "cmd=start");
+
+            Assert.Contains(lines, l => l == "GuidanceView FiveWayGuidanceContentPage");
+            Assert.Contains(lines, l => l.Trim() == "TextBox \"Move up down change channels\"");
+            Assert.Contains(lines, l => l.EndsWith("XF86PanelUp on FiveWayUIGuidanceInvisibleContentPage"));
+            Assert.Contains(lines, l => l.EndsWith("send key " + Tizen.TV.Application.Window.KeyCode.KeyUp));
         }
     }
 }

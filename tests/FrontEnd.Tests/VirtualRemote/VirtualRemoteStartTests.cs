@@ -8,8 +8,8 @@ using Xunit;
 namespace FrontEnd.Tests.VirtualRemote
 {
     /// <summary>The virtual remote started as a program (its Main) with its launch request's `type` and `cmd` as
-    /// arguments, keys and `tree` on its standard input, its log and tree read back. Its colour chip table
-    /// (res/images/custom_colochip/CC_Control_Custom_Option_BG.json) is in no file: the app gets an empty table.</summary>
+    /// arguments, keys and `tree` on its standard input, its log and tree read back. Its package (the colour chip
+    /// table and images in res/) is the one the build makes in out/packages.</summary>
     public class VirtualRemoteStartTests
     {
         private const string AppId = "VirtualRemoteControl.TizenTV";
@@ -27,24 +27,11 @@ namespace FrontEnd.Tests.VirtualRemote
             return Path.Combine(root, "078_VirtualRemoteControlTizenTV", "bin", configuration, framework, AppId + ".dll");
         }
 
-        private static void WriteColorChipTable()
-        {
-            string packages = Environment.GetEnvironmentVariable("TV_PACKAGES_DIR");
-            string folder = Path.Combine(packages, AppId, "res", "images", "custom_colochip");
-            Directory.CreateDirectory(folder);
-            string table = Path.Combine(folder, "CC_Control_Custom_Option_BG.json");
-            if (!File.Exists(table))
-            {
-                File.WriteAllText(table, "{}");
-            }
-        }
-
         private static string[] Run(string[] input, params string[] args) => RunWith(null, input, args);
 
         /// <summary>Runs it with the system information file given (null: the default one beside the program).</summary>
         private static string[] RunWith(string systemInfoIni, string[] input, params string[] args)
         {
-            WriteColorChipTable();
             var start = new ProcessStartInfo("dotnet")
             {
                 RedirectStandardInput = true,
@@ -139,16 +126,91 @@ namespace FrontEnd.Tests.VirtualRemote
         [Fact]
         public void TheColorKeyOnADvbSetGetsTheEuropeanColorPad()
         {
+            string[] lines = RunWith(DvbSystemInfo(), new[] { "wait 500", "exit" }, "type=color", "cmd=show");
+
+            Assert.Contains(lines, l => l.Contains("category=ColorPadSolo, layout=ColorPad_EU_Solo"));
+            Assert.Contains(lines, l => l.Contains("SHOW EV001 {category=Color Pad;source_type=ETC;layout_type=ColorPad_EU_Solo;"));
+        }
+
+        private static string DvbSystemInfo()
+        {
             string dir = Directory.CreateTempSubdirectory("vrc-").FullName;
             string ini = Path.Combine(dir, "system-info.ini");
             string defaults = File.ReadAllText(Path.Combine(Path.GetDirectoryName(ProgramPath()), "system-info.ini"));
             int dvb = (int)Tizen.TV.System.Config.SystemInfoKeye.BROADCAST_FEATURE_DVB_SUPPORT;
             File.WriteAllText(ini, defaults + "\nsystem_info." + dvb + "=1\n");
+            return ini;
+        }
 
-            string[] lines = RunWith(ini, new[] { "wait 500", "exit" }, "type=color", "cmd=show");
+        [Fact]
+        public void TheMainPadsTakeTheFocusFromThePackageAndANumberIsSentAfterTheTuneTime()
+        {
+            string[] lines = Run(new[] { "wait 500", "tree", "Right", "wait 300", "Return", "wait 3500", "exit" }, "type=NUM_DEFAULT", "cmd=show");
 
-            Assert.Contains(lines, l => l.Contains("category=ColorPadSolo, layout=ColorPad_EU_Solo"));
-            Assert.Contains(lines, l => l.Contains("SHOW EV001 {category=Color Pad;source_type=ETC;layout_type=ColorPad_EU_Solo;"));
+            Assert.DoesNotContain(lines, l => l.EndsWith(" does not exist"));
+            Assert.Contains(lines, l => l.Contains("OnBlurviewShowHandler ActiveBlurView"));
+            Assert.Contains(lines, l => l.Trim() == "NumericNListView (DBG 0) *");
+            Assert.Contains(lines, l => l.EndsWith("FocusChange from [0,5] to [0,6]"));
+            Assert.Contains(lines, l => l.EndsWith("sent keycode=17 for menuItem=Numeric_7"));
+        }
+
+        [Fact]
+        public void DownSwitchesToTheOptionPadWhoseInfoItemSendsItsKey()
+        {
+            string[] lines = Run(new[] { "wait 500", "Down", "wait 300", "tree", "Left", "wait 300", "Return", "wait 300", "exit" }, "type=NUM_DEFAULT", "cmd=show");
+
+            Assert.Contains(lines, l => l.Contains("SwitchingPadByUpDownButton,CTX_FULL,OptionPadWithoutColor,OPT_DEFAULT"));
+            Assert.Contains(lines, l => l.Trim() == "OptionNListView (DBG 1) *");
+            Assert.Contains(lines, l => l.Contains("sent keycode=") && l.EndsWith("for menuItem=Option_Info"));
+            Assert.DoesNotContain(lines, l => l.Contains("Exception"));
+        }
+
+        [Fact]
+        public void TheColorPadSendsTheColorKeyOfTheArrow()
+        {
+            string[] lines = Run(new[] { "wait 500", "Right", "wait 300", "exit" }, "type=color", "cmd=show");
+
+            Assert.Contains(lines, l => l.Contains("sent keycode=") && l.EndsWith("for menuItem=Color_Yellow"));
+        }
+
+        [Fact]
+        public void ThePlaybackPadSendsFastForwardAndSkip()
+        {
+            string[] lines = Run(new[] { "wait 500", "Right", "wait 300", "Up", "wait 300", "exit" }, "type=playback_data_service", "cmd=show");
+
+            Assert.Contains(lines, l => l.Contains("sent keycode=") && l.EndsWith("for keyId=KeyFastForward"));
+            Assert.Contains(lines, l => l.Contains("sent keycode=") && l.EndsWith("for keyId=KeySkipForward"));
+        }
+
+        [Fact]
+        public void TheMbrPadOpensWithNoActiveDevice()
+        {
+            string[] lines = Run(new[] { "wait 500", "tree", "exit" }, "type=MBR_OPT_DEFAULT", "cmd=show");
+
+            Assert.Contains(lines, l => l.EndsWith("Mbr.GetActivityIndex()==InvalidActivityIndex"));
+            Assert.Contains(lines, l => l.Trim() == "OptionNListView (DBG 1) *");
+            Assert.DoesNotContain(lines, l => l.Contains("Exception"));
+        }
+
+        [Fact]
+        public void TheTeletextKeyOfTheNumberPadGetsItsTooltip()
+        {
+            string[] lines = RunWith(DvbSystemInfo(), new[] { "wait 500", "tree", "exit" }, "type=NUM_DEFAULT", "cmd=show");
+
+            Assert.Contains(lines, l => l.EndsWith("layout=NumPad_Default_EU"));
+            Assert.Contains(lines, l => l.Trim() == "Tooltip");
+        }
+
+        [Fact]
+        public void TheMultiviewNumberLayoutWithNoFocusedAppIsTheNumberLayout()
+        {
+            var assembly = System.Reflection.Assembly.LoadFrom(ProgramPath());
+            object logger = Activator.CreateInstance(assembly.GetType("VirtualRemoteControl.TizenTV.Infrastructures.TizenTVLogger"), "TEST");
+            object manager = Activator.CreateInstance(assembly.GetType("VirtualRemoteControl.TizenTV.Infrastructures.TizenTVLaunchRequestLayoutManager"), logger, null, null, null);
+
+            object layout = manager.GetType().GetMethod("GetMultiViewNumberLayout").Invoke(manager, new object[] { null });
+
+            Assert.Equal("CTX_FULL_NUM", layout);
         }
     }
 }
