@@ -175,9 +175,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                     // destroyed and a new one made, always with the bridge set.
                     if (currentLayerType != Singleton<LayerTypeManager>.GetInstance().GetLayerType(data?.Tile))
                     {
-                        // With usingEvent false the old view is stopped, but it is not released
-                        // and layerView is not cleared; the create below keeps that view because
-                        // layerView is not null.
+                        // With usingEvent false the old view is released at once, so the
+                        // create below makes the view of the new type.
                         DestroyLayerView(false);
                         CreateLayerView(data, vm, true, requesetMode);
                     }
@@ -723,7 +722,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             {
                 FSLogger.InfoC("DestroyLayerView %s1", currentRootData?.Tile?.ID);
 
-                // Stopped now; the release itself is left to the event queue.
+                // Stopped now; the release itself is left to the event queue unless usingEvent is false.
                 layerView.Stop(false);
 
                 if (usingEvent)
@@ -731,6 +730,12 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                     // Deferred to the event queue. The lambda reads the field when it runs, so a
                     // view created in the meantime would be the one released.
                     FSEventManager.Send<FSEventManager.Object>(o => { --CurrentState.ViewPluginLayerCount; layerView?.OnDestroy(); layerView = null; OnLastItemBindRequested = null; }, null, FSEventManager.Priority.Mid);
+                }
+                else
+                {
+                    // Released at once for the rebind that follows; the callback its caller has
+                    // just set is kept for the new view.
+                    --CurrentState.ViewPluginLayerCount; layerView.OnDestroy(); layerView = null;
                 }
 
                 // Cleared at once, so the next bind cannot match the old type or data.

@@ -1,0 +1,33 @@
+using System.Reflection;
+using Tizen.Applications;
+using Tizen.TV.Service.CoBA.Common;
+using Tizen.TV.Service.ViewPlugin.Page;
+using Xunit;
+
+namespace FrontEnd.Tests.ViewPluginPageEdenview
+{
+    public class LayerViewWrapperTests
+    {
+        private static TileViewModel Row(string layerType)
+        {
+            var tile = new Tile();
+            Tile.FillTile(tile, new PageEntity("d/layer", "{\"type\":\"row\",\"extension\":{\"layer_type\":\"" + layerType + "\"}}"), null);
+            return new TileViewModel(tile);
+        }
+
+        [Fact]
+        public void ReusedRowGivenATileOfAnotherLayerTypeShowsTheNewTypesView()
+        {
+            DB.Initialize("org.test.coba-db", new ServiceApplication().DirectoryInfo);
+            var vm = new MultiLayerViewModel(NewPageModel.GetInstance());
+            var row = new LayerViewWrapper();
+            FieldInfo layerView = typeof(LayerViewWrapper).GetField("layerView", BindingFlags.NonPublic | BindingFlags.Instance);
+
+            row.BindData(Row("bottomlist"), vm, true, LastItemBindRequestedMode.None);
+            Assert.IsType<BottomNListLayerView>(layerView.GetValue(row));
+
+            row.BindData(Row("list"), vm, true, LastItemBindRequestedMode.None);
+            Assert.IsType<CommonNListLayerView>(layerView.GetValue(row));
+        }
+    }
+}
