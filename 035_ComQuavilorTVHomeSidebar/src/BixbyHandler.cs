@@ -273,11 +273,10 @@ namespace Com.Quavilor.TV.Home.Sidebar
         public void OnPowerChange(FSPowerManager.State current, FSPowerManager.State previous)
         {
             if (!string.IsNullOrEmpty(bixbyCategoryId)) {
-                // OpenContentsBrowser is called while bixbyCategoryId is still set. If the state
-                // is still not ON, it sets the id again, and the next line then clears it, which
-                // drops that request.
-                OpenContentsBrowser();
+                // The id is cleared before OpenContentsBrowser. That way, if the TV is still off,
+                // OpenContentsBrowser can set it again and the request stays pending.
                 bixbyCategoryId = null;
+                OpenContentsBrowser();
             }
             if (bixbyOpenCSFS) {
                 FSLogger.Info("Request to launch csfs");
