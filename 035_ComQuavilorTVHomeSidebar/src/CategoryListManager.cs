@@ -329,20 +329,19 @@ namespace Com.Quavilor.TV.Home.Sidebar
             try
             {
                 var categoryResult = JArray.Parse(SJson["rsp"]["categories"].ToString());
-                // Sorting on the order string is ordinal, not numeric. For example, "10" sorts
-                // before "2". A duplicate order value, or two entries with no order (both "0"),
-                // makes Add throw, and the catch below then drops the whole list.
-                SortedDictionary<string, string> categories = new SortedDictionary<string, string>();
+                // Sorted by the numeric order value; entries of the same order (or with no order,
+                // both 0) keep the order the server sent them in.
+                List<KeyValuePair<int, string>> categories = new List<KeyValuePair<int, string>>();
                 foreach (JObject cInfo in categoryResult)
                 {
                     // An entry without an "id" throws here, which also empties the result.
                     if (!string.IsNullOrEmpty(cInfo["id"].ToString()))
                     {
-                        var order = cInfo["order"] == null ? "0" : cInfo["order"].ToString();
-                        categories.Add(order, cInfo["id"].ToString());
+                        var order = cInfo["order"] == null ? 0 : (int)cInfo["order"];
+                        categories.Add(new KeyValuePair<int, string>(order, cInfo["id"].ToString()));
                     }
                 }
-                newList = new List<string>(categories.Values);
+                newList = categories.OrderBy(c => c.Key).Select(c => c.Value).ToList();
             }
             catch (Exception err)
             {

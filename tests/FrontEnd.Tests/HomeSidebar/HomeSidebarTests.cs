@@ -20,3 +20,56 @@ namespace FrontEnd.Tests.HomeSidebar
         }
     }
 }
+
+namespace FrontEnd.Tests.HomeSidebar
+{
+    [CollectionDefinition("PowerState", DisableParallelization = true)]
+    public class PowerStateCollection
+    {
+    }
+
+    /// <summary>The TV's power state is one for the process, so this runs apart from the other tests.</summary>
+    [Collection("PowerState")]
+    public class BixbyHandlerTests
+    {
+        [Fact]
+        public void ContentsBrowserRequestMadeWhileOffStaysPendingWhenThePowerChangesToAnotherOffState()
+        {
+            var handler = new BixbyHandler();
+            var pm = new FSPowerManager();
+            typeof(BixbyHandler).GetField("pm", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(handler, pm);
+            FieldInfo pending = typeof(BixbyHandler).GetField("bixbyCategoryId", BindingFlags.NonPublic | BindingFlags.Instance);
+            pm.SetListener(handler);
+            try
+            {
+                pm.SetPowerState(FSPowerManager.State.Off);
+                typeof(BixbyHandler).GetMethod("OpenContentsBrowser", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(handler, null);
+                Assert.Equal("d/media.category", pending.GetValue(handler));
+
+                pm.SetPowerState(FSPowerManager.State.Standby);
+                Assert.Equal("d/media.category", pending.GetValue(handler));
+            }
+            finally
+            {
+                pm.RemoveListener(handler);
+                pm.SetPowerState(FSPowerManager.State.On);
+            }
+        }
+    }
+
+    public class CategoryListTests
+    {
+        [Fact]
+        public void CategoriesAreOrderedByTheirNumericOrderAndSameOrdersAreKept()
+        {
+            // Parsed as the server reply is; the manager's start (cache file, timer) plays no part in it.
+            object manager = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(CategoryListManager));
+            string reply = "{\"rsp\":{\"categories\":[{\"id\":\"c10\",\"order\":\"10\"},{\"id\":\"c2\",\"order\":\"2\"},{\"id\":\"c2b\",\"order\":\"2\"},{\"id\":\"c1\",\"order\":1}]}}";
+
+            var list = (System.Collections.Generic.List<string>)typeof(CategoryListManager)
+                .GetMethod("ParseJson", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(manager, new object[] { reply });
+
+            Assert.Equal(new[] { "c1", "c2", "c2b", "c10" }, list);
+        }
+    }
+}
