@@ -112,15 +112,14 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             {
                 int port = SourceTypeConverter.GetHdmiPortIndex(sourceType);
                 // The vconf key holds one bit per HDMI port, bit 0 being port 1. Port 3 gives 1 <<
-                // 2 = 4, so this port is adaptive only when the stored value is exactly 4; a value
-                // with several bits set never matches.
+                // 2 = 4, so this port is adaptive when bit 4 is set in the stored value.
                 int port_value = (1 << (port - 1));
 
                 // A non-zero return means the key could not be read; the throw lands in the catch
                 // below, which treats the port as not adaptive.
                 if (TV.System.Vconf.GetInt(HDMI_ADAPTIVE_EDID, out int edid_value) == 0)
                 {
-                    result = (port_value == edid_value);
+                    result = ((port_value & edid_value) != 0);
                     FSLogger.InfoC($"Current|EDID:[{port_value}|{edid_value}] => Adaptive EDID Port:[{(result ? "T" : "F")}]");
                 }
                 else

@@ -151,6 +151,24 @@ namespace FrontEnd.Tests.HomeComponents
             }
         }
 
+        [Fact]
+        public void HdmiPortIsAdaptiveWhenItsBitIsSetAmongOthers()
+        {
+            Type context = Layer().GetType().Assembly.GetType("Tizen.Tv.App.CoBA.Components.Home.SourceChangeContext");
+            MethodInfo isAdaptive = context.GetMethod("IsAdaptiveEDID", BindingFlags.NonPublic | BindingFlags.Static);
+            // Ports 1 and 3 have the adaptive EDID (bits 1 and 4).
+            Vconf.SetInt("db/cec/hdmi-cable/replace_notification", 5);
+            try
+            {
+                Assert.True((bool)isAdaptive.Invoke(null, new object[] { SourceType.HDMI3 }));
+                Assert.False((bool)isAdaptive.Invoke(null, new object[] { SourceType.HDMI2 }));
+            }
+            finally
+            {
+                Vconf.SetInt("db/cec/hdmi-cable/replace_notification", 0);
+            }
+        }
+
         /// <summary>A presentation whose main thread is its caller's; it shows nothing.</summary>
         public class Presentation : DispatchProxy
         {
