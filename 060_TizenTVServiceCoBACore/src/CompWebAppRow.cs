@@ -15,11 +15,9 @@ namespace Tizen.TV.Service.CoBA.Core
         private Tizen.TV.Service.CoBA.BPI.Library.CSTimer usbAppCheckTimer = null;
         private CompWebAppRow.ComponentCacheWebApp cache = null;
         /// <summary>
-        /// Static, so one pending reload is shared by every row instance: a flag set by one row is
-        /// cleared by any row's OnExit or by the first BootComplete handler that sees it, and only
-        /// that row reloads.
+        /// Each row keeps its own pending reload, cleared by its own OnExit or BootComplete.
         /// </summary>
-        private static bool delayedUpdate = false;
+        private bool delayedUpdate = false;
 
         public CompWebAppRow(Component parent, string instanceId) : base(parent, CompWebAppRow.CLASS_ID, instanceId)
         {
@@ -31,8 +29,8 @@ namespace Tizen.TV.Service.CoBA.Core
         }
 
         /// <summary>
-        /// Undoes the registrations made in SetID and the constructor. It also clears the shared
-        /// delayed-update flag, which drops a reload that another row may be waiting on.
+        /// Undoes the registrations made in SetID and the constructor, and drops this row's
+        /// pending delayed update.
         /// </summary>
         public override void OnExit()
         {

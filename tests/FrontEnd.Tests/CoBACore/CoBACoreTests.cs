@@ -112,3 +112,30 @@ namespace FrontEnd.Tests.CoBACore
         }
     }
 }
+
+namespace FrontEnd.Tests.CoBACore
+{
+    public class WebAppRowTests
+    {
+        [Fact]
+        public void BootCompleteOfOneRowLeavesTheDelayedReloadOfAnother()
+        {
+            DB.Initialize("org.test.coba-db", new Tizen.Applications.ServiceApplication().DirectoryInfo);
+            FSEventManager.Initialize();
+            if (Tizen.TV.Service.CoBA.BPI.BPIFactory.GetInstance() == null)
+            {
+                Tizen.TV.Service.CoBA.BPI.BPIFactory.SetInstance(System.Reflection.DispatchProxy.Create<Tizen.TV.Service.CoBA.BPI.BPIBase, FrontEnd.Tests.HomeComponents.SourceTilesTests.Presentation>());
+            }
+            var waiting = new CompWebAppRow(null, "webapp.waiting");
+            var other = new CompWebAppRow(null, "webapp.other");
+            // The waiting row was asked to reload while home was shown with its tiles.
+            System.Reflection.FieldInfo delayed = typeof(CompWebAppRow).GetField("delayedUpdate",
+                System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static);
+            delayed.SetValue(waiting, true);
+
+            other.OnBPIEvent(Tizen.TV.Service.CoBA.BPI.BPIEvent.BootComplete);
+
+            Assert.True((bool)delayed.GetValue(waiting));
+        }
+    }
+}
