@@ -217,7 +217,7 @@ namespace Tizen.TV.Service.ViewPlugin
             bottomGradient.InputEnabler["Touch"] = false;
             bottomGradient.InputEnabler["Tap"] = false;
             bottomGradient.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
-            // bottomGradient is laid out, but it is not added to bottomGradientLayout here.
+            bottomGradientLayout.Add(bottomGradient);
             bottomGradientLayout.UpdateLayout();
 
             UpdateView(entity);

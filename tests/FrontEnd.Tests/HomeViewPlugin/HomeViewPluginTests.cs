@@ -99,5 +99,18 @@ namespace FrontEnd.Tests.HomeViewPlugin
             Assert.Contains(Tree(view).OfType<TextBox>(), t => t.Text == "Sale");
             tile.Destroy();
         }
+
+        [Fact]
+        public void SetupBannerShowsItsBottomGradient()
+        {
+            ViewPluginBase tile = Load().Data("TopBannerSetupView")(null, "banner1");
+            var view = new FluxView { UnitSize = new UnitSize(240, 43) };
+
+            tile.Create(view, EntityWith("TopBannerSetupView", "{\"title\":\"Set up\",\"subtitle\":\"SmartThings\"}"));
+
+            View gradientLayout = Tree(view).Single(v => v.Name == "bottomGradientLayout");
+            Assert.Single(Tree(gradientLayout).OfType<ImageBox>());
+            tile.Destroy();
+        }
     }
 }
