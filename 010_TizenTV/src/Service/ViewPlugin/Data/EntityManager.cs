@@ -183,8 +183,8 @@ namespace Tizen.TV.Service.ViewPlugin.Data
 
         /// <summary>
         /// Drains only the HIGH queue right away, without the timer, the time limit or the key
-        /// check. Each parent is notified when the run moves past it. The last parent of the run is
-        /// not notified here.
+        /// check. Each parent is notified when the run moves past it, and the last parent of the
+        /// run when the queue is drained.
         /// </summary>
         public void SyncHighPriorityViewModel()
         {
@@ -194,19 +194,19 @@ namespace Tizen.TV.Service.ViewPlugin.Data
             {
                 if (!UnLoadedViewModelList(VMPrioirty.HIGH))
                 {
-                    return;
+                    break;
                 }
 
                 AddValue addValue;
 
                 if (!GetAddValue(VMPrioirty.HIGH, out addValue))
                 {
-                    return;
+                    break;
                 }
 
                 if (addValue == null)
                 {
-                    return;
+                    break;
                 }
 
                 AddViewModel(addValue.ParentEntity, addValue.CurrentEntity, false);
@@ -222,6 +222,11 @@ namespace Tizen.TV.Service.ViewPlugin.Data
                 FSLogger.DebugC("%s1", 9999999, 9999999, 9999999, 9999999, 9999999, addValue?.CurrentEntity?.ID);
 
                 preParent = addValue.ParentEntity;
+            }
+
+            if (preParent != null)
+            {
+                TryNotifyDataChanged(preParent);
             }
         }
 
