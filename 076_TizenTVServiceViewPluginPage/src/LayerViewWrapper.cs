@@ -238,8 +238,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
                 if (layerView != null)
                 {
-                    // Counts live views; the count is lowered on the event queue when the view is
-                    // destroyed.
+                    // Counts live views; the count is lowered when the view is destroyed.
                     ++CurrentState.ViewPluginLayerCount;
                     // Views are built inside bgLayout, so the swap animation moves them with it.
                     layerView.CreateViews(bgLayout);
