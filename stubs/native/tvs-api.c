@@ -1,5 +1,6 @@
 /* Stand-in for libtvs-api.so, the broadcast service's client library: its message buffers, its service-name
- * utility (answered from the channel list of libtvs-api-lite.so's stand-in) and its liveness check. */
+ * utilities (answered from the channel list of libtvs-api-lite.so's stand-in, the multilingual one too) and its
+ * liveness check. */
 #define _GNU_SOURCE
 #include <dlfcn.h>
 #include "tvs-buffer.h"
@@ -67,11 +68,34 @@ int TCServiceDataUtility_GetServiceName(unsigned long long serviceId, unsigned i
     return name(serviceId, size, data);
 }
 
-/* No multilingual names are kept: an empty name, not found. */
+/* The service id in the buffer 048 sends for a service's data: the list of the call's values, the service's list,
+   its TreeSize leaf, its TreeData leaf, then the map of one leaf per tag (the id under tag 7, 8 bytes). */
+static unsigned long long service_id_of(const TCMessageBuffer *b)
+{
+    const unsigned char *p = b && b->data ? b->data + 6 + 6 + 10 + 6 + 6 : NULL, *end = b && b->data ? b->data + b->size : NULL;
+    while (p && p + 6 <= end) {
+        unsigned short header;
+        int len;
+        memcpy(&header, p, 2);
+        if (header >> 10 == 0) {
+            p += 6;
+            continue;
+        }
+        memcpy(&len, p + 2, 4);
+        if ((header & 0x3ff) == 7 && len == 8 && p + 14 <= end) {
+            unsigned long long id;
+            memcpy(&id, p + 6, 8);
+            return id;
+        }
+        p += 6 + len;
+    }
+    return 0;
+}
+
+/* One name a service here, in every language: the channel list's (as renamed). */
 int TCServiceDataUtility_GetMultilanguageServiceName(void *serviceData, unsigned int *size, unsigned char *data, int preferLang)
 {
-    *size = 0;
-    return 0;
+    return TCServiceDataUtility_GetServiceName(service_id_of(serviceData), size, data, 1);
 }
 
 /* The service runs as long as its stand-in is loaded. */
