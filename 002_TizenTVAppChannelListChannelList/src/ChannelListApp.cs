@@ -218,9 +218,17 @@ namespace Tizen.TV.App.ChannelList.ChannelList
             }
         }
 
+        /// <summary>
+        /// OK on a tile tunes it; while a number is being typed it ends the number entry instead (the list has the key
+        /// before the window).
+        /// </summary>
         private void ChannelActivated(object eventData, object userData)
         {
-            if (eventData is ulong serviceId)
+            if (numberInput.IsActive())
+            {
+                numberInput.ProcessKey("Return");
+            }
+            else if (eventData is ulong serviceId)
             {
                 Logger.Debug($"tune serviceId={serviceId}");
                 TVSUtil.TuneChannel(serviceId);
@@ -249,7 +257,7 @@ namespace Tizen.TV.App.ChannelList.ChannelList
             }
             ulong serviceId = TVSUtil.GetChannelByMajorMinor(major, minor);
             Logger.Debug($"number={number} serviceId={serviceId}");
-            if (serviceId != 0)
+            if (serviceId != ulong.MaxValue)
             {
                 TVSUtil.TuneChannel(serviceId);
             }

@@ -19,6 +19,7 @@ namespace Tizen.TV.App.ChannelList.Common
         private const int MinChannelNumber = 1;
         private const int MaxDigitalChannelNumber = 9999;
         private const int MaxAnalogChannelNumber = 999;
+        private const ushort FavoriteListCount = 5;
 
         private AppContext context;
         private FluxApplication application;
@@ -27,6 +28,7 @@ namespace Tizen.TV.App.ChannelList.Common
         private ulong currentServiceId;
         private bool isCurrentVirtual;
         private readonly HashSet<AppContext.Feature> features = new HashSet<AppContext.Feature>();
+        private readonly Dictionary<ushort, string> favoriteNames = new Dictionary<ushort, string>();
 
         private static IServiceNavigation Navigation()
         {
@@ -87,9 +89,9 @@ namespace Tizen.TV.App.ChannelList.Common
             {
                 List<ulong> inCategory = CategoryCache.GetServices(CategoryCache.CurrentCategory);
                 ServiceData found = GetServiceList(criteria).FirstOrDefault(s => inCategory.Contains(s.GetServiceId()));
-                return found?.GetServiceId() ?? 0;
+                return found?.GetServiceId() ?? ulong.MaxValue;
             }
-            return GetServiceList(criteria).FirstOrDefault()?.GetServiceId() ?? 0;
+            return GetServiceList(criteria).FirstOrDefault()?.GetServiceId() ?? ulong.MaxValue;
         }
 
         public virtual string GetMajorDisplay(ushort major)
@@ -231,9 +233,15 @@ namespace Tizen.TV.App.ChannelList.Common
 
         public virtual List<List<Category>> GetCategories()
         {
+            var favorites = new List<Category>();
+            for (ushort favoriteId = 1; favoriteId <= FavoriteListCount; favoriteId++)
+            {
+                favorites.Add(new Category(Category.ID.Favorite, favoriteId, GetFavoriteName(favoriteId)));
+            }
             var categories = new List<List<Category>>
             {
                 new List<Category> { Category.CategoryAll },
+                favorites,
             };
             return categories;
         }
@@ -440,6 +448,7 @@ namespace Tizen.TV.App.ChannelList.Common
         public virtual bool UpdateFavoriteName(Category category, string newName)
         {
             category.categoryName = newName;
+            favoriteNames[(ushort)category.subID] = newName;
             return true;
         }
 
@@ -488,7 +497,7 @@ namespace Tizen.TV.App.ChannelList.Common
 
         public virtual string GetFavoriteName(ushort favoriteId)
         {
-            return "Favorites " + favoriteId;
+            return favoriteNames.TryGetValue(favoriteId, out string name) ? name : "Favorites " + favoriteId;
         }
 
         public virtual void SetApplication(FluxApplication application)
