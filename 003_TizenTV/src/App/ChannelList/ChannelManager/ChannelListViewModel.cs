@@ -286,7 +286,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             var ret = base.SetPreviewCategory(category, force);
             // The pair handed over is the live checked-index set and the live collection, not
             // copies, so listeners see later changes too.
-            EventManager.Instance.SendEvent(Event.UpdateTitle, (checkedItems, channelItems));                
+            EventManager.Instance.SendEvent(Event.ChannelListSelectionChanged, (checkedItems, channelItems));                
             EventManager.Instance.SendEvent(Event.UpdateTitle, previewCategory);
 
             UpdateSelected();
@@ -686,7 +686,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
 
             UpdateSelectAllButtonCheckState(checkedItems.Count, countForSelected);
             selectedTextBox.Text = $"{ChannelManagerTextResources.TextResources.Resources.COM_SELECTED_COLON} {checkedItems.Count}/{countForSelected}";
-            EventManager.Instance.SendEvent(Event.UpdateTitle, (checkedItems, channelItems));
+            EventManager.Instance.SendEvent(Event.ChannelListSelectionChanged, (checkedItems, channelItems));
         }
 
         private bool CheckAllSelectedChannelsAreRemembered()
