@@ -680,9 +680,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
 					if (checkLayout == null)
 					{
 						Logger.Error("checkLayout is null");
-						// This returns instead of continuing, so view types after the first one
-						// without a check are not refreshed.
-						return;
+						continue;
 					}
 					var parent = checkLayout.GetParent() as ComponentBase;
 					if (parent != null)
