@@ -7,6 +7,8 @@
 //   appcontrol key=value ...   another app-control request to this app
 //   wait MS                    let work and timers run for MS milliseconds before the next line
 //   pause, resume              OnPause (Paused), OnResume (Resumed)
+//   bixby ACTION key=value ... the voice assistant asks this app for ACTION (Tizen.Bixby.Bixby: to the handler the app
+//                              set for it, the app launched by the assistant first while none is)
 //   exit, or end of input      pause (when resumed), OnTerminate (Terminated), and Run returns
 // Exit() (Application.Current.Exit()) ends the loop the same way.
 //
@@ -131,6 +133,9 @@ namespace Tizen.Applications
                     return 0;
                 case "exit":
                     MainLoop.Quit();
+                    return 0;
+                case "bixby" when arguments.Length > 0:
+                    Tizen.Bixby.Bixby.Instance.Request(this, arguments[0], arguments[1..]);
                     return 0;
             }
             if (!OnCommand(command, arguments))
