@@ -497,7 +497,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             DisableEditMode();
 
             Logger.Debug($"send confirmed: {channelItems[itemIndex].ChannelName} index: {itemIndex} ");
-            EventManager.Instance.SendEvent(Event.EditFinished, itemIndex);
+            EventManager.Instance.SendEvent(Event.ChannelManagerOnMoveConfirmed, itemIndex);
         }
 
         private void ChannelListListEvent(object sender, ListBase.ListEventArgs arg)
