@@ -81,7 +81,8 @@ namespace Tizen.TV.App.ChannelList.Common
             CriteriaHelper criteria = new CriteriaHelper();
             criteria.Fetch(CriteriaItemEnum.ServiceId);
             criteria.Where(CriteriaItemEnum.Major, (int)major);
-            if (minor != 0)
+            // No minor: 0 (the channel list, a voice command without one) or 65535 (the manager's number entry).
+            if (minor != 0 && minor != ushort.MaxValue)
             {
                 criteria.Where(CriteriaItemEnum.Minor, (int)minor);
             }
@@ -479,7 +480,7 @@ namespace Tizen.TV.App.ChannelList.Common
 
         public virtual ulong ChannelSourceIdToServiceId(string channelSourceId)
         {
-            return ulong.TryParse(channelSourceId, out ulong serviceId) ? serviceId : 0;
+            return ulong.TryParse(channelSourceId, out ulong serviceId) ? serviceId : ulong.MaxValue;
         }
 
         public virtual int NotifyServiceListUpdateByApp()
