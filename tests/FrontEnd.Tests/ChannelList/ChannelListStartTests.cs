@@ -28,6 +28,12 @@ namespace FrontEnd.Tests.ChannelList
 
         private static string[] Run(string channels, params string[] input)
         {
+            return Run(channels, new string[0], input);
+        }
+
+        /// <summary>Runs the list with its launch arguments and the input lines; the log and tree lines.</summary>
+        private static string[] Run(string channels, string[] arguments, params string[] input)
+        {
             var start = new ProcessStartInfo("dotnet")
             {
                 RedirectStandardInput = true,
@@ -37,6 +43,10 @@ namespace FrontEnd.Tests.ChannelList
             };
             start.ArgumentList.Add("exec");
             start.ArgumentList.Add(ProgramPath());
+            foreach (string argument in arguments)
+            {
+                start.ArgumentList.Add(argument);
+            }
             if (channels != null)
             {
                 start.Environment["TVS_CHANNELS"] = channels;
@@ -109,6 +119,72 @@ namespace FrontEnd.Tests.ChannelList
 
             Assert.Contains(lines, l => l.Contains("AppMinimalizeCallback") && l.EndsWith("> Hide from main thread begin"));
             Assert.Contains(lines, l => l.Contains("AppMinimalizeCallback") && l.EndsWith("> Hide from main thread end"));
+        }
+
+        /// <summary>A channel file of the test's own: favourite list 1 holds 5 and 12, 7 is locked.</summary>
+        private static string WriteChannels()
+        {
+            string channels = Path.Combine(Path.GetTempPath(), "channel-list-" + Guid.NewGuid().ToString("N") + ".txt");
+            File.WriteAllText(channels, "source 1\ncurrent 1001\n" +
+                "channel 1001 5 1 2 1 0 1 Alpha One\n" +
+                "channel 1002 7 1 2 - 1 1 Bravo Locked\n" +
+                "channel 1003 12 1 2 1 0 1 Charlie Twelve\n" +
+                "channel 1004 20 1 2 - 0 1 Delta Twenty\n");
+            return channels;
+        }
+
+        [Fact]
+        public void DigitsEndedByOkTuneTheirNumberAndAMissingNumberTunesNothing()
+        {
+            string channels = WriteChannels();
+            try
+            {
+                // OK comes while the current channel's tile has the focus.
+                string[] lines = Run(channels, "wait 300", "1", "2", "Return", "wait 100", "2", "1", "9", "9", "Return", "wait 100", "exit");
+
+                Assert.Contains(lines, l => l.EndsWith("> number=12 serviceId=1003"));
+                Assert.Contains(lines, l => l.EndsWith("> number=2199 serviceId=" + ulong.MaxValue));
+                Assert.Single(lines, l => l.EndsWith("Run SetService"));
+            }
+            finally
+            {
+                File.Delete(channels);
+            }
+        }
+
+        [Fact]
+        public void TheFavouritesLaunchListsTheFavouriteChannelsWithTheirNames()
+        {
+            string channels = WriteChannels();
+            try
+            {
+                string[] lines = Run(channels, new[] { "bixby_open=favoriteChList" }, "wait 300", "exit");
+
+                Assert.Contains(lines, l => l.EndsWith("> hasFavorites=True"));
+                Assert.Contains(lines, l => l.EndsWith("> category=Favorite/1/Favorites 1, count=2"));
+                Assert.Contains(lines, l => l.EndsWith("> ChannelName for 1001 is Alpha One"));
+            }
+            finally
+            {
+                File.Delete(channels);
+            }
+        }
+
+        [Fact]
+        public void AVoiceOpenReachesItsCommandWhichAnswers()
+        {
+            string channels = WriteChannels();
+            try
+            {
+                string[] lines = Run(channels, "wait 300", "bixby tvLauncher.Open item=favoriteChList", "wait 100", "exit");
+
+                Assert.Contains(lines, l => l.EndsWith("> bixby: itemName: favoriteChList"));
+                Assert.Contains(lines, l => l.EndsWith("> RESPONSE 1: {"));
+            }
+            finally
+            {
+                File.Delete(channels);
+            }
         }
 
         [Fact]

@@ -29,6 +29,12 @@ namespace FrontEnd.Tests.ChannelManager
         /// <summary>Runs the manager with the input lines; true when it ended (by itself or by the input's `exit`).</summary>
         private static (bool ended, string[] lines) Run(params string[] input)
         {
+            return RunWith(null, input);
+        }
+
+        /// <summary>Runs the manager over the channel file (null: the stand-in's own) with the input lines.</summary>
+        private static (bool ended, string[] lines) RunWith(string channels, params string[] input)
+        {
             var start = new ProcessStartInfo("dotnet")
             {
                 RedirectStandardInput = true,
@@ -38,6 +44,10 @@ namespace FrontEnd.Tests.ChannelManager
             };
             start.ArgumentList.Add("exec");
             start.ArgumentList.Add(ProgramPath());
+            if (channels != null)
+            {
+                start.Environment["TVS_CHANNELS"] = channels;
+            }
             var log = new ConcurrentQueue<string>();
             var terminated = new ManualResetEventSlim();
             bool ended;
@@ -99,14 +109,47 @@ namespace FrontEnd.Tests.ChannelManager
         [Fact]
         public void ADigitShowsTheNumberEntryAndTunesItsChannelAfterTheTimeOut()
         {
-            var (ended, lines) = Run("wait 1500", "1", "wait 100", "tree", "wait 4000", "exit");
+            var (ended, lines) = Run("wait 1500", "9", "wait 100", "tree", "wait 4000", "exit");
 
             Assert.True(ended);
             // The number overlay shows the digit while the entry waits (3 s) for more.
-            Assert.Contains(lines, l => l.Trim() == "TextBox _componentC_TextBoxSingleLine_01_EFD52173 \"1\"");
-            // Then the number is entered and the manager tunes the channel it picks.
-            Assert.Contains(lines, l => l.Contains("NumberEntered") && l.Contains("Entered 1"));
-            Assert.Contains(lines, l => l.Contains("TuneChannel") && l.Contains("serviceId=1001"));
+            Assert.Contains(lines, l => l.Trim() == "TextBox _componentC_TextBoxSingleLine_01_EFD52173 \"9\"");
+            // Then the number is entered and the manager tunes its channel.
+            Assert.Contains(lines, l => l.Contains("NumberEntered") && l.Contains("Entered 9"));
+            Assert.Contains(lines, l => l.Contains("TuneChannel") && l.Contains("serviceId=1002"));
+        }
+
+        [Fact]
+        public void SelectingAChannelEnablesTheEditButtons()
+        {
+            var (ended, lines) = Run("wait 1500", "Return", "wait 200", "exit");
+
+            Assert.True(ended);
+            int selected = Array.FindIndex(lines, l => l.EndsWith("> checked: 1 all: 3"));
+            Assert.True(selected >= 0);
+            Assert.Contains(lines.Skip(selected), l => l.EndsWith("UpdateButtonVisibilityForChannels(203) > Disabled: False"));
+        }
+
+        [Fact]
+        public void AVoiceCommandAddsAFavouriteWhichTheServiceKeeps()
+        {
+            string channels = Path.Combine(Path.GetTempPath(), "channel-manager-" + Guid.NewGuid().ToString("N") + ".txt");
+            File.WriteAllText(channels, "source 1\ncurrent 1001\nchannel 1001 5 1 2 1 0 1 Alpha One\nchannel 1002 9 1 2 - 0 1 Bravo Nine\n");
+            try
+            {
+                var (ended, lines) = RunWith(channels, "wait 1500", "bixby tvChannel.AddFavoriteChannel major=9", "wait 200",
+                    "bixby tvChannel.CheckFavoriteChannelExist major=9", "wait 200", "exit");
+
+                Assert.True(ended);
+                Assert.Contains(lines, l => l.EndsWith("> bixby: Found serviceId= 1002 using by major: 9"));
+                // The favourite is read again from the service (answered as already there), and its file keeps it.
+                Assert.Contains(lines, l => l.EndsWith("> bixby: Already in favorites"));
+                Assert.Contains("channel 1002 9 1 2 1:2 0 1 Bravo Nine", File.ReadAllLines(channels));
+            }
+            finally
+            {
+                File.Delete(channels);
+            }
         }
 
         [Fact]
