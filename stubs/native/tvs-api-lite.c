@@ -885,7 +885,8 @@ int TCIPCConnection_Call(Connection *c, const char *interfaceName, short functio
             if (result > 0)
                 save();
             STUB_LOG("TVS", "service call %d: %d changed", functionCode, result);
-            put_int(out, result);
+            /* The list update answers the count of services it updated; the others 1 when done. */
+            put_int(out, functionCode == SVC_UPDATE_SERVICE_LIST || result < 0 ? result : 1);
         } else if (functionCode == SVC_REORDER_DIGITAL_SERVICES || functionCode == SVC_NOTIFY_SERVICE_LIST_UPDATE) {
             /* The numbers stay as the apps set them; nothing else listens here for list updates. */
             put_int(out, 1);
