@@ -361,9 +361,10 @@ namespace Tizen.TV.FLUX.Component
         /// <summary>The key of the component's preset, as the components read and set it.</summary>
         internal string presetName { get => PresetName; set => PresetName = value; }
 
-        /// <summary>The preset's elements by path id and their ids by name, as the components change them.</summary>
-        internal Dictionary<string, ComponentBase> elements => preset?.elements;
+        /// <summary>The preset's elements by path id and their ids by name, as the components change them (a
+        /// component made without a preset, as a card given none, keeps its own tables).</summary>
+        internal Dictionary<string, ComponentBase> elements => (preset ??= new PresetBase()).elements;
 
-        internal Dictionary<string, string> elementName => preset?.ElementName;
+        internal Dictionary<string, string> elementName => (preset ??= new PresetBase()).ElementName;
     }
 }
