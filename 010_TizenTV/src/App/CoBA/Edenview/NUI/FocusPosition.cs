@@ -136,7 +136,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 }
             }
 
-            ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.SET_SIDEBAR_FOCUS, true);
+            ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_SET_FOCUS_TO_SIDEBAR, new ViewEventArgs(null, true));
             return true;
         }
 
@@ -182,7 +182,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 var tile = NewPageModel.GetInstance().GetTile(componentId);
                 if (tile != null)
                 {
-                    ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.SET_SIDEBAR_FOCUS, new ViewEventArgs(false, componentId));
+                    ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_SET_FOCUS_TO_SIDEBAR, new ViewEventArgs(componentId, false));
 
                     return true;
                 }
@@ -198,7 +198,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             if (string.IsNullOrWhiteSpace(CurrentStateManager.SelectedPageTile?.ID))
             {
                 FSLogger.InfoC("switch to page");
-                ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.SET_PAGE_FOCUS, Singleton<ViewPluginDataController>.GetInstance().GetSidebarDefaultFocus());
+                ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_LOAD_MAINTENANCEVIEW, Singleton<ViewPluginDataController>.GetInstance().GetSidebarDefaultFocus());
                 return true;
             }
 
@@ -207,12 +207,12 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             if (CurrentState.IsFocused(FocusType.SystemPage))
             {
                 FSLogger.InfoC("switch to system page");
-                ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.SET_PAGE_FOCUS, CurrentStateManager.SelectedPageTile?.ID);
+                ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_LOAD_MAINTENANCEVIEW, CurrentStateManager.SelectedPageTile?.ID);
             }
             else if (CurrentState.IsFocused(FocusType.SideBar))
             {
                 FSLogger.InfoC("switch to sidebar");
-                ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.MOVE_FOCUS_TO_SIDEBAR, null);
+                ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_SET_FOCUS_TO_SIDEBAR, new ViewEventArgs(null));
                 return true;
             }
             else if (CurrentState.ShownWithRecentApp == RecentAppSupportType.Partial)
@@ -232,7 +232,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             }
 
             // Reached for every state except SIDE_BAR. It always reports success.
-            ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.SET_SIDEBAR_FOCUS, false);
+            ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_SET_FOCUS_TO_SIDEBAR, new ViewEventArgs(null, false));
             FSLogger.DebugC("SetFocusOnLastFocus");
             return true;
         }
@@ -267,7 +267,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 }
 
                 return ViewEventHandler.GetInstance()
-                          .SendViewEvent(ViewEvent.SET_FOCUS_TO_SYSTEM_PAGE, new ViewEventArgs(entryPoint, null));
+                          .SendViewEvent(ViewEvent.EVENT_KEY, new ViewEventArgs(entryPoint, null));
             }
 
             return false;
@@ -286,7 +286,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 FSLogger.ErrorC("tile id : %s1", systemTileID);
 
                 ViewEventHandler.GetInstance()
-                    .SendViewEvent(ViewEvent.SET_FOCUS_TO_SYSTEM_PAGE,
+                    .SendViewEvent(ViewEvent.EVENT_KEY,
                         new ViewEventArgs(focusSystemByKey, systemTileID));
                 return true;
             }
@@ -306,7 +306,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 }
 
                 return ViewEventHandler.GetInstance()
-                          .SendViewEvent(ViewEvent.SET_FOCUS_TO_SYSTEM_PAGE, new ViewEventArgs(entryPoint, null));
+                          .SendViewEvent(ViewEvent.EVENT_KEY, new ViewEventArgs(entryPoint, null));
             }
 
             return false;
@@ -328,7 +328,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 }
 
                 return ViewEventHandler.GetInstance()
-                          .SendViewEvent(ViewEvent.SET_FOCUS_TO_SYSTEM_PAGE, new ViewEventArgs(entryPoint, null));
+                          .SendViewEvent(ViewEvent.EVENT_KEY, new ViewEventArgs(entryPoint, null));
             }
 
             return false;
@@ -349,7 +349,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 }
 
                 return ViewEventHandler.GetInstance()
-                          .SendViewEvent(ViewEvent.SET_FOCUS_TO_SYSTEM_PAGE, new ViewEventArgs(entryPoint, null));
+                          .SendViewEvent(ViewEvent.EVENT_KEY, new ViewEventArgs(entryPoint, null));
             }
 
             return false;
@@ -371,7 +371,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 }
 
                 return ViewEventHandler.GetInstance()
-                          .SendViewEvent(ViewEvent.SET_FOCUS_TO_SYSTEM_PAGE, new ViewEventArgs(entryPoint, null));
+                          .SendViewEvent(ViewEvent.EVENT_KEY, new ViewEventArgs(entryPoint, null));
             }
 
             return false;
@@ -449,7 +449,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 {
                     // A page is already selected, so only the sidebar focus is sent. The result
                     // stays false, and the caller continues to its fallback.
-                    ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.SET_SIDEBAR_FOCUS, true);
+                    ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_SET_FOCUS_TO_SIDEBAR, new ViewEventArgs(null, true));
                 }
             }
 
@@ -457,8 +457,8 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             // page.
             if (!string.IsNullOrEmpty(CategoryIdByPriority))
             {
-                ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.SET_PAGE_FOCUS, CategoryIdByPriority);
-                ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.SET_SIDEBAR_FOCUS, true);
+                ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_LOAD_MAINTENANCEVIEW, CategoryIdByPriority);
+                ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_SET_FOCUS_TO_SIDEBAR, new ViewEventArgs(null, true));
                 result = true;
             }
             // Always cleared, whether or not it was used, so a stale request never carries over to
@@ -477,7 +477,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             // Null-safe, so a missing control yields false instead of throwing.
             if (arg?.control?.GetOrDefault("entry_point", default(string)) == "apps_key")
             {
-                ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.SET_SIDEBAR_FOCUS, new ViewEventArgs(false, GUIDef.MEDIA_APPS_TILE_ID));
+                ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_SET_FOCUS_TO_SIDEBAR, new ViewEventArgs(GUIDef.MEDIA_APPS_TILE_ID, false));
                 result = true;
             }
 

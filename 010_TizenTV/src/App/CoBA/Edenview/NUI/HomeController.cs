@@ -178,7 +178,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             {
                 if (!this.ShowTitle)
                 {
-                    ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.FocusToSideBar, null);
+                    ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_SET_FOCUS_TO_SIDEBAR, new ViewEventArgs(null));
                     return true;
                 }
             }
@@ -258,7 +258,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         /// </summary>
         private bool SetFocusToSideBarItem()
         {
-            if (CurrentState.IsFocused(FocusType.Menu) == false || CurrentState.WindowFocused == false)
+            if (CurrentState.IsFocused(FocusType.SideBar) == false || CurrentState.WindowFocused == false)
             {
                 FSLogger.ErrorC("Fail to focus to items of side bar.");
                 return false;
@@ -562,13 +562,13 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     if (!ShowTitle)
                     {
                         FSLogger.InfoC("ViewEvent.FocusToSideBar");
-                        ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.FocusToSideBar, null);
+                        ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_SET_FOCUS_TO_SIDEBAR, new ViewEventArgs(null));
                     }
                     else
                     {
                         FSLogger.InfoC("parentVM.OnItemClick");
                         parentVM.OnItemClick(groupIndex, itemIndex);
-                        ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.FocusToPage, null);
+                        ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_SET_FOCUS_TO_PAGE, new ViewEventArgs(null));
                     }
                     break;
 				case "SystemTileView":                
@@ -583,13 +583,13 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                         else
                         {
                             parentVM.OnItemClick(groupIndex, itemIndex);
-                            ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.FocusToSysPage, null);
+                            ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_SET_FOCUS_TO_SYSTEM, new ViewEventArgs(null));
                         }
                     }
                     else
                     {
                         parentVM.OnItemClick(groupIndex, itemIndex);
-                        ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.FocusToSysPage, null);
+                        ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_SET_FOCUS_TO_SYSTEM, new ViewEventArgs(null));
                     }
 
 				break;
@@ -660,7 +660,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         public void OnCallback(object obj)
         {
             parentVM.OnItemClick(lastFocusGroupIndex, lastFocusItemIndex);
-            ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.FocusToSysPage, null);
+            ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_SET_FOCUS_TO_SYSTEM, new ViewEventArgs(null));
         }
 
         /// <summary>
@@ -795,42 +795,42 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                         }
                         break;
                     case "XF86Back":
-                        if (CurrentState.IsFocused(FocusType.Menu))
+                        if (CurrentState.IsFocused(FocusType.SideBar))
                         {
                             Singleton.Resolve<WidgetManager>().HideImageToastPopup();
                             if (GUIDef.FLOATING_PAGE_VISIBLE)
                             {
                                 FloatingPageVisible(false);
                             }
-                            ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.FocusToPage, null);
+                            ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_SET_FOCUS_TO_PAGE, new ViewEventArgs(null));
                             return true;
                         }
                         break;
                     case "XF86Home":
-                        if (CurrentState.IsFocused(FocusType.Menu))
+                        if (CurrentState.IsFocused(FocusType.SideBar))
                         {
                             Singleton.Resolve<WidgetManager>().HideImageToastPopup();
                             if (GUIDef.FLOATING_PAGE_VISIBLE)
                             {
                                 FloatingPageVisible(false);
                             }
-                            ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.FocusToPage, true);
+                            ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_SET_FOCUS_TO_PAGE, true);
                             return true;
                         }
                         break;
                     case "XF86AndroidMenu":
-                        if (CurrentState.IsFocused(FocusType.Menu))
+                        if (CurrentState.IsFocused(FocusType.SideBar))
                         {
                             if (GUIDef.FLOATING_PAGE_VISIBLE)
                             {
                                 FloatingPageVisible(false);
                             }
-                            ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.FocusToSideBar, GUIDef.SETTING_TILE_ID);
+                            ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_SET_FOCUS_TO_SIDEBAR, GUIDef.SETTING_TILE_ID);
                             return true;
                         }
                         break;
                     case "XF86KeyQuickSetting":
-                        if (CurrentState.IsFocused(FocusType.Menu))
+                        if (CurrentState.IsFocused(FocusType.SideBar))
                         {
                             if (GUIDef.FLOATING_PAGE_VISIBLE)
                             {
@@ -842,7 +842,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                         }
                         break;
                     case "XF86Display":
-                        if (CurrentState.IsFocused(FocusType.Menu))
+                        if (CurrentState.IsFocused(FocusType.SideBar))
                         {
                             if (GUIDef.FLOATING_PAGE_VISIBLE)
                             {
@@ -905,12 +905,12 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                         {
                             parentVM.OnItemClick(groupIndex, itemIndex);
                         }
-                        ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.FocusToSysPage, null);
+                        ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_SET_FOCUS_TO_SYSTEM, new ViewEventArgs(null));
                     }
                 }
                 else
                 {
-                    ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.FocusToPage, null);
+                    ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_SET_FOCUS_TO_PAGE, new ViewEventArgs(null));
                 }
             }
 
@@ -930,7 +930,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         public void SetFocusToSideBar()
         {
             Window.Instance.SetAcceptFocus(true);
-            ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.SetFocusChange, new FocusState(FocusType.Menu));
+            ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_DO_FOCUS_TRANSITION, new FocusState(FocusType.SideBar));
             ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.CheckEventQue, new ViewEventArgs("BreakEventManager", "600"));
             CurrentState.FocusedTile = null;
             SetFocusToSideBarItem();
@@ -952,7 +952,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
             if (!String.IsNullOrEmpty(focusTile))
             {
-                ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.SetFocusChange, new FocusState(FocusType.Menu));
+                ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_DO_FOCUS_TRANSITION, new FocusState(FocusType.SideBar));
                 ListViewModel.Position position = parentVM.GetPosition(parentVM.GetTile(focusTile));
                 // Focus moves only when the tile has a position and its item view is loaded;
                 // otherwise the call does nothing at all, and it does not fall back.
@@ -1277,7 +1277,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         /// </summary>
         internal void ListFocusChange(int groupIndex, int itemIndex)
         {
-            ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.SetFocusChange, new FocusState(FocusType.Menu));
+            ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_DO_FOCUS_TRANSITION, new FocusState(FocusType.SideBar));
 
             if (!focused)
             {

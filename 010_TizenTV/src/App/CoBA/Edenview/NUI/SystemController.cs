@@ -290,7 +290,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 return false;
             }
 
-            return page?.SetFocus(CurrentState.IsFocused(FocusType.Menu), tile, true) ?? false;
+            return page?.SetFocus(CurrentState.IsFocused(FocusType.SideBar), tile, true) ?? false;
         }
 
         internal bool HasSystemPage()
@@ -302,7 +302,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         {
             if (page != null && isShown)
             {
-                if (page.SetFocus(CurrentState.IsFocused(FocusType.Menu), focusLayer, false))
+                if (page.SetFocus(CurrentState.IsFocused(FocusType.SideBar), focusLayer, false))
                 {
                     return true;
                 }
