@@ -420,10 +420,16 @@ namespace Tizen.TV.FLUX.Component.Extension
             {
                 if (item.ItemView == sender)
                 {
-                    UpdateFocus(item.GroupIndex, item.ItemIndex, focusMovedIn: !wasFocused);
+                    // The focus coming in is told first, then the item that has it (also when it was the focused index).
+                    bool sameItem = item.GroupIndex == scrollableView.FocusedGroupIndex && item.ItemIndex == scrollableView.FocusedItemIndex;
                     if (!wasFocused)
                     {
                         SendListEvent(NList.ListEventType.FocusMoveIn, item.GroupIndex, item.ItemIndex, 0);
+                    }
+                    UpdateFocus(item.GroupIndex, item.ItemIndex, focusMovedIn: !wasFocused);
+                    if (!wasFocused && sameItem)
+                    {
+                        SendListEvent(NList.ListEventType.ItemFocusGained, item.GroupIndex, item.ItemIndex, 0);
                     }
                     return;
                 }
@@ -495,6 +501,15 @@ namespace Tizen.TV.FLUX.Component.Extension
         public void SetFocusTo(int groupIndex, int itemIndex)
         {
             UpdateFocus(groupIndex, itemIndex);
+            // A list without the focus takes it on that item: its view when the view can take the focus, else the
+            // item is told it has it (a row whose own list then takes the focus).
+            ListItem item = GetItem(groupIndex, itemIndex);
+            if (!IsFocused && item?.ItemView != null && !FocusManager.Instance.SetCurrentFocusView(item.ItemView))
+            {
+                scrollableView.isFocused = true;
+                SendListEvent(NList.ListEventType.FocusMoveIn, groupIndex, itemIndex, 0);
+                SendListEvent(NList.ListEventType.ItemFocusGained, groupIndex, itemIndex, 0);
+            }
         }
 
         /// <summary>Scrolls so that an item is shown, without moving the focus.</summary>
@@ -568,6 +583,12 @@ namespace Tizen.TV.FLUX.Component.Extension
             NList.ListEventArgs e = NList.ListEventArgs.GetReusableInstance();
             e.EventType = type;
             e.SetParam(param0, param1, param2, 0);
+            // The item's view goes with the event, as the scroll views' listeners read it (a row's layer view).
+            ComponentBase view = GetItem(param0, param1)?.ItemView;
+            if (view != null)
+            {
+                e.data[0] = view;
+            }
             ListEvent?.Invoke(this, e);
         }
 

@@ -335,19 +335,42 @@ namespace Tizen.TV.FLUX.Component
         /// <summary>Whether the component is the focused view of the window.</summary>
         internal bool IsFocused => FocusManager.Instance.GetCurrentFocusView() == this;
 
-        /// <summary>Moves the focus to the component.</summary>
+        /// <summary>Moves the focus to the component; inside the focused view (an item of a list that keeps the key
+        /// focus and moves it among its items) the component takes the focused state.</summary>
         public void SetFocus()
         {
+            if (IsInsideFocusedView())
+            {
+                Focused = true;
+                return;
+            }
             FocusManager.Instance.SetCurrentFocusView(this);
         }
 
-        /// <summary>Takes the focus off the component when it has it.</summary>
+        /// <summary>Takes the focus off the component when it has it (or its focused state inside the focused view).</summary>
         public void KillFocus()
         {
             if (IsFocused)
             {
                 FocusManager.Instance.ClearFocus();
             }
+            else if (Focused)
+            {
+                Focused = false;
+            }
+        }
+
+        private bool IsInsideFocusedView()
+        {
+            View focused = FocusManager.Instance.GetCurrentFocusView();
+            for (View view = Parent; focused != null && view != null; view = view.Parent)
+            {
+                if (view == focused)
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
         /// <summary>Whether the component reacts to the pointer hovering over it (it takes hover input).</summary>
