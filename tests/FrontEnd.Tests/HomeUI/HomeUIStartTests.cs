@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using Microsoft.Data.Sqlite;
 using Xunit;
 
 namespace FrontEnd.Tests.HomeUI
@@ -27,9 +28,43 @@ namespace FrontEnd.Tests.HomeUI
             return Path.Combine(root, folder, "bin", configuration, framework, dll);
         }
 
-        // The sidebar home run for two seconds of its loop: it writes the first screen tree into its sqlite.db.
+        // The sidebar home run for two seconds of its loop: it writes the first screen tree into its sqlite.db. The
+        // media home's page of the home category (d/media.category, which the home opens first) is written here as its
+        // presentation would: a fixed row with an app launcher tile (075) and an EPG genre tile (074).
         private static void RunSidebar()
         {
+            Directory.CreateDirectory("/home/owner/apps_rw/com.quavilor.tv.home.sidebar/shared/trusted");
+            string media = "/home/owner/apps_rw/com.quavilor.tv.home.media/shared/trusted";
+            Directory.CreateDirectory(media);
+            File.Delete(Path.Combine(media, "sqlite.db"));
+            SQLitePCL.raw.SetProvider(new SQLitePCL.SQLite3Provider_sqlite3());
+            using (var db = new SqliteConnection("Data Source=" + Path.Combine(media, "sqlite.db") + ";Pooling=False"))
+            {
+                db.Open();
+                using var cmd = db.CreateCommand();
+                cmd.CommandText = "CREATE TABLE TableEntity (parentUID integer, componentID varchar, visible integer, childEntityList varchar, childElementList varchar, elementCount integer, elementIndex integer, elementID varchar, UIJson varchar, elementFocusable integer, menuItemCount integer, childMenuItemList varchar, UID integer primary key autoincrement not null);"
+                    + "CREATE TABLE TableElement (entityUID integer, elementID varchar, UIJson varchar, elementFocusable integer, menuItemCount integer, childMenuItemList varchar, UID integer primary key autoincrement not null);"
+                    + "CREATE TABLE TableMenuItem (entityUID integer, elementUID integer, menuItemID varchar, TitleType integer, Title varchar, TitleImage varchar, enable integer, visible integer, VoiceType integer, SelectLoadingTime integer, UID integer primary key autoincrement not null);";
+                cmd.ExecuteNonQuery();
+                foreach (var (parent, id, children, ui) in new[]
+                {
+                    (0, "d/media.category", "2", "{\"title\":\"Home\",\"type\":\"TabMediaLayer\"}"),
+                    (1, "s/media.row", "3", "{\"title\":\"Apps\",\"type\":\"Layer\",\"fixed_position\":true}"),
+                    (2, "s/media.row.layer", "4_5", "{\"title\":\"Apps\",\"type\":\"Layer\"}"),
+                    (3, "s/media.app", null, "{\"title\":\"Sample app\",\"type\":\"IconTitleLauncher\"}"),
+                    (3, "s/epg.genre@Drama", null, "{\"title\":\"Drama\",\"type\":\"VPEPGGenreTile\",\"genre_id\":\"5\"}"),
+                })
+                {
+                    cmd.CommandText = "INSERT INTO TableEntity (parentUID, componentID, visible, childEntityList, elementCount, elementIndex, UIJson, elementFocusable, menuItemCount) VALUES ($parent, $id, 1, $children, 1, 0, $ui, 1, 0)";
+                    cmd.Parameters.Clear();
+                    cmd.Parameters.AddWithValue("$parent", parent);
+                    cmd.Parameters.AddWithValue("$id", id);
+                    cmd.Parameters.AddWithValue("$children", (object)children ?? DBNull.Value);
+                    cmd.Parameters.AddWithValue("$ui", ui);
+                    cmd.ExecuteNonQuery();
+                }
+            }
+            File.WriteAllText(Path.Combine(media, "db_ready"), "");
             var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardError = true, RedirectStandardOutput = true, UseShellExecute = false };
             start.ArgumentList.Add("exec");
             start.ArgumentList.Add(ProgramPath("035_ComQuavilorTVHomeSidebar", "Com.Quavilor.TV.Home.Sidebar.dll"));
@@ -52,8 +87,9 @@ namespace FrontEnd.Tests.HomeUI
             }
         }
 
-        [Fact]
-        public void StartedProgramTakesTheBootRequestAndAsksForTheFirstScreen()
+        // The home UI started from its build output with the boot request after the boot homes, given the input lines;
+        // its log (standard error and output) and its tree lines (standard output).
+        private static (string log, string tree) RunHome(params string[] input)
         {
             // The program waits for the window manager's ready marker before it runs.
             File.WriteAllText("/run/.wm_ready", "");
@@ -89,8 +125,10 @@ namespace FrontEnd.Tests.HomeUI
                 };
                 program.BeginOutputReadLine();
                 program.BeginErrorReadLine();
-                program.StandardInput.WriteLine("wait 2000");
-                program.StandardInput.WriteLine("tree");
+                foreach (string line in input)
+                {
+                    program.StandardInput.WriteLine(line);
+                }
                 program.StandardInput.WriteLine("exit");
                 program.StandardInput.Close();
                 bool ended = terminated.Wait(90000);
@@ -101,8 +139,14 @@ namespace FrontEnd.Tests.HomeUI
                 program.WaitForExit();
                 Assert.True(ended, string.Join("\n", log.Where(l => l.StartsWith("E/") || l.Contains("Exception")).Take(40)));
             }
+            return (string.Join("\n", log), string.Join("\n", tree));
+        }
 
-            string all = string.Join("\n", log);
+        [Fact]
+        public void StartedProgramTakesTheBootRequestAndAsksForTheFirstScreen()
+        {
+            var (all, tree) = RunHome("wait 2000", "tree");
+
             Assert.DoesNotContain("Exception !!!", all);
             Assert.Contains("FSRootLayout sidebarRootLayout", all);
             Assert.Contains("SideBarListV Category", all);
@@ -110,7 +154,25 @@ namespace FrontEnd.Tests.HomeUI
             Assert.Contains(" => entry_point, booting", all);
             Assert.Contains("DBLoading = s/firstscreen", all);
             // The sidebar's category list holds the visible tiles of the first screen.
-            Assert.True(string.Join("\n", tree).Contains("ScrollableBase List\n                CategoryTileView"), string.Join("\n", log.Where(l => l.Contains("visible") || l.Contains("DBLoading"))));
+            Assert.True(tree.Contains("ScrollableBase List\n                CategoryTileView"), string.Join("\n", all.Split('\n').Where(l => l.Contains("visible") || l.Contains("DBLoading"))));
+        }
+
+        [Fact]
+        public void KeysMoveTheFocusFromTheSidebarIntoTheCategoryPageWhoseTileSendsItsLaunch()
+        {
+            var (all, tree) = RunHome("wait 2000", "tree", "Right", "wait 500", "Right", "wait 500", "tree", "Return", "wait 500");
+
+            string[] trees = tree.Split("FSRootLayout categoryRootLayout");
+            Assert.Equal(3, trees.Length);
+            // At start the sidebar's home category has the focus and its page (076) shows the row's tiles (075, 074).
+            Assert.StartsWith("\"Home m main\"", trees[1].Split("CategoryTileView *")[1].Split("TextBox title ")[1]);
+            Assert.Contains("TextBox \"Sample app\"", trees[1]);
+            Assert.Contains("TextBox \"Drama\"", trees[1]);
+            // Right goes into the page, onto its row's list; Right again to the EPG tile, whose Return sends its launch.
+            Assert.Contains("FSNList [LayerView_0].list *", trees[2]);
+            Assert.DoesNotContain("CategoryTileView *", trees[2]);
+            Assert.Contains("launch request: app http://quavilor.com/tv/appcontrol/operation/epg", all);
+            Assert.Contains("genre_id=5", all);
         }
     }
 }
