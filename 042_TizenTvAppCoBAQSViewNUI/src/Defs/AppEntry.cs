@@ -57,10 +57,11 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
             pad = null;
         }
 
+        /// <summary>Leaves for a reason: hides the app; the exit timer is the caller's (its own tick ends it).</summary>
         private void OnPlayExit(string reason)
         {
             CommLogger.Error($"Exit quick settings: {reason}");
-            EventMgr.Instance.OnExitEvent(true, false);
+            AppStates.OnAppHide(App);
         }
 
         private void OnExit(bool hide, bool hideSelf)
