@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Threading;
 using Tizen.TV.Service.CoBA.BPI;
 
 namespace Tizen.Tv.App.CoBA.QSView.NUI
@@ -52,7 +53,15 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
                 parents[entity.ID] = parent as Entity;
                 if (uiShown && Find(entity.ID) != null)
                 {
-                    ShowLayer(parent as Entity);
+                    // On the main loop's next turn: the core is still loading the layer's tree, and its
+                    // components hear a show only once their load has returned.
+                    SynchronizationContext.Current.Post(_ =>
+                    {
+                        if (uiShown)
+                        {
+                            ShowLayer(parent as Entity);
+                        }
+                    }, null);
                 }
             }
         }
@@ -72,25 +81,35 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
             }
         }
 
+        /// <summary>A setting tile updated: it takes new data of its own (the list's bridge copies it into the shown
+        /// tile's data), shown or hidden as it now is; a tile that stays shown is updated.</summary>
         public void OnUpdate(Entity entity)
         {
-            EntityData data = Find(entity?.ID);
-            if (data == null)
+            EntityData old = Find(entity?.ID);
+            if (old == null)
             {
                 return;
             }
-            data.entity = entity;
-            data.Refresh();
-            bool shown = DataGroups[GroupOf(data)].Contains(data);
-            if (shown && !IsShowable(data))
+            EntityData data = new EntityData(entity);
+            originalList[originalList.IndexOf(old)] = data;
+            List<EntityData> group = DataGroups[GroupOf(data)];
+            int index = group.IndexOf(old);
+            if (index >= 0)
+            {
+                group[index] = data;
+            }
+            if (index >= 0 && !IsShowable(data))
             {
                 Hide(data);
             }
-            else if (!shown && IsShowable(data))
+            else if (index < 0 && IsShowable(data))
             {
                 Show(data);
             }
-            EventMgr.Instance.OnEntityUpdateHandlerEvent(data);
+            else if (index >= 0)
+            {
+                EventMgr.Instance.OnEntityUpdateHandlerEvent(data);
+            }
         }
 
         /// <summary>The core moved a tile after another (to the front when <paramref name="previous"/> is null).</summary>
@@ -165,10 +184,11 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
             }
         }
 
-        /// <summary>A tile is shown while its entity is visible and has an element (its UI JSON) to show.</summary>
+        /// <summary>A tile is shown while its entity is visible and has an element (its UI JSON) to show that is no
+        /// separator (a layer such as the edit layer, not a tile).</summary>
         private static bool IsShowable(EntityData data)
         {
-            return data.entity != null && data.entity.Visible && data.currentData != null;
+            return data.entity != null && data.entity.Visible && data.currentData != null && !data.currentData.item_separator;
         }
 
         private void OnEntityFocused(Entity entity)

@@ -13,15 +13,31 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
 
         private SettingsList settingsList;
 
+        /// <summary>The list had no tile to focus when the pad came (the list loads on the first launch request): the
+        /// first tile shown takes the focus.</summary>
+        private bool focusPending;
+
         public override void OnStart()
         {
             OnCreate();
+            focusPending = EntityMgr.Instance.DataGroups[ResourceDef.EditableGroup].Count == 0;
+            EventMgr.Instance.EntityUpdateVisibleHandlerEvent += OnTileVisibleUpdate;
             settingsList.OnSetFocus();
             SetInputRegion();
         }
 
+        private void OnTileVisibleUpdate(EntityData data, bool isRemoved)
+        {
+            if (focusPending && !isRemoved && settingsList != null)
+            {
+                focusPending = false;
+                settingsList.OnSetFocus();
+            }
+        }
+
         public override void OnDestory()
         {
+            EventMgr.Instance.EntityUpdateVisibleHandlerEvent -= OnTileVisibleUpdate;
             if (settingsList != null)
             {
                 settingsList.RemoveEvent();
