@@ -100,7 +100,7 @@ namespace FrontEnd.Tests.ComponentsSetting
             var input = new ResourceSoundOutput.InputData { subtitle = "Soundbar", uiType = ResourceSoundOutput.UIType.SoundBar, flagLoading = true, currentSelect = true };
             JsonElement tile = SettingPackage.Parse(ResourceSoundOutput.Data(input, false));
 
-            Assert.Equal("Sound mode text", tile.GetProperty("title").GetString());
+            Assert.Equal("Sound output", tile.GetProperty("title").GetString());
             Assert.Equal("Soundbar", tile.GetProperty("subtitle").GetString());
             JsonElement extension = tile.GetProperty("extension");
             Assert.EndsWith("/loading_whites_", extension.GetProperty("loading_icon").GetString());
