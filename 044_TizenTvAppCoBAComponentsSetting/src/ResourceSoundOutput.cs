@@ -336,9 +336,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                             FSLogger.ErrorC($"nScType : {nScType}");
                             if (nScType == 1)
                             {
-                                // The key contains a space after "m_", so it differs from the
-                                // unfocused key on the next line.
-                                uiData.focused_icon = ResourceSettingHelper.GetPrincipleFluxPath("i_icon_device_m_ premiere5");
+                                uiData.focused_icon = ResourceSettingHelper.GetPrincipleFluxPath("i_icon_device_m_premiere5");
                                 uiData.unfocused_icon = ResourceSettingHelper.GetPrincipleFluxPath("i_icon_convergence_s_premiere5");
                             }
                             else if (nScType == 3)

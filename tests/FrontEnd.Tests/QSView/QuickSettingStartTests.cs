@@ -13,7 +13,11 @@ namespace FrontEnd.Tests.QSView
     /// with 006's setting tiles from their package there. Its first screen is read with the loop's <c>tree</c> command.</summary>
     public class QuickSettingStartTests
     {
-        private static (string tree, string log) Run(params string[] commands)
+        private static (string tree, string log) Run(params string[] commands) => RunOn(null, commands);
+
+        /// <summary>Runs the program on a set whose feature flags are <paramref name="systemInfo"/> (SYSTEM_INFO_INI), or
+        /// the build's system-info.ini when null.</summary>
+        private static (string tree, string log) RunOn(string systemInfo, params string[] commands)
         {
             string data = Directory.CreateTempSubdirectory("qsview-").FullName;
             var start = new ProcessStartInfo("dotnet")
@@ -26,6 +30,11 @@ namespace FrontEnd.Tests.QSView
             start.ArgumentList.Add("exec");
             start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Com.Quavilor.TV.QuickSetting.dll"));
             start.Environment["TV_APP_DATA_DIR"] = data;
+            if (systemInfo != null)
+            {
+                File.WriteAllText(Path.Combine(data, "system-info.ini"), systemInfo);
+                start.Environment["SYSTEM_INFO_INI"] = Path.Combine(data, "system-info.ini");
+            }
             var log = new ConcurrentQueue<string>();
             var tree = new ConcurrentQueue<string>();
             var terminated = new ManualResetEventSlim();
@@ -76,13 +85,43 @@ namespace FrontEnd.Tests.QSView
             Assert.Contains("ListH ListH[SingleGroup]", tree);
             string[] tiles = tree.Split('\n').Where(l => l.Trim().StartsWith("TileButton")).ToArray();
             Assert.True(tiles.Length >= 2, tree);
-            // Beside the three fixed tiles (More, the edit layer, Edit), the setting tiles that made their elements on the show.
-            Assert.True(tiles.Length > 3, tree);
+            // Beside the two fixed tiles (More, Edit), the setting tiles that made their elements on the show; the edit
+            // layer, a separator, is no tile.
+            Assert.True(tiles.Length > 2, tree);
+            Assert.DoesNotContain("Bind : 0:0:s/setting.layer.editlayer", log);
             Assert.EndsWith("*", tiles[0].Trim());
             // OK on the focused tile selects its entity (the core's OnSelected of that setting tile).
             Assert.Contains("[CLICK]: Type: Execute", log);
             Assert.Contains("OnSelected ID:s/setting.layer.", log);
             Assert.DoesNotContain("Unhandled exception", log);
+        }
+
+        [Fact]
+        public void FocusingTheSleepTimerTileAndSelectingItWritesTheNextTimeAndShowsIt()
+        {
+            // The tiles in the region's order: More, sound output, picture setup, picture mode, sound mode, sleep timer.
+            (string _, string log) = Run("wait 2000", "Left", "Right", "Right", "Right", "Right", "Right", "Return", "wait 300");
+
+            Assert.DoesNotContain("Unhandled exception", log);
+            Assert.DoesNotContain("Itemdata is null", log);
+            Assert.Contains("OnFocused:s/setting.layer.sleeptimer", log);
+            string selected = log.Substring(log.IndexOf("OnSelected ID:s/setting.layer.sleeptimer", StringComparison.Ordinal));
+            // The next sleep time went to the settings store, and the tile shows it.
+            Assert.Contains("GetConfigInt key: memory/menu/system/time/sleeptimer/savetime / value: 30", selected);
+            Assert.Contains("UpdateTileBottom : s/setting.layer.sleeptimer:Sleep timer:30 min", selected);
+        }
+
+        [Fact]
+        public void SoundOutputTileOnAProjectorWithTheFirstEngineShowsItsFocusedIcon()
+        {
+            (string _, string log) = RunOn(
+                "com.quavilor/featureconf/product.smart_monitor_feature_support=true\n" +
+                "com.quavilor/featureconf/internal_speaker_supported=true\n" +
+                "com.quavilor/featureconf/projector_feature_support=true\n" +
+                "com.quavilor/featureconf/projector.engine_type=1\n",
+                "wait 2000");
+
+            Assert.Contains("/i_icon_device_m_premiere5\"", log);
         }
 
         [Fact]
@@ -92,8 +131,10 @@ namespace FrontEnd.Tests.QSView
 
             string[] tiles = tree.Split('\n').Where(l => l.Trim().StartsWith("TileButton")).ToArray();
             Assert.True(tiles.Length >= 2, tree);
+            // The focus left the first tile (More) for the next in the list (the views stand in the order they came).
             Assert.False(tiles[0].Trim().EndsWith("*"), tree);
-            Assert.EndsWith("*", tiles[1].Trim());
+            Assert.Single(tiles, t => t.Trim().EndsWith("*"));
+            Assert.Contains("OnFocused:s/setting.layer.soundoutput", log);
             // A launch with cmd=hide hides the app itself (the window) and tells the core the UI is gone.
             Assert.Contains("hide self", log);
             Assert.Contains("InvokeBPIEvent START CloseAnimationFinished", log);
