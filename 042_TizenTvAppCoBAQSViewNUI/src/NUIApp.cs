@@ -294,6 +294,7 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
 
             CommLogger.Error($"[PERFORMANCE_TEST] base.OnResume");
             base.OnResume();
+            EventMgr.Instance.OnUIResumShowEvent();
             CommLogger.Error($"[PERFORMANCE_TEST] apps.ForEach");
             apps.ForEach(s => s.OnResume());
             CommLogger.Error($"[PERFORMANCE_TEST] OnResume END");

@@ -81,6 +81,8 @@ namespace FrontEnd.Tests.QSView
             // The core gave the presentation the setting layer's tiles (006), and the presentation told it the UI is shown.
             Assert.Contains("Add Item: s/setting.layer.", log);
             Assert.Contains("InvokeBPIEvent START GuiShowFinished", log);
+            // On the resume the presentation started the core's widget loader, which looks for the widget packages.
+            Assert.Contains("Loading Widgets [END]", log);
             // The pad at the bottom holds the settings list, its tiles those that have an element to show; the first has the focus.
             Assert.Contains("ListH ListH[SingleGroup]", tree);
             string[] tiles = tree.Split('\n').Where(l => l.Trim().StartsWith("TileButton")).ToArray();
