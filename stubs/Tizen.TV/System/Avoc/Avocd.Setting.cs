@@ -37,8 +37,16 @@ namespace Tizen.TV.System.Avoc
 
         public static AvocError AvocCheckPictureModeByMode(AvocPictureModee mode) => AvocError.AVOC_ERROR_NONE;
 
-        /// <summary>Every picture mode of the group is available: the values are left as given.</summary>
-        public static AvocError AvocCheckPictureModeByGroup(ref Dictionary<int, int> modes) => AvocError.AVOC_ERROR_NONE;
+        /// <summary>The input here is a plain (not HDR, PC or multiview) picture: the modes of that group (0x0001xxxx, as
+        /// 006 numbers them) are available (1), the others not (0).</summary>
+        public static AvocError AvocCheckPictureModeByGroup(ref Dictionary<int, int> modes)
+        {
+            foreach (int mode in new List<int>(modes.Keys))
+            {
+                modes[mode] = (mode >> 16) == 1 ? 1 : 0;
+            }
+            return AvocError.AVOC_ERROR_NONE;
+        }
 
         /// <summary>No mode is calibrated here: the values are left as given.</summary>
         public static AvocError AvocGetEzcalStatusByPmodeGroup(ref Dictionary<int, int> modes) => AvocError.AVOC_ERROR_NONE;

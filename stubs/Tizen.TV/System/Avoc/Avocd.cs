@@ -1,11 +1,11 @@
-// Stand-in for the TV's picture library (Tizen.TV.System.Avoc.Avocd): the picture mode (none until set), the game mode (off) and the new-home state are kept here.
+// Stand-in for the TV's picture library (Tizen.TV.System.Avoc.Avocd): the picture mode (standard until set), the game mode (off) and the new-home state are kept here.
 using static Tizen.TV.System.Avoc.LibavocEnum;
 
 namespace Tizen.TV.System.Avoc
 {
     public static partial class Avocd
     {
-        private static AvocPictureModee pictureMode = AvocPictureModee.AVOC_PICTURE_MODE_NONE;
+        private static AvocPictureModee pictureMode = AvocPictureModee.AVOC_PICTURE_MODE_STANDARD_ALL;
 
         public static int AvocGetPictureMode(out AvocPictureModee mode, AvocSaveTypee saveType)
         {
