@@ -1327,7 +1327,13 @@ namespace Tizen.TV.Service.CoBA.Common
                     {StrKey.HomeTabList, "db/home/tab/list"},
                     {StrKey.EdenOnSelect, "memory/boot/dyboost/eden_onselect"},
                     {StrKey.EdenOnFocus, "memory/boot/dyboost/eden_onfocus"},
-                    {StrKey.CloneResult, "db/eden/hotel/cloning/result"}
+                    {StrKey.CloneResult, "db/eden/hotel/cloning/result"},
+                    {StrKey.HomeAppServiceID, "db/csfs/app_id"},
+                    {StrKey.DefaultFirstappname, "db/csfs/app_id"},
+                    {StrKey.CONFIG_STR_CSFS_LAUNCH_URI, "db/csfs/app_id"},
+                    {StrKey.HOME_APP_ID, "db/csfs/app_id"},
+                    {StrKey.FIRSTSCREEN_APP_ID, "db/csfs/app_id"},
+                    {StrKey.ID_COMMON_APP_CSFS, "db/csfs/app_id"}
                 };
 
                     foreach (KeyValuePair<StrKey, string> item in commonStrKey)
