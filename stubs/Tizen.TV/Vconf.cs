@@ -1,4 +1,5 @@
-// Stand-in for the TV platform's settings store (vconf): values kept in memory, seeded from vconf.ini.
+// Stand-in for the TV platform's settings store (vconf): values kept in memory, seeded from vconf.ini, and shared with
+// the other processes started with the same run folder (TV_RUN_DIR).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -19,7 +20,9 @@ namespace Tizen.TV.System
     /// <summary>
     /// The settings store. Values are kept in memory, seeded at first use from the key=value file that VCONF_INI
     /// names, else vconf.ini beside this library. A key never set reads as 0, false or ""; a bool is kept as 1 or 0. Every set calls the
-    /// callbacks registered for that key with a <see cref="VconfKeyNode"/>. Results are 0 (success).
+    /// callbacks registered for that key with a <see cref="VconfKeyNode"/>. Results are 0 (success). With TV_RUN_DIR
+    /// set, a value set is also kept in its vconf folder (a file a key), where every process started with that folder
+    /// reads it, as the OS shares the store between apps (the callbacks of other processes are not called).
     /// </summary>
     public static class Vconf
     {
@@ -53,10 +56,27 @@ namespace Tizen.TV.System
             return values;
         }
 
+        private static string SharedPath(string key)
+        {
+            string dir = Environment.GetEnvironmentVariable("TV_RUN_DIR");
+            if (string.IsNullOrEmpty(dir))
+            {
+                return null;
+            }
+            dir = Path.Combine(dir, "vconf");
+            Directory.CreateDirectory(dir);
+            return Path.Combine(dir, key.Replace('/', '_'));
+        }
+
         private static string Get(string key)
         {
             lock (Lock)
             {
+                string shared = SharedPath(key);
+                if (shared != null && File.Exists(shared))
+                {
+                    return File.ReadAllText(shared);
+                }
                 return Values.TryGetValue(key, out string value) ? value : null;
             }
         }
@@ -67,6 +87,13 @@ namespace Tizen.TV.System
             lock (Lock)
             {
                 Values[key] = value;
+                string shared = SharedPath(key);
+                if (shared != null)
+                {
+                    // Renamed into place: a reader never sees it half written.
+                    File.WriteAllText(shared + "." + Environment.ProcessId, value);
+                    File.Move(shared + "." + Environment.ProcessId, shared, true);
+                }
                 callbacks = Callbacks.TryGetValue(key, out var list) ? list.ToArray() : new KeyValuePair<VconfCallBack, IntPtr>[0];
             }
             if (callbacks.Length == 0)

@@ -1,4 +1,4 @@
-// Stand-in for the OS remote message port (Tizen.Applications.Messages.RemotePort): another app's port, running when it listens here.
+// Stand-in for the OS remote message port (Tizen.Applications.Messages.RemotePort): another app's port, running when it listens here or in another process.
 using System;
 
 namespace Tizen.Applications.Messages
@@ -18,10 +18,10 @@ namespace Tizen.Applications.Messages
 
         public bool Trusted { get; }
 
-        /// <summary>True while a port of that app, name and trust listens in this process.</summary>
+        /// <summary>True while a port of that app, name and trust listens in this process or another.</summary>
         public bool IsRunning()
         {
-            return MessagePort.Find(AppId, PortName, Trusted) != null;
+            return MessagePort.Find(AppId, PortName, Trusted) != null || MessagePort.ListensElsewhere(AppId, PortName, Trusted);
         }
 
         public void Dispose()

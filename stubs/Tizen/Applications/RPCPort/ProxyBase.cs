@@ -1,5 +1,10 @@
-// Stand-in for the OS RPC proxy base (Tizen.Applications.RPCPort.ProxyBase): a client of a stub listening in this process.
+// Stand-in for the OS RPC proxy base (Tizen.Applications.RPCPort.ProxyBase): a client of a stub listening in this
+// process, else in another process of this machine (through the stub's local socket, LocalPorts).
 using System;
+using System.Collections.Concurrent;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 
 namespace Tizen.Applications.RPCPort
 {
@@ -7,11 +12,15 @@ namespace Tizen.Applications.RPCPort
     /// Connecting finds the stub listening on the port name (the app id is the stub's app, which runs here); the
     /// stub hears the connection with this client's app id and instance. A parcel sent on Port is handed to the
     /// stub at once, and the replies it sends meanwhile wait on the same port; parcels the stub sends on CallbackPort raise
-    /// OnReceivedEvent. With no such stub, the connection is rejected.
+    /// OnReceivedEvent. With no such stub here, the stub of that app (or the only one) listening on the port name in
+    /// another process is connected to: a parcel sent returns once the stub has handled it (its replies then wait on
+    /// Port), and its events are raised in order on a thread of their own. With no such stub, the connection is
+    /// rejected.
     /// </summary>
     public abstract class ProxyBase : IDisposable
     {
         private StubBase stub;
+        private NetworkStream remote;
         private readonly string instance = Guid.NewGuid().ToString();
         [ThreadStatic]
         private static bool delivering;
@@ -25,7 +34,7 @@ namespace Tizen.Applications.RPCPort
             StubBase target = StubBase.Find(port);
             if (target == null)
             {
-                OnRejectedEvent(appid, port);
+                ConnectElsewhere(appid, port);
                 return;
             }
             stub = target;
@@ -54,6 +63,73 @@ namespace Tizen.Applications.RPCPort
             OnConnectedEvent(appid, port, Port);
         }
 
+        private void ConnectElsewhere(string appid, string port)
+        {
+            NetworkStream stream = LocalPorts.Connect(port, appid, true);
+            if (stream == null)
+            {
+                OnRejectedEvent(appid, port);
+                return;
+            }
+            remote = stream;
+            Port = new Port(Port.Type.Main, instance);
+            CallbackPort = new Port(Port.Type.Callback, instance);
+            var handled = new SemaphoreSlim(0);
+            var events = new BlockingCollection<bool>();
+            object sending = new object();
+            Port main = Port, callback = CallbackPort;
+            main.Arrived = () =>
+            {
+                lock (sending)
+                {
+                    byte[] parcel;
+                    lock (main.Parcels)
+                    {
+                        parcel = main.Parcels.Dequeue();
+                    }
+                    LocalPorts.Write(stream, (byte)'M', parcel);
+                    handled.Wait();
+                }
+            };
+            new Thread(() =>
+            {
+                while (LocalPorts.Read(stream, out byte kind, out byte[] data))
+                {
+                    if (kind == 'D')
+                    {
+                        handled.Release();
+                        continue;
+                    }
+                    Port to = kind == 'R' ? main : callback;
+                    lock (to.Parcels)
+                    {
+                        to.Parcels.Enqueue(data);
+                    }
+                    if (kind == 'C')
+                    {
+                        events.Add(true);
+                    }
+                }
+                handled.Release(1000);
+                events.CompleteAdding();
+            }) { IsBackground = true, Name = "proxy " + port }.Start();
+            new Thread(() =>
+            {
+                foreach (bool _ in events.GetConsumingEnumerable())
+                {
+                    OnReceivedEvent(appid, port);
+                }
+                // The stub's end went away (not this proxy's own Dispose).
+                if (remote == stream)
+                {
+                    OnDisconnectedEvent(appid, port);
+                }
+            }) { IsBackground = true, Name = "proxy events " + port }.Start();
+            string sender = ApplicationManager.CurrentId ?? PackageStore.CurrentAppId;
+            LocalPorts.Write(stream, (byte)'H', Encoding.UTF8.GetBytes(sender + "\n" + instance));
+            OnConnectedEvent(appid, port, Port);
+        }
+
         protected abstract void OnConnectedEvent(string endPoint, string portName, Port port);
 
         protected abstract void OnDisconnectedEvent(string endPoint, string portName);
@@ -64,6 +140,9 @@ namespace Tizen.Applications.RPCPort
 
         public void Dispose()
         {
+            NetworkStream stream = remote;
+            remote = null;
+            stream?.Dispose();
             if (stub != null)
             {
                 string sender = ApplicationManager.CurrentId ?? PackageStore.CurrentAppId;
