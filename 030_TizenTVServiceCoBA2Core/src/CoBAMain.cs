@@ -73,6 +73,8 @@ namespace Tizen.TV.Service.CoBA2.Core
 
                     alm = new AppListManager(null);
                     alm.SetInitialFocusID(initialFocusID);
+                    // The host's registered root screen is the list's root (the store sets it itself only for CoBA_1).
+                    alm.SetRootComponent(Singleton<ComponentManager>.GetInstance().Instance("s/firstscreen"));
                     powerManager = new FSPowerManager();
 
                     BPIFactory2.GetInstance().SetResourceRootDir(resourcePath);
