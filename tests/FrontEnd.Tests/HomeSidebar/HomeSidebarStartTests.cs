@@ -106,5 +106,91 @@ namespace FrontEnd.Tests.HomeSidebar
                 Assert.Equal("d/logo", children.Last().component);
             }
         }
+
+        [Fact]
+        public void StartedProgramWritesASourcePreviewTileForEachConnectedSourceOfTheSourceList()
+        {
+            Directory.CreateDirectory(Trusted);
+            File.Delete(Path.Combine(Trusted, "sqlite.db"));
+            File.Delete(Path.Combine(Trusted, "db_ready"));
+            // The OS marks the source service ready; the source list is this test's own.
+            Directory.CreateDirectory("/run/user/5001");
+            File.WriteAllText("/run/user/5001/source_service_ready", "");
+            string sources = Path.Combine(Path.GetTempPath(), "tv-sources-" + Guid.NewGuid().ToString("N") + ".json");
+            File.WriteAllText(sources, """
+                [
+                  {"sourceType": 0, "editName": "TV", "detectedName": "TV", "iconPath": "", "uniqueKey": "TV", "connectionState": true, "powerState": 1, "mbrActivityIndex": -2, "settingMethod": 0, "launcherFocusedIconPath": "", "launcherUnfocusedIconPath": "", "editState": 0},
+                  {"sourceType": 13, "editName": "Bluray%20Player", "detectedName": "Bluray", "iconPath": "", "uniqueKey": "HDMI1", "connectionState": true, "powerState": 1, "mbrActivityIndex": -2, "settingMethod": 0, "launcherFocusedIconPath": "", "launcherUnfocusedIconPath": "", "editState": 0},
+                  {"sourceType": 14, "editName": "HDMI%202", "detectedName": "", "iconPath": "", "uniqueKey": "HDMI2", "connectionState": false, "powerState": 2, "mbrActivityIndex": -2, "settingMethod": 0, "launcherFocusedIconPath": "", "launcherUnfocusedIconPath": "", "editState": 0}
+                ]
+                """);
+
+            var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardError = true, RedirectStandardOutput = true, UseShellExecute = false };
+            start.ArgumentList.Add("exec");
+            start.ArgumentList.Add(ProgramPath());
+            start.Environment["SOURCELIST_FILE"] = sources;
+            var log = new System.Collections.Concurrent.ConcurrentQueue<string>();
+            var terminated = new System.Threading.ManualResetEventSlim();
+            var tileAdded = new System.Threading.ManualResetEventSlim();
+            using (Process program = Process.Start(start))
+            {
+                program.OutputDataReceived += (s, e) => { };
+                program.ErrorDataReceived += (s, e) =>
+                {
+                    if (e.Data != null)
+                    {
+                        log.Enqueue(e.Data);
+                        if (e.Data.Contains("Add Item : s/source.layer.hdmi@HDMI1"))
+                        {
+                            tileAdded.Set();
+                        }
+                        if (e.Data.Contains("> Terminated Com.Quavilor.TV.Home.Sidebar"))
+                        {
+                            terminated.Set();
+                        }
+                    }
+                };
+                program.BeginOutputReadLine();
+                program.BeginErrorReadLine();
+                // Once the source layer has its tiles, two seconds of the loop write them.
+                tileAdded.Wait(60000);
+                program.StandardInput.WriteLine("wait 2000");
+                program.StandardInput.WriteLine("exit");
+                program.StandardInput.Close();
+                bool ended = terminated.Wait(90000);
+                if (!program.WaitForExit(3000))
+                {
+                    program.Kill();
+                }
+                program.WaitForExit();
+                File.Delete(sources);
+                Assert.True(ended, string.Join("\n", log.Where(l => l.StartsWith("E/") || l.Contains("Exception")).Take(40)));
+            }
+
+            SQLitePCL.raw.SetProvider(new SQLitePCL.SQLite3Provider_sqlite3());
+            using (var db = new SqliteConnection("Data Source=" + Path.Combine(Trusted, "sqlite.db") + ";Mode=ReadOnly;Pooling=False"))
+            {
+                db.Open();
+                var tiles = new Dictionary<string, string>();
+                using (var cmd = db.CreateCommand())
+                {
+                    cmd.CommandText = "SELECT componentID, UIJson FROM TableEntity WHERE componentID LIKE 's/source.layer.%@%'";
+                    using (var reader = cmd.ExecuteReader())
+                    {
+                        while (reader.Read())
+                        {
+                            tiles[reader.GetString(0)] = reader.IsDBNull(1) ? null : reader.GetString(1);
+                        }
+                    }
+                }
+                // The HDMI input's tile is the source component's own preview (its plug-in's libraries beside the host),
+                // titled with the source's edit name; the unplugged input has none.
+                var hdmi1 = System.Text.Json.JsonDocument.Parse(tiles["s/source.layer.hdmi@HDMI1"]).RootElement;
+                Assert.Equal("SourcePreview", hdmi1.GetProperty("type").GetString());
+                Assert.Equal("Bluray Player", hdmi1.GetProperty("title").GetString());
+                Assert.Contains("s/source.layer.tv@TV", tiles.Keys);
+                Assert.DoesNotContain("s/source.layer.hdmi@HDMI2", tiles.Keys);
+            }
+        }
     }
 }

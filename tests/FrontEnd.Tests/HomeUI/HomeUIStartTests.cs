@@ -53,6 +53,78 @@ namespace FrontEnd.Tests.HomeUI
         }
 
         [Fact]
+        public void StartedWithTheSidebarHomeItsRequestsReachTheSidebarsService()
+        {
+            File.WriteAllText("/run/.wm_ready", "");
+            // Both programs share a run folder of their own: the ports' sockets and the settings store.
+            string run = Path.Combine(Path.GetTempPath(), "tv-run-" + Guid.NewGuid().ToString("N"));
+            var sidebarLog = new System.Collections.Concurrent.ConcurrentQueue<string>();
+            var listening = new System.Threading.CountdownEvent(2);
+            var received = new System.Threading.ManualResetEventSlim();
+            var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardError = true, RedirectStandardOutput = true, UseShellExecute = false };
+            start.ArgumentList.Add("exec");
+            start.ArgumentList.Add(ProgramPath("035_ComQuavilorTVHomeSidebar", "Com.Quavilor.TV.Home.Sidebar.dll"));
+            start.Environment["TV_RUN_DIR"] = run;
+            using (Process sidebar = Process.Start(start))
+            {
+                sidebar.OutputDataReceived += (s, e) => { };
+                sidebar.ErrorDataReceived += (s, e) =>
+                {
+                    if (e.Data == null)
+                    {
+                        return;
+                    }
+                    sidebarLog.Enqueue(e.Data);
+                    // Its service port listens, and it has told the home it is ready (memory/eden/home_sidebar_ready).
+                    if (e.Data.Contains("listening on DGB_STUB") || e.Data.Contains("Create SourceAppManager END"))
+                    {
+                        listening.Signal();
+                    }
+                    if (e.Data.Contains("Receive BPIEvent param: EVENT_GUI_SHOW"))
+                    {
+                        received.Set();
+                    }
+                };
+                sidebar.BeginOutputReadLine();
+                sidebar.BeginErrorReadLine();
+                bool ready = listening.Wait(90000);
+
+                var home = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardError = true, RedirectStandardOutput = true, UseShellExecute = false };
+                home.ArgumentList.Add("exec");
+                home.ArgumentList.Add(ProgramPath());
+                home.ArgumentList.Add("entry_point=booting");
+                home.ArgumentList.Add("__TVCONTEXT_PREV_APP__=com.quavilor.tv.home.sidebar");
+                home.Environment["TV_RUN_DIR"] = run;
+                using (Process program = Process.Start(home))
+                {
+                    program.OutputDataReceived += (s, e) => { };
+                    program.ErrorDataReceived += (s, e) => { };
+                    program.BeginOutputReadLine();
+                    program.BeginErrorReadLine();
+                    // The home shows its UI and tells the sidebar's service (EVENT_GUI_SHOW) over the sidebar's port.
+                    received.Wait(90000);
+                    program.StandardInput.WriteLine("exit");
+                    program.StandardInput.Close();
+                    if (!program.WaitForExit(5000))
+                    {
+                        program.Kill();
+                    }
+                    program.WaitForExit();
+                }
+                sidebar.StandardInput.WriteLine("exit");
+                sidebar.StandardInput.Close();
+                if (!sidebar.WaitForExit(5000))
+                {
+                    sidebar.Kill();
+                }
+                sidebar.WaitForExit();
+                Assert.True(ready, "the sidebar home did not listen");
+            }
+            Directory.Delete(run, true);
+            Assert.True(received.IsSet, string.Join("\n", sidebarLog.Where(l => l.Contains("RPCPort") || l.Contains("IPCService") || l.Contains("Stub.cs")).Take(40)));
+        }
+
+        [Fact]
         public void StartedProgramTakesTheBootRequestAndAsksForTheFirstScreen()
         {
             // The program waits for the window manager's ready marker before it runs.
