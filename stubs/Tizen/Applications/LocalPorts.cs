@@ -27,14 +27,24 @@ namespace Tizen.Applications
         private static string Escape(string name) => name.Replace('/', '_');
 
         /// <summary>Listens on the port's socket (a file left by an ended process is replaced); each connection is
-        /// served on its own background thread.</summary>
+        /// served on its own background thread. Null (logged) when the socket cannot be made: the port then listens in
+        /// this process only.</summary>
         internal static Socket Listen(string portName, string appId, Action<NetworkStream> serve)
         {
-            string path = Path.Combine(Folder(), Escape(portName) + "@" + appId);
-            File.Delete(path);
             var server = new Socket(AddressFamily.Unix, SocketType.Stream, ProtocolType.Unspecified);
-            server.Bind(new UnixDomainSocketEndPoint(path));
-            server.Listen(16);
+            try
+            {
+                string path = Path.Combine(Folder(), Escape(portName) + "@" + appId);
+                File.Delete(path);
+                server.Bind(new UnixDomainSocketEndPoint(path));
+                server.Listen(16);
+            }
+            catch (Exception e) when (e is SocketException || e is IOException || e is ArgumentException || e is UnauthorizedAccessException)
+            {
+                Log.Warn("LocalPorts", "no socket for port " + portName + ": " + e.Message);
+                server.Dispose();
+                return null;
+            }
             var accept = new Thread(() =>
             {
                 try
@@ -69,6 +79,10 @@ namespace Tizen.Applications
         /// <summary>Stops listening and removes the socket file.</summary>
         internal static void Close(Socket server, string portName, string appId)
         {
+            if (server == null)
+            {
+                return;
+            }
             server.Dispose();
             File.Delete(Path.Combine(Folder(), Escape(portName) + "@" + appId));
         }
