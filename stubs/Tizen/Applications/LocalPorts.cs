@@ -1,6 +1,6 @@
 // Stand-in for the OS's carriage of message ports and RPC ports between apps: a local (Unix) socket per listening
-// port in the ports folder of the run folder (TV_RUN_DIR, else tv-run under the temp folder), named after the port and
-// its app.
+// port in the ports folder of the run folder that TV_RUN_DIR names (made when missing), named after the port and its
+// app. Without TV_RUN_DIR ports stay within their process.
 using System;
 using System.IO;
 using System.Net.Sockets;
@@ -16,10 +16,15 @@ namespace Tizen.Applications
     /// </summary>
     internal static class LocalPorts
     {
+        // Null without a run folder.
         private static string Folder()
         {
             string dir = Environment.GetEnvironmentVariable("TV_RUN_DIR");
-            dir = Path.Combine(string.IsNullOrEmpty(dir) ? Path.Combine(Path.GetTempPath(), "tv-run") : dir, "ports");
+            if (string.IsNullOrEmpty(dir))
+            {
+                return null;
+            }
+            dir = Path.Combine(dir, "ports");
             Directory.CreateDirectory(dir);
             return dir;
         }
@@ -27,14 +32,19 @@ namespace Tizen.Applications
         private static string Escape(string name) => name.Replace('/', '_');
 
         /// <summary>Listens on the port's socket (a file left by an ended process is replaced); each connection is
-        /// served on its own background thread. Null (logged) when the socket cannot be made: the port then listens in
-        /// this process only.</summary>
+        /// served on its own background thread. Null (logged when it fails) without a run folder or when the socket
+        /// cannot be made: the port then listens in this process only.</summary>
         internal static Socket Listen(string portName, string appId, Action<NetworkStream> serve)
         {
+            string folder = Folder();
+            if (folder == null)
+            {
+                return null;
+            }
             var server = new Socket(AddressFamily.Unix, SocketType.Stream, ProtocolType.Unspecified);
             try
             {
-                string path = Path.Combine(Folder(), Escape(portName) + "@" + appId);
+                string path = Path.Combine(folder, Escape(portName) + "@" + appId);
                 File.Delete(path);
                 server.Bind(new UnixDomainSocketEndPoint(path));
                 server.Listen(16);
@@ -90,7 +100,12 @@ namespace Tizen.Applications
         /// <summary>A connection to the port of the app listening in another process; null when none listens.</summary>
         internal static NetworkStream Connect(string portName, string appId, bool anyApp)
         {
-            string[] files = Directory.GetFiles(Folder(), Escape(portName) + "@*");
+            string folder = Folder();
+            if (folder == null)
+            {
+                return null;
+            }
+            string[] files = Directory.GetFiles(folder, Escape(portName) + "@*");
             string path = Array.Find(files, f => string.Equals(Path.GetFileName(f), Escape(portName) + "@" + appId, StringComparison.OrdinalIgnoreCase));
             if (path == null && anyApp && files.Length == 1)
             {
