@@ -22,7 +22,8 @@ namespace Tizen.TV.System
     /// names, else vconf.ini beside this library. A key never set reads as 0, false or ""; a bool is kept as 1 or 0. Every set calls the
     /// callbacks registered for that key with a <see cref="VconfKeyNode"/>. Results are 0 (success). With TV_RUN_DIR
     /// set, a value set is also kept in its vconf folder (a file a key), where every process started with that folder
-    /// reads it, as the OS shares the store between apps (the callbacks of other processes are not called).
+    /// reads it, as the OS shares the store between apps; a process with callbacks for a key hears another's change
+    /// of it there.
     /// </summary>
     public static class Vconf
     {
@@ -96,6 +97,49 @@ namespace Tizen.TV.System
                 }
                 callbacks = Callbacks.TryGetValue(key, out var list) ? list.ToArray() : new KeyValuePair<VconfCallBack, IntPtr>[0];
             }
+            return Notify(key, value, callbacks);
+        }
+
+        private static FileSystemWatcher watcher;
+
+        // Another process's set of a key this process has callbacks for: taken and told to them.
+        private static void ChangedElsewhere(string fileName)
+        {
+            string key = null, value;
+            KeyValuePair<VconfCallBack, IntPtr>[] callbacks;
+            lock (Lock)
+            {
+                foreach (string registered in Callbacks.Keys)
+                {
+                    if (Path.GetFileName(SharedPath(registered)) == fileName)
+                    {
+                        key = registered;
+                    }
+                }
+                if (key == null)
+                {
+                    return;
+                }
+                try
+                {
+                    value = File.ReadAllText(SharedPath(key));
+                }
+                catch (IOException)
+                {
+                    return;
+                }
+                if (Values.TryGetValue(key, out string known) && known == value)
+                {
+                    return;
+                }
+                Values[key] = value;
+                callbacks = Callbacks[key].ToArray();
+            }
+            Notify(key, value, callbacks);
+        }
+
+        private static int Notify(string key, string value, KeyValuePair<VconfCallBack, IntPtr>[] callbacks)
+        {
             if (callbacks.Length == 0)
             {
                 return 0;
@@ -164,6 +208,15 @@ namespace Tizen.TV.System
                     Callbacks[key] = list = new List<KeyValuePair<VconfCallBack, IntPtr>>();
                 }
                 list.Add(new KeyValuePair<VconfCallBack, IntPtr>(callback, userData));
+                string shared = SharedPath(key);
+                if (shared != null && watcher == null)
+                {
+                    watcher = new FileSystemWatcher(Path.GetDirectoryName(shared));
+                    watcher.Created += (s, e) => ChangedElsewhere(e.Name);
+                    watcher.Changed += (s, e) => ChangedElsewhere(e.Name);
+                    watcher.Renamed += (s, e) => ChangedElsewhere(e.Name);
+                    watcher.EnableRaisingEvents = true;
+                }
             }
             return 0;
         }
