@@ -1,4 +1,5 @@
-// Stand-in for the TV platform's settings store (vconf): the native store of the process (stubs/native/vconf.c), seeded from vconf.ini.
+// Stand-in for the TV platform's settings store (vconf): the native store of the process (stubs/native/vconf.c), seeded from vconf.ini,
+// and shared with the other processes started with the same run folder (TV_RUN_DIR).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -21,7 +22,9 @@ namespace Tizen.TV.System
     /// device-library stand-ins read and write too. It is seeded at first use from the key=value file that VCONF_INI
     /// names, else vconf.ini beside this library. A key never set reads as 0, false or ""; a bool is kept as 1 or 0.
     /// Every set (here or by a device library) calls the callbacks registered for that key with a
-    /// <see cref="VconfKeyNode"/>. Results are 0 (success).
+    /// <see cref="VconfKeyNode"/>. Results are 0 (success). With TV_RUN_DIR set, a value set is also kept in its vconf
+    /// folder (a file a key), where every process started with that folder reads it, as the OS shares the store between
+    /// apps; a process with callbacks for a key hears another's change of it there.
     /// </summary>
     public static class Vconf
     {
@@ -64,7 +67,36 @@ namespace Tizen.TV.System
             vconf_stub_set_hook(Hook);
         }
 
+        private static string SharedPath(string key)
+        {
+            string dir = Environment.GetEnvironmentVariable("TV_RUN_DIR");
+            if (string.IsNullOrEmpty(dir))
+            {
+                return null;
+            }
+            dir = Path.Combine(dir, "vconf");
+            Directory.CreateDirectory(dir);
+            return Path.Combine(dir, key.Replace('/', '_'));
+        }
+
         private static string Get(string key)
+        {
+            string shared = SharedPath(key);
+            if (shared != null && File.Exists(shared))
+            {
+                try
+                {
+                    return File.ReadAllText(shared);
+                }
+                catch (IOException)
+                {
+                }
+            }
+            return Own(key);
+        }
+
+        // The value in this process's store.
+        private static string Own(string key)
         {
             IntPtr value = vconf_get_str(key);
             if (value == IntPtr.Zero)
@@ -81,7 +113,56 @@ namespace Tizen.TV.System
             }
         }
 
-        private static int Set(string key, string value) => vconf_set_str(key, value);
+        private static int Set(string key, string value)
+        {
+            string shared = SharedPath(key);
+            if (shared != null)
+            {
+                lock (Lock)
+                {
+                    // Renamed into place: a reader never sees it half written.
+                    File.WriteAllText(shared + "." + Environment.ProcessId, value);
+                    File.Move(shared + "." + Environment.ProcessId, shared, true);
+                }
+            }
+            return vconf_set_str(key, value);
+        }
+
+        private static FileSystemWatcher watcher;
+
+        // Another process's set of a key this process has callbacks for: taken into this process's store, whose
+        // change calls them.
+        private static void ChangedElsewhere(string fileName)
+        {
+            string key = null;
+            lock (Lock)
+            {
+                foreach (string registered in Callbacks.Keys)
+                {
+                    if (Path.GetFileName(SharedPath(registered)) == fileName)
+                    {
+                        key = registered;
+                    }
+                }
+            }
+            if (key == null)
+            {
+                return;
+            }
+            string value;
+            try
+            {
+                value = File.ReadAllText(SharedPath(key));
+            }
+            catch (IOException)
+            {
+                return;
+            }
+            if (Own(key) != value)
+            {
+                vconf_set_str(key, value);
+            }
+        }
 
         private static void Changed(string key, string value)
         {
@@ -157,6 +238,15 @@ namespace Tizen.TV.System
                     Callbacks[key] = list = new List<KeyValuePair<VconfCallBack, IntPtr>>();
                 }
                 list.Add(new KeyValuePair<VconfCallBack, IntPtr>(callback, userData));
+                string shared = SharedPath(key);
+                if (shared != null && watcher == null)
+                {
+                    watcher = new FileSystemWatcher(Path.GetDirectoryName(shared));
+                    watcher.Created += (s, e) => ChangedElsewhere(e.Name);
+                    watcher.Changed += (s, e) => ChangedElsewhere(e.Name);
+                    watcher.Renamed += (s, e) => ChangedElsewhere(e.Name);
+                    watcher.EnableRaisingEvents = true;
+                }
             }
             return 0;
         }
