@@ -706,11 +706,9 @@ namespace Tizen.TV.FLUX.Component
                 int childCount = GetChildCount();
 
                 int start = info.FocusHintSide == ScrollableInfo.SideType.START ? 0 : (childCount - 1);
-                int end = info.FocusHintSide == ScrollableInfo.SideType.START ? (childCount - 1) : 0;
+                int end = info.FocusHintSide == ScrollableInfo.SideType.START ? childCount : -1;
                 int step = info.FocusHintSide == ScrollableInfo.SideType.START ? 1 : -1;
-                // The loop stops before reaching end, so the last child in the scan direction is
-                // never checked. When there are no children, start and end are both 0 or -1, so no
-                // child is checked.
+                // Every child is checked, up to the last in the scan direction; with no children none is.
                 for (int i = start; i != end; i += step)
                 {
                     ScrollableItem visibleItem = GetChildAt(i);

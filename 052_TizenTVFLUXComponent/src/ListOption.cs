@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Tizen.NUI.Binding;
 
 namespace Tizen.TV.FLUX.Component
 {
@@ -18,8 +19,19 @@ namespace Tizen.TV.FLUX.Component
 
         private List<ItemData> dataList = new List<ItemData>();
 
+        /// <summary>An option list whose rows are text tiles of the options' main texts, <see cref="ItemHeight"/> high.</summary>
         public ListOption(string preset = "P_ListOption_01") : base(preset)
         {
+            ItemTemplate = new DataTemplate(() =>
+            {
+                var row = new TextTileSingleLine("C_TextTileSingleLine_01");
+                if (ItemHeight > 0)
+                {
+                    row.UnitSizeHeight = ItemHeight;
+                }
+                row.SetBinding(TextTileSingleLine.MainTextProperty, new Binding("."));
+                return row;
+            });
         }
 
         /// <summary>

@@ -2482,6 +2482,8 @@ namespace Tizen.TV.FLUX.Component
 
         private void Initialize()
         {
+            // A text shows; it takes no focus.
+            Focusable = false;
             // 0 in either dimension means unbounded in ClampNaturalSize and MeasureHeightPixel.
             MinimumUnitSize = new UnitSize(0, 0);
             MaximumUnitSize = new UnitSize(0, 0);

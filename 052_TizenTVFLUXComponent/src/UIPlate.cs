@@ -1018,6 +1018,8 @@ namespace Tizen.TV.FLUX.Component
 
         private void Initialize()
         {
+            // A plate takes no focus unless its owner makes it focusable.
+            Focusable = false;
             enableInnerShadow = false;
             UpdateHighcontrastVisual();
         }

@@ -82,7 +82,8 @@ namespace Tizen.NUI
 
         /// <summary>
         /// An arrow key nothing consumed: the focus goes to the focused view's Left/Right/Up/DownFocusableView where it
-        /// names one, else to the nearest focusable view shown on the window in that direction; the custom algorithm,
+        /// names one, else to the nearest focusable view shown on the window in that direction (those in the focused one's
+        /// row or column first, never one that holds it); the custom algorithm,
         /// then the PreFocusChange handlers, may pick another. Other keys do nothing.
         /// </summary>
         internal bool MoveFocus(string keyName)
@@ -113,29 +114,50 @@ namespace Tizen.NUI
             return proposed != null && SetCurrentFocusView(proposed);
         }
 
-        /// <summary>The focusable view shown nearest to the focused one in the direction, null when none.</summary>
+        /// <summary>The focusable view shown nearest to the focused one in the direction (by the gap between their
+        /// edges and the offset across; not one holding it), those in its row or column first; null when none.</summary>
         private View Nearest(int dx, int dy)
         {
             Window window = current.OwnerWindow;
             if (window == null) return null;
             (float x, float y) from = Center(current);
+            Position fromCorner = current.WindowCorner();
             View best = null;
+            bool bestInLine = false;
             float bestDistance = float.MaxValue;
             foreach (View view in FocusableViews(window))
             {
-                if (view == current) continue;
+                if (view == current || Holds(view, current)) continue;
                 (float x, float y) to = Center(view);
                 float ahead = dx != 0 ? (to.x - from.x) * dx : (to.y - from.y) * dy;
                 if (ahead <= 0) continue;
                 float aside = dx != 0 ? to.y - from.y : to.x - from.x;
-                float distance = ahead * ahead + aside * aside;
-                if (distance < bestDistance)
+                Position corner = view.WindowCorner();
+                // Along the direction, the gap between the focused view's edge and the other's.
+                float gap = dx > 0 ? corner.X - fromCorner.X - current.Size.Width : dx < 0 ? fromCorner.X - corner.X - view.Size.Width
+                    : dy > 0 ? corner.Y - fromCorner.Y - current.Size.Height : fromCorner.Y - corner.Y - view.Size.Height;
+                gap = Math.Max(0, gap);
+                float distance = gap * gap + aside * aside;
+                bool inLine = dx != 0
+                    ? corner.Y < fromCorner.Y + current.Size.Height && fromCorner.Y < corner.Y + view.Size.Height
+                    : corner.X < fromCorner.X + current.Size.Width && fromCorner.X < corner.X + view.Size.Width;
+                if ((inLine && !bestInLine) || (inLine == bestInLine && distance < bestDistance))
                 {
                     best = view;
+                    bestInLine = inLine;
                     bestDistance = distance;
                 }
             }
             return best;
+        }
+
+        private static bool Holds(View view, View descendant)
+        {
+            for (View parent = descendant.Parent; parent != null; parent = parent.Parent)
+            {
+                if (parent == view) return true;
+            }
+            return false;
         }
 
         private static (float, float) Center(View view)

@@ -1,5 +1,6 @@
 // Stand-in for the OS UI toolkit (Tizen.NUI): the window's frames on the headless main loop, which draw nothing but
-// call the frame-update callbacks as a render loop does.
+// call the frame-update, frame-rendered and frame-presented callbacks as a render loop does.
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Threading;
 using Tizen.Applications;
@@ -51,7 +52,8 @@ namespace Tizen.NUI
             }
         }
 
-        /// <summary>A frame: each frame-update callback with the seconds since the last frame.</summary>
+        /// <summary>A frame: each frame-update callback with the seconds since the last frame, then once each the
+        /// rendered and presented callbacks kept before it.</summary>
         private void DrawFrame()
         {
             long now = Stopwatch.GetTimestamp();
@@ -60,6 +62,12 @@ namespace Tizen.NUI
             foreach (FrameUpdateCallbackInterface callback in updateCallbacks.ToArray())
             {
                 if (updateCallbacks.Contains(callback)) callback.OnUpdate(elapsed);
+            }
+            foreach (List<KeyValuePair<FrameCallbackType, int>> kept in new[] { renderedCallbacks, presentedCallbacks })
+            {
+                var due = new List<KeyValuePair<FrameCallbackType, int>>(kept);
+                kept.Clear();
+                foreach (KeyValuePair<FrameCallbackType, int> callback in due) callback.Key(callback.Value);
             }
         }
     }

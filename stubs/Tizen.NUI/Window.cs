@@ -238,11 +238,19 @@ namespace Tizen.NUI
         private readonly List<KeyValuePair<FrameCallbackType, int>> renderedCallbacks = new List<KeyValuePair<FrameCallbackType, int>>();
         private readonly List<FrameUpdateCallbackInterface> updateCallbacks = new List<FrameUpdateCallbackInterface>();
 
-        /// <summary>Kept until the next frame is shown; no frame is drawn here.</summary>
-        public void AddFramePresentedCallback(FrameCallbackType callback, int frameId) => presentedCallbacks.Add(new KeyValuePair<FrameCallbackType, int>(callback, frameId));
+        /// <summary>Called once with its id after the next frame is drawn (one is asked for).</summary>
+        public void AddFramePresentedCallback(FrameCallbackType callback, int frameId)
+        {
+            presentedCallbacks.Add(new KeyValuePair<FrameCallbackType, int>(callback, frameId));
+            RequestFrame();
+        }
 
-        /// <summary>Kept until the next frame is drawn; no frame is drawn here.</summary>
-        public void AddFrameRenderedCallback(FrameCallbackType callback, int frameId) => renderedCallbacks.Add(new KeyValuePair<FrameCallbackType, int>(callback, frameId));
+        /// <summary>Called once with its id after the next frame is drawn (one is asked for).</summary>
+        public void AddFrameRenderedCallback(FrameCallbackType callback, int frameId)
+        {
+            renderedCallbacks.Add(new KeyValuePair<FrameCallbackType, int>(callback, frameId));
+            RequestFrame();
+        }
 
         /// <summary>Called for each frame drawn (with the views below the one given, or all); asks for a frame.</summary>
         public void AddFrameUpdateCallback(FrameUpdateCallbackInterface frameUpdateCallback, View rootView = null)

@@ -20,7 +20,7 @@ namespace Tizen.TV.FLUX.Component
             Focusable = true;
             FocusGained += (sender, e) => OnFocusGained(sender, e);
             FocusLost += (sender, e) => OnFocusLost(sender, e);
-            KeyEvent += (sender, e) => OnKeyEvent(sender, e);
+            base.KeyEvent += OwnKeyEvent;
             TouchEvent += (sender, e) => InputEnabler[ReservedInputTypes.Touch] && OnTouched(sender, e);
             HoverEvent += (sender, e) => InputEnabler[ReservedInputTypes.Hover] && OnHovered(sender, e);
         }
@@ -42,7 +42,7 @@ namespace Tizen.TV.FLUX.Component
             Focusable = true;
             FocusGained += (sender, e) => OnFocusGained(sender, e);
             FocusLost += (sender, e) => OnFocusLost(sender, e);
-            KeyEvent += (sender, e) => OnKeyEvent(sender, e);
+            base.KeyEvent += OwnKeyEvent;
             TouchEvent += (sender, e) => InputEnabler[ReservedInputTypes.Touch] && OnTouched(sender, e);
             HoverEvent += (sender, e) => InputEnabler[ReservedInputTypes.Hover] && OnHovered(sender, e);
         }
@@ -328,11 +328,34 @@ namespace Tizen.TV.FLUX.Component
             return false;
         }
 
-        /// <summary>A key on the focused component: the OK key executes it; other keys are not consumed, so the arrows move the focus on.</summary>
+        /// <summary>The app's key handlers go before the component's own, which stays last: a key a handler
+        /// consumed does not reach it.</summary>
+        public new event EventHandlerWithReturnType<object, View.KeyEventArgs, bool> KeyEvent
+        {
+            add
+            {
+                base.KeyEvent -= OwnKeyEvent;
+                base.KeyEvent += value;
+                base.KeyEvent += OwnKeyEvent;
+            }
+            remove => base.KeyEvent -= value;
+        }
+
+        private bool OwnKeyEvent(object sender, View.KeyEventArgs e) => OnKeyEvent(sender, e);
+
+        private bool returnPressed;
+
+        /// <summary>A key on the focused component: the OK key released executes it when its press reached the
+        /// component; other keys are not consumed, so the arrows move the focus on.</summary>
         internal virtual bool OnKeyEvent(object sender, View.KeyEventArgs e)
         {
-            if (e.Key.State == Key.StateType.Up && e.Key.KeyPressedName == "Return")
+            if (e.Key.KeyPressedName == "Return" && e.Key.State == Key.StateType.Down)
             {
+                returnPressed = true;
+            }
+            else if (e.Key.State == Key.StateType.Up && e.Key.KeyPressedName == "Return" && returnPressed)
+            {
+                returnPressed = false;
                 SendExecuteEvent();
                 return true;
             }

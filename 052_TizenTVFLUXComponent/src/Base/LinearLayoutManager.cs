@@ -255,8 +255,8 @@ namespace Tizen.TV.FLUX.Component
         {
         }
 
-        /// <summary>The next item by an arrow key: the loaded item before or after the focused one along the list,
-        /// or null when the key goes across the list or past its end.</summary>
+        /// <summary>The next item by an arrow key: the item before or after the focused one along the list (placed
+        /// first when it is not yet), or null when the key goes across the list or past its end.</summary>
         internal virtual ScrollableItem FindNextFocusableItem(ScrollableItem focusedItem, Key key)
         {
             if (focusedItem == null || key == null)
@@ -295,7 +295,13 @@ namespace Tizen.TV.FLUX.Component
                     return child;
                 }
             }
-            return null;
+            if (recycler == null || !Step(focusedItem.GroupIndex, focusedItem.ItemIndex, forward ? LayoutState.ITEM_DIRECTION_TAIL : LayoutState.ITEM_DIRECTION_HEAD, out int groupIndex, out int itemIndex))
+            {
+                return null;
+            }
+            ScrollToPositionWithOffset(groupIndex, itemIndex, 0);
+            ScrollableItem next = GetItem(groupIndex, itemIndex);
+            return next?.ItemView != null && next.ItemView.Focusable ? next : null;
         }
 
         /// <summary>Moves the focus from one item to another: the push-back room follows and the list scrolls to

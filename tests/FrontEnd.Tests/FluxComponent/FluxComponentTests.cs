@@ -128,6 +128,59 @@ namespace FrontEnd.Tests.FluxComponent
             Assert.Equal(1, clicks);
         }
 
+        [Fact]
+        public void AppKeyHandlerHearsTheOkReleaseAndAPressItConsumedExecutesNothing()
+        {
+            var heard = new List<Key.StateType>();
+            int executed = 0;
+            RunOnLoop("Return\n", () =>
+            {
+                ButtonBasicText button = Button("OK");
+                button.KeyEvent += (s, e) =>
+                {
+                    heard.Add(e.Key.State);
+                    return e.Key.State == Key.StateType.Down;
+                };
+                button.Execute += (s, e) => executed++;
+                Show(button);
+                FocusManager.Instance.SetCurrentFocusView(button);
+            });
+
+            Assert.Equal(new[] { Key.StateType.Down, Key.StateType.Up }, heard);
+            Assert.Equal(0, executed);
+        }
+
+        [Fact]
+        public void ListWithoutASizeStillWalksToItemsNotYetPlaced()
+        {
+            ListV list = null;
+            RunOnLoop("Down\nDown\nDown\n", () =>
+            {
+                list = List(5);
+                list.UnitSizeHeight = 0;
+                Show(list);
+                list.SetFocusTo(0);
+            });
+            list.GetFocusedItemIndex(out int group, out int item);
+
+            Assert.Equal(3, item);
+            Assert.Equal("Item 3", FocusManager.Instance.GetCurrentFocusView().BindingContext);
+        }
+
+        [Fact]
+        public void OptionListMakesARowOfEachOptionsMainText()
+        {
+            ListOption options = null;
+            RunOnLoop("wait 10\n", () =>
+            {
+                options = new ListOption("P_ListOption_02") { ItemHeight = 10, UnitSizeWidth = 40, UnitSizeHeight = 50 };
+                options.AddData(new List<ListOption.ItemData> { new ListOption.ItemData { MainText = "Off" }, new ListOption.ItemData { MainText = "Play All" } });
+                Show(options);
+            });
+
+            Assert.Equal("Play All", (options.GetLoadedItemView(0, 1) as TextTileSingleLine)?.MainText);
+        }
+
         static ListV List(int count)
         {
             var list = new ListV("P_ListV_01") { UnitSizeWidth = 40, UnitSizeHeight = 30 };

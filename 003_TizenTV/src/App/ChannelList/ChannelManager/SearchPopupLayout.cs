@@ -23,6 +23,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         public SearchPopupLayout(global::Tizen.NUI.Layer parent, LayoutTypes type, bool enableDefaultBackground) : base(parent, type, enableDefaultBackground)
         {
             Logger.Debug("");
+            List.ItemTemplate = XamlResources["DataTemplate_componentC_TextTileSingleLine_03_0082B867"] as global::Tizen.NUI.Binding.DataTemplate;
         }
     }
 }
