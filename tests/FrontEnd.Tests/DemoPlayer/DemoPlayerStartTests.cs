@@ -88,16 +88,19 @@ namespace FrontEnd.Tests.DemoPlayer
         }
 
         [Fact]
-        public void InternalContentPlaysAndOkShowsThePlayListAndBackEndsThePlayer()
+        public void InternalContentPlaysAndOkShowsThePlayListWhichBackClosesAndBackEndsThePlayer()
         {
-            var (ended, lines) = Run(new[] { "clip.mp4" }, new[] { "wait 300", "Return", "wait 300", "tree", "XF86Back", "wait 10000", "exit" },
-                "demo_content_folder=demo_content_in_internal");
+            var (ended, lines) = Run(new[] { "clip.mp4" }, new[] { "wait 300", "Return", "wait 300", "tree", "XF86Back", "wait 300", "tree",
+                "XF86Back", "wait 10000", "exit" }, "demo_content_folder=demo_content_in_internal");
 
             Assert.True(ended);
             Assert.Contains(lines, l => l.Contains("playing ") && l.EndsWith("demo_movie/clip.mp4"));
             Assert.Contains(lines, l => l.Contains("PlayBack Status = DEMO_PLAYBACK_PLAYING"));
+            // The play list's rows: Off, Play all and the file; Back closes it.
             Assert.Contains(lines, l => l.Trim() == "ListOption Demo Menu");
-            // Back ends the player by itself, before the input's exit.
+            Assert.Contains(lines, l => l.Trim() == "TextBox MainText \"clip.mp4\"");
+            Assert.Equal(1, lines.Count(l => l.Trim() == "ListOption Demo Menu"));
+            // The next Back ends the player by itself, before the input's exit.
             Assert.Contains(lines, l => l.Contains("OnMainWindowKeyDownEvent") && l.EndsWith("DEMO_KEY_BACK"));
             Assert.Contains(lines, l => l.Contains("OnExitDemoPlayer"));
         }
