@@ -30,10 +30,10 @@ namespace Tizen.TV.Prism.CHANNEL
             column.Add(_componentC_TextBoxMultiLine_01_939FFD1C);
             var buttons = new Layout(LayoutTypes.FlexH);
             column.Add(buttons);
-            _componentC_ButtonBasicText_01_C51E46B4 = new ButtonBasicText("C_ButtonBasicText_01");
+            _componentC_ButtonBasicText_01_C51E46B4 = new ButtonBasicText("C_ButtonBasicText_01") { UnitSizeWidth = 30, UnitSizeHeight = 8 };
             _componentC_ButtonBasicText_01_C51E46B4.Name = "_componentC_ButtonBasicText_01_C51E46B4";
             buttons.Add(_componentC_ButtonBasicText_01_C51E46B4);
-            _componentC_ButtonBasicText_01_5574D3C7 = new ButtonBasicText("C_ButtonBasicText_01");
+            _componentC_ButtonBasicText_01_5574D3C7 = new ButtonBasicText("C_ButtonBasicText_01") { UnitSizeWidth = 30, UnitSizeHeight = 8 };
             _componentC_ButtonBasicText_01_5574D3C7.Name = "_componentC_ButtonBasicText_01_5574D3C7";
             buttons.Add(_componentC_ButtonBasicText_01_5574D3C7);
             InitializeAppLogic();

@@ -18,8 +18,11 @@ namespace Tizen.TV.Prism.CHANNEL
             XamlResources.Add("DataTemplate_componentC_TextTileSingleLine_02_006BA2CD", new DataTemplate(() => new TextTileSingleLine("C_TextTileSingleLine_02") { Name = "_componentC_TextTileSingleLine_02_006BA2CD" }));
             XamlResources.Add("DataTemplate_componentC_TextTileDoubleLine_02_9BBCF9D3", new DataTemplate(() => new TextTileDoubleLine("C_TextTileDoubleLine_02") { Name = "_componentC_TextTileDoubleLine_02_9BBCF9D3" }));
             Name = "_componentL_Frame_11C5F317";
+            UnitSize = new UnitSize(70, 150);
             _componentP_ListV_01_11C5F317 = new ListV("P_ListV_01");
             _componentP_ListV_01_11C5F317.Name = "_componentP_ListV_01_11C5F317";
+            _componentP_ListV_01_11C5F317.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
+            _componentP_ListV_01_11C5F317.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             this.Add(_componentP_ListV_01_11C5F317);
             _componentP_ListV_01_11C5F317.ItemTemplate = new Tizen.TV.App.ChannelList.Common.ChannelItemDataTemplateSelector()
             {
