@@ -181,6 +181,25 @@ namespace FrontEnd.Tests.FluxComponent
             Assert.Equal("Play All", (options.GetLoadedItemView(0, 1) as TextTileSingleLine)?.MainText);
         }
 
+        [Fact]
+        public void GridAfterAPageMoveFocusesTheShownItemInTheFocusedLaneUpToTheLastOne()
+        {
+            RunOnLoop("wait 10\n", () =>
+            {
+                ListV list = List(2);
+                ScrollableBase inner = list.listBasePreset.List;
+                var grid = new GridLayoutManager(2, LinearLayoutManager.VERTICAL);
+                inner.SetLayoutManager(grid);
+                Show(list);
+                list.SetFocusTo(1);
+                inner.GetScrollableInfo().PageMoving = true;
+                inner.GetScrollableInfo().FocusHintSide = ScrollableInfo.SideType.START;
+                grid.UpdateFocusHandler();
+            });
+
+            Assert.Equal("Item 1", FocusManager.Instance.GetCurrentFocusView().BindingContext);
+        }
+
         static ListV List(int count)
         {
             var list = new ListV("P_ListV_01") { UnitSizeWidth = 40, UnitSizeHeight = 30 };
