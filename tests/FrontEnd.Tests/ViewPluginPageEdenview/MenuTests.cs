@@ -24,6 +24,8 @@ namespace FrontEnd.Tests.ViewPluginPageEdenview
         public void TileMenuIsRebuiltOnlyForAnotherTileWidthOrItems()
         {
             DB.Initialize("org.test.coba-db", new ServiceApplication().DirectoryInfo);
+            // The components' presets, as the home registers them before it makes its pages.
+            Tizen.TV.FLUX.Component.ComponentEntry.Initialize();
             var tile = new View();
             List<MenuItemData> items = Items("Move", "Remove");
             var menu = new SystemMenu(items, tile, 20, 30);
@@ -40,6 +42,8 @@ namespace FrontEnd.Tests.ViewPluginPageEdenview
         public void MenuShowsAndHidesWithItsItemsAndEndsWithDestroyed()
         {
             DB.Initialize("org.test.coba-db", new ServiceApplication().DirectoryInfo);
+            // The components' presets, as the home registers them before it makes its pages.
+            Tizen.TV.FLUX.Component.ComponentEntry.Initialize();
             int shown = 0, hidden = 0, destroyed = 0;
             List<MenuItemData> items = Items("Move");
             items[0].Show = () => shown++;
