@@ -113,19 +113,22 @@ namespace Tizen.TV.System
             }
         }
 
-        private static int Set(string key, string value)
+        private static int Set(string key, string value) => vconf_set_str(key, value);
+
+        // A value set in this process (here or by a device library) goes to the shared folder too.
+        private static void Share(string key, string value)
         {
             string shared = SharedPath(key);
-            if (shared != null)
+            if (shared == null)
             {
-                lock (Lock)
-                {
-                    // Renamed into place: a reader never sees it half written.
-                    File.WriteAllText(shared + "." + Environment.ProcessId, value);
-                    File.Move(shared + "." + Environment.ProcessId, shared, true);
-                }
+                return;
             }
-            return vconf_set_str(key, value);
+            lock (Lock)
+            {
+                // Renamed into place: a reader never sees it half written.
+                File.WriteAllText(shared + "." + Environment.ProcessId, value);
+                File.Move(shared + "." + Environment.ProcessId, shared, true);
+            }
         }
 
         private static FileSystemWatcher watcher;
@@ -166,6 +169,7 @@ namespace Tizen.TV.System
 
         private static void Changed(string key, string value)
         {
+            Share(key, value);
             KeyValuePair<VconfCallBack, IntPtr>[] callbacks;
             lock (Lock)
             {

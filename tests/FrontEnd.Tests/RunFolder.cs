@@ -15,6 +15,10 @@ namespace FrontEnd.Tests
         [DllImport("libc", EntryPoint = "setenv")]
         private static extern int SetNativeEnv(string name, string value, int overwrite);
 
+        /// <summary>A run folder of its own for a program a test starts: the programs of tests that run side by side, or
+        /// one after another, share no settings, ports or notifications unless a test gives them one folder.</summary>
+        internal static string Fresh() => Path.Combine(Path.GetTempPath(), "tv-run-" + Guid.NewGuid().ToString("N"));
+
         [ModuleInitializer]
         internal static void UseFreshRunFolder()
         {

@@ -44,6 +44,7 @@ namespace FrontEnd.Tests.AppInfoViewerStart
                 RedirectStandardOutput = true,
                 UseShellExecute = false,
             };
+            start.Environment["TV_RUN_DIR"] = RunFolder.Fresh();
             start.ArgumentList.Add("exec");
             start.ArgumentList.Add(ProgramPath());
             start.Environment["TZ_SYS_RW_APP"] = Path.Combine(platform, "rw");

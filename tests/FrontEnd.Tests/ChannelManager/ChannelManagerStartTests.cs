@@ -42,6 +42,7 @@ namespace FrontEnd.Tests.ChannelManager
                 RedirectStandardOutput = true,
                 UseShellExecute = false,
             };
+            start.Environment["TV_RUN_DIR"] = RunFolder.Fresh();
             start.ArgumentList.Add("exec");
             start.ArgumentList.Add(ProgramPath());
             if (channels != null)

@@ -43,6 +43,7 @@ namespace FrontEnd.Tests.DemoPlayer
                 RedirectStandardOutput = true,
                 UseShellExecute = false,
             };
+            start.Environment["TV_RUN_DIR"] = RunFolder.Fresh();
             start.ArgumentList.Add("exec");
             start.ArgumentList.Add(ProgramPath());
             foreach (string arg in args)

@@ -45,6 +45,7 @@ namespace FrontEnd.Tests.HomeSidebar
                 RedirectStandardOutput = true,
                 UseShellExecute = false,
             };
+            start.Environment["TV_RUN_DIR"] = RunFolder.Fresh();
             start.ArgumentList.Add("exec");
             start.ArgumentList.Add(ProgramPath());
             var log = new System.Collections.Concurrent.ConcurrentQueue<string>();
@@ -126,6 +127,7 @@ namespace FrontEnd.Tests.HomeSidebar
                 """);
 
             var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardError = true, RedirectStandardOutput = true, UseShellExecute = false };
+            start.Environment["TV_RUN_DIR"] = RunFolder.Fresh();
             start.ArgumentList.Add("exec");
             start.ArgumentList.Add(ProgramPath());
             start.Environment["SOURCELIST_FILE"] = sources;

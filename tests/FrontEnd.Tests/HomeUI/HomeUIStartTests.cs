@@ -66,6 +66,7 @@ namespace FrontEnd.Tests.HomeUI
             }
             File.WriteAllText(Path.Combine(media, "db_ready"), "");
             var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardError = true, RedirectStandardOutput = true, UseShellExecute = false };
+            start.Environment["TV_RUN_DIR"] = RunFolder.Fresh();
             start.ArgumentList.Add("exec");
             start.ArgumentList.Add(ProgramPath("035_ComQuavilorTVHomeSidebar", "Com.Quavilor.TV.Home.Sidebar.dll"));
             var terminated = new System.Threading.ManualResetEventSlim();
@@ -97,6 +98,7 @@ namespace FrontEnd.Tests.HomeUI
             var listening = new System.Threading.CountdownEvent(2);
             var received = new System.Threading.ManualResetEventSlim();
             var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardError = true, RedirectStandardOutput = true, UseShellExecute = false };
+            start.Environment["TV_RUN_DIR"] = RunFolder.Fresh();
             start.ArgumentList.Add("exec");
             start.ArgumentList.Add(ProgramPath("035_ComQuavilorTVHomeSidebar", "Com.Quavilor.TV.Home.Sidebar.dll"));
             start.Environment["TV_RUN_DIR"] = run;
@@ -125,6 +127,7 @@ namespace FrontEnd.Tests.HomeUI
                 bool ready = listening.Wait(90000);
 
                 var home = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardError = true, RedirectStandardOutput = true, UseShellExecute = false };
+                home.Environment["TV_RUN_DIR"] = RunFolder.Fresh();
                 home.ArgumentList.Add("exec");
                 home.ArgumentList.Add(ProgramPath());
                 home.ArgumentList.Add("entry_point=booting");
@@ -173,6 +176,7 @@ namespace FrontEnd.Tests.HomeUI
                 RedirectStandardOutput = true,
                 UseShellExecute = false,
             };
+            start.Environment["TV_RUN_DIR"] = RunFolder.Fresh();
             start.ArgumentList.Add("exec");
             start.ArgumentList.Add(ProgramPath());
             start.ArgumentList.Add("entry_point=booting");

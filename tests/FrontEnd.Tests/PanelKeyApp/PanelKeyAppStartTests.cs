@@ -41,6 +41,7 @@ namespace FrontEnd.Tests.PanelKeyApp
             {
                 start.Environment[variable.Key] = variable.Value;
             }
+            start.Environment["TV_RUN_DIR"] = RunFolder.Fresh();
             start.ArgumentList.Add("exec");
             start.ArgumentList.Add(ProgramPath());
             foreach (string arg in args)

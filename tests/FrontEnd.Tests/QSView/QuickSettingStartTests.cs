@@ -27,6 +27,7 @@ namespace FrontEnd.Tests.QSView
                 RedirectStandardOutput = true,
                 UseShellExecute = false,
             };
+            start.Environment["TV_RUN_DIR"] = RunFolder.Fresh();
             start.ArgumentList.Add("exec");
             start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Com.Quavilor.TV.QuickSetting.dll"));
             start.Environment["TV_APP_DATA_DIR"] = data;

@@ -43,6 +43,7 @@ namespace FrontEnd.Tests.VirtualRemote
             {
                 start.Environment["SYSTEM_INFO_INI"] = systemInfoIni;
             }
+            start.Environment["TV_RUN_DIR"] = RunFolder.Fresh();
             start.ArgumentList.Add("exec");
             start.ArgumentList.Add(ProgramPath());
             foreach (string arg in args)

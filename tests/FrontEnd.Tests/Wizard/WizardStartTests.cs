@@ -58,6 +58,7 @@ namespace FrontEnd.Tests.Wizard
                 RedirectStandardOutput = true,
                 UseShellExecute = false,
             };
+            start.Environment["TV_RUN_DIR"] = RunFolder.Fresh();
             start.ArgumentList.Add("exec");
             start.ArgumentList.Add(ProgramPath());
             start.ArgumentList.Add("type=SAMPLE_SETUP");
