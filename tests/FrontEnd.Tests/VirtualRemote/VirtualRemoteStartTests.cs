@@ -196,7 +196,8 @@ namespace FrontEnd.Tests.VirtualRemote
         [Fact]
         public void TheTeletextKeyOfTheNumberPadGetsItsTooltip()
         {
-            string[] lines = RunWith(DvbSystemInfo(), new[] { "wait 500", "tree", "exit" }, "type=NUM_DEFAULT", "cmd=show");
+            // The number list binds its items (and their tooltips) on the frames after it shows.
+            string[] lines = RunWith(DvbSystemInfo(), new[] { "wait 2000", "tree", "exit" }, "type=NUM_DEFAULT", "cmd=show");
 
             Assert.Contains(lines, l => l.EndsWith("layout=NumPad_Default_EU"));
             Assert.Contains(lines, l => l.Trim() == "Tooltip");
