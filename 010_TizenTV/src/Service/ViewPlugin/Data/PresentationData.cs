@@ -107,7 +107,7 @@ namespace Tizen.TV.Service.ViewPlugin.Data
                 dbLoadingThread = null;
 
                 Singleton<IPC_Stub>.GetInstance().RegisterListener(this);
-                CurrentState.pageLoadingCompleted += () => { DataDef.SendBpiEvent(BPIEvent.ENTERING_SIDEBAR); };
+                CurrentState.pageLoadingCompleted += () => { DataDef.SendBpiEvent(BPIEvent.RESPONSE_LOAD_PAGE); };
 
                 string dbpath = CheckDBPath(DataDef.SIDEBAR_PROCESS);
 
@@ -257,14 +257,14 @@ namespace Tizen.TV.Service.ViewPlugin.Data
 
             if (autoStart == 1)
             {
-                ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.OpenPage, sidebarDefaultFocus);
+                ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_LOAD_MAINTENANCEVIEW, sidebarDefaultFocus);
             }
             else
             {
                 if (DataDef.HOTEL_TV_FLAG)
                 {
                     FSLogger.InfoC("Launch DefaultBP[%s1]", s1: sidebarDefaultFocus);
-                    ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.OpenPage, sidebarDefaultFocus);
+                    ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_LOAD_MAINTENANCEVIEW, sidebarDefaultFocus);
                 }
                 else
                 {
@@ -546,7 +546,7 @@ namespace Tizen.TV.Service.ViewPlugin.Data
                         if (defaultTile != null && resetProcessList.Contains(GetAppID(defaultTile)))
                         {
                             FSLogger.ErrorC("SwitchPage-[%s1]", s1: sidebarDefaultFocus);
-                            ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.OpenPage, sidebarDefaultFocus);
+                            ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_LOAD_MAINTENANCEVIEW, sidebarDefaultFocus);
                             FSLogger.ErrorC("WindowFocused[%s1] ID[%s2]", s1: CurrentState.WindowFocused ? "T" : "F", s2: CurrentState.FocusedTile?.ID);
                             if (focusToPage && CurrentState.WindowFocused && CurrentState.FocusedTile == null)
                             {
@@ -577,7 +577,7 @@ namespace Tizen.TV.Service.ViewPlugin.Data
                         if (switchPage)
                         {
 							FSLogger.ErrorC("SwitchPage-[%s1]", s1: sidebarDefaultFocus);
-							ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.OpenPage, sidebarDefaultFocus);
+							ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_LOAD_MAINTENANCEVIEW, sidebarDefaultFocus);
 						}
                     }
                 }
@@ -1076,7 +1076,7 @@ namespace Tizen.TV.Service.ViewPlugin.Data
                             FSLogger.ErrorC("skipSwitchPage[%s1] WindowFocused[%s2] ID[%s3]", s1: skipSwitchPage ? "T" : "F", s2: CurrentState.WindowFocused ? "T" : "F", s3: CurrentState.FocusedTile?.ID);
                             if (skipSwitchPage)
                             {
-                                ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.OpenPage, sidebarDefaultFocus);
+                                ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_LOAD_MAINTENANCEVIEW, sidebarDefaultFocus);
                                 if (CurrentState.WindowFocused && CurrentState.FocusedTile == null)
                                 {
                                     ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.KeyEvent, true);
@@ -1158,7 +1158,7 @@ namespace Tizen.TV.Service.ViewPlugin.Data
                     FSLogger.ErrorC("EntityID is NUll");
                 }
                 else
-                    ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.OpenPage, new ViewEventArgs(targetEntity.ID, true));
+                    ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_LOAD_MAINTENANCEVIEW, new ViewEventArgs(targetEntity.ID, true));
             }
         }
 
