@@ -215,7 +215,7 @@ namespace Tizen.TV.Service.CoBA.Core
             switch (e)
             {
                 case BPIEvent.RESPONSE_LOAD_PAGE:
-                    FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.Currentid, out string currentId);
+                    FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.CurrentPage, out string currentId);
                     // A load response for any other page is ignored and the listener stays
                     // registered, so a later load of the target page can still complete the add.
                     if (currentId != targetId)

@@ -51,8 +51,8 @@ namespace Tizen.TV.Service.CoBA.Core
                 powerManager.SetListener(this);
 
                 BPIFactory.GetInstance().RegisterEvent(this);
-                FSConfigAdapter.GetInstance().RegisterConfigStrChanged(FSConfigAdapter.StrKey.CURRENT_PAGE, this);
-                FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.CURRENT_PAGE, out currentPage);
+                FSConfigAdapter.GetInstance().RegisterConfigStrChanged(FSConfigAdapter.StrKey.CurrentPage, this);
+                FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.CurrentPage, out currentPage);
 
                 FSConfigAdapter.GetInstance().RegisterConfigStrChanged(ugVconf, this);
                 FSConfigAdapter.GetInstance().GetConfigStr(ugVconf, out targetGroup);
@@ -75,7 +75,7 @@ namespace Tizen.TV.Service.CoBA.Core
             powerManager = null;
 
             BPIFactory.GetInstance().UnregisterEvent(this);
-            FSConfigAdapter.GetInstance().UnregisterConfigStrChanged(FSConfigAdapter.StrKey.CURRENT_PAGE, this);
+            FSConfigAdapter.GetInstance().UnregisterConfigStrChanged(FSConfigAdapter.StrKey.CurrentPage, this);
             FSConfigAdapter.GetInstance().UnregisterConfigStrChanged(ugVconf, this);
         }
 
@@ -153,7 +153,7 @@ namespace Tizen.TV.Service.CoBA.Core
         {
             switch (key)
             {
-                case FSConfigAdapter.StrKey.CURRENT_PAGE:
+                case FSConfigAdapter.StrKey.CurrentPage:
                     {
                         FSLogger.DebugC("%s1, %s2", currentPage, changedValue);
                         // Only transitions into or out of the media page count; a change between
@@ -247,7 +247,7 @@ namespace Tizen.TV.Service.CoBA.Core
                     {
                         // The page current when the bar opens is kept as the reference for the
                         // later sidebar hide report.
-                        FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.CURRENT_PAGE, out string value);
+                        FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.CurrentPage, out string value);
                         barReference = value;
                         selectedCategoryComp = null;
                         break;

@@ -89,6 +89,8 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             // Mirrors the selection into the shared state manager, so other views read the same
             // tile. A null tile is accepted and logged as an empty ID.
             CurrentStateManager.SelectedPageTile = currentTile;
+            // The business processes read the shown page (the core's add-to-home and KPI) from it.
+            FSConfigAdapter.GetInstance().SetConfigStr(FSConfigAdapter.StrKey.CurrentPage, tile?.ID ?? string.Empty);
             FSLogger.DebugC($"{tile?.ID}");
         }
 
