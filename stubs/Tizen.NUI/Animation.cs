@@ -82,11 +82,11 @@ namespace Tizen.NUI
             {
                 step.Done = false;
                 Step current = step;
-                scheduled.Add(MainLoopClock.Schedule(Math.Min(step.EndTime ?? Duration, Duration), () => Apply(current)));
+                Keep(MainLoopClock.Schedule(Math.Min(step.EndTime ?? Duration, Duration), () => Apply(current)));
             }
-            scheduled.Add(MainLoopClock.Schedule(Duration, Finish));
+            Keep(MainLoopClock.Schedule(Duration, Finish));
             playStart = MainLoopClock.Now;
-            if (ProgressNotification > 0) scheduled.Add(MainLoopClock.Schedule((long)(Duration * ProgressNotification), () => ProgressReached?.Invoke(this, EventArgs.Empty)));
+            if (ProgressNotification > 0) Keep(MainLoopClock.Schedule((long)(Duration * ProgressNotification), () => ProgressReached?.Invoke(this, EventArgs.Empty)));
         }
 
         /// <summary>Holds the animation where it is; Play starts its timing again (its remaining time is not kept).</summary>
@@ -134,7 +134,7 @@ namespace Tizen.NUI
 
         private void Finish()
         {
-            scheduled.Clear();
+            lock (scheduled) scheduled.Clear();
             State = States.Stopped;
             if (Looping && Duration > 0)
             {
@@ -144,10 +144,22 @@ namespace Tizen.NUI
             Finished?.Invoke(this, EventArgs.Empty);
         }
 
+        // An animation may be played and stopped from more than one thread (lists made side by side): its timers are
+        // kept and taken under a lock.
+        private void Keep(object entry)
+        {
+            lock (scheduled) scheduled.Add(entry);
+        }
+
         private void CancelScheduled()
         {
-            foreach (object entry in scheduled) MainLoopClock.Cancel(entry);
-            scheduled.Clear();
+            object[] entries;
+            lock (scheduled)
+            {
+                entries = scheduled.ToArray();
+                scheduled.Clear();
+            }
+            foreach (object entry in entries) MainLoopClock.Cancel(entry);
         }
 
         private static object ConvertTo(object value, Type type)

@@ -23,14 +23,18 @@ namespace Tizen.NUI
         /// <summary>Runs the action on the loop once the given milliseconds have gone by; the returned object cancels it.</summary>
         public static object Schedule(long delay, Action action)
         {
-            var entry = new Entry { Due = Now + Math.Max(0, delay), Order = order++, Action = action };
-            entries.Add(entry);
-            return entry;
+            // Kept under a lock: views of tests side by side schedule from more than one thread.
+            lock (entries)
+            {
+                var entry = new Entry { Due = Now + Math.Max(0, delay), Order = order++, Action = action };
+                entries.Add(entry);
+                return entry;
+            }
         }
 
         public static void Cancel(object scheduled)
         {
-            if (scheduled is Entry entry) entries.Remove(entry);
+            if (scheduled is Entry entry) lock (entries) entries.Remove(entry);
         }
 
         /// <summary>Lets the loop time run on by the milliseconds, running what falls due in time order.</summary>
@@ -40,12 +44,15 @@ namespace Tizen.NUI
             while (true)
             {
                 Entry next = null;
-                foreach (Entry entry in entries)
+                lock (entries)
                 {
-                    if (entry.Due <= end && (next == null || entry.Due < next.Due || (entry.Due == next.Due && entry.Order < next.Order))) next = entry;
+                    foreach (Entry entry in entries)
+                    {
+                        if (entry.Due <= end && (next == null || entry.Due < next.Due || (entry.Due == next.Due && entry.Order < next.Order))) next = entry;
+                    }
+                    if (next == null) break;
+                    entries.Remove(next);
                 }
-                if (next == null) break;
-                entries.Remove(next);
                 Now = Math.Max(Now, next.Due);
                 next.Action();
             }
