@@ -306,9 +306,9 @@ namespace Tizen.TV.App.ChannelList.Common
             switch (appActionFeature)
             {
                 case AppActionFeature.OnDeleteClicked:
-                    return AppAction.CallOnDeleteClicked;
+                    return AppAction.CallOnConfirmDelete;
                 case AppActionFeature.OnRestoreDeleteButtonClicked:
-                    return appStateArguments.AllSelectedChannelsAreRemembered ? AppAction.CallOnDeleteClicked : AppAction.CallOnRestoreRemoteClicked;
+                    return appStateArguments.AllSelectedChannelsAreRemembered ? AppAction.CallOnDeleteClicked : AppAction.CallOnAddClicked;
                 case AppActionFeature.OnChangeNumberButtonClicked:
                     return CheckSupportMinor() ? AppAction.ChangeNumberNotSupport : AppAction.ChangeNumberDigital;
                 default:
