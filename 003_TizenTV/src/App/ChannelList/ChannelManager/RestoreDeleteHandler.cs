@@ -51,11 +51,16 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         }
 
         /// <summary>
-        /// A valid PIN counts as confirmation, so it takes the same path as the plain delete
-        /// confirmation: hide the popup, then delete.
+        /// A valid PIN of the delete's PIN popup counts as confirmation, so it takes the same path as
+        /// the plain delete confirmation: hide the popup, then delete. (The lock's PIN comes as the
+        /// same event, with its own kind.)
         /// </summary>
         private void OnPinLockIsValid(object eventData, object userData)
         {
+            if (eventData is PinPopupKind kind && kind != PinPopupKind.PINConfirmDelete)
+            {
+                return;
+            }
             HandleConfirmDeleteEvent(eventData, userData);
         }
 
