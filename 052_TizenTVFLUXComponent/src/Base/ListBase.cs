@@ -47,6 +47,12 @@ namespace Tizen.TV.FLUX.Component
                     Type = "Execute"
                 });
             }
+            // The list given the focus (by the arrows' search or a caller) hands it on to its focused item, else its first.
+            FocusGained += (sender, e) =>
+            {
+                GetFocusedItemIndex(out int groupIndex, out int itemIndex);
+                SetFocusTo(Math.Max(groupIndex, 0), Math.Max(itemIndex, 0));
+            };
         }
 
         /// <summary>How far the drawn area of the list reaches beyond its edges (so focused items can grow out of it).</summary>

@@ -309,14 +309,20 @@ namespace Tizen.TV.FLUX.Component
             ScrollableItem next = manager.FindNextFocusableItem(focused, e.Key);
             if (next == null)
             {
-                // At the end of the list the items bounce back; across the list the focus may leave it.
+                // At the end of the list the items bounce back (and the focus moves on when the list's owner lets it);
+                // across the list the focus may leave it.
                 View.FocusDirection direction = ScrollableUtil.GetFocusDirection(name);
                 if (!ScrollableUtil.IsScrollable(manager, direction))
                 {
                     return false;
                 }
                 manager.PlayBounceBackMotion(direction);
-                return true;
+                View owner = GetParent() as View;
+                while (owner != null && !(owner is ListBase))
+                {
+                    owner = owner.GetParent() as View;
+                }
+                return !((owner as ListBase)?.BounceBackWithFocusMovementEnabled ?? false);
             }
             manager.MoveFocus(focused, next, recycler);
             itemManager.FocusedItem = next;

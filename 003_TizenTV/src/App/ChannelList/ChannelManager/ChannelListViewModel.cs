@@ -287,7 +287,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             // The pair handed over is the live checked-index set and the live collection, not
             // copies, so listeners see later changes too.
             EventManager.Instance.SendEvent(Event.ChannelListSelectionChanged, (checkedItems, channelItems));                
-            EventManager.Instance.SendEvent(Event.UpdateTitle, previewCategory);
+            EventManager.Instance.SendEvent(Event.ChannelListReloaded, previewCategory);
 
             UpdateSelected();
 
