@@ -295,6 +295,8 @@ namespace Tizen.TV.FLUX.Component
             set
             {
                 SetValue(FocusedButtonIndexProperty, value);
+                // The toolkit calls a property's change handler on every set: the same index set again focuses its button.
+                privateFocusedButtonIndex = value;
             }
         }
 
@@ -485,7 +487,7 @@ namespace Tizen.TV.FLUX.Component
                 }
                 // ButtonCount is read before the change, so it gives the current list size as the
                 // starting count.
-                UpdateButtonCount(ButtonCount, value);
+                UpdateButtonCount(privateButtonCount, value);
                 UpdateLayout();
                 // Focus is reset to the first button after any change in the count. If the new
                 // count is 0, the index check in privateFocusedButtonIndex rejects the value and
