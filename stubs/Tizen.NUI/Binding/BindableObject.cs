@@ -147,6 +147,9 @@ namespace Tizen.NUI.Binding
 
             private void Update()
             {
+                // A path the source has no member for leaves the target as it is (the toolkit logs a binding error).
+                if (name != null && owner.GetType().GetProperty(name, BindingFlags.Public | BindingFlags.Instance) == null
+                    && owner.GetType().GetField(name, BindingFlags.Public | BindingFlags.Instance) == null) return;
                 object value = name == null ? owner : Read(owner, name);
                 target.updatingFromBinding = property;
                 try

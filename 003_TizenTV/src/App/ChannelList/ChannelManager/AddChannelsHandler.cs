@@ -31,7 +31,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             Logger.Debug("");
 
             EventManager.Instance.RegisterEvent(Event.ChannelManagerAddFavoritesButtonClicked, AddFavoritesButtonClicked);
-            EventManager.Instance.RegisterEvent(Event.ChannelManagerAddChannelsOnButtonClicked, AddChannelsOnButtonClicked);
+            EventManager.Instance.RegisterEvent(Event.AddChannelsPopupClosed, AddChannelsOnButtonClicked);
         }
 
         public override void Dispose()
@@ -39,7 +39,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             Logger.Debug("");
 
             EventManager.Instance.UnregisterEvent(Event.ChannelManagerAddFavoritesButtonClicked, AddFavoritesButtonClicked);
-            EventManager.Instance.UnregisterEvent(Event.ChannelManagerAddChannelsOnButtonClicked, AddChannelsOnButtonClicked);
+            EventManager.Instance.UnregisterEvent(Event.AddChannelsPopupClosed, AddChannelsOnButtonClicked);
 
             if (addChannelsViewModel != null)
             {
