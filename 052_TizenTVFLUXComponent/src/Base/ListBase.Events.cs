@@ -155,6 +155,17 @@ namespace Tizen.TV.FLUX.Component
             });
         }
 
+        /// <summary>Tells the listeners that the focused item is moved a place up (0) or down (1) in the edit mode.</summary>
+        internal void NotifyItemMoved(int groupIndex, int itemIndex, int direction)
+        {
+            listEvent?.Invoke(this, new ListEventArgs
+            {
+                EventType = ListEventType.ItemMoved,
+                param = new int[] { groupIndex, itemIndex, direction, itemIndex },
+                data = new object[] { null, null }
+            });
+        }
+
         private ScrollableItem FindLoadedItem(View view)
         {
             ChildHelper children = listBasePreset?.List?.GetChildHelper();

@@ -277,6 +277,17 @@ namespace Tizen.TV.FLUX.Component
             childHelper.RemoveAndRecycleScraps(recycler);
         }
 
+        /// <summary>The list whose items this is (null when it stands alone).</summary>
+        private ListBase OwnerList()
+        {
+            View owner = GetParent() as View;
+            while (owner != null && !(owner is ListBase))
+            {
+                owner = owner.GetParent() as View;
+            }
+            return owner as ListBase;
+        }
+
         /// <summary>An arrow key moves the focus to the item the layout manager finds that way, scrolling it into
         /// view; at the list's end the items bounce back. The OK key picks the focused item.</summary>
         internal override bool OnKeyEvent(object sender, View.KeyEventArgs e)
@@ -306,6 +317,18 @@ namespace Tizen.TV.FLUX.Component
             {
                 return false;
             }
+            if (EditModeEnabled && (name == "Up" || name == "Down"))
+            {
+                // In the edit mode the focused item moves a place within the editable range: the owner's listeners
+                // move its data (ItemMoved), and the focus goes with it.
+                int to = focused.ItemIndex + (name == "Down" ? 1 : -1);
+                if (to >= EditableFirstItemIndex && (EditableLastItemIndex < 0 || to <= EditableLastItemIndex) && to < (bridge?.GetItemCount(focused.GroupIndex) ?? 0))
+                {
+                    OwnerList()?.NotifyItemMoved(focused.GroupIndex, focused.ItemIndex, name == "Down" ? 1 : 0);
+                    SetFocusTo(focused.GroupIndex, to);
+                }
+                return true;
+            }
             ScrollableItem next = manager.FindNextFocusableItem(focused, e.Key);
             if (next == null)
             {
@@ -317,12 +340,7 @@ namespace Tizen.TV.FLUX.Component
                     return false;
                 }
                 manager.PlayBounceBackMotion(direction);
-                View owner = GetParent() as View;
-                while (owner != null && !(owner is ListBase))
-                {
-                    owner = owner.GetParent() as View;
-                }
-                return !((owner as ListBase)?.BounceBackWithFocusMovementEnabled ?? false);
+                return !(OwnerList()?.BounceBackWithFocusMovementEnabled ?? false);
             }
             manager.MoveFocus(focused, next, recycler);
             itemManager.FocusedItem = next;
