@@ -134,7 +134,12 @@ namespace Tizen.TV.App.ChannelList.Common
                 return true;
             }
 
-            // Each accepted key restarts the full 3-second wait.
+            // Each accepted key restarts the full 3-second wait; another key (an arrow) leaves the entry as it is.
+            if (!IsNumeric(key) && !(supportMinor && key == "minus"))
+            {
+                Logger.Debug("Not supported key", "ProcessKey");
+                return false;
+            }
             timer.Stop();
             timer.Start();
 
