@@ -154,6 +154,39 @@ namespace FrontEnd.Tests.ChannelManager
         }
 
         [Fact]
+        public void ChangeNumberMovesTheSelectedChannelAndARestartShowsItsNewNumber()
+        {
+            string channels = Path.Combine(Path.GetTempPath(), "channel-manager-" + Guid.NewGuid().ToString("N") + ".txt");
+            File.WriteAllText(channels, "source 1\ncurrent 1001\nchannel 1001 5 1 2 - 0 1 Alpha One\n"
+                + "channel 1002 7 1 2 - 0 1 Bravo Seven\nchannel 1003 9 1 2 - 0 1 Charlie Nine\n");
+            try
+            {
+                // OK selects the current channel, Right goes to change number, OK there, Down twice moves the channel
+                // to the end, OK confirms.
+                var (ended, lines) = RunWith(channels, "wait 1500", "Return", "wait 200", "Right", "wait 200", "Return", "wait 500",
+                    "Down", "wait 300", "Down", "wait 300", "Return", "wait 800", "exit");
+
+                Assert.True(ended);
+                Assert.Contains(lines, l => l.EndsWith("> change order from = 1 to: 2"));
+                // The channels are numbered from 1 in the order shown and the service keeps the numbers.
+                Assert.Contains("channel 1001 3 1 2 - 0 1 Alpha One", File.ReadAllLines(channels));
+
+                // Started again over the file, the list shows the current channel under its new number.
+                (ended, lines) = RunWith(channels, "wait 1500", "tree", "exit");
+                Assert.True(ended);
+                int focused = Array.FindIndex(lines, l => l.Trim().StartsWith("TextTileSingleLine") && l.EndsWith(" *"));
+                Assert.True(focused >= 0);
+                var tile = lines.Skip(focused).Where(l => l.Length < 2 || l[1] != '/').Take(12).Select(l => l.Trim()).ToArray();
+                Assert.Contains("TextBox MainText \"3\"", tile);
+                Assert.Contains("TextBox SubText1 \"Alpha One\"", tile);
+            }
+            finally
+            {
+                File.Delete(channels);
+            }
+        }
+
+        [Fact]
         public void BackPausesTheManagerWhichEndsByItself()
         {
             var (ended, lines) = Run("wait 1500", "XF86Back", "wait 10000", "exit");
