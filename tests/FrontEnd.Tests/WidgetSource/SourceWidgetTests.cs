@@ -102,7 +102,7 @@ namespace FrontEnd.Tests.WidgetSource
                 }
             }.Run(new string[0]);
 
-            Assert.Equal(new List<string> { "Device Type", ":", "USB", "Name", ":", "Stick", "Picture Mode", ":", "Standard", "Space" },
+            Assert.Equal(new List<string> { "Device Type", ":", "USB", "Name", ":", "Stick", "Picture Mode", ":", "Standard", "Space", "OK" },
                 texts.FindAll(t => t != null && t != ""));
             Assert.Equal(25, bar.CurrentValue);
         }
