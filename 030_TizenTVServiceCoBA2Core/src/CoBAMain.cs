@@ -90,6 +90,9 @@ namespace Tizen.TV.Service.CoBA2.Core
 
                     imageManagerBPI = new BPIImageManager();
                     imageManagerBPI.Create();
+
+                    // The root screen's tree is loaded here, as 060's CoBAMain.OnCreate does (nothing else runs it).
+                    alm.LoadApp();
                 }
                 catch (Exception e)
                 {

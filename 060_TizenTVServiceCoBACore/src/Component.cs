@@ -71,11 +71,11 @@ namespace Tizen.TV.Service.CoBA.Core
             InstanceID = instanceId;
 
             // CoBA의 버전에 따라, ComponentBase 의 타입을 결정한다.
-            if (CoBAVersionManager.CoBAVersion == CoBAVersionManager.Version.CoBA_1)
+            if (CoBAVersionManager.CoBAVersion == CoBAVersionManager.Version.CoBA_1 || CoBAVersionManager.CoBAVersion == CoBAVersionManager.Version.V3)
             {
                 m_base = new ComponentBaseCoBA1(this);
             }
-            else if (CoBAVersionManager.CoBAVersion == CoBAVersionManager.Version.CoBA_2 || CoBAVersionManager.CoBAVersion == CoBAVersionManager.Version.V3)
+            else if (CoBAVersionManager.CoBAVersion == CoBAVersionManager.Version.CoBA_2)
             {
                 m_base = new ComponentBaseCoBA2(this);
             }

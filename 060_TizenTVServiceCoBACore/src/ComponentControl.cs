@@ -629,8 +629,8 @@ namespace Tizen.TV.Service.CoBA.Core
         // Load2
         internal Boolean Load(Boolean reloadAll, int syncCount = 0)
         {
-            // With CoBA_2 (and V3, over the same BPIFactory2) the component reloads itself, and this code path is skipped.
-            if (CoBAVersionManager.CoBAVersion == CoBAVersionManager.Version.CoBA_2 || CoBAVersionManager.CoBAVersion == CoBAVersionManager.Version.V3)
+            // With CoBA_2 the component reloads itself, and this code path is skipped.
+            if (CoBAVersionManager.CoBAVersion == CoBAVersionManager.Version.CoBA_2)
             {
                 m_component.ReloadChild();
                 return true;
