@@ -53,7 +53,7 @@ namespace Tizen.TV.Service.CoBA.Core.Util
 
             switch (key)
             {
-                case FSConfigAdapter.StrKey.DISCLAIMER_AGREE:
+                case FSConfigAdapter.StrKey.DisclaimerAgree:
 
                     // Listeners are notified only when the parsed consent actually differs from
                     // the cache, so rewriting the same JSON causes no event.
@@ -71,7 +71,7 @@ namespace Tizen.TV.Service.CoBA.Core.Util
             // before parsing.
             if (null == changedValue)
             { // Add data if changedValue is null
-                FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.DISCLAIMER_AGREE, out changedValue);
+                FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.DisclaimerAgree, out changedValue);
             }
 
             using (new CheckTime("Compare disclaimer data is updated"))

@@ -66,7 +66,7 @@ namespace Tizen.TV.Service.CoBA.Core.Util
             DisclaimerDataCache = GetDisclaimerAgree();
 
             FSConfigAdapter.GetInstance().RegisterConfigStrChanged(
-                FSConfigAdapter.StrKey.DISCLAIMER_AGREE, this);
+                FSConfigAdapter.StrKey.DisclaimerAgree, this);
 
             FSConfigAdapter.GetInstance().RegisterConfigIntChanged(
                 FSConfigAdapter.IntKey.DISCLAIMER_REVISED_POPUP, this);
@@ -79,7 +79,7 @@ namespace Tizen.TV.Service.CoBA.Core.Util
         ~Disclaimer()
         {
             FSConfigAdapter.GetInstance().UnregisterConfigStrChanged(
-                FSConfigAdapter.StrKey.DISCLAIMER_AGREE, this);
+                FSConfigAdapter.StrKey.DisclaimerAgree, this);
 
             FSConfigAdapter.GetInstance().UnregisterConfigIntChanged(
                 FSConfigAdapter.IntKey.DISCLAIMER_REVISED_POPUP, this);
@@ -104,7 +104,7 @@ namespace Tizen.TV.Service.CoBA.Core.Util
             try
             {
                 if (null == data)
-                    FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.DISCLAIMER_AGREE, out data);
+                    FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.DisclaimerAgree, out data);
                 return JsonMap.Deserialize<DisclaimerAgreeData>(data);
             }
             catch (Exception e)
