@@ -146,7 +146,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
     }
 
     /// <summary>
-    /// Stores the tab list as serialized JSON under CONFIG_STR_TAB_LIST.
+    /// Stores the tab list as serialized JSON under HomeTabList.
     /// </summary>
     public static class TabListInfo
     {
@@ -157,7 +157,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             FSParallelThread.Task((o) =>
             {
                 string oldtab;
-                FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.CONFIG_STR_TAB_LIST, out oldtab);
+                FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.HomeTabList, out oldtab);
                 var newtab = JsonMap.Serialize(dic);
                 if (newtab == null)
                 {
@@ -169,7 +169,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 // dictionary contents.
                 if (!string.Equals(newtab, oldtab))
                 {
-                    FSConfigAdapter.GetInstance().SetConfigStr(FSConfigAdapter.StrKey.CONFIG_STR_TAB_LIST, newtab);
+                    FSConfigAdapter.GetInstance().SetConfigStr(FSConfigAdapter.StrKey.HomeTabList, newtab);
 
                 }
                 return null;
@@ -186,7 +186,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             try
             {
                 string config;
-                FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.CONFIG_STR_TAB_LIST, out config);
+                FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.HomeTabList, out config);
                 retData = JsonMap.Deserialize<Dictionary<string, string>>(config);
             }
             catch (Exception e)
