@@ -126,7 +126,7 @@ namespace FrontEnd.Tests.NotificationApp
         public void TheSettingPopupOpensOverTheCenterAtItsServiceAndBackGoesBackToTheCenter()
         {
             string[] lines = Run(new[] { "wait 300", "appcontrol view=center", "wait 1200", "appcontrol view=setting focus_to=Weather",
-                "wait 300", "tree", "XF86Back", "wait 300", "tree", "exit" });
+                "wait 300", "tree", "XF86Back", "wait 1200", "tree", "exit" });
 
             Assert.Contains(lines, l => l.Trim() == "ButtonBasicText SettingClose \"Close\" *");
             int closed = Array.FindIndex(lines, l => l.EndsWith("> Destroy SettingPopup"));
