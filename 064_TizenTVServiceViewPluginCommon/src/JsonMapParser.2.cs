@@ -1,16 +1,20 @@
 using Tizen.TV.Service.CoBA.Common;
 using System;
 using System.Globalization;
+using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 
 namespace Tizen.TV.Service.ViewPlugin.Common
 {
     /// <summary>
     /// The parsing half: Parse builds the node tree in one unmanaged pool (nodes, then their key and value texts,
-    /// unescaped); the getters walk it. A path is keys joined by '.', a number picking an array's item.
+    /// unescaped); the getters walk it. A path is keys joined by '.', a number picking an array's item. Parse and Dispose
+    /// take the parser's lock: a tile re-parses its one map from whichever thread reads it, and a parse must not free or
+    /// link into another's pool.
     /// </summary>
     partial class JsonMapParser : IDisposable
     {
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public unsafe bool Parse(string strJsonBuffer)
         {
             Dispose();
@@ -58,6 +62,7 @@ namespace Tizen.TV.Service.ViewPlugin.Common
             }
         }
 
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public void Dispose()
         {
             if (m_MemoryPool != IntPtr.Zero)

@@ -71,6 +71,41 @@ namespace FrontEnd.Tests.ViewPluginCommon
         }
 
         [Fact]
+        public void TwoThreadsParsingOneTilesMapBothSucceed()
+        {
+            // A tile re-parses its one map on every property read, from whichever thread reads it.
+            using (var map = new JsonMap())
+            {
+                string json = "{\"title\":\"a\",\"subtitle\":\"b\",\"list\":[1,2,3],\"size\":{\"w\":1,\"h\":2}}";
+                Exception fault = null;
+                int refused = 0;
+                ThreadStart parse = () =>
+                {
+                    try
+                    {
+                        for (int i = 0; i < 20000; i++)
+                        {
+                            if (!map.Parse(json))
+                            {
+                                Interlocked.Increment(ref refused);
+                            }
+                        }
+                    }
+                    catch (Exception e)
+                    {
+                        fault = e;
+                    }
+                };
+                var other = new Thread(parse);
+                other.Start();
+                parse();
+                other.Join();
+                Assert.Null(fault);
+                Assert.Equal(0, refused);
+            }
+        }
+
+        [Fact]
         public void PairIsWrittenAsJsonObject()
         {
             var pair = new JsonMapPair();
