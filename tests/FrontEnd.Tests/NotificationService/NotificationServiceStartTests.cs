@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using Microsoft.Data.Sqlite;
 using Xunit;
 
 namespace FrontEnd.Tests.NotificationService
@@ -201,6 +202,37 @@ namespace FrontEnd.Tests.NotificationService
             Assert.Contains(lines, l => l.Trim() == "ButtonBasicText SettingService \"News: Checked\"");
             Assert.Contains(lines, l => l.Trim() == "ButtonBasicText SettingService \"Weather: Unchecked\" *");
             Assert.Contains(service, l => l.EndsWith("> service is off:org.test.weather"));
+        }
+
+        [Fact]
+        public void FirstBootRegistersTheListedServiceWithoutSettingsAndDropsTheOneNotInstalled()
+        {
+            // An app of the build's packages, then a service whose app is not installed.
+            using (Program p = StartService("appid=com.quavilor.tv.quicksetting"))
+            {
+                p.Finish();
+            }
+            using (Program p = StartService(Register("org.test.gone", "Gone")))
+            {
+                p.Finish();
+            }
+            // The listed app's settings row is lost; its id stays in service_list.
+            SQLitePCL.raw.SetProvider(new SQLitePCL.SQLite3Provider_sqlite3());
+            using (var db = new SqliteConnection("Data Source=" + Path.Combine(share, ".notification-serviceapp.db") + ";Pooling=False"))
+            {
+                db.Open();
+                new SqliteCommand("delete from service_info where service_id = 'com.quavilor.tv.quicksetting'", db).ExecuteNonQuery();
+            }
+            string[] lines;
+            using (Program p = StartService("firstboot=true"))
+            {
+                lines = p.Finish();
+            }
+
+            Assert.Contains(lines, l => l.EndsWith("> com.quavilor.tv.quicksetting already exists"));
+            Assert.Contains(lines, l => l.EndsWith("> add com.quavilor.tv.quicksetting"));
+            Assert.Contains(lines, l => l.EndsWith("> not installed:org.test.gone"));
+            Assert.Contains(lines, l => l.EndsWith("> delete service id:org.test.gone"));
         }
     }
 }
