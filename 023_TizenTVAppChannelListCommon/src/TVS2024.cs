@@ -296,6 +296,9 @@ namespace Tizen.TV.App.ChannelList.Common
                     return category.id == Category.ID.TVPlus;
                 case Feature.InsecureChannel:
                     return IsATSC3CertificateSupported();
+                case Feature.CopyChannel:
+                    // The copy into the numbers 1-99 is the Astra 19.2 lists' (003's CopyHandler and its popup).
+                    return IsEditingEnabled() && ChannelUtils.IsAstra192Operator();
                 default:
                     return IsEditingEnabled();
             }

@@ -1,14 +1,14 @@
-/* Stand-in for libtvs-api-lite.so: the broadcast service at the other end of the IPC connection. It answers the
- * calls the parts make from plain state: the channel list and the current source read at start from
- * tvs-channels.txt (TVS_CHANNELS, else the file beside this library), the current service, source and TV mode kept
- * in memory. A call is a tagged tree (2-byte header: type << 10 | tag, 4-byte length, payload) of the caller's inputs;
- * the answer is the tree of its outputs, the result code first. Service lists and counts answer the channels the
- * caller's criteria select (where, where-not, where-in, where-not-in on the columns a channel holds; order by
+/* Stand-in for libtvs-api-lite.so: the broadcast service at the other end of the IPC connection. It answers the calls
+ * the parts make from plain state: the channel list and the current source read at start from tvs-channels.txt
+ * (TVS_CHANNELS, else the file beside this library), the current service, source and TV mode kept in memory, starting
+ * from the file. A call is a tagged tree (2-byte header: type << 10 | tag, 4-byte length, payload) of the caller's
+ * inputs; the answer is the tree of its outputs, the result code first. Service lists and counts answer the channels
+ * the caller's criteria select (where, where-not, where-in, where-not-in on the columns a channel holds; order by
  * number, name or favourite position). The edits the apps make (favourites and their order, locks, names, numbers,
- * deletions and restores, copies) are kept and written back to the file, so a later read, in this process or
- * another, shows them. A source switch or a service set raises its signal to the connections whose match rule asks
- * for it. The service's numbers (function codes, enum values, tags, columns) are not given by any file: the ones
- * here are the positions and values in the managed declarations of the calling library. */
+ * deletions and restores, copies) are kept and written back to the file, so a later read, in this process or another,
+ * shows them. A source switch or a service set raises its signal to the connections whose match rule asks for it. The
+ * service's numbers (function codes, enum values, tags, columns) are not given by any file: the ones here are the
+ * positions and values in the managed declarations of the calling library. */
 #define _GNU_SOURCE
 #include <dlfcn.h>
 #include <libgen.h>
@@ -104,7 +104,8 @@ static int read_favourites(Channel *c, const char *text)
     return 1;
 }
 
-/* Lines: "source N", "current SERVICE_ID", "channel SERVICE_ID MAJOR MINOR CHANNEL_TYPE FAVOURITES LOCKED VISIBLE NAME"
+/* Lines: "source N", "current SERVICE_ID", "tvmode ANTENNA_MODE SERVICE_MODE" (the numbers of Types.AntennaMode and
+   Types.ServiceMode; none: 0 0), "channel SERVICE_ID MAJOR MINOR CHANNEL_TYPE FAVOURITES LOCKED VISIBLE NAME"
    (LOCKED 1: locked; VISIBLE 0: deleted, restorable; a line without these three is in no favourite list, unlocked,
    visible); '#' starts a comment. */
 static void load(void)
@@ -125,7 +126,8 @@ static void load(void)
         int at = 0, flags = 0;
         char favourites[128];
         line[strcspn(line, "\r\n")] = 0;
-        if (sscanf(line, "source %d", &currentSource) == 1 || sscanf(line, "current %llu", &currentService) == 1)
+        if (sscanf(line, "source %d", &currentSource) == 1 || sscanf(line, "current %llu", &currentService) == 1 ||
+            sscanf(line, "tvmode %d %d", &antennaMode, &serviceMode) == 2)
             continue;
         if (channelCount < 512 && sscanf(line, "channel %llu %d %d %d %n", &c->id, &c->major, &c->minor, &c->type, &at) == 4 && at) {
             c->locked = 0;
