@@ -7,15 +7,20 @@ namespace Tizen.TV.FLUX.Component
     /// <summary>
     /// A stacked input field (preset "C_InputFieldS_01"): its text, the hint shown while it is empty, a label and an
     /// additional info line (their property maps kept), and the on-screen input panel it opens and closes, with the
-    /// options handed to it. The panel's text comes in through <see cref="OnInputPanelText"/>, its keys through
-    /// <see cref="OnInputPanelKey"/>, its area through <see cref="OnInputPanelAreaInfo"/>.
+    /// options handed to it. The panel is the toolkit's keyboard (<see cref="InputMethodContext"/>): its text comes in
+    /// through <see cref="OnInputPanelText"/>, its keys through <see cref="OnInputPanelKey"/>, its area through
+    /// <see cref="OnInputPanelAreaInfo"/>.
     /// </summary>
     public class InputFieldStack : TextBox
     {
         private string inputPanelData;
+        private readonly InputMethodContext inputMethodContext = new InputMethodContext();
 
         public InputFieldStack(string preset = "C_InputFieldS_01") : base(preset)
         {
+            inputMethodContext.TextCommitted += (sender, text) => OnInputPanelText(text);
+            inputMethodContext.KeyPressed += (sender, keyName) => OnInputPanelKey(keyName);
+            inputMethodContext.AreaChanged += (sender, area) => OnInputPanelAreaInfo(area);
         }
 
         public string HintText { get; set; }
@@ -49,11 +54,13 @@ namespace Tizen.TV.FLUX.Component
         {
             Tizen.Log.Info("FLUX", $"input panel shown ({inputPanelData})");
             InputPanelShown = true;
+            inputMethodContext.ShowInputPanel();
         }
 
         public void HideInputPanel()
         {
             InputPanelShown = false;
+            inputMethodContext.HideInputPanel();
         }
 
         /// <summary>The input panel's text: cut to the maximum length, then told.</summary>

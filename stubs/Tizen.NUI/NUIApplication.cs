@@ -10,6 +10,8 @@
 //              parents, the tap detectors)
 //   tree       the window's shown views, one a line, indented by depth: type, Name, "text" where the view has one,
 //              and * on the focused view
+//   text WORDS while an input's on-screen keyboard is shown (InputMethodContext), the text typed on it; a key name
+//              then goes to the keyboard instead of the window (Return: its Done key)
 // Pause hides the window and resume shows it again; the window gets the focus from the loop after the resume.
 using System;
 using System.Collections.Generic;
@@ -84,7 +86,19 @@ namespace Tizen.NUI
                 GetDefaultWindow().FeedTouch(x, y);
                 return true;
             }
+            InputMethodContext keyboard = InputMethodContext.Shown;
+            if (command == "text")
+            {
+                if (keyboard == null) return false;
+                keyboard.Type(string.Join(" ", arguments));
+                return true;
+            }
             if (arguments.Length > 0) return false;
+            if (keyboard != null && keyName.IsMatch(command) && command != "tree")
+            {
+                keyboard.Press(command);
+                return true;
+            }
             if (command == "tree")
             {
                 Console.Out.Write(Tree(GetDefaultWindow()));
