@@ -187,6 +187,38 @@ namespace FrontEnd.Tests.ChannelManager
         }
 
         [Fact]
+        public void RenameNamesTheSelectedChannelByTheTypedTextAndARestartShowsIt()
+        {
+            string channels = Path.Combine(Path.GetTempPath(), "channel-manager-" + Guid.NewGuid().ToString("N") + ".txt");
+            File.WriteAllText(channels, "source 1\ncurrent 1001\nchannel 1001 5 1 2 - 0 1 Alpha One\n"
+                + "channel 1002 7 1 2 - 0 1 Bravo Seven\n");
+            try
+            {
+                // No Astra list: rename is the fourth button. OK selects the current channel, Right and Down three
+                // times reach rename, OK opens the name field; the name is typed and the keyboard's Done key gives it.
+                var (ended, lines) = RunWith(channels, "wait 1500", "Return", "wait 200", "Right", "wait 200",
+                    "Down", "wait 200", "Down", "wait 200", "Down", "wait 200", "Return", "wait 500",
+                    "text Zulu", "wait 200", "Return", "wait 800", "exit");
+
+                Assert.True(ended);
+                Assert.Contains(lines, l => l.EndsWith("> message=Zulu"));
+                Assert.Contains("channel 1001 5 1 2 - 0 1 Zulu", File.ReadAllLines(channels));
+
+                // Started again over the file, the list shows the current channel under its new name.
+                (ended, lines) = RunWith(channels, "wait 1500", "tree", "exit");
+                Assert.True(ended);
+                int focused = Array.FindIndex(lines, l => l.Trim().StartsWith("TextTileSingleLine") && l.EndsWith(" *"));
+                Assert.True(focused >= 0);
+                var tile = lines.Skip(focused).Where(l => l.Length < 2 || l[1] != '/').Take(12).Select(l => l.Trim()).ToArray();
+                Assert.Contains("TextBox SubText1 \"Zulu\"", tile);
+            }
+            finally
+            {
+                File.Delete(channels);
+            }
+        }
+
+        [Fact]
         public void BackPausesTheManagerWhichEndsByItself()
         {
             var (ended, lines) = Run("wait 1500", "XF86Back", "wait 10000", "exit");
