@@ -441,9 +441,27 @@ namespace Tizen.TV.App.ChannelList.Common
             return new List<SearchCriteria>();
         }
 
+        /// <summary>
+        /// The channels of the list that the criteria chosen select: the channel type (1 TV, 2 radio, 3 data/other, as
+        /// the search popup numbers them, NavigationModeHelper's service types) and the mode (0 free, 1 scrambled);
+        /// -1 is All. No satellite is ever offered (GetSatellitesForSearchCriteria), so satellite, provider and
+        /// transponder stay All.
+        /// </summary>
         public virtual List<ulong> GetServicesForSearchCriteria(SatelliteSearchInfo criteria)
         {
-            return CategoryCache.GetServices(Category.CategoryAll);
+            CriteriaHelper helper = new CriteriaHelper();
+            helper.Fetch(CriteriaItemEnum.ServiceId);
+            NavigationModeHelper.GetNavigationCriteria(NavigationMode.All, ref helper);
+            if (criteria.ChannelType >= 1 && criteria.ChannelType <= 3)
+            {
+                NavigationModeHelper.GetNavigationCriteria(criteria.ChannelType == 1 ? NavigationMode.TV
+                    : criteria.ChannelType == 2 ? NavigationMode.Radio : NavigationMode.Other, ref helper);
+            }
+            if (criteria.ScrambledMode == 0 || criteria.ScrambledMode == 1)
+            {
+                NavigationModeHelper.GetNavigationCriteria(criteria.ScrambledMode == 1 ? NavigationMode.Scrambled : NavigationMode.Free, ref helper);
+            }
+            return GetServiceList(helper).ConvertAll(s => s.GetServiceId());
         }
 
         public virtual bool UpdateFavoriteName(Category category, string newName)

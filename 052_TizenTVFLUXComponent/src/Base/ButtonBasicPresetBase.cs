@@ -41,7 +41,8 @@ namespace Tizen.TV.FLUX.Component
 
             if (hasIcon)
             {
-                Icon = new ImageBox() { Name = "Icon" };
+                // The icon shows in the button, which takes the focus.
+                Icon = new ImageBox() { Name = "Icon", Focusable = false };
                 Icon.UnitSizeWidth = 4;
                 Icon.UnitSizeHeight = 4;
                 AddToElementTree("1-2-1", Icon, "Icon");

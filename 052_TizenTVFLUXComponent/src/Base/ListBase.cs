@@ -192,8 +192,8 @@ namespace Tizen.TV.FLUX.Component
                 // The clipping area grows by the given units; the list keeps its place and size inside it.
                 int width = clipRoot.UnitSizeWidth;
                 int height = clipRoot.UnitSizeHeight;
-                clipRoot.UnitPositionX -= area.Start;
-                clipRoot.UnitPositionY -= area.Top;
+                clipRoot.UnitPositionX = -area.Start;
+                clipRoot.UnitPositionY = -area.Top;
                 clipRoot.UnitSizeWidth = width + area.Start + area.End;
                 clipRoot.UnitSizeHeight = height + area.Top + area.Bottom;
                 list.UnitPositionX = area.Start;

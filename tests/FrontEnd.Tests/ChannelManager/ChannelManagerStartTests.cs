@@ -187,6 +187,38 @@ namespace FrontEnd.Tests.ChannelManager
         }
 
         [Fact]
+        public void SearchFromTheKeysShowsTheChannelsFound()
+        {
+            string channels = Path.Combine(Path.GetTempPath(), "channel-manager-" + Guid.NewGuid().ToString("N") + ".txt");
+            File.WriteAllText(channels, "source 1\ncurrent 1002\nchannel 1001 5 1 2 - 0 1 Alpha One\n"
+                + "channel 1002 7 1 2 - 0 1 Bravo Seven\nchannel 1003 9 1 2 - 0 1 Charlie Nine\n");
+            try
+            {
+                // Right goes to the buttons, Down four times to Search, OK opens its popup on the channel type; OK
+                // opens its options, Down twice and OK choose Radio; Down past the five criteria reaches the popup's
+                // buttons (Cancel), Left its Search button, OK searches.
+                var (ended, lines) = RunWith(channels, "wait 1500", "tree", "Right", "wait 100", "Down", "wait 100", "Down", "wait 100",
+                    "Down", "wait 100", "Down", "wait 200", "Return", "wait 800", "Return", "wait 300", "Down", "wait 100", "Down",
+                    "wait 100", "Return", "wait 300", "Down", "wait 100", "Down", "wait 100", "Down", "wait 100", "Down", "wait 100",
+                    "Down", "wait 100", "Left", "wait 100", "Return", "wait 500", "tree", "exit");
+
+                Assert.True(ended);
+                Assert.Contains(lines, l => l.EndsWith("SetSelectedOptionByIndex(0,2) name: Radio"));
+                Assert.Contains(lines, l => l.EndsWith("> event=ChannelManagerOnSearch"));
+                // The stand-in's channels are all TV services: the list of three is filtered to none.
+                string count = "TextBox _componentC_TextBoxSingleLine_01_783B55DF \"Com selected colon ";
+                int before = Array.FindIndex(lines, l => l.Trim() == count + "0/3\"");
+                Assert.True(before >= 0);
+                Assert.Contains(lines, l => l.Contains("> TTSLogic.FilteredChannelCount=0 "));
+                Assert.Contains(lines.Skip(before + 1), l => l.Trim() == count + "0/0\"");
+            }
+            finally
+            {
+                File.Delete(channels);
+            }
+        }
+
+        [Fact]
         public void BackPausesTheManagerWhichEndsByItself()
         {
             var (ended, lines) = Run("wait 1500", "XF86Back", "wait 10000", "exit");
