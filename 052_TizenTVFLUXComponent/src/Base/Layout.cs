@@ -77,10 +77,13 @@ namespace Tizen.TV.FLUX.Component
             if (LayoutParam.WidthResizePolicy == ResizePolicyTypes.Wrap || LayoutParam.HeightResizePolicy == ResizePolicyTypes.Wrap)
             {
                 int contentWidth = 0, contentHeight = 0;
+                bool wrapsWidth = false, wrapsHeight = false;
                 foreach (ComponentBase item in items)
                 {
                     int w = item.LayoutParam.WidthResizePolicy == ResizePolicyTypes.FillToParent ? 0 : item.UnitSizeWidth;
                     int h = item.LayoutParam.HeightResizePolicy == ResizePolicyTypes.FillToParent ? 0 : item.UnitSizeHeight;
+                    wrapsWidth |= item.LayoutParam.WidthResizePolicy != ResizePolicyTypes.FillToParent;
+                    wrapsHeight |= item.LayoutParam.HeightResizePolicy != ResizePolicyTypes.FillToParent;
                     contentWidth = row ? contentWidth + w : Math.Max(contentWidth, w);
                     contentHeight = column ? contentHeight + h : Math.Max(contentHeight, h);
                 }
@@ -89,11 +92,12 @@ namespace Tizen.TV.FLUX.Component
                     contentWidth += row ? gap * (items.Count - 1) : 0;
                     contentHeight += column ? gap * (items.Count - 1) : 0;
                 }
-                if (LayoutParam.WidthResizePolicy == ResizePolicyTypes.Wrap)
+                // Items that all fill the layout give it nothing to wrap: it keeps the size it was given.
+                if (LayoutParam.WidthResizePolicy == ResizePolicyTypes.Wrap && (wrapsWidth || items.Count == 0))
                 {
                     UnitSizeWidth = contentWidth + padding.Left + padding.Right;
                 }
-                if (LayoutParam.HeightResizePolicy == ResizePolicyTypes.Wrap)
+                if (LayoutParam.HeightResizePolicy == ResizePolicyTypes.Wrap && (wrapsHeight || items.Count == 0))
                 {
                     UnitSizeHeight = contentHeight + padding.Top + padding.Bottom;
                 }
@@ -105,6 +109,7 @@ namespace Tizen.TV.FLUX.Component
             // Sizes: fixed and wrapped items keep theirs, filling ones take the area, shared ones split what is left.
             int used = 0;
             float weights = 0;
+            int fillers = 0;
             foreach (ComponentBase item in items)
             {
                 if (item.LayoutParam.WidthResizePolicy == ResizePolicyTypes.FillToParent)
@@ -119,6 +124,11 @@ namespace Tizen.TV.FLUX.Component
                 if (mainPolicy == ResizePolicyTypes.Shared)
                 {
                     weights += item.LayoutParam.Weight;
+                }
+                else if ((row || column) && items.Count > 1 && mainPolicy == ResizePolicyTypes.FillToParent)
+                {
+                    // Items filling a row or column beside others split what the others leave, not the whole run.
+                    fillers++;
                 }
                 else
                 {
@@ -139,9 +149,32 @@ namespace Tizen.TV.FLUX.Component
             if (row || column)
             {
                 int free = Math.Max(0, (column ? areaHeight : areaWidth) - used - (items.Count > 1 ? gap * (items.Count - 1) : 0));
+                int left = free;
                 foreach (ComponentBase item in items)
                 {
-                    if ((column ? item.LayoutParam.HeightResizePolicy : item.LayoutParam.WidthResizePolicy) != ResizePolicyTypes.Shared || weights <= 0)
+                    ResizePolicyTypes mainPolicy = column ? item.LayoutParam.HeightResizePolicy : item.LayoutParam.WidthResizePolicy;
+                    if (mainPolicy == ResizePolicyTypes.Shared && weights > 0)
+                    {
+                        left -= (int)(free * item.LayoutParam.Weight / weights);
+                    }
+                }
+                foreach (ComponentBase item in items)
+                {
+                    ResizePolicyTypes mainPolicy = column ? item.LayoutParam.HeightResizePolicy : item.LayoutParam.WidthResizePolicy;
+                    if (fillers > 0 && mainPolicy == ResizePolicyTypes.FillToParent)
+                    {
+                        int part = Math.Max(0, left) / fillers;
+                        if (column)
+                        {
+                            item.UnitSizeHeight = part;
+                        }
+                        else
+                        {
+                            item.UnitSizeWidth = part;
+                        }
+                        continue;
+                    }
+                    if (mainPolicy != ResizePolicyTypes.Shared || weights <= 0)
                     {
                         continue;
                     }
