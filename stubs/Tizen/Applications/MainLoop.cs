@@ -30,6 +30,7 @@ namespace Tizen.Applications
         private static int nextTimerId = 1;
         private static DateTime waitUntil = DateTime.MinValue;
         private static int generation;
+        private static volatile bool ended;
 
         /// <summary>The thread that runs the loop, while it runs.</summary>
         internal static Thread LoopThread { get; private set; }
@@ -44,6 +45,54 @@ namespace Tizen.Applications
             {
                 work.Enqueue(action);
                 Monitor.PulseAll(sync);
+            }
+        }
+
+        /// <summary>
+        /// Runs the action on the loop's thread and waits for it, as the OS hands a port's events to the app's main
+        /// loop: work posted before the loop runs waits for it. Run at once on the loop's own thread, in a process
+        /// with no app, or once the loop has ended.
+        /// </summary>
+        internal static void Invoke(Action action)
+        {
+            if (ended || Application.Current == null || Thread.CurrentThread == LoopThread)
+            {
+                action();
+                return;
+            }
+            var done = new ManualResetEventSlim();
+            int taken = 0;
+            Exception error = null;
+            Action once = () =>
+            {
+                if (Interlocked.Exchange(ref taken, 1) != 0)
+                {
+                    return;
+                }
+                try
+                {
+                    action();
+                }
+                catch (Exception e)
+                {
+                    error = e;
+                }
+                finally
+                {
+                    done.Set();
+                }
+            };
+            Post(once);
+            while (!done.Wait(200))
+            {
+                if (ended)
+                {
+                    once();
+                }
+            }
+            if (error != null)
+            {
+                global::System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(error).Throw();
             }
         }
 
@@ -92,6 +141,7 @@ namespace Tizen.Applications
                 generation++;
             }
             int run = generation;
+            ended = false;
             LoopThread = Thread.CurrentThread;
             var reader = new Thread(() => ReadInput(input, run)) { IsBackground = true, Name = "stdin" };
             reader.Start();
@@ -170,6 +220,7 @@ namespace Tizen.Applications
             finally
             {
                 LoopThread = null;
+                ended = true;
             }
         }
 

@@ -18,7 +18,8 @@ namespace Tizen.Applications.RPCPort
             reader = new BinaryReader(stream, Encoding.UTF8, true);
         }
 
-        /// <summary>The next parcel sent to the port; InvalidIOException when none is waiting.</summary>
+        /// <summary>The next parcel sent to the port (from another process: once it has come); InvalidIOException when none is
+        /// waiting.</summary>
         public Parcel(Port port) : this()
         {
             if (port == null)
@@ -26,6 +27,7 @@ namespace Tizen.Applications.RPCPort
                 throw new InvalidIOException();
             }
             byte[] data;
+            port.Await?.Invoke();
             lock (port.Parcels)
             {
                 if (port.Parcels.Count == 0)

@@ -27,5 +27,8 @@ namespace Tizen.Applications.RPCPort
 
         /// <summary>Called after a parcel is queued: the proxy reading this port hears of it.</summary>
         internal Action Arrived { get; set; }
+
+        /// <summary>Waits for a parcel sent to this port from another process (null: the port of this process).</summary>
+        internal Action Await { get; set; }
     }
 }

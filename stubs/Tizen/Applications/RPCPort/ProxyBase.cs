@@ -13,8 +13,8 @@ namespace Tizen.Applications.RPCPort
     /// stub hears the connection with this client's app id and instance. A parcel sent on Port is handed to the
     /// stub at once, and the replies it sends meanwhile wait on the same port; parcels the stub sends on CallbackPort raise
     /// OnReceivedEvent. With no such stub here, the stub of that app (or the only one) listening on the port name in
-    /// another process is connected to: a parcel sent returns once the stub has handled it (its replies then wait on
-    /// Port), and its events are raised in order on a thread of their own. With no such stub, the connection is
+    /// another process is connected to: a parcel sent goes at once (the stub handles them in order on its main loop), a
+    /// reply is read from Port once it has come, and its events are raised in order on a thread of their own. With no such stub, the connection is
     /// rejected.
     /// </summary>
     public abstract class ProxyBase : IDisposable
@@ -74,9 +74,9 @@ namespace Tizen.Applications.RPCPort
             remote = stream;
             Port = new Port(Port.Type.Main, instance);
             CallbackPort = new Port(Port.Type.Callback, instance);
-            var handled = new SemaphoreSlim(0);
             var events = new BlockingCollection<bool>();
             object sending = new object();
+            bool ended = false;
             Port main = Port, callback = CallbackPort;
             main.Arrived = () =>
             {
@@ -88,7 +88,17 @@ namespace Tizen.Applications.RPCPort
                         parcel = main.Parcels.Dequeue();
                     }
                     LocalPorts.Write(stream, (byte)'M', parcel);
-                    handled.Wait();
+                }
+            };
+            // A reply is read from Port once it has come (or the stub's end went away).
+            main.Await = () =>
+            {
+                lock (main.Parcels)
+                {
+                    while (main.Parcels.Count == 0 && !ended)
+                    {
+                        Monitor.Wait(main.Parcels);
+                    }
                 }
             };
             new Thread(() =>
@@ -97,20 +107,24 @@ namespace Tizen.Applications.RPCPort
                 {
                     if (kind == 'D')
                     {
-                        handled.Release();
                         continue;
                     }
                     Port to = kind == 'R' ? main : callback;
                     lock (to.Parcels)
                     {
                         to.Parcels.Enqueue(data);
+                        Monitor.PulseAll(to.Parcels);
                     }
                     if (kind == 'C')
                     {
                         events.Add(true);
                     }
                 }
-                handled.Release(1000);
+                lock (main.Parcels)
+                {
+                    ended = true;
+                    Monitor.PulseAll(main.Parcels);
+                }
                 events.CompleteAdding();
             }) { IsBackground = true, Name = "proxy " + port }.Start();
             new Thread(() =>

@@ -71,7 +71,8 @@ namespace Tizen.Applications.RPCPort
         internal Port PortOf(Port.Type t, string instance) => GetPort(t, instance);
 
         // A client of another process: it names itself ("H": app id and instance), then sends parcels ("M"), each
-        // answered by the replies the stub queued on its port ("R") and "D" once handled; events go as "C".
+        // answered by the replies the stub queued on its port ("R") and "D" once handled; events go as "C". The
+        // connection, each parcel and the disconnection are handled on this process's main loop, as the OS does.
         private void Serve(NetworkStream stream)
         {
             if (!LocalPorts.Read(stream, out _, out byte[] hello))
@@ -84,7 +85,7 @@ namespace Tizen.Applications.RPCPort
             Port callback = GetPort(Port.Type.Callback, instance);
             main.Arrived = () => Forward(main, stream, (byte)'R');
             callback.Arrived = () => Forward(callback, stream, (byte)'C');
-            OnConnectedEvent(sender, instance);
+            MainLoop.Invoke(() => OnConnectedEvent(sender, instance));
             try
             {
                 while (LocalPorts.Read(stream, out _, out byte[] parcel))
@@ -93,7 +94,7 @@ namespace Tizen.Applications.RPCPort
                     {
                         main.Parcels.Enqueue(parcel);
                     }
-                    OnReceivedEvent(sender, instance, main);
+                    MainLoop.Invoke(() => OnReceivedEvent(sender, instance, main));
                     LocalPorts.Write(stream, (byte)'D', new byte[0]);
                 }
             }
@@ -101,7 +102,7 @@ namespace Tizen.Applications.RPCPort
             {
                 main.Arrived = null;
                 callback.Arrived = null;
-                OnDisconnectedEvent(sender, instance);
+                MainLoop.Invoke(() => OnDisconnectedEvent(sender, instance));
             }
         }
 
