@@ -584,7 +584,7 @@ namespace Com.Quavilor.TV.Home.Media
             FSLogger.DebugC("%s1", FSLogger.GetEnumName(e));
             switch (e)
             {
-                case BPIEvent.ON_HOME_PAGE_LOADED:
+                case BPIEvent.RESPONSE_LOAD_PAGE:
                     BPIFactory.GetInstance()?.UnregisterEvent(this);
                     if (!String.IsNullOrEmpty(storeId))
                     {

@@ -95,7 +95,7 @@ namespace Tizen.TV.Service.CoBA.Core
                 FSLogger.DebugC("RequestLoad " + category.ID);
                 // The listener is registered before the request is made, so a load event that
                 // arrives at once is still caught. Every queued add is handled on the first
-                // LOAD_CPG_SUCCESS.
+                // RESPONSE_LOAD_PAGE.
                 BPIFactory.GetInstance().RegisterEvent(this);
                 addInfos.Add(info);
                 BPIFactory.GetExtInstance()?.RequestLoadPage(category);
@@ -396,7 +396,7 @@ namespace Tizen.TV.Service.CoBA.Core
             FSLogger.DebugC(FSLogger.GetEnumName(e));
             switch (e)
             {
-                case BPIEvent.LOAD_CPG_SUCCESS:
+                case BPIEvent.RESPONSE_LOAD_PAGE:
                     {
                         // The listener is unregistered before queued adds run. A later Add
                         // registers it again.
