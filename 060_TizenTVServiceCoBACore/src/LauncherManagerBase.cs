@@ -98,7 +98,7 @@ namespace Tizen.TV.Service.CoBA.Core
                 // RESPONSE_LOAD_PAGE.
                 BPIFactory.GetInstance().RegisterEvent(this);
                 addInfos.Add(info);
-                BPIFactory.GetExtInstance()?.RequestLoadPage(category);
+                BPIFactory.GetExtInstance()?.RequestLoadPage(category.Node);
             }
             else
             {
