@@ -15,7 +15,7 @@ namespace FrontEnd.Tests.HomeMedia
     {
         private const string Trusted = "/home/owner/apps_rw/com.quavilor.tv.home.media/shared/trusted";
 
-        private static string ProgramPath()
+        private static string ProgramPath(string folder = "034_ComQuavilorTVHomeMedia", string dll = "Com.Quavilor.TV.Home.Media.dll")
         {
             string output = AppContext.BaseDirectory.TrimEnd('/');
             string framework = Path.GetFileName(output);
@@ -25,15 +25,12 @@ namespace FrontEnd.Tests.HomeMedia
             {
                 root = Path.GetDirectoryName(root);
             }
-            return Path.Combine(root, "034_ComQuavilorTVHomeMedia", "bin", configuration, framework, "Com.Quavilor.TV.Home.Media.dll");
+            return Path.Combine(root, folder, "bin", configuration, framework, dll);
         }
 
-        [Fact]
-        public void StartedProgramWritesTheMediaCategoryAndItsRows()
+        // A copy of the build's packages folder that also holds the given apps' packages.
+        private static string Packages(params string[] apps)
         {
-            Directory.CreateDirectory(Trusted);
-            File.Delete(Path.Combine(Trusted, "sqlite.db"));
-            File.Delete(Path.Combine(Trusted, "db_ready"));
             string packages = Path.Combine(Path.GetTempPath(), "tv-packages-" + Guid.NewGuid().ToString("N"));
             string built = Environment.GetEnvironmentVariable("TV_PACKAGES_DIR");
             foreach (string file in Directory.GetFiles(built, "*", SearchOption.AllDirectories))
@@ -42,8 +39,21 @@ namespace FrontEnd.Tests.HomeMedia
                 Directory.CreateDirectory(Path.GetDirectoryName(copy));
                 File.Copy(file, copy);
             }
-            Directory.CreateDirectory(Path.Combine(packages, "com.quavilor.tv.home.media"));
-            File.WriteAllText(Path.Combine(packages, "com.quavilor.tv.home.media", "package.ini"), "type=tpk\napptype=dotnet\nlabel=com.quavilor.tv.home.media\n");
+            foreach (string app in apps)
+            {
+                Directory.CreateDirectory(Path.Combine(packages, app));
+                File.WriteAllText(Path.Combine(packages, app, "package.ini"), "type=tpk\napptype=dotnet\nlabel=" + app + "\n");
+            }
+            return packages;
+        }
+
+        [Fact]
+        public void StartedProgramWritesTheMediaCategoryAndItsRows()
+        {
+            Directory.CreateDirectory(Trusted);
+            File.Delete(Path.Combine(Trusted, "sqlite.db"));
+            File.Delete(Path.Combine(Trusted, "db_ready"));
+            string packages = Packages("com.quavilor.tv.home.media");
 
             var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardError = true, RedirectStandardOutput = true, UseShellExecute = false };
             start.Environment["TV_RUN_DIR"] = RunFolder.Fresh();
@@ -109,6 +119,118 @@ namespace FrontEnd.Tests.HomeMedia
                     up = rows[up].parent;
                 }
                 Assert.Equal(category.Key, up);
+            }
+        }
+
+        // A program of the home started on the shared run folder with its app id, its log lines kept; set when a line
+        // holds the text looked for.
+        private static Process Start(string program, string dll, string appId, string run, string packages, string apps, System.Collections.Concurrent.ConcurrentQueue<string> log, string lookFor, System.Threading.ManualResetEventSlim seen, params string[] args)
+        {
+            var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardError = true, RedirectStandardOutput = true, UseShellExecute = false };
+            start.Environment["TV_RUN_DIR"] = run;
+            start.Environment["TV_PACKAGES_DIR"] = packages;
+            start.Environment["TV_APP_ID"] = appId;
+            start.Environment["WAS_APPS_FILE"] = apps;
+            start.ArgumentList.Add("exec");
+            start.ArgumentList.Add(ProgramPath(program, dll));
+            foreach (string arg in args)
+            {
+                start.ArgumentList.Add(arg);
+            }
+            Process process = Process.Start(start);
+            process.OutputDataReceived += (s, e) => { };
+            process.ErrorDataReceived += (s, e) =>
+            {
+                if (e.Data != null)
+                {
+                    log.Enqueue(e.Data);
+                    if (e.Data.Contains(lookFor))
+                    {
+                        seen.Set();
+                    }
+                }
+            };
+            process.BeginOutputReadLine();
+            process.BeginErrorReadLine();
+            return process;
+        }
+
+        [Fact]
+        public void AnInstalledAppAddedAtLaunchIsWrittenToTheMediaLauncherOnceTheHomeUILoadsItsPage()
+        {
+            // The media home is launched with an app to add (as the sidebar's add-to-home launches it), an app of the
+            // downloadable apps' database, with the sidebar home and the home UI on one run folder, as on a boot.
+            string sidebarTrusted = "/home/owner/apps_rw/com.quavilor.tv.home.sidebar/shared/trusted";
+            Directory.CreateDirectory(Trusted);
+            Directory.CreateDirectory(sidebarTrusted);
+            foreach (string file in new[] { Path.Combine(Trusted, "sqlite.db"), Path.Combine(Trusted, "db_ready"), Path.Combine(sidebarTrusted, "sqlite.db"), "/tmp/firstscreen_done" })
+            {
+                File.Delete(file);
+            }
+            string data = "/home/owner/apps_rw/com.quavilor.tv.home.media/data";
+            if (Directory.Exists(data))
+            {
+                foreach (string cache in Directory.GetFiles(data, ".appLayerCache*"))
+                {
+                    File.Delete(cache);
+                }
+            }
+            File.WriteAllText("/run/.wm_ready", "");
+            string apps = Path.Combine(Path.GetTempPath(), "tv-apps-" + Guid.NewGuid().ToString("N") + ".tsv");
+            File.WriteAllText(apps, "3201700000042\tweb.mytube\tMy Tube\t3.1.0\tMyTube\tmytube\n");
+            string packages = Packages("com.quavilor.tv.home.media", "com.quavilor.tv.home.sidebar");
+            string run = RunFolder.Fresh();
+            var log = new System.Collections.Concurrent.ConcurrentQueue<string>();
+            var ignored = new System.Collections.Concurrent.ConcurrentQueue<string>();
+            var added = new System.Threading.ManualResetEventSlim();
+            var ready = new System.Threading.ManualResetEventSlim();
+            var shown = new System.Threading.ManualResetEventSlim();
+            var programs = new List<Process>();
+            try
+            {
+                programs.Add(Start("034_ComQuavilorTVHomeMedia", "Com.Quavilor.TV.Home.Media.dll", "com.quavilor.tv.home.media", run, packages, apps, log, "AddItem ID:d/webapp@3201700000042", added, "addToHomeType=app", "addToHomeId=3201700000042"));
+                programs.Add(Start("035_ComQuavilorTVHomeSidebar", "Com.Quavilor.TV.Home.Sidebar.dll", "com.quavilor.tv.home.sidebar", run, packages, apps, ignored, "Create SourceAppManager END", ready));
+                ready.Wait(90000);
+                programs.Add(Start("010_TizenTV", "Tizen.Tv.App.CoBA.Edenview.NUI.dll", "com.quavilor.tv.csfs", run, packages, apps, ignored, "AddEntity d/webapp@3201700000042", shown, "entry_point=booting", "__TVCONTEXT_PREV_APP__=com.quavilor.tv.home.sidebar"));
+                // The add waits for the home UI's answer to its page request (RESPONSE_LOAD_PAGE).
+                added.Wait(90000);
+                shown.Wait(30000);
+                foreach (Process program in programs)
+                {
+                    program.StandardInput.WriteLine("exit");
+                    program.StandardInput.Close();
+                }
+            }
+            finally
+            {
+                foreach (Process program in programs)
+                {
+                    if (!program.WaitForExit(5000))
+                    {
+                        program.Kill();
+                    }
+                    program.WaitForExit();
+                    program.Dispose();
+                }
+                File.Delete(apps);
+                Directory.Delete(packages, true);
+                Directory.Delete(run, true);
+            }
+            Assert.True(added.IsSet, string.Join("\n", log.Where(l => l.Contains("webapp@") || l.Contains("RESPONSE_LOAD_PAGE") || l.Contains("RequestLoadPage")).Take(40)));
+            // The home UI hears of the new tile from the media home.
+            Assert.True(shown.IsSet);
+
+            SQLitePCL.raw.SetProvider(new SQLitePCL.SQLite3Provider_sqlite3());
+            using (var db = new SqliteConnection("Data Source=" + Path.Combine(Trusted, "sqlite.db") + ";Mode=ReadOnly;Pooling=False"))
+            {
+                db.Open();
+                using var cmd = db.CreateCommand();
+                cmd.CommandText = "SELECT p.componentID, e.UIJson FROM TableEntity e JOIN TableEntity p ON p.UID = e.parentUID WHERE e.componentID = 'd/webapp@3201700000042'";
+                using var reader = cmd.ExecuteReader();
+                Assert.True(reader.Read());
+                // The tile sits in the media launcher, titled from the apps' database.
+                Assert.Equal("d/launcher.layer", reader.GetString(0));
+                Assert.Equal("My Tube", System.Text.Json.JsonDocument.Parse(reader.GetString(1)).RootElement.GetProperty("title").GetString());
             }
         }
     }
