@@ -195,7 +195,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         {
             get 
             {
-                if (jm == null || CurrentElement?.UIJson == null) {
+                lock (jm) if (jm == null || CurrentElement?.UIJson == null) {
                     return string.Empty;
                 } else if (true == jm.Parse(CurrentElement.UIJson)) {
                     JsonMapNode node = (JsonMapNode)jm.GetNode("title");
@@ -210,7 +210,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         {
             get 
             {
-                if (jm == null || CurrentElement?.UIJson == null) {
+                lock (jm) if (jm == null || CurrentElement?.UIJson == null) {
                     return string.Empty;
                 } else {
                     jm.Parse(CurrentElement.UIJson);
@@ -224,7 +224,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         {
             get 
             {
-                if (jm == null || CurrentElement?.UIJson == null) {
+                lock (jm) if (jm == null || CurrentElement?.UIJson == null) {
                     return string.Empty;
                 } else {
                     jm.Parse(CurrentElement.UIJson);
@@ -238,7 +238,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         {
             get 
             {
-                if (jm == null || CurrentElement?.UIJson == null) {
+                lock (jm) if (jm == null || CurrentElement?.UIJson == null) {
                     return string.Empty;
                 } else {
                     jm.Parse(CurrentElement.UIJson);
@@ -252,7 +252,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         {
             get 
             {
-                if (jm == null || CurrentElement?.UIJson == null) {
+                lock (jm) if (jm == null || CurrentElement?.UIJson == null) {
                     return null;
                 } else {
                     jm.Parse(CurrentElement.UIJson);
@@ -276,7 +276,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         {
             get 
             {
-                if (jm == null || CurrentElement?.UIJson == null) {
+                lock (jm) if (jm == null || CurrentElement?.UIJson == null) {
                     return null;
                 } else {
                     jm.Parse(CurrentElement.UIJson);
@@ -297,7 +297,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         {
             get 
             {
-                if (jm == null || CurrentElement?.UIJson == null) {
+                lock (jm) if (jm == null || CurrentElement?.UIJson == null) {
                     return null;
                 } else {
                     jm.Parse(CurrentElement.UIJson);
@@ -318,7 +318,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         {
             get 
             {
-                if (jm == null || CurrentElement?.UIJson == null) {
+                lock (jm) if (jm == null || CurrentElement?.UIJson == null) {
                     return null;
                 } else {
                     jm.Parse(CurrentElement.UIJson);
@@ -339,7 +339,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         {
             get 
             {
-                if (jm == null || CurrentElement?.UIJson == null) {
+                lock (jm) if (jm == null || CurrentElement?.UIJson == null) {
                     return null;
                 } else {
                     jm.Parse(CurrentElement.UIJson);

@@ -158,6 +158,40 @@ namespace FrontEnd.Tests.ViewPluginPageHost
         }
     }
 
+    public class TileElementTests
+    {
+        [Fact]
+        public void TwoThreadsReadingOneTilesTextsEachGetTheirOwn()
+        {
+            // A tile re-parses its one map on every read, from whichever thread reads it: a read must not take
+            // another thread's parse in between.
+            var element = new Element(null, "{\"title\":\"Alpha title\",\"subtitle\":\"Beta subtitle\"}");
+            var tile = new TileElement(element, new[] { element });
+            int wrong = 0;
+            ThreadStart subtitles = () =>
+            {
+                for (int i = 0; i < 50000; i++)
+                {
+                    if (tile.Subtitle != "Beta subtitle")
+                    {
+                        Interlocked.Increment(ref wrong);
+                    }
+                }
+            };
+            var other = new Thread(subtitles);
+            other.Start();
+            for (int i = 0; i < 50000; i++)
+            {
+                if (tile.Title != "Alpha title")
+                {
+                    Interlocked.Increment(ref wrong);
+                }
+            }
+            other.Join();
+            Assert.Equal(0, wrong);
+        }
+    }
+
     public class PageStateTests
     {
         private sealed class Listener : IViewListener
