@@ -18,6 +18,7 @@ namespace FrontEnd.Tests.ViewPluginPageEdenview
         [Fact]
         public void ReusedRowGivenATileOfAnotherLayerTypeShowsTheNewTypesView()
         {
+            FSEventManager.Initialize();
             DB.Initialize("org.test.coba-db", new ServiceApplication().DirectoryInfo);
             var vm = new MultiLayerViewModel(NewPageModel.GetInstance());
             var row = new LayerViewWrapper();
