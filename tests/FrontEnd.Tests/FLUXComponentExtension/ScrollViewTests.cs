@@ -6,6 +6,8 @@ using Xunit;
 
 namespace FrontEnd.Tests.FLUXComponentExtension
 {
+    /// <summary>053's lists send their events in one shared argument object, as a UI thread does: run apart from other lists.</summary>
+    [Collection("MainLoop")]
     public class ScrollViewTests
     {
         static ScrollViewTests() => ComponentExtensionEntry.Initialize();
@@ -111,6 +113,7 @@ namespace FrontEnd.Tests.FLUXComponentExtension
         }
     }
 
+    [Collection("MainLoop")]
     public class NListTests
     {
         private class Bridge : NListBridge
