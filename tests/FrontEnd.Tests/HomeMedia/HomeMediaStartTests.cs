@@ -156,10 +156,10 @@ namespace FrontEnd.Tests.HomeMedia
         }
 
         [Fact]
-        public void AnInstalledAppAddedAtLaunchIsWrittenToTheMediaLauncherOnceTheHomeUILoadsItsPage()
+        public void AnInstalledAppAddedToTheRunningMediaHomeIsWrittenToItsLauncherOnceTheHomeUIAnswersItsPageRequest()
         {
-            // The media home is launched with an app to add (as the sidebar's add-to-home launches it), an app of the
-            // downloadable apps' database, with the sidebar home and the home UI on one run folder, as on a boot.
+            // The three home programs run on one run folder, as after a boot; the media home is then sent an app to add
+            // (as the sidebar's add-to-home launches it), an app of the downloadable apps' database.
             string sidebarTrusted = "/home/owner/apps_rw/com.quavilor.tv.home.sidebar/shared/trusted";
             Directory.CreateDirectory(Trusted);
             Directory.CreateDirectory(sidebarTrusted);
@@ -183,17 +183,37 @@ namespace FrontEnd.Tests.HomeMedia
             var log = new System.Collections.Concurrent.ConcurrentQueue<string>();
             var ignored = new System.Collections.Concurrent.ConcurrentQueue<string>();
             var added = new System.Threading.ManualResetEventSlim();
+            var rows = new System.Threading.ManualResetEventSlim();
+            var page = new System.Threading.ManualResetEventSlim();
             var ready = new System.Threading.ManualResetEventSlim();
             var shown = new System.Threading.ManualResetEventSlim();
             var programs = new List<Process>();
             try
             {
-                programs.Add(Start("034_ComQuavilorTVHomeMedia", "Com.Quavilor.TV.Home.Media.dll", "com.quavilor.tv.home.media", run, packages, apps, log, "AddItem ID:d/webapp@3201700000042", added, "addToHomeType=app", "addToHomeId=3201700000042"));
+                programs.Add(Start("034_ComQuavilorTVHomeMedia", "Com.Quavilor.TV.Home.Media.dll", "com.quavilor.tv.home.media", run, packages, apps, log, "db_ready(138) > {0} is generated", rows));
                 programs.Add(Start("035_ComQuavilorTVHomeSidebar", "Com.Quavilor.TV.Home.Sidebar.dll", "com.quavilor.tv.home.sidebar", run, packages, apps, ignored, "Create SourceAppManager END", ready));
                 ready.Wait(90000);
-                programs.Add(Start("010_TizenTV", "Tizen.Tv.App.CoBA.Edenview.NUI.dll", "com.quavilor.tv.csfs", run, packages, apps, ignored, "AddEntity d/webapp@3201700000042", shown, "entry_point=booting", "__TVCONTEXT_PREV_APP__=com.quavilor.tv.home.sidebar"));
+                rows.Wait(90000);
+                programs.Add(Start("010_TizenTV", "Tizen.Tv.App.CoBA.Edenview.NUI.dll", "com.quavilor.tv.csfs", run, packages, apps, ignored, "VPTabMediaPage.cs: Alloc", page, "entry_point=booting", "__TVCONTEXT_PREV_APP__=com.quavilor.tv.home.sidebar"));
+                page.Wait(90000);
+                log.Clear();
+                programs[2].ErrorDataReceived += (s, e) =>
+                {
+                    if (e.Data != null && e.Data.Contains("AddEntity d/webapp@3201700000042"))
+                    {
+                        shown.Set();
+                    }
+                };
+                programs[0].ErrorDataReceived += (s, e) =>
+                {
+                    if (e.Data != null && e.Data.Contains("AddItem ID:d/webapp@3201700000042"))
+                    {
+                        added.Set();
+                    }
+                };
+                programs[0].StandardInput.WriteLine("appcontrol addToHomeType=app addToHomeId=3201700000042");
                 // The add waits for the home UI's answer to its page request (RESPONSE_LOAD_PAGE).
-                added.Wait(90000);
+                added.Wait(60000);
                 shown.Wait(30000);
                 foreach (Process program in programs)
                 {
