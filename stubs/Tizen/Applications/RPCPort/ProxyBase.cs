@@ -105,10 +105,6 @@ namespace Tizen.Applications.RPCPort
             {
                 while (LocalPorts.Read(stream, out byte kind, out byte[] data))
                 {
-                    if (kind == 'D')
-                    {
-                        continue;
-                    }
                     Port to = kind == 'R' ? main : callback;
                     lock (to.Parcels)
                     {

@@ -71,7 +71,7 @@ namespace Tizen.Applications.RPCPort
         internal Port PortOf(Port.Type t, string instance) => GetPort(t, instance);
 
         // A client of another process: it names itself ("H": app id and instance), then sends parcels ("M"), each
-        // answered by the replies the stub queued on its port ("R") and "D" once handled; events go as "C". The
+        // answered by the replies the stub queued on its port ("R"); events go as "C". The
         // connection, each parcel and the disconnection are handled on this process's main loop, as the OS does.
         private void Serve(NetworkStream stream)
         {
@@ -95,7 +95,6 @@ namespace Tizen.Applications.RPCPort
                         main.Parcels.Enqueue(parcel);
                     }
                     MainLoop.Invoke(() => OnReceivedEvent(sender, instance, main));
-                    LocalPorts.Write(stream, (byte)'D', new byte[0]);
                 }
             }
             finally
