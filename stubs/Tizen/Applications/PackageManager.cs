@@ -40,7 +40,7 @@ namespace Tizen.Applications
 
         /// <summary>
         /// Installs a package: a folder or a package file (a zip such as NAME.tpk) holding package.ini becomes the
-        /// package named after it (the file name without extension). False when there is no package.ini.
+        /// package named after it (a folder's whole name, a file's name without extension). False when there is no package.ini.
         /// </summary>
         public static bool Install(string packagePath, PackageType type, InstallationMode installMode)
         {
@@ -48,7 +48,8 @@ namespace Tizen.Applications
             {
                 return false;
             }
-            string id = Path.GetFileNameWithoutExtension(packagePath.TrimEnd('/'));
+            string name = Path.GetFileName(packagePath.TrimEnd('/'));
+            string id = Directory.Exists(packagePath) ? name : Path.GetFileNameWithoutExtension(name);
             string target = Path.Combine(PackageStore.Folder, id);
             bool update = Directory.Exists(target);
             var handler = update ? UpdateProgressChanged : InstallProgressChanged;
