@@ -1,8 +1,12 @@
-// Stand-in for the OS UI toolkit's 3-D model (Tizen.NUI.Scene3D.Model): keeps its resource path, lighting and the
-// animations added to it; nothing is decoded or drawn. Its resources count as loaded on the main loop's next turn.
+// Stand-in for the OS UI toolkit's 3-D model (Tizen.NUI.Scene3D.Model): reads its glTF/GLB file on the main loop's next
+// turn (SharpGLTF): each of the file's animations becomes one of the model's (as long as it, moving nothing) and the
+// model takes the size of its scene's bounds; then its resources count as loaded (a file that does not read logs an
+// error and loads with no animations). It keeps its lighting and the animations added to it; nothing is drawn.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using Tizen.NUI.BaseComponents;
+using V3 = System.Numerics.Vector3;
 
 namespace Tizen.NUI.Scene3D
 {
@@ -14,7 +18,11 @@ namespace Tizen.NUI.Scene3D
         {
             ModelUrl = modelUrl;
             ResourceDirectoryUrl = resourceDirectoryUrl;
-            Tizen.Applications.CoreApplication.Post(() => ResourcesLoaded?.Invoke(this, EventArgs.Empty));
+            Tizen.Applications.CoreApplication.Post(() =>
+            {
+                LoadFile();
+                ResourcesLoaded?.Invoke(this, EventArgs.Empty);
+            });
         }
 
         public string ModelUrl { get; }
@@ -47,6 +55,42 @@ namespace Tizen.NUI.Scene3D
         {
             if (motionData == null || motionData.GetMotionCount() == 0) return null;
             return new Animation(motionData.Duration);
+        }
+
+        private void LoadFile()
+        {
+            SharpGLTF.Schema2.ModelRoot file;
+            try
+            {
+                string path = string.IsNullOrEmpty(ResourceDirectoryUrl) ? ModelUrl : Path.Combine(ResourceDirectoryUrl, ModelUrl);
+                file = SharpGLTF.Schema2.ModelRoot.Load(path);
+            }
+            catch (Exception e)
+            {
+                Tizen.Log.Error("NUI", "model " + ModelUrl + " not read: " + e.Message);
+                return;
+            }
+            foreach (var animation in file.LogicalAnimations)
+            {
+                animations.Add(new Animation((int)Math.Round(animation.Duration * 1000)));
+            }
+            V3 min = new V3(float.MaxValue), max = new V3(float.MinValue);
+            foreach (var node in file.LogicalNodes)
+            {
+                if (node.Mesh == null) continue;
+                foreach (var primitive in node.Mesh.Primitives)
+                {
+                    var positions = primitive.GetVertexAccessor("POSITION");
+                    if (positions == null) continue;
+                    foreach (V3 p in positions.AsVector3Array())
+                    {
+                        V3 w = V3.Transform(p, node.WorldMatrix);
+                        min = V3.Min(min, w);
+                        max = V3.Max(max, w);
+                    }
+                }
+            }
+            if (min.X <= max.X) Size = new Size(max.X - min.X, max.Y - min.Y, max.Z - min.Z);
         }
     }
 }
