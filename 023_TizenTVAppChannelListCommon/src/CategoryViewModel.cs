@@ -427,7 +427,8 @@ namespace Tizen.TV.App.ChannelList.Common
                 Logger.Debug("Focus out - force change preview category");
                 categoryChangeTimer.Stop();
             }
-            else if (e.EventType == ListBase.ListEventType.ItemFocused)
+            // An item focused: moved to within the list or come to from another view (ITEM_FOCUS covered both).
+            else if (e.EventType == ListBase.ListEventType.ItemFocused || e.EventType == ListBase.ListEventType.ItemFocusGained)
             {
                 Logger.Debug($"e.param={e.param}, e.params: " +
                              $"[0]={e.param[0]} [1]={e.param[1]} [2]={e.param[2]} [3]={e.param[3]}");

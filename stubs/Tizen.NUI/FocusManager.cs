@@ -75,9 +75,11 @@ namespace Tizen.NUI
         {
             View previous = current;
             current = next;
+            // As the toolkit's key focus manager: the old view's loss, the change, then the new view's gain, so a change
+            // the new view makes when it gains the focus (a list handing it to its item) is told after this one.
             previous?.RaiseFocusLost();
-            next?.RaiseFocusGained();
             FocusChanged?.Invoke(this, new FocusChangedEventArgs { CurrentView = previous, NextView = next });
+            next?.RaiseFocusGained();
         }
 
         /// <summary>

@@ -230,8 +230,11 @@ namespace Tizen.TV.FLUX.Component
             AddView(item, layoutState.ItemDirection == LayoutState.ITEM_DIRECTION_TAIL ? -1 : 0);
             OffsetGap(offsetGap);
             item.Padding.Left = item.Padding.Right = item.Padding.Top = item.Padding.Bottom = 0;
-            item.Rect.Width = item.ItemView.SizeWidth;
-            item.Rect.Height = item.ItemView.SizeHeight;
+            // An item that fills its parent takes the list's breadth across the list (LayoutView sizes it to its rect).
+            bool fillsAcross = orientation == VERTICAL ? item.ItemView.LayoutParam.WidthResizePolicy == ResizePolicyTypes.FillToParent
+                : item.ItemView.LayoutParam.HeightResizePolicy == ResizePolicyTypes.FillToParent;
+            item.Rect.Width = fillsAcross && orientation == VERTICAL ? SizeWidth - PaddingLeft - PaddingRight : item.ItemView.SizeWidth;
+            item.Rect.Height = fillsAcross && orientation != VERTICAL ? SizeHeight - PaddingTop - PaddingBottom : item.ItemView.SizeHeight;
             float size = orientation == VERTICAL ? item.Rect.Height : item.Rect.Width;
             float along = layoutState.LayoutDirection == LayoutState.LAYOUT_END ? layoutState.Offset : layoutState.Offset - size;
             if (orientation == VERTICAL)
