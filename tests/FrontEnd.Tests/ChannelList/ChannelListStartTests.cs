@@ -172,6 +172,31 @@ namespace FrontEnd.Tests.ChannelList
         }
 
         [Fact]
+        public void TheKeysReachEachFavouritesListAndTheChannelsShowIt()
+        {
+            string channels = Path.Combine(Path.GetTempPath(), "channel-list-" + Guid.NewGuid().ToString("N") + ".txt");
+            File.WriteAllText(channels, "source 1\ncurrent 1001\nchannel 1001 5 1 2 1 0 1 Alpha One\n" +
+                "channel 1002 7 1 2 2 0 1 Bravo Seven\nchannel 1003 9 1 2 - 0 1 Charlie Nine\n");
+            try
+            {
+                // Left goes to All, Down to the first favourites list, Down again to the second.
+                string[] lines = Run(channels, "wait 300", "Left", "wait 200", "Down", "wait 600", "Down", "wait 600", "tree", "exit");
+
+                Assert.Contains(lines, l => l.EndsWith("> new preview category: Favorite/1/Favorites 1, force: False"));
+                Assert.Contains(lines, l => l.EndsWith("> new preview category: Favorite/2/Favorites 2, force: False"));
+                int focused = Array.FindIndex(lines, l => l.Trim().StartsWith("TextTileSingleLine") && l.EndsWith(" *"));
+                Assert.Contains(lines.Skip(focused).Where(l => l.Length < 2 || l[1] != '/').Take(12), l => l.Trim() == "TextBox MainText \"Favorites 2\"");
+                // The channels shown are the second list's.
+                Assert.Contains(lines.Skip(focused), l => l.Trim() == "TextBox MainText \"7\"");
+                Assert.DoesNotContain(lines.Skip(focused), l => l.Trim() == "TextBox MainText \"5\"");
+            }
+            finally
+            {
+                File.Delete(channels);
+            }
+        }
+
+        [Fact]
         public void AVoiceOpenReachesItsCommandWhichAnswers()
         {
             string channels = WriteChannels();
