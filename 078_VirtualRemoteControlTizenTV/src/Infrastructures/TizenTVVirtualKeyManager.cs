@@ -152,12 +152,12 @@ namespace VirtualRemoteControl.TizenTV.Infrastructures
 
         private void InitializeOptionPadKeyCodeMap()
         {
-            _menuItemIdToKeyCodeMap.Add(MenuItemId.RewindRed, KeyRed);
-            _menuItemIdToKeyCodeMap.Add(MenuItemId.RewindGreen, KeyGreen);
-            _menuItemIdToKeyCodeMap.Add(MenuItemId.RewindYellow, KeyYellow);
-            _menuItemIdToKeyCodeMap.Add(MenuItemId.RewindBlue, KeyBlue);
-            // The Rewind, Exit and Mark colour items send the same four colour key codes, so a
-            // receiver cannot tell the pads apart.
+            _menuItemIdToKeyCodeMap.Add(MenuItemId.RedA, KeyRed);
+            _menuItemIdToKeyCodeMap.Add(MenuItemId.GreenB, KeyGreen);
+            _menuItemIdToKeyCodeMap.Add(MenuItemId.YellowC, KeyYellow);
+            _menuItemIdToKeyCodeMap.Add(MenuItemId.BlueD, KeyBlue);
+            // The option pad's, the Exit and the colour pad's colour items send the same four
+            // colour key codes, so a receiver cannot tell the pads apart.
             _menuItemIdToKeyCodeMap.Add(MenuItemId.ExitRed, KeyRed);
             _menuItemIdToKeyCodeMap.Add(MenuItemId.ExitGreen, KeyGreen);
             _menuItemIdToKeyCodeMap.Add(MenuItemId.ExitYellow, KeyYellow);

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using Xunit;
 
@@ -164,6 +165,38 @@ namespace FrontEnd.Tests.VirtualRemote
             Assert.Contains(lines, l => l.Trim() == "OptionNListView (DBG 1) *");
             Assert.Contains(lines, l => l.Contains("sent keycode=") && l.EndsWith("for menuItem=Option_Info"));
             Assert.DoesNotContain(lines, l => l.Contains("Exception"));
+        }
+
+        [Fact]
+        public void TheOptionPadsColorItemsSendTheirColorsKeys()
+        {
+            // Each Return hides the pad; the next request shows it again, the focus on its default (Info, left of the colours).
+            var input = new System.Collections.Generic.List<string> { "wait 500" };
+            for (int right = 1; right <= 4; right++)
+            {
+                input.Add("appcontrol type=TV_PVR_Recording cmd=show");
+                input.Add("wait 400");
+                for (int i = 0; i < right; i++) input.Add("Right");
+                input.AddRange(new[] { "wait 300", "Return", "wait 300" });
+            }
+            input.Add("exit");
+            string[] lines = Run(input.ToArray(), "type=TV_PVR_Recording", "cmd=show");
+
+            Assert.Contains(lines, l => l.EndsWith("sent keycode=" + Tizen.TV.Application.Window.KeyCode.KeyRed + " for menuItem=RedA"));
+            Assert.Contains(lines, l => l.EndsWith("sent keycode=" + Tizen.TV.Application.Window.KeyCode.KeyGreen + " for menuItem=GreenB"));
+            Assert.Contains(lines, l => l.EndsWith("sent keycode=" + Tizen.TV.Application.Window.KeyCode.KeyYellow + " for menuItem=YellowC"));
+            Assert.Contains(lines, l => l.EndsWith("sent keycode=" + Tizen.TV.Application.Window.KeyCode.KeyBlue + " for menuItem=BlueD"));
+        }
+
+        [Fact]
+        public void BackExitAndHomeHideTheMainPadsAtOnce()
+        {
+            string show = "appcontrol type=NUM_DEFAULT cmd=show";
+            string[] lines = Run(new[] { "wait 500", "XF86Back", "tree", show, "wait 500", "XF86Exit", "tree", show, "wait 500", "XF86Home", "tree", "exit" },
+                "type=NUM_DEFAULT", "cmd=show");
+
+            Assert.Equal(3, lines.Count(l => l.EndsWith("app request hide")));
+            Assert.DoesNotContain(lines, l => l.Trim().StartsWith("MainPadsContentPageView"));
         }
 
         [Fact]

@@ -433,7 +433,7 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
             _logger.TraceBegin();
             switch (keyId)
             {
-                case ControlUIKeyId.KeyBack:
+                case ControlUIKeyId.KeyExit:
                     OnControlUIKeyBackReleased();
                     break;
                 case ControlUIKeyId.KeyMore:
