@@ -651,6 +651,8 @@ namespace Com.Quavilor.TV.NotificationApp.UI
 
 				notiList.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fixed;
 				notiList.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Fixed;
+				notiList.UnitSizeHeight = bodyLayoutMaxUnitHeight;
+				notiList.UnitSizeWidth = baseLayoutUnitWidth;
 
 				listAreaLayout = new Layout(LayoutTypes.Linear);
 				listAreaLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.Fixed;

@@ -123,6 +123,21 @@ namespace FrontEnd.Tests.NotificationApp
         }
 
         [Fact]
+        public void TheCenterListsEveryRowAndOkOnASecondRowsCloseDeletesItAndTheAppRunsOn()
+        {
+            string send = "appcontrol testtest=send";
+            string[] lines = Run(new[] { "wait 300", send, "wait 300", send, "wait 300", send, "wait 300", "appcontrol view=center", "wait 1200",
+                "tree", "Down", "wait 300", "Return", "wait 600", "tree", "exit" });
+
+            int three = Array.FindIndex(lines, l => l.Trim() == "TextBox HeaderTitle \"Notification (3)\"");
+            int two = Array.FindIndex(lines, l => l.Trim() == "TextBox HeaderTitle \"Notification (2)\"");
+            Assert.True(three > 0 && two > three);
+            Assert.Equal(3, lines.Take(three).Count(l => l.Trim().StartsWith("NotiCenterItem")));
+            Assert.Equal(2, lines.Skip(three).Take(two - three).Count(l => l.Trim().StartsWith("NotiCenterItem")));
+            Assert.DoesNotContain(lines.Skip(three), l => l.Trim() == "TextBox Title \"Test notification 2\"");
+        }
+
+        [Fact]
         public void TheSettingPopupOpensOverTheCenterAtItsServiceAndBackGoesBackToTheCenter()
         {
             string[] lines = Run(new[] { "wait 300", "appcontrol view=center", "wait 1200", "appcontrol view=setting focus_to=Weather",

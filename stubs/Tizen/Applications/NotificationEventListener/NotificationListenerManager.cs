@@ -6,8 +6,9 @@ using Tizen.Applications.Notifications;
 namespace Tizen.Applications.NotificationEventListener
 {
     /// <summary>
-    /// Hears what NotificationManager posts, updates and deletes: at once in this process, and what other apps do
-    /// (in the shared list) as the main loop finds it, every 200 ms once a handler listens.
+    /// Hears what NotificationManager posts, updates and deletes: at once in this process (a delete on the main loop's
+    /// next turn), and what other apps do (in the shared list) as the main loop finds it, every 200 ms once a handler
+    /// listens.
     /// </summary>
     public static class NotificationListenerManager
     {
@@ -55,7 +56,8 @@ namespace Tizen.Applications.NotificationEventListener
             {
                 known?.Remove(uniqueNumber);
             }
-            deleted?.Invoke(null, new NotificationDeleteEventArgs(uniqueNumber));
+            // As the OS, a listener hears of a delete afterwards, on its main loop, not inside the delete's call.
+            MainLoop.Post(() => deleted?.Invoke(null, new NotificationDeleteEventArgs(uniqueNumber)));
         }
 
         public static IList<NotificationEventArgs> GetList()
