@@ -214,6 +214,7 @@ namespace Tizen.TV.App.ChannelList.ChannelList
         {
             if (eventData is CategoryEventArgs args)
             {
+                CategoryCache.CurrentCategory = args.category;
                 channelViewModel.SetCategory(args.category);
             }
         }
@@ -299,7 +300,8 @@ namespace Tizen.TV.App.ChannelList.ChannelList
             Logger.Debug($"hasFavorites={hasFavorites}");
             if (hasFavorites)
             {
-                channelViewModel.SetCategory(categoryViewModel.GetFirstFavoriteCategory());
+                CategoryCache.CurrentCategory = categoryViewModel.GetFirstFavoriteCategory();
+                channelViewModel.SetCategory(CategoryCache.CurrentCategory);
             }
             if (actionHandlerKey.HasValue)
             {

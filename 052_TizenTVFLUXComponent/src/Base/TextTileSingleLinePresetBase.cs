@@ -27,8 +27,8 @@ namespace Tizen.TV.FLUX.Component
             AddToElementTree("1-2-3-1-1", MainText, "MainText");
         }
 
-        /// <summary>The sub text as it is (null while not made).</summary>
-        internal TextBox SubText1R => SubText1Obj;
+        /// <summary>The sub text, made (where the preset has a place for it) on first use.</summary>
+        internal TextBox SubText1R => SubText1;
 
         internal override void UpdateMainText(UIDirection UIDirection)
         {

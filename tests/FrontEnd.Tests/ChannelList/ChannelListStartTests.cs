@@ -97,6 +97,8 @@ namespace FrontEnd.Tests.ChannelList
             Assert.Contains(lines, l => l == "MainChannelListLayout MainCHList");
             Assert.Contains(lines, l => l.Trim() == "TextBox MainText \"All\"");
             Assert.Contains(lines, l => l.Trim() == "TextBox MainText \"7\"");
+            // Each tile shows its channel's name beside its number.
+            Assert.Contains(lines, l => l.Trim() == "TextBox SubText1 \"Channel Seven\"");
             Assert.Contains(lines, l => l.Trim() == "Component_L_Frame_1530DD42 Component_L_Frame_1530DD42");
         }
 
@@ -159,11 +161,14 @@ namespace FrontEnd.Tests.ChannelList
             string channels = WriteChannels();
             try
             {
-                string[] lines = Run(channels, new[] { "bixby_open=favoriteChList" }, "wait 300", "exit");
+                string[] lines = Run(channels, new[] { "bixby_open=favoriteChList" }, "wait 300", "tree", "exit");
 
                 Assert.Contains(lines, l => l.EndsWith("> hasFavorites=True"));
                 Assert.Contains(lines, l => l.EndsWith("> category=Favorite/1/Favorites 1, count=2"));
-                Assert.Contains(lines, l => l.EndsWith("> ChannelName for 1001 is Alpha One"));
+                // The favourites opened stay the list's category once the resume has loaded its channels.
+                Assert.EndsWith("> channels=2", lines.Last(l => l.Contains("> channels=")));
+                Assert.Contains(lines, l => l.Trim() == "TextBox SubText1 \"Alpha One\"");
+                Assert.DoesNotContain(lines, l => l.Trim() == "TextBox SubText1 \"Bravo Locked\"");
             }
             finally
             {
