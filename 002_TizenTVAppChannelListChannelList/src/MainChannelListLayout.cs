@@ -262,6 +262,7 @@ namespace Tizen.TV.App.ChannelList.ChannelList
             {
                 case ListOptionVariant.Watch:
                 case ListOptionVariant.EditFavorites:
+                case ListOptionVariant.Genre:
                     listOption = new Component_P_ListOption_02_D89ADECE()
                     {
                         UnitPosition = new UnitPosition(2, 0),

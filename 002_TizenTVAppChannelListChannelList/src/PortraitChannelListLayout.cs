@@ -228,8 +228,9 @@ namespace Tizen.TV.App.ChannelList.ChannelList
             switch (variant)
             {
                 case ListOptionVariant.Antenna:
+                case ListOptionVariant.Genre:
                     listOption = new Component_P_ListOption_02_D89ADECE();
-                    // Antenna option lists are placed at unit position (2, 0); sort option lists
+                    // Antenna and genre option lists are placed at unit position (2, 0); sort option lists
                     // keep their default position.
                     listOption.UnitPosition = new UnitPosition(2, 0);
                     break;

@@ -16,6 +16,13 @@ namespace Tizen.TV.App.ChannelList.Common
         public static Category CurrentCategory { get; set; } = Category.CategoryAll;
 
         /// <summary>
+        /// The service list asked for: the displayable one, without the deleted channels; the channel manager's holds
+        /// them too, to restore them
+        /// </summary>
+        internal static ServiceListType ListType => TVSUtil.GetContext()?.appName == ApplicationName.ChannelManager
+            ? ServiceListType.ALL : ServiceListType.Displayable;
+
+        /// <summary>
         /// The service ids of a category in the service's order
         /// </summary>
         public static List<ulong> GetServices(Category category)
@@ -33,7 +40,7 @@ namespace Tizen.TV.App.ChannelList.Common
             var serviceDataCollection = new List<ServiceData>();
             using (IServiceNavigation navigation = TVServiceAPI.Instance().CreateServiceNavigation(Profile.Main))
             {
-                navigation.GetServiceList(criteria, serviceDataCollection);
+                navigation.GetServiceList(criteria, serviceDataCollection, new TvMode(), ListType);
             }
             List<ulong> result = serviceDataCollection.ConvertAll(s => s.GetServiceId());
             Logger.Debug($"category={category}, count={result.Count}");

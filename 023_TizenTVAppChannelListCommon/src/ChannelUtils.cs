@@ -81,7 +81,7 @@ namespace Tizen.TV.App.ChannelList.Common {
 
             List<ServiceData> serviceDataCollection = new List<ServiceData>();
             Logger.Debug($"get...");
-            serviceNavigation.GetServiceList(criteria, serviceDataCollection);
+            serviceNavigation.GetServiceList(criteria, serviceDataCollection, new TvMode(), CategoryCache.ListType);
             Logger.Debug($"found {serviceDataCollection.Count} services");
 
             if (serviceDataCollection.Count > 0) {
@@ -113,7 +113,7 @@ namespace Tizen.TV.App.ChannelList.Common {
             List<ServiceData> serviceDataCollection 
                 = new List<ServiceData>(services.Count);
             Logger.Debug("get...");
-            serviceNavigation.GetServiceList(criteria, serviceDataCollection);
+            serviceNavigation.GetServiceList(criteria, serviceDataCollection, new TvMode(), CategoryCache.ListType);
             Logger.Debug($"found {serviceDataCollection.Count} services");
             return serviceDataCollection;
         }

@@ -244,6 +244,22 @@ namespace Tizen.TV.App.ChannelList.Common
                 new List<Category> { Category.CategoryAll },
                 favorites,
             };
+            // The genres of the TV mode (046) with their names, each over the channels of its genre id.
+            var genres = new List<Category>();
+            if (new CCCategoryUtil().GetGenreCategories(antenna, out var genreCategories))
+            {
+                foreach (var genre in genreCategories)
+                {
+                    if (genre.Key.getCategory() == Broadcast.BroadcastAppUtil.Category.Genre)
+                    {
+                        genres.Add(new Category(Category.ID.Genre, (int)genre.Key.GetGenreId(), genre.Value));
+                    }
+                }
+            }
+            if (genres.Count > 0)
+            {
+                categories.Insert(1, genres);
+            }
             return categories;
         }
 

@@ -4,7 +4,7 @@
  * from the file. A call is a tagged tree (2-byte header: type << 10 | tag, 4-byte length, payload) of the caller's
  * inputs; the answer is the tree of its outputs, the result code first. Service lists and counts answer the channels
  * the caller's criteria select (where, where-not, where-in, where-not-in on the columns a channel holds; order by
- * number, name or favourite position). The edits the apps make (favourites and their order, locks, names, numbers,
+ * number, name or favourite position) of the list type asked for (the displayable list without the deleted ones). The edits the apps make (favourites and their order, locks, names, numbers,
  * deletions and restores, copies) are kept and written back to the file, so a later read, in this process or another,
  * shows them. A source switch or a service set raises its signal to the connections whose match rule asks for it. The
  * service's numbers (function codes, enum values, tags, columns) are not given by any file: the ones here are the
@@ -28,10 +28,12 @@ enum { TAG_TIME_LOCKED_START = 21, TAG_TIME_LOCKED_DURATION = 22, TAG_DENOTIFIAB
 enum { LOCKED_MODE_TIME = 0, LOCKED_MODE_CHANNEL = 1, LOCKED_MODE_TOTAL = 5, LOCKED_MODE_NORMAL = 4 };
 /* The criteria's columns: CriteriaItemEnum and NavigationModeHelper's columns (major and minor are the same in both). */
 enum { COL_MAJOR = 13, COL_MINOR = 14, COL_NAVI_NAME = 16, COL_SERVICE_TYPE = 17, COL_FAV_MEMBERSHIP = 63, COL_FAV_INDEX = 64,
-       COL_SERVICE_ID = 115, COL_CHANNEL_TYPE = 116, COL_SERVICE_NAME = 126, COL_LOCK = 127, COL_FAVORITE = 129 };
+       COL_GENRE = 114, COL_SERVICE_ID = 115, COL_CHANNEL_TYPE = 116, COL_SERVICE_NAME = 126, COL_LOCK = 127, COL_FAVORITE = 129 };
 /* Every channel here is a TV service (NavigationModeHelper: 1 TV, 2 radio). */
 enum { SERVICE_TYPE_TV = 1, SORT_DESCENDING = 1, FAV_LISTS = 9 };
 enum { SIGNAL_SOURCE_CHANGED = 7, SIGNAL_CURRENT_SERVICE_CHANGED = 25 };
+/* Types.ServiceListType: the displayable list leaves out the deleted channels; Unknown and ALL hold every one. */
+enum { LIST_DISPLAYABLE = 0 };
 enum { IPC_MESSAGE_SIGNAL = 0, IPC_MESSAGE_MAX = 14 };
 /* The node types of the tree. */
 enum { LEAF_FIXED = 0, LEAF_VARIABLE = 1, BRANCH_LIST = 2, BRANCH_MAP = 3 };
@@ -47,7 +49,7 @@ enum { SVC_FIND_SERVICE_LIST = 0, SVC_FIND_SERVICE = 1, SVC_GET_SERVICE_COUNT = 
 typedef void (*IPCCallback)(int messageId, void *data);
 
 /* fav[list]: the channel's position in that favourite list (from 1), 0 when it is not in it. */
-typedef struct { unsigned long long id; int major, minor, type, fav[FAV_LISTS], locked, visible; char name[128]; } Channel;
+typedef struct { unsigned long long id; int major, minor, type, fav[FAV_LISTS], locked, visible, genre; char name[128]; } Channel;
 typedef struct { int type, messageId, profile, screen; } Rule;
 typedef struct { IPCCallback callbacks[IPC_MESSAGE_MAX]; Rule rules[256]; int ruleCount; } Connection;
 
@@ -105,9 +107,10 @@ static int read_favourites(Channel *c, const char *text)
 }
 
 /* Lines: "source N", "current SERVICE_ID", "tvmode ANTENNA_MODE SERVICE_MODE" (the numbers of Types.AntennaMode and
-   Types.ServiceMode; none: 0 0), "channel SERVICE_ID MAJOR MINOR CHANNEL_TYPE FAVOURITES LOCKED VISIBLE NAME"
+   Types.ServiceMode; none: 0 0), "channel SERVICE_ID MAJOR MINOR CHANNEL_TYPE FAVOURITES LOCKED VISIBLE [genre=N] NAME"
    (LOCKED 1: locked; VISIBLE 0: deleted, restorable; a line without these three is in no favourite list, unlocked,
-   visible); '#' starts a comment. */
+   visible; N: the channel's genre, a genre's NPARAM of broadcastapp-categories.txt, none without it); '#' starts a
+   comment. */
 static void load(void)
 {
     char line[512];
@@ -132,12 +135,15 @@ static void load(void)
         if (channelCount < 512 && sscanf(line, "channel %llu %d %d %d %n", &c->id, &c->major, &c->minor, &c->type, &at) == 4 && at) {
             c->locked = 0;
             c->visible = 1;
+            c->genre = 0;
             memset(c->fav, 0, sizeof c->fav);
             if (sscanf(line + at, "%127s %d %d %n", favourites, &c->locked, &c->visible, &flags) == 3 && flags &&
                 (c->locked == 0 || c->locked == 1) && (c->visible == 0 || c->visible == 1) && read_favourites(c, favourites))
                 at += flags;
             else
                 c->locked = 0, c->visible = 1, memset(c->fav, 0, sizeof c->fav);
+            if (sscanf(line + at, "genre=%d %n", &c->genre, &flags) == 1 && flags)
+                at += flags;
             snprintf(c->name, sizeof c->name, "%s", line + at);
             channelCount++;
         }
@@ -174,8 +180,11 @@ static void save(void)
                     if (c->fav[list])
                         snprintf(favourites + strlen(favourites), sizeof favourites - strlen(favourites), "%s%d:%d",
                                  favourites[0] ? "," : "", list, c->fav[list]);
-                fprintf(out, "channel %llu %d %d %d %s %d %d %s\n", c->id, c->major, c->minor, c->type,
-                        favourites[0] ? favourites : "-", c->locked, c->visible, c->name);
+                char genre[32] = "";
+                if (c->genre)
+                    snprintf(genre, sizeof genre, "genre=%d ", c->genre);
+                fprintf(out, "channel %llu %d %d %d %s %d %d %s%s\n", c->id, c->major, c->minor, c->type,
+                        favourites[0] ? favourites : "-", c->locked, c->visible, genre, c->name);
             }
             written = 1;
         }
@@ -423,6 +432,7 @@ static long long column_number(const Channel *c, int column)
     case COL_MINOR: return c->minor;
     case COL_SERVICE_ID: return (long long)c->id;
     case COL_CHANNEL_TYPE: return c->type;
+    case COL_GENRE: return c->genre;
     case COL_SERVICE_TYPE: return SERVICE_TYPE_TV;
     case COL_LOCK: return c->locked;
     case COL_FAVORITE: return favourite_lists(c) != 0;
@@ -479,12 +489,12 @@ static int compare_channels(const void *left, const void *right)
     return a < b ? -1 : a > b;
 }
 
-/* The channels the criteria select, in their order. */
-static int select_channels(const Criteria *criteria, Channel **out)
+/* The channels the criteria select (of a displayable list, only those not deleted), in their order. */
+static int select_channels(const Criteria *criteria, Channel **out, int displayable)
 {
     int count = 0;
     for (int i = 0; i < channelCount; i++)
-        if (selected(&channels[i], criteria))
+        if (selected(&channels[i], criteria) && (channels[i].visible || !displayable))
             out[count++] = &channels[i];
     sortCriteria = criteria;
     qsort(out, (size_t)count, sizeof *out, compare_channels);
@@ -804,8 +814,10 @@ int TCIPCConnection_Call(Connection *c, const char *interfaceName, short functio
             Criteria criteria;
             Channel *list[512];
             int count;
+            /* The list type: the list's comes before its last input (includeDefaultCurrent), the count's last. */
+            int listType = node_int(&arg[functionCode == NAV_GET_SERVICE_LIST ? n - 2 : n - 1]);
             read_criteria(&arg[2], &criteria);
-            count = select_channels(&criteria, list);
+            count = select_channels(&criteria, list, listType == LIST_DISPLAYABLE);
             put_int(out, 1);
             if (functionCode == NAV_GET_SERVICE_LIST)
                 put_service_list(out, list, count);
@@ -844,7 +856,7 @@ int TCIPCConnection_Call(Connection *c, const char *interfaceName, short functio
         int count, result = 1;
         if ((functionCode == SVC_FIND_SERVICE_LIST || functionCode == SVC_FIND_SERVICE || functionCode == SVC_GET_SERVICE_COUNT) && n >= 1) {
             read_criteria(&arg[0], &criteria);
-            count = select_channels(&criteria, list);
+            count = select_channels(&criteria, list, 0);
             put_int(out, functionCode == SVC_FIND_SERVICE && count == 0 ? -1 : 1);
             if (functionCode == SVC_FIND_SERVICE_LIST)
                 put_service_list(out, list, count);

@@ -177,6 +177,37 @@ namespace FrontEnd.Tests.ChannelList
         }
 
         [Fact]
+        public void AGenreChosenOnItsCategoryListsTheChannelsOfThatGenreAndNoDeletedOne()
+        {
+            // The genres are stubs/native/broadcastapp-categories.txt's: 1 News, 2 Sports. 30 is deleted.
+            string channels = Path.Combine(Path.GetTempPath(), "channel-list-genre-" + Guid.NewGuid().ToString("N") + ".txt");
+            File.WriteAllText(channels, "source 1\ncurrent 1001\n" +
+                "channel 1001 5 1 2 - 0 1 genre=1 Alpha News\n" +
+                "channel 1002 7 1 2 - 0 1 genre=2 Bravo Sports\n" +
+                "channel 1003 12 1 2 - 0 1 genre=2 Charlie Sports\n" +
+                "channel 1004 30 1 2 - 0 0 genre=2 Delta Deleted\n");
+            try
+            {
+                // Left goes to the categories (All), Down to Genre; OK opens its genres, Down and OK choose Sports.
+                string[] lines = Run(channels, "wait 300", "Left", "wait 200", "Down", "wait 200", "Return", "wait 300",
+                    "Down", "wait 200", "Return", "wait 500", "tree", "exit");
+
+                Assert.Contains(lines, l => l.EndsWith("> category=All/0/SID_ALL, count=3"));
+                Assert.Contains(lines, l => l.EndsWith("> category=Genre/2/Sports, count=2"));
+                int tree = Array.FindLastIndex(lines, l => l == "MainChannelListLayout MainCHList");
+                string[] shown = lines.Skip(tree).Select(l => l.Trim()).ToArray();
+                Assert.Contains("TextBox SubText1 \"Bravo Sports\"", shown);
+                Assert.Contains("TextBox SubText1 \"Charlie Sports\"", shown);
+                Assert.DoesNotContain("TextBox SubText1 \"Alpha News\"", shown);
+                Assert.DoesNotContain("TextBox SubText1 \"Delta Deleted\"", shown);
+            }
+            finally
+            {
+                File.Delete(channels);
+            }
+        }
+
+        [Fact]
         public void AVoiceOpenReachesItsCommandWhichAnswers()
         {
             string channels = WriteChannels();
