@@ -97,6 +97,8 @@ namespace FrontEnd.Tests.ChannelList
             Assert.Contains(lines, l => l == "MainChannelListLayout MainCHList");
             Assert.Contains(lines, l => l.Trim() == "TextBox MainText \"All\"");
             Assert.Contains(lines, l => l.Trim() == "TextBox MainText \"7\"");
+            // Each tile shows its channel's name beside its number.
+            Assert.Contains(lines, l => l.Trim() == "TextBox SubText1 \"Channel Seven\"");
             Assert.Contains(lines, l => l.Trim() == "Component_L_Frame_1530DD42 Component_L_Frame_1530DD42");
         }
 
@@ -159,11 +161,45 @@ namespace FrontEnd.Tests.ChannelList
             string channels = WriteChannels();
             try
             {
-                string[] lines = Run(channels, new[] { "bixby_open=favoriteChList" }, "wait 300", "exit");
+                string[] lines = Run(channels, new[] { "bixby_open=favoriteChList" }, "wait 300", "tree", "exit");
 
                 Assert.Contains(lines, l => l.EndsWith("> hasFavorites=True"));
                 Assert.Contains(lines, l => l.EndsWith("> category=Favorite/1/Favorites 1, count=2"));
-                Assert.Contains(lines, l => l.EndsWith("> ChannelName for 1001 is Alpha One"));
+                // The favourites opened stay the list's category once the resume has loaded its channels.
+                Assert.EndsWith("> channels=2", lines.Last(l => l.Contains("> channels=")));
+                Assert.Contains(lines, l => l.Trim() == "TextBox SubText1 \"Alpha One\"");
+                Assert.DoesNotContain(lines, l => l.Trim() == "TextBox SubText1 \"Bravo Locked\"");
+            }
+            finally
+            {
+                File.Delete(channels);
+            }
+        }
+
+        [Fact]
+        public void AGenreChosenOnItsCategoryListsTheChannelsOfThatGenreAndNoDeletedOne()
+        {
+            // The genres are stubs/native/broadcastapp-categories.txt's: 1 News, 2 Sports. 30 is deleted.
+            string channels = Path.Combine(Path.GetTempPath(), "channel-list-genre-" + Guid.NewGuid().ToString("N") + ".txt");
+            File.WriteAllText(channels, "source 1\ncurrent 1001\n" +
+                "channel 1001 5 1 2 - 0 1 genre=1 Alpha News\n" +
+                "channel 1002 7 1 2 - 0 1 genre=2 Bravo Sports\n" +
+                "channel 1003 12 1 2 - 0 1 genre=2 Charlie Sports\n" +
+                "channel 1004 30 1 2 - 0 0 genre=2 Delta Deleted\n");
+            try
+            {
+                // Left goes to the categories (All), Down to Genre; OK opens its genres, Down and OK choose Sports.
+                string[] lines = Run(channels, "wait 300", "Left", "wait 200", "Down", "wait 200", "Return", "wait 300",
+                    "Down", "wait 200", "Return", "wait 500", "tree", "exit");
+
+                Assert.Contains(lines, l => l.EndsWith("> category=All/0/SID_ALL, count=3"));
+                Assert.Contains(lines, l => l.EndsWith("> category=Genre/2/Sports, count=2"));
+                int tree = Array.FindLastIndex(lines, l => l == "MainChannelListLayout MainCHList");
+                string[] shown = lines.Skip(tree).Select(l => l.Trim()).ToArray();
+                Assert.Contains("TextBox SubText1 \"Bravo Sports\"", shown);
+                Assert.Contains("TextBox SubText1 \"Charlie Sports\"", shown);
+                Assert.DoesNotContain("TextBox SubText1 \"Alpha News\"", shown);
+                Assert.DoesNotContain("TextBox SubText1 \"Delta Deleted\"", shown);
             }
             finally
             {
