@@ -152,7 +152,9 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 return null;
             }
 
-            return Singleton<TVServiceManager>.GetInstance().GetServiceData(serviceID);
+            // A copy of 060's cached channel: the callers dispose what they get.
+            ServiceData cached = Singleton<TVServiceManager>.GetInstance().GetServiceData(serviceID);
+            return cached == null ? null : new ServiceData(cached);
         }
 
         public static ServiceData GetCurrentServiceData() => Singleton<TVServiceManager>.GetInstance().GetCurrentServiceData();

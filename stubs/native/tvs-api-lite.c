@@ -8,7 +8,8 @@
  * deletions and restores, copies) are kept and written back to the file, so a later read, in this process or another,
  * shows them. A source switch or a service set raises its signal to the connections whose match rule asks for it. The
  * service's numbers (function codes, enum values, tags, columns) are not given by any file: the ones here are the
- * positions and values in the managed declarations of the calling library. */
+ * positions and values in the managed declarations of the calling library. Once its first connection opens the service
+ * is up and makes its ready marker /run/tvs_ready. */
 #define _GNU_SOURCE
 #include <dlfcn.h>
 #include <libgen.h>
@@ -115,6 +116,9 @@ static void load(void)
     if (loaded)
         return;
     loaded = 1;
+    /* The service is up: its ready marker, which the home's service list cache waits for, as on the TV. */
+    if ((file = fopen("/run/tvs_ready", "a")))
+        fclose(file);
     channels_path(channelsFile, sizeof channelsFile);
     file = fopen(channelsFile, "r");
     if (!file) {

@@ -122,6 +122,93 @@ namespace FrontEnd.Tests.HomeMedia
             }
         }
 
+        [Fact]
+        public void OnNowChannelTilesCarryTheirChannelOnTheFirstStartAndTheNext()
+        {
+            // A channel file of our own (DVB-T channels, read by 060's channel cache); 2002 is on screen, so the On Now
+            // row's default tiles are the other two. No channel cache of an earlier run is left for the first start.
+            Directory.CreateDirectory(Trusted);
+            File.Delete(Path.Combine(Trusted, "sqlite.db"));
+            File.Delete(Path.Combine(Trusted, "db_ready"));
+            string data = "/home/owner/apps_rw/com.quavilor.tv.home.media/data";
+            foreach (string cache in Directory.Exists(data) ? Directory.GetFiles(data, ".tvserviceCache*") : new string[0])
+            {
+                File.Delete(cache);
+            }
+            string channels = Path.Combine(Path.GetTempPath(), "tv-channels-" + Guid.NewGuid().ToString("N") + ".txt");
+            File.WriteAllText(channels, "source 1\ncurrent 2002\nchannel 2001 21 1 22 Harbour One\nchannel 2002 22 1 22 Valley News\nchannel 2003 23 1 22 Summit Sports\n");
+            string packages = Packages("com.quavilor.tv.home.media");
+            string run = RunFolder.Fresh();
+            try
+            {
+                for (int start = 1; start <= 2; start++)
+                {
+                    var info = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardError = true, RedirectStandardOutput = true, UseShellExecute = false };
+                    info.Environment["TV_RUN_DIR"] = run;
+                    info.Environment["TV_PACKAGES_DIR"] = packages;
+                    info.Environment["TVS_CHANNELS"] = channels;
+                    info.ArgumentList.Add("exec");
+                    info.ArgumentList.Add(ProgramPath());
+                    var added = new System.Collections.Concurrent.ConcurrentDictionary<string, bool>();
+                    var both = new System.Threading.ManualResetEventSlim();
+                    var terminated = new System.Threading.ManualResetEventSlim();
+                    using (Process program = Process.Start(info))
+                    {
+                        program.OutputDataReceived += (s, e) => { };
+                        program.ErrorDataReceived += (s, e) =>
+                        {
+                            if (e.Data != null && e.Data.Contains("AddItem ID:s/livetv.default_pig@") && e.Data.Contains("[END]") && added.TryAdd(e.Data, true) && added.Count == 2)
+                            {
+                                both.Set();
+                            }
+                            if (e.Data != null && e.Data.Contains("> Terminated Com.Quavilor.TV.Home.Media"))
+                            {
+                                terminated.Set();
+                            }
+                        };
+                        program.BeginOutputReadLine();
+                        program.BeginErrorReadLine();
+                        // The first start reads the channels once 060's cache syncs (60 s, then the service's ready
+                        // marker and 5 s); the next has them from that cache at once.
+                        both.Wait(120000);
+                        // The presentation writes its database in batches.
+                        program.StandardInput.WriteLine("wait 3000");
+                        program.StandardInput.WriteLine("exit");
+                        program.StandardInput.Close();
+                        terminated.Wait(30000);
+                        if (!program.WaitForExit(3000))
+                        {
+                            program.Kill();
+                        }
+                        program.WaitForExit();
+                    }
+                    Assert.True(both.IsSet, "start " + start);
+
+                    SQLitePCL.raw.SetProvider(new SQLitePCL.SQLite3Provider_sqlite3());
+                    using var db = new SqliteConnection("Data Source=" + Path.Combine(Trusted, "sqlite.db") + ";Mode=ReadOnly;Pooling=False");
+                    db.Open();
+                    using var cmd = db.CreateCommand();
+                    cmd.CommandText = "SELECT componentID, UIJson FROM TableEntity WHERE componentID LIKE 's/livetv.default_pig@%' ORDER BY componentID";
+                    var tiles = new List<string>();
+                    using (var reader = cmd.ExecuteReader())
+                    {
+                        while (reader.Read())
+                        {
+                            var json = System.Text.Json.JsonDocument.Parse(reader.GetString(1)).RootElement;
+                            tiles.Add(reader.GetString(0) + " " + json.GetProperty("subtitle").GetString() + " " + json.GetProperty("subtitle2").GetString());
+                        }
+                    }
+                    Assert.Equal(new[] { "s/livetv.default_pig@TV.Default.0-0.2001 21-1 Harbour One", "s/livetv.default_pig@TV.Default.0-0.2003 23-1 Summit Sports" }, tiles);
+                }
+            }
+            finally
+            {
+                File.Delete(channels);
+                Directory.Delete(packages, true);
+                Directory.Delete(run, true);
+            }
+        }
+
         // A program of the home started on the shared run folder with its app id, its log lines kept; set when a line
         // holds the text looked for.
         private static Process Start(string program, string dll, string appId, string run, string packages, string apps, System.Collections.Concurrent.ConcurrentQueue<string> log, string lookFor, System.Threading.ManualResetEventSlim seen, params string[] args)
