@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.FLUX;
 using Tizen.TV.Service.CoBA.BPI;
+using Tizen.TV.Service.CoBA.Common;
+using Tizen.TV.Service.ViewPlugin.Common;
 
 namespace Tizen.TV.Service.ViewPlugin
 {
@@ -93,8 +95,26 @@ namespace Tizen.TV.Service.ViewPlugin
         {
         }
 
+        /// <summary>Hands the selection on to the plug-in's entity, as 065's tile does for a tile without a plug-in: a
+        /// tile of a business provider app (CompCSFS) is sent to that app (over its socket first when the tile names a
+        /// select_loading_time, else or when that fails over IPC); another entity takes it itself.</summary>
         public virtual void OnSelected()
         {
+            if (MyEntity is CompCSFS csfs)
+            {
+                JsonMap json = new JsonMap();
+                json.Parse(MyEntity.CurrentElement?.UIJson);
+                int? time = json.GetValueInt(json.GetNode("select_loading_time"));
+                json.Dispose();
+                if (time == null || time <= 0 || !Singleton<SocketClient>.GetInstance().SendOnSelected(csfs.UID, csfs.BPID, MyEntity.ID))
+                {
+                    Singleton<IPCManager>.GetInstance().SendOnSelected(csfs.UID, csfs.BPID, MyEntity.ID);
+                }
+            }
+            else
+            {
+                MyEntity?.OnSelected(MyEntity.CurrentElement);
+            }
         }
 
         /// <summary>The preset the plug-in's views use (none unless a plug-in names one).</summary>
