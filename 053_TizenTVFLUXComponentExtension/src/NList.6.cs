@@ -343,6 +343,9 @@ namespace Tizen.TV.FLUX.Component.Extension
 
     }
 
+    // The OK key is the focused item's click (OnKey below), not an Execute of the list, whose Execute is a touch's.
+    internal override bool OnKeyEvent(object sender, View.KeyEventArgs e) => false;
+
     public override bool OnKey(Key key)
     {
       String KeyPressedName = key.KeyPressedName;
