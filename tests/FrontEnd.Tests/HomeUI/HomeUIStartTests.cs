@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using Microsoft.Data.Sqlite;
 using Xunit;
 
 namespace FrontEnd.Tests.HomeUI
@@ -11,7 +10,7 @@ namespace FrontEnd.Tests.HomeUI
     /// the request (a cold boot), builds its full view (the sidebar with its category list, the category and system
     /// layouts) and asks its presentation data for the first screen (s/firstscreen). It gets two seconds of its loop, then
     /// is told to exit; its worker threads keep the process, which is ended here once the loop's end is logged. The first
-    /// screen tree it reads is written first by the sidebar home (035, with the home components' package), as on a boot.</summary>
+    /// screen tree it reads is written first by the boot homes (034, 035, with the home components' package), as on a boot.</summary>
     [Collection("ViewDB")]
     public class HomeUIStartTests
     {
@@ -28,55 +27,25 @@ namespace FrontEnd.Tests.HomeUI
             return Path.Combine(root, folder, "bin", configuration, framework, dll);
         }
 
-        // The sidebar home run for two seconds of its loop: it writes the first screen tree into its sqlite.db. The
-        // media home's page of the home category (d/media.category, which the home opens first) is written here as its
-        // presentation would: a fixed row with an app launcher tile (075) and an EPG genre tile (074).
-        private static void RunSidebar()
+        // A boot home (034, 035) run for a few seconds of its loop: each writes its first screen tree into its sqlite.db,
+        // the media home (034) the rows of the home category's page (d/media.category, which the home opens first).
+        private static void RunBootHome(string folder, string dll, string name, string trusted)
         {
-            Directory.CreateDirectory("/home/owner/apps_rw/com.quavilor.tv.home.sidebar/shared/trusted");
-            string media = "/home/owner/apps_rw/com.quavilor.tv.home.media/shared/trusted";
-            Directory.CreateDirectory(media);
-            File.Delete(Path.Combine(media, "sqlite.db"));
-            SQLitePCL.raw.SetProvider(new SQLitePCL.SQLite3Provider_sqlite3());
-            using (var db = new SqliteConnection("Data Source=" + Path.Combine(media, "sqlite.db") + ";Pooling=False"))
-            {
-                db.Open();
-                using var cmd = db.CreateCommand();
-                cmd.CommandText = "CREATE TABLE TableEntity (parentUID integer, componentID varchar, visible integer, childEntityList varchar, childElementList varchar, elementCount integer, elementIndex integer, elementID varchar, UIJson varchar, elementFocusable integer, menuItemCount integer, childMenuItemList varchar, UID integer primary key autoincrement not null);"
-                    + "CREATE TABLE TableElement (entityUID integer, elementID varchar, UIJson varchar, elementFocusable integer, menuItemCount integer, childMenuItemList varchar, UID integer primary key autoincrement not null);"
-                    + "CREATE TABLE TableMenuItem (entityUID integer, elementUID integer, menuItemID varchar, TitleType integer, Title varchar, TitleImage varchar, enable integer, visible integer, VoiceType integer, SelectLoadingTime integer, UID integer primary key autoincrement not null);";
-                cmd.ExecuteNonQuery();
-                foreach (var (parent, id, children, ui) in new[]
-                {
-                    (0, "d/media.category", "2", "{\"title\":\"Home\",\"type\":\"TabMediaLayer\"}"),
-                    (1, "s/media.row", "3", "{\"title\":\"Apps\",\"type\":\"Layer\",\"fixed_position\":true}"),
-                    (2, "s/media.row.layer", "4_5", "{\"title\":\"Apps\",\"type\":\"Layer\"}"),
-                    (3, "s/media.app", null, "{\"title\":\"Sample app\",\"type\":\"IconTitleLauncher\"}"),
-                    (3, "s/epg.genre@Drama", null, "{\"title\":\"Drama\",\"type\":\"VPEPGGenreTile\",\"genre_id\":\"5\"}"),
-                })
-                {
-                    cmd.CommandText = "INSERT INTO TableEntity (parentUID, componentID, visible, childEntityList, elementCount, elementIndex, UIJson, elementFocusable, menuItemCount) VALUES ($parent, $id, 1, $children, 1, 0, $ui, 1, 0)";
-                    cmd.Parameters.Clear();
-                    cmd.Parameters.AddWithValue("$parent", parent);
-                    cmd.Parameters.AddWithValue("$id", id);
-                    cmd.Parameters.AddWithValue("$children", (object)children ?? DBNull.Value);
-                    cmd.Parameters.AddWithValue("$ui", ui);
-                    cmd.ExecuteNonQuery();
-                }
-            }
-            File.WriteAllText(Path.Combine(media, "db_ready"), "");
+            Directory.CreateDirectory(trusted);
+            File.Delete(Path.Combine(trusted, "sqlite.db"));
+            File.Delete(Path.Combine(trusted, "db_ready"));
             var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardError = true, RedirectStandardOutput = true, UseShellExecute = false };
             start.Environment["TV_RUN_DIR"] = RunFolder.Fresh();
             start.ArgumentList.Add("exec");
-            start.ArgumentList.Add(ProgramPath("035_ComQuavilorTVHomeSidebar", "Com.Quavilor.TV.Home.Sidebar.dll"));
+            start.ArgumentList.Add(ProgramPath(folder, dll));
             var terminated = new System.Threading.ManualResetEventSlim();
             using (Process program = Process.Start(start))
             {
                 program.OutputDataReceived += (s, e) => { };
-                program.ErrorDataReceived += (s, e) => { if (e.Data != null && e.Data.Contains("> Terminated Com.Quavilor.TV.Home.Sidebar")) terminated.Set(); };
+                program.ErrorDataReceived += (s, e) => { if (e.Data != null && e.Data.Contains("> Terminated " + name)) terminated.Set(); };
                 program.BeginOutputReadLine();
                 program.BeginErrorReadLine();
-                program.StandardInput.WriteLine("wait 2000");
+                program.StandardInput.WriteLine("wait 3000");
                 program.StandardInput.WriteLine("exit");
                 program.StandardInput.Close();
                 terminated.Wait(90000);
@@ -86,6 +55,13 @@ namespace FrontEnd.Tests.HomeUI
                 }
                 program.WaitForExit();
             }
+        }
+
+        private static void RunBootHomes()
+        {
+            File.WriteAllText("/run/.amd_ready", "");
+            RunBootHome("034_ComQuavilorTVHomeMedia", "Com.Quavilor.TV.Home.Media.dll", "Com.Quavilor.TV.Home.Media", "/home/owner/apps_rw/com.quavilor.tv.home.media/shared/trusted");
+            RunBootHome("035_ComQuavilorTVHomeSidebar", "Com.Quavilor.TV.Home.Sidebar.dll", "Com.Quavilor.TV.Home.Sidebar", "/home/owner/apps_rw/com.quavilor.tv.home.sidebar/shared/trusted");
         }
 
         [Fact]
@@ -163,12 +139,13 @@ namespace FrontEnd.Tests.HomeUI
         }
 
         // The home UI started from its build output with the boot request after the boot homes, given the input lines;
-        // its log (standard error and output) and its tree lines (standard output).
-        private static (string log, string tree) RunHome(params string[] input)
+        // its log (standard error and output) and its tree lines (standard output). Given a log text, the input goes once
+        // it is logged (the page's rows are read off the loop, later on a busy machine).
+        private static (string log, string tree) RunHome(string shown, params string[] input)
         {
             // The program waits for the window manager's ready marker before it runs.
             File.WriteAllText("/run/.wm_ready", "");
-            RunSidebar();
+            RunBootHomes();
             var start = new ProcessStartInfo("dotnet")
             {
                 RedirectStandardInput = true,
@@ -184,6 +161,7 @@ namespace FrontEnd.Tests.HomeUI
             var log = new System.Collections.Concurrent.ConcurrentQueue<string>();
             var tree = new System.Collections.Concurrent.ConcurrentQueue<string>();
             var terminated = new System.Threading.ManualResetEventSlim();
+            var ready = new System.Threading.ManualResetEventSlim(shown == null);
             using (Process program = Process.Start(start))
             {
                 program.OutputDataReceived += (s, e) => { if (e.Data != null) { log.Enqueue(e.Data); tree.Enqueue(e.Data); } };
@@ -194,6 +172,10 @@ namespace FrontEnd.Tests.HomeUI
                         return;
                     }
                     log.Enqueue(e.Data);
+                    if (shown != null && e.Data.Contains(shown))
+                    {
+                        ready.Set();
+                    }
                     if (e.Data.Contains("> Terminated Tizen.Tv.App.CoBA.Edenview.NUI"))
                     {
                         terminated.Set();
@@ -201,6 +183,7 @@ namespace FrontEnd.Tests.HomeUI
                 };
                 program.BeginOutputReadLine();
                 program.BeginErrorReadLine();
+                ready.Wait(90000);
                 foreach (string line in input)
                 {
                     program.StandardInput.WriteLine(line);
@@ -221,7 +204,7 @@ namespace FrontEnd.Tests.HomeUI
         [Fact]
         public void StartedProgramTakesTheBootRequestAndAsksForTheFirstScreen()
         {
-            var (all, tree) = RunHome("wait 2000", "tree");
+            var (all, tree) = RunHome(null, "wait 2000", "tree");
 
             Assert.DoesNotContain("Exception !!!", all);
             Assert.Contains("FSRootLayout sidebarRootLayout", all);
@@ -234,21 +217,20 @@ namespace FrontEnd.Tests.HomeUI
         }
 
         [Fact]
-        public void KeysMoveTheFocusFromTheSidebarIntoTheCategoryPageWhoseTileSendsItsLaunch()
+        public void KeysMoveTheFocusFromTheSidebarIntoTheMediaPageWhoseTileSendsItsSelectionOnce()
         {
-            var (all, tree) = RunHome("wait 2000", "tree", "Right", "wait 500", "Right", "wait 500", "tree", "Return", "wait 500");
+            var (all, tree) = RunHome("[d/topbanner.setup][TopBannerImageView]", "wait 2000", "tree", "Right", "wait 500", "tree", "Return", "wait 500");
 
             string[] trees = tree.Split("FSRootLayout categoryRootLayout");
             Assert.Equal(3, trees.Length);
-            // At start the sidebar's home category has the focus and its page (076) shows the row's tiles (075, 074).
+            // At start the sidebar's home category has the focus and its page (076) shows 034's rows: the setup banner
+            // (075) with its button.
             Assert.StartsWith("\"Home m main\"", trees[1].Split("CategoryTileView *")[1].Split("TextBox title ")[1]);
-            Assert.Contains("TextBox \"Sample app\"", trees[1]);
-            Assert.Contains("TextBox \"Drama\"", trees[1]);
-            // Right goes into the page, onto its row's list; Right again to the EPG tile, whose Return sends its launch.
-            Assert.Contains("FSNList [LayerView_0].list *", trees[2]);
+            Assert.Contains("ButtonBasicText button \"Setup", trees[1]);
+            // Right goes into the page, onto the banner's list; Return selects its tile once, sent to the media home.
+            Assert.Contains("FSNList [LayerView_0].bannerlist *", trees[2]);
             Assert.DoesNotContain("CategoryTileView *", trees[2]);
-            Assert.Contains("launch request: app http://quavilor.com/tv/appcontrol/operation/epg", all);
-            Assert.Contains("genre_id=5", all);
+            Assert.Single(all.Split('\n'), l => l.Contains("SendOnSelected ComponentID: d/topbanner.setup"));
         }
     }
 }
