@@ -188,11 +188,13 @@ namespace FrontEnd.Tests.ChannelList
                 "channel 1004 30 1 2 - 0 0 genre=2 Delta Deleted\n");
             try
             {
-                // Left goes to the categories (All), Down to Genre; OK opens its genres, Down and OK choose Sports.
+                // Left goes to the categories (All), Down to Genre; OK opens its genres (each a row), Down and OK
+                // choose Sports.
                 string[] lines = Run(channels, "wait 300", "Left", "wait 200", "Down", "wait 200", "Return", "wait 300",
-                    "Down", "wait 200", "Return", "wait 500", "tree", "exit");
+                    "tree", "Down", "wait 200", "Return", "wait 500", "tree", "exit");
 
                 Assert.Contains(lines, l => l.EndsWith("> category=All/0/SID_ALL, count=3"));
+                Assert.Contains(lines, l => l.Trim() == "TextBox MainText \"Sports\"");
                 Assert.Contains(lines, l => l.EndsWith("> category=Genre/2/Sports, count=2"));
                 int tree = Array.FindLastIndex(lines, l => l == "MainChannelListLayout MainCHList");
                 string[] shown = lines.Skip(tree).Select(l => l.Trim()).ToArray();
@@ -215,8 +217,9 @@ namespace FrontEnd.Tests.ChannelList
                 "channel 1002 7 1 2 2 0 1 Bravo Seven\nchannel 1003 9 1 2 - 0 1 Charlie Nine\n");
             try
             {
-                // Left goes to All, Down to the first favourites list, Down again to the second.
-                string[] lines = Run(channels, "wait 300", "Left", "wait 200", "Down", "wait 600", "Down", "wait 600", "tree", "exit");
+                // Left goes to All, Down to Genre (the stand-in's genres), Down to the first favourites list, Down
+                // again to the second.
+                string[] lines = Run(channels, "wait 300", "Left", "wait 200", "Down", "wait 200", "Down", "wait 600", "Down", "wait 600", "tree", "exit");
 
                 Assert.Contains(lines, l => l.EndsWith("> new preview category: Favorite/1/Favorites 1, force: False"));
                 Assert.Contains(lines, l => l.EndsWith("> new preview category: Favorite/2/Favorites 2, force: False"));

@@ -226,17 +226,17 @@ namespace FrontEnd.Tests.ChannelManager
                 + "channel 1002 7 1 2 1 0 1 Bravo Seven\nchannel 1003 9 1 2 - 0 1 Charlie Nine\n");
             try
             {
-                // Left goes to All, Down to the first favourites list (shown with its buttons), Right to its channels,
-                // Right to its first button (add channels), OK opens the popup on the current channel: OK selects it,
-                // Right goes to the popup's Add, OK adds it.
-                var (ended, lines) = RunWith(channels, "wait 1500", "Left", "wait 300", "Down", "wait 800", "Right", "wait 300",
+                // Left goes to All, Down to Genre (the stand-in's genres), Down to the first favourites list (shown with
+                // its buttons), Right to its channels, Right to its first button (add channels), OK opens the popup on
+                // the current channel: OK selects it, Right goes to the popup's Add, OK adds it.
+                var (ended, lines) = RunWith(channels, "wait 1500", "Left", "wait 300", "Down", "wait 300", "Down", "wait 800", "Right", "wait 300",
                     "Right", "wait 300", "Return", "wait 1000", "Return", "wait 300", "Right", "wait 300", "Return", "wait 1000", "exit");
 
                 Assert.True(ended);
                 Assert.Contains("channel 1001 5 1 2 1:2 0 1 Alpha One", File.ReadAllLines(channels));
 
                 // Started again, the first favourites list shows the channel added.
-                (ended, lines) = RunWith(channels, "wait 1500", "Left", "wait 300", "Down", "wait 800", "tree", "exit");
+                (ended, lines) = RunWith(channels, "wait 1500", "Left", "wait 300", "Down", "wait 300", "Down", "wait 800", "tree", "exit");
                 Assert.True(ended);
                 int focused = Array.FindIndex(lines, l => l.Trim().StartsWith("TextTileSingleLine") && l.EndsWith(" *"));
                 Assert.Contains(lines.Skip(focused).Where(l => l.Length < 2 || l[1] != '/').Take(12), l => l.Trim() == "TextBox MainText \"Favorites 1\"");
