@@ -110,14 +110,14 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             base.OnFocused(element);
             // While focused, changes to the caption setup key are not listened for; the listener
             // is added back on unfocus.
-            FSConfigAdapter.GetInstance().UnregisterConfigIntChanged(FSConfigAdapter.IntKey.INT_KEY_EXT_SETTING_CAPTION_SETUP, this);
+            FSConfigAdapter.GetInstance().UnregisterConfigIntChanged(FSConfigAdapter.IntKey.Caption, this);
             UpdateVisbie();
         }
 
         public override void OnUnfocused(Element element)
         {
             base.OnUnfocused(element);
-            FSConfigAdapter.GetInstance().RegisterConfigIntChanged(FSConfigAdapter.IntKey.INT_KEY_EXT_SETTING_CAPTION_SETUP, this);
+            FSConfigAdapter.GetInstance().RegisterConfigIntChanged(FSConfigAdapter.IntKey.Caption, this);
         }
 
         public override bool WantToMaintainLastFocus()
@@ -251,7 +251,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         private CaptionOnOff CurrentCaptionStatus()
         {
             int captionOnOff;
-            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.INT_KEY_EXT_SETTING_CAPTION_SETUP, out captionOnOff);
+            FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.Caption, out captionOnOff);
             FSLogger.DebugC("captionOnOff: %d1", captionOnOff);
             if (captionOnOff == 0)
             {
@@ -280,7 +280,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                 captionOnOff = CaptionOnOff.Off;
             }
             FSLogger.DebugC("Set captionOnOff: %s1", 9999999L, 9999999L, 9999999L, 9999999L, 9999999L, FSLogger.GetEnumName(captionOnOff));
-            FSConfigAdapter.GetInstance().SetConfigInt(FSConfigAdapter.IntKey.INT_KEY_EXT_SETTING_CAPTION_SETUP, Convert.ToInt32(captionOnOff));
+            FSConfigAdapter.GetInstance().SetConfigInt(FSConfigAdapter.IntKey.Caption, Convert.ToInt32(captionOnOff));
             return captionOnOff;
         }
 
