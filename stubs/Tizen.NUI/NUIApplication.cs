@@ -5,7 +5,10 @@
 //   a key name (Up, Down, Left, Right, Return, XF86Back, 0..9, XF86RaiseChannel, ...)
 //              a press and a release of that key, fed to the window (Window.FeedKey: the focused view, its parents,
 //              the window; an arrow nothing consumed moves the focus)
-//   wait MS    the toolkit's timers and animations run for MS milliseconds of loop time
+//   wait MS    the toolkit's timers and animations run for MS milliseconds of loop time, the clock moving on as the
+//              loop runs (a timer set during the wait runs in it when due)
+//   hold KEY MS
+//              a press of that key, MS milliseconds of loop time as in "wait MS", then its release (a long press)
 //   touch X Y  a finger put down and lifted at that window point (Window.InterceptTouchEvent, the view there and its
 //              parents, the tap detectors)
 //   tree       the window's shown views, one a line, indented by depth: type, Name, "text" where the view has one,
@@ -91,6 +94,16 @@ namespace Tizen.NUI
             {
                 if (keyboard == null) return false;
                 keyboard.Type(string.Join(" ", arguments));
+                return true;
+            }
+            if (command == "hold" && arguments.Length == 2 && keyName.IsMatch(arguments[0])
+                && int.TryParse(arguments[1], NumberStyles.Integer, CultureInfo.InvariantCulture, out int held))
+            {
+                Window holding = GetDefaultWindow();
+                string name = arguments[0];
+                holding.FeedKey(MakeKey(name, Key.StateType.Down));
+                MainLoopClock.Schedule(held, () => holding.FeedKey(MakeKey(name, Key.StateType.Up)));
+                Wait(held);
                 return true;
             }
             if (arguments.Length > 0) return false;

@@ -21,7 +21,10 @@
 //                                                                  while it returns true; "wait MS" lets it run
 //   public static void RemoveTimer(int id)
 //   protected virtual void OnPause() / OnResume()                  the loop's pause and resume (show/hide a window)
-//   protected virtual void OnWait(int milliseconds)                a "wait MS" line (a UI toolkit's own clock moves on)
+//   protected virtual void OnWait(int milliseconds)                loop time gone by in a "wait MS", in steps as the loop
+//                                                                  runs (a UI toolkit's own clock moves on), all MS of it
+//                                                                  before the next line
+//   protected void Wait(int milliseconds)                          from OnCommand: a wait of MS after the line, as "wait MS"
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -32,6 +35,7 @@ namespace Tizen.Applications
     {
         private const string LogTag = "AppFW";
         private bool paused = true;
+        private int commandWait;
 
         /// <summary>True before the first resume and while paused.</summary>
         internal bool IsPaused => paused;
@@ -69,7 +73,7 @@ namespace Tizen.Applications
             OnCreate();
             DeliverAppControl(args ?? new string[0]);
             DoResume();
-            MainLoop.Run(Console.In, HandleLine);
+            MainLoop.Run(Console.In, HandleLine, OnWait);
             DoPause();
             OnTerminate();
             Log.Info(LogTag, "Terminated " + ApplicationInfo.ApplicationId);
@@ -120,7 +124,6 @@ namespace Tizen.Applications
                 case "wait":
                     if (arguments.Length == 1 && int.TryParse(arguments[0], NumberStyles.Integer, CultureInfo.InvariantCulture, out int ms))
                     {
-                        OnWait(ms);
                         return ms;
                     }
                     Log.Warn(LogTag, "wait needs a number of milliseconds: " + line);
@@ -142,7 +145,9 @@ namespace Tizen.Applications
             {
                 Log.Warn(LogTag, "unknown command: " + line);
             }
-            return 0;
+            int wait = commandWait;
+            commandWait = 0;
+            return wait;
         }
 
         private void DoPause()
@@ -163,9 +168,15 @@ namespace Tizen.Applications
             }
         }
 
-        /// <summary>A "wait MS" line, before the loop lets MS milliseconds go by.</summary>
+        /// <summary>Milliseconds of a "wait MS" that went by, in steps as the loop runs; all of them before the next line.</summary>
         protected virtual void OnWait(int milliseconds)
         {
+        }
+
+        /// <summary>From <see cref="OnCommand"/>: the loop lets the milliseconds go by after the line, as "wait MS".</summary>
+        protected void Wait(int milliseconds)
+        {
+            commandWait = Math.Max(0, milliseconds);
         }
 
         /// <summary>An input line the loop does not know; true when handled.</summary>

@@ -9,7 +9,8 @@ namespace Tizen.Applications
     /// <summary>
     /// The one main loop of this process. Work may be posted and timers added from any thread, before or while the
     /// loop runs; they run on the thread that runs the loop. Lines of standard input are read on a helper thread
-    /// and handled one at a time, after a "wait MS" has passed.
+    /// and handled one at a time, after a "wait MS" has passed; during the wait the loop time goes by in steps as the
+    /// loop runs (the wait callback of Run), all of it before the next line.
     /// </summary>
     internal static class MainLoop
     {
@@ -29,6 +30,9 @@ namespace Tizen.Applications
         private static bool quit;
         private static int nextTimerId = 1;
         private static DateTime waitUntil = DateTime.MinValue;
+        private static DateTime waitMark;
+        private static int waitLeft;
+        private const int WaitStepMs = 10;
         private static int generation;
         private static volatile bool ended;
 
@@ -128,9 +132,11 @@ namespace Tizen.Applications
 
         /// <summary>
         /// Runs the loop until <see cref="Quit"/> or the end of the input. Each input line goes to
-        /// <paramref name="handleLine"/>, which returns the milliseconds to wait before the next line (0: none).
+        /// <paramref name="handleLine"/>, which returns the milliseconds to wait before the next line (0: none);
+        /// <paramref name="waited"/> gets the milliseconds of that wait in steps as they go by (every 10 ms between the
+        /// loop's work and timers), the last of them before the next line.
         /// </summary>
-        internal static void Run(TextReader input, Func<string, int> handleLine)
+        internal static void Run(TextReader input, Func<string, int> handleLine, Action<int> waited = null)
         {
             lock (sync)
             {
@@ -138,6 +144,7 @@ namespace Tizen.Applications
                 inputEnded = false;
                 lines.Clear();
                 waitUntil = DateTime.MinValue;
+                waitLeft = 0;
                 generation++;
             }
             int run = generation;
@@ -152,6 +159,7 @@ namespace Tizen.Applications
                     Action next = null;
                     TimerEntry dueTimer = null;
                     string line = null;
+                    int step = 0;
                     lock (sync)
                     {
                         if (quit)
@@ -166,6 +174,13 @@ namespace Tizen.Applications
                         else if ((dueTimer = NextTimer()) != null && dueTimer.Due <= now)
                         {
                             dueTimer.Due = now.AddMilliseconds(dueTimer.Interval);
+                        }
+                        else if (waitLeft > 0 && (now >= waitUntil || now >= waitMark.AddMilliseconds(WaitStepMs)))
+                        {
+                            dueTimer = null;
+                            step = now >= waitUntil ? waitLeft : Math.Min(waitLeft, (int)(now - waitMark).TotalMilliseconds);
+                            waitLeft -= step;
+                            waitMark = waitMark.AddMilliseconds(step);
                         }
                         else if (now >= waitUntil && lines.Count > 0)
                         {
@@ -187,6 +202,10 @@ namespace Tizen.Applications
                             {
                                 wake = waitUntil;
                             }
+                            if (waitLeft > 0 && waitMark.AddMilliseconds(WaitStepMs) < wake)
+                            {
+                                wake = waitMark.AddMilliseconds(WaitStepMs);
+                            }
                             dueTimer = null;
                             TimeSpan span = wake == DateTime.MaxValue ? Timeout.InfiniteTimeSpan : wake - now;
                             Monitor.Wait(sync, span < TimeSpan.Zero ? TimeSpan.Zero : span);
@@ -204,6 +223,10 @@ namespace Tizen.Applications
                             RemoveTimer(dueTimer.Id);
                         }
                     }
+                    else if (step > 0)
+                    {
+                        waited?.Invoke(step);
+                    }
                     else if (line != null)
                     {
                         int wait = handleLine(line);
@@ -211,7 +234,9 @@ namespace Tizen.Applications
                         {
                             lock (sync)
                             {
-                                waitUntil = DateTime.UtcNow.AddMilliseconds(wait);
+                                waitMark = DateTime.UtcNow;
+                                waitUntil = waitMark.AddMilliseconds(wait);
+                                waitLeft = waited == null ? 0 : wait;
                             }
                         }
                     }
