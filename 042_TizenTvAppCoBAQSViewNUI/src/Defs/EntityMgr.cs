@@ -39,7 +39,7 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
             EventMgr.Instance.EntityFocusedEvent += OnEntityFocused;
             EventMgr.Instance.EntityUnFocusedEvent += entity => entity?.OnUnfocused(entity.CurrentElement);
             EventMgr.Instance.EntitySelectedEvent += entity => entity?.OnSelected(entity.CurrentElement);
-            EventMgr.Instance.EntityMoveEvent += (entity, from, to) => entity?.OnMove(from, to);
+            EventMgr.Instance.EntityMoveEvent += (entity, from, to) => { if (entity?.ID != null && parents.TryGetValue(entity.ID, out Entity layer)) layer?.OnMove(from, to); };
             EventMgr.Instance.UIShowEvent += OnUIShow;
             EventMgr.Instance.UIHideEvent += OnUIHide;
         }

@@ -337,13 +337,30 @@ namespace Tizen.TV.FLUX.Component
                 base.KeyEvent -= OwnKeyEvent;
                 base.KeyEvent += value;
                 base.KeyEvent += OwnKeyEvent;
+                appKeyEvent += value;
             }
-            remove => base.KeyEvent -= value;
+            remove
+            {
+                base.KeyEvent -= value;
+                appKeyEvent -= value;
+            }
+        }
+
+        private EventHandlerWithReturnType<object, View.KeyEventArgs, bool> appKeyEvent;
+
+        /// <summary>The app's key handlers alone (a list's, before its items' own); true when one consumed the key.</summary>
+        internal bool RaiseAppKeyEvent(View.KeyEventArgs e)
+        {
+            foreach (EventHandlerWithReturnType<object, View.KeyEventArgs, bool> handler in appKeyEvent?.GetInvocationList() ?? new Delegate[0])
+            {
+                if (handler(this, e)) return true;
+            }
+            return false;
         }
 
         private bool OwnKeyEvent(object sender, View.KeyEventArgs e) => OnKeyEvent(sender, e);
 
-        private bool returnPressed;
+        internal bool returnPressed;
 
         /// <summary>A key on the focused component: the OK key released executes it when its press reached the
         /// component; other keys are not consumed, so the arrows move the focus on.</summary>

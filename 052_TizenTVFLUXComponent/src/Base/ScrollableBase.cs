@@ -289,7 +289,8 @@ namespace Tizen.TV.FLUX.Component
         }
 
         /// <summary>An arrow key moves the focus to the item the layout manager finds that way, scrolling it into
-        /// view; at the list's end the items bounce back. The OK key picks the focused item.</summary>
+        /// view; at the list's end the items bounce back. The OK key picks the focused item unless the owner list's app
+        /// handlers, which go before the list's own, consume it (its release then goes on to them).</summary>
         internal override bool OnKeyEvent(object sender, View.KeyEventArgs e)
         {
             LinearLayoutManager manager = layoutManager as LinearLayoutManager;
@@ -304,6 +305,11 @@ namespace Tizen.TV.FLUX.Component
                 if (executed?.ItemView == null || !executed.ItemView.HasFocus())
                 {
                     return false;
+                }
+                if (OwnerList()?.RaiseAppKeyEvent(e) == true)
+                {
+                    executed.ItemView.returnPressed = false;
+                    return true;
                 }
                 ItemExecuted?.Invoke(this, executed);
                 return true;

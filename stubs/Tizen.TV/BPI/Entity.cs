@@ -55,7 +55,7 @@ namespace Tizen.TV.Service.CoBA.BPI
         {
         }
 
-        /// <summary>The user moved the entity from one place among its siblings to another.</summary>
+        /// <summary>The user moved a child of the entity (a layer's tile) from one place among its children to another.</summary>
         public virtual void OnMove(int from, int to)
         {
         }

@@ -17,7 +17,10 @@ namespace FrontEnd.Tests.QSView
 
         /// <summary>Runs the program on a set whose feature flags are <paramref name="systemInfo"/> (SYSTEM_INFO_INI), or
         /// the build's system-info.ini when null.</summary>
-        private static (string tree, string log) RunOn(string systemInfo, params string[] commands)
+        private static (string tree, string log) RunOn(string systemInfo, params string[] commands) => RunIn(RunFolder.Fresh(), systemInfo, commands);
+
+        /// <summary>Runs the program with the run folder <paramref name="runDir"/> (its vconf kept across runs).</summary>
+        private static (string tree, string log) RunIn(string runDir, string systemInfo, params string[] commands)
         {
             string data = Directory.CreateTempSubdirectory("qsview-").FullName;
             var start = new ProcessStartInfo("dotnet")
@@ -27,7 +30,7 @@ namespace FrontEnd.Tests.QSView
                 RedirectStandardOutput = true,
                 UseShellExecute = false,
             };
-            start.Environment["TV_RUN_DIR"] = RunFolder.Fresh();
+            start.Environment["TV_RUN_DIR"] = runDir;
             start.ArgumentList.Add("exec");
             start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Com.Quavilor.TV.QuickSetting.dll"));
             start.Environment["TV_APP_DATA_DIR"] = data;
@@ -94,7 +97,6 @@ namespace FrontEnd.Tests.QSView
             Assert.DoesNotContain("Bind : 0:0:s/setting.layer.editlayer", log);
             Assert.EndsWith("*", tiles[0].Trim());
             // OK on the focused tile selects its entity (the core's OnSelected of that setting tile).
-            Assert.Contains("[CLICK]: Type: Execute", log);
             Assert.Contains("OnSelected ID:s/setting.layer.", log);
             Assert.DoesNotContain("Unhandled exception", log);
         }
@@ -125,6 +127,48 @@ namespace FrontEnd.Tests.QSView
                 "wait 2000");
 
             Assert.Contains("/i_icon_device_m_premiere5\"", log);
+        }
+
+        [Fact]
+        public void OnAPlainTvTheListLoadsWithinTheFirstWait()
+        {
+            // No smart-monitor nor Freestyle flag: the list loads after the pad, its tiles on timers set during the wait.
+            (string tree, string log) = RunOn("com.quavilor/featureconf/internal_speaker_supported=true\n", "wait 2000", "tree", "Right", "Return", "wait 300");
+
+            Assert.True(tree.Split('\n').Count(l => l.Trim().StartsWith("TileButton")) > 2, tree);
+            Assert.Contains("OnSelected ID:s/setting.layer.soundoutput", log);
+        }
+
+        [Fact]
+        public void CaptionTileKeepsItsChoiceInVconfAcrossARestart()
+        {
+            string runDir = RunFolder.Fresh();
+            string[] toCaption = { "wait 2000", "Right", "Right", "Right", "Right", "Right", "Right", "Return", "wait 300" };
+
+            (string _, string first) = RunIn(runDir, null, toCaption);
+            (string tree, string second) = RunIn(runDir, null, toCaption.Take(1).Append("tree").Concat(toCaption.Skip(1)).ToArray());
+
+            Assert.Contains("SetConfigInt key: db/menu/caption/caption / value: 1", first);
+            string[] lines = tree.Split('\n');
+            int caption = Array.FindIndex(lines, l => l.Contains("\"Caption\""));
+            Assert.Contains("\"On\"", lines[caption + 2]);
+            Assert.Contains("SetConfigInt key: db/menu/caption/caption / value: 0", second);
+        }
+
+        [Fact]
+        public void HoldingOkOnATileMovesItAndTheOrderIsKept()
+        {
+            string runDir = RunFolder.Fresh();
+
+            (string _, string moved) = RunIn(runDir, null, "wait 2000", "Right", "Right", "hold Return 1500", "Right", "Return", "wait 300");
+            (string _, string restarted) = RunIn(runDir, null, "wait 2000", "Right", "Right");
+
+            // The held OK started the move of the third tile (picture setup), the next place dropped it there.
+            Assert.Contains("[MOVEITEM] Start Move", moved);
+            Assert.Contains("MoveComponent from:2, to:3, id:s/setting.layer.picture_setup", moved);
+            // After the restart the third tile is picture mode: the order came from db/quicksetting/list.
+            string[] focused = restarted.Split('\n').Where(l => l.Contains("> OnFocused:") && l.Contains("[START]")).ToArray();
+            Assert.Contains("OnFocused:s/setting.layer.picturemode", focused[2]);
         }
 
         [Fact]
