@@ -32,6 +32,11 @@ namespace Tizen.TV.FLUX.Component
                 row.SetBinding(TextTileSingleLine.MainTextProperty, new Binding("."));
                 return row;
             });
+            // The option OK picks is the focused one.
+            ListEvent += (sender, e) =>
+            {
+                if ((e.EventType == ListEventType.ItemFocused || e.EventType == ListEventType.ItemFocusGained) && e.param[3] >= 0) SelectItemIndex = e.param[3];
+            };
         }
 
         /// <summary>
@@ -45,7 +50,7 @@ namespace Tizen.TV.FLUX.Component
         public int MaxWrapItemNum { get; set; }
 
         /// <summary>
-        /// Index of the selected option, -1 for none.
+        /// Index of the selected option (the focused one), -1 for none.
         /// </summary>
         public int SelectItemIndex { get; set; } = -1;
 

@@ -166,6 +166,17 @@ namespace Tizen.TV.FLUX.Component
             });
         }
 
+        /// <summary>Tells the listeners that OK ended the edit mode at the item.</summary>
+        internal void NotifyEditModeEnded(int groupIndex, int itemIndex)
+        {
+            listEvent?.Invoke(this, new ListEventArgs
+            {
+                EventType = ListEventType.EditModeEnded,
+                param = new int[] { groupIndex, itemIndex, 0, itemIndex },
+                data = new object[] { null, null }
+            });
+        }
+
         private ScrollableItem FindLoadedItem(View view)
         {
             ChildHelper children = listBasePreset?.List?.GetChildHelper();

@@ -289,8 +289,9 @@ namespace Tizen.TV.FLUX.Component
         }
 
         /// <summary>An arrow key moves the focus to the item the layout manager finds that way, scrolling it into
-        /// view; at the list's end the items bounce back. The OK key picks the focused item unless the owner list's app
-        /// handlers, which go before the list's own, consume it (its release then goes on to them).</summary>
+        /// view; at the list's end the items bounce back. The OK key ends the edit mode (EditModeEnded), else picks the
+        /// focused item unless the owner list's app handlers, which go before the list's own, consume it (its release
+        /// then goes on to them).</summary>
         internal override bool OnKeyEvent(object sender, View.KeyEventArgs e)
         {
             LinearLayoutManager manager = layoutManager as LinearLayoutManager;
@@ -304,6 +305,12 @@ namespace Tizen.TV.FLUX.Component
                 ScrollableItem executed = manager.GetFocusedItem();
                 if (executed?.ItemView == null || !executed.ItemView.HasFocus())
                 {
+                    return false;
+                }
+                if (EditModeEnabled)
+                {
+                    // In the edit mode OK ends the edit at the focused item, and the list's handlers hear the key.
+                    OwnerList()?.NotifyEditModeEnded(executed.GroupIndex, executed.ItemIndex);
                     return false;
                 }
                 if (OwnerList()?.RaiseAppKeyEvent(e) == true)
