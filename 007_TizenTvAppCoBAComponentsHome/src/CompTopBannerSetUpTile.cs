@@ -26,7 +26,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
             var extensions = new Dictionary<string, object> {
                 { "wide_bg_icon", ResourceTopBanner.Image(ResourceTopBanner.ImageType.TOPBANNER_SETUP_WIDE_BG) },
-                { "button", ResourceTopBanner.Text(ResourceTopBanner.TextType.TOPBANNER_SETUP_BUTTON) },
+                { "btn_text", ResourceTopBanner.Text(ResourceTopBanner.TextType.TOPBANNER_SETUP_BUTTON) },
             };
 
             data.Add("extension", extensions);

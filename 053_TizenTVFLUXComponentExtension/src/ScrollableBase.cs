@@ -389,9 +389,12 @@ namespace Tizen.TV.FLUX.Component.Extension
             RenderEvent completeEvent = new RenderEvent() { requestType = RenderEvent.EType.COMPLETE_BIND_COMPONENT, uid = uid };
             completeEvent.connectComponent.componentId = item.ItemView.ID;
             scrollableView.PostRenderEvent(completeEvent);
-            if (IsFocused && item.GroupIndex == scrollableView.FocusedGroupIndex && item.ItemIndex == scrollableView.FocusedItemIndex)
+            // The focused item's view, bound once the list has the focus, takes it; a row that cannot is told it has it,
+            // as SetFocusTo tells it.
+            if (IsFocused && item.GroupIndex == scrollableView.FocusedGroupIndex && item.ItemIndex == scrollableView.FocusedItemIndex
+                && !FocusManager.Instance.SetCurrentFocusView(item.ItemView))
             {
-                FocusManager.Instance.SetCurrentFocusView(item.ItemView);
+                SendListEvent(NList.ListEventType.ItemFocusGained, item.GroupIndex, item.ItemIndex, 0);
             }
             UpdateRendering(100);
         }

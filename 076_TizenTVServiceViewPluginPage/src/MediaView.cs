@@ -178,7 +178,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 case PageEventArgs.PageEventType.DataInitialized:
                     //currently no need call
                     break;
-                case PageEventArgs.PageEventType.DataAllForceRefresh:
+                case PageEventArgs.PageEventType.ViewModelReset:
                     ResetView();
                     break;
             }

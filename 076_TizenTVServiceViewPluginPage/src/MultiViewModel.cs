@@ -451,7 +451,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             {
                 case PageEventType.DataInitialized:
                     break;
-                case PageEventType.Rebuild:
+                case PageEventType.ModelDataChanged:
                     {
                         // start the timer only when it does not start yet. wait 0.1 sec to merge view change events
                         if (!updateTimer.IsRunning())

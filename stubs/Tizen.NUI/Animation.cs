@@ -87,6 +87,16 @@ namespace Tizen.NUI
             Keep(MainLoopClock.Schedule(Duration, Finish));
             playStart = MainLoopClock.Now;
             if (ProgressNotification > 0) Keep(MainLoopClock.Schedule((long)(Duration * ProgressNotification), () => ProgressReached?.Invoke(this, EventArgs.Empty)));
+            foreach (Window window in steps.Select(s => (s.Target as BaseComponents.View)?.OwnerWindow).Where(w => w != null).Distinct().ToList()) DrawWhilePlaying(window);
+        }
+
+        /// <summary>The window of an animated view draws while the animation plays: a frame after the work queued now,
+        /// then one every 16 ms of the loop until it ends.</summary>
+        private void DrawWhilePlaying(Window window)
+        {
+            if (State != States.Playing) return;
+            window.RequestFrame();
+            Keep(MainLoopClock.Schedule(16, () => DrawWhilePlaying(window)));
         }
 
         /// <summary>Holds the animation where it is; Play starts its timing again (its remaining time is not kept).</summary>
