@@ -12,7 +12,8 @@
 //              and * on the focused view
 //   text WORDS while an input's on-screen keyboard is shown (InputMethodContext), the text typed on it; a key name
 //              then goes to the keyboard instead of the window (Return: its Done key)
-// Pause hides the window and resume shows it again; the window gets the focus from the loop after the resume.
+// Pause hides the window and resume shows it again; the window gets the focus from the loop after the resume. The app's
+// own hide of its window pauses it, its show resumes it.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -39,8 +40,16 @@ namespace Tizen.NUI
 
         public NUIApplication() : this(WindowMode.Default) { }
 
-        /// <summary>The window mode asks the window manager for a see-through window or not; no screen here.</summary>
-        public NUIApplication(WindowMode windowMode) { }
+        /// <summary>The window mode asks the window manager for a see-through window or not; no screen here. The window
+        /// manager pauses the app when its window is hidden and resumes it when it is shown, after the work queued.</summary>
+        public NUIApplication(WindowMode windowMode)
+        {
+            GetDefaultWindow().VisibilityChanged += (s, e) => Post(() =>
+            {
+                if (Current != this) return;
+                if (GetDefaultWindow().IsVisible()) DoResume(); else DoPause();
+            });
+        }
 
         /// <summary>True when the app's views come from XAML.</summary>
         public static bool IsUsingXaml { get; set; }

@@ -145,7 +145,7 @@ namespace Tizen.Applications
             return 0;
         }
 
-        private void DoPause()
+        protected void DoPause()
         {
             if (!paused)
             {
@@ -154,7 +154,7 @@ namespace Tizen.Applications
             }
         }
 
-        private void DoResume()
+        protected void DoResume()
         {
             if (paused)
             {
