@@ -1,4 +1,5 @@
 using Tizen.NUI.BaseComponents;
+using Tizen.TV.FLUX;
 using Tizen.TV.Service.CoBA.BPI;
 
 namespace Tizen.TV.Service.ViewPlugin
@@ -27,6 +28,23 @@ namespace Tizen.TV.Service.ViewPlugin
         {
             base.Create(myView, entity);
             myView.Add(new View { Name = entity.ID });
+        }
+
+        /// <summary>On a host's FLUX view (a tile of a page) the same view is put on it.</summary>
+        public override void Create(FluxView myFluxView, Entity entity)
+        {
+            base.Create(myFluxView, entity);
+            myFluxView.Add(new View { Name = entity.ID });
+        }
+
+        /// <summary>The tile's size in a page's row, in layout units.</summary>
+        public override UnitSize UnfocusedUnitSize() => new UnitSize(20, 12);
+
+        /// <summary>A Return on the tile: logged, then handed on as the base hands it.</summary>
+        public override void OnSelected()
+        {
+            Tizen.Log.Info("VIEWPLUGIN_SAMPLE", MyEntity?.ID + " selected");
+            base.OnSelected();
         }
     }
 }
