@@ -138,11 +138,14 @@ namespace FrontEnd.Tests.ChannelManager
             File.WriteAllText(channels, "source 1\ncurrent 1001\nchannel 1001 5 1 2 1 0 1 Alpha One\nchannel 1002 9 1 2 - 0 1 Bravo Nine\n");
             try
             {
-                var (ended, lines) = RunWith(channels, "wait 1500", "bixby tvChannel.AddFavoriteChannel major=9", "wait 200",
-                    "bixby tvChannel.CheckFavoriteChannelExist major=9", "wait 200", "exit");
-
+                // The manager hides its window for the assistant, and the pause that follows ends it: the check is
+                // asked of a manager started again.
+                var (ended, lines) = RunWith(channels, "wait 1500", "bixby tvChannel.AddFavoriteChannel major=9", "wait 200", "exit");
                 Assert.True(ended);
                 Assert.Contains(lines, l => l.EndsWith("> bixby: Found serviceId= 1002 using by major: 9"));
+                (ended, lines) = RunWith(channels, "wait 1500", "bixby tvChannel.CheckFavoriteChannelExist major=9", "wait 200", "exit");
+
+                Assert.True(ended);
                 // The favourite is read again from the service (answered as already there), and its file keeps it.
                 Assert.Contains(lines, l => l.EndsWith("> bixby: Already in favorites"));
                 Assert.Contains("channel 1002 9 1 2 1:2 0 1 Bravo Nine", File.ReadAllLines(channels));

@@ -35,7 +35,7 @@ namespace FrontEnd.Tests.HomeShell
             Assert.Equal("TopBannerImageView", defaultTile.GetProperty("type").GetString());
             Assert.False(string.IsNullOrEmpty(defaultTile.GetProperty("title").GetString()));
             Assert.NotEqual(defaultTile.GetProperty("title").GetString(), setupTile.GetProperty("title").GetString());
-            Assert.False(string.IsNullOrEmpty(setupTile.GetProperty("extension").GetProperty("button").GetString()));
+            Assert.False(string.IsNullOrEmpty(setupTile.GetProperty("extension").GetProperty("btn_text").GetString()));
         }
     }
 }
