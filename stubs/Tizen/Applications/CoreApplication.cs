@@ -150,7 +150,7 @@ namespace Tizen.Applications
             return wait;
         }
 
-        private void DoPause()
+        protected void DoPause()
         {
             if (!paused)
             {
@@ -159,7 +159,7 @@ namespace Tizen.Applications
             }
         }
 
-        private void DoResume()
+        protected void DoResume()
         {
             if (paused)
             {
