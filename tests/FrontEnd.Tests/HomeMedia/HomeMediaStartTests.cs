@@ -262,6 +262,7 @@ namespace FrontEnd.Tests.HomeMedia
                     File.Delete(cache);
                 }
             }
+            File.WriteAllText("/run/.amd_ready", "");
             File.WriteAllText("/run/.wm_ready", "");
             string apps = Path.Combine(Path.GetTempPath(), "tv-apps-" + Guid.NewGuid().ToString("N") + ".tsv");
             File.WriteAllText(apps, "3201700000042\tweb.mytube\tMy Tube\t3.1.0\tMyTube\tmytube\n");
