@@ -124,15 +124,14 @@ namespace FrontEnd.Tests.ChannelList
             Assert.Contains(lines, l => l.Contains("AppMinimalizeCallback") && l.EndsWith("> Hide from main thread end"));
         }
 
-        /// <summary>A channel file of the test's own: favourite list 1 holds 5 and 12, 7 is locked.</summary>
-        private static string WriteChannels()
-        {
-            string channels = Path.Combine(Path.GetTempPath(), "channel-list-" + Guid.NewGuid().ToString("N") + ".txt");
-            File.WriteAllText(channels, "source 1\ncurrent 1001\n" +
-                "channel 1001 5 1 2 1 0 1 Alpha One\n" +
+        /// <summary>A channel file of the test's own, on source 1 with 1001 current: by default favourite list 1 holds 5 and 12, 7 is locked.</summary>
+        private static string WriteChannels(string lines = "channel 1001 5 1 2 1 0 1 Alpha One\n" +
                 "channel 1002 7 1 2 - 1 1 Bravo Locked\n" +
                 "channel 1003 12 1 2 1 0 1 Charlie Twelve\n" +
-                "channel 1004 20 1 2 - 0 1 Delta Twenty\n");
+                "channel 1004 20 1 2 - 0 1 Delta Twenty\n")
+        {
+            string channels = Path.Combine(Path.GetTempPath(), "channel-list-" + Guid.NewGuid().ToString("N") + ".txt");
+            File.WriteAllText(channels, "source 1\ncurrent 1001\n" + lines);
             return channels;
         }
 
@@ -180,8 +179,7 @@ namespace FrontEnd.Tests.ChannelList
         public void AGenreChosenOnItsCategoryListsTheChannelsOfThatGenreAndNoDeletedOne()
         {
             // The genres are stubs/native/broadcastapp-categories.txt's: 1 News, 2 Sports. 30 is deleted.
-            string channels = Path.Combine(Path.GetTempPath(), "channel-list-genre-" + Guid.NewGuid().ToString("N") + ".txt");
-            File.WriteAllText(channels, "source 1\ncurrent 1001\n" +
+            string channels = WriteChannels(
                 "channel 1001 5 1 2 - 0 1 genre=1 Alpha News\n" +
                 "channel 1002 7 1 2 - 0 1 genre=2 Bravo Sports\n" +
                 "channel 1003 12 1 2 - 0 1 genre=2 Charlie Sports\n" +
@@ -212,8 +210,7 @@ namespace FrontEnd.Tests.ChannelList
         [Fact]
         public void TheKeysReachEachFavouritesListAndTheChannelsShowIt()
         {
-            string channels = Path.Combine(Path.GetTempPath(), "channel-list-" + Guid.NewGuid().ToString("N") + ".txt");
-            File.WriteAllText(channels, "source 1\ncurrent 1001\nchannel 1001 5 1 2 1 0 1 Alpha One\n" +
+            string channels = WriteChannels("channel 1001 5 1 2 1 0 1 Alpha One\n" +
                 "channel 1002 7 1 2 2 0 1 Bravo Seven\nchannel 1003 9 1 2 - 0 1 Charlie Nine\n");
             try
             {

@@ -29,7 +29,7 @@ namespace FrontEnd.Tests.HomeMedia
         }
 
         // A copy of the build's packages folder that also holds the given apps' packages.
-        private static string Packages(params string[] apps)
+        internal static string Packages(params string[] apps)
         {
             string packages = Path.Combine(Path.GetTempPath(), "tv-packages-" + Guid.NewGuid().ToString("N"));
             string built = Environment.GetEnvironmentVariable("TV_PACKAGES_DIR");
