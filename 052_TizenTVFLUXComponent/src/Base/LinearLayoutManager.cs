@@ -426,8 +426,8 @@ namespace Tizen.TV.FLUX.Component
             return complete ? start >= areaStart && end <= areaEnd : end > areaStart && start < areaEnd;
         }
 
-        /// <summary>Lays the items out from the anchor (the item asked for, else the first shown one, else the
-        /// focused one): toward the tail to the end of the area, then toward the head to its start.</summary>
+        /// <summary>Lays the items out from the anchor (the item asked for, else the first shown one (the item after it
+        /// where that one was removed), else the focused one): toward the tail to the end of the area, then toward the head to its start.</summary>
         internal override void OnLayoutChildren(Recycler recycler)
         {
             if (childHelper == null || recycler == null)
@@ -441,7 +441,7 @@ namespace Tizen.TV.FLUX.Component
             {
                 ScrollableItem first = GetChildAt(0);
                 anchor = first != null
-                    ? new AnchorInfo { GroupIndex = first.GroupIndex, ItemIndex = first.ItemIndex, Coordinate = LogicalStart(first) }
+                    ? new AnchorInfo { GroupIndex = first.GroupIndex, ItemIndex = first.PendingRemove ? first.ItemIndex + 1 : first.ItemIndex, Coordinate = LogicalStart(first) }
                     : new AnchorInfo { GroupIndex = Math.Max(0, info.FocusGroupIndex), ItemIndex = Math.Max(0, info.FocusItemIndex), Coordinate = AxisPaddingStart };
                 if (first == null && (info.FocusGroupIndex > 0 || info.FocusItemIndex > 0))
                 {

@@ -138,6 +138,22 @@ namespace FrontEnd.Tests.NotificationApp
         }
 
         [Fact]
+        public void OkOnTheTopRowsCloseKeepsAFocusedRowAndDownAndOkActOnTheOthers()
+        {
+            string send = "appcontrol testtest=send";
+            string[] lines = Run(new[] { "wait 300", send, "wait 300", send, "wait 300", send, "wait 300", "appcontrol view=center", "wait 1200",
+                "Return", "wait 600", "tree", "Down", "wait 300", "Return", "wait 600", "tree", "exit" });
+
+            int two = Array.FindIndex(lines, l => l.Trim() == "TextBox HeaderTitle \"Notification (2)\"");
+            int one = Array.FindIndex(lines, l => l.Trim() == "TextBox HeaderTitle \"Notification (1)\"");
+            Assert.True(two > 0 && one > two);
+            Assert.Single(lines.Take(two), l => l.Trim() == "NotiCenterItem *");
+            Assert.Single(lines.Skip(two).Take(one - two), l => l.Trim() == "NotiCenterItem *");
+            Assert.Contains(lines.Skip(two), l => l.Trim() == "TextBox Title \"Test notification 2\"");
+            Assert.DoesNotContain(lines.Skip(two), l => l.Trim() == "TextBox Title \"Test notification 1\"");
+        }
+
+        [Fact]
         public void TheSettingPopupOpensOverTheCenterAtItsServiceAndBackGoesBackToTheCenter()
         {
             string[] lines = Run(new[] { "wait 300", "appcontrol view=center", "wait 1200", "appcontrol view=setting focus_to=Weather",
