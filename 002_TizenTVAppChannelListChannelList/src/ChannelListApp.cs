@@ -301,6 +301,7 @@ namespace Tizen.TV.App.ChannelList.ChannelList
             if (hasFavorites)
             {
                 CategoryCache.CurrentCategory = categoryViewModel.GetFirstFavoriteCategory();
+                categoryViewModel.LoadCategories();
                 channelViewModel.SetCategory(CategoryCache.CurrentCategory);
             }
             if (actionHandlerKey.HasValue)

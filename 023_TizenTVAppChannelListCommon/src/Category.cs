@@ -47,6 +47,16 @@ namespace Tizen.TV.App.ChannelList.Common
             return obj is Category c && c.id == id && c.subID == subID;
         }
 
+        public static bool operator ==(Category a, Category b)
+        {
+            return a is null ? b is null : a.Equals(b);
+        }
+
+        public static bool operator !=(Category a, Category b)
+        {
+            return !(a == b);
+        }
+
         public override int GetHashCode()
         {
             return ((int)id << 16) ^ subID;

@@ -176,6 +176,25 @@ namespace FrontEnd.Tests.ChannelList
         }
 
         [Fact]
+        public void LeftAfterTheFavouritesLaunchFocusesTheFavouritesListWithItsChannels()
+        {
+            string channels = WriteChannels();
+            try
+            {
+                string[] lines = Run(channels, new[] { "bixby_open=favoriteChList" }, "wait 300", "Left", "wait 600", "tree", "exit");
+
+                int focused = Array.FindIndex(lines, l => l.Trim().StartsWith("TextTileSingleLine") && l.EndsWith(" *"));
+                Assert.Contains(lines.Skip(focused).Where(l => l.Length < 2 || l[1] != '/').Take(12), l => l.Trim() == "TextBox MainText \"Favorites 1\"");
+                Assert.Contains(lines.Skip(focused), l => l.Trim() == "TextBox SubText1 \"Alpha One\"");
+                Assert.DoesNotContain(lines.Skip(focused), l => l.Trim() == "TextBox SubText1 \"Bravo Locked\"");
+            }
+            finally
+            {
+                File.Delete(channels);
+            }
+        }
+
+        [Fact]
         public void AGenreChosenOnItsCategoryListsTheChannelsOfThatGenreAndNoDeletedOne()
         {
             // The genres are stubs/native/broadcastapp-categories.txt's: 1 News, 2 Sports. 30 is deleted.
