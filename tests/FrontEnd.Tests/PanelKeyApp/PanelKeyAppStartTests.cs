@@ -130,6 +130,17 @@ namespace FrontEnd.Tests.PanelKeyApp
         }
 
         [Fact]
+        public void AHeldPanelKeyRepeatsTheFocusedItemUntilItsRelease()
+        {
+            string[] lines = Run(new[] { "wait 300", "XF86PanelEnter", "hold XF86PanelEnter 1500", "wait 100", "exit" }, "cmd=XF86PanelEnter");
+
+            Assert.Contains(lines, l => l.EndsWith("ChannelUp start continous input"));
+            Assert.Contains(lines, l => l.EndsWith("send key press " + Tizen.TV.Application.Window.KeyCode.KeyChannelUp));
+            Assert.Contains(lines, l => l.EndsWith("send key release " + Tizen.TV.Application.Window.KeyCode.KeyChannelUp));
+            Assert.DoesNotContain(lines, l => l.EndsWith(" clicked"));
+        }
+
+        [Fact]
         public void TheSourceItemSwitchesToTheNextSource()
         {
             var environment = new System.Collections.Generic.Dictionary<string, string>

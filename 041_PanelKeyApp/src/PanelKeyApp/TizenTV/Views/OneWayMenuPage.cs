@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using PanelKeyApp.Core.Infrastructures;
+using PanelKeyApp.Core.Shared;
 using PanelKeyApp.Core.ViewModels;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
@@ -10,17 +11,20 @@ namespace PanelKeyApp.TizenTV.Views
     /// <summary>
     /// The one-way menu page (OneWayMenuContentPage): the set's menu view (signage, Sero's with rotation, or the
     /// screen's) bound to OneWayMenuViewModel: a tile for each menu item with its text and the two hints. The panel key
-    /// pressed moves the focus to the next item; held (pressed again before its release) it selects the focused item,
-    /// a repeating item pressed until the release. OK on a tile (its Execute) selects it.
+    /// pressed moves the focus to the next item; held (not released within HoldInMS of its press) it selects the focused
+    /// item, a repeating item pressed until the release. OK on a tile (its Execute) selects it.
     /// </summary>
     public class OneWayMenuPage
     {
         private const string PanelKey = "XF86PanelEnter";
+        private const uint HoldInMS = 1000;
 
         private readonly ILogger _logger;
         private readonly ITimer _durationTimer;
         private readonly OneWayMenuViewModel _viewModel;
         private readonly List<ImageTileBottom> _tiles;
+        private readonly Timer _holdTimer = new Timer(HoldInMS);
+        private MenuItemId _pressedItem;
         private bool _pressed;
         private bool _held;
 
@@ -30,6 +34,7 @@ namespace PanelKeyApp.TizenTV.Views
         {
             _logger = logger;
             _durationTimer = durationTimer;
+            _holdTimer.Tick += OnHoldTimerTick;
             _viewModel = new OneWayMenuViewModel(logger, sysMgr, navi);
             if (sysMgr.IsSignage())
             {
@@ -82,22 +87,16 @@ namespace PanelKeyApp.TizenTV.Views
 
             if (e.Key.State == Key.StateType.Down)
             {
-                if (_pressed && !_held)
+                if (!_pressed)
                 {
-                    _held = true;
-                    if (_viewModel.CanRepeat(item))
-                    {
-                        _viewModel.OnContinousStart(item);
-                    }
-                    else
-                    {
-                        _viewModel.OnCommand(item);
-                    }
+                    _pressedItem = item;
+                    _holdTimer.Start();
                 }
                 _pressed = true;
             }
             else if (e.Key.State == Key.StateType.Up)
             {
+                _holdTimer.Stop();
                 if (_held)
                 {
                     _viewModel.OnLongRelease(item);
@@ -110,6 +109,20 @@ namespace PanelKeyApp.TizenTV.Views
                 _held = false;
             }
             return true;
+        }
+
+        private bool OnHoldTimerTick(object source, Timer.TickEventArgs e)
+        {
+            _held = true;
+            if (_viewModel.CanRepeat(_pressedItem))
+            {
+                _viewModel.OnContinousStart(_pressedItem);
+            }
+            else
+            {
+                _viewModel.OnCommand(_pressedItem);
+            }
+            return false;
         }
     }
 }
