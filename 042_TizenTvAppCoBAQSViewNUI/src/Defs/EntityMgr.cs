@@ -1,6 +1,8 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using Tizen.TV.Service.CoBA.BPI;
+using Tizen.TV.Service.CoBA.Core;
 
 namespace Tizen.Tv.App.CoBA.QSView.NUI
 {
@@ -39,7 +41,7 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
             EventMgr.Instance.EntityFocusedEvent += OnEntityFocused;
             EventMgr.Instance.EntityUnFocusedEvent += entity => entity?.OnUnfocused(entity.CurrentElement);
             EventMgr.Instance.EntitySelectedEvent += entity => entity?.OnSelected(entity.CurrentElement);
-            EventMgr.Instance.EntityMoveEvent += (entity, from, to) => { if (entity?.ID != null && parents.TryGetValue(entity.ID, out Entity layer)) layer?.OnMove(from, to); };
+            EventMgr.Instance.EntityMoveEvent += (entity, from, to) => { if (entity?.ID != null && parents.TryGetValue(entity.ID, out Entity layer) && layer is Component c) OnMove(c, entity, to); };
             EventMgr.Instance.UIShowEvent += OnUIShow;
             EventMgr.Instance.UIHideEvent += OnUIHide;
         }
@@ -150,6 +152,18 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
                 }
             }
             return -1;
+        }
+
+        /// <summary>A tile moved to place <paramref name="to"/> of the shown tiles goes to its layer's <c>OnMove</c> with
+        /// the places among all the layer's children (the hidden ones too): from its own, to before the shown tile
+        /// that then follows it (after the last).</summary>
+        private void OnMove(Component layer, Entity entity, int to)
+        {
+            List<string> children = layer.ChildAll().Select(child => child.ID).ToList();
+            int from = children.IndexOf(entity.ID);
+            children.RemoveAt(from);
+            List<EntityData> shown = DataGroups[ResourceDef.EditableGroup].FindAll(d => d.entity?.ID != entity.ID);
+            layer.OnMove(from, to < shown.Count ? children.IndexOf(shown[to].entity.ID) : children.IndexOf(shown[shown.Count - 1].entity.ID) + 1);
         }
 
         /// <summary>The quick settings are shown: so are the layers holding the tiles.</summary>

@@ -156,19 +156,20 @@ namespace FrontEnd.Tests.QSView
         }
 
         [Fact]
-        public void HoldingOkOnATileMovesItAndTheOrderIsKept()
+        public void HoldingOkOnATilePastTheFifthPlaceMovesItToThePlaceChosenAndTheOrderIsKept()
         {
             string runDir = RunFolder.Fresh();
 
-            (string _, string moved) = RunIn(runDir, null, "wait 2000", "Right", "Right", "hold Return 1500", "Right", "Return", "wait 300");
-            (string _, string restarted) = RunIn(runDir, null, "wait 2000", "Right", "Right");
+            (string _, string moved) = RunIn(runDir, null, "wait 2000", "Right", "Right", "Right", "Right", "Right", "Right", "hold Return 1500", "Left", "Left", "Return", "wait 300");
+            (string tree, string _) = RunIn(runDir, null, "wait 2000", "tree");
 
-            // The held OK started the move of the third tile (picture setup), the next place dropped it there.
+            // The held OK started the move of the seventh tile (caption), two places left dropped it fifth; the layer
+            // was told the places among all its children (the hidden tiles after sound mode too).
             Assert.Contains("[MOVEITEM] Start Move", moved);
-            Assert.Contains("MoveComponent from:2, to:3, id:s/setting.layer.picture_setup", moved);
-            // After the restart the third tile is picture mode: the order came from db/quicksetting/list.
-            string[] focused = restarted.Split('\n').Where(l => l.Contains("> OnFocused:") && l.Contains("[START]")).ToArray();
-            Assert.Contains("OnFocused:s/setting.layer.picturemode", focused[2]);
+            Assert.Contains("MoveComponent from:10, to:4, id:s/setting.layer.caption", moved);
+            // After the restart caption is the fifth tile: the order came from db/quicksetting/list.
+            string[] titles = tree.Split('\n').Where(l => l.Trim().StartsWith("TextBox \"")).ToArray();
+            Assert.Contains("\"Caption\"", titles[4]);
         }
 
         [Fact]
