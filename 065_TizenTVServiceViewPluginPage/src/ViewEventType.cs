@@ -95,7 +95,6 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         SendPerformanceTimeFromMovedToPerformed,
         SetDimView,
         SetFocusChange,
-        SetFocusToSystem,
         TILE_MULTIVIEW_SELECT,
         TilePageHided,
         TrySetFocus,

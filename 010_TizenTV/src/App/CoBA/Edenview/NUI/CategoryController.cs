@@ -166,7 +166,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 {
                     if (CurrentState.IsFocused(FocusType.Page))
                     {
-                        ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.SetFocus, null);
+                        ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_SET_FOCUS_TO_PAGE, null);
                         return true;
                     }
                 }
@@ -242,7 +242,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                                 DestroyFloatingPage();
                             }
 
-                            ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.SetFocus, SetFocusToPageType.Accelerator);
+                            ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_SET_FOCUS_TO_PAGE, SetFocusToPageType.Accelerator);
                             return true;
                         }
                     case "XF86Back":
@@ -251,7 +251,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                             {
                                 DestroyFloatingPage();
 
-                                ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.SetFocus, null);
+                                ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_SET_FOCUS_TO_PAGE, null);
                                 return true;
                             }
                             return false;
@@ -263,7 +263,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                                 DestroyFloatingPage();
                             }
 
-                            ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.SetFocusToSystem, GUIDef.SETTING_TILE_ID);
+                            ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_SET_FOCUS_TO_SIDEBAR, GUIDef.SETTING_TILE_ID);
                             return true;
                         }
                     case "XF86KeyQuickSetting":
@@ -309,7 +309,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             if (SystemProperty.Instance.UIDirection == UIDirection.RTL && key == "Right" ||
                 SystemProperty.Instance.UIDirection == UIDirection.LTR && key == "Left")
             {
-                ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.SetFocusToSystem, null);
+                ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_SET_FOCUS_TO_SIDEBAR, null);
             }
 
             return true;
@@ -372,12 +372,12 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 {
                     if (string.IsNullOrEmpty(GUIDef.NEXT_FOCUS_ID))
                     {
-                        ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.SetFocus, isDefaultPage);
+                        ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_SET_FOCUS_TO_PAGE, isDefaultPage);
                     }
                     else
                     {
                         FSLogger.InfoC("GUIDef.NEXT_FOCUS_ID: %s1", GUIDef.NEXT_FOCUS_ID );
-                        ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.SetFocus, new ViewEventArgs(false, GUIDef.NEXT_FOCUS_ID));
+                        ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_SET_FOCUS_TO_PAGE, new ViewEventArgs(false, GUIDef.NEXT_FOCUS_ID));
                         // NEXT_FOCUS_ID is a one-shot request, cleared so the next page load uses
                         // the default focus again.
                         GUIDef.NEXT_FOCUS_ID = null;
@@ -401,12 +401,12 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.DefaultSelectedComponent, currentPage?.GetParentTile()?.ID);
                     if (!GUIDef.CATEGORY_TAB_MODE)
                     {
-                        ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.SetFocus, true);
+                        ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_SET_FOCUS_TO_PAGE, true);
                     }
                 }
                 else
                 {
-                    ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.SetFocusToSystem, null);
+                    ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_SET_FOCUS_TO_SIDEBAR, null);
                 }
                 return false;
             }
@@ -646,7 +646,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 {
                     if (!GUIDef.CATEGORY_TAB_MODE)
                     {
-                        ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.SetFocus, null);
+                        ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_SET_FOCUS_TO_PAGE, null);
                     }
                 }
             }
@@ -816,7 +816,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     {
                         if (!GUIDef.CATEGORY_TAB_MODE)
                         {
-                            ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.SetFocus, true);
+                            ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_SET_FOCUS_TO_PAGE, true);
                         }
                     }
                 }
@@ -870,7 +870,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             {
                 if (!floatingPage?.SetFocus(false, null, true) ?? false)
                 {
-                    ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.SetFocusToSystem, null);
+                    ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_SET_FOCUS_TO_SIDEBAR, null);
                     return false;
                 }
                 return true;
@@ -878,7 +878,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             // A null focusLayer means default focus, and that is passed as the first argument.
             if (!(currentPage?.SetFocus(focusLayer == null, focusLayer, withAni) ?? false))
             {
-                ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.SetFocusToSystem, null);
+                ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_SET_FOCUS_TO_SIDEBAR, null);
                 return false;
             }
             return true;
