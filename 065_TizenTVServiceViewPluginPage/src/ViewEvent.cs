@@ -63,7 +63,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 {
                     foreach (IViewListener listener in listListener)
                     {
-                        ret = listener.OnViewEvent(e, args);
+                        ret = listener.OnViewEvent(e, args ?? new ViewEventArgs(null));
                         // The first listener to return true consumes the event and later listeners
                         // never see it.
                         if (ret == true)
