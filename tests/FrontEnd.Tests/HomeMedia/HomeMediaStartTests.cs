@@ -218,6 +218,7 @@ namespace FrontEnd.Tests.HomeMedia
             start.Environment["TV_PACKAGES_DIR"] = packages;
             start.Environment["TV_APP_ID"] = appId;
             start.Environment["WAS_APPS_FILE"] = apps;
+            start.Environment["VCONF_INI"] = Path.Combine(run, "vconf.ini");
             start.ArgumentList.Add("exec");
             start.ArgumentList.Add(ProgramPath(program, dll));
             foreach (string arg in args)
@@ -243,7 +244,7 @@ namespace FrontEnd.Tests.HomeMedia
         }
 
         [Fact]
-        public void AnInstalledAppAddedToTheRunningMediaHomeIsWrittenToItsLauncherOnceTheHomeUIAnswersItsPageRequest()
+        public void AnInstalledAppAddedToTheRunningMediaHomeIsWrittenToItsLauncherOnceTheHomeUIAnswersItsPageRequestAndTheHomeUIFocusesIt()
         {
             // The three home programs run on one run folder, as after a boot; the media home is then sent an app to add
             // (as the sidebar's add-to-home launches it), an app of the downloadable apps' database.
@@ -268,6 +269,10 @@ namespace FrontEnd.Tests.HomeMedia
             File.WriteAllText(apps, "3201700000042\tweb.mytube\tMy Tube\t3.1.0\tMyTube\tmytube\n");
             string packages = Packages("com.quavilor.tv.home.media", "com.quavilor.tv.home.sidebar");
             string run = RunFolder.Fresh();
+            // The settings seed with the disclaimer agreed: 034 writes its tabs and their rows.
+            Directory.CreateDirectory(run);
+            File.WriteAllText(Path.Combine(run, "vconf.ini"), File.ReadAllText(Path.Combine(Path.GetDirectoryName(ProgramPath("010_TizenTV", "Tizen.Tv.App.CoBA.Edenview.NUI.dll")), "vconf.ini"))
+                + "\ndb/homedatacontrol/disclaimeragrees={\"tnc\":\"TRUE\",\"pp\":\"TRUE\"}\n");
             var log = new System.Collections.Concurrent.ConcurrentQueue<string>();
             var ignored = new System.Collections.Concurrent.ConcurrentQueue<string>();
             var added = new System.Threading.ManualResetEventSlim();
@@ -275,6 +280,9 @@ namespace FrontEnd.Tests.HomeMedia
             var page = new System.Threading.ManualResetEventSlim();
             var ready = new System.Threading.ManualResetEventSlim();
             var shown = new System.Threading.ManualResetEventSlim();
+            var drawn = new System.Threading.ManualResetEventSlim();
+            var moved = new System.Threading.ManualResetEventSlim();
+            var tree = new System.Collections.Concurrent.ConcurrentQueue<string>();
             var programs = new List<Process>();
             try
             {
@@ -285,13 +293,33 @@ namespace FrontEnd.Tests.HomeMedia
                 programs.Add(Start("010_TizenTV", "Tizen.Tv.App.CoBA.Edenview.NUI.dll", "com.quavilor.tv.csfs", run, packages, apps, ignored, "VPTabMediaPage.cs: Alloc", page, "entry_point=booting", "__TVCONTEXT_PREV_APP__=com.quavilor.tv.home.sidebar"));
                 page.Wait(90000);
                 log.Clear();
+                programs[2].OutputDataReceived += (s, e) =>
+                {
+                    if (e.Data != null)
+                    {
+                        tree.Enqueue(e.Data);
+                        if (e.Data.StartsWith("FSRootLayout categoryRootLayout"))
+                        {
+                            drawn.Set();
+                        }
+                    }
+                };
                 programs[2].ErrorDataReceived += (s, e) =>
                 {
                     if (e.Data != null && e.Data.Contains("AddEntity d/webapp@3201700000042"))
                     {
                         shown.Set();
                     }
+                    // The home UI's move of the focus onto the new tile, the media home's request after the add.
+                    if (e.Data != null && e.Data.Contains("TryRequesetMove") && e.Data.EndsWith("> RequsetMove"))
+                    {
+                        moved.Set();
+                    }
                 };
+                // Added while the home UI shows the media page (its rows drawn).
+                programs[2].StandardInput.WriteLine("wait 5000");
+                programs[2].StandardInput.WriteLine("tree");
+                drawn.Wait(30000);
                 programs[0].ErrorDataReceived += (s, e) =>
                 {
                     if (e.Data != null && e.Data.Contains("AddItem ID:d/webapp@3201700000042"))
@@ -303,6 +331,11 @@ namespace FrontEnd.Tests.HomeMedia
                 // The add waits for the home UI's answer to its page request (RESPONSE_LOAD_PAGE).
                 added.Wait(60000);
                 shown.Wait(30000);
+                // The move is retried on the home UI's timers, which run during a wait.
+                programs[2].StandardInput.WriteLine("wait 5000");
+                moved.Wait(30000);
+                tree.Clear();
+                programs[2].StandardInput.WriteLine("tree");
                 foreach (Process program in programs)
                 {
                     program.StandardInput.WriteLine("exit");
@@ -325,8 +358,11 @@ namespace FrontEnd.Tests.HomeMedia
                 Directory.Delete(run, true);
             }
             Assert.True(added.IsSet, string.Join("\n", log.Where(l => l.Contains("webapp@") || l.Contains("RESPONSE_LOAD_PAGE") || l.Contains("RequestLoadPage")).Take(40)));
-            // The home UI hears of the new tile from the media home.
+            // The home UI hears of the new tile from the media home and moves the focus onto it: a row of its page
+            // holds the focus after.
             Assert.True(shown.IsSet);
+            Assert.True(moved.IsSet);
+            Assert.Contains(tree, l => l.Trim().StartsWith("FSNList [LayerView_") && l.EndsWith(" *"));
 
             SQLitePCL.raw.SetProvider(new SQLitePCL.SQLite3Provider_sqlite3());
             using (var db = new SqliteConnection("Data Source=" + Path.Combine(Trusted, "sqlite.db") + ";Mode=ReadOnly;Pooling=False"))

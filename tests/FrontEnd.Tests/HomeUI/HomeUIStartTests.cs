@@ -234,6 +234,17 @@ namespace FrontEnd.Tests.HomeUI
             Assert.Single(all.Split('\n'), l => l.Contains("SendOnSelected ComponentID: d/topbanner.setup"));
         }
 
+        [Fact]
+        public void LeftOnThePagesFirstTileGivesTheFocusBackToTheSidebar()
+        {
+            var (_, tree) = RunHome("[d/topbanner.setup][TopBannerImageView]", "wait 2000", "Right", "wait 500", "Left", "wait 500", "tree");
+
+            // Left toward the sidebar leaves the page's banner list for the sidebar's category.
+            string shown = tree.Split("FSRootLayout categoryRootLayout")[1];
+            Assert.Contains("CategoryTileView *", shown);
+            Assert.DoesNotContain("bannerlist *", shown);
+        }
+
         // A program of the homes started on the shared run folder with its app id, each log line handed to the action.
         private static Process Start(string folder, string dll, string appId, string run, string packages, Action<string> line, params string[] args)
         {
