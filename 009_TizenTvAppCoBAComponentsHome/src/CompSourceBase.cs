@@ -46,8 +46,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             // IsDuplicatedChild check for null before use.
             alm = new AppListManager(null);
 
-            // A null sourceInfo is ignored here, so SourceInfo stays null and DoSourceChange will
-            // later throw.
+            // A null sourceInfo is ignored here, so SourceInfo stays null.
             UpdateSourceInfo(sourceInfo);
 
             if (this.IsDuplicated() && !this.IsOriginalComponent())

@@ -22,6 +22,8 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         public CompSourceTV(Component parent, string instanceId) : 
             base(parent, CLASS_ID, instanceId)
         {
+            SourceManager.GetInstance().GetSourceInfo(instanceId, out SourceInfo sourceInfo);
+            UpdateSourceInfo(sourceInfo);
             tvType = Singleton<TVTypeManager>.GetInstance().TVType;
 
             Singleton<TVTypeManager>.GetInstance().AddTypeUpdatedChangedEventHandler(OnTVTypeUpdated);
