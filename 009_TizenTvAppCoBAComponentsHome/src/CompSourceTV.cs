@@ -112,6 +112,13 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             base.RegisterEvent();
         }
 
+        public override void DoSourceChange()
+        {
+            // The TV viewer's switch takes the source's title and icon, as the other source tiles give theirs.
+            ResourceSource.GetResourceInfoWithFullPath(ResourceSource.ComponentType.SourcePreview, SourceInfo.SourceType.ToString(), out var result);
+            CompSourceCommon.ChangeSource(InstanceID, new Tuple<string, string>(result.Item1, result.Item2), (CurrentElement as CompSourceElementBase)?.prefixTitle, IsSupportMSLayer);
+        }
+
         private void OnTVTypeUpdated (TVTypeUpdatedEventArgs args)
         {
             FSLogger.InfoC($@"[{args.typeBeforeChange}:{args.typeAfterChange}]");
