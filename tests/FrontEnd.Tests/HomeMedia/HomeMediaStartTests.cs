@@ -266,7 +266,7 @@ namespace FrontEnd.Tests.HomeMedia
             File.WriteAllText("/run/.wm_ready", "");
             string apps = Path.Combine(Path.GetTempPath(), "tv-apps-" + Guid.NewGuid().ToString("N") + ".tsv");
             File.WriteAllText(apps, "3201700000042\tweb.mytube\tMy Tube\t3.1.0\tMyTube\tmytube\n");
-            string packages = Packages("com.quavilor.tv.home.media", "com.quavilor.tv.home.sidebar");
+            string packages = Packages("com.quavilor.tv.home.media");
             string run = RunFolder.Fresh();
             var log = new System.Collections.Concurrent.ConcurrentQueue<string>();
             var ignored = new System.Collections.Concurrent.ConcurrentQueue<string>();

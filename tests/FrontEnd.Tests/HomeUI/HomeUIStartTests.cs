@@ -268,7 +268,7 @@ namespace FrontEnd.Tests.HomeUI
                 File.Delete(file);
             }
             File.WriteAllText("/run/.wm_ready", "");
-            string packages = HomeMedia.HomeMediaStartTests.Packages("com.quavilor.tv.home.media", "com.quavilor.tv.home.sidebar");
+            string packages = HomeMedia.HomeMediaStartTests.Packages("com.quavilor.tv.home.media");
             string run = RunFolder.Fresh();
             // The settings seed with the disclaimer agreed: 034 writes its tabs (d/tabs) and their rows.
             Directory.CreateDirectory(run);
@@ -327,6 +327,77 @@ namespace FrontEnd.Tests.HomeUI
             // Shown again by the Smart Hub key after the hide: the sidebar and its focused category.
             Assert.Contains("FSRootLayout sidebarRootLayout", trees[3]);
             Assert.Contains("CategoryTileView *", trees[3]);
+        }
+
+        [Fact]
+        public void ReturnOnTheSystemPagesTVTileMakesTheSidebarHomeSetTheTVSourceAndLaunchTheViewerOnce()
+        {
+            foreach (string trusted in new[] { "/home/owner/apps_rw/com.quavilor.tv.home.media/shared/trusted", "/home/owner/apps_rw/com.quavilor.tv.home.sidebar/shared/trusted" })
+            {
+                Directory.CreateDirectory(trusted);
+                File.Delete(Path.Combine(trusted, "sqlite.db"));
+                File.Delete(Path.Combine(trusted, "db_ready"));
+            }
+            File.Delete("/tmp/firstscreen_done");
+            Directory.CreateDirectory("/run/user/5001");
+            File.WriteAllText("/run/user/5001/source_service_ready", "");
+            File.WriteAllText("/run/.amd_ready", "");
+            File.WriteAllText("/run/.wm_ready", "");
+            // The build's packages (the sidebar home's own among them) and the TV's viewer app; the source list is the build's (TV, HDMI1).
+            string packages = HomeMedia.HomeMediaStartTests.Packages("org.tizen.tv-viewer");
+            string run = RunFolder.Fresh();
+            Directory.CreateDirectory(run);
+            File.Copy(Path.Combine(Path.GetDirectoryName(ProgramPath()), "vconf.ini"), Path.Combine(run, "vconf.ini"));
+            var sidebarLog = new System.Collections.Concurrent.ConcurrentQueue<string>();
+            var rows = new System.Threading.ManualResetEventSlim();
+            var ready = new System.Threading.ManualResetEventSlim();
+            var page = new System.Threading.ManualResetEventSlim();
+            var launched = new System.Threading.ManualResetEventSlim();
+            var programs = new List<Process>();
+            try
+            {
+                programs.Add(Start("034_ComQuavilorTVHomeMedia", "Com.Quavilor.TV.Home.Media.dll", "com.quavilor.tv.home.media", run, packages, l => { if (l.Contains("db_ready(138) > {0} is generated")) rows.Set(); }));
+                programs.Add(Start("035_ComQuavilorTVHomeSidebar", "Com.Quavilor.TV.Home.Sidebar.dll", "com.quavilor.tv.home.sidebar", run, packages, l =>
+                {
+                    sidebarLog.Enqueue(l);
+                    if (l.Contains("Create SourceAppManager END")) ready.Set();
+                    if (l.Contains("launch request: app org.tizen.tv-viewer")) launched.Set();
+                }));
+                ready.Wait(90000);
+                rows.Wait(90000);
+                programs.Add(Start("010_TizenTV", "Tizen.Tv.App.CoBA.Edenview.NUI.dll", "com.quavilor.tv.csfs", run, packages, l => { if (l.Contains("VPTabMediaPage.cs: Alloc")) page.Set(); },
+                    "entry_point=booting", "__TVCONTEXT_PREV_APP__=com.quavilor.tv.home.sidebar"));
+                page.Wait(90000);
+                // Down opens the connected devices' system page, Right goes onto its source tiles (the TV first), Return selects it.
+                foreach (string line in new[] { "wait 5000", "Down", "wait 1500", "Right", "wait 1000", "Return" })
+                {
+                    programs[2].StandardInput.WriteLine(line);
+                }
+                launched.Wait(30000);
+                programs[2].StandardInput.WriteLine("wait 2000");
+                programs[2].StandardInput.WriteLine("exit");
+                programs[2].WaitForExit(10000);
+            }
+            finally
+            {
+                foreach (Process program in programs)
+                {
+                    if (!program.HasExited)
+                    {
+                        program.Kill();
+                    }
+                    program.WaitForExit();
+                    program.Dispose();
+                }
+                Directory.Delete(packages, true);
+                Directory.Delete(run, true);
+            }
+
+            string[] log = sidebarLog.ToArray();
+            Assert.Contains(log, l => l.Contains("[s/source.layer.tv@TV] OnSelected!!!"));
+            Assert.DoesNotContain(log, l => l.Contains("Invalid Source Info"));
+            Assert.Contains(log, l => l.Contains("SetSource[TV], ret[1]"));
+            Assert.Single(log, l => l.Contains("launch request: app org.tizen.tv-viewer") && l.Contains("change_source=0 "));
         }
     }
 }
