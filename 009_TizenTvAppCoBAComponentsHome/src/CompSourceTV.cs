@@ -22,6 +22,8 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         public CompSourceTV(Component parent, string instanceId) : 
             base(parent, CLASS_ID, instanceId)
         {
+            SourceManager.GetInstance().GetSourceInfo(instanceId, out SourceInfo sourceInfo);
+            UpdateSourceInfo(sourceInfo);
             tvType = Singleton<TVTypeManager>.GetInstance().TVType;
 
             Singleton<TVTypeManager>.GetInstance().AddTypeUpdatedChangedEventHandler(OnTVTypeUpdated);
@@ -108,6 +110,13 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         public override void RegisterEvent()
         {
             base.RegisterEvent();
+        }
+
+        public override void DoSourceChange()
+        {
+            // The TV viewer's switch takes the source's title and icon, as the other source tiles give theirs.
+            ResourceSource.GetResourceInfoWithFullPath(ResourceSource.ComponentType.SourcePreview, SourceInfo.SourceType.ToString(), out var result);
+            CompSourceCommon.ChangeSource(InstanceID, new Tuple<string, string>(result.Item1, result.Item2), (CurrentElement as CompSourceElementBase)?.prefixTitle, IsSupportMSLayer);
         }
 
         private void OnTVTypeUpdated (TVTypeUpdatedEventArgs args)

@@ -267,7 +267,7 @@ namespace FrontEnd.Tests.HomeMedia
             File.WriteAllText("/run/.wm_ready", "");
             string apps = Path.Combine(Path.GetTempPath(), "tv-apps-" + Guid.NewGuid().ToString("N") + ".tsv");
             File.WriteAllText(apps, "3201700000042\tweb.mytube\tMy Tube\t3.1.0\tMyTube\tmytube\n");
-            string packages = Packages("com.quavilor.tv.home.media", "com.quavilor.tv.home.sidebar");
+            string packages = Packages("com.quavilor.tv.home.media");
             string run = RunFolder.Fresh();
             // The settings seed with the disclaimer agreed: 034 writes its tabs and their rows.
             Directory.CreateDirectory(run);
