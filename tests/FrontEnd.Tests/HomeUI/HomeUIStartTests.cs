@@ -69,6 +69,7 @@ namespace FrontEnd.Tests.HomeUI
         public void StartedWithTheSidebarHomeItsRequestsReachTheSidebarsService()
         {
             File.WriteAllText("/run/.wm_ready", "");
+            Directory.CreateDirectory("/home/owner/apps_rw/com.quavilor.tv.home.sidebar/shared/trusted");
             // Both programs share a run folder of their own: the ports' sockets and the settings store.
             string run = Path.Combine(Path.GetTempPath(), "tv-run-" + Guid.NewGuid().ToString("N"));
             var sidebarLog = new System.Collections.Concurrent.ConcurrentQueue<string>();
