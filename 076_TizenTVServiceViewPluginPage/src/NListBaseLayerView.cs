@@ -215,7 +215,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                             ListFocusLost(); // Case of no data, focus lost
                     }
                     break;
-                case ListEventType.ItemFocusLost: //Lost
+                case ListEventType.FocusMoveOut: //Lost
                     if (this.Focused == true)
                     {
                         ListFocusLost();
@@ -229,7 +229,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                     break;
                 // GainedFocus arrives before FocusedItemChanged, so Focused must already be true
                 // when that event checks this.Focused.
-                case ListEventType.ItemFocusGained://GainedFocus, happens before FocusedItemChanged
+                case ListEventType.FocusMoveIn://GainedFocus, happens before FocusedItemChanged
                     // Any real focus gain clears the dummy marker, so a later blur is not mistaken
                     // for a dummy-focus return.
                     dummyFocus = false;

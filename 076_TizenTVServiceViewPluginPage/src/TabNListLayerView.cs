@@ -218,7 +218,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 ItemClick(e.GroupIndex, e.ItemIndex);
                 // After a click, focus goes to the controllable list of the page, not back to the
                 // tab row.
-                ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.FocusChanged, new ViewEventArgs(SetFocusToPageType.ControllableList, true));
+                ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_SET_FOCUS_TO_PAGE, new ViewEventArgs(SetFocusToPageType.Default, true));
             }
             else if (e.Type == "Execute")
             {

@@ -1,4 +1,4 @@
-// Stand-in for the TV platform's cursor manager (Tizen.TV.Application.Window.CursorMgrUtilExtension): the last input device, a keypad until another is told; no pointer here.
+// Stand-in for the TV platform's cursor manager (Tizen.TV.Application.Window.CursorMgrUtilExtension): the last input device, the remote (the headless TV's keys are its remote's) until another is told; no pointer here.
 using System;
 
 namespace Tizen.TV.Application.Window
@@ -32,6 +32,6 @@ namespace Tizen.TV.Application.Window
         /// <summary>Raised with the pointer's new state (0 hidden) when it changes; no pointer here.</summary>
         public event Action<int> PointerStateChange;
 
-        public DevClass CursorManagerGetLastInputDevice() => DevClass.Key;
+        public DevClass CursorManagerGetLastInputDevice() => DevClass.Remote;
     }
 }
