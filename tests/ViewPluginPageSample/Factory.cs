@@ -31,25 +31,39 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
         public override void CreateView(FluxView myView)
         {
-            MainView = new SampleView(myView, RootTile.ID);
+            MainView = new SampleView(myView, RootTile);
         }
     }
 
-    /// <summary>The sample page's view: shown and hidden with the page, focused on a default focus request.</summary>
+    /// <summary>The sample page's view: shown and hidden with the page (a shown page has ended loading), focused on a
+    /// default focus request; a Return on it selects its root tile.</summary>
     public sealed class SampleView : PageViewBase
     {
         private readonly View view;
 
-        public SampleView(View parent, string name)
+        public SampleView(View parent, Tile root)
         {
-            view = new View { Name = name };
+            view = new View { Name = root.ID, Focusable = true };
+            view.KeyEvent += (s, e) =>
+            {
+                if (e.Key.State != Tizen.NUI.Key.StateType.Down || e.Key.KeyPressedName != "Return")
+                {
+                    return false;
+                }
+                root.Selected?.Invoke();
+                return true;
+            };
             parent.Add(view);
         }
 
-        public override void OnShow(bool withAni) => view.Show();
+        public override void OnShow(bool withAni)
+        {
+            view.Show();
+            CurrentState.PageLoadingCompletedInvoke();
+        }
 
         public override void OnHide() => view.Hide();
 
-        public override bool SetFocus(bool defaultFocus, Tile curr, bool withAni) => defaultFocus;
+        public override bool SetFocus(bool defaultFocus, Tile curr, bool withAni) => defaultFocus && Tizen.NUI.FocusManager.Instance.SetCurrentFocusView(view);
     }
 }
