@@ -328,5 +328,79 @@ namespace FrontEnd.Tests.HomeUI
             Assert.Contains("FSRootLayout sidebarRootLayout", trees[3]);
             Assert.Contains("CategoryTileView *", trees[3]);
         }
+
+        [Fact]
+        public void ReturnOnTheLiveTabMovesTheFocusIntoItsRowsWithTheEpgTile()
+        {
+            string media = "/home/owner/apps_rw/com.quavilor.tv.home.media/shared/trusted";
+            string sidebar = "/home/owner/apps_rw/com.quavilor.tv.home.sidebar/shared/trusted";
+            Directory.CreateDirectory(media);
+            Directory.CreateDirectory(sidebar);
+            // No channel cache of an earlier run: the live tab's On Now row has no tile, its EPG row comes first.
+            string data = "/home/owner/apps_rw/com.quavilor.tv.home.media/data";
+            foreach (string file in new[] { Path.Combine(media, "sqlite.db"), Path.Combine(media, "db_ready"), Path.Combine(sidebar, "sqlite.db"), "/tmp/firstscreen_done" }
+                .Concat(Directory.Exists(data) ? Directory.GetFiles(data, ".tvserviceCache*") : new string[0]))
+            {
+                File.Delete(file);
+            }
+            File.WriteAllText("/run/.amd_ready", "");
+            File.WriteAllText("/run/.wm_ready", "");
+            string packages = HomeMedia.HomeMediaStartTests.Packages("com.quavilor.tv.home.media", "com.quavilor.tv.home.sidebar");
+            string run = RunFolder.Fresh();
+            // The disclaimer agreed and a tab list with the live tab: 034 writes the home and live tabs and their rows.
+            Directory.CreateDirectory(run);
+            File.WriteAllText(Path.Combine(run, "vconf.ini"), File.ReadAllText(Path.Combine(Path.GetDirectoryName(ProgramPath()), "vconf.ini"))
+                .Replace("db/home/tab/list={}", "db/home/tab/list={\"d/home.tab\":\"Home\",\"d/live.tab\":\"Live\"}")
+                + "\ndb/homedatacontrol/disclaimeragrees={\"tnc\":\"TRUE\",\"pp\":\"TRUE\"}\n");
+            var rows = new System.Threading.ManualResetEventSlim();
+            var ready = new System.Threading.ManualResetEventSlim();
+            var page = new System.Threading.ManualResetEventSlim();
+            var ended = new System.Threading.ManualResetEventSlim();
+            var tree = new System.Collections.Concurrent.ConcurrentQueue<string>();
+            var programs = new List<Process>();
+            try
+            {
+                programs.Add(Start("034_ComQuavilorTVHomeMedia", "Com.Quavilor.TV.Home.Media.dll", "com.quavilor.tv.home.media", run, packages, l => { if (l.Contains("db_ready(138) > {0} is generated")) rows.Set(); }));
+                programs.Add(Start("035_ComQuavilorTVHomeSidebar", "Com.Quavilor.TV.Home.Sidebar.dll", "com.quavilor.tv.home.sidebar", run, packages, l => { if (l.Contains("Create SourceAppManager END")) ready.Set(); }));
+                ready.Wait(90000);
+                rows.Wait(90000);
+                programs.Add(Start("010_TizenTV", "Tizen.Tv.App.CoBA.Edenview.NUI.dll", "com.quavilor.tv.csfs", run, packages, l =>
+                {
+                    tree.Enqueue(l);
+                    if (l.Contains("ClassID:VPEPG")) page.Set();
+                    if (l.Contains("> Terminated Tizen.Tv.App.CoBA.Edenview.NUI")) ended.Set();
+                }, "entry_point=booting", "__TVCONTEXT_PREV_APP__=com.quavilor.tv.home.sidebar"));
+                // Once the live tab's EPG tile is made (its rows come after the home tab's): Right into the page (the tab row),
+                // Right onto the live tab, Return into its rows (its first, the EPG row).
+                page.Wait(120000);
+                foreach (string line in new[] { "wait 3000", "Right", "wait 500", "Right", "wait 1000", "Return", "wait 3000", "tree", "exit" })
+                {
+                    programs[2].StandardInput.WriteLine(line);
+                }
+                ended.Wait(90000);
+            }
+            finally
+            {
+                foreach (Process program in programs)
+                {
+                    if (!program.HasExited)
+                    {
+                        program.Kill();
+                    }
+                    program.WaitForExit();
+                    program.Dispose();
+                }
+                Directory.Delete(packages, true);
+                Directory.Delete(run, true);
+            }
+
+            // The focused row is the live tab's row with 074's EPG tile.
+            string[] lines = string.Join("\n", tree).Split("FSRootLayout categoryRootLayout")[1].Split('\n');
+            int focused = Array.FindIndex(lines, l => l.EndsWith(" *"));
+            Assert.True(focused >= 0, "no focused view in the page");
+            int depth = lines[focused].Length - lines[focused].TrimStart().Length;
+            var row = lines.Skip(focused + 1).TakeWhile(l => l.Length - l.TrimStart().Length > depth);
+            Assert.True(row.Any(l => l.Contains("EPGTileCard")), lines[focused] + string.Join("\n", tree.Where(l => l.Contains("TabFocusChanged[") || l.Contains("found layer"))));
+        }
     }
 }
