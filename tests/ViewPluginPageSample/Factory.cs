@@ -64,6 +64,13 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
         public override void OnHide() => view.Hide();
 
-        public override bool SetFocus(bool defaultFocus, Tile curr, bool withAni) => defaultFocus && Tizen.NUI.FocusManager.Instance.SetCurrentFocusView(view);
+        public override bool SetFocus(bool defaultFocus, Tile curr, bool withAni)
+        {
+            if (defaultFocus)
+            {
+                Tizen.NUI.FocusManager.Instance.SetCurrentFocusView(view);
+            }
+            return defaultFocus;
+        }
     }
 }
