@@ -268,8 +268,9 @@ namespace FrontEnd.Tests.HomeUI
             return process;
         }
 
-        [Fact]
-        public void OnTheMediaHomesRowsDownReachesThePagesSecondRowAndTheSmartHubKeyShowsTheSidebarAgainAfterAHide()
+        // 034 and 035 started on one run folder (the disclaimer agreed, the tab list given), then 010 once they have
+        // written the rows; once 010 logs pageLine it gets the keys and an exit. 035's lines go to sidebarLine; 010's are returned.
+        private static string[] RunHomes(string tabs, string pageLine, Action<string> sidebarLine, string[] keys, params string[] packagesAdded)
         {
             string media = "/home/owner/apps_rw/com.quavilor.tv.home.media/shared/trusted";
             string sidebar = "/home/owner/apps_rw/com.quavilor.tv.home.sidebar/shared/trusted";
@@ -279,35 +280,40 @@ namespace FrontEnd.Tests.HomeUI
             {
                 File.Delete(file);
             }
+            Directory.CreateDirectory("/run/user/5001");
+            File.WriteAllText("/run/user/5001/source_service_ready", "");
+            File.WriteAllText("/run/.amd_ready", "");
             File.WriteAllText("/run/.wm_ready", "");
-            string packages = HomeMedia.HomeMediaStartTests.Packages("com.quavilor.tv.home.media");
+            string packages = HomeMedia.HomeMediaStartTests.Packages(packagesAdded);
             string run = RunFolder.Fresh();
             // The settings seed with the disclaimer agreed: 034 writes its tabs (d/tabs) and their rows.
             Directory.CreateDirectory(run);
             File.WriteAllText(Path.Combine(run, "vconf.ini"), File.ReadAllText(Path.Combine(Path.GetDirectoryName(ProgramPath()), "vconf.ini"))
-                + "\ndb/homedatacontrol/disclaimeragrees={\"tnc\":\"TRUE\",\"pp\":\"TRUE\"}\n");
+                .Replace("db/home/tab/list={}", "db/home/tab/list=" + tabs) + "\ndb/homedatacontrol/disclaimeragrees={\"tnc\":\"TRUE\",\"pp\":\"TRUE\"}\n");
             var rows = new System.Threading.ManualResetEventSlim();
             var ready = new System.Threading.ManualResetEventSlim();
             var page = new System.Threading.ManualResetEventSlim();
             var ended = new System.Threading.ManualResetEventSlim();
-            var tree = new System.Collections.Concurrent.ConcurrentQueue<string>();
+            var log = new System.Collections.Concurrent.ConcurrentQueue<string>();
             var programs = new List<Process>();
             try
             {
                 programs.Add(Start("034_ComQuavilorTVHomeMedia", "Com.Quavilor.TV.Home.Media.dll", "com.quavilor.tv.home.media", run, packages, l => { if (l.Contains("db_ready(138) > {0} is generated")) rows.Set(); }));
-                programs.Add(Start("035_ComQuavilorTVHomeSidebar", "Com.Quavilor.TV.Home.Sidebar.dll", "com.quavilor.tv.home.sidebar", run, packages, l => { if (l.Contains("Create SourceAppManager END")) ready.Set(); }));
+                programs.Add(Start("035_ComQuavilorTVHomeSidebar", "Com.Quavilor.TV.Home.Sidebar.dll", "com.quavilor.tv.home.sidebar", run, packages, l =>
+                {
+                    sidebarLine(l);
+                    if (l.Contains("Create SourceAppManager END")) ready.Set();
+                }));
                 ready.Wait(90000);
                 rows.Wait(90000);
                 programs.Add(Start("010_TizenTV", "Tizen.Tv.App.CoBA.Edenview.NUI.dll", "com.quavilor.tv.csfs", run, packages, l =>
                 {
-                    tree.Enqueue(l);
-                    if (l.Contains("VPTabMediaPage.cs: Alloc")) page.Set();
+                    log.Enqueue(l);
+                    if (l.Contains(pageLine)) page.Set();
                     if (l.Contains("> Terminated Tizen.Tv.App.CoBA.Edenview.NUI")) ended.Set();
                 }, "entry_point=booting", "__TVCONTEXT_PREV_APP__=com.quavilor.tv.home.sidebar"));
-                page.Wait(90000);
-                foreach (string line in new[] { "wait 5000", "Right", "wait 500", "tree", "Down", "wait 500", "tree",
-                    "appcontrol pause=homekey __TVCONTEXT_PREV_APP__=org.tizen.tv-viewer", "wait 1000",
-                    "appcontrol entry_point=smarthub_key __TVCONTEXT_PREV_APP__=org.tizen.tv-viewer", "wait 2000", "tree", "exit" })
+                page.Wait(120000);
+                foreach (string line in keys.Append("exit"))
                 {
                     programs[2].StandardInput.WriteLine(line);
                 }
@@ -327,8 +333,17 @@ namespace FrontEnd.Tests.HomeUI
                 Directory.Delete(packages, true);
                 Directory.Delete(run, true);
             }
+            return log.ToArray();
+        }
 
-            string[] trees = string.Join("\n", tree).Split("FSRootLayout categoryRootLayout");
+        [Fact]
+        public void OnTheMediaHomesRowsDownReachesThePagesSecondRowAndTheSmartHubKeyShowsTheSidebarAgainAfterAHide()
+        {
+            string[] log = RunHomes("{}", "VPTabMediaPage.cs: Alloc", l => { }, new[] { "wait 5000", "Right", "wait 500", "tree", "Down", "wait 500", "tree",
+                "appcontrol pause=homekey __TVCONTEXT_PREV_APP__=org.tizen.tv-viewer", "wait 1000",
+                "appcontrol entry_point=smarthub_key __TVCONTEXT_PREV_APP__=org.tizen.tv-viewer", "wait 2000", "tree" });
+
+            string[] trees = string.Join("\n", log).Split("FSRootLayout categoryRootLayout");
             Assert.Equal(4, trees.Length);
             // Right enters the page on its first focusable row; Down reaches the row below it.
             string first = trees[1].Split('\n').Single(l => l.EndsWith(" *"));
@@ -344,66 +359,10 @@ namespace FrontEnd.Tests.HomeUI
         [Fact]
         public void ReturnOnTheSystemPagesTVTileMakesTheSidebarHomeSetTheTVSourceAndLaunchTheViewerOnce()
         {
-            foreach (string trusted in new[] { "/home/owner/apps_rw/com.quavilor.tv.home.media/shared/trusted", "/home/owner/apps_rw/com.quavilor.tv.home.sidebar/shared/trusted" })
-            {
-                Directory.CreateDirectory(trusted);
-                File.Delete(Path.Combine(trusted, "sqlite.db"));
-                File.Delete(Path.Combine(trusted, "db_ready"));
-            }
-            File.Delete("/tmp/firstscreen_done");
-            Directory.CreateDirectory("/run/user/5001");
-            File.WriteAllText("/run/user/5001/source_service_ready", "");
-            File.WriteAllText("/run/.amd_ready", "");
-            File.WriteAllText("/run/.wm_ready", "");
             // The build's packages (the sidebar home's own among them) and the TV's viewer app; the source list is the build's (TV, HDMI1).
-            string packages = HomeMedia.HomeMediaStartTests.Packages("org.tizen.tv-viewer");
-            string run = RunFolder.Fresh();
-            Directory.CreateDirectory(run);
-            File.Copy(Path.Combine(Path.GetDirectoryName(ProgramPath()), "vconf.ini"), Path.Combine(run, "vconf.ini"));
+            // Down opens the connected devices' system page, Right goes onto its source tiles (the TV first), Return selects it.
             var sidebarLog = new System.Collections.Concurrent.ConcurrentQueue<string>();
-            var rows = new System.Threading.ManualResetEventSlim();
-            var ready = new System.Threading.ManualResetEventSlim();
-            var page = new System.Threading.ManualResetEventSlim();
-            var launched = new System.Threading.ManualResetEventSlim();
-            var programs = new List<Process>();
-            try
-            {
-                programs.Add(Start("034_ComQuavilorTVHomeMedia", "Com.Quavilor.TV.Home.Media.dll", "com.quavilor.tv.home.media", run, packages, l => { if (l.Contains("db_ready(138) > {0} is generated")) rows.Set(); }));
-                programs.Add(Start("035_ComQuavilorTVHomeSidebar", "Com.Quavilor.TV.Home.Sidebar.dll", "com.quavilor.tv.home.sidebar", run, packages, l =>
-                {
-                    sidebarLog.Enqueue(l);
-                    if (l.Contains("Create SourceAppManager END")) ready.Set();
-                    if (l.Contains("launch request: app org.tizen.tv-viewer")) launched.Set();
-                }));
-                ready.Wait(90000);
-                rows.Wait(90000);
-                programs.Add(Start("010_TizenTV", "Tizen.Tv.App.CoBA.Edenview.NUI.dll", "com.quavilor.tv.csfs", run, packages, l => { if (l.Contains("VPTabMediaPage.cs: Alloc")) page.Set(); },
-                    "entry_point=booting", "__TVCONTEXT_PREV_APP__=com.quavilor.tv.home.sidebar"));
-                page.Wait(90000);
-                // Down opens the connected devices' system page, Right goes onto its source tiles (the TV first), Return selects it.
-                foreach (string line in new[] { "wait 5000", "Down", "wait 1500", "Right", "wait 1000", "Return" })
-                {
-                    programs[2].StandardInput.WriteLine(line);
-                }
-                launched.Wait(30000);
-                programs[2].StandardInput.WriteLine("wait 2000");
-                programs[2].StandardInput.WriteLine("exit");
-                programs[2].WaitForExit(10000);
-            }
-            finally
-            {
-                foreach (Process program in programs)
-                {
-                    if (!program.HasExited)
-                    {
-                        program.Kill();
-                    }
-                    program.WaitForExit();
-                    program.Dispose();
-                }
-                Directory.Delete(packages, true);
-                Directory.Delete(run, true);
-            }
+            RunHomes("{}", "VPTabMediaPage.cs: Alloc", sidebarLog.Enqueue, new[] { "wait 5000", "Down", "wait 1500", "Right", "wait 1000", "Return", "wait 3000" }, "org.tizen.tv-viewer");
 
             string[] log = sidebarLog.ToArray();
             Assert.Contains(log, l => l.Contains("[s/source.layer.tv@TV] OnSelected!!!"));
@@ -415,75 +374,24 @@ namespace FrontEnd.Tests.HomeUI
         [Fact]
         public void ReturnOnTheLiveTabMovesTheFocusIntoItsRowsWithTheEpgTile()
         {
-            string media = "/home/owner/apps_rw/com.quavilor.tv.home.media/shared/trusted";
-            string sidebar = "/home/owner/apps_rw/com.quavilor.tv.home.sidebar/shared/trusted";
-            Directory.CreateDirectory(media);
-            Directory.CreateDirectory(sidebar);
             // No channel cache of an earlier run: the live tab's On Now row has no tile, its EPG row comes first.
             string data = "/home/owner/apps_rw/com.quavilor.tv.home.media/data";
-            foreach (string file in new[] { Path.Combine(media, "sqlite.db"), Path.Combine(media, "db_ready"), Path.Combine(sidebar, "sqlite.db"), "/tmp/firstscreen_done" }
-                .Concat(Directory.Exists(data) ? Directory.GetFiles(data, ".tvserviceCache*") : new string[0]))
+            foreach (string file in Directory.Exists(data) ? Directory.GetFiles(data, ".tvserviceCache*") : new string[0])
             {
                 File.Delete(file);
             }
-            File.WriteAllText("/run/.amd_ready", "");
-            File.WriteAllText("/run/.wm_ready", "");
-            string packages = HomeMedia.HomeMediaStartTests.Packages();
-            string run = RunFolder.Fresh();
-            // The disclaimer agreed and a tab list with the live tab: 034 writes the home and live tabs and their rows.
-            Directory.CreateDirectory(run);
-            File.WriteAllText(Path.Combine(run, "vconf.ini"), File.ReadAllText(Path.Combine(Path.GetDirectoryName(ProgramPath()), "vconf.ini"))
-                .Replace("db/home/tab/list={}", "db/home/tab/list={\"d/home.tab\":\"Home\",\"d/live.tab\":\"Live\"}")
-                + "\ndb/homedatacontrol/disclaimeragrees={\"tnc\":\"TRUE\",\"pp\":\"TRUE\"}\n");
-            var rows = new System.Threading.ManualResetEventSlim();
-            var ready = new System.Threading.ManualResetEventSlim();
-            var page = new System.Threading.ManualResetEventSlim();
-            var ended = new System.Threading.ManualResetEventSlim();
-            var tree = new System.Collections.Concurrent.ConcurrentQueue<string>();
-            var programs = new List<Process>();
-            try
-            {
-                programs.Add(Start("034_ComQuavilorTVHomeMedia", "Com.Quavilor.TV.Home.Media.dll", "com.quavilor.tv.home.media", run, packages, l => { if (l.Contains("db_ready(138) > {0} is generated")) rows.Set(); }));
-                programs.Add(Start("035_ComQuavilorTVHomeSidebar", "Com.Quavilor.TV.Home.Sidebar.dll", "com.quavilor.tv.home.sidebar", run, packages, l => { if (l.Contains("Create SourceAppManager END")) ready.Set(); }));
-                ready.Wait(90000);
-                rows.Wait(90000);
-                programs.Add(Start("010_TizenTV", "Tizen.Tv.App.CoBA.Edenview.NUI.dll", "com.quavilor.tv.csfs", run, packages, l =>
-                {
-                    tree.Enqueue(l);
-                    if (l.Contains("ClassID:VPEPG")) page.Set();
-                    if (l.Contains("> Terminated Tizen.Tv.App.CoBA.Edenview.NUI")) ended.Set();
-                }, "entry_point=booting", "__TVCONTEXT_PREV_APP__=com.quavilor.tv.home.sidebar"));
-                // Once the live tab's EPG tile is made (its rows come after the home tab's): Right into the page (the tab row),
-                // Right onto the live tab, Return into its rows (its first, the EPG row).
-                page.Wait(120000);
-                foreach (string line in new[] { "wait 3000", "Right", "wait 500", "Right", "wait 1000", "Return", "wait 3000", "tree", "exit" })
-                {
-                    programs[2].StandardInput.WriteLine(line);
-                }
-                ended.Wait(90000);
-            }
-            finally
-            {
-                foreach (Process program in programs)
-                {
-                    if (!program.HasExited)
-                    {
-                        program.Kill();
-                    }
-                    program.WaitForExit();
-                    program.Dispose();
-                }
-                Directory.Delete(packages, true);
-                Directory.Delete(run, true);
-            }
+            // Once the live tab's EPG tile is made (its rows come after the home tab's): Right into the page (the tab row),
+            // Right onto the live tab, Return into its rows (its first, the EPG row).
+            string[] log = RunHomes("{\"d/home.tab\":\"Home\",\"d/live.tab\":\"Live\"}", "ClassID:VPEPG", l => { },
+                new[] { "wait 3000", "Right", "wait 500", "Right", "wait 1000", "Return", "wait 3000", "tree" });
 
             // The focused row is the live tab's row with 074's EPG tile.
-            string[] lines = string.Join("\n", tree).Split("FSRootLayout categoryRootLayout")[1].Split('\n');
+            string[] lines = string.Join("\n", log).Split("FSRootLayout categoryRootLayout")[1].Split('\n');
             int focused = Array.FindIndex(lines, l => l.EndsWith(" *"));
             Assert.True(focused >= 0, "no focused view in the page");
             int depth = lines[focused].Length - lines[focused].TrimStart().Length;
             var row = lines.Skip(focused + 1).TakeWhile(l => l.Length - l.TrimStart().Length > depth);
-            Assert.True(row.Any(l => l.Contains("EPGTileCard")), lines[focused] + string.Join("\n", tree.Where(l => l.Contains("TabFocusChanged[") || l.Contains("found layer"))));
+            Assert.True(row.Any(l => l.Contains("EPGTileCard")), lines[focused] + string.Join("\n", log.Where(l => l.Contains("TabFocusChanged[") || l.Contains("found layer"))));
         }
     }
 }
