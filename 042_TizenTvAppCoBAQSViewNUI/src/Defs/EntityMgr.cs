@@ -114,9 +114,20 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
             }
         }
 
-        /// <summary>The core moved a tile after another (to the front when <paramref name="previous"/> is null).</summary>
+        /// <summary>The core moved a tile after another (to the front when <paramref name="previous"/> is null); a hidden
+        /// previous tile stands for the nearest shown tile before it among the layer's children.</summary>
         public void OnMoveItem(Entity parent, Entity current, Entity previous)
         {
+            if (previous != null && parent is Component layer)
+            {
+                List<Component> children = layer.ChildAll();
+                int at = children.FindIndex(child => child.ID == previous.ID);
+                while (at >= 0 && !DataGroups[ResourceDef.EditableGroup].Exists(d => d.entity?.ID == children[at].ID))
+                {
+                    at--;
+                }
+                previous = at >= 0 ? children[at] : null;
+            }
             if (ListBound)
             {
                 EventMgr.Instance.OnMoveEntityEvent(current, previous);

@@ -156,20 +156,24 @@ namespace FrontEnd.Tests.QSView
         }
 
         [Fact]
-        public void HoldingOkOnATilePastTheFifthPlaceMovesItToThePlaceChosenAndTheOrderIsKept()
+        public void HoldingOkOnATileAfterHiddenTilesMovesItToThePlaceChosenAndTheOrderIsKept()
         {
             string runDir = RunFolder.Fresh();
 
-            (string _, string moved) = RunIn(runDir, null, "wait 2000", "Right", "Right", "Right", "Right", "Right", "Right", "hold Return 1500", "Left", "Left", "Return", "wait 300");
+            (string shown, string moved) = RunIn(runDir, null, "wait 2000", "Right", "Right", "Right", "Right", "Right", "Right", "Right", "Right", "hold Return 1500", "Left", "Left", "Left", "Return", "wait 300", "tree");
             (string tree, string _) = RunIn(runDir, null, "wait 2000", "tree");
 
-            // The held OK started the move of the seventh tile (caption), two places left dropped it fifth; the layer
-            // was told the places among all its children (the hidden tiles after sound mode too).
+            // The held OK started the move of the ninth tile (energy saving solution), three places left dropped it sixth;
+            // the layer was told the places among all its children, and the core named a hidden tile as its new previous.
             Assert.Contains("[MOVEITEM] Start Move", moved);
-            Assert.Contains("MoveComponent from:10, to:4, id:s/setting.layer.caption", moved);
-            // After the restart caption is the fifth tile: the order came from db/quicksetting/list.
-            string[] titles = tree.Split('\n').Where(l => l.Trim().StartsWith("TextBox \"")).ToArray();
-            Assert.Contains("\"Caption\"", titles[4]);
+            Assert.Contains("MoveComponent from:13, to:9, id:s/setting.layer.energysavingsolution", moved);
+            Assert.Contains("prev s/setting.layer.multiview", moved);
+            // It shows sixth at once, and after the restart too: the order came from db/quicksetting/list.
+            foreach (string t in new[] { shown, tree })
+            {
+                string[] titles = t.Split('\n').Where(l => l.Trim().StartsWith("TextBox \"")).ToArray();
+                Assert.Contains("\"Energy Saving Solution\"", titles[5]);
+            }
         }
 
         [Fact]
