@@ -1,4 +1,4 @@
-// Stand-in for the TV's sound manager (Tizen.TV.Multimedia.Audio): the speaker selection (Unknown until set; a change is told to speakerChanged) and the master mute, kept.
+// Stand-in for the TV's sound manager (Tizen.TV.Multimedia.Audio): the speaker selection (Unknown until set; a change is told to speakerChanged), kept in the run folder (KeptSettings: for every process started with it, across restarts), and the master mute, kept here.
 using System;
 
 namespace Tizen.TV.Multimedia
@@ -6,7 +6,7 @@ namespace Tizen.TV.Multimedia
     public static class Audio
     {
         private static readonly object gate = new object();
-        private static SoundTvOutputRoute speakerSelection = SoundTvOutputRoute.Unknown;
+        private static readonly KeptSettings settings = new KeptSettings("sound-manager");
         private static bool masterMute;
 
         /// <summary>Raised when the speaker selection changes.</summary>
@@ -14,7 +14,7 @@ namespace Tizen.TV.Multimedia
 
         public static int SoundManagerGetSpeakerSelection(ref SoundTvOutputRoute route)
         {
-            lock (gate) route = speakerSelection;
+            lock (gate) route = (SoundTvOutputRoute)settings.Get("SpeakerSelection", (int)SoundTvOutputRoute.Unknown);
             return (int)SoundManagerError.None;
         }
 
@@ -23,8 +23,8 @@ namespace Tizen.TV.Multimedia
             bool changed;
             lock (gate)
             {
-                changed = speakerSelection != route;
-                speakerSelection = route;
+                changed = (SoundTvOutputRoute)settings.Get("SpeakerSelection", (int)SoundTvOutputRoute.Unknown) != route;
+                settings.Set("SpeakerSelection", (int)route);
             }
             if (changed)
             {

@@ -156,6 +156,22 @@ namespace FrontEnd.Tests.QSView
         }
 
         [Fact]
+        public void PictureModeAndSoundOutputChosenInOneStartAreShownInTheNext()
+        {
+            string runDir = RunFolder.Fresh();
+            // A TV with its speaker and the audio out: sound output moves from the TV speaker to the audio out.
+            string set = "com.quavilor/featureconf/internal_speaker_supported=true\ncom.quavilor/featureconf/spdif_support=true\n";
+
+            RunIn(runDir, set, "wait 2000", "Right", "Return", "wait 500", "Right", "Right", "Return", "wait 500");
+            (string tree, string _) = RunIn(runDir, set, "wait 2000", "tree");
+
+            // The picture library and the sound manager kept the modes set (in the run folder) for the next start.
+            string[] lines = tree.Split('\n');
+            Assert.Contains("\"ENERGY SAVING\"", lines[Array.FindIndex(lines, l => l.Contains("\"Picture Mode\"")) + 2]);
+            Assert.Contains("\"Audio out\"", lines[Array.FindIndex(lines, l => l.Contains("\"Sound output\"")) + 2]);
+        }
+
+        [Fact]
         public void HoldingOkOnATilePastTheFifthPlaceMovesItToThePlaceChosenAndTheOrderIsKept()
         {
             string runDir = RunFolder.Fresh();

@@ -1,4 +1,4 @@
-// Stand-in for the TV picture and sound library (Tizen.TV.System.Avoc.Avocd) as the setting tiles (006) call it: every mode set is kept and read back (none until set), every mode counts as supported, a set raises its change event.
+// Stand-in for the TV picture and sound library (Tizen.TV.System.Avoc.Avocd) as the setting tiles (006) call it: every mode set is kept in the run folder (KeptSettings: for every process started with it, across restarts) and read back (none until set), every mode counts as supported, a set raises its change event.
 using global::System.Collections.Generic;
 using static Tizen.TV.System.Avoc.LibavocEnum;
 
@@ -6,8 +6,7 @@ namespace Tizen.TV.System.Avoc
 {
     public static partial class Avocd
     {
-        private static readonly object settingGate = new object();
-        private static readonly Dictionary<string, int> settingValues = new Dictionary<string, int>();
+        private static readonly KeptSettings settings = new KeptSettings("avoc");
 
         public static event global::System.EventHandler<AvocPictureModeChangedEventArgs> PictureModeChanged;
         public static event global::System.EventHandler<AvocPictureSettingPeriodEventArgs> PictureSettingPeriod;
@@ -18,19 +17,13 @@ namespace Tizen.TV.System.Avoc
         public static event global::System.EventHandler<AvocSoundModeChangedEventArgs> SoundModeChanged;
         public static event global::System.EventHandler<AvocAiAudioSceneBasedEventArgs> AiAudioSceneBased;
 
-        private static void Keep(string key, int value)
-        {
-            lock (settingGate) settingValues[key] = value;
-        }
+        private static void Keep(string key, int value) => settings.Set(key, value);
 
-        private static int Kept(string key)
-        {
-            lock (settingGate) return settingValues.TryGetValue(key, out int value) ? value : 0;
-        }
+        private static int Kept(string key, int unset = 0) => settings.Get(key, unset);
 
         public static int AvocSetPictureMode(global::System.Enum mode, AvocSaveTypee saveType)
         {
-            lock (settingGate) pictureMode = (AvocPictureModee)global::System.Convert.ToInt32(mode);
+            Keep("PictureMode", global::System.Convert.ToInt32(mode));
             PictureModeChanged?.Invoke(null, new AvocPictureModeChangedEventArgs());
             return (int)AvocError.AVOC_ERROR_NONE;
         }
@@ -110,7 +103,7 @@ namespace Tizen.TV.System.Avoc
 
         public static AvocError AvocSetGameMode(AvocSaveTypee saveType, AvocGameModee mode)
         {
-            lock (settingGate) gameMode = mode;
+            Keep("GameMode", (int)mode);
             GameItemChanged?.Invoke(null, new AvocGameItemChangedEventArgs());
             return AvocError.AVOC_ERROR_NONE;
         }

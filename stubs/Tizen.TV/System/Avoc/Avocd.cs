@@ -1,25 +1,22 @@
-// Stand-in for the TV's picture library (Tizen.TV.System.Avoc.Avocd): the picture mode (standard until set), the game mode (off) and the new-home state are kept here.
+// Stand-in for the TV's picture library (Tizen.TV.System.Avoc.Avocd): the picture mode (standard until set) and the game mode (off) are kept in the run folder (KeptSettings), the new-home state here.
 using static Tizen.TV.System.Avoc.LibavocEnum;
 
 namespace Tizen.TV.System.Avoc
 {
     public static partial class Avocd
     {
-        private static AvocPictureModee pictureMode = AvocPictureModee.AVOC_PICTURE_MODE_STANDARD_ALL;
-
         public static int AvocGetPictureMode(out AvocPictureModee mode, AvocSaveTypee saveType)
         {
-            mode = pictureMode;
+            mode = (AvocPictureModee)Kept("PictureMode", (int)AvocPictureModee.AVOC_PICTURE_MODE_STANDARD_ALL);
             return (int)AvocError.AVOC_ERROR_NONE;
         }
 
         private static int newHome;
-        private static AvocGameModee gameMode = AvocGameModee.AVOC_GAME_MODE_OFF;
 
         /// <summary>The game mode: off until set.</summary>
         public static int AvocGetGameMode(AvocSaveTypee saveType, out AvocGameModee mode)
         {
-            mode = gameMode;
+            mode = (AvocGameModee)Kept("GameMode", (int)AvocGameModee.AVOC_GAME_MODE_OFF);
             return (int)AvocError.AVOC_ERROR_NONE;
         }
 
