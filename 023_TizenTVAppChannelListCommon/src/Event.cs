@@ -210,7 +210,6 @@ namespace Tizen.TV.App.ChannelList.Common
         RefreshChannelsAfterSourceScan,
         HidePopup,
         BixbyShowInfoPopup,
-        UpdateViewButtonStatus,
         UpdateTitle,
         WindowResized,
         /// <summary>

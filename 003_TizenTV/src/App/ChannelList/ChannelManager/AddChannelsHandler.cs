@@ -114,7 +114,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                         base.ChannelListViewModel.SetFocusToCurrentChannel();
                     }
 
-                    Common.EventManager.Instance.SendEvent(Event.UpdateViewButtonStatus, ButtonType.AddFavorite);
+                    Common.EventManager.Instance.SendEvent(Event.SetFocusToButton, ButtonType.AddFavorite);
                 }
             }
         }

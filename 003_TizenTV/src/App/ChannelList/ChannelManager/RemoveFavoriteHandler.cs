@@ -134,9 +134,8 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
 
                 if (ChannelListViewModel.ChannelItems.Count == 0)
                 {
-                    // With no channels left, the button status is switched to the add-favourite
-                    // action.
-                    EventManager.Instance.SendEvent(Event.UpdateViewButtonStatus, ButtonType.AddFavorite);
+                    // With no channels left, the focus goes to the add-favourite button.
+                    EventManager.Instance.SendEvent(Event.SetFocusToButton, ButtonType.AddFavorite);
                     title += ". " + ChannelManagerTextResources.TextResources.Resources.TV_SID_NO_CHANNELS +
                         ", " + ChannelManagerTextResources.TextResources.Resources.TV_SID_CH_ADD_CHANNELS +
                         ", " + ChannelManagerTextResources.TextResources.Resources.TV_SID_BUTTON;

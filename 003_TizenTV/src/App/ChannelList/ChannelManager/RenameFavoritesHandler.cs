@@ -60,8 +60,8 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                 imeLayout.Canceled -= CanceledEvent;
                 imeLayout.CallDispose();
                 imeLayout = null;
-                // Button status is refreshed only when a layout was actually closed.
-                EventManager.Instance.SendEvent(Event.UpdateViewButtonStatus, ButtonType.RenameFavoriteList);
+                // The focus goes back to the rename button only when a layout was actually closed.
+                EventManager.Instance.SendEvent(Event.SetFocusToButton, ButtonType.RenameFavoriteList);
             }
             else
             {
