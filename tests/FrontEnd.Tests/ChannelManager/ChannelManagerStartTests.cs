@@ -253,6 +253,31 @@ namespace FrontEnd.Tests.ChannelManager
         }
 
         [Fact]
+        public void AfterAFavouritesRenameTheRenameButtonHasTheFocusAndTheKeysGoOn()
+        {
+            string channels = Path.Combine(Path.GetTempPath(), "channel-manager-" + Guid.NewGuid().ToString("N") + ".txt");
+            File.WriteAllText(channels, "source 1\ncurrent 1001\nchannel 1001 5 1 2 - 0 1 Alpha One\nchannel 1002 7 1 2 1 0 1 Bravo Seven\n");
+            try
+            {
+                // The first favourites list, Right twice to its buttons, Down three times to rename, OK opens the name
+                // field; the name is typed and Done gives it. Then Up moves to the button above.
+                var (ended, lines) = RunWith(channels, "wait 1500", "Left", "wait 300", "Down", "wait 300", "Down", "wait 800",
+                    "Right", "wait 300", "Right", "wait 300", "Down", "wait 200", "Down", "wait 200", "Down", "wait 200", "Return",
+                    "wait 500", "text Sports", "wait 200", "Return", "wait 800", "tree", "Up", "wait 300", "exit");
+
+                Assert.True(ended);
+                int renamed = Array.FindIndex(lines, l => l.EndsWith("> message=Sports"));
+                Assert.True(renamed >= 0);
+                Assert.Contains(lines.Skip(renamed), l => l.Trim() == "ButtonBasicText _componentC_ButtonBasicText_01_77D40B75 \"Com tv rename favorites\" *");
+                Assert.Contains(lines.Skip(renamed), l => l.EndsWith("> Focused: 2"));
+            }
+            finally
+            {
+                File.Delete(channels);
+            }
+        }
+
+        [Fact]
         public void SearchFromTheKeysShowsTheChannelsFound()
         {
             string channels = Path.Combine(Path.GetTempPath(), "channel-manager-" + Guid.NewGuid().ToString("N") + ".txt");
