@@ -203,6 +203,7 @@ namespace Tizen.TV.FLUX.Component.ScrollableBaseInternal
                 else
                 {
                     FluxLogger.ErrorP("[%d1] Set focus to %d2", list?.ID ?? 0, nextFocus.ItemView.ID);
+                    focusedItem = nextFocus;
                     FocusManager.Instance.SetCurrentFocusView(nextFocus.ItemView);
                 }
             }
