@@ -48,7 +48,8 @@ namespace Com.Quavilor.TV.NotificationApp
         public NotificationView GetView(string name) => views.FirstOrDefault(v => v.Name == name);
 
         /// <summary>
-        /// Shows a view over the others: the one below is dimmed, the new one is created and focused. One screen
+        /// Shows a view over the others: the one below is dimmed (its focused view kept as its LastFocused, focused
+        /// again when it is current again), the new one is created and focused. One screen
         /// (banner or center) shows at a time: a new one takes the place of the one shown; popups go over it.
         /// </summary>
         public void Add(NotificationView view)
@@ -65,6 +66,10 @@ namespace Com.Quavilor.TV.NotificationApp
                 }
             }
             var below = Current;
+            if (below != null)
+            {
+                below.LastFocused = FocusManager.Instance.GetCurrentFocusView();
+            }
             views.Add(view);
             below?.ApplyDim();
             view.Create();
