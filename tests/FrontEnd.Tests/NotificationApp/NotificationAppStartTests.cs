@@ -138,19 +138,26 @@ namespace FrontEnd.Tests.NotificationApp
         }
 
         [Fact]
-        public void OkOnTheTopRowsCloseKeepsAFocusedRowAndDownAndOkActOnTheOthers()
+        public void OkOnTheTopRowsCloseTwiceInARowKeepsAFocusedRowAndDownAndOkActAlsoAfterTheSettingPopup()
         {
             string send = "appcontrol testtest=send";
-            string[] lines = Run(new[] { "wait 300", send, "wait 300", send, "wait 300", send, "wait 300", "appcontrol view=center", "wait 1200",
-                "Return", "wait 600", "tree", "Down", "wait 300", "Return", "wait 600", "tree", "exit" });
+            string[] lines = Run(new[] { "wait 300", send, "wait 300", send, "wait 300", send, "wait 300", send, "wait 300", "appcontrol view=center",
+                "wait 1200", "Return", "wait 600", "tree", "Return", "wait 600", "tree", "Down", "wait 300", "appcontrol view=setting", "wait 300",
+                "XF86Back", "wait 600", "tree", "Return", "wait 600", "tree", "exit" });
 
-            int two = Array.FindIndex(lines, l => l.Trim() == "TextBox HeaderTitle \"Notification (2)\"");
-            int one = Array.FindIndex(lines, l => l.Trim() == "TextBox HeaderTitle \"Notification (1)\"");
-            Assert.True(two > 0 && one > two);
-            Assert.Single(lines.Take(two), l => l.Trim() == "NotiCenterItem *");
-            Assert.Single(lines.Skip(two).Take(one - two), l => l.Trim() == "NotiCenterItem *");
-            Assert.Contains(lines.Skip(two), l => l.Trim() == "TextBox Title \"Test notification 2\"");
-            Assert.DoesNotContain(lines.Skip(two), l => l.Trim() == "TextBox Title \"Test notification 1\"");
+            int Tree(int count, int after) => Array.FindIndex(lines, after + 1, l => l.Trim() == $"TextBox HeaderTitle \"Notification ({count})\"");
+            int three = Tree(3, 0), two = Tree(2, three), back = Tree(2, two), one = Tree(1, back);
+            Assert.True(three > 0 && two > three && back > two && one > back);
+            int[] ends = { 0, three, two, back, one };
+            for (int i = 1; i < ends.Length; i++)
+            {
+                Assert.Single(lines[ends[i - 1]..ends[i]], l => l.Trim() == "NotiCenterItem *");
+            }
+            // After Back from the popup the row focused before (the oldest notification) has the focus again.
+            int focused = Array.FindIndex(lines, two, l => l.Trim() == "NotiCenterItem *");
+            Assert.Contains("Test notification 1", lines.Skip(focused).First(l => l.Trim().StartsWith("TextBox Title")));
+            Assert.Contains(lines.Skip(back), l => l.Trim() == "TextBox Title \"Test notification 2\"");
+            Assert.DoesNotContain(lines.Skip(back), l => l.Trim() == "TextBox Title \"Test notification 1\"");
         }
 
         [Fact]
