@@ -20,7 +20,8 @@ namespace Tizen.NUI
 
         public virtual void Add(View child)
         {
-            if (child == null) return;
+            // A child that is already this container's stays where it is (and on its window).
+            if (child == null || child.GetParent() == this) return;
             child.GetParent()?.Remove(child);
             ChildViews.Add(child);
             child.ParentContainer = this;
