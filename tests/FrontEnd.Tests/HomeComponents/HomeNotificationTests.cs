@@ -24,7 +24,7 @@ namespace FrontEnd.Tests.HomeComponents
         private static int Count(Component tile)
         {
             tile.CurrentElement.Update();
-            return JsonDocument.Parse(tile.CurrentElement.UIJson).RootElement.GetProperty("extension").GetProperty("count").GetInt32();
+            return JsonDocument.Parse(tile.CurrentElement.UIJson).RootElement.GetProperty("extension").GetProperty("badge_number").GetInt32();
         }
 
         [Fact]
