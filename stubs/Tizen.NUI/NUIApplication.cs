@@ -12,7 +12,7 @@
 //   touch X Y  a finger put down and lifted at that window point (Window.InterceptTouchEvent, the view there and its
 //              parents, the tap detectors)
 //   tree       the window's shown views, one a line, indented by depth: type, Name, "text" where the view has one,
-//              and * on the focused view
+//              [file] of the image it shows, and * on the focused view
 //   text WORDS while an input's on-screen keyboard is shown (InputMethodContext), the text typed on it; a key name
 //              then goes to the keyboard instead of the window (Return: its Done key)
 // Pause hides the window and resume shows it again; the window gets the focus from the loop after the resume. The app's
@@ -178,6 +178,10 @@ namespace Tizen.NUI
             {
                 text.Append(" \"").Append((string)textProperty.GetValue(view) ?? "").Append('"');
             }
+            PropertyInfo imageProperty = Array.Find(view.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance),
+                p => p.Name == "ResourceUrl" && p.PropertyType == typeof(string) && p.GetIndexParameters().Length == 0);
+            string image = (string)imageProperty?.GetValue(view);
+            if (!string.IsNullOrEmpty(image)) text.Append(" [").Append(global::System.IO.Path.GetFileName(image)).Append(']');
             if (view == focused) text.Append(" *");
             text.Append('\n');
             foreach (View child in view.Children) AppendTree(text, child, depth + 1, focused);

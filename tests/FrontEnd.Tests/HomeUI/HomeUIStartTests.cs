@@ -271,6 +271,10 @@ namespace FrontEnd.Tests.HomeUI
         // 034 and 035 started on one run folder (the disclaimer agreed, the tab list given), then 010 once they have
         // written the rows; once 010 logs pageLine it gets the keys and an exit. 035's lines go to sidebarLine; 010's are returned.
         private static string[] RunHomes(string tabs, string pageLine, Action<string> sidebarLine, string[] keys, params string[] packagesAdded)
+            => RunHomes(tabs, "", (run, l) => { }, pageLine, sidebarLine, keys, packagesAdded);
+
+        // The same with settings lines added to the seed and each of 010's lines, with the run folder, to homeLine.
+        private static string[] RunHomes(string tabs, string settings, Action<string, string> homeLine, string pageLine, Action<string> sidebarLine, string[] keys, params string[] packagesAdded)
         {
             string media = "/home/owner/apps_rw/com.quavilor.tv.home.media/shared/trusted";
             string sidebar = "/home/owner/apps_rw/com.quavilor.tv.home.sidebar/shared/trusted";
@@ -289,7 +293,7 @@ namespace FrontEnd.Tests.HomeUI
             // The settings seed with the disclaimer agreed: 034 writes its tabs (d/tabs) and their rows.
             Directory.CreateDirectory(run);
             File.WriteAllText(Path.Combine(run, "vconf.ini"), File.ReadAllText(Path.Combine(Path.GetDirectoryName(ProgramPath()), "vconf.ini"))
-                .Replace("db/home/tab/list={}", "db/home/tab/list=" + tabs) + "\ndb/homedatacontrol/disclaimeragrees={\"tnc\":\"TRUE\",\"pp\":\"TRUE\"}\n");
+                .Replace("db/home/tab/list={}", "db/home/tab/list=" + tabs) + "\ndb/homedatacontrol/disclaimeragrees={\"tnc\":\"TRUE\",\"pp\":\"TRUE\"}\n" + settings);
             var rows = new System.Threading.ManualResetEventSlim();
             var ready = new System.Threading.ManualResetEventSlim();
             var page = new System.Threading.ManualResetEventSlim();
@@ -309,6 +313,7 @@ namespace FrontEnd.Tests.HomeUI
                 programs.Add(Start("010_TizenTV", "Tizen.Tv.App.CoBA.Edenview.NUI.dll", "com.quavilor.tv.csfs", run, packages, l =>
                 {
                     log.Enqueue(l);
+                    homeLine(run, l);
                     if (l.Contains(pageLine)) page.Set();
                     if (l.Contains("> Terminated Tizen.Tv.App.CoBA.Edenview.NUI")) ended.Set();
                 }, "entry_point=booting", "__TVCONTEXT_PREV_APP__=com.quavilor.tv.home.sidebar"));
@@ -392,6 +397,29 @@ namespace FrontEnd.Tests.HomeUI
             int depth = lines[focused].Length - lines[focused].TrimStart().Length;
             var row = lines.Skip(focused + 1).TakeWhile(l => l.Length - l.TrimStart().Length > depth);
             Assert.True(row.Any(l => l.Contains("EPGTileCard")), lines[focused] + string.Join("\n", log.Where(l => l.Contains("TabFocusChanged[") || l.Contains("found layer"))));
+        }
+
+        [Fact]
+        public void TheSidebarsNotificationTileShowsTheCountAndANewOne()
+        {
+            // The count in the settings store: 4 at the start, 7 set by another program once the settings page is shown.
+            var shown = new System.Threading.ManualResetEventSlim();
+            string[] log = RunHomes("{}", "db/notification/noti_count=4\n", (run, l) =>
+            {
+                if (l.StartsWith("FSRootLayout systemRootLayout") && !shown.IsSet)
+                {
+                    shown.Set();
+                    string shared = Path.Combine(run, "vconf", "db_notification_noti_count");
+                    File.WriteAllText(shared + ".new", "7");
+                    File.Move(shared + ".new", shared, true);
+                }
+            }, "VPTabMediaPage.cs: Alloc", l => { }, new[] { "wait 5000", "Down", "wait 1500", "tree", "wait 6000", "tree" });
+
+            // The settings page's top menu: the notification tile's badge.
+            string[] trees = string.Join("\n", log).Split("FSRootLayout systemRootLayout");
+            Assert.Contains("ImageBox [noti_i_icon_badge_4.svg]", trees[1]);
+            Assert.Contains("ImageBox [noti_i_icon_badge_7.svg]", trees[2]);
+            Assert.DoesNotContain("noti_i_icon_badge_4", trees[2]);
         }
     }
 }
