@@ -12,7 +12,7 @@
 //   touch X Y  a finger put down and lifted at that window point (Window.InterceptTouchEvent, the view there and its
 //              parents, the tap detectors)
 //   tree       the window's shown views, one a line, indented by depth: type, Name, "text" where the view has one,
-//              [file] of the image it shows, and * on the focused view
+//              [file] of an image view's image, and * on the focused view
 //   text WORDS while an input's on-screen keyboard is shown (InputMethodContext), the text typed on it; a key name
 //              then goes to the keyboard instead of the window (Return: its Done key)
 // Pause hides the window and resume shows it again; the window gets the focus from the loop after the resume. The app's
@@ -178,7 +178,10 @@ namespace Tizen.NUI
             {
                 text.Append(" \"").Append((string)textProperty.GetValue(view) ?? "").Append('"');
             }
-            PropertyInfo imageProperty = Array.Find(view.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance),
+            // An image view: the toolkit's ImageView or the UI framework's ImageBox (a view of its own over the native image).
+            bool isImage = view is ImageView;
+            for (Type type = view.GetType(); type != null && !isImage; type = type.BaseType) isImage = type.Name == "ImageBox";
+            PropertyInfo imageProperty = !isImage ? null : Array.Find(view.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance),
                 p => p.Name == "ResourceUrl" && p.PropertyType == typeof(string) && p.GetIndexParameters().Length == 0);
             string image = (string)imageProperty?.GetValue(view);
             if (!string.IsNullOrEmpty(image)) text.Append(" [").Append(global::System.IO.Path.GetFileName(image)).Append(']');
