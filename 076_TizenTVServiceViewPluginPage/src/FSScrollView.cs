@@ -420,6 +420,20 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                             {
                                 FSLogger.ErrorC("skipSetFocusToOnCollapsed - [" + currentTabGroup + "][" + 0 + "]");
                                 skipSetFocustobyCollapsed = true;
+                                // With no swap under way a key moved the focus onto a folded layer: it passes
+                                // over them, up from the tab's first layer to the tab row, down from the tab
+                                // row to the tab's first layer.
+                                if (swapoutAniTimer.IsRunning() == false)
+                                {
+                                    if (CurrentFocusData.GroupIndex == currentTabGroup && e.param[0] < currentTabGroup)
+                                    {
+                                        ReturnFocus(currentTabGroup, 0);
+                                    }
+                                    else if (CurrentFocusData.GroupIndex == FIXED_GROUP)
+                                    {
+                                        SetFocusTo(currentTabGroup, 0);
+                                    }
+                                }
                             }
                             else
                             {

@@ -372,7 +372,7 @@ namespace FrontEnd.Tests.HomeUI
         }
 
         [Fact]
-        public void ReturnOnTheLiveTabMovesTheFocusIntoItsRowsWithTheEpgTile()
+        public void ReturnOnTheLiveTabMovesTheFocusIntoItsRowsWithTheEpgTileAndUpFromThemReachesTheTabRow()
         {
             // No channel cache of an earlier run: the live tab's On Now row has no tile, its EPG row comes first.
             string data = "/home/owner/apps_rw/com.quavilor.tv.home.media/data";
@@ -381,17 +381,21 @@ namespace FrontEnd.Tests.HomeUI
                 File.Delete(file);
             }
             // Once the live tab's EPG tile is made (its rows come after the home tab's): Right into the page (the tab row),
-            // Right onto the live tab, Return into its rows (its first, the EPG row).
+            // Right onto the live tab, Return into its rows (its first, the EPG row), Up to the tab row, Left onto the home tab.
             string[] log = RunHomes("{\"d/home.tab\":\"Home\",\"d/live.tab\":\"Live\"}", "ClassID:VPEPG", l => { },
-                new[] { "wait 3000", "Right", "wait 500", "Right", "wait 1000", "Return", "wait 3000", "tree" });
+                new[] { "wait 3000", "Right", "wait 500", "Right", "wait 1000", "Return", "wait 3000", "tree", "Up", "wait 1000", "tree", "Left", "wait 2000" });
 
             // The focused row is the live tab's row with 074's EPG tile.
-            string[] lines = string.Join("\n", log).Split("FSRootLayout categoryRootLayout")[1].Split('\n');
+            string[] trees = string.Join("\n", log).Split("FSRootLayout categoryRootLayout");
+            string[] lines = trees[1].Split('\n');
             int focused = Array.FindIndex(lines, l => l.EndsWith(" *"));
             Assert.True(focused >= 0, "no focused view in the page");
             int depth = lines[focused].Length - lines[focused].TrimStart().Length;
             var row = lines.Skip(focused + 1).TakeWhile(l => l.Length - l.TrimStart().Length > depth);
             Assert.True(row.Any(l => l.Contains("EPGTileCard")), lines[focused] + string.Join("\n", log.Where(l => l.Contains("TabFocusChanged[") || l.Contains("found layer"))));
+            // Up from the tab's first row passes over the home tab's folded rows to the tab row, where Left shows the home tab.
+            Assert.Contains(trees[2].Split('\n'), l => l.EndsWith(".tablist *"));
+            Assert.Contains("TabFocusChanged[2]->[1]", trees[2]);
         }
     }
 }
