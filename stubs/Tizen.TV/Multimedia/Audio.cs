@@ -1,4 +1,4 @@
-// Stand-in for the TV's sound manager (Tizen.TV.Multimedia.Audio): the speaker selection (Unknown until set; a change is told to speakerChanged), kept in the run folder (KeptSettings: for every process started with it, across restarts), and the master mute, kept here.
+// Stand-in for the TV's sound manager (Tizen.TV.Multimedia.Audio): the speaker selection (Unknown until set; a change is told to speakerChanged), kept in the settings store (Vconf, under sound-manager/: for every process started with the run folder, across restarts), and the master mute, kept here.
 using System;
 
 namespace Tizen.TV.Multimedia
@@ -6,7 +6,7 @@ namespace Tizen.TV.Multimedia
     public static class Audio
     {
         private static readonly object gate = new object();
-        private static readonly KeptSettings settings = new KeptSettings("sound-manager");
+        private const string SpeakerKey = "sound-manager/SpeakerSelection";
         private static bool masterMute;
 
         /// <summary>Raised when the speaker selection changes.</summary>
@@ -14,7 +14,7 @@ namespace Tizen.TV.Multimedia
 
         public static int SoundManagerGetSpeakerSelection(ref SoundTvOutputRoute route)
         {
-            lock (gate) route = (SoundTvOutputRoute)settings.Get("SpeakerSelection", (int)SoundTvOutputRoute.Unknown);
+            lock (gate) route = Speaker();
             return (int)SoundManagerError.None;
         }
 
@@ -23,8 +23,8 @@ namespace Tizen.TV.Multimedia
             bool changed;
             lock (gate)
             {
-                changed = (SoundTvOutputRoute)settings.Get("SpeakerSelection", (int)SoundTvOutputRoute.Unknown) != route;
-                settings.Set("SpeakerSelection", (int)route);
+                changed = Speaker() != route;
+                Tizen.TV.System.Vconf.SetInt(SpeakerKey, (int)route);
             }
             if (changed)
             {
@@ -32,6 +32,9 @@ namespace Tizen.TV.Multimedia
             }
             return (int)SoundManagerError.None;
         }
+
+        private static SoundTvOutputRoute Speaker() =>
+            int.TryParse(Tizen.TV.System.Vconf.GetString(SpeakerKey), out int kept) ? (SoundTvOutputRoute)kept : SoundTvOutputRoute.Unknown;
 
         public static int SoundManagerSetMasterMute(bool mute)
         {

@@ -1,4 +1,4 @@
-// Stand-in for the TV picture and sound library (Tizen.TV.System.Avoc.Avocd) as the setting tiles (006) call it: every mode set is kept in the run folder (KeptSettings: for every process started with it, across restarts) and read back (none until set), every mode counts as supported, a set raises its change event.
+// Stand-in for the TV picture and sound library (Tizen.TV.System.Avoc.Avocd) as the setting tiles (006) call it: every mode set is kept in the settings store (Vconf, under avoc/MODE: for every process started with the run folder, across restarts) and read back (none until set), every mode counts as supported, a set raises its change event.
 using global::System.Collections.Generic;
 using static Tizen.TV.System.Avoc.LibavocEnum;
 
@@ -6,8 +6,6 @@ namespace Tizen.TV.System.Avoc
 {
     public static partial class Avocd
     {
-        private static readonly KeptSettings settings = new KeptSettings("avoc");
-
         public static event global::System.EventHandler<AvocPictureModeChangedEventArgs> PictureModeChanged;
         public static event global::System.EventHandler<AvocPictureSettingPeriodEventArgs> PictureSettingPeriod;
         public static event global::System.EventHandler<AvocAiTechIlluminationStatusEventArgs> AiTechIlluminationStatus;
@@ -17,9 +15,9 @@ namespace Tizen.TV.System.Avoc
         public static event global::System.EventHandler<AvocSoundModeChangedEventArgs> SoundModeChanged;
         public static event global::System.EventHandler<AvocAiAudioSceneBasedEventArgs> AiAudioSceneBased;
 
-        private static void Keep(string key, int value) => settings.Set(key, value);
+        private static void Keep(string key, int value) => Vconf.SetInt("avoc/" + key, value);
 
-        private static int Kept(string key, int unset = 0) => settings.Get(key, unset);
+        private static int Kept(string key, int unset = 0) => int.TryParse(Vconf.GetString("avoc/" + key), out int value) ? value : unset;
 
         public static int AvocSetPictureMode(global::System.Enum mode, AvocSaveTypee saveType)
         {

@@ -1,4 +1,4 @@
-// Stand-in for the TV's picture library (Tizen.TV.System.Avoc.Avocd): the picture mode (standard until set) and the game mode (off) are kept in the run folder (KeptSettings), the new-home state here.
+// Stand-in for the TV's picture library (Tizen.TV.System.Avoc.Avocd): the picture mode (standard until set) and the game mode (off) are kept in the settings store (Vconf), the new-home state here.
 using static Tizen.TV.System.Avoc.LibavocEnum;
 
 namespace Tizen.TV.System.Avoc
