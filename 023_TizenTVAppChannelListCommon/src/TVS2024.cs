@@ -20,6 +20,7 @@ namespace Tizen.TV.App.ChannelList.Common
         private const int MaxDigitalChannelNumber = 9999;
         private const int MaxAnalogChannelNumber = 999;
         private const ushort FavoriteListCount = 5;
+        private const string FavoriteNameKey = "db/channel-list/favorite_name_";
 
         private AppContext context;
         private FluxApplication application;
@@ -28,7 +29,6 @@ namespace Tizen.TV.App.ChannelList.Common
         private ulong currentServiceId;
         private bool isCurrentVirtual;
         private readonly HashSet<AppContext.Feature> features = new HashSet<AppContext.Feature>();
-        private readonly Dictionary<ushort, string> favoriteNames = new Dictionary<ushort, string>();
 
         private static IServiceNavigation Navigation()
         {
@@ -486,7 +486,7 @@ namespace Tizen.TV.App.ChannelList.Common
         public virtual bool UpdateFavoriteName(Category category, string newName)
         {
             category.categoryName = newName;
-            favoriteNames[(ushort)category.subID] = newName;
+            Tizen.TV.System.Vconf.SetString(FavoriteNameKey + category.subID, newName);
             return true;
         }
 
@@ -535,7 +535,8 @@ namespace Tizen.TV.App.ChannelList.Common
 
         public virtual string GetFavoriteName(ushort favoriteId)
         {
-            return favoriteNames.TryGetValue(favoriteId, out string name) ? name : "Favorites " + favoriteId;
+            string name = Tizen.TV.System.Vconf.GetString(FavoriteNameKey + favoriteId);
+            return name.Length > 0 ? name : "Favorites " + favoriteId;
         }
 
         public virtual void SetApplication(FluxApplication application)
