@@ -32,7 +32,8 @@ namespace FrontEnd.Tests.ChannelManager
             return RunWith(null, input);
         }
 
-        /// <summary>Runs the manager over the channel file (null: the stand-in's own) with the input lines.</summary>
+        /// <summary>Runs the manager over the channel file (null: the stand-in's own) with the input lines; the runs over
+        /// one file share a run folder (the settings kept across restarts).</summary>
         private static (bool ended, string[] lines) RunWith(string channels, params string[] input)
         {
             var start = new ProcessStartInfo("dotnet")
@@ -42,7 +43,7 @@ namespace FrontEnd.Tests.ChannelManager
                 RedirectStandardOutput = true,
                 UseShellExecute = false,
             };
-            start.Environment["TV_RUN_DIR"] = RunFolder.Fresh();
+            start.Environment["TV_RUN_DIR"] = channels == null ? RunFolder.Fresh() : channels + ".run";
             start.ArgumentList.Add("exec");
             start.ArgumentList.Add(ProgramPath());
             if (channels != null)
@@ -253,7 +254,7 @@ namespace FrontEnd.Tests.ChannelManager
         }
 
         [Fact]
-        public void AfterAFavouritesRenameTheRenameButtonHasTheFocusAndTheKeysGoOn()
+        public void AfterAFavouritesRenameTheRenameButtonHasTheFocusTheKeysGoOnAndARestartShowsTheName()
         {
             string channels = Path.Combine(Path.GetTempPath(), "channel-manager-" + Guid.NewGuid().ToString("N") + ".txt");
             File.WriteAllText(channels, "source 1\ncurrent 1001\nchannel 1001 5 1 2 - 0 1 Alpha One\nchannel 1002 7 1 2 1 0 1 Bravo Seven\n");
@@ -270,6 +271,11 @@ namespace FrontEnd.Tests.ChannelManager
                 Assert.True(renamed >= 0);
                 Assert.Contains(lines.Skip(renamed), l => l.Trim() == "ButtonBasicText _componentC_ButtonBasicText_01_77D40B75 \"Com tv rename favorites\" *");
                 Assert.Contains(lines.Skip(renamed), l => l.EndsWith("> Focused: 2"));
+
+                // Started again, the list has its new name.
+                (ended, lines) = RunWith(channels, "wait 1500", "tree", "exit");
+                Assert.True(ended);
+                Assert.Contains(lines, l => l.Trim() == "TextBox MainText \"Sports\"");
             }
             finally
             {
