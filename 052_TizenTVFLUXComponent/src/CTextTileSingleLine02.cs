@@ -32,6 +32,9 @@ namespace Tizen.TV.FLUX.Component
 
             // Progress bar (the channel list resets it on each of its channel tiles)
             AddToElementTree("1-2-3-2", null, PROGRESSBAR);
+
+            // Component area (the channel list puts its icons' info tray in it)
+            AddToElementTree("1-2-4", null, "ComponentArea");
         }
 
         /// <summary>

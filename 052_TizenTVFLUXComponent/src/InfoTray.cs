@@ -212,6 +212,7 @@ namespace Tizen.TV.FLUX.Component
 
 		internal override void InitializeComponent(PresetBase preset)
 		{
+			base.InitializeComponent(preset);
 			infoTrayPreset = preset as InfoTrayPreset;
 			if (infoTrayPreset == null)
 			{

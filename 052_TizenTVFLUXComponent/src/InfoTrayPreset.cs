@@ -22,6 +22,7 @@ namespace Tizen.TV.FLUX.Component
             //Create image view
             var image = new ImageBox()
             {
+                Name = "Image" + index.ToString(),
                 ScaleType = ImageBox.ScaleTypes.Fit,
                 UnitSizeWidth = 4,
                 UnitSizeHeight = GetItemHeight(),
