@@ -17,7 +17,7 @@ namespace Tizen.TV.Prism.CHANNEL
         {
             XamlResources.Add("DataTemplate_componentC_TextTileSingleLine_02_AABFBE5C", new DataTemplate(() => new TextTileSingleLine("C_TextTileSingleLine_02") { Name = "_componentC_TextTileSingleLine_02_AABFBE5C" }));
             XamlResources.Add("DataTemplate_componentC_TextTileDoubleLine_02_769373F3", new DataTemplate(() => new TextTileDoubleLine("C_TextTileDoubleLine_02") { Name = "_componentC_TextTileDoubleLine_02_769373F3" }));
-            XamlResources.Add("DataTemplate_componentC_InfoTray_01_FF64A91F", new DataTemplate(() => new InfoTray("C_InfoTray_01") { Name = "_componentC_InfoTray_01_FF64A91F" }));
+            XamlResources.Add("DataTemplate_componentC_InfoTray_01_FF64A91F", new DataTemplate(() => new InfoTray("C_InfoTray_01") { Name = "_componentC_InfoTray_01_FF64A91F", ResourceUrlList = Component_L_Frame_11C5F317.InfoTrayIcons }));
             Name = "_componentL_Frame_66887200";
             _componentP_ListV_01_AB6B26F1 = new ListV("P_ListV_01");
             _componentP_ListV_01_AB6B26F1.Name = "_componentP_ListV_01_AB6B26F1";
