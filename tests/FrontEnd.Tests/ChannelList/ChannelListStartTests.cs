@@ -168,6 +168,8 @@ namespace FrontEnd.Tests.ChannelList
                 Assert.EndsWith("> channels=2", lines.Last(l => l.Contains("> channels=")));
                 Assert.Contains(lines, l => l.Trim() == "TextBox SubText1 \"Alpha One\"");
                 Assert.DoesNotContain(lines, l => l.Trim() == "TextBox SubText1 \"Bravo Locked\"");
+                // Both tiles show the favourite icon.
+                Assert.Equal(2, lines.Count(l => l.Trim() == "ImageBox Image1 [IconFavorite.png]"));
             }
             finally
             {

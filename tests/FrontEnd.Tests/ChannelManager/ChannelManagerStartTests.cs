@@ -108,6 +108,30 @@ namespace FrontEnd.Tests.ChannelManager
         }
 
         [Fact]
+        public void AFavouriteLockedChannelsTileShowsBothIconsAndNoOtherTileAny()
+        {
+            string channels = Path.Combine(Path.GetTempPath(), "channel-manager-" + Guid.NewGuid().ToString("N") + ".txt");
+            File.WriteAllText(channels, "source 1\ncurrent 1001\nchannel 1001 5 1 2 1 1 1 Alpha One\nchannel 1002 7 1 2 - 0 1 Bravo Seven\n");
+            try
+            {
+                var (ended, lines) = RunWith(channels, "wait 1500", "tree", "exit");
+
+                Assert.True(ended);
+                // The current channel's tile (focused) holds the favourite and the lock icon in its info tray.
+                int focused = Array.FindIndex(lines, l => l.Trim().StartsWith("TextTileSingleLine") && l.EndsWith(" *"));
+                Assert.True(focused >= 0);
+                var tile = lines.Skip(focused).Where(l => l.Length < 2 || l[1] != '/').Take(17).Select(l => l.Trim()).ToArray();
+                Assert.Contains("ImageBox Image1 [IconFavorite.png]", tile);
+                Assert.Contains("ImageBox Image2 [IconLock.png]", tile);
+                Assert.Equal(2, lines.Count(l => l.Trim().StartsWith("ImageBox Image")));
+            }
+            finally
+            {
+                File.Delete(channels);
+            }
+        }
+
+        [Fact]
         public void ADigitShowsTheNumberEntryAndTunesItsChannelAfterTheTimeOut()
         {
             var (ended, lines) = Run("wait 1500", "9", "wait 100", "tree", "wait 4000", "exit");
