@@ -121,7 +121,7 @@ namespace FrontEnd.Tests.ChannelManager
                 // The current channel's tile (focused) holds the favourite and the lock icon in its info tray.
                 int focused = Array.FindIndex(lines, l => l.Trim().StartsWith("TextTileSingleLine") && l.EndsWith(" *"));
                 Assert.True(focused >= 0);
-                var tile = lines.Skip(focused).Where(l => l.Length < 2 || l[1] != '/').Take(17).Select(l => l.Trim()).ToArray();
+                var tile = lines.Skip(focused + 1).TakeWhile(l => !l.Trim().StartsWith("TextTileSingleLine")).Select(l => l.Trim()).ToArray();
                 Assert.Contains("ImageBox Image1 [IconFavorite.png]", tile);
                 Assert.Contains("ImageBox Image2 [IconLock.png]", tile);
                 Assert.Equal(2, lines.Count(l => l.Trim().StartsWith("ImageBox Image")));
