@@ -496,7 +496,7 @@ namespace Tizen.TV.App.ChannelList.Common {
 
 		public bool IsLocked {
 			get {
-				return data != null && data.GetLockedMode() != LockedMode.Normal;
+				return data != null && data.GetLockedMode() is not (LockedMode.Normal or LockedMode.ChannelUnLocked);
 			}
 		}
 
@@ -507,6 +507,7 @@ namespace Tizen.TV.App.ChannelList.Common {
 			}
 			set {
 				data?.SetLockedMode(value);
+				NotifyPropertyChanged();
 			}
 		}
 

@@ -133,6 +133,36 @@ namespace FrontEnd.Tests.ChannelManager
         }
 
         [Fact]
+        public void ALockedChannelUnlockedWithThePinLosesItsLockIconsAndLockedAgainGetsThemBack()
+        {
+            string channels = Path.Combine(Path.GetTempPath(), "channel-manager-" + Guid.NewGuid().ToString("N") + ".txt");
+            File.WriteAllText(channels, "source 1\ncurrent 1001\nchannel 1001 5 1 2 - 1 1 Alpha One\nchannel 1002 7 1 2 - 0 1 Bravo Seven\n");
+            try
+            {
+                // OK selects the current (locked) channel, Right and Down twice reach lock, OK opens the PIN popup:
+                // 0000 unlocks it. Right goes back to lock, OK and 0000 lock it again.
+                var (ended, lines) = RunWith(channels, "wait 1500", "tree", "Return", "wait 200", "Right", "wait 200", "Down",
+                    "wait 200", "Down", "wait 200", "Return", "wait 800", "0", "0", "0", "0", "wait 1000", "tree", "Right",
+                    "wait 200", "Return", "wait 800", "0", "0", "0", "0", "wait 1000", "tree", "exit");
+
+                Assert.True(ended);
+                Assert.Contains(lines, l => l.EndsWith("> set channel 5 to False"));
+                Assert.Contains(lines, l => l.EndsWith("> set channel 5 to True"));
+                // The lock icons of each tree: the tile's and the picture panel's, none after the unlock.
+                int[] trees = Enumerable.Range(0, lines.Length).Where(i => lines[i] == "MainChannelManagerLayout MainCHManager").ToArray();
+                Assert.Equal(3, trees.Length);
+                int Icons(int tree) => lines.Skip(trees[tree]).Take((tree + 1 < trees.Length ? trees[tree + 1] : lines.Length) - trees[tree])
+                    .Count(l => l.Trim().StartsWith("ImageBox") && l.EndsWith("[IconLock.png]"));
+                Assert.Equal(new[] { 2, 0, 2 }, new[] { Icons(0), Icons(1), Icons(2) });
+                Assert.Contains("channel 1001 5 1 2 - 1 1 Alpha One", File.ReadAllLines(channels));
+            }
+            finally
+            {
+                File.Delete(channels);
+            }
+        }
+
+        [Fact]
         public void ADigitShowsTheNumberEntryAndTunesItsChannelAfterTheTimeOut()
         {
             var (ended, lines) = Run("wait 1500", "9", "wait 100", "tree", "wait 4000", "exit");

@@ -197,6 +197,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             LOG.Debug($"TTSLogic.NumOfChannelsLocked={TTSLogic.NumOfChannelsLocked} TTSLogic.NumOfChannelsUnlocked={TTSLogic.NumOfChannelsUnlocked}");
 
             ChannelListViewModel.SetFocusToCurrentChannel();
+            ChannelListViewModel.UpdateSelected();
         }
 
         /// <summary>

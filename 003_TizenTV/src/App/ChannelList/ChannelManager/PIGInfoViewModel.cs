@@ -141,6 +141,10 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             {
                 Logger.Debug("Updating ChannelNumber = " + channelItemData.ChannelNumber);
             }
+            else if (e.PropertyName == "LockedMode")
+            {
+                UpdatePIGWindow(channelItemData);
+            }
         }
     }
 
