@@ -27,8 +27,9 @@ namespace Tizen.TV.FLUX.Component
                 MainText.LayoutParam.Weight = 3;
             }
 
-            // Sub text
+            // Sub text (made here, so it is found by name; hidden until a text is set)
             AddToElementTree("1-2-3-1-2", null, "SubText1");
+            SubText1.Hide();
 
             // Progress bar (the channel list resets it on each of its channel tiles)
             AddToElementTree("1-2-3-2", null, PROGRESSBAR);

@@ -12,7 +12,7 @@ namespace Com.Quavilor.TV.NotificationApp.Tests
 
         private int count;
 
-        private void Post(string tag, string title, string content)
+        private void Post(string tag, string title, string content, string checkBox = null)
         {
             count++;
             NotificationManager.Post(new Notification
@@ -20,6 +20,8 @@ namespace Com.Quavilor.TV.NotificationApp.Tests
                 Tag = tag + count,
                 Title = title,
                 Content = content,
+                CheckBox = checkBox != null,
+                CheckedValue = checkBox == "true",
             });
         }
 
@@ -38,14 +40,17 @@ namespace Com.Quavilor.TV.NotificationApp.Tests
             Post("tomato", "Tomato", "Tomato test notification.");
         }
 
-        /// <summary>Posts a notification with the request's "title" and "message" (defaults when absent).</summary>
+        /// <summary>Posts a notification with the request's "title" and "message" (defaults when absent) and, given
+        /// "checkbox", a "don't show again" check box, checked when it is "true".</summary>
         public void SendBannerViewTestNotification(ReceivedAppControl appControl)
         {
             string title = null;
             string message = null;
+            string checkBox = null;
             appControl?.ExtraData?.TryGet("title", out title);
             appControl?.ExtraData?.TryGet("message", out message);
-            Post("banner", title ?? "Banner test", message ?? "Banner view type check.");
+            appControl?.ExtraData?.TryGet("checkbox", out checkBox);
+            Post("banner", title ?? "Banner test", message ?? "Banner view type check.", checkBox);
         }
     }
 }

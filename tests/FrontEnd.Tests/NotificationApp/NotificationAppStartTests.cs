@@ -109,6 +109,17 @@ namespace FrontEnd.Tests.NotificationApp
         }
 
         [Fact]
+        public void ANotificationWithACheckBoxShowsDontShowAgainWhichUpFocusesAndOkToggles()
+        {
+            string[] lines = Run(new[] { "wait 300", "appcontrol view=banner checkbox=false", "wait 1000", "Up", "wait 300", "tree",
+                "Return", "wait 300", "exit" });
+
+            Assert.Contains(lines, l => l.Trim() == "TextTileSingleLine *");
+            Assert.Contains(lines, l => l.Trim() == "TextBox MainText \"Don't show again\"");
+            Assert.Contains(lines, l => l.EndsWith("> check state True on 1 of " + AppId));
+        }
+
+        [Fact]
         public void TheCenterListsTheStoredNotificationAndBackClosesIt()
         {
             string[] lines = Run(new[] { "wait 300", "appcontrol testtest=send", "wait 300", "appcontrol view=center", "wait 1200",

@@ -24,6 +24,8 @@ namespace Tizen.Applications.NotificationEventListener
             Icon = n.Icon;
             SubIcon = n.SubIcon;
             TimeStamp = n.TimeStamp;
+            CheckBox = n.CheckBox;
+            CheckedValue = n.CheckedValue;
         }
 
         public int UniqueNumber { get; }

@@ -12,6 +12,8 @@ namespace Tizen.Applications.Notifications
         public string Icon { get; set; }
         public string SubIcon { get; set; }
         public DateTime TimeStamp { get; set; } = DateTime.Now;
+        public bool CheckBox { get; set; }
+        public bool CheckedValue { get; set; }
 
         /// <summary>The number the notification list gives it when posted (0 before).</summary>
         internal int UniqueNumber { get; set; }

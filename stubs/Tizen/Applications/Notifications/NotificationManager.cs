@@ -29,6 +29,8 @@ namespace Tizen.Applications.Notifications
             public string Icon { get; set; }
             public string SubIcon { get; set; }
             public DateTime TimeStamp { get; set; }
+            public bool CheckBox { get; set; }
+            public bool CheckedValue { get; set; }
             public Dictionary<string, string> Extra { get; set; } = new Dictionary<string, string>();
         }
 
@@ -187,6 +189,8 @@ namespace Tizen.Applications.Notifications
                 Icon = n.Icon,
                 SubIcon = n.SubIcon,
                 TimeStamp = n.TimeStamp,
+                CheckBox = n.CheckBox,
+                CheckedValue = n.CheckedValue,
             };
             foreach (var pair in n.ExtraData)
             {
@@ -207,6 +211,8 @@ namespace Tizen.Applications.Notifications
                 Icon = stored.Icon,
                 SubIcon = stored.SubIcon,
                 TimeStamp = stored.TimeStamp,
+                CheckBox = stored.CheckBox,
+                CheckedValue = stored.CheckedValue,
             };
             foreach (var pair in stored.Extra)
             {
