@@ -56,6 +56,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 UpdateSourceType();
                 common.source = sourceType;
                 common.current_source = IsCurrentSource(currentSourceState);
+                common.power_state = Convert.ToInt32(SourcePowerState.NO_CAP);
                 common.isTVKeyOperatorEnable = tvKeyEnabled;
                 common.bg_colorchip = "CC_Home_Device";
 

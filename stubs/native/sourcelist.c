@@ -1,6 +1,7 @@
 /* Stand-in for the TV's native source list (libsourcelist.so): the input sources and their names and device types.
  * The list is the JSON array in the file that SOURCELIST_FILE names, else sourcelist.json beside this library.
  * Names and device types that are set are kept per source and read back; a change raises the registered callbacks.
+ * A source's device type not set here is the one its object in the file gives (deviceType), else 0.
  * The list given out carries the names set: a source's edit name and detected name are the ones set for its source
  * type and MBR index, else for its type with no index (-2), percent-encoded as in the file; an empty name is none. */
 #define _GNU_SOURCE
@@ -15,7 +16,7 @@
 typedef void (*sourcelist_changed_cb)(int event_type, void *user_data);
 
 static struct { sourcelist_changed_cb cb; void *user_data; } callbacks[MAX_ENTRIES];
-static struct { int used, source_type, index, device_type; char *edit_name, *detected_name; unsigned detected_type; } entries[MAX_ENTRIES];
+static struct { int used, source_type, index, device_type, device_set; char *edit_name, *detected_name; unsigned detected_type; } entries[MAX_ENTRIES];
 static int current_source = -1;
 static char current_key[256];
 
@@ -120,6 +121,24 @@ static char *with_name(char *object, const char *key, const char *name)
     return now;
 }
 
+/* The device type the list file gives a source at an MBR index (its optional deviceType), else 0. */
+static int listed_device_type(int source_type, int index)
+{
+    char path[4096], *text;
+    const char *p;
+    int device_type = 0;
+    data_path(path, sizeof path);
+    if (!(text = read_file(path)))
+        return 0;
+    for (p = text; *p; p = *p == '{' ? json_skip(p) : p + 1)
+        if (*p == '{' && member_int(p, "sourceType", 0) == source_type && member_int(p, "mbrActivityIndex", -2) == index) {
+            device_type = member_int(p, "deviceType", 0);
+            break;
+        }
+    free(text);
+    return device_type;
+}
+
 char *get_source_list(void)
 {
     char path[4096], *text, *out;
@@ -199,6 +218,7 @@ int set_device_type(int source_type, int device_type, int index)
     if (i < 0)
         return 0;
     entries[i].device_type = device_type;
+    entries[i].device_set = 1;
     notify_changed();
     return 1;
 }
@@ -206,7 +226,7 @@ int set_device_type(int source_type, int device_type, int index)
 int get_device_type(int source_type, int index)
 {
     int i = entry(source_type, index, 0);
-    return i < 0 ? 0 : entries[i].device_type;
+    return i >= 0 && entries[i].device_set ? entries[i].device_type : listed_device_type(source_type, index);
 }
 
 char *get_source_osd_text(int source_type)

@@ -254,6 +254,10 @@ namespace FrontEnd.Tests.HomeUI
             start.Environment["TV_PACKAGES_DIR"] = packages;
             start.Environment["TV_APP_ID"] = appId;
             start.Environment["VCONF_INI"] = Path.Combine(run, "vconf.ini");
+            if (File.Exists(Path.Combine(run, "sourcelist.json")))
+            {
+                start.Environment["SOURCELIST_FILE"] = Path.Combine(run, "sourcelist.json");
+            }
             start.ArgumentList.Add("exec");
             start.ArgumentList.Add(ProgramPath(folder, dll));
             foreach (string arg in args)
@@ -271,10 +275,11 @@ namespace FrontEnd.Tests.HomeUI
         // 034 and 035 started on one run folder (the disclaimer agreed, the tab list given), then 010 once they have
         // written the rows; once 010 logs pageLine it gets the keys and an exit. 035's lines go to sidebarLine; 010's are returned.
         private static string[] RunHomes(string tabs, string pageLine, Action<string> sidebarLine, string[] keys, params string[] packagesAdded)
-            => RunHomes(tabs, "", (run, l) => { }, pageLine, sidebarLine, keys, packagesAdded);
+            => RunHomes(tabs, "", null, (run, l) => { }, pageLine, sidebarLine, keys, packagesAdded);
 
-        // The same with settings lines added to the seed and each of 010's lines, with the run folder, to homeLine.
-        private static string[] RunHomes(string tabs, string settings, Action<string, string> homeLine, string pageLine, Action<string> sidebarLine, string[] keys, params string[] packagesAdded)
+        // The same with settings lines added to the seed, a source list of its own (else the build's) and each of 010's
+        // lines, with the run folder, to homeLine.
+        private static string[] RunHomes(string tabs, string settings, string sources, Action<string, string> homeLine, string pageLine, Action<string> sidebarLine, string[] keys, params string[] packagesAdded)
         {
             string media = "/home/owner/apps_rw/com.quavilor.tv.home.media/shared/trusted";
             string sidebar = "/home/owner/apps_rw/com.quavilor.tv.home.sidebar/shared/trusted";
@@ -294,6 +299,10 @@ namespace FrontEnd.Tests.HomeUI
             Directory.CreateDirectory(run);
             File.WriteAllText(Path.Combine(run, "vconf.ini"), File.ReadAllText(Path.Combine(Path.GetDirectoryName(ProgramPath()), "vconf.ini"))
                 .Replace("db/home/tab/list={}", "db/home/tab/list=" + tabs) + "\ndb/homedatacontrol/disclaimeragrees={\"tnc\":\"TRUE\",\"pp\":\"TRUE\"}\n" + settings);
+            if (sources != null)
+            {
+                File.WriteAllText(Path.Combine(run, "sourcelist.json"), sources);
+            }
             var rows = new System.Threading.ManualResetEventSlim();
             var ready = new System.Threading.ManualResetEventSlim();
             var page = new System.Threading.ManualResetEventSlim();
@@ -408,7 +417,7 @@ namespace FrontEnd.Tests.HomeUI
         {
             // The count in the settings store: 4 at the start, 7 set by another program once the settings page is shown.
             var shown = new System.Threading.ManualResetEventSlim();
-            string[] log = RunHomes("{}", "db/notification/noti_count=4\n", (run, l) =>
+            string[] log = RunHomes("{}", "db/notification/noti_count=4\n", null, (run, l) =>
             {
                 if (l.StartsWith("FSRootLayout systemRootLayout") && !shown.IsSet)
                 {
@@ -424,6 +433,28 @@ namespace FrontEnd.Tests.HomeUI
             Assert.Contains("ImageBox [noti_i_icon_badge_4.svg]", trees[1]);
             Assert.Contains("ImageBox [noti_i_icon_badge_7.svg]", trees[2]);
             Assert.DoesNotContain("noti_i_icon_badge_4", trees[2]);
+        }
+
+        [Fact]
+        public void OnTheSourcesRowOnlyTheSourceListedAsOffShowsThePowerOffMark()
+        {
+            // The TV and a game console on HDMI1 are on, a PC on HDMI2 is off; the list gives the devices' types.
+            string sources = """
+                [
+                  {"sourceType": 0, "editName": "TV", "detectedName": "TV", "iconPath": "", "uniqueKey": "TV", "connectionState": true, "powerState": 1, "mbrActivityIndex": -2, "settingMethod": 0, "launcherFocusedIconPath": "", "launcherUnfocusedIconPath": "", "editState": 0},
+                  {"sourceType": 13, "editName": "Game%20Console", "detectedName": "", "iconPath": "", "uniqueKey": "HDMI1", "connectionState": true, "powerState": 1, "mbrActivityIndex": -2, "deviceType": 7, "settingMethod": 0, "launcherFocusedIconPath": "", "launcherUnfocusedIconPath": "", "editState": 0},
+                  {"sourceType": 14, "editName": "Office%20PC", "detectedName": "", "iconPath": "", "uniqueKey": "HDMI2", "connectionState": true, "powerState": 2, "mbrActivityIndex": -2, "deviceType": 9, "settingMethod": 0, "launcherFocusedIconPath": "", "launcherUnfocusedIconPath": "", "editState": 0}
+                ]
+                """;
+            // Down opens the connected devices' system page with the source tiles.
+            string[] log = RunHomes("{}", "", sources, (run, l) => { }, "VPTabMediaPage.cs: Alloc", l => { }, new[] { "wait 5000", "Down", "wait 1500", "tree" });
+
+            // Each source tile's lines up to its title.
+            string[] tiles = string.Join("\n", log).Split("FSRootLayout systemRootLayout")[1].Split("ViewPluginWrapper");
+            string Tile(string title) => tiles.Single(t => t.Contains("TextBox \"" + title + "\"")).Split("TextBox \"" + title + "\"")[0];
+            Assert.DoesNotContain("icon_power_off.svg", Tile("TV"));
+            Assert.DoesNotContain("icon_power_off.svg", Tile("Game Console"));
+            Assert.Contains("ImageBox Image1 [icon_power_off.svg]", Tile("Office PC"));
         }
     }
 }
