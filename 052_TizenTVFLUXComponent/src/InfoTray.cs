@@ -263,6 +263,7 @@ namespace Tizen.TV.FLUX.Component
 		/// </summary>
 		private void Initialize(int itemHeight = maxImageNum)
 		{
+			Focusable = false;
 			infoTrayPreset.ItemHeight = itemHeight;
 		}
 

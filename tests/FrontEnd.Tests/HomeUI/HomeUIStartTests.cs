@@ -254,6 +254,10 @@ namespace FrontEnd.Tests.HomeUI
             start.Environment["TV_PACKAGES_DIR"] = packages;
             start.Environment["TV_APP_ID"] = appId;
             start.Environment["VCONF_INI"] = Path.Combine(run, "vconf.ini");
+            if (File.Exists(Path.Combine(run, "sourcelist.json")))
+            {
+                start.Environment["SOURCELIST_FILE"] = Path.Combine(run, "sourcelist.json");
+            }
             start.ArgumentList.Add("exec");
             start.ArgumentList.Add(ProgramPath(folder, dll));
             foreach (string arg in args)
@@ -271,10 +275,11 @@ namespace FrontEnd.Tests.HomeUI
         // 034 and 035 started on one run folder (the disclaimer agreed, the tab list given), then 010 once they have
         // written the rows; once 010 logs pageLine it gets the keys and an exit. 035's lines go to sidebarLine; 010's are returned.
         private static string[] RunHomes(string tabs, string pageLine, Action<string> sidebarLine, string[] keys, params string[] packagesAdded)
-            => RunHomes(tabs, "", (run, l) => { }, pageLine, sidebarLine, keys, packagesAdded);
+            => RunHomes(tabs, "", null, (run, l) => { }, pageLine, sidebarLine, keys, packagesAdded);
 
-        // The same with settings lines added to the seed and each of 010's lines, with the run folder, to homeLine.
-        private static string[] RunHomes(string tabs, string settings, Action<string, string> homeLine, string pageLine, Action<string> sidebarLine, string[] keys, params string[] packagesAdded)
+        // The same with settings lines added to the seed, a source list (null for the build's) and each of 010's lines,
+        // with the run folder, to homeLine.
+        private static string[] RunHomes(string tabs, string settings, string sources, Action<string, string> homeLine, string pageLine, Action<string> sidebarLine, string[] keys, params string[] packagesAdded)
         {
             string media = "/home/owner/apps_rw/com.quavilor.tv.home.media/shared/trusted";
             string sidebar = "/home/owner/apps_rw/com.quavilor.tv.home.sidebar/shared/trusted";
@@ -294,6 +299,10 @@ namespace FrontEnd.Tests.HomeUI
             Directory.CreateDirectory(run);
             File.WriteAllText(Path.Combine(run, "vconf.ini"), File.ReadAllText(Path.Combine(Path.GetDirectoryName(ProgramPath()), "vconf.ini"))
                 .Replace("db/home/tab/list={}", "db/home/tab/list=" + tabs) + "\ndb/homedatacontrol/disclaimeragrees={\"tnc\":\"TRUE\",\"pp\":\"TRUE\"}\n" + settings);
+            if (sources != null)
+            {
+                File.WriteAllText(Path.Combine(run, "sourcelist.json"), sources);
+            }
             var rows = new System.Threading.ManualResetEventSlim();
             var ready = new System.Threading.ManualResetEventSlim();
             var page = new System.Threading.ManualResetEventSlim();
@@ -377,6 +386,35 @@ namespace FrontEnd.Tests.HomeUI
         }
 
         [Fact]
+        public void RightAndLeftInTheSourcesRowMoveTheFocusedTileAndTheInfoTrayNeverTakesTheFocus()
+        {
+            // Three sources on the system page's row (the TV, HDMI1, and HDMI2 off, whose tile shows its power-off tray).
+            string sources = """
+                [
+                  {"sourceType": 0, "editName": "TV", "detectedName": "TV", "iconPath": "", "uniqueKey": "TV", "connectionState": true, "powerState": 1, "mbrActivityIndex": -2, "settingMethod": 0, "launcherFocusedIconPath": "", "launcherUnfocusedIconPath": "", "editState": 0},
+                  {"sourceType": 13, "editName": "HDMI%201", "detectedName": "", "iconPath": "", "uniqueKey": "HDMI1", "connectionState": true, "powerState": 1, "mbrActivityIndex": -2, "settingMethod": 0, "launcherFocusedIconPath": "", "launcherUnfocusedIconPath": "", "editState": 0},
+                  {"sourceType": 14, "editName": "HDMI%202", "detectedName": "", "iconPath": "", "uniqueKey": "HDMI2", "connectionState": true, "powerState": 2, "mbrActivityIndex": -2, "settingMethod": 0, "launcherFocusedIconPath": "", "launcherUnfocusedIconPath": "", "editState": 0}
+                ]
+                """;
+            // Down opens the system page, Right goes onto its first tile, two more onto the last; Right there, then Left.
+            string[] log = RunHomes("{}", "", sources, (run, l) => { }, "VPTabMediaPage.cs: Alloc", l => { },
+                new[] { "wait 5000", "Down", "wait 1500", "Right", "wait 1000", "Right", "wait 500", "Right", "wait 500", "Right", "wait 500", "tree", "Left", "wait 1000", "tree" });
+
+            // The row's focused tile goes from the last to the second (its log), while the row keeps the focus (the trees,
+            // no tile's tray takes it).
+            int left = Array.FindIndex(log, l => l.Contains("ItemKeyEvent : Left"));
+            Assert.Contains("UpdateFocus focusIndex:2, ItemCount: 3", log.Take(left).Last(l => l.Contains("UpdateFocus focusIndex:")));
+            Assert.Contains("UpdateFocus focusIndex:1, ItemCount: 3", log.Skip(left).First(l => l.Contains("UpdateFocus focusIndex:")));
+            string[] trees = string.Join("\n", log).Split("FSRootLayout categoryRootLayout");
+            Assert.Equal(3, trees.Length);
+            Assert.Contains("InfoTray infoTray", trees[1]);
+            foreach (string tree in trees.Skip(1))
+            {
+                Assert.EndsWith(".list *", tree.Split('\n').Single(l => l.EndsWith(" *")));
+            }
+        }
+
+        [Fact]
         public void ReturnOnTheLiveTabMovesTheFocusIntoItsRowsWithTheEpgTileAndUpFromThemReachesTheTabRow()
         {
             // No channel cache of an earlier run: the live tab's On Now row has no tile, its EPG row comes first.
@@ -408,7 +446,7 @@ namespace FrontEnd.Tests.HomeUI
         {
             // The count in the settings store: 4 at the start, 7 set by another program once the settings page is shown.
             var shown = new System.Threading.ManualResetEventSlim();
-            string[] log = RunHomes("{}", "db/notification/noti_count=4\n", (run, l) =>
+            string[] log = RunHomes("{}", "db/notification/noti_count=4\n", null, (run, l) =>
             {
                 if (l.StartsWith("FSRootLayout systemRootLayout") && !shown.IsSet)
                 {
