@@ -653,6 +653,8 @@ namespace Tizen.TV.FLUX.Component
         /// </summary>
         void Initialize()
         {
+            // An image shows; it takes no focus.
+            Focusable = false;
             SynchronosLoading = false;
             PreMultipliedAlpha = false;
             ResourceUrl = null;

@@ -388,23 +388,25 @@ namespace FrontEnd.Tests.HomeUI
         [Fact]
         public void RightAndLeftInTheSourcesRowMoveTheFocusedTileAndTheInfoTrayNeverTakesTheFocus()
         {
-            // Three sources on the system page's row (the TV, HDMI1, and HDMI2 off, whose tile shows its power-off tray).
+            // Five sources on the system page's row (the TV, HDMI1, HDMI2 off, whose tile shows its power-off tray, HDMI3 and HDMI4).
             string sources = """
                 [
                   {"sourceType": 0, "editName": "TV", "detectedName": "TV", "iconPath": "", "uniqueKey": "TV", "connectionState": true, "powerState": 1, "mbrActivityIndex": -2, "settingMethod": 0, "launcherFocusedIconPath": "", "launcherUnfocusedIconPath": "", "editState": 0},
                   {"sourceType": 13, "editName": "HDMI%201", "detectedName": "", "iconPath": "", "uniqueKey": "HDMI1", "connectionState": true, "powerState": 1, "mbrActivityIndex": -2, "settingMethod": 0, "launcherFocusedIconPath": "", "launcherUnfocusedIconPath": "", "editState": 0},
-                  {"sourceType": 14, "editName": "HDMI%202", "detectedName": "", "iconPath": "", "uniqueKey": "HDMI2", "connectionState": true, "powerState": 2, "mbrActivityIndex": -2, "settingMethod": 0, "launcherFocusedIconPath": "", "launcherUnfocusedIconPath": "", "editState": 0}
+                  {"sourceType": 14, "editName": "HDMI%202", "detectedName": "", "iconPath": "", "uniqueKey": "HDMI2", "connectionState": true, "powerState": 2, "mbrActivityIndex": -2, "settingMethod": 0, "launcherFocusedIconPath": "", "launcherUnfocusedIconPath": "", "editState": 0},
+                  {"sourceType": 15, "editName": "HDMI3", "detectedName": "", "iconPath": "", "uniqueKey": "HDMI3", "connectionState": true, "powerState": 1, "mbrActivityIndex": -2, "settingMethod": 0, "launcherFocusedIconPath": "", "launcherUnfocusedIconPath": "", "editState": 0},
+                  {"sourceType": 16, "editName": "HDMI4", "detectedName": "", "iconPath": "", "uniqueKey": "HDMI4", "connectionState": true, "powerState": 1, "mbrActivityIndex": -2, "settingMethod": 0, "launcherFocusedIconPath": "", "launcherUnfocusedIconPath": "", "editState": 0}
                 ]
                 """;
-            // Down opens the system page, Right goes onto its first tile, two more onto the last; Right there, then Left.
+            // Down opens the system page, Right goes onto its first tile, four more onto the last; Right there, then Left.
             string[] log = RunHomes("{}", "", sources, (run, l) => { }, "VPTabMediaPage.cs: Alloc", l => { },
-                new[] { "wait 5000", "Down", "wait 1500", "Right", "wait 1000", "Right", "wait 500", "Right", "wait 500", "Right", "wait 500", "tree", "Left", "wait 1000", "tree" });
+                new[] { "wait 5000", "Down", "wait 1500", "Right", "wait 1000", "Right", "wait 500", "Right", "wait 500", "Right", "wait 500", "Right", "wait 500", "Right", "wait 500", "tree", "Left", "wait 1000", "tree" });
 
-            // The row's focused tile goes from the last to the second (its log), while the row keeps the focus (the trees,
-            // no tile's tray takes it).
+            // The row's focused tile goes from the last to the fourth (its log), while the row keeps the focus (the trees,
+            // no tile's tray nor image takes it).
             int left = Array.FindIndex(log, l => l.Contains("ItemKeyEvent : Left"));
-            Assert.Contains("UpdateFocus focusIndex:2, ItemCount: 3", log.Take(left).Last(l => l.Contains("UpdateFocus focusIndex:")));
-            Assert.Contains("UpdateFocus focusIndex:1, ItemCount: 3", log.Skip(left).First(l => l.Contains("UpdateFocus focusIndex:")));
+            Assert.Contains("UpdateFocus focusIndex:4, ItemCount: 5", log.Take(left).Last(l => l.Contains("UpdateFocus focusIndex:")));
+            Assert.Contains("UpdateFocus focusIndex:3, ItemCount: 5", log.Skip(left).First(l => l.Contains("UpdateFocus focusIndex:")));
             string[] trees = string.Join("\n", log).Split("FSRootLayout categoryRootLayout");
             Assert.Equal(3, trees.Length);
             Assert.Contains("InfoTray infoTray", trees[1]);
