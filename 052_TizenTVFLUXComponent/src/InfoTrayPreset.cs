@@ -23,7 +23,6 @@ namespace Tizen.TV.FLUX.Component
             var image = new ImageBox()
             {
                 Name = "Image" + index.ToString(),
-                Focusable = false,
                 ScaleType = ImageBox.ScaleTypes.Fit,
                 UnitSizeWidth = 4,
                 UnitSizeHeight = GetItemHeight(),

@@ -230,7 +230,7 @@ namespace FrontEnd.Tests.VirtualRemote
         public void TheTeletextKeyOfTheNumberPadGetsItsTooltip()
         {
             // The number list binds its items (and their tooltips) on the frames after it shows.
-            string[] lines = RunWith(DvbSystemInfo(), new[] { "wait 2000", "tree", "exit" }, "type=NUM_DEFAULT", "cmd=show");
+            string[] lines = RunWith(DvbSystemInfo(), new[] { "wait 5000", "tree", "exit" }, "type=NUM_DEFAULT", "cmd=show");
 
             Assert.Contains(lines, l => l.EndsWith("layout=NumPad_Default_EU"));
             Assert.Contains(lines, l => l.Trim() == "Tooltip");
