@@ -388,7 +388,7 @@ namespace FrontEnd.Tests.HomeUI
         [Fact]
         public void RightAndLeftInTheSourcesRowMoveTheFocusedTileAndTheInfoTrayNeverTakesTheFocus()
         {
-            // Five sources on the system page's row (the TV, HDMI1, HDMI2 off, whose tile shows its power-off tray, HDMI3 and HDMI4).
+            // Five sources on the system page's row: the TV and four HDMI sources, whose tiles (no device type given) show their power-off tray.
             string sources = """
                 [
                   {"sourceType": 0, "editName": "TV", "detectedName": "TV", "iconPath": "", "uniqueKey": "TV", "connectionState": true, "powerState": 1, "mbrActivityIndex": -2, "settingMethod": 0, "launcherFocusedIconPath": "", "launcherUnfocusedIconPath": "", "editState": 0},
