@@ -324,7 +324,7 @@ namespace FrontEnd.Tests.HomeUI
                     log.Enqueue(l);
                     homeLine(run, l);
                     if (l.Contains(pageLine)) page.Set();
-                    if (l.Contains("> Terminated Tizen.Tv.App.CoBA.Edenview.NUI")) ended.Set();
+                    if (l.Contains("> Terminated com.quavilor.tv.csfs")) ended.Set();
                 }, "entry_point=booting", "__TVCONTEXT_PREV_APP__=com.quavilor.tv.home.sidebar"));
                 page.Wait(120000);
                 foreach (string line in keys.Append("exit"))
