@@ -517,8 +517,8 @@ namespace Tizen.TV.FLUX.Component
         }
 
         /// <summary>
-        /// CheckBoxVisibility only forwards to SelectionVisibility, so both properties change the
-        /// same flag.
+        /// CheckBoxVisibility makes the tile's check box when it is first shown, then forwards to
+        /// SelectionVisibility, so both properties change the same flag.
         /// </summary>
         private bool privateCheckBoxVisibility
         {
@@ -528,6 +528,10 @@ namespace Tizen.TV.FLUX.Component
             }
             set
             {
+                if (value)
+                {
+                    textTilePreset.CreateCheckBox();
+                }
                 SelectionVisibility = value;
             }
         }

@@ -151,6 +151,16 @@ namespace Tizen.TV.FLUX.Component
 
         internal Component Switch => GetElement("Switch") as Component;
 
+        /// <summary>Makes the check box a tile asks for by name, first in the info area ("1-2-1").</summary>
+        internal void CreateCheckBox()
+        {
+            if (CheckBox == null && InfoArea != null)
+            {
+                AddToElementTree("1-2-1", new CheckBox() { UnitSizeWidth = 5, UnitSizeHeight = 5 }, "CheckBox");
+                CheckBox.LowerToBottom();
+            }
+        }
+
         /// <summary>A sub text (not yet placed).</summary>
         internal TextBox CreateSubText(string name)
         {
