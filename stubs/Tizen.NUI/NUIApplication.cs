@@ -185,6 +185,11 @@ namespace Tizen.NUI
                 p => p.Name == "ResourceUrl" && p.PropertyType == typeof(string) && p.GetIndexParameters().Length == 0);
             string image = (string)imageProperty?.GetValue(view);
             if (!string.IsNullOrEmpty(image)) text.Append(" [").Append(global::System.IO.Path.GetFileName(image)).Append(']');
+            // A selection of the UI framework (check box, radio button, switch) shows checked or not by its state.
+            Type selection = view.GetType();
+            while (selection != null && selection.Name != "Selection") selection = selection.BaseType;
+            object state = selection?.GetProperty("State")?.GetValue(view);
+            if (state != null) text.Append(state.GetType().GetProperty("CurrentState").GetValue(state).ToString().Contains("Checked") ? " (checked)" : " (unchecked)");
             if (view == focused) text.Append(" *");
             text.Append('\n');
             foreach (View child in view.Children) AppendTree(text, child, depth + 1, focused);
