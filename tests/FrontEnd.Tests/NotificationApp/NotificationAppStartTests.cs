@@ -112,11 +112,14 @@ namespace FrontEnd.Tests.NotificationApp
         public void ANotificationWithACheckBoxShowsDontShowAgainWhichUpFocusesAndOkToggles()
         {
             string[] lines = Run(new[] { "wait 300", "appcontrol view=banner checkbox=false", "wait 1000", "Up", "wait 300", "tree",
-                "Return", "wait 300", "exit" });
+                "Return", "wait 300", "tree", "exit" });
 
             Assert.Contains(lines, l => l.Trim() == "TextTileSingleLine *");
             Assert.Contains(lines, l => l.Trim() == "TextBox MainText \"Don't show again\"");
             Assert.Contains(lines, l => l.EndsWith("> check state True on 1 of " + AppId));
+            // The tile's check box shows its state: unchecked as posted, checked after OK.
+            int box = Array.FindIndex(lines, l => l.Trim() == "CheckBox (unchecked)");
+            Assert.True(box > 0 && Array.FindIndex(lines, box, l => l.Trim() == "CheckBox (checked)") > box);
         }
 
         [Fact]
