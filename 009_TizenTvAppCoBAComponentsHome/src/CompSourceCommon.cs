@@ -18,7 +18,12 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         private static readonly string DAILYPLUS_CATEGORY_ID = "d/lifeplus.category";
         internal static Dictionary <SourceCategory, string> sourceCategoryTable = new Dictionary<SourceCategory, string>()
         {
+            {SourceCategory.Invalid, MEDIA_CATEGORY_ID},
             {SourceCategory.None, MEDIA_CATEGORY_ID},
+            {SourceCategory.CABLE_BOX, MEDIA_CATEGORY_ID},
+            {SourceCategory.DISC_PLAYER, MEDIA_CATEGORY_ID},
+            {SourceCategory.HOME_THEATER, MEDIA_CATEGORY_ID},
+            {SourceCategory.OTT, MEDIA_CATEGORY_ID},
             {SourceCategory.DTV, MEDIA_CATEGORY_ID},
             {SourceCategory.ANALOG, MEDIA_CATEGORY_ID},
             {SourceCategory.GAME_CONSOLE, GAME_CATEGORY_ID},
