@@ -487,5 +487,32 @@ namespace FrontEnd.Tests.HomeUI
             Assert.DoesNotContain("icon_power_off.svg", Tile("Game Console"));
             Assert.Contains("ImageBox Image1 [icon_power_off.svg]", Tile("Office PC"));
         }
+
+        [Fact]
+        public void CableBoxDiscPlayerHomeTheaterAndOttSourcesGetTheirTilesAndReturnOnEachSwitchesToIt()
+        {
+            // HDMI1..4 of device types 3 (cable box), 15 (disc player), 52 (home theater, off) and 53 (OTT).
+            string Source(int n, string name, int type, int power) => $"{{\"sourceType\": {12 + n}, \"editName\": \"{name}\", \"detectedName\": \"\", \"iconPath\": \"\", \"uniqueKey\": \"HDMI{n}\", \"connectionState\": true, \"powerState\": {power}, \"mbrActivityIndex\": -2, \"deviceType\": {type}, \"settingMethod\": 0, \"launcherFocusedIconPath\": \"\", \"launcherUnfocusedIconPath\": \"\", \"editState\": 0}}";
+            string sources = "[{\"sourceType\": 0, \"editName\": \"TV\", \"detectedName\": \"TV\", \"iconPath\": \"\", \"uniqueKey\": \"TV\", \"connectionState\": true, \"powerState\": 1, \"mbrActivityIndex\": -2, \"settingMethod\": 0, \"launcherFocusedIconPath\": \"\", \"launcherUnfocusedIconPath\": \"\", \"editState\": 0},"
+                + Source(1, "Cable%20Box", 3, 1) + "," + Source(2, "Disc%20Spinner", 15, 1) + "," + Source(3, "Sound%20Bar", 52, 2) + "," + Source(4, "Stream%20Stick", 53, 1) + "]";
+            // Down opens the system page, Right onto the TV's tile; then Right and Return on each HDMI tile.
+            var sidebarLog = new System.Collections.Concurrent.ConcurrentQueue<string>();
+            string[] log = RunHomes("{}", "", sources, (run, l) => { }, "VPTabMediaPage.cs: Alloc", sidebarLog.Enqueue, new[] { "wait 5000", "Down", "wait 1500", "tree", "Right", "wait 1000" }
+                .Concat(Enumerable.Repeat(new[] { "Right", "wait 1000", "Return", "wait 1500" }, 4).SelectMany(k => k)).ToArray());
+
+            string[] tiles = string.Join("\n", log).Split("FSRootLayout systemRootLayout")[1].Split("ViewPluginWrapper");
+            string Tile(string title) => tiles.Single(t => t.Contains("TextBox \"" + title + "\"")).Split("TextBox \"" + title + "\"")[0];
+            Assert.Contains("ImageBox Image1 [icon_power_off.svg]", Tile("Sound Bar"));
+            foreach (string title in new[] { "Cable Box", "Disc Spinner", "Stream Stick" })
+            {
+                Assert.DoesNotContain("icon_power_off.svg", Tile(title));
+            }
+            Assert.DoesNotContain(sidebarLog, l => l.Contains("Create Dummy Component for s/source.layer"));
+            for (int n = 1; n <= 4; n++)
+            {
+                Assert.Contains(sidebarLog, l => l.Contains($"[HDMI{n}]categoryID : [d/media.category]"));
+                Assert.Contains(sidebarLog, l => l.Contains($"SetSource[HDMI{n}], ret[1]"));
+            }
+        }
     }
 }
