@@ -132,6 +132,7 @@ namespace Tizen.TV.Service.CoBA.Core
 
             switch (comp.MenuOption)
             {
+                case Component.SubMenu.MoveAndRemove:
                 case Component.SubMenu.Remove:
                     menu.Add(new LauncherMenuRemove(comp, launcherTypeString));
                     break;
