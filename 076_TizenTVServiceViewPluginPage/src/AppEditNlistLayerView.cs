@@ -72,7 +72,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
         protected override FocusType GetMenuFocusType()
         {
-            return FocusType.Restore;
+            return FocusType.LauncherMenu;
         }
 
         protected override FocusType GetPageFocusType()
