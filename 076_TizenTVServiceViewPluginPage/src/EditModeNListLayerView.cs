@@ -368,7 +368,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                         {
                             tv.Selected = true;
                         }
-                        ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.PopupFocus, new MenuState(GetMenuFocusType(), data.Tile));
+                        ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_DO_FOCUS_TRANSITION, new MenuState(GetMenuFocusType(), data.Tile));
                         menu.TrySetFocus();
                     }
                 }

@@ -207,7 +207,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 Destroyed = DisableOutsideTouchEvent,
                 CurrentType = MenuFocusState.Type,
                 SelectedTile = tile.Tile,
-                MenuReturned = (string type) => { ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.MENU_BACK, null); },
+                MenuReturned = (string type) => { ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.PopFocus, null); },
                 OnItemClicked = () => {
                     // Clears the selected state of the last focused tile once a menu item has been
                     // clicked.
@@ -220,11 +220,11 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 }
             };
 
-            // The menu is shown before the FOCUS event is sent and before it takes focus, so the
+            // The menu is shown before the focus transition event is sent and before it takes focus, so the
             // event describes a visible menu. Outside touches are enabled last and turned off
             // again through Destroyed.
             menu.ShowMenu();
-            ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.FOCUS, new MenuState(MenuFocusState.Type, tile.Tile));
+            ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_DO_FOCUS_TRANSITION, new MenuState(MenuFocusState.Type, tile.Tile));
             menu.TrySetFocus();
             EnableOutsideTouchEvent();
 
@@ -241,11 +241,11 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             {
                 if (MenuFocusState.Type == FocusType.SystemMenu)
                 {
-                    ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.MENU_SYSTEM_DESTROY, null);
+                    ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.PopFocus, null);
                 }
                 else if (MenuFocusState.Type == FocusType.PartialMenu)
                 {
-                    ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.MENU_PARTIALUI_DESTROY, null);
+                    ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.PopFocus, null);
                 }
             }
         }

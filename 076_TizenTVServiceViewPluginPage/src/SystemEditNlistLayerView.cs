@@ -438,7 +438,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
                                 break;
                             default:
-                                ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.PopupBackEvent);
+                                ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.PopFocus);
                                 break;
                         }
                     }
@@ -446,7 +446,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
                 // The popup event is sent after ShowMenu and before focus moves into the menu.
                 menu.ShowMenu(true);
-                ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.PopupShow, new MenuState(MenuFocusState.Type, tileVM?.Tile));
+                ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_DO_FOCUS_TRANSITION, new MenuState(MenuFocusState.Type, tileVM?.Tile));
                 menu.TrySetFocus();
                 EnableOutsideTouchEvent();
             }
@@ -471,7 +471,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
                 if (popFocus)
                 {
-                    ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.PopupBackEvent);
+                    ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.PopFocus);
                 }
 
                 if (withDimOff)

@@ -34,8 +34,8 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 			// For example, visible=true with keepVisible=false leaves auto-hide on.
 			GUIDef.SetAutoHide(!(visible && keepVisible));
 			// The ani argument is not used here. Only visibility and dim type reach listeners
-			// through the DimChanged event.
-			ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.DimChanged, new ViewEventArgs(visible, type));
+			// through the EVENT_POPUP_VISIBLE event.
+			ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_POPUP_VISIBLE, new ViewEventArgs(visible, type));
 		}
 
 		public void ShowMessageBox(MessageBox msgBox)
