@@ -315,6 +315,10 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 HideMenu();
                 UnSelected();
                 UpdateIndicator();
+                if (popFocus)
+                {
+                    ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.PopFocus, null);
+                }
 
                 return true;
             }
