@@ -864,7 +864,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             launcherToast = toast;
         }
 
-        public void FocusTo(FocusType focusType, bool defaultFocus = false)
+        public void FocusTo(FocusType focusType, bool defaultFocus = false, string tileID = null)
         {
             using (new CheckTime("CT:FocusTo"))
             {
@@ -889,7 +889,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                         }
                         else
                         {
-                            fullView.SetFocusToPage(SetFocusToPageType.SFP_TILEID);
+                            fullView.SetFocusToPage(SetFocusToPageType.SFP_TILEID, tileID);
                         }
                         break;
                     case FocusType.SystemPage:
@@ -976,7 +976,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     FSLogger.DebugC("popup return to default focus case ");
                     defaultFocus = true;
                 }
-                FocusTo(state.ReturnToState, defaultFocus);
+                FocusTo(state.ReturnToState, defaultFocus, (state as MenuState)?.Tile?.ID);
             }
         }
 
