@@ -377,5 +377,125 @@ namespace FrontEnd.Tests.HomeMedia
                 Assert.Equal("My Tube", System.Text.Json.JsonDocument.Parse(reader.GetString(1)).RootElement.GetProperty("title").GetString());
             }
         }
+
+        [Fact]
+        public void HoldingOKOnALauncherAppTileOpensItsMenuWhoseRemoveTakesTheTileOutOfTheRowAndOfTheMediaHomesDataForGood()
+        {
+            // The three homes on one run folder, two apps added to the media launcher (the home UI focuses the last).
+            string sidebarTrusted = "/home/owner/apps_rw/com.quavilor.tv.home.sidebar/shared/trusted";
+            Directory.CreateDirectory(Trusted);
+            Directory.CreateDirectory(sidebarTrusted);
+            string data = "/home/owner/apps_rw/com.quavilor.tv.home.media/data";
+            foreach (string file in new[] { Path.Combine(Trusted, "sqlite.db"), Path.Combine(Trusted, "db_ready"), Path.Combine(sidebarTrusted, "sqlite.db"), "/tmp/firstscreen_done" }
+                .Concat(Directory.Exists(data) ? Directory.GetFiles(data, ".appLayerCache*") : new string[0]))
+            {
+                File.Delete(file);
+            }
+            File.WriteAllText("/run/.amd_ready", "");
+            File.WriteAllText("/run/.wm_ready", "");
+            string apps = Path.Combine(Path.GetTempPath(), "tv-apps-" + Guid.NewGuid().ToString("N") + ".tsv");
+            File.WriteAllText(apps, "3201700000042\tweb.mytube\tMy Tube\t3.1.0\tMyTube\tmytube\n3201700000043\tweb.newsnow\tNews Now\t1.0.0\tNewsNow\tnewsnow\n");
+            string packages = Packages("com.quavilor.tv.home.media");
+            string run = RunFolder.Fresh();
+            Directory.CreateDirectory(run);
+            File.WriteAllText(Path.Combine(run, "vconf.ini"), File.ReadAllText(Path.Combine(Path.GetDirectoryName(ProgramPath("010_TizenTV", "Tizen.Tv.App.CoBA.Edenview.NUI.dll")), "vconf.ini"))
+                + "\ndb/homedatacontrol/disclaimeragrees={\"tnc\":\"TRUE\",\"pp\":\"TRUE\"}\n");
+            var log = new System.Collections.Concurrent.ConcurrentQueue<string>();
+            var tree = new System.Collections.Concurrent.ConcurrentQueue<string>();
+            var rows = new System.Threading.ManualResetEventSlim();
+            var ready = new System.Threading.ManualResetEventSlim();
+            var page = new System.Threading.ManualResetEventSlim();
+            var ended = new System.Threading.ManualResetEventSlim();
+            var again = new System.Threading.ManualResetEventSlim();
+            var programs = new List<Process>();
+            List<string> before = null, after = null;
+            List<string> Tiles()
+            {
+                SQLitePCL.raw.SetProvider(new SQLitePCL.SQLite3Provider_sqlite3());
+                using var db = new SqliteConnection("Data Source=" + Path.Combine(Trusted, "sqlite.db") + ";Mode=ReadOnly;Pooling=False");
+                db.Open();
+                using var cmd = db.CreateCommand();
+                cmd.CommandText = "SELECT componentID FROM TableEntity WHERE componentID LIKE 'd/webapp@%'";
+                using var reader = cmd.ExecuteReader();
+                var tiles = new List<string>();
+                while (reader.Read())
+                {
+                    tiles.Add(reader.GetString(0));
+                }
+                return tiles;
+            }
+            try
+            {
+                programs.Add(Start("034_ComQuavilorTVHomeMedia", "Com.Quavilor.TV.Home.Media.dll", "com.quavilor.tv.home.media", run, packages, apps, log, "db_ready(138) > {0} is generated", rows));
+                programs.Add(Start("035_ComQuavilorTVHomeSidebar", "Com.Quavilor.TV.Home.Sidebar.dll", "com.quavilor.tv.home.sidebar", run, packages, apps, new System.Collections.Concurrent.ConcurrentQueue<string>(), "Create SourceAppManager END", ready));
+                ready.Wait(90000);
+                rows.Wait(90000);
+                programs.Add(Start("010_TizenTV", "Tizen.Tv.App.CoBA.Edenview.NUI.dll", "com.quavilor.tv.csfs", run, packages, apps, new System.Collections.Concurrent.ConcurrentQueue<string>(), "VPTabMediaPage.cs: Alloc", page, "entry_point=booting", "__TVCONTEXT_PREV_APP__=com.quavilor.tv.home.sidebar"));
+                programs[2].OutputDataReceived += (s, e) => { if (e.Data != null) tree.Enqueue(e.Data); if (e.Data?.Contains("> Terminated com.quavilor.tv.csfs") ?? false) ended.Set(); };
+                programs[2].ErrorDataReceived += (s, e) => { if (e.Data?.Contains("> Terminated com.quavilor.tv.csfs") ?? false) ended.Set(); };
+                page.Wait(90000);
+                programs[2].StandardInput.WriteLine("wait 5000");
+                foreach (string id in new[] { "3201700000042", "3201700000043" })
+                {
+                    programs[0].StandardInput.WriteLine("appcontrol addToHomeType=app addToHomeId=" + id);
+                    for (int i = 0; i < 600 && !log.Any(l => l.Contains("AddItem ID:d/webapp@" + id)); i++)
+                    {
+                        System.Threading.Thread.Sleep(100);
+                    }
+                    programs[2].StandardInput.WriteLine("wait 5000");
+                }
+                // Held OK opens the tile's menu; Down goes into it, XF86Back closes it. Held OK again, Down, OK on Remove,
+                // and the popup's Remove (Left onto it, OK).
+                foreach (string key in new[] { "hold Return 1500", "wait 1000", "tree", "Down", "wait 500", "XF86Back", "wait 1000", "tree",
+                    "hold Return 1500", "wait 1000", "Down", "wait 500", "Return", "wait 2000", "Left", "wait 500", "Return", "wait 3000", "exit" })
+                {
+                    programs[2].StandardInput.WriteLine(key);
+                }
+                ended.Wait(120000);
+                programs[2].WaitForExit(3000);
+                before = Tiles();
+                // The media home ended and started again reads its launcher from its cache.
+                programs[0].StandardInput.WriteLine("exit");
+                for (int i = 0; i < 300 && !log.Any(l => l.Contains("> Terminated com.quavilor.tv.home.media")); i++)
+                {
+                    System.Threading.Thread.Sleep(100);
+                }
+                if (!programs[0].WaitForExit(3000))
+                {
+                    programs[0].Kill();
+                }
+                programs.Add(Start("034_ComQuavilorTVHomeMedia", "Com.Quavilor.TV.Home.Media.dll", "com.quavilor.tv.home.media", run, packages, apps, log, "> Terminated com.quavilor.tv.home.media", again));
+                programs[3].StandardInput.WriteLine("wait 3000");
+                programs[3].StandardInput.WriteLine("exit");
+                again.Wait(90000);
+                programs[3].WaitForExit(3000);
+                after = Tiles();
+            }
+            finally
+            {
+                foreach (Process program in programs)
+                {
+                    if (!program.HasExited)
+                    {
+                        program.Kill();
+                    }
+                    program.WaitForExit();
+                    program.Dispose();
+                }
+                File.Delete(apps);
+                Directory.Delete(packages, true);
+                Directory.Delete(run, true);
+            }
+            string[] trees = string.Join("\n", tree).Split("FSRootLayout categoryRootLayout");
+            Assert.Equal(3, trees.Length);
+            // The menu shows its Remove item; after XF86Back no menu shows and the row has the focus.
+            Assert.Contains("ListOption MenuListOption", trees[1]);
+            Assert.Contains("TextBox MainText \"Menu remove\"", trees[1]);
+            Assert.DoesNotContain("MenuListOption", trees[2]);
+            Assert.Matches(@"FSNList \[LayerView_\d+\]\.list \*", trees[2]);
+            // The focused tile, the last added, is removed from the media home's data, also on its next start.
+            Assert.Equal(new[] { "d/webapp@3201700000042" }, before);
+            Assert.Equal(new[] { "d/webapp@3201700000042" }, after);
+        }
     }
 }
