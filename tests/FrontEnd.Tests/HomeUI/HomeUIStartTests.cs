@@ -487,5 +487,37 @@ namespace FrontEnd.Tests.HomeUI
             Assert.DoesNotContain("icon_power_off.svg", Tile("Game Console"));
             Assert.Contains("ImageBox Image1 [icon_power_off.svg]", Tile("Office PC"));
         }
+
+        [Fact]
+        public void TheSourceTilesMenuAndItsEditPopupCloseOnBackWithTheFocusBackOnTheRow()
+        {
+            // The TV and a game console on HDMI1, whose tile's menu holds Edit (first) and Add to home.
+            string sources = """
+                [
+                  {"sourceType": 0, "editName": "TV", "detectedName": "TV", "iconPath": "", "uniqueKey": "TV", "connectionState": true, "powerState": 1, "mbrActivityIndex": -2, "settingMethod": 0, "launcherFocusedIconPath": "", "launcherUnfocusedIconPath": "", "editState": 0},
+                  {"sourceType": 13, "editName": "Pixel%20Arcade", "detectedName": "", "iconPath": "", "uniqueKey": "HDMI1", "connectionState": true, "powerState": 1, "mbrActivityIndex": -2, "deviceType": 7, "settingMethod": 0, "launcherFocusedIconPath": "", "launcherUnfocusedIconPath": "", "editState": 0}
+                ]
+                """;
+            // Onto the second source tile, Down opens its menu, Back closes it; Left and Right move along the row; Down and
+            // Return ("Edit") open 004's popup, Back closes it.
+            string[] log = RunHomes("{}", "", sources, (run, l) => { }, "VPTabMediaPage.cs: Alloc", l => { }, new[] { "wait 5000", "Down", "wait 1500",
+                "Right", "wait 1000", "Right", "wait 800", "Down", "wait 1000", "XF86Back", "wait 1000", "tree", "Left", "wait 500", "Right", "wait 500",
+                "Down", "wait 1000", "Return", "wait 3000", "tree", "XF86Back", "wait 1500", "tree" });
+
+            string[] trees = string.Join("\n", log).Split("FSRootLayout categoryRootLayout");
+            Assert.Equal(4, trees.Length);
+            Assert.Contains("SourceWidgetPopupBottom", trees[2]);
+            foreach (string tree in new[] { trees[1], trees[3] })
+            {
+                Assert.DoesNotContain("MenuListOption", tree);
+                Assert.DoesNotContain("SourceWidgetPopupBottom", tree);
+                Assert.EndsWith(".list *", tree.Split('\n').Single(l => l.EndsWith(" *")));
+            }
+            // After the menu the row's keys move its focused tile: Left to the first, Right back to the second.
+            int left = Array.FindIndex(log, l => l.Contains("ItemKeyEvent : Left"));
+            int right = Array.FindIndex(log, left, l => l.Contains("ItemKeyEvent : Right"));
+            Assert.Contains("focusIndex:0,", log.Skip(left).First(l => l.Contains("UpdateFocus focusIndex:")));
+            Assert.Contains("focusIndex:1,", log.Skip(right).First(l => l.Contains("UpdateFocus focusIndex:")));
+        }
     }
 }
