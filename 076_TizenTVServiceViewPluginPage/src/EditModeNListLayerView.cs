@@ -315,6 +315,10 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 HideMenu();
                 UnSelected();
                 UpdateIndicator();
+                if (popFocus)
+                {
+                    ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.PopFocus, null);
+                }
 
                 return true;
             }
@@ -368,7 +372,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                         {
                             tv.Selected = true;
                         }
-                        ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.PopupFocus, new MenuState(GetMenuFocusType(), data.Tile));
+                        ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_DO_FOCUS_TRANSITION, new MenuState(GetMenuFocusType(), data.Tile));
                         menu.TrySetFocus();
                     }
                 }
