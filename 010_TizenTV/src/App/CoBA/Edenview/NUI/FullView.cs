@@ -1213,6 +1213,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             else
             {
                 FSLogger.InfoC("Success SetFocusToSystem");
+                TPage.ViewEventHandler.GetInstance().SendViewEvent(TPage.ViewEvent.EVENT_DO_FOCUS_TRANSITION, new TPage.FocusState(TPage.FocusType.SystemPage));
                 ChangeMode(Type.System, withAni, false);
             }
         }

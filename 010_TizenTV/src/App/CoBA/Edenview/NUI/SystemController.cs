@@ -94,7 +94,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 Singleton.Resolve<WidgetManager>().HideImageToastPopup();
                 FocusManager.Instance.ClearFocus();
                 ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.TilePageHided, CurrentStateManager.SelectedPageTile?.ID);
-                ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.SendKeyEventToFwork, true);
+                ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_SET_FOCUS_TO_PAGE, true);
                 return true;
             }
             return false;
