@@ -417,6 +417,27 @@ namespace FrontEnd.Tests.HomeUI
         }
 
         [Fact]
+        public void LeftOnTheFirstTileOfTheSourcesRowAndOnTheTopMenuRowLeavesTheRowFocused()
+        {
+            // The build's sources (TV, HDMI1): Down opens the system page, Right onto the first tile, Left there, Right;
+            // Up onto the top menu row, Left there; then Home.
+            string[] log = RunHomes("{}", "VPTabMediaPage.cs: Alloc", l => { }, new[] { "wait 5000", "Down", "wait 1500", "Right", "wait 1000",
+                "Left", "wait 1000", "tree", "Right", "wait 1000", "Up", "wait 1000", "Left", "wait 1000", "tree", "XF86Home", "wait 1500", "tree" });
+
+            string[] trees = string.Join("\n", log).Split("FSRootLayout categoryRootLayout");
+            Assert.Equal(4, trees.Length);
+            string Focused(string tree) => tree.Split('\n').Single(l => l.EndsWith(" *"));
+            // Each row keeps the focus (Up moved it from the sources row to the top menu row), Right still moves it on
+            // the sources row, and Home still leaves a view focused.
+            Assert.EndsWith(".list *", Focused(trees[1]));
+            Assert.EndsWith(".list *", Focused(trees[2]));
+            Assert.NotEqual(Focused(trees[1]), Focused(trees[2]));
+            int right = Array.FindIndex(log, l => l.Contains("ItemKeyEvent : Right"));
+            Assert.Contains("UpdateFocus focusIndex:1, ItemCount: 2", log.Skip(right).First(l => l.Contains("UpdateFocus focusIndex:")));
+            Focused(trees[3]);
+        }
+
+        [Fact]
         public void ReturnOnTheLiveTabMovesTheFocusIntoItsRowsWithTheEpgTileAndUpFromThemReachesTheTabRow()
         {
             // No channel cache of an earlier run: the live tab's On Now row has no tile, its EPG row comes first.
