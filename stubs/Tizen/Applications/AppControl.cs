@@ -1,6 +1,10 @@
 // Stand-in for the OS app control (Tizen.Applications.AppControl): a request to an app; its native handle holds the app id.
+// A launch request for an app running in another process of this machine goes to it through its local socket
+// (LocalPorts, port "appcontrol" of its app id), and from there to its main loop as an app-control request.
 using System;
 using System.Collections.Generic;
+using System.Net.Sockets;
+using System.Text;
 using System.Threading.Tasks;
 using Tizen.Applications.Exceptions;
 
@@ -49,9 +53,10 @@ namespace Tizen.Applications
         }
 
         /// <summary>
-        /// Launches the app the request names: the running app gets it as another app-control request (on its main
-        /// loop); an app of this machine's packages is launched (logged; ApplicationManager counts it running and
-        /// raises ApplicationLaunched). An app that isn't here throws AppNotFoundException. Nothing here replies.
+        /// Launches the app the request names: the running app (this one, or one running in another process here) gets
+        /// it as another app-control request (on its main loop); an app of this machine's packages is launched (logged;
+        /// ApplicationManager counts it running and raises ApplicationLaunched). An app that isn't here throws
+        /// AppNotFoundException. Nothing here replies.
         /// </summary>
         public static void SendLaunchRequest(AppControl launchRequest, AppControlReplyCallback replyAfterLaunching)
         {
@@ -90,13 +95,77 @@ namespace Tizen.Applications
                 MainLoop.Post(() => self.Deliver(copy, appId));
                 return AppControlResult.None;
             }
-            if (PackageStore.PackageOfApp(appId) == null)
+            using (NetworkStream running = appId == null ? null : LocalPorts.Connect(Port, appId, false))
             {
-                Log.Warn("AppFW", "app not found: " + appId);
-                return AppControlResult.AppNotFound;
+                if (running != null)
+                {
+                    LocalPorts.Write(running, 0, request.Encode(ApplicationManager.CurrentId ?? PackageStore.CurrentAppId));
+                }
+                else if (PackageStore.PackageOfApp(appId) == null)
+                {
+                    Log.Warn("AppFW", "app not found: " + appId);
+                    return AppControlResult.AppNotFound;
+                }
             }
             ApplicationManager.Launched(appId);
             return AppControlResult.None;
+        }
+
+        internal const string Port = "appcontrol";
+
+        // The caller, then the request's operation, uri, mime and category, then its extra data: a line each, the
+        // last two as bundles (Bundle.Encode).
+        private byte[] Encode(string callerId)
+        {
+            var head = new Bundle();
+            var extra = new Bundle();
+            foreach (var (key, value) in new[] { ("operation", Operation), ("uri", Uri), ("mime", Mime), ("category", Category) })
+            {
+                if (value != null)
+                {
+                    head.AddItem(key, value);
+                }
+            }
+            foreach (string key in ExtraData.GetKeys())
+            {
+                if (ExtraData.Get(key) is string text)
+                {
+                    extra.AddItem(key, text);
+                }
+                else
+                {
+                    extra.AddItem(key, (IEnumerable<string>)ExtraData.Get(key));
+                }
+            }
+            return Encoding.UTF8.GetBytes(callerId + "\n" + head.Encode() + "\n" + extra.Encode());
+        }
+
+        /// <summary>The running app takes launch requests from other processes on its socket (null without one):
+        /// each goes to its main loop, as its caller's app-control request.</summary>
+        internal static Socket Listen(CoreApplication app)
+        {
+            string appId = app.ApplicationInfo.ApplicationId;
+            return LocalPorts.Listen(Port, appId, stream =>
+            {
+                if (!LocalPorts.Read(stream, out _, out byte[] data))
+                {
+                    return;
+                }
+                string[] lines = Encoding.UTF8.GetString(data).Split('\n');
+                Bundle head = Bundle.Decode(lines[1]);
+                Bundle extra = Bundle.Decode(lines[2]);
+                var control = new AppControl { ApplicationId = appId };
+                control.Operation = head.TryGetItem("operation", out string operation) ? operation : control.Operation;
+                control.Uri = head.TryGetItem("uri", out string uri) ? uri : null;
+                control.Mime = head.TryGetItem("mime", out string mime) ? mime : null;
+                control.Category = head.TryGetItem("category", out string category) ? category : null;
+                foreach (string key in extra.Keys)
+                {
+                    object value = extra.GetItem(key);
+                    control.ExtraData.Set(key, value is string text ? text : new List<string>((string[])value));
+                }
+                MainLoop.Post(() => app.Deliver(control, lines[0]));
+            });
         }
 
         /// <summary>A copy of the request with its own extra data.</summary>
@@ -188,14 +257,10 @@ namespace Tizen.Applications
                 return key != null && items.ContainsKey(key);
             }
 
-            /// <summary>True when the key holds a list of texts.</summary>
+            /// <summary>True when the key holds a list of texts; false for a key not here (Get then throws).</summary>
             public bool IsCollection(string key)
             {
-                if (key == null || !items.TryGetValue(key, out object value))
-                {
-                    throw new KeyNotFoundException("no extra data: " + key);
-                }
-                return !(value is string);
+                return key != null && items.TryGetValue(key, out object value) && !(value is string);
             }
 
             public int Count()

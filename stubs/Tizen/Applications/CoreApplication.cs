@@ -11,6 +11,8 @@
 //                              set for it, the app launched by the assistant first while none is)
 //   exit, or end of input      pause (when resumed), OnTerminate (Terminated), and Run returns
 // Exit() (Application.Current.Exit()) ends the loop the same way.
+// While the loop runs, a launch request that another process of this machine sends to this app
+// (AppControl.SendLaunchRequest) comes to OnAppControlReceived on the loop, as the OS hands it to a running app.
 //
 // Hook for the UI toolkit (NUIApplication : CoreApplication, or any app type built on this loop):
 //   protected virtual bool OnCommand(string command, string[] arguments)
@@ -73,7 +75,9 @@ namespace Tizen.Applications
             OnCreate();
             DeliverAppControl(args ?? new string[0]);
             DoResume();
+            var launches = AppControl.Listen(this);
             MainLoop.Run(Console.In, HandleLine, OnWait);
+            LocalPorts.Close(launches, AppControl.Port, ApplicationInfo.ApplicationId);
             DoPause();
             OnTerminate();
             Log.Info(LogTag, "Terminated " + ApplicationInfo.ApplicationId);
@@ -103,7 +107,7 @@ namespace Tizen.Applications
             OnAppControlReceived(new AppControlReceivedEventArgs(new ReceivedAppControl(control.SafeAppControlHandle)));
         }
 
-        /// <summary>An app control that another app of this process sent to this one.</summary>
+        /// <summary>An app control that another app sent to this one.</summary>
         internal void Deliver(AppControl control, string callerId)
         {
             var received = new ReceivedAppControl(control.SafeAppControlHandle) { CallerApplicationId = callerId };
