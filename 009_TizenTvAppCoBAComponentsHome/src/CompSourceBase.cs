@@ -464,7 +464,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 // falls back to the user page through the AppListManager.
                 if (Singleton<AddToHomeManager>.GetInstance().MakeAddInfo(componentID,
                                                     AddToHomeManager.AddType.Source,
-                                                    AddToHomeManager.AddToHomeFrom.User))
+                                                    AddToHomeManager.AddToHomeFrom.ConnectionLayer))
                 {
                     Singleton<AddToHomeManager>.GetInstance().SwitchPageAndAddComponent(AddToHomeManager.AddType.Source);
                     AddedToHomeSourceID = componentID;
