@@ -546,5 +546,25 @@ namespace FrontEnd.Tests.HomeUI
             Assert.Contains("focusIndex:0,", log.Skip(left).First(l => l.Contains("UpdateFocus focusIndex:")));
             Assert.Contains("focusIndex:1,", log.Skip(right).First(l => l.Contains("UpdateFocus focusIndex:")));
         }
+
+        [Fact]
+        public void AddToHomeInTheSourceTilesMenuShowsTheMediaPageWithTheAddedTileFocused()
+        {
+            string sources = """
+                [
+                  {"sourceType": 0, "editName": "TV", "detectedName": "TV", "iconPath": "", "uniqueKey": "TV", "connectionState": true, "powerState": 1, "mbrActivityIndex": -2, "settingMethod": 0, "launcherFocusedIconPath": "", "launcherUnfocusedIconPath": "", "editState": 0},
+                  {"sourceType": 13, "editName": "Pixel%20Arcade", "detectedName": "", "iconPath": "", "uniqueKey": "HDMI1", "connectionState": true, "powerState": 1, "mbrActivityIndex": -2, "deviceType": 7, "settingMethod": 0, "launcherFocusedIconPath": "", "launcherUnfocusedIconPath": "", "editState": 0}
+                ]
+                """;
+            // The second source tile's menu (Down), its second item "Add to home", OK: 035 asks 034 to add the tile, which moves 010's focus onto it.
+            string[] log = RunHomes("{}", "", sources, (run, l) => { }, "VPTabMediaPage.cs: Alloc", l => { }, new[] { "wait 5000", "Down", "wait 1500",
+                "Right", "wait 1000", "Right", "wait 800", "Down", "wait 1000", "Down", "wait 500", "Return", "wait 5000", "tree" });
+
+            string[] tree = string.Join("\n", log).Split("FSRootLayout categoryRootLayout")[^1].Split('\n');
+            int focused = Array.FindIndex(tree, l => l.EndsWith(" *"));
+            int depth = tree[focused].Length - tree[focused].TrimStart().Length;
+            Assert.Contains(tree.Skip(focused + 1).TakeWhile(l => l.Length - l.TrimStart().Length > depth), l => l.Contains("TextBox \"Pixel Arcade\""));
+            Assert.Contains(log, l => l.Contains("RequestMove tile = s/source.layer.hdmi@HDMI1"));
+        }
     }
 }
