@@ -562,6 +562,7 @@ namespace FrontEnd.Tests.HomeUI
 
             string[] tree = string.Join("\n", log).Split("FSRootLayout categoryRootLayout")[^1].Split('\n');
             int focused = Array.FindIndex(tree, l => l.EndsWith(" *"));
+            Assert.NotEqual(-1, focused);
             int depth = tree[focused].Length - tree[focused].TrimStart().Length;
             Assert.Contains(tree.Skip(focused + 1).TakeWhile(l => l.Length - l.TrimStart().Length > depth), l => l.Contains("TextBox \"Pixel Arcade\""));
             Assert.Contains(log, l => l.Contains("RequestMove tile = s/source.layer.hdmi@HDMI1"));
