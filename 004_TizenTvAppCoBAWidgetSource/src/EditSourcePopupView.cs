@@ -697,11 +697,11 @@ namespace Tizen.Tv.App.CoBA.Widget.Source
             dic.Add("index", index);
             dic.Add("sourceName", curDeviceName);
 
-            // The result goes to the caller only on DimTouchDown and only when the name or type
-            // changed; ButtonTouchDown just commits the typed name and plays TTS.
+            // The result goes to the caller only on OK's click and only when the name or type
+            // changed; the focus moving onto OK just commits the typed name and plays TTS.
             switch (e.EventType)
             {
-                case PopupBase.EventTypes.DimTouchDown:
+                case PopupBase.EventTypes.ButtonClicked:
                     BPIFactory.GetInstance().VisibleChange(false, true, DimType.BGDim);
 
                     if (isSourceNameEdited || isDeviceTypeEdited)
@@ -724,7 +724,7 @@ namespace Tizen.Tv.App.CoBA.Widget.Source
                     }
 
                     break;
-                case PopupBase.EventTypes.ButtonTouchDown:
+                case PopupBase.EventTypes.ButtonFocusChanged:
                     if (curDeviceName != nameInputfield.Text)
                     {
                         if (string.IsNullOrEmpty(nameInputfield.Text))

@@ -49,9 +49,7 @@ namespace Tizen.TV.FLUX.Component
         public enum EventTypes
         {
             ButtonFocusChanged,
-            ButtonClicked,
-            DimTouchDown,
-            ButtonTouchDown
+            ButtonClicked
         }
 
         public event EventHandler<ButtonEventArgs> ButtonEvent
