@@ -353,7 +353,13 @@ namespace Tizen.TV.FLUX.Component
                     return false;
                 }
                 manager.PlayBounceBackMotion(direction);
-                return !(OwnerList()?.BounceBackWithFocusMovementEnabled ?? false);
+                if (OwnerList()?.BounceBackWithFocusMovementEnabled ?? false)
+                {
+                    return false;
+                }
+                // Else the list's app handlers still hear the key it cannot use (e.g. to focus a button below it).
+                OwnerList()?.RaiseAppKeyEvent(e);
+                return true;
             }
             manager.MoveFocus(focused, next, recycler);
             itemManager.FocusedItem = next;
