@@ -113,7 +113,35 @@ namespace Tizen.TV.Service.CoBA.Core
 				registration.handler.OnCommand(command, values, callback);
 				return true;
 			}
-			return (BPIFactory.GetExtInstance()?.InvokeService(command, values)) ?? false;
+			IExtBPIInstance ext = BPIFactory.GetExtInstance();
+			if (ext != null && callback != null)
+			{
+				// The other process answers with the callbackId sent along, through the extension's reply callback.
+				string callbackId = (++lastCallbackId).ToString();
+				lock (replies)
+				{
+					replies[callbackId] = callback;
+				}
+				values = new Dictionary<string, string>(values ?? new Dictionary<string, string>()) { ["callbackId"] = callbackId };
+				ext.SetReplyCallback(OnReply);
+			}
+			return (ext?.InvokeService(command, values)) ?? false;
+		}
+
+		private readonly Dictionary<string, ReplyCallback> replies = new Dictionary<string, ReplyCallback>();
+		private int lastCallbackId;
+
+		private void OnReply(string callbackId, Dictionary<string, string> reply)
+		{
+			ReplyCallback callback;
+			lock (replies)
+			{
+				if (callbackId == null || !replies.Remove(callbackId, out callback))
+				{
+					return;
+				}
+			}
+			callback(reply);
 		}
 	}
 }
