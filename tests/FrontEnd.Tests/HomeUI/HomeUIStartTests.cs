@@ -515,16 +515,18 @@ namespace FrontEnd.Tests.HomeUI
             }
         }
 
-        [Fact]
-        public void TheSourceTilesMenuAndItsEditPopupCloseOnBackWithTheFocusBackOnTheRow()
-        {
-            // The TV and a game console on HDMI1, whose tile's menu holds Edit (first) and Add to home.
-            string sources = """
+        // The TV and a game console on HDMI1, whose tile's menu holds Edit (first) and Add to home.
+        private const string GameConsoleSources = """
                 [
                   {"sourceType": 0, "editName": "TV", "detectedName": "TV", "iconPath": "", "uniqueKey": "TV", "connectionState": true, "powerState": 1, "mbrActivityIndex": -2, "settingMethod": 0, "launcherFocusedIconPath": "", "launcherUnfocusedIconPath": "", "editState": 0},
                   {"sourceType": 13, "editName": "Pixel%20Arcade", "detectedName": "", "iconPath": "", "uniqueKey": "HDMI1", "connectionState": true, "powerState": 1, "mbrActivityIndex": -2, "deviceType": 7, "settingMethod": 0, "launcherFocusedIconPath": "", "launcherUnfocusedIconPath": "", "editState": 0}
                 ]
                 """;
+
+        [Fact]
+        public void TheSourceTilesMenuAndItsEditPopupCloseOnBackWithTheFocusBackOnTheRow()
+        {
+            string sources = GameConsoleSources;
             // Onto the second source tile, Down opens its menu, Back closes it; Left and Right move along the row; Down and
             // Return ("Edit") open 004's popup, Back closes it.
             string[] log = RunHomes("{}", "", sources, (run, l) => { }, "VPTabMediaPage.cs: Alloc", l => { }, new[] { "wait 5000", "Down", "wait 1500",
@@ -545,6 +547,23 @@ namespace FrontEnd.Tests.HomeUI
             int right = Array.FindIndex(log, left, l => l.Contains("ItemKeyEvent : Right"));
             Assert.Contains("focusIndex:0,", log.Skip(left).First(l => l.Contains("UpdateFocus focusIndex:")));
             Assert.Contains("focusIndex:1,", log.Skip(right).First(l => l.Contains("UpdateFocus focusIndex:")));
+        }
+
+        [Fact]
+        public void OKOnTheEditPopupSavesTheChosenDeviceTypeAndClosesItWithTheFocusBackOnTheRow()
+        {
+            // Edit on the game console's tile; in 004's popup Return picks "PC" below its type, Down to the last row and
+            // once more onto OK, which Return presses.
+            var saved = new System.Collections.Concurrent.ConcurrentQueue<string>();
+            string[] log = RunHomes("{}", "", GameConsoleSources, (run, l) => { }, "VPTabMediaPage.cs: Alloc", l => { if (l.Contains("Set Source Device Type")) saved.Enqueue(l); },
+                new[] { "wait 5000", "Down", "wait 1500", "Right", "wait 1000", "Right", "wait 800", "Down", "wait 1000", "Return", "wait 3000",
+                "Down", "wait 400", "Return", "wait 800", "Down", "wait 300", "Down", "wait 300", "Down", "wait 500", "Return", "wait 3000", "tree" });
+
+            Assert.Contains("prev:[GAME_CONSOLE]   new:[PC]", Assert.Single(saved));
+            string tree = string.Join("\n", log).Split("FSRootLayout categoryRootLayout")[1];
+            Assert.DoesNotContain("SourceWidgetPopupBottom", tree);
+            Assert.EndsWith(".list *", tree.Split('\n').Single(l => l.EndsWith(" *")));
+            Assert.Contains("TextBox \"PC\"", tree);
         }
     }
 }
