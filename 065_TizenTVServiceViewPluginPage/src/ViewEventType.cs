@@ -85,7 +85,6 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         SelectOnMain,
         SendKeyEventToFwork,
         SendPerformanceTimeFromMovedToPerformed,
-        SetDimView,
         SetFocusChange,
         TILE_MULTIVIEW_SELECT,
         TilePageHided,

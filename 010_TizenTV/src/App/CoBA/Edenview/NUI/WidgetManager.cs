@@ -53,7 +53,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         }
 
         internal void ChangeVisible(bool visible, DimType type = DimType.Start) {
-            ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.SetDimView, new ViewEventArgs(visible, type));
+            ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_POPUP_VISIBLE, new ViewEventArgs(visible, type));
         }
         internal void HideExternalWidget() {
             // Iterates over a copy because OnHide may unregister the widget and change listWidget
