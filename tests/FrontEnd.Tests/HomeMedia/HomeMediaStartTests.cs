@@ -447,7 +447,7 @@ namespace FrontEnd.Tests.HomeMedia
                 // Held OK opens the tile's menu; Down goes into it, XF86Back closes it. Held OK again, Down, OK on Remove,
                 // and the popup's Remove (Left onto it, OK).
                 foreach (string key in new[] { "hold Return 1500", "wait 1000", "tree", "Down", "wait 500", "XF86Back", "wait 1000", "tree",
-                    "hold Return 1500", "wait 1000", "Down", "wait 500", "Return", "wait 2000", "Left", "wait 500", "Return", "wait 3000", "exit" })
+                    "hold Return 1500", "wait 1000", "Down", "wait 500", "Return", "wait 2000", "Left", "wait 500", "Return", "wait 3000", "tree", "exit" })
                 {
                     programs[2].StandardInput.WriteLine(key);
                 }
@@ -487,12 +487,14 @@ namespace FrontEnd.Tests.HomeMedia
                 Directory.Delete(run, true);
             }
             string[] trees = string.Join("\n", tree).Split("FSRootLayout categoryRootLayout");
-            Assert.Equal(3, trees.Length);
+            Assert.Equal(4, trees.Length);
             // The menu shows its Remove item; after XF86Back no menu shows and the row has the focus.
             Assert.Contains("ListOption MenuListOption", trees[1]);
             Assert.Contains("TextBox MainText \"Menu remove\"", trees[1]);
             Assert.DoesNotContain("MenuListOption", trees[2]);
             Assert.Matches(@"FSNList \[LayerView_\d+\]\.list \*", trees[2]);
+            // The Remove popup closed gives the focus back to the row.
+            Assert.Matches(@"FSNList \[LayerView_\d+\]\.list \*", trees[3]);
             // The focused tile, the last added, is removed from the media home's data, also on its next start.
             Assert.Equal(new[] { "d/webapp@3201700000042" }, before);
             Assert.Equal(new[] { "d/webapp@3201700000042" }, after);
