@@ -536,16 +536,18 @@ namespace FrontEnd.Tests.HomeUI
             }
         }
 
-        [Fact]
-        public void TheSourceTilesMenuAndItsEditPopupCloseOnBackWithTheFocusBackOnTheRow()
-        {
-            // The TV and a game console on HDMI1, whose tile's menu holds Edit (first) and Add to home.
-            string sources = """
+        // The TV and a game console on HDMI1, whose tile's menu holds Edit (first) and Add to home.
+        private const string GameConsoleSources = """
                 [
                   {"sourceType": 0, "editName": "TV", "detectedName": "TV", "iconPath": "", "uniqueKey": "TV", "connectionState": true, "powerState": 1, "mbrActivityIndex": -2, "settingMethod": 0, "launcherFocusedIconPath": "", "launcherUnfocusedIconPath": "", "editState": 0},
                   {"sourceType": 13, "editName": "Pixel%20Arcade", "detectedName": "", "iconPath": "", "uniqueKey": "HDMI1", "connectionState": true, "powerState": 1, "mbrActivityIndex": -2, "deviceType": 7, "settingMethod": 0, "launcherFocusedIconPath": "", "launcherUnfocusedIconPath": "", "editState": 0}
                 ]
                 """;
+
+        [Fact]
+        public void TheSourceTilesMenuAndItsEditPopupCloseOnBackWithTheFocusBackOnTheRow()
+        {
+            string sources = GameConsoleSources;
             // Onto the second source tile, Down opens its menu, Back closes it; Left and Right move along the row; Down and
             // Return ("Edit") open 004's popup, Back closes it.
             string[] log = RunHomes("{}", "", sources, (run, l) => { }, "VPTabMediaPage.cs: Alloc", l => { }, new[] { "wait 5000", "Down", "wait 1500",
@@ -571,14 +573,8 @@ namespace FrontEnd.Tests.HomeUI
         [Fact]
         public void AddToHomeInTheSourceTilesMenuShowsTheMediaPageWithTheAddedTileFocused()
         {
-            string sources = """
-                [
-                  {"sourceType": 0, "editName": "TV", "detectedName": "TV", "iconPath": "", "uniqueKey": "TV", "connectionState": true, "powerState": 1, "mbrActivityIndex": -2, "settingMethod": 0, "launcherFocusedIconPath": "", "launcherUnfocusedIconPath": "", "editState": 0},
-                  {"sourceType": 13, "editName": "Pixel%20Arcade", "detectedName": "", "iconPath": "", "uniqueKey": "HDMI1", "connectionState": true, "powerState": 1, "mbrActivityIndex": -2, "deviceType": 7, "settingMethod": 0, "launcherFocusedIconPath": "", "launcherUnfocusedIconPath": "", "editState": 0}
-                ]
-                """;
             // The second source tile's menu (Down), its second item "Add to home", OK: 035 asks 034 to add the tile, which moves 010's focus onto it.
-            string[] log = RunHomes("{}", "", sources, (run, l) => { }, "VPTabMediaPage.cs: Alloc", l => { }, new[] { "wait 5000", "Down", "wait 1500",
+            string[] log = RunHomes("{}", "", GameConsoleSources, (run, l) => { }, "VPTabMediaPage.cs: Alloc", l => { }, new[] { "wait 5000", "Down", "wait 1500",
                 "Right", "wait 1000", "Right", "wait 800", "Down", "wait 1000", "Down", "wait 500", "Return", "wait 5000", "tree" });
 
             string[] tree = string.Join("\n", log).Split("FSRootLayout categoryRootLayout")[^1].Split('\n');
@@ -587,6 +583,23 @@ namespace FrontEnd.Tests.HomeUI
             int depth = tree[focused].Length - tree[focused].TrimStart().Length;
             Assert.Contains(tree.Skip(focused + 1).TakeWhile(l => l.Length - l.TrimStart().Length > depth), l => l.Contains("TextBox \"Pixel Arcade\""));
             Assert.Contains(log, l => l.Contains("RequestMove tile = s/source.layer.hdmi@HDMI1"));
+        }
+
+        [Fact]
+        public void OKOnTheEditPopupSavesTheChosenDeviceTypeAndClosesItWithTheFocusBackOnTheRow()
+        {
+            // Edit on the game console's tile; in 004's popup Return picks "PC" below its type, Down to the last row and
+            // once more onto OK, which Return presses.
+            var saved = new System.Collections.Concurrent.ConcurrentQueue<string>();
+            string[] log = RunHomes("{}", "", GameConsoleSources, (run, l) => { }, "VPTabMediaPage.cs: Alloc", l => { if (l.Contains("Set Source Device Type")) saved.Enqueue(l); },
+                new[] { "wait 5000", "Down", "wait 1500", "Right", "wait 1000", "Right", "wait 800", "Down", "wait 1000", "Return", "wait 3000",
+                "Down", "wait 400", "Return", "wait 800", "Down", "wait 300", "Down", "wait 300", "Down", "wait 500", "Return", "wait 3000", "tree" });
+
+            Assert.Contains("prev:[GAME_CONSOLE]   new:[PC]", Assert.Single(saved));
+            string tree = string.Join("\n", log).Split("FSRootLayout categoryRootLayout")[1];
+            Assert.DoesNotContain("SourceWidgetPopupBottom", tree);
+            Assert.EndsWith(".list *", tree.Split('\n').Single(l => l.EndsWith(" *")));
+            Assert.Contains("TextBox \"PC\"", tree);
         }
     }
 }
