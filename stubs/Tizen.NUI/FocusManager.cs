@@ -85,7 +85,7 @@ namespace Tizen.NUI
         /// <summary>
         /// An arrow key nothing consumed: the focus goes to the focused view's Left/Right/Up/DownFocusableView where it
         /// names one, else to the nearest focusable view shown on the window in that direction (those in the focused one's
-        /// row or column first, never one that holds it or that it holds, nor one of no size); the custom algorithm,
+        /// row or column first, never one that holds it); the custom algorithm,
         /// then the PreFocusChange handlers, may pick another. Other keys do nothing.
         /// </summary>
         internal bool MoveFocus(string keyName)
@@ -117,7 +117,7 @@ namespace Tizen.NUI
         }
 
         /// <summary>The focusable view shown nearest to the focused one in the direction (by the gap between their
-        /// edges and the offset across; not one holding it or held by it, nor one of no size), those in its row or column first; null when none.</summary>
+        /// edges and the offset across; not one holding it), those in its row or column first; null when none.</summary>
         private View Nearest(int dx, int dy)
         {
             Window window = current.OwnerWindow;
@@ -129,7 +129,7 @@ namespace Tizen.NUI
             float bestDistance = float.MaxValue;
             foreach (View view in FocusableViews(window))
             {
-                if (view == current || Holds(view, current) || Holds(current, view) || view.Size.Width <= 0 || view.Size.Height <= 0) continue;
+                if (view == current || Holds(view, current)) continue;
                 (float x, float y) to = Center(view);
                 float ahead = dx != 0 ? (to.x - from.x) * dx : (to.y - from.y) * dy;
                 if (ahead <= 0) continue;
