@@ -243,36 +243,38 @@ namespace FrontEnd.Tests.HomeMedia
             return process;
         }
 
+        // The three homes' seed, as after a boot: their databases, the media launcher's cache and the first-screen mark
+        // gone, the ready marks set, the downloadable apps' database (appLines), the packages and a run folder whose
+        // settings have the disclaimer agreed (034 then writes its tabs and their rows).
+        private static string SeedHomes(string appLines, out string apps, out string packages)
+        {
+            string sidebarTrusted = "/home/owner/apps_rw/com.quavilor.tv.home.sidebar/shared/trusted";
+            Directory.CreateDirectory(Trusted);
+            Directory.CreateDirectory(sidebarTrusted);
+            string data = "/home/owner/apps_rw/com.quavilor.tv.home.media/data";
+            foreach (string file in new[] { Path.Combine(Trusted, "sqlite.db"), Path.Combine(Trusted, "db_ready"), Path.Combine(sidebarTrusted, "sqlite.db"), "/tmp/firstscreen_done" }
+                .Concat(Directory.Exists(data) ? Directory.GetFiles(data, ".appLayerCache*") : new string[0]))
+            {
+                File.Delete(file);
+            }
+            File.WriteAllText("/run/.amd_ready", "");
+            File.WriteAllText("/run/.wm_ready", "");
+            apps = Path.Combine(Path.GetTempPath(), "tv-apps-" + Guid.NewGuid().ToString("N") + ".tsv");
+            File.WriteAllText(apps, appLines);
+            packages = Packages("com.quavilor.tv.home.media");
+            string run = RunFolder.Fresh();
+            Directory.CreateDirectory(run);
+            File.WriteAllText(Path.Combine(run, "vconf.ini"), File.ReadAllText(Path.Combine(Path.GetDirectoryName(ProgramPath("010_TizenTV", "Tizen.Tv.App.CoBA.Edenview.NUI.dll")), "vconf.ini"))
+                + "\ndb/homedatacontrol/disclaimeragrees={\"tnc\":\"TRUE\",\"pp\":\"TRUE\"}\n");
+            return run;
+        }
+
         [Fact]
         public void AnInstalledAppAddedToTheRunningMediaHomeIsWrittenToItsLauncherOnceTheHomeUIAnswersItsPageRequestAndTheHomeUIFocusesIt()
         {
             // The three home programs run on one run folder, as after a boot; the media home is then sent an app to add
             // (as the sidebar's add-to-home launches it), an app of the downloadable apps' database.
-            string sidebarTrusted = "/home/owner/apps_rw/com.quavilor.tv.home.sidebar/shared/trusted";
-            Directory.CreateDirectory(Trusted);
-            Directory.CreateDirectory(sidebarTrusted);
-            foreach (string file in new[] { Path.Combine(Trusted, "sqlite.db"), Path.Combine(Trusted, "db_ready"), Path.Combine(sidebarTrusted, "sqlite.db"), "/tmp/firstscreen_done" })
-            {
-                File.Delete(file);
-            }
-            string data = "/home/owner/apps_rw/com.quavilor.tv.home.media/data";
-            if (Directory.Exists(data))
-            {
-                foreach (string cache in Directory.GetFiles(data, ".appLayerCache*"))
-                {
-                    File.Delete(cache);
-                }
-            }
-            File.WriteAllText("/run/.amd_ready", "");
-            File.WriteAllText("/run/.wm_ready", "");
-            string apps = Path.Combine(Path.GetTempPath(), "tv-apps-" + Guid.NewGuid().ToString("N") + ".tsv");
-            File.WriteAllText(apps, "3201700000042\tweb.mytube\tMy Tube\t3.1.0\tMyTube\tmytube\n");
-            string packages = Packages("com.quavilor.tv.home.media");
-            string run = RunFolder.Fresh();
-            // The settings seed with the disclaimer agreed: 034 writes its tabs and their rows.
-            Directory.CreateDirectory(run);
-            File.WriteAllText(Path.Combine(run, "vconf.ini"), File.ReadAllText(Path.Combine(Path.GetDirectoryName(ProgramPath("010_TizenTV", "Tizen.Tv.App.CoBA.Edenview.NUI.dll")), "vconf.ini"))
-                + "\ndb/homedatacontrol/disclaimeragrees={\"tnc\":\"TRUE\",\"pp\":\"TRUE\"}\n");
+            string run = SeedHomes("3201700000042\tweb.mytube\tMy Tube\t3.1.0\tMyTube\tmytube\n", out string apps, out string packages);
             var log = new System.Collections.Concurrent.ConcurrentQueue<string>();
             var ignored = new System.Collections.Concurrent.ConcurrentQueue<string>();
             var added = new System.Threading.ManualResetEventSlim();
@@ -382,24 +384,7 @@ namespace FrontEnd.Tests.HomeMedia
         public void HoldingOKOnALauncherAppTileOpensItsMenuWhoseRemoveTakesTheTileOutOfTheRowAndOfTheMediaHomesDataForGood()
         {
             // The three homes on one run folder, two apps added to the media launcher (the home UI focuses the last).
-            string sidebarTrusted = "/home/owner/apps_rw/com.quavilor.tv.home.sidebar/shared/trusted";
-            Directory.CreateDirectory(Trusted);
-            Directory.CreateDirectory(sidebarTrusted);
-            string data = "/home/owner/apps_rw/com.quavilor.tv.home.media/data";
-            foreach (string file in new[] { Path.Combine(Trusted, "sqlite.db"), Path.Combine(Trusted, "db_ready"), Path.Combine(sidebarTrusted, "sqlite.db"), "/tmp/firstscreen_done" }
-                .Concat(Directory.Exists(data) ? Directory.GetFiles(data, ".appLayerCache*") : new string[0]))
-            {
-                File.Delete(file);
-            }
-            File.WriteAllText("/run/.amd_ready", "");
-            File.WriteAllText("/run/.wm_ready", "");
-            string apps = Path.Combine(Path.GetTempPath(), "tv-apps-" + Guid.NewGuid().ToString("N") + ".tsv");
-            File.WriteAllText(apps, "3201700000042\tweb.mytube\tMy Tube\t3.1.0\tMyTube\tmytube\n3201700000043\tweb.newsnow\tNews Now\t1.0.0\tNewsNow\tnewsnow\n");
-            string packages = Packages("com.quavilor.tv.home.media");
-            string run = RunFolder.Fresh();
-            Directory.CreateDirectory(run);
-            File.WriteAllText(Path.Combine(run, "vconf.ini"), File.ReadAllText(Path.Combine(Path.GetDirectoryName(ProgramPath("010_TizenTV", "Tizen.Tv.App.CoBA.Edenview.NUI.dll")), "vconf.ini"))
-                + "\ndb/homedatacontrol/disclaimeragrees={\"tnc\":\"TRUE\",\"pp\":\"TRUE\"}\n");
+            string run = SeedHomes("3201700000042\tweb.mytube\tMy Tube\t3.1.0\tMyTube\tmytube\n3201700000043\tweb.newsnow\tNews Now\t1.0.0\tNewsNow\tnewsnow\n", out string apps, out string packages);
             var log = new System.Collections.Concurrent.ConcurrentQueue<string>();
             var tree = new System.Collections.Concurrent.ConcurrentQueue<string>();
             var rows = new System.Threading.ManualResetEventSlim();
