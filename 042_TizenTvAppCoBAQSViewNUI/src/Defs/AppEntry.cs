@@ -28,9 +28,11 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
             KeyPadBase.OnInit();
         }
 
-        /// <summary>A launch starts on the settings view, its exit timer not yet come.</summary>
+        /// <summary>A launch starts on the settings view, its exit timer not yet come, with none of the previous
+        /// launch's entry parameters.</summary>
         public void InitPara()
         {
+            EntryParameters.cmd = EntryParameters.tts = EntryParameters.force_exit = EntryParameters.launch_mode = null;
             ViewTypes.viewType = ViewTypes.ViewType.E_VIEW_SETTING;
             ExitTimer.Instance.IsExitTimerCome = false;
         }

@@ -193,10 +193,16 @@ namespace FrontEnd.Tests.QSView
         }
 
         [Fact]
-        public void HideCommandHidesTheQuickSettingsAndRightMovesTheFocus()
+        public void HideCommandHidesTheQuickSettingsAndRightMovesTheFocusAndALaunchWithoutCmdShowsThemAgain()
         {
-            (string tree, string log) = Run("wait 2000", "Right", "tree", "appcontrol cmd=hide", "wait 200");
+            (string trees, string log) = Run("wait 2000", "Right", "tree", "appcontrol cmd=hide", "wait 200", "tree",
+                "appcontrol tts=off", "wait 2000", "tree");
 
+            // A hidden window shows no tree: the first is before the hide, the second after the launch without cmd.
+            string[] shown = ("\n" + trees).Split("\nRootLayout").Skip(1).ToArray();
+            Assert.Equal(2, shown.Length);
+            Assert.Contains("TileButton", shown[1]);
+            string tree = shown[0];
             string[] tiles = tree.Split('\n').Where(l => l.Trim().StartsWith("TileButton")).ToArray();
             Assert.True(tiles.Length >= 2, tree);
             // The focus left the first tile (More) for the next in the list (the views stand in the order they came).
