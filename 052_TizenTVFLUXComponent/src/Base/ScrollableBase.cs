@@ -330,14 +330,18 @@ namespace Tizen.TV.FLUX.Component
             {
                 return false;
             }
-            if (EditModeEnabled && (name == "Up" || name == "Down"))
+            if (EditModeEnabled && ScrollableUtil.IsScrollable(manager, ScrollableUtil.GetFocusDirection(name)))
             {
-                // In the edit mode the focused item moves a place within the editable range: the owner's listeners
-                // move its data (ItemMoved), and the focus goes with it.
-                int to = focused.ItemIndex + (name == "Down" ? 1 : -1);
+                // In the edit mode an arrow along the list (Up/Down, Left/Right on a horizontal one) moves the focused
+                // item a place within the editable range: the owner's listeners (ItemMoved) or the bridge
+                // (OnItemMoved) move its data, the two places show it, and the focus goes with it.
+                bool forward = name == "Down" || name == "Right";
+                int to = focused.ItemIndex + (forward ? 1 : -1);
                 if (to >= EditableFirstItemIndex && (EditableLastItemIndex < 0 || to <= EditableLastItemIndex) && to < (bridge?.GetItemCount(focused.GroupIndex) ?? 0))
                 {
-                    OwnerList()?.NotifyItemMoved(focused.GroupIndex, focused.ItemIndex, name == "Down" ? 1 : 0);
+                    OwnerList()?.NotifyItemMoved(focused.GroupIndex, focused.ItemIndex, forward ? 1 : 0);
+                    bridge?.OnItemMoved(focused.GroupIndex, focused.ItemIndex, to);
+                    NotifyItemRangeChanged(focused.GroupIndex, Math.Min(focused.ItemIndex, to), 2);
                     SetFocusTo(focused.GroupIndex, to);
                 }
                 return true;

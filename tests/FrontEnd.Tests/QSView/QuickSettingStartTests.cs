@@ -193,6 +193,26 @@ namespace FrontEnd.Tests.QSView
         }
 
         [Fact]
+        public void DuringAMoveRightCarriesTheHeldTileUpToTheLastMovableOneAndReturnDropsItThere()
+        {
+            string runDir = RunFolder.Fresh();
+
+            // More, the first tile, held and carried right ten places to Support's, the last movable one, then once more.
+            (string moving, string moved) = RunIn(runDir, null, new[] { "wait 2000", "hold Return 1500" }
+                .Concat(Enumerable.Repeat("Right", 11)).Concat(new[] { "tree", "Return", "wait 300" }).ToArray());
+            (string tree, string _) = RunIn(runDir, null, "wait 2000", "tree");
+
+            // The tree shows it carried last before the drop, and after the restart (the order kept); the focus stayed on
+            // it (not the Edit tile, whose OK opens the settings app).
+            foreach (string t in new[] { moving, tree })
+            {
+                Assert.Contains("\"More\"", t.Split('\n').Last(l => l.Trim().StartsWith("TextBox \"")));
+            }
+            Assert.DoesNotContain("OnFocused:s/setting.layer.edit", moved);
+            Assert.DoesNotContain("quick-settings-edit", moved);
+        }
+
+        [Fact]
         public void HideCommandHidesTheQuickSettingsAndRightMovesTheFocus()
         {
             (string tree, string log) = Run("wait 2000", "Right", "tree", "appcontrol cmd=hide", "wait 200");
