@@ -837,11 +837,12 @@ namespace Tizen.TV.FLUX.Component
         }
 
         /// <summary>
-        /// this method does nothing in this class.
+        /// The popup given the focus hands it on to its focused button; one without buttons keeps it.
         /// </summary>
-        public override void OnFocusGained()
+        protected override void OnFocusGained(object sender, EventArgs e)
         {
-            // Do nothing
+            base.OnFocusGained(sender, e);
+            privateFocusedButtonIndex = focusedButtonIndex;
         }
 
         /// <summary>
