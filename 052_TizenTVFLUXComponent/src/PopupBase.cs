@@ -837,6 +837,14 @@ namespace Tizen.TV.FLUX.Component
         }
 
         /// <summary>
+        /// this method does nothing in this class.
+        /// </summary>
+        public override void OnFocusGained()
+        {
+            // Do nothing
+        }
+
+        /// <summary>
         /// The popup given the focus hands it on to its focused button; one without buttons keeps it.
         /// </summary>
         protected override void OnFocusGained(object sender, EventArgs e)
