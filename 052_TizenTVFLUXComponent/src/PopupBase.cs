@@ -845,6 +845,15 @@ namespace Tizen.TV.FLUX.Component
         }
 
         /// <summary>
+        /// The popup given the focus hands it on to its focused button; one without buttons keeps it.
+        /// </summary>
+        protected override void OnFocusGained(object sender, EventArgs e)
+        {
+            base.OnFocusGained(sender, e);
+            privateFocusedButtonIndex = focusedButtonIndex;
+        }
+
+        /// <summary>
         /// this method does nothing in this class.
         /// </summary>
         public override void OnFocusLost()
