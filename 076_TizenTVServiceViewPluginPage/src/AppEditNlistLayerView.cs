@@ -77,7 +77,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
         protected override FocusType GetPageFocusType()
         {
-            return FocusType.Restore;
+            return FocusType.Page;
         }
 
         protected override bool ShowMenu(int groupIndex, int itemIndex, bool isMovableMenu, bool withAni = true)

@@ -273,7 +273,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
         protected virtual FocusType GetPopUpFocusType()
         {
-            return FocusType.TOP_STATUS;
+            return FocusType.Popup;
         }
                                   
 		protected void StartMenuMode()

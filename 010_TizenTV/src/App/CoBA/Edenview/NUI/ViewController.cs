@@ -891,6 +891,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                         {
                             fullView.SetFocusToPage(SetFocusToPageType.SFP_TILEID, tileID);
                         }
+                        DoFocusTransition(new FocusState(FocusType.Page));
                         break;
                     case FocusType.SystemPage:
                     case FocusType.MENU_VIEW:
