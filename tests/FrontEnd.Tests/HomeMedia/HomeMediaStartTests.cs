@@ -486,10 +486,10 @@ namespace FrontEnd.Tests.HomeMedia
         }
 
         [Fact]
-        public void TheLauncherRemovePopupOpensOnItsCancelButtonWhoseOKClosesItAndKeepsTheTile()
+        public void TheLauncherRemovePopupOpensOnItsCancelAndClosedByItOrByRemoveLeavesNoMenuAndTheRowFocusedWithItsKeys()
         {
-            // The three homes on one run folder, an app added to the media launcher (the home UI focuses it).
-            string run = SeedHomes("3201700000042\tweb.mytube\tMy Tube\t3.1.0\tMyTube\tmytube\n", out string apps, out string packages);
+            // The three homes on one run folder, two apps added to the media launcher (the home UI focuses the last).
+            string run = SeedHomes("3201700000042\tweb.mytube\tMy Tube\t3.1.0\tMyTube\tmytube\n3201700000043\tweb.newsnow\tNews Now\t1.0.0\tNewsNow\tnewsnow\n", out string apps, out string packages);
             var log = new System.Collections.Concurrent.ConcurrentQueue<string>();
             var tree = new System.Collections.Concurrent.ConcurrentQueue<string>();
             var rows = new System.Threading.ManualResetEventSlim();
@@ -505,17 +505,24 @@ namespace FrontEnd.Tests.HomeMedia
                 ready.Wait(90000);
                 rows.Wait(90000);
                 programs.Add(Start("010_TizenTV", "Tizen.Tv.App.CoBA.Edenview.NUI.dll", "com.quavilor.tv.csfs", run, packages, apps, new System.Collections.Concurrent.ConcurrentQueue<string>(), "VPTabMediaPage.cs: Alloc", page, "entry_point=booting", "__TVCONTEXT_PREV_APP__=com.quavilor.tv.home.sidebar"));
-                programs[2].OutputDataReceived += (s, e) => { if (e.Data != null) tree.Enqueue(e.Data); if (e.Data?.Contains("> Terminated com.quavilor.tv.csfs") ?? false) ended.Set(); };
+                programs[2].OutputDataReceived += (s, e) => { if (e.Data != null) tree.Enqueue(e.Data); };
                 programs[2].ErrorDataReceived += (s, e) => { if (e.Data?.Contains("> Terminated com.quavilor.tv.csfs") ?? false) ended.Set(); };
                 page.Wait(90000);
                 programs[2].StandardInput.WriteLine("wait 5000");
-                programs[0].StandardInput.WriteLine("appcontrol addToHomeType=app addToHomeId=3201700000042");
-                for (int i = 0; i < 600 && !log.Any(l => l.Contains("AddItem ID:d/webapp@3201700000042")); i++)
+                foreach (string id in new[] { "3201700000042", "3201700000043" })
                 {
-                    System.Threading.Thread.Sleep(100);
+                    programs[0].StandardInput.WriteLine("appcontrol addToHomeType=app addToHomeId=" + id);
+                    for (int i = 0; i < 600 && !log.Any(l => l.Contains("AddItem ID:d/webapp@" + id)); i++)
+                    {
+                        System.Threading.Thread.Sleep(100);
+                    }
+                    programs[2].StandardInput.WriteLine("wait 5000");
                 }
-                // Held OK opens the tile's menu, Down and OK its Remove: the popup shows; OK on it closes it.
-                foreach (string key in new[] { "wait 5000", "hold Return 1500", "wait 1000", "Down", "wait 500", "Return", "wait 2000", "tree", "Return", "wait 3000", "tree", "exit" })
+                // The tile's menu, Remove: the popup shows; OK on its Cancel; Right onto an app tile, its menu, Remove, the
+                // popup's Remove (Left, OK); then Left to the row's first tile and on.
+                foreach (string key in new[] { "hold Return 1500", "wait 1000", "Down", "wait 500", "Return", "wait 2000", "tree", "Return", "wait 3000", "tree",
+                    "Right", "wait 500", "hold Return 1500", "wait 1000", "Down", "wait 500", "Return", "wait 2000", "Left", "wait 500", "Return", "wait 3000", "tree",
+                    "Left", "wait 500", "Left", "wait 500", "Left", "wait 1000", "tree", "exit" })
                 {
                     programs[2].StandardInput.WriteLine(key);
                 }
@@ -548,11 +555,20 @@ namespace FrontEnd.Tests.HomeMedia
                 Directory.Delete(run, true);
             }
             string[] trees = string.Join("\n", tree).Split("FSRootLayout categoryRootLayout");
-            Assert.Equal(3, trees.Length);
-            // The popup shows with the button 034 names focused, its Cancel; OK there closes it and the tile stays.
+            Assert.Equal(5, trees.Length);
+            // The popup shows with the button 034 names focused, its Cancel.
             Assert.Matches(@"""Btn cancel"" \*", trees[1]);
-            Assert.DoesNotContain("EdenMessage", trees[2]);
-            Assert.Equal(new[] { "d/webapp@3201700000042" }, tiles);
+            // Cancelled or not, the closed popup leaves no popup, no menu and the row focused; the cancel removes no tile.
+            foreach (string closed in new[] { trees[2], trees[3] })
+            {
+                Assert.DoesNotContain("EdenMessage", closed);
+                Assert.DoesNotContain("MenuListOption", closed);
+                Assert.Matches(@"FSNList \[LayerView_\d+\]\.list \*", closed);
+            }
+            Assert.Single(tiles);
+            // The row's keys act: Left past its first tile gives the sidebar the focus.
+            Assert.DoesNotMatch(@"FSNList \[LayerView_\d+\]\.list \*", trees[4]);
+            Assert.Contains("CategoryTileView *", trees[4]);
         }
     }
 }
