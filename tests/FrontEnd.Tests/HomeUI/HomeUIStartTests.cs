@@ -281,6 +281,20 @@ namespace FrontEnd.Tests.HomeUI
         // lines, with the run folder, to homeLine.
         private static string[] RunHomes(string tabs, string settings, string sources, Action<string, string> homeLine, string pageLine, Action<string> sidebarLine, string[] keys, params string[] packagesAdded)
         {
+            string run = RunFolder.Fresh();
+            try
+            {
+                return RunHomes(run, tabs, settings, sources, homeLine, pageLine, sidebarLine, keys, packagesAdded);
+            }
+            finally
+            {
+                Directory.Delete(run, true);
+            }
+        }
+
+        // The same on the given run folder, which is kept: the homes started on it again find what the OS kept there.
+        private static string[] RunHomes(string run, string tabs, string settings, string sources, Action<string, string> homeLine, string pageLine, Action<string> sidebarLine, string[] keys, params string[] packagesAdded)
+        {
             string media = "/home/owner/apps_rw/com.quavilor.tv.home.media/shared/trusted";
             string sidebar = "/home/owner/apps_rw/com.quavilor.tv.home.sidebar/shared/trusted";
             Directory.CreateDirectory(media);
@@ -294,7 +308,6 @@ namespace FrontEnd.Tests.HomeUI
             File.WriteAllText("/run/.amd_ready", "");
             File.WriteAllText("/run/.wm_ready", "");
             string packages = HomeMedia.HomeMediaStartTests.Packages(packagesAdded);
-            string run = RunFolder.Fresh();
             // The settings seed with the disclaimer agreed: 034 writes its tabs (d/tabs) and their rows.
             Directory.CreateDirectory(run);
             File.WriteAllText(Path.Combine(run, "vconf.ini"), File.ReadAllText(Path.Combine(Path.GetDirectoryName(ProgramPath()), "vconf.ini"))
@@ -345,7 +358,6 @@ namespace FrontEnd.Tests.HomeUI
                     program.Dispose();
                 }
                 Directory.Delete(packages, true);
-                Directory.Delete(run, true);
             }
             return log.ToArray();
         }
@@ -600,6 +612,39 @@ namespace FrontEnd.Tests.HomeUI
             Assert.DoesNotContain("SourceWidgetPopupBottom", tree);
             Assert.EndsWith(".list *", tree.Split('\n').Single(l => l.EndsWith(" *")));
             Assert.Contains("TextBox \"PC\"", tree);
+        }
+
+        [Fact]
+        public void ANameAndTypeSetInTheEditPopupAreWhatTheMediaHomesTileAndTheSourcesRowShowAlsoWhenTheHomesStartAgain()
+        {
+            // No launcher tiles of an earlier run (the media home's cache). Add to home on the game console's tile (as
+            // above), then Left and Down back onto the system page and its Edit: "PC" picked and OK pressed (as above).
+            string data = "/home/owner/apps_rw/com.quavilor.tv.home.media/data";
+            foreach (string file in Directory.Exists(data) ? Directory.GetFiles(data, ".appLayerCache*") : new string[0])
+            {
+                File.Delete(file);
+            }
+            string run = RunFolder.Fresh();
+            string[] first = RunHomes(run, "{}", "", GameConsoleSources, (r, l) => { }, "VPTabMediaPage.cs: Alloc", l => { }, new[] { "wait 5000", "Down", "wait 1500",
+                "Right", "wait 1000", "Right", "wait 800", "Down", "wait 1000", "Down", "wait 500", "Return", "wait 5000", "Left", "wait 1000", "Down", "wait 1500",
+                "Right", "wait 1000", "Right", "wait 800", "Down", "wait 1000", "Return", "wait 3000",
+                "Down", "wait 400", "Return", "wait 800", "Down", "wait 300", "Down", "wait 300", "Down", "wait 500", "Return", "wait 3000", "tree" });
+            string list = File.ReadAllText(Path.Combine(run, "sourcelist.json"));
+            // Started again on the same run folder: the system page, then the tile's Edit popup.
+            string[] again = RunHomes(run, "{}", "", GameConsoleSources, (r, l) => { }, "VPTabMediaPage.cs: Alloc", l => { }, new[] { "wait 5000", "Down", "wait 1500",
+                "Right", "wait 1000", "Right", "wait 800", "tree", "Down", "wait 1000", "Return", "wait 3000" });
+            Directory.Delete(run, true);
+
+            // The media page's launcher tile (034's) and the sources row's tile (035's) carry the new name, at once and
+            // after the start; the popup opens on the type set; the list file given stays as it was.
+            foreach (string[] log in new[] { first, again })
+            {
+                string[] tree = string.Join("\n", log).Split("FSRootLayout categoryRootLayout")[1].Split('\n').Select(l => l.Trim()).ToArray();
+                Assert.Equal(2, tree.Count(l => l == "TextBox \"PC\""));
+                Assert.DoesNotContain("TextBox \"Pixel Arcade\"", tree);
+            }
+            Assert.Contains("\"deviceType\":\"PC\"", again.Single(l => l.Contains("OnCommand") && l.Contains("editSourceInfo")));
+            Assert.Equal(GameConsoleSources, list);
         }
     }
 }
