@@ -32,6 +32,7 @@ namespace Tizen.TV.Service.ViewPlugin
             if (card)
             {
                 card.TouchEvent += OnTouchEvent;
+                card.EnablePropagateState = true;
                 myFluxView.Add(card);
             }
         }

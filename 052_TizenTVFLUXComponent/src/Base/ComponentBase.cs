@@ -34,8 +34,10 @@ namespace Tizen.TV.FLUX.Component
             set => layoutParam = value;
         }
 
-        /// <summary>Whether the component takes the state of the component it is a part of (on by default).</summary>
-        public bool EnablePropagateState { get; set; } = true;
+        /// <summary>Whether the component takes the state of the component it is a part of (off unless set; a preset's element takes it unless set off).</summary>
+        public bool EnablePropagateState { get => enablePropagateState ?? false; set => enablePropagateState = value; }
+
+        internal bool? enablePropagateState;
 
         /// <summary>Whether the height keeps its ratio to the width when the component is resized (a wrapped text's box).</summary>
         public bool KeepHeightByRatio { get; set; }

@@ -45,6 +45,11 @@ namespace Tizen.TV.FLUX.Component
             {
                 ElementIds.Add(id);
             }
+            // An element of the preset is a part of its component: it takes the component's state unless set off.
+            if (element != null)
+            {
+                element.enablePropagateState ??= true;
+            }
             int last = id.LastIndexOf('-');
             if (element != null && element != old && element.GetParent() == null && last > 0
                 && elements.TryGetValue(id.Substring(0, last), out ComponentBase parent) && parent != null)

@@ -123,6 +123,22 @@ namespace FrontEnd.Tests.NotificationApp
         }
 
         [Fact]
+        public void TheCentersRowsKeepTheCheckBoxStateTheyWerePostedWithAsTheFocusMovesAndOkFlipsItFromThere()
+        {
+            string[] lines = Run(new[] { "wait 300", "appcontrol view=banner title=Bin_day message=Wednesday checkbox=true", "wait 600",
+                "appcontrol view=center", "wait 1200", "tree", "Down", "Down", "wait 300", "tree", "Up", "Up", "Return", "wait 300", "tree", "exit" },
+                "view=banner", "title=Oil_delivery", "message=Monday", "checkbox=true");
+
+            // Both rows' boxes stay checked with the focus on the top row (Bin_day) and on the next (Oil_delivery).
+            int ok = Array.FindIndex(lines, l => l.EndsWith("> check state False on 2 of " + AppId));
+            Assert.True(ok > 0);
+            Assert.Equal(4, lines.Take(ok).Count(l => l.Trim() == "CheckBox (checked)"));
+            Assert.DoesNotContain(lines.Take(ok), l => l.Trim() == "CheckBox (unchecked)");
+            int bin = Array.FindIndex(lines, ok, l => l.Trim() == "TextBox Title \"Bin_day\"");
+            Assert.Equal("CheckBox (unchecked)", lines.Skip(bin).First(l => l.Trim().StartsWith("CheckBox")).Trim());
+        }
+
+        [Fact]
         public void TheCenterListsTheStoredNotificationAndBackClosesIt()
         {
             string[] lines = Run(new[] { "wait 300", "appcontrol testtest=send", "wait 300", "appcontrol view=center", "wait 1200",
