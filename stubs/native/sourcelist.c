@@ -84,24 +84,6 @@ static int entry(int source_type, int index, int make)
     return free_slot;
 }
 
-/* The run folder (TV_RUN_DIR, else tv-run under TMPDIR or /tmp) into dir, made with its parents when missing. */
-static void run_folder(char *dir, size_t size)
-{
-    const char *env = getenv("TV_RUN_DIR");
-    if (env && *env)
-        snprintf(dir, size, "%s", env);
-    else
-        snprintf(dir, size, "%s/tv-run", getenv("TMPDIR") && *getenv("TMPDIR") ? getenv("TMPDIR") : "/tmp");
-    for (char *p = dir + 1; *p; p++) {
-        if (*p == '/') {
-            *p = 0;
-            mkdir(dir, 0777);
-            *p = '/';
-        }
-    }
-    mkdir(dir, 0777);
-}
-
 /* The kept file, locked: shared for a read (NULL while none is kept), exclusive for a change (made when missing). */
 static FILE *open_kept(int lock_kind)
 {

@@ -29,19 +29,7 @@ static int valid(int key) { return key >= 0 && key < KEYS; }
 static FILE *open_store(int lock)
 {
     char dir[4096], path[4200];
-    const char *env = getenv("TV_RUN_DIR");
-    if (env && *env)
-        snprintf(dir, sizeof dir, "%s", env);
-    else
-        snprintf(dir, sizeof dir, "%s/tv-run", getenv("TMPDIR") && *getenv("TMPDIR") ? getenv("TMPDIR") : "/tmp");
-    for (char *p = dir + 1; *p; p++) {
-        if (*p == '/') {
-            *p = 0;
-            mkdir(dir, 0777);
-            *p = '/';
-        }
-    }
-    mkdir(dir, 0777);
+    run_folder(dir, sizeof dir);
     snprintf(path, sizeof path, "%s/system-settings", dir);
     int fd = open(path, O_RDWR | O_CREAT, 0666);
     if (fd < 0)

@@ -381,7 +381,7 @@ namespace FrontEnd.Tests.HomeMedia
         }
 
         [Fact]
-        public void HoldingOKOnALauncherAppTileOpensItsMenuWhoseRemoveTakesTheTileOutOfTheRowAndOfTheMediaHomesDataForGood()
+        public void HoldingOKOnALauncherAppTileOpensItsMenuWhoseRemovePopupOpensOnCancelAndWhoseRemoveTakesTheTileOutOfTheRowAndOfTheMediaHomesDataForGood()
         {
             // The three homes on one run folder, two apps added to the media launcher (the home UI focuses the last).
             string run = SeedHomes("3201700000042\tweb.mytube\tMy Tube\t3.1.0\tMyTube\tmytube\n3201700000043\tweb.newsnow\tNews Now\t1.0.0\tNewsNow\tnewsnow\n", out string apps, out string packages);
@@ -429,10 +429,13 @@ namespace FrontEnd.Tests.HomeMedia
                     }
                     programs[2].StandardInput.WriteLine("wait 5000");
                 }
-                // Held OK opens the tile's menu; Down goes into it, XF86Back closes it. Held OK again, Down, OK on Remove,
-                // and the popup's Remove (Left onto it, OK).
+                // Held OK opens the tile's menu; Down goes into it, XF86Back closes it. Held OK again, Down, OK on Remove: the
+                // popup shows; OK on its Cancel. Right onto the app tile, its menu, Remove, the popup's Remove (Left onto it,
+                // OK); then Left to the row's first tile and on.
                 foreach (string key in new[] { "hold Return 1500", "wait 1000", "tree", "Down", "wait 500", "XF86Back", "wait 1000", "tree",
-                    "hold Return 1500", "wait 1000", "Down", "wait 500", "Return", "wait 2000", "Left", "wait 500", "Return", "wait 3000", "tree", "exit" })
+                    "hold Return 1500", "wait 1000", "Down", "wait 500", "Return", "wait 2000", "tree", "Return", "wait 3000", "tree",
+                    "Right", "wait 500", "hold Return 1500", "wait 1000", "Down", "wait 500", "Return", "wait 2000", "Left", "wait 500", "Return", "wait 3000", "tree",
+                    "Left", "wait 500", "Left", "wait 500", "Left", "wait 1000", "tree", "exit" })
                 {
                     programs[2].StandardInput.WriteLine(key);
                 }
@@ -472,103 +475,25 @@ namespace FrontEnd.Tests.HomeMedia
                 Directory.Delete(run, true);
             }
             string[] trees = string.Join("\n", tree).Split("FSRootLayout categoryRootLayout");
-            Assert.Equal(4, trees.Length);
+            Assert.Equal(7, trees.Length);
             // The menu shows its Remove item; after XF86Back no menu shows and the row has the focus.
             Assert.Contains("ListOption MenuListOption", trees[1]);
             Assert.Contains("TextBox MainText \"Menu remove\"", trees[1]);
-            Assert.DoesNotContain("MenuListOption", trees[2]);
-            Assert.Matches(@"FSNList \[LayerView_\d+\]\.list \*", trees[2]);
-            // The Remove popup closed gives the focus back to the row.
-            Assert.Matches(@"FSNList \[LayerView_\d+\]\.list \*", trees[3]);
-            // The focused tile, the last added, is removed from the media home's data, also on its next start.
-            Assert.Equal(new[] { "d/webapp@3201700000042" }, before);
-            Assert.Equal(new[] { "d/webapp@3201700000042" }, after);
-        }
-
-        [Fact]
-        public void TheLauncherRemovePopupOpensOnItsCancelAndClosedByItOrByRemoveLeavesNoMenuAndTheRowFocusedWithItsKeys()
-        {
-            // The three homes on one run folder, two apps added to the media launcher (the home UI focuses the last).
-            string run = SeedHomes("3201700000042\tweb.mytube\tMy Tube\t3.1.0\tMyTube\tmytube\n3201700000043\tweb.newsnow\tNews Now\t1.0.0\tNewsNow\tnewsnow\n", out string apps, out string packages);
-            var log = new System.Collections.Concurrent.ConcurrentQueue<string>();
-            var tree = new System.Collections.Concurrent.ConcurrentQueue<string>();
-            var rows = new System.Threading.ManualResetEventSlim();
-            var ready = new System.Threading.ManualResetEventSlim();
-            var page = new System.Threading.ManualResetEventSlim();
-            var ended = new System.Threading.ManualResetEventSlim();
-            var programs = new List<Process>();
-            var tiles = new List<string>();
-            try
-            {
-                programs.Add(Start("034_ComQuavilorTVHomeMedia", "Com.Quavilor.TV.Home.Media.dll", "com.quavilor.tv.home.media", run, packages, apps, log, "db_ready(138) > {0} is generated", rows));
-                programs.Add(Start("035_ComQuavilorTVHomeSidebar", "Com.Quavilor.TV.Home.Sidebar.dll", "com.quavilor.tv.home.sidebar", run, packages, apps, new System.Collections.Concurrent.ConcurrentQueue<string>(), "Create SourceAppManager END", ready));
-                ready.Wait(90000);
-                rows.Wait(90000);
-                programs.Add(Start("010_TizenTV", "Tizen.Tv.App.CoBA.Edenview.NUI.dll", "com.quavilor.tv.csfs", run, packages, apps, new System.Collections.Concurrent.ConcurrentQueue<string>(), "VPTabMediaPage.cs: Alloc", page, "entry_point=booting", "__TVCONTEXT_PREV_APP__=com.quavilor.tv.home.sidebar"));
-                programs[2].OutputDataReceived += (s, e) => { if (e.Data != null) tree.Enqueue(e.Data); };
-                programs[2].ErrorDataReceived += (s, e) => { if (e.Data?.Contains("> Terminated com.quavilor.tv.csfs") ?? false) ended.Set(); };
-                page.Wait(90000);
-                programs[2].StandardInput.WriteLine("wait 5000");
-                foreach (string id in new[] { "3201700000042", "3201700000043" })
-                {
-                    programs[0].StandardInput.WriteLine("appcontrol addToHomeType=app addToHomeId=" + id);
-                    for (int i = 0; i < 600 && !log.Any(l => l.Contains("AddItem ID:d/webapp@" + id)); i++)
-                    {
-                        System.Threading.Thread.Sleep(100);
-                    }
-                    programs[2].StandardInput.WriteLine("wait 5000");
-                }
-                // The tile's menu, Remove: the popup shows; OK on its Cancel; Right onto an app tile, its menu, Remove, the
-                // popup's Remove (Left, OK); then Left to the row's first tile and on.
-                foreach (string key in new[] { "hold Return 1500", "wait 1000", "Down", "wait 500", "Return", "wait 2000", "tree", "Return", "wait 3000", "tree",
-                    "Right", "wait 500", "hold Return 1500", "wait 1000", "Down", "wait 500", "Return", "wait 2000", "Left", "wait 500", "Return", "wait 3000", "tree",
-                    "Left", "wait 500", "Left", "wait 500", "Left", "wait 1000", "tree", "exit" })
-                {
-                    programs[2].StandardInput.WriteLine(key);
-                }
-                ended.Wait(120000);
-                programs[2].WaitForExit(3000);
-                SQLitePCL.raw.SetProvider(new SQLitePCL.SQLite3Provider_sqlite3());
-                using var db = new SqliteConnection("Data Source=" + Path.Combine(Trusted, "sqlite.db") + ";Mode=ReadOnly;Pooling=False");
-                db.Open();
-                using var cmd = db.CreateCommand();
-                cmd.CommandText = "SELECT componentID FROM TableEntity WHERE componentID LIKE 'd/webapp@%'";
-                using var reader = cmd.ExecuteReader();
-                while (reader.Read())
-                {
-                    tiles.Add(reader.GetString(0));
-                }
-            }
-            finally
-            {
-                foreach (Process program in programs)
-                {
-                    if (!program.HasExited)
-                    {
-                        program.Kill();
-                    }
-                    program.WaitForExit();
-                    program.Dispose();
-                }
-                File.Delete(apps);
-                Directory.Delete(packages, true);
-                Directory.Delete(run, true);
-            }
-            string[] trees = string.Join("\n", tree).Split("FSRootLayout categoryRootLayout");
-            Assert.Equal(5, trees.Length);
-            // The popup shows with the button 034 names focused, its Cancel.
-            Assert.Matches(@"""Btn cancel"" \*", trees[1]);
-            // Cancelled or not, the closed popup leaves no popup, no menu and the row focused; the cancel removes no tile.
-            foreach (string closed in new[] { trees[2], trees[3] })
+            // The Remove popup shows with the button 034 names focused, its Cancel.
+            Assert.Matches(@"""Btn cancel"" \*", trees[3]);
+            // Closed by Cancel or by Remove, the popup leaves no popup, no menu and the row focused.
+            foreach (string closed in new[] { trees[2], trees[4], trees[5] })
             {
                 Assert.DoesNotContain("EdenMessage", closed);
                 Assert.DoesNotContain("MenuListOption", closed);
                 Assert.Matches(@"FSNList \[LayerView_\d+\]\.list \*", closed);
             }
-            Assert.Single(tiles);
             // The row's keys act: Left past its first tile gives the sidebar the focus.
-            Assert.DoesNotMatch(@"FSNList \[LayerView_\d+\]\.list \*", trees[4]);
-            Assert.Contains("CategoryTileView *", trees[4]);
+            Assert.DoesNotMatch(@"FSNList \[LayerView_\d+\]\.list \*", trees[6]);
+            Assert.Contains("CategoryTileView *", trees[6]);
+            // The focused tile, the last added, is removed from the media home's data, also on its next start.
+            Assert.Equal(new[] { "d/webapp@3201700000042" }, before);
+            Assert.Equal(new[] { "d/webapp@3201700000042" }, after);
         }
     }
 }
