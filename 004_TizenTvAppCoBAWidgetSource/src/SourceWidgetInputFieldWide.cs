@@ -1,4 +1,5 @@
 using System;
+using Tizen.NUI;
 using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 
@@ -12,6 +13,7 @@ namespace Tizen.Tv.App.CoBA.Widget.Source
     public class SourceWidgetInputFieldWide : TextBox
     {
         private string inputPanelData = null;
+        private readonly InputMethodContext inputMethodContext = new InputMethodContext();
 
         public event EventHandler<string> InputPanelKey;
         public event EventHandler<string> TextChanged;
@@ -24,6 +26,8 @@ namespace Tizen.Tv.App.CoBA.Widget.Source
             Focusable = true;
             FocusGained += (sender, e) => FocusChanged?.Invoke(this, true);
             FocusLost += (sender, e) => FocusChanged?.Invoke(this, false);
+            inputMethodContext.TextCommitted += (sender, typed) => OnInputPanelText(typed);
+            inputMethodContext.KeyPressed += (sender, keyName) => OnInputPanelKey(keyName);
         }
 
         public int MaximumInputtedTextLength { get; set; }
@@ -40,11 +44,13 @@ namespace Tizen.Tv.App.CoBA.Widget.Source
         {
             Tizen.Log.Info("CobaSourceWidget", $"input panel shown ({inputPanelData})");
             InputPanelShown = true;
+            inputMethodContext.ShowInputPanel();
         }
 
         public void HideInputPanel()
         {
             InputPanelShown = false;
+            inputMethodContext.HideInputPanel();
         }
 
         /// <summary>The input panel's text: cut to the maximum length, then told.</summary>

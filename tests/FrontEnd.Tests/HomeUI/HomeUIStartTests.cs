@@ -598,20 +598,25 @@ namespace FrontEnd.Tests.HomeUI
         }
 
         [Fact]
-        public void OKOnTheEditPopupSavesTheChosenDeviceTypeAndClosesItWithTheFocusBackOnTheRow()
+        public void OKOnTheEditPopupSavesTheChosenDeviceTypeAndTheTypedNameAndClosesItWithTheFocusBackOnTheRow()
         {
-            // Edit on the game console's tile; in 004's popup Return picks "PC" below its type, Down to the last row and
-            // once more onto OK, which Return presses.
+            // Edit on the game console's tile; in 004's popup Return picks "PC" below its type, Right onto the name field,
+            // whose Return opens the keyboard: "Garage Deck" typed and its Return; Down onto OK, which Return presses.
             var saved = new System.Collections.Concurrent.ConcurrentQueue<string>();
-            string[] log = RunHomes("{}", "", GameConsoleSources, (run, l) => { }, "VPTabMediaPage.cs: Alloc", l => { if (l.Contains("Set Source Device Type")) saved.Enqueue(l); },
+            string[] log = RunHomes("{}", "", GameConsoleSources, (run, l) => { }, "VPTabMediaPage.cs: Alloc", l => { if (l.Contains("Set Source Device Type") || l.Contains("Set Source Edit Name")) saved.Enqueue(l); },
                 new[] { "wait 5000", "Down", "wait 1500", "Right", "wait 1000", "Right", "wait 800", "Down", "wait 1000", "Return", "wait 3000",
-                "Down", "wait 400", "Return", "wait 800", "Down", "wait 300", "Down", "wait 300", "Down", "wait 500", "Return", "wait 3000", "tree" });
+                "Down", "wait 400", "Return", "wait 800", "Right", "wait 500", "Return", "wait 800", "text Garage Deck", "wait 500", "tree",
+                "Return", "wait 800", "Down", "wait 500", "Return", "wait 3000", "tree" });
 
-            Assert.Contains("prev:[GAME_CONSOLE]   new:[PC]", Assert.Single(saved));
-            string tree = string.Join("\n", log).Split("FSRootLayout categoryRootLayout")[1];
+            Assert.Contains(saved, l => l.Contains("Set Source Device Type - prev:[GAME_CONSOLE]   new:[PC]"));
+            Assert.Contains(saved, l => l.Contains("Set Source Edit Name - prev:[Pixel Arcade]   new:[Garage Deck]"));
+            string[] trees = string.Join("\n", log).Split("FSRootLayout categoryRootLayout");
+            Assert.Contains("SourceWidgetInputFieldWide \"Garage Deck\" *", trees[1]);
+            Assert.Contains("SourceWidgetTextBox \"11/12\"", trees[1]);
+            string tree = trees[2];
             Assert.DoesNotContain("SourceWidgetPopupBottom", tree);
             Assert.EndsWith(".list *", tree.Split('\n').Single(l => l.EndsWith(" *")));
-            Assert.Contains("TextBox \"PC\"", tree);
+            Assert.Contains("TextBox \"Garage Deck\"", tree);
         }
 
         [Fact]
