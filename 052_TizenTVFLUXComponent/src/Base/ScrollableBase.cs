@@ -149,6 +149,15 @@ namespace Tizen.TV.FLUX.Component
                 case NotifyCollectionChangedAction.Replace:
                     NotifyItemRangeChanged(0, e.NewStartingIndex, e.NewItems?.Count ?? 0);
                     break;
+                case NotifyCollectionChangedAction.Move:
+                    // The items are laid out again, and the focus on the moved item goes with it.
+                    bool focusMoved = itemManager.FocusedItem?.ItemView?.HasFocus() == true && itemManager.FocusedItem.ItemIndex == e.OldStartingIndex;
+                    itemManager.OnItemReset(this, layoutManager, 0, 0, 0, 0, false);
+                    if (focusMoved)
+                    {
+                        SetFocusTo(0, e.NewStartingIndex);
+                    }
+                    break;
                 default:
                     itemManager.OnItemReset(this, layoutManager, 0, 0, 0, 0, false);
                     break;

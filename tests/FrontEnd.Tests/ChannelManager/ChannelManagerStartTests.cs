@@ -245,6 +245,39 @@ namespace FrontEnd.Tests.ChannelManager
         }
 
         [Fact]
+        public void ChangeOrderByATypedNumberKeepsTheFocusOnTheMovedChannelAndOkSavesTheOrder()
+        {
+            string channels = Path.Combine(Path.GetTempPath(), "channel-manager-" + Guid.NewGuid().ToString("N") + ".txt");
+            File.WriteAllText(channels, "source 1\ncurrent 1001\nchannel 1001 5 1 2 1:1 0 1 Alpha One\n"
+                + "channel 1002 7 1 2 1:2 0 1 Bravo Seven\nchannel 1003 9 1 2 1:3 0 1 Charlie Nine\n");
+            try
+            {
+                // The first favourites list's channels, Down twice to 9, OK selects it, Right and Down twice reach
+                // change order, OK there; 5 moves the channel to the place of channel 5, OK confirms.
+                var (ended, lines) = RunWith(channels, "wait 1500", "Left", "wait 300", "Down", "wait 300", "Down", "wait 800",
+                    "Right", "wait 300", "Down", "wait 200", "Down", "wait 200", "Return", "wait 300", "Right", "wait 300",
+                    "Down", "wait 200", "Down", "wait 200", "Return", "wait 800", "5", "wait 3500", "tree", "Return", "wait 1000", "exit");
+
+                Assert.True(ended);
+                int moved = Array.FindIndex(lines, l => l.EndsWith("> change order favorite, from = 2 to: 0"));
+                Assert.True(moved >= 0);
+                // The moved channel's tile keeps the focus.
+                int focused = Array.FindIndex(lines, moved, l => l.Trim().StartsWith("TextTileSingleLine") && l.EndsWith(" *"));
+                Assert.True(focused >= 0);
+                Assert.Contains(lines.Skip(focused).Where(l => l.Length < 2 || l[1] != '/').Take(12), l => l.Trim() == "TextBox MainText \"9\"");
+                // OK keeps the new order in the service's file.
+                string[] saved = File.ReadAllLines(channels);
+                Assert.Contains("channel 1003 9 1 2 1:1 0 1 Charlie Nine", saved);
+                Assert.Contains("channel 1001 5 1 2 1:2 0 1 Alpha One", saved);
+                Assert.Contains("channel 1002 7 1 2 1:3 0 1 Bravo Seven", saved);
+            }
+            finally
+            {
+                File.Delete(channels);
+            }
+        }
+
+        [Fact]
         public void RenameNamesTheSelectedChannelByTheTypedTextAndARestartShowsIt()
         {
             string channels = Path.Combine(Path.GetTempPath(), "channel-manager-" + Guid.NewGuid().ToString("N") + ".txt");
