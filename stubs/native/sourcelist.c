@@ -4,10 +4,12 @@
  * and across starts: in the file sourcelist of the run folder (TV_RUN_DIR, else tv-run under TMPDIR or /tmp), read on
  * top of the list file (which is never written) at each call and rewritten under a lock at each set. A change raises
  * the registered callbacks: in the process that made it, and in every other process with callbacks once the file shows it.
- * A source's device type not set here is the one its object in the file gives (deviceType), else 0.
+ * A source's device type not set here is the one its object in the file gives (deviceType), else 0; its edit name
+ * not set here (or set empty) is the one its object gives (editName, percent-decoded), else empty.
  * The list given out carries the names set: a source's edit name and detected name are the ones set for its source
  * type and MBR index, else for its type with no index (-2), percent-encoded as in the file; an empty name is none. */
 #define _GNU_SOURCE
+#include <ctype.h>
 #include <dlfcn.h>
 #include <errno.h>
 #include <fcntl.h>
@@ -316,6 +318,36 @@ static int listed_device_type(int source_type, int index)
     return device_type;
 }
 
+/* The edit name the list file gives a source at an MBR index (its editName, percent-decoded), else NULL. */
+static char *listed_edit_name(int source_type, int index)
+{
+    char path[4096], *text, *name = NULL, *o;
+    const char *p, *start, *end;
+    unsigned int byte;
+    data_path(path, sizeof path);
+    if (!(text = read_file(path)))
+        return NULL;
+    for (p = text; *p; p = *p == '{' ? json_skip(p) : p + 1)
+        if (*p == '{' && member_int(p, "sourceType", 0) == source_type && member_int(p, "mbrActivityIndex", -2) == index) {
+            if (json_find(p, "editName", &start, &end) && *start == '"' && end - start >= 2) {
+                o = name = malloc(end - start);
+                for (start++; start < end - 1; start++) {
+                    if (*start == '%' && isxdigit((unsigned char)start[1]) && isxdigit((unsigned char)start[2])) {
+                        sscanf(start + 1, "%2x", &byte);
+                        *o++ = (char)byte;
+                        start += 2;
+                    } else {
+                        *o++ = *start;
+                    }
+                }
+                *o = 0;
+            }
+            break;
+        }
+    free(text);
+    return name;
+}
+
 char *get_source_list(void)
 {
     char path[4096], *text, *out;
@@ -395,9 +427,9 @@ char *get_edit_name(int source_type, int index)
     int i;
     begin(0);
     i = entry(source_type, index, 0);
-    name = copy(i < 0 ? "" : entries[i].edit_name);
+    name = i >= 0 && entries[i].edit_name && *entries[i].edit_name ? copy(entries[i].edit_name) : listed_edit_name(source_type, index);
     kept(NULL);
-    return name;
+    return name ? name : copy("");
 }
 
 int set_device_type(int source_type, int device_type, int index)

@@ -59,7 +59,7 @@ namespace FrontEnd.Tests.PanelKeyApp
                         return;
                     }
                     log.Enqueue(e.Data);
-                    if (e.Data.Contains("> Terminated PanelKeyApp.TizenTV"))
+                    if (e.Data.Contains("> Terminated "))
                     {
                         terminated.Set();
                     }
@@ -177,6 +177,29 @@ namespace FrontEnd.Tests.PanelKeyApp
             Assert.Contains(lines, l => l.Trim() == "TextBox \"Move up down change channels\"");
             Assert.Contains(lines, l => l.EndsWith("XF86PanelUp on FiveWayUIGuidanceInvisibleContentPage"));
             Assert.Contains(lines, l => l.EndsWith("send key " + Tizen.TV.Application.Window.KeyCode.KeyUp));
+        }
+
+        [Fact]
+        public void OnASourceTheListNamesPcTheFiveWayPanelKeysChangeNoChannel()
+        {
+            string program = Path.GetDirectoryName(ProgramPath());
+            var environment = new System.Collections.Generic.Dictionary<string, string>
+            {
+                ["SYSTEM_INFO_INI"] = DataFile("system-info.ini",
+                    File.ReadAllText(Path.Combine(program, "system-info.ini")) + "\ncom.quavilor/featureconf/panel_key_type=5\n"),
+                // The TV viewer's full view has the focus, so the panel keys change the channel where the source allows.
+                ["TV_APP_ID"] = "org.tizen.tv-viewer",
+                ["TVS_CHANNELS"] = DataFile("tvs-channels.txt", "source 7\ncurrent 1001\nchannel 1001 7 1 2 Seven\n"),
+                // HDMI2 (7) is named PC in the list file, no device type given, no name set.
+                ["SOURCELIST_FILE"] = DataFile("sourcelist.json", "[" + Source(7, "PC") + "]"),
+            };
+
+            string[] lines = RunWith(environment, new[] { "wait 300", "appcontrol cmd=XF86PanelUp", "wait 300", "exit" }, "cmd=start");
+
+            Assert.Contains(lines, l => l.EndsWith("XF86PanelUp on FiveWayGuidanceInvisibleContentPage"));
+            Assert.Contains(lines, l => l.EndsWith("edit name PC and sourceNameType 0"));
+            Assert.Contains(lines, l => l.Contains("CanChangeChannel(") && l.EndsWith("> False"));
+            Assert.DoesNotContain(lines, l => l.EndsWith("send key " + Tizen.TV.Application.Window.KeyCode.KeyChannelUp));
         }
     }
 }
