@@ -37,10 +37,14 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
             ExitTimer.Instance.IsExitTimerCome = false;
         }
 
-        /// <summary>Shows the pad of the current view and the app.</summary>
+        /// <summary>Shows the pad of the current view and the app, unless the launch says force_exit.</summary>
         public void OnStart()
         {
             CommLogger.Error($"[PERFORMANCE_TEST] AppEntry.OnStart {ViewTypes.viewType}");
+            if (!KeyPadCheck.CheckForceExit(EntryParameters.force_exit))
+            {
+                return;
+            }
             pad = new KeyPadSetting();
             pad.OnStart();
             AppStates.OnAppShow();

@@ -216,9 +216,10 @@ namespace FrontEnd.Tests.QSView
         public void HideCommandHidesTheQuickSettingsAndRightMovesTheFocusAndALaunchWithoutCmdShowsThemAgain()
         {
             (string trees, string log) = Run("wait 2000", "Right", "tree", "appcontrol cmd=hide", "wait 200", "tree",
-                "appcontrol tts=off", "wait 2000", "tree");
+                "appcontrol force_exit=true", "wait 500", "tree", "appcontrol tts=off", "wait 2000", "tree");
 
-            // A hidden window shows no tree: the first is before the hide, the second after the launch without cmd.
+            // A hidden window shows no tree: the first is before the hide, the second after the launch without cmd (the
+            // launch with force_exit=true showed nothing: it stopped before the pad).
             string[] shown = ("\n" + trees).Split("\nRootLayout").Skip(1).ToArray();
             Assert.Equal(2, shown.Length);
             Assert.Contains("TileButton", shown[1]);
@@ -232,6 +233,7 @@ namespace FrontEnd.Tests.QSView
             // A launch with cmd=hide hides the app itself (the window) and tells the core the UI is gone.
             Assert.Contains("hide self", log);
             Assert.Contains("InvokeBPIEvent START CloseAnimationFinished", log);
+            Assert.Contains("force exit, hide other app function-osd!", log);
             Assert.DoesNotContain("Unhandled exception", log);
         }
     }
