@@ -427,7 +427,8 @@ namespace Tizen.TV.FLUX.Component
         }
 
         /// <summary>Lays the items out from the anchor (the item asked for, else the first shown one (the item after it
-        /// where that one was removed), else the focused one): toward the tail to the end of the area, then toward the head to its start.</summary>
+        /// where that one was removed), else the focused one): toward the tail to the end of the area, then toward the head to its start
+        /// and, where the last item left room at the end, over it, the items then moved toward the end.</summary>
         internal override void OnLayoutChildren(Recycler recycler)
         {
             if (childHelper == null || recycler == null)
@@ -464,8 +465,9 @@ namespace Tizen.TV.FLUX.Component
             layoutState.CurrentItemIndex = anchor.ItemIndex;
             layoutState.Available = AxisSize - AxisPaddingEnd - anchor.Coordinate;
             Fill(recycler);
+            float room = Math.Max(0, layoutState.Available);
 
-            // Toward the head.
+            // Toward the head, into the room left after the last item too.
             if (!Step(anchor.GroupIndex, anchor.ItemIndex, LayoutState.ITEM_DIRECTION_HEAD, out int groupIndex, out int itemIndex))
             {
                 return;
@@ -475,8 +477,24 @@ namespace Tizen.TV.FLUX.Component
             layoutState.Offset = shouldReverseLayout ? AxisSize - anchor.Coordinate : anchor.Coordinate;
             layoutState.CurrentGroupIndex = groupIndex;
             layoutState.CurrentItemIndex = itemIndex;
-            layoutState.Available = anchor.Coordinate - AxisPaddingStart;
+            layoutState.Available = anchor.Coordinate - AxisPaddingStart + room;
             Fill(recycler);
+            ScrollableItem last = GetChildAt(GetChildCount() - 1);
+            if (room > 0 && last != null)
+            {
+                if (shouldReverseLayout)
+                {
+                    CalculateOffesetChildRectRtL(orientationHelper.GetItemStart(last));
+                }
+                else
+                {
+                    CalculateOffesetChildRectLtR(orientationHelper.GetItemEnd(last));
+                }
+                for (int index = 0; index < GetChildCount(); index++)
+                {
+                    GetChildAt(index)?.LayoutView(layoutState.ApplyPosition);
+                }
+            }
         }
 
         /// <summary>Places items while there is room, and one more beyond the edge so the focus can move to it.</summary>

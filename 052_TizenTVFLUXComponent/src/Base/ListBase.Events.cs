@@ -94,7 +94,7 @@ namespace Tizen.TV.FLUX.Component
             return items;
         }
 
-        /// <summary>Scrolls the list so that an item is the first shown (the focus stays).</summary>
+        /// <summary>Scrolls the list so that an item is the first shown, the items before it filling the room its last one leaves (the focus stays).</summary>
         public void ScrollTo(int groupIndex, int itemIndex)
         {
             listBasePreset?.List?.GetLayoutManager()?.ScrollToPositionWithOffset(groupIndex, itemIndex, 0);

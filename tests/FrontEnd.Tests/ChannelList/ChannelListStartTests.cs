@@ -254,6 +254,35 @@ namespace FrontEnd.Tests.ChannelList
         }
 
         [Fact]
+        public void AListScrolledToTheCurrentChannelShowsTheChannelsBeforeItThatFit()
+        {
+            // 8 (1001) is current: third of All, last of the first favourites list (12, 3, 8).
+            string channels = WriteChannels("channel 1002 3 1 2 1:2 0 1 Alpha Three\nchannel 1003 5 1 2 - 0 1 Bravo Five\n" +
+                "channel 1001 8 1 2 1:3 0 1 Charlie Eight\nchannel 1004 12 1 2 1:1 0 1 Delta Twelve\n");
+            try
+            {
+                // At start All is scrolled to the current channel; Left, Down and Down preview the favourites list, scrolled to it too.
+                string[] lines = Run(channels, "wait 300", "tree", "Left", "wait 200", "Down", "wait 200", "Down", "wait 600", "tree", "exit");
+
+                // The numbers of each tree's channel tiles (the focused one marked), by number.
+                string[] tree = lines.Where(l => l.Length < 2 || l[1] != '/').ToArray();
+                int[] lists = Enumerable.Range(0, tree.Length).Where(i => tree[i].Trim() == "ListV _componentP_ListV_01_11C5F317").ToArray();
+                static int Indent(string l) => l.Length - l.TrimStart().Length;
+                string[] Shown(int at) => Enumerable.Range(at + 1, tree.Length - at - 1).TakeWhile(i => Indent(tree[i]) > Indent(tree[at]))
+                    .Where(i => tree[i].Trim().StartsWith("TextTileSingleLine"))
+                    .Select(i => tree.Skip(i).First(l => l.Trim().StartsWith("TextBox MainText ")).Trim().Substring(17).Trim('"') + (tree[i].EndsWith(" *") ? "*" : ""))
+                    .OrderBy(n => int.Parse(n.TrimEnd('*'))).ToArray();
+                Assert.Equal(2, lists.Length);
+                Assert.Equal(new[] { "3", "5", "8*", "12" }, Shown(lists[0]));
+                Assert.Equal(new[] { "3", "8", "12" }, Shown(lists[1]));
+            }
+            finally
+            {
+                File.Delete(channels);
+            }
+        }
+
+        [Fact]
         public void AVoiceOpenReachesItsCommandWhichAnswers()
         {
             string channels = WriteChannels();
