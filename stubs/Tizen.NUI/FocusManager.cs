@@ -84,7 +84,7 @@ namespace Tizen.NUI
 
         /// <summary>
         /// An arrow key nothing consumed: the focus goes to the focused view's Left/Right/Up/DownFocusableView where it
-        /// names one, else to the nearest focusable view shown on the window in that direction (those in the focused one's
+        /// names one, else to the nearest focusable view shown on the focused one's layer in that direction (those in its
         /// row or column first, never one that holds it); the custom algorithm,
         /// then the PreFocusChange handlers, may pick another. Other keys do nothing.
         /// </summary>
@@ -116,8 +116,9 @@ namespace Tizen.NUI
             return proposed != null && SetCurrentFocusView(proposed);
         }
 
-        /// <summary>The focusable view shown nearest to the focused one in the direction (by the gap between their
-        /// edges and the offset across; not one holding it), those in its row or column first; null when none.</summary>
+        /// <summary>The focusable view shown on the focused one's layer (a popup's layer keeps the focus) nearest to it in
+        /// the direction (by the gap between their edges and the offset across; not one holding it), those in its row or
+        /// column first; null when none.</summary>
         private View Nearest(int dx, int dy)
         {
             Window window = current.OwnerWindow;
@@ -127,7 +128,9 @@ namespace Tizen.NUI
             View best = null;
             bool bestInLine = false;
             float bestDistance = float.MaxValue;
-            foreach (View view in FocusableViews(window))
+            Container layer = current;
+            while (layer is View held && held.ParentContainer != null) layer = held.ParentContainer;
+            foreach (View view in FocusableViews((Layer)layer))
             {
                 if (view == current || Holds(view, current)) continue;
                 (float x, float y) to = Center(view);
@@ -169,12 +172,11 @@ namespace Tizen.NUI
             return (corner.X + size.Width / 2, corner.Y + size.Height / 2);
         }
 
-        private static IEnumerable<View> FocusableViews(Window window)
+        private static IEnumerable<View> FocusableViews(Layer layer)
         {
             var pending = new Stack<View>();
-            foreach (Layer layer in window.Layers)
+            if (layer.Visibility)
             {
-                if (!layer.Visibility) continue;
                 foreach (View child in layer.Children) pending.Push(child);
             }
             while (pending.Count > 0)

@@ -430,10 +430,10 @@ namespace FrontEnd.Tests.HomeMedia
                     programs[2].StandardInput.WriteLine("wait 5000");
                 }
                 // Held OK opens the tile's menu; Down goes into it, XF86Back closes it. Held OK again, Down, OK on Remove: the
-                // popup shows; OK on its Cancel. Right onto the app tile, its menu, Remove, the popup's Remove (Left onto it,
-                // OK); then Left to the row's first tile and on.
+                // popup shows; Right on its last button, Cancel, then OK on it. Right onto the app tile, its menu, Remove, the
+                // popup's Remove (Left onto it, OK); then Left to the row's first tile and on.
                 foreach (string key in new[] { "hold Return 1500", "wait 1000", "tree", "Down", "wait 500", "XF86Back", "wait 1000", "tree",
-                    "hold Return 1500", "wait 1000", "Down", "wait 500", "Return", "wait 2000", "tree", "Return", "wait 3000", "tree",
+                    "hold Return 1500", "wait 1000", "Down", "wait 500", "Return", "wait 2000", "Right", "wait 500", "tree", "Return", "wait 3000", "tree",
                     "Right", "wait 500", "hold Return 1500", "wait 1000", "Down", "wait 500", "Return", "wait 2000", "Left", "wait 500", "Return", "wait 3000", "tree",
                     "Left", "wait 500", "Left", "wait 500", "Left", "wait 1000", "tree", "exit" })
                 {
@@ -479,7 +479,8 @@ namespace FrontEnd.Tests.HomeMedia
             // The menu shows its Remove item; after XF86Back no menu shows and the row has the focus.
             Assert.Contains("ListOption MenuListOption", trees[1]);
             Assert.Contains("TextBox MainText \"Menu remove\"", trees[1]);
-            // The Remove popup shows with the button 034 names focused, its Cancel.
+            // The Remove popup shows with the button 034 names focused, its Cancel, which Right leaves focused (the popup's
+            // layer keeps the focus).
             Assert.Matches(@"""Btn cancel"" \*", trees[3]);
             // Closed by Cancel or by Remove, the popup leaves no popup, no menu and the row focused.
             foreach (string closed in new[] { trees[2], trees[4], trees[5] })
