@@ -336,18 +336,18 @@ namespace Tizen.TV.FLUX.Component
         internal bool IsFocused => FocusManager.Instance.GetCurrentFocusView() == this;
 
         /// <summary>Moves the focus to the component; inside the focused view (an item of a list that keeps the key
-        /// focus and moves it among its items) the component takes the focused state.</summary>
+        /// focus and moves it among its items) the component gains the focus (its focused state and focus events).</summary>
         public void SetFocus()
         {
             if (IsInsideFocusedView())
             {
-                Focused = true;
+                RaiseFocusGained();
                 return;
             }
             FocusManager.Instance.SetCurrentFocusView(this);
         }
 
-        /// <summary>Takes the focus off the component when it has it (or its focused state inside the focused view).</summary>
+        /// <summary>Takes the focus off the component when it has it (or, inside the focused view, when it has the focused state).</summary>
         public void KillFocus()
         {
             if (IsFocused)
@@ -356,7 +356,7 @@ namespace Tizen.TV.FLUX.Component
             }
             else if (Focused)
             {
-                Focused = false;
+                RaiseFocusLost();
             }
         }
 

@@ -426,6 +426,14 @@ namespace FrontEnd.Tests.HomeUI
             {
                 Assert.EndsWith(".list *", tree.Split('\n').Single(l => l.EndsWith(" *")));
             }
+            // Each tile moved onto runs its focus path once (076's bridge, the plug-in, the focused tile), each one left
+            // its unfocus path once.
+            string[] moves = log.Take(Array.FindLastIndex(log, l => l.StartsWith("FSRootLayout categoryRootLayout"))).ToArray();
+            string[] tiles = { "tv@TV", "hdmi@HDMI1", "hdmi@HDMI2", "hdmi@HDMI3", "hdmi@HDMI4", "hdmi@HDMI3" };
+            Assert.Equal(tiles.Select(t => "Layer: s/source, Tile: s/source.layer." + t), moves.Where(l => l.Contains("FSNListBridge.cs: Tile_FocusGained(") && l.Contains("> Layer: ")).Select(l => l.Split("> ")[1].Split('[')[0]));
+            Assert.Equal(tiles.Select(t => "OnFocused SourcePreview - " + t.Split('@')[1]), moves.Where(l => l.Contains("VPHomeIconPreviewBase.cs: OnFocused(")).Select(l => l.Split("> ")[1]));
+            Assert.EndsWith("to s/source.layer.hdmi@HDMI3", moves.Last(l => l.Contains("FocusedTile : ")));
+            Assert.Equal(tiles.Take(5).Select(t => "OnUnfocused SourcePreview - " + t.Split('@')[1]), moves.Where(l => l.Contains("VPHomeIconPreviewBase.cs: OnUnfocused(")).Select(l => l.Split("> ")[1].Split(" :")[0]));
         }
 
         [Fact]
