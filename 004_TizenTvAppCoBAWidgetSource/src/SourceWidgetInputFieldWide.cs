@@ -30,6 +30,17 @@ namespace Tizen.Tv.App.CoBA.Widget.Source
             inputMethodContext.KeyPressed += (sender, keyName) => OnInputPanelKey(keyName);
         }
 
+        /// <summary>The field's text; each change is told (TextChanged), as a text field does.</summary>
+        public new string Text
+        {
+            get => base.Text;
+            set
+            {
+                base.Text = value;
+                TextChanged?.Invoke(this, value);
+            }
+        }
+
         public int MaximumInputtedTextLength { get; set; }
 
         public bool InputPanelShown { get; private set; }
@@ -61,7 +72,6 @@ namespace Tizen.Tv.App.CoBA.Widget.Source
                 text = text.Substring(0, MaximumInputtedTextLength);
             }
             Text = text;
-            TextChanged?.Invoke(this, text);
         }
 
         /// <summary>A key of the input panel.</summary>
