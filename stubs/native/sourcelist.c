@@ -300,20 +300,26 @@ static char *with_name(char *object, const char *key, const char *name)
     return now;
 }
 
+/* The list file's text (malloc'd, in *text) and its object of a source at an MBR index, else NULL. */
+static const char *listed(char **text, int source_type, int index)
+{
+    char path[4096];
+    const char *p;
+    data_path(path, sizeof path);
+    if (!(*text = read_file(path)))
+        return NULL;
+    for (p = *text; *p; p = *p == '{' ? json_skip(p) : p + 1)
+        if (*p == '{' && member_int(p, "sourceType", 0) == source_type && member_int(p, "mbrActivityIndex", -2) == index)
+            return p;
+    return NULL;
+}
+
 /* The device type the list file gives a source at an MBR index (its optional deviceType), else 0. */
 static int listed_device_type(int source_type, int index)
 {
-    char path[4096], *text;
-    const char *p;
-    int device_type = 0;
-    data_path(path, sizeof path);
-    if (!(text = read_file(path)))
-        return 0;
-    for (p = text; *p; p = *p == '{' ? json_skip(p) : p + 1)
-        if (*p == '{' && member_int(p, "sourceType", 0) == source_type && member_int(p, "mbrActivityIndex", -2) == index) {
-            device_type = member_int(p, "deviceType", 0);
-            break;
-        }
+    char *text = NULL;
+    const char *object = listed(&text, source_type, index);
+    int device_type = object ? member_int(object, "deviceType", 0) : 0;
     free(text);
     return device_type;
 }
@@ -321,29 +327,22 @@ static int listed_device_type(int source_type, int index)
 /* The edit name the list file gives a source at an MBR index (its editName, percent-decoded), else NULL. */
 static char *listed_edit_name(int source_type, int index)
 {
-    char path[4096], *text, *name = NULL, *o;
-    const char *p, *start, *end;
+    char *text = NULL, *name = NULL, *o;
+    const char *object = listed(&text, source_type, index), *start, *end;
     unsigned int byte;
-    data_path(path, sizeof path);
-    if (!(text = read_file(path)))
-        return NULL;
-    for (p = text; *p; p = *p == '{' ? json_skip(p) : p + 1)
-        if (*p == '{' && member_int(p, "sourceType", 0) == source_type && member_int(p, "mbrActivityIndex", -2) == index) {
-            if (json_find(p, "editName", &start, &end) && *start == '"' && end - start >= 2) {
-                o = name = malloc(end - start);
-                for (start++; start < end - 1; start++) {
-                    if (*start == '%' && isxdigit((unsigned char)start[1]) && isxdigit((unsigned char)start[2])) {
-                        sscanf(start + 1, "%2x", &byte);
-                        *o++ = (char)byte;
-                        start += 2;
-                    } else {
-                        *o++ = *start;
-                    }
-                }
-                *o = 0;
+    if (object && json_find(object, "editName", &start, &end) && *start == '"' && end - start >= 2) {
+        o = name = malloc(end - start);
+        for (start++; start < end - 1; start++) {
+            if (*start == '%' && isxdigit((unsigned char)start[1]) && isxdigit((unsigned char)start[2])) {
+                sscanf(start + 1, "%2x", &byte);
+                *o++ = (char)byte;
+                start += 2;
+            } else {
+                *o++ = *start;
             }
-            break;
         }
+        *o = 0;
+    }
     free(text);
     return name;
 }
