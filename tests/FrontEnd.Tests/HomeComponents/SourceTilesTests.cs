@@ -19,6 +19,8 @@ namespace FrontEnd.Tests.HomeComponents
     /// SourceManager list, read from the source list stand-in (stubs/native/sourcelist.json: the TV, HDMI1 with an MBR
     /// activity, HDMI2 unplugged) once the OS has marked the source service ready.
     /// </summary>
+    // Both set the in-process maintenance mode (db/menu/maintenance_mode): they run one after the other.
+    [Collection("MaintenanceMode")]
     public class SourceTilesTests
     {
         private const string Package = "com.quavilor.tv.coba.newhome";

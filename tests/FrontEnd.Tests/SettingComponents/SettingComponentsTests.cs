@@ -30,6 +30,8 @@ namespace FrontEnd.Tests.SettingComponents
     }
 
     /// <summary>The setting components (006) as the quick settings' core loads them from their package.</summary>
+    // Both set the in-process maintenance mode (db/menu/maintenance_mode): they run one after the other.
+    [Collection("MaintenanceMode")]
     public class SettingComponentsTests
     {
         private const string Package = "com.quavilor.tv.coba.setting";
