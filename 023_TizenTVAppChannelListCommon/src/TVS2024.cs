@@ -424,6 +424,7 @@ namespace Tizen.TV.App.ChannelList.Common
             {
                 service.ReorderDigitalServices(GetAntenna(), startMajor);
             }
+            CategoryCache.Invalidate();
         }
 
         public virtual void RestoreVirtualChannels()

@@ -245,6 +245,35 @@ namespace FrontEnd.Tests.ChannelManager
         }
 
         [Fact]
+        public void AfterOkOnAChangedNumberTheListShowsTheChannelsInTheNewOrder()
+        {
+            string channels = Path.Combine(Path.GetTempPath(), "channel-manager-" + Guid.NewGuid().ToString("N") + ".txt");
+            File.WriteAllText(channels, "source 1\ncurrent 1001\nchannel 1001 5 1 2 - 0 1 Alpha One\n"
+                + "channel 1002 7 1 2 - 0 1 Bravo Seven\nchannel 1003 9 1 2 - 0 1 Charlie Nine\n");
+            try
+            {
+                // The current channel selected, change number, Down moves it to the second place, OK confirms.
+                var (ended, lines) = RunWith(channels, "wait 1500", "Return", "wait 200", "Right", "wait 200", "Return", "wait 500",
+                    "Down", "wait 300", "Return", "wait 1000", "tree", "exit");
+
+                Assert.True(ended);
+                int saved = Array.FindIndex(lines, l => l.EndsWith("> Update services successfully."));
+                Assert.True(saved >= 0);
+                // The list built after the edit mode shows the channels in their new number order.
+                var rows = lines.Skip(saved).Select(l => l.Trim()).Where(l => l.StartsWith("TextBox MainText \"") || l.StartsWith("TextBox SubText1 \"")).ToList();
+                int first = rows.IndexOf("TextBox SubText1 \"Bravo Seven\"");
+                Assert.True(first > 0);
+                Assert.Equal(new[] { "TextBox MainText \"1\"", "TextBox SubText1 \"Bravo Seven\"", "TextBox MainText \"2\"",
+                    "TextBox SubText1 \"Alpha One\"", "TextBox MainText \"3\"", "TextBox SubText1 \"Charlie Nine\"" },
+                    rows.Skip(first - 1).Take(6));
+            }
+            finally
+            {
+                File.Delete(channels);
+            }
+        }
+
+        [Fact]
         public void ChangeOrderByATypedNumberKeepsTheFocusOnTheMovedChannelAndOkSavesTheOrder()
         {
             string channels = Path.Combine(Path.GetTempPath(), "channel-manager-" + Guid.NewGuid().ToString("N") + ".txt");
