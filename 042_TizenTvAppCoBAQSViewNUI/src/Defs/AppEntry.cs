@@ -37,12 +37,14 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
             ExitTimer.Instance.IsExitTimerCome = false;
         }
 
-        /// <summary>Shows the pad of the current view and the app, unless the launch says force_exit.</summary>
+        /// <summary>Shows the pad of the current view and the app, unless the launch says force_exit, which leaves (hides
+        /// the app).</summary>
         public void OnStart()
         {
             CommLogger.Error($"[PERFORMANCE_TEST] AppEntry.OnStart {ViewTypes.viewType}");
             if (!KeyPadCheck.CheckForceExit(EntryParameters.force_exit))
             {
+                EventMgr.Instance.OnExitEvent(true, false);
                 return;
             }
             pad = new KeyPadSetting();

@@ -213,6 +213,20 @@ namespace FrontEnd.Tests.QSView
         }
 
         [Fact]
+        public void ForceExitLaunchWhileTheQuickSettingsShowHidesThemAndALaunchWithoutItShowsThemAgain()
+        {
+            (string trees, string log) = Run("wait 2000", "Right", "appcontrol force_exit=true", "wait 500", "tree",
+                "appcontrol tts=off", "wait 2000", "tree");
+
+            // The forced exit hid the window (no tree) and paused the app as its own hide; the next launch shows the pad.
+            string[] shown = ("\n" + trees).Split("\nRootLayout").Skip(1).ToArray();
+            Assert.Single(shown);
+            Assert.Contains("TileButton", shown[0]);
+            Assert.Contains("force exit, hide other app function-osd!", log);
+            Assert.Contains("OnPause: True", log);
+        }
+
+        [Fact]
         public void HideCommandHidesTheQuickSettingsAndRightMovesTheFocusAndALaunchWithoutCmdShowsThemAgain()
         {
             (string trees, string log) = Run("wait 2000", "Right", "tree", "appcontrol cmd=hide", "wait 200", "tree",
