@@ -496,21 +496,5 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
 
         /// <summary>The app made last (the one running).</summary>
         internal static NUIApp Instance { get; private set; }
-
-        private readonly List<Tizen.NUI.BaseComponents.View> keyDetachListeners = new List<Tizen.NUI.BaseComponents.View>();
-
-        /// <summary>A view that hears the key presses completed (KeyDetachedEvent) while it is registered.</summary>
-        internal void RegisterKeyDetachListener(Tizen.NUI.BaseComponents.View view)
-        {
-            if (view != null && !keyDetachListeners.Contains(view))
-            {
-                keyDetachListeners.Add(view);
-            }
-        }
-
-        internal void UnregisterKeyDetachListener(Tizen.NUI.BaseComponents.View view)
-        {
-            keyDetachListeners.Remove(view);
-        }
     }
 }

@@ -3,8 +3,9 @@
 // Run(args) is the OS app's (Tizen.Applications.CoreApplication): create, the launch request from the key=value
 // arguments, resume, then the main loop. On top of the loop's own commands, standard input gives:
 //   a key name (Up, Down, Left, Right, Return, XF86Back, 0..9, XF86RaiseChannel, ...)
-//              a press and a release of that key, fed to the window (Window.FeedKey: the focused view, its parents,
-//              the window; an arrow nothing consumed moves the focus)
+//              a press and a release of that key, fed to the window (Window.FeedKey: the release first to the
+//              key-detach listeners registered at the press and still; the focused view, its parents, the window; an
+//              arrow nothing consumed moves the focus)
 //   wait MS    the toolkit's timers and animations run for MS milliseconds of loop time, the clock moving on as the
 //              loop runs (a timer set during the wait runs in it when due)
 //   hold KEY MS
@@ -69,6 +70,15 @@ namespace Tizen.NUI
         }
 
         public static Window GetDefaultWindow() => Window.Instance;
+
+        /// <summary>A view that hears the key presses completed (its KeyDetachedEvent) while it is registered: a key
+        /// pressed and released while it is.</summary>
+        public void RegisterKeyDetachListener(View view)
+        {
+            if (view != null && !GetDefaultWindow().KeyDetachListeners.Contains(view)) GetDefaultWindow().KeyDetachListeners.Add(view);
+        }
+
+        public void UnregisterKeyDetachListener(View view) => GetDefaultWindow().KeyDetachListeners.Remove(view);
 
         protected override void OnPause()
         {

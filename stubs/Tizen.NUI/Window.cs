@@ -329,18 +329,28 @@ namespace Tizen.NUI
         /// <summary>The last key fed to the window (null before the first).</summary>
         public Key GetLastKeyEvent() => lastKey;
 
+        /// <summary>The views the app registered to hear the key presses completed (NUIApplication.RegisterKeyDetachListener).</summary>
+        internal readonly List<View> KeyDetachListeners = new List<View>();
+
+        /// <summary>The listeners registered when each key held now was pressed.</summary>
+        private readonly Dictionary<string, List<View>> pressSeenBy = new Dictionary<string, List<View>>();
+
         /// <summary>
         /// A key from the remote: the focused view has it first, then its parents, then the window's KeyEvent; a release
-        /// first tells the focused view and its parents that the press is complete (KeyDetachedEvent).
-        /// An arrow key pressed that none consumed moves the focus that way.
+        /// first tells the key-detach listeners registered both at its press and now that the press is complete
+        /// (KeyDetachedEvent). An arrow key pressed that none consumed moves the focus that way.
         /// </summary>
         public void FeedKey(Key key)
         {
             lastKey = key;
             bool consumed = false;
-            if (key.State == Key.StateType.Up)
+            if (key.State == Key.StateType.Down)
             {
-                for (View view = FocusManager.Instance.GetCurrentFocusView(); view != null; view = view.Parent) view.RaiseKeyDetached(key);
+                pressSeenBy[key.KeyPressedName] = new List<View>(KeyDetachListeners);
+            }
+            else if (pressSeenBy.Remove(key.KeyPressedName, out List<View> seen))
+            {
+                foreach (View view in seen.FindAll(KeyDetachListeners.Contains)) view.RaiseKeyDetached(key);
             }
             for (View view = FocusManager.Instance.GetCurrentFocusView(); view != null && !consumed; view = view.Parent)
             {

@@ -1,5 +1,6 @@
-// Stand-in for the OS UI toolkit (Tizen.NUI.BaseComponents): a view's key-detached event, raised when a key is released while
-// the view or one below it has the focus (a key line is a short press: never a long one here).
+// Stand-in for the OS UI toolkit (Tizen.NUI.BaseComponents): a view's key-detached event, raised when a key is released that
+// was pressed while the view was registered with the app (NUIApplication.RegisterKeyDetachListener) and still is (a key line
+// is a short press: never a long one here).
 using System;
 
 namespace Tizen.NUI.BaseComponents

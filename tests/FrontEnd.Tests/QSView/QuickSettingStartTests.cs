@@ -227,6 +227,23 @@ namespace FrontEnd.Tests.QSView
         }
 
         [Fact]
+        public void OkOnTheEnergyRegulationMessageBoxKeepsThePictureModeItOffersAndClosesIt()
+        {
+            // Picture mode, selected twice on a set under the EU energy rule: Eco, then the box offering Movie, OK focused.
+            (string tree, string log) = RunOn(
+                "com.quavilor/featureconf/product.smart_monitor_feature_support=true\n" +
+                "com.quavilor/featureconf/internal_speaker_supported=true\n" +
+                "com.quavilor/featureconf/setting.eu_energy_regulation=true\n",
+                "wait 2000", "Right", "Right", "Right", "Return", "wait 500", "Return", "wait 1000", "Return", "wait 1000", "tree");
+
+            // OK's press chose Movie and closed the box; its release answers no more (not Cancel's handler).
+            Assert.Contains("Focus index PRIMARY_BUTTON", log);
+            Assert.DoesNotContain("QS_MESSAGE_BOX", tree);
+            string[] lines = tree.Split('\n');
+            Assert.Contains("\"MOVIE\"", lines[Array.FindIndex(lines, l => l.Contains("\"Picture Mode\"")) + 2]);
+        }
+
+        [Fact]
         public void HideCommandHidesTheQuickSettingsAndRightMovesTheFocusAndALaunchWithoutCmdShowsThemAgain()
         {
             (string trees, string log) = Run("wait 2000", "Right", "tree", "appcontrol cmd=hide", "wait 200", "tree",
