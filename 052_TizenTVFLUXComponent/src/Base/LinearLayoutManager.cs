@@ -467,15 +467,13 @@ namespace Tizen.TV.FLUX.Component
             Fill(recycler);
             float room = Math.Max(0, layoutState.Available);
 
-            // Toward the head, into the room left after the last item too.
-            if (!Step(anchor.GroupIndex, anchor.ItemIndex, LayoutState.ITEM_DIRECTION_HEAD, out int groupIndex, out int itemIndex))
-            {
-                return;
-            }
+            // Toward the head, into the room left after the last item too (none before the first item: the items
+            // are still moved toward the end).
+            bool before = Step(anchor.GroupIndex, anchor.ItemIndex, LayoutState.ITEM_DIRECTION_HEAD, out int groupIndex, out int itemIndex);
             layoutState.ItemDirection = LayoutState.ITEM_DIRECTION_HEAD;
             layoutState.LayoutDirection = shouldReverseLayout ? LayoutState.LAYOUT_END : LayoutState.LAYOUT_START;
             layoutState.Offset = shouldReverseLayout ? AxisSize - anchor.Coordinate : anchor.Coordinate;
-            layoutState.CurrentGroupIndex = groupIndex;
+            layoutState.CurrentGroupIndex = before ? groupIndex : ScrollableItem.NO_INDEX;
             layoutState.CurrentItemIndex = itemIndex;
             layoutState.Available = anchor.Coordinate - AxisPaddingStart + room;
             Fill(recycler);

@@ -191,6 +191,26 @@ namespace FrontEnd.Tests.NotificationApp
         }
 
         [Fact]
+        public void ClosingTheLastRowsTwiceMovesTheRowsAboveDownSoUpFindsThemShownWithoutLayingTheListOutAgain()
+        {
+            var input = Enumerable.Range(0, 12).SelectMany(i => new[] { "appcontrol testtest=send", "wait 300" }).ToList();
+            input.AddRange(new[] { "appcontrol view=center", "wait 1200" });
+            input.AddRange(Enumerable.Repeat("Down", 11));
+            input.AddRange(new[] { "Return", "wait 600", "Return", "wait 600", "tree", "Up", "Up", "Up", "Up", "tree", "exit" });
+            string[] lines = Run(input.ToArray());
+
+            // After each Close the rows above move down into the room left, so four Ups from the last row reach rows shown
+            // wholly and the list keeps the rows it holds (one left with empty room at the bottom scrolls on the way and
+            // is laid out again with fewer rows).
+            int closed = Array.FindIndex(lines, l => l.Trim() == "TextBox HeaderTitle \"Notification (10)\"");
+            int up = Array.FindIndex(lines, closed + 1, l => l.Trim() == "TextBox HeaderTitle \"Notification (10)\"");
+            Assert.True(closed > 0 && up > closed);
+            string[] Rows(int from, int to) => lines[from..to].Select(l => l.Trim()).Where(l => l.StartsWith("TextBox Title ")).OrderBy(l => l).ToArray();
+            Assert.Equal(10, Rows(0, closed).Length);
+            Assert.Equal(Rows(0, closed), Rows(closed, up));
+        }
+
+        [Fact]
         public void TheSettingPopupOpensOverTheCenterAtItsServiceAndBackGoesBackToTheCenter()
         {
             string[] lines = Run(new[] { "wait 300", "appcontrol view=center", "wait 1200", "appcontrol view=setting focus_to=Weather",
