@@ -659,5 +659,28 @@ namespace FrontEnd.Tests.HomeUI
             Assert.Contains("\"deviceType\":\"PC\"", again.Single(l => l.Contains("OnCommand") && l.Contains("editSourceInfo")));
             Assert.Equal(GameConsoleSources, list);
         }
+
+        [Fact]
+        public void WithTheVoiceGuideOnARowMoveIsSpokenAndOnceItIsSwitchedOffNone()
+        {
+            // The Voice Guide on in the settings seed: Down opens the system page, Right onto the TV's tile, Right onto the
+            // game console's, whose spoken text has another program switch the Voice Guide off; then Left onto the TV's.
+            string[] log = RunHomes("{}", "db/setting/accessibility/tts=1\n", GameConsoleSources, (run, l) =>
+            {
+                if (l.StartsWith("I/TTS") && l.Contains("Pixel Arcade"))
+                {
+                    string shared = Path.Combine(run, "vconf", "db_setting_accessibility_tts");
+                    File.WriteAllText(shared + ".new", "0");
+                    File.Move(shared + ".new", shared, true);
+                }
+            }, "VPTabMediaPage.cs: Alloc", l => { }, new[] { "wait 5000", "Down", "wait 1500", "Right", "wait 1000", "Right", "wait 3000", "Left", "wait 1000" });
+
+            // The move onto the game console's tile reaches the text-to-speech client once; the one after the switch none.
+            Assert.Single(log, l => l.StartsWith("I/TTS") && l.Contains("Pixel Arcade"));
+            int off = Array.FindIndex(log, l => l.Contains("tts = FALSE"));
+            int back = Array.FindIndex(log, l => l.Contains("FocusedTile : s/source.layer.hdmi@HDMI1 to s/source.layer.tv@TV"));
+            Assert.InRange(off, 0, back);
+            Assert.DoesNotContain(log.Skip(off), l => l.StartsWith("I/TTS"));
+        }
     }
 }

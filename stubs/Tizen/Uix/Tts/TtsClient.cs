@@ -1,4 +1,5 @@
-// Stand-in for the OS text-to-speech client (Tizen.Uix.Tts.TtsClient): Play logs what would be spoken.
+// Stand-in for the OS text-to-speech client (Tizen.Uix.Tts.TtsClient): Play logs what would be spoken; the screen reader is the
+// Voice Guide setting in vconf.
 using System;
 using System.Collections.Generic;
 
@@ -25,8 +26,17 @@ namespace Tizen.Uix.Tts
 
         public Mode CurrentMode { get; set; } = Mode.Default;
 
-        /// <summary>The screen reader is on when SCREEN_READER=1.</summary>
-        public bool IsScreenReaderOn => Environment.GetEnvironmentVariable("SCREEN_READER") == "1";
+        /// <summary>The screen reader is the TV's Voice Guide: on while vconf db/setting/accessibility/tts is 1, read
+        /// through the settings store (Tizen.TV's Vconf, found by name: that library references this one).</summary>
+        public bool IsScreenReaderOn
+        {
+            get
+            {
+                object[] args = { "db/setting/accessibility/tts", false };
+                Type.GetType("Tizen.TV.System.Vconf, Tizen.TV", true).GetMethod("GetBool").Invoke(null, args);
+                return (bool)args[1];
+            }
+        }
 
         public uint MaxTextSize => 2000;
 
