@@ -181,7 +181,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
             bSelectModeActivated = true;
             VPGUIConfig.NListBeingEdited = true;
-            ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.SetDim, new ViewEventArgs("Dim", "On"));
+            ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_HIDE_SIDEBAR, new ViewEventArgs("Dim", "On"));
 
             EnableOutsideTouchEvent();
             SetMenuModeRange(true, true, true);
@@ -217,7 +217,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 }
                 if (withDimOff)
                 {
-                    ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.SetDim, new ViewEventArgs("Dim", "Off"));
+                    ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_HIDE_SIDEBAR, new ViewEventArgs("Dim", "Off"));
                 }
                 UpdateIndicator();
                 DisableOutsideTouchEvent();
@@ -227,7 +227,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 if (GetMenuFocusType() == FocusType.TOP_RIGHT && VPGUIConfig.LONGPRESS_POPUP_COUNT > 0)
                 {
                     VPGUIConfig.LONGPRESS_POPUP_COUNT--;
-                    ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.SetDim, new ViewEventArgs("ShowToastPopup", "TV_SID_HOME_CCJAN_EDIT_LIST_PRESS_HOLD_SELECT_BUTTON"));
+                    ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_HIDE_SIDEBAR, new ViewEventArgs("ShowToastPopup", "TV_SID_HOME_CCJAN_EDIT_LIST_PRESS_HOLD_SELECT_BUTTON"));
                 }
                 FSLogger.InfoC("bSelectModeActivated:%s1", s1: bSelectModeActivated ? "T" : "F");
                 return true;
@@ -282,7 +282,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 			if (!bMenuModeActivated)
 			{
 				if (this is AppEditNListLayerView)
-					ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.SetDim, new ViewEventArgs("HideToastPopup", null));
+					ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_HIDE_SIDEBAR, new ViewEventArgs("HideToastPopup", null));
 
 				bMenuModeActivated = true;
 				FSLogger.InfoC("MenuDisplayed:%s1", s1: bMenuModeActivated ? "T" : "F");
@@ -304,7 +304,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             if ((GetMenuFocusType() != FocusType.TOP_RIGHT && bMenuModeActivated) || GetMenuFocusType() == FocusType.TOP_RIGHT)
             {
                 if (this is AppEditNListLayerView)
-                    ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.SetDim, new ViewEventArgs("HideToastPopup", null));
+                    ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_HIDE_SIDEBAR, new ViewEventArgs("HideToastPopup", null));
 
                 SetMenuModeRange(false, withDimOff);
                 baseList.DispatchGestureEvents = true;
@@ -458,8 +458,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 {
                     FSLogger.DebugC("Moving tiles are all removed!");
                     baseList.GetFocusedItemIndex(out int groupIndex, out int itemIndex);
-                    ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.IsMoveMode, MoveMode.Finish);
-                    ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.SetDim, new ViewEventArgs("Dim", "Off"));
+                    ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_MOVEMODE_UPDATED, MoveMode.Finish);
+                    ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_HIDE_SIDEBAR, new ViewEventArgs("Dim", "Off"));
                     pos = new ListViewModel.Position(groupIndex, itemIndex);
                 }
 
@@ -552,8 +552,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             }
 
             MoveModeSetFocus(pos.Group, pos.Item);
-            ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.IsMoveMode, moveMode);
-            ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.SetDim, new ViewEventArgs("Dim", "Off"));
+            ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_MOVEMODE_UPDATED, moveMode);
+            ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_HIDE_SIDEBAR, new ViewEventArgs("Dim", "Off"));
 
             StopMoveFinishTimer();
             // Finishing a move announces the origin-position text, and cancelling announces the
@@ -644,8 +644,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             else
             {
                 bMoveModeActivated = true;
-                ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.IsMoveMode, MoveMode.None);
-                ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.SetDim, new ViewEventArgs("Dim", "On"));
+                ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_MOVEMODE_UPDATED, MoveMode.None);
+                ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_HIDE_SIDEBAR, new ViewEventArgs("Dim", "On"));
                 StartMoveFinishTimer();
 
                 TileViewModel tileViewModel = vm.GetTileViewModel(pos.Group, pos.Item);

@@ -172,7 +172,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             int selectLoadingTime = fixedItemTileViewModel?.CurrentElement?.OnSelectLoadingTime ?? 0;
             if (selectLoadingTime > 0)
             {
-                ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.OnSelectCommited, new ViewEventArgs(fixedItemTileViewModel.Tile, selectLoadingTime));
+                ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_SHOW_ONSELECT_LOADING, new ViewEventArgs(fixedItemTileViewModel.Tile, selectLoadingTime));
             }
         }
 

@@ -256,7 +256,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 // sends it once and sets the flag so it is not sent again.
                 if (bridge.GetTotalCount() == 0)
                 {
-                    ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.UI11, "DPI06Finished");
+                    ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_HIDE_SIDEBAR, "DPI06Finished");
                     isDPI06Finished = true;
                     CurrentState.PageLoadingCompletedInvoke();
                 }
@@ -740,7 +740,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                     if (!isDPI06Finished)
                     {
                         FSLogger.DebugC("[DPI06] Send DPI06Finished");
-                        ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.UI11, "DPI06Finished");
+                        ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_HIDE_SIDEBAR, "DPI06Finished");
                         isDPI06Finished = true;
                         CurrentState.PageLoadingCompletedInvoke();
                     }

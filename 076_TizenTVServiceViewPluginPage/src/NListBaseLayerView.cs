@@ -532,7 +532,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 }
                 else
                 {
-                    ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.DemandSideBarAction, new ViewEventArgs("HideSideBar"));
+                    ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_HIDE_SIDEBAR, new ViewEventArgs("HideSideBar"));
                 }
             }
         }

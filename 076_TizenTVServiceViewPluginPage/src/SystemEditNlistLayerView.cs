@@ -120,7 +120,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                         {
                             if (MenuFocusState.Type == FocusType.MenuOperation)
                             {
-                                ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.DestroyPopup);
+                                ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.PopFocus);
                             }
                         }
                     }
@@ -198,7 +198,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                         if ((tileVm?.CurrentElement?.OnSelectLoadingTime ?? 0) <= 0)
                         {
                             ViewEventHandler.GetInstance().SendViewEvent(
-                                ViewEvent.ShowPopup,
+                                ViewEvent.EVENT_HIDE_SIDEBAR,
                                 new ViewEventArgs("ShowToastPopup",
                                     "TV_SID_HOME_CCDEC_PREPARING_TRY_AGAIN_LATER"));
                         }
@@ -476,7 +476,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
                 if (withDimOff)
                 {
-                    ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.ShowPopup, new ViewEventArgs("Dim","Off"));
+                    ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_HIDE_SIDEBAR, new ViewEventArgs("Dim","Off"));
                 }
 
                 HideMenu();
@@ -617,11 +617,11 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             {
                 if (MenuFocusState.Type == FocusType.MenuOperation)
                 {
-                    ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.DestroyPopup);
+                    ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.PopFocus);
                 }
                 else if (MenuFocusState.Type == FocusType.SubMenuOperation)
                 {
-                    ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.DestroySubPopup);
+                    ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.PopFocus);
                 }
             }
         }

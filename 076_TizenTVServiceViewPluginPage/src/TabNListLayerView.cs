@@ -314,7 +314,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 CurrentState.CurrentTabTile = tile;
             }
 
-            ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.BreakNotification,
+            ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_HIDE_SIDEBAR,
                                                                     new ViewEventArgs("BreakEventManager",
                                                                     (VPGUIConfig.LOW_PERF_MODEL||VPGUIConfig.MID_PERF_MODEL) ? "3000" : "1500"));
             // Only the item index is sent, so the page scrolls by the tab's place in its group,

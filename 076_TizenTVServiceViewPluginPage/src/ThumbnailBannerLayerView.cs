@@ -1208,7 +1208,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             // A positive load time is announced so a wait can be shown while the item opens.
             if (tileLoadingTime > 0)
             {
-                ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.ViewShowTime, new ViewEventArgs(tileViewModel.Tile, tileLoadingTime));
+                ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_SHOW_ONSELECT_LOADING, new ViewEventArgs(tileViewModel.Tile, tileLoadingTime));
             }
         }
     }

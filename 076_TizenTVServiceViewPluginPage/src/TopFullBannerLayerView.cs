@@ -280,7 +280,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             int responseValue = tile?.CurrentElement?.OnSelectLoadingTime ?? 0;
             if (responseValue > 0)
             {
-                ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.RequestOnItemSelected,
+                ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_SHOW_ONSELECT_LOADING,
                     new ViewEventArgs(tile.Tile, responseValue));
             }
         }

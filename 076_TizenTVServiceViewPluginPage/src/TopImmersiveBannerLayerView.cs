@@ -899,7 +899,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             int loadingTime = tile?.CurrentElement?.OnSelectLoadingTime ?? 0;
             if (loadingTime > 0)
             {
-                ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.SetLoadingIcon, new ViewEventArgs(tile.Tile, loadingTime));
+                ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_SHOW_ONSELECT_LOADING, new ViewEventArgs(tile.Tile, loadingTime));
             }
         }
 

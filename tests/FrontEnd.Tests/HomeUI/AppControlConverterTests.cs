@@ -73,7 +73,7 @@ namespace FrontEnd.Tests.HomeUI
 
             Assert.Null(args);
             Assert.Equal(CurrentState.AutoPlayType.AP_SCREEN_SAVER_AUTO, CurrentState.AutoPlayTimeForTV);
-            Assert.True(Sent(ViewEvent.SET_FOCUS_TO, SetFocusToPageType.PAGE_SCREENSAVERS));
+            Assert.True(Sent(ViewEvent.EVENT_SET_FOCUS_TO_PAGE, SetFocusToPageType.PAGE_SCREENSAVERS));
         }
 
         [Fact]
@@ -83,7 +83,7 @@ namespace FrontEnd.Tests.HomeUI
 
             Assert.NotNull(args);
             Assert.Equal("full", CurrentState.CurrentShowState);
-            Assert.True(Sent(ViewEvent.SET_FOCUS_TO, true));
+            Assert.True(Sent(ViewEvent.EVENT_SET_FOCUS_TO_PAGE, true));
         }
 
         [Fact]
@@ -106,12 +106,12 @@ namespace FrontEnd.Tests.HomeUI
         public void KeyRequestGoesToTheHomeOnlyWithWindowFocus()
         {
             Assert.Null(Receive(out _, true, true, "FocusToSystemByKey=Up", "FocusTileID=t1", "__TVCONTEXT_PREV_APP__=x"));
-            Assert.True(Sent(ViewEvent.ON_KEY_EVENT, "Up"));
+            Assert.True(Sent(ViewEvent.EVENT_KEY, "Up"));
 
             var args = Receive(out _, true, false, "FocusToSystemByKey=Down", "__TVCONTEXT_PREV_APP__=x");
             Assert.NotNull(args.receivedApp);
             Assert.Null(args.CallerAppId);
-            Assert.False(Sent(ViewEvent.ON_KEY_EVENT, "Down"));
+            Assert.False(Sent(ViewEvent.EVENT_KEY, "Down"));
         }
 
         [Fact]
@@ -119,7 +119,7 @@ namespace FrontEnd.Tests.HomeUI
         {
             Receive(out _, true, true, "entry_point=quick_source", "__TVCONTEXT_PREV_APP__=x");
             Assert.Equal("quick_source", CurrentState.PARTIAL_UI_TYPE);
-            Assert.True(Sent(ViewEvent.ON_KEY_EVENT, "quick_source"));
+            Assert.True(Sent(ViewEvent.EVENT_KEY, "quick_source"));
         }
     }
 }

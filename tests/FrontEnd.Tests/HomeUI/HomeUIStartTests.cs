@@ -383,6 +383,18 @@ namespace FrontEnd.Tests.HomeUI
         }
 
         [Fact]
+        public void MoveToTopsContentBrowserRequestAndSetFocusToReachThePagesFocus()
+        {
+            // The terra bottom's "Move to top" has 034 send contentbrowser=1; then setfocusto a shown tile (the media options row's).
+            string[] log = RunHomes("{}", "VPTabMediaPage.cs: Alloc", l => { }, new[] { "wait 5000",
+                "appcontrol contentbrowser=1 __K_EX_LAUNCH_REQUESTOR=user", "wait 1500",
+                "appcontrol setfocusto=s/option.autoplaysound __TVCONTEXT_PREV_APP__=com.quavilor.tv.home.media", "wait 2000" });
+
+            Assert.Contains(log, l => l.Contains("FocusType[PAGE_SCREENSAVERS]"));
+            Assert.Contains(log, l => l.Contains("FocusedTile : ") && l.EndsWith(" to s/option.autoplaysound"));
+        }
+
+        [Fact]
         public void ReturnOnTheSystemPagesTVTileMakesTheSidebarHomeSetTheTVSourceAndLaunchTheViewerOnce()
         {
             // The build's packages (the sidebar home's own among them) and the TV's viewer app; the source list is the build's (TV, HDMI1).

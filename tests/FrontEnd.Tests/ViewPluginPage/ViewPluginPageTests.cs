@@ -215,10 +215,10 @@ namespace FrontEnd.Tests.ViewPluginPageHost
             handler.RegisterEvent(first);
             handler.RegisterEvent(second);
 
-            Assert.True(handler.SendViewEvent(ViewEvent.SetDim, "On"));
+            Assert.True(handler.SendViewEvent(ViewEvent.EVENT_HIDE_SIDEBAR, "On"));
             Assert.Empty(second.Seen);
             handler.UnregisterEvent(first);
-            Assert.False(handler.SendViewEvent(ViewEvent.SetDim, "Off"));
+            Assert.False(handler.SendViewEvent(ViewEvent.EVENT_HIDE_SIDEBAR, "Off"));
             Assert.Single(second.Seen);
         }
 

@@ -550,7 +550,7 @@ namespace Tizen.TV.Service.ViewPlugin.Data
                             FSLogger.ErrorC("WindowFocused[%s1] ID[%s2]", s1: CurrentState.WindowFocused ? "T" : "F", s2: CurrentState.FocusedTile?.ID);
                             if (focusToPage && CurrentState.WindowFocused && CurrentState.FocusedTile == null)
                             {
-                                ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.KeyEvent, true);
+                                ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_SET_FOCUS_TO_PAGE, true);
                             }
                             ClearReset();
                         }
@@ -1079,7 +1079,7 @@ namespace Tizen.TV.Service.ViewPlugin.Data
                                 ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_LOAD_MAINTENANCEVIEW, sidebarDefaultFocus);
                                 if (CurrentState.WindowFocused && CurrentState.FocusedTile == null)
                                 {
-                                    ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.KeyEvent, true);
+                                    ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_SET_FOCUS_TO_PAGE, true);
                                 }
                             }
 

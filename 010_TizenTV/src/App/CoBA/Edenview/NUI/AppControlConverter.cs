@@ -87,13 +87,13 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 if (_ContentBrowser == "1")
                 {
                     Page.CurrentState.AutoPlayTimeForTV = Page.CurrentState.AutoPlayType.AP_SCREEN_SAVER_AUTO;
-                    Page.ViewEventHandler.GetInstance().SendViewEvent(Page.ViewEvent.SET_FOCUS_TO, Page.SetFocusToPageType.PAGE_SCREENSAVERS);
+                    Page.ViewEventHandler.GetInstance().SendViewEvent(Page.ViewEvent.EVENT_SET_FOCUS_TO_PAGE, Page.SetFocusToPageType.PAGE_SCREENSAVERS);
                 }
                 else if (_ContentBrowser == "0")
                 {
                     if (Page.CurrentState.IsFocused(Page.FocusType.APPLICATION_PAGE) == true || Page.CurrentState.IsFocused(Page.FocusType.ONBOARDSERVICE_PAGE) == true || Page.CurrentState.IsFocused(Page.FocusType.HIDDEN_AND_REINIT) == true)
                     {
-                        Page.ViewEventHandler.GetInstance().SendViewEvent(Page.ViewEvent.SWITCH_TO_NORMAL);
+                        Page.ViewEventHandler.GetInstance().SendViewEvent(Page.ViewEvent.EVENT_SET_FOCUS_TO_SIDEBAR);
                     }
                 }
 
@@ -109,7 +109,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 // An unknown tile id falls through to the remaining checks instead of returning.
                 if (_Tile != null)
                 {
-                    Page.ViewEventHandler.GetInstance().SendViewEvent(Page.ViewEvent.SET_FOCUS_TO, new Page.ViewEventArgs(false, _FocusByTileIdPage));
+                    Page.ViewEventHandler.GetInstance().SendViewEvent(Page.ViewEvent.EVENT_SET_FOCUS_TO_PAGE, new Page.ViewEventArgs(false, _FocusByTileIdPage));
 
                     return null;
                 }
@@ -131,7 +131,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 // through.
                 if(_Tile != null && Page.CurrentState.WindowFocused)
                 {
-                    Page.ViewEventHandler.GetInstance().SendViewEvent(Page.ViewEvent.SET_FOCUS_TO, new Page.ViewEventArgs(false, _RequestFocusToGroupTag));
+                    Page.ViewEventHandler.GetInstance().SendViewEvent(Page.ViewEvent.EVENT_SET_FOCUS_TO_PAGE, new Page.ViewEventArgs(false, _RequestFocusToGroupTag));
                     return null;
                 }
             }
@@ -141,7 +141,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             {
                 // No return follows, so a switch_page request still goes through the item click,
                 // key, menu and entry point handling below.
-                Page.ViewEventHandler.GetInstance().SendViewEvent(Page.ViewEvent.SWITCH_PAGE, _SwitchPageId);
+                Page.ViewEventHandler.GetInstance().SendViewEvent(Page.ViewEvent.EVENT_LOAD_MAINTENANCEVIEW, _SwitchPageId);
 
                 FocusPosition.CategoryIdByPriority = _SwitchPageId;
                 // For these callers, page loading is reported as complete right after the switch.
@@ -182,7 +182,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 FSLogger.InfoC($"key event : {_Focusby} tile id:{_KeytileID} window f:{(Page.CurrentState.WindowFocused ? "T" : "F")}");
                 if (Page.CurrentState.WindowFocused)
                 {
-                    Page.ViewEventHandler.GetInstance().SendViewEvent(Page.ViewEvent.ON_KEY_EVENT, new Page.ViewEventArgs(_Focusby, _KeytileID));
+                    Page.ViewEventHandler.GetInstance().SendViewEvent(Page.ViewEvent.EVENT_KEY, new Page.ViewEventArgs(_Focusby, _KeytileID));
                     FSLogger.ErrorC("Done - OnKeyEvent");
                     return null;
                 }
@@ -204,7 +204,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     case "Show":
                         if (Page.CurrentState.Shown == true)
                         {
-                            Page.ViewEventHandler.GetInstance().SendViewEvent(Page.ViewEvent.ON_KEY_EVENT_MSL, null);
+                            Page.ViewEventHandler.GetInstance().SendViewEvent(Page.ViewEvent.EVENT_SET_FOCUS_TO_PARTIALUI, null);
                             FSLogger.ErrorC("Done - MultiScreenLauncher");
                             return null;
                         }
@@ -257,7 +257,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                         {
                             return null;
                         }
-                        Page.ViewEventHandler.GetInstance().SendViewEvent(Page.ViewEvent.SWITCH_TO_NORMAL, GUIDef.SETTING_TILE_ID);
+                        Page.ViewEventHandler.GetInstance().SendViewEvent(Page.ViewEvent.EVENT_SET_FOCUS_TO_SIDEBAR, GUIDef.SETTING_TILE_ID);
                     }
                     else
                     {
@@ -272,9 +272,9 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     if (Page.CurrentState.Shown == true)
                     {
                         if (entryPoint == "quick_source")
-                            Page.ViewEventHandler.GetInstance().SendViewEvent(Page.ViewEvent.ON_KEY_EVENT, new Page.ViewEventArgs(entryPoint));
+                            Page.ViewEventHandler.GetInstance().SendViewEvent(Page.ViewEvent.EVENT_KEY, new Page.ViewEventArgs(entryPoint));
                         else
-                            Page.ViewEventHandler.GetInstance().SendViewEvent(Page.ViewEvent.ON_KEY_EVENT_MSL, new Page.ViewEventArgs(true));
+                            Page.ViewEventHandler.GetInstance().SendViewEvent(Page.ViewEvent.EVENT_SET_FOCUS_TO_PARTIALUI, new Page.ViewEventArgs(true));
                         FSLogger.ErrorC($"Done - {entryPoint}");
                     }
                     else
@@ -307,7 +307,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                         string focusCSFS = eventArgs.control.GetOrDefault("focus_to_page");
                         if (focusCSFS == "true")
                         {
-                            Page.ViewEventHandler.GetInstance().SendViewEvent(Page.ViewEvent.SET_FOCUS_TO, true);
+                            Page.ViewEventHandler.GetInstance().SendViewEvent(Page.ViewEvent.EVENT_SET_FOCUS_TO_PAGE, true);
                         }
                     }
                     break;

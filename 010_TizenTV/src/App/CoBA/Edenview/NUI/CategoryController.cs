@@ -272,7 +272,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                             {
                                 DestroyFloatingPage();
                             }
-                            ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.OnCommands, new ViewEventArgs("quicksetting_key"));
+                            ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_KEY, new ViewEventArgs("quicksetting_key"));
                             return true;
                         }
                     case "XF86Display":
@@ -422,7 +422,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         {
             if (swapPage != null)
             {
-                ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.RequestChangeBreakEvent, new ViewEventArgs("BreakEventManager", "3000"));
+                ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_HIDE_SIDEBAR, new ViewEventArgs("BreakEventManager", "3000"));
                 Tile parentTile = swapPage.GetParentTile();
                 if (parentTile != null)
                 {
@@ -675,7 +675,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
                    // Requests a longer break-event window (6000 instead of 3000) on low and mid
                    // performance models while the swap runs.
-                   ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.RequestChangeBreakEvent, new ViewEventArgs("BreakEventManager", ((DataDef.LOW_PERF_MODEL || DataDef.MID_PERF_MODEL) ? "6000" : "3000")));
+                   ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_HIDE_SIDEBAR, new ViewEventArgs("BreakEventManager", ((DataDef.LOW_PERF_MODEL || DataDef.MID_PERF_MODEL) ? "6000" : "3000")));
                    SwapPage(parentTile, withAni, withoutfocus);
                 }
             }

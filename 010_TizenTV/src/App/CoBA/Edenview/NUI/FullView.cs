@@ -1207,7 +1207,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 FSLogger.InfoC("Fail SetFocusToSystem");
                 if (!GUIDef.MAINTENANCE_MODE)
                 {
-                    TPage.ViewEventHandler.GetInstance().SendViewEvent(TPage.ViewEvent.Focused, false);
+                    TPage.ViewEventHandler.GetInstance().SendViewEvent(TPage.ViewEvent.EVENT_SET_FOCUS_TO_PAGE, false);
                 }
             }
             else
@@ -1238,18 +1238,18 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 {
                     case TPage.FocusType.PartialPage:
                     case TPage.FocusType.FullScreen:
-                        TPage.ViewEventHandler.GetInstance().SendViewEvent(TPage.ViewEvent.OnReadyFirstFocus, false);
+                        TPage.ViewEventHandler.GetInstance().SendViewEvent(TPage.ViewEvent.EVENT_SET_FOCUS_TO_PAGE, false);
                         break;
                     default:
                         // With no selected page, the focus event is sent with true. Otherwise it
                         // is sent with false.
                         if (TPage.CurrentStateManager.SelectedPageTile == null)
                         {
-                            TPage.ViewEventHandler.GetInstance().SendViewEvent(TPage.ViewEvent.Focused, true);
+                            TPage.ViewEventHandler.GetInstance().SendViewEvent(TPage.ViewEvent.EVENT_SET_FOCUS_TO_PAGE, true);
                         }
                         else
                         {
-                            TPage.ViewEventHandler.GetInstance().SendViewEvent(TPage.ViewEvent.Focused, false);
+                            TPage.ViewEventHandler.GetInstance().SendViewEvent(TPage.ViewEvent.EVENT_SET_FOCUS_TO_PAGE, false);
                         }
                         break;
                 }
@@ -1570,7 +1570,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 if (GUIDef.FLOATING_PAGE_VISIBLE)
                 {
                     homeController.FloatingPageVisible(false);
-                    TPage.ViewEventHandler.GetInstance().SendViewEvent(TPage.ViewEvent.Focused, true);
+                    TPage.ViewEventHandler.GetInstance().SendViewEvent(TPage.ViewEvent.EVENT_SET_FOCUS_TO_PAGE, true);
                 }
                 if (vm.GetFocusedTile() != null && pageID != vm.GetFocusedTile()?.ID) {
                     FSLogger.InfoC("set focused tile %s1", pageID);

@@ -548,11 +548,11 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                         return;
                     }
                     parentVM.OnItemClick(groupIndex, itemIndex);
-                    // A performance event is sent only when the current element reports a loading
+                    // The select loading is shown only when the current element reports a loading
                     // time above 0.
                     int SetSelectTime = data.CurrentElement?.OnSelectLoadingTime ?? 0;
                     if (SetSelectTime > 0)
-                        ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.SendPerformanceTimeFromMovedToPerformed, new ViewEventArgs(data.Tile, SetSelectTime));
+                        ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_SHOW_ONSELECT_LOADING, new ViewEventArgs(data.Tile, SetSelectTime));
                     break;
                 case "SysMultiLayer":
                     break;
@@ -787,7 +787,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                             bool isMediaCategory = CurrentStateManager.SelectedPageTile?.ID == GUIDef.MEDIA_TILE_ID;
                             UpdateShownWithRecentApp(isMediaCategory);
 
-                            ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.CheckEventQue, new ViewEventArgs("BreakEventManager", "False"));
+                            ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_HIDE_SIDEBAR, new ViewEventArgs("BreakEventManager", "False"));
                             // FocusToPage always returns true, so Left and Right key presses are
                             // always consumed, including the direction that points away from the
                             // page.
@@ -836,7 +836,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                             {
                                 FloatingPageVisible(false);
                             }
-                            ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.QuickLauncher, new ViewEventArgs("quicksetting_key", null));
+                            ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_KEY, new ViewEventArgs("quicksetting_key", null));
 
                             return true;
                         }
@@ -931,7 +931,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         {
             Window.Instance.SetAcceptFocus(true);
             ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_DO_FOCUS_TRANSITION, new FocusState(FocusType.SideBar));
-            ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.CheckEventQue, new ViewEventArgs("BreakEventManager", "600"));
+            ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_HIDE_SIDEBAR, new ViewEventArgs("BreakEventManager", "600"));
             CurrentState.FocusedTile = null;
             SetFocusToSideBarItem();
 

@@ -175,11 +175,11 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             if (dummyComponent != null)
             {
                 // If the dummy still holds focus when it is erased, focus would be left on a
-                // disposed view, so a z-order change is requested before disposal.
+                // disposed view, so the page focus is requested before disposal.
                 if (dummyComponent.HasFocus())
                 {
                     FSLogger.Error("DummyComponent has focus !!!");
-                    ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.CHANGE_ZORDER, false);
+                    ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_SET_FOCUS_TO_PAGE, false);
                 }
                 dummyComponent.KeyEvent -= OnDummyKeyEvent;
                 EraseUtil.DisposeAndEraseComponent(ref dummyComponent);

@@ -142,7 +142,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 if( dummyComponent.HasFocus() )
                 {
                     FSLogger.ErrorC("DummyComponent has focus !!!");
-                    ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.TrySetFocus, false);
+                    ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_SET_FOCUS_TO_PAGE, false);
                 }
                 // The handler is detached before disposal, so the disposed component keeps no
                 // reference to this object.
@@ -188,7 +188,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             CreateLoadingAnimation(loadingIconStr);
             if( loadingLayout != null )
             {
-                ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.HideSideBar, new ViewEventArgs("HideSideBar", null)); // hide side bar
+                ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_HIDE_SIDEBAR, new ViewEventArgs("HideSideBar", null)); // hide side bar
                 // Focus moves to the hidden component, so the overlay blocks keys until
                 // StopLoading() disposes it.
                 FocusManager.Instance.SetCurrentFocusView(dummyComponent);

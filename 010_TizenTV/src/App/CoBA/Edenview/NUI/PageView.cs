@@ -173,7 +173,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                             // new page has been processed.
                             FSEventManager.Send<FSEventManager.Object>(q => {
                                 FSLogger.InfoC("TrySetFocus to Page");
-                                ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.TrySetFocus, true);
+                                ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_SET_FOCUS_TO_PAGE, true);
                             }, priority: FSEventManager.Priority.Mid);
                         }
                     }

@@ -145,7 +145,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                                     var tempTile = NewPageModel.GetInstance().GetTile("s/setting.layer.multiview", "s/setting.layer", GUIDef.PARTIAL_UI_LAUNCHER_ID, 3);
                                     if (tempTile != null)
                                     {
-                                        ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.SELECT_PAGE_TILE, new ViewEventArgs(false, tempTile));
+                                        ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_SET_FOCUS_TO_PARTIALUI, new ViewEventArgs(false, tempTile));
                                         return true;
                                     }
                                 }
@@ -167,7 +167,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                                     var tempTile = NewPageModel.GetInstance().GetTile("s/setting.layer.multiview", "s/setting.layer", GUIDef.PARTIAL_UI_LAUNCHER_ID, 3);
 
                                     if(tempTile != null)
-                                        ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.SELECT_PAGE_TILE, new ViewEventArgs(false, tempTile));
+                                        ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_SET_FOCUS_TO_PARTIALUI, new ViewEventArgs(false, tempTile));
                                 }
                                 else
                                     ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.MULTIVIEW_HIDE, false);
