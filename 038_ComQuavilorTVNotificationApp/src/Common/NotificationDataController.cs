@@ -15,6 +15,9 @@ namespace Com.Quavilor.TV.NotificationApp
 
         public static NotificationDataController Instance => instance ??= new NotificationDataController();
 
+        /// <summary>The check box states the user set, by notification.</summary>
+        private readonly Dictionary<int, bool> checkStates = new Dictionary<int, bool>();
+
         private NotificationDataController()
         {
         }
@@ -32,14 +35,22 @@ namespace Com.Quavilor.TV.NotificationApp
             NotiLogger.Info($"event {type} on {notification.UniqueId} of {notification.AppID}");
         }
 
-        /// <summary>The state of a notification's check box ("don't show again"), reported like an event.</summary>
+        /// <summary>The state of a notification's check box ("don't show again"), kept for its box and reported like an
+        /// event.</summary>
         public void FeedbackCheckState(NotificationInfo notification, bool isChecked)
         {
             if (notification == null)
             {
                 return;
             }
+            checkStates[notification.UniqueId] = isChecked;
             NotiLogger.Info($"check state {isChecked} on {notification.UniqueId} of {notification.AppID}");
+        }
+
+        /// <summary>The state of a notification's check box: the one the user set, else the posted one.</summary>
+        public bool GetCheckState(NotificationInfo notification)
+        {
+            return checkStates.TryGetValue(notification.UniqueId, out bool isChecked) ? isChecked : notification.CheckBoxDefault;
         }
 
         public void SendDeleteEventToUid(int uniqueId)

@@ -189,7 +189,7 @@ namespace Com.Quavilor.TV.NotificationApp.UI
                 if (CheckBoxNoShowAgain.GetElement("MainText") as TextBox is TextBox mainText)
                     mainText.PointSize = Tizen.TV.FLUX.Component.Constant.T24;
 
-                CheckBoxNoShowAgain.Checked = notification.CheckBoxDefault;
+                CheckBoxNoShowAgain.Checked = NotificationDataController.Instance.GetCheckState(notification);
                 CheckBoxNoShowAgain.MainText = NotificationAppTextResources.Resources.TV_SID_DONOT_SHOW_AGAIN;
                 CheckBoxNoShowAgain.GetElement("MainImage")?.Hide();
                 // Unlike MainImage, SubText1 is not null-checked, so the template must provide

@@ -15,6 +15,7 @@ namespace Com.Quavilor.TV.NotificationApp.Views
     {
         private readonly PopupViewModel viewModel;
         private Layout popupLayout;
+        private Layer popupLayer;
         private readonly List<ButtonBasicText> buttons = new List<ButtonBasicText>();
 
         public InfomationPopup(PopupViewModel viewModel) : base("InfomationPopup", 0, false)
@@ -55,8 +56,10 @@ namespace Com.Quavilor.TV.NotificationApp.Views
                 buttons.Add(button);
                 popupLayout.Add(button);
             }
-            NotificationApp.Instance.RootView.Add(popupLayout);
-            NotificationApp.Instance.RootView.UpdateLayout();
+            // On a layer of its own over the app's views, so the arrows stay among its buttons.
+            popupLayer = new Layer();
+            Window.Instance.AddLayer(popupLayer);
+            popupLayer.Add(popupLayout);
             ViewManager.Instance.RegisterUsedKeys();
         }
 
@@ -65,6 +68,11 @@ namespace Com.Quavilor.TV.NotificationApp.Views
             buttons.Clear();
             popupLayout?.UnparentAndDispose();
             popupLayout = null;
+            if (popupLayer != null)
+            {
+                Window.Instance.RemoveLayer(popupLayer);
+                popupLayer = null;
+            }
         }
 
         protected override void OnUpdate() { }

@@ -15,6 +15,7 @@ namespace Com.Quavilor.TV.NotificationApp.Views
     internal class NotificationSettingPopup : NotificationView
     {
         private Layout popupLayout;
+        private Layer popupLayer;
         private Layout serviceRows;
         private readonly List<ButtonBasicText> rows = new List<ButtonBasicText>();
         private readonly List<ServiceInfo> services = new List<ServiceInfo>();
@@ -60,14 +61,16 @@ namespace Com.Quavilor.TV.NotificationApp.Views
             AppStatus.CurrentStatus = AppStatus.StatusValue.Setting;
             popupLayout = new Layout(LayoutTypes.FlexV) { Name = "SettingPopup" };
             popupLayout.Add(new TextBox("C_TextBoxSingleLine_01") { Name = "SettingTitle", Text = NotificationAppTextResources.Resources.COM_SID_VOICE_NOTIFICATION, UnitSize = new UnitSize(52, 6) });
-            serviceRows = new Layout(LayoutTypes.FlexV) { Name = "SettingServices" };
+            serviceRows = new Layout(LayoutTypes.FlexV) { Name = "SettingServices", LayoutParam = { HeightResizePolicy = ResizePolicyTypes.Wrap } };
             popupLayout.Add(serviceRows);
             AddServiceRows();
             closeButton = new ButtonBasicText("C_ButtonBasicText_01") { Name = "SettingClose", Text = NotificationAppTextResources.Resources.COM_SID_CLOSE, UnitSize = new UnitSize(20, 7) };
             closeButton.Execute += (s, e) => Destroy();
             popupLayout.Add(closeButton);
-            NotificationApp.Instance.RootView.Add(popupLayout);
-            NotificationApp.Instance.RootView.UpdateLayout();
+            // On a layer of its own over the app's views, so the arrows stay among its rows and buttons.
+            popupLayer = new Layer();
+            Window.Instance.AddLayer(popupLayer);
+            popupLayer.Add(popupLayout);
             ViewManager.Instance.RegisterUsedKeys();
         }
 
@@ -75,6 +78,11 @@ namespace Com.Quavilor.TV.NotificationApp.Views
         {
             popupLayout?.UnparentAndDispose();
             popupLayout = null;
+            if (popupLayer != null)
+            {
+                Window.Instance.RemoveLayer(popupLayer);
+                popupLayer = null;
+            }
             serviceRows = null;
             rows.Clear();
             services.Clear();
@@ -98,7 +106,7 @@ namespace Com.Quavilor.TV.NotificationApp.Views
             rows.Clear();
             services.Clear();
             AddServiceRows();
-            NotificationApp.Instance.RootView.UpdateLayout();
+            popupLayout.UpdateLayout();
             OnFocusGained();
         }
 

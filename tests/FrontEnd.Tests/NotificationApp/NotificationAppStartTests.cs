@@ -4,6 +4,8 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using Microsoft.Data.Sqlite;
+using Tizen.TV.System.Information;
 using Xunit;
 
 namespace FrontEnd.Tests.NotificationApp
@@ -136,6 +138,61 @@ namespace FrontEnd.Tests.NotificationApp
             Assert.DoesNotContain(lines.Take(ok), l => l.Trim() == "CheckBox (unchecked)");
             int bin = Array.FindIndex(lines, ok, l => l.Trim() == "TextBox Title \"Bin_day\"");
             Assert.Equal("CheckBox (unchecked)", lines.Skip(bin).First(l => l.Trim().StartsWith("CheckBox")).Trim());
+        }
+
+        [Fact]
+        public void ABoxToggledByOkKeepsItsStateWhenItsRowIsScrolledAwayAndBack()
+        {
+            string[] input = new[] { "wait 300" }.Concat(Enumerable.Repeat("appcontrol testtest=send", 8))
+                .Concat(new[] { "appcontrol view=banner title=Lamp checkbox=false", "wait 300", "appcontrol view=center", "wait 1200", "Return" })
+                .Concat(Enumerable.Repeat("Down", 10)).Concat(new[] { "wait 300", "tree" })
+                .Concat(Enumerable.Repeat("Up", 10)).Concat(new[] { "wait 300", "tree", "exit" }).ToArray();
+            string[] lines = Run(input);
+
+            int away = Array.FindIndex(lines, l => l.Trim() == "NotificationCenterView");
+            int back = Array.FindIndex(lines, away + 1, l => l.Trim() == "NotificationCenterView");
+            Assert.True(away > 0 && back > away);
+            Assert.DoesNotContain(lines[away..back], l => l.Trim() == "TextBox Title \"Lamp\"");
+            int lamp = Array.FindIndex(lines, back, l => l.Trim() == "TextBox Title \"Lamp\"");
+            Assert.Equal("CheckBox (checked)", lines.Skip(lamp).First(l => l.Trim().StartsWith("CheckBox")).Trim());
+            Assert.Contains(lines, l => l.EndsWith("> check state True on 9 of " + AppId));
+        }
+
+        [Fact]
+        public void TheDeleteAllPopupKeepsTheArrowsOnItsButtonsAndCancelKeepsTheRows()
+        {
+            string[] lines = Run(new[] { "wait 300", "appcontrol testtest=send", "wait 300", "appcontrol view=center", "wait 1200", "Right", "Left",
+                "Return", "wait 300", "Up", "Up", "tree", "Down", "Down", "tree", "Return", "wait 600", "tree", "exit" });
+
+            string[] focused = lines.Where(l => l.EndsWith(" *")).Select(l => l.Trim()).ToArray();
+            Assert.Equal(new[] { "ButtonBasicText PopupButton0 \"Delete\" *", "ButtonBasicText PopupButton1 \"Cancel\" *" }, focused[..2]);
+            int closed = Array.FindIndex(lines, l => l.EndsWith("> Destroy InfomationPopup"));
+            Assert.True(closed > 0);
+            Assert.Contains(lines.Skip(closed), l => l.Trim() == "TextBox Title \"Test notification 1\"");
+        }
+
+        [Fact]
+        public void TheSettingPopupsCloseIsReachedFromItsLastServiceRowAndCloses()
+        {
+            // Services of the notification service's database, kept: the box was reset before.
+            string[] lines = Run(share =>
+            {
+                Directory.CreateDirectory(share + "-run");
+                File.WriteAllText(Path.Combine(share + "-run", "system-settings"), $"i {(int)SystemSettingsKey.NotificationBoxResetPackage} 1\n");
+                SQLitePCL.raw.SetProvider(new SQLitePCL.SQLite3Provider_sqlite3());
+                using var db = new SqliteConnection("Data Source=" + Path.Combine(share, ".notification-serviceapp.db") + ";Pooling=False");
+                db.Open();
+                new SqliteCommand("create table service_info (service_id, service_name, service_name_sid, service_icon, service_default_option, " +
+                    "service_onoff_option, service_show_popup, service_popup_name); insert into service_info (service_id, service_name, " +
+                    "service_onoff_option) values ('org.test.gate', 'Gate', 'True'), ('org.test.hose', 'Hose', 'True');", db).ExecuteNonQuery();
+            }, new[] { "wait 300", "appcontrol testtest=send", "wait 300", "appcontrol view=center", "wait 1200", "appcontrol view=setting",
+                "wait 300", "Down", "Down", "Down", "tree", "Return", "wait 600", "tree", "exit" });
+
+            Assert.Contains(lines, l => l.Trim() == "ButtonBasicText SettingService \"Hose: Checked\"");
+            Assert.Contains(lines, l => l.Trim() == "ButtonBasicText SettingClose \"Close\" *");
+            int closed = Array.FindIndex(lines, l => l.EndsWith("> Destroy SettingPopup"));
+            Assert.True(closed > 0);
+            Assert.Contains(lines.Skip(closed), l => l.Trim() == "TextBox Title \"Test notification 1\"");
         }
 
         [Fact]
