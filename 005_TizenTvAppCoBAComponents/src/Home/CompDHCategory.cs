@@ -18,6 +18,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         public CompDHCategory(Component parent, string instanceId) : base(parent, CLASS_ID, instanceId)
         {
             FSLogger.DebugC("CompDHCategory : %s1", InstanceID);
+            ForceFullLoad = true;
         }
 
         public static Component Alloc(Component parent, string instanceId)

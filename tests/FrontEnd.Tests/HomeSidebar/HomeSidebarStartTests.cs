@@ -109,6 +109,100 @@ namespace FrontEnd.Tests.HomeSidebar
         }
 
         [Fact]
+        public void StartedProgramLoadsTheLayersAndTilesOfADHCategoryFromItsPreviewData()
+        {
+            // The category list (the content server's answer, kept in the sidebar's cache) and the preview rows of its
+            // CoBA database: a category of two layers (a tile of the second without data), a category without children.
+            const string Data = "/home/owner/apps_rw/com.quavilor.tv.home.sidebar/data/";
+            Directory.CreateDirectory(Trusted);
+            Directory.CreateDirectory(Data);
+            File.Delete(Path.Combine(Trusted, "sqlite.db"));
+            File.Delete(Path.Combine(Trusted, "db_ready"));
+            File.Delete(Data + "coba.db");
+            File.WriteAllText(Data + ".categoryCache.1", "1\n2\nd/dhcategory@GardenPicks\nd/dhcategory@EmptyShelf\nEOFCOBA\n");
+            SQLitePCL.raw.SetProvider(new SQLitePCL.SQLite3Provider_sqlite3());
+            using (var coba = new SqliteConnection("Data Source=" + Data + "coba.db;Pooling=False"))
+            {
+                coba.Open();
+                using var cmd = coba.CreateCommand();
+                cmd.CommandText = "CREATE TABLE preview (Id TEXT UNIQUE, Parent TEXT, Childs TEXT, Data TEXT)";
+                cmd.ExecuteNonQuery();
+                cmd.CommandText = "INSERT INTO preview VALUES ($id, $parent, $childs, $data)";
+                foreach (var (id, parent, childs, title) in new[] { ("GardenPicks", "", "L_Herbs,L_Trees", "Garden Picks"), ("EmptyShelf", "", "", "Empty Shelf"),
+                    ("L_Herbs", "GardenPicks", "Basil,Mint", "Herbs"), ("L_Trees", "GardenPicks", "Oak,T_Nodata", "Trees"), ("Basil", "L_Herbs", "", "Basil"), ("Mint", "L_Herbs", "", "Mint"), ("Oak", "L_Trees", "", "Oak") })
+                {
+                    cmd.Parameters.Clear();
+                    cmd.Parameters.AddWithValue("$id", id);
+                    cmd.Parameters.AddWithValue("$parent", parent);
+                    cmd.Parameters.AddWithValue("$childs", childs);
+                    cmd.Parameters.AddWithValue("$data", "{\"type\":\"MultiMediaLayer\",\"title\":\"" + title + "\",\"extension\":{}}");
+                    cmd.ExecuteNonQuery();
+                }
+            }
+            string run = RunFolder.Fresh();
+            Directory.CreateDirectory(run);
+            File.WriteAllText(Path.Combine(run, "vconf.ini"), File.ReadAllText(Path.Combine(Path.GetDirectoryName(ProgramPath()), "vconf.ini"))
+                + "\ndb/homedatacontrol/disclaimeragrees={\"tnc\":\"TRUE\",\"pp\":\"TRUE\"}\n");
+
+            var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardError = true, RedirectStandardOutput = true, UseShellExecute = false };
+            start.Environment["TV_RUN_DIR"] = run;
+            start.Environment["VCONF_INI"] = Path.Combine(run, "vconf.ini");
+            start.ArgumentList.Add("exec");
+            start.ArgumentList.Add(ProgramPath());
+            var terminated = new System.Threading.ManualResetEventSlim();
+            var tileRun = new System.Threading.ManualResetEventSlim();
+            using (Process program = Process.Start(start))
+            {
+                program.OutputDataReceived += (s, e) => { };
+                program.ErrorDataReceived += (s, e) =>
+                {
+                    if (e.Data?.Contains("Run: d/dhcategory.layer.tile@Oak") == true)
+                    {
+                        tileRun.Set();
+                    }
+                    if (e.Data?.Contains("> Terminated Com.Quavilor.TV.Home.Sidebar") == true)
+                    {
+                        terminated.Set();
+                    }
+                };
+                program.BeginOutputReadLine();
+                program.BeginErrorReadLine();
+                tileRun.Wait(30000);
+                program.StandardInput.WriteLine("wait 2000");
+                program.StandardInput.WriteLine("exit");
+                program.StandardInput.Close();
+                terminated.Wait(90000);
+                if (!program.WaitForExit(3000))
+                {
+                    program.Kill();
+                }
+                program.WaitForExit();
+            }
+            File.Delete(Data + ".categoryCache.1");
+            File.Delete(Data + "coba.db");
+
+            using (var db = new SqliteConnection("Data Source=" + Path.Combine(Trusted, "sqlite.db") + ";Mode=ReadOnly;Pooling=False"))
+            {
+                db.Open();
+                var rows = new Dictionary<string, (long uid, long parent)>();
+                using (var cmd = db.CreateCommand())
+                {
+                    cmd.CommandText = "SELECT componentID, UID, parentUID FROM TableEntity WHERE componentID LIKE 'd/dhcategory%'";
+                    using var reader = cmd.ExecuteReader();
+                    while (reader.Read())
+                    {
+                        rows[reader.GetString(0)] = (reader.GetInt64(1), reader.GetInt64(2));
+                    }
+                }
+                string[] ChildrenOf(string id) => rows.Where(r => r.Value.parent == rows[id].uid).Select(r => r.Key).OrderBy(k => k).ToArray();
+                Assert.Equal(new[] { "d/dhcategory.layer@L_Herbs", "d/dhcategory.layer@L_Trees" }, ChildrenOf("d/dhcategory@GardenPicks"));
+                Assert.Equal(new[] { "d/dhcategory.layer.tile@Basil", "d/dhcategory.layer.tile@Mint" }, ChildrenOf("d/dhcategory.layer@L_Herbs"));
+                Assert.Equal(new[] { "d/dhcategory.layer.tile@Oak" }, ChildrenOf("d/dhcategory.layer@L_Trees"));
+                Assert.Empty(ChildrenOf("d/dhcategory@EmptyShelf"));
+            }
+        }
+
+        [Fact]
         public void StartedProgramWritesASourcePreviewTileForEachConnectedSourceOfTheSourceList()
         {
             Directory.CreateDirectory(Trusted);
