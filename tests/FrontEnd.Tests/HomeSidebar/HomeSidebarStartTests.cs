@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
+using FrontEnd.Tests.AmbientUtil;
 using Microsoft.Data.Sqlite;
 using Xunit;
 
@@ -111,15 +113,18 @@ namespace FrontEnd.Tests.HomeSidebar
         [Fact]
         public void StartedProgramLoadsTheLayersAndTilesOfADHCategoryFromItsPreviewData()
         {
-            // The category list (the content server's answer, kept in the sidebar's cache) and the preview rows of its
-            // CoBA database: a category of two layers (a tile of the second without data), a category without children.
+            // The category list comes from the content server (a server of this test, the sidebar's request 15 s after its
+            // start), the preview rows from its CoBA database: a category of two layers (a tile of the second without data),
+            // a category without children.
             const string Data = "/home/owner/apps_rw/com.quavilor.tv.home.sidebar/data/";
             Directory.CreateDirectory(Trusted);
             Directory.CreateDirectory(Data);
             File.Delete(Path.Combine(Trusted, "sqlite.db"));
             File.Delete(Path.Combine(Trusted, "db_ready"));
             File.Delete(Data + "coba.db");
-            File.WriteAllText(Data + ".categoryCache.1", "1\n2\nd/dhcategory@GardenPicks\nd/dhcategory@EmptyShelf\nEOFCOBA\n");
+            File.Delete(Data + ".categoryCache.1");
+            using var server = new AmbientServer((req, resp) => Task.FromResult(
+                "{\"rsp\":{\"categories\":[{\"id\":\"d/dhcategory@EmptyShelf\",\"order\":2},{\"id\":\"d/dhcategory@GardenPicks\",\"order\":1}]}}"));
             SQLitePCL.raw.SetProvider(new SQLitePCL.SQLite3Provider_sqlite3());
             using (var coba = new SqliteConnection("Data Source=" + Data + "coba.db;Pooling=False"))
             {
@@ -142,7 +147,7 @@ namespace FrontEnd.Tests.HomeSidebar
             string run = RunFolder.Fresh();
             Directory.CreateDirectory(run);
             File.WriteAllText(Path.Combine(run, "vconf.ini"), File.ReadAllText(Path.Combine(Path.GetDirectoryName(ProgramPath()), "vconf.ini"))
-                + "\ndb/homedatacontrol/disclaimeragrees={\"tnc\":\"TRUE\",\"pp\":\"TRUE\"}\n");
+                + "\ndb/homedatacontrol/disclaimeragrees={\"tnc\":\"TRUE\",\"pp\":\"TRUE\"}\nrtc/db/comss/gpmurl/home=" + server.Uri + "\n");
 
             var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardError = true, RedirectStandardOutput = true, UseShellExecute = false };
             start.Environment["TV_RUN_DIR"] = run;
@@ -167,7 +172,7 @@ namespace FrontEnd.Tests.HomeSidebar
                 };
                 program.BeginOutputReadLine();
                 program.BeginErrorReadLine();
-                tileRun.Wait(30000);
+                tileRun.Wait(60000);
                 program.StandardInput.WriteLine("wait 2000");
                 program.StandardInput.WriteLine("exit");
                 program.StandardInput.Close();
@@ -199,6 +204,7 @@ namespace FrontEnd.Tests.HomeSidebar
                 Assert.Equal(new[] { "d/dhcategory.layer.tile@Basil", "d/dhcategory.layer.tile@Mint" }, ChildrenOf("d/dhcategory.layer@L_Herbs"));
                 Assert.Equal(new[] { "d/dhcategory.layer.tile@Oak" }, ChildrenOf("d/dhcategory.layer@L_Trees"));
                 Assert.Empty(ChildrenOf("d/dhcategory@EmptyShelf"));
+                Assert.Contains(server.Requests, r => r.StartsWith("/home/v1/categories?"));
             }
         }
 
