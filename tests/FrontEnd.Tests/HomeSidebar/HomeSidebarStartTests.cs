@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
+using FrontEnd.Tests.AmbientUtil;
 using Microsoft.Data.Sqlite;
 using Xunit;
 
@@ -105,6 +107,104 @@ namespace FrontEnd.Tests.HomeSidebar
                 Assert.Equal(new[] { "d/tizenlogo", "s/home.layer.account", "s/searchtab" }, children.Take(3).Select(c => c.component));
                 Assert.Contains("d/media.category", children.Select(c => c.component));
                 Assert.Equal("d/logo", children.Last().component);
+            }
+        }
+
+        [Fact]
+        public void StartedProgramLoadsTheLayersAndTilesOfADHCategoryFromItsPreviewData()
+        {
+            // The category list comes from the content server (a server of this test, the sidebar's request 15 s after its
+            // start), the preview rows from its CoBA database: a category of two layers (a tile of the second without data),
+            // a category without children.
+            const string Data = "/home/owner/apps_rw/com.quavilor.tv.home.sidebar/data/";
+            Directory.CreateDirectory(Trusted);
+            Directory.CreateDirectory(Data);
+            File.Delete(Path.Combine(Trusted, "sqlite.db"));
+            File.Delete(Path.Combine(Trusted, "db_ready"));
+            File.Delete(Data + "coba.db");
+            File.Delete(Data + ".categoryCache.1");
+            using var server = new AmbientServer((req, resp) => Task.FromResult(
+                "{\"rsp\":{\"categories\":[{\"id\":\"d/dhcategory@EmptyShelf\",\"order\":2},{\"id\":\"d/dhcategory@GardenPicks\",\"order\":1}]}}"));
+            SQLitePCL.raw.SetProvider(new SQLitePCL.SQLite3Provider_sqlite3());
+            using (var coba = new SqliteConnection("Data Source=" + Data + "coba.db;Pooling=False"))
+            {
+                coba.Open();
+                using var cmd = coba.CreateCommand();
+                cmd.CommandText = "CREATE TABLE preview (Id TEXT UNIQUE, Parent TEXT, Childs TEXT, Data TEXT)";
+                cmd.ExecuteNonQuery();
+                cmd.CommandText = "INSERT INTO preview VALUES ($id, $parent, $childs, $data)";
+                foreach (var (id, parent, childs, title) in new[] { ("GardenPicks", "", "L_Herbs,L_Trees", "Garden Picks"), ("EmptyShelf", "", "", "Empty Shelf"),
+                    ("L_Herbs", "GardenPicks", "Basil,Mint", "Herbs"), ("L_Trees", "GardenPicks", "Oak,T_Nodata", "Trees"), ("Basil", "L_Herbs", "", "Basil"), ("Mint", "L_Herbs", "", "Mint"), ("Oak", "L_Trees", "", "Oak") })
+                {
+                    cmd.Parameters.Clear();
+                    cmd.Parameters.AddWithValue("$id", id);
+                    cmd.Parameters.AddWithValue("$parent", parent);
+                    cmd.Parameters.AddWithValue("$childs", childs);
+                    cmd.Parameters.AddWithValue("$data", "{\"type\":\"MultiMediaLayer\",\"title\":\"" + title + "\",\"extension\":{}}");
+                    cmd.ExecuteNonQuery();
+                }
+            }
+            string run = RunFolder.Fresh();
+            Directory.CreateDirectory(run);
+            File.WriteAllText(Path.Combine(run, "vconf.ini"), File.ReadAllText(Path.Combine(Path.GetDirectoryName(ProgramPath()), "vconf.ini"))
+                + "\ndb/homedatacontrol/disclaimeragrees={\"tnc\":\"TRUE\",\"pp\":\"TRUE\"}\nrtc/db/comss/gpmurl/home=" + server.Uri + "\n");
+
+            var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardError = true, RedirectStandardOutput = true, UseShellExecute = false };
+            start.Environment["TV_RUN_DIR"] = run;
+            start.Environment["VCONF_INI"] = Path.Combine(run, "vconf.ini");
+            start.ArgumentList.Add("exec");
+            start.ArgumentList.Add(ProgramPath());
+            var terminated = new System.Threading.ManualResetEventSlim();
+            var tileRun = new System.Threading.ManualResetEventSlim();
+            using (Process program = Process.Start(start))
+            {
+                program.OutputDataReceived += (s, e) => { };
+                program.ErrorDataReceived += (s, e) =>
+                {
+                    if (e.Data?.Contains("Run: d/dhcategory.layer.tile@Oak") == true)
+                    {
+                        tileRun.Set();
+                    }
+                    if (e.Data?.Contains("> Terminated Com.Quavilor.TV.Home.Sidebar") == true)
+                    {
+                        terminated.Set();
+                    }
+                };
+                program.BeginOutputReadLine();
+                program.BeginErrorReadLine();
+                tileRun.Wait(60000);
+                program.StandardInput.WriteLine("wait 2000");
+                program.StandardInput.WriteLine("exit");
+                program.StandardInput.Close();
+                terminated.Wait(90000);
+                if (!program.WaitForExit(3000))
+                {
+                    program.Kill();
+                }
+                program.WaitForExit();
+            }
+            File.Delete(Data + ".categoryCache.1");
+            File.Delete(Data + "coba.db");
+
+            using (var db = new SqliteConnection("Data Source=" + Path.Combine(Trusted, "sqlite.db") + ";Mode=ReadOnly;Pooling=False"))
+            {
+                db.Open();
+                var rows = new Dictionary<string, (long uid, long parent)>();
+                using (var cmd = db.CreateCommand())
+                {
+                    cmd.CommandText = "SELECT componentID, UID, parentUID FROM TableEntity WHERE componentID LIKE 'd/dhcategory%'";
+                    using var reader = cmd.ExecuteReader();
+                    while (reader.Read())
+                    {
+                        rows[reader.GetString(0)] = (reader.GetInt64(1), reader.GetInt64(2));
+                    }
+                }
+                string[] ChildrenOf(string id) => rows.Where(r => r.Value.parent == rows[id].uid).Select(r => r.Key).OrderBy(k => k).ToArray();
+                Assert.Equal(new[] { "d/dhcategory.layer@L_Herbs", "d/dhcategory.layer@L_Trees" }, ChildrenOf("d/dhcategory@GardenPicks"));
+                Assert.Equal(new[] { "d/dhcategory.layer.tile@Basil", "d/dhcategory.layer.tile@Mint" }, ChildrenOf("d/dhcategory.layer@L_Herbs"));
+                Assert.Equal(new[] { "d/dhcategory.layer.tile@Oak" }, ChildrenOf("d/dhcategory.layer@L_Trees"));
+                Assert.Empty(ChildrenOf("d/dhcategory@EmptyShelf"));
+                Assert.Contains(server.Requests, r => r.StartsWith("/home/v1/categories?"));
             }
         }
 
