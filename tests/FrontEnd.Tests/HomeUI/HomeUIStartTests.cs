@@ -478,14 +478,15 @@ namespace FrontEnd.Tests.HomeUI
             {
                 File.Delete(file);
             }
-            // Once the live tab's EPG tile is made (its rows come after the home tab's): Right into the page (the tab row),
+            // Once the live tab's EPG tile is made (its rows come after the home tab's, as the loop runs): Right into the page (the tab row),
             // Right onto the live tab, Return into its rows (its first, the EPG row), Up to the tab row, Left onto the home tab.
-            string[] log = RunHomes("{\"d/home.tab\":\"Home\",\"d/live.tab\":\"Live\"}", "ClassID:VPEPG", l => { },
-                new[] { "wait 3000", "Right", "wait 500", "Right", "wait 1000", "Return", "wait 3000", "tree", "Up", "wait 1000", "tree", "Left", "wait 2000" });
+            string[] log = RunHomes("{\"d/home.tab\":\"Home\",\"d/live.tab\":\"Live\"}", "VPTabMediaPage.cs: Alloc", l => { },
+                new[] { "wait 5000", "Right", "wait 500", "Right", "wait 1000", "Return", "wait 3000", "tree", "Up", "wait 1000", "tree", "Left", "wait 2000" });
 
             // The focused row is the live tab's row with 074's EPG tile.
             string[] trees = string.Join("\n", log).Split("FSRootLayout categoryRootLayout");
-            string[] lines = trees[1].Split('\n');
+            // The tree's lines (standard output) without the log's (standard error), which may be read in between.
+            string[] lines = trees[1].Split('\n').Where(l => l.Length < 2 || l[1] != '/').ToArray();
             int focused = Array.FindIndex(lines, l => l.EndsWith(" *"));
             Assert.True(focused >= 0, "no focused view in the page");
             int depth = lines[focused].Length - lines[focused].TrimStart().Length;
@@ -609,7 +610,7 @@ namespace FrontEnd.Tests.HomeUI
             string[] log = RunHomes("{}", "", GameConsoleSources, (run, l) => { }, "VPTabMediaPage.cs: Alloc", l => { }, new[] { "wait 5000", "Down", "wait 1500",
                 "Right", "wait 1000", "Right", "wait 800", "Down", "wait 1000", "Down", "wait 500", "Return", "wait 5000", "tree" });
 
-            string[] tree = string.Join("\n", log).Split("FSRootLayout categoryRootLayout")[^1].Split('\n');
+            string[] tree = string.Join("\n", log).Split("FSRootLayout categoryRootLayout")[^1].Split('\n').Where(l => l.Length < 2 || l[1] != '/').ToArray();
             int focused = Array.FindIndex(tree, l => l.EndsWith(" *"));
             Assert.NotEqual(-1, focused);
             int depth = tree[focused].Length - tree[focused].TrimStart().Length;
