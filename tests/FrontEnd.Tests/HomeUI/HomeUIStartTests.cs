@@ -472,9 +472,10 @@ namespace FrontEnd.Tests.HomeUI
         [Fact]
         public void ReturnOnTheLiveTabMovesTheFocusIntoItsRowsWithTheEpgTileAndUpFromThemReachesTheTabRow()
         {
-            // No channel cache of an earlier run: the live tab's On Now row has no tile, its EPG row comes first.
+            // No channel or On Now section cache of an earlier run: the live tab's On Now row has no tile, its EPG row comes
+            // first, and no row of the home tab changes once the keys come.
             string data = "/home/owner/apps_rw/com.quavilor.tv.home.media/data";
-            foreach (string file in Directory.Exists(data) ? Directory.GetFiles(data, ".tvserviceCache*") : new string[0])
+            foreach (string file in Directory.Exists(data) ? Directory.GetFiles(data, ".tvserviceCache*").Concat(Directory.GetFiles(data, ".RecentSectionCache")) : new string[0])
             {
                 File.Delete(file);
             }
