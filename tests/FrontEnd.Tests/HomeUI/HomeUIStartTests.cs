@@ -479,10 +479,11 @@ namespace FrontEnd.Tests.HomeUI
             {
                 File.Delete(file);
             }
-            // Once the live tab's EPG tile is made (its rows come after the home tab's, as the loop runs): Right into the page (the tab row),
-            // Right onto the live tab, Return into its rows (its first, the EPG row), Up to the tab row, Left onto the home tab.
-            string[] log = RunHomes("{\"d/home.tab\":\"Home\",\"d/live.tab\":\"Live\"}", "VPTabMediaPage.cs: Alloc", l => { },
-                new[] { "wait 5000", "Right", "wait 500", "Right", "wait 1000", "Return", "wait 3000", "tree", "Up", "wait 1000", "tree", "Left", "wait 2000" });
+            // Once the media home's start-up updates of the rows have ended (the page line, the live tab's EPG tile, is made
+            // only as the loop runs, so the wait for it runs out): Right into the page (the tab row), Right onto the live tab,
+            // Return into its rows (its first, the EPG row), Up to the tab row, Left onto the home tab.
+            string[] log = RunHomes("{\"d/home.tab\":\"Home\",\"d/live.tab\":\"Live\"}", "ClassID:VPEPG", l => { },
+                new[] { "wait 3000", "Right", "wait 500", "Right", "wait 1000", "Return", "wait 3000", "tree", "Up", "wait 1000", "tree", "Left", "wait 2000" });
 
             // The focused row is the live tab's row with 074's EPG tile.
             string[] trees = string.Join("\n", log).Split("FSRootLayout categoryRootLayout");
