@@ -496,7 +496,7 @@ namespace FrontEnd.Tests.HomeUI
             Assert.True(row.Any(l => l.Contains("EPGTileCard")), lines[focused] + string.Join("\n", log.Where(l => l.Contains("TabFocusChanged[") || l.Contains("found layer"))));
             // Up from the tab's first row passes over the home tab's folded rows to the tab row, where Left shows the home tab.
             Assert.Contains(trees[2].Split('\n'), l => l.EndsWith(".tablist *"));
-            Assert.Contains("TabFocusChanged[2]->[1]", trees[2]);
+            Assert.Contains(log.SkipWhile(l => !l.Contains("ItemKeyEvent : Left")), l => l.Contains("TabFocusChanged[2]->[1]"));
         }
 
         [Fact]
