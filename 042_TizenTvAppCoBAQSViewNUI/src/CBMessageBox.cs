@@ -95,6 +95,13 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
                 });
 
                 MessageBoxView.Instance.RootView.KeyDetachedEvent += this.KeyDetached;
+                // The release of the key that closed the box gives the focus back to the selected tile, as after a
+                // hidden widget (1: the network tile's too, the panel stays); its press went to the box, not the tile.
+                MessageBoxView.Instance.RootView.KeyEvent += (s, e) =>
+                {
+                    if (e.Key.State == Key.StateType.Up && !MessageBoxView.Instance.RootView.Visibility) EventMgr.Instance.OnSettingFocusInEventHandler(1);
+                    return false;
+                };
             }
             // The key-detach listener is registered on every Show and unregistered in CloseMsgBox,
             // so each open is paired with a close.

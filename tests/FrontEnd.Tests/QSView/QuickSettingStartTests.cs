@@ -244,6 +244,26 @@ namespace FrontEnd.Tests.QSView
         }
 
         [Fact]
+        public void AfterOkOnTheEnergyRegulationMessageBoxReturnAndRightActOnTheTilesAgain()
+        {
+            // OK on the box offering Movie, then Return: the next mode (Cal night) is offered in a new box, whose OK sets
+            // it; then Right moves on from Picture Mode.
+            (string _, string log) = RunOn(
+                "com.quavilor/featureconf/product.smart_monitor_feature_support=true\n" +
+                "com.quavilor/featureconf/internal_speaker_supported=true\n" +
+                "com.quavilor/featureconf/setting.eu_energy_regulation=true\n",
+                "wait 2000", "Right", "Right", "Right", "Return", "wait 500", "Return", "wait 1000", "Return", "wait 1000",
+                "Return", "wait 1000", "Return", "wait 1000", "Right", "wait 500");
+
+            // The hidden OK button kept no key: Cal night was set only once its own box had shown.
+            string[] lines = log.Split('\n');
+            int set = Array.FindIndex(lines, l => l.Contains("Set currentIndex: 5, pictureMode: CalNight"));
+            Assert.True(set > 0);
+            Assert.Equal(2, lines.Take(set).Count(l => l.Contains("[PERFORMANCE_TEST] ShowMessageBox")));
+            Assert.Contains(lines.Skip(set), l => l.Contains("OnFocused:s/setting.layer.soundmode"));
+        }
+
+        [Fact]
         public void HideCommandHidesTheQuickSettingsAndRightMovesTheFocusAndALaunchWithoutCmdShowsThemAgain()
         {
             (string trees, string log) = Run("wait 2000", "Right", "tree", "appcontrol cmd=hide", "wait 200", "tree",
