@@ -264,6 +264,27 @@ namespace FrontEnd.Tests.QSView
         }
 
         [Fact]
+        public void BackOnTheSoundModeMessageBoxRunsItsCancelClosesItAndRightActsOnTheTilesAgain()
+        {
+            // Sound mode selected on a set under the EU energy rule: the box offering Amplify, whose Cancel (Game) offers
+            // no next box; Back on it, then Right.
+            (string tree, string log) = RunOn(
+                "com.quavilor/featureconf/product.smart_monitor_feature_support=true\n" +
+                "com.quavilor/featureconf/internal_speaker_supported=true\n" +
+                "com.quavilor/featureconf/setting.eu_energy_regulation=true\n",
+                "wait 2000", "Right", "Right", "Right", "Right", "Return", "wait 1000", "XF86Back", "wait 1000", "Right",
+                "wait 500", "tree");
+
+            string[] lines = log.Split('\n');
+            int back = Array.FindIndex(lines, l => l.Contains("[PERFORMANCE_TEST] Key Release"));
+            Assert.True(back > 0);
+            Assert.Contains(lines.Skip(back), l => l.Contains("OnFocused:s/setting.layer.sleeptimer"));
+            Assert.DoesNotContain("QS_MESSAGE_BOX", tree);
+            string[] shown = tree.Split('\n');
+            Assert.Contains("\"Game\"", shown[Array.FindIndex(shown, l => l.Contains("\"Sound mode\"")) + 2]);
+        }
+
+        [Fact]
         public void HideCommandHidesTheQuickSettingsAndRightMovesTheFocusAndALaunchWithoutCmdShowsThemAgain()
         {
             (string trees, string log) = Run("wait 2000", "Right", "tree", "appcontrol cmd=hide", "wait 200", "tree",
