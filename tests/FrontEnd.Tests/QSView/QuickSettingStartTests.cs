@@ -15,6 +15,12 @@ namespace FrontEnd.Tests.QSView
     {
         private static (string tree, string log) Run(params string[] commands) => RunOn(null, commands);
 
+        /// <summary>A set under the EU energy rule: picture and sound modes it regulates are offered in a message box.</summary>
+        private const string EnergyRegulatedSet =
+            "com.quavilor/featureconf/product.smart_monitor_feature_support=true\n" +
+            "com.quavilor/featureconf/internal_speaker_supported=true\n" +
+            "com.quavilor/featureconf/setting.eu_energy_regulation=true\n";
+
         /// <summary>Runs the program on a set whose feature flags are <paramref name="systemInfo"/> (SYSTEM_INFO_INI), or
         /// the build's system-info.ini when null.</summary>
         private static (string tree, string log) RunOn(string systemInfo, params string[] commands) => RunIn(RunFolder.Fresh(), systemInfo, commands);
@@ -230,10 +236,7 @@ namespace FrontEnd.Tests.QSView
         public void OkOnTheEnergyRegulationMessageBoxKeepsThePictureModeItOffersAndClosesIt()
         {
             // Picture mode, selected twice on a set under the EU energy rule: Eco, then the box offering Movie, OK focused.
-            (string tree, string log) = RunOn(
-                "com.quavilor/featureconf/product.smart_monitor_feature_support=true\n" +
-                "com.quavilor/featureconf/internal_speaker_supported=true\n" +
-                "com.quavilor/featureconf/setting.eu_energy_regulation=true\n",
+            (string tree, string log) = RunOn(EnergyRegulatedSet,
                 "wait 2000", "Right", "Right", "Right", "Return", "wait 500", "Return", "wait 1000", "Return", "wait 1000", "tree");
 
             // OK's press chose Movie and closed the box; its release answers no more (not Cancel's handler).
@@ -248,10 +251,7 @@ namespace FrontEnd.Tests.QSView
         {
             // OK on the box offering Movie, then Return: the next mode (Cal night) is offered in a new box, whose OK sets
             // it; then Right moves on from Picture Mode.
-            (string _, string log) = RunOn(
-                "com.quavilor/featureconf/product.smart_monitor_feature_support=true\n" +
-                "com.quavilor/featureconf/internal_speaker_supported=true\n" +
-                "com.quavilor/featureconf/setting.eu_energy_regulation=true\n",
+            (string _, string log) = RunOn(EnergyRegulatedSet,
                 "wait 2000", "Right", "Right", "Right", "Return", "wait 500", "Return", "wait 1000", "Return", "wait 1000",
                 "Return", "wait 1000", "Return", "wait 1000", "Right", "wait 500");
 
@@ -268,10 +268,7 @@ namespace FrontEnd.Tests.QSView
         {
             // Sound mode selected on a set under the EU energy rule: the box offering Amplify, whose Cancel (Game) offers
             // no next box; Back on it, then Right.
-            (string tree, string log) = RunOn(
-                "com.quavilor/featureconf/product.smart_monitor_feature_support=true\n" +
-                "com.quavilor/featureconf/internal_speaker_supported=true\n" +
-                "com.quavilor/featureconf/setting.eu_energy_regulation=true\n",
+            (string tree, string log) = RunOn(EnergyRegulatedSet,
                 "wait 2000", "Right", "Right", "Right", "Right", "Return", "wait 1000", "XF86Back", "wait 1000", "Right",
                 "wait 500", "tree");
 
