@@ -9,7 +9,8 @@
 //   wait MS    the toolkit's timers and animations run for MS milliseconds of loop time, the clock moving on as the
 //              loop runs (a timer set during the wait runs in it when due)
 //   hold KEY MS
-//              a press of that key, MS milliseconds of loop time as in "wait MS", then its release (a long press)
+//              a press of that key, MS milliseconds of loop time as in "wait MS", then its release (a long press, to the
+//              key-detach listeners too; a key line's is a short one)
 //   touch X Y  a finger put down and lifted at that window point (Window.InterceptTouchEvent, the view there and its
 //              parents, the tap detectors)
 //   tree       the window's shown views, one a line, indented by depth: type, Name, "text" where the view has one,

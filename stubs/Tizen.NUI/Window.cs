@@ -332,13 +332,14 @@ namespace Tizen.NUI
         /// <summary>The views the app registered to hear the key presses completed (NUIApplication.RegisterKeyDetachListener).</summary>
         internal readonly List<View> KeyDetachListeners = new List<View>();
 
-        /// <summary>The listeners registered when each key held now was pressed.</summary>
-        private readonly Dictionary<string, List<View>> pressSeenBy = new Dictionary<string, List<View>>();
+        /// <summary>The loop time of each key held now and the listeners registered when it was pressed.</summary>
+        private readonly Dictionary<string, (uint Time, List<View> Views)> pressSeenBy = new Dictionary<string, (uint, List<View>)>();
 
         /// <summary>
         /// A key from the remote: the focused view has it first, then its parents, then the window's KeyEvent; a release
         /// first tells the key-detach listeners registered both at its press and now that the press is complete
-        /// (KeyDetachedEvent). An arrow key pressed that none consumed moves the focus that way.
+        /// (KeyDetachedEvent), a long press where loop time went by since the press ("hold KEY MS"). An arrow key pressed
+        /// that none consumed moves the focus that way.
         /// </summary>
         public void FeedKey(Key key)
         {
@@ -346,11 +347,11 @@ namespace Tizen.NUI
             bool consumed = false;
             if (key.State == Key.StateType.Down)
             {
-                pressSeenBy[key.KeyPressedName] = new List<View>(KeyDetachListeners);
+                pressSeenBy[key.KeyPressedName] = (key.Time, new List<View>(KeyDetachListeners));
             }
-            else if (pressSeenBy.Remove(key.KeyPressedName, out List<View> seen))
+            else if (pressSeenBy.Remove(key.KeyPressedName, out var press))
             {
-                foreach (View view in seen.FindAll(KeyDetachListeners.Contains)) view.RaiseKeyDetached(key);
+                foreach (View view in press.Views.FindAll(KeyDetachListeners.Contains)) view.RaiseKeyDetached(key, key.Time > press.Time);
             }
             for (View view = FocusManager.Instance.GetCurrentFocusView(); view != null && !consumed; view = view.Parent)
             {

@@ -282,6 +282,22 @@ namespace FrontEnd.Tests.QSView
         }
 
         [Fact]
+        public void AHeldBackOnTheSoundModeMessageBoxLeavesItShownAndItsCancelThenSetsGameAndClosesIt()
+        {
+            (string tree, string log) = RunOn(EnergyRegulatedSet,
+                "wait 2000", "Right", "Right", "Right", "Right", "Return", "wait 1000", "hold XF86Back 1500", "wait 1000",
+                "tree", "Right", "Return", "wait 1000", "tree");
+
+            string[] trees = ("\n" + tree).Split("\nRootLayout").Skip(1).ToArray();
+            Assert.Contains("QS_MESSAGE_BOX", trees[0]);
+            Assert.Contains("VButton *", trees[0]);
+            Assert.DoesNotContain("[PERFORMANCE_TEST] Key Release", log);
+            Assert.DoesNotContain("QS_MESSAGE_BOX", trees[1]);
+            string[] shown = trees[1].Split('\n');
+            Assert.Contains("\"Game\"", shown[Array.FindIndex(shown, l => l.Contains("\"Sound mode\"")) + 2]);
+        }
+
+        [Fact]
         public void HideCommandHidesTheQuickSettingsAndRightMovesTheFocusAndALaunchWithoutCmdShowsThemAgain()
         {
             (string trees, string log) = Run("wait 2000", "Right", "tree", "appcontrol cmd=hide", "wait 200", "tree",
