@@ -36,6 +36,13 @@ namespace FrontEnd.Tests.ChannelManager
         /// one file share a run folder (the settings kept across restarts).</summary>
         private static (bool ended, string[] lines) RunWith(string channels, params string[] input)
         {
+            return RunWith(channels, out _, input);
+        }
+
+        /// <summary>The same; <paramref name="tree"/> gets the tree lines alone (standard output) in their own order: the
+        /// log lines (standard error) are read beside them, so where a log line falls among them is not kept.</summary>
+        private static (bool ended, string[] lines) RunWith(string channels, out string[] tree, params string[] input)
+        {
             var start = new ProcessStartInfo("dotnet")
             {
                 RedirectStandardInput = true,
@@ -51,6 +58,7 @@ namespace FrontEnd.Tests.ChannelManager
                 start.Environment["TVS_CHANNELS"] = channels;
             }
             var log = new ConcurrentQueue<string>();
+            var output = new ConcurrentQueue<string>();
             var terminated = new ManualResetEventSlim();
             bool ended;
             using (Process program = Process.Start(start))
@@ -68,6 +76,7 @@ namespace FrontEnd.Tests.ChannelManager
                     }
                 };
                 program.OutputDataReceived += read;
+                program.OutputDataReceived += (s, e) => { if (e.Data != null) output.Enqueue(e.Data); };
                 program.ErrorDataReceived += read;
                 program.BeginOutputReadLine();
                 program.BeginErrorReadLine();
@@ -83,6 +92,7 @@ namespace FrontEnd.Tests.ChannelManager
                 }
                 program.WaitForExit();
             }
+            tree = output.ToArray();
             return (ended, log.ToArray());
         }
 
@@ -253,14 +263,14 @@ namespace FrontEnd.Tests.ChannelManager
             try
             {
                 // The current channel selected, change number, Down moves it to the second place, OK confirms.
-                var (ended, lines) = RunWith(channels, "wait 1500", "Return", "wait 200", "Right", "wait 200", "Return", "wait 500",
+                var (ended, lines) = RunWith(channels, out string[] tree, "wait 1500", "Return", "wait 200", "Right", "wait 200", "Return", "wait 500",
                     "Down", "wait 300", "Return", "wait 1000", "tree", "exit");
 
                 Assert.True(ended);
                 int saved = Array.FindIndex(lines, l => l.EndsWith("> Update services successfully."));
                 Assert.True(saved >= 0);
-                // The list built after the edit mode shows the channels in their new number order.
-                var rows = lines.Skip(saved).Select(l => l.Trim()).Where(l => l.StartsWith("TextBox MainText \"") || l.StartsWith("TextBox SubText1 \"")).ToList();
+                // The list built after the edit mode (the tree taken after the save) shows the channels in their new number order.
+                var rows = tree.Select(l => l.Trim()).Where(l => l.StartsWith("TextBox MainText \"") || l.StartsWith("TextBox SubText1 \"")).ToList();
                 int first = rows.IndexOf("TextBox SubText1 \"Bravo Seven\"");
                 Assert.True(first > 0);
                 Assert.Equal(new[] { "TextBox MainText \"1\"", "TextBox SubText1 \"Bravo Seven\"", "TextBox MainText \"2\"",
@@ -283,17 +293,17 @@ namespace FrontEnd.Tests.ChannelManager
             {
                 // The first favourites list's channels, Down twice to 9, OK selects it, Right and Down twice reach
                 // change order, OK there; 5 moves the channel to the place of channel 5, OK confirms.
-                var (ended, lines) = RunWith(channels, "wait 1500", "Left", "wait 300", "Down", "wait 300", "Down", "wait 800",
+                var (ended, lines) = RunWith(channels, out string[] tree, "wait 1500", "Left", "wait 300", "Down", "wait 300", "Down", "wait 800",
                     "Right", "wait 300", "Down", "wait 200", "Down", "wait 200", "Return", "wait 300", "Right", "wait 300",
                     "Down", "wait 200", "Down", "wait 200", "Return", "wait 800", "5", "wait 3500", "tree", "Return", "wait 1000", "exit");
 
                 Assert.True(ended);
                 int moved = Array.FindIndex(lines, l => l.EndsWith("> change order favorite, from = 2 to: 0"));
                 Assert.True(moved >= 0);
-                // The moved channel's tile keeps the focus.
-                int focused = Array.FindIndex(lines, moved, l => l.Trim().StartsWith("TextTileSingleLine") && l.EndsWith(" *"));
+                // The moved channel's tile keeps the focus (in the tree taken after the move).
+                int focused = Array.FindIndex(tree, l => l.Trim().StartsWith("TextTileSingleLine") && l.EndsWith(" *"));
                 Assert.True(focused >= 0);
-                Assert.Contains(lines.Skip(focused).Where(l => l.Length < 2 || l[1] != '/').Take(12), l => l.Trim() == "TextBox MainText \"9\"");
+                Assert.Contains(tree.Skip(focused).Take(12), l => l.Trim() == "TextBox MainText \"9\"");
                 // OK keeps the new order in the service's file.
                 string[] saved = File.ReadAllLines(channels);
                 Assert.Contains("channel 1003 9 1 2 1:1 0 1 Charlie Nine", saved);
@@ -378,14 +388,15 @@ namespace FrontEnd.Tests.ChannelManager
             {
                 // The first favourites list, Right twice to its buttons, Down three times to rename, OK opens the name
                 // field; the name is typed and Done gives it. Then Up moves to the button above.
-                var (ended, lines) = RunWith(channels, "wait 1500", "Left", "wait 300", "Down", "wait 300", "Down", "wait 800",
+                var (ended, lines) = RunWith(channels, out string[] tree, "wait 1500", "Left", "wait 300", "Down", "wait 300", "Down", "wait 800",
                     "Right", "wait 300", "Right", "wait 300", "Down", "wait 200", "Down", "wait 200", "Down", "wait 200", "Return",
                     "wait 500", "text Sports", "wait 200", "Return", "wait 800", "tree", "Up", "wait 300", "exit");
 
                 Assert.True(ended);
                 int renamed = Array.FindIndex(lines, l => l.EndsWith("> message=Sports"));
                 Assert.True(renamed >= 0);
-                Assert.Contains(lines.Skip(renamed), l => l.Trim() == "ButtonBasicText _componentC_ButtonBasicText_01_77D40B75 \"Com tv rename favorites\" *");
+                // In the tree taken after the rename the rename button has the focus.
+                Assert.Contains(tree, l => l.Trim() == "ButtonBasicText _componentC_ButtonBasicText_01_77D40B75 \"Com tv rename favorites\" *");
                 Assert.Contains(lines.Skip(renamed), l => l.EndsWith("> Focused: 2"));
 
                 // Started again, the list has its new name.

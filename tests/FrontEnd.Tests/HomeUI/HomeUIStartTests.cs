@@ -280,11 +280,16 @@ namespace FrontEnd.Tests.HomeUI
         // The same with settings lines added to the seed, a source list of its own (else the build's) and each of 010's
         // lines, with the run folder, to homeLine.
         private static string[] RunHomes(string tabs, string settings, string sources, Action<string, string> homeLine, string pageLine, Action<string> sidebarLine, string[] keys, params string[] packagesAdded)
+            => RunHomes(tabs, settings, sources, homeLine, pageLine, sidebarLine, keys, out _, packagesAdded);
+
+        // The same; tree gets 010's tree lines alone (standard output) in their own order: its log lines (standard error)
+        // are read beside them, so where a log line falls among them is not kept.
+        private static string[] RunHomes(string tabs, string settings, string sources, Action<string, string> homeLine, string pageLine, Action<string> sidebarLine, string[] keys, out string[] tree, params string[] packagesAdded)
         {
             string run = RunFolder.Fresh();
             try
             {
-                return RunHomes(run, tabs, settings, sources, homeLine, pageLine, sidebarLine, keys, packagesAdded);
+                return RunHomes(run, tabs, settings, sources, homeLine, pageLine, sidebarLine, keys, out tree, packagesAdded);
             }
             finally
             {
@@ -293,7 +298,7 @@ namespace FrontEnd.Tests.HomeUI
         }
 
         // The same on the given run folder, which is kept: the homes started on it again find what the OS kept there.
-        private static string[] RunHomes(string run, string tabs, string settings, string sources, Action<string, string> homeLine, string pageLine, Action<string> sidebarLine, string[] keys, params string[] packagesAdded)
+        private static string[] RunHomes(string run, string tabs, string settings, string sources, Action<string, string> homeLine, string pageLine, Action<string> sidebarLine, string[] keys, out string[] tree, params string[] packagesAdded)
         {
             string media = "/home/owner/apps_rw/com.quavilor.tv.home.media/shared/trusted";
             string sidebar = "/home/owner/apps_rw/com.quavilor.tv.home.sidebar/shared/trusted";
@@ -321,6 +326,7 @@ namespace FrontEnd.Tests.HomeUI
             var page = new System.Threading.ManualResetEventSlim();
             var ended = new System.Threading.ManualResetEventSlim();
             var log = new System.Collections.Concurrent.ConcurrentQueue<string>();
+            var output = new System.Collections.Concurrent.ConcurrentQueue<string>();
             var programs = new List<Process>();
             try
             {
@@ -339,6 +345,7 @@ namespace FrontEnd.Tests.HomeUI
                     if (l.Contains(pageLine)) page.Set();
                     if (l.Contains("> Terminated com.quavilor.tv.csfs")) ended.Set();
                 }, "entry_point=booting", "__TVCONTEXT_PREV_APP__=com.quavilor.tv.home.sidebar"));
+                programs[2].OutputDataReceived += (s, e) => { if (e.Data != null) output.Enqueue(e.Data); };
                 page.Wait(120000);
                 foreach (string line in keys.Append("exit"))
                 {
@@ -359,6 +366,7 @@ namespace FrontEnd.Tests.HomeUI
                 }
                 Directory.Delete(packages, true);
             }
+            tree = output.ToArray();
             return log.ToArray();
         }
 
@@ -439,8 +447,9 @@ namespace FrontEnd.Tests.HomeUI
                 Assert.EndsWith(".list *", tree.Split('\n').Single(l => l.EndsWith(" *")));
             }
             // Each tile moved onto runs its focus path once (076's bridge, the plug-in, the focused tile), each one left
-            // its unfocus path once.
-            string[] moves = log.Take(Array.FindLastIndex(log, l => l.StartsWith("FSRootLayout categoryRootLayout"))).ToArray();
+            // its unfocus path once: the log's lines before the exit's pause (the tree's lines are read beside them, so
+            // where the last tree falls among them is not kept).
+            string[] moves = log.TakeWhile(l => !l.Contains("NUIApp.OnPause - START")).ToArray();
             string[] tiles = { "tv@TV", "hdmi@HDMI1", "hdmi@HDMI2", "hdmi@HDMI3", "hdmi@HDMI4", "hdmi@HDMI3" };
             Assert.Equal(tiles.Select(t => "Layer: s/source, Tile: s/source.layer." + t), moves.Where(l => l.Contains("FSNListBridge.cs: Tile_FocusGained(") && l.Contains("> Layer: ")).Select(l => l.Split("> ")[1].Split('[')[0]));
             Assert.Equal(tiles.Select(t => "OnFocused SourcePreview - " + t.Split('@')[1]), moves.Where(l => l.Contains("VPHomeIconPreviewBase.cs: OnFocused(")).Select(l => l.Split("> ")[1]));
@@ -534,10 +543,10 @@ namespace FrontEnd.Tests.HomeUI
                 ]
                 """;
             // Down opens the connected devices' system page with the source tiles.
-            string[] log = RunHomes("{}", "", sources, (run, l) => { }, "VPTabMediaPage.cs: Alloc", l => { }, new[] { "wait 5000", "Down", "wait 1500", "tree" });
+            RunHomes("{}", "", sources, (run, l) => { }, "VPTabMediaPage.cs: Alloc", l => { }, new[] { "wait 5000", "Down", "wait 1500", "tree" }, out string[] tree);
 
-            // Each source tile's lines up to its title.
-            string[] tiles = string.Join("\n", log).Split("FSRootLayout systemRootLayout")[1].Split("ViewPluginWrapper");
+            // Each source tile's lines up to its title (the tree's lines alone: log lines also name ViewPluginWrapper).
+            string[] tiles = string.Join("\n", tree).Split("FSRootLayout systemRootLayout")[1].Split("ViewPluginWrapper");
             string Tile(string title) => tiles.Single(t => t.Contains("TextBox \"" + title + "\"")).Split("TextBox \"" + title + "\"")[0];
             Assert.DoesNotContain("icon_power_off.svg", Tile("TV"));
             Assert.DoesNotContain("icon_power_off.svg", Tile("Game Console"));
@@ -553,10 +562,11 @@ namespace FrontEnd.Tests.HomeUI
                 + Source(1, "Cable%20Box", 3, 1) + "," + Source(2, "Disc%20Spinner", 15, 1) + "," + Source(3, "Sound%20Bar", 52, 2) + "," + Source(4, "Stream%20Stick", 53, 1) + "]";
             // Down opens the system page, Right onto the TV's tile; then Right and Return on each HDMI tile.
             var sidebarLog = new System.Collections.Concurrent.ConcurrentQueue<string>();
-            string[] log = RunHomes("{}", "", sources, (run, l) => { }, "VPTabMediaPage.cs: Alloc", sidebarLog.Enqueue, new[] { "wait 5000", "Down", "wait 1500", "tree", "Right", "wait 1000" }
-                .Concat(Enumerable.Repeat(new[] { "Right", "wait 1000", "Return", "wait 1500" }, 4).SelectMany(k => k)).ToArray());
+            RunHomes("{}", "", sources, (run, l) => { }, "VPTabMediaPage.cs: Alloc", sidebarLog.Enqueue, new[] { "wait 5000", "Down", "wait 1500", "tree", "Right", "wait 1000" }
+                .Concat(Enumerable.Repeat(new[] { "Right", "wait 1000", "Return", "wait 1500" }, 4).SelectMany(k => k)).ToArray(), out string[] tree);
 
-            string[] tiles = string.Join("\n", log).Split("FSRootLayout systemRootLayout")[1].Split("ViewPluginWrapper");
+            // Each source tile's lines up to its title (the tree's lines alone: log lines also name ViewPluginWrapper).
+            string[] tiles = string.Join("\n", tree).Split("FSRootLayout systemRootLayout")[1].Split("ViewPluginWrapper");
             string Tile(string title) => tiles.Single(t => t.Contains("TextBox \"" + title + "\"")).Split("TextBox \"" + title + "\"")[0];
             Assert.Contains("ImageBox Image1 [icon_power_off.svg]", Tile("Sound Bar"));
             foreach (string title in new[] { "Cable Box", "Disc Spinner", "Stream Stick" })
@@ -656,11 +666,11 @@ namespace FrontEnd.Tests.HomeUI
             string[] first = RunHomes(run, "{}", "", GameConsoleSources, (r, l) => { }, "VPTabMediaPage.cs: Alloc", l => { }, new[] { "wait 5000", "Down", "wait 1500",
                 "Right", "wait 1000", "Right", "wait 800", "Down", "wait 1000", "Down", "wait 500", "Return", "wait 5000", "Left", "wait 1000", "Down", "wait 1500",
                 "Right", "wait 1000", "Right", "wait 800", "Down", "wait 1000", "Return", "wait 3000",
-                "Down", "wait 400", "Return", "wait 800", "Down", "wait 300", "Down", "wait 300", "Down", "wait 500", "Return", "wait 3000", "tree" });
+                "Down", "wait 400", "Return", "wait 800", "Down", "wait 300", "Down", "wait 300", "Down", "wait 500", "Return", "wait 3000", "tree" }, out _);
             string list = File.ReadAllText(Path.Combine(run, "sourcelist.json"));
             // Started again on the same run folder: the system page, then the tile's Edit popup.
             string[] again = RunHomes(run, "{}", "", GameConsoleSources, (r, l) => { }, "VPTabMediaPage.cs: Alloc", l => { }, new[] { "wait 5000", "Down", "wait 1500",
-                "Right", "wait 1000", "Right", "wait 800", "tree", "Down", "wait 1000", "Return", "wait 3000" });
+                "Right", "wait 1000", "Right", "wait 800", "tree", "Down", "wait 1000", "Return", "wait 3000" }, out _);
             Directory.Delete(run, true);
 
             // The media page's launcher tile (034's) and the sources row's tile (035's) carry the new name, at once and

@@ -30,10 +30,12 @@ namespace FrontEnd.Tests.NotificationApp
             return Path.Combine(root, "038_ComQuavilorTVNotificationApp", "bin", configuration, framework, AppId + ".dll");
         }
 
-        private static string[] Run(string[] input, params string[] args) => Run(null, input, args);
+        private static string[] Run(string[] input, params string[] args) => Run(null, input, out _, args);
 
-        /// <summary>Runs the program; <paramref name="prepare"/> gets its shared folder before it starts.</summary>
-        private static string[] Run(Action<string> prepare, string[] input, params string[] args)
+        /// <summary>Runs the program; <paramref name="prepare"/> gets its shared folder before it starts. Its log and tree
+        /// lines; <paramref name="tree"/> gets the tree lines alone (standard output) in their own order: the log lines
+        /// (standard error) are read beside them, so where a log line falls among them is not kept.</summary>
+        private static string[] Run(Action<string> prepare, string[] input, out string[] tree, params string[] args)
         {
             string share = Path.Combine(Path.GetTempPath(), "notification-app-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(share);
@@ -55,6 +57,7 @@ namespace FrontEnd.Tests.NotificationApp
                 start.ArgumentList.Add(arg);
             }
             var log = new ConcurrentQueue<string>();
+            var output = new ConcurrentQueue<string>();
             var terminated = new ManualResetEventSlim();
             try
             {
@@ -73,6 +76,7 @@ namespace FrontEnd.Tests.NotificationApp
                         }
                     };
                     program.OutputDataReceived += read;
+                    program.OutputDataReceived += (s, e) => { if (e.Data != null) output.Enqueue(e.Data); };
                     program.ErrorDataReceived += read;
                     program.BeginOutputReadLine();
                     program.BeginErrorReadLine();
@@ -97,6 +101,7 @@ namespace FrontEnd.Tests.NotificationApp
                     Directory.Delete(share + "-run", true);
                 }
             }
+            tree = output.ToArray();
             return log.ToArray();
         }
 
@@ -127,17 +132,23 @@ namespace FrontEnd.Tests.NotificationApp
         [Fact]
         public void TheCentersRowsKeepTheCheckBoxStateTheyWerePostedWithAsTheFocusMovesAndOkFlipsItFromThere()
         {
-            string[] lines = Run(new[] { "wait 300", "appcontrol view=banner title=Bin_day message=Wednesday checkbox=true", "wait 600",
+            string[] lines = Run(null, new[] { "wait 300", "appcontrol view=banner title=Bin_day message=Wednesday checkbox=true", "wait 600",
                 "appcontrol view=center", "wait 1200", "tree", "Down", "Down", "wait 300", "tree", "Up", "Up", "Return", "wait 300", "tree", "exit" },
-                "view=banner", "title=Oil_delivery", "message=Monday", "checkbox=true");
+                out string[] tree, "view=banner", "title=Oil_delivery", "message=Monday", "checkbox=true");
 
+            // The center's three trees, each from its NotificationCenterView line, in the tree lines' own order.
+            string[][] trees = string.Join("\n", tree).Split("NotificationCenterView").Skip(1).Select(t => t.Split('\n')).ToArray();
+            Assert.Equal(3, trees.Length);
             // Both rows' boxes stay checked with the focus on the top row (Bin_day) and on the next (Oil_delivery).
-            int ok = Array.FindIndex(lines, l => l.EndsWith("> check state False on 2 of " + AppId));
-            Assert.True(ok > 0);
-            Assert.Equal(4, lines.Take(ok).Count(l => l.Trim() == "CheckBox (checked)"));
-            Assert.DoesNotContain(lines.Take(ok), l => l.Trim() == "CheckBox (unchecked)");
-            int bin = Array.FindIndex(lines, ok, l => l.Trim() == "TextBox Title \"Bin_day\"");
-            Assert.Equal("CheckBox (unchecked)", lines.Skip(bin).First(l => l.Trim().StartsWith("CheckBox")).Trim());
+            foreach (string[] shown in trees[..2])
+            {
+                Assert.Equal(2, shown.Count(l => l.Trim() == "CheckBox (checked)"));
+                Assert.DoesNotContain(shown, l => l.Trim() == "CheckBox (unchecked)");
+            }
+            // OK flips the top row's box.
+            Assert.Contains(lines, l => l.EndsWith("> check state False on 2 of " + AppId));
+            int bin = Array.FindIndex(trees[2], l => l.Trim() == "TextBox Title \"Bin_day\"");
+            Assert.Equal("CheckBox (unchecked)", trees[2].Skip(bin).First(l => l.Trim().StartsWith("CheckBox")).Trim());
         }
 
         [Fact]
@@ -161,14 +172,17 @@ namespace FrontEnd.Tests.NotificationApp
         [Fact]
         public void TheDeleteAllPopupKeepsTheArrowsOnItsButtonsAndCancelKeepsTheRows()
         {
-            string[] lines = Run(new[] { "wait 300", "appcontrol testtest=send", "wait 300", "appcontrol view=center", "wait 1200", "Right", "Left",
-                "Return", "wait 300", "Up", "Up", "tree", "Down", "Down", "tree", "Return", "wait 600", "tree", "exit" });
+            string[] lines = Run(null, new[] { "wait 300", "appcontrol testtest=send", "wait 300", "appcontrol view=center", "wait 1200", "Right", "Left",
+                "Return", "wait 300", "Up", "Up", "tree", "Down", "Down", "tree", "Return", "wait 600", "tree", "exit" }, out string[] tree);
 
             string[] focused = lines.Where(l => l.EndsWith(" *")).Select(l => l.Trim()).ToArray();
             Assert.Equal(new[] { "ButtonBasicText PopupButton0 \"Delete\" *", "ButtonBasicText PopupButton1 \"Cancel\" *" }, focused[..2]);
             int closed = Array.FindIndex(lines, l => l.EndsWith("> Destroy InfomationPopup"));
             Assert.True(closed > 0);
-            Assert.Contains(lines.Skip(closed), l => l.Trim() == "TextBox Title \"Test notification 1\"");
+            // The center's tree after Cancel (its third, in the tree lines' own order) still shows the row.
+            string[] trees = string.Join("\n", tree).Split("NotificationCenterView");
+            Assert.Equal(4, trees.Length);
+            Assert.Contains(trees[3].Split('\n'), l => l.Trim() == "TextBox Title \"Test notification 1\"");
         }
 
         [Fact]
@@ -186,13 +200,16 @@ namespace FrontEnd.Tests.NotificationApp
                     "service_onoff_option, service_show_popup, service_popup_name); insert into service_info (service_id, service_name, " +
                     "service_onoff_option) values ('org.test.gate', 'Gate', 'True'), ('org.test.hose', 'Hose', 'True');", db).ExecuteNonQuery();
             }, new[] { "wait 300", "appcontrol testtest=send", "wait 300", "appcontrol view=center", "wait 1200", "appcontrol view=setting",
-                "wait 300", "Down", "Down", "Down", "tree", "Return", "wait 600", "tree", "exit" });
+                "wait 300", "Down", "Down", "Down", "tree", "Return", "wait 600", "tree", "exit" }, out string[] tree);
 
             Assert.Contains(lines, l => l.Trim() == "ButtonBasicText SettingService \"Hose: Checked\"");
             Assert.Contains(lines, l => l.Trim() == "ButtonBasicText SettingClose \"Close\" *");
             int closed = Array.FindIndex(lines, l => l.EndsWith("> Destroy SettingPopup"));
             Assert.True(closed > 0);
-            Assert.Contains(lines.Skip(closed), l => l.Trim() == "TextBox Title \"Test notification 1\"");
+            // The center's tree after Close (its second, in the tree lines' own order) still shows the row.
+            string[] trees = string.Join("\n", tree).Split("NotificationCenterView");
+            Assert.Equal(3, trees.Length);
+            Assert.Contains(trees[2].Split('\n'), l => l.Trim() == "TextBox Title \"Test notification 1\"");
         }
 
         [Fact]
@@ -270,14 +287,17 @@ namespace FrontEnd.Tests.NotificationApp
         [Fact]
         public void TheSettingPopupOpensOverTheCenterAtItsServiceAndBackGoesBackToTheCenter()
         {
-            string[] lines = Run(new[] { "wait 300", "appcontrol view=center", "wait 1200", "appcontrol view=setting focus_to=Weather",
-                "wait 300", "tree", "XF86Back", "wait 1200", "tree", "exit" });
+            string[] lines = Run(null, new[] { "wait 300", "appcontrol view=center", "wait 1200", "appcontrol view=setting focus_to=Weather",
+                "wait 300", "tree", "XF86Back", "wait 1200", "tree", "exit" }, out string[] tree);
 
             Assert.Contains(lines, l => l.Trim() == "ButtonBasicText SettingClose \"Close\" *");
             int closed = Array.FindIndex(lines, l => l.EndsWith("> Destroy SettingPopup"));
             Assert.True(closed > 0);
             Assert.DoesNotContain(lines.Take(closed), l => l.EndsWith("> Destroy NotiCenterHome"));
-            Assert.Contains(lines.Skip(closed), l => l.Trim() == "TextBox \"There are no notifications.\"");
+            // The center's tree after Back (its second, in the tree lines' own order) shows it again.
+            string[] trees = string.Join("\n", tree).Split("NotificationCenterView");
+            Assert.Equal(3, trees.Length);
+            Assert.Contains(trees[2].Split('\n'), l => l.Trim() == "TextBox \"There are no notifications.\"");
         }
 
         [Fact]
@@ -319,7 +339,7 @@ namespace FrontEnd.Tests.NotificationApp
         {
             string old = null;
             string[] lines = Run(share => File.WriteAllText(old = Path.Combine(share, "old.png"), "x"),
-                new[] { "wait 300", "appcontrol firstboot=1", "exit" });
+                new[] { "wait 300", "appcontrol firstboot=1", "exit" }, out _);
 
             Assert.Single(lines, l => l.EndsWith("> reset notification"));
             Assert.Contains(lines, l => l.EndsWith("> delete:" + old));
