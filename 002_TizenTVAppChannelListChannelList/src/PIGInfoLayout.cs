@@ -225,6 +225,10 @@ namespace Tizen.TV.App.ChannelList.ChannelList
             {
                 Logger.Debug("");
                 pigLayout.Hide();
+                // A frame reused from the container already holds the lock icon of an earlier SetLayout.
+                this._lockIcon = pigLayout._componentL_FlexH_848136D6.GetChildAt(0) as ImageBox;
+                if (this._lockIcon == null)
+                {
                     // Centred on both axes, since pivot point and parent origin are both Center
                     // and the offset is zero.
                     this._lockIcon = new ImageBox
@@ -237,6 +241,7 @@ namespace Tizen.TV.App.ChannelList.ChannelList
                     };
 
                     pigLayout._componentL_FlexH_848136D6.Add(this._lockIcon);
+                }
 
                 Logger.Debug("SetLayout success");
                 return true;
