@@ -373,6 +373,16 @@ namespace Tizen.TV.App.ChannelList.ChannelList
             Logger.Info($"chNum:{data.ChannelNumber}, chName:{data.ChannelName}, progName:{data.Title}");
             SetPIGVariant(variant, data.Title);
 
+            if (channelData != data)
+            {
+                if (channelData != null)
+                {
+                    channelData.PropertyChanged -= ChannelItemPropertyChanged;
+                }
+                channelData = data;
+                channelData.PropertyChanged += ChannelItemPropertyChanged;
+            }
+
             var mediaComponent = pigLayout.MediaComponent;
             // The shared video canvas is attached only when the media component has no main
             // content yet, so repeat calls for the same layout do not re-show it.
