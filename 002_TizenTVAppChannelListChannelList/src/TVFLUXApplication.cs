@@ -78,7 +78,7 @@ namespace Tizen.TV.App.ChannelList.ChannelList
             if (TVSUtil.ChangeExtSourceToTv() == true)
             {
                 Logger.Debug("Source changed to TV! Waiting for 2.5s");
-                Task.Delay(2500);
+                Task.Delay(2500).Wait();
             }
             else
             {
