@@ -167,7 +167,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                 Logger.Debug("no selected items");
                 return (ChannelType.Invalid, true); // set a default channel type as Invalid
             }
-            else if (checkedItems.Count > channelItems.Count)
+            else if (checkedItems.Count > channelItems.Count || checkedItems.Max >= channelItems.Count)
             {
                 // If the value of checkedItems is greater than the value of channelItems it needs to be handled because it crashes while accessing the channelItems values
                 Logger.Debug($"checkedItems.Count={checkedItems.Count}, channelItems = {channelItems.Count}");
