@@ -771,6 +771,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             // field itself and the clear would empty it. On an empty set, SortedSet.Min returns 0,
             // so the first channel gets selected and focused.
             int index = checkedItems.Min;
+            checkedItems = new SortedSet<int>(checkedItems);
             Logger.Debug($" index = {index}");
 
             this.checkedItems.Clear();
