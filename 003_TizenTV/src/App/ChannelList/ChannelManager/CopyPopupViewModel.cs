@@ -467,7 +467,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             List<ulong> expectedChToCopy = new List<ulong>();
             // CheckedItems indexes still refer to the same list entries, because only Major values
             // were changed in memory.
-            foreach (var ch in CLModel.CheckedItems)
+            foreach (var ch in CLModel.CheckedItems.OrderBy(c => c).Take(nNumberOfChannelsToEdit))
             {
                 expectedChToCopy.Add(CLModel.ChannelItems[ch].ServiceId);
             }
