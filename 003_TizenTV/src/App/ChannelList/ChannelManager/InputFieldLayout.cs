@@ -127,7 +127,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             inputField.InputPanelAreaInfoChanged += OnInputPanelAreaInfoChanged;
             inputField.TextChanged += OnInputFieldTextChanged;
 
-            inputField.Text = $" {0}/{maxInputTextLength}";
+            counterTextBox.Text = $" {0}/{maxInputTextLength}";
             inputField.MaximumInputtedTextLength = maxInputTextLength;
             // The same length limit is sent to the input panel as the one set on the field just
             // above, so the two stay in step.
