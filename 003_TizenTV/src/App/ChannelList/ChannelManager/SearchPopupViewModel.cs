@@ -152,9 +152,15 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             Logger.Debug($"popupLayout='{popupLayout}', listOption='{listOption}'");
             // Restore the TTS mode first. This holds even when the layout was already disposed.
             if (callersReadContentOption != null)
+            {
                 TTSLogic.readContentOption = callersReadContentOption.Value;
+                callersReadContentOption = null;
+            }
             if (callersReadContentSubOption != null)
+            {
                 TTSLogic.readContentSubOption = callersReadContentSubOption.Value;
+                callersReadContentSubOption = null;
+            }
 
             if (popupLayout != null)
             {
