@@ -28,8 +28,8 @@ namespace Tizen.TV.App.ChannelList.Common
                 item.UpdateOriginMajor();
             }
 
-            // StartMajor only ever decreases here, keeping the lowest major seen.
-            this.startMajor = Math.Min(item.Major, this.startMajor);
+            // StartMajor keeps the lowest major seen since the list was last empty.
+            this.startMajor = this.Count == 0 ? item.Major : Math.Min(item.Major, this.startMajor);
             this.ChangedServiceData.Add(item.ServiceData);
         }
 
