@@ -598,15 +598,17 @@ namespace Tizen.Tv.App.CoBA.Widget.Source
                         {
                             deviceList.SetFocusTo(curFocusedIndex);
                             UpdateTimer();
+                            return true;
                         }
-                        return true;
+                        break;
                     case "Down":
                         if (curFocusedIndex == dataList.Count - 1)
                         {
                             editSourcePopup.FocusedButtonIndex = 0;
                             UpdateTimer();
+                            return true;
                         }
-                        return true;
+                        break;
                     default:
                         break;
                 }
