@@ -90,6 +90,11 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 return;
             }
 
+            if (NeedToDelayUpdate())
+            {
+                return;
+            }
+
             UpdateChild();
         }
 
