@@ -122,6 +122,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             // Where on a sequence never returns null, so the ?. has no effect; FirstOrDefault on
             // KeyValuePair?? yields null only when nothing matches.
             var findData = audioFormatData.Where(p => p.Value == currentAudioFormat)
+                .Select(p => (KeyValuePair<int, AudioFormatMode>?)p)
                 ?.FirstOrDefault();
             if (findData == null)
             {
