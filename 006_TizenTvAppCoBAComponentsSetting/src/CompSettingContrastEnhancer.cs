@@ -131,7 +131,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         {
             ContrastEnhancerMode currentContrastEnhancerMode = CurrentContrastEnhancer();
             var data = contrastEnhancerData.Where(p => p.Value == currentContrastEnhancerMode).FirstOrDefault();
-            if (data.Value == ContrastEnhancerMode.INVALID)
+            if (!contrastEnhancerData.ContainsValue(currentContrastEnhancerMode))
             {
                 FSLogger.DebugC("Fail to find data");
                 return INVALID_INDEX;
