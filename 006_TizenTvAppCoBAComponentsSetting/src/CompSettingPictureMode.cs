@@ -229,7 +229,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
             FSConfigAdapter.GetInstance().UnregisterConfigIntChanged(FSConfigAdapter.IntKey.TVMODE_RETAIL_DEMO_MODE, this);
             Singleton<TVSSignalSubscriber>.GetInstance().Unsubscribe(SignalType.DTV_SIGNAL_DTV_VSC_EVT_VIDEO_DECODER_RESOLUTION_CHANGED, this);
-            Singleton<CompSettingEnableChecker>.GetInstance().RegisterEnableChanged(CompSettingEnableChecker.PICTURE_MODE_MENU_ID, this);
+            Singleton<CompSettingEnableChecker>.GetInstance().UnregisterEnableChanged(CompSettingEnableChecker.PICTURE_MODE_MENU_ID, this);
         }
 
         private void OnVconfCallBack(IntPtr node, IntPtr userData)
