@@ -583,6 +583,10 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         public void OnChange(string key, bool changedValue)
         {
             FSLogger.Debug($"key: {key}, changedValue: {(changedValue ? "T" : "F")}");
+            if (key != PictureSizeCommon.GetEnableKey())
+            {
+                return;
+            }
             SetEnableStatus(changedValue);
         }
 
