@@ -29,7 +29,7 @@ public sealed class LayerListCreatorEmerging : LayerListCreator
         lRetList.Add(CompSettingSubtitle.CLASS_ID);
 
         // Sound
-        lRetList.Add(CompSettingAudioLang.CLASS_ID);
+        AddAudioLanguage(lRetList);
 
         // Channel
         lRetList.Add(CompSettingCaption.CLASS_ID);
