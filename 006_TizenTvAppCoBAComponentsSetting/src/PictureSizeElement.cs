@@ -184,7 +184,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 			return CompSettingEnableChecker.PICTURE_SIZE_MENU_ID;
 		}
 
-		private static readonly string PHOTO_PLAYER = "org.tizen-photo-player-tv";
+		private static readonly string PHOTO_PLAYER = "org.tizen.photo-player-tv";
 		private static readonly string MYCONTENTS_PHOTO_PLAYER = "org.tizen.mycontent-photo-player-tv";
 	}
 }
