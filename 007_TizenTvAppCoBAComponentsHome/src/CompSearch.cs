@@ -21,6 +21,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 	{
 		public static readonly string CLASS_ID = "s/searchtab";
 		private static string kidsModeVconf = "db/cnmedia/kids_mode";
+		private bool kidsModeNotifying;
 
 		public CompSearch(Component parent, string instanceId) : base(parent, CLASS_ID, instanceId)
 		{
@@ -38,9 +39,10 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 			{
 				Visible = true;
 			}
-			// The callback is registered for the object's lifetime and removed in the finalizer,
+			// The callback is registered while the component runs and removed on exit,
 			// so it must stay a method of this instance.
 			Vconf.NotifyKeyChanged(kidsModeVconf, KidsModeChangedCallBack, IntPtr.Zero);
+			kidsModeNotifying = true;
 			m_control = new ComponentControl(this);
 		}
 
@@ -53,6 +55,11 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 		public override void OnExit()
 		{
 			FSLogger.DebugC("CompSearch OnExit");
+			if (kidsModeNotifying)
+			{
+				Vconf.IgnoreKeyChanged(kidsModeVconf, KidsModeChangedCallBack);
+				kidsModeNotifying = false;
+			}
 			base.OnExit();
 		}
 
@@ -60,6 +67,11 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 		{
 			base.Run(syncCount);
 			FSLogger.DebugC("Run Start");
+			if (!kidsModeNotifying)
+			{
+				Vconf.NotifyKeyChanged(kidsModeVconf, KidsModeChangedCallBack, IntPtr.Zero);
+				kidsModeNotifying = true;
+			}
 		}
 
 		public static Component Alloc(Component parent, string instanceId)
