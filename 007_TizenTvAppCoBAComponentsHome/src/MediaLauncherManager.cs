@@ -363,8 +363,9 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                             }
                             else
                             {
-                                // The insert does not set update, so it reaches SetAppList only if
-                                // another change in this event also sets update.
+                                // The insert sets update, so it reaches SetAppList even when
+                                // nothing else in this event changes the list.
+                                update = true;
                                 cacheLauncherList.Insert(indexOfItem, newComponent);
                             }
                         }
