@@ -95,6 +95,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             Singleton<TVServiceManager>.GetInstance().RegisterServiceListChangedHandler(this);
 
             delegateSourceListChangedEvent = OnSourceListChangedEvent;
+            SourceManager.GetInstance().RegisterEventHandler(delegateSourceListChangedEvent);
 
             Singleton<HybridcastEventSubscriber>.GetInstance().Subscribe(HybridcastEvent.ControllerVcstChanged, this);
             Singleton<HybridcastEventSubscriber>.GetInstance().Subscribe(HybridcastEvent.NetworkStatusChanged, this);
