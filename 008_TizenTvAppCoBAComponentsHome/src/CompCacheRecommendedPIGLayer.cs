@@ -170,6 +170,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         {
             PvrManager.GetInstance().SetRecordingExceptionCase();
             TVServiceManager.GetInstance().RegisterServiceListChangedHandler(this);
+            TVSSignalSubscriber.GetInstance().Subscribe(SignalType.SignalSystemTimeUpdated, this);
         }
 
         private void UnRegisterEvent()
