@@ -168,6 +168,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         protected override void UnregisterEvent()
         {
             base.UnregisterEvent();
+            Singleton<TVServiceManager>.GetInstance().UnregisterServiceListChangedHandler(this);
             SourceManager.GetInstance().UnregisterEventHandler(delegateSourceListChangedEvent);
             delegateSourceListChangedEvent = null;
 
