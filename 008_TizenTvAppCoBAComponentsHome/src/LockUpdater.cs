@@ -108,9 +108,10 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 {
                     FSLogger.DebugC("Lock Update thread is running");
                     retryFlag = true;
+                    return;
                 }
 
-                // A new thread is started even while one is running; the field then points to the
+                // Otherwise a new thread is started; the field then points to the
                 // newest thread.
                 lockUpdateThread = new Thread((o) =>
                 {
