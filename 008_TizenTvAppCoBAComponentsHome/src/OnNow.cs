@@ -87,7 +87,10 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             }
             else
             {
-                components.AddRange(onNowSections);
+                lock (onNowSections)
+                {
+                    components.AddRange(onNowSections);
+                }
             }
 
             foreach (var item in components)
@@ -199,7 +202,9 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         private void BindLayer(bool notify = false)
         {
             // onNowSections is cleared and refilled on the build thread while GetComponents may
-            // read it from another thread, and no lock guards that list.
+            // read it from another thread, so both hold the list's lock.
+            lock (onNowSections)
+            {
             onNowSections.Clear();
 
             if (!HomeCommon.IsEPGTVPlusGenreSupport)
@@ -239,6 +244,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 }
             }
 
+            }
             // The reason is captured before being reset, so the callback reports the trigger of
             // this pass even if a new update arrives before the queued callback runs.
             OnNowUpdateReason reason = updateReason;
