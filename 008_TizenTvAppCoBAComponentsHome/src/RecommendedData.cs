@@ -48,7 +48,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
 				/// display_until == display_from : running program
 				/// display_until < currrent : need to be updated
-				if (currentTime < utcFrom && currentTime < utcUntil)
+				if (currentTime < utcFrom && (currentTime < utcUntil || utcUntil == 0))
 				{
 					result = ExpireTime.ToBeNow;
 				}
@@ -276,7 +276,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
 				/// display_until == display_from : running program
 				/// display_until < currrent : need to be updated
-				if (currentTime < retval.utcFrom && currentTime < retval.utcUntil)
+				if (currentTime < retval.utcFrom && (currentTime < retval.utcUntil || retval.utcUntil == 0))
 				{
 					retval.status = ExpireTime.ToBeNow;
 				}
