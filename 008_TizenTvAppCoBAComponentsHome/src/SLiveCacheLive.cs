@@ -52,11 +52,12 @@ namespace Tizen.Tv.App.CoBA.Components.Home
 
         public SLiveChannelInfo Get(SourceType source, string key)
         {
-            // Cache is read again on each use and can be replaced by a sync between the check and
-            // the index read.
-            if (source == Cache.MSOSource && Cache.Entry.ContainsKey(key))
+            // Cache is read once into a local, so a sync that replaces it cannot split the check
+            // from the index read.
+            SLiveChannelCache cache = Cache;
+            if (source == cache.MSOSource && cache.Entry.ContainsKey(key))
             {
-                return Cache.Entry[key];
+                return cache.Entry[key];
             }
 
             FSLogger.DebugC("%s1.%s2 is NOT FOUND.", s1: FSLogger.GetEnumName(source), s2: key);
