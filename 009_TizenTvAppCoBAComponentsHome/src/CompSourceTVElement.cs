@@ -45,6 +45,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         /// </summary>
         public override bool Update(CurrentSourceState currentSourceState)
         {
+            tvType = CompSourceCommon.GetTVTypeFromComponent(parent);
             bool IsMovableState = CompSourceCommon.IsMovableState(parent.IsOriginalComponent(), parent);
 
             ResourceSource.SourceCommonData common = new ResourceSource.SourceCommonData();
