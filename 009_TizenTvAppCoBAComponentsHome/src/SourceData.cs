@@ -124,12 +124,13 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             if (compItems == null)
                 return false;
 
+            int index = 0;
             foreach (var cache in compItems)
             {
-                // When nothing matches, FirstOrDefault returns a default KeyValuePair whose Value
-                // is null. The check ignores order, so a reordered list with the same entries
-                // counts as the same.
-                if (newItemList.Where(item => item.Key == cache.Key && item.Value.Item1 == cache.Value.Item1 && item.Value.Item2 == cache.Value.Item2).FirstOrDefault().Value == null)
+                // Entries are compared position by position, so a reordered list with the same
+                // entries counts as different.
+                var newItem = newItemList.ElementAt(index++);
+                if (newItem.Key != cache.Key || newItem.Value.Item1 != cache.Value.Item1 || newItem.Value.Item2 != cache.Value.Item2)
                 {
                     FSLogger.DebugC(" [Can not find]  %s1 | %s2 | %s3", cache.Key, cache.Value.Item1, cache.Value.Item2 ? "T":"F");
                     return false;
