@@ -23,9 +23,12 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
             foreach (var method in objectType.GetMethods())
             {
-                // The methods are keyed by name only. An overloaded name makes Add throw a
-                // duplicate key exception, so the constructor fails for such types.
-                methods.Add(method.Name, method);
+                // The methods are keyed by name only. For an overloaded name the first
+                // overload found is kept.
+                if (!methods.ContainsKey(method.Name))
+                {
+                    methods.Add(method.Name, method);
+                }
             }
         }
 
