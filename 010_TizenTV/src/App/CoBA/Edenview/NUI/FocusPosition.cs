@@ -435,7 +435,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             if (string.IsNullOrEmpty(CategoryIdByPriority))
             {
                 Singleton<ViewPluginDataController>.GetInstance().UpdateRoot();
-                var entry_point = arg?.control.GetOrDefault("entry_point", default(string));
+                var entry_point = arg?.control?.GetOrDefault("entry_point", default(string));
                 // A setup-wizard launch with no entry point goes to the sidebar's default page.
                 if (arg?.CallerAppId == "org.tizen.wizard" && string.IsNullOrEmpty(entry_point))
                 {
