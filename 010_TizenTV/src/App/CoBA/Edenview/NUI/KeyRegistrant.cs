@@ -175,9 +175,8 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                         {
                             if(grabHomeKey)
                             {
-                                // The ungrab list also holds the configured hotel keys, so those
-                                // are released along with XF86Home.
-                                KeyGrabUtilVd.Instance.UnSetGrabKeyListAsync(window, supportKeys);
+                                // Only XF86Home is released; the configured hotel keys stay grabbed.
+                                KeyGrabUtilVd.Instance.UnSetGrabKeyListAsync(window, new List<KeyValuePair<string, GrabModes>>() { new KeyValuePair<string, GrabModes>("XF86Home", GrabModes.Exclusive) });
                                 FSLogger.Info("Done - ungrab XF86Home");
                                 grabHomeKey = false;
                             }
@@ -207,9 +206,8 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             {
                 UpdateSupportKeyList();
                 supportKeys.Add(new KeyValuePair<string, GrabModes>("XF86Exit", GrabModes.Exclusive));
-                // As on the grab side, the configured hotel keys are released together with
-                // XF86Exit.
-                KeyGrabUtilVd.Instance.UnSetGrabKeyListAsync(window, supportKeys);
+                // Only XF86Exit is released; the configured hotel keys stay grabbed.
+                KeyGrabUtilVd.Instance.UnSetGrabKeyListAsync(window, new List<KeyValuePair<string, GrabModes>>() { new KeyValuePair<string, GrabModes>("XF86Exit", GrabModes.Exclusive) });
                 registExitKey = false;
                 FSLogger.Info("Done - ungrab XF86Exit");
             }
