@@ -125,11 +125,13 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 		}
 
 		/// <summary>
-		/// Builds the layer, popup and custom content only where each is missing, so a second Show
-		/// before Hide reuses them; buttons are always reset.
+		/// Builds the layer, popup and custom content; a popup still open from an earlier Show is
+		/// destroyed first so nothing of it is reused; buttons are always reset.
 		/// </summary>
 		private void CreatePopup(MessageBox msgBox)
 		{
+			DestroyPopup();
+
 			if (layer == null)
 			{
 				layer = new Layer();
