@@ -1298,9 +1298,8 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 {
                     string currentFullyScreenAppId = Vconf.GetString(VconfCurFullscreenAppId);
                     // The splash counts as finished once this launcher's package is the current
-                    // fullscreen app. The comparison assumes the vconf string is not null; a null
-                    // value would throw here.
-                    if (currentFullyScreenAppId.Equals(Globals.PACKAGE_ID))    // com.quavilor.tv.csfs
+                    // fullscreen app. A null or empty vconf value counts as not finished.
+                    if (string.Equals(currentFullyScreenAppId, Globals.PACKAGE_ID))    // com.quavilor.tv.csfs
                     {
                         FSLogger.Info("Success ===> Splash Ani finished");
                         IsFinishSplashAni = true;
@@ -1334,7 +1333,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 if (!IsFinishSplashAni)
                 {
                     string currentFullyScreenAppId = Vconf.GetString(VconfCurFullscreenAppId);
-                    if (currentFullyScreenAppId.Equals(Globals.PACKAGE_ID))    // com.quavilor.tv.csfs
+                    if (string.Equals(currentFullyScreenAppId, Globals.PACKAGE_ID))    // com.quavilor.tv.csfs
                     {
                         FSLogger.Info("Success ===> Splash Ani finished");
                         IsFinishSplashAni = true;
