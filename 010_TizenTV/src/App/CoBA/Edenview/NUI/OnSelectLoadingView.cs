@@ -197,6 +197,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
         internal void Show(Tile loadingTile)
         {
+            hideAnimation.Stop();
             bool dimSupport = Config.system_info.GetCustomBoolean("com.quavilor/featureconf/eden.loading_bg_dim_support");
             // A missing tile or element counts as visible, so invisibleMode starts false unless
             // the element sets OnSelectLoadingVisible to false.
