@@ -249,7 +249,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 {
                     using (var writer = new Tizen.TV.Service.CoBA.Common.FSStreamWriter(path))
                     {
-                        writer.WriteLine(firstShowDate.ToString());
+                        writer.WriteLine(firstShowDate.ToString(CultureInfo.InvariantCulture));
                     }
                 }
                 catch (Exception e)
