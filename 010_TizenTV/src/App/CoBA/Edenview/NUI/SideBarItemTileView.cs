@@ -445,6 +445,10 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
                 SubTitleText = tileElement.Subtitle;
             }
+            else
+            {
+                SubTitleText = string.Empty;
+            }
 
             if (isParsed)
             {
