@@ -189,6 +189,10 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 // disposed sub views.
                 compositeTileView?.RemoveSubTileView(view as SystemTileView);
             }
+            else if (view == compositeTileView)
+            {
+                compositeTileView = null;
+            }
             view.UnbindData();
             view.DisposeItem();
             view = null;
