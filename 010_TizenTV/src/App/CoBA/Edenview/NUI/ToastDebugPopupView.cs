@@ -133,6 +133,12 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 timer.Dispose();
                 timer = null;
             }
+
+            // A later Instance call creates a fresh instance with its own timer.
+            if (instance == this)
+            {
+                instance = null;
+            }
         }
 
         /// <summary>
