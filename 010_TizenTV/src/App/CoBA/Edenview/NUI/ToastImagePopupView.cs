@@ -59,12 +59,17 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             FocusManager.Instance.SetCurrentFocusView(image);
             // Restarting on every Show means a second Show within 15 seconds gets a full new
             // interval.
+            if (null == timer)
+            {
+                timer = new Timer(15000);
+                timer.Tick += OnToastPopupTimerTick;
+            }
             timer.Start();
         }
 
         public void Hide()
         {
-            timer.Stop();
+            timer?.Stop();
             DestroyImagePopup();
         }
 
