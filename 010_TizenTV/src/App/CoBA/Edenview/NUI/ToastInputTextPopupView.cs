@@ -288,9 +288,10 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             }
             if (null == inputField)
             {
+                inputText = null;
                 CreateInputField();
                 // The field is rebuilt together with the popup, so its handlers are attached again
-                // on each Show and inputText keeps the previous session's value.
+                // on each Show and inputText starts empty for each session.
                 popup.AddToCustom(inputField);
                 popup.UpdateLayout();
             }
