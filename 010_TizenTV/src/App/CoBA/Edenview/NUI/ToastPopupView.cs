@@ -391,6 +391,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
             private string text;
             private FluxAnimation imageAnimation;
+            private ToastPopup.Position position;
 
             /// <summary>
             /// Background size in units. The width 71 is made up of the icon padding, icon, text
@@ -407,6 +408,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 this.text = text;
                 this.urlIcon = urlIcon;
                 this.urlBG = urlBG;
+                this.position = position;
 
                 // for fullscreen
                 if (position == ToastPopup.Position.IMAGE)
@@ -528,6 +530,10 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 if (string.Compare(imgBox.ResourceUrl, urlIcon, StringComparison.InvariantCulture) != 0)
                 {
                     imgBox.ResourceUrl = urlIcon;
+                    if (string.Compare(layoutBG.BackgroundImage, urlBG, StringComparison.InvariantCulture) != 0)
+                    {
+                        layoutBG.BackgroundImage = urlBG;
+                    }
                     return true;
                 }
                 else
@@ -543,7 +549,10 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
 
             public void UpdateSize()
             {
-                UnitPosition = GetUnitPosition();
+                if (position == ToastPopup.Position.BGIMAGE)
+                {
+                    UnitPosition = GetUnitPosition();
+                }
                 layoutBG.UpdateLayout();
             }
 
