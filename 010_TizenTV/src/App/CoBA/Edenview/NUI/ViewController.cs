@@ -1222,7 +1222,8 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 case "quick_setting":
                 case "multiview_key":
                     {
-                        return ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_SET_FOCUS_TO_PARTIALUI, new ViewEventArgs(true, focusTile));
+                        Tile partialTile = string.IsNullOrEmpty(focusTile) ? null : NewPageModel.GetInstance().GetTile(focusTile, GUIDef.PARTIAL_UI_LAUNCHER_ID);
+                        return ViewEventHandler.GetInstance().SendViewEvent(ViewEvent.EVENT_SET_FOCUS_TO_PARTIALUI, new ViewEventArgs(true, partialTile));
                     }
                 case "settings":
                     {
@@ -1619,7 +1620,9 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                         // returns to the page. It keeps the default focus choice of that request.
                         if (GUIDef.DUMMY_FOCUS && initFocusViewEvent == ViewEvent.EVENT_SET_FOCUS_TO_PAGE )
                         {
-                            bool default_focus = (bool)(initFocusViewEventArgs.param1 ?? false);
+                            bool default_focus = initFocusViewEventArgs.param1 is SetFocusToPageType
+                                ? (initFocusViewEventArgs.param2 is bool bootDefault && bootDefault)
+                                : (bool)(initFocusViewEventArgs.param1 ?? false);
                             FSLogger.DebugC("boot popup case default:%s1", default_focus ? "T" : "F");
                             DoFocusTransition(new PopupState(FocusType.Page, (DimType)args.param2, default_focus));
                         }
