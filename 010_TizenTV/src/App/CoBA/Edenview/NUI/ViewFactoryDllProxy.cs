@@ -37,9 +37,9 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
         public View CreateOrUpdateView(string json, View oldView)
         {
             object retObj = Call("CreateOrUpdateView", new object[]{ json, oldView });
-            // Throws NullReferenceException if the plugin returns null. A non-View result becomes
+            // A null result from the plugin is logged and returned as null. A non-View result becomes
             // null.
-            FSLogger.Error($"Type of returned object is {retObj.GetType().FullName}");
+            FSLogger.Error($"Type of returned object is {retObj?.GetType().FullName}");
             return retObj as View;
         }
         public Nullable<global::System.Drawing.Size> GetUnfocusedSize(string json)
