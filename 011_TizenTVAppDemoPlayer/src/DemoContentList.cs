@@ -248,7 +248,7 @@ namespace Tizen.TV.App.DemoPlayer
 			}
 
 			// Menu item 0 starts from the first entry; item n starts at index n-1.
-			if (DemoMenuIndex.GetCurMenuIndex() == 0)
+			if (DemoMenuIndex.GetCurMenuIndex() <= 0)
 				CurContentIndex = 0;
 			else
 				CurContentIndex = DemoMenuIndex.GetCurMenuIndex() - 1;
