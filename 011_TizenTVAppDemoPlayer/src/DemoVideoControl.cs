@@ -216,7 +216,7 @@ namespace Tizen.TV.App.DemoPlayer
         }
 
         /// <summary>
-        /// Sets the picture rotation from the window orientation. Portrait uses Rotate180; the two
+        /// Sets the picture rotation from the window orientation. Portrait uses Rotate270; the two
         /// inverse orientations leave the current rotation as it is.
         /// </summary>
         public void ResetVideoRotation()
@@ -229,7 +229,7 @@ namespace Tizen.TV.App.DemoPlayer
                     VideoPlayer.DisplaySettings.Rotation = Tizen.Multimedia.Rotation.Rotate0;
                     break;
                 case DemoCommon.ENDEMO_WINDOW_ORIENTATION.DEMO_WINDOW_PORTRAIT:
-                    VideoPlayer.DisplaySettings.Rotation = Tizen.Multimedia.Rotation.Rotate180;
+                    VideoPlayer.DisplaySettings.Rotation = Tizen.Multimedia.Rotation.Rotate270;
                     break;
                 case DemoCommon.ENDEMO_WINDOW_ORIENTATION.DEMO_WINDOW_LANDSCAPE_INVERSE:
 
