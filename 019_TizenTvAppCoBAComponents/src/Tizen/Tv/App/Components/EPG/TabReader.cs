@@ -24,7 +24,7 @@ namespace Tizen.Tv.App.Components.EPG
             }
         }
 
-        private string[] TabArray { get; set; }
+        private string[] TabArray { get; set; } = new string[0];
         public string CurrentTab { get; set; }
         public string PreviousTab { get; set; }
 
