@@ -337,7 +337,7 @@ namespace Tizen.TV.App.ChannelList.Common
             // FirstOrDefault yields null when no item has the id, and IndexOf(null) then gives -1.
             // SetFocusOnCategory treats -1 as "focus All".
             if (isCurrentCategoryFavorite)
-                currentCategoryItemIndex = favoriteItems.IndexOf(favoriteItems.Where(X => X.Category.id == currentCategory.id).FirstOrDefault());
+                currentCategoryItemIndex = favoriteItems.IndexOf(favoriteItems.Where(X => X.Category == currentCategory).FirstOrDefault());
             else
                 currentCategoryItemIndex = categoryItems.IndexOf(categoryItems.Where(X => X.Category.id == currentCategory.id).FirstOrDefault());
             Logger.Performance("[END] LoadAllCategories");
