@@ -84,6 +84,11 @@ namespace Tizen.TV.App.ChannelList.Common {
                 }
             }
 
+            // Entries are shared, so a previously selected one outside this result is cleared too.
+            foreach (ChannelItemData cached in channelItemCache.Values) {
+                cached.IsSelected = false;
+            }
+
             // Finally, now it's the time to mark currently selected channel in our result
             var cidSearch = new ChannelItemDataSearch(TVSUtil.GetCurrentServiceId());
             // At most one object is marked, which SignalPictureSizeChanged relies on.
