@@ -380,7 +380,7 @@ namespace Tizen.TV.App.ChannelList.Common
             int iconsToDisplay = 0;
             // Slots left unset keep the enum default and are hidden below; this relies on
             // Resources.None being that default value.
-            CLResourceUtility.Resources[] arrIcons = new CLResourceUtility.Resources[4];
+            CLResourceUtility.Resources[] arrIcons = new CLResourceUtility.Resources[6];
 
             if (itemData.IsFavorite)
             {
@@ -405,7 +405,7 @@ namespace Tizen.TV.App.ChannelList.Common
                 arrIcons[iconsToDisplay++] = CLResourceUtility.Resources.IconInsecureChannel;
             }
             // Recording and timeshifting exclude each other, as do added and removed, so at most
-            // four of the six flags can set a slot and four slots are enough.
+            // six slots can be set; only the first four are shown.
             switch (itemData.Recording)
             {
                 case RecordingMode.Recording:
