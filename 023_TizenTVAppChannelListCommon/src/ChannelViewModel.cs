@@ -685,9 +685,9 @@ public class ChannelViewModel
                 int item = 0;
                 channelListView.GetFocusedItemIndex(out group, out item);
                 Logger.Debug($"groupIndex={group}, itemIndex={item}");
-                // The index from GetFocusedItemIndex is used without a range check. With no
-                // focused item, this indexer can throw.
-                var itemData = channelItems[item];
+                // The index from GetFocusedItemIndex is range checked by the lookup. With no
+                // focused item, the lookup returns null.
+                var itemData = GetChannelListItemByIndex(item);
                 if(itemData == null)
                 {
                     Logger.Error("Invalid channelItemData");
