@@ -79,6 +79,8 @@ namespace Tizen.TV.App.ChannelList.Common
         {
             Logger.Debug("");
 
+            timeoutEvent = Event.NotDefined;
+
             // When a custom creator built the popup, it owns the views and frees them in its own
             // DisposePopup below; here only the handlers are detached so no callback reaches this
             // manager afterwards.
@@ -312,8 +314,8 @@ namespace Tizen.TV.App.ChannelList.Common
             // Calls Hide() in main thread because this event can be called in a worker thread.
             BeginInvokeOnMainThread(() =>
             {
-                // timeoutEvent is set only by the generic popup; the other popup types keep
-                // whatever value it already had.
+                // timeoutEvent is set only by the generic popup; it is reset whenever a popup is
+                // disposed.
                 if (timeoutEvent != Event.NotDefined)
                 {
                     Logger.Debug("Send timeout event");
