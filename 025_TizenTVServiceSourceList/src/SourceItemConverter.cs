@@ -43,8 +43,7 @@ namespace Tizen.TV.Service.SourceList
                 {
                     string propertyName = reader.GetString();
                     // Moves onto the value token. A value that is itself an object or array, under
-                    // an unknown key, is not skipped as a whole, so its inner tokens are read as
-                    // if they belonged to this object.
+                    // an unknown key, is skipped as a whole.
                     reader.Read();
                     switch(propertyName)
                     {
@@ -86,6 +85,9 @@ namespace Tizen.TV.Service.SourceList
                             break;
                         case "editState":
                             editState = reader.GetInt32();
+                            break;
+                        default:
+                            reader.TrySkip();
                             break;
                     }
                 }
