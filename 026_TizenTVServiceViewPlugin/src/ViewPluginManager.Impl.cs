@@ -160,16 +160,10 @@ namespace Tizen.TV.Service.ViewPlugin
                             {
                                 foreach (ApplicationInfo app in infos)
                                 {
-                                    // Each package is loaded in its own fiber. The cache
-                                    // comparison below runs right after these fibers are started,
-                                    // so a fiber that has not finished yet is missing from the
-                                    // version check.
-                                    Fiber fiber = FiberFactory.Create(async (f) =>
-                                    {
-                                        Tizen.TV.Service.CoBA.Common.FSLogger.InfoC("AppID = %s", app.PackageId);
-                                        LoadExtViewPluginDlls(app.PackageId);
-                                    });
-                                    fiber.Run();
+                                    // Each package is loaded before the cache comparison below
+                                    // runs, so every package is part of the version check.
+                                    Tizen.TV.Service.CoBA.Common.FSLogger.InfoC("AppID = %s", app.PackageId);
+                                    LoadExtViewPluginDlls(app.PackageId);
                                 }
                             }
                         }
@@ -351,7 +345,8 @@ namespace Tizen.TV.Service.ViewPlugin
                     FSParallelThread.Task(delegate (object o)
                     {
                         FSLogger.InfoC("%s installed", e.PackageId);
-                        using (ApplicationInfo appInfo = ApplicationManager.GetInstalledApplication(e.PackageId))
+                        IEnumerable<ApplicationInfo> pkgApps = PackageManager.GetPackage(e.PackageId)?.GetApplications();
+                        using (ApplicationInfo appInfo = pkgApps?.OrderByDescending(a => a.Metadata?.ContainsKey(EXTENSION_METADATA_KEY) == true).FirstOrDefault())
                         {
                             if (appInfo == null)
                             {
