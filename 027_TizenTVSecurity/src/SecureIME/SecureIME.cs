@@ -131,10 +131,16 @@ namespace Tizen.TV.Security.SecureIME
                 int encryptedKeyLen;
                 int encryptedDataLen;
 
-                // The return code is not checked before the copies. Each buffer is copied into
+                // The return code is checked before the copies. Each buffer is copied into
                 // managed memory and then released with CsapiSIMEfreemem, the native side's own
                 // free function.
                 ret = CsapiSIMEgetdata(out encryptedKey, out encryptedKeyLen, out encryptedData, out encryptedDataLen, out rawInputLen);
+                if (ret != 0)
+                {
+                    bufferOfEncryptedKey = new Byte[0];
+                    bufferOfEncryptedData = new Byte[0];
+                    return ret;
+                }
                 bufferOfEncryptedKey = new Byte[encryptedKeyLen];
 
                 IntPtr ptrEncryptedKey = new IntPtr(encryptedKey);
@@ -179,6 +185,11 @@ namespace Tizen.TV.Security.SecureIME
                                                 privKey, privKey.Length,
                                                 privDataLen, encryptedKey, encryptedKey.Length,
                                                 encryptedData, encryptedData.Length, out plainTxtptr, out plainTxtLen);
+                if (ret != 0)
+                {
+                    plainTxt = new Byte[0];
+                    return ret;
+                }
                 plainTxt = new Byte[plainTxtLen];
 
                 IntPtr ptrPlainTxt = new IntPtr(plainTxtptr);
