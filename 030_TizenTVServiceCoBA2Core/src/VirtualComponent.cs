@@ -64,8 +64,13 @@ namespace Tizen.TV.Service.CoBA2.Core
         }
 
         //destory child sequential
-        private static async void DestroyChild(Component comp)
+        private static async Task DestroyChild(Component comp)
         {
+            if (comp == null)
+            {
+                return;
+            }
+
             if (comp.m_control != null)
             {
                 foreach (Component child in comp.m_control.listComponent)
@@ -79,7 +84,7 @@ namespace Tizen.TV.Service.CoBA2.Core
                         await Task.Delay(500);
                         startTime = FSLogger.CurrentTime();
                     }
-                    DestroyChild(child);
+                    await DestroyChild(child);
                 }
             }
             comp.OnExit();
@@ -134,9 +139,9 @@ namespace Tizen.TV.Service.CoBA2.Core
                             child.IsVirtual = true;
                             child.Run(0);
                             comp.m_control.listComponent.Add(child);
-                            // Not awaited, so the outer loop can go on before this subtree is
+                            // Awaited, so the outer loop goes on only after this subtree is
                             // done.
-                            CreateChild(child);
+                            await CreateChild(child);
                         }
                     }
                 }
