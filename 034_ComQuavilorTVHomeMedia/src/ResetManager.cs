@@ -78,6 +78,7 @@ namespace Com.Quavilor.TV.Home.Media
                     catch (Exception e)
                     {
                         FSLogger.Error("Exception: {0}", e.Message);
+                        first_launch = true;
                     }
                 }
             }
@@ -86,7 +87,7 @@ namespace Com.Quavilor.TV.Home.Media
                 first_launch = true;
             }
 
-            // The flag file is rewritten only when it changed or did not exist, so the next start
+            // The flag file is rewritten only when it changed, did not exist or could not be read, so the next start
             // compares against the new counters.
             if (shouldReset || first_launch)
             {
