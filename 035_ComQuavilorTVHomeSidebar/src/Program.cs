@@ -345,6 +345,7 @@ namespace Com.Quavilor.TV.Home.Sidebar
             }
 
             bool bAddToHome = false;
+            bool bLaunchMedia = false;
             string appId = "";
             if (e.control != null)
             {
@@ -372,12 +373,13 @@ namespace Com.Quavilor.TV.Home.Sidebar
                         //if no appId is sent with addToHome bundle, just switch page only
                         bAddToHome = true;
                     } else if (kvp.Key == "tvkey" || kvp.Key == "tvkey_uuid" || kvp.Key == "tvkey_position" || kvp.Key == "livetv_enable") {
-                        // The whole request is copied and forwarded. This runs once for each
-                        // matching key, so a request carrying several tvkey keys forwards it
-                        // several times.
-                        LaunchUtil.LaunchMedia(new Dictionary<string, string>(e.control));
+                        // The whole request is copied and forwarded once after the loop, even
+                        // when it carries several tvkey keys.
+                        bLaunchMedia = true;
                     }
                 }
+                if (bLaunchMedia)
+                    LaunchUtil.LaunchMedia(new Dictionary<string, string>(e.control));
             }
             if (bAddToHome)
             {
