@@ -392,9 +392,9 @@ namespace Tizen.Tv.App.CoBA.ViewDB
 
             var curEntity = viewDBControl.GetEntity(handler, e.Entity.UID);
             // The stored list is '_'-joined child UIDs, for example "12_15_20" gives 12, 15 and
-            // 20. An empty string splits into one empty element, which int.Parse would reject.
+            // 20. Empty elements are dropped, so an empty string gives no UIDs.
             var curChild = curEntity?.childEntityList?.ToString();
-            var curChildArray = curChild?.Split('_');
+            var curChildArray = curChild?.Split(new[] { '_' }, StringSplitOptions.RemoveEmptyEntries);
             FSLogger.InfoC("ClearChild [UID:%d1] curChild(%d2): %s1", e.Entity.UID, s1: curChild);
             if (curChildArray == null || curChildArray.Length == 0)
                 return new DBBPIEventHandleResult(Common.DBBPIType.DB_NONE, e.Entity);
