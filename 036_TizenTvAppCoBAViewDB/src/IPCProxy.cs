@@ -440,7 +440,7 @@ namespace Tizen.Tv.App.CoBA.ViewDB
                 {
                     double sendTime = FSLogger.CurrentTime() - startTime;
                     // send가 10초 넘게 걸리면 ProxyProvieder가 정상적으로 실행되지 않은 것으로 여겼습니다. 
-                    if (sendTime >= 10 * 1000D * 1000D)
+                    if (sendTime >= 10 * 1000D * 1000D && retry > 1)
                     {
                         FSLogger.ErrorC($"Timeout : {retry}");
                         retry--;
