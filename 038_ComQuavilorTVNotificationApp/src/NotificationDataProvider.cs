@@ -344,6 +344,7 @@ namespace Com.Quavilor.TV.NotificationApp
             {
                 Tizen.Log.Error("NOTIFICATION_UI_APP", "Failed to get notification list.");
                 ListState = NotificationListLoadState.Failed;
+                return;
             }
 
             // A freshly fetched list may exceed the cap, so it is trimmed before the counter is
