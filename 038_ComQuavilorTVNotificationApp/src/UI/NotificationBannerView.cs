@@ -101,7 +101,7 @@ namespace Com.Quavilor.TV.NotificationApp.UI
 
                 // The icon is not set while a pair notification is still loading. Otherwise it is
                 // reloaded only when the path has changed.
-                if (notificationBannerGUI.icon.ResourceUrl != notification.IconPath && 
+                if (notificationBannerGUI.icon != null && notificationBannerGUI.icon.ResourceUrl != notification.IconPath && 
                     (!notification.IsPair || (notification.IsPair && !notification.GetPairInfo.IsLoading)))
                 {
                     notificationBannerGUI.icon.ResourceUrl = notification.IconPath;
@@ -181,6 +181,8 @@ namespace Com.Quavilor.TV.NotificationApp.UI
                 viewAllButton.UnparentAndDispose();
                 viewAllButtonLyt?.UnparentAndDispose();
                 viewAllAreaLayout?.UnparentAndDispose();
+                viewAllButtonLyt = null;
+                viewAllAreaLayout = null;
                 viewAllButton = null;
             }
         }
@@ -453,8 +455,10 @@ namespace Com.Quavilor.TV.NotificationApp.UI
             NotiLogger.Info("RecreatePair");
             notificationBannerGUI?.UnparentAndDispose();
             notificationBannerGUI = null;
-            // Button events are not wired up again here, unlike in ReCreateGUI.
+            // Button events are wired up again here, as in ReCreateGUI.
             notificationBannerGUI = new BannerGUI(notification);
+            notificationBannerGUI.btnContent.ButtonClick += OnBannerButtonClicked;
+            notificationBannerGUI.btnContent.ComponentFocused += OnBannerComponentFocused;
             NotiLogger.Info(string.Format("{0} {1}", notificationBannerGUI.UnitSizeWidth, notificationBannerGUI.UnitSizeHeight));
             contentLayout.Add(notificationBannerGUI);
             UpdateLayout();
@@ -567,6 +571,9 @@ namespace Com.Quavilor.TV.NotificationApp.UI
                 NotiLogger.Info("stop appear anim!");
                 appearAni.Clear();
                 appearAni.Stop();
+                appearAni.ProgressReached -= OnBannerViewAppeared;
+                appearAni.Dispose();
+                appearAni = null;
                 // The view-all button is dropped whenever a running appear animation is
                 // interrupted. Its layouts stay in place, and the next CreateOrUpdateViewAllButton
                 // call builds a new button inside them.
