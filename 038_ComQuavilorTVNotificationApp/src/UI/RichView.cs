@@ -68,7 +68,7 @@ namespace Com.Quavilor.TV.NotificationApp.UI
 
             // Leftover children from an earlier Create are cleared. This also drops RootLayout, so
             // the Create* helpers build a fresh one.
-            if (RootLayout.ChildCount != 0)
+            if (RootLayout != null && RootLayout.ChildCount != 0)
                 ClearAll();
 
             CreateRichContents(notification);
@@ -334,7 +334,7 @@ namespace Com.Quavilor.TV.NotificationApp.UI
 
             // Runs once after all children are added, so the layout is computed a single time for
             // the finished set.
-            RootLayout.UpdateLayout();
+            RootLayout?.UpdateLayout();
         }
 
         /// <summary>
