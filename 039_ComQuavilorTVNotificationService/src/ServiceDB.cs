@@ -382,7 +382,7 @@ namespace Com.Quavilor.TV.NotificationServiceApp
                 }
 
                 // The drop runs only after every row was read; if reading throws, the drop is
-                // skipped and the old table is left in place.
+                // done in the handler below instead.
                 using (SqliteCommand dbcmd = new SqliteCommand("drop table service_info", DbConnection))
                 {
                     dbcmd.ExecuteNonQuery();
@@ -394,6 +394,13 @@ namespace Com.Quavilor.TV.NotificationServiceApp
                 if (e is SqliteException || e is InvalidOperationException)
                 {
                     ComUtil.LOGE(e.Message);
+                    // A failed drop is passed on, so the open fails before the version is written
+                    // and the retry runs the migration again.
+                    using (SqliteCommand dbcmd = new SqliteCommand("drop table if exists service_info", DbConnection))
+                    {
+                        dbcmd.ExecuteNonQuery();
+                        ComUtil.LOGI("drop old service_info");
+                    }
                 }
                 else
                 {
@@ -401,8 +408,8 @@ namespace Com.Quavilor.TV.NotificationServiceApp
                 }
             }
 
-            // create if not exists leaves a surviving table untouched, so the reinserts below go
-            // into it.
+            // The old table has been dropped by this point, so create builds the current layout
+            // for the reinserts below.
             CreateTable();
 
             // On a read failure the backup holds only the rows read before the error, and only
