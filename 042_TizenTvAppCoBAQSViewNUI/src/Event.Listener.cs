@@ -31,7 +31,7 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
             {
                 // Removes every entry for this listener, duplicates included, together with
                 // entries whose target has been collected.
-                _listEvent.RemoveAll(item => item.Get() == listener || item.Get() == null);
+                _listEvent.RemoveAll(item => !item.TryGetTarget(out OnBPIListener target) || target == listener);
             }
         }
         public void TTSChange(bool bEnable)
