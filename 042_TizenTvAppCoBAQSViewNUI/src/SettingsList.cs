@@ -931,12 +931,12 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
                     {
                         CommLogger.Error($"Item Click: {focusedGroupIndex}, {focusedItemIndex}, {tileButton.ItemData.entity.ID}");
                         OnItemClick(tileButton, focusedItemIndex);
-                        // Except on HTV, opening a tile from Return puts the list in edit mode, so
-                        // the click path that follows sees listEditMode and does not open the tile
+                        // Except on HTV, opening a tile from Return marks the click as handled, so
+                        // the click path that follows sees IsSubmitEdit and does not open the tile
                         // a second time.
                         if (!TVProductCheck.IsHTV())
                         {
-                            listEditMode = true;
+                            IsSubmitEdit = true;
                         }
                     }
 
