@@ -386,6 +386,7 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
             {
                 if (tile as TileButton is TileButton tileButton)
                 {
+                    tileButtonList?.Remove(tileButton);
                     tileButton.DestroyViews();
                 }
                 tile.Dispose();
