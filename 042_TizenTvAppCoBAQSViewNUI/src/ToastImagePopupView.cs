@@ -235,7 +235,9 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
                 PopupStartAnimation();
             }
             PopupEndAnimation(false);
-            PopupExitAnimation();
+            // The exit fade starts when the hold ends; an earlier one still running is stopped.
+            exitViewAnim?.Stop();
+            endViewAnim.Finished += EndViewAnim_Finished;
             LongPressView.ScreenBlocking(ResourceDef.screen_blocking_timer);
         }
 
@@ -280,7 +282,7 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
             else
             {
                 endViewAnim.Opacity(toast_image_bg, toast_image_bg.Opacity, 1, new AlphaFunction(AlphaFunction.BuiltinFunctions.Linear));
-                endViewAnim.Duration = TOAST_SHOW_DURATION_TIMER;
+                endViewAnim.Duration = TOAST_SHOW_DURATION_TIMER * 1000;
             }
 
             endViewAnim.Play();
@@ -301,6 +303,14 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
         private void ExitViewAnim_Finished(object sender, EventArgs e)
         {
             RootView.Hide();
+        }
+
+        private void EndViewAnim_Finished(object sender, EventArgs e)
+        {
+            if (sender == endViewAnim)
+            {
+                PopupExitAnimation();
+            }
         }
 
         /// <summary>
