@@ -16,7 +16,7 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
         /// </summary>
         private const int START_POPUP_TIMER = 200;
         /// <summary>
-        /// Used as an Animation Duration, so this value is taken as milliseconds.
+        /// Hold time in seconds; converted to milliseconds for the Animation Duration.
         /// </summary>
         private const int TOAST_SHOW_DURATION_TIMER = 4;
         private const int TOAST_HIDE_DURATION_TIMER = 3;
@@ -244,10 +244,19 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
                 PopupStartAnimation();
             }
 
+            if (endViewAnim != null)
+            {
+                endViewAnim.Finished -= EndViewAnim_Finished;
+            }
+            if (exitViewAnim != null)
+            {
+                exitViewAnim.Finished -= ExitViewAnim_Finished;
+                exitViewAnim.Stop();
+            }
             PopupEndAnimation(false);
-            // The exit fade starts right away and stops any earlier one, so each new toast
-            // restarts the 200 ms fade-out.
-            PopupExitAnimation();
+            // The exit fade starts when the hold animation ends, and any earlier one is stopped,
+            // so each new toast restarts the hold before the 200 ms fade-out.
+            endViewAnim.Finished += EndViewAnim_Finished;
             LongPressView.ScreenBlocking(ResourceDef.screen_blocking_timer);
         }
 
@@ -290,7 +299,7 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
             else
             {
                 endViewAnim.Opacity(toast_popup_bg, toast_popup_bg.Opacity, 1, new AlphaFunction(AlphaFunction.BuiltinFunctions.Linear));
-                endViewAnim.Duration = TOAST_SHOW_DURATION_TIMER;
+                endViewAnim.Duration = TOAST_SHOW_DURATION_TIMER * 1000;
             }
 
             endViewAnim.Play();
@@ -313,6 +322,11 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
         private void ExitViewAnim_Finished(object sender, EventArgs e)
         {
             RootView.Hide();
+        }
+
+        private void EndViewAnim_Finished(object sender, EventArgs e)
+        {
+            PopupExitAnimation();
         }
 
         /// <summary>Whether the toast is shown.</summary>
