@@ -21,32 +21,37 @@ public static class Interop
         [DllImport(Libraries.dloglib, EntryPoint = "dlog_print")]
         static extern int dlog_print(int prio, string tag, string fmt,  string[] args);
         /// <summary>
-        /// The message is passed as the format string, so any '%' in the text is read as a format
-        /// directive.
+        /// The message is passed as the format string, so any '%' in the text is doubled to be
+        /// printed as a literal character.
         /// </summary>
         public static void Debug(string debuglog)
         {
-            dlog_print((int)LogLevel.Debug, tag, debuglog, null);
+            dlog_print((int)LogLevel.Debug, tag, EscapeFormat(debuglog), null);
+        }
+
+        private static string EscapeFormat(string text)
+        {
+            return text?.Replace("%", "%%");
         }
 
         public static void Info(string debuglog)
         {
-            dlog_print((int)LogLevel.Info, tag, debuglog, null);
+            dlog_print((int)LogLevel.Info, tag, EscapeFormat(debuglog), null);
         }
 
         public static void Warning(string debuglog)
         {
-            dlog_print((int)LogLevel.Warning, tag, debuglog, null);
+            dlog_print((int)LogLevel.Warning, tag, EscapeFormat(debuglog), null);
         }
 
         public static void Error(string debuglog)
         {
-            dlog_print((int)LogLevel.Error, tag, debuglog, null);
+            dlog_print((int)LogLevel.Error, tag, EscapeFormat(debuglog), null);
         }
 
         public static void Fatal(string debuglog)
         {
-            dlog_print((int)LogLevel.Fatal, tag, debuglog, null);
+            dlog_print((int)LogLevel.Fatal, tag, EscapeFormat(debuglog), null);
         }
     }
 
