@@ -77,9 +77,9 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
         {
             /* check ipc cache */
             bool val = false;
-            // The cache holds only a bool, so a hit yields 0 or 1, never the real count; 3
-            // watchers would come back as 1.
-            if (IPCCacheUtil.Instance().GetData(tvsHandle, EIPCCacheRequestId.IPCCACHE_REFERENCE_COUNT, ref val) == true)
+            // The cache holds only a bool, so only a false entry (no watchers) is answered from
+            // it; a true entry goes to the service for the real count.
+            if (IPCCacheUtil.Instance().GetData(tvsHandle, EIPCCacheRequestId.IPCCACHE_REFERENCE_COUNT, ref val) == true && val == false)
             {
                 value = val ? 1 : 0;
                 Logger.Info("IPCCacheUtil returned: value=" + value);
@@ -96,7 +96,7 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
             _AddInterfaceProfiling(helper);
             int _value = 0;
             helper.PushOut(new ValueWrapper(&_value, _value.GetType()));
-            // The IPC path runs only on a cache miss and reports the full count from the service.
+            // The IPC path runs on a cache miss or a true entry and reports the full count from the service.
             if (helper.Run(tvsConnection, interfaceName, nameof(FunctionCode.GetReferenceCount), (int)FunctionCode.GetReferenceCount, false) == false)
             {
                 Logger.Error("Fail: Run() rtn=" + rtn);
