@@ -46,10 +46,10 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
             Logger.Debug($"ret={rtn}");
 
             // The buffer is decoded as big-endian UTF-16, so 1024 bytes give at most 512
-            // characters. The returned size is then used as a character count, so a value over 512
-            // makes Substring throw.
+            // characters. The returned size is capped at those characters and is used only on
+            // success; NUL padding is cut off.
             string tempData = Encoding.BigEndianUnicode.GetString(pData);
-            serviceName = tempData.Substring(0, (int)bufSize);
+            serviceName = tempData.Substring(0, rtn ? (int)Math.Min(bufSize, (uint)tempData.Length) : 0).TrimEnd('\0');
             Logger.Debug("serviceName=" + serviceName);
             return rtn;
         }
@@ -75,7 +75,7 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
                 Logger.Info($"ret={shit}");
 
                 string tempData = Encoding.BigEndianUnicode.GetString(pData);
-                serviceName = tempData.Substring(0, (int)bufSize);
+                serviceName = tempData.Substring(0, shit ? (int)Math.Min(bufSize, (uint)tempData.Length) : 0).TrimEnd('\0');
                 Logger.Debug("serviceName=" + serviceName);
             }
 
