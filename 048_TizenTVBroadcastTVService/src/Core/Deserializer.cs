@@ -53,11 +53,11 @@ namespace Tizen.TV.Broadcast.TVService.Core
             }
             if (disposing)
             {
-            }
-            if (stream != null)
-            {
-                stream.Dispose();
-                stream = null;
+                if (stream != null)
+                {
+                    stream.Dispose();
+                    stream = null;
+                }
             }
             disposed = true;
         }
@@ -477,11 +477,13 @@ namespace Tizen.TV.Broadcast.TVService.Core
                 bool validTag = true;
                 short header = 0;
                 short tag = 0;
+                long headerPos = 0;
 
                 foreach (FieldInfo fieldInfo in finfo)
                 {
                     if (validTag)
                     {
+                        headerPos = stream.Position;
                         header = DeserializeHeader();
                         tag = GetTagFromHeader(header);
                     }
@@ -529,6 +531,10 @@ namespace Tizen.TV.Broadcast.TVService.Core
                             DeserializeRunner(fieldObj);
                         }
                     }
+                }
+                if (!validTag)
+                {
+                    stream.Position = headerPos;
                 }
             }
         }
