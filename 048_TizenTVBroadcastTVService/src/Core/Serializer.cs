@@ -42,9 +42,9 @@ namespace Tizen.TV.Broadcast.TVService.Core
                 //Dispose Managed Resources.
             }
 
-            // The stream is disposed even when called from the finalizer. Every Serializer that
+            // The stream is disposed only on an explicit Dispose, not from the finalizer. Every Serializer that
             // shares this stream loses it at the same time.
-            if (stream != null)
+            if (disposing == true && stream != null)
             {
                 stream.Dispose();
                 stream = null;
@@ -191,7 +191,7 @@ namespace Tizen.TV.Broadcast.TVService.Core
             }
             else
             {
-                header[0] = (byte)((((short)nodeType & 0x3f) << 2) | (((tagAttr.Tag & 0x300) >> 4)));
+                header[0] = (byte)((((short)nodeType & 0x3f) << 2) | (((tagAttr.Tag & 0x300) >> 8)));
                 header[1] = (byte)tagAttr.Tag;
             }
 
