@@ -111,7 +111,7 @@ namespace Tizen.TV.Broadcast.TVService
         {
             lock (locker)
             {
-                // The delegate is held in a static map because native code keeps only a function
+                // The delegate is held in this connection's map because native code keeps only a function
                 // pointer. Without a managed reference the collector could reclaim the delegate
                 // while native code can still call it.
                 registeredCallbacks[type] = functionCB;
@@ -134,9 +134,9 @@ namespace Tizen.TV.Broadcast.TVService
 
         private static readonly object locker = new object();
         /// <summary>
-        /// The map is keyed only by message type and shared by every instance, so registering a
-        /// type on one connection replaces the entry another connection stored for that type.
+        /// The map is keyed by message type and owned by each connection, so registering a
+        /// type on one connection leaves the entries of other connections in place.
         /// </summary>
-        private static Dictionary<EIPCMessageType, IPCCallbackFunction> registeredCallbacks = new Dictionary<EIPCMessageType, IPCCallbackFunction>();
+        private Dictionary<EIPCMessageType, IPCCallbackFunction> registeredCallbacks = new Dictionary<EIPCMessageType, IPCCallbackFunction>();
     }
 }
