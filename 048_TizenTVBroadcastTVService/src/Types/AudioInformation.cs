@@ -495,10 +495,19 @@ namespace Tizen.TV.Broadcast.TVService.Types
         /// <summary>Method to get HashCode</summary>
         public override int GetHashCode()
         {
-            // Uses the reference-based hash, while Equals compares values. Two equal instances can
-            // therefore hash differently, which matters when they are used as dictionary or set
-            // keys.
-            return base.GetHashCode();
+            // Combines a subset of the fields that operator == compares, so equal instances hash
+            // alike when used as dictionary or set keys.
+            unchecked
+            {
+                int hash = 17;
+                hash = hash * 31 + _pid.GetHashCode();
+                hash = hash * 31 + _componentTag.GetHashCode();
+                hash = hash * 31 + audioName.GetHashCode();
+                hash = hash * 31 + apdPresentationName.GetHashCode();
+                hash = hash * 31 + _ac4PreselectionId.GetHashCode();
+                hash = hash * 31 + _editorialClass.GetHashCode();
+                return hash;
+            }
         }
 
 
