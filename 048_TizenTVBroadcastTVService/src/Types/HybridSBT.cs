@@ -124,11 +124,15 @@ namespace Tizen.TV.Broadcast.TVService.Types
         }
 
         /// <summary>
-        /// Equality compares all ten fields by value, not by reference. A null operand throws
-        /// because its fields are read directly.
+        /// Equality compares all ten fields by value, not by reference. Two null operands are
+        /// equal; a single null operand is not.
         /// </summary>
         public static bool operator == (HybridSBT lhs, HybridSBT rhs)
         {
+            if (ReferenceEquals(lhs, rhs))
+                return true;
+            if (ReferenceEquals(lhs, null) || ReferenceEquals(rhs, null))
+                return false;
             return (lhs.sbtType == rhs.sbtType &&
                 lhs.pid == rhs.pid &&
                 lhs.compPageId == rhs.compPageId &&
@@ -163,11 +167,25 @@ namespace Tizen.TV.Broadcast.TVService.Types
         }
 
         /// <summary>
-        /// The hash comes from object identity, not from the fields that == compares.
+        /// The hash comes from the same fields that == compares.
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                int hash = 17;
+                hash = hash * 31 + sbtType.GetHashCode();
+                hash = hash * 31 + pid.GetHashCode();
+                hash = hash * 31 + compPageId.GetHashCode();
+                hash = hash * 31 + ancPageId.GetHashCode();
+                hash = hash * 31 + magazine.GetHashCode();
+                hash = hash * 31 + page.GetHashCode();
+                hash = hash * 31 + componentTag.GetHashCode();
+                hash = hash * 31 + sbtMode.GetHashCode();
+                hash = hash * 31 + language.GetHashCode();
+                hash = hash * 31 + TTMLProfile.GetHashCode();
+                return hash;
+            }
         }
     }
 }
