@@ -682,6 +682,8 @@ namespace Tizen.TV.Broadcast.TVService.Types
                             break;
                         default:
                             Logger.Error(string.Format("#######ERROR deserializer Ignore tag={0}#########", tag));
+                            // The payload is read and discarded so the following headers stay in step.
+                            deserializer.DeserializeStringUTF8(vallen);
                             // Unknown variable tags are stored as null, so Get returns null for
                             // them instead of throwing.
                             val = null;
