@@ -80,11 +80,13 @@ namespace Tizen.TV.Broadcast.TVService.Types
 	    }
 
     	/// <summary>
-    	/// Compares all six fields by value. A null operand throws because its fields are read
-    	/// directly.
+    	/// Compares all six fields by value. Two null operands compare equal; a single null
+    	/// operand compares unequal.
     	/// </summary>
     	public static bool operator == (TTX lhs, TTX rhs)
     	{
+    	    if (ReferenceEquals(lhs, null) || ReferenceEquals(rhs, null))
+    	        return ReferenceEquals(lhs, rhs);
     	    return (lhs.language == rhs.language &&
 	            lhs.type == rhs.type &&
 	            lhs.pid == rhs.pid &&
@@ -114,7 +116,17 @@ namespace Tizen.TV.Broadcast.TVService.Types
 
 		public override int GetHashCode()
 		{
-		    return base.GetHashCode();
+		    unchecked
+		    {
+		        int hash = 17;
+		        hash = hash * 31 + _language.GetHashCode();
+		        hash = hash * 31 + _type.GetHashCode();
+		        hash = hash * 31 + _pid.GetHashCode();
+		        hash = hash * 31 + _magazine.GetHashCode();
+		        hash = hash * 31 + _page.GetHashCode();
+		        hash = hash * 31 + _componentTag.GetHashCode();
+		        return hash;
+		    }
 		}
 	}
 }
