@@ -158,7 +158,7 @@ namespace Tizen.TV.Broadcast.TVService.Types
         /// <feature>http://tizen.org/feature/tv.tuner</feature>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return unchecked(this.antennaMode.GetHashCode() * 31 + this.serviceMode.GetHashCode());
         }
     }
 }
