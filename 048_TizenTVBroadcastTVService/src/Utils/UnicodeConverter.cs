@@ -91,7 +91,7 @@ namespace Tizen.TV.Broadcast.TVService.Utils
                                     {"ig_NG.utf8", LanguageCode.IGB},
                                     {"ha_NG.utf8", LanguageCode.HAU},
                                     {"xh_ZA.utf8", LanguageCode.XHO},
-                                    {"mn-MN.utf8", LanguageCode.MON},
+                                    {"mn_MN.utf8", LanguageCode.MON},
                                     {"ja_JP.utf8", LanguageCode.JPN},
                                     {"ak_GH.utf8", LanguageCode.DAG},
                                     {"ee_GH.utf8", LanguageCode.DAG},
