@@ -626,13 +626,14 @@ namespace Tizen.TV.ContextAware
 
             // The service delegate is stored in the list. This keeps it referenced, and lets
             // Unsubscribe pass the exact same delegate back to the bridge.
-            Interop.BridgeAPI.SubscribeCallback serviceCallback = new Interop.BridgeAPI.SubscribeCallback(OnSubscribeCallback);
+            Interop.BridgeAPI.SubscribeCallback serviceCallback = new Interop.BridgeAPI.SubscribeCallback(
+                (String Subject, String EventData, IntPtr UserData) => objCallback(Subject, EventData, UserData));
             // The entry is added before the bridge is asked and stays even when the bridge returns
             // false. A repeat call with the same triple is then reported as a duplicate.
             m_CallbackList.Add(new ContextAwareCallbackArgs(objCallback, serviceCallback, subjectId, pData));
             Log.Info(LOG_TAG, "Success to subscribe" + subjectId);
             // Unlike requests, pData goes straight to the bridge here and comes back as UserData
-            // in OnSubscribeCallback.
+            // in the service callback, which calls only this subscriber's callback.
             return Interop.BridgeAPI.CS_ContextAware_Subscribe(subjectId, serviceCallback, pData);
         }
 
