@@ -129,9 +129,10 @@ namespace Tizen.TV.DownloadableApplications
             // with DownLoadableAppException while AllowUse is false, before any native call is
             // made.
             AllowUse = PrivilegeUtil.IsAllowedStatic("http://developer.quavilor.com/privilege/was.platform");
-            // Every instance adds the same static handler to the shared Bridge event and never
-            // removes it, so with N instances each status change reaches LaunchStatusChanged N
-            // times.
+            // Every instance adds the same static handler to the shared Bridge event, removing it
+            // first, so each status change reaches LaunchStatusChanged once however many
+            // instances exist.
+            Bridge.LaunchStatusChanged -= LaunchEventNotify;
             Bridge.LaunchStatusChanged += LaunchEventNotify;
         }
 
