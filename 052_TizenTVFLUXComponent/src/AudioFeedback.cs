@@ -34,6 +34,7 @@ namespace Tizen.TV.FLUX.Component
             }
             // The thread starts even when initialization failed, so plays are still attempted.
             Thread thread = new Thread(AudioFeedbackPlayThreadMain);
+            thread.IsBackground = true;
             thread.Start();
         }
 
