@@ -1709,7 +1709,7 @@ namespace Tizen.TV.FLUX.Component
             ValueChangedArgs eventArgs = new ValueChangedArgs
             {
                 CurrentValue = e.CurrentValue,
-                IsTouchEvent = true,
+                IsTouchEvent = e.IsTouchEvent,
                 IsWheelEvent = isWheelEvent,
                 DragAndDropMode = e.DragAndDropMode,
             };
