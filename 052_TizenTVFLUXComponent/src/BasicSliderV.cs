@@ -1066,7 +1066,7 @@ namespace Tizen.TV.FLUX.Component
             ValueChangedArgs args = new ValueChangedArgs()
             {
                 CurrentValue = e.CurrentValue,
-                IsTouchEvent = true,
+                IsTouchEvent = e.IsTouchEvent,
                 IsWheelEvent = isWheelEvent,
                 DragAndDropMode = e.DragAndDropMode
             };
