@@ -109,7 +109,7 @@ namespace Tizen.TV.FLUX.Component
             NumberImage.ClearBackground();
             // The asterisk starts hidden, so a box shows no mask until a digit is entered.
             NumberImage.Hide();
-            AddToElementTree(boxTreeDepth, UIPlateIcon, "InputNumber" + $"{index}");
+            AddToElementTree(PinBoxImageName, NumberImage, "InputNumber" + $"{index}");
         } // End of CreatePinBox
     } // End of CPin1Line
 } // Tizen.TV.FLUX.Component
