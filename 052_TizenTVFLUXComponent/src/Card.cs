@@ -59,6 +59,10 @@ namespace Tizen.TV.FLUX.Component
         public static readonly BindableProperty CardContentProperty = BindableProperty.Create(nameof(CardContent), typeof(ComponentBase), typeof(Card), null, propertyChanged: (bindable, oldValue, newValue) =>
         {
             Card owner = (Card)bindable;
+            if (oldValue is ComponentBase oldContent && owner.GetElement("RootLayout") is Layout oldLayout && oldContent.GetParent() == oldLayout)
+            {
+                oldLayout.Remove(oldContent);
+            }
             owner.privateCardContent = (ComponentBase)newValue;
         });
 
@@ -123,7 +127,7 @@ namespace Tizen.TV.FLUX.Component
             {
                 // Content is added only if the preset defines a "RootLayout" element; otherwise it
                 // is dropped without error.
-                if (GetElement("RootLayout") is Layout layout)
+                if (value != null && GetElement("RootLayout") is Layout layout)
                 {
                     // Propagation is only ever switched on here, never back off.
                     if (value.EnablePropagateState)
@@ -523,7 +527,11 @@ namespace Tizen.TV.FLUX.Component
             // from a focused one.
             if (isUIPlateSharing == true && sharedUIPlateAdded == true && sharedUIPlate != null)
             {
-                sharedUIPlate.Unparent();
+                View parentView = sharedUIPlate.GetParent() as View;
+                if (parentView != null && rootLayout != null && parentView.ID == rootLayout.ID)
+                {
+                    sharedUIPlate.Unparent();
+                }
                 sharedUIPlateAdded = false;
             }
         }
