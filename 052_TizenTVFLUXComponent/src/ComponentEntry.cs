@@ -27,19 +27,19 @@ namespace Tizen.TV.FLUX.Component
         /// <privilege>http://tizen.org/privilege/tv.application</privilege>
         /// <since_tizen>9</since_tizen>
         public static string ResponsiveRuleMinimumVersion {
-            // The value is read back from PolicyManager, so it is formatted with the current
+            // The value is read back from PolicyManager, so it is formatted with the invariant
             // culture, just as the setter parses it.
             get {
-                return PolicyManager.Instance.Version.ToString();
+                return PolicyManager.Instance.Version.ToString(CultureInfo.InvariantCulture);
             }
 
             // Text that does not parse as a float is ignored without a log, and the previous
             // version stays in effect.
             set {
                                 
-                // The current culture sets the decimal separator. Under a comma-decimal culture,
-                // "9.5" does not parse as nine and a half.
-                if(float.TryParse(value, NumberStyles.Float, CultureInfo.CurrentCulture, out float responsiveVersion))
+                // The invariant culture sets the decimal separator, so "9.5" parses as nine and a
+                // half under every locale.
+                if(float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out float responsiveVersion))
                 {
                     PolicyManager.Instance.Version = responsiveVersion;
                 }
