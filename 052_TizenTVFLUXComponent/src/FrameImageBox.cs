@@ -904,12 +904,10 @@ namespace Tizen.TV.FLUX.Component
             // DirectoryInfo.GetFiles returns, which is not a sorted order. A folder mixing a JSON
             // file with PNG frames can therefore be treated as either kind.
             isVector = ExistJsonFile(files[0]);
-            // InitProperty runs after the animator exists but before SetFiles, so loop count,
-            // frame index and overlay colour are reset to their defaults on every folder change.
-            // SetProperty at the end of SetFiles then re-applies only values that differ from
-            // those defaults, which after this reset is none of them.
+            // Loop count, frame index and overlay colour set earlier are kept across a folder
+            // change. SetProperty at the end of SetFiles re-applies the values that differ from
+            // their defaults to the active animator.
             CreateFrameAnimator(isVector);
-            InitProperty();
 
             SetFiles(files);
         }
@@ -1050,9 +1048,8 @@ namespace Tizen.TV.FLUX.Component
             {
                 // Frames are ordered by the digits in the file name before the first dot, so
                 // "img10.png" comes after "img9.png" where a plain string sort would put it first.
-                // When either name has no digits, or its digits overflow an int, the comparer
-                // returns -1 whatever the order of its arguments, so the placement of such files
-                // depends on the sort's internal order.
+                // Names with no digits, or whose digits overflow an int, sort after numbered
+                // names and among themselves in ordinal name order.
                 Array.Sort(fileInfo, (f1, f2) =>
                 {
                     {
@@ -1087,10 +1084,15 @@ namespace Tizen.TV.FLUX.Component
                             FluxLogger.InfoP(" End ");
                             return num1.CompareTo(num2);
                         }
+                        if (result1 != result2)
+                        {
+                            FluxLogger.InfoP(" End ");
+                            return result1 ? -1 : 1;
+                        }
                         FluxLogger.InfoP(" End ");
                         // A file whose name gives no number is not rejected here; it still reaches
                         // the image-type filter below and can end up in the frame array.
-                        return -1;
+                        return string.CompareOrdinal(f1.Name, f2.Name);
                     }
                 });
 
@@ -1147,13 +1149,13 @@ namespace Tizen.TV.FLUX.Component
 
         private void SetProperty()
         {
-            // Each value is pushed through the public property only when it differs from its
-            // default, because the default is already what a fresh animator shows. Going through
-            // the bindable property re-enters the private setters, which forward the value to
-            // whichever animator is now active.
+            // Each value is pushed only when it differs from its default, because the default is
+            // already what a fresh animator shows. The private setters are called directly, since
+            // the bindable property already holds the value and would not call them again; they
+            // forward the value to whichever animator is now active.
             if (loopCount != defaultLoopCount)
             {
-                LoopCount = loopCount;
+                privateLoopCount = loopCount;
             }
 
             if (overlayColor != defaultOverlayColor)
@@ -1163,7 +1165,7 @@ namespace Tizen.TV.FLUX.Component
 
             if (currentFrameIndex != defaultCurrentFrameIndex)
             {
-                CurrentFrameIndex = currentFrameIndex;
+                privateCurrentFrameIndex = currentFrameIndex;
             }
 
             if (isVector)
