@@ -484,11 +484,11 @@ namespace Tizen.TV.FLUX.Component
         /// <since_tizen> 6 </since_tizen>
         public FullBanner(bool looping, string preset = "P_FullBanner_01") : base(preset)
         {
-            // Initialize runs before loopingMode is assigned, so the FullBannerView built inside
-            // it always receives false; a readonly field can still be set here because this is a
+            // loopingMode is assigned before Initialize runs, so the FullBannerView built inside
+            // it receives the requested mode; a readonly field can be set here because this is a
             // constructor.
-            Initialize();
             loopingMode = looping;
+            Initialize();
         }
 
         public event EventHandler<int> FocusChangedEvent
@@ -552,10 +552,15 @@ namespace Tizen.TV.FLUX.Component
                 FocusLost -= OnFocusLost;
                 this.SizeChanged -= BannerSizeChanged;
 
-                // These lines dereference the arrows without a null check, so disposing explicitly
-                // requires the preset to have supplied both "ArrowLeft" and "ArrowRight".
-                arrowLeft.Execute -= ArrowLeftExecute;
-                arrowRight.Execute -= ArrowRightExecute;
+                // Either arrow may be missing if the preset did not supply "ArrowLeft" or "ArrowRight".
+                if (arrowLeft != null)
+                {
+                    arrowLeft.Execute -= ArrowLeftExecute;
+                }
+                if (arrowRight != null)
+                {
+                    arrowRight.Execute -= ArrowRightExecute;
+                }
                 this.UIDirectionChangedEvent -= ChangedUIDirection;
 
                 InputEnabler["Hover"] = false;
