@@ -730,6 +730,7 @@ namespace Tizen.TV.FLUX.Component
             // additional info again only if it was visible at this point.
             additionalInfoVisible = mediaComponentPreset.AdditionalInfo != null? mediaComponentPreset.AdditionalInfo.Visibility : false;
             mediaComponentPreset.AdditionalInfo?.Hide();
+            morphPixelWidth = DisplayMetrics.Instance.UnitToPixel(morphUnitWidth);
 
             var videoCanvasView = mainContentView as VideoCanvasView;
             if (videoCanvasView != null && videoCanvasView.HasBody())
