@@ -356,6 +356,11 @@ namespace Tizen.TV.FLUX.Component
             {
                 CleanInfo();
 
+                if (instance == this)
+                {
+                    instance = null;
+                }
+
                 initialTappedContext.Clear();
                 // The context is nulled here, so the arrow events are unsubscribed below to keep
                 // them from reaching it afterwards.
