@@ -116,7 +116,7 @@ namespace Tizen.TV.FLUX.Component
             }
             // The content is placed inside the preset's viewArea, not directly inside this view.
             // The count is therefore taken from viewArea.
-            if (openViewPreset.viewArea.ChildCount > 1)
+            if (openViewPreset.viewArea.ChildCount > 0)
             {
                 throw new InvalidOperationException("Only one layout can be added to OpenView.");
             }
