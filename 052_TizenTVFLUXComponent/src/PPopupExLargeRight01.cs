@@ -194,7 +194,7 @@ namespace Tizen.TV.FLUX.Component
             ButtonLayout.UnitSizeWidth = ButtonLayoutWidthInLandscapeMode;
 
             ButtonLayout.MinimumUnitSize = new UnitSize(ButtonLayoutWidthInPortraitMode, ButtonLayoutMinHeightInLandscapeMode);
-            ButtonLayout.MaximumUnitSize = new UnitSize(ButtonLayoutWidthInPortraitMode, ButtonLayoutMinHeightInLandscapeMode);
+            ButtonLayout.MaximumUnitSize = new UnitSize(ButtonLayoutWidthInLandscapeMode, ButtonLayoutMaxHeightInLandscapeMode);
         }
     }
 }
