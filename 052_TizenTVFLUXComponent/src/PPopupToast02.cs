@@ -83,7 +83,7 @@ namespace Tizen.TV.FLUX.Component
             {
                 Message.TextWeight = FontWeights.FontWeight_QuavilorOneUI_500;
                 Message.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
-                Message.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Reserved;
+                Message.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Wrap;
                 // The message starts 10 units tall and can grow to 60 as text wraps. The minimum
                 // of 12 takes over from the starting value once the bounds apply.
                 Message.UnitSizeHeight = 10;
