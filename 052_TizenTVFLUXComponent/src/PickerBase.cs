@@ -645,7 +645,7 @@ namespace Tizen.TV.FLUX.Component
                     }
                     else
                     {
-                        pickerPreset.SpinArray[currentSpinIndex].Focused = false;
+                        pickerPreset.SpinArray[i].Focused = false;
                     }
                 }
                 if (Focused)
