@@ -148,7 +148,7 @@ namespace Tizen.TV.FLUX.Component
                 // A folder path equal to the current one is ignored, which avoids restarting the
                 // image load and frame jump.
                 if (FolderPath == value) return;
-                else if(Visibility)
+                else
                 {
                     FolderPath = value;
                     // After a folder change the control shows the last frame, the end of whichever
