@@ -536,9 +536,10 @@ namespace Tizen.TV.FLUX.Component
                 }
                 else
                 {
-                    // When clamped without looping, the method returns before redrawing or
-                    // notifying, so the value shown and preValue stay as they were.
+                    // When clamped without looping, the clamped value is written back to the
+                    // property, which redraws and notifies through the nested update.
                     currentValue = maxValue;
+                    CurrentValue = currentValue;
                     return;
                 }
             }
@@ -552,6 +553,7 @@ namespace Tizen.TV.FLUX.Component
                 else
                 {
                     currentValue = minValue;
+                    CurrentValue = currentValue;
                     return;
                 }
             }
