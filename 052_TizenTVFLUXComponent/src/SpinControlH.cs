@@ -62,13 +62,14 @@ namespace Tizen.TV.FLUX.Component
                 // A null map, including the bindable default, leaves both text boxes as they are.
                 if (value == null)
                     return;
+                value = new Dictionary<string, object>(value);
 
                 // The element is looked up by its preset id. If the preset lacks it, that text box
                 // is skipped.
                 var CurrentValuePrev = GetElement("1-2-2-1") as TextBox;
                 if (CurrentValuePrev != null)
                 {
-                    foreach (var item in value)
+                    foreach (var item in new List<KeyValuePair<string, object>>(value))
                     {
                         if (CurrentValuePrev.CanBeChanged(item.Key) == false)
                             value.Remove(item.Key);
@@ -81,7 +82,7 @@ namespace Tizen.TV.FLUX.Component
                 var CurrentValueNext = GetElement("1-2-2-2") as TextBox;
                 if (CurrentValueNext != null)
                 {
-                    foreach (var item in value)
+                    foreach (var item in new List<KeyValuePair<string, object>>(value))
                     {
                         if (CurrentValueNext.CanBeChanged(item.Key) == false)
                             value.Remove(item.Key);
