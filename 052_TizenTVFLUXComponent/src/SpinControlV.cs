@@ -88,12 +88,14 @@ namespace Tizen.TV.FLUX.Component
                 if (value == null)
                     return;
 
+                value = new Dictionary<string, object>(value);
+
                 // The element is looked up by its preset id, which differs from the horizontal
                 // variant. If the preset lacks it, that text box is skipped.
                 var CurrentValuePrev = GetElement("1-2-1-1") as TextBox;
                 if (CurrentValuePrev != null)
                 {
-                    foreach (var item in value)
+                    foreach (var item in new List<KeyValuePair<string, object>>(value))
                     {
                         if (CurrentValuePrev.CanBeChanged(item.Key) == false)
                             value.Remove(item.Key);
@@ -106,7 +108,7 @@ namespace Tizen.TV.FLUX.Component
                 var CurrentValueNext = GetElement("1-2-1-2") as TextBox;
                 if (CurrentValueNext != null)
                 {
-                    foreach (var item in value)
+                    foreach (var item in new List<KeyValuePair<string, object>>(value))
                     {
                         if (CurrentValueNext.CanBeChanged(item.Key) == false)
                             value.Remove(item.Key);
