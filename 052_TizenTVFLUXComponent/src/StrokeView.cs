@@ -12,6 +12,7 @@ internal class StrokeView : ImageBox
   public StrokeView(UnitCornerRadiusSizeTypes cornerRadiusUnitSizeType)
   {
     ReleasePolicyType = ReleasePolicyTypes.Destroyed;
+    cornerRadiusType = cornerRadiusUnitSizeType;
     UpdateResource(cornerRadiusUnitSizeType);
   }
 
