@@ -114,7 +114,7 @@ namespace Tizen.TV.FLUX.Component
                 TextBox view = (TextBox)bindable;
                 if (newValue != null)
                 {
-                    Actor.InternalSetPropertyInt(view.SwigCPtr, TextBox.Property.PointSize, (int)newValue);
+                    Actor.InternalSetPropertyFloat(view.SwigCPtr, TextBox.Property.PointSize, (float)newValue);
                 }
             }, defaultValueCreator: (bindable) =>
             {
