@@ -83,9 +83,9 @@ internal class TouchableArrow : FrameImageBox
       delayTimer.Start();
       Touched = true;
     }
-    else if (e.Touch.GetState(0) == PointStateType.Up)
+    else if (e.Touch.GetState(0) == PointStateType.Up || e.Touch.GetState(0) == PointStateType.Interrupted || e.Touch.GetState(0) == PointStateType.Leave)
     {
-      // Release stops both timers, so repeating ends whether or not it has started.
+      // Release, interruption or leaving stops both timers, so repeating ends whether or not it has started.
       delayTimer?.Stop();
       repeatTimer?.Stop();
       Touched = false;
