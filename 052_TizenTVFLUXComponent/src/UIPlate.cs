@@ -1010,9 +1010,8 @@ namespace Tizen.TV.FLUX.Component
         private static string SetShaderRoundCorner(string presetName, bool shaderRoundCorner)
         {
             // This runs before the base constructor receives the preset name, so the static flag
-            // is already true during base initialization. The shaderRoundCorner argument is not
-            // read.
-            ShaderRoundCorner = true;
+            // already holds the shaderRoundCorner argument during base initialization.
+            ShaderRoundCorner = shaderRoundCorner;
             return presetName;
         }
 
