@@ -106,7 +106,7 @@ namespace Tizen.TV.FLUX.Component.Extension
                 };
 
                 // The head run is collected into loopItems and then merged into itemSet. loopItems
-                // is a field that is never cleared here, so items from earlier calls stay in it.
+                // is a field, which the base call clears first.
                 base.GetItemsInRange(range2, ref loopItems);
                 itemSet.UnionWith(loopItems);
             }
@@ -173,7 +173,7 @@ namespace Tizen.TV.FLUX.Component.Extension
         {
             if (focusMovedOut)
             {
-                UpdateItemsDestination(FirstIndex, LastIndex, 0);
+                UpdateItemsDestination(IsLooping ? FirstIndex : 0, IsLooping ? LastIndex : groupList[0].Items.Count - 1, 0);
             }
             else
             {
@@ -193,14 +193,14 @@ namespace Tizen.TV.FLUX.Component.Extension
                           focusedItem.ItemRect.dest.Width * FocusScaleFactor - focusedItem.ItemRect.sour.Width;
                 }
 
-                var prevStartPos = FirstIndex;
+                var prevStartPos = IsLooping ? FirstIndex : 0;
                 // At index 0, the items before wrap to the ring's end when looping. Otherwise the
                 // range collapses to item 0.
                 var prevEndPos = ((currFocusItemIndex - 1) >= 0) ? (currFocusItemIndex - 1) : (IsLooping ? count - 1 : 0);
                 UpdateItemsDestination(prevStartPos, prevEndPos, -(focusEffectSize / 2));
 
                 var nextStartPos = ((currFocusItemIndex + 1) < count) ? (currFocusItemIndex + 1) : (IsLooping ? 0 : count - 1);
-                var nextEndPos = LastIndex;
+                var nextEndPos = IsLooping ? LastIndex : count - 1;
                 UpdateItemsDestination(nextStartPos, nextEndPos, focusEffectSize / 2);
                 // The focused item itself stays at its layout X. The pushing only moves its
                 // neighbours.
