@@ -161,7 +161,7 @@ namespace Tizen.TV.FLUX.Component.Extension
             // Here posX does not use absX; only the width uses it, so the clip reaches from the
             // list's left edge to the right edge of the screen.
             float posX = viewRoot != null ? -viewRoot.PositionX : 0;
-            float posY = viewRoot?.PositionY - clippingPixelArea.Top ?? 0;
+            float posY = -clippingPixelArea.Top - viewRoot?.PositionY ?? 0;
             //  Left     Right    TotalScreen
             // __|----------|__
             //   |    UI    |
