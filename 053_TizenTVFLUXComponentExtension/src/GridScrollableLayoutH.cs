@@ -56,7 +56,7 @@ namespace Tizen.TV.FLUX.Component.Extension
 
             var lastGroup = groupList[groupList.Count - 1];
 
-            var totalSize = lastGroup.Offset + lastGroup.Size;
+            var totalSize = (UIDirection == UIDirection.LTR) ? lastGroup.Offset + lastGroup.Size : -lastGroup.Offset + lastGroup.Size;
             var pos = renderCore.scrollPosition.curr + offset;
             if (UIDirection == UIDirection.LTR)
             {
