@@ -94,19 +94,19 @@ namespace Tizen.TV.FLUX.Component.Extension
                     // calculate Column
                     positionY = columnIndex * (this.RowHeight + this.RowGap) + thisGroup.Offset
                         + ((this.TitleHeight > 0) ? (this.TitleHeight + this.TitleGap) : 0);
-                    // Only the first item of a row fills in that row's record. The row record is
-                    // written once even when itemStart falls partway through the row.
-                    if (rowIndex == 0)
+                    // The first item of a row, or the first item rearranged, fills in that row's
+                    // record. The record is rewritten when itemStart falls partway through the row.
+                    if (rowIndex == 0 || index == itemStart)
                     {
                         Column currentColumn = this.GetColumn(thisGroup, columnIndex);
                         currentColumn.Position = positionY;
                         currentColumn.Size = this.RowHeight;
-                        currentColumn.StartItemIndex = index;
+                        currentColumn.StartItemIndex = index - rowIndex;
                         // The last row may be short. For example, 10 items at span 4 give rows
                         // 0-3, 4-7 and 8-9.
-                        if ((index + this.SpanCount - 1) < thisGroup.Items.Count)
+                        if ((index - rowIndex + this.SpanCount - 1) < thisGroup.Items.Count)
                         {
-                            currentColumn.EndItemIndex = index + this.SpanCount - 1;
+                            currentColumn.EndItemIndex = index - rowIndex + this.SpanCount - 1;
                         }
                         else
                         {
