@@ -332,7 +332,7 @@ namespace Tizen.TV.FLUX.Component.Extension {
 
 		protected override void GetGroupDividerCurrentPos(int groupIndex, ref Vector3 pos) {
 			Item lastItem = this.groupList[groupIndex].Items.OptimizedLast();
-			pos.X = lastItem.ItemRect.Right() + this.GroupGap;
+			pos.X = this.UIDirection == UIDirection.RTL ? (lastItem.ItemRect.X - this.GroupGap - this.GroupDividerSize) : (lastItem.ItemRect.Right() + this.GroupGap);
 
 			if (this.PushBackEnabled) {
 				// When the last item is scaled and a next group exists, the divider is placed from
