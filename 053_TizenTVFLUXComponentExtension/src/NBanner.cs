@@ -576,7 +576,10 @@ namespace Tizen.TV.FLUX.Component.Extension
 
         internal void ResetData(List<BannerItemData> datas)
         {
-            ClearData(false);
+            if (!ReferenceEquals(mDatas, datas))
+            {
+                ClearData(false);
+            }
             mDatas = datas;
             NotifyDataReset();
         }
