@@ -186,7 +186,8 @@ namespace Tizen.TV.FLUX.Component.Extension
                 }
 
                 // Down Group
-                int lastItemIdxInDownGroup = ownBridge.GetItemCount(currentGroupIndex + inSizeCurrentGroup) - 1;
+                int lastItemIdxInDownGroup = (currentGroupIndex + inSizeCurrentGroup < totalGroupCount && currentGroupIndex + inSizeCurrentGroup <= lastVisibleGroup)
+                    ? ownBridge.GetItemCount(currentGroupIndex + inSizeCurrentGroup) - 1 : -1;
                 if (lastItemIdxInDownGroup > columnInCurrentLine)
                 {
                     nextGroupIndex = currentGroupIndex + inSizeCurrentGroup;
