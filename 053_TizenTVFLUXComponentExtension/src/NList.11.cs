@@ -29,6 +29,10 @@ namespace Tizen.TV.FLUX.Component.Extension
                 // Every field is reset before reuse so values from the previous event never leak
                 // into the next one.
                 reusableInstance.EventType = ListEventType.FocusChange;
+                if (reusableInstance.param == null)
+                {
+                    reusableInstance.param = new int[4];
+                }
                 reusableInstance.param[0] = reusableInstance.param[1] = reusableInstance.param[2] =
                     reusableInstance.param[3] = 0;
                 // Both slots are set to a boxed zero, not null, so listeners reading them see 0
