@@ -608,7 +608,7 @@ namespace Tizen.TV.FLUX.Component.Extension
             }
             MAIN.GroupItems.Clear();
 
-            foreach (var item in MAIN.NItems)
+            foreach (var item in new List<NListItem>(MAIN.NItems))
             {
                 if (item == null || item.comp == null)
                 {
