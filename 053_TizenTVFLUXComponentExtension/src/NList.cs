@@ -568,20 +568,21 @@ namespace Tizen.TV.FLUX.Component.Extension
                 return true;
             }
             // endItemIndex of -1 means the last item of the group. Example: GroupItemCount[g] = 5
-            // gives local index 4. Note that endItemIndex is overwritten with the converted linear
-            // index, which is then converted again below as a local index of the same group.
+            // gives local index 4. endItemIndex stays a local index and is converted to a linear
+            // index below.
             if (endItemIndex == -1)
             {
                 // An unknown group or an empty group cannot give an end, so preparation fails and
                 // the range is reset.
                 if (GroupItemCount.ContainsKey(groupIndex) == true && GroupItemCount[groupIndex] > 0)
                 {
-                    bool EndConvertible = ConvertLinearIndex(out endItemIndex, groupIndex, GroupItemCount[groupIndex] - 1);
+                    bool EndConvertible = ConvertLinearIndex(out int lastLinearIndex, groupIndex, GroupItemCount[groupIndex] - 1);
                     if (EndConvertible == false)
                     {
                         DiscardEditMode();
                         return false;
                     }
+                    endItemIndex = GroupItemCount[groupIndex] - 1;
                 }
                 else
                 {
