@@ -428,10 +428,10 @@ namespace Tizen.TV.FLUX.Component.Extension
         /// </remarks>
         public void NotifyDataAdded(int groupIndex, int count = 1)
         {
-            // This passes the index of the last item, so it reads the count after the data has
-            // grown. If a group now holds 5 items, the insert is reported at index 4, and the
+            // This passes the index of the first added item, so it reads the count after the data has
+            // grown. If a group now holds 5 items and count is 1, the insert is reported at index 4, and the
             // caller must add the data before calling.
-            this.NotifyDataInserted(groupIndex, GetItemCount(groupIndex) - 1, count);
+            this.NotifyDataInserted(groupIndex, GetItemCount(groupIndex) - count, count);
         }
 
         /// <summary>
