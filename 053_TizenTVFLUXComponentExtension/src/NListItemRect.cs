@@ -208,7 +208,7 @@ namespace Tizen.TV.FLUX.Component.Extension
 		public int ScaledRight
 		{
 			// With equal dest and layout widths, this reduces to ScaledDestX plus ScaledDestWidth.
-			get => (int)(dest.X - ((ScaledDestWidth - ScaledWidth) / 2) + ScaledDestWidth);
+			get => (int)(dest.X - ((ScaledDestWidth - Width) / 2) + ScaledDestWidth);
 		}
 	}
 }
