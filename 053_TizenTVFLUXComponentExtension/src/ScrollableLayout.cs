@@ -2054,7 +2054,7 @@ namespace Tizen.TV.FLUX.Component.Extension
             {
                 // Only groups in the current range have backgrounds bound by
                 // UpdateGroupBackground.
-                for (int gi = currentRange.StartGroupIndex; gi <= currentRange.EndGroupIndex; gi++)
+                for (int gi = Math.Max(currentRange.StartGroupIndex, 0); gi <= currentRange.EndGroupIndex; gi++)
                 {
                     uint backgroundId = groupList[gi].BackgroundID;
                     if (backgroundId != 0)
