@@ -381,7 +381,7 @@
         int lastCompleteVisibleItemIndex = GetLastCompleteVisibleItemIndex();
         int moveToIndex = (lastCompleteVisibleItemIndex == RENDER.Items.Count - 1) ? lastCompleteVisibleItemIndex : lastCompleteVisibleItemIndex + 1;
 
-        ScrollableItem itemToMove = RENDER.Items.ElementAt(moveToIndex);
+        ScrollableItem itemToMove = RENDER.Items.ElementAtOrDefault(moveToIndex);
         if(itemToMove == null){
           return;
         }
