@@ -510,6 +510,7 @@ namespace Tizen.TV.Network.Speaker
         /// <since_tizen> 4 </since_tizen>
         public static int StartNetSpkTest(byte[] mac, int ip, int ch, int flag)
         {
+            CheckSecurityAccess();
             int ret = -1;
             ret = Interop.AcmApi.StartNetSpkTest(mac, ip, ch, flag);
             if (ret == -1)
@@ -529,6 +530,7 @@ namespace Tizen.TV.Network.Speaker
         /// <since_tizen> 4 </since_tizen>
         public static int StopNetSpkTest(byte[] mac, int ip, int flag)
         {
+            CheckSecurityAccess();
             int ret = 0;
             Interop.AcmApi.StopNetSpkTest(mac, ip, flag);
             return ret;
@@ -1405,6 +1407,7 @@ namespace Tizen.TV.Network.Speaker
 /// <since_tizen> 4 </since_tizen>
         public static NetSpkInfo[] GetActiveNetSpkInfo(out string groupName, out string speakerType, out int speakerCount)
         {
+            CheckSecurityAccess();
             global::System.IntPtr pGroupName = global::System.Runtime.InteropServices.Marshal.AllocHGlobal(MaxSpeakerListNameSize);
             global::System.IntPtr pSpeakerType = global::System.Runtime.InteropServices.Marshal.AllocHGlobal(MaxSpeakerTypeSize);
             global::System.IntPtr pSpeakerInfo = global::System.Runtime.InteropServices.Marshal.AllocHGlobal(global::System.Runtime.InteropServices.Marshal.SizeOf<internal_NetSpkInfo>() * MaxSpeakerCountInGroup);
@@ -1767,6 +1770,7 @@ namespace Tizen.TV.Network.Speaker
         /// <since_tizen> 4 </since_tizen>
         public static int NotifySmartThingConnectionToSoundbar(bool startComplete)
         {
+            CheckSecurityAccess();
             int ret = -1;
             ret = Interop.AcmApi.NotifySmartThingConnectionToSoundbar(startComplete);
             if (ret == -1)
