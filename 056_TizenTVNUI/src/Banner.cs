@@ -577,7 +577,13 @@ namespace Tizen.TV.NUI
                 return;
             }
 
+            if (this.bridge != null)
+            {
+                this.bridge.DataChangeEvent -= OnDataChange;
+            }
+
             this.bridge = bridge;
+            this.itemList.Clear();
 
             //Init itemList with data sets
             int groupCount = bridge.GetGroupCount();
@@ -2034,15 +2040,15 @@ namespace Tizen.TV.NUI
                     {
                         AudioFeedback.Instance.Play(AudioFeedback.Pattern.Select);
                         PlayPressFeedbackAni();
-
-                        BannerEventArgs eventArgs = new BannerEventArgs()
-                        {
-                            EventType = BannerEventType.ItemSelected
-                        };
-                        eventArgs.param[0] = focusGroupIndex;
-                        eventArgs.param[1] = focusItemIndex;
-                        bannerEventHandlers?.Invoke(this, eventArgs);
                     }
+
+                    BannerEventArgs eventArgs = new BannerEventArgs()
+                    {
+                        EventType = BannerEventType.ItemSelected
+                    };
+                    eventArgs.param[0] = focusGroupIndex;
+                    eventArgs.param[1] = focusItemIndex;
+                    bannerEventHandlers?.Invoke(this, eventArgs);
 
                     break;
                 default:
@@ -3445,7 +3451,7 @@ namespace Tizen.TV.NUI
             itemList.RemoveRange(start, deleteItemNum);
 
             // Modify index. 
-            bool appearGroup = false;
+            bool appearGroup = fromItemIndex > 0;
             // The rest of the group is renumbered from fromItemIndex. If the group is now empty,
             // later entries move down one group. The loop stops once the group's items have been
             // passed.
