@@ -188,6 +188,19 @@ namespace Tizen.TV.NUI
             return index >= 0 && index < itemList.Count;
         }
 
+        private void ReindexItems(int from)
+        {
+            for (int i = from; i < itemList.Count; ++i)
+            {
+                itemList[i].index = i;
+                Control container = itemList[i].itemView as Control;
+                if (container != null)
+                {
+                    container.VoiceIndex.IndexOfXAxis = i;
+                }
+            }
+        }
+
         /// <summary>
         /// Attributes and bridge are set, will load items.
         /// </summary>
@@ -521,8 +534,8 @@ namespace Tizen.TV.NUI
             {
                 for (int i = focusIndex - 1; i >= 0; --i)
                 {
-                    currectPosX = currectPosX - spacing - item1.rect.Width;
                     item1 = itemList[i];
+                    currectPosX = currectPosX - spacing - item1.rect.Width;
                     item1.rect.X = currectPosX;
                     TNLog.D($"item {i} x position : {item1.rect.X}");
 
@@ -545,9 +558,9 @@ namespace Tizen.TV.NUI
                 // = 5 and focus 0: 1 and 2 go to the right, 4 and 3 to the left.
                 for (int i = 1; i <= (numOfItems-1) / 2; ++i)
                 {
-                    currectPosX = currectPosX - spacing - item1.rect.Width;
                     int leftIndex = (focusIndex - i + numOfItems) % numOfItems;
                     item1 = itemList[leftIndex];
+                    currectPosX = currectPosX - spacing - item1.rect.Width;
                     item1.rect.X = currectPosX;
                     TNLog.D($"item {leftIndex} x position : {item1.rect.X}");
                     SetPosX(item1.itemView, item1.rect.X);
@@ -589,7 +602,7 @@ namespace Tizen.TV.NUI
                     }
                     else
                     {
-                        currectPosX = currectPosX - spacing - item1.rect.Width;
+                        currectPosX = currectPosX - spacing - item.rect.Width;
                         item.rect.X = currectPosX;
                     }
                     TNLog.D($"item {lastIndex} x position : {item.rect.X}");
@@ -757,6 +770,7 @@ namespace Tizen.TV.NUI
                 UnloadItem(item);
             }
             itemList.RemoveRange(fromItemIndex, deleteItemNum);
+            ReindexItems(fromItemIndex);
 
             // Focus after the range shifts left by the count: focus 7 with items 2 to 4 deleted
             // becomes 4. Focus inside the range keeps its number, which now points to the item
@@ -789,6 +803,7 @@ namespace Tizen.TV.NUI
             BannerItem item = new BannerItem();
             item.index = index;
             itemList.Insert(index, item);
+            ReindexItems(index + 1);
 
             BannerView.Attributes attrs = this.attrs as BannerView.Attributes;
             if (attrs != null)
