@@ -1016,7 +1016,7 @@ namespace Tizen.TV.NUI
             // Up ends at the origin plus the shadow margin. Any other value, null included, ends
             // at the button height minus the shadow margin. With the 84-high button that
             // SetAttribute sets, that is 84 minus the margin.
-            if (dropdownAttrs.ListPosition == ListPosition.Up)
+            if (dropdownAttrs != null && dropdownAttrs.ListPosition == ListPosition.Up)
             {
                 para.DestinationValue = Constants.ORIGIN_POSITIONY + Constants.SHADOW_MARGIN;
             }
