@@ -206,6 +206,7 @@ namespace Tizen.TV.NUI
                     // do not trigger a reapply here.
                     if (oldAttrs != newAttrs)
                     {
+                        this.attrs = newAttrs;
                         SetAttribute(newAttrs);
                     }
                 }
