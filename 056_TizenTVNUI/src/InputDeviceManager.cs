@@ -154,7 +154,7 @@ namespace Tizen.TV.NUI
                 TNLog.I("RestoreKeyFocus focusView=(" + currentFocus.ID + "+" + currentFocus.Name+ ")");
                 Tizen.NUI.FocusManager.Instance.SetCurrentFocusView(currentFocus);
             }
-            else if (savedFocusView != null)
+            else if (savedFocusView != null && savedFocusView.HasBody())
             {
                 TNLog.I("RestoreKeyFocus focusView=(" + savedFocusView.ID + "+" + savedFocusView.Name + ")");
                 Tizen.NUI.FocusManager.Instance.SetCurrentFocusView(savedFocusView);
