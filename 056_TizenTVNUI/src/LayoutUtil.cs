@@ -149,9 +149,9 @@ namespace Tizen.TV.NUI
 
             try
             {
-                // Without BindingFlags.Public, a public Layout property is not found, so this logs
+                // Both public and non-public Layout properties are found; if none exists, this logs
                 // and does nothing.
-                PropertyInfo po = view.GetType().GetProperty("Layout", BindingFlags.GetProperty | BindingFlags.Instance | BindingFlags.NonPublic);
+                PropertyInfo po = view.GetType().GetProperty("Layout", BindingFlags.GetProperty | BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
                 if (po != null)
                 {
                     var mi = po.GetValue(view)?.GetType().GetMethod("RequestLayout", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
