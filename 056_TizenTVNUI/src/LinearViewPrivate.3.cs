@@ -317,7 +317,7 @@ namespace Tizen.TV.NUI
             }
 
             UpdateLoadedItems(scrollPos);
-            ScaleItem(groupIndex, itemCount, true);
+            ScaleItem(groupIndex, itemIndex, true);
 
             // The handler is detached while focus is set, so setting focus here does not run
             // OnFocusGained. It is attached again right after.
