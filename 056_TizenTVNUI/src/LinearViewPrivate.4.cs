@@ -786,7 +786,7 @@ namespace Tizen.TV.NUI
         /// <param name="bAni">Whether move with animation or not</param>
         private void MoveFocusTo(int groupIndex, int itemIndex, bool bAni = true, float itemGroupPosX = 1)
         {
-            ScrollTo(groupIndex, itemIndex, bAni);
+            ScrollTo(groupIndex, itemIndex, bAni, true, itemGroupPosX);
 
             // With focus already held, only the tag indices are recorded. Otherwise focus is
             // claimed, either as fake focus or through FocusManager or InputDeviceManager
