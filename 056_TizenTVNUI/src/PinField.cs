@@ -526,6 +526,7 @@ namespace Tizen.TV.NUI
         public override void OnFocusLost()
         {
             TNLog.I("on focus lost");
+            UpdateFocusedPinBetweenNormalAndFocused(false);
             if (timer != null)
             {
                 // Stopping the timer here keeps the pending number pad launch from firing after
@@ -1368,13 +1369,13 @@ namespace Tizen.TV.NUI
                     for (int i = 0; i < 4; i++)
                     {
                         firstPins[i] = inputtedPins[i];
-                        TNLog.I("i = " + i + ", firstPins = " + firstPins[i]);
+                        TNLog.D("i = " + i + ", firstPins copied");
                     }
                     int[] secondPins = new int[4];
                     for (int i = 0; i < 4; i++)
                     {
                         secondPins[i] = inputtedPins[4 + i];
-                        TNLog.I("i = " + i + ", secondPins = " + secondPins[i]);
+                        TNLog.D("i = " + i + ", secondPins copied");
                     }
                     pinInputCompletedEventArgs.numberOfRows = 2;
                     pinInputCompletedEventArgs.numberOftotalPins = _count;
@@ -1824,7 +1825,7 @@ namespace Tizen.TV.NUI
                                 // For example, "KP_4"[3] is '4', which gives 4.
                                 value = e.Key.KeyPressedName[3] - 0x30;
                             }
-                            TNLog.I("---, focusedPinIndex = " + focusedPinIndex + ", value = " + value);
+                            TNLog.I("---, focusedPinIndex = " + focusedPinIndex);
                             // The digit is stored in the slot that currently has focus, before
                             // UpdatePinByNumberKeyInput moves focus on.
                             inputtedPins[focusedPinIndex] = value;
