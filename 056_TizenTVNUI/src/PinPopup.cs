@@ -198,7 +198,7 @@ namespace Tizen.TV.NUI
         /// <seealso cref="PinPopup"/>
         public void SaveInputtedPins()
         {
-            string pinString = new string('0', 4);
+            string pinString = string.Empty;
             for (int i = 0; i < 4; ++i)
             {
                 pinString += (char)(inputtedPins[i] + '0');
