@@ -289,9 +289,9 @@ namespace Tizen.TV.NUI
             }
             set
             {
-                // The check compares against the attribute max, not the MaxValue property, so a
-                // max set through the property is not what limits this setter.
-                if (value > progressCircleAttrs.MaxValue)
+                // The check compares against the max set through the property, or the attribute
+                // max when the property has not been set.
+                if (value > (maxValue ?? progressCircleAttrs.MaxValue))
                 {
                     TNLog.E("Current value is greater than the Max value. value = " + value.ToString() + ";");
                     throw new ArgumentOutOfRangeException("Wrong Current value. It shoud be less than the Max value!");
