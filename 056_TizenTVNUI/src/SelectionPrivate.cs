@@ -263,7 +263,7 @@ namespace Tizen.TV.NUI
                 // Auto scroll is turned on only while focused, when the text's natural width
                 // exceeds the label width and the state's attributes set a value. Every other case
                 // forces it off.
-                if (currentState == States.Focused && selectionText.NaturalSize2D.Width > selectionText.Size2D.Width && textAttr[(int)currentState].EnableAutoScroll.HasValue == true)
+                if (currentState == States.Focused && selectionText.NaturalSize2D.Width > selectionText.Size2D.Width && textAttr[(int)currentState]?.EnableAutoScroll.HasValue == true)
                 {
                     selectionText.EnableAutoScroll = (bool)textAttr[(int)currentState].EnableAutoScroll;
                 }
