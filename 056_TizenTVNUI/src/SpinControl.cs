@@ -874,7 +874,7 @@ namespace Tizen.TV.NUI
                 return;
             }
 
-            if (spinControlAttrs.TextAttrs != null)
+            if (spinControlAttrs.TextAttrs?[(int)CurrentState] != null)
             {
                 //The chars in textContent are added from right to left when transition. For easy to show them from left to right, it must set a Ellipsis and AutoScroll to textContetn.
                 if (this.textContent.NaturalSize.Width <= this.textContent.Size.Width)
@@ -1373,6 +1373,7 @@ namespace Tizen.TV.NUI
         StopPlayer(arrowDimOutAniPlayer);
         // One player is shared by both arrows, so it is cleared and retargeted at the given image
         // before each run.
+        StopPlayer(arrowDimInAniPlayer);
         arrowDimInAniPlayer.Clear();
         arrowDimInAniPlayer.AnimateTo(image, "Opacity", Constants.OPACITY_DIM, 0, Constants.DURATION_DIM_IN, AnimationCurve.Basic);
         arrowDimInAniPlayer.Play();
@@ -1381,6 +1382,7 @@ namespace Tizen.TV.NUI
     private void PlayArrowImageDimOutMotion(ImageView image)
     {
         StopPlayer(arrowDimInAniPlayer);
+        StopPlayer(arrowDimOutAniPlayer);
         arrowDimOutAniPlayer.Clear();
         arrowDimOutAniPlayer.AnimateTo(image, "Opacity", Constants.OPACITY_ORIGINAL, 0, Constants.DURATION_DIM_OUT, AnimationCurve.Basic);
         arrowDimOutAniPlayer.Play();
@@ -1451,22 +1453,21 @@ namespace Tizen.TV.NUI
 
                     if (spinControlAttrs.CurrentValue == null)
                     {
+                        string defaultNumberValue = spinControlAttrs.DefaultNumberValue;
                         if (spinControlAttrs.MaxValue != null)
                         {
                             int ifMulTen = spinControlAttrs.MaxValue.Value;
-                            // This loop runs at most once, because after "%= 10" the value is
-                            // below 10. When MaxValue is 10 or more, DefaultNumberValue is
-                            // concatenated with itself once, so "0" becomes "00" for MaxValue
-                            // 2000. Below 10 it stays as it is.
+                            // DefaultNumberValue is repeated once per digit of MaxValue, so "0"
+                            // becomes "0000" for MaxValue 2000. Below 10 it stays as it is.
                             while (ifMulTen / 10 > 0)
                             {
-                                spinControlAttrs.DefaultNumberValue += spinControlAttrs.DefaultNumberValue;
-                                ifMulTen %= 10;
+                                defaultNumberValue += spinControlAttrs.DefaultNumberValue;
+                                ifMulTen /= 10;
                             }
                         }
-                        TNLog.D("DefaultNumberValue is " + spinControlAttrs.DefaultNumberValue);
+                        TNLog.D("DefaultNumberValue is " + defaultNumberValue);
                         // With no CurrentValue yet, a placeholder is shown instead of a number.
-                        TextValue = spinControlAttrs.DefaultNumberValue;//Pretend that there's no data , not know MaxValue
+                        TextValue = defaultNumberValue;//Pretend that there's no data , not know MaxValue
                     }
                     else //not pretend
                     {
