@@ -115,9 +115,8 @@ using Tizen.TV.NUI;
                         {
                             if (StateChangeHandler != null)
                             {
-                                // The event argument is built with its default OnOffState, which
-                                // is OffState; the new state has to be read from CurrentState.
-                                StateChangeHandler(this, new SwitchEvent());
+                                // The event argument carries the new state in its OnOffState.
+                                StateChangeHandler(this, new SwitchEvent() { OnOffState = currentState });
                             }
                         }
                     }
