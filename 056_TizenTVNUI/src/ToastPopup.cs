@@ -231,7 +231,7 @@ namespace Tizen.TV.NUI
             set
             {
                 isNaturalWidth = value;
-                if(!isNaturalWidth)
+                if(!isNaturalWidth && !originalSize.EqualTo(new Size(0.0f, 0.0f, 0.0f)))
                 {
                     // Leaving natural-width mode goes back to the last size the caller set, and
                     // then the text is fitted into it.
@@ -241,7 +241,7 @@ namespace Tizen.TV.NUI
                 {
                     NaturalWidth();
                 }
-                else
+                else if(toastPopupAttrs != null)
                 {
                     UpdateTextAlignment();
                 }
