@@ -656,7 +656,7 @@ namespace Tizen.TV.NUI
             switch (e.Key.State)
             {
                 case Key.StateType.Down:
-                    if (e.Key.KeyPressedName == "Return")
+                    if (e.Key.KeyPressedName == "Return" && isEnable)
                     {
                         // Play audio.
                         AudioFeedback.Instance.Play(AudioFeedback.Pattern.Select);
