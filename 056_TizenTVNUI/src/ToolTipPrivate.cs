@@ -344,6 +344,11 @@ namespace Tizen.TV.NUI
         {
             if (newAttrs.TextAttrs != null)
             {
+                if (tooltipAttrs.TextAttrs == null)
+                {
+                    tooltipAttrs.TextAttrs = newAttrs.TextAttrs.Clone() as TextAttributes;
+                }
+
                 if (newAttrs.TextAttrs.TextColor != null && !newAttrs.TextAttrs.TextColor.Equals(tooltipAttrs.TextAttrs.TextColor))
                 {
                     tooltipAttrs.TextAttrs.TextColor = newAttrs.TextAttrs.TextColor;
@@ -562,7 +567,7 @@ namespace Tizen.TV.NUI
                 iconImage.Size = tooltipAttrs.IconAttrs.Size;
             }
             // The X offset is negated in RTL because the icon is anchored at the right edge there.
-            if (iconImage.Position != null && !iconImage.Position.X.Equals(attr.Position.X))
+            if (attr.Position != null && iconImage.Position != null && !iconImage.Position.X.Equals(attr.Position.X))
             {
                 iconImage.Position = (uiDirection == UIDirection.LTR) ? new Position(tooltipAttrs.IconAttrs.Position.X, 0f, 0f) : new Position(-tooltipAttrs.IconAttrs.Position.X, 0f, 0f);
             }
@@ -820,11 +825,11 @@ namespace Tizen.TV.NUI
             tooltipAttrs.TextAttrs.Size.Height = textContent.NaturalSize.Height;
             // The height is reset each time so an earlier enlarged height from long text does not
             // stick.
-            if (originalSize.Height != 0)
+            if (tooltipAttrs.BackgroundAttrs?.Size != null && originalSize.Height != 0)
             {
                 tooltipAttrs.BackgroundAttrs.Size.Height = originalSize.Height;
             }
-            else
+            else if (tooltipAttrs.BackgroundAttrs?.Size != null)
             {
                 tooltipAttrs.BackgroundAttrs.Size.Height = tooltipAttrs.MinHeight;
             }
@@ -886,7 +891,7 @@ namespace Tizen.TV.NUI
             // and wrapped 80 give 156.
             float height = tooltipAttrs.MinHeight + textHeight - textContent.NaturalSize2D.Height;
             // The background only grows here; it never shrinks below the height set before.
-            if (height > tooltipAttrs.BackgroundAttrs.Size.Height)
+            if (tooltipAttrs.BackgroundAttrs?.Size != null && height > tooltipAttrs.BackgroundAttrs.Size.Height)
             {
                 tooltipAttrs.BackgroundAttrs.Size.Height = height;
             }
@@ -1010,8 +1015,8 @@ namespace Tizen.TV.NUI
             {
                 if (iconImage != null)
                 {
-                    textContent.ParentOrigin = ParentOrigin.CenterRight;
-                    textContent.PivotPoint = PivotPoint.CenterRight;
+                    textContent.ParentOrigin = (uiDirection == UIDirection.LTR) ? ParentOrigin.CenterLeft : ParentOrigin.CenterRight;
+                    textContent.PivotPoint = (uiDirection == UIDirection.LTR) ? PivotPoint.CenterLeft : PivotPoint.CenterRight;
 
                     if (textContent.Position != null)
                     {
