@@ -29,7 +29,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                 Logger.Debug("no selected items");
                 return true;
             }
-            else if (checkedItems.Count > channelItems.Count)
+            else if (checkedItems.Count > channelItems.Count || checkedItems.Max >= channelItems.Count)
             {
                 Logger.Debug($"checkedItems.Count={checkedItems.Count}, channelItems = {channelItems.Count}");
                 return true;
@@ -60,7 +60,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                 Logger.Debug("no selected items");
                 return true;
             }
-            else if (checkedItems.Count > channelItems.Count)
+            else if (checkedItems.Count > channelItems.Count || checkedItems.Max >= channelItems.Count)
             {
                 Logger.Debug($"checkedItems.Count={checkedItems.Count}, channelItems = {channelItems.Count}");
                 return true;
@@ -93,7 +93,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                 Logger.Debug("no selected items");
                 return false;
             }
-            else if (checkedItems.Count > channelItems.Count)
+            else if (checkedItems.Count > channelItems.Count || checkedItems.Max >= channelItems.Count)
             {
                 Logger.Debug($"checkedItems.Count={checkedItems.Count}, channelItems = {channelItems.Count}");
                 return false;
@@ -127,7 +127,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                 Logger.Debug("no selected items");
                 return false;
             }
-            else if (checkedItems.Count > channelItems.Count)
+            else if (checkedItems.Count > channelItems.Count || checkedItems.Max >= channelItems.Count)
             {
                 Logger.Debug($"checkedItems.Count={checkedItems.Count}, channelItems = {channelItems.Count}");
                 return false;
