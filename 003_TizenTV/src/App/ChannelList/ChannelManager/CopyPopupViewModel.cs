@@ -213,8 +213,8 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         public override void DisposePopup()
         {
             Logger.Debug($"popupLayout='{popupLayout}'");
-            // Restores on every call, including the one at the start of CreatePopup, so the values
-            // saved earlier are written back before they are saved again.
+            // Restores the saved values once, including at the start of CreatePopup, so values
+            // saved earlier and not yet restored are written back before they are saved again.
             RestoreTTSContext();
             if (popupLayout != null)
             {
@@ -241,11 +241,13 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             if (this.callersReadContentOption.HasValue == true)
             {
                 TTSLogic.readContentOption = this.callersReadContentOption.Value;
+                this.callersReadContentOption = null;
             }
 
             if (this.callersReadContentSubOption.HasValue == true)
             {
                 TTSLogic.readContentSubOption = this.callersReadContentSubOption.Value;
+                this.callersReadContentSubOption = null;
             }
         }
 
