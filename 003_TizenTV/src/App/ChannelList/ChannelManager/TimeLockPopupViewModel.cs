@@ -192,10 +192,12 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             if (callersReadContentOption is not null)
             {
                 TTSLogic.readContentOption = (TTSLogic.ReadContentOption)callersReadContentOption;
+                callersReadContentOption = null;
             }
             if (callersReadContentSubOption is not null)
             {
                 TTSLogic.readContentSubOption = (TTSLogic.ReadContentSubOption)callersReadContentSubOption;
+                callersReadContentSubOption = null;
             }
 
             if (popupLayout is not null)
