@@ -215,10 +215,12 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
             if (this.callersReadContentOption.HasValue)
             {
                 TTSLogic.readContentOption = (TTSLogic.ReadContentOption)(this.callersReadContentOption);
+                this.callersReadContentOption = null;
             }
             if (this.callersReadContentSubOption.HasValue)
             {
                 TTSLogic.readContentSubOption = (TTSLogic.ReadContentSubOption)(this.callersReadContentSubOption);
+                this.callersReadContentSubOption = null;
             }
         }
 
