@@ -137,8 +137,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
             AutoMotionMode currentAutoMotionMode = CurrentAutoMotion();
             var findModePair = autoMotionData.Where((p) => (p.Value == currentAutoMotionMode)).FirstOrDefault();
 
-            // Only a pair whose value is INVALID is treated as not found.
-            if (findModePair.Value == AutoMotionMode.INVALID)
+            if (!autoMotionData.ContainsValue(currentAutoMotionMode))
             {
                 FSLogger.DebugC("Fail to find");
                 return INVALID_INDEX;
