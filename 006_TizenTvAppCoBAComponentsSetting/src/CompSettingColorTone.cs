@@ -109,9 +109,9 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
         private int GetCurrentColorToneIndex()
         {
             ColorToneMode currentColorToneMode = CurrentColorTone();
-            // FirstOrDefault on KeyValuePair yields a default pair with key 0, never null, so an
-            // unmatched mode lands on index 0 rather than INVALID_INDEX.
-            KeyValuePair<int, ColorToneMode>? findData = colorToneData.Where(p => p.Value == currentColorToneMode).FirstOrDefault();
+            // The pairs are made nullable first, so an unmatched mode gives null, not a default pair
+            // with key 0.
+            KeyValuePair<int, ColorToneMode>? findData = colorToneData.Where(p => p.Value == currentColorToneMode).Select(p => (KeyValuePair<int, ColorToneMode>?)p).FirstOrDefault();
 
             if (findData == null)
             {
