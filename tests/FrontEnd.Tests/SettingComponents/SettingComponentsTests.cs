@@ -175,5 +175,22 @@ namespace FrontEnd.Tests.SettingComponents
                 tile.OnExit();
             }
         }
+
+        [Fact]
+        public void AnExitedTileNoLongerFollowsItsMenuBlock()
+        {
+            Component tile = Tile("s/setting.layer.picturemode");
+            tile.Run();
+            tile.OnExit();
+            try
+            {
+                Settings.DisableItem("picture-mode", "org.test.setting");
+                Assert.False(Json(tile).GetProperty("extension").GetProperty("dim").GetBoolean());
+            }
+            finally
+            {
+                Settings.EnableItem("picture-mode", "org.test.setting");
+            }
+        }
     }
 }
