@@ -16,6 +16,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         public static readonly string CLASS_ID = "s/exit";
 
         private string maintenanceModeVconf = "db/menu/maintenance_mode";
+        private bool maintenanceModeNotifying;
 
         public class CompExitElement : Element
         {
@@ -64,10 +65,10 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 Visible = false;
             }
 
-            // The callback is registered through the instance, so it must be unregistered in the
-            // finalizer; if it were not, the native side would keep calling into a collected
-            // component.
+            // The callback is registered while the component runs and removed on exit, so the
+            // native side never keeps calling into an exited component.
             Vconf.NotifyKeyChanged(maintenanceModeVconf, MaintenanceModeChangedCallback, IntPtr.Zero);
+            maintenanceModeNotifying = true;
         }
 
         ~CompExit()
@@ -106,7 +107,22 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         public override void OnExit()
         {
             FSLogger.Error();
+            if (maintenanceModeNotifying)
+            {
+                Vconf.IgnoreKeyChanged(maintenanceModeVconf, MaintenanceModeChangedCallback);
+                maintenanceModeNotifying = false;
+            }
             base.OnExit();
+        }
+
+        public override void Run(int syncCount = 0)
+        {
+            base.Run(syncCount);
+            if (!maintenanceModeNotifying)
+            {
+                Vconf.NotifyKeyChanged(maintenanceModeVconf, MaintenanceModeChangedCallback, IntPtr.Zero);
+                maintenanceModeNotifying = true;
+            }
         }
 
         public override void OnSelected(Element element)
