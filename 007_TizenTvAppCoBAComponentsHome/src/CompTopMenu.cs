@@ -14,6 +14,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
     {
         public static readonly string CLASS_ID = "d/topmenu";
         private string maintenanceModeVconf = "db/menu/maintenance_mode";
+        private bool maintenanceModeNotifying;
 
         public CompTopMenu(Component parent, string instanceId) : base(parent, CLASS_ID, instanceId)
         {
@@ -31,14 +32,35 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             {
                 Visible = true;
             }
-            // Keeps visibility in step with later changes to the key. The matching unregister
-            // happens only in the finalizer.
+            // Keeps visibility in step with later changes to the key while the component runs.
+            // The matching unregister happens on exit.
             Vconf.NotifyKeyChanged(maintenanceModeVconf, MaintenanceModeChangedCallback);
+            maintenanceModeNotifying = true;
         }
 
         ~CompTopMenu()
         {
             Vconf.IgnoreKeyChanged(maintenanceModeVconf, MaintenanceModeChangedCallback);
+        }
+
+        public override void OnExit()
+        {
+            if (maintenanceModeNotifying)
+            {
+                Vconf.IgnoreKeyChanged(maintenanceModeVconf, MaintenanceModeChangedCallback);
+                maintenanceModeNotifying = false;
+            }
+            base.OnExit();
+        }
+
+        public override void Run(int syncCount = 0)
+        {
+            base.Run(syncCount);
+            if (!maintenanceModeNotifying)
+            {
+                Vconf.NotifyKeyChanged(maintenanceModeVconf, MaintenanceModeChangedCallback);
+                maintenanceModeNotifying = true;
+            }
         }
 
         public static Component Alloc(Component parent, string instanceId)
