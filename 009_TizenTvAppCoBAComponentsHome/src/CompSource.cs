@@ -19,6 +19,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         public static readonly string CLASS_ID = "s/source";
         private static readonly string SMARTTHINGS_CARD_LAYER_ID = "s/connect.layer.smartthings.cards";
         private string maintenanceModeVconf = "db/menu/maintenance_mode";
+        private bool maintenanceModeNotifying;
 
         /// <summary>
         /// CompSource
@@ -38,8 +39,9 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             this.PriorityLoad = true;
             m_control = new ComponentControl(this, new CompSourceList());
             // Watches the maintenance mode key so the child layers can be rebuilt when it changes.
-            // The finalizer removes this watch.
+            // OnExit removes this watch.
             Vconf.NotifyKeyChanged(maintenanceModeVconf, MaintenanceModeChangedCallback, IntPtr.Zero);
+            maintenanceModeNotifying = true;
         }
 
         ~CompSource()
@@ -47,6 +49,26 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             FSLogger.DebugC("CompSource Destructor");
             // Stops the maintenance mode watch that the constructor started.
             Vconf.IgnoreKeyChanged(maintenanceModeVconf, MaintenanceModeChangedCallback);
+        }
+
+        public override void OnExit()
+        {
+            if (maintenanceModeNotifying)
+            {
+                Vconf.IgnoreKeyChanged(maintenanceModeVconf, MaintenanceModeChangedCallback);
+                maintenanceModeNotifying = false;
+            }
+            base.OnExit();
+        }
+
+        public override void Run(int syncCount = 0)
+        {
+            base.Run(syncCount);
+            if (!maintenanceModeNotifying)
+            {
+                Vconf.NotifyKeyChanged(maintenanceModeVconf, MaintenanceModeChangedCallback, IntPtr.Zero);
+                maintenanceModeNotifying = true;
+            }
         }
 
         private void MaintenanceModeChangedCallback(IntPtr node, IntPtr userData)
