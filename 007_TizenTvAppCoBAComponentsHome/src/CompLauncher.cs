@@ -61,6 +61,13 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             Vconf.NotifyKeyChanged(disableEnforceSSOVconf, EnforceSSOCB, IntPtr.Zero);
         }
 
+        public override void OnExit()
+        {
+            Vconf.IgnoreKeyChanged(enforceSSOVconf, EnforceSSOCB);
+            Vconf.IgnoreKeyChanged(disableEnforceSSOVconf, EnforceSSOCB);
+            base.OnExit();
+        }
+
         /// <summary>
         /// Called through vconf with a native node pointer. The key and value are read only for
         /// logging, and every change reloads the children whatever the value.
