@@ -60,6 +60,12 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             Vconf.NotifyKeyChanged(Globals.VCONF_KEY_TV_TO_LUXO_INSTANCEID_LIST, new Vconf.VconfCallBack(OnLuxoVconfCallback), global::System.IntPtr.Zero);
         }
 
+        public override void OnExit()
+        {
+            Vconf.IgnoreKeyChanged(Globals.VCONF_KEY_TV_TO_LUXO_INSTANCEID_LIST, OnLuxoVconfCallback);
+            base.OnExit();
+        }
+
         private void OnLuxoVconfCallback(global::System.IntPtr node, global::System.IntPtr userData)
         {
             FSLogger.DebugC("");
