@@ -171,6 +171,31 @@ namespace FrontEnd.Tests.HomeComponents
             }
         }
 
+        [Fact]
+        public void SourceOrderMovedByTheUserIsKept()
+        {
+            Type type = Layer().GetType().Assembly.GetType("Tizen.Tv.App.CoBA.Components.Home.SourceData");
+            object data = type.GetMethod("GetInstance", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+            MethodInfo get = type.GetMethod("GetSourceCache", BindingFlags.NonPublic | BindingFlags.Instance);
+            MethodInfo set = type.GetMethod("SetSourceCache", BindingFlags.NonPublic | BindingFlags.Instance);
+            object saved = get.Invoke(data, null);
+            try
+            {
+                var tv = new KeyValuePair<string, Tuple<string, bool>>("s/source.layer.tv@TV", Tuple.Create("TV", true));
+                var hdmi = new KeyValuePair<string, Tuple<string, bool>>(Hdmi1Tile, Tuple.Create("HDMI1", true));
+                set.Invoke(data, new object[] { new Dictionary<string, Tuple<string, bool>> { { tv.Key, tv.Value }, { hdmi.Key, hdmi.Value } } });
+                // The user moves HDMI1 before the TV.
+                set.Invoke(data, new object[] { new Dictionary<string, Tuple<string, bool>> { { hdmi.Key, hdmi.Value }, { tv.Key, tv.Value } } });
+
+                var cache = (Dictionary<string, Tuple<string, bool>>)get.Invoke(data, null);
+                Assert.Equal(new List<string> { Hdmi1Tile, "s/source.layer.tv@TV" }, new List<string>(cache.Keys));
+            }
+            finally
+            {
+                set.Invoke(data, new object[] { saved });
+            }
+        }
+
         /// <summary>A presentation whose main thread is its caller's; it shows nothing.</summary>
         public class Presentation : DispatchProxy
         {
