@@ -48,6 +48,19 @@ namespace FrontEnd.Tests.LiveTV
         {
             Assert.Equal(new[] { "s/epg.genre@epg_launcher" }, Instance("s/live.layer", null).CacheList());
         }
+
+        [Fact]
+        public void RecommendedTileWithAFutureStartAndNoEndIsNotShownYet()
+        {
+            System.Type type = Instance("s/live.layer", null).GetType().Assembly.GetType("Tizen.Tv.App.CoBA.Components.Home.RecommendedData+Recommended");
+            object tile = System.Activator.CreateInstance(type, true);
+            // Display from 2000 on, no display end (0), at 1000.
+            type.GetField("utcFrom").SetValue(tile, 2000L);
+            type.GetField("utcUntil").SetValue(tile, 0L);
+
+            Assert.False((bool)type.GetMethod("CheckExpireTimeIsNow").Invoke(tile, new object[] { 1000L }));
+            Assert.True((bool)type.GetMethod("CheckExpireTimeIsNow").Invoke(tile, new object[] { 2000L }));
+        }
     }
 
     /// <summary>
