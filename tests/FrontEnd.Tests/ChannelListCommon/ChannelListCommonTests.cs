@@ -40,6 +40,26 @@ namespace FrontEnd.Tests.ChannelListCommon
         }
 
         [Fact]
+        public void ChannelCacheUnmarksTheOldServiceMissingFromTheNextList()
+        {
+            using (IServiceNavigation navigation = TVServiceAPI.Instance().CreateServiceNavigation(Profile.Main, 0))
+            {
+                Assert.Equal(1, navigation.SetService(1002));
+            }
+            ChannelCache.Invalidate();
+            ChannelItemData old = ChannelCache.GetChannelItemData(1002UL);
+            using (IServiceNavigation navigation = TVServiceAPI.Instance().CreateServiceNavigation(Profile.Main, 0))
+            {
+                Assert.Equal(1, navigation.SetService(1003));
+            }
+
+            List<ChannelItemData> items = ChannelCache.GetChannelItemData(new List<ulong> { 1001, 1003 });
+
+            Assert.True(items[1].IsSelected);
+            Assert.False(old.IsSelected);
+        }
+
+        [Fact]
         public void SentEventReachesHandlersUntilUnregistered()
         {
             var received = new List<(object, object)>();
