@@ -86,6 +86,33 @@ namespace FrontEnd.Tests.ViewDB
         }
 
         [Fact]
+        public void ClearOfAParentWhoseStoredChildListIsEmptyLetsTheRestOfItsBatchBeWritten()
+        {
+            BPIBase viewDB = Load();
+            var ext = (IExtBPIInstance)Activator.CreateInstance(viewDB.GetType().Assembly.GetType("Tizen.Tv.App.CoBA.ViewDB.BPIBaseExt"));
+
+            string id = Guid.NewGuid().ToString("N");
+            object root = viewDB.AddItem(null, NewEntity("s/root" + id, "page"));
+            object tile = viewDB.AddItem(root, NewEntity("s/tile" + id, "small"));
+            Assert.True(SpinWait.SpinUntil(() => Rows("s/tile" + id).Length == 1, 5000));
+            Assert.True(viewDB.RemoveItem(tile));
+            Assert.True(SpinWait.SpinUntil(() => Rows("s/tile" + id).Length == 0, 5000));
+            // The root, now without children, has an empty child list in its row.
+            using (ControlDBHandler handler = new ControlDBHandler())
+            {
+                TableEntity row = new SQLiteBusinessDB().GetEntityList(handler, "s/root" + id).Single();
+                row.childEntityList = "";
+                new SQLiteBusinessDB().UpdateEntity(handler, row);
+                handler.UpdateTransactionStatus(ControlDBHandler.Result.OK);
+            }
+
+            // Its clear and a new child go in one batch.
+            ext.ClearChild(root);
+            viewDB.AddItem(root, NewEntity("s/next" + id, "small"));
+            Assert.True(SpinWait.SpinUntil(() => Rows("s/next" + id).Length == 1, 5000));
+        }
+
+        [Fact]
         public void DBChangedEntityListIsABinaryFormatterBlob()
         {
             Load();
