@@ -108,6 +108,19 @@ namespace FrontEnd.Tests.QSView
         }
 
         [Fact]
+        public void OkOnTheEditTileLeavesTheTilesBeforeItSelectableByOk()
+        {
+            // More and the ten setting tiles, then the Edit tile in its group of its own: OK on it opens the edit page of
+            // the settings app; then Left to Support and OK.
+            (string _, string log) = Run(new[] { "wait 2000" }.Concat(Enumerable.Repeat("Right", 11))
+                .Concat(new[] { "Return", "wait 500", "Left", "Return", "wait 500" }).ToArray());
+
+            Assert.Contains("OnSelected ID:s/setting.layer.edit", log);
+            // The list was not left in its edit mode: OK selects Support.
+            Assert.Contains("OnSelected ID:s/setting.layer.support", log);
+        }
+
+        [Fact]
         public void FocusingTheSleepTimerTileAndSelectingItWritesTheNextTimeAndShowsIt()
         {
             // The tiles in the region's order: More, sound output, picture setup, picture mode, sound mode, sleep timer.
