@@ -317,12 +317,22 @@ namespace Tizen.TV.Broadcast.TVService.Types
         }
 
         /// <summary>
-        /// Reference-based hash together with value-based Equals, the same mismatch as
-        /// AudioInformation.
+        /// Combines a subset of the fields that operator == compares, so equal instances hash
+        /// alike when used as dictionary or set keys.
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                int hash = 17;
+                hash = hash * 31 + _videoPid.GetHashCode();
+                hash = hash * 31 + _encodeType.GetHashCode();
+                hash = hash * 31 + _pcrPid.GetHashCode();
+                hash = hash * 31 + _destIP.GetHashCode();
+                hash = hash * 31 + _port.GetHashCode();
+                hash = hash * 31 + _srcIP.GetHashCode();
+                return hash;
+            }
         }
 
         /// <summary>
