@@ -103,8 +103,9 @@ namespace Tizen.TV.Broadcast.TVService.Types
                 }
             }
 
-            // This runs on both the Dispose and the finalizer path.
-            if (null != serializer)
+            // These run only on an explicit Dispose; from the finalizer the stream they may share
+            // with the source of a copy is left alone.
+            if (disposing && null != serializer)
             {
                 Logger.Debug("serializer");
                 serializer.Dispose();
@@ -112,7 +113,7 @@ namespace Tizen.TV.Broadcast.TVService.Types
             }
 
 
-            if (null != deserializer)
+            if (disposing && null != deserializer)
             {
                 Logger.Debug("deserializer");
                 deserializer.Dispose();
