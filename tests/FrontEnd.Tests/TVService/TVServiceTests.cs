@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Tizen.TV.Broadcast.TVService;
 using Tizen.TV.Broadcast.TVService.API.Interface;
 using Tizen.TV.Broadcast.TVService.Types;
+using Tizen.TV.Broadcast.TVService.Utils;
 using Xunit;
 
 namespace FrontEnd.Tests.TVService
@@ -78,6 +79,12 @@ namespace FrontEnd.Tests.TVService
             Assert.Equal(-1, navigation.GetStartService(ref serviceId, ref source));
             Assert.Equal(7UL, serviceId);
             Assert.Equal(Source.HDMI3, source);
+        }
+
+        [Fact]
+        public void MongolianLocaleGivesMongolian()
+        {
+            Assert.Equal(LanguageCode.MON, UnicodeConverter.ConvertTextToLanguageCode("mn_MN.utf8"));
         }
     }
 }
