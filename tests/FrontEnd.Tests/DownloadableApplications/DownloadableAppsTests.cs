@@ -92,6 +92,23 @@ namespace FrontEnd.Tests.DownloadableApplications
         }
 
         [Fact]
+        public void EachLaunchStatusIsRaisedOnceWhateverTheNumberOfInstances()
+        {
+            const string id = "3201600000001";
+            var states = new List<AppLaunch.LanchedState>();
+            AppLaunch.LaunchStatusChangedEventHandler onState = e => { if (e.StoreId == id) states.Add(e.State); };
+            AppLaunch.LaunchStatusChanged += onState;
+            new AppLaunch();
+            var launch = new AppLaunch();
+
+            launch.SendLaunchRequest(new AppControl { ApplicationId = id });
+            launch.TerminateApp(id);
+            AppLaunch.LaunchStatusChanged -= onState;
+
+            Assert.Equal(new[] { AppLaunch.LanchedState.LaunchStart, AppLaunch.LanchedState.Launched, AppLaunch.LanchedState.Showed }, states);
+        }
+
+        [Fact]
         public void RequestsForMissingAppsAreRefused()
         {
             var manager = new AppManager();
