@@ -124,8 +124,7 @@ namespace Tizen.TV.FLUX.Component
             UIPlateIcon.EnableInnerShadow = true;
             UIPlateIcon.InputEnabler["Hover"] = true;
             UIPlateIcon.UpdateStateProperty(StateUtility.Focused, "Scale", new Vector3(Constant.SCALE_FOCUS_IN, Constant.SCALE_FOCUS_IN, Constant.SCALE_ORIGINAL));
-            // Only the plate is added to the element tree here. The image is registered in
-            // ElementName only.
+            // The plate is added to the element tree here, the image below.
             AddToElementTree(boxTreeDepth, UIPlateIcon, PinBoxName + "UIPlate");
 
             //Level 4.2
@@ -144,6 +143,7 @@ namespace Tizen.TV.FLUX.Component
             NumberImage.ClearBackground();
             // The mask image starts hidden until a digit is entered.
             NumberImage.Hide();
+            AddToElementTree(PinBoxImageName, NumberImage);
         } // End of CreatePinBox
     }
 } // Tizen.TV.FLUX.Component
