@@ -275,6 +275,23 @@ namespace FrontEnd.Tests.FluxComponent
         }
 
         [Fact]
+        public void SpinControlAtItsMaximumStepsDownOnTheFirstLeftAfterARight()
+        {
+            SpinControlH spin = null;
+            var changed = new List<int>();
+            RunOnLoop("Right\nLeft\n", () =>
+            {
+                spin = new SpinControlH("C_SpinControlH_01") { MinValue = 0, MaxValue = 5, CurrentValue = 5 };
+                spin.ValueChangedEvent += (s, e) => changed.Add(e.CurrentValue);
+                Show(spin);
+                FocusManager.Instance.SetCurrentFocusView(spin);
+            });
+
+            Assert.Equal(4, spin.CurrentValue);
+            Assert.Equal(new[] { 4 }, changed);
+        }
+
+        [Fact]
         public void UnknownPresetKeysAndNullToastsAreRefused()
         {
             Assert.Null(PresetManager.GetPreset("C_NoSuchPreset_01"));
