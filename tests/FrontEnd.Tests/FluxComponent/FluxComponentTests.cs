@@ -292,6 +292,31 @@ namespace FrontEnd.Tests.FluxComponent
         }
 
         [Fact]
+        public void FrameImageBoxShowsTheFrameSetBeforeItsFolder()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "frames_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            foreach (string name in new[] { "frame_1.png", "frame_2.png", "frame_3.png", "frame_10.png" })
+            {
+                File.WriteAllText(Path.Combine(folder, name), "");
+            }
+            FrameImageBox box = null;
+            RunOnLoop("wait 10\n", () =>
+            {
+                box = new FrameImageBox { UnitSizeWidth = 10, UnitSizeHeight = 10, CurrentFrameIndex = 3, FolderPath = folder };
+                Show(box);
+            });
+            ImageView frames = null;
+            foreach (View child in box.Children)
+            {
+                frames = child as ImageView ?? frames;
+            }
+
+            Assert.Equal(3, box.CurrentFrameIndex);
+            Assert.Equal(Path.Combine(folder, "frame_10.png"), frames?.ResourceUrl);
+        }
+
+        [Fact]
         public void UnknownPresetKeysAndNullToastsAreRefused()
         {
             Assert.Null(PresetManager.GetPreset("C_NoSuchPreset_01"));
