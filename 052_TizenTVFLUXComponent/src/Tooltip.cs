@@ -1024,10 +1024,11 @@ namespace  Tizen.TV.FLUX.Component
 
                 if (tooltipPreset.Label != null)
                 {
-                    foreach (var item in value)
+                    value = new Dictionary<string, object>(value);
+                    foreach (var item in new List<KeyValuePair<string, object>>(value))
                     {
                         // Keys the target refuses to change are dropped before the dictionary is
-                        // applied. The dictionary passed in is changed in the process.
+                        // applied. A copy is filtered, so the dictionary passed in stays as it is.
                         if (tooltipPreset.Label.CanBeChanged(item.Key) == false)
                         {
                             value.Remove(item.Key);
@@ -1047,10 +1048,11 @@ namespace  Tizen.TV.FLUX.Component
 
                 if (tooltipPreset.SubLabel != null)
                 {
-                    foreach (var item in value)
+                    value = new Dictionary<string, object>(value);
+                    foreach (var item in new List<KeyValuePair<string, object>>(value))
                     {
                         // Same filtering as for the label: keys the sub-label refuses are removed
-                        // from the dictionary passed in.
+                        // from the copy.
                         if (tooltipPreset.SubLabel.CanBeChanged(item.Key) == false)
                         {
                             value.Remove(item.Key);
@@ -1070,7 +1072,8 @@ namespace  Tizen.TV.FLUX.Component
 
                 if (tooltipPreset.Icon != null)
                 {
-                    foreach (var item in value)
+                    value = new Dictionary<string, object>(value);
+                    foreach (var item in new List<KeyValuePair<string, object>>(value))
                     {
                         // Same filtering for the icon: only keys it accepts are applied.
                         if (tooltipPreset.Icon.CanBeChanged(item.Key) == false)
