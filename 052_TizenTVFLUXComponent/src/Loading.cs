@@ -232,10 +232,11 @@ namespace Tizen.TV.FLUX.Component
 
                 if (loadingPreset.MainText != null)
                 {
-                    // Keys the text component refuses to change are removed from the caller's
-                    // dictionary itself before the rest is applied, so the caller sees the map
-                    // with those entries gone.
-                    foreach (var item in value)
+                    // Keys the text component refuses to change are removed from a copy of the
+                    // caller's dictionary before the rest is applied, so the caller's map stays
+                    // as it is.
+                    value = new Dictionary<string, object>(value);
+                    foreach (var item in new List<KeyValuePair<string, object>>(value))
                     {
                         if (loadingPreset.MainText.CanBeChanged(item.Key) == false)
                         {
@@ -261,7 +262,8 @@ namespace Tizen.TV.FLUX.Component
                 {
                     // Same filtering as for the main text: only keys for which
                     // SubText.CanBeChanged returns true reach SetProperty.
-                    foreach (var item in value)
+                    value = new Dictionary<string, object>(value);
+                    foreach (var item in new List<KeyValuePair<string, object>>(value))
                     {
                         if (loadingPreset.SubText.CanBeChanged(item.Key) == false)
                         {
