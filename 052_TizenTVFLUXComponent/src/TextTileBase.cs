@@ -704,9 +704,10 @@ namespace Tizen.TV.FLUX.Component
 
                 if (textTilePreset.MainImage != null)
                 {
-                    // Entries that the image reports as unchangeable are removed before the rest
-                    // is applied, and this edits the caller's dictionary in place.
-                    foreach (var item in value)
+                    // Entries that the image reports as unchangeable are removed from a copy
+                    // before the rest is applied, so the caller's dictionary stays as it is.
+                    value = new Dictionary<string, object>(value);
+                    foreach (var item in new List<KeyValuePair<string, object>>(value))
                     {
                         if (!textTilePreset.MainImage.CanBeChanged(item.Key))
                         {
@@ -729,9 +730,10 @@ namespace Tizen.TV.FLUX.Component
 
                 if (textTilePreset.MainText != null)
                 {
-                    // Keys the main text does not allow to change are removed from the caller's
-                    // map in place, and only the remaining keys are applied.
-                    foreach (var item in value)
+                    // Keys the main text does not allow to change are removed from a copy of the
+                    // caller's map, and only the remaining keys are applied.
+                    value = new Dictionary<string, object>(value);
+                    foreach (var item in new List<KeyValuePair<string, object>>(value))
                     {
                         if (!textTilePreset.MainText.CanBeChanged(item.Key))
                         {
@@ -1304,9 +1306,10 @@ namespace Tizen.TV.FLUX.Component
                 return;
             }
 
-            // Keys the sub text does not accept are removed from the caller's map in place before
+            // Keys the sub text does not accept are removed from a copy of the caller's map before
             // the rest is applied.
-            foreach (var item in propertyMap)
+            propertyMap = new Dictionary<string, object>(propertyMap);
+            foreach (var item in new List<KeyValuePair<string, object>>(propertyMap))
             {
                 if (!subText.CanBeChanged(item.Key))
                 {
