@@ -610,10 +610,10 @@ namespace Tizen.TV.FLUX.Component
                 }
                 if (popupBasePreset.Title != null)
                 {
-                    // Keys the target refuses are dropped from the caller's dictionary itself, so
-                    // the caller's map is changed. Removing entries while enumerating a Dictionary
-                    // throws InvalidOperationException on the next step of the loop.
-                    foreach (var item in value)
+                    // Keys the target refuses are dropped from a copy, so the caller's map stays
+                    // as it is.
+                    value = new Dictionary<string, object>(value);
+                    foreach (var item in new List<KeyValuePair<string, object>>(value))
                     {
                         if (!popupBasePreset.Title.CanBeChanged(item.Key))
                         {
@@ -646,9 +646,9 @@ namespace Tizen.TV.FLUX.Component
                 }
                 if (popupBasePreset.Message != null)
                 {
-                    // Same filtering as for the title: refused keys are removed from the caller's
-                    // dictionary while it is being enumerated.
-                    foreach (var item in value)
+                    // Same filtering as for the title: refused keys are removed from a copy.
+                    value = new Dictionary<string, object>(value);
+                    foreach (var item in new List<KeyValuePair<string, object>>(value))
                     {
                         if (!popupBasePreset.Message.CanBeChanged(item.Key))
                         {
