@@ -278,7 +278,8 @@ namespace Tizen.TV.FLUX.Component
 
                 if (stepIndicatorPreset.TextL != null)
                 {
-                    foreach (var item in value)
+                    value = new Dictionary<string, object>(value);
+                    foreach (var item in new List<KeyValuePair<string, object>>(value))
                     {
                         if (stepIndicatorPreset.TextL.CanBeChanged(item.Key) == false)
                             value.Remove(item.Key);
@@ -298,7 +299,8 @@ namespace Tizen.TV.FLUX.Component
 
                 if (stepIndicatorPreset.TextR != null)
                 {
-                    foreach (var item in value)
+                    value = new Dictionary<string, object>(value);
+                    foreach (var item in new List<KeyValuePair<string, object>>(value))
                     {
                         if (stepIndicatorPreset.TextR.CanBeChanged(item.Key) == false)
                             value.Remove(item.Key);
