@@ -301,11 +301,11 @@ namespace Tizen.TV.FLUX.Component
                 var subText = textTilePreset.SubText1;
                 if (subText != null)
                 {
-                    foreach (KeyValuePair<string, object> item in value)
+                    value = new Dictionary<string, object>(value);
+                    foreach (var item in new List<KeyValuePair<string, object>>(value))
                     {
-                        // Keys the sub text refuses to change are removed from the map that was
-                        // passed in, so the caller's dictionary is modified. Only the remaining
-                        // keys are applied.
+                        // Keys the sub text refuses to change are removed from a copy of the map
+                        // that was passed in. Only the remaining keys are applied.
                         if (!subText.CanBeChanged(item.Key))
                         {
                             value.Remove(item.Key);
