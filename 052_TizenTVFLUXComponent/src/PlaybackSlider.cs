@@ -1243,9 +1243,10 @@ namespace Tizen.TV.FLUX.Component
                 }
                 if (sliderPreset.StateIcon != null)
                 {
-                    // Keys the icon reports as unchangeable are removed from the caller's own
-                    // dictionary before the remaining entries are applied.
-                    foreach (var item in value)
+                    // Keys the icon reports as unchangeable are removed from a copy of the
+                    // caller's dictionary before the remaining entries are applied.
+                    value = new Dictionary<string, object>(value);
+                    foreach (var item in new List<KeyValuePair<string, object>>(value))
                     {
                         if (!sliderPreset.StateIcon.CanBeChanged(item.Key))
                         {
