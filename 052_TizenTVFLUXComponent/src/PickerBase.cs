@@ -208,8 +208,8 @@ namespace Tizen.TV.FLUX.Component
         {
             // Applies property maps to spinners by index. A null list is ignored. The first index
             // out of range logs an error and stops the loop, so entries after it are not applied.
-            // Keys the spinner reports it cannot change are removed from the caller's map before
-            // it is applied.
+            // Keys the spinner reports it cannot change are removed from a copy of the caller's
+            // map before it is applied.
             set
             {
                 if (value == null)
@@ -224,14 +224,15 @@ namespace Tizen.TV.FLUX.Component
                         FluxLogger.ErrorP("Out of index :%d1", index);
                         return;
                     }
-                    foreach (var item in pM.PropertyMap)
+                    var propertyMap = new Dictionary<string, object>(pM.PropertyMap);
+                    foreach (var item in new List<KeyValuePair<string, object>>(propertyMap))
                     {
                         if (!pickerPreset.SpinArray[index].CanBeChanged(item.Key))
                         {
-                            pM.PropertyMap.Remove(item.Key);
+                            propertyMap.Remove(item.Key);
                         }
                     }
-                    pickerPreset.SpinArray[index].SetProperty(pM.PropertyMap);
+                    pickerPreset.SpinArray[index].SetProperty(propertyMap);
                 }
             }
         }
@@ -286,14 +287,15 @@ namespace Tizen.TV.FLUX.Component
                         FluxLogger.ErrorP("Out of index :%d1", index);
                         return;
                     }
-                    foreach (var item in pM.PropertyMap)
+                    var propertyMap = new Dictionary<string, object>(pM.PropertyMap);
+                    foreach (var item in new List<KeyValuePair<string, object>>(propertyMap))
                     {
                         if (!pickerPreset.DelimiterArray[index].CanBeChanged(item.Key))
                         {
-                            pM.PropertyMap.Remove(item.Key);
+                            propertyMap.Remove(item.Key);
                         }
                     }
-                    pickerPreset.DelimiterArray[index].SetProperty(pM.PropertyMap);
+                    pickerPreset.DelimiterArray[index].SetProperty(propertyMap);
                 }
             }
         }
