@@ -103,18 +103,19 @@ namespace Tizen.TV.FLUX.Component.Extension
                     // column's left edge is the offset minus ColWidth.
                     var columnPos = (UIDirection == UIDirection.LTR) ? group.Offset + colIndex * (ColWidth + ColGap) : group.Offset - colIndex * (ColWidth + ColGap) - ColWidth;
 
-                    // The first row item of each column sets that column's geometry. The last
-                    // column may be short, so its end index is clamped to the last item.
-                    if (rowIndex == 0)
+                    // The first row item of each column, or the first item rearranged, sets that
+                    // column's geometry. The last column may be short, so its end index is clamped
+                    // to the last item.
+                    if (rowIndex == 0 || index == itemStart)
                     {
                         var column = GetColumn(group, colIndex);
                         column.Position = columnPos;
                         column.Size = ColWidth;
-                        column.StartItemIndex = index;
+                        column.StartItemIndex = index - rowIndex;
 
-                        if (index + SpanCount - 1 < totalCount)
+                        if (index - rowIndex + SpanCount - 1 < totalCount)
                         {
-                            column.EndItemIndex = index + SpanCount - 1;
+                            column.EndItemIndex = index - rowIndex + SpanCount - 1;
                         }
                         else
                         {
