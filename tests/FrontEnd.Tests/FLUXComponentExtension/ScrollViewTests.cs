@@ -104,6 +104,20 @@ namespace FrontEnd.Tests.FLUXComponentExtension
         }
 
         [Fact]
+        public void SeveralItemsAddedAtTheEndByTheBridgeCanBeFocused()
+        {
+            var bridge = new Bridge(1);
+            var view = new NScrollViewV();
+            view.SetBridge(bridge);
+
+            bridge.Counts[0] = 3;
+            bridge.NotifyDataAdded(0, 2);
+            view.SetFocusTo(0, 2);
+            view.GetFocusedItemIndex(out _, out int focused);
+            Assert.Equal(2, focused);
+        }
+
+        [Fact]
         public void PresetsAreRegisteredByTheEntry()
         {
             var view = new NScrollViewH();
