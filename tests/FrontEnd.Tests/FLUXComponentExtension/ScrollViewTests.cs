@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using Tizen.NUI;
 using Tizen.TV.FLUX.Component;
 using Tizen.TV.FLUX.Component.Extension;
@@ -169,6 +171,7 @@ namespace FrontEnd.Tests.FLUXComponentExtension
         }
     }
 
+    [Collection("MainLoop")]
     public class BannerTests
     {
         static BannerTests() => ComponentExtensionEntry.Initialize();
@@ -211,6 +214,30 @@ namespace FrontEnd.Tests.FLUXComponentExtension
             banner.OnKey(Right);
 
             Assert.False(banner.OnKey(Right));
+        }
+
+        [Fact]
+        public void BannerWithoutLoopFilledAfterItIsShownTakesTheFocus()
+        {
+            var data = new List<BannerItemData>();
+            var bridge = new NBannerBridge(data);
+            NBasicBanner banner = null;
+            Console.SetIn(new StringReader("wait 100\nexit\n"));
+            var app = new NUIApplication();
+            app.Created += (s, e) =>
+            {
+                banner = new NBasicBanner() { UnitSizeWidth = 100, UnitSizeHeight = 40 };
+                banner.SetBridge(bridge);
+                new RootLayout(Window.Instance.GetDefaultLayer()).Add(banner);
+                data.AddRange(new[] { new BannerItemData(0, 0), new BannerItemData(0, 1), new BannerItemData(0, 2) });
+                bridge.NotifyDataInserted(0, 0, 3);
+                FocusManager.Instance.SetCurrentFocusView(banner);
+                banner.OnKey(Right);
+            };
+            app.Run(new string[0]);
+
+            banner.GetFocusedItemIndex(out _, out int itemIndex);
+            Assert.Equal(1, itemIndex);
         }
 
         [Fact]
