@@ -388,7 +388,17 @@ namespace Tizen.TV.NUI
         {
             if (bridge == null) return;
 
+            if (this.bridge != null)
+            {
+                this.bridge.DataChangeEvent -= OnDataChange;
+                foreach (BannerItem oldItem in itemList)
+                {
+                    UnloadItem(oldItem);
+                }
+            }
+
             this.bridge = bridge;
+            itemList.Clear();
 
             int itemCount = bridge.GetCount();
             BannerItem item = null;
