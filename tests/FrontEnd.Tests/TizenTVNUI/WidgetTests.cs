@@ -86,6 +86,22 @@ namespace FrontEnd.Tests.TizenTVNUI
         }
 
         [Fact]
+        public void SwitchEventCarriesTheNewState()
+        {
+            var told = new List<Switch.OnOffStates>();
+            WidgetLoop.Run("wait 100", () =>
+            {
+                var sw = new Switch(SwitchImages());
+                Window.Instance.Add(sw);
+                sw.StateChangeEvent += (s, e) => told.Add(e.OnOffState);
+                sw.CurrentState = Switch.OnOffStates.OffState;
+                sw.CurrentState = Switch.OnOffStates.OnState;
+            });
+
+            Assert.Equal(new[] { Switch.OnOffStates.OnState }, told);
+        }
+
+        [Fact]
         public void DisabledSwitchKeepsItsState()
         {
             Switch sw = null;
