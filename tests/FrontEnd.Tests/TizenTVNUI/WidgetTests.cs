@@ -162,6 +162,16 @@ namespace FrontEnd.Tests.TizenTVNUI
         }
 
         [Fact]
+        public void ProgressCircleTakesAValueUpToTheMaxSetThroughItsProperty()
+        {
+            var circle = new ProgressCircle();
+            circle.Update(new ProgressCircle.Attributes { MaxValue = 100 });
+            circle.MaxValue = 200;
+            circle.CurrentValue = 150;
+            Assert.Equal(150u, circle.CurrentValue);
+        }
+
+        [Fact]
         public void PopupButtonsTakeTheFocusAndReportTheirClicks()
         {
             var clicked = new List<int>();
