@@ -254,6 +254,40 @@ namespace FrontEnd.Tests.TizenTVNUI
             Assert.Equal("Off", dropdown.ButtonText);
         }
 
+        class Cards : BannerViewBridge
+        {
+            public override int GetGroupCount() => 1;
+
+            public override int GetItemCount(int groupIndex) => 3;
+
+            public override View GetItemView(int groupIndex, int itemIndex) => new View { Name = $"card{itemIndex}" };
+
+            public override Size GetNormalSize(int groupIndex, int itemIndex) => new Size(400, 200, 0);
+        }
+
+        [Fact]
+        public void BannerWithoutSelectMotionStillReportsTheSelectionOnReturn()
+        {
+            var selected = new List<(int, int)>();
+            WidgetLoop.Run("Return\nwait 500", () =>
+            {
+                var banner = new Banner("C_Banner") { Size = new Size(1920, 300, 0) };
+                banner.SetBridge(new Cards());
+                banner.SetFoucsItemIndex(1);
+                Focused(banner);
+                banner.EnableSelectMotion = false;
+                banner.BannerEvent += (s, e) =>
+                {
+                    if (e.EventType == Banner.BannerEventType.ItemSelected)
+                    {
+                        selected.Add((e.param[0], e.param[1]));
+                    }
+                };
+            });
+
+            Assert.Equal(new[] { (0, 1) }, selected);
+        }
+
         [Fact]
         public void PinFieldTakesDigitsIntoItsPinsAndTellsWhenAllAreIn()
         {
