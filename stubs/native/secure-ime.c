@@ -75,12 +75,13 @@ int CsapiSIMEgetdata(unsigned char **enc_key, int *enc_key_len, unsigned char **
     int i, ok = open_session && random && fread(session, 1, sizeof session, random) == sizeof session;
     if (random)
         fclose(random);
-    /* The caller copies what it is given before looking at the result, so a failure hands out empty buffers. */
-    *enc_key = malloc(SESSION_KEY_LEN);
-    *enc_data = malloc(private_data_len + input_len + 1);
+    /* The caller looks at the result first: a failure hands out no buffers. */
+    *enc_key = *enc_data = NULL;
     *enc_key_len = *enc_data_len = *raw_input_len = 0;
     if (!ok)
         return -1;
+    *enc_key = malloc(SESSION_KEY_LEN);
+    *enc_data = malloc(private_data_len + input_len + 1);
     for (i = 0; i < SESSION_KEY_LEN; i++)
         (*enc_key)[i] = session[i];
     mask(*enc_key, SESSION_KEY_LEN, public_key, public_key_len);
@@ -99,7 +100,7 @@ int CsapiSIMEdecryptWithRSAKeyPair(const unsigned char *pub_key, int pub_key_len
                                    int *plain_len)
 {
     unsigned char session[SESSION_KEY_LEN], *data;
-    *plain = malloc(1);
+    *plain = NULL;
     *plain_len = 0;
     if (!pub_key || pub_key_len <= 0 || !priv_key || priv_key_len <= 0 || enc_key_len != SESSION_KEY_LEN ||
         priv_data_len < 0 || enc_data_len < priv_data_len)
@@ -109,7 +110,6 @@ int CsapiSIMEdecryptWithRSAKeyPair(const unsigned char *pub_key, int pub_key_len
     data = malloc(enc_data_len + 1);
     memcpy(data, enc_data, enc_data_len);
     mask(data, enc_data_len, session, SESSION_KEY_LEN);
-    free(*plain);
     *plain = malloc(enc_data_len - priv_data_len + 1);
     memcpy(*plain, data + priv_data_len, enc_data_len - priv_data_len);
     *plain_len = enc_data_len - priv_data_len;
