@@ -35,7 +35,7 @@ namespace Tizen.TV.Service.Ambient.Util
                     sBuilder.Append(data[i].ToString("x2"));
                 }
 
-                Log.Info(DEFINE.COMMON.LOG_TAG, input + " => " + sBuilder.ToString());
+                Log.Info(DEFINE.COMMON.LOG_TAG, "SHA256 => " + sBuilder.ToString());
             }
 
             // Return the hexadecimal string.
@@ -68,7 +68,7 @@ namespace Tizen.TV.Service.Ambient.Util
                     sBuilder.Append(data[i].ToString("x2"));
                 }
 
-                Log.Info(DEFINE.COMMON.LOG_TAG, input + " => " + sBuilder.ToString());
+                Log.Info(DEFINE.COMMON.LOG_TAG, "MD5 => " + sBuilder.ToString());
             }
 
             // Return the hexadecimal string.
@@ -114,7 +114,7 @@ namespace Tizen.TV.Service.Ambient.Util
 
             if (encoded != null)
             {
-                PrintBytes(encoded, "T3");
+                Log.Info(DEFINE.COMMON.LOG_TAG, "T3 : " + encoded.Length + " bytes");
 
                 // Decode
                 int index = 0;
@@ -131,7 +131,7 @@ namespace Tizen.TV.Service.Ambient.Util
 
                 }
 
-                PrintBytes(encoded, "plain");
+                Log.Info(DEFINE.COMMON.LOG_TAG, "plain : " + encoded.Length + " bytes");
 
                 string originalText = Encoding.UTF8.GetString(encoded);
                 return originalText;
