@@ -121,7 +121,7 @@ namespace Tizen.TV.Service.Ambient.Util
 
                 foreach (var key in req.Headers.AllKeys)
                 {
-                    Log.Info(DEFINE.COMMON.LOG_TAG, "header " + key + " : " + req.Headers[key]);
+                    Log.Info(DEFINE.COMMON.LOG_TAG, "header " + key);
                 }
 
                 CancellationToken.ThrowIfCancellationRequested();
