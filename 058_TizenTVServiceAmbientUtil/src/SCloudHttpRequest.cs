@@ -104,12 +104,12 @@ namespace Tizen.TV.Service.Ambient.Util
                     string url = GetSCloudDomain() + API;
                     if (Parameter != null)
                     {
-                        // Keys and values are added without URL encoding and leave a trailing "&",
+                        // Keys and values are URL encoded and leave a trailing "&",
                         // e.g. {a:1} gives "API?a=1&".
                         url += "?";
                         foreach (KeyValuePair<string, string> para in Parameter)
                         {
-                            url += para.Key + "=" + para.Value + "&";
+                            url += Uri.EscapeDataString(para.Key) + "=" + Uri.EscapeDataString(para.Value ?? string.Empty) + "&";
                         }
                     }
                     Log.Warn(DEFINE.COMMON.LOG_TAG, "url " + url);
