@@ -23,11 +23,14 @@ namespace Tizen.TV.Service.CoBA.Common
 		{
 			FSPrivilegeUtil.PrivilegeChecker();
 
-			// The check time is refreshed after every call, so the recent list is refetched only
-			// once 100000 time units pass with no call at all; steady polling keeps the cached
-			// list and foreground app alive.
+			// The check time is refreshed only by a call that refetched the recent list, so the
+			// cached list and foreground app expire 100000 time units after that refetch.
+			bool refreshed = (FSLogger.CurrentTime() - checkTime) > 100000;
 			bool isForeground = _IsForeground(appId);
-			checkTime = FSLogger.CurrentTime();
+			if (refreshed)
+			{
+				checkTime = FSLogger.CurrentTime();
+			}
 			return isForeground;
 		}
 
