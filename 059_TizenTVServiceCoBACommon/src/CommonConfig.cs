@@ -841,11 +841,16 @@ namespace Tizen.TV.Service.CoBA.Common
         /// <returns>true if success else false</returns>
         public bool GetConfigStr(string key, out string value)
         {
-            // The store can return null here. That null is passed to the caller while the result
-            // is still true.
+            // The store can return null here. That null is passed to the caller and the result
+            // is false.
             value = "";
             
             value = Tizen.TV.System.Vconf.GetString(key);
+            if (value == null)
+            {
+                FSLogger.DebugC("[GetString Fail] GetConfigStr key: %s1", s1: key);
+                return false;
+            }
 
             FSLogger.DebugC("GetConfigStr key: %s1 / value: %s2", s1: key, s2: value);
 
