@@ -10,8 +10,8 @@ using Mono.Data.Sqlite;
 namespace Tizen.TV.Service.CoBA.Common
 {
     /// <summary>
-    /// Owns one shared SQLite connection; GetDB and ExcuteDB serialize their use of it through
-    /// dblock, while CheckTableImpl and ExecuteMulti use it without taking the lock.
+    /// Owns one shared SQLite connection; GetDB, ExcuteDB and ExecuteMulti serialize their use of it through
+    /// dblock, while CheckTableImpl uses it without taking the lock.
     /// </summary>
     public class ControlCoBADB : Singleton<ControlCoBADB>
     {
@@ -228,7 +228,7 @@ namespace Tizen.TV.Service.CoBA.Common
                                         string key = result.GetName(i);
                                         // GetString is used on every column, so the result is all
                                         // text.
-                                        string val = result.GetString(i);
+                                        string val = result[i] is DBNull ? "" : result.GetString(i);
                                         keyVal.Add(key, val);
                                         if (key == "Data")
                                         {
@@ -432,6 +432,7 @@ namespace Tizen.TV.Service.CoBA.Common
             {
                 try
                 {
+                    lock (dblock)
                     using (var transaction = this.connection.BeginTransaction())
                     {
                         try
