@@ -253,12 +253,16 @@ namespace Tizen.TV.Service.CoBA.Common
             return $"{GetDeleteQueryString()} Where {key} IN({values})";
         }
 
-        public List<T> ExecuteQuery(ControlDBHandler handler, string sqlCommandText)
+        public List<T> ExecuteQuery(ControlDBHandler handler, string sqlCommandText, params object[] args)
         {
             List<T> result;
             try
             {
                 var sqlCommand = new SQLiteCommand(handler.Handle()) { CommandText = sqlCommandText };
+                foreach (var arg in args)
+                {
+                    sqlCommand.Bind(arg);
+                }
                 FSLogger.DebugC("ExecuteDBCommand SqlCommandText:%s1", s1: sqlCommand.CommandText);
                 result = sqlCommand.ExecuteQuery<T>();
             }
@@ -654,7 +658,9 @@ namespace Tizen.TV.Service.CoBA.Common
                     return new List<T>();
                 }
 
-                List<T> listData = this.dbCache.GetCacheListByList("entityUID", splitUIDList);
+                List<T> listData = this.dbCache != null
+                    ? this.dbCache.GetCacheListByList("entityUID", splitUIDList)
+                    : this.ExecuteQuery(handler, GetWhereInQueryString("entityUID", string.Join(", ", splitUIDList.Select(x => "?"))), splitUIDList);
 
                 if (listData == null || listData.Count == 0)
                 {
