@@ -31,13 +31,14 @@ namespace Tizen.TV.Service.CoBA.Common
         }
 
         /// <summary>
-        /// transactionStatus keeps its default OK (0) here, so this constructor commits on dispose
-        /// unless the status is set to Error.
+        /// transactionStatus starts as Error here, so this constructor rolls back on dispose
+        /// unless the status is set to OK.
         /// </summary>
         public ControlDBHandler(double timeout)
         {
             FSLogger.InfoC("[START] %s1, timeout(%f1)", s1: CCDB.PATH, f1: timeout);
             time = FSLogger.CurrentTime();
+            transactionStatus = Result.Error;
             ConnectDB(timeout);
         }
 
