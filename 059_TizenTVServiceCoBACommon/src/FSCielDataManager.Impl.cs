@@ -236,12 +236,15 @@ namespace Tizen.TV.Service.CoBA.Common
                     for (int i = 0;i < MAX_WAIT_TIME; i++)
                     {
                         bool progress = false;
-                        // This loop reads progressList without taking its lock.
-                        foreach (var iter in progressList)
+                        // This loop reads progressList under its lock.
+                        lock (progressList)
                         {
-                            if (string.Equals(JsonMap.Serialize(iter, null), JsonMap.Serialize(key, null), StringComparison.Ordinal))
+                            foreach (var iter in progressList)
                             {
-                                progress = true;
+                                if (string.Equals(JsonMap.Serialize(iter, null), JsonMap.Serialize(key, null), StringComparison.Ordinal))
+                                {
+                                    progress = true;
+                                }
                             }
                         }
                         if (!progress)
