@@ -20,6 +20,7 @@ namespace Tizen.TV.Service.CoBA.Common
         /// </summary>
         static FSCielDataManagerST st;
         static int stCnt = 0;
+        static readonly object stLock = new object();
 
         /// <summary>
         /// Registers the listener before fetching, then returns cached, merged or freshly fetched
@@ -35,9 +36,8 @@ namespace Tizen.TV.Service.CoBA.Common
 
         public FSCielDataManager()
         {
-            // Locking on this does not serialize different instances, since each locks its own
-            // object.
-            lock(this)
+            // Locking on a shared static object serializes all instances.
+            lock(stLock)
             {
                 if (stCnt == 0)
                     st = new FSCielDataManagerST();
@@ -47,7 +47,7 @@ namespace Tizen.TV.Service.CoBA.Common
 
         ~FSCielDataManager()
         {
-            lock (this)
+            lock (stLock)
             {
                 stCnt--;
                 if (stCnt == 0)
