@@ -1227,6 +1227,10 @@ namespace Tizen.TV.Service.CoBA.Common
                 {
                     if (!IsMemoryAvailable(_needSize))
                     {
+                        lock (listBufferLock)
+                        {
+                            activityCount++;
+                        }
                         ResultCallback _r = new ResultCallback(this, listener);
                         _r.OnFSResult(FSDLResult.Fail, url);
                         return false;
@@ -1552,7 +1556,8 @@ namespace Tizen.TV.Service.CoBA.Common
                 }
                 else
                 {
-                    dictionary.Add(url.category, new Dictionary<string, ImageObject>(hashImageObject[url.category]));
+                    if (hashImageObject.ContainsKey(url.category))
+                        dictionary.Add(url.category, new Dictionary<string, ImageObject>(hashImageObject[url.category]));
                 }
             }
 
