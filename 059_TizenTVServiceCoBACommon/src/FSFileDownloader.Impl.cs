@@ -171,7 +171,8 @@ namespace Tizen.TV.Service.CoBA.Common
             }
             else
             {
-                FailInfo retFailinfo = failList.Find(uriItem => uriItem.url.Equals(url.srcUrl));
+                FailInfo retFailinfo;
+                lock (failList) retFailinfo = failList.Find(uriItem => uriItem.url.Equals(url.srcUrl));
                 if (retFailinfo == null)
                 {
                     return false;
@@ -187,12 +188,13 @@ namespace Tizen.TV.Service.CoBA.Common
         /// <param name="handler"></param>
         internal void DownloadInBackground(FSDownloadManager.FSUrl url, FSResult handler, int height, int pixelPerUnit)
         {
-            FailInfo retFailinfo = failList.Find(f => f.url.Equals(url.srcUrl));
+            FailInfo retFailinfo;
+            lock (failList) retFailinfo = failList.Find(f => f.url.Equals(url.srcUrl));
             if (retFailinfo != null)
             {
                 if (retFailinfo.failcase == FailCase.OverSize && (url.maxFileSize >= retFailinfo.maxSize))
                 {
-                    failList.Remove(retFailinfo);
+                    lock (failList) failList.Remove(retFailinfo);
                     FSLogger.DebugC("Remove failure list. url : %s1", s1: url.srcUrl);
                 }
                 else
@@ -262,6 +264,7 @@ namespace Tizen.TV.Service.CoBA.Common
             }
 
             FSImageInfo imgInfo;
+            bool fileOpened = false;
 
             try
             {
@@ -290,7 +293,7 @@ namespace Tizen.TV.Service.CoBA.Common
                     if ((int)response.StatusCode >= 400 && (int)response.StatusCode < 600)
                     {
                         FSLogger.ErrorC("IDX[%d1] StatusCode : %s1 %s2", myIndex, s1: FSLogger.GetEnumName(response.StatusCode), s2: url.srcUrl);
-                        failList.Add(new FailInfo(url.srcUrl, FailCase.ServerError, url.maxFileSize));
+                        lock (failList) failList.Add(new FailInfo(url.srcUrl, FailCase.ServerError, url.maxFileSize));
                         return FSDLResult.Fail;
                     }
 
@@ -299,7 +302,7 @@ namespace Tizen.TV.Service.CoBA.Common
                         if (fileSize > maxFileSize)
                         {
                             FSLogger.ErrorC("IDX[%d1] ServerFileSize (%d2) is larger than %d3. %s1", myIndex, response.Content?.Headers.ContentLength ?? -1, maxFileSize, s1: url.srcUrl);
-                            failList.Add(new FailInfo(url.srcUrl, FailCase.OverSize, fileSize > 0 ? (int)fileSize : url.maxFileSize));
+                            lock (failList) failList.Add(new FailInfo(url.srcUrl, FailCase.OverSize, fileSize > 0 ? (int)fileSize : url.maxFileSize));
                             return FSDLResult.Fail;
                         }
                     }
@@ -325,6 +328,7 @@ namespace Tizen.TV.Service.CoBA.Common
                     using (Stream w = await response.Content.ReadAsStreamAsync())
                     using (FileStream file = new FileStream(fullfilename, FileMode.Create))
                     {
+                        fileOpened = true;
                         int c = 0;
                         do
                         {
@@ -342,7 +346,7 @@ namespace Tizen.TV.Service.CoBA.Common
                             url.filesize += c;
                             if (url.callback != null)
                             {
-                                url.callback((long)response.Content.Headers.ContentLength, url.filesize);
+                                url.callback(fileSize, url.filesize);
                             }
                         } while (c > 0);
                         FSLogger.DebugC("IDX[%d1] Download Size: %s1 -> pos:%d2 complete : %d3  filesize:%d4", myIndex, pos, c, url.filesize, s1: url.srcUrl);
@@ -353,19 +357,19 @@ namespace Tizen.TV.Service.CoBA.Common
                     {
                         File.Delete(fullfilename);
                         FSLogger.ErrorC("IDX[%d1] Received size (%d2) is larger than %d3. %s1", myIndex, pos, maxFileSize, s1: url.srcUrl);
-                        failList.Add(new FailInfo(url.srcUrl, FailCase.OverSize, (int)Math.Min(pos, int.MaxValue)));
+                        lock (failList) failList.Add(new FailInfo(url.srcUrl, FailCase.OverSize, (int)Math.Min(pos, int.MaxValue)));
                         return FSDLResult.Fail;
                     }
                 } // using
             }
             catch (TaskCanceledException)
             {
-                File.Delete(fullfilename);
+                if (fileOpened) File.Delete(fullfilename);
                 throw new TimeoutException($"IDX[{myIndex}] ContentStream timeout: could not read in {REQUEST_TIMEOUT_MS} ms");
             }
             catch (Exception e)
             {
-                File.Delete(fullfilename);
+                if (fileOpened) File.Delete(fullfilename);
                 throw e;
             }
 
