@@ -1002,8 +1002,16 @@ namespace Tizen.TV.Service.CoBA.Common
                                             {
                                                 mulply *= 10;
                                             }
-                                            iBuffer = (int)((d - iBufferD + 1) * mulply * ((iBufferD >= 0) ? 1 : -1));
+                                            iBuffer = (int)((Math.Abs(d - iBufferD) + 1) * mulply);
                                             flag = 2;
+                                            // Between -1 and 0 the integer part is 0, so the sign
+                                            // is written here.
+                                            if (d < 0 && iBufferD == 0) {
+                                                ptrDes[iDes++] = '-';
+                                                if (!(iDes < iLen)) {
+                                                    goto LOG_OUT;
+                                                }
+                                            }
                                         }
 
                                         if (iBufferD < 0) {
