@@ -19,6 +19,7 @@ namespace Tizen.TV.Service.CoBA.Common
         /// when the count returns to zero.
         /// </summary>
         private static int stCnt = 0;
+        private static readonly object stLock = new object();
 
         public enum EventType
         {
@@ -39,9 +40,8 @@ namespace Tizen.TV.Service.CoBA.Common
         public FSPackageInstaller()
         {
             FSPrivilegeUtil.PrivilegeChecker();
-            // lock(this) locks each new object separately, so it does not serialise stCnt updates
-            // between instances.
-            lock (this)
+            // stLock is shared by all instances, so stCnt updates are serialised between instances.
+            lock (stLock)
             {
                 $"FSPackageInstaller new: %d1".DebugC(stCnt);
                 if (stCnt == 0)
@@ -58,7 +58,7 @@ namespace Tizen.TV.Service.CoBA.Common
         /// </summary>
         ~FSPackageInstaller()
         {
-            lock (this)
+            lock (stLock)
             {
                 $"FSPackageInstaller destroy: %d1".DebugC(stCnt);
                 stCnt--;
@@ -120,12 +120,18 @@ namespace Tizen.TV.Service.CoBA.Common
             public void AddListener(IListener listener)
             {
                 "AddListener".DebugC();
-                listListener.Add(listener);
+                lock (listListener)
+                {
+                    listListener.Add(listener);
+                }
             }
             public void RemoveListener(IListener listener)
             {
                 "RemoveListener".DebugC();
-                listListener.Remove(listener);
+                lock (listListener)
+                {
+                    listListener.Remove(listener);
+                }
             }
 
             /// <summary>
@@ -172,9 +178,20 @@ namespace Tizen.TV.Service.CoBA.Common
                     progressList.Add(storeId);
                 }
                 InstallControl ic = new InstallControl(storeId);
-                // The id is removed again only by a completion or failure callback; if neither
-                // arrives, later installs of this id stay blocked.
-                appManager.Install(ic, InstallNotify);
+                // The id is removed again by a completion or failure callback, or here if the
+                // install call throws; otherwise later installs of this id stay blocked.
+                try
+                {
+                    appManager.Install(ic, InstallNotify);
+                }
+                catch
+                {
+                    lock (progressList)
+                    {
+                        progressList.Remove(storeId);
+                    }
+                    throw;
+                }
             }
             private void InstallNotify(string storeId, AppManager.CallBackEventType type, int progress,
                 AppManager.ErrorCodeEnum errorcode, IntPtr userData)
@@ -212,9 +229,14 @@ namespace Tizen.TV.Service.CoBA.Common
                         return;
                 }
 
-                // Listeners run on the callback's thread, and listListener is not locked here, so
-                // adding or removing a listener during notification is unsynchronised.
-                foreach (var x in listListener)
+                // Listeners run on the callback's thread; they are notified from a copy of
+                // listListener taken under its lock.
+                IListener[] listeners;
+                lock (listListener)
+                {
+                    listeners = listListener.ToArray();
+                }
+                foreach (var x in listeners)
                 {
                     "listener:BEGIN:%s1".ErrorC(x.GetType().Name);
                     x.OnInstallEvent(e, progress, storeId);
