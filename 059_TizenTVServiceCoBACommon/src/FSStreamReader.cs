@@ -170,6 +170,7 @@ namespace Tizen.TV.Service.CoBA.Common
                 if (writer != null)
                 {
                     FSLogger.DebugC(".");
+                    writer.Flush();
                     if (writer.BaseStream is FileStream)
                     {
                         FSLogger.DebugC("Flush");
