@@ -83,7 +83,7 @@ namespace Tizen.TV.Service.CoBA.Common.HttpRequest
                         FSLogger.InfoC("[%s1] Get eTag fail!", cachekey);
                         return false;
                     }
-                    if (File.Exists(CACHE_PATH + eTag))
+                    if (File.Exists(CACHE_PATH + eTag.Replace('/', '.')))
                     {
                         cacheList[cachekey].useCount++;
                         FSLogger.InfoC("[%s1] Get eTag success --> %s2", cachekey, eTag);
@@ -139,6 +139,7 @@ namespace Tizen.TV.Service.CoBA.Common.HttpRequest
                 else if (cacheList[cachekey].eTag != eTag || string.IsNullOrEmpty(eTag))
                 {
                     listChanged = true;
+                    RemoveCacheFile(cachekey);
                     cacheList[cachekey].eTag = eTag;
                 }
 
@@ -197,7 +198,7 @@ namespace Tizen.TV.Service.CoBA.Common.HttpRequest
                 CacheInfo cacheInfo;
                 if (cacheList.ContainsKey(cacheKey) && cacheList.TryGetValue(cacheKey, out cacheInfo))
                 {
-                    fileName = cacheInfo.eTag;
+                    fileName = cacheInfo.eTag?.Replace('/', '.');
                     if (string.IsNullOrEmpty(fileName))
                     {
                         fileName = cacheKey.Replace('/', '.');
@@ -362,7 +363,7 @@ namespace Tizen.TV.Service.CoBA.Common.HttpRequest
                     cacheList.Clear();
                     foreach (KeyValuePair<string, CacheInfo> item in newList)
                     {
-                        string fileName = string.IsNullOrEmpty(item.Value.eTag) ? item.Key.Replace('/', '.') : item.Value.eTag;
+                        string fileName = string.IsNullOrEmpty(item.Value.eTag) ? item.Key.Replace('/', '.') : item.Value.eTag.Replace('/', '.');
                         FSLogger.DebugC("fileName: %s1", fileName);
                         bool isValid;
                         if (listTemp.TryGetValue(this.CACHE_PATH + fileName, out isValid))
