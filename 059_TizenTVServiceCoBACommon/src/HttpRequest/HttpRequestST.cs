@@ -73,7 +73,14 @@ namespace Tizen.TV.Service.CoBA.Common.HttpRequest
                         // and wait on the same event. The match is on the full uri string, query
                         // included.
                         bool isFirst = GetRequestEvent(uri, out ManualResetEvent block);
-                        cancellation.ThrowIfCancellationRequested();
+                        if (cancellation.IsCancellationRequested)
+                        {
+                            if (isFirst)
+                            {
+                                block.Set();
+                            }
+                            cancellation.ThrowIfCancellationRequested();
+                        }
 
                         // first request
                         if (isFirst)
