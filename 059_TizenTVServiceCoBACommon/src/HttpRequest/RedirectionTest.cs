@@ -108,9 +108,8 @@ namespace Tizen.TV.Service.CoBA.Common.HttpRequest
                             {
                                 FSLogger.InfoC("input is null");
                                 // A test case with a url and redirected key but no input block
-                                // reports a match here without building a request, so the caller
-                                // gets true while redirectedRequest is still null.
-                                return true;
+                                // is skipped like any other incomplete case.
+                                continue;
                             }
                             if (CheckInputs((JsonMapNode)testCase.GetNode(inputNode, HEADERS), (JsonMapNode)testCase.GetNode(inputNode, PARAMS), request) == false)
                             {
