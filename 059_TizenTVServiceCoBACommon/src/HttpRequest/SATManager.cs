@@ -123,21 +123,17 @@ namespace Tizen.TV.Service.CoBA.Common.HttpRequest
                 }
             }
             
-            // 혹시 SAT 발급이 걸리는 경우가 생길수 있으니 CancellationToken에 사용자가 취소할 경우 해당 액션을 등록시켜둠.
-            ct.Register(() => 
-            {
-                // Cancelling releases the waiter at once. The wait is then followed by
-                // ThrowIfCancellationRequested, so a cancelled caller gets
-                // OperationCanceledException and not a stale token.
-                working[clientID].Set();
-            });
+            // 혹시 SAT 발급이 걸리는 경우가 생길수 있으니 아래 대기는 CancellationToken의 WaitHandle도 함께 기다림.
+            // Cancelling releases only this waiter at once, and the event shared by other callers
+            // stays as it is. The wait is then followed by ThrowIfCancellationRequested, so a
+            // cancelled caller gets OperationCanceledException and not a stale token.
             
             // SAT를 재발급받도록 요청함
             Update(clientID, ct);
 
             // SAT 발급이 실패하더라도 무조건 signal이 옴. 하지만 예외가 생길 수 있으니 TIMEOUT을 설정하고 TIMEOUT 이내에 SAT가 도착하지 않으면
             // HttpNetworkManager 내 Send()에서 TIMEOUT 걸려서 SAT를 한번 더 요청할테니 악순환이 발생할 수 있음
-            if (working[clientID].WaitOne(TIMEOUT))
+            if (WaitHandle.WaitAny(new WaitHandle[] { working[clientID], ct.WaitHandle }, TIMEOUT) != WaitHandle.WaitTimeout)
             {
                 ct.ThrowIfCancellationRequested();
                 // Being signaled does not mean a token exists. The refresh may have failed or been
@@ -439,9 +435,9 @@ namespace Tizen.TV.Service.CoBA.Common.HttpRequest
             
             RequestDataPackage inputData = new RequestDataPackage();
             inputData.API = "/auth/openapi/v1/oauth2/accesstoken";
-            // The values are put into the form body as they are, without URL encoding. This
-            // matches the x-www-form-urlencoded Content-Type set in SetHeader.
-            inputData.Body = $"code={authCode}&client_id={clientID}&code_verifier={codeVerifyer}&auth_server_url={authServerUrl}";
+            // The values are URL-encoded into the form body. This matches the
+            // x-www-form-urlencoded Content-Type set in SetHeader.
+            inputData.Body = $"code={HttpUtility.UrlEncode(authCode)}&client_id={HttpUtility.UrlEncode(clientID)}&code_verifier={HttpUtility.UrlEncode(codeVerifyer)}&auth_server_url={HttpUtility.UrlEncode(authServerUrl)}";
             SetHeader(ref inputData);
             HttpRequest httpRequest = new HttpRequest();
 
@@ -461,7 +457,7 @@ namespace Tizen.TV.Service.CoBA.Common.HttpRequest
             ct.ThrowIfCancellationRequested();
             RequestDataPackage inputData = new RequestDataPackage();
             inputData.API = "/auth/openapi/v1/oauth2/refreshtoken";
-            inputData.Body = $"refresh_token={refreshToken}&client_id={clientID}&auth_server_url={authServerUrl}";
+            inputData.Body = $"refresh_token={HttpUtility.UrlEncode(refreshToken)}&client_id={HttpUtility.UrlEncode(clientID)}&auth_server_url={HttpUtility.UrlEncode(authServerUrl)}";
             SetHeader(ref inputData);
             HttpRequest httpRequest = new HttpRequest();
             return await httpRequest.RequestData(inputData, RequestMethodType.POST).ConfigureAwait(false);
