@@ -130,7 +130,7 @@ namespace Tizen.TV.Service.CoBA.Common
                     if (isdigit(ch) || ch == '-')
                     {
                         bStartDigit = true;
-                        nTextSize = 0;
+                        nTextSize = 1;
                     }
                     else
                     {
@@ -155,7 +155,7 @@ namespace Tizen.TV.Service.CoBA.Common
                     {
                         *pTextSize += nTextSize + 1/*End of String*/;
                         // Returns the char that ended the number, so the caller's loop sees the
-                        // ',', '}' or ']'. For "123," the first digit is not counted, so 2 + 1 = 3
+                        // ',', '}' or ']'. For "123," all three digits are counted, so 3 + 1 = 4
                         // is added.
                         return pos - 1;
                     }
