@@ -47,7 +47,7 @@ namespace Tizen.TV.Service.CoBA.Common
             for (int i = nKeyLen & 3; i > 0; i--)
             {
                 k <<= 8;
-                k |= pszKey[index + i - 1];
+                k |= pChar[i - 1];
             }
             {
                 h ^= murmur_32_scramble(k);
