@@ -194,8 +194,18 @@ namespace Tizen.TV.Service.CoBA.Common
                 //If comment below region, You cannot received message anymore after re-connection
                 if (!msfChannel.IsConnected())
                 {
+                    lock (dicRegisteredEvent)
                     lock (delayedRegisterEventList)
                     {
+                        // Events already registered on an earlier channel are attached to this one too.
+                        foreach (string eventName in dicRegisteredEvent.Keys)
+                        {
+                            if (!delayedRegisterEventList.Contains(eventName))
+                            {
+                                FSLogger.ErrorC("AddOnMessageListener: %s1", eventName);
+                                msfChannel.AddOnMessageListener(eventName, MSFMessageListener);
+                            }
+                        }
                         // Names are collected and removed after the loop, because removing from a
                         // List while enumerating it throws InvalidOperationException.
                         List<string> delayedRegisterEvents = new List<string>();
