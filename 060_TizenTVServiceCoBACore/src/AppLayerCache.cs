@@ -104,6 +104,7 @@ namespace Tizen.TV.Service.CoBA.Core
                     FSLogger.DebugC($"[No LiveTV Component] Add {str} to show Setup TV.");
                     applist.Insert(0, str);
                 }
+                Save();
             }
 
             // AFIC-973
