@@ -60,7 +60,16 @@ namespace Tizen.TV.Service.CoBA.Core
                 cnt++;
                 if (cnt == 1)
                 {
-                    FSPrivilegeUtil.PrivilegeChecker();
+                    try
+                    {
+                        FSPrivilegeUtil.PrivilegeChecker();
+                    }
+                    catch
+                    {
+                        cnt--;
+                        GC.SuppressFinalize(this);
+                        throw;
+                    }
 
                     FSLogger.DebugC("new AppListManagerST");
                     st = new AppListManagerST();
