@@ -433,12 +433,12 @@ namespace Tizen.TV.Service.CoBA.Core
 
             var layerCompList = appLayer?.Child("s/setting.layer")?.ChildAll();
 
-            if (layerCompList == null)
+            if (layerCompList == null || layerCompList.Count <= 0)
             {
                 return false;
             }
 
-            // Throws if the settings layer has no children, because the list is only null-checked.
+            // The settings layer has at least one child here.
             Component followingComponent = layerCompList[0];
 
             SetFocus(followingComponent);
