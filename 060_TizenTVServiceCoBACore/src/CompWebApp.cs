@@ -176,6 +176,7 @@ namespace Tizen.TV.Service.CoBA.Core
                 PreviewManager.GetInstance().Remove(packageName, true);
             }
             Singleton<WebAppCommon>.GetInstance().UnregisterListenerByStoreId(base.InstanceID, this);
+            Singleton<AppSyncManager>.GetInstance().UnregisterAppSyncListener(base.InstanceID, this);
             PreviewManager.GetInstance().UnregisterContentStatusListener(this, base.InstanceID);
         }
 
