@@ -775,7 +775,10 @@ namespace Tizen.TV.Service.CoBA.Core
                 updateCount++;
             }
 
-            listUpdateComponent.Add(this);
+            lock (listUpdateComponent)
+            {
+                listUpdateComponent.Add(this);
+            }
 
             var th = new Thread(() =>
             {
