@@ -505,13 +505,13 @@ namespace Tizen.TV.Service.CoBA.Core
                 pm.Set(storeId, "type", "WebAppLauncher", true);
                 pm.Set(storeId, "fixed_position", "true", true); 
 
-                bool hasComponent = (compNameList != null) && (compNameList.Where(id => id.Contains(storeId)).FirstOrDefault() != null);
+                bool hasComponent = (compNameList != null) && (compNameList.Where(id => id.Contains(storeId)).FirstOrDefault() != null)
+                    && m_control.listComponent.Any(c => c.ID == componentId);
 
                 if (hasComponent)
                 {
-                    // First, not FirstOrDefault: presence was judged by a substring match on
-                    // storeId over the saved component names, so a name that merely contains
-                    // storeId makes this throw when no tile has the exact componentId.
+                    // First, not FirstOrDefault: presence above also requires a tile with the
+                    // exact componentId, so one is always found here.
                     Component targetComp = m_control.listComponent.Where(id => id.ID == componentId).First();
                     var pos = Position(targetComp);
                     // position move request
