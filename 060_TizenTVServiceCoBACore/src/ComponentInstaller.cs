@@ -8,10 +8,11 @@ namespace Tizen.TV.Service.CoBA.Core
     {
         internal static bool existsCache = false;
         internal static bool existsPackage = false;
+        private static string existsCachePackageId = null;
 
         /// <summary>
-        /// The result is cached in static fields that hold no package id, so after the first call
-        /// every package id gets the same answer until an install or uninstall resets the cache.
+        /// The result is cached in static fields together with the package id it was looked up for,
+        /// so a repeated check for the same package id gets the same answer until an install or uninstall resets the cache.
         /// </summary>
         public static bool ExistComponentByPackageId(string packageId)
         {
@@ -20,7 +21,7 @@ namespace Tizen.TV.Service.CoBA.Core
             try
             {
                 FSLogger.Debug("existsCache:%s1", existsCache ? "T" : "F");
-                if (existsCache) return existsPackage;
+                if (existsCache && existsCachePackageId == packageId) return existsPackage;
 
                 // The package itself is never used; a throw from the lookup is read as "not
                 // installed".
@@ -32,6 +33,7 @@ namespace Tizen.TV.Service.CoBA.Core
                 FSLogger.Debug(ex.Message);
                 existsPackage = false;
             }
+            existsCachePackageId = packageId;
             existsCache = true;
             return existsPackage;
         }
