@@ -137,9 +137,9 @@ namespace Tizen.TV.Service.CoBA.Core
             lock (this.autolock)
             {
                 GetTerraLayer();
-                // With no layer this passes null to the List constructor, which throws; callers
+                // With no layer this returns null; callers
                 // get a copy, so changing it leaves the tiles alone.
-                return new List<Component>(compTerraLayer?.ChildAll());
+                return compTerraLayer == null ? null : new List<Component>(compTerraLayer.ChildAll());
             }
         }
 
