@@ -415,11 +415,11 @@ namespace Tizen.TV.Service.CoBA.Core
                 {
                     var tabName = Singleton<TabKPIManager>.GetInstance().GetTabName(tabOrder);
                     var datas = Singleton<ContentKPIManager>.GetInstance().GetImpressionData(tabOrder);
-                    // An empty or null impression list for any tab stops the whole loop, so later
-                    // tabs are not reported.
+                    // An empty or null impression list skips only that tab, so later
+                    // tabs are still reported.
                     if (datas == null || datas.Count == 0)
                     {
-                        return;
+                        continue;
                     }
                     foreach (var item in datas)
                     {
@@ -532,9 +532,9 @@ namespace Tizen.TV.Service.CoBA.Core
 
         public void OnPowerChange(FSPowerManager.State current, FSPowerManager.State previous)
         {
-            // Only a change to On triggers a show; SendShowKPIEvent still checks the current page
-            // and the other guards.
-            if (current != FSPowerManager.State.On) return;
+            // Only a change to On while on the media page triggers a show; SendShowKPIEvent still
+            // checks the other guards.
+            if (current != FSPowerManager.State.On || currentPage != "d/media.category") return;
 
             // onPowerChange to On
             SendShowKPIEvent();
