@@ -297,12 +297,10 @@ namespace Tizen.TV.Service.CoBA.Core
                 List<string> tabList = Common.Singleton<TabKPIManager>.GetInstance().GetTabList();
                 foreach (string tabId in tabList)
                 {
-                    // Returning rather than skipping ends the whole loop, so no record is sent for
-                    // any tab after the first tab whose ID contains "apps", and none at all if
-                    // that tab comes first.
+                    // Tabs whose ID contains "apps" are skipped, so no record is sent for them.
                     if (tabId.Contains("apps"))
                     {
-                        return;
+                        continue;
                     }
                     KPIData data = null;
                     // With no selected tile, the record has no tile count, content fields or
