@@ -84,6 +84,10 @@ namespace Tizen.TV.Service.CoBA.Core
                     FSLogger.DebugC("MoveComponent from:%d1, to:%d2, id:%s1", from, to, movedItem);
                     // to is taken as an index into the list after removal, so moving the item at 0
                     // to 2 in [a,b,c,d] gives [b,c,a,d].
+                    if (to < 0 || to >= applist.Count)
+                    {
+                        throw new ArgumentOutOfRangeException(nameof(to));
+                    }
                     applist.RemoveAt(from);
                     applist.Insert(to, movedItem);
                     Save();
@@ -91,9 +95,10 @@ namespace Tizen.TV.Service.CoBA.Core
             }
             catch (Exception e)
             {
-                // A bad to index is logged and swallowed; the item has already been removed by
-                // then, so it is dropped from the list.
+                // A bad to index is logged and swallowed; it is rejected before the item is
+                // removed, so the list is left as it was.
                 FSLogger.Exception(e);
+                movedItem = null;
             }
             return movedItem;
         }
