@@ -355,7 +355,7 @@ namespace Tizen.TV.Service.CoBA.Core
         protected internal void Notify(ChangeType type, string id, bool move, string newID)
         {
             FSLogger.DebugC(FSLogger.GetEnumName(type));
-            AppListManager.GetInstance().NotifyComponent(new LauncherChangedEventArgs(type, "", false, ""));
+            AppListManager.GetInstance().NotifyComponent(new LauncherChangedEventArgs(type, id ?? "", move, newID ?? ""));
         }
 
         protected void Load()
