@@ -418,7 +418,7 @@ namespace Tizen.TV.Service.CoBA.Core
                                     FSLogger.DebugC("%s1, %s2", appObject["id"]?.ToJsonString(), appObject["t"]?.ToJsonString());
                                     if (String.Equals(appObject["t"].ToString(), "app"))
                                     {
-                                        string tempCid = Component.ComponentID("d/webapp", appObject["id"].ToJsonString());
+                                        string tempCid = Component.ComponentID("d/webapp", appObject["id"].ToString());
                                         components?.Add(tempCid);
                                         FSLogger.ErrorC(tempCid);
                                     }
