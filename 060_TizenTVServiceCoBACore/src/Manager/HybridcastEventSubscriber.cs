@@ -72,7 +72,19 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             {
                 FSLogger.DebugC("IEventSubscriber Subscribe [%s1]", FSLogger.GetEnumName(eventType));
 
-                SubscribeEvent(eventType);
+                try
+                {
+                    SubscribeEvent(eventType);
+                }
+                catch
+                {
+                    lock (hybridcastEventListenerList)
+                    {
+                        hybridcastEventListenerList.Remove(eventType);
+                    }
+
+                    throw;
+                }
             }
         }
 
@@ -131,8 +143,8 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                 SetEventHandler();
             }
 
-            // This throws if the API is still null after the retry; the entry added by Subscribe
-            // stays in the dictionary.
+            // This throws if the API is still null after the retry; Subscribe then drops the entry
+            // it added, so a later Subscribe registers the kind again.
             eventSubscriberAPI.SubscribeEvent(signalType);
         }
 
