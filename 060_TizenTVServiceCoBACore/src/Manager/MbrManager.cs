@@ -245,8 +245,8 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                     }
                 }
 
-                // Without both type and uuid, the TV service is queried. On success the source is
-                // assumed to match, because tvsSource is never compared with it.
+                // Without both type and uuid, the TV service is queried. On success the queried
+                // source is mapped to SourceType by name and compared.
                 if (string.IsNullOrEmpty(type) || string.IsNullOrEmpty(uuid))
                 {
                     Tizen.TV.Broadcast.TVService.Types.Source tvsSource = Tizen.TV.Broadcast.TVService.Types.Source.NoSource;
@@ -269,7 +269,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                     }
                     else
                     {
-                        currentSource = source;
+                        currentSource = (SourceType)Enum.Parse(typeof(SourceType), tvsSource.ToString().Replace("SOURCE_TYPE_", ""), true);
                     }
                 }
                 else if (type == "TV-SERVICE")
