@@ -132,17 +132,17 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
             {
                 WaitForReady(ReadyForUse.Phase1);
 
-                // The event args reference the live collections rather than copies, so callers see
-                // later changes made under sourceInfoLock.
+                // The event args hold copies taken under sourceInfoLock, so callers can enumerate
+                // them without holding the lock.
                 lock (sourceInfoLock)
                 {
                     sourceListData = new SourceListChangedEventArgs()
                     {
-                        sourceInfoList = previousSourceInfoList,
-                        addedList = latestAddedList,
-                        removedList = latestRemovedList,
-                        modifiedList = latestModifiedList,
-                        mbrChangedList = latestMbrChangedList
+                        sourceInfoList = new Dictionary<string, SourceInfo>(previousSourceInfoList),
+                        addedList = latestAddedList.ToList<string>(),
+                        removedList = latestRemovedList.ToList<string>(),
+                        modifiedList = latestModifiedList.ToList<string>(),
+                        mbrChangedList = new Dictionary<string, string>(latestMbrChangedList)
                     };
                 }
             }
