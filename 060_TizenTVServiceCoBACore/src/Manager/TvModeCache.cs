@@ -38,7 +38,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager{
 					UpdateTvMode();
 				}
 				// Hands out a copy so callers cannot change the cached mode.
-				tvMode = new Types.TvMode(tvModeCache);
+				tvMode = (tvModeCache == null? null : new Types.TvMode(tvModeCache));
 			}
 			return (tvMode!=null);
 		}
@@ -49,7 +49,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager{
 					UpdateTvMode();
 				}
 				// With no stored live-TV mode, falls back to the current mode.
-				tvMode = (livetvTvModeCache == null? new Types.TvMode(tvModeCache) : new Types.TvMode(livetvTvModeCache));
+				tvMode = (livetvTvModeCache == null? (tvModeCache == null? null : new Types.TvMode(tvModeCache)) : new Types.TvMode(livetvTvModeCache));
 			}
 			return (tvMode!=null);
 		}
