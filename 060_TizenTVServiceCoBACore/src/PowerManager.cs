@@ -90,6 +90,7 @@ namespace Tizen.TV.Service.CoBA.Core
 			// The first instance performs the privilege check and builds the shared backend. Later
 			// instances only raise the count, so if the check throws, stCnt stays unchanged and
 			// the next construction tries again.
+			global::System.GC.SuppressFinalize(this);
 			lock(autolock)
 			{
 				if(stCnt == 0)
@@ -99,6 +100,7 @@ namespace Tizen.TV.Service.CoBA.Core
 				}
 				stCnt++;
 			}
+			global::System.GC.ReRegisterForFinalize(this);
 		}
 
 		/// <summary>
