@@ -139,10 +139,17 @@ namespace Tizen.TV.Service.CoBA.Core
             FSLogger.Debug("old entry.json : {0}{1}".Translate(entry.Data == null ? " NULL" : " NOT NULL = ", entry.Data));
             if (!string.IsNullOrEmpty(entry.Data))
             {
-                JsonNode rootNode = JsonNode.Parse(entry.Data);
-                // JsonNode.Parse returns null for the literal "null"; in that case the data is
-                // replaced with a single-key object.
-                if (rootNode == null)
+                JsonNode rootNode = null;
+                try
+                {
+                    rootNode = JsonNode.Parse(entry.Data);
+                }
+                catch (global::System.Text.Json.JsonException)
+                {
+                }
+                // When the data is not a JSON object (for example the literal "null", an array or
+                // plain text), it is replaced with a single-key object.
+                if (!(rootNode is JsonObject))
                 {
                     FSLogger.Debug("Json node is null");
 
@@ -758,9 +765,9 @@ namespace Tizen.TV.Service.CoBA.Core
         {
             FSLogger.Debug(id);
 
-            // With saveToDB false, nothing is deleted from the table, although parent child lists
-            // are still rewritten and queued.
-            RemoveItem(id, false, false);
+            // With saveToDB false, nothing is deleted from the table, and with fromParent true the
+            // parent child list is left as it is.
+            RemoveItem(id, true, false);
         }
 
         public void OnChange(FSConfigAdapter.IntKey key, int changedValue)
