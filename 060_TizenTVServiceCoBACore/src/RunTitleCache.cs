@@ -67,7 +67,7 @@ namespace Tizen.TV.Service.CoBA.Core
             FSLogger.DebugC("");
             lock (autolock)
             {
-                // OnAddApp, OnRemoveApp and OnAppInstallChange use applist without a null check,
+                // OnAddApp and OnRemoveApp use applist without a null check,
                 // so they rely on this method having run first.
                 if (applist != null)
                 {
@@ -127,7 +127,7 @@ namespace Tizen.TV.Service.CoBA.Core
             lock (autolock)
             {
                 // Only apps already in the list restart the timer, since other apps get no title.
-                if (!applist.Contains(newId))
+                if (applist == null || !applist.Contains(newId))
                 {
                     return;
                 }
@@ -249,7 +249,7 @@ namespace Tizen.TV.Service.CoBA.Core
                 if (id.Equals("org.tizen.browser"))
                 {
                     runtitle = "WebBrowser";
-                    titleMap.Add(id, runtitle);
+                    titleMap[id] = runtitle;
                 }
                 else if (type.Equals("d/webapp"))
                 {
