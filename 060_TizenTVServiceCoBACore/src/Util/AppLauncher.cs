@@ -54,7 +54,7 @@ namespace Tizen.TV.Service.CoBA.Core.Util
             bool preloading,
             AppControlReplyCallback appControlReplyCallback)
         {
-            LaunchAppHandler(appName, payLoad, preloading, replyCallback);
+            LaunchAppHandler(appName, payLoad, preloading, appControlReplyCallback ?? replyCallback);
         }
 
         public static bool LaunchAppWithResult(
@@ -63,7 +63,7 @@ namespace Tizen.TV.Service.CoBA.Core.Util
             bool preloading,
             AppControlReplyCallback appControlReplyCallback)
         {
-            return LaunchAppHandler(appName, payLoad, preloading, replyCallback);
+            return LaunchAppHandler(appName, payLoad, preloading, appControlReplyCallback ?? replyCallback);
         }
 
         internal static void LaunchApp(
@@ -275,7 +275,16 @@ namespace Tizen.TV.Service.CoBA.Core.Util
                 else
                 {
                     string appId = "";
-                    Singleton<WebAppCommon>.GetInstance().GetAppId(storedId, ref appId);
+                    try
+                    {
+                        Singleton<WebAppCommon>.GetInstance().GetAppId(storedId, ref appId);
+                    }
+                    catch (DownLoadableAppException ex)
+                    {
+                        FSLogger.Error(ex);
+                        LaunchInstallApp(storedId);
+                        return;
+                    }
 
                     using (ApplicationInfo appInfo = ApplicationManager.GetInstalledApplication(appId))
                     {
@@ -417,11 +426,12 @@ namespace Tizen.TV.Service.CoBA.Core.Util
             FSConfigAdapter.GetInstance().GetConfigStr(
                 FSConfigAdapter.StrKey.YOUTUBE_INDEX_RESOURCE_AUTHORITY, out prefix);
             string suffix = actionUrl;
-            // If this app is not installed, constant is null and the concatenation below treats it
-            // as empty.
+            // If this app is not installed or lacks the link metadata, constant is null and the
+            // concatenation below treats it as empty.
             ApplicationInfo youtubeAppInfo = ApplicationManager.GetInstalledApplication("9Ur5IzDKqV");
-            string constant = youtubeAppInfo?.Metadata[
-                "http://quavilor.com/tv/metadata/launch_social_v.link"];
+            string constant = null;
+            youtubeAppInfo?.Metadata.TryGetValue(
+                "http://quavilor.com/tv/metadata/launch_social_v.link", out constant);
             // Example: "watch?v=abc" splits into "watch?" and "abc", so the result is prefix +
             // constant + "abc". Without "v=", or with "v=" at the very start (empty pieces are
             // removed), the whole actionUrl is appended.
@@ -473,8 +483,9 @@ namespace Tizen.TV.Service.CoBA.Core.Util
             FSLogger.DebugC("storedId: %s1 /appId: %s2", storedId, appId);
 
             ApplicationInfo appInfo = ApplicationManager.GetInstalledApplication(appId);
-            string medatData = appInfo?.Metadata[
-                "http://quavilor.com/tv/metadata/launch_social_v.link"];
+            string medatData = null;
+            appInfo?.Metadata.TryGetValue(
+                "http://quavilor.com/tv/metadata/launch_social_v.link", out medatData);
             FSLogger.DebugC("medatData: %s1", medatData);
 
             // Example: a template containing "%% CONTENT_ID %%" with contentId 42 has that text
