@@ -226,7 +226,7 @@ namespace Tizen.TV.Service.CoBA.Core
                 {
                     // This checks for the BUTTON_TEXT key rather than a non-empty value. An empty
                     // button text therefore passes here while no action data was fetched for it.
-                    if( !info[instanceId].uiData.ContainsKey( "BUTTON_TEXT" ) )
+                    if( info[instanceId].uiData == null || !info[instanceId].uiData.ContainsKey( "BUTTON_TEXT" ) )
                     {
                         return;
                     }
