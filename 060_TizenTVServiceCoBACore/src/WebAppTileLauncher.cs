@@ -56,9 +56,9 @@ namespace Tizen.TV.Service.CoBA.Core
                     // The caller id defaults to this service; a tile three parents under the
                     // "s/terra.layer" component reports the other caller id.
                     string CALLER_ID = "com.quavilor.tv.csfs";
-                    // The null guard stops before the last Parent, so a null great-grandparent
-                    // throws here.
-                    if (component?.Parent?.Parent?.Parent.ID == "s/terra.layer")
+                    // The null guard covers every Parent, so a null great-grandparent keeps
+                    // the default caller id.
+                    if (component?.Parent?.Parent?.Parent?.ID == "s/terra.layer")
                         CALLER_ID = "com.quavilor.tv.UniversalBrowse";
                     return LaunchNetflix(CALLER_ID);
                 }
