@@ -9,7 +9,7 @@ namespace Tizen.TV.Service.ContentSharing.Cache
         public LFUCache(string cacheMetaPath, bool sameDirectoryForMeta = true) : base(cacheMetaPath, sameDirectoryForMeta)
         {
             FSLogger.Info($"[CoSS] MetaPaht:[{cacheMetaPath}] SameDirectoryForMeta:[{sameDirectoryForMeta}]");
-            Strategy = CacheStrategyType.LRU;
+            Strategy = CacheStrategyType.LFU;
         }
 
         /// <summary>
