@@ -38,9 +38,8 @@ namespace Tizen.TV.Service.Flux.SAF
             else
             {
                 SAFLogger.D("SAFAPIEBHelper - GetItems = " + Msg);
-                // Serializes the reply string itself, so callers receive a quoted JSON string, not
-                // the parsed object.
-                return global::System.Text.Json.JsonSerializer.Serialize(Msg);
+                // Returns the reply string as received, so callers can parse the JSON themselves.
+                return Msg;
             }
         }
 
