@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using LitJson;
 using System.Text;
@@ -45,8 +46,8 @@ namespace Tizen.TV.Service.Flux.SAF
             int ret = readFile(langFilePath, out jsonObject);
             if (ret == 0 && jsonObject != null)
             {
-                // Dictionary.Add throws if Init is called twice with the same language.
-                dict.Add(Lang, jsonObject);
+                // Calling Init again with the same language replaces the cached data.
+                dict[Lang] = jsonObject;
                 SAFLogger.Log("MultiLan init success");
                 return 0;
             }
@@ -104,8 +105,8 @@ namespace Tizen.TV.Service.Flux.SAF
                     if (ret == 0)
                     {
                         dict.Add(lang, jsonObject);
-                        // Indexing a missing key in JsonData throws rather than returning empty.
-                        return jsonObject[textSid].ToString();
+                        // A text id missing from the file yields empty text.
+                        return ((IDictionary)jsonObject).Contains(textSid) ? jsonObject[textSid].ToString() : "";
                     }
                     else
                     {
@@ -164,7 +165,7 @@ namespace Tizen.TV.Service.Flux.SAF
             JsonData langData = dict[lang];
             if (langData != null)
             {
-                return langData[textSid].ToString();
+                return ((IDictionary)langData).Contains(textSid) ? langData[textSid].ToString() : "";
             }
             else
             {
@@ -179,14 +180,13 @@ namespace Tizen.TV.Service.Flux.SAF
         private int readFile(string fileName, out JsonData jsonObject)
         {
             SAFLogger.Log("readFile IN");
-            // File.OpenText throws on a missing file instead of returning null, so a missing
-            // language file surfaces as an exception to Init or GetText.
-            StreamReader sr = File.OpenText(fileName);
+            // A missing language file gives a null reader, so Init or GetText see the -1 result.
+            StreamReader sr = File.Exists(fileName) ? File.OpenText(fileName) : null;
             if (sr == null)
             {
                 SAFLogger.Log("open file failed,fileName:" + fileName);
                 jsonObject = null;
-                sr.Dispose();
+                sr?.Dispose();
                 return -1;
             }
 
