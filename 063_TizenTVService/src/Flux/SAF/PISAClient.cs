@@ -11,7 +11,7 @@ namespace Tizen.TV.Service.Flux.SAF
     internal class PISAClient
     {
         /// <summary>
-        /// The values sit above bit 23 so they never overlap the thread and random bits packed in
+        /// The values sit above bit 23 so they never overlap the counter and random bits packed in
         /// by GetUniqueId, and OnMessageCallback can test them with a mask.
         /// </summary>
         private enum MessageType : uint
@@ -25,6 +25,7 @@ namespace Tizen.TV.Service.Flux.SAF
         private static PisaIPCProxy Proxy = null;
         private static string CallerClassName = "";
         private static readonly object ThisLock = new object();
+        private static int SessionCounter = 0;
         private static readonly AutoResetEvent TryConnected = new AutoResetEvent(false);
         private static readonly ConcurrentDictionary<string, SAFAPIWebsocketConnection.ReceiveDelegate> RegisteredCallback = new
             ConcurrentDictionary<string, SAFAPIWebsocketConnection.ReceiveDelegate>();
@@ -99,6 +100,14 @@ namespace Tizen.TV.Service.Flux.SAF
                 SAFLogger.E($"error: {e}");
             }
             SAFLogger.D("End");
+        }
+
+        private static bool TryConnectLocked()
+        {
+            lock (ThisLock)
+            {
+                return TryConnect();
+            }
         }
 
         private static bool TryConnect()
@@ -332,15 +341,15 @@ namespace Tizen.TV.Service.Flux.SAF
             }
         }
         /// <summary>
-        /// Builds a session id with the message type in bits 24 to 25, the low 16 bits of the
-        /// managed thread id in bits 8 to 23, and a random byte in bits 0 to 7. For example, a Sync
-        /// id from thread 5 with random byte 10 is 0x01000000 | 0x0500 | 0x0A = 0x0100050A. The
+        /// Builds a session id with the message type in bits 24 to 25, the low 16 bits of a
+        /// per-call counter in bits 8 to 23, and a random byte in bits 0 to 7. For example, a Sync
+        /// id with counter 5 and random byte 10 is 0x01000000 | 0x0500 | 0x0A = 0x0100050A. The
         /// highest set bit is 25, so the id still fits in a positive int, which the (int) read in
         /// OnMessageCallback relies on.
         /// </summary>
         private static uint GetUniqueId(MessageType messageType)
         {
-            uint seqNum = (uint)(Thread.CurrentThread.ManagedThreadId & 0xFFFF);
+            uint seqNum = (uint)(Interlocked.Increment(ref SessionCounter) & 0xFFFF);
             uint randNum = (uint)new Random().Next(256);
             return (uint)messageType | (seqNum << 8) | randNum;
         }
@@ -354,7 +363,7 @@ namespace Tizen.TV.Service.Flux.SAF
 
             try
             {
-                if (!TryConnect())
+                if (!TryConnectLocked())
                 {
                     SAFLogger.E("IPC is down, returning null");
                     return null;
@@ -396,7 +405,7 @@ namespace Tizen.TV.Service.Flux.SAF
         public static async Task SendAsync(string className, string sendMessage, SAFAPIWebsocketConnection.ReceiveDelegate cbFunc)
         {
             SAFLogger.D("Start, Caller: " + CallerClassName);
-            if (!TryConnect())
+            if (!TryConnectLocked())
             {
                 SAFLogger.E("IPC is down, returning");
                 return;
@@ -440,7 +449,7 @@ namespace Tizen.TV.Service.Flux.SAF
 
                         if (SyncSession.TryGetValue(responseId, out WaitItem waitItem))
                         {
-                            if (pisaResponse["rsp"] != null)
+                            if (((global::System.Collections.IDictionary)pisaResponse).Contains("rsp") && pisaResponse["rsp"] != null)
                             {
                                 // Response stays null when the reply has no "rsp" member, so
                                 // callers get null both for this case and for a timeout.
@@ -491,7 +500,7 @@ namespace Tizen.TV.Service.Flux.SAF
             SAFLogger.D("Start");
             try
             {
-                LitJson.JsonData appResponse = pisaResponse["rsp"];
+                LitJson.JsonData appResponse = ((global::System.Collections.IDictionary)pisaResponse).Contains("rsp") ? pisaResponse["rsp"] : null;
                 LitJson.JsonData responseId = pisaResponse["id"];
                 SAFLogger.D("appResponse: " + (appResponse?.ToString() ?? "null"));
                 SAFLogger.D("responseId: " + (responseId?.ToString() ?? "null"));
