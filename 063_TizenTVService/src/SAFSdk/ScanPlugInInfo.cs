@@ -71,7 +71,14 @@ namespace Tizen.TV.Service.SAFSdk
                         cacheData = cacheData.Replace("\'", "\"");
                         SAFLogger.Log("appid = " + info.ApplicationId + " value = " + cacheData);
 
-                        var cacheDataArray = JsonNode.Parse(cacheData).AsArray();
+                        JsonArray? cacheDataArray = null;
+                        try
+                        {
+                            cacheDataArray = JsonNode.Parse(cacheData) as JsonArray;
+                        }
+                        catch (JsonException)
+                        {
+                        }
 
                         if (cacheDataArray == null)
                         {
@@ -79,15 +86,17 @@ namespace Tizen.TV.Service.SAFSdk
                             continue;
                         }
                         
-                        foreach(JsonObject data in cacheDataArray)
+                        foreach(JsonNode? node in cacheDataArray)
                         {
+                            if (node is not JsonObject data || data["moduleName"] == null || data["libName"] == null
+                                || data["className"] == null || data["libPath"] == null)
+                                continue;
                             var obj = new JsonObject();
                             // appID and dlltype come from the declaring app and the metadata key,
                             // not from the entry itself.
                             obj["appID"] = info.ApplicationId;
                             obj["dlltype"] = safDllType[i];
-                            // A missing field throws here and aborts the whole scan, leaving
-                            // isSaved false.
+                            // Entries that are not objects or lack one of these fields are skipped.
                             obj["moduleName"] = data["moduleName"].ToString();
                             obj["libName"] = data["libName"].ToString();
                             obj["className"] = data["className"].ToString();
