@@ -227,6 +227,10 @@ namespace Tizen.TV.Service.ViewPlugin.Common
                     lock (autolock)
                     {
                         dirtyFlag = false;
+                        if (eventList.Count > 0)
+                        {
+                            sem.Release();
+                        }
                     }
                 }
             }
