@@ -220,15 +220,21 @@ namespace Tizen.TV.Service.ViewPlugin.Common
                             }
                             else if (command == IPCEvent.OnSelected.ToString())
                             {
-                                storedOnSelected?.Dispose();
-                                storedOnSelected = null;
-                                storedOnSelected = new Bundle(bundle.SafeBundleHandle);
+                                if (!ReferenceEquals(storedOnSelected, bundle))
+                                {
+                                    storedOnSelected?.Dispose();
+                                    storedOnSelected = null;
+                                    storedOnSelected = new Bundle(bundle.SafeBundleHandle);
+                                }
                             }
                             else if (command == IPCEvent.OnMenuSelected.ToString())
                             {
-                                storedOnMenuSelected?.Dispose();
-                                storedOnMenuSelected = null;
-                                storedOnMenuSelected = new Bundle(bundle.SafeBundleHandle);
+                                if (!ReferenceEquals(storedOnMenuSelected, bundle))
+                                {
+                                    storedOnMenuSelected?.Dispose();
+                                    storedOnMenuSelected = null;
+                                    storedOnMenuSelected = new Bundle(bundle.SafeBundleHandle);
+                                }
                             }
                             else
                             {
