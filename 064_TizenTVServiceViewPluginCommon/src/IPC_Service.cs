@@ -14,12 +14,6 @@ namespace Tizen.TV.Service.ViewPlugin.Common
     /// </summary>
     public class IPC_Service : ServiceBase
     {
-        /// <summary>
-        /// Holds only the sender of the latest InvokeService call, so a reply that arrives after
-        /// another widget has invoked a service goes to that later widget.
-        /// </summary>
-        private string widgetStubId = null;
-
         public IPC_Service()
         {
             FSLogger.DebugC();
@@ -177,16 +171,16 @@ namespace Tizen.TV.Service.ViewPlugin.Common
         /// Runs when ServiceManager completes a call, and the result must be a string dictionary
         /// that has a "callbackId" entry; any other shape throws and is only logged.
         /// </summary>
-        private void ServiceCallback(object result)
+        private void ServiceCallback(object result, string stubId)
         {
             FSLogger.DebugC();
             try
             {
                 Dictionary<string, string> dic = (Dictionary<string, string>)result;
                 FSLogger.ErrorC("callbackId : %s1", dic["callbackId"]);
-                // The reply goes to widgetStubId as it is at callback time, not to the sender
-                // captured when the call was made.
-                Singleton<IPCManager>.GetInstance().InvokeReplyCB(dic, widgetStubId);
+                // The reply goes to the stub id passed in, which is the sender captured when the
+                // call was made.
+                Singleton<IPCManager>.GetInstance().InvokeReplyCB(dic, stubId);
             }
             catch (Exception e)
             {
@@ -198,8 +192,6 @@ namespace Tizen.TV.Service.ViewPlugin.Common
         {
             try
             {
-                // Saved before parsing so that ServiceCallback knows which widget to answer.
-                widgetStubId = Sender;
                 bundle.TryGetItem("SERVICE_COMMAND", out string command);
                 FSLogger.DebugC("command:%s1", command);
                 // The command is removed so it is not passed on as an argument; every remaining
@@ -229,7 +221,8 @@ namespace Tizen.TV.Service.ViewPlugin.Common
                     {
                         // The command runs only when it is non-empty; otherwise the request is
                         // dropped without notice and null is still returned.
-                        Singleton<ServiceManager>.GetInstance().InvokeService(command, values, ServiceCallback);
+                        string replyStubId = Sender;
+                        Singleton<ServiceManager>.GetInstance().InvokeService(command, values, result => ServiceCallback(result, replyStubId));
                     }
                 }
             }
