@@ -286,6 +286,11 @@ namespace Tizen.TV.Service.ViewPlugin.Common
                     case ':':
                         break;
                     case ',':
+                        if (*pDepth < 0)
+                        {
+                            dbgprintf(">>> [ERR] Unbalanced bracket ({0} line)", m_nLineCount);
+                            return null;
+                        }
                         // In an object, a comma is followed by the next key, so the key is
                         // measured here.
                         if (pCurType[*pDepth] == JsonMapNodeType.JSONMAP_NODE_TYPE_OBJECT)
