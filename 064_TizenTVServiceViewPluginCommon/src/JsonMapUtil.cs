@@ -14,7 +14,7 @@ namespace Tizen.TV.Service.ViewPlugin.Common
 
         /// <summary>
         /// 32-bit Murmur3 over the raw UTF-16 bytes. Note that nKeyLen is used as a byte count,
-        /// while the tail loop indexes pszKey as chars.
+        /// and the tail loop reads the remaining bytes.
         /// </summary>
         unsafe static private uint _Murmur3_32(char* pszKey, Int32 nKeyLen, uint seed = 0)
         {
@@ -49,7 +49,7 @@ namespace Tizen.TV.Service.ViewPlugin.Common
             for (var j = nKeyLen & 3; j > 0; j--)
             {
                 k <<= 8;
-                k |= pszKey[i + j - 1];
+                k |= key[j - 1];
             }
 
             h ^= murmur_32_scramble(k);
