@@ -161,7 +161,8 @@ namespace Tizen.TV.Service.ViewPlugin.Common
             bool retVal = false;
             using (new CheckTime($"[{socketEvent}] {bpAppID}"))
             {
-                using (Socket socket = new Socket(AddressFamily.Unix, SocketType.Stream, ProtocolType.IP))
+                Socket socket = new Socket(AddressFamily.Unix, SocketType.Stream, ProtocolType.IP);
+                try
                 {
                     int retryCount = 0;
                     // A focus query gets a single attempt so the caller is not held for long;
@@ -216,6 +217,8 @@ namespace Tizen.TV.Service.ViewPlugin.Common
                             {
                                 FSLogger.DebugC($"[{retryCount}/{maxRetryCount}] Retry. {FSLogger.GetEnumName(se.SocketErrorCode)}");
                                 Thread.Sleep(100);
+                                socket.Close();
+                                socket = new Socket(AddressFamily.Unix, SocketType.Stream, ProtocolType.IP);
                                 // Do retry send 
                             }
                             else
@@ -227,8 +230,12 @@ namespace Tizen.TV.Service.ViewPlugin.Common
 
                         retryCount++;
                     }
-                    // The socket is also disposed by the using block; the loop can finish with
+                    // The socket is also closed by the finally block; the loop can finish with
                     // retVal false once retries run out.
+                    socket.Close();
+                }
+                finally
+                {
                     socket.Close();
                 }
             }
