@@ -550,8 +550,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         }
 
         /// <summary>
-        /// GetDefaultFocus assumes parent has a child list. The root with no children would throw a
-        /// KeyNotFoundException at the Find call.
+        /// GetDefaultFocus returns null when parent has no child list yet, such as a root with no
+        /// children.
         /// </summary>
         private Tile GetDefaultFocus(Tile parent)
         {
@@ -564,7 +564,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             jsonMap.Parse(parent.CurrentElement.UiExtensionObject);
             string defaultFocus = jsonMap.GetValueStr(jsonMap.GetNode("default_focus"));
             Tile ret = null;
-            if (!String.IsNullOrEmpty(defaultFocus))
+            if (!String.IsNullOrEmpty(defaultFocus) && tileChildrenMap.ContainsKey(parent))
             {
                 ret = tileChildrenMap[parent].Find(e => e.ID == defaultFocus);
             }
