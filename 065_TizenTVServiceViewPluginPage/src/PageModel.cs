@@ -146,11 +146,11 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         /// <summary>
         /// Requests a sync of entity's children only when entity is a direct child of root, a
         /// grandchild of root, or root itself. Root alone is requested with the flag set to true.
-        /// This needs root to be in entityMap, because the first lookup has no guard.
+        /// When root is not set or not yet in entityMap, only the root check is made.
         /// </summary>
         private void AddChild(Entity entity)
         {
-            foreach(Entity child in entityMap[root])
+            foreach(Entity child in (root != null && entityMap.ContainsKey(root)) ? entityMap[root] : new List<Entity>())
             {
                 if(child == entity)
                 {
