@@ -169,8 +169,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                     completedRootList.Remove(root);
                 }
 
-                // If the changed root is in the active set, the running walk is abandoned; with no
-                // replacement the timer is restarted to retry in ten seconds.
+                // If the changed root is in the active set, the running walk is abandoned and the
+                // timer is restarted to retry in ten seconds.
                 if (preloading && (requestedRootParents?.Contains(root) ?? false))
                 {
                     StopPreloading();
@@ -178,17 +178,13 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
                     if (replaceRoot != null)
                     {
-                        // The replacement takes the old root's place, but nothing restarts the
-                        // walk here.
+                        // The replacement takes the old root's place, and the timer below resumes
+                        // the walk with it.
                         requestedRootParents.Remove(root);
                         requestedRootParents.Add(replaceRoot);
-                        updateTimer.Stop();
                     }
-                    else
-                    {
-                        updateTimer.Stop();
-                        updateTimer.Start();
-                    }
+                    updateTimer.Stop();
+                    updateTimer.Start();
                 }
             }
         }
