@@ -34,16 +34,22 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         {
             FSLogger.DebugC("register - %s1", listener?.ToString());
             // Duplicates and null are not rejected; a null listener throws when an event is sent.
-            listListener.Add(listener);
+            lock (listListener)
+            {
+                listListener.Add(listener);
+            }
         }
 
         public void UnregisterEvent(IViewListener listener)
         {
             // Removes only the first match when a listener was added twice.
-            if (listListener.Contains(listener))
+            lock (listListener)
             {
-                FSLogger.DebugC("unregister - %s1", listener.ToString());
-                listListener.Remove(listener);
+                if (listListener.Contains(listener))
+                {
+                    FSLogger.DebugC("unregister - %s1", listener.ToString());
+                    listListener.Remove(listener);
+                }
             }
         }
 
@@ -57,11 +63,11 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             using (new CheckTime($"SendViewEvent: {e}"))
             {
                 bool ret = false;
-                // Add and Remove do not take this lock, so changing the list during a send can
-                // break the loop.
+                // Add and Remove take this lock, and the loop runs over a copy so listeners may
+                // change the list during a send.
                 lock (listListener)
                 {
-                    foreach (IViewListener listener in listListener)
+                    foreach (IViewListener listener in listListener.ToArray())
                     {
                         ret = listener.OnViewEvent(e, args ?? new ViewEventArgs(null));
                         // The first listener to return true consumes the event and later listeners
