@@ -661,16 +661,16 @@ namespace Tizen.TV.Service.Wizard.Core
                     // list index 2, and 0 stays 0.
                     changedIdx = WizardConfigUtil.GetPNPLastPageIndex();
                     if (changedIdx > 0) changedIdx--;
+                    if (changedIdx >= ValidPageList.Count) changedIdx = 0;
 
                     FSLogger.Info($"changedIdx:{changedIdx}");
                     string currentPageNameVconf = WizardConfigUtil.GetCurrentPageNameVconf();
 
-                    // Precondition: the stored index must be within ValidPageList, otherwise the
-                    // indexer throws.
-                    FSLogger.Info("changedIdxPageName :" + ValidPageList[changedIdx] + ", currentPageNameVconf : " + currentPageNameVconf);
+                    // A stored index beyond ValidPageList falls back to the first page.
+                    FSLogger.Info("changedIdxPageName :" + ValidPageList.ElementAtOrDefault(changedIdx) + ", currentPageNameVconf : " + currentPageNameVconf);
                     // When the page name saved in vconf is in the list and differs from the page
                     // at the stored index, the name wins.
-                    if (ValidPageList[changedIdx] != currentPageNameVconf)
+                    if (ValidPageList.ElementAtOrDefault(changedIdx) != currentPageNameVconf)
                     {
                         int changedIdx2 = ValidPageList.IndexOf(currentPageNameVconf);
                         FSLogger.Info($"changedIdx2:{changedIdx2}");
@@ -762,17 +762,18 @@ namespace Tizen.TV.Service.Wizard.Core
             // when it indexes with it.
             int prevIndex = ValidPageList.IndexOf(prevPageName);
             int targetIndex = ValidPageList.IndexOf(targetPageName);
-            currentPageindex = targetIndex;
 
             FSLogger.Info("prev index: " + prevIndex + " targetIndex: " + targetIndex);
 
-            // The move flag stays false after this early return, so moving depends on a later
-            // reset.
+            // The move flag is restored before this early return, so moving stays possible.
             if (targetIndex < 0 || targetIndex >= ValidPageList.Count)
             {
                 FSLogger.Error("invalid page...ignore");
+                WizardContext.GetInstance().EnableToMove = true;
                 return;
             }
+            currentPageindex = targetIndex;
+            prevPageindex = prevIndex;
 
             if (direction == PageMovingDirections.Next)
             {
@@ -993,6 +994,11 @@ namespace Tizen.TV.Service.Wizard.Core
             }
             else
             {
+                if (currentPageindex < 0)
+                {
+                    currentPageindex = prevPageindex;
+                    WizardContext.GetInstance().EnableToMove = true;
+                }
                 Singleton<WizardViewManager>.GetInstance().UpdateLayout();
             }
         }
@@ -1018,6 +1024,7 @@ namespace Tizen.TV.Service.Wizard.Core
             if (targetIndex < 0 || targetIndex >= ValidPageList.Count)
             {
                 FSLogger.Error("invalid page...ignore");
+                WizardContext.GetInstance().EnableToMove = true;
                 return;
             }
             currentPageindex = targetIndex;
@@ -1203,7 +1210,7 @@ namespace Tizen.TV.Service.Wizard.Core
                 // this throws.
                 string currentPageLibName = AllPageList[Singleton<WizardContext>.GetInstance().CurrentPageName].lib_name;
 
-                if (currentPageLibName != pacakgeid)
+                if (currentPageLibName != package)
                 {
                     // destory libary
                     foreach (KeyValuePair<string, string> kv in AllActivityLibList)
@@ -1249,7 +1256,7 @@ namespace Tizen.TV.Service.Wizard.Core
                         }
                     }
 
-                    DownlodablePackagelist.Remove(pacakgeid);
+                    DownlodablePackagelist.Remove(package);
                 }
             }
         }
