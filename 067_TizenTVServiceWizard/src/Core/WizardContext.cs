@@ -46,12 +46,11 @@ namespace Tizen.TV.Service.Wizard.Core
                     WizardType = SetupTypes.None;
                 }
                 wizardTypeStr = value;
-                // The indexer throws KeyNotFoundException for a missing key. So every name that
-                // gets past the check above must also be a key of SetupURIList, and a new setup
-                // kind needs entries in both tables.
-                this.JsonUri = SetupURIList[wizardTypeStr];
+                // A name without an entry in SetupURIList leaves JsonUri null, so a new setup
+                // kind needs entries in both tables to get a config path.
+                this.JsonUri = SetupURIList.TryGetValue(wizardTypeStr, out string uri) ? uri : null;
                 FSLogger.Info("JsonUri:" + JsonUri);
-                // Written after JsonUri is resolved, so a failing lookup stops the vconf write.
+                // Written after JsonUri is resolved.
                 WizardConfigUtil.SetWizardTypeVconf(value, "");
             }
         }
@@ -215,6 +214,7 @@ namespace Tizen.TV.Service.Wizard.Core
             SetupURIList.Add(ARTPROMOTION_SETUP, CheckValidAndChange(ARTPROMOTION_SETUP_JSON));
             SetupURIList.Add(MENU_LITE_MVPD, CheckValidAndChange(CONFIG_TV_JSON_LITE_MVPD));
             SetupURIList.Add(DIRECTACCESS_SETUP, CheckValidAndChange(BD_DIRECTACCESS_SETUP_JSON));
+            SetupURIList.Add(EASY_CONNECT, CheckValidAndChange(EASY_CONNECT_JSON));
             SetupURIList.Add(AI_SPEAKER_SETUP, CheckValidAndChange(AI_SPEAKER_SETUP_JSON));
             SetupURIList.Add(AI_SPEAKER_MENU_SETUP, CheckValidAndChange(AI_SPEAKER_SETUP_JSON));
             SetupURIList.Add(AI_SPEAKER_ERROR_SETUP, CheckValidAndChange(AI_SPEAKER_SETUP_JSON));
