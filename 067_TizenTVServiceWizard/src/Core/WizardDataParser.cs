@@ -104,13 +104,12 @@ namespace Tizen.TV.Service.Wizard.Core
                     var parsedJsonData = JObject.Parse(jsonItem);
                     // "app" is a JSON array and only its first element is used. An empty array
                     // makes [0] throw, and "lib" and "pages" are then not read.
-                    if (JsonConvert.DeserializeObject<List<AppData>>(parsedJsonData[SECTION_APP].ToString()) != null)
+                    if (parsedJsonData[SECTION_APP] != null && JsonConvert.DeserializeObject<List<AppData>>(parsedJsonData[SECTION_APP].ToString()) != null)
                     {
                         wizardParsedData.appData = JsonConvert.DeserializeObject<List<AppData>>(parsedJsonData[SECTION_APP].ToString())[0];
                     }
                     // Copied into WizardContext so the flags apply even when "app" is absent from
-                    // the file. If "app" is missing, though, the indexer above yields null and
-                    // ToString throws before reaching here.
+                    // the file. If "app" is missing, the current app data is copied as it is.
                     Singleton<WizardContext>.GetInstance().BGMPath = wizardParsedData.appData.bgm_path;
                     Singleton<WizardContext>.GetInstance().StepVisible = wizardParsedData.appData.step_visible;
                     Singleton<WizardContext>.GetInstance().ArrowVisible = wizardParsedData.appData.arrow_visible;
