@@ -39,9 +39,9 @@ namespace Tizen.TV.Service.Wizard.Core
                     data.Add(key, value);
                 }
             }
-            // Added after the copy loop, so if the caller already sent a "launcher" key,
-            // Dictionary.Add throws ArgumentException instead of overwriting it.
-            data.Add("launcher", "wizard");
+            // Set after the copy loop, so if the caller already sent a "launcher" key,
+            // it is overwritten with "wizard".
+            data["launcher"] = "wizard";
 
             Utils.WizardLauncherUtil.LaunchApp("org.tizen.wizard", data);
         }
