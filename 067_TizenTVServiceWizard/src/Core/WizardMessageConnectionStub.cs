@@ -110,14 +110,19 @@ namespace Tizen.TV.Service.Wizard.Core
             {
                 FSLogger.Info("OnMessageReceived");
 
+                if (e.Remote == null || e.Remote.AppId != "org.tizen.wizard")
+                {
+                    FSLogger.Error("message from unexpected sender is ignored");
+                    return;
+                }
+
                 Bundle rb = e.Message;
 
                 // cmd, curPage and prevPage are instance fields, and every message overwrites
                 // them. If a key is absent, TryGetItem leaves null, and the ToString call below
                 // then throws into the catch.
                 rb.TryGetItem("cmd", out cmd);
-                // The reply target follows whoever sent the last message. A sender with no Remote
-                // info sets remoteAppId to null, which SendMessage then passes to Send.
+                // Only the native wizard reaches this point, so the reply target stays that app.
                 remoteAppId = e.Remote?.AppId;
                 remotePortName = e.Remote?.PortName;
 
@@ -278,7 +283,7 @@ namespace Tizen.TV.Service.Wizard.Core
             try
             {
                 // The port name is reset on every send, because OnMessageReceived overwrites it
-                // with the sender's port. Only remoteAppId keeps following the last sender.
+                // with the sender's port.
                 remotePortName = "WizardPort";
 
                 FSLogger.Info("Send message to " + remoteAppId + ", port:" + remotePortName);
