@@ -106,7 +106,7 @@ namespace Tizen.TV.Service.Wizard.Core
                     FSLogger.Info("already contained :" + item.Key);
                 }
                 FSLogger.Info("key:"+item.Key + ", PageName:" + item.Value.PageName);
-                pagelist.Add(item.Key, item.Value);
+                pagelist[item.Key] = item.Value;
             }
         }
 
