@@ -43,10 +43,11 @@ internal sealed class WizardPageManager : Singleton<WizardPageManager>
         // Each page gets OnCreate right after it is stored, in the order the given dictionary
         // enumerates.
         foreach (KeyValuePair<string, IWizardProdPage> o in pages) {
-            // This only logs; the Add below still throws ArgumentException on a duplicate key,
-            // which stops registering the remaining pages.
+            // A name already registered is logged and skipped; the remaining pages are still
+            // registered.
             if (pagelist.ContainsKey(o.Key)) {
                 FSLogger.Info("already contained :" + o.Key);
+                continue;
             }
 
             FSLogger.Info("key:" + o.Key + ", PageName:" + o.Value.PageName);
