@@ -68,7 +68,7 @@ namespace Tizen.TV.Service.Wizard.Core
         ~WizardView()
         {
             // The finalizer runs on the GC thread and calls the dispose helpers without null
-            // checks. If the projector line was never created, DisposeBackground throws here.
+            // checks. If the projector line was never created, DisposeBackground returns early.
             DisposeDivider();
             DisposeBackground();
             DisposeStepIndicator();
@@ -686,6 +686,10 @@ namespace Tizen.TV.Service.Wizard.Core
         {
             FSLogger.Info("", "DisposeDeveloperInfoLayout");
 
+            if (devInfoLayout == null)
+            {
+                return;
+            }
             devInfoLayout.Remove(devInfoLabel);
             Window.Instance.GetDefaultLayer().Remove(devInfoLayout);
 
@@ -745,6 +749,10 @@ namespace Tizen.TV.Service.Wizard.Core
         private void DisposeBackground()
         {
             FSLogger.Info("", "DisposeBackground");
+            if (bgLineLayout == null)
+            {
+                return;
+            }
             bgLineLayout.Remove(bgLine);
             ContentToplayout.Remove(bgLineLayout);
 
