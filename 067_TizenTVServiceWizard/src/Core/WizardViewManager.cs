@@ -201,7 +201,7 @@ namespace Tizen.TV.Service.Wizard.Core
                     FSLogger.Info("new cnt > old cnt", "SetTotalStepCount");
                     // Appends cnt - Count + 1 entries, giving cnt + 1. Example: 4 entries, cnt 6
                     // adds 3, giving 7.
-                    for (int i = 0; i <= (cnt - checkedStep.Count); i++)
+                    for (int i = checkedStep.Count; i <= cnt; i++)
                     {
                         checkedStep.Add(false);
                     }
