@@ -65,7 +65,7 @@ namespace SmartView
         /// <returns>Client object</returns>
         public Client GetHost()
         {
-            // The host is cached after the first match. Reset and Remove do not clear this cache,
+            // The host is cached after the first match. Remove does not clear this cache,
             // so it can outlive the host's entry.
             if (host == null)
             {
@@ -137,12 +137,14 @@ namespace SmartView
         }
 
         /// <summary>
-        /// Reset leaves myClient and host in place, so Me() and GetHost() can still return clients
-        /// from before the reset.
+        /// Reset clears myClient and host along with the list, so Me() and GetHost() return no
+        /// clients from before the reset.
         /// </summary>
         public void Reset()
         {
             myClientId = null;
+            myClient = null;
+            host = null;
             clients.Clear();
         }
 
