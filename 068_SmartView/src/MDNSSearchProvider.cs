@@ -114,14 +114,17 @@ namespace SmartView
             // For example, with now at 1,000,000 and a ttl of 10000, the entry expires at
             // 1,010,000.
             long expireAt = now + ttl;
-            if (aliveMap.ContainsKey(id))
+            lock (aliveMap)
             {
-                aliveMap.Remove(id);
-                Log.Fatal(LogTag, " updated service " + id + " to " + expireAt);
+                if (aliveMap.ContainsKey(id))
+                {
+                    aliveMap.Remove(id);
+                    Log.Fatal(LogTag, " updated service " + id + " to " + expireAt);
+                }
+                // Removing the old entry before adding the new one avoids the duplicate-key exception
+                // that Add would throw.
+                aliveMap.Add(id, expireAt);
             }
-            // Removing the old entry before adding the new one avoids the duplicate-key exception
-            // that Add would throw.
-            aliveMap.Add(id, expireAt);
       }
 
 
@@ -152,9 +155,12 @@ namespace SmartView
                     // process alive.
                     Thread thread = new Thread(new ThreadStart(()=> 
                     {
-                        // The discovery value must be an absolute URI, or the Uri constructor
-                        // throws on this worker thread.
-                        Uri uri = new Uri(discoveryValues);
+                        // The discovery value must be an absolute URI; anything else is skipped.
+                        Uri uri;
+                        if (!Uri.TryCreate(discoveryValues, UriKind.Absolute, out uri))
+                        {
+                            return;
+                        }
                         OnResultHandler<Service> handler = new OnResultHandler<Service>((result, er) => {
                             if (result != null)
                             {
@@ -166,7 +172,10 @@ namespace SmartView
                             {
                                 // On failure the key used for removal is the raw discovery string,
                                 // not a service id.
-                                aliveMap.Remove(discoveryValues.ToString());
+                                lock (aliveMap)
+                                {
+                                    aliveMap.Remove(discoveryValues.ToString());
+                                }
                             }
                         });
                         // The lookup for each URI is bounded by SERVICE_CHECK_TImeOUT, which is
