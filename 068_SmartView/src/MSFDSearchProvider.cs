@@ -143,21 +143,22 @@ namespace SmartView
             }
             if (udpClient != null)
             {
-                // The socket is closed on a pool thread, so Stop returns without waiting for the
-                // close. Closing is what ends a pending receive in the listener.
+                // The socket is closed on a pool thread, and Stop waits for the close so the port
+                // is free before any new bind. Closing is what ends a pending receive in the listener.
+                UdpClient closingClient = udpClient;
                 Task.Run(() =>
                 {
                     try
                     {
                         Tizen.Log.Info(LogTag, "udpClient Close");
-                        udpClient.Close();
+                        closingClient.Close();
                     }
                     catch (Exception ex)
                     {
 
                         Tizen.Log.Fatal(LogTag, "discovery packets send exception: " + ex.ToString());
                     }
-                });
+                }).Wait();
             }
             return true;
         }
