@@ -66,6 +66,8 @@ namespace SmartView
 
         private static object lockObj = new object();
 
+        private volatile Thread searchThread = null;
+
         public static SearchProvider Create()
         {
             return new MSFServiceFinder();
@@ -128,7 +130,12 @@ namespace SmartView
                 Tizen.Log.Fatal(LogTag, "Reap Services MSF Finders");
                 if (handler != null)
                 {
-                    foreach (var key_value in responseSent)
+                    List<KeyValuePair<String, Service>> sent;
+                    lock (lockObj)
+                    {
+                        sent = new List<KeyValuePair<String, Service>>(responseSent);
+                    }
+                    foreach (var key_value in sent)
                     {
                         Tizen.Log.Fatal(LogTag, string.Format("URI {0}", key_value.Value.Uri));
                         Service.GetByURI(key_value.Value.Uri, SERVICE_CHECK_TImeOUT, handler);
@@ -244,6 +251,7 @@ namespace SmartView
                         // Only a host that was reported before is reported as lost. Removing it
                         // from responseSent lets the search loop probe it again while its error
                         // count is 3 or less.
+                        lock (lockObj)
                         if (responseSent.ContainsKey(er.Name))
                         {
                             Tizen.Log.Fatal(LogTag, "Error For :   " + er.Name);
@@ -282,7 +290,7 @@ namespace SmartView
                         aliveMap[result.Id] = i;
 
                         //Sent Response
-                        responseSent.Add(result.Uri.Host, result);
+                        lock (lockObj) responseSent[result.Uri.Host] = result;
                         //Add Device Details
                         AddService(result);
                     }
@@ -295,7 +303,7 @@ namespace SmartView
                     // One pass reads the ARP table, probes each new address, then sleeps 25 s in
                     // total. About every third pass, after the first 5 s, the services already
                     // reported are rechecked.
-                    while (Searching)
+                    while (Searching && searchThread == Thread.CurrentThread)
                     {
                         Tizen.Log.Fatal(LogTag, string.Format("Reading all IPs {0}", timer_service++));
                         if (File.Exists(ArpTablePath))
@@ -336,7 +344,9 @@ namespace SmartView
                                             Tizen.Log.Fatal(LogTag, "Try GetVale exception for " + ip);
                                         }
                                     }
-                                    if ((responseSent.ContainsKey(ip) || (uri_error_count > MAX_DISCOVER_NUM)))  // ensure that service cannot be called
+                                    bool response_sent;
+                                    lock (lockObj) { response_sent = responseSent.ContainsKey(ip); }
+                                    if ((response_sent || (uri_error_count > MAX_DISCOVER_NUM)))  // ensure that service cannot be called
                                     {
                                         Tizen.Log.Fatal(LogTag, "Service Sent to Process || Not Reachable already " + ip);
                                         continue;
@@ -355,7 +365,7 @@ namespace SmartView
                         }
                         // Searching is checked again after the probes, so a Stop during a pass
                         // ends the loop without sleeping.
-                        if (Searching)
+                        if (Searching && searchThread == Thread.CurrentThread)
                         {
                             Thread.Sleep((int)(5 * DISCOVER_INTERVAL));
                             // timer_service goes up once per pass before this check, so the
@@ -376,8 +386,8 @@ namespace SmartView
                     Tizen.Log.Fatal(LogTag, string.Format(" -------------  Exit Thread {0} -----------", Thread.CurrentThread.ManagedThreadId ));
                 }));
                 // Restarting clears the state and sets Searching to false first. A running thread
-                // only sees this when it next checks the flag, so setting it back to true below
-                // can keep the old thread running next to the new one.
+                // only sees this when it next checks the flag, and then ends because it is no
+                // longer the current search thread.
                 if (Searching)
                 {
                     Stop();
@@ -385,6 +395,7 @@ namespace SmartView
 
 
                 ClearServices();
+                searchThread = searchResultsThread;
                 Searching = true;
                 searchResultsThread.IsBackground = true;
                 searchResultsThread.Start();
@@ -405,7 +416,7 @@ namespace SmartView
             Tizen.Log.Fatal(LogTag, " Clear Services ");
 
             base.ClearServices();
-            responseSent.Clear();
+            lock (lockObj) responseSent.Clear();
             uriErrorComes.Clear();
             aliveMap.Clear();
         }
