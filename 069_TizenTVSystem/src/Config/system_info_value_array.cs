@@ -14,7 +14,7 @@ public struct system_info_value_array {
 
    public unsafe system_info_value_array (Int32 v, Int32* p)
    {
-      value_num = 0;
+      value_num = v;
       values = p;
    }
 }
