@@ -322,6 +322,10 @@ namespace Tizen.TV.System.Information
             // Only the address of pid[0] is passed, so the native side treats pid as a buffer
             // starting there; pid must hold at least size entries.
             int ret = Interop.RuntimeInfo.runtime_info_get_process_memory_info_0(out pid[0], size, out info_);
+            if (ret != 0)
+            {
+                return ret;
+            }
             int sizeOfInfo = Marshal.SizeOf(typeof(ProcessMemoryInfoS));
             // The native call returns a contiguous array of size records. For example, with a
             // 20-byte record, entry 2 starts at info_ + 40. info must have at least size slots.
@@ -379,6 +383,10 @@ namespace Tizen.TV.System.Information
             // This follows the same layout as the memory query: size consecutive ProcessCpuUsageS
             // records starting at usage_.
             int ret = Interop.RuntimeInfo.runtime_info_get_process_cpu_usage_0(out pid[0] , size, out usage_);
+            if (ret != 0)
+            {
+                return ret;
+            }
             int sizeOfUsage = Marshal.SizeOf(typeof(ProcessCpuUsageS));
             for (int i = 0; i < size; i++)
             {
