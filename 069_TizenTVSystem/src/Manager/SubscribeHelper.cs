@@ -27,9 +27,12 @@ namespace Tizen.TV.System.Manager
             // The native side writes the id through this pointer; the buffer is pointer-sized even
             // though only an int is read back.
             IntPtr signalptr = Marshal.AllocHGlobal(sizeof(IntPtr));
-            subscriber.Invoke(UsbDevice.DelegateToPtr(handler), user_data, signalptr);
+            int ret = subscriber.Invoke(UsbDevice.DelegateToPtr(handler), user_data, signalptr);
             // Only 32 bits are read, so an id that does not fit in an int would be cut off.
-            signalId = Marshal.ReadInt32(signalptr);
+            if (ret == 0)
+            {
+                signalId = Marshal.ReadInt32(signalptr);
+            }
             Marshal.FreeHGlobal(signalptr);
             Logger.Info("Subscribed with signal id: " + signalId);
         }
@@ -38,8 +41,11 @@ namespace Tizen.TV.System.Manager
         {
             Logger.Info("Entered subscribe");
             IntPtr signalptr = Marshal.AllocHGlobal(sizeof(IntPtr));
-            subscriber.Invoke(UsbDevice.DelegateToPtr(handler), user_data, signalptr);
-            signalId = Marshal.ReadInt32(signalptr);
+            int ret = subscriber.Invoke(UsbDevice.DelegateToPtr(handler), user_data, signalptr);
+            if (ret == 0)
+            {
+                signalId = Marshal.ReadInt32(signalptr);
+            }
             Marshal.FreeHGlobal(signalptr);
             Logger.Info("Subscribed with signal id: " + signalId);
         }
@@ -48,8 +54,11 @@ namespace Tizen.TV.System.Manager
         {
             Logger.Info("Entered subscribe");
             IntPtr signalptr = Marshal.AllocHGlobal(sizeof(IntPtr));
-            subscriber.Invoke(UsbDevice.DelegateToPtr(handler), user_data, signalptr);
-            signalId = Marshal.ReadInt32(signalptr);
+            int ret = subscriber.Invoke(UsbDevice.DelegateToPtr(handler), user_data, signalptr);
+            if (ret == 0)
+            {
+                signalId = Marshal.ReadInt32(signalptr);
+            }
             Marshal.FreeHGlobal(signalptr);
             Logger.Info("Subscribed with signal id: " + signalId);
         }
