@@ -286,12 +286,12 @@ namespace Tizen.TV.System.Manager
         {
             add
             {
-                if (storageFsTypeChangedHandlers == null)
+                if (storageFsTypeChangedSubscribeHelper == null)
                     StartStorageFsTypeChangedEventListener();
                 storageFsTypeChangedHandlers += value;
             }
             // Removing the last handler leaves the native subscription active, and a later add
-            // subscribes again.
+            // reuses it.
             remove
             {
                 storageFsTypeChangedHandlers -= value;
@@ -321,6 +321,7 @@ namespace Tizen.TV.System.Manager
             }
             catch (Exception e)
             {
+                storageFsTypeChangedSubscribeHelper = null;
                 throw new Exception(e.Message);
             }
         }
