@@ -567,20 +567,26 @@ namespace Tizen.TV.System.RscMgr
             {
                 // Native conflict subscription happens only on the transition from zero handlers
                 // to one handler. Later handlers just join the multicast delegate.
-                if (ConflictEventHandlers == null)
+                lock (_locker)
                 {
-                    StartConflictEventRegister();
+                    if (ConflictEventHandlers == null)
+                    {
+                        StartConflictEventRegister();
+                    }
+                    ConflictEventHandlers += value;
                 }
-                ConflictEventHandlers += value;
             }
             remove
             {
-                ConflictEventHandlers -= value;
-                // Native unsubscription happens when the last handler is removed. Removing a
-                // handler that was never added to an empty list also reaches this path.
-                if (ConflictEventHandlers == null)
+                lock (_locker)
                 {
-                    StopConflictEventRegister();
+                    ConflictEventHandlers -= value;
+                    // Native unsubscription happens when the last handler is removed. Removing a
+                    // handler that was never added to an empty list also reaches this path.
+                    if (ConflictEventHandlers == null)
+                    {
+                        StopConflictEventRegister();
+                    }
                 }
             }
         }
