@@ -679,10 +679,9 @@ namespace Tizen.TV.Service.ViewPlugin
 
                                                     SetMediaControl(MediaControlType.clearMedia);
                                                     homeVideoData.forceLock = true;
-                                                    // pigStateChangedCallback is invoked without a null
-                                                    // check, unlike the other callbacks, so it must be
-                                                    // registered before this path can run.
-                                                    pigStateChangedCallback();
+                                                    // pigStateChangedCallback may have been cleared by
+                                                    // Dispose or unregister before this post runs.
+                                                    pigStateChangedCallback?.Invoke();
                                                 }
                                             });
                                         }
@@ -1104,7 +1103,7 @@ namespace Tizen.TV.Service.ViewPlugin
 
                 SetMediaControl(MediaControlType.clearMedia);
                 homeVideoData.forceLock = true;
-                pigStateChangedCallback();
+                pigStateChangedCallback?.Invoke();
             }
         }
 
