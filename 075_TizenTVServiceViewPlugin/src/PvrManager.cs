@@ -18,10 +18,12 @@ namespace Tizen.TV.Service.ViewPlugin
 
         private bool registered = false;
         /// <summary>
-        /// Weak references keep this singleton from holding subscribers alive. A callback whose
+        /// Registered delegates are also held in heldCallbacks until unregistered, so they are not
+        /// collected while registered. A callback whose
         /// target has been collected is skipped in Notify and removed on the next unregister.
         /// </summary>
         private readonly List<WeakReference<PvrRecordingEvent>> registeredCallbacks = new List<WeakReference<PvrRecordingEvent>>();
+        private readonly List<PvrRecordingEvent> heldCallbacks = new List<PvrRecordingEvent>();
 
         private PvrManager()
         {
@@ -60,6 +62,7 @@ namespace Tizen.TV.Service.ViewPlugin
                     }
                 }
                 registeredCallbacks.Add(new WeakReference<PvrRecordingEvent>(callback));
+                heldCallbacks.Add(callback);
             
                 FSLogger.DebugC("registeredCallbacks %s1 Total : %d1", s1: callback?.ToString(), d1: registeredCallbacks.Count);
             }
@@ -75,6 +78,7 @@ namespace Tizen.TV.Service.ViewPlugin
                     // Dead entries are pruned here as well as the given callback.
                     return target == null || target == callback;
                 });
+                heldCallbacks.RemoveAll(c => c == callback);
                 FSLogger.DebugC("UnregisterEventHandler %s1 Total : %d1", s1: callback?.ToString(), d1: registeredCallbacks.Count);
             }
         }
