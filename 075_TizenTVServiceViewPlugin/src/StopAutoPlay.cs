@@ -26,6 +26,8 @@ namespace Tizen.TV.Service.ViewPlugin
             {
                 // The timer and the callbacks exist only on rollable devices. The public entry
                 // points return early on other devices before they touch the timer.
+                FSLogger.InfoC("Add Vconf");
+                Vconf.NotifyKeyChanged(VPGUIDef.VCONF_POWER_ANIMATION, OnVconfPowerAnimation);
                 blockMediaTimer = new Timer(0);
                 blockMediaTimer.Tick += (object source, Timer.TickEventArgs e) =>
                 {
