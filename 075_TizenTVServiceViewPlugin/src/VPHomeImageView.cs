@@ -426,6 +426,7 @@ namespace Tizen.TV.Service.ViewPlugin
             EraseUtil.DisposeAndEraseLayout(ref rankImageLayout);
             EraseUtil.DisposeAndEraseLayout(ref rankLayout);
             EraseUtil.DisposeAndEraseLayout(ref attachLayout);
+            rankNumber = string.Empty;
         }
 
         public override void Destroy()
