@@ -534,9 +534,10 @@ namespace Tizen.TV.Service.ViewPlugin
                     int endPlayIndex_temp = settingExtension.GetValueInt(settingExtension.GetNode("extension.focused_icon_animation_end_index")) ?? 0;
                     // Plays the segment from start to end index repeatedly; for example a count of
                     // 25 with indices 10..19 gives a segment of 10 frames, so repeatCount 2 and
-                    // remainFrame 5. If the end index is less than the start index minus one the
-                    // divisor is negative, and if it is exactly one less it is zero.
-                    repeatCount = frameCounts / (endPlayIndex_temp - startPlayIndex + 1);
+                    // remainFrame 5. If the end index is below the start index there is no
+                    // segment, and repeatCount is 0.
+                    int segmentLength = endPlayIndex_temp - startPlayIndex + 1;
+                    repeatCount = segmentLength > 0 ? frameCounts / segmentLength : 0;
 
                     if (repeatCount > 0)
                     {
