@@ -191,7 +191,7 @@ namespace Tizen.TV.Service.ViewPlugin
 
             MyFluxView.UnitSize = viewSize;
             mainImageBox.UnitSize = viewSize;
-            if (IconResourceUrl != focusedBGURL)
+            if (IconResourceUrl != focusedBGURL || !string.IsNullOrEmpty(focusedBGURL))
             {
                 IconResourceUrl = focusedBGURL;
             }
