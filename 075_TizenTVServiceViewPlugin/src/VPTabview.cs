@@ -221,6 +221,10 @@ namespace Tizen.TV.Service.ViewPlugin
         }
         private void InputDeviceChanged()
         {
+            if (null == title || null == bgLayout)
+            {
+                return;
+            }
             FSLogger.InfoC($"Input Device Change to {FSLogger.GetEnumName(Singleton<FSInputDeviceManager>.GetInstance().CurrentInputDevice)}" +
                 $" , IsSelected[{(title.Selected ? 'T' : 'F')}]" +
                 $", Focused[{(Focused ? 'T' : 'F')}]" +
