@@ -252,14 +252,10 @@ namespace Tizen.TV.Service.ViewPlugin
         {
             FSLogger.DebugC("");
 
-            if (mediaVideoController != null)
-            {
-                // The completion handler is detached before the awaited Destroy, so a completion
-                // raised during teardown does not reach the host.
-                mediaVideoController.OnPlaybackCompleted -= OnPlaybackCompleted;
-                await mediaVideoController.Destroy();
-                mediaVideoController = null;
-            }
+            MediaVideoController controller = mediaVideoController;
+            VideoCanvasView canvasView = MMVideoCanvasView;
+            mediaVideoController = null;
+            MMVideoCanvasView = null;
 
             if (mediaComponent != null)
             {
@@ -268,7 +264,15 @@ namespace Tizen.TV.Service.ViewPlugin
                 mediaComponent.MainContentView = null;
             }
 
-            EraseUtil.DisposeAndErase(ref MMVideoCanvasView);
+            if (controller != null)
+            {
+                // The completion handler is detached before the awaited Destroy, so a completion
+                // raised during teardown does not reach the host.
+                controller.OnPlaybackCompleted -= OnPlaybackCompleted;
+                await controller.Destroy();
+            }
+
+            EraseUtil.DisposeAndErase(ref canvasView);
         }
 
         /// <summary>
@@ -672,9 +676,13 @@ namespace Tizen.TV.Service.ViewPlugin
             FSLogger.DebugC("StopMediaContent %s1 - %s2", ClassID, InstanceID);
 
             mediaComponent?.HideMainContent();
+            MediaVideoController controller = mediaVideoController;
             FSEventManager.Send(delegate (FSEventManager.Object o)
             {
-                DestroyPlayer();
+                if (mediaVideoController == controller)
+                {
+                    DestroyPlayer();
+                }
             }, null);
         }
 
