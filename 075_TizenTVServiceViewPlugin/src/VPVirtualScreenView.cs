@@ -438,9 +438,9 @@ namespace Tizen.TV.Service.ViewPlugin
             appLaunchParams.Clear();
             if (!string.IsNullOrEmpty(homeExtension?.launch_params?.ToString()))
             {
-                // The old dictionary was cleared just above. The deserialized one replaces it and
-                // may be null for a JSON null. An invalid JSON string throws here.
-                appLaunchParams = JsonSerializer.Deserialize<Dictionary<string, string>>(homeExtension.launch_params.ToString());
+                // The old dictionary was cleared just above. The deserialized one replaces it, and
+                // a JSON null gives an empty one. An invalid JSON string throws here.
+                appLaunchParams = JsonSerializer.Deserialize<Dictionary<string, string>>(homeExtension.launch_params.ToString()) ?? new Dictionary<string, string>();
                 if(appLaunchParams != null)
                 {
                     foreach (KeyValuePair<string, string> entry in appLaunchParams)
