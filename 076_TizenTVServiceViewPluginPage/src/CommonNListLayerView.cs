@@ -60,8 +60,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 try
                 {
                     bool check = true;
-                    // The loop body runs once per tick in practice: every branch returns, so the
-                    // while condition is never reached with check still false.
+                    // The loop body runs once per tick: a pass that does not return falls through
+                    // to the retry below.
                     do
                     {
                         // Re-evaluated on every tick so the interval follows focus: the configured
@@ -101,7 +101,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                             FSLogger.DebugC("CurrentState.IsFocused != %s", FSLogger.GetEnumName(FocusState.Type));
                             return true;
                         }
-                    } while (!check);
+                    } while (false);
 
                     // Exceptions are logged and swallowed, and the timer keeps retrying, so one
                     // failing tick does not stop the show check.
