@@ -1291,14 +1291,14 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
         /// <summary>
         /// Releases the shared parts, then the per-instance animation and root. The static arrays
-        /// and the list are set to null afterwards, so this object cannot be used again after this
-        /// call.
+        /// are replaced with empty ones and the list is set to null afterwards, so this object
+        /// cannot be used again after this call.
         /// </summary>
         public virtual void Destroy()
         {
             DestroyPart();
-            divider = null;
-            logoImage = null;
+            divider = new ImageBox[maxDividerImage];
+            logoImage = new ImageBox[maxLogoImageCount];
             contentList = null;
 
             EraseUtil.DisposeAndEraseAni(ref textAppearAnimation);
