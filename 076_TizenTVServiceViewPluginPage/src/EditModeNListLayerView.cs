@@ -31,7 +31,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         private Timer moveFinishTimer = new Timer((uint)(FSSystemProperty.IsDebugMode ? 30000 : 10000));
         private Timer longPressTimer = new Timer(1000);
 
-        private bool returnKeyPressed = false;
+        protected bool returnKeyPressed = false;
 
         private bool useMoveTimeout = false;
 
@@ -68,7 +68,6 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 FSLogger.InfoC("Tick in longPressTimer (Return key)");
                 if (returnKeyPressed)
                 {
-                    returnKeyPressed = false;
                     // If focus left the layer before the second elapsed, the long press is dropped
                     // without a click.
                     if (!Focused)
@@ -790,7 +789,12 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             {
                 FSLogger.InfoC("keyname = %s1", s1: e.Key.KeyPressedName);
                 string key = e.Key.KeyPressedName;
-                // Any key-down, including a repeated Return, stops a pending long press first.
+                // A repeated Return while the key is still held is swallowed. Any other key-down
+                // stops a pending long press first.
+                if (key == "Return" && returnKeyPressed)
+                {
+                    return true;
+                }
                 StopLongPressTimer();
 
                 switch (key)
@@ -962,7 +966,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                         case "Return":
                             // A key-up that arrives while the long-press timer is still running is
                             // a short press and becomes a plain click. After the timer has fired,
-                            // the key-up does nothing.
+                            // the key-up only ends the hold.
                             if (longPressTimer.IsRunning())
                             {
                                 StopLongPressTimer();
@@ -970,6 +974,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                                 baseList.GetFocusedItemIndex(out int groupIndex, out int itemIndex);
                                 OnItemClick(groupIndex, itemIndex);
                             }
+                            returnKeyPressed = false;
                             break;
                     }
                 }
