@@ -246,7 +246,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             {
                 //for tts
                 var position = layerView.GetFocusedComponetIndex();
-                TileViewFocused(tileView, position.Group, position.Item, tile, position != null);
+                TileViewFocused(tileView, position?.Group ?? 0, position?.Item ?? 0, tile, position != null);
 
                 // Set before the two calls below, because both read lastFocusedTile rather than
                 // the local tile.
