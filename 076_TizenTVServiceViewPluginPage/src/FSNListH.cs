@@ -292,7 +292,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             if (CheckFocusableItem(local_lastFocusGroupIndex, local_lastFocusItemIndex, false))
                 return true;
 
-            if (bridge.FindIndexFromTileID(lastFocusItemTileID, out var groupIndex, out var itemIndex))
+            if (bridge != null && bridge.FindIndexFromTileID(lastFocusItemTileID, out var groupIndex, out var itemIndex))
             {
                 lastFocusGroupIndex = groupIndex;
                 lastFocusItemIndex = itemIndex;
