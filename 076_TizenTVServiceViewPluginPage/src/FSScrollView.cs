@@ -1043,6 +1043,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                     swapoutAniTimer.Stop();
                     currentTabGroup = preTabGroup;
                     SetLayerViewForAni(currentTabGroup, 1, 0, true);   // change stop group op data
+                    ControlAllLayer(Command.CheckVisibility, new CommandArgs(onShow), -1, -1);  // restore visibility
                 }
 
                 // Tab indexes are 0-based, while groups are offset by one because group 0 is the
