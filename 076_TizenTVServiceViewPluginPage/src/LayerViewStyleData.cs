@@ -470,9 +470,9 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 // The original titleType is checked, not TitleData.Type, so a "none" title stays
                 // at height 0 even if a portrait title height is given.
                 TitleData.Height = titleType == "none" ? 0 : (layerDetail?.portrait_title_height > 0) ? layerDetail.portrait_title_height : TitleData.Height;
-                // The fallback passes the already converted PointSize back through GetPointSize,
-                // so that value is converted a second time.
-                TitleData.PointSize = VPGUIConfig.GetPointSize((layerDetail?.portrait_title_font_size > 0) ? layerDetail.portrait_title_font_size : TitleData.PointSize);
+                // Only a portrait font size goes through GetPointSize, and the fallback keeps the
+                // already converted PointSize as it is.
+                TitleData.PointSize = (layerDetail?.portrait_title_font_size > 0) ? VPGUIConfig.GetPointSize(layerDetail.portrait_title_font_size) : TitleData.PointSize;
                 ItemGap = (layerDetail?.portrait_item_gap >= 0) ? layerDetail.portrait_item_gap : ItemGap;
                 GroupGap = (layerDetail?.portrait_group_gap >= 0) ? layerDetail.portrait_group_gap : GroupGap;
                 FocusedScale = (layerDetail != null && layerDetail.portrait_focused_scale > 0) ? layerDetail.portrait_focused_scale : FocusedScale;
