@@ -114,7 +114,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
         public IReadOnlyList<IReadOnlyList<D>> GetObjects()
         {
-            return ConvertObjects(mDatas);
+            return mDatas != null ? ConvertObjects(mDatas) : new List<IReadOnlyList<D>>();
         }
 
         /// <summary>
