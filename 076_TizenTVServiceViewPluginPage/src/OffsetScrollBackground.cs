@@ -202,10 +202,10 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                         SetScrollType(bgView, ScrollItemLayout.ScrollTypes.Bottom, 0);
                         break;
                     case "fit":
-                        // Fit only inherits from the previous layer when the index is above 1.
+                        // Fit only inherits from the previous layer when the index is above 0.
                         // Otherwise the layer keeps whatever scroll type and offset it already
                         // has.
-                        if (bgIndex > 1)
+                        if (bgIndex > 0)
                         {
                             var prevBGView = layerBackgroundList[bgIndex - 1];
                             if (prevBGView != null)
