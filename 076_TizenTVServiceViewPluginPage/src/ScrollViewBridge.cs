@@ -47,7 +47,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
         public IReadOnlyList<IReadOnlyList<D>> GetObjects()
         {
-            return ConvertObjects(mDatas);
+            return mDatas != null ? ConvertObjects(mDatas) : new List<IReadOnlyList<D>>();
         }
 
         public void Reset(IReadOnlyList<IReadOnlyList<D>> objects)
@@ -282,12 +282,15 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         {
             if (mDatas == null) return;
 
-            // Each group is emptied before the outer list is cleared.
+            // Each group is emptied. The outer list is cleared only on the silent path used by Clear().
             for (int i = 0; i < mDatas.Count; i++)
             {
                 mDatas[i].Clear();
             }
-            mDatas.Clear();
+            if (!notify)
+            {
+                mDatas.Clear();
+            }
 
             if (notify)
             {
