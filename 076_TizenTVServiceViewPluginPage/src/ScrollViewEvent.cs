@@ -44,15 +44,21 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             FSLogger.DebugC("register - %s1", listener?.ToString());
             // Duplicates are not filtered, so a listener registered twice is called twice per
             // event.
-            listListener.Add(listener);
+            lock (listListener)
+            {
+                listListener.Add(listener);
+            }
         }
 
         public void UnregisterEvent(IScrollViewEventListener listener)
         {
-            if (listListener.Contains(listener))
+            lock (listListener)
             {
-                FSLogger.DebugC("unregister - %s1", listener.ToString());
-                listListener.Remove(listener);
+                if (listListener.Contains(listener))
+                {
+                    FSLogger.DebugC("unregister - %s1", listener.ToString());
+                    listListener.Remove(listener);
+                }
             }
         }
 
@@ -72,11 +78,16 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         {
             using var checkTime = new CheckTime($"SendDataEvent: {e}");
             bool bResult = false;
-            // Registration and removal do not take this lock.
+            // Registration and removal take this lock too; dispatch runs over a snapshot.
             lock (listListener)
             {
-                foreach (IScrollViewEventListener listener in listListener)
+                foreach (IScrollViewEventListener listener in listListener.ToArray())
                 {
+                    // A listener unregistered by an earlier one in this dispatch is skipped.
+                    if (!listListener.Contains(listener))
+                    {
+                        continue;
+                    }
                     bResult = listener.OnScrollViewEvent(e, args);
                     if (bResult == true)
                     {
