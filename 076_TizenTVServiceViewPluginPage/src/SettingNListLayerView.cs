@@ -157,7 +157,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
                         // The height is the same focused content height used when the menu was
                         // created, so the comparison uses matching geometry.
-                        return menu.NeedUpdateMenu(menuData, view, ViewPluginWrapper.GetMenuWidth(data), StyleData.FocusedScale * StyleData.ContentHeight);
+                        return menu?.NeedUpdateMenu(menuData, view, ViewPluginWrapper.GetMenuWidth(data), StyleData.FocusedScale * StyleData.ContentHeight) ?? true;
                     }
                 }
             }
