@@ -144,9 +144,9 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                         && itemView != null)
                     {
                         var tileMenu = tileVM?.CurrentElement?.MenuData;
-                        // If the tile has no menu and none is open, there is nothing to compare,
+                        // If no menu is open, there is nothing to compare,
                         // so an update is reported.
-                        if ((tileMenu == null || tileMenu.Count <= 0) && menu == null)
+                        if (menu == null)
                         {
                             return true;
                         }
