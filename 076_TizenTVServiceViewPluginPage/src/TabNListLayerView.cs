@@ -197,8 +197,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
         protected override void OnInsertTile(int groupIndex, int itemIndex, TileViewModel tile, bool isPrecreation = false)
         {
-            // isPrecreation is not passed on, so the base always gets its default value.
-            base.OnInsertTile(groupIndex, itemIndex, tile);
+            // isPrecreation is passed on, so the base handles a pre-created tile as such.
+            base.OnInsertTile(groupIndex, itemIndex, tile, isPrecreation);
             // The list width depends on the tab count, so it is computed again after every insert
             // and remove.
             UpdateListUnitWidth();
