@@ -370,7 +370,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         /// </summary>
         private void DisposeItems()
         {
-            if (tileViewList != null && tileViewList.Count > 1)
+            if (tileViewList != null && tileViewList.Count > 0)
             {
                 foreach (var item in tileViewList)
                 {
@@ -424,13 +424,16 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             base.ResetLayerList();
 
             // Unfocuses the current tile before the index is reset to (0, 0, 0).
-            Tile_FocusLost(tileViewList[LastFocusItemIndex]);
+            if (LastFocusItemIndex < tileViewList.Count)
+            {
+                Tile_FocusLost(tileViewList[LastFocusItemIndex]);
+            }
 
             SetLastFocusIndex(0, 0, 0);            
 
             // Focus is moved visually to the first tile only if the banner holds focus, and with
             // the full announcement.
-            if (bannerRootLayout.HasFocus())
+            if (bannerRootLayout.HasFocus() && tileViewList.Count > 0)
             {
                 isFirst = true;
                 Tile_FocusGained(tileViewList[LastFocusItemIndex]);
@@ -952,7 +955,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             FSLogger.DebugC("%s1.OnInsertTile %d1, %d2", tag, groupIndex, itemIndex);
             base.OnInsertTile(groupIndex, itemIndex, tile, false);
 
-            CreateBannerTile(groupIndex, itemIndex, tile);
+            CreateBannerTile(groupIndex, itemIndex, tile, Math.Min(GetBannerListCount(groupIndex, itemIndex), tileViewList.Count));
             bannerRootLayout.UpdateLayout();
         }
 
@@ -1121,7 +1124,9 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
         public override Tile GetFocusedTile()
         {
-            TileViewModel result = vm.GetTileViewModel(LastFocusGroupIndex, LastFocusGroupIndex);
+            TileViewModel result = LastFocusItemIndex < tileViewList.Count
+                ? vm.GetTileViewModel(tileViewList[LastFocusItemIndex].GroupIndex, tileViewList[LastFocusItemIndex].ItemIndex)
+                : vm.GetTileViewModel(LastFocusGroupIndex, LastFocusItemIndex);
             return result?.Tile;
         }
 
