@@ -122,6 +122,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                         {
                             ShowIndicator(true);
                         }
+                        VPGUIConfig.ScrollStateChanged -= ProcessScroll;
                         VPGUIConfig.ScrollStateChanged += ProcessScroll;
                         // The description is not shown while the list is scrolling. ProcessScroll
                         // brings it back once scrolling stops.
@@ -277,6 +278,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             // condition.
             if (Singleton<FSInputDeviceManager>.GetInstance().CurrentInputDevice == DevClass.Touch)
             {
+                VPGUIConfig.ScrollStateChanged -= ProcessScroll;
                 VPGUIConfig.ScrollStateChanged += ProcessScroll;
             }
             // The recent live TV tile never shows a floating description, but the scroll
@@ -296,6 +298,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
             // This subscription is removed in HideFloatingDescription and Dispose, so a touch
             // outside the tile closes the description.
+            Window.Instance.InterceptTouchEvent -= WindowInstance_InterceptTouchEvent;
             Window.Instance.InterceptTouchEvent += WindowInstance_InterceptTouchEvent;
         }
 
