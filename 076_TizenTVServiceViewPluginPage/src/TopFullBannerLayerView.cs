@@ -86,7 +86,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                             FSLogger.DebugC($"CurrentState.IsFocused != {FSLogger.GetEnumName(FocusState.Type)}");
                             return true;
                         }
-                    } while (!keyNotArrived);
+                    } while (false);
                     return true;
                 }
                 catch (Exception e)
