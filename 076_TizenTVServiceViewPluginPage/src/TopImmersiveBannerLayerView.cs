@@ -319,8 +319,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 SetToTabFocus();
             }
 
-            // Index 0 is already showing, so only a non-zero index needs the view rebuilt.
-            if (LastFocusItemIndex > 0)
+            // The view is rebuilt from the first banner whenever one is left.
+            if (tileViewList.Count > 0)
             {
                 UpdateBannerView(0, 0);
                 SetLastFocusIndex(0, 0, LastFocusOffset);
@@ -1404,16 +1404,28 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
             base.OnRemoveItem(groupIndex, itemIndex);
 
-            // Removing the shown banner resets to the first one before the entry is dropped.
-            if (groupIndex == LastFocusGroupIndex && itemIndex == LastFocusItemIndex)
+            // Removing the shown banner resets to the first one after the entry is dropped.
+            bool isShownItem = groupIndex == LastFocusGroupIndex && itemIndex == LastFocusItemIndex;
+            if (isShownItem && Focused)
             {
-                ResetBannerView();
+                SetToTabFocus();
             }
 
-            // The entry is removed by item index, not by flattened index.
-            if (tileViewList.Count > itemIndex)
+            // The entry is removed by flattened index. An entry before the shown one moves the
+            // focus index back by one.
+            int bannerIndex = GetBannerDataListIndex(groupIndex, itemIndex);
+            if (tileViewList.Count > bannerIndex)
             {
-                tileViewList.RemoveAt(itemIndex);
+                tileViewList.RemoveAt(bannerIndex);
+                if (bannerIndex < LastFocusItemIndex)
+                {
+                    SetLastFocusIndex(LastFocusGroupIndex, LastFocusItemIndex - 1, LastFocusOffset);
+                }
+            }
+
+            if (isShownItem)
+            {
+                ResetBannerView();
             }
 
             ResetPagination();
@@ -1490,11 +1502,12 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                     }
                 }
 
-                // Entries past the group's item count are trimmed from the end of the list.
-                if (tileViewList.Count > datas[groupIndex].Count)
+                // Entries past the group's last flattened index are trimmed from the end of the list.
+                int groupEndIndex = GetBannerDataListIndex(groupIndex, datas[groupIndex].Count);
+                if (tileViewList.Count > groupEndIndex)
                 {
-                    tileViewList.RemoveRange(datas[groupIndex].Count, tileViewList.Count - datas[groupIndex].Count);
-                    FSLogger.DebugC("newData : %d1, tileViewList : %d2", datas[groupIndex].Count, tileViewList.Count);
+                    tileViewList.RemoveRange(groupEndIndex, tileViewList.Count - groupEndIndex);
+                    FSLogger.DebugC("newData : %d1, tileViewList : %d2", groupEndIndex, tileViewList.Count);
                 }
             }
             ResetPagination();
