@@ -153,8 +153,12 @@ namespace VirtualRemoteControl.TizenTV.Commons.Infrastructures
                 }
 
                 // Several names map to one item, for example "Power" and "Cable Box Power". Only
-                // the first entry for an item is kept, and unknown names all collapse into Info.
+                // the first entry for an item is kept, and unknown names are skipped.
                 MenuItemId menuItemId = ParseMbrKeyName(unit.name);
+                if (menuItemId == MenuItemId.Option_Info && unit.name != "Info")
+                {
+                    continue;
+                }
             
                 if(!_menuItemIdToMbrKeyInfoIndexMap.ContainsKey(menuItemId))
                 {
