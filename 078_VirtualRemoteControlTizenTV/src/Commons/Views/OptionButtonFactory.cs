@@ -362,13 +362,13 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
                     button.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_playdisc.svg"));
                     button.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                // PlaypauseSingle shows the Ff icon. PlaypauseRecording, by contrast, uses
+                // PlaypauseSingle and PlaypauseRecording both use
                 // control_icon_playpause.svg.
                 case MenuItemId.PlaypauseSingle:
                     button.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
-                    button.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_ff.svg"));
-                    button.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_ff.svg"));
-                    button.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_ff.svg"));
+                    button.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_playpause.svg"));
+                    button.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_playpause.svg"));
+                    button.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", GetImagePath("option_color_buttons/control_icon_playpause.svg"));
                     button.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
                 // Power keeps the common CP_Control_Option look, the same as the Bdpower,
