@@ -226,6 +226,7 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
             // the buttons through it.
             _idToBtnMap.Clear();
             _idList.Clear();
+            _focusedIndex = 0;
         }
 
         /// <summary>
