@@ -412,7 +412,7 @@ namespace VirtualRemoteControl.TizenTV.Infrastructures
             Vconf.GetInt("memory/menu/network/screenmirroring/tv_access_status", out var TVAccessOn);
             isTvAccessOn = TVAccessOn == 1;
             _logger.Info($"{isTvAccessOn}");
-            return true;
+            return isTvAccessOn;
         }
 
         /// <summary>
