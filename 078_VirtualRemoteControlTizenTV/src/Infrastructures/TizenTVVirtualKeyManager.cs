@@ -77,10 +77,12 @@ namespace VirtualRemoteControl.TizenTV.Infrastructures
                 _vk.Send(code, ActionType.Press);
                 _logger.Info($"sent keycode={code} for keyId={keyId}");
 
-                // Takes the exclusive grab back straight after the send. This path has no delay
-                // before the grab, unlike the menu path.
+                // Takes the exclusive grab back after the send. Like the menu path, it waits 20 ms
+                // before the grab.
                 if (ungrab)
                 {
+                    Thread.Sleep(20);
+
                     string keyName = KeyCode.Instance().GetKeyName(code);
 
                     _logger.Info($"keyName={keyName} for keyCode={code}");
