@@ -432,28 +432,28 @@ class SecurePadView : Layout
 			switch (keyName)
 			{
 				case UpKey:
-					UpdatePressedIndicatorVisible(UpPressedIndicatorIndex, false);
+					UpdatePressedIndicatorVisible(UpPressedIndicatorIndex, true);
 					_audioMgr.PlaySoundForSelect();
 					break;
 				case DownKey:
-					UpdatePressedIndicatorVisible(DownPressedIndicatorIndex, false);
+					UpdatePressedIndicatorVisible(DownPressedIndicatorIndex, true);
 					_audioMgr.PlaySoundForSelect();
 					break;
 				case LeftKey:
-					UpdatePressedIndicatorVisible(LeftPressedIndicatorIndex, false);
+					UpdatePressedIndicatorVisible(LeftPressedIndicatorIndex, true);
 					_audioMgr.PlaySoundForSelect();
 					break;
 				case RightKey:
-					UpdatePressedIndicatorVisible(RightPressedIndicatorIndex, false);
+					UpdatePressedIndicatorVisible(RightPressedIndicatorIndex, true);
 					_audioMgr.PlaySoundForSelect();
 					break;
 				case EnterKey:
-					UpdatePressedIndicatorVisible(CenterPressedIndicatorIndex, false);
+					UpdatePressedIndicatorVisible(CenterPressedIndicatorIndex, true);
 					_audioMgr.PlaySoundForSelect();
 					break;
 				case RecKey:
 				case RedButtonKey:
-					UpdatePressedIndicatorVisible(SwitchPagePressedIndicatorIndex, false);
+					UpdatePressedIndicatorVisible(SwitchPagePressedIndicatorIndex, true);
 					_audioMgr.PlaySoundForSelect();
 					break;
 				case EmanualKey:
