@@ -147,7 +147,7 @@ namespace Tizen.TV.Service.Ambient.Util
             {
                 foreach (KeyValuePair<string, string> param in Parameter)
                 {
-                    queryString += param.Key + "=" + param.Value + "&";
+                    queryString += Uri.EscapeDataString(param.Key) + "=" + Uri.EscapeDataString(param.Value ?? string.Empty) + "&";
                 }
                 s = queryString.Substring(0, queryString.Length - 1);
             }
