@@ -162,7 +162,7 @@ namespace Tizen.TV.Service.Ambient.Util
             {
                 const string api = "/auth/openapi/v1/oauth2/accesstoken";
 
-                string queryString = "code=" + code + "&client_id=" + DEFINE.COMMON.AMBIENT_CLIENT_ID + "&code_verifier=" + code_verifyer + "&auth_server_url=" + sspDomain;
+                string queryString = "code=" + Uri.EscapeDataString(code) + "&client_id=" + Uri.EscapeDataString(DEFINE.COMMON.AMBIENT_CLIENT_ID) + "&code_verifier=" + Uri.EscapeDataString(code_verifyer) + "&auth_server_url=" + Uri.EscapeDataString(sspDomain);
 
                 StringBuilder url;
 
@@ -200,7 +200,7 @@ namespace Tizen.TV.Service.Ambient.Util
 
                 foreach (var key in reqx.Headers.AllKeys)
                 {
-                    Log.Info(DEFINE.COMMON.LOG_TAG, "header " + key + " : " + reqx.Headers[key]);
+                    Log.Info(DEFINE.COMMON.LOG_TAG, "header " + key);
                 }
 
                 return await reqx.GetResponseStringAsync().ConfigureAwait(false);
