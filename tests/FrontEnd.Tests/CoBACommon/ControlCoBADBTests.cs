@@ -67,5 +67,15 @@ namespace FrontEnd.Tests.CoBACommon
             Assert.False(db.CheckTable(table + "x"));
             Assert.Null(db.GetData(table + "x", "a"));
         }
+
+        [Fact]
+        public void ColumnLeftOutOfAnInsertIsReadAsEmpty()
+        {
+            db.InsertDB(table, new Dictionary<string, string> { { FieldNameBase.Id, "a" } });
+
+            var rows = db.GetData(table, "a");
+            Assert.NotNull(rows);
+            Assert.Equal("", Assert.Single(rows)["Data"]);
+        }
     }
 }
