@@ -24,6 +24,16 @@ namespace FrontEnd.Tests.AmbientUtil
         }
 
         [Fact]
+        public async Task AParameterValueWithReservedCharactersReachesTheServerWhole()
+        {
+            using var server = new AmbientServer((req, resp) => Task.FromResult("{\"q\":\"" + req.QueryString["q"] + "\"}"));
+            Environment.SetEnvironmentVariable("CURL_SERVER_URI", server.Uri);
+            var request = new CLHttpRequest("/ambient/v1/search") { Parameter = new Dictionary<string, string> { { "q", "rock & roll" } } };
+
+            Assert.Equal("{\"q\":\"rock & roll\"}", await request.GetResponseAsync());
+        }
+
+        [Fact]
         public async Task ServerErrorIsTriedThreeTimesThenFails()
         {
             using var server = new AmbientServer((req, resp) =>
