@@ -139,3 +139,23 @@ namespace FrontEnd.Tests.CoBACore
         }
     }
 }
+
+namespace FrontEnd.Tests.CoBACore
+{
+    public class LauncherCacheTests
+    {
+        [Fact]
+        public void MoveToAnIndexPastTheEndKeepsTheListAndReportsNoMove()
+        {
+            DB.Initialize("org.test.coba-db", new Tizen.Applications.ServiceApplication().DirectoryInfo);
+            FSEventManager.Initialize();
+            var cache = new LauncherLayerCache(".testLauncherCache");
+            cache.SetAppList(new[] { "d/webapp@1", "d/webapp@2", "d/webapp@3" });
+
+            string moved = cache.Move(0, 3);
+
+            Assert.Equal(new[] { "d/webapp@1", "d/webapp@2", "d/webapp@3" }, cache.Components());
+            Assert.Null(moved);
+        }
+    }
+}
