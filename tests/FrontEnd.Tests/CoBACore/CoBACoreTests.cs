@@ -137,6 +137,25 @@ namespace FrontEnd.Tests.CoBACore
 
             Assert.True((bool)delayed.GetValue(waiting));
         }
+
+        [Fact]
+        public void NetflixTileOfARowWithoutParentLaunches()
+        {
+            DB.Initialize("org.test.coba-db", new Tizen.Applications.ServiceApplication().DirectoryInfo);
+            FSEventManager.Initialize();
+            if (Tizen.TV.Service.CoBA.BPI.BPIFactory.GetInstance() == null)
+            {
+                Tizen.TV.Service.CoBA.BPI.BPIFactory.SetInstance(System.Reflection.DispatchProxy.Create<Tizen.TV.Service.CoBA.BPI.BPIBase, FrontEnd.Tests.HomeComponents.SourceTilesTests.Presentation>());
+            }
+            // A row at the top of the tree: its tile has a grandparent (the row) but no great-grandparent.
+            var row = new CompWebAppRow(null, "webapp.netflix");
+            var layer = new CompWebAppLayer(row, "webapp.netflix");
+            PreviewManager.GetInstance().Set("netflix.tile",
+                "{\"action_type\":\"NETFLIX_LAUNCH\",\"action_play_url\":\"{\\\"force_launch\\\":\\\"1\\\"}\"}", false);
+            var tile = new CompWebAppTile(layer, "netflix.tile");
+
+            Assert.True(new WebAppTileLauncher(tile.launchData, tile).Launch());
+        }
     }
 }
 
