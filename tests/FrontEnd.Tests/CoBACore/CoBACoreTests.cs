@@ -156,6 +156,21 @@ namespace FrontEnd.Tests.CoBACore
 
             Assert.True(new WebAppTileLauncher(tile.launchData, tile).Launch());
         }
+
+        [Fact]
+        public void KeySetOnPreviewDataOfPlainTextIsReadBack()
+        {
+            DB.Initialize("org.test.coba-db", new Tizen.Applications.ServiceApplication().DirectoryInfo);
+            FSEventManager.Initialize();
+            PreviewManager pm = PreviewManager.GetInstance();
+            pm.Set("webapp.plain", "plain text", false);
+
+            pm.Set("webapp.plain", "fixed_position", "true", false);
+
+            string value = null;
+            Assert.True(pm.Get("webapp.plain", "fixed_position", ref value));
+            Assert.Equal("true", value);
+        }
     }
 }
 
