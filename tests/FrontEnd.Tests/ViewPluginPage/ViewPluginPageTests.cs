@@ -223,6 +223,32 @@ namespace FrontEnd.Tests.ViewPluginPageHost
         }
 
         [Fact]
+        public void ListenerThatUnregistersDuringASendLeavesTheNextOneTheEvent()
+        {
+            var handler = new ViewEventHandler();
+            var leaving = new LeavingListener(handler);
+            var second = new Listener();
+            handler.RegisterEvent(leaving);
+            handler.RegisterEvent(second);
+
+            Assert.False(handler.SendViewEvent(ViewEvent.EVENT_HIDE_SIDEBAR, "On"));
+            Assert.Single(second.Seen);
+        }
+
+        private sealed class LeavingListener : IViewListener
+        {
+            private readonly ViewEventHandler handler;
+
+            public LeavingListener(ViewEventHandler handler) => this.handler = handler;
+
+            public bool OnViewEvent(ViewEvent e, ViewEventArgs args)
+            {
+                handler.UnregisterEvent(this);
+                return false;
+            }
+        }
+
+        [Fact]
         public void MenusReturnToTheirPagesAndShowModesSortIntoPartialAndFull()
         {
             Assert.Equal(FocusType.Page, new MenuState(FocusType.LauncherMenu, null).ReturnToState);
