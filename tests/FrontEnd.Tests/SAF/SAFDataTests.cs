@@ -52,6 +52,17 @@ namespace FrontEnd.Tests.SAF
         }
 
         [Fact]
+        public void MultiLangTextMissingFromTheLanguageFileIsEmpty()
+        {
+            string dir = TempPath("lang");
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "fr_FR.json"), "{\"SID_OK\":\"OK\"}");
+
+            Assert.Equal(0, MultiLang.Instance.Init("fr_FR", dir));
+            Assert.Equal("", MultiLang.Instance.GetText("SID_CANCEL"));
+        }
+
+        [Fact]
         public void MenuLanguageBecomesADotnetLocale()
         {
             Tizen.TV.System.Vconf.SetString("db/menu_widget/language", "sr_RS.UTF-8");
