@@ -261,14 +261,17 @@ namespace SmartView
                 // ttl is taken as milliseconds, because GetTime returns milliseconds.
                 long expires = now + ttl;
 
-                if (aliveMap.ContainsKey(id))
+                lock (aliveMap)
                 {
-                    // The entry is removed before it is added again, because Dictionary.Add throws
-                    // on a duplicate key.
-                    aliveMap.Remove(id);
-                    Log.Fatal(LogTag, " updated service " + id + " to " + expires);
+                    if (aliveMap.ContainsKey(id))
+                    {
+                        // The entry is removed before it is added again, because Dictionary.Add throws
+                        // on a duplicate key.
+                        aliveMap.Remove(id);
+                        Log.Fatal(LogTag, " updated service " + id + " to " + expires);
+                    }
+                    aliveMap.Add(id, expires);
                 }
-                aliveMap.Add(id, expires);
             }
 
             /// <summary>
@@ -424,7 +427,10 @@ namespace SmartView
                                                                 // again.
                                                                 if (er != null)
                                                                 {
-                                                                    aliveMap.Remove(id.ToString());
+                                                                    lock (aliveMap)
+                                                                    {
+                                                                        aliveMap.Remove(id.ToString());
+                                                                    }
                                                                 }
                                                             };
 
