@@ -41,6 +41,71 @@ namespace FrontEnd.Tests.Wizard
             return config;
         }
 
+        /// <summary>Starts the wizard on the run folder with the launch request's extras and the input given; gives what it
+        /// wrote to standard output once its main loop has ended (or it has ended itself).</summary>
+        private static string[] Run(string runDir, string input, params string[] extras)
+        {
+            foreach (string flag in new[] { "/run/.wm_ready", "/tmp/vconf_ready", "/tmp/fastlogo_done", "/tmp/avoc_logo_hide_complete" })
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(flag));
+                File.WriteAllText(flag, "");
+            }
+            var start = new ProcessStartInfo("dotnet")
+            {
+                RedirectStandardInput = true,
+                RedirectStandardError = true,
+                RedirectStandardOutput = true,
+                UseShellExecute = false,
+            };
+            start.Environment["TV_RUN_DIR"] = runDir;
+            start.ArgumentList.Add("exec");
+            start.ArgumentList.Add(ProgramPath());
+            foreach (string extra in extras)
+            {
+                start.ArgumentList.Add(extra);
+            }
+            var output = new ConcurrentQueue<string>();
+            var terminated = new ManualResetEventSlim();
+            using (Process program = Process.Start(start))
+            {
+                program.OutputDataReceived += (s, e) => { if (e.Data != null) output.Enqueue(e.Data); };
+                program.ErrorDataReceived += (s, e) =>
+                {
+                    if (e.Data != null && e.Data.Contains("> Terminated " + Lib))
+                    {
+                        terminated.Set();
+                    }
+                };
+                program.BeginOutputReadLine();
+                program.BeginErrorReadLine();
+                program.StandardInput.Write(input);
+                program.StandardInput.Close();
+                SpinWait.SpinUntil(() => terminated.IsSet || program.HasExited, 90000);
+                if (!program.WaitForExit(3000))
+                {
+                    program.Kill();
+                }
+                program.WaitForExit();
+            }
+            return output.ToArray();
+        }
+
+        [Fact]
+        public void NetworkSetupShowsThePagesOfItsConfig()
+        {
+            string config = WriteConfig();
+            try
+            {
+                string[] output = Run(RunFolder.Fresh(), "wait 1000\nRight\nwait 1000\nexit\n", "type=NETWORK_SETUP", "uri=" + config);
+
+                Assert.Equal(new[] { "shown page-a Next", "shown page-c Next" }, output);
+            }
+            finally
+            {
+                File.Delete(config);
+            }
+        }
+
         [Fact]
         public void WizardShowsItsFirstPageMovesOverTheSkippedPageAndEndsAfterTheLast()
         {
