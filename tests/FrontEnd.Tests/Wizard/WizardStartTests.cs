@@ -107,6 +107,26 @@ namespace FrontEnd.Tests.Wizard
         }
 
         [Fact]
+        public void SmartHubSetupStartsOnItsFirstPageWhenTheStoredStepIsPastItsPages()
+        {
+            // The step a Smart Hub setup resumes at, kept from a boot with more pages.
+            string runDir = RunFolder.Fresh();
+            Directory.CreateDirectory(Path.Combine(runDir, "vconf"));
+            File.WriteAllText(Path.Combine(runDir, "vconf", "db_wizard_page_step"), "9");
+            string config = WriteConfig();
+            try
+            {
+                string[] output = Run(runDir, "wait 1000\nRight\nwait 1000\nexit\n", "type=SMARTHUB_SETUP", "uri=" + config);
+
+                Assert.Equal(new[] { "shown page-a Next", "shown page-c Next" }, output);
+            }
+            finally
+            {
+                File.Delete(config);
+            }
+        }
+
+        [Fact]
         public void WizardShowsItsFirstPageMovesOverTheSkippedPageAndEndsAfterTheLast()
         {
             // The flags the OS makes once the window manager, vconf and the boot logo are ready.
