@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using System.Threading;
 using Tizen.Applications;
 using Tizen.Applications.Messages;
@@ -95,7 +96,24 @@ namespace FrontEnd.Tests.Wizard
                             Thread.Sleep(50);
                         }
                     }
-                    native.Send(Message("exitApp"), appId, "WizardPort");
+                    // The exit comes from the native wizard's own app: a port made while it is the app of this process.
+                    PropertyInfo current = typeof(Application).GetProperty(nameof(Application.Current));
+                    object self = current.GetValue(null);
+                    string selfId = Environment.GetEnvironmentVariable("TV_APP_ID");
+                    Environment.SetEnvironmentVariable("TV_APP_ID", "org.tizen.wizard");
+                    try
+                    {
+                        new CoreApplication();
+                        using (var wizard = new MessagePort("NativeWizard", false))
+                        {
+                            wizard.Send(Message("exitApp"), appId, "WizardPort");
+                        }
+                    }
+                    finally
+                    {
+                        Environment.SetEnvironmentVariable("TV_APP_ID", selfId);
+                        current.SetValue(null, self);
+                    }
                     // Delivered at once, or on a main loop that runs meanwhile.
                     SpinWait.SpinUntil(() => terminator.Count > 0, 5000);
                     Thread.Sleep(100);
