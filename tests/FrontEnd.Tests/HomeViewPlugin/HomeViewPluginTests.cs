@@ -112,5 +112,21 @@ namespace FrontEnd.Tests.HomeViewPlugin
             Assert.Single(Tree(gradientLayout).OfType<ImageBox>());
             tile.Destroy();
         }
+
+        [Fact]
+        public void ImageTileShowsItsRankImageAgainAfterAnUpdateWithoutRank()
+        {
+            ViewPluginBase tile = Load().Data("ImagePreview")(null, "tile1");
+            var view = new FluxView { UnitSize = new UnitSize(38, 22) };
+            string ranked = "{\"title\":\"Top\",\"extension\":{\"rank_number\":\"3\"}}";
+
+            tile.Create(view, EntityWith("ImagePreview", ranked));
+            tile.Update(EntityWith("ImagePreview", "{\"title\":\"Top\"}"));
+            tile.Update(EntityWith("ImagePreview", ranked));
+
+            ImageBox rankImage = Tree(view).OfType<ImageBox>().Single(i => i.Name == "rankImageBox");
+            Assert.EndsWith("/home_i_icon_rank_num_3.svg", rankImage.ResourceUrl);
+            tile.Destroy();
+        }
     }
 }
