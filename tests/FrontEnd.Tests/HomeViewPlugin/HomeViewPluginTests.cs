@@ -128,5 +128,21 @@ namespace FrontEnd.Tests.HomeViewPlugin
             Assert.EndsWith("/home_i_icon_rank_num_3.svg", rankImage.ResourceUrl);
             tile.Destroy();
         }
+
+        [Fact]
+        public void SettingTileWithoutAnAnimationEndIndexShowsItsAnimation()
+        {
+            ViewPluginBase tile = Load().Data("SettingPreview")(null, "tile1");
+            // The components' presets, as the home registers them before it makes its pages.
+            ComponentEntry.Initialize();
+            var view = new FluxView { UnitSize = new UnitSize(38, 22) };
+
+            tile.Create(view, EntityWith("SettingPreview", "{\"title\":\"Sound\",\"focused_icon\":\"/res/sound.json\"," +
+                "\"extension\":{\"animation_support\":true,\"focused_icon_animation_count\":10,\"focused_icon_animation_start_index\":1}}"));
+
+            FrameImageBox icon = Tree(view).OfType<FrameImageBox>().Single(i => i.Name == "Indicator");
+            Assert.Equal("/res/sound.json", icon.JsonFilePath);
+            tile.Destroy();
+        }
     }
 }
