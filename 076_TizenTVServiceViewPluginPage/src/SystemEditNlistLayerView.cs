@@ -492,8 +492,13 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             {
                 FSLogger.InfoC("keyname = %s1", e.Key.KeyPressedName);
                 string keyname = e.Key.KeyPressedName;
-                // Any key-down stops a pending long press, so a long press cannot fire after the
-                // user has moved on.
+                // A repeated Return while the key is still held is swallowed. Any other key-down
+                // stops a pending long press, so a long press cannot fire after the user has moved
+                // on.
+                if (keyname == "Return" && returnKeyPressed)
+                {
+                    return true;
+                }
                 StopLongPressTimer();
 
                 switch (keyname)
