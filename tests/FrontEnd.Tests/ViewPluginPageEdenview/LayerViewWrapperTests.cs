@@ -30,5 +30,18 @@ namespace FrontEnd.Tests.ViewPluginPageEdenview
             row.BindData(Row("list"), vm, true, LastItemBindRequestedMode.None);
             Assert.IsType<CommonNListLayerView>(layerView.GetValue(row));
         }
+
+        [Fact]
+        public void ThumbnailBannerRowWithNoTilesIsReset()
+        {
+            FSEventManager.Initialize();
+            DB.Initialize("org.test.coba-db", new ServiceApplication().DirectoryInfo);
+            var vm = new MultiLayerViewModel(NewPageModel.GetInstance());
+            var row = new LayerViewWrapper();
+            row.BindData(Row("thumbnailbanner"), vm, true, LastItemBindRequestedMode.None);
+
+            // A tab change resets the rows of the tab it leaves.
+            row.ControlLayer(Command.Reset);
+        }
     }
 }
