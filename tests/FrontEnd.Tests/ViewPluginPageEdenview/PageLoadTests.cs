@@ -26,6 +26,23 @@ namespace FrontEnd.Tests.ViewPluginPageEdenview
 
     public class PageLoadTests
     {
+        /// <summary>A page's scroll events; a stopping page unregisters itself, as a media page does in Stop.</summary>
+        private sealed class ScrollListener : IScrollViewEventListener
+        {
+            public bool StopsOnEvent;
+            public int Events;
+
+            public bool OnScrollViewEvent(ScrollViewEvent e, ScrollViewEventArgs param)
+            {
+                Events++;
+                if (StopsOnEvent)
+                {
+                    ScrollViewEventHandler.GetInstance().UnregisterEvent(this);
+                }
+                return false;
+            }
+        }
+
         /// <summary>Starts the page plug-ins as the home app does and waits for its package's pages.</summary>
         internal static ViewPluginPageManager StartPages()
         {
@@ -64,6 +81,27 @@ namespace FrontEnd.Tests.ViewPluginPageEdenview
             Assert.Equal("MultiMediaLayer", page.ClassID);
             Assert.Same(tile, page.RootTile);
             Assert.True(parent.ChildCount > 0);
+        }
+
+        [Fact]
+        public void PageStoppingOnAScrollEventLeavesTheOtherPagesTheirEvents()
+        {
+            var stopping = new ScrollListener { StopsOnEvent = true };
+            var other = new ScrollListener();
+            ScrollViewEventHandler.GetInstance().RegisterEvent(stopping);
+            ScrollViewEventHandler.GetInstance().RegisterEvent(other);
+            try
+            {
+                ScrollViewEventHandler.GetInstance().SendDataEvent(ScrollViewEvent.UpdateLayout, true);
+                ScrollViewEventHandler.GetInstance().SendDataEvent(ScrollViewEvent.UpdateLayout, true);
+
+                Assert.Equal((1, 2), (stopping.Events, other.Events));
+            }
+            finally
+            {
+                ScrollViewEventHandler.GetInstance().UnregisterEvent(stopping);
+                ScrollViewEventHandler.GetInstance().UnregisterEvent(other);
+            }
         }
     }
 }
