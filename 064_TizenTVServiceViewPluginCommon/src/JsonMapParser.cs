@@ -164,7 +164,7 @@ namespace Tizen.TV.Service.ViewPlugin.Common
                     if (isdigit(ch) || ch == '-')
                     {
                         bBeginDigit = true;
-                        nNumberCharLen = 0;
+                        nNumberCharLen = 1;
                     }
                     else
                     {
