@@ -248,7 +248,15 @@ namespace Tizen.TV.System
                     watcher = new FileSystemWatcher(Path.GetDirectoryName(shared));
                     watcher.Created += (s, e) => ChangedElsewhere(e.Name);
                     watcher.Changed += (s, e) => ChangedElsewhere(e.Name);
-                    watcher.Renamed += (s, e) => ChangedElsewhere(e.Name);
+                    // This process's own sets arrive renamed from its own temp file: taken back, a read that overtook
+                    // a later set here would put the older value back.
+                    watcher.Renamed += (s, e) =>
+                    {
+                        if (!e.OldName.EndsWith("." + Environment.ProcessId))
+                        {
+                            ChangedElsewhere(e.Name);
+                        }
+                    };
                     watcher.EnableRaisingEvents = true;
                 }
             }
