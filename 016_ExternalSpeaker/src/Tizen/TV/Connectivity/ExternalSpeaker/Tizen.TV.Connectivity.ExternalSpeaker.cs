@@ -802,9 +802,9 @@ namespace Tizen.TV.Connectivity.ExternalSpeaker
             {
                 case "WooferLevel":
                     Array arrayWoofer = Enum.GetValues(typeof(WooferLevel));
-                    foreach (WooferLevel num1 in arrayWoofer)
+                    foreach (WooferLevel wooferLevel in arrayWoofer)
                     {
-                        if ((int) num1 == value)
+                        if ((int) wooferLevel == value)
                         {
                             bValidEnumValue = true;
                             break;
@@ -824,9 +824,9 @@ namespace Tizen.TV.Connectivity.ExternalSpeaker
                     break;
                 case "RouteValues":
                     Array arrayRouteValue = Enum.GetValues(typeof(RouteValues));
-                    foreach (RouteValues num2 in arrayRouteValue)
+                    foreach (RouteValues routeValue in arrayRouteValue)
                     {
-                        if ((int) num2 == value)
+                        if ((int) routeValue == value)
                         {
                             bValidEnumValue = true;
                             break;
@@ -835,9 +835,9 @@ namespace Tizen.TV.Connectivity.ExternalSpeaker
                     break;
                 case "SymphonyVconfValues":
                     Array arraySymphonyVconf = Enum.GetValues(typeof(SymphonyVconfValues));
-                    foreach (SymphonyVconfValues num4 in arraySymphonyVconf)
+                    foreach (SymphonyVconfValues symphonyVconfValue in arraySymphonyVconf)
                     {
-                        if ((int) num4 == value)
+                        if ((int) symphonyVconfValue == value)
                         {
                             bValidEnumValue = true;
                             break;
@@ -861,9 +861,9 @@ namespace Tizen.TV.Connectivity.ExternalSpeaker
             {
                 bValidEnumValue = false;
                 Array array = Enum.GetValues(typeof(UserEQLevels));
-                foreach (UserEQLevels num1 in array)
+                foreach (UserEQLevels eqLevel in array)
                 {
-                    if ((int) num1 == eq[i])
+                    if ((int) eqLevel == eq[i])
                     {
                         bValidEnumValue = true;
                         break;
