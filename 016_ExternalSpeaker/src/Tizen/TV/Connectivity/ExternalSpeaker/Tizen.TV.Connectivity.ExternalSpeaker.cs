@@ -135,7 +135,7 @@ namespace Tizen.TV.Connectivity.ExternalSpeaker
                 int r = Cynara.CynaraCheck(smackLabel, clientSession, uid, privilege);
                 // Only a result of exactly 2 counts as allowed. Any other value, including errors,
                 // throws.
-                if (r == 2)
+                if (r == (int)CynaraResult.CYNARA_API_ACCESS_ALLOWED)
                 {
                     Log.Debug(LOG_TAG, "Access Accept");
                 }
