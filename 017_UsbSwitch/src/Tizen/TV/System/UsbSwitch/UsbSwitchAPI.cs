@@ -77,9 +77,7 @@ namespace Tizen.TV.System.UsbSwitch
                 return -1;
 
             // The mode is passed through unchecked; the native return code is the result.
-            int ret = UsbSwitchAPIs.ep_set_usb_path(nMode);
-
-            return ret;
+            return UsbSwitchAPIs.ep_set_usb_path(nMode);
         }
     }
 }
