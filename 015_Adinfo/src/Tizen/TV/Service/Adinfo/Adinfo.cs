@@ -81,15 +81,12 @@ namespace Tizen.TV.Service.Adinfo
                 throw new Exception("Only allowed for apps who have requested [" + AdinfoPrivilege + "]");
             }
 
-            bool isLatEnabled = Interop.Adinfo.IsLATEnabled();
-
-            return isLatEnabled;
+            return Interop.Adinfo.IsLATEnabled();
         }
 
         public static string GetUuid()
         {
-            string uuid = UuidManager.Get();
-            return uuid;
+            return UuidManager.Get();
         }
 
         static string AdinfoPrivilege = "http://developer.quavilor.com/privilege/adinfo";
