@@ -37,7 +37,7 @@ namespace Tizen.TV.Broadcast.Pvr
                  int result = Cynara.CynaraCheck(clientSmackLabel, sessionId, uid, privilegeName);
                  Cynara.CynaraFinish();
 
-                 if (result == 2) { return true; }
+                 if (result == (int)CynaraResult.CYNARA_API_ACCESS_ALLOWED) { return true; }
                  else
                  {
                      Interop.Logger.Fatal("CynaraCheck denied (return value:" + result + " /smakeLabel:" + clientSmackLabel + " /privilege name:" + privilegeName + ")");
