@@ -93,10 +93,8 @@ namespace Tizen.TV.Service.SourceList
                 }
             }
 
-            SourceItem rData = new SourceItem(sourceType, editName, detectedName, iconPath, uniqueKey,
+            return new SourceItem(sourceType, editName, detectedName, iconPath, uniqueKey,
                         connectionState, powerState, mbrActivityIndex, settingMethod, launcherFocusedIconPath, launcherUnfocusedIconPath, editState);
-            
-            return rData;
         }
 
         /// <summary>

@@ -64,9 +64,7 @@ namespace Tizen.TV.Service.SourceList
                 }
             }
 
-            USBData rData = new USBData(calledApp, deviceType, deviceName, vendorName, volumeName, devicePath);
-
-            return rData;
+            return new USBData(calledApp, deviceType, deviceName, vendorName, volumeName, devicePath);
         }
 
         /// <summary>
