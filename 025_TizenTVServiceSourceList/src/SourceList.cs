@@ -43,9 +43,9 @@ namespace Tizen.TV.Service.SourceList
 
                 // The function pointer is also passed as the registration key; unregistering the
                 // same delegate instance gives the same pointer.
-                IntPtr intPtr = Marshal.GetFunctionPointerForDelegate(callBack);
-                Log.Info(logTag, "register_sourcelist_changed_callback: " + intPtr.ToString());
-                SourceAPI.register_sourcelist_changed_callback(callBack, intPtr);
+                IntPtr callbackPointer = Marshal.GetFunctionPointerForDelegate(callBack);
+                Log.Info(logTag, "register_sourcelist_changed_callback: " + callbackPointer.ToString());
+                SourceAPI.register_sourcelist_changed_callback(callBack, callbackPointer);
             }
             catch (MethodAccessException e)
             {
@@ -65,9 +65,9 @@ namespace Tizen.TV.Service.SourceList
                     throw new ArgumentNullException("Input value is Null");
                 }
 
-                IntPtr intPtr = Marshal.GetFunctionPointerForDelegate(callBack);
-                Log.Info(logTag, "unregister_sourcelist_changed_callback: " + intPtr.ToString());
-                SourceAPI.unregister_sourcelist_changed_callback(intPtr);
+                IntPtr callbackPointer = Marshal.GetFunctionPointerForDelegate(callBack);
+                Log.Info(logTag, "unregister_sourcelist_changed_callback: " + callbackPointer.ToString());
+                SourceAPI.unregister_sourcelist_changed_callback(callbackPointer);
 
                 // Removes only one entry, so a delegate registered twice stays referenced once.
                 mCallBack?.Remove(callBack);
