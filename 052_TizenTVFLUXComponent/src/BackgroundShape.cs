@@ -206,9 +206,9 @@ namespace Tizen.TV.FLUX.Component
 					cs.ArcTo(new Vector2(endAngleX, startAngleX + arrowPixelSize), radius, radius, 0.0f * degrees, -90.0f * degrees);
 					// xOffset / 2 keeps an arrow at a fixed padding centred within a shadow that
 					// has been widened by xOffset.
-					cs.LineTo(new Vector2((int)arrowPixelPadding + arrowPixelSize + xOffset / 2, arrowPixelSize));
-					cs.LineTo(new Vector2((int)arrowPixelPadding + arrowPixelSize / 2 + xOffset / 2, 0));
-					cs.LineTo(new Vector2((int)arrowPixelPadding + xOffset / 2, arrowPixelSize));
+					cs.LineTo(new Vector2(arrowPixelPadding + arrowPixelSize + xOffset / 2, arrowPixelSize));
+					cs.LineTo(new Vector2(arrowPixelPadding + arrowPixelSize / 2 + xOffset / 2, 0));
+					cs.LineTo(new Vector2(arrowPixelPadding + xOffset / 2, arrowPixelSize));
 					cs.ArcTo(new Vector2(startAngleX, startAngleX + arrowPixelSize), radius, radius, 270.0f * degrees, 180.0f * degrees);
 					cs.ArcTo(new Vector2(startAngleX, startAngleY), radius, radius, 180.0f * degrees, 90.0f * degrees);
 					cs.ArcTo(new Vector2(endAngleX, startAngleY), radius, radius, 90.0f * degrees, 0.0f * degrees);
@@ -241,9 +241,9 @@ namespace Tizen.TV.FLUX.Component
 					cs.ArcTo(new Vector2(startAngleX, startAngleY - arrowPixelSize), radius, radius, 180.0f * degrees, 90.0f * degrees);
 					// Bottom arrows leave the box at height - arrowPixelSize and point down to the
 					// full height.
-					cs.LineTo(new Vector2((int)arrowPixelPadding + xOffset / 2, height - arrowPixelSize));
-					cs.LineTo(new Vector2((int)arrowPixelPadding + arrowPixelSize / 2 + xOffset / 2, height));
-					cs.LineTo(new Vector2((int)arrowPixelPadding + arrowPixelSize + xOffset / 2, height - arrowPixelSize));
+					cs.LineTo(new Vector2(arrowPixelPadding + xOffset / 2, height - arrowPixelSize));
+					cs.LineTo(new Vector2(arrowPixelPadding + arrowPixelSize / 2 + xOffset / 2, height));
+					cs.LineTo(new Vector2(arrowPixelPadding + arrowPixelSize + xOffset / 2, height - arrowPixelSize));
 					cs.ArcTo(new Vector2(endAngleX, startAngleY - arrowPixelSize), radius, radius, 90.0f * degrees, 0.0f * degrees);
 					break;
 				case Tooltip.ArrowImagePosition.BottomCenter:

@@ -692,7 +692,7 @@ namespace Tizen.TV.FLUX.Component
             ScrollableItem prevFocus = GetFocusedItem();
 
             FluxLogger.InfoP("Prev focusItem:[%d1] %d2,%d3 info.FocusItemIndex:%d4,%d5 FocusHintSide: %s1",
-                (uint)(prevFocus?.ItemView?.ID ?? 0), prevFocus?.GroupIndex ?? -1, prevFocus?.ItemIndex ?? -1,
+                prevFocus?.ItemView?.ID ?? 0, prevFocus?.GroupIndex ?? -1, prevFocus?.ItemIndex ?? -1,
                 info.FocusGroupIndex, info.FocusItemIndex, info.FocusHintSide.ToString());
 
             if (info.PageMoving == true || !IsItemVisible(prevFocus, true, true))
@@ -736,7 +736,7 @@ namespace Tizen.TV.FLUX.Component
             }
 
             FluxLogger.InfoP("Next focusItem:[%d1] %d2,%d3",
-                (uint)(prevFocus?.ItemView?.ID ?? 0), prevFocus?.GroupIndex ?? -1, prevFocus?.ItemIndex ?? -1);
+                prevFocus?.ItemView?.ID ?? 0, prevFocus?.GroupIndex ?? -1, prevFocus?.ItemIndex ?? -1);
 
             if ((prevFocus != null) && (prevFocus.ItemView != null) &&
                 (prevFocus.ItemView != FocusManager.Instance.GetCurrentFocusView()))

@@ -902,7 +902,7 @@ namespace Tizen.TV.FLUX.Component
         {
             // Only the native scale changes here. fontSizeScale stays -1, so the instance keeps
             // following the system.
-            float scaleValue = TextUtils.GetFontSizeScale((SystemSettingsFontSize)(e.Value));
+            float scaleValue = TextUtils.GetFontSizeScale(e.Value);
             SetValue(FontSizeScaleProperty, scaleValue);
         }
         private void addFontSizeChangedCallback()

@@ -1083,7 +1083,7 @@ namespace Tizen.TV.FLUX.Component
                 // only the size type is stored, to be used when corners are enabled.
                 if (isRoundCornerEnabled == true || isRoundCornerForceEnabled == true)
                 {
-                    UnitCornerRadius = (int)Utility.GetUnitCornerRadiusSize(unitCornerRadiusSizeType);
+                    UnitCornerRadius = Utility.GetUnitCornerRadiusSize(unitCornerRadiusSizeType);
                     if (commonUIplate != null && commonUIplateAdded)
                     {
                         commonUIplate.UnitRadius = Utility.GetUnitCornerRadiusSize(unitCornerRadiusSizeType);

@@ -643,7 +643,7 @@ namespace Tizen.TV.FLUX.Component
             {
                 return;
             }
-            FluxLogger.InfoP("CurrentValue ID :%d1 WorldPosition :[%d2,%d3] ,ScreenPosition : [%d4, %d5]", (uint)ID, (int)WorldPositionX, (int)WorldPositionY, (int)ScreenPosition.X, (int)ScreenPosition.Y);
+            FluxLogger.InfoP("CurrentValue ID :%d1 WorldPosition :[%d2,%d3] ,ScreenPosition : [%d4, %d5]", ID, (int)WorldPositionX, (int)WorldPositionY, (int)ScreenPosition.X, (int)ScreenPosition.Y);
             FluxLogger.InfoP(" Position : [%d1, %d2], Size : [%d3,%d4], Scale:%f1 ", Position2D.X, Position2D.Y, CurrentSize.Width, CurrentSize.Height, WorldScale.X);
 
             // Geometry is sent before the base layout pass. The video canvas is then re-added and
@@ -661,7 +661,7 @@ namespace Tizen.TV.FLUX.Component
             // forceUpdate is only true for this one SetGeometry call, so NeedUpdateGeometry
             // ignores the manual flag and the snapshot just this once.
             forceUpdate = true;
-            FluxLogger.InfoP("CurrentValue ID :%d1 WorldPosition :[%d2,%d3] ,ScreenPosition : [%d4, %d5]", (uint)ID, (int)WorldPositionX, (int)WorldPositionY, (int)ScreenPosition.X, (int)ScreenPosition.Y);
+            FluxLogger.InfoP("CurrentValue ID :%d1 WorldPosition :[%d2,%d3] ,ScreenPosition : [%d4, %d5]", ID, (int)WorldPositionX, (int)WorldPositionY, (int)ScreenPosition.X, (int)ScreenPosition.Y);
             FluxLogger.InfoP(" Position : [%d1, %d2], Size : [%d3,%d4], Scale:%f1 ", Position2D.X, Position2D.Y, CurrentSize.Width, CurrentSize.Height, WorldScale.X);
 
             SetGeometry();
@@ -930,7 +930,7 @@ namespace Tizen.TV.FLUX.Component
         {
             if (isIconified)
             {
-                FluxLogger.InfoP("isIconified :%d1 ID :%d2 VirtualScreenID :%d3", Convert.ToInt32(isIconified), (uint)ID, VirtualScreenID);
+                FluxLogger.InfoP("isIconified :%d1 ID :%d2 VirtualScreenID :%d3", Convert.ToInt32(isIconified), ID, VirtualScreenID);
                 FluxLogger.InfoP("position: [%d1, %d2], Size:[%d3,%d4]", x, y, w, h);
                 VirtualScreenRect newRect = MakeVirtualScreenRect(x, y, w, h);
                 SetVirtualScreenGeometry(VirtualScreenComponentManager.Instance.IsSyncState(VirtualScreenState), newRect);
@@ -945,9 +945,9 @@ namespace Tizen.TV.FLUX.Component
                 {
                     return;
                 }
-                FluxLogger.InfoP("PreValue pixel ID :%d1 VirtualScreenID: %d2 ScreenPosition : [%d3, %d4]", (uint)ID, VirtualScreenID, preScreenPositionX, preScreenPositionY);
+                FluxLogger.InfoP("PreValue pixel ID :%d1 VirtualScreenID: %d2 ScreenPosition : [%d3, %d4]", ID, VirtualScreenID, preScreenPositionX, preScreenPositionY);
                 FluxLogger.InfoP("Position : [%d1, %d2], Size : [%d3,%d4]", prePositionX, prePositionY, preSizeWidth, preSizeHeight);
-                FluxLogger.InfoP("CurrentValue ID: %d1  VirtualScreenID: %d2  WorldPosition:[%d3, %d4]", (uint)ID, VirtualScreenID, (int)WorldPositionX, (int)WorldPositionY);
+                FluxLogger.InfoP("CurrentValue ID: %d1  VirtualScreenID: %d2  WorldPosition:[%d3, %d4]", ID, VirtualScreenID, (int)WorldPositionX, (int)WorldPositionY);
                 FluxLogger.InfoP("ScreenPosition : [%d1, %d2], Position : [%d3, %d4]", (int)ScreenPosition.X, (int)ScreenPosition.Y, Position2D.X, Position2D.Y);
                 FluxLogger.InfoP("Size : [%d1,%d2], Scale:%f1", CurrentSize.Width, CurrentSize.Height, WorldScale.X);
 
@@ -1025,7 +1025,7 @@ namespace Tizen.TV.FLUX.Component
         {
             bool syncState = VirtualScreenComponentManager.Instance.IsSyncState(VirtualScreenState);
             FluxLogger.InfoP("ID :%d1 VirtualScreenID :%d2  State: [%s1] RegisterRenderCallback :%d3 ",
-                (uint)ID, VirtualScreenID, Convert.ToInt32(VirtualScreenComponentManager.Instance.RenderCallbackRegistered), 9999999, 9999999, VirtualScreenState + (syncState ? SYNC : ""));
+                ID, VirtualScreenID, Convert.ToInt32(VirtualScreenComponentManager.Instance.RenderCallbackRegistered), 9999999, 9999999, VirtualScreenState + (syncState ? SYNC : ""));
         }
 
         /// <summary>
@@ -1065,7 +1065,7 @@ namespace Tizen.TV.FLUX.Component
                 prePositionX == (int)PositionX && prePositionY == (int)PositionY &&
                 preSizeWidth == CurrentSize.Width && preSizeHeight == CurrentSize.Height)
             {
-                FluxLogger.InfoP("SKIP: PreValue is Same CurrentValue pixel ID :%d1 VirtualScreenID :%d2", (uint)ID, VirtualScreenID);
+                FluxLogger.InfoP("SKIP: PreValue is Same CurrentValue pixel ID :%d1 VirtualScreenID :%d2", ID, VirtualScreenID);
                 FluxLogger.InfoP("SKIP: PreScreenPosition : [%d1, %d2] | CurScreenPosition : [%d3, %d4]", preScreenPositionX, preScreenPositionY, (int)ScreenPosition.X, (int)ScreenPosition.Y);
                 FluxLogger.InfoP("SKIP: PrePosition : [%d1, %d2], PreSize : [%d3 x %d4]", prePositionX, prePositionY, preSizeWidth, preSizeHeight);
                 FluxLogger.InfoP("SKIP: CurPosition : [%d1, %d2], CurSize : [%d3 x %d4]", (int)PositionX, (int)PositionY, CurrentSize.Width, CurrentSize.Height);
@@ -1089,11 +1089,11 @@ namespace Tizen.TV.FLUX.Component
             // no sync state change is sent.
             if (VirtualScreenComponentManager.Instance.IsSyncState(VirtualScreenState) == false)
             {
-                FluxLogger.ErrorP("ID :%d1 VirtualScreenID :%d2 STATE IS CHANGED!!! NOW ASYNC STATE! skip this!", (uint)ID, VirtualScreenID);
+                FluxLogger.ErrorP("ID :%d1 VirtualScreenID :%d2 STATE IS CHANGED!!! NOW ASYNC STATE! skip this!", ID, VirtualScreenID);
                 VirtualScreenComponentManager.Instance.RenderCallbackRegistered = false;
                 return;
             }
-            FluxLogger.InfoP("ID :%d1 VirtualScreenID :%d2 RequestGeometrySyncTime State:%s1", (uint)ID, VirtualScreenID, 9999999, 9999999, 9999999, VirtualScreenState + SYNC);
+            FluxLogger.InfoP("ID :%d1 VirtualScreenID :%d2 RequestGeometrySyncTime State:%s1", ID, VirtualScreenID, 9999999, 9999999, 9999999, VirtualScreenState + SYNC);
             // A focus request saved by RaiseToTop while in sync state is applied here, before the
             // state change. An ID of 0 means none is pending.
             if (VirtualScreenComponentManager.Instance.FocusedVirtualScreenID != 0)
