@@ -723,7 +723,7 @@ namespace Tizen.TV.FLUX.Component
             // ImageBox, the full tile size is kept.
             if (State.CurrentState.Contains(StateUtility.Hovered) && visibleMainInfoOnFocusedStateOnly == true)
             {
-                var mainImage = imageTilePreset.MainImage as ImageBox;
+                var mainImage = imageTilePreset.MainImage;
                 if (mainImage != null)
                 {
                     strokeWidth = mainImage.SizeWidth;
@@ -742,7 +742,7 @@ namespace Tizen.TV.FLUX.Component
             float strokeHeight = SizeHeight;
             if (State.CurrentState.Contains(StateUtility.Hovered) && visibleMainInfoOnFocusedStateOnly == true)
             {
-                var mainImage = imageTilePreset.MainImage as ImageBox;
+                var mainImage = imageTilePreset.MainImage;
                 if (mainImage != null)
                 {
                     strokeHeight = mainImage.SizeHeight;

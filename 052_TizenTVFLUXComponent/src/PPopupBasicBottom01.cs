@@ -47,7 +47,7 @@ namespace Tizen.TV.FLUX.Component
         {
             if (RootLayout != null)
             {
-                Layout RootLayout = (Layout)this.RootLayout;
+                Layout RootLayout = this.RootLayout;
                 // The width is pinned to the minimum root width, while the height may range from
                 // the minimum to the maximum root height.
                 RootLayout.UnitSizeWidth = Constant.POPUP_ROOT_MIN_WIDTH;
@@ -60,7 +60,7 @@ namespace Tizen.TV.FLUX.Component
             Custom = new Layout(LayoutTypes.FlexV);
             if (Custom)
             {
-                Layout Custom = (Layout)this.Custom;
+                Layout Custom = this.Custom;
                 Custom.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
                 Custom.LayoutParam.HeightResizePolicy = ResizePolicyTypes.Reserved;
                 // The custom area height is the landscape custom maximum plus one item gap plus

@@ -47,7 +47,7 @@ namespace Tizen.TV.FLUX.Component
         {
             if (RootLayout)
             {
-                Layout RootLayout = (Layout)this.RootLayout;
+                Layout RootLayout = this.RootLayout;
                 RootLayout.UnitSizeWidth = Constant.POPUP_ROOT_MIN_WIDTH;
                 RootLayout.UnitSizeHeight = Constant.POPUP_ROOT_MAX_HEIGHT_BUTTON;
                 RootLayout.MinimumUnitSize = new UnitSize(Constant.POPUP_ROOT_MIN_WIDTH, Constant.POPUP_ROOT_MAX_HEIGHT_BUTTON);

@@ -81,7 +81,7 @@ namespace Tizen.TV.FLUX.Component
         /// <summary>An element of the component's preset by name, or null.</summary>
         public ComponentBase GetElement(string name)
         {
-            return preset?.GetElement(name) as ComponentBase;
+            return preset?.GetElement(name);
         }
 
         /// <summary>Moves the component to a state and applies that state's look.</summary>
