@@ -1105,9 +1105,7 @@ namespace Tizen.TV.FLUX.Component
 
             // The result is in pixels: item height plus root layout gap plus pagination height,
             // all in units, then converted once.
-            int widthResizePolicyHeight = DisplayMetrics.Instance.UnitToPixel(itemHeight + rootLayoutItemGap + paginationHeight);
-
-            return widthResizePolicyHeight;
+            return DisplayMetrics.Instance.UnitToPixel(itemHeight + rootLayoutItemGap + paginationHeight);
         }
 
         public override void AddItem(ComponentBase item)

@@ -597,8 +597,7 @@ namespace Tizen.TV.FLUX.Component
 
         internal override int UpdateRoundCornerEnabledState(bool isRoundCornerEnabled)
         {
-            int result = base.UpdateRoundCornerEnabledState(isRoundCornerEnabled);
-            return result;
+            return base.UpdateRoundCornerEnabledState(isRoundCornerEnabled);
         }
 
         internal override void UpdateRoundCornerForceEnabledState(bool isRoundCornerForceEnabled)
