@@ -112,7 +112,7 @@ namespace Tizen.TV.App.DemoPlayer
                 DemoLog.Info("USB Device : " + arg.Action + ",Mount Path : " + arg.UsbDevice.GetMountPath());
                 // Any of these three actions ends the demo, but only for the stick the content
                 // came from.
-                if (String.Equals(arg.Action, "unmounted") || String.Equals((string)arg.Action, "blocked") || (String.Equals((string)arg.Action, "removed")))
+                if (String.Equals(arg.Action, "unmounted") || String.Equals(arg.Action, "blocked") || (String.Equals(arg.Action, "removed")))
                 {
                     if (String.Equals(arg.UsbDevice.GetMountPath(), UsbRootPath))
                     {
