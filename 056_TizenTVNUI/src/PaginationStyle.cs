@@ -40,7 +40,7 @@ namespace Tizen.TV.NUI
                 case "C_Pagination_WhiteSmall":
                     {
                         attr.IndicatorSize = new Size(9.0f, 9.0f, 0.0f);
-                        attr.IndicatorGap = (float)8.0f;
+                        attr.IndicatorGap = 8.0f;
 
                         // High contrast swaps every image path, both the still background and both
                         // frame sequences, not just the background.
@@ -120,7 +120,7 @@ namespace Tizen.TV.NUI
                     {
                         // Medium dots are 15 by 15 with a 14 gap, a step of 29 per dot.
                         attr.IndicatorSize = new Size(15.0f, 15.0f, 0.0f);
-                        attr.IndicatorGap = (float)14.0f;
+                        attr.IndicatorGap = 14.0f;
                         if (highContrastState)
                         {
                             attr.IndicatorNormalBG = ResourceUtility.GetCommonResourcePath("component/c_pagination/c_pagination_highcontast_medium_dot_normal.png");
