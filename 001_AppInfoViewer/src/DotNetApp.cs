@@ -73,8 +73,7 @@ namespace AppInfoViewer
         {
             // InstallArea is " RW" or " RO" and is joined with AppID into one key, so apps in the
             // same area are ordered by AppID without a second comparison.
-            int result = String.CompareOrdinal(x.InstallArea + x.AppID, y.InstallArea + y.AppID);
-            return result;
+            return String.CompareOrdinal(x.InstallArea + x.AppID, y.InstallArea + y.AppID);
         }
     }
 
@@ -87,8 +86,7 @@ namespace AppInfoViewer
         {
             // Same combined key as the ascending comparer with the operands swapped, so AppID ties
             // are also reversed.
-            int result = String.CompareOrdinal(y.InstallArea + y.AppID, x.InstallArea + x.AppID);
-            return result;
+            return String.CompareOrdinal(y.InstallArea + y.AppID, x.InstallArea + x.AppID);
         }
     }
 
@@ -135,8 +133,7 @@ namespace AppInfoViewer
         {
             // The AOT type name and AppID are joined into one key; because names differ in length,
             // an AppID can affect the order across types when one name is a prefix of another.
-            int result = String.CompareOrdinal(x.AOTType.ToString() + x.AppID, y.AOTType.ToString() + y.AppID);
-            return result;
+            return String.CompareOrdinal(x.AOTType.ToString() + x.AppID, y.AOTType.ToString() + y.AppID);
         }
     }
 
@@ -147,8 +144,7 @@ namespace AppInfoViewer
     {
         public int Compare(DotNetApp x, DotNetApp y)
         {
-            int result = String.CompareOrdinal(y.AOTType.ToString() + y.AppID, x.AOTType.ToString() + x.AppID);
-            return result;
+            return String.CompareOrdinal(y.AOTType.ToString() + y.AppID, x.AOTType.ToString() + x.AppID);
         }
     }
 
