@@ -100,8 +100,7 @@ namespace Tizen.TV.NUI
 				TNLog.I("Clone Attributes", "Clone");
 				// Deep enough that the clone's TextAttrs is a separate copy, via the copying
 				// constructor.
-				DateTimeInfo.Attributes targetAttrs = new DateTimeInfo.Attributes(this);
-				return targetAttrs;
+				return new DateTimeInfo.Attributes(this);
 			}
 		}
 

@@ -15,8 +15,7 @@ namespace Tizen.TV.NUI
         private static ProgressCircle CreateInstance()
         {
             TNLog.I("static CreateInstance()");
-            ProgressCircle progressCircle = new ProgressCircle();
-            return progressCircle;
+            return new ProgressCircle();
         }
 
         static ProgressCircle()

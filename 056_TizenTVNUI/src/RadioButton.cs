@@ -105,8 +105,7 @@ namespace Tizen.TV.NUI
     {
         private static RadioButton CreateInstance()
         {
-            RadioButton radioButton = new RadioButton();
-            return radioButton;
+            return new RadioButton();
         }
 
         static RadioButton()

@@ -75,8 +75,7 @@ namespace Tizen.TV.NUI
 
         private static ToastPopup CreateInstance()
         {
-            ToastPopup toastPopup = new ToastPopup();
-            return toastPopup;
+            return new ToastPopup();
         }
 
         /// <summary>
