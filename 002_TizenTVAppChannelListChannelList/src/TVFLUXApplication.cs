@@ -63,8 +63,7 @@ namespace Tizen.TV.App.ChannelList.ChannelList
                                                     // Yields first so the launching thread can continue
                                                     // into startup before the check takes CPU time.
                                                     Thread.Yield();
-                                                    bool isSupported = Utils.IsChannelListSupported();
-                                                    return isSupported;
+                                                    return Utils.IsChannelListSupported();
                                                 });
             Logger.Performance("IsChannelListSupportedLauncher - [END]");
         }
