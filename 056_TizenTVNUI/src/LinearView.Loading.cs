@@ -421,7 +421,7 @@ namespace Tizen.TV.NUI
             TNLog.I($"[Name : {Name}] {$"X = {visibleAreaOfItemGroup.X} , Y = {visibleAreaOfItemGroup.Y}, W = {visibleAreaOfItemGroup.Width}, H = {visibleAreaOfItemGroup.Height}"}");
             float visibleAreaStartPos = visibleAreaOfItemGroup.X;
             float visibleAreaEndPos = visibleAreaOfItemGroup.X + visibleAreaOfItemGroup.Width;
-            bool flag = false;
+            bool found = false;
             Range range = new Range();
             // Get start loaded item
             foreach (Group group in groupList)
@@ -441,7 +441,7 @@ namespace Tizen.TV.NUI
                         {
                             range.startGroupIndex = group.index;
                             range.startItemIndex = i;
-                            flag = true;
+                            found = true;
                             break;
                         }
                     }
@@ -449,14 +449,14 @@ namespace Tizen.TV.NUI
             }
             // When no group crosses the start position, the range falls back to the very first
             // item.
-            if (!flag)
+            if (!found)
             {
                 range.startGroupIndex = 0;
                 range.startItemIndex = 0;
             }
 
             // Get end loaded item
-            flag = false;
+            found = false;
             foreach (Group group in groupList)
             {
                 if (hasFixArea && group.index == 0)
@@ -473,7 +473,7 @@ namespace Tizen.TV.NUI
                         {
                             range.endGroupIndex = group.index;
                             range.endItemIndex = i;
-                            flag = true;
+                            found = true;
                             break;
                         }
                     }
@@ -481,7 +481,7 @@ namespace Tizen.TV.NUI
             }
             // When no group crosses the end position, the range runs to the last item of the last
             // group.
-            if (!flag)
+            if (!found)
             {
                 range.endGroupIndex = GetGroupCount() - 1;
                 range.endItemIndex = GetGroup(range.endGroupIndex).LastItemIndex;
