@@ -354,14 +354,14 @@ namespace Tizen.TV.App.DemoPlayer
 			{
 				try
 				{
-					string temp = CurPlayList[CurContentIndex].ContentName;
+					string searchPattern = CurPlayList[CurContentIndex].ContentName;
 					// Builds a pattern from the name up to and including the last dot, e.g.
 					// "demo.mp4" gives "demo.*"; a name with no dot gives "*", matching every
 					// file.
-					temp = temp.Substring(0, temp.LastIndexOf(".") + 1) + "*";
+					searchPattern = searchPattern.Substring(0, searchPattern.LastIndexOf(".") + 1) + "*";
 
 					DirectoryInfo dir = new DirectoryInfo(DemoDeviceManager.GetInstance().GetDemoContentPath());
-					FileInfo[] files = dir.GetFiles(temp);
+					FileInfo[] files = dir.GetFiles(searchPattern);
 					foreach (FileInfo file in files)
 					{
 						if (!string.IsNullOrEmpty(file.Extension) && DemoCommon.DEMO_SUBTITLE_EXTENSION.Contains(file.Extension.ToLowerInvariant()))
