@@ -90,8 +90,8 @@ namespace Tizen.TV.App.DemoPlayer
                         DemoConfig.GetConfigInt(DemoCommon.DEMO_LANDSCAPE_TIMER, out timerPos);
                         // The stored position is taken modulo 10. Example: a stored 12 reads entry
                         // 2, shown as whole minutes plus leftover seconds.
-                        minutes = (DemoCommon.DEMO_ROTATION_TIMER[timerPos % 10] / 60);
-                        seconds = (DemoCommon.DEMO_ROTATION_TIMER[timerPos % 10] % 60);
+                        minutes = (DemoCommon.DEMO_ROTATION_TIMER[timerPos % DemoCommon.DEMO_ROTATION_TIMER_NUM] / 60);
+                        seconds = (DemoCommon.DEMO_ROTATION_TIMER[timerPos % DemoCommon.DEMO_ROTATION_TIMER_NUM] % 60);
                         // Text with seconds is used only when the value is not a whole minute.
                         if (seconds != 0)
                         {
@@ -110,8 +110,8 @@ namespace Tizen.TV.App.DemoPlayer
                     {
                         int timerPos = 0;
                         DemoConfig.GetConfigInt(DemoCommon.DEMO_PORTRAIT_TIMER, out timerPos);
-                        minutes = (DemoCommon.DEMO_ROTATION_TIMER[timerPos % 10] / 60);
-                        seconds = (DemoCommon.DEMO_ROTATION_TIMER[timerPos % 10] % 60);
+                        minutes = (DemoCommon.DEMO_ROTATION_TIMER[timerPos % DemoCommon.DEMO_ROTATION_TIMER_NUM] / 60);
+                        seconds = (DemoCommon.DEMO_ROTATION_TIMER[timerPos % DemoCommon.DEMO_ROTATION_TIMER_NUM] % 60);
                         if(seconds != 0)
                         {
                             textToast = DemoTextResources.TextResources.DemoResources.TV_SID_SERO_MIX_CAAUG_PORTRAIT_TIMER_A_MINS_B_SEC?.Replace("{0}",

@@ -135,7 +135,7 @@ namespace Tizen.TV.App.DemoPlayer
                     }
                     // The configured index wraps modulo 10, so index 13 uses entry 3. The entry is
                     // in seconds, e.g. 30 becomes 30000 ms.
-                    return DemoCommon.DEMO_ROTATION_TIMER[ilIndex % 10] * 1000;
+                    return DemoCommon.DEMO_ROTATION_TIMER[ilIndex % DemoCommon.DEMO_ROTATION_TIMER_NUM] * 1000;
             }
             // Throws KeyNotFoundException for DEMO_TIMER_NONE, which has no interval.
             return DemoTimerInterval[TimerID];

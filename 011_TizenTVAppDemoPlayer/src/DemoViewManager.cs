@@ -80,7 +80,7 @@ namespace Tizen.TV.App.DemoPlayer
                         {
                             iCount++;
                             // Stored as a count that wraps at 10; 9 becomes 0 on the next notice.
-                            DemoConfig.SetConfigInt(DemoCommon.DEMO_LANDSCAPE_TIMER, (iCount % 10));
+                            DemoConfig.SetConfigInt(DemoCommon.DEMO_LANDSCAPE_TIMER, (iCount % DemoCommon.DEMO_ROTATION_TIMER_NUM));
                         }
 
                         // Rotation is scheduled only when the panel is in landscape, matching the
@@ -96,7 +96,7 @@ namespace Tizen.TV.App.DemoPlayer
                         if (DemoConfig.GetConfigInt(DemoCommon.DEMO_PORTRAIT_TIMER, out iCount))
                         {
                             iCount++;
-                            DemoConfig.SetConfigInt(DemoCommon.DEMO_PORTRAIT_TIMER, (iCount % 10));
+                            DemoConfig.SetConfigInt(DemoCommon.DEMO_PORTRAIT_TIMER, (iCount % DemoCommon.DEMO_ROTATION_TIMER_NUM));
                         }
 
                         if (DemoWindowManager.GetInstance().IsPortraitMode())
