@@ -29,12 +29,12 @@ namespace Tizen.TV.App.DemoPlayer
             if (DemoWindowManager.GetInstance().IsPortraitMode())
             {
                 // The portrait size is the landscape 240x135 swapped.
-                DisclaimerImg.UnitSize = new UnitSize(135, 240);
+                DisclaimerImg.UnitSize = new UnitSize(DemoCommon.DEMO_SCREEN_HEIGHT, DemoCommon.DEMO_SCREEN_WIDTH);
                 DisclaimerImg.ResourceUrl = GetImageResourcePath("player_img_china_disclaimer_portrait.webp");
             }
             else
             {
-                DisclaimerImg.UnitSize = new UnitSize(240, 135);
+                DisclaimerImg.UnitSize = new UnitSize(DemoCommon.DEMO_SCREEN_WIDTH, DemoCommon.DEMO_SCREEN_HEIGHT);
                 DisclaimerImg.ResourceUrl = GetImageResourcePath("player_img_china_disclaimer.webp");
             }
         }
