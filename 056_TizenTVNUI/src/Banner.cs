@@ -2619,8 +2619,8 @@ namespace Tizen.TV.NUI
         private void Appear(bool flagAni = true, float opacityStart = 0, float opacityEnd = 1.0f,
             float scaleStart = 0.96f, float scaleEnd = 1.0f)
         {
-            bool r = PreAppear();
-            if (!r)
+            bool canAppear = PreAppear();
+            if (!canAppear)
             {
                 return;
             }
