@@ -519,9 +519,9 @@ namespace Tizen.TV.App.ChannelList.ChannelList
             if(value != null)
             {
                 Logger.Debug("bixby: Restart channel list with param: " + value);
-                var adic = new global::System.Collections.Generic.Dictionary<string, string>();
-                adic.Add("bixby_open", value);
-                AppLauncher.LaunchApp("com.quavilor.tv.channel-list", adic);
+                var extraData = new global::System.Collections.Generic.Dictionary<string, string>();
+                extraData.Add("bixby_open", value);
+                AppLauncher.LaunchApp("com.quavilor.tv.channel-list", extraData);
             }
             else
             {
