@@ -23,16 +23,16 @@ namespace Tizen.TV.NUI
         protected Rect itemGroupRect;
 
         // The padding between groups
-        protected int groupSpace = (int)Constants.LIST_GROUP_SPACE;
+        protected int groupSpace = Constants.LIST_GROUP_SPACE;
         // The padding between items in same group
-        protected int itemSpace = (int)Constants.LIST_ITEM_SPACE;
+        protected int itemSpace = Constants.LIST_ITEM_SPACE;
         // The padding between items in same group
-        protected int fixAreaItemSpace = (int)Constants.LIST_FIXAREA_ITEM_SPACE;
+        protected int fixAreaItemSpace = Constants.LIST_FIXAREA_ITEM_SPACE;
         // The padding of list top
-        protected int itemTopPad = (int)Constants.LIST_ITEM_PADDING_TOP;
+        protected int itemTopPad = Constants.LIST_ITEM_PADDING_TOP;
 
-        protected int listLeftPadding = (int)Constants.LIST_HORIZONTAL_PADDING;
-        protected int listRightPadding = (int)Constants.LIST_HORIZONTAL_PADDING;
+        protected int listLeftPadding = Constants.LIST_HORIZONTAL_PADDING;
+        protected int listRightPadding = Constants.LIST_HORIZONTAL_PADDING;
 
         protected string groupDividerURL;
         protected string highContrastGroupDividerURL;
@@ -45,18 +45,18 @@ namespace Tizen.TV.NUI
         protected float itemDividerPosY;
 
         // Settings for scroll animation
-        protected int scrollAniDuration = (int)Constants.CURVE_SCROLLBAR_SCROLL_DURATION;
+        protected int scrollAniDuration = Constants.CURVE_SCROLLBAR_SCROLL_DURATION;
         // Settings for Item's animation
-        protected int itemAniDuration = (int)LinearView.BASIC_DURATION;
+        protected int itemAniDuration = LinearView.BASIC_DURATION;
 
-        protected int bounceAniDelay = (int)Constants.LIST_BOUNCING_DELAY;
-        protected int bounceAniDuration = (int)Constants.LIST_BOUNCING_ANI_DURATION;
-        protected int floatingAniDuration = (int)Constants.CURVE_LISTVIEW_HEADER_FLOATING_DURATION;
+        protected int bounceAniDelay = Constants.LIST_BOUNCING_DELAY;
+        protected int bounceAniDuration = Constants.LIST_BOUNCING_ANI_DURATION;
+        protected int floatingAniDuration = Constants.CURVE_LISTVIEW_HEADER_FLOATING_DURATION;
 
         protected uint remindTimerInterval = (uint)Constants.LIST_REMIND_TIMER_INTERVAL;
-        protected int remindBreathOutDuration = (int)Constants.LIST_REMIND_BREATHOUT_DURATION;
-        protected int remindBreathInDuration = (int)Constants.LIST_REMIND_BREATHIN_DURATION;
-        protected int remindIntervalDuration = (int)Constants.LIST_REMIND_INTERVAL_DURATION;
+        protected int remindBreathOutDuration = Constants.LIST_REMIND_BREATHOUT_DURATION;
+        protected int remindBreathInDuration = Constants.LIST_REMIND_BREATHIN_DURATION;
+        protected int remindIntervalDuration = Constants.LIST_REMIND_INTERVAL_DURATION;
 
         protected string leftArrowURL;
         protected string rightArrowURL;
