@@ -289,7 +289,7 @@ namespace Tizen.TV.NUI
                 return;
             }
 
-            BannerItem focusItem = itemList.ElementAt(focusedItemIndex) as BannerItem;
+            BannerItem focusItem = itemList.ElementAt(focusedItemIndex);
             if (focusItem.itemView != null)
             {
                 // Any running focus-in scale is cancelled and the scale snapped to the focused

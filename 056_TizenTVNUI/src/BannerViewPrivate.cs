@@ -854,7 +854,7 @@ namespace Tizen.TV.NUI
             TNLog.D("[" + Name + "] Remind timer time out !");
             if (IsFocused && IsValidItemIndex(focusedItemIndex))
             {
-                PlayRemindAni(itemList.ElementAt(focusedItemIndex) as BannerItem);
+                PlayRemindAni(itemList.ElementAt(focusedItemIndex));
             }
             // Returning false makes this a one-shot timer.
             return false;
@@ -870,7 +870,7 @@ namespace Tizen.TV.NUI
         {
             if (IsFocused && IsValidItemIndex(focusedItemIndex))
             {
-                PlayRemindAni(itemList.ElementAt(focusedItemIndex) as BannerItem);
+                PlayRemindAni(itemList.ElementAt(focusedItemIndex));
             }
             // Returning true keeps this timer repeating every LoopRemindTimerInterval.
             return true;

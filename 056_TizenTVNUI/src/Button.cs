@@ -628,7 +628,7 @@ namespace Tizen.TV.NUI
             /// </summary>
             public Attributes() : base() { }
 
-            public Attributes(Attributes attrs) : base(attrs as Control.Attributes) 
+            public Attributes(Attributes attrs) : base(attrs) 
             {
                 // A null source gives blank attributes, the same as the parameterless constructor.
                 if (attrs == null) return;

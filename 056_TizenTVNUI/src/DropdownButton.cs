@@ -357,7 +357,7 @@ namespace Tizen.TV.NUI
             {
                 // Tapping an already selected button closes the selection. It returns to Focused
                 // when the focus effect is enabled and to Normal otherwise.
-                Button.States newState = (Button.States)(InputDeviceManager.Instance.FocusEffectEnabled ? States.Focused : States.Normal);
+                Button.States newState = InputDeviceManager.Instance.FocusEffectEnabled ? States.Focused : States.Normal;
                 UpdateState(newState);
             }
             else

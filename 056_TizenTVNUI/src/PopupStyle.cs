@@ -57,7 +57,7 @@ namespace Tizen.TV.NUI
             attr.ColorPickMaskImageAttrs = ColorPickMaskImageAttrs;
             // The cast gives null if the font preset is not TextAttributes, and the next line
             // would then throw.
-            TextAttributes titleAttrs = FontStyle.GetAttribute("R_BLACKTEXT_HEADLINE2", "Normal", enlargeState, enlargeType, highContrastState) as TextAttributes;
+            TextAttributes titleAttrs = FontStyle.GetAttribute("R_BLACKTEXT_HEADLINE2", "Normal", enlargeState, enlargeType, highContrastState);
             titleAttrs.PointSize = 36f;
             titleAttrs.Text = "hello dali popup title";
             titleAttrs.Position = new Position(48, 56, 0);

@@ -1491,9 +1491,9 @@ namespace Tizen.TV.NUI
 
                     // The text array is indexed by CurrentValue. Any value at or past the end, and
                     // any missing array, falls back to DefaultTextValue.
-                    if (spinControlAttrs.CurrentValue != null && textArray != null && (int)spinControlAttrs.CurrentValue.Value < textArray.Length)
+                    if (spinControlAttrs.CurrentValue != null && textArray != null && spinControlAttrs.CurrentValue.Value < textArray.Length)
                     {
-                        TextValue = textArray[(int)spinControlAttrs.CurrentValue.Value];
+                        TextValue = textArray[spinControlAttrs.CurrentValue.Value];
                     }
 
                     else

@@ -357,7 +357,7 @@ namespace Tizen.TV.NUI
                     continue;
                 }
 
-                Control controlChild = sortedChildrenList[i] as View as Control;
+                Control controlChild = sortedChildrenList[i] as Control;
                 // A child with voice touch disabled is skipped together with all its descendants.
                 if (controlChild != null && (controlChild.StateVoiceTouchEnable == false))
                     continue;               
