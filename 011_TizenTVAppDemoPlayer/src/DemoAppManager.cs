@@ -169,7 +169,7 @@ namespace Tizen.TV.App.DemoPlayer
         private void OnDemoEventHandle(DEMO_EVENT_ID eventID, object eventData)
         {
             DemoLog.Info(eventID.ToString());
-            switch ((DEMO_EVENT_ID)eventID)
+            switch (eventID)
             {
                 case DEMO_EVENT_ID.DEMO_EVENT_PLAY_NEXT_CONTENT:
                     {
