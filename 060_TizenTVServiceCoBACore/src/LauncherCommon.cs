@@ -1,296 +1,324 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
-
-using Tizen.TV.Service.CoBA.Common;
+using Tizen.Applications;
+using Tizen.TV.DownloadableApplications;
 using Tizen.TV.Service.CoBA.BPI;
-
-using Tizen.TV.Broadcast.Hybridcast;
-using Tizen.TV.Broadcast.Hybridcast.TVPlus;
-using Tizen.TV.Service.CoBA2.BPI;
+using Tizen.TV.Service.CoBA.Common;
 
 namespace Tizen.TV.Service.CoBA.Core
 {
-    internal class LauncherMenuMove : MenuItem
+    public class LauncherCommon
     {
-        private Component component = null;
-        public LauncherMenuMove(Component comp)
-            : base()
-        {
-            this.component = comp;
-            this.VoiceType = VoiceMenuType.MENU_MOVE;
-        }
-
-        public override void Update()
-        {
-            this.Title = ResourceBaseComponent.Text(ResourceBaseComponent.TextType.MenuMove);
-        }
-
-        /// <summary>
-        /// CoBA_1 moves by node through the first BPI; other versions pass the component to
-        /// BPIFactory2.
-        /// </summary>
-        public override void OnSelected()
-        {
-            if (CoBAVersionManager.CoBAVersion == CoBAVersionManager.Version.CoBA_1)
-                BPIFactory.GetInstance().RequestMove(this.component.Node, false);
-            else
-                BPIFactory2.GetInstance().RequestMove(this.component, false);
-
-            base.OnSelected();
-        }
-    }
-
-    internal class LauncherMenuRemove : MenuItem
-    {
-        private String launcherType;
-        private const string VDB_TVPLUS_DISABLED = "TVPlusDisabled";
-        private const string TVPLUS_DISABLED = "1";
-
-        private Component component = null;
-        private String removeTitle = null;
-
-        public LauncherMenuRemove(Component comp, String launcherType)
-            : base()
-        {
-            this.component = comp;
-            this.VoiceType = VoiceMenuType.MENU_REMOVE;
-            this.launcherType = launcherType;
-        }
-
-        /// <summary>
-        /// Sends the KPI and the "removed_by_user" service event before the tile is removed, while
-        /// component.ID is still valid.
-        /// </summary>
-        protected void OnOk()
-        {
-            //KPI
-            KPIManager.SendDeleteLauncher(component);
-
-            //Remove EventLog
-            Dictionary<string, string> additional = new Dictionary<string, string>();
-            additional.Add("ComponentID", component.ID);
-            Singleton<ServiceManager>.GetInstance().InvokeService("removed_by_user", additional);
-
-            AppListManager.GetInstance().RemoveComponent(component.ID);
-            FSLogger.DebugC("%s1 RemoveComponent Done", component.ID);
-            ToastPopup newToast = new ToastPopup(ResourceBaseComponent.ToastPopupMessage(ResourceBaseComponent.MessageType.RemoveTile));
-            newToast.Show();
-        }
-
-        protected void OnCancel()
+        public LauncherCommon()       
         {
         }
 
         /// <summary>
-        /// The disabled flag is stored in Vdb and the tile removed only when the TV service accepts
-        /// the switch-off; on failure the tile stays and only an error is logged.
+        /// Returns true when the tile limit is already reached, after showing the too-many-items
+        /// popup; false means the caller may add the tile. The ss1 web app and live TV are always
+        /// let through.
         /// </summary>
-        protected void OnDisable()
+        public static bool CheckMax(string id, string launcherType = null)
         {
-            ITVPlus api = HybridcastAPIFactory.GetTVPlusAPI();
-            if (api == null)
+            FSPrivilegeUtil.PrivilegeChecker();
+
+            PreviewManager pm = new PreviewManager();
+
+            if (id.Contains(CompWebApp.CLASS_ID))
             {
-                FSLogger.ErrorC("HybridcastAPIFactory.GetTVPlusAPI() returned NULL");
-                return;
-            }
-
-            bool ret = api.SetTVPlusOnOff(false);
-            if (ret == true)
-            {
-                Singleton<Vdb>.GetInstance().SetCustomKey(VDB_TVPLUS_DISABLED, TVPLUS_DISABLED);
-
-                //KPI
-                KPIManager.SendDisableTVPlus(component);
-                AppListManager.GetInstance().RemoveComponent(component.ID);
-                FSLogger.DebugC("%s1 RemoveComponent Done", component.ID);
-
-                ToastPopup newToast = new ToastPopup(ResourceBaseComponent.ToastPopupMessage(ResourceBaseComponent.MessageType.DisableTile));
-                newToast.Show();
-            }
-            else
-            {
-                FSLogger.ErrorC("Failed to SetTVPlusOnOff");
-            }
-        }
-
-        /// <summary>
-        /// When the TV service is already disabled, only the restoring toast shows and no dialog
-        /// opens.
-        /// </summary>
-        public override void OnSelected()
-        {
-            ResourceBaseComponent.AppType cType = ComponentAppType();
-            if (!CheckExceptionCase(cType))
-            {
-                SetRemoveTitle(cType);
-                ShowRemoveTilePopup(cType);
-            }
-
-            base.OnSelected();
-        }
-
-        public override void Update()
-        {
-            this.Title = ResourceBaseComponent.Text(ResourceBaseComponent.TextType.MenuRemove);
-        }
-
-        /// <summary>
-        /// A web app is matched by class ID first; otherwise an InstanceID of "TVPLUS" in any case
-        /// means the streaming tile, and everything else is Source.
-        /// </summary>
-        private ResourceBaseComponent.AppType ComponentAppType()
-        {
-            //From Widget
-            if (component.ClassID == CompWebApp.CLASS_ID)
-            {
-                return ResourceBaseComponent.AppType.FSWebApp;
-            }
-            else if (String.Compare(component.InstanceID, "TVPLUS", CultureInfo.InvariantCulture, CompareOptions.IgnoreCase) == 0)
-            {
-                return ResourceBaseComponent.AppType.TvPlus;
-            }
-
-            return ResourceBaseComponent.AppType.Source;
-        }
-
-        /// <summary>
-        /// Web apps default to InstanceID and take a non-blank "title" from preview data; other
-        /// tiles read "title" from the current element's UI JSON, and a parse error leaves the
-        /// title null.
-        /// </summary>
-        private void SetRemoveTitle(ResourceBaseComponent.AppType type)
-        {
-            if (type == ResourceBaseComponent.AppType.FSWebApp)
-            {
-                removeTitle = component.InstanceID;
-                PreviewManager pm = new PreviewManager();
-
-                String data = pm.Data(removeTitle);
-                if (data != null)
+                Component.SeperateComponentID(id, out string classId, out string instanceId);
+                string contentID = "";
+                pm.Get(instanceId, "contentId", ref contentID);
+                if (contentID == "QUAVILOR_SERVICE1")
                 {
-                    using (var map = new JsonMap())
-                    {
-                        map.Parse(data);
-                        string[] aIDList = { "title" };
-                        foreach (string aID in aIDList)
-                        {
-                            FSLogger.DebugC("PARSING: %s1", aID);
-
-                            String sValue = map.GetValueStr(map.GetNode(aID));
-                            if (!string.IsNullOrWhiteSpace(sValue))
-                            {
-                                removeTitle = sValue;
-                            }
-                        }
-                    }
+                    FSLogger.DebugC("%s1 is ss1. Force Add", id);
+                    return false; //Force grab ss1
                 }
             }
-            else
+            else if (id.Contains("s/livetv"))
             {
-                using (var map = new JsonMap())
-                {
-                    try
-                    {
-                        string data = component.CurrentElement.UIJson;
-
-                        map.Parse(data);
-                        removeTitle = map.GetValueStr(map.GetNode("title"));
-                    }
-                    catch (Exception ex)
-                    {
-                        FSLogger.Exception(ex);
-                        removeTitle = null;
-                    }
-                }
-            }
-        }
-
-        /// <summary>
-        /// The stored flag must be exactly "1"; a missing key or any other value lets the dialog
-        /// open.
-        /// </summary>
-        private bool CheckExceptionCase(ResourceBaseComponent.AppType type)
-        {
-            // For not recv jsonstring exception case
-            if (type == ResourceBaseComponent.AppType.TvPlus)
-            {
-                Object tvPlus = Singleton<Vdb>.GetInstance().DataCustomKey(VDB_TVPLUS_DISABLED);
-                if (tvPlus != null && tvPlus.ToString() == TVPLUS_DISABLED)
-                {
-                    ToastPopup newToast = new ToastPopup(ResourceBaseComponent.ToastPopupMessage(ResourceBaseComponent.MessageType.RestoringTvPlus));
-                    newToast.Show();
-                    return true;
-                }
+                return false;
             }
 
+            // Count skips live TV and the ss1 web app so they never use up a slot; every other
+            // component counts as one tile.
+            int cnt = 0;
+            int max = 0;
+            List<string> appList = null;
+
+            appList = AppListManager.GetInstance().Components();
+            max = AppListManager.MAX_TILE;
+
+            foreach (string item in appList)
+            {
+                Component.SeperateComponentID(item, out string classId, out string instanceId);
+                if (classId == CompWebApp.CLASS_ID)
+                {
+                    string contentID = "";
+                    pm.Get(instanceId, "contentId", ref contentID);
+                    if (contentID != "QUAVILOR_SERVICE1")
+                        cnt++;
+                }
+                else if (classId == "s/livetv")
+                {
+                    continue;
+                }
+                else
+                {
+                    cnt++;
+                }
+            }
+            FSLogger.DebugC("%d1, %d2", cnt, max);
+            // The limit is reached at cnt == max, so with MAX_TILE of 10 and ten counted tiles the
+            // eleventh add is refused.
+            if (cnt >= max)
+            {
+                List<MessageBox.Button> btnList = new List<MessageBox.Button>();
+                btnList.Add(new MessageBox.Button(ResourceBaseComponent.Text(ResourceBaseComponent.TextType.BtnOk), OnOkButtonSelected));
+                List<MessageBox.Button> items = btnList;
+
+                MessageBox msgbox = new MessageBox(ResourceBaseComponent.MessageBoxTitle(ResourceBaseComponent.MessageType.TooManyItems),
+                                                    ResourceBaseComponent.MessageBoxContent(ResourceBaseComponent.MessageType.TooManyItems),
+                                                    items,
+                                                    0,
+                                                    DimType.Default);
+                msgbox.Show();
+                return true;
+            }
             return false;
         }
 
-        private void ShowRemoveTilePopup(ResourceBaseComponent.AppType type)
+        /// <summary>
+        /// Only the OK button sends the max-popup KPI, so dismissing the box another way sends
+        /// nothing.
+        /// </summary>
+        private static void OnOkButtonSelected()
         {
-            List<MessageBox.Button> bl = null;
-            int focus_idx = 0;
-            String removeTextButton = ResourceBaseComponent.Text(ResourceBaseComponent.TextType.BtnRemove);
-            String disableTVPlusTextButton = ResourceBaseComponent.Text(ResourceBaseComponent.TextType.BtnDisable);
-            String cancelTextButton = ResourceBaseComponent.Text(ResourceBaseComponent.TextType.BtnCancel);
+            KPIManager.SendMaxPopup();
+        }
 
-            bool existIsLoginKey = false;
-           
-            switch (type)
+        /// <summary>
+        /// Gives every element of the component the same menu list; returns false only when comp or
+        /// its Elements is null.
+        /// </summary>
+        public static bool AttachMenu(Component comp, string launcherType = null)
+        {
+            FSPrivilegeUtil.PrivilegeChecker();
+
+            if (comp == null)
             {
-                // common cases
-                case ResourceBaseComponent.AppType.FSWebApp:    // same as source, 
-                case ResourceBaseComponent.AppType.Source:
-                    // Remove is first and Cancel second; focus starts on Cancel at index 1.
-                    bl = new List<MessageBox.Button> { new MessageBox.Button(removeTextButton, OnOk),
-                         new MessageBox.Button(cancelTextButton, OnCancel) };
-                    focus_idx = 1;
-                    break;
+                return false;
+            }
 
-                // Enforced/Standalone cases
-                // : there is TvPlus disable button, support only login state or not.
-                case ResourceBaseComponent.AppType.TvPlus:
-                    bl = new List<MessageBox.Button> { new MessageBox.Button(removeTextButton, OnOk),
-                         new MessageBox.Button(cancelTextButton, OnCancel)  };
-                    // The Disable button sits between Remove and Cancel, and only when login is
-                    // not enforced or the user is logged in. Focus always lands on the last
-                    // button, Cancel, at index 1 or 2.
-                    if (SsoUtil.CheckEnforceLogin() == false || SsoUtil.IsLogin() == true)
-                    {
-                        existIsLoginKey = true;
-                        bl.Insert(1, new MessageBox.Button(disableTVPlusTextButton, OnDisable));
-                    }
-                    focus_idx = bl.Count - 1; // last button
-                    break;
+            FSLogger.DebugC("%s1, %s2", comp.InstanceID, FSLogger.GetEnumName(comp.MenuOption));      
 
-                // Unknown types leave the button list null and focus at 0, and the dialog is still
-                // built.
+            Element[] elements = comp.Elements;
+            if (elements == null)
+            {
+                return false;
+            }
+
+            List<MenuItem> menu = new List<MenuItem>();
+            PreviewManager pm = new PreviewManager();
+            string contentID = "";
+            pm.Get(comp.InstanceID, "contentId", ref contentID);
+
+            // Falls back to "Media" when no launcher type is passed or it is empty.
+            string launcherTypeString = "Media"; // This is default value
+            if (!string.IsNullOrEmpty(launcherType))
+            {
+                launcherTypeString = launcherType;
+            }
+
+            switch (comp.MenuOption)
+            {
+                case Component.SubMenu.MoveAndRemove:
+                case Component.SubMenu.Remove:
+                    menu.Add(new LauncherMenuRemove(comp, launcherTypeString));
+                    break;
                 default:
-                    FSLogger.DebugC("Need to set type!");
                     break;
             }
 
-            String packageId = component.InstanceID;
-            if(component.ClassID == "org.tizen.browser")
-                packageId = component.ClassID;
-
-            FSLogger.DebugC("remove TILE : [%s1 | %s2]", FSLogger.GetEnumName(type), removeTitle);
-            //Show Message
-            MessageBox mb = new MessageBox(null, ResourceBaseComponent.MessageBoxContent((type == ResourceBaseComponent.AppType.TvPlus ? (existIsLoginKey ? ResourceBaseComponent.AppType.TvPlus : ResourceBaseComponent.AppType.FSWebApp) : (ResourceBaseComponent.AppType)type), ResourceBaseComponent.MessageType.RemoveTile, removeTitle),
-                bl
-                , focus_idx
-                , DimType.LauncherDim);
-
-            // The icon is set only when the type has a non-blank image path.
-            String iconPath = ResourceBaseComponent.ImagePath(type);
-            if (!string.IsNullOrWhiteSpace(iconPath))
+            // On The Wall the remove item is still attached but hidden, so the menu list is never
+            // empty for removable tiles there.
+            if (FSSystemProperty.IsTheWall)
             {
-                mb.SetImage(iconPath);
+                foreach (MenuItem item in menu)
+                {
+                    item.Visible = false;
+                }
             }
 
-            mb.Show();
+            foreach (Element e in elements)
+            {
+                e.Menu = menu;
+            }
+
+            return true;
+        }
+
+        /// <summary>
+        /// Per-id result cache shared by all callers; Unknown entries are stored but never served,
+        /// so they are looked up again on the next call.
+        /// </summary>
+        private static Dictionary<string, Preloading> cachePreloading = new Dictionary<string, Preloading>();
+
+        public enum Preloading
+        {
+            Unknown = 0,
+            No,
+            Always,
+            Selected,
+        }
+
+        /// <summary>
+        /// Decides how an app should be preloaded, caching the answer per store id.
+        /// </summary>
+        public static Preloading WantToPreload(string id)
+        {
+            FSPrivilegeUtil.PrivilegeChecker();
+
+            using (CheckTime checkTime = new CheckTime("WantToPreload:" + id))
+            {
+                if (cachePreloading.ContainsKey(id) && cachePreloading[id] != Preloading.Unknown)
+                {
+                    return cachePreloading[id];
+                }
+
+                int isOTN = 0;
+                FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.CONFIG_ONETOUCHACCESS_FLAG, out isOTN);
+
+                // Stays 65535 only if the lookup fails, and that path returns before the switch.
+                int appType = 65535;
+                DownloadableApp app = null;
+                try
+                {
+                    AppDB db = new AppDB();
+
+                    app = db.GetDownloadableApp(id);
+                    appType = (int)app.AppType;
+                    FSLogger.DebugC("%s1 => %s2", id, FSLogger.GetEnumName(app.AppType));
+                }
+                catch (Exception e)
+                {
+                    FSLogger.Error(e.Message);
+                    // A failed lookup is cached as Unknown, which the check above ignores, so the
+                    // database is tried again next time.
+                    cachePreloading[id] = Preloading.Unknown;
+                    return cachePreloading[id];
+                }
+
+                // These run titles are treated as web apps whatever AppType the database reports,
+                // so only the id rules below decide them.
+                switch (app.Runtitle)
+                {
+                    case "Netflix":
+                    case "YouTube":
+                        appType = (int)DownloadableApp.AppsType.WebApp;
+                        break;
+                    default:
+                        break;
+                }
+
+                string value = "";
+
+                switch ((DownloadableApp.AppsType)appType)
+                {
+                    case DownloadableApp.AppsType.Unknown: /* Unknown */
+                        cachePreloading[id] = Preloading.No;
+                        break;
+                    case DownloadableApp.AppsType.NativeApp:
+                        cachePreloading[id] = Preloading.No;
+                        break;
+                    case DownloadableApp.AppsType.WebApp: /* WebApp */
+                        switch (id)
+                        {
+                            case "3201907018807":
+                                cachePreloading[id] = Preloading.Always;
+                                break;
+                            // This id preloads only while the one-touch-access flag is above zero;
+                            // otherwise it stays Unknown and is re-evaluated on each call.
+                            case "111299001912":
+                                if (isOTN > 0)
+                                {
+                                    cachePreloading[id] = Preloading.Always;
+                                }
+                                else
+                                {
+                                    cachePreloading[id] = Preloading.Unknown;
+                                }
+                                break;
+                            default:
+                                cachePreloading[id] = Preloading.No;
+                                break;
+                        }
+                        break;
+                    // Wayland apps preload as Selected unless their metadata sets prelaunch
+                    // support to exactly "false"; missing metadata also gives Selected.
+                    case (DownloadableApp.AppsType)(WebAppCommon.AppType.Wayland):
+                        if (GetPrelaunchSupport(id, ref value) == false)
+                        {
+                            cachePreloading[id] = Preloading.Selected;
+                        }
+                        else
+                        {
+                            if (value == "false")
+                                cachePreloading[id] = Preloading.No;
+                            else
+                                cachePreloading[id] = Preloading.Selected;
+                        }
+                        break;
+                    default:
+                        cachePreloading[id] = Preloading.No;
+                        break;
+                }
+                return cachePreloading[id];
+            }
+        }
+
+        /// <summary>
+        /// Returns true and sets value only when the installed package has the prelaunch-support
+        /// metadata key; value is left unchanged otherwise.
+        /// </summary>
+        private static bool GetPrelaunchSupport(string id, ref string value)
+        {
+            ApplicationInfo packageInfo = null;
+
+            try
+            {
+                packageInfo = Singleton<WebAppCommon>.GetInstance().GetInstalledApplicationByStoreId(id);
+            }
+            catch (InvalidOperationException op)
+            {
+                FSLogger.ErrorC("InstanceID:%s1, ERROR:%s2", id, op.Message);
+                return false;
+            }
+            catch (Exception e)
+            {
+                // Other exceptions are logged and fall through with packageInfo still null, which
+                // returns false below.
+                FSLogger.Exception(e);
+            }
+
+            if (packageInfo != null)
+            {
+                foreach (var item in packageInfo.Metadata)
+                {
+                    FSLogger.DebugC("%s1 KEY:%s2, Value:%s3", id, item.Key, item.Value);
+                }
+
+                FSLogger.DebugC("Info:%s1", packageInfo.GetType().ToString());
+                if (packageInfo.Metadata.ContainsKey("http://quavilor.com/tv/metadata/prelaunch.support"))
+                {
+                    value = packageInfo.Metadata["http://quavilor.com/tv/metadata/prelaunch.support"];
+                    return true;
+                }
+                else
+                    return false;
+            }
+            else
+                return false;
         }
     }
-
 }
