@@ -525,27 +525,27 @@ namespace Tizen.TV.Service.CoBA.Core
             int priority = 0;
             Component component = null;
 
-            List<CheckPriority> list2 = new List<CheckPriority>();
+            List<CheckPriority> candidates = new List<CheckPriority>();
 
             if (list != null)
             {
                 foreach (Component it in list)
                 {
-                    list2.Add(new CheckPriority(it));
+                    candidates.Add(new CheckPriority(it));
                 }
             }
             else
             {
                 foreach (Component it in handler?.GetAppListComponent(AppListManager.Type.System)?.ChildAll())
                 {
-                    list2.Add(new CheckPriority(it));
+                    candidates.Add(new CheckPriority(it));
                 }
                 foreach (Component it in handler?.GetAppListComponent(AppListManager.Type.App)?.ChildAll())
                 {
-                    list2.Add(new CheckPriority(it));
+                    candidates.Add(new CheckPriority(it));
                 }
             }
-            foreach (var cp in list2)
+            foreach (var cp in candidates)
             {
                 if (cp.ret == true)
                 {

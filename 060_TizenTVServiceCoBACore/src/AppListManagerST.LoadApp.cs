@@ -90,34 +90,34 @@ namespace Tizen.TV.Service.CoBA.Core
             FSLogger.CheckTimeC("LoadApp - Prepare preview loading thread");
             if (sel != null)
             {
-                List<Component> list2 = new List<Component>();
-                Singleton<ComponentThreadPool>.GetInstance().GetComponents(list2);
-                foreach (var it in list2)
+                List<Component> poolComponents = new List<Component>();
+                Singleton<ComponentThreadPool>.GetInstance().GetComponents(poolComponents);
+                foreach (var it in poolComponents)
                 {
                     FSLogger.DebugC("OLDCOMP: %s1", it.ID);
                 }
-                int num = list2.FindIndex((Component item) => item == sel);
-                if (num < 0)
+                int selectedIndex = poolComponents.FindIndex((Component item) => item == sel);
+                if (selectedIndex < 0)
                 {
                     Singleton<ComponentThreadPool>.GetInstance().GetComponents(list);
                 }
                 else
                 {
-                    int num2 = list2.Count;
-                    if (num2 < list2.Count - num - 1)
+                    int maxOffset = poolComponents.Count;
+                    if (maxOffset < poolComponents.Count - selectedIndex - 1)
                     {
-                        num2 = list2.Count - num - 1;
+                        maxOffset = poolComponents.Count - selectedIndex - 1;
                     }
                     FSLogger.DebugC("   SEL COMP:%s1", sel.ID);
-                    for (int i = 1; i <= num2; i++)
+                    for (int i = 1; i <= maxOffset; i++)
                     {
-                        if (num + i < list2.Count)
+                        if (selectedIndex + i < poolComponents.Count)
                         {
-                            list.Add(list2[num + i]);
+                            list.Add(poolComponents[selectedIndex + i]);
                         }
-                        if (num - i >= 0)
+                        if (selectedIndex - i >= 0)
                         {
-                            list.Add(list2[num - i]);
+                            list.Add(poolComponents[selectedIndex - i]);
                         }
                     }
                 }
