@@ -464,7 +464,7 @@ namespace Tizen.TV.Service.CoBA.Core.Manager
                         CriteriaHelper criteria = TVServiceCache.CreateTVSCriteria(ChannelType.Any, serviceID);
                         // By default only scanned services match. Passing true also allows deleted
                         // ones.
-                        criteria.Where(CriteriaItemEnum.Scanned, (bool)findDeletedService == false);
+                        criteria.Where(CriteriaItemEnum.Scanned, findDeletedService == false);
                         using (new CheckTime("IService::FindService [" + serviceID + "]"))
                         {
                             ret = iS.FindService(criteria, serviceData, true);
