@@ -192,7 +192,7 @@ namespace Tizen.TV.Service.CoBA.Core
 
         public override string ContentInfo()
         {
-            WebAppRowElement webAppRowElement = (WebAppRowElement)(object)base.CurrentElement;
+            WebAppRowElement webAppRowElement = (WebAppRowElement)base.CurrentElement;
             return webAppRowElement.WebAppTitle();
         }
 
@@ -226,7 +226,7 @@ namespace Tizen.TV.Service.CoBA.Core
 
         public override string VoiceName()
         {
-            WebAppRowElement webAppRowElement = (WebAppRowElement)(object)base.CurrentElement;
+            WebAppRowElement webAppRowElement = (WebAppRowElement)base.CurrentElement;
             return webAppRowElement.WebAppTitle();
         }
 
