@@ -347,8 +347,7 @@ namespace Tizen.TV.Service.CoBA.Core
             }
 
             // Returns true when there is anything to add, whether detected or not.
-            bool ret = (notDetectedList.Count > 0 || addToHomeSourceListForSetup.Count > 0);
-            return ret;
+            return (notDetectedList.Count > 0 || addToHomeSourceListForSetup.Count > 0);
         }
 
         /// <summary>

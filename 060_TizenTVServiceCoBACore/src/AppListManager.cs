@@ -349,8 +349,7 @@ namespace Tizen.TV.Service.CoBA.Core
                 return null;
             }
 
-            Component inst = Singleton<ComponentManager>.GetInstance().Instance(id, parent);
-            return inst;
+            return Singleton<ComponentManager>.GetInstance().Instance(id, parent);
         }
 
         /// <summary>
