@@ -506,8 +506,8 @@ namespace Tizen.TV.Service.CoBA.Core
                     
                     // The existence check is made for every registered app even though only the
                     // icon update callback, which takes no arguments, is called.
-                    bool flag = FSWebApp.CheckExistApp(storeId);
-                    FSLogger.DebugC("============> isExist:%s1", flag ? "T" : "F");
+                    bool isExist = FSWebApp.CheckExistApp(storeId);
+                    FSLogger.DebugC("============> isExist:%s1", isExist ? "T" : "F");
 
                     foreach (global::System.WeakReference<IChangedWebAppListener> wr in pair.Value.listHandler)
                     {
@@ -516,7 +516,7 @@ namespace Tizen.TV.Service.CoBA.Core
                         
                         if (listener != null)
                         {
-                            list.Add(new AppObj(listener, storeId, flag));
+                            list.Add(new AppObj(listener, storeId, isExist));
                         }
                     }
                 }
@@ -672,21 +672,21 @@ namespace Tizen.TV.Service.CoBA.Core
                         {
                             string storeId = pair.Key;
 
-                            bool flag = false;
-                            flag = FSWebApp.IsLocked(storeId);
+                            bool isLocked = false;
+                            isLocked = FSWebApp.IsLocked(storeId);
 
 
-                            FSLogger.DebugC("storeId:%s1, flag:%s2 / item.Value.islocked:%s3", storeId, flag ? "T" : "F", pair.Value.islocked ? "T" : "F");
+                            FSLogger.DebugC("storeId:%s1, flag:%s2 / item.Value.islocked:%s3", storeId, isLocked ? "T" : "F", pair.Value.islocked ? "T" : "F");
 
                             // Only apps whose lock state differs from the cached value are updated
                             // and notified; the new value is written into the shared WebAppInfo
                             // object, since the copied dictionary still holds the same entries as
                             // infoStore.
-                            if (pair.Value.islocked == flag)
+                            if (pair.Value.islocked == isLocked)
                                 continue;
 
 
-                            pair.Value.islocked = flag;
+                            pair.Value.islocked = isLocked;
 
                             foreach (global::System.WeakReference<IChangedWebAppListener> wr in pair.Value.listHandler)
                             {
@@ -695,11 +695,11 @@ namespace Tizen.TV.Service.CoBA.Core
                                 if (listener != null)
                                 {
                                     // Each lock change is posted to the event thread; storeId and
-                                    // flag are locals of this iteration, so each posted callback
+                                    // isLocked are locals of this iteration, so each posted callback
                                     // keeps its own values.
                                     FSEventManager.Send((FSEventManager.Object obj) =>
                                     {
-                                        listener.OnChangedLockApp(storeId, flag);
+                                        listener.OnChangedLockApp(storeId, isLocked);
                                     }
                                     );
                                 }
