@@ -713,9 +713,7 @@ namespace Tizen.TV.Service.CoBA.Core
                         FSLogger.Exception(e);
                     }
 
-                    object result = null;
-
-                    return result;
+                    return null;
                 }, null, false, 5000);
             }
 
