@@ -99,7 +99,7 @@ namespace Tizen.TV.Service.CoBA.Core
                 // back at the front so Setup TV stays reachable. This is skipped when the user
                 // removed it on purpose.
                 if (applist.Find(x => x.StartsWith("s/livetv")) == null && Common.FSSystemProperty.NumberOfTuner != 0 && !Common.Singleton<RemovedByUserCache>.GetInstance().CheckRemovedByUser("s/livetv@RF"))
-                { // AFIC-735 Setup TV가 태스크바에 없는 경우
+                { // Setup TV가 태스크바에 없는 경우
                     string str = "s/livetv@RF";
                     FSLogger.DebugC($"[No LiveTV Component] Add {str} to show Setup TV.");
                     applist.Insert(0, str);
@@ -107,7 +107,6 @@ namespace Tizen.TV.Service.CoBA.Core
                 Save();
             }
 
-            // AFIC-973
             if (Common.Singleton<ServiceManager>.GetInstance().IsServiceReady(ServiceClass.NO_DELETE_ON_SMARTHUB_RESET))
             {
                 // Both backup copies of the cache file (.1 and .2) are passed as keys "0" and "1".
@@ -138,7 +137,6 @@ namespace Tizen.TV.Service.CoBA.Core
                         pm.Set(storeId, PreviewDB.KEY_STORED_ID, storeId);
                         FSEventManager.Send(delegate (FSEventManager.Object o)
                         {
-                            // AFIC-735
                             pm.Notify(storeId);
                         });
                     }
@@ -163,7 +161,6 @@ namespace Tizen.TV.Service.CoBA.Core
                     {
                         using (new CheckTime("RestorePreviewDB"))
                         {
-                            //AFIC-755
                             var urls = new List<string>();
                             var webapp = new PreviewManager();
                             foreach (var data in copiedList)
@@ -173,7 +170,7 @@ namespace Tizen.TV.Service.CoBA.Core
                                 string storeId;
 
                                 Component.SeperateComponentID(data, out groupid, out storeId);
-                                //3.5.0 AFIC-884 Preview DB에는 org.tizen.browser의 그룹ID가 d/webapp이기 때문에 위의 SeperateComponentID함수에서 storeId가 null로 추출된다. 그래서 추가함.
+                                //Preview DB에는 org.tizen.browser의 그룹ID가 d/webapp이기 때문에 위의 SeperateComponentID함수에서 storeId가 null로 추출된다. 그래서 추가함.
                                 if (data == "org.tizen.browser")
                                 {
                                     // org.tizen.browser does not split into a store id, so the
@@ -185,7 +182,7 @@ namespace Tizen.TV.Service.CoBA.Core
                                     if (string.IsNullOrEmpty(storeId))
                                         continue;
 
-                                    //3.5.0 AFIC-890 LiveTV 컴포넌트는 storeId 값이 없으므로 무시한다.
+                                    //LiveTV 컴포넌트는 storeId 값이 없으므로 무시한다.
                                     if (groupid == "s/livetv")
                                         continue;
                                 }
@@ -309,7 +306,7 @@ namespace Tizen.TV.Service.CoBA.Core
                 var smartHubList = new List<string>();
                 var tvPlusList = new List<string>();
 
-                // AFIC-84: OSU 기간동안 SmartHub Reset설정 방어 코드 추가
+                // OSU 기간동안 SmartHub Reset설정 방어 코드 추가
                 if (info == "done" || info == "reset" || force == true)
                 {
                     int isAgree;
@@ -420,7 +417,7 @@ namespace Tizen.TV.Service.CoBA.Core
                                         pm.Set(appId, PreviewDB.KEY_TITLE, sh.title, false);
                                         pm.Set(appId, PreviewDB.KEY_STORED_ID, sh.appId, false);
                                         pm.Set(appId, PreviewDB.KEY_CONTENT_ID, sh.contentId, false);
-                                        // AFIC-861 Add type key to distingush WebApp in the SmartHub
+                                        // Add type key to distingush WebApp in the SmartHub
                                         pm.Set(appId, "type", "WebAppLauncher", true);
                                     }
                                 }
@@ -441,7 +438,7 @@ namespace Tizen.TV.Service.CoBA.Core
                         // are put at the front.
                         HandlerManager.GetInstance().InvokeResetListener(ref list);
 
-                        // AFIC-579 서비스가 Remove되지 않는 현상 개선
+                        // 서비스가 Remove되지 않는 현상 개선
                         list.InsertRange(0, tvPlusList);
 
                         foreach (var name in list)
@@ -461,7 +458,7 @@ namespace Tizen.TV.Service.CoBA.Core
                         HandlerManager.GetInstance().InvokeResetListener(ref list);
                         if (count != list.Count())
                         {
-                            // AFIC-579 서비스가 Remove되지 않는 현상 개선
+                            // 서비스가 Remove되지 않는 현상 개선
                             list.InsertRange(0, tvPlusList);
 
                             foreach (var name in list)
@@ -616,7 +613,6 @@ namespace Tizen.TV.Service.CoBA.Core
                     {
                         if (changedValue == 1)
                         {
-                            // AFIC-1692
                             FSConfigAdapter.GetInstance().SetConfigStr(FSConfigAdapter.StrKey.SmartHubInfo, "finish");
                             RestoreWebAppforOSU();
                         }
