@@ -577,7 +577,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                     // Focus does not move while TTS is on or for Execute, so the spoken
                     // announcement stays on the item just toggled.
                     if (TTSManager.Instance.IsTTSTurnedOn() == false
-                         && arg.Type == "Click")               //TVPLTVTWO-1217   Automatically move focus down to next channel after select/deselect
+                         && arg.Type == "Click")               // Automatically move focus down to next channel after select/deselect
                     {
                         Logger.Debug("");
                         // ItemView.Checked still holds the state from before the click, so focus
