@@ -248,17 +248,17 @@ namespace Tizen.TV.Service.CoBA.Core
             {
                 return -1;
             }
-            int flag = 0, pos = 0;
+            int found = 0, pos = 0;
             foreach (Component appComp in comp.Parent.m_control.listComponent)
             {
                 if (appComp == comp)
                 {
                     // Once comp is found, later visible siblings no longer count.
-                    flag = 1;
+                    found = 1;
                 }
                 if (appComp.Visible)
                 {
-                    if (flag == 0)
+                    if (found == 0)
                     {
                         pos++;
                     }
@@ -278,7 +278,7 @@ namespace Tizen.TV.Service.CoBA.Core
         /// </summary>
         private int GetMenuIconInfo(out string cTypeList, out string cInfoList)
         {
-            int num = 0;
+            int iconCount = 0;
             cTypeList = "";
             cInfoList = "";
             string[] layers = new string[] { "d/topmenu.layer", "d/menu.category" };
@@ -304,13 +304,13 @@ namespace Tizen.TV.Service.CoBA.Core
                         }
                         cTypeList += ch.ContentType();
                         cInfoList += HttpUtility.UrlEncode(ch.ContentInfo());
-                        num++;
+                        iconCount++;
                     }
                 }
             }
             // Returns one less than the icons listed because Setting is included; with no icons
             // the result is -1.
-            return num - 1; // Minus 1 for "Setting"
+            return iconCount - 1; // Minus 1 for "Setting"
         }
 
         /// <summary>
