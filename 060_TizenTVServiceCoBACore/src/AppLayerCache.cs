@@ -554,7 +554,7 @@ namespace Tizen.TV.Service.CoBA.Core
         /// </summary>
         class IconResult : FSResult
         {
-            int flag = 0;
+            int resultCount = 0;
             string storeId = "";
             string focused = "";
             string unfocused = "";
@@ -566,8 +566,8 @@ namespace Tizen.TV.Service.CoBA.Core
 
             public override void OnFSResult(FSDLResult result, FSDownloadManager.FSUrl url)
             {
-                flag++;
-                FSLogger.DebugC("OnFSResult %s1, %s2, %s3, %d1", url.srcUrl, url.fullfilename, result.ToDebugString(), flag);
+                resultCount++;
+                FSLogger.DebugC("OnFSResult %s1, %s2, %s3, %d1", url.srcUrl, url.fullfilename, result.ToDebugString(), resultCount);
                 // Files named with 104X104 or 304X304 are treated as the unfocused icon. Any other
                 // file is treated as the focused icon.
                 if (url.fullfilename.Contains("104X104.png") || url.fullfilename.Contains("304X304.png"))
@@ -579,7 +579,7 @@ namespace Tizen.TV.Service.CoBA.Core
                     focused = url.fullfilename;
                 }
 
-                if (flag == 2)
+                if (resultCount == 2)
                 {
                     FSEventManager.Send(delegate (FSEventManager.Object obj)
                     {
