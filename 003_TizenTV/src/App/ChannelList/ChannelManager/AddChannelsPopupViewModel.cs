@@ -136,10 +136,10 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                     return;
                 }
                 // An empty selection disables Add, and one or more selected channels enable it.
-                bool flag = channelList.Count == 0;
+                bool noneSelected = channelList.Count == 0;
                 if (popupLayout != null)
                 {
-                    popupLayout.ButtonAdd.Disabled = flag;
+                    popupLayout.ButtonAdd.Disabled = noneSelected;
                 }
             }
             else
