@@ -826,10 +826,10 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         {
             var itemTo = Items[to];
             var itemFrom = Items[from];
-            var tmp = Items[from].Major;
-            var tmp1 = Items[to].Major;
-            tmp = itemTo.Major = tmp;
-            tmp1 = itemFrom.Major = tmp1;
+            var fromMajor = Items[from].Major;
+            var toMajor = Items[to].Major;
+            fromMajor = itemTo.Major = fromMajor;
+            toMajor = itemFrom.Major = toMajor;
         }
 
         /// <summary>
