@@ -393,16 +393,16 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         private void PrepareProviderListForSearch(int id)
         {
             Logger.Debug();
-            int c = (int)Criteria.Satellite;
+            int satelliteIndex = (int)Criteria.Satellite;
             searchCriteria[(int)Criteria.Provider].Clear();
             // Provider's "All" uses Id 0, not -1 like the other criteria. It is cast to ulong in
             // HandleOnButton0.
             searchCriteria[(int)Criteria.Provider].Add(new SearchCriteria(0L, Resources.SID_ALL));
             // Only load providers when a specific satellite is selected. Index 0 means "All".
-            if (selectedCriteria[c] > 0)
+            if (selectedCriteria[satelliteIndex] > 0)
             {
                 // The satellite id is read from selectedCriteria, not from the id parameter.
-                searchCriteria[(int)Criteria.Provider].AddRange(TVSUtil.GetProvidersForSearchCriteria((int)searchCriteria[c][selectedCriteria[c]].Id));
+                searchCriteria[(int)Criteria.Provider].AddRange(TVSUtil.GetProvidersForSearchCriteria((int)searchCriteria[satelliteIndex][selectedCriteria[satelliteIndex]].Id));
             }
 
         }
@@ -410,10 +410,10 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
         private void PrepareTransponderListForSearch(int id)
         {
             Logger.Debug($"Satellite id: {id}");
-            int c = (int)Criteria.Satellite;
+            int satelliteIndex = (int)Criteria.Satellite;
             searchCriteria[(int)Criteria.Transponder].Clear();
             searchCriteria[(int)Criteria.Transponder].Add(new SearchCriteria(-1L, Resources.SID_ALL));
-            if (selectedCriteria[c] > 0)
+            if (selectedCriteria[satelliteIndex] > 0)
             {
                 searchCriteria[(int)Criteria.Transponder].AddRange(TVSUtil.GetTranspondersForSearchCriteria((id)));
             }
