@@ -1,4 +1,3 @@
-using nuitron = Tizen.NUI;
 using System.ComponentModel;
 using Flux = Tizen.TV.FLUX;
 using bc = Tizen.NUI.BaseComponents;
@@ -31,7 +30,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager.ViewModel
             Logger.Debug($"component={component}");
             // This cast throws if the base returns a component that is not a NUI View, and
             // dereferences null if it returns none.
-            Logger.Debug($"component.Name=" + ((nuitron.BaseComponents.View)component).Name);
+            Logger.Debug($"component.Name=" + ((Tizen.NUI.BaseComponents.View)component).Name);
             
             return component;
         }
