@@ -78,21 +78,21 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             FSLogger.DebugC("msg = %s1 pos = (%d1, %d2)", pos.X, pos.Y, 9999999L, 9999999L, 9999999L, message);
 
             // Width is reduced so the tooltip stays inside the screen. For example, in LTR with
-            // pos.X = 60, hg becomes 55 instead of 98; in RTL with WINDOW_WIDTH = 1920 and pos.X =
-            // 1850, hg becomes 65.
-            var hg = tooltipWidth;
+            // pos.X = 60, maxWidth becomes 55 instead of 98; in RTL with WINDOW_WIDTH = 1920 and pos.X =
+            // 1850, maxWidth becomes 65.
+            var maxWidth = tooltipWidth;
             if (SystemProperty.Instance.UIDirection == UIDirection.RTL)
             {
                 if (GUIDef.WINDOW_WIDTH - pos.X < tooltipWidth)
                 {
-                    hg = GUIDef.WINDOW_WIDTH - pos.X - 5;
+                    maxWidth = GUIDef.WINDOW_WIDTH - pos.X - 5;
                 }
             }
             else
             {
                 if (pos.X - tooltipWidth < 0)
                 {
-                    hg = pos.X - 5;
+                    maxWidth = pos.X - 5;
                 }
             }
 
@@ -101,7 +101,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             tooltip = new Tooltip("C_TooltipMultiLine_02", message, null)
             {
                 Name = "TooltipAmbient",
-                MultiLineMaxWidth = hg,
+                MultiLineMaxWidth = maxWidth,
                 Scale = GUIDef.SCALE_DISAPPEAR,
                 ParentOrigin = ParentOrigin.TopLeft,
                 PivotPoint = ParentOrigin.BottomLeft,
@@ -117,13 +117,13 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 tooltip.ArrowPosition = Tooltip.ArrowImagePosition.BottomLeft;
                 // In RTL the tooltip extends rightward from pos.X, with its arrow at the bottom
                 // left. In LTR the right edge sits at pos.X + 5 and the tooltip extends left by
-                // hg.
+                // maxWidth.
                 tooltip.UnitPosition = new UnitPosition((pos.X - 5), -3);
             }
             else
             {
                 tooltip.ArrowPosition = Tooltip.ArrowImagePosition.BottomRight;
-                tooltip.UnitPosition = new UnitPosition((pos.X - hg + 5), -3);
+                tooltip.UnitPosition = new UnitPosition((pos.X - maxWidth + 5), -3);
             }
             // Opacity starts at 0 so the tooltip fades in. The opacity animation starts 100 ms
             // after the scale animation, and both use the elastic curve.
