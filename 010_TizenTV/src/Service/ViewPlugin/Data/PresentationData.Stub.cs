@@ -153,7 +153,7 @@ namespace Tizen.TV.Service.ViewPlugin.Data
 
         private bool UnprocessedReceivedData()
         {
-            bool bws;
+            bool keyEventPending;
             while (true)
             {
                 if (ReceivedDataQueue.Count <= 0)
@@ -164,8 +164,8 @@ namespace Tizen.TV.Service.ViewPlugin.Data
 
                 if (CurrentState.WindowFocused)
                 {
-                    bws = KeyChecker.GetInstance().CheckNotArrivedKeyEvent();
-                    if (bws)
+                    keyEventPending = KeyChecker.GetInstance().CheckNotArrivedKeyEvent();
+                    if (keyEventPending)
                     {
                         if (retryCount < 10)
                         {
