@@ -131,7 +131,7 @@ namespace Tizen.TV.Service.CoBA.Common
                         // Waiting listeners are copied under downloadingLock and called after it
                         // is released, so a listener can request the same url again without
                         // blocking.
-                        List<DownloadingNoti> _n = new List<DownloadingNoti>();
+                        List<DownloadingNoti> waitingListeners = new List<DownloadingNoti>();
                         lock (_t.parent.downloadingLock)
                         {
                             // A url the downloading map does not hold had no duplicate requests,
@@ -144,7 +144,7 @@ namespace Tizen.TV.Service.CoBA.Common
                                 foreach (var item in _t.parent.downloading[url.srcUrl])
                                 {
                                     if (item != null && item.listener != null)
-                                        _n.Add(new DownloadingNoti(item.listener, ret, item.fsUrl));
+                                        waitingListeners.Add(new DownloadingNoti(item.listener, ret, item.fsUrl));
                                 }
                                 // The entry is set to null and then removed in the same lock, so a
                                 // later request for this url starts a fresh download.
@@ -153,7 +153,7 @@ namespace Tizen.TV.Service.CoBA.Common
                             _t.parent.downloading.Remove(url.srcUrl);
                         }
 
-                        foreach (var item in _n)
+                        foreach (var item in waitingListeners)
                         {
                             item.listener.Invoke(item.result, item.url);
                         }
