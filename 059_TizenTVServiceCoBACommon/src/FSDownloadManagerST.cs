@@ -588,14 +588,14 @@ namespace Tizen.TV.Service.CoBA.Common
         /// </summary>
         private int AllocIndex()
         {
-            int _tmp = 0;
+            int allocatedIndex = 0;
             lock (indexLock)
             {
                 index_index++;
-                _tmp = index_index;
+                allocatedIndex = index_index;
             }
             SaveIndex();
-            return _tmp;
+            return allocatedIndex;
         }
 
         protected void LoadIndex()
