@@ -173,7 +173,7 @@ public class RscAppList
       {
          // Copies every entry into the native list. Enumeration order follows the dictionary, not
          // the insertion order.
-         rc_app_list_add(appList, (int)entry.Key, (string)entry.Value);
+         rc_app_list_add(appList, entry.Key, entry.Value);
       }
       return appList;
    }
