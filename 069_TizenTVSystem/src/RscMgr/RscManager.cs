@@ -70,8 +70,7 @@ namespace Tizen.TV.System.RscMgr
 
             Logger.Info("arg rsc: " + rsc);
 
-            int ret = Interop.RscManager.rm_conflict_get_category_id(rsc);
-            return ret;
+            return Interop.RscManager.rm_conflict_get_category_id(rsc);
         }
         /// <summary>
         /// Get the ID of the device connected to the resource.
@@ -90,8 +89,7 @@ namespace Tizen.TV.System.RscMgr
 
             Logger.Info("arg rsc: " + rsc);
 
-            int ret = Interop.RscManager.rm_conflict_get_device_id(rsc);
-            return ret;
+            return Interop.RscManager.rm_conflict_get_device_id(rsc);
         }
         /// <summary>
         /// Get the consumer ID of resource acquisition requester.
@@ -110,8 +108,7 @@ namespace Tizen.TV.System.RscMgr
 
             Logger.Info("arg rsc: " + rsc);
 
-            int ret = Interop.RscManager.rm_conflict_get_consumer_id(rsc);
-            return ret;
+            return Interop.RscManager.rm_conflict_get_consumer_id(rsc);
         }
 
         /// <summary>
@@ -131,8 +128,7 @@ namespace Tizen.TV.System.RscMgr
 
             Logger.Info("arg rsc: " + rsc);
 
-            int ret = Interop.RscManager.rm_conflict_get_multiview_zone_id_consumer(rsc);
-            return ret;
+            return Interop.RscManager.rm_conflict_get_multiview_zone_id_consumer(rsc);
         }
 
         /// <summary>
@@ -152,8 +148,7 @@ namespace Tizen.TV.System.RscMgr
 
             Logger.Info("arg rsc: " + rsc);
 
-            int ret = Interop.RscManager.rm_conflict_get_multiview_zone_id_requester(rsc);
-            return ret;
+            return Interop.RscManager.rm_conflict_get_multiview_zone_id_requester(rsc);
         }
 
         /// <summary>
@@ -196,8 +191,7 @@ namespace Tizen.TV.System.RscMgr
             Logger.Info("arg rsc_id: " + rsc_id);
 
             // The enum is cast to int because the native call takes a plain integer device id.
-            int ret = Interop.RscManager.rm_get_resource_state((int)rsc_id, out state);
-            return ret;
+            return Interop.RscManager.rm_get_resource_state((int)rsc_id, out state);
         }
         /// <summary>
         /// Subscribe the callback function to the status of the resource.
@@ -253,8 +247,7 @@ namespace Tizen.TV.System.RscMgr
             // If this native call fails, the callback still stays registered. A later Subscribe
             // with the same delegate then returns -1, and the caller must call Unsubscribe to
             // clear it.
-            int ret = Interop.RscManager.rm_subscribe_resource_state_change(category, callback, userData);
-            return ret;
+            return Interop.RscManager.rm_subscribe_resource_state_change(category, callback, userData);
         }
 
         /// <summary>
@@ -320,8 +313,7 @@ namespace Tizen.TV.System.RscMgr
 
             Logger.Info("arg state: " + state);
 
-            int ret = Interop.RscManager.rm_rsc_state_get_category(state);
-            return ret;
+            return Interop.RscManager.rm_rsc_state_get_category(state);
         }
 
         /// <summary>
@@ -341,8 +333,7 @@ namespace Tizen.TV.System.RscMgr
 
             Logger.Info("arg state: " + state);
 
-            int ret = Interop.RscManager.rm_rsc_state_get_device_id(state);
-            return ret;
+            return Interop.RscManager.rm_rsc_state_get_device_id(state);
         }
 
         /// <summary>
@@ -362,8 +353,7 @@ namespace Tizen.TV.System.RscMgr
 
             Logger.Info("arg state: " + state);
 
-            int ret = Interop.RscManager.rm_rsc_state_get_state(state);
-            return ret;
+            return Interop.RscManager.rm_rsc_state_get_state(state);
         }
 
         /// <summary>
@@ -443,8 +433,7 @@ namespace Tizen.TV.System.RscMgr
 
             Logger.Info("arg list: " + list);
 
-            IntPtr ret = Interop.RscManager.rm_resource_list_get_next(list);
-            return ret;
+            return Interop.RscManager.rm_resource_list_get_next(list);
         }
 
         /// <summary>
@@ -464,8 +453,7 @@ namespace Tizen.TV.System.RscMgr
 
             Logger.Info("arg list: " + list);
 
-            IntPtr ret = Interop.RscManager.rm_resource_list_get_first(list);
-            return ret;
+            return Interop.RscManager.rm_resource_list_get_first(list);
         }
 
         /// <summary>
@@ -485,8 +473,7 @@ namespace Tizen.TV.System.RscMgr
 
             Logger.Info("arg resource: " + resource);
 
-            int ret = Interop.RscManager.rm_resource_get_id(resource);
-            return ret;
+            return Interop.RscManager.rm_resource_get_id(resource);
         }
 
         /// <summary>
@@ -506,8 +493,7 @@ namespace Tizen.TV.System.RscMgr
 
             Logger.Info("arg resource: " + resource);
 
-            RmResolution ret = Interop.RscManager.rm_resource_get_max_resolution(resource);
-            return ret;
+            return Interop.RscManager.rm_resource_get_max_resolution(resource);
         }
 
         /// <summary>
@@ -526,8 +512,7 @@ namespace Tizen.TV.System.RscMgr
 
             Logger.Info("arg resource: " + resource);
 
-            bool ret = Interop.RscManager.rm_resource_support_overlay(resource);
-            return ret;
+            return Interop.RscManager.rm_resource_support_overlay(resource);
         }
 
         /// <summary>
@@ -547,8 +532,7 @@ namespace Tizen.TV.System.RscMgr
 
             Logger.Info("arg resource: " + resource);
 
-            RmSamplingFormat ret = Interop.RscManager.rm_resource_get_max_sampling_format(resource);
-            return ret;
+            return Interop.RscManager.rm_resource_get_max_sampling_format(resource);
         }
 
         /// <summary>
