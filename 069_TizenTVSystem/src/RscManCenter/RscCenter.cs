@@ -346,8 +346,7 @@ public class RscCenter
          throw new MethodAccessException(PlatformPrivilege);
       }
 
-      int ret = rc_set_audio_focus(zone_id);
-      return ret;
+      return rc_set_audio_focus(zone_id);
    }
 
    /// <param name = "zone"> Zone to set focus</param>
@@ -359,8 +358,7 @@ public class RscCenter
       }
 
       // Uses the id captured when the zone was read. A zone whose id lookup failed sends 0.
-      int ret = rc_set_audio_focus(zone.GetZoneId());
-      return ret;
+      return rc_set_audio_focus(zone.GetZoneId());
    }
    /// <summary>
    /// The method to get the audio focused zone.
@@ -372,8 +370,7 @@ public class RscCenter
          throw new MethodAccessException(PlatformPrivilege);
       }
 
-      int ret = rc_get_audio_focus(out zone_id);
-      return ret;
+      return rc_get_audio_focus(out zone_id);
    }
    /// <summary>
    /// set audio focus changed callback
@@ -519,8 +516,7 @@ public class RscCenter
       }
       // Logged before the native call, so "done" here does not mean the call succeeded.
       Logger.Info("SetAppZoneInfo done ::" + app_id);
-      int ret = rc_set_app_zone_info(app_id, zone_id);
-      return ret;
+      return rc_set_app_zone_info(app_id, zone_id);
    }
 
    /// <param name = "zone"> zone </param>
@@ -532,8 +528,7 @@ public class RscCenter
          throw new MethodAccessException(PlatformPrivilege);
       }
       Logger.Info("SetAppZoneInfo done ::" + app_id);
-      int ret = rc_set_app_zone_info(app_id, zone.GetZoneId());
-      return ret;
+      return rc_set_app_zone_info(app_id, zone.GetZoneId());
    }
 
    /// <summary>
@@ -547,8 +542,7 @@ public class RscCenter
          throw new MethodAccessException(PlatformPrivilege);
       }
       Logger.Info("SetRemovableAppZoneInfo done ::" + app_id);
-      int ret = rc_set_removable_app_zone_info(app_id, zone_id);
-      return ret;
+      return rc_set_removable_app_zone_info(app_id, zone_id);
    }
 
    /// <summary>
@@ -561,8 +555,7 @@ public class RscCenter
       {
          throw new MethodAccessException(PlatformPrivilege);
       }
-      int ret = rc_clear_removable_app_zone_info();
-      return ret;
+      return rc_clear_removable_app_zone_info();
    }
 
    /// <summary>
@@ -574,8 +567,7 @@ public class RscCenter
       {
          throw new MethodAccessException(PlatformPrivilege);
       }
-      int ret = rc_remove_app_zone_info(app_id, zone.GetZoneId());
-      return ret;
+      return rc_remove_app_zone_info(app_id, zone.GetZoneId());
    }
 
    /// <summary>
@@ -587,8 +579,7 @@ public class RscCenter
       {
          throw new MethodAccessException(PlatformPrivilege);
       }
-      int ret = rc_set_pre_assigned_app_zone_info(app_id, zone.GetZoneId());
-      return ret;
+      return rc_set_pre_assigned_app_zone_info(app_id, zone.GetZoneId());
    }
 
    /// <summary>
@@ -634,8 +625,7 @@ public class RscCenter
          throw new MethodAccessException(PlatformPrivilege);
       }
 
-      int ret = rc_restore_best_quality_zone();
-      return ret;
+      return rc_restore_best_quality_zone();
    }
 
    /// <summary>
@@ -648,8 +638,7 @@ public class RscCenter
          throw new MethodAccessException(PlatformPrivilege);
       }
 
-      int ret = rc_notify_layout_state(state);
-      return ret;
+      return rc_notify_layout_state(state);
    }
 
    /// <summary>
