@@ -124,8 +124,7 @@ namespace Tizen.TV.System.Information
             }
 
             SystemSettingsKey key_ = key;
-            int ret = Interop.SystemSettings.system_settings_set_value_int(key_, value);
-            return ret;
+            return Interop.SystemSettings.system_settings_set_value_int(key_, value);
         }
 
         /// <summary>
@@ -144,8 +143,7 @@ namespace Tizen.TV.System.Information
             }
 
             SystemSettingsKey key_ = key;
-            int ret = Interop.SystemSettings.system_settings_get_value_int(key_, out value);
-            return ret;
+            return Interop.SystemSettings.system_settings_get_value_int(key_, out value);
         }
 
         /// <summary>
@@ -162,8 +160,7 @@ namespace Tizen.TV.System.Information
             }
 
             SystemSettingsKey key_ = key;
-            int ret = Interop.SystemSettings.system_settings_set_value_bool(key_, value);
-            return ret;
+            return Interop.SystemSettings.system_settings_set_value_bool(key_, value);
         }
 
         /// <summary>
@@ -180,8 +177,7 @@ namespace Tizen.TV.System.Information
             }
 
             SystemSettingsKey key_ = key;
-            int ret = Interop.SystemSettings.system_settings_get_value_bool(key_, out value);
-            return ret;
+            return Interop.SystemSettings.system_settings_get_value_bool(key_, out value);
         }
 
         /// <summary>
@@ -198,8 +194,7 @@ namespace Tizen.TV.System.Information
             }
 
             SystemSettingsKey key_ = key;
-            int ret = Interop.SystemSettings.system_settings_set_value_string(key_, value);
-            return ret;
+            return Interop.SystemSettings.system_settings_set_value_string(key_, value);
         }
 
         /// <summary>
@@ -216,8 +211,7 @@ namespace Tizen.TV.System.Information
             }
 
             SystemSettingsKey key_ = key;
-            int ret = Interop.SystemSettings.system_settings_get_value_string(key_, out value);
-            return ret;
+            return Interop.SystemSettings.system_settings_get_value_string(key_, out value);
         }
 
         private static readonly object _locker = new object();
