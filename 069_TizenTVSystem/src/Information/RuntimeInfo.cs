@@ -126,8 +126,7 @@ namespace Tizen.TV.System.Information
             }
 
             Tizen.TV.System.Information.RuntimeInfoKeyE key_ = key;
-            int ret = Interop.RuntimeInfo.runtime_info_get_value_int_0(key_, out value);
-            return ret;
+            return Interop.RuntimeInfo.runtime_info_get_value_int_0(key_, out value);
         }
 
 
@@ -148,8 +147,7 @@ namespace Tizen.TV.System.Information
             }
 
             Tizen.TV.System.Information.RuntimeInfoKeyE key_ = key;
-            int ret = Interop.RuntimeInfo.runtime_info_get_value_bool_0(key_, out value);
-            return ret;
+            return Interop.RuntimeInfo.runtime_info_get_value_bool_0(key_, out value);
         }
 
         /// <summary>
@@ -169,8 +167,7 @@ namespace Tizen.TV.System.Information
             }
 
             Tizen.TV.System.Information.RuntimeInfoKeyE key_ = key;
-            int ret = Interop.RuntimeInfo.runtime_info_get_value_double_0(key_, out value);
-            return ret;
+            return Interop.RuntimeInfo.runtime_info_get_value_double_0(key_, out value);
         }
 
         /// <summary>
@@ -189,8 +186,7 @@ namespace Tizen.TV.System.Information
             }
 
             Tizen.TV.System.Information.RuntimeInfoKeyE key_ = key;
-            int ret = Interop.RuntimeInfo.runtime_info_get_value_string_0(key_, out value);
-            return ret;
+            return Interop.RuntimeInfo.runtime_info_get_value_string_0(key_, out value);
         }
 
         /// <summary>
@@ -236,8 +232,7 @@ namespace Tizen.TV.System.Information
             global::System.IntPtr userData_ = userData;
             // The delegate is stored before the native call and is not removed if registration
             // fails, so a later unset still finds the key.
-            int ret = Interop.RuntimeInfo.runtime_info_set_changed_cb_0(key_, RuntimeInfoChangedCb_, userData_) ;
-            return ret;
+            return Interop.RuntimeInfo.runtime_info_set_changed_cb_0(key_, RuntimeInfoChangedCb_, userData_) ;
         }
 
         /// <summary>
@@ -408,8 +403,7 @@ namespace Tizen.TV.System.Information
                 throw new MethodAccessException(PlatformPrivilege);
             }
 
-            int ret = Interop.RuntimeInfo.runtime_info_get_processor_count_0(out num_core);
-            return ret;
+            return Interop.RuntimeInfo.runtime_info_get_processor_count_0(out num_core);
         }
 
         /// <summary>
@@ -426,8 +420,7 @@ namespace Tizen.TV.System.Information
             }
 
             int core_idx_ = core_idx;
-            int ret = Interop.RuntimeInfo.runtime_info_get_processor_current_frequency_0(core_idx_, out cpu_freq);
-            return ret;
+            return Interop.RuntimeInfo.runtime_info_get_processor_current_frequency_0(core_idx_, out cpu_freq);
         }
 
         /// <summary>
@@ -444,8 +437,7 @@ namespace Tizen.TV.System.Information
             }
 
             int core_idx_ = core_idx;
-            int ret = Interop.RuntimeInfo.runtime_info_get_processor_max_frequency_0(core_idx_, out max_cpu_freq);
-            return ret;
+            return Interop.RuntimeInfo.runtime_info_get_processor_max_frequency_0(core_idx_, out max_cpu_freq);
         }
 
     } // Classs
