@@ -102,8 +102,7 @@ namespace Tizen.TV.System.KeyLockControlMan
 
             // Only the first character of onoff is passed on, so "1" and "1abc" mean the same; an
             // empty string throws IndexOutOfRangeException and null throws NullReferenceException.
-            int ret = Interop.KeyLockControl.KeyLock_setControl(type_, onoff[0]);
-            return ret;
+            return Interop.KeyLockControl.KeyLock_setControl(type_, onoff[0]);
         }
 
         /// <summary>
@@ -124,8 +123,7 @@ namespace Tizen.TV.System.KeyLockControlMan
             Tizen.TV.System.KeyLockControlMan.KeyLockType_k type_ = type;
             // The library marshals the native string into onoff; the return code is passed back
             // unchanged.
-            int ret = Interop.KeyLockControl.KeyLock_getControl(type_, out onoff);
-            return ret;
+            return Interop.KeyLockControl.KeyLock_getControl(type_, out onoff);
         }
     }
 }
