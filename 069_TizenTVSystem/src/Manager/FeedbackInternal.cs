@@ -31,8 +31,7 @@ namespace Tizen.TV.System.Manager
         {
             sbyte* type_ = type;
             sbyte* pattern_ = pattern;
-            int ret_ = FeedbackInternal.Internal.feedback_play_type_by_name(type_, pattern_);
-            return ret_;
+            return FeedbackInternal.Internal.feedback_play_type_by_name(type_, pattern_);
         }
 
         /// <summary>
@@ -44,8 +43,7 @@ namespace Tizen.TV.System.Manager
             FeedbackType type_ = type;
             FeedbackPattern pattern_ = pattern;
             sbyte** path_ = path;
-            int ret_ = FeedbackInternal.Internal.feedback_get_resource_path(type_, pattern_, path_);
-            return ret_;
+            return FeedbackInternal.Internal.feedback_get_resource_path(type_, pattern_, path_);
         }
 
         /// <summary>
@@ -56,8 +54,7 @@ namespace Tizen.TV.System.Manager
             FeedbackType type_ = type;
             FeedbackPattern pattern_ = pattern;
             sbyte* path_ = path;
-            int ret_ = FeedbackInternal.Internal.feedback_set_resource_path(type_, pattern_, path_);
-            return ret_;
+            return FeedbackInternal.Internal.feedback_set_resource_path(type_, pattern_, path_);
         }
 
     }
