@@ -280,15 +280,13 @@ namespace Tizen.TV.Service.CoBA.Common
 
         public static long LogTime() {
             // The offset dloginittime is added so these times line up with the event timestamps.
-            long currTime = CurrentTime() + dloginittime;
-            return currTime;
+            return CurrentTime() + dloginittime;
         }
 
         public static long CurrentTime() {
             // Nanoseconds per tick times elapsed ticks, divided by 1000, gives microseconds. With
             // a frequency of 10000000 that is 100 ns per tick.
-            long currTime = 1000000000L / Stopwatch.Frequency * watch.ElapsedTicks / 1000L;
-            return currTime;
+            return 1000000000L / Stopwatch.Frequency * watch.ElapsedTicks / 1000L;
         }
 
         public static int CurrentUTC() {
