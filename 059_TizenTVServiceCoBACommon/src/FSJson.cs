@@ -111,8 +111,7 @@ namespace Tizen.TV.Service.CoBA.Common
                 {
                     // Any token that is not an Int32 number, including quoted digits like "5",
                     // silently becomes 0.
-                    int value = reader.GetInt32();
-                    return value;
+                    return reader.GetInt32();
 #pragma warning disable CS0168
                 }
                 catch
