@@ -103,8 +103,7 @@ namespace Tizen.TV.ContextAware
         /// </summary>
         internal bool CheckServiceEnabled()
         {
-            bool isEnabled = Tizen.TV.System.Config.system_info.GetCustomBoolean(service_fms_key);
-            return isEnabled;
+            return Tizen.TV.System.Config.system_info.GetCustomBoolean(service_fms_key);
         }
 
         /// <summary>
