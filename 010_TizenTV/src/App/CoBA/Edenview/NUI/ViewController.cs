@@ -303,8 +303,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                 Vconf.GetInt("memory/lwas/lwas_ready", out isWasReady);
 
                 FSLogger.CheckTimeC("Wait CheckWasReadyFile[%d1]", (long)(isWasReady));
-                bool isReady = (isWasReady == 1);
-                return isReady;
+                return isWasReady == 1;
             }
             catch
             {
