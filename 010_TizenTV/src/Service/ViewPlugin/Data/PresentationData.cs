@@ -1958,8 +1958,7 @@ namespace Tizen.TV.Service.ViewPlugin.Data
                 }
 
                 List<TableMenuItem> dbMenuitemList = businessDB[CCDB.PATH].GetSortedChildMenuItemList(handler, dbEntity.UID, elementUID);
-                List<PresentationMenuItem> pdbMenuitemList = dbMenuitemList?.ConvertAll(x => new PresentationMenuItem(x));
-                return pdbMenuitemList;
+                return dbMenuitemList?.ConvertAll(x => new PresentationMenuItem(x));
             }
             catch (Exception e)
             {
