@@ -390,17 +390,17 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                             var children = edenModel.GetChildren(entity);
                             if (children == null) continue;
 
-                            foreach (var child1 in children)
+                            foreach (var child in children)
                             {
-                                FSLogger.DebugC($"--{child1.ID}");
-                                if (child1.IsVisible() == false) continue;
-                                var childrenChild = edenModel.GetChildren(child1);
+                                FSLogger.DebugC($"--{child.ID}");
+                                if (child.IsVisible() == false) continue;
+                                var childrenChild = edenModel.GetChildren(child);
                                 if (childrenChild == null) continue;
 
-                                foreach (var child in childrenChild)
+                                foreach (var grandchild in childrenChild)
                                 {
-                                    FSLogger.DebugC($"---{child.ID}");
-                                    if (child.IsVisible())
+                                    FSLogger.DebugC($"---{grandchild.ID}");
+                                    if (grandchild.IsVisible())
                                     {
                                         return entity;
                                     }
