@@ -447,13 +447,13 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
             if (currentTile?.CurrentElement?.Type != null &&
               currentTile.CurrentElement.Type.Contains("Tab"))
             {
-                    List<Tile> tileL1 = edenModel.FindFocusPriorityChildList(CurrentState.CurrentTabTile);
-                    if (tileL1 != null && tileL1.Count > 0)
+                    List<Tile> tileL1List = edenModel.FindFocusPriorityChildList(CurrentState.CurrentTabTile);
+                    if (tileL1List != null && tileL1List.Count > 0)
                     {
-                        foreach (var tileLl1 in tileL1)
+                        foreach (var tileL1 in tileL1List)
                         {
-                            if (tileLl1 == null || tileLl1.IsVisible() == false) continue;
-                            var tileL2List = edenModel.GetChildren(tileLl1);
+                            if (tileL1 == null || tileL1.IsVisible() == false) continue;
+                            var tileL2List = edenModel.GetChildren(tileL1);
                             if (tileL2List == null) continue;
 
                             foreach (var tileL2 in tileL2List)
@@ -468,7 +468,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                                     FSLogger.DebugC($"---{tileL3.ID}");
                                     if (tileL3.IsVisible())
                                     {
-                                        return tileLl1;
+                                        return tileL1;
                                     }
                                 }
                             }
