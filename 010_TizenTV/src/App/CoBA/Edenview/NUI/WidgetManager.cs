@@ -292,8 +292,8 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                         // positions aligned with the count.
                         for (int i = 0; i < extraNumber; i++) {
                             string key = "MsgExtraContent" + i.ToString();
-                            data.TryGetItem(key, out string content2);
-                            extraContents.Add(content2);
+                            data.TryGetItem(key, out string extraContent);
+                            extraContents.Add(extraContent);
                         }
                         msgBox.SetExtraContents(extraContents);
                     }
