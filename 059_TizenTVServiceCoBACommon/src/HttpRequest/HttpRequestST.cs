@@ -137,10 +137,10 @@ namespace Tizen.TV.Service.CoBA.Common.HttpRequest
                         // Writing calls never share an entry and never wait on an event. Their
                         // result type is not passed to any listener here; only the body text is
                         // returned.
-                        Result ret1 = CallRestAPI(uri, data, method, cacheKey, cancellation);
-                        if (ret1 != null && !String.IsNullOrEmpty(ret1.ResponseData))
+                        Result writeResult = CallRestAPI(uri, data, method, cacheKey, cancellation);
+                        if (writeResult != null && !String.IsNullOrEmpty(writeResult.ResponseData))
                         {
-                            responseData = ret1.ResponseData;
+                            responseData = writeResult.ResponseData;
                         }
                         break;
                     default:
