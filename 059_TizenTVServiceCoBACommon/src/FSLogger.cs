@@ -483,10 +483,10 @@ namespace Tizen.TV.Service.CoBA.Common
         }
         
         /// <summary>
-        /// Writes a dump into directory name and returns the final path. If name2 is not empty, a
+        /// Writes a dump into directory dumpDir and returns the final path. If copyDir is not empty, a
         /// copy is placed there as well.
         /// </summary>
-        private static String WriteFile(String name, String name2, LogEvent ev) {
+        private static String WriteFile(String dumpDir, String copyDir, LogEvent ev) {
             FSLogger.prefix = "EXP : ";
 
             int thereadID = Thread.CurrentThread.ManagedThreadId;
@@ -507,9 +507,9 @@ namespace Tizen.TV.Service.CoBA.Common
             // The dump is built under a "TEMP_" name and moved at the end, so the final name only
             // appears once the file is complete. ExceptionCount matches only "Exception*", so
             // temporary files are not counted.
-            String tempStr = name + "TEMP_" + filename_;
+            String tempStr = dumpDir + "TEMP_" + filename_;
 
-            String fileStr = name + filename_;
+            String fileStr = dumpDir + filename_;
 
             FSLogger.DebugC("NAME:%s1", s1: tempStr);
 
@@ -583,7 +583,7 @@ namespace Tizen.TV.Service.CoBA.Common
                 }
 
                 // Log address at new file.
-                if (!String.IsNullOrEmpty(name2))
+                if (!String.IsNullOrEmpty(copyDir))
                 {
                     try
                     {
@@ -591,7 +591,7 @@ namespace Tizen.TV.Service.CoBA.Common
                         {
                             string temp = reader.ReadToEnd();
 
-                            using (StreamWriter writer = new StreamWriter(name2 + filename_))
+                            using (StreamWriter writer = new StreamWriter(copyDir + filename_))
                             {
                                 writer.Write(temp);
                             }
