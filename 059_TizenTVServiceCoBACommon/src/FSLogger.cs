@@ -489,9 +489,9 @@ namespace Tizen.TV.Service.CoBA.Common
         private static String WriteFile(String dumpDir, String copyDir, LogEvent ev) {
             FSLogger.prefix = "EXP : ";
 
-            int thereadID = Thread.CurrentThread.ManagedThreadId;
-            Tizen.TV.Service.CoBA.Common.InternalLog.Error(TAG, "--- Congratulations. An exception occurred. --------------------------- : " + thereadID);
-            FSLogger.DebugC("--- Congratulations. An exception occurred. --------------------------- : %d1", thereadID);
+            int threadID = Thread.CurrentThread.ManagedThreadId;
+            Tizen.TV.Service.CoBA.Common.InternalLog.Error(TAG, "--- Congratulations. An exception occurred. --------------------------- : " + threadID);
+            FSLogger.DebugC("--- Congratulations. An exception occurred. --------------------------- : %d1", threadID);
 
             string strBuild;
             FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.BuildString, out strBuild);
@@ -619,7 +619,7 @@ namespace Tizen.TV.Service.CoBA.Common
                     }
                 }
             FSLogger.prefix = "";
-            thereadID = -1;
+            threadID = -1;
             return fileStr; // log address
         }
 
