@@ -1,5 +1,5 @@
 using System;
-using Tizen.TV.System.Boost.Privileage;
+using Tizen.TV.System.Boost.Privilege;
 
 namespace Tizen.TV.System.Boost
 {

@@ -1,6 +1,6 @@
 using System;
 using Tizen.TV.Security.Privilege;
-namespace Tizen.TV.System.Boost.Privileage
+namespace Tizen.TV.System.Boost.Privilege
 {
     class PrivileageCheck
     {
