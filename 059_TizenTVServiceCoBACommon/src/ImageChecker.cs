@@ -41,8 +41,7 @@ namespace Tizen.TV.Service.CoBA.Common
                     if (fileLen < 24)
                     {
                         string format = "GetImageSize strange file size, len = %s, %d";
-                        string p = path;
-                        FSLogger.Debug(format, fileLen, p);
+                        FSLogger.Debug(format, fileLen, path);
                         return new FSImageInfo();
                     }
 
