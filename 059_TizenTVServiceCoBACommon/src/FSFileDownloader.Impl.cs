@@ -329,27 +329,27 @@ namespace Tizen.TV.Service.CoBA.Common
                     using (FileStream file = new FileStream(fullfilename, FileMode.Create))
                     {
                         fileOpened = true;
-                        int c = 0;
+                        int bytesRead = 0;
                         do
                         {
-                            c = w.Read(buf, 0, NETWORK_READ_BUFFER_SIZE);
-                            if (c > 0)
+                            bytesRead = w.Read(buf, 0, NETWORK_READ_BUFFER_SIZE);
+                            if (bytesRead > 0)
                             {
-                                pos += c;
+                                pos += bytesRead;
                                 if (url.maxFileSize != FSDownloadManager.UNLIMITED && pos > maxFileSize)
                                 {
                                     overSize = true;
                                     break;
                                 }
-                                file.Write(buf, 0, c);
+                                file.Write(buf, 0, bytesRead);
                             }
-                            url.filesize += c;
+                            url.filesize += bytesRead;
                             if (url.callback != null)
                             {
                                 url.callback(fileSize, url.filesize);
                             }
-                        } while (c > 0);
-                        FSLogger.DebugC("IDX[%d1] Download Size: %s1 -> pos:%d2 complete : %d3  filesize:%d4", myIndex, pos, c, url.filesize, s1: url.srcUrl);
+                        } while (bytesRead > 0);
+                        FSLogger.DebugC("IDX[%d1] Download Size: %s1 -> pos:%d2 complete : %d3  filesize:%d4", myIndex, pos, bytesRead, url.filesize, s1: url.srcUrl);
                     } // using
                     buf = null;
 
