@@ -569,13 +569,13 @@ namespace Tizen.TV.ContextAware
 
             int requestId = GenerateSeqId();
             // The id, not pData, travels through the bridge and is matched in OnRequestCallback.
-            IntPtr pReqestId = new IntPtr(requestId);
+            IntPtr pRequestId = new IntPtr(requestId);
 
-            bool ret = Interop.BridgeAPI.CS_ContextAware_Request(subjectId, inputJson, serviceCallback, pReqestId);
+            bool ret = Interop.BridgeAPI.CS_ContextAware_Request(subjectId, inputJson, serviceCallback, pRequestId);
 
             if (ret)
             {
-                m_RequestCallbackList.Add(new ContextAwareRequestCallbackArgs(objCallback, serviceCallback, subjectId, pData, pReqestId));
+                m_RequestCallbackList.Add(new ContextAwareRequestCallbackArgs(objCallback, serviceCallback, subjectId, pData, pRequestId));
             }
             else
             {
