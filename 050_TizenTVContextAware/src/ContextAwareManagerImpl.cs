@@ -437,8 +437,8 @@ namespace Tizen.TV.ContextAware
             }
             // This overload always sends an empty JSON object as input. The bridge answer,
             // including null, is returned as is.
-            string dummy = "{}";
-            return Interop.BridgeAPI.CS_ContextAware_Read(subjectId, dummy);
+            string inputJson = "{}";
+            return Interop.BridgeAPI.CS_ContextAware_Read(subjectId, inputJson);
         }
 
         /// <summary>
