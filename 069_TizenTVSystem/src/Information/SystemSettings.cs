@@ -123,8 +123,7 @@ namespace Tizen.TV.System.Information
                 throw new MethodAccessException(PlatformPrivilege);
             }
 
-            SystemSettingsKey key_ = key;
-            return Interop.SystemSettings.system_settings_set_value_int(key_, value);
+            return Interop.SystemSettings.system_settings_set_value_int(key, value);
         }
 
         /// <summary>
@@ -142,8 +141,7 @@ namespace Tizen.TV.System.Information
                 throw new MethodAccessException(PlatformPrivilege);
             }
 
-            SystemSettingsKey key_ = key;
-            return Interop.SystemSettings.system_settings_get_value_int(key_, out value);
+            return Interop.SystemSettings.system_settings_get_value_int(key, out value);
         }
 
         /// <summary>
@@ -159,8 +157,7 @@ namespace Tizen.TV.System.Information
                 throw new MethodAccessException(PlatformPrivilege);
             }
 
-            SystemSettingsKey key_ = key;
-            return Interop.SystemSettings.system_settings_set_value_bool(key_, value);
+            return Interop.SystemSettings.system_settings_set_value_bool(key, value);
         }
 
         /// <summary>
@@ -176,8 +173,7 @@ namespace Tizen.TV.System.Information
                 throw new MethodAccessException(PlatformPrivilege);
             }
 
-            SystemSettingsKey key_ = key;
-            return Interop.SystemSettings.system_settings_get_value_bool(key_, out value);
+            return Interop.SystemSettings.system_settings_get_value_bool(key, out value);
         }
 
         /// <summary>
@@ -193,8 +189,7 @@ namespace Tizen.TV.System.Information
                 throw new MethodAccessException(PlatformPrivilege);
             }
 
-            SystemSettingsKey key_ = key;
-            return Interop.SystemSettings.system_settings_set_value_string(key_, value);
+            return Interop.SystemSettings.system_settings_set_value_string(key, value);
         }
 
         /// <summary>
@@ -210,8 +205,7 @@ namespace Tizen.TV.System.Information
                 throw new MethodAccessException(PlatformPrivilege);
             }
 
-            SystemSettingsKey key_ = key;
-            return Interop.SystemSettings.system_settings_get_value_string(key_, out value);
+            return Interop.SystemSettings.system_settings_get_value_string(key, out value);
         }
 
         private static readonly object _locker = new object();
@@ -234,12 +228,10 @@ namespace Tizen.TV.System.Information
             // registrations on the same key cannot interleave.
             lock (_locker)
             {
-                SystemSettingsKey key_ = key;
                 // A null callback is passed to native code as a zero pointer, and a successful
                 // registration still records it.
                 var system_settings_changed_cb_ = (callback == null) ? global::System.IntPtr.Zero : Marshal.GetFunctionPointerForDelegate<system_settings_changed_cb>(callback);
-                global::System.IntPtr userData_ = userData;
-                ret = Interop.SystemSettings.system_settings_set_changed_cb(key_, system_settings_changed_cb_, userData_);
+                ret = Interop.SystemSettings.system_settings_set_changed_cb(key, system_settings_changed_cb_, userData);
                 // The delegate is stored only when registration succeeds; a negative code leaves
                 // the previous entry, if any, in place.
                 if (ret < 0)
@@ -277,8 +269,7 @@ namespace Tizen.TV.System.Information
                     throw new Exception("cannot find registered callback");
                 }
 
-                SystemSettingsKey key_ = key;
-                ret = Interop.SystemSettings.system_settings_unset_changed_cb(key_);
+                ret = Interop.SystemSettings.system_settings_unset_changed_cb(key);
                 // The entry is removed whatever the native unset returned.
                 systemSettingsCallback.Remove(key);
             }
