@@ -125,8 +125,7 @@ namespace Tizen.TV.System.Information
                 throw new MethodAccessException(PlatformPrivilege);
             }
 
-            Tizen.TV.System.Information.RuntimeInfoKeyE key_ = key;
-            return Interop.RuntimeInfo.runtime_info_get_value_int_0(key_, out value);
+            return Interop.RuntimeInfo.runtime_info_get_value_int_0(key, out value);
         }
 
 
@@ -146,8 +145,7 @@ namespace Tizen.TV.System.Information
                 throw new MethodAccessException(PlatformPrivilege);
             }
 
-            Tizen.TV.System.Information.RuntimeInfoKeyE key_ = key;
-            return Interop.RuntimeInfo.runtime_info_get_value_bool_0(key_, out value);
+            return Interop.RuntimeInfo.runtime_info_get_value_bool_0(key, out value);
         }
 
         /// <summary>
@@ -166,8 +164,7 @@ namespace Tizen.TV.System.Information
                 throw new MethodAccessException(PlatformPrivilege);
             }
 
-            Tizen.TV.System.Information.RuntimeInfoKeyE key_ = key;
-            return Interop.RuntimeInfo.runtime_info_get_value_double_0(key_, out value);
+            return Interop.RuntimeInfo.runtime_info_get_value_double_0(key, out value);
         }
 
         /// <summary>
@@ -185,8 +182,7 @@ namespace Tizen.TV.System.Information
                 throw new MethodAccessException(PlatformPrivilege);
             }
 
-            Tizen.TV.System.Information.RuntimeInfoKeyE key_ = key;
-            return Interop.RuntimeInfo.runtime_info_get_value_string_0(key_, out value);
+            return Interop.RuntimeInfo.runtime_info_get_value_string_0(key, out value);
         }
 
         /// <summary>
@@ -225,14 +221,12 @@ namespace Tizen.TV.System.Information
                 }
             }
 
-            Tizen.TV.System.Information.RuntimeInfoKeyE key_ = key;
             // A null callback is stored in the dictionary and passed to native code as a zero
             // pointer.
             var RuntimeInfoChangedCb_ = (callBack == null) ? global::System.IntPtr.Zero : Marshal.GetFunctionPointerForDelegate<RuntimeInfoChangedCb>(callBack);
-            global::System.IntPtr userData_ = userData;
             // The delegate is stored before the native call and is not removed if registration
             // fails, so a later unset still finds the key.
-            return Interop.RuntimeInfo.runtime_info_set_changed_cb_0(key_, RuntimeInfoChangedCb_, userData_) ;
+            return Interop.RuntimeInfo.runtime_info_set_changed_cb_0(key, RuntimeInfoChangedCb_, userData) ;
         }
 
         /// <summary>
@@ -259,8 +253,7 @@ namespace Tizen.TV.System.Information
                         throw new Exception("cannot find registered callback");
                     }
 
-                    Tizen.TV.System.Information.RuntimeInfoKeyE key_ = key;
-                    ret = Interop.RuntimeInfo.runtime_info_unset_changed_cb_0(key_);
+                    ret = Interop.RuntimeInfo.runtime_info_unset_changed_cb_0(key);
                     // The delegate is removed even if the native unset returns an error.
                     runtimeInfoCallback.Remove(key);
                 }
@@ -419,8 +412,7 @@ namespace Tizen.TV.System.Information
                 throw new MethodAccessException(PlatformPrivilege);
             }
 
-            int core_idx_ = core_idx;
-            return Interop.RuntimeInfo.runtime_info_get_processor_current_frequency_0(core_idx_, out cpu_freq);
+            return Interop.RuntimeInfo.runtime_info_get_processor_current_frequency_0(core_idx, out cpu_freq);
         }
 
         /// <summary>
@@ -436,8 +428,7 @@ namespace Tizen.TV.System.Information
                 throw new MethodAccessException(PlatformPrivilege);
             }
 
-            int core_idx_ = core_idx;
-            return Interop.RuntimeInfo.runtime_info_get_processor_max_frequency_0(core_idx_, out max_cpu_freq);
+            return Interop.RuntimeInfo.runtime_info_get_processor_max_frequency_0(core_idx, out max_cpu_freq);
         }
 
     } // Classs
