@@ -98,11 +98,9 @@ namespace Tizen.TV.System.KeyLockControlMan
                 throw new MethodAccessException(PlatformPrivilege);
             }
 
-            Tizen.TV.System.KeyLockControlMan.KeyLockType_k type_ = type;
-
             // Only the first character of onoff is passed on, so "1" and "1abc" mean the same; an
             // empty string throws IndexOutOfRangeException and null throws NullReferenceException.
-            return Interop.KeyLockControl.KeyLock_setControl(type_, onoff[0]);
+            return Interop.KeyLockControl.KeyLock_setControl(type, onoff[0]);
         }
 
         /// <summary>
@@ -120,10 +118,9 @@ namespace Tizen.TV.System.KeyLockControlMan
                 throw new MethodAccessException(PlatformPrivilege);
             }
 
-            Tizen.TV.System.KeyLockControlMan.KeyLockType_k type_ = type;
             // The library marshals the native string into onoff; the return code is passed back
             // unchanged.
-            return Interop.KeyLockControl.KeyLock_getControl(type_, out onoff);
+            return Interop.KeyLockControl.KeyLock_getControl(type, out onoff);
         }
     }
 }
