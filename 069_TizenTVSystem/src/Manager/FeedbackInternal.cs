@@ -29,9 +29,7 @@ namespace Tizen.TV.System.Manager
 
         internal static unsafe int FeedbackPlayTypeByName(sbyte* type, sbyte* pattern)
         {
-            sbyte* type_ = type;
-            sbyte* pattern_ = pattern;
-            return FeedbackInternal.Internal.feedback_play_type_by_name(type_, pattern_);
+            return FeedbackInternal.Internal.feedback_play_type_by_name(type, pattern);
         }
 
         /// <summary>
@@ -40,10 +38,7 @@ namespace Tizen.TV.System.Manager
         /// </summary>
         internal static unsafe int FeedbackGetResourcePath(FeedbackType type, FeedbackPattern pattern, sbyte** path)
         {
-            FeedbackType type_ = type;
-            FeedbackPattern pattern_ = pattern;
-            sbyte** path_ = path;
-            return FeedbackInternal.Internal.feedback_get_resource_path(type_, pattern_, path_);
+            return FeedbackInternal.Internal.feedback_get_resource_path(type, pattern, path);
         }
 
         /// <summary>
@@ -51,10 +46,7 @@ namespace Tizen.TV.System.Manager
         /// </summary>
         internal static unsafe int FeedbackSetResourcePath(FeedbackType type, FeedbackPattern pattern, sbyte* path)
         {
-            FeedbackType type_ = type;
-            FeedbackPattern pattern_ = pattern;
-            sbyte* path_ = path;
-            return FeedbackInternal.Internal.feedback_set_resource_path(type_, pattern_, path_);
+            return FeedbackInternal.Internal.feedback_set_resource_path(type, pattern, path);
         }
 
     }
