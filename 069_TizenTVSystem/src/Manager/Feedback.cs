@@ -144,15 +144,13 @@ namespace Tizen.TV.System.Manager
         public static int FeedbackPlayType(FeedbackType type, FeedbackPattern pattern)
         {
             int ret = 0;
-            // Arguments are passed to the native call unchanged; the copies do not validate or
-            // convert them.
-            FeedbackType type_ = type;
-            FeedbackPattern pattern_ = pattern;
+            // Arguments are passed to the native call unchanged; nothing validates or
+            // converts them.
             if (!PrivilegeUtil.IsAllowedStatic(PlatformPrivilege))
             {
                 throw new global::System.MethodAccessException(PlatformPrivilege);
             }
-            ret = Interop.Feedback.feedback_play_type(type_, pattern_);
+            ret = Interop.Feedback.feedback_play_type(type, pattern);
 
             return ret;
         }
@@ -167,13 +165,12 @@ namespace Tizen.TV.System.Manager
         public static int FeedbackPlay(FeedbackPattern pattern)
         {
             int ret = 0;
-            FeedbackPattern pattern_ = pattern;
 
             if (!PrivilegeUtil.IsAllowedStatic(PlatformPrivilege))
             {
                 throw new global::System.MethodAccessException(PlatformPrivilege);
             }
-            ret = Interop.Feedback.feedback_play(pattern_);
+            ret = Interop.Feedback.feedback_play(pattern);
 
             return ret;
         }
@@ -218,14 +215,11 @@ namespace Tizen.TV.System.Manager
             // The status pointer is handed straight to the native call, which writes the result
             // through it; the caller must pass writable memory that stays valid for the call.
             int ret = 0;
-            FeedbackType type_ = type;
-            FeedbackPattern pattern_ = pattern;
-            nint status_ = status;
             if (!PrivilegeUtil.IsAllowedStatic(PlatformPrivilege))
             {
                 throw new global::System.MethodAccessException(PlatformPrivilege);
             }
-            ret = Interop.Feedback.feedback_is_supported_pattern(type_, pattern_, status_);
+            ret = Interop.Feedback.feedback_is_supported_pattern(type, pattern, status);
 
             return ret;
         }
