@@ -600,9 +600,7 @@ namespace Tizen.TV.Service.CoBA.Common.HttpRequest
 
         private void GetRequestDomain(string api, out string domain)
         {
-            string uriTemp = api;
-
-            string[] words = uriTemp.Split('/');
+            string[] words = api.Split('/');
 
             foreach (string split in words)
             {
@@ -612,7 +610,7 @@ namespace Tizen.TV.Service.CoBA.Common.HttpRequest
             string keyValue = "";
             // The first path segment selects the domain config key. For "/abc/x" and "abc/x"
             // alike, the key is "abc".
-            if (uriTemp.StartsWith("/")) keyValue = words[1];
+            if (api.StartsWith("/")) keyValue = words[1];
             else keyValue = words[0];
 
             FSLogger.InfoC("keyValue: %s1", s1: keyValue);
@@ -626,9 +624,7 @@ namespace Tizen.TV.Service.CoBA.Common.HttpRequest
             tag = "";
             try
             {
-                string uriTemp = api;
-
-                string[] words = uriTemp.Split('/');
+                string[] words = api.Split('/');
 
                 foreach (string split in words)
                 {
@@ -636,7 +632,7 @@ namespace Tizen.TV.Service.CoBA.Common.HttpRequest
                 }
 
                 string service = "";
-                if (uriTemp.StartsWith("/")) service = words[1];
+                if (api.StartsWith("/")) service = words[1];
                 else service = words[0];
 
                 using (CheckTime checktimer = new CheckTime("GetTargetGroupTagbyService [" + service + "]"))
