@@ -188,20 +188,20 @@ namespace Tizen.TV.Service.CoBA.Common.HttpRequest
                     {
                         cancellation.ThrowIfCancellationRequested();
 
-                        string print_temp = String.Format("Try[{0}/{1}] {2}", i, RETRY_COUNT, uri);
+                        string logText = String.Format("Try[{0}/{1}] {2}", i, RETRY_COUNT, uri);
 
                         // Long uris are logged in pieces of LOG_URI_SPLIT characters, at most two
                         // pieces; anything past 270 characters is dropped from the log.
                         for (int j = 1; j <= 2; j++)
                         {
-                            if (print_temp.Length <= LOG_URI_SPLIT)
+                            if (logText.Length <= LOG_URI_SPLIT)
                             {
-                                FSLogger.ErrorC("%s1", s1: print_temp);
+                                FSLogger.ErrorC("%s1", s1: logText);
                                 break;
                             }
 
-                            FSLogger.ErrorC("%s1", s1: print_temp.Substring(0, LOG_URI_SPLIT));
-                            print_temp = print_temp.Substring(LOG_URI_SPLIT);
+                            FSLogger.ErrorC("%s1", s1: logText.Substring(0, LOG_URI_SPLIT));
+                            logText = logText.Substring(LOG_URI_SPLIT);
                         }
 
                         HttpWebRequest httpRequest = (HttpWebRequest)WebRequest.Create(uri);
@@ -303,18 +303,18 @@ namespace Tizen.TV.Service.CoBA.Common.HttpRequest
         {
             try
             {
-                string print_temp = "SendRequest: [" + request.RequestUri.ToString() + "]";
+                string logText = "SendRequest: [" + request.RequestUri.ToString() + "]";
 
                 for (int i = 1; i <= 2; i++)
                 {
-                    if (print_temp.Length <= LOG_URI_SPLIT)
+                    if (logText.Length <= LOG_URI_SPLIT)
                     {
-                        FSLogger.InfoC("%s1", s1: print_temp);
+                        FSLogger.InfoC("%s1", s1: logText);
                         break;
                     }
 
-                    FSLogger.InfoC("%s1", s1: print_temp.Substring(0, LOG_URI_SPLIT));
-                    print_temp = print_temp.Substring(LOG_URI_SPLIT);
+                    FSLogger.InfoC("%s1", s1: logText.Substring(0, LOG_URI_SPLIT));
+                    logText = logText.Substring(LOG_URI_SPLIT);
                 }
 
                 using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
