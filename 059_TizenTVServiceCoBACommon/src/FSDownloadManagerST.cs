@@ -1008,27 +1008,27 @@ namespace Tizen.TV.Service.CoBA.Common
 
             try
             {
-                bool tmpCheck = false;
-                string tmpUri = "";
+                bool validCheck = false;
+                string fileUri = "";
                 lock (tsLock)
                 {
                     // A url that GetCategory found but that was removed since then throws here,
                     // and the catch block, which indexes it again, throws too.
-                    tmpCheck = hashImageObject[category][url].validCheck;
-                    tmpUri = hashImageObject[category][url].uri;
+                    validCheck = hashImageObject[category][url].validCheck;
+                    fileUri = hashImageObject[category][url].uri;
                 }
-                if (!tmpCheck) // 한 번도 확인을 안 했으니까 파일을 체크한다.
+                if (!validCheck) // 한 번도 확인을 안 했으니까 파일을 체크한다.
                 {
                     FSLogger.DebugC("GetFileInfo:: %s1", url);
-                    FileInfo file = new FileInfo(tmpUri);
+                    FileInfo file = new FileInfo(fileUri);
                     lock (tsLock)
                     {
                         // Each entry is checked against the disk once; after that validCheck
                         // trusts the index until the entry is removed.
-                        tmpCheck = hashImageObject[category][url].validCheck = (file.Exists && file.Length == hashImageObject[category][url].size);
+                        validCheck = hashImageObject[category][url].validCheck = (file.Exists && file.Length == hashImageObject[category][url].size);
                     }
                 }
-                if (tmpCheck) // file 이 존재한다
+                if (validCheck) // file 이 존재한다
                 {
                     lock (tsLock)
                     {
