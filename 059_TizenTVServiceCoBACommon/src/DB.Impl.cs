@@ -22,19 +22,19 @@ namespace Tizen.TV.Service.CoBA.Common
         private static string _PATH_SHARED_TRUSTED = null;
         public static string PATH_SHARED_TRUSTED { get { if (_PATH_SHARED_TRUSTED == null) { throw new Exception("Please call DB.Initialize  function"); } return _PATH_SHARED_TRUSTED; } }
 
-        private static bool flag = false;
+        private static bool initialized = false;
         public static void Initialize(string packageName, Tizen.Applications.DirectoryInfo info)
         {
             FSPrivilegeUtil.PrivilegeChecker();
             // Only the first call has any effect; later calls return at once even with a different
             // package name or directory info.
-            if (true == flag)
+            if (true == initialized)
             {
                 return;
             }
             // The flag is set before the try, so a failure partway through is not retried and
             // later reads may still throw.
-            flag = true;
+            initialized = true;
             PACKAGE_NAME = packageName;
 
             FSLogger.DebugC("!!"); //CallerMethodName("Initialize")]
