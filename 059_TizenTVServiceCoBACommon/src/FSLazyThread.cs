@@ -27,7 +27,7 @@ namespace Tizen.TV.Service.CoBA.Common
 			}
 		}
 
-		private static bool flag = false;
+		private static bool started = false;
 		private static bool escape = false;
 		private static List<JobObject> listJob = new List<JobObject>();
 		/// <summary>
@@ -47,12 +47,12 @@ namespace Tizen.TV.Service.CoBA.Common
 			FSPrivilegeUtil.PrivilegeChecker();
 			// Guards against starting a second worker; once set, the flag is never cleared, so the
 			// thread cannot be started again after Finish.
-			if (flag)
+			if (started)
 			{
 				return false;
 			}
 
-			flag = true;
+			started = true;
 			Thread thread = new Thread(sm_Main);
 			thread.Start();
 
