@@ -29,8 +29,7 @@ namespace VirtualRemoteControl.TizenTV.Infrastructures
 
 		public string GetTvViewerNumberLayout()
 		{
-			var name = "NUM_DEFAULT";
-			return name;
+			return "NUM_DEFAULT";
 		}
 
 		/// <summary>
@@ -127,8 +126,7 @@ namespace VirtualRemoteControl.TizenTV.Infrastructures
 			_logger.Info($"Tv Mode: {sourceKind}!");
 			if (SourceKind.TVPlus == sourceKind)
 			{
-				var name = "TV_Plus_Watching";
-				return name;
+				return "TV_Plus_Watching";
 			}
 			else if (SourceKind.NoSignal == sourceKind)
 			{
@@ -139,24 +137,20 @@ namespace VirtualRemoteControl.TizenTV.Infrastructures
 					// A failed PVR query gives false/false and lands on the Watching layout.
 					if (isTimeshifting == true && isRecording == false)
 					{
-						var name = "TV_PVR_Timeshifting";
-						return name;
+						return "TV_PVR_Timeshifting";
 					}
 					else if (isTimeshifting == false && isRecording == true)
 					{
-						var name = "TV_PVR_Recording";
-						return name;
+						return "TV_PVR_Recording";
 					}
 					else
 					{
-						var name = "TV_PVR_Watching";
-						return name;
+						return "TV_PVR_Watching";
 					}
 				}
 				else
 				{
-					var name = "TV_NO_PVR_Watching";
-					return name;
+					return "TV_NO_PVR_Watching";
 				}
 			}
 			else if (SourceKind.External == sourceKind)
@@ -168,38 +162,32 @@ namespace VirtualRemoteControl.TizenTV.Infrastructures
 
 					if (isTimeshifting == true && isRecording == false)
 					{
-						var name = "TV_TVKey_PVR_Timeshifting";
-						return name;
+						return "TV_TVKey_PVR_Timeshifting";
 					}
 					else if (isTimeshifting == false && isRecording == true)
 					{
-						var name = "TV_TVKey_PVR_Recording";
-						return name;
+						return "TV_TVKey_PVR_Recording";
 					}
 					else
 					{
-						var name = "TV_TVKey_PVR_Watching";
-						return name;
+						return "TV_TVKey_PVR_Watching";
 					}
 				}
 				else
 				{
-					var name = "TV_TVKey_NO_PVR_Watching";
-					return name;
+					return "TV_TVKey_NO_PVR_Watching";
 				}
 			}
 			else
 			{
 				_logger.Error($"unknown {sourceKind}");
-				var name = "TV_Plus_Watching";
-				return name;
+				return "TV_Plus_Watching";
 			}
 		}
 
 		public string GetEpgNumberLayout()
 		{
-			var name = "CTX_EPG_NUM";
-			return name;
+			return "CTX_EPG_NUM";
 		}
 
 		public string GetEpgOptionLayout()
@@ -212,20 +200,17 @@ namespace VirtualRemoteControl.TizenTV.Infrastructures
 			{
 				var layoutKind = JsonSerializer.Deserialize<MainLayoutTypeString>(option_menu_info);
 				_logger.Info($"layout type {option_menu_info}, {layoutKind?.option}, {layoutKind?.number}!");
-				var name = layoutKind?.option;
-				return name;
+				return layoutKind?.option;
 			}
 			else
 			{
-				var name = "EPG_OPT_DEFAULT";
-				return name;
+				return "EPG_OPT_DEFAULT";
 			}
 		}
 
 		public string GetCecNumberLayout()
 		{
-			var name = "MBR_NUM_DEFAULT";
-			return name;
+			return "MBR_NUM_DEFAULT";
 		}
 
 		public string GetCecOptionLayout()
@@ -234,8 +219,7 @@ namespace VirtualRemoteControl.TizenTV.Infrastructures
 			// set. Otherwise a blank key set also falls back to HDMI_CEC.
 			if (_mbrMgr.GetMbrActivityIndex() < 0)
 			{
-				var name = "HDMI_CEC";
-				return name;
+				return "HDMI_CEC";
 			}
 			else
 			{
@@ -246,15 +230,13 @@ namespace VirtualRemoteControl.TizenTV.Infrastructures
 					_logger.Error("Get Layout from MbrDownload failed!");
 					layout = "HDMI_CEC";
 				}
-				var name = layout;
-				return name;
+				return layout;
 			}
 		}
 
 		public string GetMbrNumberLayout()
 		{
-			var name = "MBR_NUM_DEFAULT";
-			return name;
+			return "MBR_NUM_DEFAULT";
 		}
 
 		public string GetMbrOptionLayout()
@@ -268,56 +250,47 @@ namespace VirtualRemoteControl.TizenTV.Infrastructures
 				_logger.Error(layout ?? "");
 				layout = "MBR_OPT_DEFAULT";
 			}
-			var name = layout;
-			return name;
+			return layout;
 		}
 
 		public string GetChannelMgrNumberLayout()
 		{
-			var name = "CTX_CH_NUM";
-			return name;
+			return "CTX_CH_NUM";
 		}
 
 		public string GetChannelMgrOptionLayout()
 		{
-			var name = "CTX_FULL_OPT";
-			return name;
+			return "CTX_FULL_OPT";
 		}
 
 		public string GetInstalledAppNumberLayout(bool isWebApp)
 		{
-			var name = "CTX_FULL_NUM";
-			return name;
+			return "CTX_FULL_NUM";
 		}
 
 		public string GetInstalledAppOptionLayout()
 		{
-			var name = "CTX_FULL_OPT";
-			return name;
+			return "CTX_FULL_OPT";
 		}
 
 		public string GetPVRPlayerNumberLayout()
 		{
-			var name = "CTX_PVR_NUM";
-			return name;
+			return "CTX_PVR_NUM";
 		}
 
 		public string GetPVRPlayerOptionLayout()
 		{
-			var name = "CTX_FULL_OPT";
-			return name;
+			return "CTX_FULL_OPT";
 		}
 
 		public string GetDefaultNumberLayout()
 		{
-			var name = "CTX_FULL_NUM";
-			return name;
+			return "CTX_FULL_NUM";
 		}
 
 		public string GetDefaultOptionLayout()
 		{
-			var name = "CTX_FULL_OPT";
-			return name;
+			return "CTX_FULL_OPT";
 		}
 
 		public string GetMultiViewNumberLayout(string app)
@@ -325,8 +298,7 @@ namespace VirtualRemoteControl.TizenTV.Infrastructures
 			if (string.IsNullOrWhiteSpace(app))
 			{
 				_logger.Error("Under multiview mode, app is null!");
-				var name = "CTX_FULL_NUM";
-				return name;
+				return "CTX_FULL_NUM";
 			}
 			else
 			{
@@ -334,20 +306,17 @@ namespace VirtualRemoteControl.TizenTV.Infrastructures
 				// main viewer needs an exact match, and the sub check runs first.
 				if (app.Contains(TvViewerSubAppId))
 				{
-					var name = GetMbrNumberLayout();
-					return name;
+					return GetMbrNumberLayout();
 				}
 				else if (app == TvViewerAppId)
 				{
-					var name = GetTvViewerNumberLayout();
-					return name;
+					return GetTvViewerNumberLayout();
 				}
 				else
 				{
 					// The web-app result is discarded here, and every other app gets CTX_FULL_NUM.
 					FullScreenAppIsWeb(app);
-					var name = "CTX_FULL_NUM";
-					return name;
+					return "CTX_FULL_NUM";
 				}
 			}
 		}
@@ -357,27 +326,23 @@ namespace VirtualRemoteControl.TizenTV.Infrastructures
 			if (string.IsNullOrWhiteSpace(app))
 			{
 				_logger.Error("Under multiview mode, app is null!");
-				var name = "CTX_FULL_OPT";
-				return name;
+				return "CTX_FULL_OPT";
 			}
 			else
 			{
 				if (app.Contains(TvViewerSubAppId))
 				{
-					var name = GetMbrOptionLayout();
-					return name;
+					return GetMbrOptionLayout();
 				}
 				else if (app == TvViewerAppId)
 				{
 					// The option layout for the main viewer follows the source recorded by the KPI
 					// logger.
-					var name = GetTvViewerOptionLayout(_kpi.Source);
-					return name;
+					return GetTvViewerOptionLayout(_kpi.Source);
 				}
 				else
 				{
-					var name = "CTX_FULL_OPT";
-					return name;
+					return "CTX_FULL_OPT";
 				}
 			}
 		}
