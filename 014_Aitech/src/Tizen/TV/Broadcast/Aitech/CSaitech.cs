@@ -34,8 +34,7 @@ namespace Tizen.TV.Broadcast.Aitech
             // "…!False".
             Log.Info(LogTag, "Running EnableIntelligentMode!" + Enable);
             // The native status code is returned as is. This method does not interpret it.
-            int result = Interop_LIB.Aitech.EnableIntelligentMode(Enable);
-            return result;
+            return Interop_LIB.Aitech.EnableIntelligentMode(Enable);
         }
         /// <summary>
         /// Turn On All Function (AI Power, AI Brightness Adaptation, AI Sound)
@@ -272,8 +271,7 @@ namespace Tizen.TV.Broadcast.Aitech
             Log.Info(LogTag, "Running AvocGetAiIllumination!");
             // The ref string is marshalled in both directions by the interop layer. The native
             // return code is passed back unchanged.
-            int result = Interop_LIB.Aitech.AvocGetAiIllumination(ref val_ret);
-            return result;
+            return Interop_LIB.Aitech.AvocGetAiIllumination(ref val_ret);
         }
 
         /// <summary>
@@ -285,8 +283,7 @@ namespace Tizen.TV.Broadcast.Aitech
             Log.Info(LogTag, "Running IsAdaptiveSoundOn!");
             // The native bool return uses the default 4-byte marshalling, so any nonzero native
             // value reads as true.
-            bool result = Interop_LIB.Aitech.IsAdaptiveSoundOn();
-            return result;
+            return Interop_LIB.Aitech.IsAdaptiveSoundOn();
         }
         public static void GetUserSettingAiSound(ref string val_ret)
         {
@@ -309,29 +306,25 @@ namespace Tizen.TV.Broadcast.Aitech
         public static int AvocGetComfortModePictureLevel(ref string comfortLevel)
         {
             Log.Info(LogTag, "Running AvocGetComfortModePictureLevel!");
-            int result = Interop_LIB.Aitech.AvocGetComfortModePictureLevel(ref comfortLevel);
-            return result;
+            return Interop_LIB.Aitech.AvocGetComfortModePictureLevel(ref comfortLevel);
         }
 
         public static int AvocGetComfortModeSetting(ref string isCustomOn)
         {
             Log.Info(LogTag, "Running AvocGetComfortModeSetting!");
-            int result = Interop_LIB.Aitech.AvocGetComfortModeSetting(ref isCustomOn);
-            return result;
+            return Interop_LIB.Aitech.AvocGetComfortModeSetting(ref isCustomOn);
         }
 
         public static int AvocGetComfortModeSunriseCustom(ref string curSunrise)
         {
             Log.Info(LogTag, "Running AvocGetComfortModeSunriseCustom!");
-            int result = Interop_LIB.Aitech.AvocGetComfortModeSunriseCustom(ref curSunrise);
-            return result;
+            return Interop_LIB.Aitech.AvocGetComfortModeSunriseCustom(ref curSunrise);
         }
 
         public static int AvocGetComfortModeSunsetCustom(ref string curSunset)
         {
             Log.Info(LogTag, "Running AvocGetComfortModeSunsetCustom!");
-            int result = Interop_LIB.Aitech.AvocGetComfortModeSunsetCustom(ref curSunset);
-            return result;
+            return Interop_LIB.Aitech.AvocGetComfortModeSunsetCustom(ref curSunset);
         }
 
         /// <summary>
@@ -341,29 +334,25 @@ namespace Tizen.TV.Broadcast.Aitech
         public static int AvocCheckComfortModeSunriseSunsetCustom()
         {
             Log.Info(LogTag, "Running AvocCheckComfortModeSunriseSunsetCustom!");
-            int result = Interop_LIB.Aitech.AvocCheckComfortModeSunriseSunsetCustom();
-            return result;
+            return Interop_LIB.Aitech.AvocCheckComfortModeSunriseSunsetCustom();
         }
 
         public static int AvocCheckAiIllumination()
         {
             Log.Info(LogTag, "Running AvocCheckAiIllumination!");
-            int result = Interop_LIB.Aitech.AvocCheckAiIllumination();
-            return result;
+            return Interop_LIB.Aitech.AvocCheckAiIllumination();
         }
 
         public static int AvocCheckAiAudioSceneBased()
         {
             Log.Info(LogTag, "Running AvocCheckAiAudioSceneBased!");
-            int result = Interop_LIB.Aitech.AvocCheckAiAudioSceneBased();
-            return result;
+            return Interop_LIB.Aitech.AvocCheckAiAudioSceneBased();
         }
 
         public static int AvocGetAiAudioSceneBased(ref string onoff)
         {
             Log.Info(LogTag, "Running AvocGetAiAudioSceneBased!");
-            int result = Interop_LIB.Aitech.AvocGetAiAudioSceneBased(ref onoff);
-            return result;
+            return Interop_LIB.Aitech.AvocGetAiAudioSceneBased(ref onoff);
         }
         /// <summary>
         /// Converts a NUL-terminated UTF-8 native string to a managed string and takes ownership of
