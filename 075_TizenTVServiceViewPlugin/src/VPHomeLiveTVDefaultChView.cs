@@ -63,8 +63,7 @@ namespace Tizen.TV.Service.ViewPlugin
         public static ViewPluginBase Alloc(ViewPluginBase parent, string instanceId)
         {
             FSLogger.DebugC("Alloc : {0} {1}", instanceId, CLASS_ID);
-            VPHomeLiveTVDefaultChView vp = new VPHomeLiveTVDefaultChView(parent, CLASS_ID, instanceId);
-            return vp;
+            return new VPHomeLiveTVDefaultChView(parent, CLASS_ID, instanceId);
         }
 
         public override void Create(FluxView myView, Entity entity)

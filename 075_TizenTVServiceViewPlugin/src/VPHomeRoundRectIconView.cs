@@ -46,8 +46,7 @@ namespace Tizen.TV.Service.ViewPlugin
         public static ViewPluginBase Alloc(ViewPluginBase parent, string instanceId)
         {
             FSLogger.DebugC("Alloc : {0} {1}", instanceId, CLASS_ID);
-            VPHomeRoundRectIconView vp = new VPHomeRoundRectIconView(parent, CLASS_ID, instanceId);
-            return vp;
+            return new VPHomeRoundRectIconView(parent, CLASS_ID, instanceId);
         }
 
         public override string Doxygen()

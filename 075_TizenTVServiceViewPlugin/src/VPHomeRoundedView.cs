@@ -68,8 +68,7 @@ namespace Tizen.TV.Service.ViewPlugin
         public static ViewPluginBase Alloc(ViewPluginBase parent, string instanceId)
         {
             FSLogger.DebugC("Alloc : {0} {1}", instanceId, CLASS_ID);
-            VPHomeRoundedView vp = new VPHomeRoundedView(parent, CLASS_ID, instanceId);
-            return vp;
+            return new VPHomeRoundedView(parent, CLASS_ID, instanceId);
         }
 
         public override void OnFocused(bool notifyEvent = true)

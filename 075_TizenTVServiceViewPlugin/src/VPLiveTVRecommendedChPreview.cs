@@ -54,8 +54,7 @@ namespace Tizen.TV.Service.ViewPlugin
         public static ViewPluginBase Alloc(ViewPluginBase parent, string instanceId)
         {
             FSLogger.DebugC("Alloc : {0} {1}", instanceId, CLASS_ID);
-            VPLiveTVRecommendedChPreview vp = new VPLiveTVRecommendedChPreview(parent, CLASS_ID, instanceId);
-            return vp;
+            return new VPLiveTVRecommendedChPreview(parent, CLASS_ID, instanceId);
         }
         public override void Create(FluxView myView, Entity entity)
         {
