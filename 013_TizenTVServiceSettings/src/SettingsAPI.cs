@@ -314,8 +314,7 @@ namespace Tizen.TV.Service.Settings
             {
                 throw new UnauthorizedAccessException("Required permission was not declared");
             }
-            bool res = Interop.SettingsAPI.CSharpFlagServiceReady();
-            return res;
+            return Interop.SettingsAPI.CSharpFlagServiceReady();
         }
 
         /// <summary>
