@@ -226,15 +226,15 @@ namespace Tizen.TV.Service.Settings
             StringBuilder ret = new StringBuilder(512);
             Interop.SettingsAPI.CSharpGetDisabledItemsList(ret);
 
-            string strArray1 = ret.ToString();
-            string[] strArray2 = strArray1.Split(';');
-            int iDisableItemCount = strArray2.Length;
+            string itemsText = ret.ToString();
+            string[] items = itemsText.Split(';');
+            int iDisableItemCount = items.Length;
             Console.WriteLine(iDisableItemCount);
             List<string> disableItemsList = new List<string>();
             // Exclude last value from the list
             for (int iDisableItemCounter = 0; iDisableItemCounter < (iDisableItemCount - 1); iDisableItemCounter++)
             {
-                disableItemsList.Add(strArray2[iDisableItemCounter]);
+                disableItemsList.Add(items[iDisableItemCounter]);
             }
             itemsList = disableItemsList;
         }
@@ -369,16 +369,16 @@ namespace Tizen.TV.Service.Settings
             StringBuilder ret = new StringBuilder(512);
             Interop.SettingsAPI.CSharpGetItemDataList(menuID, ret);
 
-            string strArray1 = ret.ToString();
-            string[] strArray2 = strArray1.Split(';');
-            int iListItemCount = strArray2.Length;
+            string itemsText = ret.ToString();
+            string[] items = itemsText.Split(';');
+            int iListItemCount = items.Length;
             Console.WriteLine(iListItemCount);
             List<string> listItemsList = new List<string>();
             // Exclude last value from the list
             for (int iListItemCounter = 0; iListItemCounter < (iListItemCount - 1); iListItemCounter++)
             {
-                Log.Info(logTag, "GetItemDataList,item : " + strArray2[iListItemCounter]);
-                listItemsList.Add(strArray2[iListItemCounter]);
+                Log.Info(logTag, "GetItemDataList,item : " + items[iListItemCounter]);
+                listItemsList.Add(items[iListItemCounter]);
             }
             vDataList = listItemsList;
             return true;
@@ -452,16 +452,16 @@ namespace Tizen.TV.Service.Settings
             StringBuilder ret = new StringBuilder(512);
             Interop.SettingsAPI.CSharpGetItemPath(menuID, ret);
 
-            string strArray1 = ret.ToString();
-            string[] strArray2 = strArray1.Split(';');
-            int iItemCount = strArray2.Length;
+            string itemsText = ret.ToString();
+            string[] items = itemsText.Split(';');
+            int iItemCount = items.Length;
             Console.WriteLine(iItemCount);
             Dictionary<string, string> itemPathList = new Dictionary<string, string>();
             // Exclude last value from the list
             for (int iItemCounter = 0; iItemCounter < (iItemCount - 1); iItemCounter++)
             {
-                Log.Info(logTag, "GetItemPath,item : " + strArray2[iItemCounter]);
-                string[] kvp = strArray2[iItemCounter].Split(':');
+                Log.Info(logTag, "GetItemPath,item : " + items[iItemCounter]);
+                string[] kvp = items[iItemCounter].Split(':');
                 itemPathList.Add(kvp[0], kvp[1]);
             }
             pathDictionary = itemPathList;
