@@ -136,11 +136,11 @@ namespace Tizen.TV.Service.Settings
             // Cuts the array text apart by removing the last '[' and ']' and splitting on ',', so
             // ["a","b"] gives "\"a\"" and "\"b\"" with the quotes kept, an empty array gives one
             // empty string, and IDs that contain commas or brackets split wrongly.
-            string strmenuID11 = strmenuID.Remove(strmenuID.LastIndexOf('['), 1);
-            Log.Info(logTag, "strmenuID11 : " + strmenuID11);
-            string strmenuID22 = strmenuID11.Remove(strmenuID11.LastIndexOf(']'), 1);
-            Log.Info(logTag, "strmenuID22 : " + strmenuID22);
-            string[] menuIDList = strmenuID22.Split(',');
+            string menuIDsWithoutOpenBracket = strmenuID.Remove(strmenuID.LastIndexOf('['), 1);
+            Log.Info(logTag, "strmenuID11 : " + menuIDsWithoutOpenBracket);
+            string menuIDsWithoutBrackets = menuIDsWithoutOpenBracket.Remove(menuIDsWithoutOpenBracket.LastIndexOf(']'), 1);
+            Log.Info(logTag, "strmenuID22 : " + menuIDsWithoutBrackets);
+            string[] menuIDList = menuIDsWithoutBrackets.Split(',');
             Log.Info(logTag, "Length : " + menuIDList.Length);
             for (int i = 0; i < menuIDList.Length; i++)
             {
