@@ -162,7 +162,7 @@ namespace VirtualRemoteControl.TizenTV.Commons.Infrastructures
             
                 if(!_menuItemIdToMbrKeyInfoIndexMap.ContainsKey(menuItemId))
                 {
-                    MBRKeyInfo info2 = new MBRKeyInfo
+                    MBRKeyInfo keyInfo = new MBRKeyInfo
                     {
                         keyname = unit.name,
                         keyIndex = (MbrKeyIndex)unit.keyCode,
@@ -170,7 +170,7 @@ namespace VirtualRemoteControl.TizenTV.Commons.Infrastructures
 
                     // The key is recorded even when the device does not support it, so
                     // SendMbrKeyCode can still send it although it is not shown in any group.
-                    _menuItemIdToMbrKeyInfoIndexMap.Add(menuItemId, info2);
+                    _menuItemIdToMbrKeyInfoIndexMap.Add(menuItemId, keyInfo);
 
                     if(TryGetValidKey(menuItemId))
                     {
