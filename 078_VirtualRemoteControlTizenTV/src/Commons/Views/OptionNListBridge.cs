@@ -471,13 +471,13 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
                 for (int gIndex = 0; gIndex < _groups.Count; gIndex++)
                 {
                     var nlistGroup = _groups[gIndex];
-                    for (int iIndex2 = 0; iIndex2 < nlistGroup.Count; iIndex2++)
+                    for (int iIndex = 0; iIndex < nlistGroup.Count; iIndex++)
                     {
-                        MenuItemId item = nlistGroup[iIndex2];
+                        MenuItemId item = nlistGroup[iIndex];
                         if (menuItemId == item)
                         {
                             groupIndex = gIndex;
-                            itemIndex = iIndex2;
+                            itemIndex = iIndex;
                             find = true;
                             break;
                         }
