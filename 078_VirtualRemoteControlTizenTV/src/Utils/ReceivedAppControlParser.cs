@@ -1710,8 +1710,7 @@ namespace VirtualRemoteControl.TizenTV.Utils
 
         private bool IsCecSource(SourceKind source)
         {
-            bool result = (source == SourceKind.HDMI_CEC);
-            return result; 
+            return (source == SourceKind.HDMI_CEC);
         }
 
         /// <summary>
