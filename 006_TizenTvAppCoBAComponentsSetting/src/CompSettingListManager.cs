@@ -193,8 +193,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
 
         private List<string> GetNewList()
         {
-            List<string> list = new List<string>();
-            return list;
+            return new List<string>();
         }
 
         private void LayerChangeNotify()
