@@ -438,8 +438,7 @@ namespace Tizen.TV.DownloadableApplications
                 Log.Info(Tag, string.Format("{0} dose not exist in WASDB, res {1}", id, ret));
                 throw new DownLoadableAppException(id + " this app dose not exist in WASDB, ret is " + ret.ToString());
             }
-            var app = new DownloadableApp(data);
-            return app;
+            return new DownloadableApp(data);
         }
 
         /// <summary>
