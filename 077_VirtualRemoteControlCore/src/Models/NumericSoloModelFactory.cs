@@ -107,8 +107,7 @@ namespace VirtualRemoteControl.Core.Models
                     break;
             }
 
-            var model = new NumericModel(defaultFocusedItem, menuItemGroups);
-            return model;
+            return new NumericModel(defaultFocusedItem, menuItemGroups);
         }
     }
 }
