@@ -130,7 +130,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                         LibavocEnum.AvocPictureModee avocPictureMode;
                         Picture.GetCurrentPictureMode(out avocPictureMode);
                         FSLogger.DebugC("avocPictureMode: " + FSLogger.GetEnumName(avocPictureMode));
-                        if ((int)avocPictureMode == 0x00050007)
+                        if ((int)avocPictureMode == (int)PictureModeCommon.PictureMode.SeeColors)
                         {
                             //AVOC_PICTURE_MODE_SEECOLOR
                             CompSettingCommon.ShowDisableMessage();
