@@ -23,7 +23,7 @@ namespace VirtualRemoteControl.Core.ViewModels
         /// The value is passed straight to ReStart on every key press, so each press restarts the
         /// input timeout with this same duration.
         /// </summary>
-        private const int DurationInSeconds = 60000;
+        private const int DurationInMS = 60000;
         private NumericSoloModelFactory _factory;
         private NumericModel _model;
 
@@ -113,12 +113,12 @@ namespace VirtualRemoteControl.Core.ViewModels
                 case MenuItemId.Numeric_8:
                 case MenuItemId.Numeric_9:
                     _vkMgr.SendVKForMenuItemId(item);
-                    _inputTimer?.ReStart(DurationInSeconds);
+                    _inputTimer?.ReStart(DurationInMS);
                     break;
 
                 case MenuItemId.Numeric_Delete:
                     _vkMgr.SendVKForMenuItemId(item);
-                    _inputTimer?.ReStart(DurationInSeconds);
+                    _inputTimer?.ReStart(DurationInMS);
                     break;
 
                 case MenuItemId.Numeric_Done:
@@ -137,7 +137,7 @@ namespace VirtualRemoteControl.Core.ViewModels
                 case MenuItemId.Numeric_Left:
                 case MenuItemId.Numeric_Right:
                     _vkMgr.SendVKForMenuItemId(item, true);
-                    _inputTimer?.ReStart(DurationInSeconds);
+                    _inputTimer?.ReStart(DurationInMS);
                     break;
 
                 default:
