@@ -37,7 +37,7 @@ namespace VirtualRemoteControl.TizenTV.ContentPages
         /// The timer takes milliseconds, so 60000 is one minute without input before OnRequestHide
         /// runs.
         /// </summary>
-        private const int DurationInSeconds = 60000; //60 seconds
+        private const int DurationInMS = 60000; //60 seconds
         private TizenTVTimer _inputTimer;
         private BlurViewWrapper _blurViewWrapper;
 
@@ -51,7 +51,7 @@ namespace VirtualRemoteControl.TizenTV.ContentPages
             _inputTimer = new TizenTVTimer(_logger);
             // The hide callback goes to the system manager rather than hiding the page directly,
             // so the page's Hide is expected to run through the normal page lifecycle.
-            _inputTimer?.Create(DurationInSeconds, OnRequestHide);
+            _inputTimer?.Create(DurationInMS, OnRequestHide);
 
             // The view model shares this timer so its input handling can restart the idle
             // countdown.
@@ -111,7 +111,7 @@ namespace VirtualRemoteControl.TizenTV.ContentPages
             if (!_sysMgr.IsFirstLaunch())
             {
                 _logger.Error($"[SDH_TEST]: ActiveBlurView");
-                _inputTimer?.ReStart(DurationInSeconds);
+                _inputTimer?.ReStart(DurationInMS);
                 _blurViewWrapper.ActiveBlurView();
                 _blurViewWrapper.Show();
                 _view.NumericView.Show();
@@ -213,7 +213,7 @@ namespace VirtualRemoteControl.TizenTV.ContentPages
         {
             _logger.Error($"[SDH_TEST]: OnBlurviewShowHandler  ActiveBlurView");
             _blurViewWrapper.ActiveBlurView();
-            _inputTimer?.ReStart(DurationInSeconds);
+            _inputTimer?.ReStart(DurationInMS);
             _blurViewWrapper.Show();
             _view.NumericView.Show();
 
@@ -240,7 +240,7 @@ namespace VirtualRemoteControl.TizenTV.ContentPages
             _svcMgr.TtsService.Read(_viewModel.SecureToMainTTSText);
 
             _sysMgr.NotifyControlUIVisiableStatus(ControlUIVisibleStatus.BottomUIShow);
-            _inputTimer?.ReStart(DurationInSeconds);
+            _inputTimer?.ReStart(DurationInMS);
             _blurViewWrapper.Show();
         }
 
@@ -257,7 +257,7 @@ namespace VirtualRemoteControl.TizenTV.ContentPages
             // Other control UI is hidden while the secure pad is in use and is shown again by
             // ShowAll when switching back.
             _sysMgr.NotifyControlUIVisiableStatus(ControlUIVisibleStatus.BottomUIHide);
-            _inputTimer?.ReStart(DurationInSeconds);
+            _inputTimer?.ReStart(DurationInMS);
             _blurViewWrapper.Hide();
         }
 
