@@ -105,8 +105,7 @@ namespace Tizen.TV.DownloadableApplications
         /// </summary>
         private static void LaunchEventNotify(LaunchStatusChangedEventArgs eventArgs)
         {
-            var e=eventArgs;
-            Log.Info(Tag, $"StoreId = {e.StoreId} Result = {e.State}");
+            Log.Info(Tag, $"StoreId = {eventArgs.StoreId} Result = {eventArgs.State}");
             // Raised on whichever thread Bridge reports on; the null check means a status change
             // with no subscriber is only logged.
             LaunchStatusChanged?.Invoke(eventArgs);
