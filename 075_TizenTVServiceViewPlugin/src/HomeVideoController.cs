@@ -150,8 +150,8 @@ namespace Tizen.TV.Service.ViewPlugin
 
             // NotUpdated leaves everything alone, including the activate-status registration. The
             // data is copied so the caller cannot change it afterwards.
-            var c = this.homeVideoData.Compare(data);
-            if (c == HomeVideoSourceData.HomeVideoDataUpdateType.NotUpdated)
+            var updateType = this.homeVideoData.Compare(data);
+            if (updateType == HomeVideoSourceData.HomeVideoDataUpdateType.NotUpdated)
             {
                 return;
             }
@@ -162,7 +162,7 @@ namespace Tizen.TV.Service.ViewPlugin
 
             FSLogger.ErrorC("[%s1]Source Data Updated . IsRecent[%s2] , IsPIGFocusOut[%s3] , Type[%s4] ", tileName,
                 IsRecent() ? "T" : "F", IsPIGFocusOut() ? "T" : "F",
-                FSLogger.GetEnumName(c));
+                FSLogger.GetEnumName(updateType));
 
             if (IsRecent()) //Tile Update 를 위해서 추가 되어야할 Item
             {
@@ -178,7 +178,7 @@ namespace Tizen.TV.Service.ViewPlugin
 
                 // Only a full update on a Recent tile that is still focused and not tuned restarts
                 // the focus flow; partial updates keep the preview that is running.
-                if (IsPIGFocusOut() == false && c == HomeVideoSourceData.HomeVideoDataUpdateType.FullUpdated)
+                if (IsPIGFocusOut() == false && updateType == HomeVideoSourceData.HomeVideoDataUpdateType.FullUpdated)
                 {
                     OnFocused();
                 }
