@@ -173,8 +173,7 @@ namespace Tizen.TV.Service.ViewPlugin
                         return false;
                     }
 
-                    bool flags = ((int)locked == (int)LockedMode.STREAM_LOCK);
-                    result = flags;
+                    result = ((int)locked == (int)LockedMode.STREAM_LOCK);
                 }
             }
             catch (Exception e) {
