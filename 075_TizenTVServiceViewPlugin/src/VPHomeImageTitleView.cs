@@ -188,7 +188,7 @@ namespace Tizen.TV.Service.ViewPlugin
         {
             UIData ui = GetUIData(entity);
             HomeExtension extension = GetHomeExtension(ui);
-            // INAPP-1009860: Reset tile' title
+            // Reset tile' title
             imageTextBox.Text = ui.title ?? string.Empty;
             // A null, empty or whitespace title_display_mode, or a missing extension, falls back
             // to "AlwaysOn", so the caption shows in both focus states by default.
