@@ -173,7 +173,7 @@ namespace VirtualRemoteControl.TizenTV.Views
 
             // A solo launch keeps the view alive for 60000 ms of inactivity, and any other launch
             // for 10000 ms.
-            ExitAppTimeInMS = (uint)(isFromSolo ? SoloExitAppTimeInMS : ComplexExitAppTimeInMS);
+            ExitAppTimeInMS = isFromSolo ? SoloExitAppTimeInMS : ComplexExitAppTimeInMS;
 
             // Must run after _sysMgr and _logger are assigned, because it reads the source type
             // and logs the result.
