@@ -116,7 +116,7 @@ namespace Tizen.Tv.App.CoBA.Components.Setting
                     return currentSource;
                 }
 
-                using ISourceControl sourceControl = TVServiceAPI.Instance().CreateSourceControl(Profile.Main, (ushort)0);
+                using ISourceControl sourceControl = TVServiceAPI.Instance().CreateSourceControl(Profile.Main, 0);
                 sourceControl.GetCurrentSourceInfo(ref currentSource);
 
                 FSLogger.InfoC($"currentSource: {currentSource}");
