@@ -387,20 +387,20 @@ namespace Tizen.TV.Broadcast.TVService.Core
                     {
                         while (stream.Position < curPos)
                         {
-                            object obj2;
+                            object item;
                             if (innerType.Equals(typeof(string)))
                             {
-                                obj2 = DeserializePremitive(innerType);
+                                item = DeserializePremitive(innerType);
                             }
                             else
                             {
-                                obj2 = Activator.CreateInstance(innerType);
-                                DeserializeRunner(obj2);
+                                item = Activator.CreateInstance(innerType);
+                                DeserializeRunner(item);
                             }
 
-                            if (obj2 != null)
+                            if (item != null)
                             {
-                                destList.Add(obj2);
+                                destList.Add(item);
                             }
                         }
                     }
