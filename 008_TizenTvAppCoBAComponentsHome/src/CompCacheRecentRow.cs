@@ -408,7 +408,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                     if (id.Contains($"{"s/livetv.pig_layer"}@{PIGType.Recommended}"))
                     {
                         FSLogger.Error("Update preview. " + id);
-                        Singleton<Vdb>.GetInstance().SetCustomKey("PM.OnUpdate", (object)id);
+                        Singleton<Vdb>.GetInstance().SetCustomKey("PM.OnUpdate", id);
                     }
                     else
                     {
