@@ -427,7 +427,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         /// </summary>
         public static string ExtractTitle(string id, string UIJson, string defaultTitle)
         {
-            string title = (string)null;
+            string title = null;
             try
             {
                 JsonMap jsonMap = new JsonMap();
