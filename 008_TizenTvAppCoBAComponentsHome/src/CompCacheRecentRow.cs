@@ -405,7 +405,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             {
                 foreach (string id in recommendationIds)
                 {
-                    if (id.Contains($"{"s/livetv.pig_layer"}@{PIGType.Recommended}"))
+                    if (id.Contains($"{CompPIGLayer.CLASS_ID}@{PIGType.Recommended}"))
                     {
                         FSLogger.Error("Update preview. " + id);
                         Singleton<Vdb>.GetInstance().SetCustomKey("PM.OnUpdate", id);

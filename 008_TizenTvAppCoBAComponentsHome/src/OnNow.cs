@@ -232,7 +232,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             {
                 foreach (string str in onNowSections)
                 {
-                    if (str.Contains($"{"s/livetv.pig_layer"}@{PIGType.Recommended}"))
+                    if (str.Contains($"{CompPIGLayer.CLASS_ID}@{PIGType.Recommended}"))
                     {
                         FSLogger.Error("Update preview. " + str);
                         Singleton<Vdb>.GetInstance().SetCustomKey("PM.OnUpdate", str);
