@@ -57,7 +57,7 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
         public bool GetMultilanguageServiceName(ServiceData serviceData, ref string serviceName, LanguageCode preferLang)
         {
             Logger.Debug($"preferLang={preferLang}");
-            bool shit = false;
+            bool rtn = false;
             using (Formatter formatter = new Formatter())
             {
                 // Same buffer and decoding rules as GetServiceName.
@@ -71,15 +71,15 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
                 formatter.Serialize(tagAttribute, new global::System.Collections.Generic.List<object> { serviceData });
                 msgBuffer.PushConcatenated(formatter.GetInputStream());
 
-                shit = TCServiceDataUtility_GetMultilanguageServiceName(msgBuffer.Handle, ref bufSize, pData, (int)preferLang);
-                Logger.Info($"ret={shit}");
+                rtn = TCServiceDataUtility_GetMultilanguageServiceName(msgBuffer.Handle, ref bufSize, pData, (int)preferLang);
+                Logger.Info($"ret={rtn}");
 
                 string tempData = Encoding.BigEndianUnicode.GetString(pData);
-                serviceName = tempData.Substring(0, shit ? (int)Math.Min(bufSize, (uint)tempData.Length) : 0).TrimEnd('\0');
+                serviceName = tempData.Substring(0, rtn ? (int)Math.Min(bufSize, (uint)tempData.Length) : 0).TrimEnd('\0');
                 Logger.Debug("serviceName=" + serviceName);
             }
 
-            return shit;
+            return rtn;
         }
 
     }
