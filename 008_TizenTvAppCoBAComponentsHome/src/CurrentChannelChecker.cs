@@ -58,7 +58,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             {
                 // Only live entries matching the handler are removed; entries whose target was
                 // collected stay in the list and are skipped when invoking.
-                currentChannelChangedListeners.RemoveAll(item => item.TryGetTarget(out var wtf) && wtf == handler);
+                currentChannelChangedListeners.RemoveAll(item => item.TryGetTarget(out var target) && target == handler);
             }
         }
 

@@ -77,7 +77,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         {
             lock (listenerLock)
             {
-                manualLockUpdateCallbacks.RemoveAll(item => item.TryGetTarget(out var wtf) && wtf == handler);
+                manualLockUpdateCallbacks.RemoveAll(item => item.TryGetTarget(out var target) && target == handler);
             }
         }
 
