@@ -43,8 +43,8 @@ namespace Tizen.Tv.App.CoBA.Components.Home
                 {
                     // Recommended and Default layers with a title get a sync_range of 4; Recent
                     // layers never do.
-                    Dictionary<string, object> dic1 = new Dictionary<string, object> { { "sync_range", 4 } };
-                    dicUI.Add("extension", dic1);
+                    Dictionary<string, object> dicExtension = new Dictionary<string, object> { { "sync_range", 4 } };
+                    dicUI.Add("extension", dicExtension);
                 }
             }
 
