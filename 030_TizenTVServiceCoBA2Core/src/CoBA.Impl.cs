@@ -43,12 +43,12 @@ namespace Tizen.TV.Service.CoBA2.Core
 
                 // Each call's result is thrown away; the block only runs the JSON build, case
                 // mapping and compare code paths once in the background.
-                using (JsonMapPair json4 = new JsonMapPair())
+                using (JsonMapPair json = new JsonMapPair())
                 {
-                    json4.Add("mode", "ENTERTAINMENT");
-                    var dd = json4.ToJsonString();
-                    FSLogger.Debug("door21c - %s1", dd);
-                    dd = dd.ToUpperInvariant();
+                    json.Add("mode", "ENTERTAINMENT");
+                    var jsonText = json.ToJsonString();
+                    FSLogger.Debug("door21c - %s1", jsonText);
+                    jsonText = jsonText.ToUpperInvariant();
                     FSLogger.Debug("door21c");
                     String.Compare("asdf", "F", true);
                     FSLogger.Debug("door21c");
