@@ -203,11 +203,11 @@ namespace Tizen.TV.Network.Speaker
         {
             public unsafe fixed byte m_strMac[SpeakerMacSize];
             public unsafe fixed byte m_strP2pMac[SpeakerMacSize];
-            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 65)]
+            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = MaxSpeakerNameSize)]
             public string m_strName;
-            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 33)]
+            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = MaxSpeakerModelNameSize)]
             public string m_strModelName;
-            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 73)]
+            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = MaxSpeakerIconPathSize)]
             public string m_strIconPath;
         };
 
@@ -241,7 +241,7 @@ namespace Tizen.TV.Network.Speaker
             /// TV + Speaker
             /// </summary>
             /// <since_tizen> 4 </since_tizen>
-            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 128)]
+            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = MaxSpeakerListNameSize)]
             public string m_strListName;
 
             /// <summary>
@@ -254,7 +254,7 @@ namespace Tizen.TV.Network.Speaker
             /// if type is 1, stereo speakers type; if type is 3, Multi-room streaming speaker name
             /// </summary>
             /// <since_tizen> 4 </since_tizen>
-            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 23)]
+            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = MaxSpeakerTypeSize)]
             public string m_strSpeakerType;
 
             /// <summary>
@@ -279,7 +279,7 @@ namespace Tizen.TV.Network.Speaker
         [Description("@So : /usr/lib/libacm-interface-api.so@Function : get_size_of_spk_node_info_s")]
         public struct NetSpkNodeInfo
         {
-            public unsafe fixed byte m_strMac[6];
+            public unsafe fixed byte m_strMac[SpeakerMacSize];
 
             public int m_nIP;
             public int m_deviceType;
@@ -294,10 +294,10 @@ namespace Tizen.TV.Network.Speaker
 
             public unsafe fixed byte m_frameGroupFeature[2];
 
-            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 33)]
+            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = MaxSpeakerModelNameSize)]
             public string m_strModelName;
 
-            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 65)]
+            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = MaxSpeakerNameSize)]
             public string m_strName;
         }
 
@@ -311,9 +311,9 @@ namespace Tizen.TV.Network.Speaker
         {
             public int m_nIP;
             public int m_nConfigID;
-            public unsafe fixed byte m_strMac[6];
-            public unsafe fixed byte m_strP2pMac[6];
-            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 65)]
+            public unsafe fixed byte m_strMac[SpeakerMacSize];
+            public unsafe fixed byte m_strP2pMac[SpeakerMacSize];
+            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = MaxSpeakerNameSize)]
             public string m_strName;
             public byte m_bNewVer;
         }
@@ -376,7 +376,7 @@ namespace Tizen.TV.Network.Speaker
             /// </summary>
             /// <since_tizen> 4 </since_tizen>
             [FieldOffset(12)]
-            public unsafe fixed byte m_strListName[128];
+            public unsafe fixed byte m_strListName[MaxSpeakerListNameSize];
 
             /// <summary>
             /// 1: music, 3: TV, 9: home theater
@@ -390,7 +390,7 @@ namespace Tizen.TV.Network.Speaker
             /// </summary>
             /// <since_tizen> 4 </since_tizen>
             [FieldOffset(144)]
-            public unsafe fixed byte m_strSpeakerType[23];
+            public unsafe fixed byte m_strSpeakerType[MaxSpeakerTypeSize];
 
             /// <summary>
             /// counts of speakers in this profile
@@ -419,7 +419,7 @@ namespace Tizen.TV.Network.Speaker
         private struct internal_NetSpkNodeInfo
         {
             [FieldOffset(0)]
-            public unsafe fixed byte m_strMac[6];
+            public unsafe fixed byte m_strMac[SpeakerMacSize];
 
             [FieldOffset(6)]
             public int m_nIP;
@@ -449,10 +449,10 @@ namespace Tizen.TV.Network.Speaker
             public unsafe fixed byte m_frameGroupFeature[2];
 
             [FieldOffset(38)]
-            public unsafe fixed byte m_strModelName[33];
+            public unsafe fixed byte m_strModelName[MaxSpeakerModelNameSize];
 
             [FieldOffset(71)]
-            public unsafe fixed byte m_strName[65];
+            public unsafe fixed byte m_strName[MaxSpeakerNameSize];
         }
 
         /// <summary>
