@@ -554,8 +554,7 @@ namespace Tizen.TV.Network.Speaker
                 throw;
             }
 
-            int ret = Interop.AcmApi.StartSoundTest();
-            return ret;
+            return Interop.AcmApi.StartSoundTest();
         }
 
         /// <summary>
@@ -575,8 +574,7 @@ namespace Tizen.TV.Network.Speaker
             {
                 throw;
             }
-            int ret = Interop.AcmApi.StopSoundTest();
-            return ret;
+            return Interop.AcmApi.StopSoundTest();
         }
 
         /// <summary>
@@ -597,8 +595,7 @@ namespace Tizen.TV.Network.Speaker
                 throw;
             }
 
-            bool ret = Interop.AcmApi.FlagEnableNetworkSpeaker();
-            return ret;
+            return Interop.AcmApi.FlagEnableNetworkSpeaker();
         }
 
         /// <summary>
@@ -618,8 +615,7 @@ namespace Tizen.TV.Network.Speaker
                 throw;
             }
 
-            bool ret = Interop.AcmApi.CanEnterMultiroomLinkSettings();
-            return ret;
+            return Interop.AcmApi.CanEnterMultiroomLinkSettings();
         }
 
 
@@ -640,8 +636,7 @@ namespace Tizen.TV.Network.Speaker
                 throw;
             }
 
-            bool ret = Interop.AcmApi.CanSelectMultiroomLink();
-            return ret;
+            return Interop.AcmApi.CanSelectMultiroomLink();
         }
 
         /// <summary>
@@ -661,8 +656,7 @@ namespace Tizen.TV.Network.Speaker
                 throw;
             }
 
-            bool ret = Interop.AcmApi.bisAcmServiceLaunched();
-            return ret;
+            return Interop.AcmApi.bisAcmServiceLaunched();
         }
 
         /// <summary>
@@ -682,8 +676,7 @@ namespace Tizen.TV.Network.Speaker
                 throw;
             }
 
-            bool ret = Interop.AcmApi.PreSelectMultiroomlink();
-            return ret;
+            return Interop.AcmApi.PreSelectMultiroomlink();
         }
 
         /// <summary>
@@ -702,8 +695,7 @@ namespace Tizen.TV.Network.Speaker
             {
                 throw;
             }
-            bool ret = Interop.AcmApi.CanCancelMultiroomLink();
-            return ret;
+            return Interop.AcmApi.CanCancelMultiroomLink();
         }
 
         /// <summary>
@@ -724,8 +716,7 @@ namespace Tizen.TV.Network.Speaker
                 throw;
             }
 
-            int ret = Interop.AcmApi.DisableSurround();
-            return ret;
+            return Interop.AcmApi.DisableSurround();
         }
 
         /// <summary>
@@ -746,8 +737,7 @@ namespace Tizen.TV.Network.Speaker
                 throw;
             }
 
-            int ret = Interop.AcmApi.DisableQSymphonyAndResumeSingle();
-            return ret;
+            return Interop.AcmApi.DisableQSymphonyAndResumeSingle();
         }
 
         /// <summary>
@@ -1096,8 +1086,7 @@ namespace Tizen.TV.Network.Speaker
                 throw;
             }
 
-            int rtn = Interop.AcmApi.GetSpksConnectionTypeByID(multiroomId);
-            return rtn;
+            return Interop.AcmApi.GetSpksConnectionTypeByID(multiroomId);
         }
 
         /// <summary>
@@ -1393,8 +1382,7 @@ namespace Tizen.TV.Network.Speaker
                 throw;
             }
 
-            int ret = Interop.AcmApi.StartNetworkSpeakerByID(speakerListItemID, pushDirect, showLoading);
-            return ret;
+            return Interop.AcmApi.StartNetworkSpeakerByID(speakerListItemID, pushDirect, showLoading);
         }
 
         /// <summary>
@@ -1755,8 +1743,7 @@ namespace Tizen.TV.Network.Speaker
             }
 
             Log.Info(LogTag, "Multiscreen_StartNetworkSpeakerByID");
-            int ret = Interop.AcmApi.Multiscreen_StartNetworkSpeakerByID(vsid, speakerListItemID, pushDirect, showLoading);
-            return ret;
+            return Interop.AcmApi.Multiscreen_StartNetworkSpeakerByID(vsid, speakerListItemID, pushDirect, showLoading);
         }
 
         /// <summary>
