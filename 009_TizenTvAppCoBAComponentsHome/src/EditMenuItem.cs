@@ -54,8 +54,7 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         public string UpdateEditInfomation()
         {
             Handler(out payload);
-            string uiJson = ResourceSource.EditMenu(payload);
-            return uiJson;
+            return ResourceSource.EditMenu(payload);
         }
 
         /// <summary>
