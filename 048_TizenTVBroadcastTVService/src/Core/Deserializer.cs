@@ -183,8 +183,7 @@ namespace Tizen.TV.Broadcast.TVService.Core
         /// <returns>value of header</returns>
         internal short GetTagFromHeader(short header)
         {
-            short tag = (short)(header & 0x03FF);
-            return tag;
+            return (short)(header & 0x03FF);
         }
 
         /// <summary>
