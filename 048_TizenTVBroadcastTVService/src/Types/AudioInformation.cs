@@ -475,8 +475,7 @@ namespace Tizen.TV.Broadcast.TVService.Types
         /// </summary>
         public object Clone()
         {
-            AudioInformation newAudioInformation = new AudioInformation(this);
-            return newAudioInformation;
+            return new AudioInformation(this);
         }
 
         /// <summary>

@@ -302,8 +302,7 @@ namespace Tizen.TV.Broadcast.TVService.Types
         }
         public object Clone()
         {
-            VideoInformation videoInformation = new VideoInformation(this);
-            return videoInformation;
+            return new VideoInformation(this);
         }
 
         public override bool Equals(object obj)
