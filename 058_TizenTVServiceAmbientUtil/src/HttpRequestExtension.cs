@@ -86,8 +86,7 @@ namespace Tizen.TV.Service.Ambient.Util
                     // block. LoadContent throws if the cache is missing or invalid.
                     if (((HttpWebResponse)exc.Response).StatusCode == HttpStatusCode.NotModified)
                     {
-                        string cachedContent = ETagManager.Instance.LoadContent( req.RequestUri.ToString(), req.Headers["If-None-Match"].ToString());
-                        return cachedContent;
+                        return ETagManager.Instance.LoadContent( req.RequestUri.ToString(), req.Headers["If-None-Match"].ToString());
                     }
                     
                     WebResponse resp = exc.Response;
