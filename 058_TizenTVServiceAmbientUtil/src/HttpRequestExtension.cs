@@ -49,18 +49,18 @@ namespace Tizen.TV.Service.Ambient.Util
                 // header back to choose the cache entry.
                 if(!string.IsNullOrEmpty(etag)) req.Headers["If-None-Match"] = etag;
                 Log.Error(DEFINE.COMMON.LOG_TAG, "wait for webresponse");
-                using (WebResponse wrx = await req.GetResponseAsync().ConfigureAwait(false))
+                using (WebResponse response = await req.GetResponseAsync().ConfigureAwait(false))
                 {
-                    WebHeaderCollection headers = wrx.Headers;
+                    WebHeaderCollection headers = response.Headers;
                     foreach (string keys in headers.AllKeys)
                     {
                         Log.Info(DEFINE.COMMON.LOG_TAG, "rh : " + keys + " / " + headers[keys].ToString());
                     }
-                    using (Stream x = wrx.GetResponseStream())
+                    using (Stream stream = response.GetResponseStream())
                     {
-                        using (StreamReader srx = new StreamReader(x))
+                        using (StreamReader reader = new StreamReader(stream))
                         {
-                            result = srx.ReadToEnd().ToString();
+                            result = reader.ReadToEnd().ToString();
                             // WebHeaderCollection lookups ignore case, so "ETAG" also matches
                             // "ETag".
                             string newEtag = headers["ETAG"];
@@ -90,9 +90,9 @@ namespace Tizen.TV.Service.Ambient.Util
                     }
                     
                     WebResponse resp = exc.Response;
-                    Stream x = resp.GetResponseStream();
-                    StreamReader srx = new StreamReader(x);
-                    string res = srx.ReadToEnd().ToString();
+                    Stream stream = resp.GetResponseStream();
+                    StreamReader reader = new StreamReader(stream);
+                    string res = reader.ReadToEnd().ToString();
 
                     InternalLog.Error(DEFINE.COMMON.LOG_TAG, "ERROR : " + res);
                     
