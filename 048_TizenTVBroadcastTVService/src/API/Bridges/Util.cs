@@ -132,10 +132,10 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
 
                 // Results land in locals first, so the caller's ref arguments keep their old
                 // values when the call fails.
-                Profile p1 = Profile.Main;
-                int p2 = 0;
-                helper.PushOut(new ValueWrapper(&p1, p1.GetType()));
-                helper.PushOut(new ValueWrapper(&p2, p2.GetType()));
+                Profile profile = Profile.Main;
+                int screen = 0;
+                helper.PushOut(new ValueWrapper(&profile, profile.GetType()));
+                helper.PushOut(new ValueWrapper(&screen, screen.GetType()));
 
                 // The method name in these calls is matched case-sensitively to the service's own
                 // spelling, which differs from the C# method name in places such as
@@ -147,8 +147,8 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
                 }
                 else
                 {
-                    profileId = p1;
-                    screenId = p2;
+                    profileId = profile;
+                    screenId = screen;
                     Logger.Info("Run() returned: profileId=" + profileId + ", screenId=" + screenId + ", ret=" + ret);
                 }
 
