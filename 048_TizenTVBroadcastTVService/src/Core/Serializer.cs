@@ -454,10 +454,10 @@ namespace Tizen.TV.Broadcast.TVService.Core
 
                 foreach (FieldInfo field in fieldsInfo)
                 {
-                    TagAttribute objTagData1 = field.GetCustomAttribute(typeof(TagAttribute), false) as TagAttribute;
+                    TagAttribute fieldTagData = field.GetCustomAttribute(typeof(TagAttribute), false) as TagAttribute;
                     object value = field.GetValue(obj);
 
-                    SerializeRunner(objTagData1, value);
+                    SerializeRunner(fieldTagData, value);
                 }
                 Writelenth(tempStreamLength, (int)(stream.Length - tempStreamLength) - 4);
             }
