@@ -96,9 +96,9 @@ namespace Com.Quavilor.TV.Home.Sidebar
             CoBA.Initialize(initData, cobaCreateElapsedTime);
 
             FSLogger.CheckTimeC("3 %d1", FSLogger.CurrentTime());
-            FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.ProductCluster, out string testr);
-            FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.ProductSubCluster, out string testr2);
-            FSLogger.ErrorC("Home Sidebar CoBA.Initialize END : %s1 / %s2", testr, testr2);
+            FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.ProductCluster, out string productCluster);
+            FSConfigAdapter.GetInstance().GetConfigStr(FSConfigAdapter.StrKey.ProductSubCluster, out string productSubCluster);
+            FSLogger.ErrorC("Home Sidebar CoBA.Initialize END : %s1 / %s2", productCluster, productSubCluster);
 
             // The watchdog is notified only after Start returns.
             CoBA.Start(args);
