@@ -756,15 +756,15 @@ namespace Tizen.TV.Service.Ambient
                         {
                             case "RequestPlay":
                                 baseControl.PlayMusicWithVolumeIncrease();
-                                ContentAppEventArgs e1 = new ContentAppEventArgs();
-                                e1.eventType = EContentAppEvent.E_EVENT_REQUEST_MUSIC_PLAY;
-                                baseControl.InvokeAppEventHandler(this, e1);
+                                ContentAppEventArgs playArgs = new ContentAppEventArgs();
+                                playArgs.eventType = EContentAppEvent.E_EVENT_REQUEST_MUSIC_PLAY;
+                                baseControl.InvokeAppEventHandler(this, playArgs);
                                 break;
                             case "RequestStop":
                                 baseControl.StopMusicWithVolumeDecrease();
-                                ContentAppEventArgs e2 = new ContentAppEventArgs();
-                                e2.eventType = EContentAppEvent.E_EVENT_REQUEST_MUSIC_STOP;
-                                baseControl.InvokeAppEventHandler(this, e2);
+                                ContentAppEventArgs stopArgs = new ContentAppEventArgs();
+                                stopArgs.eventType = EContentAppEvent.E_EVENT_REQUEST_MUSIC_STOP;
+                                baseControl.InvokeAppEventHandler(this, stopArgs);
                                 break;
                         }
                     }
@@ -776,10 +776,10 @@ namespace Tizen.TV.Service.Ambient
                     {
                         SerialLog.E("Value : " + wheelKeyValue);
 
-                        ContentAppEventArgs ee = new ContentAppEventArgs();
-                        ee.eventType = EContentAppEvent.E_EVENT_KEY_RECEIVED;
-                        ee.value = wheelKeyValue;
-                        baseControl.InvokeAppEventHandler(this, ee);
+                        ContentAppEventArgs keyArgs = new ContentAppEventArgs();
+                        keyArgs.eventType = EContentAppEvent.E_EVENT_KEY_RECEIVED;
+                        keyArgs.value = wheelKeyValue;
+                        baseControl.InvokeAppEventHandler(this, keyArgs);
                     }
                     break;
 
