@@ -180,22 +180,22 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             FSConfigAdapter.GetInstance().GetConfigInt(FSConfigAdapter.IntKey.CONFIG_INT_TV_TO_MOBILE, out int tv2mobile);
             FSLogger.ErrorC($"  TV to Mobile : {tv2mobile}");
 
-            bool resut = false;
+            bool result = false;
             if (autodetection)
                 if (husky &&
                     wizard == 1 &&
                     production == false &&
                     tv2mobile == 0)
-                    resut = true;
+                    result = true;
             // This check runs after the one above and can only clear the result: without both
             // smart control and the IR blaster, the wizard is used only when one of the Cx Core IR
             // options is on.
             if ((smartcontrol == false || irblaster == false) &&
                 cxcore == false)
-                resut = false;
+                result = false;
 
-            FSLogger.ErrorC($"Result : {(resut ? "T" : "F")}");
-            return resut;
+            FSLogger.ErrorC($"Result : {(result ? "T" : "F")}");
+            return result;
         }
     }
 
