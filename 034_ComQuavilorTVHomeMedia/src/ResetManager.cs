@@ -166,8 +166,8 @@ namespace Com.Quavilor.TV.Home.Media
                     FSLogger.Debug("{0} is exist.", NO_RECENT_FLAG);
                     return;
                 }
-                FileStream how = File.Create(DB.PATH_DATA + NO_RECENT_FLAG);
-                how.Dispose();
+                FileStream flagFile = File.Create(DB.PATH_DATA + NO_RECENT_FLAG);
+                flagFile.Dispose();
             }
             catch (Exception e)
             {
