@@ -169,41 +169,41 @@ namespace Tizen.TV.Service.Ambient.Util
                 CurlManager.GetUri(api, "", out url);
 
 
-                string urlx = url.ToString();
-                urlx = urlx.Split(new char[] { '?' })[0];
+                string requestUrl = url.ToString();
+                requestUrl = requestUrl.Split(new char[] { '?' })[0];
 
-                HttpWebRequest reqx = (HttpWebRequest)WebRequest.Create(urlx);
+                HttpWebRequest req = (HttpWebRequest)WebRequest.Create(requestUrl);
 
-                ct.Register(() => { reqx.Abort(); });
+                ct.Register(() => { req.Abort(); });
 
-                reqx.AutomaticDecompression = DecompressionMethods.Deflate | DecompressionMethods.GZip;
+                req.AutomaticDecompression = DecompressionMethods.Deflate | DecompressionMethods.GZip;
 
-                reqx.ApplyCommonHeaders();
+                req.ApplyCommonHeaders();
 
                 if (Tizen.Applications.Application.Current != null)
                 {
-                    reqx.Headers["Package-Name"] = Tizen.Applications.Application.Current.ApplicationInfo?.ApplicationId;
-                    reqx.Headers["Package-Version"] = PackageManager.GetPackage(Tizen.Applications.Application.Current.ApplicationInfo?.ApplicationId)?.Version;
+                    req.Headers["Package-Name"] = Tizen.Applications.Application.Current.ApplicationInfo?.ApplicationId;
+                    req.Headers["Package-Version"] = PackageManager.GetPackage(Tizen.Applications.Application.Current.ApplicationInfo?.ApplicationId)?.Version;
                 }
                 else
                 {
                     Log.Error(DEFINE.COMMON.LOG_TAG,"Tizen.Applications.Application.Current return null");
                 }
-                reqx.Headers["Client-OS-Version"] = SystemConfig.system_info.GetString(SystemConfig.SystemInfoKeye.OS_VERSION_NAME);
-                reqx.Headers["Client-Model"] = Vconf.GetString("db/comss/modelid");
+                req.Headers["Client-OS-Version"] = SystemConfig.system_info.GetString(SystemConfig.SystemInfoKeye.OS_VERSION_NAME);
+                req.Headers["Client-Model"] = Vconf.GetString("db/comss/modelid");
 
-                reqx.SetBody(queryString);
+                req.SetBody(queryString);
 
-                reqx.ContentType = "application/x-www-form-urlencoded";
+                req.ContentType = "application/x-www-form-urlencoded";
 
-                Log.Info(DEFINE.COMMON.LOG_TAG, " url : " + urlx);
+                Log.Info(DEFINE.COMMON.LOG_TAG, " url : " + requestUrl);
 
-                foreach (var key in reqx.Headers.AllKeys)
+                foreach (var key in req.Headers.AllKeys)
                 {
                     Log.Info(DEFINE.COMMON.LOG_TAG, "header " + key);
                 }
 
-                return await reqx.GetResponseStringAsync().ConfigureAwait(false);
+                return await req.GetResponseStringAsync().ConfigureAwait(false);
 
             }
         }
