@@ -92,10 +92,10 @@ namespace Tizen.TV.Service.Ambient.Util
                     Log.Error(DEFINE.COMMON.LOG_TAG, "Run Task for Network Connection / time : " + st.ToString());
                     while (true)
                     {
-                        ConnectionItem cix = ConnectionManager.CurrentConnection;
-                        if (cix.Type == ConnectionType.Disconnected || cix.State != ConnectionState.Connected)
+                        ConnectionItem connection = ConnectionManager.CurrentConnection;
+                        if (connection.Type == ConnectionType.Disconnected || connection.State != ConnectionState.Connected)
                         {
-                            Log.Error(DEFINE.COMMON.LOG_TAG, "NET!"+cix.Type.ToString() + " " +cix.State.ToString());
+                            Log.Error(DEFINE.COMMON.LOG_TAG, "NET!"+connection.Type.ToString() + " " +connection.State.ToString());
                             cts.Cancel();
                             break;
                         }
