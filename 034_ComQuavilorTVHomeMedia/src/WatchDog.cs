@@ -29,7 +29,7 @@ namespace Com.Quavilor.TV.Home.Media
 
             if (watchDogTimer == null)
             {
-                watchDogTimer = BPIFactory.GetInstance().GetLibrary().GetTimer((uint)TIMER_WATCHDOG);
+                watchDogTimer = BPIFactory.GetInstance().GetLibrary().GetTimer(TIMER_WATCHDOG);
                 watchDogTimer.SetHandler(this);
             }
             else
