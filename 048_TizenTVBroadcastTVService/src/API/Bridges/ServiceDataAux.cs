@@ -107,7 +107,7 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
             }
 
             helper.Destroy();
-            return (int)rtn;
+            return rtn;
         }
 
         /// <summary>
@@ -137,7 +137,7 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
             }
 
             helper.Destroy();
-            return (int)rtn;
+            return rtn;
         }
 
         /// <summary>
@@ -167,7 +167,7 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
             }
 
             helper.Destroy();
-            return (int)rtn;
+            return rtn;
         }
 
         /// <summary>
@@ -203,7 +203,7 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
             }
 
             helper.Destroy();
-            return (int)rtn;
+            return rtn;
         }
 
         /// <summary>
@@ -237,7 +237,7 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
             }
 
             helper.Destroy();
-            return (int)rtn;
+            return rtn;
         }
 
         /// <summary>
@@ -268,7 +268,7 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
             }
 
             helper.Destroy();
-            return (int)rtn;
+            return rtn;
         }
 
         public unsafe int CheckAudioDescription(ulong serviceId, ref bool exist)
@@ -296,7 +296,7 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
             }
 
             helper.Destroy();
-            return (int)rtn;
+            return rtn;
         }
     }
 }

@@ -75,7 +75,7 @@ namespace Tizen.TV.Broadcast.TVService.API.Bridges
             // Logged on both paths, so after a failed Run this shows rtn as -1.
             Logger.Info($"Run(serviceId={serviceId}) returned: rtn={rtn}");
 
-            return (int)rtn;
+            return rtn;
         }
     }
 }
