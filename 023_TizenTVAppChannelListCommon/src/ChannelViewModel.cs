@@ -969,8 +969,7 @@ public class ChannelViewModel
     public int GetChannelItemIndexByServiceId(ulong serviceId)
     {
         ChannelItemDataSearch search = new ChannelItemDataSearch(serviceId);
-        int index = Utils.FindIndex(channelItems, 0, channelItems.Count, search.ByServiceId);
-        return index;
+        return Utils.FindIndex(channelItems, 0, channelItems.Count, search.ByServiceId);
     }
 
     // EventHandler function from EventManager (for Event.ChannelItemReload)
