@@ -506,8 +506,7 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
 
         public override int GetGroupCount()
         {
-            var count = mDatas != null ? mDatas.Count : 0;
-            return count;
+            return mDatas != null ? mDatas.Count : 0;
         }
 
         public void ChangeData(int group, int itemIndex)
