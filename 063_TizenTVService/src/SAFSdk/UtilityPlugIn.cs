@@ -34,8 +34,7 @@ namespace Tizen.TV.Service.SAFSdk
                 MethodInfo informationFunc = type.GetMethod(APIName);
 
                 //invoke method
-                object result = informationFunc.Invoke(instance, param);
-                return result;
+                return informationFunc.Invoke(instance, param);
             }
             catch (Exception e)
             {

@@ -127,8 +127,7 @@ public static class EventMediator
 
     private static string[] splitEventName(string newEventName)
     {
-        string[] seperatedEvent = newEventName.Split(separator);
-        return seperatedEvent;
+        return newEventName.Split(separator);
     }
 
 }

@@ -30,14 +30,12 @@ namespace Tizen.TV.Service.Flux.SAF
         /// </summary>
         public static  T ParseJson<T>(string jsonStr)
         {
-            T toJsonObj = JsonMapper.ToObject<T>(jsonStr);
-            return toJsonObj;
+            return JsonMapper.ToObject<T>(jsonStr);
         }
 
         public static JsonData ParseJson(string jsonStr)
         {
-            JsonData jsonData = JsonMapper.ToObject(jsonStr);
-            return jsonData;
+            return JsonMapper.ToObject(jsonStr);
 
         }
 

@@ -69,8 +69,7 @@ namespace Tizen.TV.Service.Flux.SAF
         /// </summary>
         public bool Contains(object obj)
         {
-            bool ret = false;
-            return ret;
+            return false;
         }
     }
 

@@ -43,8 +43,7 @@ namespace Tizen.TV.Service.Flux.SAF
 
         public static Task StartNewTask(Action action)
         {
-            Task nextTask = Task.Factory.StartNew(action);
-            return nextTask;
+            return Task.Factory.StartNew(action);
         }
 
         /// <summary>
@@ -62,8 +61,7 @@ namespace Tizen.TV.Service.Flux.SAF
 
         public static Task<TResult> StartNewTask<TResult>(Func<TResult> function)
         {
-            Task<TResult> nextTask = Task.Factory.StartNew<TResult>(function);
-            return nextTask;
+            return Task.Factory.StartNew<TResult>(function);
         }
     }
 }
