@@ -109,8 +109,7 @@ namespace Tizen.TV.Service.ViewPlugin.Common
         {
             // Returns the whole matching path segment, prefix included, or an empty string when no
             // segment matches.
-            string bpid = dbPath.Split('/').FirstOrDefault(x => x.Contains("com.quavilor.")) ?? "";
-            return bpid;
+            return dbPath.Split('/').FirstOrDefault(x => x.Contains("com.quavilor.")) ?? "";
         }
     }
 }

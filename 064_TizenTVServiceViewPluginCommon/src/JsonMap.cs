@@ -193,13 +193,11 @@ namespace Tizen.TV.Service.ViewPlugin.Common
         /// </summary>
         static public string SerializeObject(object instance)
         {
-            var json = JsonSerializer.Serialize(instance);
-            return json;
+            return JsonSerializer.Serialize(instance);
         }
         static public T DeserializeObject<T>(string json)
         {
-            var obj = JsonSerializer.Deserialize<T>(json);
-            return obj;
+            return JsonSerializer.Deserialize<T>(json);
         }
 
         public string GetVersion()
