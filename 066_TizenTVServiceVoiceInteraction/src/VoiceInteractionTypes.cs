@@ -434,8 +434,7 @@ namespace Tizen.TV.Service.VoiceInteraction
 
         public static Bundle GetBundleData(string data)
         {
-            Bundle b = Bundle.Decode(data);
-            return b;
+            return Bundle.Decode(data);
         }
 
         public static string GetStringData(string data)
@@ -446,8 +445,7 @@ namespace Tizen.TV.Service.VoiceInteraction
 
         public static VoiceNavigation GetVoiceNavigation(string data)
         {
-            VoiceNavigation nav = NavigationDictionary.GetVoiceNavigation(data);
-            return nav;
+            return NavigationDictionary.GetVoiceNavigation(data);
         }
 
         private static readonly string ID = "id";
