@@ -373,8 +373,7 @@ namespace Tizen.TV.Service.Wizard.Core.Utils
 
         public static int GetEcoSensor()
         {
-            int retValue = 0;
-            return retValue;
+            return 0;
         }
 
         public static void SetEcoSensor(int val, bool dimset)
@@ -393,8 +392,7 @@ namespace Tizen.TV.Service.Wizard.Core.Utils
 
         public static bool IsReversed()
         {
-            bool ret = false;
-            return ret;
+            return false;
         }
 
         static private string firmCode = null;
