@@ -109,9 +109,9 @@ namespace Tizen.TV.Service.ViewPlugin.Common
                     }
                 }
             }
-            foreach (var item2 in list)
+            foreach (var receiver in list)
             {
-                item2.Received(process, funcName, data);
+                receiver.Received(process, funcName, data);
             }
         }
 
