@@ -298,7 +298,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                             // sections of 3 and 3 items keeps 3 plus 1.
                             if (maintainedItemCount > 0)
                             {
-                                var list2 = new List<Entity>();
+                                var removedItems = new List<Entity>();
                                 for (int l = 0; l < (itemList?.Count ?? 0); l++)
                                 {
                                     //item. delete!
@@ -310,9 +310,9 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                                         node = node == null ? null : node;
                                         rm.RequestNode(list[k], RequestType.DESTROY, node, false);
 
-                                        // Removal is put off to list2 because itemList is the live
+                                        // Removal is put off to removedItems because itemList is the live
                                         // list being walked by index.
-                                        list2.Add(itemList[l]);
+                                        removedItems.Add(itemList[l]);
                                     }
                                     else
                                     {
@@ -320,11 +320,11 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                                     }
                                 }
 
-                                for (int m = 0; m < list2?.Count; m++)
+                                for (int m = 0; m < removedItems?.Count; m++)
                                 {
-                                    entityMap.GetOrDefault(list[k])?.Remove(list2[m]);
+                                    entityMap.GetOrDefault(list[k])?.Remove(removedItems[m]);
                                 }
-                                list2.Clear();
+                                removedItems.Clear();
                             }
                             else
                             {
