@@ -392,9 +392,9 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                     null, false, TIME_TO_UPDATE_AFTER_INSTALLATION);
                 }
             }
-            catch (global::System.Exception e1)
+            catch (global::System.Exception exception)
             {
-                FSLogger.Error(e1);
+                FSLogger.Error(exception);
             }
         }
     }
