@@ -227,7 +227,7 @@ namespace Tizen.TV.Service.ViewPlugin.Common
 
                 if (bExistBegin == false && ch == '}') // closed bracket
                 {
-                    *pTextSize += (int)(StringCharLen + 1);
+                    *pTextSize += StringCharLen + 1;
                     return pos - 1;
                 }
 
@@ -256,7 +256,7 @@ namespace Tizen.TV.Service.ViewPlugin.Common
                 {
                     if (ch == '"' && cp != '\\')
                     {
-                        *pTextSize += (int)(StringCharLen + 1);
+                        *pTextSize += StringCharLen + 1;
                         // Unlike the empty-object case, the returned position is already past the
                         // closing quote.
                         return pos;
