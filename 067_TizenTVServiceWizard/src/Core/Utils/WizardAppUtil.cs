@@ -346,8 +346,8 @@ namespace Tizen.TV.Service.Wizard.Core.Utils
         private static readonly string keyWizardPageName = "db/wizard/wizard_currentpage_name";
         private static readonly string keyWizardModeKey = "memory/wizard/wizard_mode";
 
-        private static int checkSetPowerSuspend = -99;
-        private static int checkSetPNPLastPageIndex = -99;
+        private static int checkSetPowerSuspend = notSet;
+        private static int checkSetPNPLastPageIndex = notSet;
         private static bool checkSetAutoDetectionStatus = false;
 
         /// <summary>
