@@ -103,7 +103,7 @@ namespace Tizen.TV.Service.Flux.SAF
                 //restore lasted focused view
                 if (SAFFocusMgr.GetInstance().DeactiveFocusedView != null)
                 {
-                    SAFLogger.Log("lastFocuedView = " + ((object)SAFFocusMgr.GetInstance().DeactiveFocusedView)?.ToString());
+                    SAFLogger.Log("lastFocuedView = " + SAFFocusMgr.GetInstance().DeactiveFocusedView?.ToString());
                     SAFFocusMgr.GetInstance().SetFocus(SAFFocusMgr.GetInstance().DeactiveFocusedView);
                 }
             }
