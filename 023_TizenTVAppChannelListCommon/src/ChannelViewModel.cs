@@ -354,10 +354,10 @@ public class ChannelViewModel
             }
             // This is a hard cast, unlike the 'as' above. A non-TextTileBase view throws an
             // InvalidCastException here instead of being skipped.
-            var focusTo1 = (TextTileBase) ((object[]) e.data)[1];
-            if(focusTo1 != null)
+            var focusToTile = (TextTileBase) ((object[]) e.data)[1];
+            if(focusToTile != null)
             {
-                ChannelItemData currItem = focusTo1.BindingContext as ChannelItemData;
+                ChannelItemData currItem = focusToTile.BindingContext as ChannelItemData;
                 if(currItem == null)
                 {
                     Logger.Error("Not ChannelItemData");
@@ -369,16 +369,16 @@ public class ChannelViewModel
                 {
                     if(((object[]) e.data)[1] is TextTileDoubleLine)
                     {
-                        focusTo1.ProgressBarVisibility = true;
+                        focusToTile.ProgressBarVisibility = true;
                         // The progress is a uint cast to int, so values above int.MaxValue would
                         // turn negative.
-                        focusTo1.ProgressBarCurrentValue = (int) currItem.Progress;
-                        Logger.Debug($"focusTo.ProgressBarMinValue={focusTo1.ProgressBarMinValue};" +
-                                       $" focusTo.ProgressBarCurrentValue={focusTo1.ProgressBarCurrentValue};" +
-                                       $" focusTo.ProgressBarMaxValue={focusTo1.ProgressBarMaxValue}");
+                        focusToTile.ProgressBarCurrentValue = (int) currItem.Progress;
+                        Logger.Debug($"focusTo.ProgressBarMinValue={focusToTile.ProgressBarMinValue};" +
+                                       $" focusTo.ProgressBarCurrentValue={focusToTile.ProgressBarCurrentValue};" +
+                                       $" focusTo.ProgressBarMaxValue={focusToTile.ProgressBarMaxValue}");
                     }
                 }
-                channelItemBridge.SetFocusedIconShadow(focusTo1, true);
+                channelItemBridge.SetFocusedIconShadow(focusToTile, true);
                 EventManager.Instance.SendEvent(Event.FocusedChannelChanged, currItem);
             }
         }
