@@ -820,13 +820,13 @@ public class ChannelViewModel
         // and are skipped with an error.
         ListBase.Item item = channelListView.GetLoadedItems().FirstOrDefault(it =>
         {
-            var view2 = it.ItemView as TextTileBase;
-            if(view2 != null)
+            var tileView = it.ItemView as TextTileBase;
+            if(tileView != null)
             {
-                ChannelItemData data2 = view2.BindingContext as ChannelItemData;
-                if(data2 != null)
+                ChannelItemData tileData = tileView.BindingContext as ChannelItemData;
+                if(tileData != null)
                 {
-                    return data2.ServiceId == itemData.ServiceId;
+                    return tileData.ServiceId == itemData.ServiceId;
                 }
             }
             return false;
