@@ -163,14 +163,14 @@ namespace Tizen.TV.Service.SAFSdk
                     return null;
                 }
                 CommonFunctions.PrintDllInfo(utilityPlugInInfo);
-                string utilityPlugIn5dllPath = utilityPlugInInfo.libPath;
-                Assembly asm5 = global::System.Reflection.Assembly.LoadFrom(utilityPlugIn5dllPath);
+                string dllPath = utilityPlugInInfo.libPath;
+                Assembly asm = global::System.Reflection.Assembly.LoadFrom(dllPath);
                 SAFLogger.Log("LoadFromDLL end");
-                UtilityPlugIn utilityPlugIn5 = new UtilityPlugIn();
-                utilityPlugIn5.type = asm5.GetType(utilityPlugInInfo.className);
-                utilityPlugIn5.instance = Activator.CreateInstance(utilityPlugIn5.type);
+                UtilityPlugIn utilityPlugIn = new UtilityPlugIn();
+                utilityPlugIn.type = asm.GetType(utilityPlugInInfo.className);
+                utilityPlugIn.instance = Activator.CreateInstance(utilityPlugIn.type);
                 SAFLogger.Log("Create instance end");
-                return utilityPlugIn5;
+                return utilityPlugIn;
             }
             catch (Exception e)
             {
