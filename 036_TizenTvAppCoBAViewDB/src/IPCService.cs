@@ -226,14 +226,14 @@ namespace Tizen.Tv.App.CoBA.ViewDB
         {
             try
             {
-                bundle.TryGetItem(KEY_FIRST_PARAM, out string data1);
+                bundle.TryGetItem(KEY_FIRST_PARAM, out string idText);
                 // Both the dialog id and the button index must be integers, or the button press is
                 // lost.
-                int id = int.Parse(data1,
+                int id = int.Parse(idText,
                     NumberStyles.Any, CultureInfo.InvariantCulture);
 
-                bundle.TryGetItem(KEY_SECOND_PARAM, out string data2);
-                int buttonIndex = int.Parse(data2,
+                bundle.TryGetItem(KEY_SECOND_PARAM, out string buttonIndexText);
+                int buttonIndex = int.Parse(buttonIndexText,
                     NumberStyles.Any, CultureInfo.InvariantCulture);
 
                 FSLogger.DebugC("Receive DelegateInvokeMsgBoxButtonCB id: %d1, buttonIndex: %d2", id, buttonIndex);
