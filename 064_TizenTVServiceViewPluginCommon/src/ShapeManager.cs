@@ -233,8 +233,8 @@ namespace Tizen.TV.Service.ViewPlugin.Common
                     currentGroup = 0;
                 }
 
-                var info2 = new Info(currentGroup, width, height, shape);
-                dicInfo[id] = info2;
+                var newInfo = new Info(currentGroup, width, height, shape);
+                dicInfo[id] = newInfo;
                 FSLogger.DebugC("Add (group : %d1) id=%s1, shape=%s2, w=%d2, h=%d3", currentGroup, id, FSLogger.GetEnumName(shape), width, height);
             }
             else
