@@ -216,7 +216,7 @@ namespace Tizen.TV.Service.Wizard.Core
                 }
 
                 Status = MobileConnectionStatuses.Unconnected;
-                Vconf.SetInt(WIZARD_SETTING_BY_MOBILE, 0);
+                Vconf.SetInt(WIZARD_SETTING_BY_MOBILE, (int)MobileConnectionStatuses.Unconnected);
                 Vconf.IgnoreKeyChanged(EASY_SETUP_STATUS_VCONF, ChangeHandler);
                 Vconf.IgnoreKeyChanged(NETWORK_STATUS_VCONF, ChangeHandler);
                 Vconf.IgnoreKeyChanged(IOT_THING_STATUS, IOTStatusChangedHandler);
