@@ -81,7 +81,7 @@ namespace Tizen.TV.Service.ViewPlugin.Common
                 return 0;
 
             hash = 5381;
-            pszKey_ = (char*)pszKey;
+            pszKey_ = pszKey;
 
             while (*pszKey_ != '\0')
             {
