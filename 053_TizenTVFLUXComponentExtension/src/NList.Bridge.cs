@@ -86,18 +86,18 @@ namespace Tizen.TV.FLUX.Component.Extension
                 // Cancel path: moves the item from where it was dragged (current focus) back to
                 // where it was when edit mode began (backupFocusIndex), then refocuses that
                 // original index.
-                int g1, i1;
-                ConvertMultigroupIndex(backupFocusIndex, out g1, out i1);
-                int g2, i2;
-                ConvertMultigroupIndex(scrollableView.CurrentFocusIndex, out g2, out i2);
+                int backupGroup, backupItem;
+                ConvertMultigroupIndex(backupFocusIndex, out backupGroup, out backupItem);
+                int currentGroup, currentItem;
+                ConvertMultigroupIndex(scrollableView.CurrentFocusIndex, out currentGroup, out currentItem);
                 // A -1 group or item from ConvertMultigroupIndex means the backup index could not
                 // be resolved, so no move is made back. backupFocusIndex is then left unchanged.
-                if (g1 != -1 && i1 != -1)
+                if (backupGroup != -1 && backupItem != -1)
                 {
                     // Notifies listeners before telling the bridge about the move. The bridge call
-                    // uses group g1 together with the current item index i2.
-                    NotifiedMoveData(g2, i2, i1);
-                    ownBridge.OnItemMoved(g1, i2, i1);
+                    // uses backupGroup together with the current item index, currentItem.
+                    NotifiedMoveData(currentGroup, currentItem, backupItem);
+                    ownBridge.OnItemMoved(backupGroup, currentItem, backupItem);
                     UpdateFocus(backupFocusIndex);
                 }
             }
