@@ -400,19 +400,19 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             public bool IsEntirely { get; set; } = true;
         }
 
-        private readonly NList list1;
+        private readonly NList list;
         private readonly Timer updateTimer;
         private bool listVisible = false;
         private List<EntirelyVisibleTiles> visibleTiles = new List<EntirelyVisibleTiles>();
         private bool onCheckingVisibility = false;
 
-        public NListVisibilityTracker(NList list1)
+        public NListVisibilityTracker(NList list)
         {
-            this.list1 = list1;
+            this.list = list;
 
-            list1.FocusGained += OnList1FocusChanged;
-            list1.FocusLost += OnList1FocusChanged;
-            list1.ListEvent += OnList1Event;
+            list.FocusGained += OnListFocusChanged;
+            list.FocusLost += OnListFocusChanged;
+            list.ListEvent += OnListEvent;
 
             updateTimer = new Timer(300);
             updateTimer.Tick += UpdateTimerOnTick;
@@ -425,9 +425,9 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             updateTimer.Dispose();
 
             visibleTiles.Clear();
-            list1.FocusGained -= OnList1FocusChanged;
-            list1.FocusLost -= OnList1FocusChanged;
-            list1.ListEvent -= OnList1Event;
+            list.FocusGained -= OnListFocusChanged;
+            list.FocusLost -= OnListFocusChanged;
+            list.ListEvent -= OnListEvent;
         }
 
         public List<EntirelyVisibleTiles> GetVisibleTiles()
@@ -450,7 +450,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             return false;
         }
 
-        private void OnList1Event(object sender, NList.ListEventArgs listEventArgs)
+        private void OnListEvent(object sender, NList.ListEventArgs listEventArgs)
         {
             // Only list event types up to ItemVisibilityChanged in enum order start a check; later
             // types are ignored.
@@ -460,7 +460,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             CheckVisibilityChangeDelayed();
         }
 
-        private void OnList1FocusChanged(object sender, EventArgs eventArgs)
+        private void OnListFocusChanged(object sender, EventArgs eventArgs)
         {
             CheckVisibilityChangeDelayed();
         }
@@ -527,7 +527,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             // old list is cleared at the end and must not be handed out again.
             var oldVisibleTiles = visibleTiles;
             #region CheckTime
-            using (new CheckTime($"CheckVisibilityChange {list1.Name}"))
+            using (new CheckTime($"CheckVisibilityChange {list.Name}"))
             #endregion
             {
                 // When the list is hidden the new set is empty, so the diff below reports every
@@ -696,7 +696,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         private List<EntirelyVisibleTiles> GetGenerateVisibleTiles()
         {
             var visibleList = new List<EntirelyVisibleTiles>();
-            GenerateVisibleTileList(visibleList, list1);
+            GenerateVisibleTileList(visibleList, list);
             return visibleList;
         }
     }
