@@ -1054,10 +1054,10 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 return;
             }
 
-            TileView item2 = baseList.GetLoadedItemView(group, item) as TileView;
+            TileView tileView = baseList.GetLoadedItemView(group, item) as TileView;
 			// Only a WebAppLauncher tile goes on to the uptime check. When the view is not loaded,
 			// the check also continues.
-			if (item2 != null && (string)item2.TileType != "WebAppLauncher")
+			if (tileView != null && (string)tileView.TileType != "WebAppLauncher")
             {
                 FSLogger.InfoC("no webapp");
                 return;
