@@ -68,7 +68,7 @@ namespace Tizen.TV.Connectivity.Datamgr
                         {
                             // The native value is an int, and only 1 counts as true. For example,
                             // 2 maps to false.
-                            bool val = (((int)DataNodeHelper.KeynodeGetBool(node)==1)? true : false);
+                            bool val = ((DataNodeHelper.KeynodeGetBool(node)==1)? true : false);
 
                             Log.Info (LogTag, "Invoke OnBoolChanged delegate!");
                             // The indexer throws KeyNotFoundException if the handler was
