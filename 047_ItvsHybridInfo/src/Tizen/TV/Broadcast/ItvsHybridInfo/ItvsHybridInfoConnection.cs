@@ -187,26 +187,22 @@ namespace Tizen.TV.Broadcast.ItvsHybridInfo
 
         internal bool ProgramIsSignLanguage(IntPtr ptr)
         {
-            Boolean ret = HCProgramIsSignLanguage(ptr);
-            return ret;
+            return HCProgramIsSignLanguage(ptr);
         }
 
         internal bool ProgramIsSubtitleAvailable(IntPtr ptr)
         {
-            Boolean ret = HCProgramIsSubtitleAvailable(ptr);
-            return ret;
+            return HCProgramIsSubtitleAvailable(ptr);
         }
 
         internal bool ProgramIsAudioDescription(IntPtr ptr)
         {
-            Boolean ret = HCProgramIsAudioDescription(ptr);
-            return ret;
+            return HCProgramIsAudioDescription(ptr);
         }
 
         internal bool ProgramIsDataServiceAvailable(IntPtr ptr)
         {
-            Boolean ret = HCProgramIsDataServiceAvailable(ptr);
-            return ret;
+            return HCProgramIsDataServiceAvailable(ptr);
         }
 
         internal List<Tuple<Byte, Byte>> ProgramGetContentsInfo(IntPtr ptr)
@@ -228,8 +224,7 @@ namespace Tizen.TV.Broadcast.ItvsHybridInfo
 
         internal UInt32 ProgramGetPDSD(IntPtr ptr)
         {
-            UInt32 numpdsd = HCProgramGetPDSD(ptr);
-            return numpdsd;
+            return HCProgramGetPDSD(ptr);
         }
 
         internal string ProgramGetGuidance(IntPtr ptr)
