@@ -57,14 +57,12 @@ namespace Tizen.TV.Connectivity.Datamgr
     {
         internal static string KeynodeGetName(DataNode keynode)
         {
-            string keyname = Marshal.PtrToStringAnsi(keynode.keyname);
-            return keyname;
+            return Marshal.PtrToStringAnsi(keynode.keyname);
         }
 
         internal static DataType KeynodeGetType(DataNode keynode)
         {
-            DataType datatype = keynode.type;
-            return datatype;
+            return keynode.type;
         }
 
         /// <summary>
@@ -99,8 +97,7 @@ namespace Tizen.TV.Connectivity.Datamgr
             {
                 throw new global::System.Exception("Data type is not Double");
             }
-            double dbl = keynode.value.dblValue;
-            return dbl;
+            return keynode.value.dblValue;
         }
 
         /// <summary>
@@ -113,8 +110,7 @@ namespace Tizen.TV.Connectivity.Datamgr
                 throw new global::System.Exception("Data type is not Bool");
             }
 
-            int bl = keynode.value.boolValue;
-            return bl;
+            return keynode.value.boolValue;
         }
     }
 }
