@@ -296,8 +296,7 @@ namespace Tizen.TV.FLUX.Component.Extension
         }
         public bool UpdateSize(uint componentID, Vector3 size)
         {
-            bool ret = BakeSize(componentID, size);
-            return ret;
+            return BakeSize(componentID, size);
         }
 
         public bool UpdatePosition(uint componentID, Vector3 pos)
@@ -325,8 +324,7 @@ namespace Tizen.TV.FLUX.Component.Extension
         public bool UpdateOpacity(uint componentID, float opacity)
         {
             vUpdateColor.W = opacity;
-            bool ret = BakeColor(componentID, vUpdateColor);
-            return ret;
+            return BakeColor(componentID, vUpdateColor);
         }
 
 

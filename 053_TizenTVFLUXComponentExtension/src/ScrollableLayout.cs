@@ -156,8 +156,7 @@ namespace Tizen.TV.FLUX.Component.Extension
             }
             public int Right()
             {
-                int right = (int)(X + Width);
-                return right;
+                return (int)(X + Width);
             }
             public int Top()
             {
@@ -165,8 +164,7 @@ namespace Tizen.TV.FLUX.Component.Extension
             }
             public int Bottom()
             {
-                int bottom = (int)(Y + Height);
-                return bottom;
+                return (int)(Y + Height);
             }
 
             public override string ToString()
