@@ -185,8 +185,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                     // A default request sets no focus preference; otherwise a focused child is
                     // preferred. The -1 passes no specific index.
                     var focusType = defaultFocus ? SetFocusType.InitFocus : SetFocusType.AutoFocus;
-                    var result = currentPreviewListView?.TrySetFocus(focusType, -1) ?? false;
-                    return result;
+                    return currentPreviewListView?.TrySetFocus(focusType, -1) ?? false;
                 }
             }
             else return false;

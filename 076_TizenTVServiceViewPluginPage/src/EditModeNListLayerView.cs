@@ -475,8 +475,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 ListViewModel.Position position = vm.GetPosition(tile);
                 if (position != null)
                 {
-                    Tizen.TV.FLUX.Component.Component v = baseList.GetLoadedItemView(position.Group, position.Item);
-                    return v;
+                    return baseList.GetLoadedItemView(position.Group, position.Item);
                 }
             }
             return null;

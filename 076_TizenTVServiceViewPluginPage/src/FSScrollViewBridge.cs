@@ -250,8 +250,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             var data = GetDataItem(groupIndex, itemIndex);
             if(data != null)
             {
-                var focusable = data.CurrentElement?.TileFocusable ?? true;
-                return focusable;
+                return data.CurrentElement?.TileFocusable ?? true;
             }
             return true;
         }

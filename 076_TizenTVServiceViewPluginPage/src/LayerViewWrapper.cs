@@ -320,8 +320,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         /// </summary>
         public ListViewModel.Position GetListPosition()
         {
-            var pos = layerView.GetListPosition();
-            return pos;
+            return layerView.GetListPosition();
         }
 
         /// <summary>

@@ -43,8 +43,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
         public MultiLayerViewModel GetLayerViewModel(Tile tile)
         {
-            MultiLayerViewModel ret = vm.GetLayerViewModel(tile);
-            return ret;
+            return vm.GetLayerViewModel(tile);
         }
 
         public int GetSyncRange()

@@ -300,8 +300,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
         public int GetDPIRange()
         {
-            var dpiRange = GetRootDPIRange(root?.CurrentElement?.UiExtensionObject);
-            return dpiRange;
+            return GetRootDPIRange(root?.CurrentElement?.UiExtensionObject);
         }
 
         public int GetSyncRange()

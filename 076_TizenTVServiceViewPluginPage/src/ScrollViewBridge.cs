@@ -70,8 +70,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
         public override ComponentBase OnCreateItem(string viewType)
         {
-            LayerViewWrapper view = CreateViewForType(viewType);
-            return view;
+            return CreateViewForType(viewType);
         }
 
         protected abstract LayerViewWrapper CreateViewForType(string type);
