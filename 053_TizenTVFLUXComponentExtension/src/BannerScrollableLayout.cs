@@ -272,23 +272,23 @@ namespace Tizen.TV.FLUX.Component.Extension
             if (curFocusItemIndex == 0)
             {
                 ArrowPrevMotionRatio.motionName = "ShowArrow";
-                ArrowPrevMotionRatio.SetDuration(100);
+                ArrowPrevMotionRatio.SetDuration(OpacityDuration);
             }
             else if (curFocusItemIndex == groupList[0].Items.Count - 1)
             {
                 ArrowNextMotionRatio.motionName = "ShowArrow";
-                ArrowNextMotionRatio.SetDuration(100);
+                ArrowNextMotionRatio.SetDuration(OpacityDuration);
             }
 
             if (FocusedItemIndex == 0)
             {
                 ArrowPrevMotionRatio.motionName = "HideArrow";
-                ArrowPrevMotionRatio.SetDuration(100);
+                ArrowPrevMotionRatio.SetDuration(OpacityDuration);
             }
             else if (FocusedItemIndex == groupList[0].Items.Count - 1)
             {
                 ArrowNextMotionRatio.motionName = "HideArrow";
-                ArrowNextMotionRatio.SetDuration(100);
+                ArrowNextMotionRatio.SetDuration(OpacityDuration);
             }
 
         }
@@ -301,7 +301,7 @@ namespace Tizen.TV.FLUX.Component.Extension
                 AdTextOpacity.sour = AdTextOpacity.curr;
                 AdTextOpacity.dest = 0;
                 ADTextMotionRatio.motionName = "FadeOut";
-                ADTextMotionRatio.SetDuration(100);
+                ADTextMotionRatio.SetDuration(OpacityDuration);
             }
 
             var focusedItem = GetItem(FocusedGroupIndex, FocusedItemIndex);
@@ -314,7 +314,7 @@ namespace Tizen.TV.FLUX.Component.Extension
                 AdTextPositionY.sour = AdTextPositionY.curr;
                 AdTextPositionY.dest = 0;
                 ADTextMotionRatio.motionName = "FocusOut";
-                ADTextMotionRatio.SetDuration(300, CurveType.FocusOut);
+                ADTextMotionRatio.SetDuration(ScrollableLayout.FocusOutDuration, CurveType.FocusOut);
             }
             // A FocusIn set after a FocusOut overrides it, because the motion ratio holds only one
             // motion at a time.
@@ -327,7 +327,7 @@ namespace Tizen.TV.FLUX.Component.Extension
                     AdTextPositionY.sour = AdTextPositionY.curr;
                     AdTextPositionY.dest = (float)(focusedItem.ItemRect.Height * (FocusScaleFactor - 1)) / 2;
                     ADTextMotionRatio.motionName = "FocusIn";
-                    ADTextMotionRatio.SetDuration(500, CurveType.FocusIn);
+                    ADTextMotionRatio.SetDuration(ScrollableLayout.FocusInDuration, CurveType.FocusIn);
                 }
             }
         }
@@ -365,7 +365,7 @@ namespace Tizen.TV.FLUX.Component.Extension
             AdTextOpacity.sour = AdTextOpacity.curr;
             AdTextOpacity.dest = 1;
             ADTextMotionRatio.motionName = "FadeIn";
-            ADTextMotionRatio.SetDuration(100);
+            ADTextMotionRatio.SetDuration(OpacityDuration);
         }
 
         /// <summary>
