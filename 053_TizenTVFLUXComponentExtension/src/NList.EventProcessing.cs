@@ -618,13 +618,13 @@ namespace Tizen.TV.FLUX.Component.Extension
             // queued. Walking backward keeps RemoveAt valid.
             for (int i = listM2M.Count - 1; i >= 0; i--)
             {
-                MainEvent ev2 = listM2M[i];
-                if (ev2.type == MainEvent.EType.UNBIND_COMPONENT)
+                MainEvent queuedEvent = listM2M[i];
+                if (queuedEvent.type == MainEvent.EType.UNBIND_COMPONENT)
                 {
                     // possible to unbind during internal processing for next page scrolling
                     FluxExLogger.DebugP("[NLIST-PROCESS] >>>>>>>>>>>>> UnbindComponentUID is called!");
-                    UnbindComponentUID(ev2.uid, ev2.isRemove);
-                    if (ev2.isRemove)
+                    UnbindComponentUID(queuedEvent.uid, queuedEvent.isRemove);
+                    if (queuedEvent.isRemove)
                     {
                         scrollableView.FocusChanged = true;
                         scrollableView.isDirty = true;
