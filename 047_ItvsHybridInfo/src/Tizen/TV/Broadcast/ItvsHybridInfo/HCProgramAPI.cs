@@ -30,10 +30,10 @@ namespace Tizen.TV.Broadcast.ItvsHybridInfo
                 m_CB = new ItvsHybridInfoConnection.GetNativePTR((p) =>
                 {
                     Interop.Logger.Info(String.Format("callback:{0}", p));
-                    GCHandle g = GCHandle.FromIntPtr(p);
-                    HCProgram r = (HCProgram)(g.Target);
-                    Interop.Logger.Info(String.Format("callback:{0}", r.HCProgramNative));
-                    return r.HCProgramNative;
+                    GCHandle handle = GCHandle.FromIntPtr(p);
+                    HCProgram program = (HCProgram)(handle.Target);
+                    Interop.Logger.Info(String.Format("callback:{0}", program.HCProgramNative));
+                    return program.HCProgramNative;
                 });
                 // Later instances skip registration, because the native side already holds the
                 // first delegate.
