@@ -724,9 +724,9 @@ namespace Tizen.TV.FLUX.Component.Extension
 
         private void RemoveIfPendingBindRequest(MainEvent ev)
         {
-            if (pendingBindRequest.Count > 0 && pendingBindRequest.ContainsKey((int)ev.uid))
+            if (pendingBindRequest.Count > 0 && pendingBindRequest.ContainsKey(ev.uid))
             {
-                pendingBindRequest.Remove((int)ev.uid);
+                pendingBindRequest.Remove(ev.uid);
             }
         }
     }

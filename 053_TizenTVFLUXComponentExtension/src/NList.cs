@@ -122,7 +122,7 @@ namespace Tizen.TV.FLUX.Component.Extension
         public void GetFocusedItemIndex(out int groupIndex, out int itemIndex)
         {
             // Reads scrollableView without a null check, so this needs the view to exist.
-            ConvertMultigroupIndex((int)scrollableView.CurrentFocusIndex, out groupIndex, out itemIndex);
+            ConvertMultigroupIndex(scrollableView.CurrentFocusIndex, out groupIndex, out itemIndex);
         }
 
         /// <summary>
@@ -438,7 +438,7 @@ namespace Tizen.TV.FLUX.Component.Extension
 
             // If focus is already outside the new range, it is moved to the nearest end: below the
             // range goes to from, above it goes to to.
-            int currentIndex = (int)this.scrollableView.CurrentFocusIndex;
+            int currentIndex = this.scrollableView.CurrentFocusIndex;
             if (currentIndex < fromLinearIndex)
             {
                 UpdateFocus((int)this.focusableFromIndex);

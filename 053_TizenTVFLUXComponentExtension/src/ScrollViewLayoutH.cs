@@ -59,9 +59,9 @@ namespace Tizen.TV.FLUX.Component.Extension
                     // In right-to-left layouts the offset is measured from the right edge, so the
                     // item's end is placed FocusOffset pixels from the container width.
                     if (UIDirection == Tizen.TV.FLUX.UIDirection.RTL)
-                        return containerPixelWidth - item.FocusOffset - (int)GetItemDestinationEnd(item);
+                        return containerPixelWidth - item.FocusOffset - GetItemDestinationEnd(item);
                     else
-                        return item.FocusOffset - (int)GetItemDestinationStart(item);
+                        return item.FocusOffset - GetItemDestinationStart(item);
 
                 }
                 else if (item.FocusPolicy == FocusPolicy.FitToLeft)

@@ -61,7 +61,7 @@ namespace Tizen.TV.FLUX.Component.Extension
                 {
 
                     // Puts the item's start FocusOffset pixels from the top.
-                    return item.FocusOffset - (int)focusItemDestStart;
+                    return item.FocusOffset - focusItemDestStart;
 
                 }
                 else if (item.FocusPolicy == FocusPolicy.FitToTop)
@@ -76,7 +76,7 @@ namespace Tizen.TV.FLUX.Component.Extension
                     return containerPixelHeight - GetTotalSize();
 
                 }
-                else if ((currentPos + (int)focusItemDestStart) < 0)
+                else if ((currentPos + focusItemDestStart) < 0)
                 {
                     if (itemIndex == 0)
                     {
@@ -86,7 +86,7 @@ namespace Tizen.TV.FLUX.Component.Extension
                     }
                     else
                     {
-                        return -(int)focusItemDestStart;
+                        return -focusItemDestStart;
                     }
 
                 }
@@ -94,9 +94,9 @@ namespace Tizen.TV.FLUX.Component.Extension
                 var focusItemDestEnd = GetItemDestinationEnd(item);
                 // The item ends below the viewport, so its end is aligned with the bottom; e.g. an
                 // end of 1200 and a height of 1080 give -120.
-                if (currentPos + (int)focusItemDestEnd > containerPixelHeight)
+                if (currentPos + focusItemDestEnd > containerPixelHeight)
                 {
-                    return containerPixelHeight - (int)focusItemDestEnd;
+                    return containerPixelHeight - focusItemDestEnd;
                 }
 
             }
