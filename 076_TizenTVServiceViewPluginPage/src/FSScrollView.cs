@@ -395,7 +395,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         {
             // The first element of the event data is expected to be the layer view. A null or
             // non-array data value would throw here.
-            object data = ((object[])e.data)[0];
+            object data = e.data[0];
             FSLogger.InfoC(FSLogger.GetEnumName(e.EventType) + ", Focus to :(" + e.param[0] + ", " + e.param[1] + ")");
 
             // Set on every list event, including ones that do nothing below.

@@ -50,7 +50,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 string tts = "" ;
 
                 tts = tts + GetTextFirstPlay(ttsData.Mode, isPartialUI);
-                tts = tts + (ttsData.FixedAreaTitle as string == null ? "" : ttsData.FixedAreaTitle);
+                tts = tts + (ttsData.FixedAreaTitle == null ? "" : ttsData.FixedAreaTitle);
                 tts = tts + GetLayerTitle(ttsData.Mode, ttsData.LayerTitle);
                 // Count, group title and position all depend on ItemPosition; without it those
                 // parts are skipped and only title, content and button parts are spoken.

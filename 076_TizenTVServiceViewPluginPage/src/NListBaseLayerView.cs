@@ -173,7 +173,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             FSLogger.DebugC($"{tag}.OnLinearEvent EventType = {e.EventType}");
             // e.data is expected to be an object array with at least two entries, the second being
             // the component. Any other shape throws here before the switch is reached.
-            Component component = (e.data as object[])[1] as Component;
+            Component component = e.data[1] as Component;
             int fromGroupIndex = e.param[0];
             int fromItemIndex = e.param[1];
             int toGroupIndex = e.param[2];

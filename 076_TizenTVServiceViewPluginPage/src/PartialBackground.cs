@@ -434,7 +434,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
         public bool NeedToUpdateSize()
         {
-            FSLogger.ErrorC("curruntPortraitMode = %s1, CurrentState.PortraitMode = %s2, bgFrame.UnitSize = %d1", d1: (int)(bgFrame?.UnitSize?.Width ?? 0), s1: currentPortraitMode ? "T" : "F", s2: CurrentState.PortraitMode ? "T" : "F");
+            FSLogger.ErrorC("curruntPortraitMode = %s1, CurrentState.PortraitMode = %s2, bgFrame.UnitSize = %d1", d1: bgFrame?.UnitSize?.Width ?? 0, s1: currentPortraitMode ? "T" : "F", s2: CurrentState.PortraitMode ? "T" : "F");
             // A resize is needed after a rotation or whenever the window size no longer matches
             // the frame, such as after a resolution change.
             return currentPortraitMode != CurrentState.PortraitMode || bgFrame!.UnitSize != VPGUIConfig.WINDOW_SIZE;

@@ -344,7 +344,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         {
             if (rootViewPlugin != null)
             {
-                return (bool)rootViewPlugin.Focusable;
+                return rootViewPlugin.Focusable;
             }
 
             return true;
