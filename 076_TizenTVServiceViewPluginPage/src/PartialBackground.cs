@@ -66,9 +66,9 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             // rotation are picked up.
             bgFrame.LayoutParam.Rearrange = RearrangeRules.ShownOnly;
             bgFrame.LayoutParam.ItemGap = 0;
-            (bgFrame as View).DispatchTouchEvents = false;
-            (bgFrame as View).DispatchGestureEvents = false;
-            rootLayout.Add(bgFrame as View);
+            bgFrame.DispatchTouchEvents = false;
+            bgFrame.DispatchGestureEvents = false;
+            rootLayout.Add(bgFrame);
 
             contentFlexVLayout = new Layout(LayoutTypes.FlexV)
             {
@@ -83,7 +83,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             // Right-to-left reading mirrors the vertical content stack.
             contentFlexVLayout.LayoutParam.EnableRTL = true;
 
-            bgFrame.Add(contentFlexVLayout as View);
+            bgFrame.Add(contentFlexVLayout);
 
             paddingComponent = new Component
             {
@@ -102,9 +102,9 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             paddingComponent.InputEnabler["Touch"] = true;
             paddingComponent.InputEnabler["Tap"] = true;
 
-            (paddingComponent as View).TouchEvent += PaddingComponentTouchEvent;
+            paddingComponent.TouchEvent += PaddingComponentTouchEvent;
 
-            contentFlexVLayout.Add(paddingComponent as View);
+            contentFlexVLayout.Add(paddingComponent);
 
             topMenuLayout = new Layout(LayoutTypes.Absolute)
             {
@@ -113,9 +113,9 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             };
             topMenuLayout.LayoutParam.ItemGap = 0;
             topMenuLayout.UnitSizeWidth = VPGUIConfig.WINDOW_WIDTH;
-            contentFlexVLayout.Add(topMenuLayout as View);
+            contentFlexVLayout.Add(topMenuLayout);
 
-            (bgFrame as ComponentBase).UpdateLayout();
+            bgFrame.UpdateLayout();
 
             systemMenuBanner = new SystemMenuBanner();
             topMenuLayout.Add(systemMenuBanner);
@@ -143,7 +143,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             topmenuTouchLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             topmenuTouchLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             topmenuTouchLayout.LayoutParam.Align = Aligns.Center;
-            (topmenuTouchLayout as View).TouchEvent += ContentLayoutTouchEvent;
+            topmenuTouchLayout.TouchEvent += ContentLayoutTouchEvent;
             topmenuTouchLayout.UpdateLayout();
             (topmenuTouchBGLayout).Add(topmenuTouchLayout);
 
@@ -156,7 +156,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             previewBGLayout.LayoutParam.ItemGap = 0;
             previewBGLayout.LayoutParam.Align = Aligns.LeftCenter;
 
-            contentFlexVLayout.Add(previewBGLayout as View);
+            contentFlexVLayout.Add(previewBGLayout);
 
             previewFlexH = new Layout(LayoutTypes.Linear)
             {
@@ -177,7 +177,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 },
             };
 
-            previewBGLayout.Add(previewFlexH as View);
+            previewBGLayout.Add(previewFlexH);
 
             indicatorLayout = new Layout(LayoutTypes.Linear)
             {
@@ -202,7 +202,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 FolderPath = ResourceUtility.GetCommonResourcePath("i_icon_arrow_xs", ResourceUtility.ResourceSizes.Size1),
             };
 
-            (indicator as View).TouchEvent += Indicator_TouchEvent;
+            indicator.TouchEvent += Indicator_TouchEvent;
 
             // Called before the indicator is added so its first frame already has the right
             // rotation for the current direction and mode.
@@ -221,7 +221,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             blurLayout.LayoutParam.ItemGap = 0;
             blurLayout.LayoutParam.Align = Aligns.TopLeft;
 
-            previewFlexH.Add(blurLayout as View);
+            previewFlexH.Add(blurLayout);
 
             previewLayout = new Layout(LayoutTypes.Absolute)
             {
@@ -236,7 +236,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 UnitCornerRadius = VPGUIConfig.ROUND_CORNER_SUPPORT ? 4 : 0,
             };
 
-            blurLayout.Add(previewLayout as View);
+            blurLayout.Add(previewLayout);
 
             previewBGLayout.UpdateLayout();
 
@@ -261,7 +261,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             previewTouchLayout.LayoutParam.WidthResizePolicy = ResizePolicyTypes.FillToParent;
             previewTouchLayout.LayoutParam.HeightResizePolicy = ResizePolicyTypes.FillToParent;
             previewTouchLayout.LayoutParam.Align = Aligns.Center;
-            (previewTouchLayout as View).TouchEvent += ContentLayoutTouchEvent;
+            previewTouchLayout.TouchEvent += ContentLayoutTouchEvent;
             previewTouchLayout.UpdateLayout();
             previewTouchBGLayout.Add(previewTouchLayout);
 
@@ -676,13 +676,13 @@ namespace Tizen.TV.Service.ViewPlugin.Page
 
             if (paddingComponent != null)
             {
-                (paddingComponent as View).TouchEvent -= PaddingComponentTouchEvent;
+                paddingComponent.TouchEvent -= PaddingComponentTouchEvent;
                 EraseUtil.DisposeAndEraseComponent(ref paddingComponent);
             }
 
             if (indicator != null)
             {
-                (indicator as View).TouchEvent -= Indicator_TouchEvent;
+                indicator.TouchEvent -= Indicator_TouchEvent;
                 EraseUtil.DisposeAndEraseComponent(ref indicator);
             }
 
