@@ -841,7 +841,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                     {
                         if (lv.GetRootTile().ID.Contains("d/topbanner") || lv.GetRootTile().ID.Contains("d/tabs"))
                         {
-                            (lv as View).LowerToBottom();
+                            lv.LowerToBottom();
                         }
                     }
                 }
@@ -857,7 +857,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                         // Layers in edit mode are raised last, so they draw above all others.
                         if (lv.IsLayerInEditMode())
                         {
-                            (lv as View).RaiseToTop();
+                            lv.RaiseToTop();
                         }
                     }
                 }

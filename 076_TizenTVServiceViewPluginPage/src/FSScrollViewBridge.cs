@@ -110,7 +110,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             {
                 LayerViewWrapper layerViewWrapper = new LayerViewWrapper();
                 FSLogger.DebugC("CreateViewForType = %s1", type);
-                (layerViewWrapper as Tizen.NUI.BaseComponents.View).Focusable = false;
+                layerViewWrapper.Focusable = false;
                 return layerViewWrapper;
             }
         }

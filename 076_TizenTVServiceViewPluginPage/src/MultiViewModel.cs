@@ -444,7 +444,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             FSLogger.DebugC("%s1.OnNotify %s2 %s3", LogTag, args.ToString(), args.Parent?.ToString());
             base.OnNotify(args);
 
-            var type = ((PageEventArgs)args).Type;
+            var type = args.Type;
 
             switch (type)
             {

@@ -415,7 +415,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 }
 
                 menu = new SystemMenu(newMenu == null ? tileMenu : newMenu, 
-                                        (View)itemView, 
+                                        itemView, 
                                         menuWidth, 
                                         menuHeight, 
                                         bIsFirstGroupItem,

@@ -349,7 +349,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 DestroyBannerView(i);
             }
 
-            ((PageViewModelBase)vm).RemoveObserver(this);
+            vm.RemoveObserver(this);
             
             // Handlers are detached before dispose so no key or focus event reaches a
             // half-destroyed layout.

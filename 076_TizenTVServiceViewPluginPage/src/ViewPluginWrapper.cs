@@ -358,7 +358,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                 return;
 
             UnitSize = new UnitSize(width, height);
-            ((ComponentBase)this).UpdateLayout();
+            UpdateLayout();
         }
 
         private void UpdateBGColor(bool showBG)
