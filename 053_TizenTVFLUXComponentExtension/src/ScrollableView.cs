@@ -604,7 +604,7 @@
             nextPage = false;
           }
 
-          if (((FluxView)nList).UIDirection == UIDirection.RTL){
+          if (nList.UIDirection == UIDirection.RTL){
             nextPage = !nextPage;
           }
 
