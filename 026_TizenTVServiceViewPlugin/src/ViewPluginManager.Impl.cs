@@ -362,20 +362,20 @@ namespace Tizen.TV.Service.ViewPlugin
                                 return null;
                             }
 
-                            string useless = "";
-                            appInfo.Metadata?.TryGetValue(UPDATE_IN_REALTIME, out useless);
-                            FSLogger.DebugC("[Vp][%s] metadataNoNeedValue: %s", e.PackageId, useless);
+                            string updateInRealtimeValue = "";
+                            appInfo.Metadata?.TryGetValue(UPDATE_IN_REALTIME, out updateInRealtimeValue);
+                            FSLogger.DebugC("[Vp][%s] metadataNoNeedValue: %s", e.PackageId, updateInRealtimeValue);
                             // The comparison ignores case, so "NoNeed" also skips the reload. If
                             // the key is absent, the value stays "" and the reload goes ahead.
-                            if (useless?.ToLowerInvariant() == "noneed")
+                            if (updateInRealtimeValue?.ToLowerInvariant() == "noneed")
                             {
                                 FSLogger.DebugC("No need to update in realtime : %s", e.PackageId);
                                 return null;
                             }
 
-                            string ret = "";
-                            appInfo.Metadata?.TryGetValue(EXTENSION_METADATA_KEY, out ret);
-                            if (ret?.ToLowerInvariant() == "true")
+                            string supportViewPluginValue = "";
+                            appInfo.Metadata?.TryGetValue(EXTENSION_METADATA_KEY, out supportViewPluginValue);
+                            if (supportViewPluginValue?.ToLowerInvariant() == "true")
                             {
                                 FSLogger.InfoC("A New External Component has been installed : %s", e.PackageId);
                                 LoadExtViewPluginDlls(e.PackageId);
