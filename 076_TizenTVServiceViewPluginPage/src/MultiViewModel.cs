@@ -51,7 +51,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         /// <summary>
         /// The number of groups in advance to be loaded
         /// </summary>
-        int syncRange = 3;
+        int syncRange = SYNC_RANGE;
 
         /// <summary>
         /// Maximum row count that can be created on a tab
