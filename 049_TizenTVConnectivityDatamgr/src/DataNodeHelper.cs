@@ -75,9 +75,7 @@ namespace Tizen.TV.Connectivity.Datamgr
                 throw new global::System.Exception("Data type is not Int");
             }
 
-            int res = keynode.value.intValue;
-
-            return res;
+            return keynode.value.intValue;
         }
 
         internal static string KeynodeGetStr(DataNode keynode)
@@ -86,9 +84,7 @@ namespace Tizen.TV.Connectivity.Datamgr
             {
                 throw new global::System.Exception("Data type is not String");
             }
-            string name = Marshal.PtrToStringAnsi(keynode.value.strValue);
-
-            return name;
+            return Marshal.PtrToStringAnsi(keynode.value.strValue);
         }
 
         internal static double KeynodeGetDbl(DataNode keynode)
