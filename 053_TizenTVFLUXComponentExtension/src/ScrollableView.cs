@@ -2074,26 +2074,26 @@
         }
 
         for (int index = 0; index < insertCount; index++) {
-          ScrollableItem obj = new ScrollableItem{
+          ScrollableItem newItem = new ScrollableItem{
             UID = req.insert.uid[index],
             GroupIndex = req.indexGroup,
             ItemIndex = req.indexItem + index,
             LinearIndex = req.linearIndex + index
           };
 
-          obj.ItemRect.ItemFocusScale = FocusedScale;
+          newItem.ItemRect.ItemFocusScale = FocusedScale;
 
           if( uiDirection == Tizen.TV.FLUX.UIDirection.RTL ) {
-            obj.ItemRect.InitRectWithUnitWH(-ListPadding.Right - DisplayMetrics.Instance.UnitToPixel(req.insert.width[index]), ListPadding.Top, req.insert.width[index], req.insert.height[index]);
+            newItem.ItemRect.InitRectWithUnitWH(-ListPadding.Right - DisplayMetrics.Instance.UnitToPixel(req.insert.width[index]), ListPadding.Top, req.insert.width[index], req.insert.height[index]);
           } else {
-            obj.ItemRect.InitRectWithUnitWH(ListPadding.Left, ListPadding.Top, req.insert.width[index], req.insert.height[index]);
+            newItem.ItemRect.InitRectWithUnitWH(ListPadding.Left, ListPadding.Top, req.insert.width[index], req.insert.height[index]);
           }
           int addPosition = RENDER.Items.Count;
-          if (obj.LinearIndex == addPosition){
-            RENDER.Items.Add (obj);
+          if (newItem.LinearIndex == addPosition){
+            RENDER.Items.Add (newItem);
           } 
-          else if (obj.LinearIndex < addPosition) {
-            RENDER.Items.Insert (obj.LinearIndex, obj);
+          else if (newItem.LinearIndex < addPosition) {
+            RENDER.Items.Insert (newItem.LinearIndex, newItem);
           }
 
         }
