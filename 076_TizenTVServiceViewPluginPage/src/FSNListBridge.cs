@@ -521,9 +521,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             bool layerSubTitleCommand = layerView?.StyleData?.TitleData?.Type == "layerwithsub" || layerView?.StyleData?.TitleData?.Type == "groupwithsub";
             // The title queries layer focus through HasFocus, which reports false when there is no
             // layer view.
-            var component = new CustomGroupTitle(new CustomGroupTitle.DelegateLayerFocus(HasFocus), layerSubTitleCommand, layerView?.StyleData?.TitleData?.ShowAttribute);
-
-            return component;
+            return new CustomGroupTitle(new CustomGroupTitle.DelegateLayerFocus(HasFocus), layerSubTitleCommand, layerView?.StyleData?.TitleData?.ShowAttribute);
         }
 
         public override void OnDestroyGroupTitle(Component titleView)

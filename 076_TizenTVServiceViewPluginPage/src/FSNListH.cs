@@ -340,9 +340,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
         {
             try
             {
-                int X = 0;
-
-                return X;
+                return 0;
             }
             catch (Exception e)
             {
