@@ -58,7 +58,7 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
                         if (recordingMode != RecordingMode.Idle && recordingMode != RecordingMode.Recording)
                         {
                             Logger.Debug("bixby: ChannelManager is not supported during Timeshift or recording");
-                            var responseError = BixbyHelper.GetExceptionResponse(BixbyHelper.Goal.Undefined, recordingMode == RecordingMode.Timeshifting ? BixbyHelper.ExceptionType.Open_RecordingInProgress_Yes : BixbyHelper.ExceptionType.Open_TimeshiftInProgress_Yes);
+                            var responseError = BixbyHelper.GetExceptionResponse(BixbyHelper.Goal.Undefined, recordingMode == RecordingMode.Timeshifting ? BixbyHelper.ExceptionType.Open_TimeshiftInProgress_Yes : BixbyHelper.ExceptionType.Open_RecordingInProgress_Yes);
                             EventManager.Instance.SendEvent(Event.BixbySendExceptionResponse, new BixbyExceptionResponse(e.ActionHandlerKey, responseError));
                             return;
                         }
