@@ -111,14 +111,14 @@ namespace Tizen.Tv.App.CoBA.Components.Home
             }
 
             // The combined TV|TVPlus type uses the base check. A single type is decided by the
-            // current source status: TV status matches only TVPlus, and any other status matches
-            // only TV.
+            // current source status: TVPlus status matches only TVPlus, and any other status
+            // matches only TV.
             if(tvType.Equals(Globals.TVType.TV | Globals.TVType.TVPlus))
                 return base.IsCurrentSource(currentSourceState);
 
             CurrentSourceInfo.GetCurrentSource(out string sourceType, out CurrentSourceInfo.Status status);
 
-            if(status == CurrentSourceInfo.Status.Selected)
+            if(status == CurrentSourceInfo.Status.Selected_TVPlus)
                 return tvType.Equals(Globals.TVType.TVPlus);
             else
                 return tvType.Equals(Globals.TVType.TV);

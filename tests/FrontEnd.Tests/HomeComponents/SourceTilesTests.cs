@@ -84,6 +84,41 @@ namespace FrontEnd.Tests.HomeComponents
             Assert.False(json.GetProperty("extension").GetProperty("current_source").GetBoolean());
         }
 
+        /// <summary>The current source's status as 060's monitor records it.</summary>
+        internal class SourceStatus : CurrentSourceInfo
+        {
+            internal static void Set(string sourceId, Status status)
+            {
+                Add(sourceId);
+                Update(sourceId, status);
+            }
+
+            internal static void Clear(string sourceId) => Remove(sourceId);
+        }
+
+        [Fact]
+        public void OnALayerWithTVPlusTilesOnlyThePlainTVTileIsCurrentWhileTheTVIs()
+        {
+            Component source = ComponentManager.GetInstance()._Instance("s/source", null, null);
+            Component layer = ComponentManager.GetInstance()._Instance("s/source.layer", "TVPLUS", source);
+            // The TV selected, under an ID no tile here monitors (a monitor's refresh would reset its own).
+            SourceStatus.Set("DTV", CurrentSourceInfo.Status.Selected);
+            try
+            {
+                foreach (var (instanceId, current) in new[] { ("TV", true), ("TVPLUS", false) })
+                {
+                    Component tile = ComponentManager.GetInstance()._Instance("s/source.layer.tv", instanceId, layer);
+                    tile.CurrentElement.Update();
+                    JsonElement json = JsonDocument.Parse(tile.CurrentElement.UIJson).RootElement;
+                    Assert.Equal(current, json.GetProperty("extension").GetProperty("current_source").GetBoolean());
+                }
+            }
+            finally
+            {
+                SourceStatus.Clear("DTV");
+            }
+        }
+
         /// <summary>The apps launched while a tile is selected (an app of the packages folder, as installed here).</summary>
         private static List<string> LaunchedOnSelect(string appId, string classId, string instanceId, Component parent)
         {
