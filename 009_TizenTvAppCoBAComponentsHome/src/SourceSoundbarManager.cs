@@ -300,11 +300,10 @@ namespace Tizen.Tv.App.CoBA.Components.Home
         HdmiCec.CecSubscribeSignal((int)CecSignalType.DEVICE_STATUS_CHANGED, cecCallback, IntPtr.Zero);
         HdmiCec.CecSubscribeSignal((int)CecSignalType.ARC_STATUS_CHANGED, cecCallback, IntPtr.Zero);
 
-        // The first fill happens before initialized is set, so this call is the only one that
-        // passes the guard in Update during setup.
+        // initialized is set before the first fill, so this call passes the guard in Update.
+        initialized = true;
         Update();
 
-        initialized = true;
         return null;
       }, null, false, 5000);
     }
