@@ -136,6 +136,7 @@ namespace Tizen.Tv.App.CoBA.Edenview.NUI
                     else
                     {
                         FSLogger.Error($"{appId} is hidden. is_hidden: {value_isHidden ?? "null"}");
+                        SetRecentAppID("");
                         return RecentAppSupportType.NotSupported;
                     }
                 }
