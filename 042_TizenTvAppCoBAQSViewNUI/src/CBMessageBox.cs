@@ -113,9 +113,9 @@ namespace Tizen.Tv.App.CoBA.QSView.NUI
         {
             CommLogger.InfoC("[PERFORMANCE_TEST] 1");
             CompleteLongPressResult Result = KeyDetachedEvent.CompleteResult; 
-            // && binds tighter than ||, so a long press only suppresses XF86Back; Return fires on
-            // any press. This path runs the Cancel button's handler and closes the box as it does.
-            if (Result.KeyName == "Return" || Result.KeyName == "XF86Back" && Result.IsLonKeyPress == false)
+            // Only a short XF86Back press answers here (OK is the buttons' own); this path runs the
+            // Cancel button's handler and closes the box as it does.
+            if (Result.KeyName == "XF86Back" && Result.IsLonKeyPress == false)
             {
             CommLogger.InfoC("[PERFORMANCE_TEST] Key Release");
                 MessageBoxView.Instance.p_btn_secondary.Leave();

@@ -277,6 +277,23 @@ namespace FrontEnd.Tests.QSView
         }
 
         [Fact]
+        public void AHeldOkOnCancelOfTheMovieBoxLeavesTheNextBoxShown()
+        {
+            // Cancel on the box offering Movie, by a held OK: the box offering Cal night comes while OK is held; its
+            // release answers no box.
+            (string tree, string log) = RunOn(EnergyRegulatedSet,
+                "wait 2000", "Right", "Right", "Right", "Return", "wait 500", "Return", "wait 1000", "Right",
+                "hold Return 1500", "wait 1000", "tree");
+
+            Assert.Contains("Focus index SECONDARY_BUTTON", log);
+            Assert.DoesNotContain("[PERFORMANCE_TEST] Key Release", log);
+            string[] shown = tree.Split('\n');
+            int box = Array.FindIndex(shown, l => l.Contains("QS_MESSAGE_BOX"));
+            Assert.True(box > 0, tree);
+            Assert.Contains(shown.Skip(box), l => l.Contains("\"Message box contents: Cal night\""));
+        }
+
+        [Fact]
         public void BackOnTheSoundModeMessageBoxRunsItsCancelClosesItAndRightActsOnTheTilesAgain()
         {
             // Sound mode selected on a set under the EU energy rule: the box offering Amplify, whose Cancel (Game) offers
