@@ -147,9 +147,9 @@ namespace Tizen.TV.FLUX.Component
         {
             ApplicationRunningContext applicationRunningContext = new ApplicationRunningContext("org.tizen.function-osd");
             FluxLogger.Info($"controlUIApp state : {applicationRunningContext.State}");
-            // The pad is hidden only when the running context reports Terminated. Any other state
-            // returns early, before the touch intercept is removed.
-            if(applicationRunningContext == null || applicationRunningContext.State != ApplicationRunningContext.AppState.Terminated || 
+            // The pad is hidden only while its app runs. When the running context reports Terminated
+            // or None there is no pad to hide, so the method returns early.
+            if(applicationRunningContext == null || applicationRunningContext.State == ApplicationRunningContext.AppState.Terminated || 
             applicationRunningContext?.State == ApplicationRunningContext.AppState.None)
             {
                 FluxLogger.Info($"controlUIApp state : {applicationRunningContext.State}, skip HideNumberPad");

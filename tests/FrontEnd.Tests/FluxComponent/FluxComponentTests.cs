@@ -292,6 +292,46 @@ namespace FrontEnd.Tests.FluxComponent
         }
 
         [Fact]
+        public void PinBoxesLosingTheFocusHideTheNumberPadTheyOpened()
+        {
+            // The TV's number pad app, which the boxes open on their first focus.
+            string packages = Environment.GetEnvironmentVariable("TV_PACKAGES_DIR");
+            string pad = Path.Combine(string.IsNullOrEmpty(packages) ? Path.Combine(Path.GetTempPath(), "tv-packages") : packages, "org.tizen.function-osd");
+            Directory.CreateDirectory(pad);
+            File.WriteAllText(Path.Combine(pad, "package.ini"), "type=tpk\nlabel=function-osd\n");
+            int padLaunches = 0;
+            EventHandler<Tizen.Applications.ApplicationLaunchedEventArgs> onLaunched = (s, e) =>
+            {
+                if (e.ApplicationRunningContext.ApplicationId == "org.tizen.function-osd")
+                {
+                    padLaunches++;
+                }
+            };
+            Tizen.Applications.ApplicationManager.ApplicationLaunched += onLaunched;
+            try
+            {
+                RunOnLoop("wait 10\n", () =>
+                {
+                    var row = new Layout(LayoutTypes.FlexH) { UnitSizeWidth = 80, UnitSizeHeight = 10 };
+                    var pins = new Pin1Line("C_PIN1Line_01", 4) { UnitSizeWidth = 40, UnitSizeHeight = 10 };
+                    ButtonBasicText button = Button("OK");
+                    row.Add(pins);
+                    row.Add(button);
+                    Show(row);
+                    FocusManager.Instance.SetCurrentFocusView(pins);
+                    FocusManager.Instance.SetCurrentFocusView(button);
+                });
+            }
+            finally
+            {
+                Tizen.Applications.ApplicationManager.ApplicationLaunched -= onLaunched;
+            }
+
+            // One request shows the pad, the other hides it.
+            Assert.Equal(2, padLaunches);
+        }
+
+        [Fact]
         public void FrameImageBoxShowsTheFrameSetBeforeItsFolder()
         {
             string folder = Path.Combine(Path.GetTempPath(), "frames_" + Guid.NewGuid().ToString("N"));
