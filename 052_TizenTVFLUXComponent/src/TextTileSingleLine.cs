@@ -275,11 +275,11 @@ namespace Tizen.TV.FLUX.Component
                     else
                     {
                         ((View)textTilePreset.SubText1R).Show();
-                        // The layout is refreshed before the new text is assigned.
-                        UpdateUIWhenRootLayoutHasSize();
                         // The text is assigned after Show, so the view is already visible when it
                         // changes.
                         textTilePreset.SubText1R.Text = value;
+                        // The layout is refreshed after the new text is assigned.
+                        UpdateUIWhenRootLayoutHasSize();
                     }
                 }
             }

@@ -331,6 +331,37 @@ namespace FrontEnd.Tests.FluxComponent
             Assert.Equal(2, padLaunches);
         }
 
+        /// <summary>A channel tile that notes the sub text its layout sees.</summary>
+        class NotedTile : TextTileSingleLine
+        {
+            public string SubTextLaidOut;
+
+            public NotedTile() : base("C_TextTileSingleLine_02")
+            {
+            }
+
+            public override void UpdateLayout()
+            {
+                base.UpdateLayout();
+                SubTextLaidOut = (GetElement("SubText1") as TextBox)?.Text;
+            }
+        }
+
+        [Fact]
+        public void TextTileLaysOutANewSubTextWithThatText()
+        {
+            string laidOut = null;
+            RunOnLoop("wait 10\n", () =>
+            {
+                var tile = new NotedTile { UnitSizeWidth = 50, UnitSizeHeight = 8, MainText = "5", SubText1 = "Alpha One" };
+                Show(tile);
+                tile.SubText1 = "Bravo Seven";
+                laidOut = tile.SubTextLaidOut;
+            });
+
+            Assert.Equal("Bravo Seven", laidOut);
+        }
+
         [Fact]
         public void FrameImageBoxShowsTheFrameSetBeforeItsFolder()
         {
