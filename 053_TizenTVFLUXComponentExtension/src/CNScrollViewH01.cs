@@ -23,7 +23,7 @@ namespace Tizen.TV.FLUX.Component.Extension
 
         private void Initialize()
         {
-            RootLayout = new Layout((LayoutTypes.Linear));
+            RootLayout = new Layout((LayoutTypes.FlexV));
             RootLayout.LayoutParam.ItemGap = 0;
 
             // The dotted ids give the element-tree position; for example, "1-1-1-1" is ListArea

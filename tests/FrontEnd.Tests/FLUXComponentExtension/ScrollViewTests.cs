@@ -127,6 +127,17 @@ namespace FrontEnd.Tests.FLUXComponentExtension
             Assert.NotNull(view.GetElement("ListArea"));
             Assert.NotNull(view.GetElement("ScrollBarArea"));
         }
+
+        [Fact]
+        public void HorizontalViewPutsTheScrollBarAreaBelowTheList()
+        {
+            var view = new NScrollViewH() { UnitSizeWidth = 100, UnitSizeHeight = 20 };
+            view.UpdateLayout();
+
+            ComponentBase main = view.GetElement("MainRoot"), bar = view.GetElement("ScrollBarArea");
+            Assert.Equal((0, 100), (bar.UnitPositionX, bar.UnitSizeWidth));
+            Assert.Equal(main.UnitPositionY + main.UnitSizeHeight, bar.UnitPositionY);
+        }
     }
 
     [Collection("MainLoop")]
