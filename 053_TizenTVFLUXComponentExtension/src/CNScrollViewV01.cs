@@ -23,7 +23,7 @@ namespace Tizen.TV.FLUX.Component.Extension
 
         private void Initialize()
         {
-            RootLayout = new Layout((LayoutTypes.FlexV));
+            RootLayout = new Layout((LayoutTypes.FlexH));
             // Only shown children take part in the layout, so a hidden scrollbar area takes up no
             // width.
             RootLayout.LayoutParam.Rearrange = RearrangeRules.ShownOnly;

@@ -138,6 +138,17 @@ namespace FrontEnd.Tests.FLUXComponentExtension
             Assert.Equal((0, 100), (bar.UnitPositionX, bar.UnitSizeWidth));
             Assert.Equal(main.UnitPositionY + main.UnitSizeHeight, bar.UnitPositionY);
         }
+
+        [Fact]
+        public void VerticalViewPutsTheScrollBarAreaBesideTheList()
+        {
+            var view = new NScrollViewV() { UnitSizeWidth = 100, UnitSizeHeight = 20 };
+            view.UpdateLayout();
+
+            ComponentBase main = view.GetElement("MainRoot"), bar = view.GetElement("ScrollBarArea");
+            Assert.Equal((20, 0, 20), (main.UnitSizeHeight, bar.UnitPositionY, bar.UnitSizeHeight));
+            Assert.Equal(main.UnitPositionX + main.UnitSizeWidth, bar.UnitPositionX);
+        }
     }
 
     [Collection("MainLoop")]
