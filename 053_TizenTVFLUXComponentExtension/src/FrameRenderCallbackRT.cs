@@ -132,8 +132,8 @@ namespace Tizen.TV.FLUX.Component.Extension
                 // frame.
                 if (moveStart)
                 {
-                    FinishDelegator?.Invoke();
                     moveStart = false;
+                    FinishDelegator?.Invoke();
                     bUpdate = true;
                 }
             }
