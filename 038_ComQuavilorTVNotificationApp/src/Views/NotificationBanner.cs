@@ -826,7 +826,8 @@ namespace Com.Quavilor.TV.NotificationApp.Views
             int notificationCount = NotificationDataProvider.GetNotificationCount();
 
             // if item size == 0, SetFocus will be duplicated multiple times. (SetFocus on same button) 
-            if (banner.HasNoItem)
+            // A pair shown with no main banner takes this path too: there is nothing to focus.
+            if (banner.HasNoItem || bannerView == null)
             {
                 NotiLogger.Info("skip key grab and focus set");
 
@@ -835,8 +836,9 @@ namespace Com.Quavilor.TV.NotificationApp.Views
                         TtsHelper.Instance.PlayVoiceGuide(GetNoButtonVoiceGuideMessage(banner));
                 }
 
-                // A button-less pair is forced fully visible at Y=5, which undoes the opacity 0 it
-                // was created with. It returns before the KPI, so pair shows are not logged.
+                // A button-less pair, or one shown alone, is forced fully visible at Y=5, which
+                // undoes any opacity 0 it was created with. It returns before the KPI, so pair
+                // shows are not logged.
                 if (banner.Notification.IsPair)
                 {
                     NotiLogger.Info($"render pair OSD full visible and size! Current Y {banner.UnitPositionY}");
@@ -850,7 +852,7 @@ namespace Com.Quavilor.TV.NotificationApp.Views
             else
             {
                 // These calls act on bannerView, not on banner; a shown pair banner with buttons
-                // also reaches this path.
+                // also reaches this path while the main banner exists.
                 bannerView.CreateOrUpdateViewAllButton(notificationCount);
                 bannerView.ProcessContentPostShow();
                 banner.Opacity = 1.0f;

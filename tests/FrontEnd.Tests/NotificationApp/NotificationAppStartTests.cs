@@ -346,6 +346,23 @@ namespace FrontEnd.Tests.NotificationApp
         }
 
         [Fact]
+        public void APairNotificationShownWithNoOtherBannerIsShownInFull()
+        {
+            string[] lines = Run(share =>
+            {
+                Directory.CreateDirectory(share + "-run");
+                File.WriteAllText(Path.Combine(share + "-run", "system-settings"), $"i {(int)SystemSettingsKey.NotificationBoxResetPackage} 1\n");
+                var pair = new Tizen.Applications.Bundle();
+                pair.AddItem("pair_type", "1");
+                File.WriteAllText(Path.Combine(share + "-run", "notifications.json"), "{\"LastNumber\":1,\"Posted\":[{\"Number\":1,\"AppID\":\"org.test.pair\"," +
+                    "\"Tag\":\"pair\",\"Title\":\"Paired\",\"Content\":\"A device is paired.\",\"Extra\":{\"pair_info\":\"" + pair.Encode() + "\"}}]}");
+            }, new[] { "wait 300", "appcontrol NOTIFICATION_PRIVATE_ID=1", "wait 1500", "tree", "exit" }, out _);
+
+            Assert.Contains(lines, l => l.Contains("> render pair OSD full visible"));
+            Assert.Contains(lines, l => l.Trim() == "TextBox Title \"Paired\"");
+        }
+
+        [Fact]
         public void AnIdleLaunchEndsOnItsOwnAfterTheClampedPreloadDelay()
         {
             string[] lines = Run(new[] { "wait 6500" }, "preload=1");
