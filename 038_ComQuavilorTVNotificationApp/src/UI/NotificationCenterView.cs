@@ -1169,11 +1169,10 @@ namespace Com.Quavilor.TV.NotificationApp.UI
 					isFirstEnteredIntoBanner = true;
 
 					if (banner == null) return;
+					DeInitializeFakeInteraction();
 					banner.btnContent.ButtonClick -= OnComponentClicked;
 					banner.UnparentAndDispose();
 					banner = null;
-
-					DeInitializeFakeInteraction();
 				}
 
 				private void CreateBanner(NotificationInfo noti)

@@ -35,7 +35,11 @@ namespace FrontEnd.Tests.NotificationApp
         /// <summary>Runs the program; <paramref name="prepare"/> gets its shared folder before it starts. Its log and tree
         /// lines; <paramref name="tree"/> gets the tree lines alone (standard output) in their own order: the log lines
         /// (standard error) are read beside them, so where a log line falls among them is not kept.</summary>
-        private static string[] Run(Action<string> prepare, string[] input, out string[] tree, params string[] args)
+        private static string[] Run(Action<string> prepare, string[] input, out string[] tree, params string[] args) =>
+            Run(prepare, null, input, out tree, args);
+
+        /// <summary>As above; <paramref name="onLine"/> gets the run folder and each log line as it is read.</summary>
+        private static string[] Run(Action<string> prepare, Action<string, string> onLine, string[] input, out string[] tree, params string[] args)
         {
             string share = Path.Combine(Path.GetTempPath(), "notification-app-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(share);
@@ -70,6 +74,7 @@ namespace FrontEnd.Tests.NotificationApp
                             return;
                         }
                         log.Enqueue(e.Data);
+                        onLine?.Invoke(share + "-run", e.Data);
                         if (e.Data.Contains("> Terminated " + AppId))
                         {
                             terminated.Set();
@@ -343,6 +348,41 @@ namespace FrontEnd.Tests.NotificationApp
 
             Assert.Single(lines, l => l.EndsWith("> reset notification"));
             Assert.Contains(lines, l => l.EndsWith("> delete:" + old));
+        }
+
+        [Fact]
+        public void ARowFocusedOnItsSecondItemAndRebuiltWithOneLetsTheAppEndCleanly()
+        {
+            // Down takes the row from its check box to its Close; then the notification is updated without the check box.
+            string[] lines = Run(null, (run, line) =>
+            {
+                if (!line.EndsWith("> current : 0 value: 1"))
+                {
+                    return;
+                }
+                for (int tries = 0; ; tries++)
+                {
+                    try
+                    {
+                        using var file = new FileStream(Path.Combine(run, "notifications.json"), FileMode.Open, FileAccess.ReadWrite, FileShare.None);
+                        var store = System.Text.Json.Nodes.JsonNode.Parse(file);
+                        store["Posted"][0]["CheckBox"] = false;
+                        store["Posted"][0]["Version"] = 1;
+                        file.SetLength(0);
+                        file.Write(System.Text.Encoding.UTF8.GetBytes(store.ToJsonString()));
+                        return;
+                    }
+                    catch (IOException) when (tries < 200)
+                    {
+                        Thread.Sleep(10);
+                    }
+                }
+            }, new[] { "wait 300", "appcontrol view=banner checkbox=false", "wait 600", "appcontrol view=center", "wait 1200", "Down", "wait 3000",
+                "tree", "exit" }, out _);
+
+            int update = Array.FindIndex(lines, l => l.EndsWith("> Update Banner"));
+            Assert.True(update > 0);
+            Assert.Contains(lines.Skip(update), l => l.EndsWith("> current : 1 value: -1"));
         }
 
         [Fact]
