@@ -58,8 +58,8 @@ namespace Com.Quavilor.TV.NotificationApp.Models
 
             if (service_id.Equals(BudsEasySwitch))
             {
-                // The stored bool matches onoff_option as is, under a key named "do_not_show".
-                Tizen.TV.System.Vconf.SetBool("db/btapp/easy_switch_do_not_show", onoff_option);
+                // The key is named "do_not_show", so it stores the opposite of onoff_option.
+                Tizen.TV.System.Vconf.SetBool("db/btapp/easy_switch_do_not_show", !onoff_option);
                 Log.Info(string.Format("{0} update onoff_option to {1}", BudsEasySwitch, onoff_option));
             }
         }

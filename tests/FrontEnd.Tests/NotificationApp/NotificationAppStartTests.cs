@@ -17,7 +17,7 @@ namespace FrontEnd.Tests.NotificationApp
     {
         private const string AppId = "Com.Quavilor.TV.NotificationApp";
 
-        private static string ProgramPath()
+        internal static string ProgramPath()
         {
             string output = AppContext.BaseDirectory.TrimEnd('/');
             string framework = Path.GetFileName(output);
