@@ -81,9 +81,9 @@ namespace Com.Quavilor.TV.Home.Sidebar
         {
             lock (this.listListener)
             {
-                // A fresh WeakReference never equals a stored one, because it uses reference
-                // equality. This check is therefore always false, and nothing inside it runs.
-                if (this.listListener.Contains(new WeakReference<ICategoryChanged>(listener)))
+                // Stored entries are matched by their target, since WeakReference itself uses
+                // reference equality.
+                if (this.listListener.Exists(item => item.TryGetTarget(out var e) && e == listener))
                 {
                     this.listListener.RemoveAll(item => item.TryGetTarget(out var e) && e == listener);
                     this.listListener.RemoveAll(item => item.TryGetTarget(out var e) && e == null);

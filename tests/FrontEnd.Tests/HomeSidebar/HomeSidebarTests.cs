@@ -71,5 +71,28 @@ namespace FrontEnd.Tests.HomeSidebar
 
             Assert.Equal(new[] { "c1", "c2", "c2b", "c10" }, list);
         }
+
+        private class Listener : CategoryListManager.ICategoryChanged
+        {
+            public void OnCategoryChanged()
+            {
+            }
+        }
+
+        [Fact]
+        public void AnUnregisteredListenerIsNoLongerHeld()
+        {
+            // The manager's start (cache file, timer) plays no part in it; its cache path needs the data folder.
+            DB.Initialize("org.test.coba-db", new Tizen.Applications.ServiceApplication().DirectoryInfo);
+            var manager = (CategoryListManager)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(CategoryListManager));
+            var listeners = new System.Collections.Generic.List<System.WeakReference<CategoryListManager.ICategoryChanged>>();
+            typeof(CategoryListManager).GetField("listListener", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(manager, listeners);
+            var listener = new Listener();
+
+            manager.RegisterCategoryChangedListener(listener);
+            manager.UnregisterCategoryListChangedListener(listener);
+
+            Assert.Empty(listeners);
+        }
     }
 }
