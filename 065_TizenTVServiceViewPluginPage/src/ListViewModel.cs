@@ -586,17 +586,12 @@ namespace Tizen.TV.Service.ViewPlugin.Page
                     if (afterItems[commonHeadLen].Tile == beforeItems[afterCount - commonTailLen - 1].Tile)
                     {
                         var needMove = true;
-                        // For a two-item middle the shift check is skipped, because the single
-                        // shifted item is the one just matched.
-                        if (!needReverseSwap)
+                        for (var i = commonHeadLen; i < afterCount - commonTailLen - 1; i++)
                         {
-                            for (var i = commonHeadLen; i < afterCount - commonTailLen - 1; i++)
+                            if (!beforeItems[i].HasSameVersion(afterItems[i + 1]))
                             {
-                                if (!beforeItems[i].HasSameVersion(afterItems[i + 1]))
-                                {
-                                    needMove = false;
-                                    break;
-                                }
+                                needMove = false;
+                                break;
                             }
                         }
 

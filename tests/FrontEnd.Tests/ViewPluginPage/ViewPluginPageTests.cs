@@ -156,6 +156,37 @@ namespace FrontEnd.Tests.ViewPluginPageHost
             Assert.Equal(1, entity.SelectedCount);
             Assert.Equal(1, vm.GetTotalCount());
         }
+
+        [Fact]
+        public void MediaPageRowWhoseSecondTileMovedFirstAndANewTileTookTheOtherShowsTheNewTile()
+        {
+            var model = new NewPageModel();
+            var root = new PageEntity("s/firstscreen", null);
+            Tile rootTile = model.AddItem(null, root);
+            Entity Row(string id)
+            {
+                var row = new PageEntity(id, "{\"type\":\"row\"}", root);
+                var content = new PageEntity(id + ".content", "{\"type\":\"row\"}", row);
+                model.AddItem(root, row);
+                model.AddItem(row, content);
+                model.AddItem(content, new PageEntity(id + ".tile", "{\"type\":\"card\"}", content));
+                return row;
+            }
+            Entity first = Row("d/first");
+            Row("d/second");
+            var vm = new MultiViewModel(model);
+            model.AddObserver(vm);
+            vm.SetRoot(rootTile);
+            var view = new RecordingView();
+            vm.AddObserver(view);
+
+            // Rows [first, second] become [second, third]: both places get another row.
+            model.RemoveItem(root, first);
+            Row("d/third");
+            vm.Reset();
+
+            Assert.Equal(new[] { PageEventArgs.PageEventType.ViewModelUpdateItem, PageEventArgs.PageEventType.ViewModelUpdateItem, PageEventArgs.PageEventType.ViewModelDiffFinished }, view.Events);
+        }
     }
 
     public class TileElementTests
