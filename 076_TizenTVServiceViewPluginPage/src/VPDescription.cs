@@ -233,12 +233,12 @@ namespace Tizen.TV.Service.ViewPlugin.Page{
                 if (backgroundLayout) {
                     FDlayer.Remove(backgroundLayout);
                 }
-                EraseUtil.DisposeAndEraseLayout(ref backgroundLayout);
-                EraseUtil.DisposeAndEraseComponent(ref backgroundPlate);
                 Window.Instance.RemoveLayer(FDlayer);
                 FDlayer.Dispose();
                 FDlayer = null;
             }
+            EraseUtil.DisposeAndEraseLayout(ref backgroundLayout);
+            EraseUtil.DisposeAndEraseComponent(ref backgroundPlate);
         }
 
         /// <summary>

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Reflection;
 using Tizen.Applications;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.Service.CoBA.BPI;
@@ -57,6 +58,20 @@ namespace FrontEnd.Tests.ViewPluginPageEdenview
             menu.Dispose();
 
             Assert.Equal((1, 1, 1), (shown, hidden, destroyed));
+        }
+
+        [Fact]
+        public void FloatingDescriptionDestroyedWithoutItsLayerDisposesItsCard()
+        {
+            DB.Initialize("org.test.coba-db", new ServiceApplication().DirectoryInfo);
+            Tizen.TV.FLUX.Component.ComponentEntry.Initialize();
+            var description = new FloatingDescription();
+            var card = (View)typeof(FloatingDescription).GetField("backgroundLayout", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(description);
+
+            // Never shown, so it has no layer, as after HideFloatingDescription.
+            description.Destroy();
+
+            Assert.True(card.Disposed);
         }
     }
 }
