@@ -232,9 +232,8 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             bool isUsePreloading = (usePreloading == 1);
 
             preloading = start;
-            // Preloading runs only when the GridItemPreloading value is not 1 and memory is not
-            // low.
-            if (preloading && !isUsePreloading && !isLowMemory)
+            // Preloading runs only when the GridItemPreloading value is 1 and memory is not low.
+            if (preloading && isUsePreloading && !isLowMemory)
             {
                 if ((parents?.Count ?? 0) <= 0) return;
 
