@@ -213,19 +213,19 @@ namespace Tizen.TV.Service.ViewPlugin
                     // box and T28; any other height gives padding 5, a 36x5 box and T24.
                     if (MyFluxView.UnitSizeHeight == 36)
                     {
-                        titleLayout.LayoutParam.Padding.Bottom = 9;
+                        titleLayout.LayoutParam.Padding.Top = 9;
                         imageTextBox.UnitSize = new UnitSize(60, 7);
                         imageTextBox.PointSize = Constant.T32;
                     }
                     else if (MyFluxView.UnitSizeHeight == 27)
                     {
-                        titleLayout.LayoutParam.Padding.Bottom = 6;
+                        titleLayout.LayoutParam.Padding.Top = 6;
                         imageTextBox.UnitSize = new UnitSize(44, 6);
                         imageTextBox.PointSize = Constant.T28;
                     }
                     else
                     {
-                        titleLayout.LayoutParam.Padding.Bottom = 5;
+                        titleLayout.LayoutParam.Padding.Top = 5;
                         imageTextBox.UnitSize = new UnitSize(36, 5);
                         imageTextBox.PointSize = Constant.T24;
                     }
@@ -234,7 +234,7 @@ namespace Tizen.TV.Service.ViewPlugin
                 {
                     // Unlocking resets the padding and alignment, because an earlier update of the
                     // same tile may have applied the locked placement.
-                    titleLayout.LayoutParam.Padding.Bottom = 0;
+                    titleLayout.LayoutParam.Padding.Top = 0;
                     titleLayout.LayoutParam.Align = Aligns.BottomLeft;
                 }
             }

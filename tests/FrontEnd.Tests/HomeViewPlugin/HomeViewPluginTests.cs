@@ -85,6 +85,19 @@ namespace FrontEnd.Tests.HomeViewPlugin
             tile.Destroy();
         }
 
+        [Fact]
+        public void LockedImageTitleTileKeepsItsPaddingAboveTheTitle()
+        {
+            ViewPluginBase tile = Load().Data("ImageTitlePreview")(null, "tile1");
+            var view = new FluxView { UnitSize = new UnitSize(38, 22) };
+
+            tile.Create(view, EntityWith("ImageTitlePreview", "{\"title\":\"Kids\",\"extension\":{\"is_lock\":true}}"));
+
+            TextBox title = Tree(view).OfType<TextBox>().Single(t => t.Text == "Kids" && t.GetParent() is Layout);
+            Assert.Equal(5, title.UnitPositionY);
+            tile.Destroy();
+        }
+
         [Theory]
         [InlineData("{\"title\":\"Sale\",\"extension\":{\"btn_text\":\"Open\"}}", true)]
         [InlineData("{\"title\":\"Sale\"}", false)]
