@@ -75,6 +75,13 @@ namespace Tizen.TV.Service.ViewPlugin
         {
             FSLogger.DebugC("OnFocused {0} - {1}", ClassID, InstanceID);
             base.OnFocused(notifyEvent);
+            mainImageBox.ResourceUrl = focusedBGURL;
+        }
+
+        public override void OnUnfocused(bool selected = false, bool notifyEvent = true)
+        {
+            base.OnUnfocused(selected, notifyEvent);
+            mainImageBox.ResourceUrl = unfocusedBGURL;
         }
 
         public override void Update(Entity entity)
@@ -97,6 +104,7 @@ namespace Tizen.TV.Service.ViewPlugin
             MyFluxView.UnitSize = viewSize;
 
             mainImageBox.UnitSize = viewSize;
+            mainImageBox.ResourceUrl = Focused ? focusedBGURL : unfocusedBGURL;
 
             // Dimming applies only on signage displays. A dim value of true gives 40% opacity, and
             // a false or missing value gives full opacity. On other displays the opacity is never
