@@ -78,7 +78,7 @@ namespace Tizen.TV.Service.ViewPlugin
       myView.Add(bgFrame);
 
       // create text layout
-      this.textLayout = new Layout(LayoutTypes.Absolute)
+      this.textLayout = new Layout(LayoutTypes.FlexV)
       {
         Name = "bottomGradientLayout",
         UnitSize = TotalSize
@@ -238,8 +238,8 @@ namespace Tizen.TV.Service.ViewPlugin
       UpdateImage();
 
       title.Text = ui.GetValueStr(ui.GetNode("title"));
-      // The title is hidden when it is null, empty or whitespace-only, so a blank line does not
-      // take up space above the subtitle.
+      // The title is hidden when it is null, empty or whitespace-only; hidden, it still keeps its
+      // place above the subtitle.
       if (string.IsNullOrWhiteSpace(title.Text))
         this.title.Hide();
       else

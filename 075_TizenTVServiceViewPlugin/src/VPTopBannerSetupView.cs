@@ -159,7 +159,7 @@ namespace Tizen.TV.Service.ViewPlugin
             contentBGFrame.Add(contentBGLayout);
 
             //Subtitle
-            textLayout = new MyLayout(LayoutTypes.Absolute)
+            textLayout = new MyLayout(LayoutTypes.FlexV)
             {
                 UnitSize = textLayoutSize
             };
@@ -172,7 +172,7 @@ namespace Tizen.TV.Service.ViewPlugin
             contentBGLayout.Add(textLayout);
             textLayout.UpdateLayout();
 
-            subtextLayout = new MyLayout(LayoutTypes.Absolute)
+            subtextLayout = new MyLayout(LayoutTypes.FlexV)
             {
                 UnitSize = subtextLayoutSize
             };

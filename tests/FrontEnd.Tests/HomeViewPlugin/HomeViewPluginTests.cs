@@ -127,6 +127,20 @@ namespace FrontEnd.Tests.HomeViewPlugin
         }
 
         [Fact]
+        public void SetupBannerStacksItsSubtitleBelowItsTitle()
+        {
+            ViewPluginBase tile = Load().Data("TopBannerSetupView")(null, "banner1");
+            var view = new FluxView { UnitSize = new UnitSize(240, 43) };
+
+            tile.Create(view, EntityWith("TopBannerSetupView", "{\"title\":\"Set up\",\"subtitle\":\"SmartThings\"}"));
+
+            TextBox title = Tree(view).OfType<TextBox>().Single(t => t.Text == "Set up");
+            var subtextLayout = (Layout)Tree(view).OfType<TextBox>().Single(t => t.Text == "SmartThings").GetParent();
+            Assert.True(subtextLayout.UnitPositionY >= title.UnitPositionY + title.UnitSizeHeight);
+            tile.Destroy();
+        }
+
+        [Fact]
         public void ImageTileShowsItsRankImageAgainAfterAnUpdateWithoutRank()
         {
             ViewPluginBase tile = Load().Data("ImagePreview")(null, "tile1");
