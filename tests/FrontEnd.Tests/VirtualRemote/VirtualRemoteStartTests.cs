@@ -247,5 +247,20 @@ namespace FrontEnd.Tests.VirtualRemote
 
             Assert.Equal("CTX_FULL_NUM", layout);
         }
+
+        [Fact]
+        public void AStoredCallerNameNoLongerDefinedIsNotLoaded()
+        {
+            var assembly = System.Reflection.Assembly.LoadFrom(ProgramPath());
+            object logger = Activator.CreateInstance(assembly.GetType("VirtualRemoteControl.TizenTV.Infrastructures.TizenTVLogger"), "TEST");
+            object storage = Activator.CreateInstance(assembly.GetType("VirtualRemoteControl.TizenTV.Commons.Infrastructures.TizenTVUserPreferStorage"), logger);
+            Tizen.Applications.Preference.Set("prefer_key_caller", "RenamedCaller");
+
+            object loaded = storage.GetType().GetMethod("TryLoadCallerCategoryLayoutMenuItem").Invoke(storage, new object[] {
+                VirtualRemoteControl.Core.Shared.CallerKind.None, VirtualRemoteControl.Core.Shared.CategoryKind.None,
+                VirtualRemoteControl.Core.Shared.LayoutKind.None, VirtualRemoteControl.Core.Shared.MenuItemId.None });
+
+            Assert.False((bool)loaded);
+        }
     }
 }

@@ -59,7 +59,7 @@ namespace VirtualRemoteControl.TizenTV.Commons.Infrastructures
 
         /// <summary>
         /// Values are stored as enum names, not JSON, and parsed back by name. A stored name that
-        /// no longer matches a member makes Enum.Parse throw rather than return false.
+        /// no longer matches a member returns false, as a missing key does.
         /// </summary>
         private bool TryLoad<T>(string key, ref T value)
         {
@@ -67,10 +67,13 @@ namespace VirtualRemoteControl.TizenTV.Commons.Infrastructures
             if (Tizen.Applications.Preference.Contains(key))
             {
                 var jsonString = Tizen.Applications.Preference.Get<string>(key);
-                // value is only written when the key exists, so on false the caller's ref keeps
-                // its prior value.
-                value = (T)Enum.Parse(typeof(T), jsonString);
-                isOk = true;
+                // value is only written when the key exists and names a member, so on false the
+                // caller's ref keeps its prior value.
+                if (Enum.TryParse(typeof(T), jsonString, out object? parsed))
+                {
+                    value = (T)parsed;
+                    isOk = true;
+                }
             }
             return isOk;
         }
