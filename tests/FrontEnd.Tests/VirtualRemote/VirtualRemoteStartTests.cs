@@ -189,6 +189,17 @@ namespace FrontEnd.Tests.VirtualRemote
         }
 
         [Fact]
+        public void TheOptionPadsRecordingsRedAAndYellowCTilesGetTheirIconsAndTooltip()
+        {
+            string[] lines = Run(new[] { "wait 500", "Right", "Right", "Right", "wait 300", "tree", "exit" }, "type=TV_PVR_Recording", "cmd=show");
+
+            Assert.Contains(lines, l => l.Trim() == "ImageBox [control_icon_livetv_recordings.svg]");
+            Assert.Contains(lines, l => l.Trim() == "ImageBox [control_icon_red_a.svg]");
+            Assert.Contains(lines, l => l.Trim() == "ImageBox [control_icon_yellow_c.svg]");
+            Assert.DoesNotContain(lines, l => l.Trim() == "TextBox \" \"");
+        }
+
+        [Fact]
         public void BackExitAndHomeHideTheMainPadsAtOnce()
         {
             string show = "appcontrol type=NUM_DEFAULT cmd=show";

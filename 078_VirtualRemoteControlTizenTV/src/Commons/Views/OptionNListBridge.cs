@@ -780,6 +780,7 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
                     tile.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_record.svg"));
                     tile.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
+                case MenuItemId.Option_Recordings:
                 case MenuItemId.RoadyRecordings:
                     tile.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Plane110";
                     tile.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_livetv_recordings.svg"));
@@ -871,35 +872,35 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
                     tile.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_tools.svg"));
                     tile.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.Red:
+                case MenuItemId.RedA:
                     tile.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     tile.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_red_a.svg"));
                     tile.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_red_a.svg"));
                     tile.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_red_a.svg"));
                     tile.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.Yellow:
+                case MenuItemId.YellowC:
                     tile.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     tile.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_yellow_c.svg"));
                     tile.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_yellow_c.svg"));
                     tile.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_yellow_c.svg"));
                     tile.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.RedC:
+                case MenuItemId.Red:
                     tile.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     tile.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_red.svg"));
                     tile.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_red.svg"));
                     tile.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_red.svg"));
                     tile.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.YellowY:
+                case MenuItemId.Yellow:
                     tile.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     tile.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_yellow.svg"));
                     tile.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_yellow.svg"));
                     tile.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_yellow.svg"));
                     tile.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.RedB:
+                case MenuItemId.RedC:
                     tile.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     tile.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_red_c.svg"));
                     tile.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_red_c.svg"));
@@ -913,14 +914,14 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
                     tile.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_yellow_a.svg"));
                     tile.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.VirtualRedD:
+                case MenuItemId.RedB:
                     tile.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     tile.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_red_b.svg"));
                     tile.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_red_b.svg"));
                     tile.UpdateStateProperty(StateUtility.Hovered, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_red_b.svg"));
                     tile.MainImageThemeOverlayColorPreset = "CP_Control_Option";
                     break;
-                case MenuItemId.VirtualYellowZ:
+                case MenuItemId.YellowY:
                     tile.ThemeColor["PlaneColorInternal"].ColorPreset = "CP_Control_Option";
                     tile.UpdateStateProperty(StateUtility.Normal, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_yellow_y.svg"));
                     tile.UpdateStateProperty(StateUtility.Focused, "MainImageResourceURL", ImagePathUtility.GetFilePath("option_color_buttons/control_icon_yellow_y.svg"));
@@ -1074,6 +1075,7 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
                 case MenuItemId.Option_Record:
                     label = Resources.SID_RECORD_KR_REC;
                     break;
+                case MenuItemId.Option_Recordings:
                 case MenuItemId.RoadyRecordings:
                     label = Resources.COM_TV_SID_RECORDINGS;
                     break;
@@ -1113,43 +1115,43 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
                 case MenuItemId.Option_Tools:
                     label = Resources.COM_SID_TOOLS;
                     break;
-                case MenuItemId.Red:
+                case MenuItemId.RedA:
                     label = Resources.COM_SID_VG_RED_A;
                     break;
                 case MenuItemId.GreenB:
                     label = Resources.COM_SID_VG_GREEN_B;
                     break;
-                case MenuItemId.Yellow:
+                case MenuItemId.YellowC:
                     label = Resources.COM_SID_VG_YELLOW_D;
                     break;
                 case MenuItemId.BlueD:
                     label = Resources.COM_SID_VG_BLUE_D;
                     break;
-                case MenuItemId.RedC:
+                case MenuItemId.Red:
                     label = Resources.SID_RED;
                     break;
                 case MenuItemId.Green:
                     label = Resources.SID_GREEN;
                     break;
-                case MenuItemId.YellowY:
+                case MenuItemId.Yellow:
                     label = Resources.SID_YELLOW;
                     break;
                 case MenuItemId.Blue:
                     label = Resources.SID_BLUE;
                     break;
-                case MenuItemId.VirtualRedD:
+                case MenuItemId.RedB:
                     label = Resources.TV_SID_ONSCREEN_REMOTE_RED_B;
                     break;
                 case MenuItemId.GreenA:
                     label = Resources.TV_SID_ONSCREEN_REMOTE_GREEN_A;
                     break;
-                case MenuItemId.VirtualYellowZ:
+                case MenuItemId.YellowY:
                     label = Resources.TV_SID_ONSCREEN_REMOTE_YELLOW_Y;
                     break;
                 case MenuItemId.BlueX:
                     label = Resources.TV_SID_ONSCREEN_REMOTE_BLUE_X;
                     break;
-                case MenuItemId.RedB:
+                case MenuItemId.RedC:
                     label = Resources.COM_SID_VG_RED_C;
                     break;
                 case MenuItemId.GreenD:

@@ -352,7 +352,7 @@ namespace VirtualRemoteControl.TizenTV.Commons.Views
                     // newly focused item.
                     string text = string.Format(TextResources.Resources.COM_SID_CONTROLUI_MIX_CCOCT_BUTTON, _bridge.GetItemLabel(id));
                     // Red is read with its own resource string instead of the bridge label.
-                    if (id == MenuItemId.Red)
+                    if (id == MenuItemId.RedA)
                     {
                         text = string.Format(TextResources.Resources.COM_SID_CONTROLUI_MIX_CCOCT_BUTTON, TextResources.Resources.TV_SID_CONTROL_CDNOV_RED_A);
                     }
