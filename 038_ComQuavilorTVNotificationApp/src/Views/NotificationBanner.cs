@@ -674,24 +674,35 @@ namespace Com.Quavilor.TV.NotificationApp.Views
             switch (e.type)
             {
                 case PopupEventArgs.EventType.ButtonPressed:
-                    NotificationApp.Instance.PerformNotificationButtonPressedAction(bannerView.Notification, (int)e.data, "banner");
+                    // The press acts on the banner whose button it was: the pair's or the main one's.
+                    NotificationBannerView pressedView = isPair ? pair_bannerView : bannerView;
+                    NotificationApp.Instance.PerformNotificationButtonPressedAction(pressedView.Notification, (int)e.data, "banner");
                     // Hiding is requested first. The notification is deleted afterwards unless its
                     // button action asked for a reminder, in which case it stays in the data
                     // store.
-                    DestroyOrHideBanner(KPILogger.CloseType.ClickButton);
-                    // This reads bannerView after DestroyOrHideBanner, which does not null it;
-                    // only the hidden handler does.
-                    if(bannerView.Notification != null)
+                    if (isPair)
                     {
-                        AppControl appControl = bannerView.Notification.GetBtnAction((int)e.data);
+                        pairAfterHiddenAction = AfterHiddenAction.Close;
+                        pair_bannerView.Disappear();
+                        // The focus, on the pair's button, goes back to the main banner.
+                        if (bannerView != null)
+                            SetFocus();
+                    }
+                    else
+                        DestroyOrHideBanner(KPILogger.CloseType.ClickButton);
+                    // This reads the view after its hide request, which does not null it; only
+                    // the hidden handler does.
+                    if(pressedView.Notification != null)
+                    {
+                        AppControl appControl = pressedView.Notification.GetBtnAction((int)e.data);
                         if(appControl != null && appControl.ExtraData?.TryGet("KEY_NOTIFICATION_REMIND_REQUESTED", out string strObj) == true && strObj.Equals(bool.TrueString))
                         {
                             NotiLogger.Info("HiddenByUser, DisableAutoDelete");
                         }
                         else
                         {
-                            NotificationDataController.Instance.SendEvent(bannerView.Notification, UserEventType.Closed);
-                            NotificationDataController.Instance.Delete(bannerView.Notification.AppID, bannerView.Notification.UniqueId);
+                            NotificationDataController.Instance.SendEvent(pressedView.Notification, UserEventType.Closed);
+                            NotificationDataController.Instance.Delete(pressedView.Notification.AppID, pressedView.Notification.UniqueId);
                         }
                     }
                     

@@ -403,6 +403,26 @@ namespace FrontEnd.Tests.NotificationApp
         }
 
         [Fact]
+        public void OkOnAPairBannersCloseClosesThePairNotTheMainBanner()
+        {
+            string[] lines = Run(share =>
+            {
+                Directory.CreateDirectory(share + "-run");
+                File.WriteAllText(Path.Combine(share + "-run", "system-settings"), $"i {(int)SystemSettingsKey.NotificationBoxResetPackage} 1\n");
+                var pair = new Tizen.Applications.Bundle();
+                pair.AddItem("pair_type", "1");
+                File.WriteAllText(Path.Combine(share + "-run", "notifications.json"), "{\"LastNumber\":1,\"Posted\":[{\"Number\":1,\"AppID\":\"org.test.pair\"," +
+                    "\"Tag\":\"pair\",\"Title\":\"Paired\",\"Content\":\"A device is paired.\",\"Extra\":{\"pair_info\":\"" + pair.Encode() + "\"}}]}");
+            }, new[] { "wait 300", "appcontrol NOTIFICATION_PRIVATE_ID=1", "wait 1500", "appcontrol testtest=send", "wait 1500", "Down", "Return", "wait 1500",
+                "exit" }, out _);
+
+            // The pair's Close (below the main banner's here) reports and closes the pair; the main banner stays.
+            Assert.Contains(lines, l => l.EndsWith("> event Closed on 1 of org.test.pair"));
+            Assert.DoesNotContain(lines, l => l.EndsWith("> event Closed on 2 of " + AppId));
+            Assert.Contains(lines, l => l.EndsWith("> pair banner view hidden, dismiss it!"));
+        }
+
+        [Fact]
         public void AnIdleLaunchEndsOnItsOwnAfterTheClampedPreloadDelay()
         {
             string[] lines = Run(new[] { "wait 6500" }, "preload=1");
