@@ -392,13 +392,16 @@ namespace Com.Quavilor.TV.NotificationApp.Views
 
 
         /// <summary>
-        /// Chooses the button to focus. A toast with no buttons keeps focus off the buttons and
-        /// leaves the USB switch unchanged.
+        /// Chooses the button to focus. A toast with no buttons, or a pair shown with no main
+        /// banner, keeps focus off the buttons and leaves the USB switch unchanged.
         /// </summary>
         protected override void OnFocusGained()//especial case
         {            
             NotiLogger.Debug("OnFocusGained");
             defaultBtn = 0;
+            // A pair shown alone has no main banner (and no info): there is nothing to focus.
+            if (bannerView == null)
+                return;
             if (info.ActiveStyleArgs != null)
             {
                 // when changed notification to toast, 

@@ -403,6 +403,31 @@ namespace FrontEnd.Tests.NotificationApp
         }
 
         [Fact]
+        public void APairNotificationPostedWhileNoBannerShowsIsShownWithoutTheFocus()
+        {
+            string[] lines = Run(share =>
+            {
+                Directory.CreateDirectory(share + "-run");
+                File.WriteAllText(Path.Combine(share + "-run", "system-settings"), $"i {(int)SystemSettingsKey.NotificationBoxResetPackage} 1\n");
+            }, (run, line) =>
+            {
+                if (!line.EndsWith("> OnResume"))
+                {
+                    return;
+                }
+                // Posted by another app once the app runs: the listener delivers it.
+                var pair = new Tizen.Applications.Bundle();
+                pair.AddItem("pair_type", "1");
+                File.WriteAllText(Path.Combine(run, "posted.json"), "{\"LastNumber\":1,\"Posted\":[{\"Number\":1,\"AppID\":\"org.test.pair\"," +
+                    "\"Tag\":\"pair\",\"Title\":\"Paired\",\"Content\":\"A device is paired.\",\"Extra\":{\"pair_info\":\"" + pair.Encode() + "\"}}]}");
+                File.Move(Path.Combine(run, "posted.json"), Path.Combine(run, "notifications.json"), true);
+            }, new[] { "wait 300", "wait 1500", "tree", "exit" }, out _);
+
+            Assert.Contains(lines, l => l.EndsWith("> skip key grab and focus set"));
+            Assert.Contains(lines, l => l.Trim() == "TextBox Title \"Paired\"");
+        }
+
+        [Fact]
         public void OkOnAPairBannersCloseClosesThePairNotTheMainBanner()
         {
             string[] lines = Run(share =>
