@@ -265,10 +265,17 @@ namespace Tizen.TV.Broadcast.TVService.Core
         /// <summary>
         /// Every branch writes a header, then a length slot, then the payload, then patches the
         /// slot with the payload size, which excludes the 4 slot bytes. The header gets the tag;
-        /// nested items get a null tag.
+        /// nested items get a null tag. A null value is a leaf with an empty payload.
         /// </summary>
         internal void SerializeRunnerTypes(TagAttribute objTagData, Object obj)
         {
+            if (obj == null)
+            {
+                WriteHeader(Formatter.TreeNodeType.LeafVariable, objTagData);
+                WriteDummyLength();
+                return;
+            }
+
             Type objType = obj.GetType();
 
             Logger.Debug("type=" + objType.FullName, "SerializeRunnerTypes");

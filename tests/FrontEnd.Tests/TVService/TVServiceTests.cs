@@ -82,6 +82,18 @@ namespace FrontEnd.Tests.TVService
         }
 
         [Fact]
+        public void CriteriaWithANullNameAreSentAndSelectNoService()
+        {
+            using IServiceNavigation navigation = TVServiceAPI.Instance().CreateServiceNavigation(Profile.Main);
+            var criteria = new CriteriaHelper();
+            criteria.Where(CriteriaItemEnum.ServiceName, null);
+            int count = -1;
+
+            Assert.Equal(1, navigation.GetServiceCount(criteria, ref count));
+            Assert.Equal(0, count);
+        }
+
+        [Fact]
         public void MongolianLocaleGivesMongolian()
         {
             Assert.Equal(LanguageCode.MON, UnicodeConverter.ConvertTextToLanguageCode("mn_MN.utf8"));
