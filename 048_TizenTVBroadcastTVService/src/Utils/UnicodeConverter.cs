@@ -35,7 +35,7 @@ namespace Tizen.TV.Broadcast.TVService.Utils
                                     {"pt_PT.utf8", LanguageCode.POR},
                                     {"pt_BR.utf8", LanguageCode.POR},
                                     {"sq_AL.utf8", LanguageCode.ALB},
-                                    {"bs_BA.utf8", LanguageCode.AZE},
+                                    {"bs_BA.utf8", LanguageCode.BOS},
                                     {"bg_BG.utf8", LanguageCode.BUL},
                                     {"hr_HR.utf8", LanguageCode.HRV},
                                     {"cs_CZ.utf8", LanguageCode.CZE},

@@ -98,5 +98,11 @@ namespace FrontEnd.Tests.TVService
         {
             Assert.Equal(LanguageCode.MON, UnicodeConverter.ConvertTextToLanguageCode("mn_MN.utf8"));
         }
+
+        [Fact]
+        public void BosnianLocaleGivesBosnian()
+        {
+            Assert.Equal(LanguageCode.BOS, UnicodeConverter.ConvertTextToLanguageCode("bs_BA.utf8"));
+        }
     }
 }
