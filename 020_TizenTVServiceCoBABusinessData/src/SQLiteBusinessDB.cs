@@ -1170,14 +1170,16 @@ namespace Tizen.TV.Service.CoBA.BusinessData
             }
 
             // When the entity table is cached, the join runs over the collected UID list.
-            // Otherwise it joins in SQL on parentUID. Both returns drop the default elements
-            // gathered above.
+            // Otherwise it joins in SQL on parentUID. Both follow the default elements gathered
+            // above.
             if (controlDBEntity.HasCache())
             {
-                return controlDBElement.JoinList(handler, entityList); // UIDs
+                dbElementList.AddRange(controlDBElement.JoinList(handler, entityList)); // UIDs
+                return dbElementList;
             }
 
-            return controlDBElement.JoinList(handler, "TableEntity", "parentUID", entityDataID); // parentUID
+            dbElementList.AddRange(controlDBElement.JoinList(handler, "TableEntity", "parentUID", entityDataID)); // parentUID
+            return dbElementList;
         }
         #endregion
 

@@ -91,6 +91,23 @@ namespace FrontEnd.Tests.CoBABusinessData
         }
 
         [Fact]
+        public void TheJoinedElementListOfAParentHoldsItsChildsDefaultElementToo()
+        {
+            SQLiteBusinessDB db = NewDB();
+            using (ControlDBHandler handler = new ControlDBHandler())
+            {
+                TableEntity root = db.CreateEntityData(handler, 0, NewEntity("s/root"));
+                TableEntity tile = db.CreateEntityData(handler, root.UID, NewEntity("s/tile"));
+                Entity source = NewEntity("s/tile", "small", "large");
+                db.CreateElementData(handler, tile, source.Elements[0]);
+                db.CreateElementData(handler, tile, source.Elements[1]);
+
+                List<TableElement> elements = db.GetElementListJoinedByTable(handler, root.UID);
+                Assert.Equal(new[] { "small", "large" }, elements.Select(x => x.elementID));
+            }
+        }
+
+        [Fact]
         public void IntegrityCheckPassesOnTheStoredDatabase()
         {
             SQLiteBusinessDB db = NewDB();
