@@ -282,6 +282,9 @@ namespace Tizen.TV.FLUX.Component
             // Scale must be known before the broken-image paths are resolved, because
             // IsHighDimension can affect which resources are used.
             InitializeScaleFactor();
+            // The app's scale resizes the UI on top of the display's; IsHighDimension stays the
+            // display's.
+            UIConfig.ScaleFactor *= scaleFactor;
 
             GestureOptions.Instance.SetDoubleTapTimeout(Constant.DOUBLETAP_TIMEOUT);
             GestureOptions.Instance.SetLongPressMinimumHoldingTime(Constant.MINIMUM_LONGPRESS_HOLDTIME);

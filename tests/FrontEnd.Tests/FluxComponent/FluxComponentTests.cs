@@ -388,6 +388,23 @@ namespace FrontEnd.Tests.FluxComponent
         }
 
         [Fact]
+        public void InitializeWithAnAppScaleScalesTheUI()
+        {
+            float scale = 0, display = 0;
+            RunOnLoop("wait 10\n", () =>
+            {
+                ComponentEntry.CleanUp();
+                ComponentEntry.Initialize(1.5f);
+                scale = Tizen.TV.UIFW.UIConfig.UIConfig.ScaleFactor;
+                ComponentEntry.CleanUp();
+                ComponentEntry.Initialize();
+                display = Tizen.TV.UIFW.UIConfig.UIConfig.ScaleFactor;
+            });
+
+            Assert.Equal(display * 1.5f, scale);
+        }
+
+        [Fact]
         public void UnknownPresetKeysAndNullToastsAreRefused()
         {
             Assert.Null(PresetManager.GetPreset("C_NoSuchPreset_01"));
