@@ -781,9 +781,10 @@ namespace  Tizen.TV.FLUX.Component
             }
             set
             {
-                // A null URL is ignored, so the current icon image stays.
+                // A null URL is ignored, so the current icon image stays. A URL is set as
+                // ResourceUrl sets it, which also shows the icon.
                 if (tooltipPreset.Icon != null && value != null)
-                    tooltipPreset.Icon.ResourceUrl = value;
+                    privateResourceUrl = value;
             }
         }
 

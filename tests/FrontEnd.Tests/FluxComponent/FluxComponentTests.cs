@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.NUI.Binding;
@@ -385,6 +386,20 @@ namespace FrontEnd.Tests.FluxComponent
 
             Assert.Equal(3, box.CurrentFrameIndex);
             Assert.Equal(Path.Combine(folder, "frame_10.png"), frames?.ResourceUrl);
+        }
+
+        [Fact]
+        public void TooltipBuiltWithoutAnImageShowsTheImageSetLater()
+        {
+            Tooltip tooltip = null;
+            RunOnLoop("wait 10\n", () =>
+            {
+                tooltip = new Tooltip("C_TooltipSingleLine_01", "Info") { ImageResourceUrl = "icon.png" };
+                Show(tooltip);
+            });
+
+            var preset = (TooltipPreset)typeof(Tooltip).GetField("tooltipPreset", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tooltip);
+            Assert.True(preset.Icon.Visibility);
         }
 
         [Fact]
