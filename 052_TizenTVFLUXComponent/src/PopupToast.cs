@@ -277,10 +277,11 @@ namespace Tizen.TV.FLUX.Component
 
                 if (message != null)
                 {
-                    foreach (var pair in value)
+                    value = new Dictionary<string, object>(value);
+                    foreach (var pair in new List<KeyValuePair<string, object>>(value))
                     {
-                        // Keys the message cannot change are dropped before the whole map is
-                        // applied. The caller's dictionary is modified in place.
+                        // Keys the message cannot change are dropped from a copy before the whole
+                        // map is applied, so the caller's dictionary stays as it is.
                         if (!message.CanBeChanged(pair.Key))
                         {
                             value.Remove(pair.Key);
