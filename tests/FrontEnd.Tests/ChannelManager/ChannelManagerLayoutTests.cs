@@ -4,6 +4,7 @@ using System.Reflection;
 using Tizen.NUI;
 using Tizen.NUI.BaseComponents;
 using Tizen.TV.App.ChannelList.Common;
+using Tizen.TV.FLUX;
 using Tizen.TV.FLUX.Component;
 using Xunit;
 
@@ -68,6 +69,35 @@ namespace FrontEnd.Tests.ChannelManager
 
             Assert.NotNull(restyled);
             Assert.NotSame(check, restyled);
+        }
+
+        [Fact]
+        public void ALocaleChangeReleasesTheOldLayoutsPictureInGraphic()
+        {
+            MediaComponent media = null;
+            VideoCanvasView pig = null;
+            Console.SetIn(new StringReader("exit\n"));
+            new App
+            {
+                Create = () =>
+                {
+                    Type type = Program().GetType("Tizen.TV.App.ChannelList.ChannelManager.LayoutManager");
+                    object layoutManager = Activator.CreateInstance(type);
+                    type.GetProperty("MainLayout").GetValue(layoutManager);
+                    // The picture is shown as the PIG view model shows it.
+                    object pigInfo = type.GetProperty("PIGInfoLayout").GetValue(layoutManager);
+                    pig = (VideoCanvasView)type.GetProperty("PIG").GetValue(layoutManager);
+                    pigInfo.GetType().GetMethod("ConnectMediaComponent").Invoke(pigInfo, new object[] { pig });
+                    media = (MediaComponent)pigInfo.GetType().GetProperty("MediaComponent").GetValue(pigInfo);
+
+                    type.GetMethod("OnLocaleChanged").Invoke(layoutManager, null);
+                    type.GetProperty("MainLayout").GetValue(layoutManager);
+                },
+            }.Run(new string[0]);
+
+            Assert.NotNull(media);
+            Assert.Null(media.MainContentView);
+            Assert.False(pig.Visibility);
         }
     }
 }

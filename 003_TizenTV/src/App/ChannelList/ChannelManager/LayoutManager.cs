@@ -456,9 +456,11 @@ namespace Tizen.TV.App.ChannelList.ChannelManager
 
 		public void OnLocaleChanged()
 		{
-			// Clearing the layout and resetting the orientation makes the next MainLayout access
-			// rebuild the layout with fresh texts; this expects a layout to exist already.
-			channelManagerLayout.RootLayout.Hide();
+			// Dropping the layout as SetMainLayout does and resetting the orientation makes the next
+			// MainLayout access rebuild the layout with fresh texts; this expects a layout to exist already.
+			UnsetCallbacks(channelManagerLayout);
+			channelManagerLayout.SetVisibility(false);
+			PIGInfoLayout?.DisconnectMediaComponent();
 			channelManagerLayout = null;
 			CurrentWindowOrientation = Window.WindowOrientation.NoOrientationPreference;
 		}
