@@ -183,11 +183,17 @@ namespace Tizen.TV.Service.CoBA.Core
 
 				Task.Run(() =>
 				{
-					if (IsAvailableToInstallByStoredId(storedId))
+                    // The check and the InstallStart state are set together under the lock, before
+                    // Install is called. A second request for the same id is then refused.
+                    bool available;
+                    lock (appInstallState)
+                    {
+                        available = IsAvailableToInstallByStoredId(storedId);
+                        if (available)
+                            SetAppInstallState(storedId, AppManager.CallBackEventType.WAS_EVENT_INSTALL_START);
+                    }
+					if (available)
 					{
-                        // The state is set to InstallStart before Install is called. A second
-                        // request for the same id that arrives meanwhile is then refused.
-                        SetAppInstallState(storedId, AppManager.CallBackEventType.WAS_EVENT_INSTALL_START);
 						FSLogger.DebugC("AppInstall! storedId:%s1", s1: storedId);
 						AppManager.InstallEventHandler cb = InstallNotify;
 						InstallControl installControl = new InstallControl(storedId);
@@ -414,7 +420,8 @@ namespace Tizen.TV.Service.CoBA.Core
             IntPtr data = userData;
             // The state is stored before logging, so a later request sees the latest event for
             // this store id.
-            SetAppInstallState(storeId, type);
+            lock (appInstallState)
+                SetAppInstallState(storeId, type);
             switch (callBackEventType)
             {
                 case AppManager.CallBackEventType.WAS_EVENT_INSTALL_START:
