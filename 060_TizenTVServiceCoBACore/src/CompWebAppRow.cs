@@ -61,14 +61,15 @@ namespace Tizen.TV.Service.CoBA.Core
         /// </summary>
         public override void SetID(string instanceID)
         {
-            // The old InstanceID is read inside the posted delegate, which may run after
+            // The old InstanceID is taken before the posted delegate, which runs after
             // base.SetID has changed it.
+            string oldInstanceID = InstanceID;
             if (!string.IsNullOrEmpty(InstanceID) && InstanceID != instanceID)
             {
                 Tizen.TV.Service.CoBA.Common.FSEventManager.Send(new Tizen.TV.Service.CoBA.Common.FSEventManager.FunctionCallback<Tizen.TV.Service.CoBA.Common.FSEventManager.Object>(delegate (Tizen.TV.Service.CoBA.Common.FSEventManager.Object o)
                 {
-                    Tizen.TV.Service.CoBA.Common.Singleton<WebAppCommon>.GetInstance().UnregisterListenerByStoreId(InstanceID, this);
-                    Tizen.TV.Service.CoBA.Common.Singleton<AppSyncManager>.GetInstance().UnregisterAppSyncListener(InstanceID, this);
+                    Tizen.TV.Service.CoBA.Common.Singleton<WebAppCommon>.GetInstance().UnregisterListenerByStoreId(oldInstanceID, this);
+                    Tizen.TV.Service.CoBA.Common.Singleton<AppSyncManager>.GetInstance().UnregisterAppSyncListener(oldInstanceID, this);
                 }));
             }
             base.SetID(instanceID);

@@ -139,6 +139,33 @@ namespace FrontEnd.Tests.CoBACore
         }
 
         [Fact]
+        public void RowGivenANewIdKeepsItsListenersUnderTheNewId()
+        {
+            DB.Initialize("org.test.coba-db", new Tizen.Applications.ServiceApplication().DirectoryInfo);
+            FSEventManager.Initialize();
+            if (Tizen.TV.Service.CoBA.BPI.BPIFactory.GetInstance() == null)
+            {
+                Tizen.TV.Service.CoBA.BPI.BPIFactory.SetInstance(System.Reflection.DispatchProxy.Create<Tizen.TV.Service.CoBA.BPI.BPIBase, FrontEnd.Tests.HomeComponents.SourceTilesTests.Presentation>());
+            }
+            var row = new CompWebAppRow(null, "webapp.renamed.before");
+
+            var syncs = (System.Collections.IDictionary)typeof(AppSyncManager).GetField("appSyncDic",
+                System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Singleton<AppSyncManager>.GetInstance());
+
+            row.SetID("webapp.renamed.after");
+            // One id's listeners are dropped on the event queue: it is run here, as the host's main loop runs it.
+            typeof(FSEventManager).GetMethod("CheckDelayedEvents", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, null);
+            System.Threading.SpinWait.SpinUntil(() => { lock (syncs) return !(syncs.Contains("webapp.renamed.before") && syncs.Contains("webapp.renamed.after")); }, 10000);
+
+            lock (syncs)
+            {
+                Assert.True(syncs.Contains("webapp.renamed.after"));
+                Assert.False(syncs.Contains("webapp.renamed.before"));
+            }
+            System.GC.KeepAlive(row);
+        }
+
+        [Fact]
         public void NetflixTileOfARowWithoutParentLaunches()
         {
             DB.Initialize("org.test.coba-db", new Tizen.Applications.ServiceApplication().DirectoryInfo);
