@@ -43,6 +43,10 @@ namespace Tizen.TV.Service.CoBA.Core
 
         private CSTimer recheckTimer = null;
         private List<string> loadPackageID = new List<string>();
+        /// <summary>
+        /// Packages a LoadExtComponent call is loading now, guarded by the loadPackageID lock.
+        /// </summary>
+        private List<string> loadingPackageID = new List<string>();
 
         private ApplicationInfoMetadataFilter filter = new ApplicationInfoMetadataFilter();
         private IEnumerable<ApplicationInfo> listApp = null;
@@ -583,7 +587,8 @@ namespace Tizen.TV.Service.CoBA.Core
 
         /// <summary>
         /// A package already in loadPackageID is skipped. It is marked as loaded only after
-        /// LoadDllComponents returns without throwing, so a failed load can be retried.
+        /// LoadDllComponents returns without throwing, so a failed load can be retried. A call for a
+        /// package that another call is loading waits for that load first.
         /// </summary>
         protected internal void LoadExtComponent(string packageId, bool refresh = false)
         {
@@ -594,19 +599,38 @@ namespace Tizen.TV.Service.CoBA.Core
                     var loaded = false;
                     lock (loadPackageID)
                     {
+                        while (loadingPackageID.Contains(packageId))
+                        {
+                            Monitor.Wait(loadPackageID);
+                        }
                         loaded = loadPackageID.Contains(packageId);
+                        if (!loaded)
+                        {
+                            loadingPackageID.Add(packageId);
+                        }
                     }
                     if (!loaded)
                     {
-                        var pkgInfo = PackageManagerAgent.GetInstance();
-                        // Component libraries are looked for under the package root in shared/res.
-                        string path = pkgInfo.Path(packageId) + "/shared/res/";
-                        ct2.Check();
-                        LoadDllComponents(packageId, path, refresh);
-
-                        lock (loadPackageID)
+                        try
                         {
-                            loadPackageID.Add(packageId);
+                            var pkgInfo = PackageManagerAgent.GetInstance();
+                            // Component libraries are looked for under the package root in shared/res.
+                            string path = pkgInfo.Path(packageId) + "/shared/res/";
+                            ct2.Check();
+                            LoadDllComponents(packageId, path, refresh);
+
+                            lock (loadPackageID)
+                            {
+                                loadPackageID.Add(packageId);
+                            }
+                        }
+                        finally
+                        {
+                            lock (loadPackageID)
+                            {
+                                loadingPackageID.Remove(packageId);
+                                Monitor.PulseAll(loadPackageID);
+                            }
                         }
                     }
                     else

@@ -166,6 +166,28 @@ namespace FrontEnd.Tests.CoBACore
         }
 
         [Fact]
+        public void PackageLoadedByTwoCallersAtOnceAddsEachComponentOnce()
+        {
+            const string Package = "com.quavilor.tv.coba.setting";
+            DB.Initialize("org.test.coba-db", new Tizen.Applications.ServiceApplication().DirectoryInfo);
+            FSEventManager.Initialize();
+            FrontEnd.Tests.HomeComponents.ComponentPackages.Install(Package);
+            var manager = ComponentManager.GetInstance();
+            // As the startup load task and an install event or the recheck do.
+            var start = new System.Threading.Barrier(2);
+            System.Threading.Tasks.Task.WaitAll(
+                System.Threading.Tasks.Task.Run(() => { start.SignalAndWait(); manager.LoadExtComponent(Package); }),
+                System.Threading.Tasks.Task.Run(() => { start.SignalAndWait(); manager.LoadExtComponent(Package, true); }));
+
+            var cvm = (ComponentVersionManager)typeof(ComponentManager).GetField("cvm",
+                System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(manager);
+            lock (cvm.hashs)
+            {
+                Assert.DoesNotContain(cvm.hashs.Values, agents => agents.FindAll(a => a.packageId == Package).Count > 1);
+            }
+        }
+
+        [Fact]
         public void NetflixTileOfARowWithoutParentLaunches()
         {
             DB.Initialize("org.test.coba-db", new Tizen.Applications.ServiceApplication().DirectoryInfo);
