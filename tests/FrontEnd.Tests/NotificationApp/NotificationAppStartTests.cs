@@ -385,6 +385,15 @@ namespace FrontEnd.Tests.NotificationApp
             Assert.Contains(lines.Skip(update), l => l.EndsWith("> current : 1 value: -1"));
         }
 
+        /// <summary>The notification store holding one pair notification (number 1) of another app.</summary>
+        private static string StoredPairNotification()
+        {
+            var pair = new Tizen.Applications.Bundle();
+            pair.AddItem("pair_type", "1");
+            return "{\"LastNumber\":1,\"Posted\":[{\"Number\":1,\"AppID\":\"org.test.pair\"," +
+                "\"Tag\":\"pair\",\"Title\":\"Paired\",\"Content\":\"A device is paired.\",\"Extra\":{\"pair_info\":\"" + pair.Encode() + "\"}}]}";
+        }
+
         [Fact]
         public void APairNotificationShownWithNoOtherBannerIsShownInFull()
         {
@@ -392,10 +401,7 @@ namespace FrontEnd.Tests.NotificationApp
             {
                 Directory.CreateDirectory(share + "-run");
                 File.WriteAllText(Path.Combine(share + "-run", "system-settings"), $"i {(int)SystemSettingsKey.NotificationBoxResetPackage} 1\n");
-                var pair = new Tizen.Applications.Bundle();
-                pair.AddItem("pair_type", "1");
-                File.WriteAllText(Path.Combine(share + "-run", "notifications.json"), "{\"LastNumber\":1,\"Posted\":[{\"Number\":1,\"AppID\":\"org.test.pair\"," +
-                    "\"Tag\":\"pair\",\"Title\":\"Paired\",\"Content\":\"A device is paired.\",\"Extra\":{\"pair_info\":\"" + pair.Encode() + "\"}}]}");
+                File.WriteAllText(Path.Combine(share + "-run", "notifications.json"), StoredPairNotification());
             }, new[] { "wait 300", "appcontrol NOTIFICATION_PRIVATE_ID=1", "wait 1500", "tree", "exit" }, out _);
 
             Assert.Contains(lines, l => l.Contains("> render pair OSD full visible"));
@@ -416,10 +422,7 @@ namespace FrontEnd.Tests.NotificationApp
                     return;
                 }
                 // Posted by another app once the app runs: the listener delivers it.
-                var pair = new Tizen.Applications.Bundle();
-                pair.AddItem("pair_type", "1");
-                File.WriteAllText(Path.Combine(run, "posted.json"), "{\"LastNumber\":1,\"Posted\":[{\"Number\":1,\"AppID\":\"org.test.pair\"," +
-                    "\"Tag\":\"pair\",\"Title\":\"Paired\",\"Content\":\"A device is paired.\",\"Extra\":{\"pair_info\":\"" + pair.Encode() + "\"}}]}");
+                File.WriteAllText(Path.Combine(run, "posted.json"), StoredPairNotification());
                 File.Move(Path.Combine(run, "posted.json"), Path.Combine(run, "notifications.json"), true);
             }, new[] { "wait 300", "wait 1500", "tree", "exit" }, out _);
 
@@ -434,10 +437,7 @@ namespace FrontEnd.Tests.NotificationApp
             {
                 Directory.CreateDirectory(share + "-run");
                 File.WriteAllText(Path.Combine(share + "-run", "system-settings"), $"i {(int)SystemSettingsKey.NotificationBoxResetPackage} 1\n");
-                var pair = new Tizen.Applications.Bundle();
-                pair.AddItem("pair_type", "1");
-                File.WriteAllText(Path.Combine(share + "-run", "notifications.json"), "{\"LastNumber\":1,\"Posted\":[{\"Number\":1,\"AppID\":\"org.test.pair\"," +
-                    "\"Tag\":\"pair\",\"Title\":\"Paired\",\"Content\":\"A device is paired.\",\"Extra\":{\"pair_info\":\"" + pair.Encode() + "\"}}]}");
+                File.WriteAllText(Path.Combine(share + "-run", "notifications.json"), StoredPairNotification());
             }, new[] { "wait 300", "appcontrol NOTIFICATION_PRIVATE_ID=1", "wait 1500", "appcontrol testtest=send", "wait 1500", "Down", "Return", "wait 1500",
                 "exit" }, out _);
 
