@@ -250,7 +250,9 @@ namespace Tizen.TV.System.PAM
                 throw new ArgumentNullException("url is null, [clip]" + clipUrl);
             }
 
-            // Any running clip is stopped before a new clip engine is chosen.
+            // Any running clip is stopped, and a clip still waiting for its cover dropped, before a
+            // new clip engine is chosen.
+            transitionEngine.FadeInFinished -= ClipPlay;
             videoClipEngine?.Stop();
             videoClipEngine = engineController.GetProperClipEngine();
             if (videoClipEngine == null)
@@ -358,6 +360,8 @@ namespace Tizen.TV.System.PAM
 
             engineController.SetCurrentImageEngine(null);
 
+            // A clip still waiting for its cover is dropped with its engine.
+            transitionEngine.FadeInFinished -= ClipPlay;
             videoClipEngine?.Stop();
             videoClipEngine = null;
 

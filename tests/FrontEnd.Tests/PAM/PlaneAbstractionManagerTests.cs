@@ -7,6 +7,7 @@ using Xunit;
 
 namespace FrontEnd.Tests.PAM
 {
+    [Collection("MainLoop")]
     public class PlaneAbstractionManagerTests : IDisposable
     {
         private readonly string dir = Path.Combine(Path.GetTempPath(), "pam-" + Guid.NewGuid().ToString("N"));
@@ -23,6 +24,26 @@ namespace FrontEnd.Tests.PAM
         }
 
         public void Dispose() => Directory.Delete(dir, true);
+
+        class App : NUIApplication
+        {
+            public Action Create;
+
+            protected override void OnCreate()
+            {
+                base.OnCreate();
+                Create();
+            }
+        }
+
+        /// <summary>The steps run in the app's create; then the loop runs a second, so fades finish.</summary>
+        static PlaneAbstractionManager RunOnLoop(Action<PlaneAbstractionManager> steps)
+        {
+            PlaneAbstractionManager pam = null;
+            Console.SetIn(new StringReader("wait 1000\nexit\n"));
+            new App { Create = () => steps(pam = new PlaneAbstractionManager(NUIApplication.GetDefaultWindow())) }.Run(new string[0]);
+            return pam;
+        }
 
         [Fact]
         public void ShowThenHideRaiseTheirEventsAndState()
@@ -79,6 +100,33 @@ namespace FrontEnd.Tests.PAM
 
             pam.Muted = true;
             pam.Show(image, clip);
+            Assert.Equal(DisplayState.ShowState, pam.GetCurrentState());
+        }
+
+        [Fact]
+        public void HiddenClipDoesNotStartOnALaterFadeIn()
+        {
+            using var pam = RunOnLoop(pam =>
+            {
+                pam.Show(image, clip);
+                pam.Hide();
+                pam.Show(image);
+                // The picture moves off the scaler behind a fade-in.
+                pam.Muted = true;
+            });
+            Assert.Equal(DisplayState.ShowState, pam.GetCurrentState());
+        }
+
+        [Fact]
+        public void ClipReplacedByAStillDoesNotStartOnALaterFadeIn()
+        {
+            using var pam = RunOnLoop(pam =>
+            {
+                pam.Show(image, clip);
+                pam.Muted = true;
+                pam.Show(image, clip);
+                pam.Muted = false;
+            });
             Assert.Equal(DisplayState.ShowState, pam.GetCurrentState());
         }
 
