@@ -190,8 +190,7 @@ namespace Tizen.TV.Service.ViewPlugin.Page
             // Stored before SwapIn, so the next bind compares against this data.
             currentRootData = data;
 
-            // When the view could not be created this runs on null.
-            layerView.SwapIn();
+            layerView?.SwapIn();
 
             UpdateUnitSize();
 

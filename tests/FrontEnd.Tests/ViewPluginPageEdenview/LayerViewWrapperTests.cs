@@ -32,6 +32,19 @@ namespace FrontEnd.Tests.ViewPluginPageEdenview
         }
 
         [Fact]
+        public void RowOfALayerTypeWithNoViewBindsWithoutAView()
+        {
+            FSEventManager.Initialize();
+            DB.Initialize("org.test.coba-db", new ServiceApplication().DirectoryInfo);
+            var vm = new MultiLayerViewModel(NewPageModel.GetInstance());
+            var row = new LayerViewWrapper();
+
+            row.BindData(Row("nosuchlayer"), vm, true, LastItemBindRequestedMode.None);
+
+            Assert.Null(row.GetRootTile());
+        }
+
+        [Fact]
         public void ThumbnailBannerRowWithNoTilesIsReset()
         {
             FSEventManager.Initialize();
