@@ -232,10 +232,12 @@ namespace Tizen.TV.Service.ViewPlugin
                 }
                 else
                 {
-                    // Unlocking resets the padding and alignment, because an earlier update of the
-                    // same tile may have applied the locked placement.
+                    // Unlocking resets the padding, alignment, caption height and point size,
+                    // because an earlier update of the same tile may have applied the locked ones.
                     titleLayout.LayoutParam.Padding.Top = 0;
                     titleLayout.LayoutParam.Align = Aligns.BottomLeft;
+                    imageTextBox.UnitSizeHeight = 5;
+                    imageTextBox.PointSize = Constant.T24;
                 }
             }
             TextTileVisibility();

@@ -141,6 +141,22 @@ namespace FrontEnd.Tests.HomeViewPlugin
         }
 
         [Fact]
+        public void TallImageTitleTileUnlockedAfterALockGetsItsCaptionSizeBack()
+        {
+            ViewPluginBase tile = Load().Data("ImageTitlePreview")(null, "tile1");
+            tile.ParentHeight = 36;
+            var view = new FluxView();
+
+            tile.Create(view, EntityWith("ImageTitlePreview", "{\"title\":\"Kids\",\"extension\":{\"is_lock\":true}}"));
+            tile.Update(EntityWith("ImageTitlePreview", "{\"title\":\"Kids\",\"extension\":{\"is_lock\":false}}"));
+
+            TextBox title = Tree(view).OfType<TextBox>().Single(t => t.Text == "Kids" && t.GetParent() is Layout);
+            Assert.Equal(5, title.UnitSizeHeight);
+            Assert.Equal(Constant.T24, title.PointSize);
+            tile.Destroy();
+        }
+
+        [Fact]
         public void ImageTileShowsItsRankImageAgainAfterAnUpdateWithoutRank()
         {
             ViewPluginBase tile = Load().Data("ImagePreview")(null, "tile1");
