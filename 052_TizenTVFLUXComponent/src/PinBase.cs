@@ -223,6 +223,7 @@ namespace Tizen.TV.FLUX.Component
 
                 /* UICGrab */
                 TVWindow.UnGrabKey(Window.Instance, "XF86More", TVKeyGrabModes.TopmostPositionGrab);
+                Window.Instance.KeyEvent -= OnKeyEventFromWindow;
 
                 // This undoes the handlers and touch grab set in AddActionToUIPlate, for each
                 // plate that still exists.
