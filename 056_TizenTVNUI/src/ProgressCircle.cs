@@ -245,9 +245,9 @@ namespace Tizen.TV.NUI
                 }
                 else
                 {
-                    // This cast throws when no max has been set by either the property or the
-                    // attributes.
-                    return (uint)progressCircleAttrs.MaxValue;
+                    // The default 0 is returned when no max has been set by either the property
+                    // or the attributes.
+                    return progressCircleAttrs.MaxValue ?? 0;
                 }
             }
             set
@@ -281,9 +281,9 @@ namespace Tizen.TV.NUI
                 }
                 else
                 {
-                    // This cast throws when no current value has been set by either the property
-                    // or the attributes.
-                    return (uint)progressCircleAttrs.CurrentValue;
+                    // The default 0 is returned when no current value has been set by either the
+                    // property or the attributes.
+                    return progressCircleAttrs.CurrentValue ?? 0;
                 }
             }
             set

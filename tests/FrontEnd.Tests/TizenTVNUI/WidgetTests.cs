@@ -172,6 +172,14 @@ namespace FrontEnd.Tests.TizenTVNUI
         }
 
         [Fact]
+        public void ProgressCircleWithNoMaxOrValueSetReadsTheDefaultZero()
+        {
+            var circle = new ProgressCircle();
+            Assert.Equal(0u, circle.MaxValue);
+            Assert.Equal(0u, circle.CurrentValue);
+        }
+
+        [Fact]
         public void PopupButtonsTakeTheFocusAndReportTheirClicks()
         {
             var clicked = new List<int>();
