@@ -237,13 +237,13 @@ namespace Tizen.TV.Service.Ambient.Util
             Log.Error(DEFINE.COMMON.LOG_TAG, "set file ");
             req.Method = "PUT";
             req.ContentType = "image/jpeg";
-            using (Stream stream = req.GetRequestStream())
+            using (Stream file = File.OpenRead(filePath))
             {
-                using (Stream file = File.OpenRead(filePath))
+                // ContentLength is assigned before the request stream is opened.
+                req.ContentLength = file.Length;
+                Log.Error(DEFINE.COMMON.LOG_TAG, "length : " + req.ContentLength.ToString());
+                using (Stream stream = req.GetRequestStream())
                 {
-                    // ContentLength is assigned after the request stream has already been opened.
-                    req.ContentLength = file.Length;
-                    Log.Error(DEFINE.COMMON.LOG_TAG, "length : " + req.ContentLength.ToString());
                     file.CopyTo(stream);
                 }
             }
