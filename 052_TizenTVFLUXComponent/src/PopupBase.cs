@@ -692,16 +692,17 @@ namespace Tizen.TV.FLUX.Component
                     var button = GetButton(index);
                     if (button != null)
                     {
-                        // Removes refused keys from the item's own map while iterating over that
-                        // same map.
+                        // Refused keys are dropped from a copy, so the item's own map stays as it
+                        // is.
+                        var propertyMap = new Dictionary<string, object>(item.PropertyMap);
                         foreach (var child in item.PropertyMap)
                         {
                             if (!button.CanBeChanged(child.Key))
                             {
-                                item.PropertyMap.Remove(child.Key);
+                                propertyMap.Remove(child.Key);
                             }
                         }
-                        button.SetProperty(item.PropertyMap);
+                        button.SetProperty(propertyMap);
                     }
                 }
             }
