@@ -243,8 +243,7 @@ namespace Tizen.TV.Service.CoBA.BusinessData
         }
 
         /// <summary>
-        /// Returns null on invalid input or when the UID is not found. The caller's list field is
-        /// then overwritten with null.
+        /// Returns null on invalid input. A UID that is not found leaves the list unchanged.
         /// </summary>
         public string RemoveUIDFromList(string removeList, int removeUID)
         {
@@ -265,7 +264,7 @@ namespace Tizen.TV.Service.CoBA.BusinessData
                 FSLogger.ErrorC("[Exception] Can not find position index of EntityUID(%s1) from List(%s2)", uid, removeList);
                 FSLogger.Exception(new Exception("Failed to remove uid from list: Can not find position index"));
 
-                return null;
+                return removeList;
             }
 
             // GetIndex returns the position of the UID's first character. For any entry after the

@@ -163,8 +163,26 @@ namespace FrontEnd.Tests.CoBABusinessData
             Assert.Equal("9_3_17", db.InsertUIDToList("3_17", 0, 9));
             Assert.Equal("3_42", db.RemoveUIDFromList("3_17_42", 17));
             Assert.Equal("17", db.RemoveUIDFromList("3_17", 3));
-            Assert.Null(db.RemoveUIDFromList("3_17", 4));
+            Assert.Equal("3_17", db.RemoveUIDFromList("3_17", 4));
             Assert.Null(db.InsertUIDToList(null, 0, 9));
+        }
+
+        [Fact]
+        public void DeletingAnEntityMissingFromItsParentsListKeepsTheOtherChildren()
+        {
+            SQLiteBusinessDB db = NewDB();
+            using (ControlDBHandler handler = new ControlDBHandler())
+            {
+                TableEntity root = db.CreateEntityData(handler, 0, NewEntity("s/root"));
+                int kept = db.CreateEntity(handler, root.UID, NewEntity("s/row"));
+                int stray = db.CreateEntity(handler, root.UID, NewEntity("s/row"));
+                root.childEntityList = kept.ToString();
+                db.UpdateEntity(handler, root);
+
+                db.DeleteEntity(handler, stray, true);
+
+                Assert.Equal(kept.ToString(), db.GetEntity(handler, root.UID).childEntityList);
+            }
         }
 
         [Fact]
