@@ -1345,9 +1345,7 @@ namespace Tizen.TV.Service.CoBA.BusinessData
 
                 List<TableMenuItem> dbMenuItemListOfElement = GetMenuItemListOfElement(handler, dbElement.entityUID, dbElement.UID);
 
-                // A null list compares as not equal to 0 here, so dbMenuItemListOfElement.Count
-                // would be read on null.
-                if (dbMenuItemListOfElement?.Count != 0)
+                if (dbMenuItemListOfElement?.Count > 0)
                 {
                     FSLogger.ErrorC("[Exception] MenuItemDB(Count: %d1) Error: EntityUID(%d2), ElementUID(%d3), UpdateMenuItemList(%s1)",
                         dbMenuItemListOfElement.Count, dbElement.entityUID, dbElement.UID, updateMenuItemList ? "T" : "F");
