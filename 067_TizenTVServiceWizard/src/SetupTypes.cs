@@ -45,5 +45,6 @@ namespace Tizen.TV.Service.Wizard
 		FirstTime,
 		Standby,
 		Hybrid_PnP,
+		ArtPromotion,
 	}
 }

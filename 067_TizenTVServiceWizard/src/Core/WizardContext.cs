@@ -162,6 +162,7 @@ namespace Tizen.TV.Service.Wizard.Core
             SetupTypeList.Add(NETWORK_SETUP, SetupTypes.Network);
             SetupTypeList.Add(CHANNEL_SETUP, SetupTypes.Channel);
             SetupTypeList.Add(PROVIDER_SETUP, SetupTypes.Provider);
+            SetupTypeList.Add(ARTPROMOTION_SETUP, SetupTypes.ArtPromotion);
             SetupTypeList.Add(MENU_LITE_MVPD, SetupTypes.LiteMvpd);
             SetupTypeList.Add(DIRECTACCESS_SETUP, SetupTypes.DirectAccess);
             SetupTypeList.Add(EASY_CONNECT, SetupTypes.EasyConnect);

@@ -127,6 +127,24 @@ namespace FrontEnd.Tests.Wizard
         }
 
         [Fact]
+        public void ArtPromotionSetupRunsAsItselfNotAsAnUnknownSetup()
+        {
+            string runDir = RunFolder.Fresh();
+            string config = WriteConfig();
+            try
+            {
+                Run(runDir, "wait 1000\nexit\n", "type=ARTPROMOTION_SETUP", "uri=" + config);
+
+                // The wizard's mode, which the OS shares with the other apps.
+                Assert.Equal("ARTPROMOTION_SETUP", File.ReadAllText(Path.Combine(runDir, "vconf", "memory_wizard_wizard_mode")));
+            }
+            finally
+            {
+                File.Delete(config);
+            }
+        }
+
+        [Fact]
         public void WizardShowsItsFirstPageMovesOverTheSkippedPageAndEndsAfterTheLast()
         {
             // The flags the OS makes once the window manager, vconf and the boot logo are ready.
