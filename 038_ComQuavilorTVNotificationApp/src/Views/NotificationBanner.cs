@@ -429,6 +429,12 @@ namespace Com.Quavilor.TV.NotificationApp.Views
             {
                 NotiLogger.Info($"defaultBtn {defaultBtn} exceeds current button size {bannerView.btnContents?.Buttons.Length}");
                 defaultBtn = 0;
+                // A toast left with no buttons has none to focus, as above.
+                if (bannerView.btnContents.Buttons.Length == 0)
+                {
+                    AppStatus.CurrentStatus = AppStatus.StatusValue.Banner;
+                    return;
+                }
             }
 
             NotiLogger.Info($"Set focus to button {defaultBtn}");
