@@ -5,12 +5,14 @@ using Tizen.TV.DownloadableApplications;
 using System.Runtime.InteropServices;
 using static Tizen.TV.Service.CoBA.Common.FSFileDownloader;
 using System.Collections.Generic;
+using System.Collections.Concurrent;
 
 namespace Tizen.TV.Service.CoBA.Core
 {
     internal partial class AppLayerCache
     {
         Dictionary<string, string> runTitles = null;
+        ConcurrentDictionary<string, int> numOfRetry = new ConcurrentDictionary<string, int>();
         private void RestoreWebAppforOSU()
         {
             FSLogger.ErrorC("");
@@ -74,20 +76,20 @@ namespace Tizen.TV.Service.CoBA.Core
             string oldId = Marshal.PtrToStringAnsi(userData);
             FSLogger.ErrorC("oldId: %s1, newId: %s2, %s3", oldId, storeId, appStatus.ToDebugString());
 
-            if (appStatus == AppManager.AppStatus.FAILURE)
+            if (appStatus == AppManager.AppStatus.FAILURE && numOfRetry.AddOrUpdate(oldId, 1, (id, n) => n + 1) <= 3)
             {
-                // On failure, the same id is requested again with no limit and no delay.
+                // On failure, the same id is requested again, at most 3 times and with no delay.
                 GetStoreIdByRunTitle(oldId);
                 return;
             }
 
             FSEventManager.Send(delegate (FSEventManager.Object obj)
             {
-                RestoreComponent(oldId, storeId);
+                RestoreComponent(oldId, storeId, appStatus);
             });
         }
 
-        private void RestoreComponent(string oldId, string storeId)
+        private void RestoreComponent(string oldId, string storeId, AppManager.AppStatus appStatus)
         {
             AppListManager apm = new AppListManager(null);
             if (!String.IsNullOrEmpty(storeId))
@@ -115,9 +117,10 @@ namespace Tizen.TV.Service.CoBA.Core
                     }
                 }
             }
-            else
+            else if (appStatus != AppManager.AppStatus.FAILURE)
             {
-                // When no store id comes back, the old component is removed.
+                // When no store id comes back, the old component is removed; after a failed
+                // lookup it keeps its old id.
                 apm.RemoveComponent(oldId);
             }
 
