@@ -57,10 +57,13 @@ namespace Tizen.TV.Service.CoBA.Core
         private void GetStoreIdByRunTitle(string oldId)
         {
             FSLogger.DebugC("Call API: %s1, %s2", oldId, runTitles[oldId]);
-            // When offline, nothing is requested and numOfCall is not decremented for this id, so
-            // FinishRestore is not reached.
+            // When offline, nothing is requested, and the id is counted done as a failed lookup.
             if (!FSNetworkUtil.FlagNetworkConnected())
             {
+                FSEventManager.Send(delegate (FSEventManager.Object obj)
+                {
+                    RestoreComponent(oldId, null, AppManager.AppStatus.FAILURE);
+                });
                 return;
             }
             AppManager api = new AppManager();

@@ -242,3 +242,53 @@ namespace FrontEnd.Tests.CoBACore
         }
     }
 }
+
+namespace FrontEnd.Tests.CoBACore
+{
+    public class AppLayerRestoreTests
+    {
+        private sealed class Timer : Tizen.TV.Service.CoBA.BPI.Library.CSTimer
+        {
+            public override void Start(string memberName = "", string sourceFilePath = "", int sourceLineNumber = 0) { }
+            public override void Stop(bool force = false) { }
+            public override void SetHandler(Tizen.TV.Service.CoBA.BPI.Library.ITimer timer) { }
+            public override void Delete() { }
+        }
+
+        /// <summary>The web app layer's restore after an OS upgrade, once the disclaimer is agreed, with one run title cached.</summary>
+        private static bool RestoreFinishes(params string[] apps)
+        {
+            DB.Initialize("org.test.coba-db", new Tizen.Applications.ServiceApplication().DirectoryInfo);
+            FSEventManager.Initialize();
+            using (var sw = new FSStreamWriter(DB.PATH_DATA + "/.runTitleCache"))
+            {
+                sw.WriteLine("{\"d/webapp@3201600000099\":\"OldNews\"}");
+            }
+            // The run titles are saved on the presentation's timer, which no test has.
+            typeof(RunTitleCache).GetField("timer", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .SetValue(Singleton<RunTitleCache>.GetInstance(), new Timer());
+            Singleton<OSUpgradeUtil>.GetInstance().StartRestore();
+            var cache = new AppLayerCache(null);
+            cache.SetAppList(apps);
+
+            ((IConfigIntListener)cache).OnChange(FSConfigAdapter.IntKey.IsDisclaimerAgree, 1);
+
+            var run = typeof(FSEventManager).GetMethod("CheckDelayedEvents", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+            return System.Threading.SpinWait.SpinUntil(() => { run.Invoke(null, null); return !Singleton<OSUpgradeUtil>.GetInstance().IsOSUpgrade(); }, 5000);
+        }
+
+        [Fact]
+        public void RestoreWhileOfflineFinishes()
+        {
+            FSNetwork.GetInstance().UpdateConnectionInfo(Tizen.Network.Connection.ConnectionState.Disconnected, Tizen.Network.Connection.ConnectionType.Disconnected);
+            try
+            {
+                Assert.True(RestoreFinishes("s/livetv@RF", "d/webapp@3201600000099"));
+            }
+            finally
+            {
+                FSNetworkUtil.FlagNetworkConnected(true);
+            }
+        }
+    }
+}
