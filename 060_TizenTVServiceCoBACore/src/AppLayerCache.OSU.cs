@@ -24,7 +24,7 @@ namespace Tizen.TV.Service.CoBA.Core
 
                 //두벌로 작업해야 하는것을 방지하기 위함이다.
                 var idlist = new List<string>(applist);
-                if (runTitles != null && runTitles.Count != 0)
+                if (runTitles != null && idlist.Exists(runTitles.ContainsKey))
                 {
                     foreach (string oldId in idlist)
                     {
@@ -42,8 +42,9 @@ namespace Tizen.TV.Service.CoBA.Core
                 }
                 else
                 {
-                    // With no run titles, there is nothing to rename, so only the icon downloads
-                    // run.
+                    // With no run title for any listed app, there is nothing to rename, so the
+                    // restore finishes and only the icon downloads run.
+                    Common.Singleton<OSUpgradeUtil>.GetInstance().FinishRestore();
                     DownloadRestoredIcon apm = new DownloadRestoredIcon();
                     apm.RequestDownloadRestoredIcon(applist);
                 }

@@ -278,6 +278,12 @@ namespace FrontEnd.Tests.CoBACore
         }
 
         [Fact]
+        public void RestoreWithNoListedAppOfARunTitleFinishes()
+        {
+            Assert.True(RestoreFinishes("s/livetv@RF"));
+        }
+
+        [Fact]
         public void RestoreWhileOfflineFinishes()
         {
             FSNetwork.GetInstance().UpdateConnectionInfo(Tizen.Network.Connection.ConnectionState.Disconnected, Tizen.Network.Connection.ConnectionType.Disconnected);
