@@ -1264,8 +1264,7 @@ namespace Tizen.TV.Service.CoBA.Core
 
                     ApplicationInfo appInfo = this.GetInstalledApplicationByStoreId(storedId);
 
-                    // A null application info leaves applicationId unchanged and still returns
-                    // true.
+                    // A null application info leaves applicationId unchanged and returns false.
                     if (appInfo != null)
                     {
                         applicationId = appInfo.ApplicationId;
@@ -1281,6 +1280,10 @@ namespace Tizen.TV.Service.CoBA.Core
                         UpdateCache(appInfo.PackageId, storedId, applicationId: applicationId);
                         FSLogger.DebugC("After UpdateCache");
 
+                    }
+                    else
+                    {
+                        return false;
                     }
                 }
                 catch (Exception e)

@@ -297,4 +297,18 @@ namespace FrontEnd.Tests.CoBACore
             }
         }
     }
+
+    public class WebAppIdTests
+    {
+        [Fact]
+        public void ApplicationIdOfAStoreIdWithNoInstalledAppIsNotFound()
+        {
+            DB.Initialize("org.test.coba-db", new Tizen.Applications.ServiceApplication().DirectoryInfo);
+            FSEventManager.Initialize();
+            string applicationId = "";
+
+            Assert.False(Singleton<WebAppCommon>.GetInstance().GetApplicationId("3201699999999", ref applicationId));
+            Assert.Equal("", applicationId);
+        }
+    }
 }
