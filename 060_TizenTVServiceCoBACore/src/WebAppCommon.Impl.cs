@@ -1020,10 +1020,12 @@ namespace Tizen.TV.Service.CoBA.Core
                             try
                             {
                                 Tizen.TV.DownloadableApplications.DownloadableApp listApp = appDB.GetDownloadableApp(app?.ApplicationId);
-                                // storedId can become null here when the app database has no
-                                // entry; UpdateCache then rejects it, yet the method still returns
-                                // true.
                                 storedId = listApp?.StoreId;
+                                // With no store id in the app database entry, the lookup fails.
+                                if (string.IsNullOrEmpty(storedId))
+                                {
+                                    return false;
+                                }
                             }
                             catch (DownLoadableAppException)
                             {
