@@ -212,14 +212,13 @@ namespace Tizen.TV.Service.CoBA.Core
             {
                 case FSConfigAdapter.StrKey.MENU_STATUS:
                     FSLogger.DebugC("%s1, %s2", currentState, changedValue);
-                    // Partial to full counts as the menu hiding; hotkey is forced as the reason
-                    // here.
+                    // Partial to full counts as the menu hiding; once it is recorded, the reason
+                    // goes back to hotkey.
                     if (this.currentState == "partial" && changedValue == "full")
                     {
-                        this.reason = "hotkey";
                         // The hide is sent through the event manager rather than directly within
                         // this callback.
-                        FSEventManager.Send((FSEventManager.Object o) => this.HideMenu(this.lastFocusedLauncherComp));
+                        FSEventManager.Send((FSEventManager.Object o) => { this.HideMenu(this.lastFocusedLauncherComp); this.reason = "hotkey"; });
                     }
                     else if (this.currentState == "full" && changedValue == "partial")
                     {
