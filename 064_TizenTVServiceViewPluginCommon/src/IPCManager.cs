@@ -22,6 +22,8 @@ namespace Tizen.TV.Service.ViewPlugin.Common
         /// Both DB_FILE and the db_ready marker sit under the stub app's shared/trusted directory.
         /// </summary>
         private static readonly string DB_FILE = "sqlite.db";
+        // Each wait for a file gives up after this many 100 ms passes (30 seconds).
+        private static readonly int MAX_WAIT_COUNT = 300;
         private Dictionary<string, IPC_Proxy> proxyList = new Dictionary<string, IPC_Proxy>();
         private Dictionary<string, CompEventHandler> handlerList = new Dictionary<string, CompEventHandler>();
 
@@ -329,17 +331,24 @@ namespace Tizen.TV.Service.ViewPlugin.Common
 
         /// <summary>
         /// Blocks until the stub app's database file exists with a SQLite header and then until the
-        /// db_ready marker exists, in that order. Uses the current stubAppID, so the proxy for the
-        /// intended app must have been set by ProxyInit first.
+        /// db_ready marker exists, in that order, and returns null when either wait times out. Uses
+        /// the current stubAppID, so the proxy for the intended app must have been set by ProxyInit
+        /// first.
         /// </summary>
         public string DBPath()
         {
             string path = "/home/owner/apps_rw/" + this.stubAppID + "/shared/trusted/" + DB_FILE;
 
-            this.WaitExistsFilePath(path, true);
+            if (!this.WaitExistsFilePath(path, true))
+            {
+                return null;
+            }
 
             string lockPath = "/home/owner/apps_rw/" + this.stubAppID + "/shared/trusted/db_ready";
-            this.WaitExistsFilePath(lockPath);
+            if (!this.WaitExistsFilePath(lockPath))
+            {
+                return null;
+            }
 
             return path;
         }
@@ -353,15 +362,15 @@ namespace Tizen.TV.Service.ViewPlugin.Common
             }
         }
 
-        private void WaitExistsFilePath(string filePath, bool needCheckDBHeader = false)
+        private bool WaitExistsFilePath(string filePath, bool needCheckDBHeader = false)
         {
             // With needCheckDBHeader the loop runs even when the file already exists, because a
-            // file that exists may not yet hold a valid database header. There is no timeout: the
-            // caller blocks until the condition holds.
+            // file that exists may not yet hold a valid database header. The caller blocks until
+            // the condition holds or MAX_WAIT_COUNT passes have run.
             if (!File.Exists(filePath) || needCheckDBHeader)
             {
                 int loop = 1;
-                for (; ; )
+                for (; loop <= MAX_WAIT_COUNT; )
                 {
                     // Starting from loop = 1, this is true on the first pass and then every 50th
                     // pass; with a 100 ms sleep that re-sends the launch request about every 5
@@ -389,19 +398,22 @@ namespace Tizen.TV.Service.ViewPlugin.Common
                             if (CheckDBHeader(filePath))
                             {
                                 FSLogger.InfoC("CheckDBHeader(%s1)", filePath);
-                                break;
+                                return true;
                             }
                         }
                         else
                         {
-                            break;
+                            return true;
                         }
                     }
                     loop++;
                     global::System.Threading.Thread.Sleep(100);
                     FSLogger.InfoC("Waiting for %s1... : %s2", filePath, this.stubAppID);
                 }
+                FSLogger.ErrorC("Timed out waiting for %s1 : %s2", filePath, this.stubAppID);
+                return false;
             }
+            return true;
         }
 
         private bool CheckDBHeader(string path)

@@ -45,6 +45,21 @@ namespace FrontEnd.Tests.ViewPluginCommon
         }
     }
 
+    public class IPCManagerTests
+    {
+        [Fact]
+        public void DBPathGivesUpWhenTheStubAppNeverWritesItsDatabase()
+        {
+            string path = "";
+            IPCManager.GetInstance().ProxyInit("com.quavilor.tv.home.absent");
+            var wait = new Thread(() => path = IPCManager.GetInstance().DBPath()) { IsBackground = true };
+            wait.Start();
+
+            Assert.True(wait.Join(60000));
+            Assert.Null(path);
+        }
+    }
+
     public class JsonMapTests
     {
         [Fact]
