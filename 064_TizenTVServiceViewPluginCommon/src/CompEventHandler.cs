@@ -57,6 +57,7 @@ namespace Tizen.TV.Service.ViewPlugin.Common
                 // One dedicated thread per handler; it blocks on the semaphore and sends each
                 // batch outside the lock.
                 thread = new Thread((unused) => EventThread());
+                thread.IsBackground = true;
                 thread.Start();
             }
             if (flushTimer == null)
