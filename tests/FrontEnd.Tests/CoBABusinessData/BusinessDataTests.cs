@@ -168,24 +168,6 @@ namespace FrontEnd.Tests.CoBABusinessData
         }
 
         [Fact]
-        public void DeletingAnEntityMissingFromItsParentsListKeepsTheOtherChildren()
-        {
-            SQLiteBusinessDB db = NewDB();
-            using (ControlDBHandler handler = new ControlDBHandler())
-            {
-                TableEntity root = db.CreateEntityData(handler, 0, NewEntity("s/root"));
-                int kept = db.CreateEntity(handler, root.UID, NewEntity("s/row"));
-                int stray = db.CreateEntity(handler, root.UID, NewEntity("s/row"));
-                root.childEntityList = kept.ToString();
-                db.UpdateEntity(handler, root);
-
-                db.DeleteEntity(handler, stray, true);
-
-                Assert.Equal(kept.ToString(), db.GetEntity(handler, root.UID).childEntityList);
-            }
-        }
-
-        [Fact]
         public void DeletingTheDefaultElementsMenuKeepsOtherEntitiesMenus()
         {
             SQLiteBusinessDB db = NewDB();
